@@ -1,0 +1,6 @@
+/// <summary>
+/// Marker tool with no pointer handling of its own; it uses the base behaviour.
+/// </summary>
+public sealed class EditorToolDup : EditorToolBase
+{
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Marker tool that is not shown at the cursor and adds no input handling.
+/// </summary>
+public sealed class EditorToolGrid : EditorToolBase
+{
+  public EditorToolGrid() => this.showsOnCursor = false;
+}

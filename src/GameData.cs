@@ -1,0 +1,6 @@
+/// <summary>
+/// Holds no data or members.
+/// </summary>
+public sealed class GameData
+{
+}

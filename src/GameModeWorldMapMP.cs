@@ -1,0 +1,19 @@
+/// <summary>
+/// Multiplayer map mode: there are no win checks and no AI targeting.
+/// </summary>
+public sealed class GameModeWorldMapMP : GameMode
+{
+	public GameModeWorldMapMP(int _levelGoal) : base(_levelGoal)
+	{
+		this.goalModeEatBalls = true;
+		this.goalType = 20;
+	}
+
+	public override void testWinConditions()
+	{
+	}
+
+	public override void FindTargetObj(Player thisPlayer)
+	{
+	}
+}

@@ -1,0 +1,19 @@
+/// <summary>
+/// Default ball-eating mode: the score bar shows balls eaten as a share of levelGoal.
+/// </summary>
+public sealed class GameModeYellowBall : GameMode
+{
+	public GameModeYellowBall(int _levelGoal) : base(_levelGoal)
+	{
+		this.scoreName = "Balls";
+		this.goalType = 0;
+		this.goalModeEatBalls = true;
+		this.goalScaleAddEnd = 2f;
+		this.canBoostOnStuck = false;
+	}
+
+	public override float getPlayerScoreLerp(Player player)
+	{
+		return (float)player.BallCount() / (float)this.levelGoal;
+	}
+}

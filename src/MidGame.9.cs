@@ -1,0 +1,1162 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Threading;
+using UnityEngine;
+
+public sealed partial class MidGame : PigGameBase
+{
+    private void LeaveMap()
+    {
+        // All sounds stop before the map is left so map ambience does not carry into the level.
+        this.soundManager.stopAllSounds();
+        this.movieActive = false;
+        // With a menu level active, the map status and stored camera are left alone.
+        if (!this.menuLevelActive)
+        {
+            if (this.mapActive == MidGame.MAP_STATUS.WORLD)
+            {
+                // Only the world map stores its camera position, so returning to it can restore
+                // the view.
+                this.mapCameraPos.set(PigGameBase.camera2D.pos);
+            }
+            this.mapActive = MidGame.MAP_STATUS.OFF;
+        }
+        // The map avatar stops colliding and every level player starts colliding; the two never
+        // collide at the same time.
+        this.mapPlayerNew.CollOn(false);
+        for (int i = 0; i < (int)this.playerList.Length; i++)
+        {
+            this.playerList[i].CollOn(true);
+        }
+    }
+
+    public void BossIsDead()
+    {
+        for (int i = 0; i < (int)this.playerList.Length; i++)
+        {
+            this.playerList[i].SetInvincibility(6000f);
+        }
+    }
+
+    public void SetPlayerInvincibility(float setTime)
+    {
+        for (int i = 0; i < (int)this.playerList.Length; i++)
+        {
+            this.playerList[i].SetInvincibility(setTime);
+        }
+    }
+
+    public void FullStartReset()
+    {
+        this.triedGameDataLoad = false;
+        if (this.currentMapNew != null)
+        {
+            this.currentMapNew.Reset();
+        }
+        if (this.currentMapMPNew != null)
+        {
+            this.currentMapMPNew.Reset();
+        }
+        // The map player is deleted and dropped so the next map load makes a new one.
+        if (this.mapPlayerNew != null)
+        {
+            this.mapPlayerNew.Deleted(true);
+            this.mapPlayerNew = null;
+        }
+        this.currentMapNew = null;
+        this.currentMapMPNew = null;
+        this.mainGameStarted = false;
+        this.mapInitObjects = true;
+        this.movieActive = false;
+        this.fxSparkLists.LoadContent();
+        this.fxMenuLists.LoadContent();
+        // Progress starts empty; saved data is loaded again only after triedGameDataLoad is
+        // cleared above.
+        this.playerProgress = new PlayerProgress();
+    }
+
+    public void MapTransferReset()
+    {
+        // Game data is saved before the map player is removed, so the save still sees the player
+        // of the old map.
+        this.SaveGameDataIfNeeded();
+        if (this.mapPlayerNew != null)
+        {
+            this.mapPlayerNew.Deleted(true);
+            this.mapPlayerNew = null;
+        }
+        this.fxSparkLists.LoadContent();
+    }
+
+    public void LoadMPWorldmap(string mpWorldmapName, int newWorldMPIndex)
+    {
+        // The camera position is copied before the load and put back at the end, because building
+        // the level moves the camera.
+        Vec2 cameraPos = new Vec2(PigGameBase.camera2D.pos);
+        this.menuLevelActive = false;
+        this.currentMPWorldLevelName = mpWorldmapName;
+        this.mapActive = MidGame.MAP_STATUS.WORLD_MP;
+        if (this.currentMapMPNew != null)
+        {
+            this.currentMapMPNew.Reset();
+            this.currentMapMPNew = null;
+        }
+        // MP level nodes are cleared before the new MP map is built so nodes from the previous map
+        // do not linger.
+        MenuMPLevelSelect.ResetMPLevelNodes();
+        this.currentMapMPIndex = newWorldMPIndex;
+        this.currentMapMPNew = this.StartTestLevelFromFile(this.currentMapMPNew, mpWorldmapName, "Gameplay Medley");
+        this.currentMapMPNew.InitObjectsLoadFromString();
+        this.currentMapMPNew.InitObjectsFinishUp();
+        this.currentMapMPNew.FinalLevelPrep();
+        // The freshly built map is cached in the slot for this MP world index.
+        this.worldMapMPNew[this.currentMapMPIndex] = this.currentMapMPNew;
+        this.currentMapMPNew = this.worldMapMPNew[this.currentMapMPIndex];
+        // menuLevelActive is kept false during the load and only turned on once the map is ready.
+        this.menuLevelActive = true;
+        PigGameBase.camera2D.Pos(cameraPos);
+    }
+
+    public void BeginMainGame(bool startDemo, bool confirmMapLoads, MidGame.OnFinishBeginningLoad callback)
+    {
+        UnityEngine.Debug.Log("BeginMainGame");
+        // A game launch wipes maps and the map player through FullStartReset; other launch types
+        // only get fresh progress and keep loaded maps.
+        if (this.launchLevelType != MidGame.LAUNCH_TYPE.GAME)
+        {
+            this.playerProgress = new PlayerProgress();
+        }
+        else
+        {
+            MidGame.staticMidGame.FullStartReset();
+        }
+        UnityEngine.Debug.Log(string.Concat("BeginMainGame startDemo ", startDemo));
+        this.menuLevelActive = false;
+        this.movieActive = false;
+        string levelName = "world_one_small";
+        bool loadMap = false;
+        // On that console the fixed default level name is kept; elsewhere startLevelName is used.
+        if (!EnvironmentAdapter.ouyaRunning)
+        {
+            levelName = this.startLevelName;
+        }
+        // Without confirmMapLoads, a map is loaded only when none exists yet; an already loaded
+        // map is kept even if currentMapName has changed.
+        if (!confirmMapLoads)
+        {
+            if (this.currentMapNew == null)
+            {
+                loadMap = true;
+            }
+        }
+        else if (!startDemo)
+        {
+            this.isDemoMode = false;
+            // Level names are compared ignoring case, so a map whose stored file name differs only
+            // in case is not reloaded.
+            if (this.currentMapNew == null || string.Compare(this.currentMapNew.levelFileName, this.currentMapName, true) != 0)
+            {
+                this.mainGameStarted = false;
+                loadMap = true;
+                this.mapInitObjects = true;
+            }
+        }
+        else
+        {
+            this.isDemoMode = true;
+            levelName = "demoworld1";
+            if (this.currentMapNew == null || string.Compare(this.currentMapNew.levelFileName, levelName, true) != 0)
+            {
+                this.mainGameStarted = false;
+                loadMap = true;
+                this.mapInitObjects = true;
+            }
+        }
+        this.needsTransition = false;
+        this.onFinishBeginMainGame = callback;
+        // When the game is already started, the finish step runs right away on this thread and no
+        // loading screen is shown.
+        if (!this.mainGameStarted)
+        {
+            // asyncLoading stays true from here until FinishBeginMainGame clears it, so anything
+            // that checks it sees the whole background load as one busy span.
+            CalnoLioBase.asyncLoading = true;
+            this.SetLoadingSpriteToSplash();
+            // StartTestLevelFromFile runs here on the calling thread, before the worker starts,
+            // because it resets statics, shaders and frame time. Only the object init steps are
+            // left for the thread.
+            this.PreRunBeginMainGame(new object[] { loadMap, startDemo, levelName });
+            // The load runs on a worker thread with the same arguments that PreRunBeginMainGame
+            // just used, so the map choice made on the calling thread and the one used in the
+            // background always agree. The worker only sets needsFinishBeginMainGame;
+            // FinishBeginMainGame is expected to run later, outside this thread.
+            new Thread(new ParameterizedThreadStart(this.RunBeginMainGame)).Start(new object[] { loadMap, startDemo, levelName });
+        }
+        else
+        {
+            this.FinishBeginMainGame();
+        }
+        // Demo and world-map editor launches always reset the map disguise to the first one.
+        if (startDemo || this.launchLevelType == MidGame.LAUNCH_TYPE.EDITOR_WORLD_MAP)
+        {
+            this.mapDisguiseType = 0;
+            this.AssignNewDisguise(0, 0, -1);
+        }
+    }
+
+    private void PreRunBeginMainGame(object param)
+    {
+        this.StopControllerVibration();
+        object[] args = (object[])param;
+        bool loadMap = (bool)args[0];
+        bool startDemo = (bool)args[1];
+        string levelName = (string)args[2];
+        this.currentTouchLevelNode = null;
+        this.mapActive = MidGame.MAP_STATUS.WORLD;
+        // Both flags must hold: mapInitObjects alone, with loadMap false, keeps the existing
+        // currentMapNew object.
+        if (this.mapInitObjects && loadMap)
+        {
+            if (!startDemo)
+            {
+                this.currentMapNew = this.StartTestLevelFromFile(this.currentMapNew, this.currentMapName, "CURRENT MAP");
+            }
+            else
+            {
+                this.currentMapNew = this.StartTestLevelFromFile(this.currentMapNew, levelName, "Gameplay Medley");
+            }
+            Dictionary<string, object> eventData = new Dictionary<string, object>()
+            {
+                { "level_name", this.currentMapNew.levelFileName }
+            };
+            EventsManager.TriggerGenericEvent(EventName.WORLD_LEVEL_LOADED, eventData);
+        }
+        this.soundManager.stopAllSounds();
+    }
+
+    private void RunBeginMainGame(object param)
+    {
+        try
+        {
+            object[] args = (object[])param;
+            bool loadMap = (bool)args[0];
+            bool startDemo = (bool)args[1];
+            string levelName = (string)args[2];
+            // The loading sprite may be switched to a screen capture by ScreenCaptured, which
+            // clears this flag. Waiting first keeps the capture from being taken while the level
+            // is half built.
+            while (this.screenCaptureNeeded)
+            {
+                Thread.Sleep(30);
+            }
+            this.solnoroMesh.isLoading = true;
+            // When objects are already initialised, only the camera target is put back to the
+            // stored start instead of reloading the level.
+            if (!this.mapInitObjects)
+            {
+                PigGameBase.camera2D.targetPos.set(this.mapCameraStart);
+                this.UpdateZoomPlayer();
+            }
+            else
+            {
+                this.currentMapName = this.currentMapNew.levelFileName;
+                this.currentMapNew.InitObjectsLoadFromString();
+                this.currentMapNew.InitObjectsFinishUp();
+                this.currentMapNew.FinalLevelPrep();
+                // From now on a later BeginMainGame without a map change takes the branch above
+                // and only restores the stored camera start.
+                this.mapInitObjects = false;
+                // Stored after FinalLevelPrep so the saved camera and player start are the
+                // positions the prepared level chose.
+                this.mapCameraStart.set(PigGameBase.camera2D.targetPos);
+                this.mapPlayerStart.set(this.mapPlayerNew.pos);
+                this.needsTransition = true;
+            }
+            // LeaveMap records the world camera position and turns map collision off before
+            // ReturnToMap sets the map up again.
+            this.LeaveMap();
+            this.ReturnToMap();
+            this.playerProgress = new PlayerProgress();
+            // Clearing the flag lets TryLoadGameData below actually load, since it loads at most
+            // once per flag reset.
+            this.triedGameDataLoad = false;
+            this.ResetPlayers();
+            this.setCurrentMenu(null);
+            // ReturnToMap is called a second time after the players and menu are reset, so the map
+            // state is rebuilt on top of the fresh progress and players.
+            this.ReturnToMap();
+            this.TryLoadGameData();
+            // Polls every 30 ms until the platform layer is idle, so the game-data load started
+            // just above has settled before the finish step is flagged.
+            while (PigEatBallGame.Platform != null && PigEatBallGame.Platform.IsBusy)
+            {
+                Thread.Sleep(30);
+            }
+            // Set last, so the finish step never sees a level that is still initialising.
+            this.needsFinishBeginMainGame = true;
+        }
+        catch (Exception exception)
+        {
+            this.SaveCrashData(exception);
+        }
+    }
+
+    private void FinishBeginMainGame()
+    {
+        this.solnoroMesh.isLoading = false;
+        this.soundManager.playSound(TUBE_TRANSFER_SOUND1, SoundManager.sfxVolume);
+        this.mainGameStarted = true;
+        this.WorldAddedToProgress();
+        // A save is written when no game data was loaded, so a first run gets a save file.
+        if (!this.gameDataLoaded)
+        {
+            this.SaveGameData();
+        }
+        this.currentMapNew.MapLevelUnlockUpdate(this.frameTime);
+        // The world and area title card is shown only when the map was newly initialised in this
+        // load.
+        if (this.needsTransition)
+        {
+            string worldName = MenuTransitionName.GetWorldName(this.worldIndexMap, this.currentMapNew.levelFileName);
+            string areaName = MenuTransitionName.GetAreaName(this.worldIndexMap, this.currentMapNew.gameMode.areaType);
+            MenuTransitionName.LaunchObj(worldName, areaName);
+        }
+        // World music starts only when a level is present.
+        if (this.CurrentLevel() != null)
+        {
+            MusicManager.StartWorldMusic();
+        }
+        this.needsFinishBeginMainGame = false;
+        CalnoLioBase.asyncLoading = false;
+        UnityEngine.Debug.Log("Finished BeginMainGame");
+        // The callback runs last, after loading flags are cleared, so it can start a new load.
+        if (this.onFinishBeginMainGame != null)
+        {
+            this.onFinishBeginMainGame();
+        }
+    }
+
+    public void PearlCheatUnlockLevels()
+    {
+        this.currentMapNew.MapLevelUnlockUpdate(this.frameTime);
+    }
+
+    /// <summary>
+    /// Loads at most once until triedGameDataLoad is cleared again.
+    /// </summary>
+    private void TryLoadGameData()
+    {
+        if (!this.triedGameDataLoad)
+        {
+            this.triedGameDataLoad = true;
+            this.LoadGameData();
+        }
+    }
+
+    public void LoadPearlTieLevel()
+    {
+        // Tie level name follows the MP world index, e.g. index 3 gives "MPWorld3Tie". An index
+        // below 1 or a missing file falls back to world 1.
+        string levelName = string.Concat("MPWorld", MenuMPWorldSelect.worldMPIndex, "Tie");
+        if (MenuMPWorldSelect.worldMPIndex < 1 || !this.LevelFileExistsFull(levelName))
+        {
+            levelName = "MPWorld1Tie";
+        }
+        UnityEngine.Debug.Log(string.Concat("MidGame: LoadPearlTieLevel: ", levelName));
+        this.currentMapNew = this.StartTestLevelFromFile(this.currentMapNew, levelName, "MP_LEVEL_TITLE_TIE");
+        this.BeginFirstLevelFile(this.currentMapNew, "MP_LEVEL_TITLE_TIE", null);
+    }
+
+    public LevelObj StartTestLevelFromFile(LevelObj newObj, string levName, string newLevelTitle)
+    {
+        return this.StartTestLevelFromFile(newObj, levName, newLevelTitle, null);
+    }
+
+    public LevelObj StartTestLevelFromFile(LevelObj newObj, string levName, string newLevelTitle, string fullLevName)
+    {
+        LevelObj.ResetStatics();
+        this.ToggleShaders(true);
+        this.SetFullScreenDark(0f);
+        this.SetCreepyOverlayAlpha(0f);
+        this.frameTime.FullReset();
+        // This check is case sensitive, unlike the tube station and bilge yard checks below, which
+        // also accept a case-insensitive exact match.
+        if (string.Compare(levName, this.cakePalaceLevelFileNameBasic, false) == 0)
+        {
+            // Default palace name is the base name plus the boss world index plus one. It is
+            // replaced below when storyState falls in one of the listed bands, e.g. storyState 25
+            // gives base name plus "2" and 100 or 110 gives the final palace.
+            MenuWinScreen.bossSimpleIndex = MenuWinScreen.GetBossWorldSimpleIndex(this.worldIndexMap) + 1;
+            string[] nameParts = new string[] { this.cakePalaceLevelFileName, string.Empty, MenuWinScreen.bossSimpleIndex.ToString() };
+            string palaceLevelName = string.Concat(nameParts);
+            // A storyState between the bands, such as 95 or 105, or above 110, keeps the
+            // boss-index name from above.
+            if (this.playerProgress.storyState <= 10)
+            {
+                palaceLevelName = string.Concat(this.cakePalaceLevelFileName, "1");
+            }
+            else if (this.playerProgress.storyState <= 30)
+            {
+                palaceLevelName = string.Concat(this.cakePalaceLevelFileName, "2");
+            }
+            else if (this.playerProgress.storyState <= 50)
+            {
+                palaceLevelName = string.Concat(this.cakePalaceLevelFileName, "3");
+            }
+            else if (this.playerProgress.storyState <= 70)
+            {
+                palaceLevelName = string.Concat(this.cakePalaceLevelFileName, "4");
+            }
+            else if (this.playerProgress.storyState <= 90)
+            {
+                palaceLevelName = string.Concat(this.cakePalaceLevelFileName, "5");
+            }
+            else if (this.playerProgress.storyState == 100 || this.playerProgress.storyState == 110)
+            {
+                palaceLevelName = this.cakePalaceLevelFileNameFinal;
+            }
+            levName = palaceLevelName;
+        }
+        // Uses the possibly replaced name, so every palace variant that contains the base name
+        // counts as inside the palace.
+        if (levName.Contains(this.cakePalaceLevelFileNameBasic))
+        {
+            this.insideCakePalace = true;
+        }
+        else
+        {
+            this.insideCakePalace = false;
+        }
+        if (levName.Contains(this.tubeStationLevelFileName) || string.Compare(levName, this.tubeStationLevelFileName, true) == 0)
+        {
+            this.insideTubeStation = true;
+        }
+        else
+        {
+            this.insideTubeStation = false;
+        }
+        if (levName.Contains(this.bilgeYardLevelFileName) || string.Compare(levName, this.bilgeYardLevelFileName, true) == 0)
+        {
+            this.insideBilgeYard = true;
+        }
+        else
+        {
+            this.insideBilgeYard = false;
+        }
+        if (levName.Contains(this.demoLevelFileName))
+        {
+            this.insidePlayground = true;
+        }
+        else
+        {
+            this.insidePlayground = false;
+        }
+        if (this.verboseLog)
+        {
+            UnityEngine.Debug.Log(string.Concat("StartTestLevelFromFile ", levName));
+        }
+        // editorLoadActive is true only for the time of the file load and is cleared before either
+        // return.
+        this.editorLoadActive = true;
+        bool loaded = false;
+        this.currentLevelTitle = newLevelTitle;
+        // Only the part before the first dot is kept as title, e.g. "level.ext" becomes "level".
+        int dotIndex = this.currentLevelTitle.IndexOf('.');
+        if (dotIndex >= 0)
+        {
+            string titleWithoutExtension = this.currentLevelTitle.Substring(0, dotIndex);
+            this.currentLevelTitle = titleWithoutExtension;
+        }
+        // When a full path is passed in, it is used as is and also serves as the short name.
+        string shortLevName = fullLevName;
+        if (string.IsNullOrEmpty(fullLevName))
+        {
+            fullLevName = levName;
+            // Only game launches drop a given extension; editor launches keep the name's own
+            // extension.
+            if (this.launchLevelType == MidGame.LAUNCH_TYPE.GAME)
+            {
+                dotIndex = fullLevName.IndexOf('.');
+                if (dotIndex >= 0)
+                {
+                    string nameWithoutExtension = fullLevName.Substring(0, dotIndex);
+                    fullLevName = nameWithoutExtension;
+                }
+            }
+            // A name with a dot at index zero or no dot at all gets an extension added; the save
+            // mode flags choose which one, production taking priority over verbose.
+            if (fullLevName.IndexOf('.') <= 0)
+            {
+                if (this.productionSave)
+                {
+                    fullLevName = string.Concat(fullLevName, ".", PigGameBase.prdFileExt);
+                }
+                else if (this.verboseSave)
+                {
+                    fullLevName = string.Concat(fullLevName, ".", PigGameBase.levelFileExt);
+                }
+                else
+                {
+                    fullLevName = string.Concat(fullLevName, ".", PigGameBase.altFileExt);
+                }
+            }
+            shortLevName = fullLevName;
+            // The short name keeps only the file name with extension; the full name adds the level
+            // folder.
+            fullLevName = Path.Combine(PigGameBase.levelFolderPath, fullLevName);
+        }
+        if (this.verboseLog)
+        {
+            UnityEngine.Debug.Log("StartTestLevelFromFile pre levelFileExists");
+        }
+        // An empty level name loads nothing and the method returns null.
+        if (levName != string.Empty)
+        {
+            if (this.LevelFileExists(fullLevName))
+            {
+                UnityEngine.Debug.Log(string.Concat("StartTestLevelFromFile, allocate newLevelObj: ", levName));
+                newObj = new LevelObj();
+                newObj.LoadContent();
+                if (this.verboseLog)
+                {
+                    UnityEngine.Debug.Log("MidGame::StartTestLevelFromFile after newObj.LoadContent");
+                }
+                loaded = newObj.LoadLevelFromFile(fullLevName, shortLevName, levName);
+                if (this.verboseLog)
+                {
+                    UnityEngine.Debug.Log("MidGame::StartTestLevelFromFile after newObj.LoadLevelFromFile");
+                }
+            }
+            else
+            {
+                string filenameWithoutExtension = EditorButtonLoad.getFileNameWithoutExtension(fullLevName);
+                // If the level-extension file is missing, the same name with the production
+                // extension is tried as a fallback. Other extensions get no fallback.
+                if (EditorButtonLoad.getExtension(fullLevName).Equals(PigGameBase.levelFileExt))
+                {
+                    fullLevName = string.Concat(EditorButtonLoad.getFileNameWithoutExtension(fullLevName), ".", PigGameBase.prdFileExt);
+                    if (this.LevelFileExists(fullLevName))
+                    {
+                        UnityEngine.Debug.Log(string.Concat("StartTestLevelFromFile, allocate newLevelObj: ", levName));
+                        newObj = new LevelObj();
+                        newObj.LoadContent();
+                        if (this.verboseLog)
+                        {
+                            UnityEngine.Debug.Log("MidGame::StartTestLevelFromFile after newObj.LoadContent");
+                        }
+                        loaded = newObj.LoadLevelFromFile(fullLevName, shortLevName, levName);
+                        if (this.verboseLog)
+                        {
+                            UnityEngine.Debug.Log("MidGame::StartTestLevelFromFile after newObj.LoadLevelFromFile");
+                        }
+                    }
+                }
+            }
+        }
+        this.editorLoadActive = false;
+        // Any failed or skipped load returns null, not the passed-in object, so callers lose their
+        // old reference.
+        if (!loaded)
+        {
+            return null;
+        }
+        return newObj;
+    }
+
+    public void EndMovieLevel()
+    {
+        this.ReturnToMap();
+    }
+
+    public bool StartMovieLevel(string levName)
+    {
+        // Any running level is reset and dropped before the movie level loads in its place.
+        if (this.currentLevel != null)
+        {
+            this.currentLevel.Reset();
+            this.currentLevel = null;
+        }
+        if (this.currentLevel != null)
+        {
+            return true;
+        }
+        bool started = false;
+        try
+        {
+            this.currentLevel = this.StartTestLevelFromFile(this.currentLevel, levName, levName);
+        }
+        catch (Exception exception)
+        {
+            this.SaveCrashData(exception);
+        }
+        this.mapActive = MidGame.MAP_STATUS.MOVIE;
+        this.currentLevel.InitObjectsLoadFromString();
+        this.currentLevel.InitObjectsFinishUp();
+        this.currentLevel.FinalLevelPrep();
+        return started;
+    }
+
+    public bool StartMenuLevel(string levName)
+    {
+        this.currentMenuLevelName = levName;
+        // A menu level is built only once; a later call with a menu level already loaded only
+        // restarts menu music and ignores the new name for loading.
+        if (this.currentLevelMenu == null)
+        {
+            bool started = false;
+            try
+            {
+                this.currentLevelMenu = this.StartTestLevelFromFile(this.currentLevelMenu, levName, levName);
+            }
+            catch (Exception exception)
+            {
+                this.SaveCrashData(exception);
+            }
+            this.menuLevelActive = true;
+            this.movieActive = false;
+            // Object init runs on a worker thread; FinishStartMenuLevel clears the loading flags
+            // once needsFinishStartMenuLevel is seen.
+            CalnoLioBase.asyncLoading = true;
+            this.solnoroMesh.isLoading = true;
+            new Thread(new ThreadStart(this.DoStartMenuLevel)).Start();
+            return started;
+        }
+        else
+        {
+            MusicManager.StopLevelMusic();
+            MusicManager.StartMenuMusic();
+            return true;
+        }
+    }
+
+    private void DoStartMenuLevel()
+    {
+        try
+        {
+            this.currentLevelMenu.InitObjectsLoadFromString();
+            this.currentLevelMenu.InitObjectsFinishUp();
+            this.currentLevelMenu.FinalLevelPrep();
+            // Set last, so the finish step runs only after the level is fully prepared.
+            this.needsFinishStartMenuLevel = true;
+        }
+        catch (Exception exception)
+        {
+            this.SaveCrashData(exception);
+        }
+    }
+
+    private void FinishStartMenuLevel()
+    {
+        this.solnoroMesh.isLoading = false;
+        MusicManager.StartMenuMusic();
+        CalnoLioBase.asyncLoading = false;
+        this.needsFinishStartMenuLevel = false;
+    }
+
+    public bool StartTestMapLevelFromFile(string levName)
+    {
+        bool started = false;
+        try
+        {
+            // The old map is reset before the new one is loaded and replaced.
+            if (this.currentMapNew != null)
+            {
+                this.currentMapNew.Reset();
+            }
+            this.currentMapName = levName;
+            this.currentMapNew = this.StartTestLevelFromFile(this.currentMapNew, levName, levName);
+        }
+        catch (Exception exception)
+        {
+            this.SaveCrashData(exception);
+        }
+        return started;
+    }
+
+    public void CheckShowStationTransition(int startWorldType, int endWorldType, int startWorldNameIndex, int endWorldNameIndex)
+    {
+        // The station transition screen is shown only when the world type changes.
+        if (startWorldType != endWorldType)
+        {
+            this.stationTransitionScreen.StartStationTransition(startWorldType, endWorldType, startWorldNameIndex, endWorldNameIndex);
+        }
+    }
+
+    public void StartStorySuperHelper()
+    {
+        this.storySuperHelper = new StorySuperHelper();
+        this.storySuperHelper.LoadContent();
+        this.storySuperHelper.Deleted(false);
+    }
+
+    public void ScreenCaptured(Texture2D screenTex)
+    {
+        GLTexture.SetCollectionTexture(this.screenCapCollection, screenTex);
+        this.screenCapSprite.setTexture(this.screenCapCollection);
+        this.loadingSprite = this.screenCapSprite;
+        // The capture is scaled to fill the game width, e.g. a 960 wide capture in a 1920 wide
+        // game is drawn at scale 2.
+        this.loadingSprite.Scale((float)((float)CalnoLioBase.GameWidth / (float)screenTex.width));
+        this.loadingSprite.pos.set(0f, (float)-this.letterboxYHalf);
+        // Clearing this flag releases loader threads waiting on the capture.
+        this.screenCaptureNeeded = false;
+    }
+
+    private void SetLoadingSpriteToSplash()
+    {
+        this.loadingSprite = this.loadingSplashSprite;
+        this.loadingSprite.pos.set((float)(CalnoLioBase.GameWidth / 2), (float)(CalnoLioBase.GameHeight / 2));
+        this.loadingSprite.pos.add((float)(-this.loadingSprite.getWidth() / 2f), (float)(-this.loadingSprite.getWidth()) / 2f);
+    }
+
+    public void BeginFirstWorldMapFile(LevelObj newLevelObj, MapTouchWorldNode newTrailLevelNode)
+    {
+        this.BeginFirstWorldMapFile(newLevelObj, newTrailLevelNode, null);
+    }
+
+    public void BeginFirstWorldMapFile(LevelObj newLevelObj, MapTouchWorldNode newTrailLevelNode, MidGame.OnFinishBeginningLoad callback)
+    {
+        try
+        {
+            UnityEngine.Debug.Log(string.Concat("BeginFirstWorldMapFile mapActive ", this.mapActive));
+            this.winScreen.ResetOff();
+            this.winScreenMPWrap.ResetOff();
+            this.currentMapNew = newLevelObj;
+            Dictionary<string, object> eventData = new Dictionary<string, object>()
+            {
+                { "level_name", this.currentMapNew.levelFileName }
+            };
+            EventsManager.TriggerGenericEvent(EventName.WORLD_LEVEL_LOADED, eventData);
+            this.onFinishBeginFirstWorld = callback;
+            // Without a callback the whole load runs now on the calling thread. With one, init
+            // runs on a worker and the finish step is left for later.
+            if (callback == null)
+            {
+                this.RunBeginFirstWorld();
+                this.FinishBeginFirstWorld();
+            }
+            else
+            {
+                CalnoLioBase.asyncLoading = true;
+                this.SetLoadingSpriteToSplash();
+                new Thread(new ThreadStart(this.RunBeginFirstWorld)).Start();
+            }
+        }
+        catch (Exception exception)
+        {
+            this.SaveCrashData(exception);
+        }
+    }
+
+    private void RunBeginFirstWorld()
+    {
+        try
+        {
+            // Waits until the screen capture is taken before building the level.
+            while (this.screenCaptureNeeded)
+            {
+                Thread.Sleep(30);
+            }
+            this.solnoroMesh.isLoading = true;
+            this.currentMapNew.InitObjectsLoadFromString();
+            this.currentMapNew.InitObjectsFinishUp();
+            this.currentMapNew.FinalLevelPrep();
+            this.ReturnToMap();
+            this.WorldAddedToProgress();
+            // Progress is saved after the world is added, so the new world is part of the save.
+            this.SaveGameDataIfNeeded();
+            this.needsFinishBeginFirstWorld = true;
+        }
+        catch (Exception exception)
+        {
+            this.SaveCrashData(exception);
+        }
+    }
+
+    private void FinishBeginFirstWorld()
+    {
+        this.solnoroMesh.isLoading = false;
+        this.currentMapNew.MapLevelUnlockUpdate(this.frameTime);
+        this.setCurrentMenu(null);
+        MusicManager.StartWorldMusic();
+        this.needsFinishBeginFirstWorld = false;
+        CalnoLioBase.asyncLoading = false;
+        if (this.onFinishBeginFirstWorld != null)
+        {
+            this.onFinishBeginFirstWorld();
+        }
+    }
+
+    public void PublishCustomLevelToSteamworks(string title, string description, string notes, OnItemUpload callback)
+    {
+        string levelFileName = this.editorMenuMain.currentLevelName;
+        string filenameWithoutExtension = EditorButtonLoad.getFileNameWithoutExtension(levelFileName);
+        // Each level gets its own folder under the level folder, named after the file without
+        // extension, and only that folder is uploaded.
+        string workshopDir = string.Concat("workshop.dir", Path.DirectorySeparatorChar, filenameWithoutExtension);
+        if (!Directory.Exists(Path.Combine(PigGameBase.levelFolderPath, workshopDir)))
+        {
+            Directory.CreateDirectory(Path.Combine(PigGameBase.levelFolderPath, workshopDir));
+        }
+        // The copy overwrites any earlier copy, so republishing sends the current level file.
+        File.Copy(Path.Combine(PigGameBase.levelFolderPath, levelFileName), Path.Combine(PigGameBase.levelFolderPath, string.Concat(workshopDir, Path.DirectorySeparatorChar, levelFileName)), true);
+        // The level counts as multiplayer when more than one player is active before load.
+        PigEatBallGame.CustomLevels.Upload(title, description, notes, Path.Combine(Path.GetFullPath(PigGameBase.levelFolderPath), workshopDir), this.CurrentLevel().ActivePlayerCountPreLoad() > 1, callback);
+    }
+
+    public void BeginFirstLevelFile(LevelObj newLevelObj, string newLevelTitle, MapTouchLevelNode newTrailLevelNode)
+    {
+        try
+        {
+            UnityEngine.Debug.Log(string.Concat("BeginFirstLevelFile ", newLevelTitle, " mapActive ", this.mapActive));
+            bool fromWorldMap = false;
+            // The editor counts as coming from the world map, so MP progress for the world is
+            // fully reset below.
+            if (this.mapActive == MidGame.MAP_STATUS.WORLD || PigGameBase.editorActive)
+            {
+                fromWorldMap = true;
+            }
+            this.frameTime.FullReset();
+            this.menuLevelActive = false;
+            this.LeaveMap();
+            this.setCurrentMenu(null);
+            this.winScreen.ResetOff();
+            this.winScreenMPWrap.ResetOff();
+            this.currentLevelIndex = 0;
+            this.currentTouchLevelNode = newTrailLevelNode;
+            // Statics are reset only when a previous level existed, after it was reset.
+            if (this.currentLevel != null)
+            {
+                this.currentLevel.Reset();
+                LevelObj.ResetStatics();
+            }
+            this.currentLevel = newLevelObj;
+            // An empty title keeps the one set during the file load.
+            if (newLevelTitle != string.Empty)
+            {
+                this.currentLevelTitle = newLevelTitle;
+            }
+            this.currentLevel.InitObjectsLoadFromString();
+            // Game launches keep their campaign; other launches choose it from the level's player
+            // count, and world-map editor tests are always single player.
+            if (this.launchLevelType != MidGame.LAUNCH_TYPE.GAME)
+            {
+                int playerCount = this.currentLevel.ActivePlayerCountPreLoad();
+                if (playerCount > 1 && this.editorTestMultiPlayers && this.launchLevelType != MidGame.LAUNCH_TYPE.EDITOR_WORLD_MAP)
+                {
+                    this.gameCampaign = MidGame.GAME_CAMPAIGN.MULTIPLAYER;
+                }
+                else
+                {
+                    this.gameCampaign = MidGame.GAME_CAMPAIGN.SINGLE_PLAYER;
+                }
+            }
+            // Object setup is split around the campaign choice, so the finish step already sees
+            // the chosen campaign.
+            this.currentLevel.InitObjectsFinishUp();
+            bool editorOnly = false;
+            if (this.EditorOnlyLevel())
+            {
+                editorOnly = true;
+                this.editMenuInGame.resetMenu();
+                this.editMenuInGame.DoStartup();
+            }
+            else
+            {
+                this.startScreen.BeginLevel();
+            }
+            // A pending goal time is used once and then cleared, so it applies only to this level.
+            if (this.gameModeLevelGoalTime > 0)
+            {
+                this.currentLevel.gameMode.setLevelGoalTime(this.gameModeLevelGoalTime);
+                this.gameModeLevelGoalTime = 0;
+            }
+            this.ResetPlayers();
+            this.FinalLevelPrep();
+            if (this.currentTouchLevelNode != null)
+            {
+                for (int i = 0; i < (int)this.currentTouchLevelNode.icons.Length; i++)
+                {
+                    if (this.currentTouchLevelNode.icons[i] != null && !this.currentTouchLevelNode.icons[i].Deleted())
+                    {
+                        this.currentTouchLevelNode.icons[i].pearlWon = false;
+                    }
+                }
+            }
+            for (int j = 0; j < (int)this.playerList.Length; j++)
+            {
+                if (this.playerList[j] != null)
+                {
+                    this.playerList[j].WinCount(0);
+                }
+            }
+            // Coming from a level node, only that node's MP progress is reset, and only in the
+            // multiplayer campaign.
+            if (!fromWorldMap)
+            {
+                if (this.gameCampaign == MidGame.GAME_CAMPAIGN.MULTIPLAYER && this.currentTouchLevelNode != null)
+                {
+                    this.playerProgressAllMP[MenuMPWorldSelect.worldMPIndex].ResetLevel(this.currentTouchLevelNode.lastLevelNodeIndex);
+                }
+            }
+            else
+            {
+                this.playerProgressAllMP[MenuMPWorldSelect.worldMPIndex].Reset();
+            }
+            this.SetFullScreenDark(0f);
+            this.SetCreepyOverlayAlpha(0f);
+            // Editor-only levels start at once; others wait for the start screen.
+            if (editorOnly)
+            {
+                this.LevelStartsNow();
+            }
+        }
+        catch (Exception exception)
+        {
+            this.SaveCrashData(exception);
+        }
+    }
+
+    private void BeginFirstLevel(int newLevelNodeIndex, MapTouchLevelNode newTrailLevelNode)
+    {
+        int divisor = 0;
+        divisor = 1 / divisor;
+    }
+
+    public void ToggleShaders(bool value)
+    {
+        this.shadersOn = value;
+        // The vignette follows the requested state only while its debug switch is on; otherwise it
+        // stays off.
+        if (this.debugvignetteShaderOn)
+        {
+            UnityStandardAssets.ImageEffects.VignetteAndChromaticAberration.staticThis.shaderIsOn = value;
+        }
+        else
+        {
+            UnityStandardAssets.ImageEffects.VignetteAndChromaticAberration.staticThis.shaderIsOn = false;
+        }
+        UnityStandardAssets.ImageEffects.Fisheye.staticThis.shaderIsOn = value;
+    }
+
+    public void SetCustomLevelsMenu()
+    {
+        this.setCurrentMenu(this.startGameMenu.frontMenu.GetFeaturedLevelsMenu().GetLastMenu());
+    }
+
+    public void SetChallengeMenu()
+    {
+        this.setCurrentMenu(this.startGameMenu.frontMenu.GetChallengeMenu());
+    }
+
+    public void SetPlaylistMenu()
+    {
+        this.setCurrentMenu(this.startGameMenu.frontMenu.GetPlaylistMenu());
+    }
+
+    public void SetLastMenu()
+    {
+        this.setCurrentMenu(this.startGameMenu.frontMenu.GetLastMenu());
+    }
+
+    public void SetFrontMenu()
+    {
+        this.SetFullScreenDark(0f);
+        this.SetCreepyOverlayAlpha(0f);
+        this.ToggleShaders(true);
+        this.StopControllerVibration();
+        this.fullscreenAlpha = 0f;
+        this.backAreaYellow.SetTargetAlpha(1f);
+        this.backAreaPink.SetTargetAlpha(0f);
+        this.backAreaRed.SetTargetAlpha(0f);
+        this.startGameMenu.frontMenu.resetMenu();
+        this.setCurrentMenu(this.startGameMenu.frontMenu);
+    }
+
+    public void ExitCurrentSession()
+    {
+        UnityEngine.Debug.Log(string.Concat("ExitCurrentSession editorActive ", PigGameBase.editorActive, " mapActive ", this.mapActive));
+        MidGame.MAP_STATUS previousMapStatus = this.mapActive;
+        this.SetReadyToExitCurrentSession(false);
+        this.SetFullScreenDark(0f);
+        this.SetCreepyOverlayAlpha(0f);
+        this.ToggleShaders(true);
+        this.EndMovieScene();
+        this.StopControllerVibration();
+        this.fullscreenAlpha = 0f;
+        this.ClearAllInsidePlaces();
+        this.editorLoadFullActive = false;
+        EditorMenuToolsSimple.eraserButtonActive = false;
+        // Custom level, challenge and playlist sessions return to the menu level and their own
+        // menu, and skip the map and editor handling below.
+        if (this.launchLevelType == MidGame.LAUNCH_TYPE.CUSTOM_LEVELS || this.launchLevelType == MidGame.LAUNCH_TYPE.CHALLENGE || this.launchLevelType == MidGame.LAUNCH_TYPE.PLAYLIST)
+        {
+            PigGameBase.editorActive = false;
+            if (!this.menuLevelActive && this.CurrentLevel() != null)
+            {
+                this.CurrentLevel().Reset();
+            }
+            for (int j = 0; j < (int)this.editorMenus.Length; j++)
+            {
+                CalnoLioBase.getInputHandler().removeFocus(this.editorMenus[j]);
+            }
+            this.menuLevelActive = true;
+            if (this.menuLevelActive)
+            {
+                this.StartMenuLevel(this.currentMenuLevelName);
+            }
+            // Challenge progress is recorded before the menu choice, so IsFinished below sees the
+            // updated state.
+            if (this.launchLevelType == MidGame.LAUNCH_TYPE.CHALLENGE)
+            {
+                this.startGameMenu.frontMenu.GetChallengeMenu().MakeProgress();
+            }
+            if (this.launchLevelType == MidGame.LAUNCH_TYPE.PLAYLIST)
+            {
+                this.SetPlaylistMenu();
+            }
+            else if (this.launchLevelType == MidGame.LAUNCH_TYPE.CUSTOM_LEVELS || this.startGameMenu.frontMenu.GetChallengeMenu().IsFinished())
+            {
+                this.SetCustomLevelsMenu();
+            }
+            else
+            {
+                this.SetChallengeMenu();
+            }
+            return;
+        }
+        // Leaving the editor keeps the editor camera position and returns to the front menu.
+        if (PigGameBase.editorActive)
+        {
+            PigGameBase.editorActive = false;
+            if (!this.menuLevelActive && this.CurrentLevel() != null)
+            {
+                this.CurrentLevel().Reset();
+            }
+            PigGameBase.camera2D.KeepEditorPos();
+            this.startGameMenu.frontMenu.resetMenu();
+            this.setCurrentMenu(this.startGameMenu.frontMenu);
+            for (int i = 0; i < (int)this.editorMenus.Length; i++)
+            {
+                CalnoLioBase.getInputHandler().removeFocus(this.editorMenus[i]);
+            }
+            this.menuLevelActive = true;
+            if (this.menuLevelActive)
+            {
+                this.StartMenuLevel(this.currentMenuLevelName);
+            }
+            return;
+        }
+        if (!this.menuLevelActive && this.CurrentLevel() != null)
+        {
+            this.CurrentLevel().Reset();
+        }
+        // Leaving a level on the world map returns to the map; a multiplayer game goes back to its
+        // MP world map when one was loaded, else to the last menu.
+        if (this.mapActive == MidGame.MAP_STATUS.WORLD)
+        {
+            this.fxSparkLists.DeleteAll();
+            this.ReturnToMap();
+            this.mapPlayerNew.pigHead.InitFX();
+            if (this.gameCampaign == MidGame.GAME_CAMPAIGN.MULTIPLAYER && this.launchLevelType == MidGame.LAUNCH_TYPE.GAME)
+            {
+                if (string.IsNullOrEmpty(this.currentMPWorldLevelName))
+                {
+                    this.SetLastMenu();
+                    this.menuLevelActive = true;
+                    if (this.menuLevelActive)
+                    {
+                        this.StartMenuLevel(this.currentMenuLevelName);
+                    }
+                }
+                else
+                {
+                    this.LoadMPWorldmap(this.currentMPWorldLevelName, this.currentMapMPIndex);
+                    this.setCurrentMenu(this.startGameMenu.frontMenu.GetMPMenu());
+                }
+            }
+        }
+        else
+        {
+            this.LeaveMap();
+            this.setCurrentMenu(this.startGameMenu.frontMenu);
+            this.menuLevelActive = true;
+            if (this.menuLevelActive)
+            {
+                this.StartMenuLevel(this.currentMenuLevelName);
+            }
+        }
+        if (this.currentLevel != null)
+        {
+            this.currentLevel.Reset();
+            this.currentLevel = null;
+        }
+        this.startScreen.ResetOff();
+        this.winScreen.ResetOff();
+        this.winScreenMPWrap.ResetOff();
+        this.backAreaYellow.SetTargetAlpha(1f);
+        this.backAreaPink.SetTargetAlpha(0f);
+        this.backAreaRed.SetTargetAlpha(0f);
+        // Editor launches return to the editor after the session ends and are set back to game
+        // launch type. A world-map editor launch does so only when it did not start on the world
+        // map.
+        if (this.launchLevelType == MidGame.LAUNCH_TYPE.EDITOR_ACTION)
+        {
+            this.launchLevelType = MidGame.LAUNCH_TYPE.GAME;
+            this.StartEditor();
+        }
+        else if (this.launchLevelType == MidGame.LAUNCH_TYPE.EDITOR_WORLD_MAP && previousMapStatus != MidGame.MAP_STATUS.WORLD)
+        {
+            this.launchLevelType = MidGame.LAUNCH_TYPE.GAME;
+            this.StartEditor();
+        }
+        UnityEngine.Debug.Log(string.Concat(new object[] { "ExitCurrentSession END editorActive ", PigGameBase.editorActive, " mapActive ", this.mapActive, " currentMenu ", this.currentMenu }));
+        // Music is chosen from the final state: world music when on the world map with no menu,
+        // menu music when any map has a menu open.
+        if (this.mapActive == MidGame.MAP_STATUS.WORLD && this.currentMenu == null)
+        {
+            MusicManager.StartWorldMusic();
+        }
+        if (this.mapActive == MidGame.MAP_STATUS.WORLD_MP && this.currentMenu != null)
+        {
+            MusicManager.StartMenuMusic();
+            return;
+        }
+        if (this.mapActive == MidGame.MAP_STATUS.WORLD && this.currentMenu != null)
+        {
+            MusicManager.StartMenuMusic();
+        }
+    }
+
+    public void EditorMenuUpdate()
+    {
+        try
+        {
+            this.backAreaYellow.Update(this.frameTime);
+            this.backAreaPink.Update(this.frameTime);
+            this.backAreaRed.Update(this.frameTime);
+            // The simple editor menu takes over updates only while it is active with a sub menu;
+            // otherwise every editor menu updates.
+            if (this.editorMenuMainSimple == null || !this.editorMenuMainSimple.MenuActive() || this.editorMenuMainSimple.getCurrentSubMenu() == null)
+            {
+                for (int i = 0; i < (int)this.editorMenus.Length; i++)
+                {
+                    if (this.editorMenus[i] != null)
+                    {
+                        this.editorMenus[i].Update(this.frameTime);
+                    }
+                }
+            }
+            else
+            {
+                this.editorMenuMainSimple.Update(this.frameTime);
+            }
+            this.fxMenuLists.Update(this.menuFrameTime);
+        }
+        catch (Exception exception)
+        {
+            this.SaveCrashData(exception);
+        }
+    }
+}

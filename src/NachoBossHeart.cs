@@ -1,0 +1,260 @@
+using UnityEngine;
+
+public sealed class NachoBossHeart : PillBugBase
+{
+	private static SpriteSheet spriteSheet;
+	private static SpriteAnimShared[] spriteAnimShared;
+	private const int ANIMS_MIDDLE = 0;
+	private const int ANIMS_LEFT = 1;
+	private const int ANIMS_RIGHT = 2;
+	private const int ANIMS_MAX = 3;
+	private SpriteAnim leftAnim;
+	private SpriteAnim middleAnim;
+	private SpriteAnim rightAnim;
+	private static float defaultScale = 3.2f;
+	private static float hurtScale = 3.4f;
+	private static float hurtTime = 2000f;
+	private static float dyingTime = 1300f;
+	public NachoBoss ownerBoss;
+	public float playSpeed = 1f;
+	private Vec2[] attachOffsets = new Vec2[3]
+	{
+		new Vec2(30f, 10f),
+		new Vec2(10f, -30f),
+		new Vec2(-35f, 10f)
+	};
+	protected DelayTimer shakeTimer = new DelayTimer(30f);
+	protected DelayTimer explosionTimer = new DelayTimer(300f);
+	protected Vec2 shakePos = new Vec2(0f);
+	protected static float shakeDist = 30f;
+	protected static int healthMax = 2;
+	private int health = 2;
+	public Vec2 bossOffset = new Vec2(0f);
+
+	public NachoBossHeart()
+	{
+		anims = new SpriteAnim[3];
+		spriteAnimShared = new SpriteAnimShared[3];
+		classType = 845;
+		ownerBoss = null;
+		cellWidth = 32;
+		cellHeight = 32;
+		hitWidthHalf = 80f;
+		hitHeightHalf = 80f;
+		hitWidthSquared = hitWidthHalf * hitWidthHalf;
+		damageOnTouch = false;
+		worldType = 5;
+	}
+
+	public void SetBossOffset(float newX, float newY)
+	{
+		bossOffset.x = newX;
+		bossOffset.y = newY;
+	}
+
+	public static void StaticLoad()
+	{
+		if (spriteSheet == null)
+		{
+			spriteSheet = new SpriteSheet("data/levelobjs.png");
+		}
+	}
+
+	public override void SetState(int newState)
+	{
+		base.SetState(newState);
+		SetColor(1f, 1f, 1f, 1f);
+		switch (currentState)
+		{
+		case 214:
+			SetColor(1f, 0.2f, 1f, 1f);
+			break;
+		case 243:
+			SetColor(1f, 0.2f, 1f, 1f);
+			explosionTimer.readyUp();
+			break;
+		}
+	}
+
+	public override void LoadContent()
+	{
+		cellWidth = 64;
+		cellHeight = 64;
+		int framesInFile = 1;
+		int num = 0;
+		anims[num] = new SpriteAnim(spriteAnimShared[num], num, true, spriteSheet, cellWidth, cellHeight, 0, new Point(1152, 1184), framesInFile, animTimePerFrame);
+		cellWidth = 48;
+		cellHeight = 64;
+		num = 1;
+		anims[num] = new SpriteAnim(spriteAnimShared[num], num, true, spriteSheet, cellWidth, cellHeight, 0, new Point(1216, 1184), framesInFile, animTimePerFrame);
+		cellWidth = 48;
+		cellHeight = 64;
+		num = 2;
+		anims[num] = new SpriteAnim(spriteAnimShared[num], num, true, spriteSheet, cellWidth, cellHeight, 0, new Point(1264, 1184), framesInFile, animTimePerFrame);
+		leftAnim = PlayAnimExternal(1, playSpeed);
+		middleAnim = PlayAnimExternal(0, playSpeed);
+		rightAnim = PlayAnimExternal(2, playSpeed);
+		pos.x = 600f;
+		pos.y = 600f;
+		Scale(defaultScale);
+		origin.set(0.5f, 0.5f);
+	}
+
+	public static NachoBossHeart LaunchObj(NachoBoss newBoss)
+	{
+		NachoBossHeart nachoBossHeart = new NachoBossHeart();
+		nachoBossHeart.LoadContent();
+		if (MidGame.CurrentLevel().GetNewPillBugObj(nachoBossHeart) >= 0)
+		{
+			nachoBossHeart.Launch(newBoss);
+			return nachoBossHeart;
+		}
+		nachoBossHeart.SetDeleted();
+		return null;
+	}
+
+	public void Launch(NachoBoss newBoss)
+	{
+		Spawn();
+		CollOn(true);
+		health = healthMax;
+		ownerBoss = newBoss;
+		SetState(0);
+		SetForceDrawAlways();
+	}
+
+	public override void BarfedOn(Vec2 hitNormal, Vec2 hitPos, PigGameObj barfingObj, Player playerBarfer)
+	{
+	}
+
+	public override void SetDeleted()
+	{
+		ownerBoss = null;
+		base.SetDeleted();
+		SetState(251);
+	}
+
+	public override bool DamageHit(DamageInfo damageInfo)
+	{
+		bool result = false;
+		if (damageInfo.instigator != null && (damageInfo.instigator.classType == 813 || damageInfo.instigator.classType == 809 || damageInfo.damageType == 32 || damageInfo.damageType == 2048 || damageInfo.damageType == 128))
+		{
+			if (ownerBoss.chead.CanTakeDamage() && currentState != 214 && currentState != 243)
+			{
+				health--;
+				if (health > 0)
+				{
+					SetState(214);
+					PigGameObj.PlaySound(446, 1f);
+					MidGame.staticMidGame.SetWaitFrames(MidGame.bossDamageWaitFrames);
+					ownerBoss.TakeDamage();
+				}
+				else
+				{
+					SetState(243);
+					PigGameObj.PlaySound(446, 1f);
+					MidGame.staticMidGame.SetWaitFrames(MidGame.bossDamageWaitFrames);
+					ownerBoss.TakeDamage();
+				}
+			}
+			result = true;
+		}
+		return result;
+	}
+
+	public override void Update(FrameTime frameTime)
+	{
+		float num = frameTime.GetStep() * lm;
+		currentStateTime += num;
+		if (MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == 21)
+		{
+			Scale(defaultScale);
+			kh.set(pos);
+			if (ownerBoss != null)
+			{
+				scrapVec1.set(bossOffset.x, bossOffset.y);
+				scrapVec1.multiply(ownerBoss.scale);
+				scrapVec1.add(ownerBoss.pos);
+				pos.set(scrapVec1);
+			}
+			switch (currentState)
+			{
+			case 214:
+				Scale(hurtScale);
+				shakeTimer.update(num);
+				if (shakeTimer.isReady())
+				{
+					float num2 = 1f - currentStateTime / hurtTime;
+					shakeTimer.reset();
+					MathHelp.RandVector2(shakePos, CalnoLioBase.Rand, num2 * shakeDist);
+				}
+				if (currentStateTime > hurtTime)
+				{
+					SetState(0);
+					ownerBoss.TakeDamageOverSmall();
+				}
+				break;
+			case 243:
+				Scale(hurtScale);
+				explosionTimer.update(num);
+				if (explosionTimer.isReady())
+				{
+					explosionTimer.reset();
+					MathHelp.RandVector2(shakePos, CalnoLioBase.Rand, shakeDist);
+					ExplosionBig.LaunchObj(this, pos);
+					PigGameBase.camera2D.CameraShake(250f, 20f);
+					PlaySoundRand(453, 2, 1f);
+				}
+				if (currentStateTime > dyingTime)
+				{
+					ownerBoss.TakeDamageOver();
+					SetDeleted();
+					return;
+				}
+				break;
+			}
+			collRect.FindCollRect(pos.x, pos.y, hitWidthHalf, hitHeightHalf);
+			UpdateCollExtentsNoAngle();
+		}
+		base.Update(frameTime);
+	}
+
+	public override void Draw()
+	{
+		if (!drawComplete)
+		{
+			int num = 0;
+			float num2 = 0.006f;
+			float num3 = 0.2f;
+			float num4 = num3 * Mathf.Sin(num2 * currentStateTime);
+			scrapDrawVec2.set(scale.x + num4, scale.x - num4);
+			scrapDrawVec1.set(attachOffsets[num]);
+			scrapDrawVec1.add(pos);
+			if (!MidGame.staticMidGame.frameTime.Paused())
+			{
+				scrapDrawVec1.add(shakePos);
+			}
+			rightAnim.Draw(scrapDrawVec1, angle, origin, scrapDrawVec2, color);
+			num++;
+			num4 = num3 * Mathf.Sin(num2 * currentStateTime + 500f);
+			scrapDrawVec2.set(scale.x + num4, scale.x - num4);
+			scrapDrawVec1.set(attachOffsets[num]);
+			scrapDrawVec1.add(pos);
+			if (!MidGame.staticMidGame.frameTime.Paused())
+			{
+				scrapDrawVec1.add(shakePos);
+			}
+			middleAnim.Draw(scrapDrawVec1, angle, origin, scrapDrawVec2, color);
+			num++;
+			num4 = num3 * Mathf.Sin(num2 * currentStateTime + 100f);
+			scrapDrawVec2.set(scale.x + num4, scale.x - num4);
+			scrapDrawVec1.set(attachOffsets[num]);
+			scrapDrawVec1.add(pos);
+			if (!MidGame.staticMidGame.frameTime.Paused())
+			{
+				scrapDrawVec1.add(shakePos);
+			}
+			leftAnim.Draw(scrapDrawVec1, angle, origin, scrapDrawVec2, color);
+		}
+	}
+}

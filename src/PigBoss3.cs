@@ -1,0 +1,178 @@
+using System.IO;
+
+/// <summary>
+/// Calls its head for eyeball shooting
+/// </summary>
+public sealed class PigBoss3 : PigBossSubManager
+{
+	/// <summary>
+	/// The third boss stage, with pools of 6. Its head fires larger super bursts and does not track
+	/// the player.
+	/// </summary>
+	public const int objMax = 6;
+	private static PigBoss3 [] objList = null;
+	private static PigBoss3 [] objListGame = null;
+	private static PigBoss3 [] objListEditor = null;
+
+	private const int THIS_STAGE = 2;
+
+	public PigBoss3()
+	{
+
+	}
+
+	public override void Spawn()
+	{
+		base.Spawn();
+		
+		eyeballShootMax = 6;
+	}
+	
+	/// <summary>
+	/// Builds both pools once. Each call frees every entry, and objList is left on the editor pool.
+	/// </summary>
+	public static void StaticLoad()
+	{
+		if (objListGame == null)
+		{
+			objListGame = new PigBoss3[objMax];
+			for (int i = 0; i < objListGame.Length; i++)
+			{
+				objListGame[i] = new PigBoss3();
+				objListGame[i].LoadContent();
+			}
+			objListEditor = new PigBoss3[objMax];
+			for (int i = 0; i < objListEditor.Length; i++)
+			{
+				objListEditor[i] = new PigBoss3();
+				objListEditor[i].LoadContent();
+			}
+		}
+
+		objList = objListGame;
+		for (int i = 0; i < objList.Length; i++)
+		{
+			objList[i].SetDeleted();
+		}
+		
+		objList = objListEditor;
+		for (int i = 0; i < objList.Length; i++)
+		{
+			objList[i].SetDeleted();
+		}
+	}
+	
+	/// <summary>
+	/// Uses the editor or game pool and launches the first free entry the level accepts. Returns
+	/// null when the pool is full.
+	/// </summary>
+	public static PigBoss3 LaunchObj(Vec2 newSpawnPos)
+	{
+		if (PigGameBase.editorActive)
+		{
+			objList = objListEditor;
+		}
+		else
+		{
+			objList = objListGame;
+		}
+		
+		for (int i = 0; i < objList.Length; i++)
+		{
+			if (objList[i].Deleted() && MidGame.CurrentLevel().GetNewPillBugObj(objList[i]) >= 0)
+			{
+				//found an empty spot
+				objList[i].Launch(newSpawnPos);
+				return objList[i];
+			}
+		}
+		
+		return null;
+	}
+	
+	/// <summary>
+	/// Always uses the game pool. The data is read first because Launch uses the loaded pos.
+	/// </summary>
+	public static PigBoss3 LaunchObj(System.IO.StringReader scanner, bool verbose)
+	{
+		objList = objListGame;
+		
+		for (int i = 0; i < objList.Length; i++)
+		{
+			if (objList[i].Deleted() && MidGame.CurrentLevel().GetNewPillBugObj(objList[i]) >= 0)
+			{
+				//found an empty spot
+				objList[i].LoadLevelData(scanner, verbose);
+
+				objList[i].Launch(objList[i].pos);
+
+				return objList[i];
+			}
+		}
+		
+		return null;
+	}
+	
+	public void Launch(Vec2 newPos)
+	{
+		specialAttribute = 20;
+
+		Spawn();
+		
+		myStage = THIS_STAGE;
+		
+		pos.set(newPos);
+		startPos.set(pos);
+
+		lastDirection = 0;
+		health        = 12;
+		subHealth     = 4;
+
+		SetState(229);
+		MidGame.CurrentPlayer().StartCameraWait();
+		// Records the camera position at the same moment the camera wait begins, for
+		// STATE_CAMERA_START to start from.
+		cameraStartPos.set(PigGameBase.camera2D.pos);
+		CollOn(false);
+		vel.set(0);
+		SetForceDrawAlways();
+	}
+
+	public override void NextStage()
+	{
+		// Hands control to manager state 4.
+		pBManager.SetState(4);
+	}
+	
+	public override void SetDeleted()
+	{
+		base.SetDeleted();
+	}
+
+	public override void Update(FrameTime frameTime)
+	{
+		base.Update(frameTime);
+		
+		float step = frameTime.GetStep() * lm;
+
+		if (PigGameBase.staticGame.LevelGameplayRunning())
+		{
+			switch (currentState)
+			{
+				// A one-time head setup before moving to the camera start state. It runs only
+				// while gameplay is running.
+				case 229:
+					myHead.alternateShooting    = false;
+					myHead.eyeballShootTimerSub.Delay(500);
+					myHead.eyeballShootSubMax   = 4;
+					myHead.superShotCountMax    = 24;
+					myHead.regularShotCountDoSuper  = 2;
+					myHead.canTrackPlayer       = false;
+					myHead.doPlayerTrackLasers  = false;
+					
+					SetState(STATE_CAMERA_START);
+					break;
+			}
+		}
+	}
+}

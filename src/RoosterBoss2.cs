@@ -1,0 +1,177 @@
+using System.IO;
+using UnityEngine;
+
+/// <summary>
+/// Second boss stage: up to six pooled instances, four eyeball shots, and a camera move before it
+/// fights.
+/// </summary>
+public sealed class RoosterBoss2 : RoosterBossStageManager
+{
+	private const int THIS_STAGE = 1;
+
+	public const int objMax = 6;
+
+	private static RoosterBoss2[] objList;
+
+	private static RoosterBoss2[] objListGame;
+
+	private static RoosterBoss2[] objListEditor;
+
+	public RoosterBoss2()
+	{
+	}
+
+	public override void Spawn()
+	{
+		base.Spawn();
+		this.eyeballShootMax = 4;
+	}
+
+	/// <summary>
+	/// Builds both pools once, then on every call marks all instances deleted; objList ends
+	/// pointing at the editor pool.
+	/// </summary>
+	public static void StaticLoad()
+	{
+		int num = 0;
+		if (RoosterBoss2.objListGame == null)
+		{
+			RoosterBoss2.objListGame = new RoosterBoss2[6];
+			num = 0;
+			while (num < RoosterBoss2.objListGame.Length)
+			{
+				RoosterBoss2.objListGame[num] = new RoosterBoss2();
+				RoosterBoss2.objListGame[num].LoadContent();
+				num++;
+			}
+			RoosterBoss2.objListEditor = new RoosterBoss2[6];
+			num = 0;
+			while (num < RoosterBoss2.objListEditor.Length)
+			{
+				RoosterBoss2.objListEditor[num] = new RoosterBoss2();
+				RoosterBoss2.objListEditor[num].LoadContent();
+				num++;
+			}
+		}
+		RoosterBoss2.objList = RoosterBoss2.objListGame;
+	  	int num2 = 0;
+	  	while (num2 < RoosterBoss2.objList.Length)
+	  	{
+	  		RoosterBoss2.objList[num2].SetDeleted();
+	  		num2++;
+	  	}
+	  	RoosterBoss2.objList = RoosterBoss2.objListEditor;
+	  	int num3 = 0;
+	  	while (num3 < RoosterBoss2.objList.Length)
+	  	{
+	  		RoosterBoss2.objList[num3].SetDeleted();
+	  		num3++;
+	  	}
+	}
+
+	/// <summary>
+	/// Uses the editor pool while the editor is active; returns null if no free instance is
+	/// accepted by the current level.
+	/// </summary>
+	public static RoosterBoss2 LaunchObj(Vec2 newSpawnPos)
+	{
+		int num = 0;
+		if (PigGameBase.editorActive)
+		{
+			RoosterBoss2.objList = RoosterBoss2.objListEditor;
+		}
+		else
+		{
+			RoosterBoss2.objList = RoosterBoss2.objListGame;
+		}
+		num = 0;
+		while (num < RoosterBoss2.objList.Length)
+		{
+			if (RoosterBoss2.objList[num].Deleted() && MidGame.CurrentLevel().GetNewPillBugObj(RoosterBoss2.objList[num]) >= 0)
+			{
+				RoosterBoss2.objList[num].Launch(newSpawnPos);
+				return RoosterBoss2.objList[num];
+			}
+			num++;
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// Loading from a level file always uses the game pool and launches at the position read from
+	/// the file.
+	/// </summary>
+	public static RoosterBoss2 LaunchObj(StringReader scanner, bool verbose)
+	{
+		int num = 0;
+		RoosterBoss2.objList = RoosterBoss2.objListGame;
+		num = 0;
+		while (num < RoosterBoss2.objList.Length)
+		{
+			if (RoosterBoss2.objList[num].Deleted() && MidGame.CurrentLevel().GetNewPillBugObj(RoosterBoss2.objList[num]) >= 0)
+			{
+				RoosterBoss2.objList[num].LoadLevelData(scanner, verbose);
+				RoosterBoss2.objList[num].Launch(RoosterBoss2.objList[num].pos);
+				return RoosterBoss2.objList[num];
+			}
+			num++;
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// Spawn runs first so the stage's shot maximum is in place before the remaining fields are
+	/// set.
+	/// </summary>
+	public void Launch(Vec2 newPos)
+	{
+		this.specialAttribute = 20;
+		this.Spawn();
+		this.attackStage = 1;
+		this.pos.set(newPos);
+		this.startPos.set(this.pos);
+		this.lastDirection = 0;
+		this.SetState(229);
+		// The camera position is captured at launch so the camera-start state can move away from
+		// it and back.
+		MidGame.CurrentPlayer().StartCameraWait();
+		this.cameraStartPos.set(PigGameBase.camera2D.pos);
+		this.CollOn(false);
+		this.vel.set(0f);
+		this.SetForceDrawAlways();
+	}
+
+	/// <summary>
+	/// Hands control to the next stage through the manager's state 3.
+	/// </summary>
+	public override void NextStage()
+	{
+		pBManager.SetState(3);
+	}
+
+	public override void SetDeleted()
+	{
+		base.SetDeleted();
+	}
+
+	public override void Update(FrameTime frameTime)
+	{
+		base.Update(frameTime);
+		float num = frameTime.GetStep() * lm;
+		// Runs the setup once: the state leaves 229 at the end of the block, and a paused level
+		// keeps waiting in 229.
+		if (PigGameBase.staticGame.LevelGameplayRunning() && this.currentState == 229)
+		{
+			this.myHead.alternateShooting = false;
+			this.myHead.eyeballShootSubMax = 4;
+			// Unlike stage one, shots do not alternate and a super shot comes every three regular
+			// shots, with a shorter sub-timer delay.
+			this.myHead.regularShotCountDoSuper = 3;
+			this.myHead.superShotCountMax = 12;
+			this.myHead.eyeballShootTimerSub.Delay(500f);
+			this.myHead.canTrackPlayer = true;
+			this.myHead.doPlayerTrackLasers = true;
+			this.SetState(RoosterBossStageManager.STATE_CAMERA_START);
+		}
+	}
+}
