@@ -133,6 +133,12 @@ public class BallObj : AnimSpriteObj
 	protected bool jumpBlockedAgain = false;
 	protected bool jumpTargetValid = false; //is the jump going towards a specific goal (make sure velocity and speed match up
 	protected bool jumpBySushiGrass;
+	//the same jump fields under the names the ball subclasses use
+	protected float kl { get { return jumpPosZ; } set { jumpPosZ = value; } }
+	protected float kj { get { return jumpSpeedZ; } set { jumpSpeedZ = value; } }
+	protected float kk { get { return jumpAccZ; } set { jumpAccZ = value; } }
+	protected bool km { get { return jumpBlockedAgain; } set { jumpBlockedAgain = value; } }
+	protected Vec2 kh { get { return oldPos; } }
 	protected float angleTarget;
 	private PigGameObj lastHitObj;
 	private int lastHitFrame;
@@ -2378,4 +2384,10 @@ public class BallObj : AnimSpriteObj
 	protected static float jumpAccZKnockedUp = -0.0005f;
 	
 	private static float ballHitMod = 1f;
+}
+
+//sizes shared by the level grid
+public static class Defines
+{
+	public const float TILEWIDTH = 64f;
 }

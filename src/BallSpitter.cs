@@ -137,7 +137,7 @@ public sealed class BallSpitter : AnimSpriteObj
 				float dirX = ((scale.x > 0f) ? hitWidthHalf : (0f - hitWidthHalf));
 				float shootSideDir = ((scale.x > 0f) ? 1f : (-1f));
 				// Vertical direction is random in -0.3..0 before LaunchObj uses it.
-				TennisBall tennisBall = TennisBall.LaunchObj(pos.x + dirX, pos.y, 0f, shootSideDir, -0.3f + (float)CalnoLioBase.Rand.NextDouble() * 0.3f, hasStolenObject: true, 0, this);
+				TennisBall tennisBall = TennisBall.LaunchObj(pos.x + dirX, pos.y, 0f, shootSideDir, -0.3f + (float)CalnoLioBase.Rand.NextDouble() * 0.3f, spit: true, 0, this);
 				if (tennisBall != null)
 				{
 					tennisBall.SetSafeSpawnPos(tennisBall.pos);
@@ -259,7 +259,7 @@ public sealed class BallSpitter : AnimSpriteObj
 		}
 		collRect.FindCollRect(pos.x, pos.y, hitWidthHalf, hitHeightHalf);
 		UpdateCollExtents();
-		CollOn(on: false);
+		CollOn(newCollOn: false);
 	}
 
 	/// <summary>

@@ -95,7 +95,7 @@ public sealed class BarfBlob : BallObj
 		// Resets shared per-state settings before entering a state; the spit state then lowers
 		// suction.
 		suctionBallMag = 1f;
-		CollOn(on: true);
+		CollOn(newCollOn: true);
 		lastSpitterObj = null;
 		base.SetState(newState);
 		if (specialAttribute == 0)
@@ -233,7 +233,7 @@ public sealed class BarfBlob : BallObj
 		stuckInsideSameCount = 0;
 		hadPlayerCollision = false;
 		totalLifetime = 0f;
-		CollOn(on: true);
+		CollOn(newCollOn: true);
 		// A zero direction cannot be normalized, so the blob spawns at rest in idle.
 		if (newDirX == 0f && newDirY == 0f)
 		{
@@ -482,7 +482,7 @@ public sealed class BarfBlob : BallObj
 			if (lastSpitterObj != null && currentStateTime > lastSpitterTime)
 			{
 				lastSpitterObj = null;
-				CollOn(on: true);
+				CollOn(newCollOn: true);
 			}
 			if (currentStateTime > spitFlyFastTime)
 			{

@@ -314,7 +314,7 @@ public sealed class BowlingBall : BallGrabObj
             else if (otherBallObj.specialAttribute == 14)
             {
                 DartBall dartBall = (DartBall)otherBallObj;
-                dartBall.OutsideHitTest(this, useSwitches: true);
+                dartBall.OutsideHitTest(this, doDamage: true);
             }
         }
         else
@@ -438,7 +438,7 @@ public sealed class BowlingBall : BallGrabObj
             PigGameObj.lineStartPos.set(kh);
             PigGameObj.lineEndPos.set(pos.x + forwardVec.x, pos.y + forwardVec.y);
             PigGameBase.debugDraw.DrawLine(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 0.5f, 0.5f, 1f);
-            if (MidGame.CurrentLevel().BallLineHitWallObjs(this, PigGameObj.lineStartPos, PigGameObj.lineEndPos, useIgnoreList: true))
+            if (MidGame.CurrentLevel().BallLineHitWallObjs(this, PigGameObj.lineStartPos, PigGameObj.lineEndPos, testBump: true))
             {
                 collCount++;
                 if (CollHelp.finalCollHit.startInside)
@@ -459,7 +459,7 @@ public sealed class BowlingBall : BallGrabObj
             PigGameObj.lineStartPos.set(kh);
             PigGameObj.lineEndPos.set(pos.x + PigGameObj.scrapVec1.x, pos.y + PigGameObj.scrapVec1.y);
             PigGameBase.debugDraw.DrawLine(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 0.5f, 0.5f, 1f);
-            if (MidGame.CurrentLevel().BallLineHitWallObjs(this, PigGameObj.lineStartPos, PigGameObj.lineEndPos, useIgnoreList: true))
+            if (MidGame.CurrentLevel().BallLineHitWallObjs(this, PigGameObj.lineStartPos, PigGameObj.lineEndPos, testBump: true))
             {
                 collCount++;
                 if (CollHelp.finalCollHit.startInside)
@@ -477,7 +477,7 @@ public sealed class BowlingBall : BallGrabObj
             PigGameObj.lineStartPos.set(kh);
             PigGameObj.lineEndPos.set(pos.x + PigGameObj.scrapVec1.x, pos.y + PigGameObj.scrapVec1.y);
             PigGameBase.debugDraw.DrawLine(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 0.5f, 0.5f, 1f);
-            if (MidGame.CurrentLevel().BallLineHitWallObjs(this, PigGameObj.lineStartPos, PigGameObj.lineEndPos, useIgnoreList: true))
+            if (MidGame.CurrentLevel().BallLineHitWallObjs(this, PigGameObj.lineStartPos, PigGameObj.lineEndPos, testBump: true))
             {
                 collCount++;
                 if (CollHelp.finalCollHit.startInside)

@@ -1,6 +1,4 @@
-using Boomlagoon.JSON;
 using UnityEngine;
-using ArabicSupport;
 using Rewired;
 
 

@@ -401,7 +401,7 @@ public sealed class BubbleGumBall : BallGrabObj
         if(spit)
         {
             //from a spit, it goes fast:
-            this.vel.multiply(BubbleGumBall.spitSpeed);
+            this.vel.multiply(this.spitSpeed);
             this.SetState(STATE_SPIT);
         }
         else if ((newDirX == 0) && (newDirY == 0))
@@ -413,7 +413,7 @@ public sealed class BubbleGumBall : BallGrabObj
         else
         {
             //else it goes at normal gum ball speed:
-            this.vel.multiply(BubbleGumBall.flySpeed);
+            this.vel.multiply(this.flySpeed);
             this.SetState(STATE_IDLE);
         }
 
@@ -826,7 +826,7 @@ public sealed class BubbleGumBall : BallGrabObj
                 break;
 
             case STATE_IDLE:
-                if (this.currSpeed > BubbleGumBall.flySpeed) //decelerate after spit into normal speed
+                if (this.currSpeed > this.flySpeed) //decelerate after spit into normal speed
                 {
                     this.currSpeed = MathHelp.Decel(this.currSpeed, reduceAmt, decelMag);
                     

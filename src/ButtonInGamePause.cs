@@ -1,5 +1,4 @@
 using Rewired;           //External Input Library
-using ArabicSupport;     //Arabic Letter Library
 using UnityEngine;       //Game Functionality, used in GLTexture class
 
     /// <summary>

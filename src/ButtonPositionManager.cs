@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.Collections.Generic;
-using GameProgress;
 
 //simple class to allow easier movement of a set of buttons
 public sealed class ButtonPositionManager : ButtonBase

@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using Rewired;           //External Input Library
-using ArabicSupport;     //Arabic Letter Library
 using UnityEngine;       //Game Functionality, used in GLTexture class
 
 /// <summary>

@@ -1,5 +1,4 @@
 using UnityEngine;
-using GameProgress;
 
 /// <summary>
 /// Button drawn as a sprite box centred on drawPos and selected by touch. Its hotspot can be padded

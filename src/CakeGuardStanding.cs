@@ -551,4 +551,9 @@ public sealed class CakeGuardStanding : MapTouchObj
 	private static int collSizeExit = 300;
 	private static float defaultScale = 1.5f;
 	public float playSpeed = 1.0f / 24.0f;
+	public static new PigGameButton la;
+	protected override PigGameButton TalkButton()
+	{
+		return CakeGuardStanding.la;
+	}
 }

@@ -263,7 +263,7 @@ public class CatScorpBase : PillBugBase {
 		}
 	}
 
-	public virtual void PlayAnimSegment(int newIndex, float playS) {
+	public virtual void PlayAnimSegment(int newIndex, float playS = 1f) {
 	}
 
 	public override void Draw() {

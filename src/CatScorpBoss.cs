@@ -1,5 +1,4 @@
 using System.IO;
-using Snake2d;
 using Rewired;
 using UnityEngine;
 
@@ -204,7 +203,7 @@ public sealed class CatScorpBoss : CatScorpBase
 		UpdateCollExtents();
 		stuckInsideSameCount = 0;
 		hadPlayerCollision = false;
-		CollOn(newOn: false);
+		CollOn(newCollOn: false);
 		vel.set(0f);
 		// State 229 defers segment creation to the first Update, when the level is running rather
 		// than still loading.
@@ -263,7 +262,7 @@ public sealed class CatScorpBoss : CatScorpBase
 			{
 			case 0:
 				pos.set(bodySegments[0].pos);
-				CollOn(newOn: false);
+				CollOn(newCollOn: false);
 				break;
 			case 229:
 			{
@@ -325,7 +324,7 @@ public sealed class CatScorpBoss : CatScorpBase
 					CatScorpBodyAttack catScorpBodyAttack = CatScorpBodyAttack.LaunchObj(pos);
 					bodySegments[num5 + k] = catScorpBodyAttack;
 					bodySegments[num5 + k].SetTail(k + 2);
-					catScorpBodyAttack.SetCanAttack(newBool: false);
+					catScorpBodyAttack.SetCanAttack(canAttackSet: false);
 					// Attack parts copy the length and position of the two entries just before
 					// them (the last two tail slots), so each one overlaps the tail piece it
 					// belongs to.

@@ -1,5 +1,4 @@
 using System.IO;
-using Snake2d;
 using Rewired;
 using UnityEngine;
 
@@ -440,7 +439,7 @@ public sealed class CatScorpHead : CatScorpBase
 		stuckInsideSameCount = 0;
 		hadPlayerCollision = false;
 		wingsMovingDown = true;
-		CollOn(newOn: true);
+		CollOn(newCollOn: true);
 		vel.set(0f);
 		SetState(229);
 		SetFaceState(0);
@@ -698,13 +697,13 @@ public sealed class CatScorpHead : CatScorpBase
 			{
 				PigGameBase.debugDraw.DrawCircle(pos, hitWidthHalf, 1f, 1f, 0f);
 			}
-			DrawAttach(behindObj: true, partWingLeft, wingAnim);
-			DrawAttach(behindObj: true, partWingRight, wingAnim);
-			DrawAttach(behindObj: false, partEyeLeft, eyeballAnim);
-			DrawAttach(behindObj: false, partEyeRight, eyeballAnim);
-			DrawAttachPair(partHeadRight, partHeadLeft, headAnimCurrent, behindObj: true);
-			DrawAttach(behindObj: false, partEarLeft, earAnimCurrent);
-			DrawAttach(behindObj: false, partEarRight, earAnimCurrent);
+			DrawAttach(drawShadow: true, partWingLeft, wingAnim);
+			DrawAttach(drawShadow: true, partWingRight, wingAnim);
+			DrawAttach(drawShadow: false, partEyeLeft, eyeballAnim);
+			DrawAttach(drawShadow: false, partEyeRight, eyeballAnim);
+			DrawAttachPair(partHeadRight, partHeadLeft, headAnimCurrent, drawShadow: true);
+			DrawAttach(drawShadow: false, partEarLeft, earAnimCurrent);
+			DrawAttach(drawShadow: false, partEarRight, earAnimCurrent);
 			drawComplete = true;
 			pos.set(kh);
 		}

@@ -1,4 +1,3 @@
-using Snake2d;
 using Rewired;
 using UnityEngine;
 

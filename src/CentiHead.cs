@@ -326,8 +326,8 @@ public sealed class CentiHead : CentiBase
 	
 	private void InitAnim(int newAnimIndex, bool newLooping, int rowEnd, int columnEnd, Point startFrame, int frames)
 	{
-		this.anims[newAnimIndex] = new SpriteAnim(this.spriteAnimShared[newAnimIndex], newAnimIndex, newLooping, CentiHead.spriteSheet, this.cellWidth, this.cellHeight, 0, rowEnd, columnEnd, startFrame, frames, this.animTimePerFrame);
-		this.spriteAnimShared[newAnimIndex] = this.anims[newAnimIndex].sharedData;
+		this.anims[newAnimIndex] = new SpriteAnim(CentiHead.spriteAnimShared[newAnimIndex], newAnimIndex, newLooping, CentiHead.spriteSheet, this.cellWidth, this.cellHeight, 0, rowEnd, columnEnd, startFrame, frames, this.animTimePerFrame);
+		CentiHead.spriteAnimShared[newAnimIndex] = this.anims[newAnimIndex].sharedData;
 	}
 	
 	public override bool EatenByPig(Player newEaterPlayer)

@@ -502,7 +502,7 @@ public sealed class CentiSegment : CentiBase
                 soundType = SoundType.CENTIBOSS_EXTEND_UP;
             } // END if ( pitchSoundVar < 0 )
 
-            moveSoundId = PlaySoundInRange(soundType, soundMaxDistAccordion);
+            moveSoundId = PlaySoundInRange(soundType, soundMaxDistAccordion, soundFullVolume);
             // The pitch multiplier is 1 plus the variation, e.g. -0.2 gives 0.8.
             MidGame.soundManager.setSoundPitch(soundType, moveSoundId, (pitchSoundVar + 1.0f) );
         } // END if ( moveSoundTimer.isReady() && this.OnScreen() )
@@ -512,7 +512,7 @@ public sealed class CentiSegment : CentiBase
     {
         if (moveSoundTimer.isReady() && this.OnScreen())
         {
-            moveSoundId = PlaySoundInRange(SoundType.CENTIBOSS_EXTEND_UP, soundMaxDistAccordion);
+            moveSoundId = PlaySoundInRange(SoundType.CENTIBOSS_EXTEND_UP, soundMaxDistAccordion, soundFullVolume);
             MidGame.soundManager.setSoundPitch(SoundType.CENTIBOSS_EXTEND_UP, moveSoundId, (pitchSoundVar + 1.0f));
         } // END if ( moveSoundTimer.isReady() && this.OnScreen() )
     } // END public override void PlayContractSound()

@@ -1,5 +1,4 @@
 using UnityEngine;
-using ArabicSupport;
 using System.Xml.Serialization;
 
 /// <summary>

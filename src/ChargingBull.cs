@@ -449,38 +449,38 @@ public sealed class ChargingBull : PillBugBase
 		int y = 768;
 		int length = 1;
 		int num = ANIMS_BODY_IDLE;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, isLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(x, y), length, animTimePerFrame);
+		anims[num] = new SpriteAnim(spriteAnimShared[num], num, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(x, y), length, animTimePerFrame);
 		x += length * cellWidth;
 		num = ANIMS_BODY_MOVING;
 		length = 3;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, isLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(x, y), length, animTimePerFrame);
+		anims[num] = new SpriteAnim(spriteAnimShared[num], num, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(x, y), length, animTimePerFrame);
 		x += length * cellWidth;
 		num = ANIMS_BODY_SNORT;
 		length = 2;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, isLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(x, y), length, animTimePerFrame);
+		anims[num] = new SpriteAnim(spriteAnimShared[num], num, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(x, y), length, animTimePerFrame);
 		x += length * cellWidth;
 		num = ANIMS_BODY_DIZZY;
 		length = 1;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, isLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(x, y), length, animTimePerFrame);
+		anims[num] = new SpriteAnim(spriteAnimShared[num], num, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(x, y), length, animTimePerFrame);
 		cellWidth = 64;
 		cellHeight = 64;
 		x = 1632;
 		y = 800;
 		num = ANIMS_HEAD_IDLE;
 		length = 2;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, isLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(x, y), length, animTimePerFrame);
+		anims[num] = new SpriteAnim(spriteAnimShared[num], num, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(x, y), length, animTimePerFrame);
 		x += length * cellWidth;
 		num = ANIMS_HEAD_CHARGE;
 		length = 1;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, isLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(x, y), length, animTimePerFrame);
+		anims[num] = new SpriteAnim(spriteAnimShared[num], num, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(x, y), length, animTimePerFrame);
 		x += length * cellWidth;
 		num = ANIMS_HEAD_SNORT;
 		length = 2;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, isLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(x, y), length, animTimePerFrame);
+		anims[num] = new SpriteAnim(spriteAnimShared[num], num, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(x, y), length, animTimePerFrame);
 		x += length * cellWidth;
 		num = ANIMS_HEAD_DIZZY;
 		length = 1;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, isLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(x, y), length, animTimePerFrame);
+		anims[num] = new SpriteAnim(spriteAnimShared[num], num, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(x, y), length, animTimePerFrame);
 		x += length * cellWidth;
 		cellWidth = 32;
 		cellHeight = 32;
@@ -666,7 +666,7 @@ public sealed class ChargingBull : PillBugBase
 			// shared 65536 straight after. Any line query added here needs the same pair around
 			// it, or other objects' queries would use the wrong limit.
 			LevelObj.MAXCOLLISIONDISTANCESQUARED = 4194304f;
-			PigGameObj pigGameObj = MidGame.CurrentLevel().LineHitAllObjsSuper(PigGameObj.lineStartPos, PigGameObj.lineEndPos, collHitFlags, 0, 136, 810, -1, -1, endAtStartInside: false, checkBallDoors: false, checkOneway: false, this);
+			PigGameObj pigGameObj = MidGame.CurrentLevel().LineHitAllObjsSuper(PigGameObj.lineStartPos, PigGameObj.lineEndPos, collHitFlags, 0, 136, 810, -1, -1, testPlayer: false, testBalls: false, testCeilings: false, this);
 			LevelObj.MAXCOLLISIONDISTANCESQUARED = 65536f;
 			if (pigGameObj != null)
 			{
@@ -1289,7 +1289,7 @@ public sealed class ChargingBull : PillBugBase
 		// The left probe passes null as the object to skip, while the right probe passes this. The
 		// two probes run 0.5 blocks to each side, out one block ahead. Any unbreakable hit makes
 		// the result false.
-		pigGameObj = MidGame.CurrentLevel().LineHitAllObjsSuper(PigGameObj.lineStartPos, PigGameObj.lineEndPos, collHitFlags, 0, mask, flag, ignoreFlag, -1, endAtStartInside: false, checkBallDoors: checkBallDoors, checkOneway: false, null);
+		pigGameObj = MidGame.CurrentLevel().LineHitAllObjsSuper(PigGameObj.lineStartPos, PigGameObj.lineEndPos, collHitFlags, 0, mask, flag, ignoreFlag, -1, testPlayer: false, testBalls: checkBallDoors, testCeilings: false, null);
 		LevelObj.MAXCOLLISIONDISTANCESQUARED = 65536f;
 		if (pigGameObj != null)
 		{
@@ -1313,7 +1313,7 @@ public sealed class ChargingBull : PillBugBase
 		PigGameObj.lineEndPos.set(pos);
 		PigGameObj.lineEndPos.add(PigGameObj.scrapVec1);
 		LevelObj.MAXCOLLISIONDISTANCESQUARED = 4194304f;
-		pigGameObj = MidGame.CurrentLevel().LineHitAllObjsSuper(PigGameObj.lineStartPos, PigGameObj.lineEndPos, collHitFlags, 0, mask, flag, ignoreFlag, -1, endAtStartInside: false, checkBallDoors: checkBallDoors, checkOneway: false, this);
+		pigGameObj = MidGame.CurrentLevel().LineHitAllObjsSuper(PigGameObj.lineStartPos, PigGameObj.lineEndPos, collHitFlags, 0, mask, flag, ignoreFlag, -1, testPlayer: false, testBalls: checkBallDoors, testCeilings: false, this);
 		LevelObj.MAXCOLLISIONDISTANCESQUARED = 65536f;
 		if (pigGameObj != null)
 		{
@@ -1339,7 +1339,7 @@ public sealed class ChargingBull : PillBugBase
 		LevelObj.MAXCOLLISIONDISTANCESQUARED = 4194304f;
 		// If the straight line home is clear, the bull heads straight there and drops the rest of
 		// its breadcrumb trail.
-		pigGameObj = MidGame.CurrentLevel().LineHitAllObjsSuper(PigGameObj.lineStartPos, PigGameObj.lineEndPos, collHitFlags, 0, 136, 810, -1, -1, endAtStartInside: false, checkBallDoors: false, checkOneway: false, this);
+		pigGameObj = MidGame.CurrentLevel().LineHitAllObjsSuper(PigGameObj.lineStartPos, PigGameObj.lineEndPos, collHitFlags, 0, 136, 810, -1, -1, testPlayer: false, testBalls: false, testCeilings: false, this);
 		LevelObj.MAXCOLLISIONDISTANCESQUARED = 65536f;
 		if (pigGameObj == null)
 		{
@@ -1410,7 +1410,7 @@ public sealed class ChargingBull : PillBugBase
 			PigGameObj.lineEndPos.set(prevPos[currentChargeDist - 1]);
 		}
 		LevelObj.MAXCOLLISIONDISTANCESQUARED = 4194304f;
-		pigGameObj = MidGame.CurrentLevel().LineHitAllObjsSuper(PigGameObj.lineStartPos, PigGameObj.lineEndPos, collHitFlags, 0, 136, 810, -1, -1, endAtStartInside: false, checkBallDoors: false, checkOneway: false, this);
+		pigGameObj = MidGame.CurrentLevel().LineHitAllObjsSuper(PigGameObj.lineStartPos, PigGameObj.lineEndPos, collHitFlags, 0, 136, 810, -1, -1, testPlayer: false, testBalls: false, testCeilings: false, this);
 		LevelObj.MAXCOLLISIONDISTANCESQUARED = 65536f;
 		PigGameBase.debugDraw.DrawLine(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 1f, 0f, 0f);
 		if (pigGameObj != null)

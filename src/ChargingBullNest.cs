@@ -262,7 +262,7 @@ public sealed class ChargingBullNest : AnimSpriteObj
 		this.shakeAngle = 0f;
 		base.collRect.FindCollRect(newPos.x, newPos.y, base.hitWidthHalf, base.hitHeightHalf);
 		UpdateCollExtents();
-		CollOn(turn: false);
+		CollOn(newCollOn: false);
 		// Resets the shared extra height to 0, so it affects every nest, not only this one.
 		CleanNest();
 	}

@@ -119,7 +119,7 @@ public sealed class CheatBauble : AnimSpriteObj
 		base.angle = 0f;
 		base.collRect.FindCollRect(newPos.x, newPos.y, base.hitWidthHalf, base.hitHeightHalf);
 		UpdateCollExtents();
-		CollOn(turn: false);
+		CollOn(newCollOn: false);
 		PlayAnim(0, CheatBauble.playSpeed);
 	}
 

@@ -96,8 +96,8 @@ public sealed class CheckpointInLevel : WallBlock
 			spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", 24, 64, 64);
 			// Anim 8 plays while updating after a hit and anim 7 while empty; both are built once
 			// for all instances.
-			spriteAnimSet.InitAnimData(8, looping: true, 16, 16, 64, 64, new Point(10, 4));
-			spriteAnimSet.InitAnimData(7, looping: true, 16, 16, 64, 64, new Point(9, 4));
+			spriteAnimSet.InitAnimData(8, loop: true, 16, 16, 64, 64, new Point(10, 4));
+			spriteAnimSet.InitAnimData(7, loop: true, 16, 16, 64, 64, new Point(9, 4));
 		}
 		if (objListGame == null)
 		{
@@ -261,8 +261,8 @@ public sealed class CheckpointInLevel : WallBlock
 				{
 					scrapVec1.set(pos);
 					scrapVec1.y += sparkleY;
-					HudSpriteFlyBall.LaunchSparkles2(1, scrapVec1, 1f, 1f);
-					HudSpriteFlyBall.LaunchSparkles2(1, scrapVec1, -1f, 1f);
+					HudSpriteFlyBall.LaunchSparkles2(1, scrapVec1, 1f, 1f, false);
+					HudSpriteFlyBall.LaunchSparkles2(1, scrapVec1, -1f, 1f, false);
 					sparkleTimer.reset();
 				}
 				// sparkleYSpeed is negative, so the sparkle point moves up from 30 below centre.

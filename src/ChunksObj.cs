@@ -30,6 +30,7 @@ public class ChunksObj : FxObj
 	protected float rotateSpeed, decelSpeedSpin, growSpeed, growSpeedY, growTime;
 	protected Vec2 acc = new Vec2(0);
     protected float animPlaySpeed = 1;
+    public float kn { get { return animPlaySpeed; } set { animPlaySpeed = value; } }
 	protected int animFramesPerSecond = 12;
 	
 	protected float fadeSpeed, fadeRed, fadeGreen, fadeBlue;

@@ -2,7 +2,7 @@ using UnityEngine;
 
 public sealed class CustomLevelButtonActioner : GenericButtonActioner
 {
-	public CustomLevelButtonActioner(int _function, int _passThrough) : base(_function, _passThrough)
+	public CustomLevelButtonActioner(int _function, int _passThrough = 0) : base(_function, _passThrough)
 	{
 	}
 

@@ -16,6 +16,14 @@ public sealed class DamageInfo
 	public const int DAMAGE_TYPE_ABOVE = 512;
 	public const int DAMAGE_TYPE_BARF = 1024;
 	public const int DAMAGE_TYPE_KNIFE = 2048;
+	//the same flags under the names the bugs use
+	public const int FLAG_CRUSH = DAMAGE_TYPE_PILLBUG;
+	public const int FLAG_DO_FLATTEN = DAMAGE_TYPE_ABOVE;
+	public const int FLAG_FORCE = DAMAGE_TYPE_BUMP;
+	public const int DAMAGE_EXPLOSION = DAMAGE_TYPE_EXPLOSION;
+	public const int damageTypeFire = DAMAGE_TYPE_FIRE;
+	public const int damageTypeDash = DAMAGE_TYPE_PLAYER_BOOST;
+	public const int DAMAGE_TYPE_SPIKE_HIT = DAMAGE_TYPE_SPIKES;
 	public PigGameObj damager;
 	public PigGameObj instigator;
 	public int damageAmount;

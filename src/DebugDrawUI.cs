@@ -1,8 +1,6 @@
 using System.IO;
 using System.Collections;
 using System.Collections.Generic;
-using UI;
-using DataSerialize;
 using Hashtable = System.Collections.Hashtable;
 using ArrayList = System.Collections.ArrayList;
 using Stream = System.IO.Stream;

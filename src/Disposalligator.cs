@@ -9,7 +9,7 @@ public sealed class Disposalligator : PillBugBase
 		this.soundFullVolume = 600f;
 		this.soundFullVolumeMod = 0.8f;
 		this.anims = new SpriteAnim[6];
-		this.spriteAnimShared = new SpriteAnimShared[6];
+		Disposalligator.spriteAnimShared = new SpriteAnimShared[6];
 		this.cellWidth = 32;
 		this.cellHeight = 32;
 		this.hitWidthHalf = 160f;
@@ -143,37 +143,37 @@ public sealed class Disposalligator : PillBugBase
 		int num2 = 0;
 		this.cellWidth = 240;
 		this.cellHeight = 272;
-		this.anims[num2] = new SpriteAnim(this.spriteAnimShared[num2], num2, true, Disposalligator.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(0, 1600), 1, this.animTimePerFrame);
+		this.anims[num2] = new SpriteAnim(Disposalligator.spriteAnimShared[num2], num2, true, Disposalligator.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(0, 1600), 1, this.animTimePerFrame);
 		this.headAnim = this.anims[0];
 		this.headAnim.PlayAnim(1f);
 		num2 = 4;
 		this.cellWidth = 80;
 		this.cellHeight = 160;
-		this.anims[num2] = new SpriteAnim(this.spriteAnimShared[num2], num2, true, Disposalligator.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(240, 1664), 1, this.animTimePerFrame);
+		this.anims[num2] = new SpriteAnim(Disposalligator.spriteAnimShared[num2], num2, true, Disposalligator.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(240, 1664), 1, this.animTimePerFrame);
 		this.bellyAnim = this.anims[4];
 		this.bellyAnim.PlayAnim(1f);
 		num2 = 1;
 		this.cellWidth = 64;
 		this.cellHeight = 32;
-		this.anims[num2] = new SpriteAnim(this.spriteAnimShared[num2], num2, true, Disposalligator.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(576, 1824), 1, this.animTimePerFrame);
+		this.anims[num2] = new SpriteAnim(Disposalligator.spriteAnimShared[num2], num2, true, Disposalligator.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(576, 1824), 1, this.animTimePerFrame);
 		this.eyeAnim = this.anims[1];
 		this.eyeAnim.PlayAnim(1f);
 		num2 = 5;
 		this.cellWidth = 64;
 		this.cellHeight = 32;
-		this.anims[num2] = new SpriteAnim(this.spriteAnimShared[num2], num2, true, Disposalligator.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(576, 1792), 1, this.animTimePerFrame);
+		this.anims[num2] = new SpriteAnim(Disposalligator.spriteAnimShared[num2], num2, true, Disposalligator.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(576, 1792), 1, this.animTimePerFrame);
 		this.eyeAnimGlow = this.anims[5];
 		this.eyeAnimGlow.PlayAnim(1f);
 		num2 = 2;
 		this.cellWidth = 80;
 		this.cellHeight = 64;
-		this.anims[num2] = new SpriteAnim(this.spriteAnimShared[num2], num2, true, Disposalligator.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(304, 1600), 1, this.animTimePerFrame);
+		this.anims[num2] = new SpriteAnim(Disposalligator.spriteAnimShared[num2], num2, true, Disposalligator.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(304, 1600), 1, this.animTimePerFrame);
 		this.frontLegAnim = this.anims[2];
 		this.frontLegAnim.PlayAnim(1f);
 		num2 = 3;
 		this.cellWidth = 64;
 		this.cellHeight = 64;
-		this.anims[num2] = new SpriteAnim(this.spriteAnimShared[num2], num2, true, Disposalligator.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(240, 1600), 1, this.animTimePerFrame);
+		this.anims[num2] = new SpriteAnim(Disposalligator.spriteAnimShared[num2], num2, true, Disposalligator.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(240, 1600), 1, this.animTimePerFrame);
 		this.backLegAnim = this.anims[3];
 		this.backLegAnim.PlayAnim(1f);
 		this.partFrontLegLeft.origin = new Vec2(0.1f, 0.1f);
@@ -286,8 +286,8 @@ public sealed class Disposalligator : PillBugBase
 
 	private void InitAnim(int newAnimIndex, bool newLooping, int rowEnd, int columnEnd, Point startFrame, int frames)
 	{
-		this.anims[newAnimIndex] = new SpriteAnim(this.spriteAnimShared[newAnimIndex], newAnimIndex, newLooping, Disposalligator.spriteSheet, this.cellWidth, this.cellHeight, 0, rowEnd, columnEnd, startFrame, frames, this.animTimePerFrame);
-		this.spriteAnimShared[newAnimIndex] = this.anims[newAnimIndex].sharedData;
+		this.anims[newAnimIndex] = new SpriteAnim(Disposalligator.spriteAnimShared[newAnimIndex], newAnimIndex, newLooping, Disposalligator.spriteSheet, this.cellWidth, this.cellHeight, 0, rowEnd, columnEnd, startFrame, frames, this.animTimePerFrame);
+		Disposalligator.spriteAnimShared[newAnimIndex] = this.anims[newAnimIndex].sharedData;
 	}
 
 	public override bool EatenByPig(Player newEaterPlayer)

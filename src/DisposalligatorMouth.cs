@@ -135,7 +135,7 @@ public sealed class DisposalligatorMouth : PillBugBase
 
 		mouthTopAnim = anims[ANIMS_MOUTH_TOP];
 		// Starts the top jaw as a second animation drawn over the bottom one in Draw.
-		mouthTopAnim = PlayAnimExternal(ANIMS_MOUTH_TOP);
+		mouthTopAnim = PlayAnimExternal(ANIMS_MOUTH_TOP, playSpeed);
 
 		pos.x = 600f;
 		pos.y = 600f;
@@ -188,9 +188,9 @@ public sealed class DisposalligatorMouth : PillBugBase
 
 		if(drawMiddle)
 		{
-			PlayAnim(ANIMS_MOUTH_BOTTOM_MIDDLE);
+			PlayAnim(ANIMS_MOUTH_BOTTOM_MIDDLE, playSpeed);
 			mouthTopAnim = anims[ANIMS_MOUTH_TOP_MIDDLE];
-			mouthTopAnim = PlayAnimExternal(ANIMS_MOUTH_TOP_MIDDLE);
+			mouthTopAnim = PlayAnimExternal(ANIMS_MOUTH_TOP_MIDDLE, playSpeed);
 		}
 
 		angle = 0f;

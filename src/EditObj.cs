@@ -4,6 +4,8 @@ using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using UnityEngine;
+using com.tG.Bout3;
+using Pig;
 
 public class EditObj : EditorBaseObj
 {

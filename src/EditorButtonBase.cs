@@ -194,7 +194,7 @@ public class EditorButtonBase : GenericButton
 	protected float pulseScale;
 
 	
-	public EditorButtonBase(solnoroSpriteCollectionData newTexture, MenuBase _parentMenu, string text, FontDrawer _fontDrawer, ButtonActioner actioner, int color, KeyCode newKey, int buttonNumber) : base(_parentMenu, text, _fontDrawer, actioner)
+	public EditorButtonBase(solnoroSpriteCollectionData newTexture, MenuBase _parentMenu, string text, FontDrawer _fontDrawer, ButtonActioner actioner, int color = 0, KeyCode newKey = KeyCode.None, int buttonNumber = -1) : base(_parentMenu, text, _fontDrawer, actioner)
 	{
 		this.activeKey = newKey;
 		this.toolButtonEnum = buttonNumber;

@@ -52,7 +52,7 @@ public class EditorButtonInput : EditorButtonBase
     EditorToolMenu toolMenu = null;
 
     public EditorButtonInput(solnoroSpriteCollectionData newTexture, MenuBase _parentMenu, 
-                                string text, FontDrawer _fontDrawer, ButtonActioner actioner, int color, KeyCode newKey, int buttonNumber) :
+                                string text, FontDrawer _fontDrawer, ButtonActioner actioner, int color = 0, KeyCode newKey = KeyCode.None, int buttonNumber = -1) :
                                     base(newTexture, _parentMenu, text, _fontDrawer, actioner, color, newKey, buttonNumber)
     {
         buttonName = text;

@@ -31,7 +31,7 @@ public class EditorButtonSimple : EditorButtonBase
 	/// </summary>
 	private string buttonNameOrig = string.Empty;
 
-	public EditorButtonSimple(solnoroSpriteCollectionData newTexture, MenuBase _parentMenu, string text, FontDrawer _fontDrawer, ButtonActioner actioner, int color, UnityEngine.KeyCode newKey, int buttonNumber) : base(newTexture, _parentMenu, text, _fontDrawer, actioner, color, newKey, buttonNumber)
+	public EditorButtonSimple(solnoroSpriteCollectionData newTexture, MenuBase _parentMenu, string text, FontDrawer _fontDrawer, ButtonActioner actioner, int color = 0, UnityEngine.KeyCode newKey = UnityEngine.KeyCode.None, int buttonNumber = -1) : base(newTexture, _parentMenu, text, _fontDrawer, actioner, color, newKey, buttonNumber)
 	{
 		this.buttonNameOrig = text;
 		this.activeKey = newKey;

@@ -301,7 +301,7 @@ public sealed class EditorMenuMain : EditorMenuBase
 				MidGame.staticMidGame.editorToolMenu.InfoBoxNewObj();
 				if (!MidGame.staticMidGame.firstLevelLoad)
 				{
-					MidGame.staticMidGame.editorToolMenu.infoButton[0].ToggleSet(set: true);
+					MidGame.staticMidGame.editorToolMenu.infoButton[0].ToggleSet(value: true);
 					MidGame.staticMidGame.firstLevelLoad = true;
 				}
 			}
@@ -314,11 +314,11 @@ public sealed class EditorMenuMain : EditorMenuBase
 			MidGame.editorLevelObj.objList.RecurseFindMatchClassOrName(-1, EditorLevelObj.groundMidLayer);
 			if (EditObj.scrapPassObj != null)
 			{
-				EditObj.scrapPassObj.setIsSelected(isNew: true);
+				EditObj.scrapPassObj.setIsSelected(isSelected: true);
 			}
 			else if (MidGame.editorLevelObj.objList.childInLine != null)
 			{
-				MidGame.editorLevelObj.objList.childInLine.setIsSelected(isNew: true);
+				MidGame.editorLevelObj.objList.childInLine.setIsSelected(isSelected: true);
 			}
 		}
 	}
@@ -416,7 +416,7 @@ public sealed class EditorMenuMain : EditorMenuBase
 
 	public void callFunction(int functionNumber, int passThroughDat, ButtonBase passedButton)
 	{
-		passedButton.ToggleSet(set: true);
+		passedButton.ToggleSet(value: true);
 	}
 
 	public override void callFunction(ButtonActioner actioner)
@@ -503,9 +503,9 @@ public sealed class EditorMenuMain : EditorMenuBase
 			// The chosen name is copied before the list is emptied, because FileBoxEmpty may clear
 			// the entry names.
 			FileBoxInputButton.editText = FileBoxInputButton.loadButtons[num - 20].getName();
-			FileBoxInputButton.loadButtons[num - 20].ToggleSet(set: false);
+			FileBoxInputButton.loadButtons[num - 20].ToggleSet(value: false);
 			FileBoxInputButton.FileBoxEmpty();
-			FileBoxInputButton.ToggleSet(set: false);
+			FileBoxInputButton.ToggleSet(value: false);
 			loadInputButton.editText = FileBoxInputButton.editText;
 			if (saveRequiredState == 0 && loadRequiredState == 0)
 			{

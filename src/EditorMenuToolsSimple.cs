@@ -144,25 +144,25 @@ public sealed class EditorMenuToolsSimple : EditorMenuBase
     {
       this.resetButtonList();
 	  
-      this.addButton((PigMenuButton) this.exitButton);
-      this.addButton((PigMenuButton) this.homeButton);
-      this.addButton((PigMenuButton) this.eraserButton);
-      this.addButton((PigMenuButton) this.dropperButton);
-      this.addButton((PigMenuButton) this.gmOptionsButton);
+      this.addButton((ButtonBase) this.exitButton);
+      this.addButton((ButtonBase) this.homeButton);
+      this.addButton((ButtonBase) this.eraserButton);
+      this.addButton((ButtonBase) this.dropperButton);
+      this.addButton((ButtonBase) this.gmOptionsButton);
 	  
       for (int index = 0; index < this.gmOptionsButtonList.Length; ++index)
       {
         if (this.gmOptionsButtonList[index] != null)
         {
-          this.addButton((PigMenuButton) this.gmOptionsButtonList[index]);
+          this.addButton((ButtonBase) this.gmOptionsButtonList[index]);
           this.gmOptionsButtonList[index].SetForceSize(200f, 50f);
         }
       }
 	  
       // With no back, first or current button, nothing in the panel is preselected.
-      this.SetBackButton((PigMenuButton) null);
-      this.SetFirstButton((PigMenuButton) null);
-      this.setCurrentButton((PigMenuButton) null);
+      this.SetBackButton((ButtonBase) null);
+      this.SetFirstButton((ButtonBase) null);
+      this.setCurrentButton((ButtonBase) null);
 	  
       // Worked example with a height of 1080: exit sits at y 980. Home is at 980 - 30 - 170 = 780,
       // eraser at 610, picker at 440 and the GAMEMODE button at 270.
@@ -371,7 +371,7 @@ public sealed class EditorMenuToolsSimple : EditorMenuBase
       switch (this.subState)
       {
         case 1:
-        this.focusButton = (PigMenuButton) this.gmOptionsButton;
+        this.focusButton = (ButtonBase) this.gmOptionsButton;
         break;
       }
     }
@@ -382,7 +382,7 @@ public sealed class EditorMenuToolsSimple : EditorMenuBase
     public override void MenuUpdate(FrameTime frameTime)
     {
       base.MenuUpdate(frameTime);
-      this.focusButton = (PigMenuButton) null;
+      this.focusButton = (ButtonBase) null;
       this.UpdateSubState(frameTime.GetStep());
       if (MidGame.staticMidGame.ButtonBackWasPressed())
       {

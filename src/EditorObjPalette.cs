@@ -70,7 +70,7 @@ public sealed class EditorObjPalette
         for (int index = 0; index < this.objList.Length; ++index)
         {
             if (this.objList[index] != null)
-                this.parentMenu.addButton((PigMenuButton) this.objList[index]);
+                this.parentMenu.addButton((ButtonBase) this.objList[index]);
         }
     }
 

@@ -1,5 +1,6 @@
 using System;
 using UnityEngine;
+using com.tG.Bout3;
 
 /// <summary>
 /// Editor toolbar menu. Tool buttons live in MidGame.staticMidGame.toolButtonTracker and are
@@ -515,8 +516,8 @@ public sealed class EditorToolMenu : EditorMenuBase {
     this.infoButton[index1].isNewButton = true;
     this.infoButton[0].childInLine = this.infoButton[1];
     this.infoButton[1].parentInLine = this.infoButton[0];
-    this.addButtonToStart((MenuButtonBase) this.infoButton[0]);
-    this.addButtonToStart((MenuButtonBase) this.infoButton[1]);
+    this.addButtonToStart((ButtonBase) this.infoButton[0]);
+    this.addButtonToStart((ButtonBase) this.infoButton[1]);
     // The expander must be re-created after the buttons are re-added. The saved toggle state is
     // restored last so that re-creating the expander does not close an open panel.
     this.infoButton[0].InitExpander(1500f, 75f);
@@ -533,30 +534,30 @@ public sealed class EditorToolMenu : EditorMenuBase {
     float y3 = 130f;
     float y4 = 200f;
     this.playButton.DrawOffset(1300f, y1);
-    this.addButton((MenuButtonBase) this.playButton);
+    this.addButton((ButtonBase) this.playButton);
     this.playErrorButton.DrawOffset(300f, y4);
-    this.addButton((MenuButtonBase) this.playErrorButton);
+    this.addButton((ButtonBase) this.playErrorButton);
     this.playNoSaveButton.DrawOffset(1450f, y1);
-    this.addButton((MenuButtonBase) this.playNoSaveButton);
+    this.addButton((ButtonBase) this.playNoSaveButton);
     this.skinsButton[0].DrawOffset(1650f, y2);
     this.skinsButton[0].InitExpander(1650f, y2);
     for (int index = 0; index < this.skinsButton.Length; ++index)
     {
       if (this.skinsButton[index] != null)
-        this.addButton((MenuButtonBase) this.skinsButton[index]);
+        this.addButton((ButtonBase) this.skinsButton[index]);
     }
     for (int index = 0; index < MidGame.staticMidGame.toolButtonTracker.Length; ++index)
     {
       // Tools 3, 4 and 5 (color), 9 (scale), 11 (grid snap) and 20 (camera) are never added to the
       // menu. Their hotkeys and tracker entries still exist.
       if (index != 11 && index != 9 && index != 3 && index != 4 && index != 5 && index != 20)
-        this.addButton((MenuButtonBase) MidGame.staticMidGame.toolButtonTracker[index].toolButton);
+        this.addButton((ButtonBase) MidGame.staticMidGame.toolButtonTracker[index].toolButton);
     }
     for (int index = 0; index < this.gameclassButton.Length; ++index)
-      this.addButton((MenuButtonBase) this.gameclassButton[index]);
+      this.addButton((ButtonBase) this.gameclassButton[index]);
     for (int index = 0; index < this.tileInfoList.Length; ++index)
     {
-      this.addButton((MenuButtonBase) this.tileInfoList[index]);
+      this.addButton((ButtonBase) this.tileInfoList[index]);
       if (index != 0)
         this.tileInfoList[index].parentInLine = this.tileInfoList[0];
     }
@@ -621,7 +622,7 @@ public sealed class EditorToolMenu : EditorMenuBase {
       if (this.gameclassButton[index].childInLine != null)
         this.gameclassButton[index].InitExpander(0.0f, 0.0f);
     }
-    this.addButton((MenuButtonBase) this.basicButton);
+    this.addButton((ButtonBase) this.basicButton);
     this.basicButton.DrawOffset((float) CalnoLioBase.GameWidth - 90f, y2 + 20f);
     this.tileInfoList[0].InitExpander(1150f, y2);
   }
@@ -1878,7 +1879,7 @@ public sealed class EditorToolMenu : EditorMenuBase {
     if (this.focusButton == null)
       return;
     this.focusButton.onSelect();
-    this.focusButton = (MenuButtonBase) null;
+    this.focusButton = (ButtonBase) null;
   }
 
   /// <summary>
@@ -2058,7 +2059,7 @@ public sealed class EditorToolMenu : EditorMenuBase {
         MidGame.staticMidGame.ResetObjToPlace();
         break;
       case 6:
-        MidGame.staticMidGame.toolButtonTracker[6].ApplyToObjects();
+        MidGame.staticMidGame.toolButtonTracker[6].ApplyToObjects(0, 0, 0, 0);
         break;
       case 14:
         MidGame.editorLevelObj.objList.RecurseDelete(MidGame.editorLevelObj.objList);
@@ -2194,7 +2195,7 @@ public sealed class EditorToolMenu : EditorMenuBase {
     if (functionIndex > 700 && functionIndex < 700 + EditorToolMenu.SKINS_LIST && functionIndex - 700 - 1 < EditorToolMenu.skinWallsType.Length)
     {
       EditObjList.classRangeList = EditorToolMenu.skinWallsType;
-      MidGame.editorLevelObj.objList.RecurseChangeTileSet(MidGame.editorLevelObj.objList, EditorToolMenu.skinWallsType[functionIndex - 700 - 1]);
+      MidGame.editorLevelObj.objList.RecurseChangeTileSet(MidGame.editorLevelObj.objList, EditorToolMenu.skinWallsType[functionIndex - 700 - 1], false);
       EditObjList.classRangeList = EditorToolMenu.skinFloorsType;
       MidGame.editorLevelObj.objList.RecurseChangeTileSet(MidGame.editorLevelObj.objList, EditorToolMenu.skinFloorsType[functionIndex - 700 - 1], true);
     }

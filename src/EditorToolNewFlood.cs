@@ -188,7 +188,7 @@ public sealed class EditorToolNewFlood : EditorToolBase
 			if (editorLayerObj != null)
 			{
 				MidGame.editorLevelObj.UnselectAllLayers();
-				MidGame.editorLevelObj.layerArray[(int)MidGame.objToPlace.gameplayRefObj.layerType].setIsSelected(select: true);
+				MidGame.editorLevelObj.layerArray[(int)MidGame.objToPlace.gameplayRefObj.layerType].setIsSelected(isSelected: true);
 			}
 			if (EditorToolNew.IsFloorBlock(MidGame.objToPlace.gameplayClassType))
 			{
@@ -324,7 +324,7 @@ public sealed class EditorToolNewFlood : EditorToolBase
 			if (editorLayerObj != null)
 			{
 				MidGame.editorLevelObj.UnselectAllLayers();
-				MidGame.editorLevelObj.layerArray[(int)MidGame.objToPlace.gameplayRefObj.layerType].setIsSelected(select: true);
+				MidGame.editorLevelObj.layerArray[(int)MidGame.objToPlace.gameplayRefObj.layerType].setIsSelected(isSelected: true);
 			}
 			if (EditorToolNew.IsFloorBlock(MidGame.objToPlace.gameplayClassType))
 			{
@@ -530,7 +530,7 @@ public sealed class EditorToolNewFlood : EditorToolBase
 					{
 						MidGame.objToPlace.recordAnimIndex = MidGame.objToPlace.GetCurrentAnimIndexEditor();
 						workingObj.recordAnimIndex = MidGame.objToPlace.recordAnimIndex;
-						workingObj.gameplayRefObj.PlayAnim(workingObj.recordAnimIndex);
+						workingObj.gameplayRefObj.PlayAnim(workingObj.recordAnimIndex, 0.1f);
 					}
 					// Positions are stored relative to the parent. floatPos holds the local
 					// snapped value and Pos holds the world value.

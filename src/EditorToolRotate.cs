@@ -11,10 +11,10 @@ public sealed class EditorToolRotate : EditorToolBase
 	/// </summary>
 	public override void ApplyToObj(EditObj editObj, int screenX, int screenY, int pointer)
 	{
-		MidGame.editorLevelObj.objList.RecurseRotate(MidGame.editorLevelObj.objList.childInLine, screenX - oldAngle, childrenOnly: false);
+		MidGame.editorLevelObj.objList.RecurseRotate(MidGame.editorLevelObj.objList.childInLine, screenX - oldAngle, layerRot: false);
 		if (MidGame.firstObjectSelected == null || !MidGame.firstObjectSelected.getIsSelected())
 		{
-			MidGame.objToPlace.SelectRotateTest(screenX - oldAngle, setSelect: true);
+			MidGame.objToPlace.SelectRotateTest(screenX - oldAngle, layerRot: true);
 		}
 		oldAngle = screenX;
 	}

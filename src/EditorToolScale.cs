@@ -17,10 +17,10 @@ public sealed class EditorToolScale : EditorToolBase
 		{
 			base.mouseDownHere.y = 0f;
 		}
-		MidGame.editorLevelObj.objList.RecurseScale(MidGame.editorLevelObj.objList.childInLine, base.mouseDownHere, oldPos, childrenOnly: false);
+		MidGame.editorLevelObj.objList.RecurseScale(MidGame.editorLevelObj.objList.childInLine, base.mouseDownHere, oldPos, layerScale: false);
 		if (MidGame.firstObjectSelected == null || !MidGame.firstObjectSelected.getIsSelected())
 		{
-			MidGame.objToPlace.SelectScaleTest(base.mouseDownHere, oldPos, setSelect: true);
+			MidGame.objToPlace.SelectScaleTest(base.mouseDownHere, oldPos, layerScale: true);
 		}
 		// The current position becomes the baseline, so each call applies only the change since
 		// the last event.

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.IO;
+using Pig;
 
 /// <summary>
 /// Hovering level object that, while the level runs, launches a new eight ball (goal type 8) or a

@@ -385,22 +385,22 @@ public sealed class ElectricEel : PillBugBase
 		int cellx = 288;
 		int celly = 800;
 		num = 0;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, looping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(cellx, celly), 1, animTimePerFrame);
+		anims[num] = new SpriteAnim(spriteAnimShared[num], num, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(cellx, celly), 1, animTimePerFrame);
 		cellx += cellWidth;
 		num = 1;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, looping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(cellx, celly), 1, animTimePerFrame);
+		anims[num] = new SpriteAnim(spriteAnimShared[num], num, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(cellx, celly), 1, animTimePerFrame);
 		cellx += cellWidth;
 		num = 2;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, looping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(cellx, celly), 1, animTimePerFrame);
+		anims[num] = new SpriteAnim(spriteAnimShared[num], num, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(cellx, celly), 1, animTimePerFrame);
 		cellx += cellWidth;
 		num = 3;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, looping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(cellx, celly), 2, animTimePerFrame);
+		anims[num] = new SpriteAnim(spriteAnimShared[num], num, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(cellx, celly), 2, animTimePerFrame);
 		cellx += cellWidth;
 		// The shock animation sits on a different sheet row from the other four.
 		cellx = 256;
 		celly = 864;
 		num = 4;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, looping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(cellx, celly), 2, animTimePerFrame);
+		anims[num] = new SpriteAnim(spriteAnimShared[num], num, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(cellx, celly), 2, animTimePerFrame);
 		cellx += cellWidth;
 		PlayAnim(0, playSpeed);
 		pos.x = 600f;
@@ -607,7 +607,7 @@ public sealed class ElectricEel : PillBugBase
 			}
 			if ((collFlags & 0x80) != 0)
 			{
-				MidGame.CurrentLevel().BallObjHitWallObjs(this, PigGameObj.lineStartPos, PigGameObj.lineEndPos, allowWalls: true);
+				MidGame.CurrentLevel().BallObjHitWallObjs(this, PigGameObj.lineStartPos, PigGameObj.lineEndPos, testBump: true);
 			}
 		}
 	}

@@ -113,7 +113,7 @@ public sealed class FloorTilesFarm : FloorTiles
 		}
 		currentAnimation = spriteAnimSet.NewAnimation(shapeType, animTimePerFrame, playSpeed);
 		currentAnimation.CreateSprites(1);
-		currentAnimation.SetupSprite(0, flipped: false, origin, 0, pos, angle, scale, color);
+		currentAnimation.SetupSprite(0, isUI: false, origin, 0, pos, angle, scale, color);
 		// staticStartTime is shared by every instance and is never reset here, so it keeps growing
 		// for as long as tiles are launched.
 		currentStateTime = staticStartTime;

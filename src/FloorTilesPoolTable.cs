@@ -154,7 +154,7 @@ public sealed class FloorTilesPoolTable : FloorTiles
 		}
 		currentAnimation = spriteAnimSet.NewAnimation(shapeType, animTimePerFrame, playSpeed);
 		currentAnimation.CreateSprites(1);
-		currentAnimation.SetupSprite(0, flipped: false, origin, 0, pos, angle, scale, color);
+		currentAnimation.SetupSprite(0, isUI: false, origin, 0, pos, angle, scale, color);
 	}
 
 	public override void DrawFirst(solnoroMesh sprite)

@@ -1,5 +1,4 @@
 using System.IO;
-using Common; 
 
 /// <summary>
 /// Floor tile for the raceway world, drawn on the mid floor layer with a single animation slot.

@@ -1,5 +1,4 @@
 using System.IO;
-using Common; 
 
 /// <summary>
 /// Shadow tile that starts hidden during play and unfolds to full scale when triggered.

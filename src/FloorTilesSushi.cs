@@ -1,5 +1,4 @@
 using System.IO;
-using Common; 
 
 /// <summary>
 /// Sushi world floor; water pieces go into the dynamic floor list because they animate.

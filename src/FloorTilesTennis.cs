@@ -1,5 +1,4 @@
 using System.IO;
-using Common; 
 
 /// <summary>
 /// Tennis court floor; bottom edge pieces get a second strip drawn below them.

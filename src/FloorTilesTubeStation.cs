@@ -1,5 +1,4 @@
 using System.IO;
-using Common; 
 
 /// <summary>
 /// Underground station floor, drawn on the far floor layer beneath mid-layer themes.

@@ -39,6 +39,10 @@ public class FxDecalsGeneral : ChunksObj
 	/// </summary>
 	public const int ANIMS_MAX = 30;
 
+	//render modes read from FxInfoPack.renderMode
+	public const int RENDER_SPLAT = 0;
+	public const int RENDER_MULTIPLY = 1;
+
 	public static FxDecalsGeneral[] fxList = null;
 
 	protected static SpriteAnimationSet spriteAnimSet;

@@ -17,6 +17,13 @@ public sealed class FxInfoPack
 	public const int FX_TYPE_MENU = 5;
 
 	public const int FX_TYPE_DECAL_OVER_WALL = 6;
+	public const int FX_TYPE_DECAL = FX_TYPE_DECAL_FLOOR;
+
+	public enum FX_TYPE_ENUM
+	{
+		EFFECTS_SIDE_PARTICLES_PANIC = FX_TYPE_GAMEPLAY,
+		EFFECTS_ROTATE_WALL = FX_TYPE_DECAL_WALL
+	}
 
 	public static FxInfoPack staticPack = new FxInfoPack();
 

@@ -124,7 +124,72 @@ public sealed class GLTexture : MonoBehaviour
 		{
 			shaders[i] = (Shader)assetBundle.LoadAsset<Shader>(shaderNames[i]);
 		}
+		// Without a shader list from the scene, one blank placeholder shader per render mode.
+		if(shaders.Length == 0)
+		{
+			shaders = new Shader[Quad.RENDER_MODE_EXTRA + 1];
+			for(int i=0; i<shaders.Length; i++)
+			{
+				shaders[i] = Shader.Find("placeholder " + i);
+			}
+		}
 		
+	}
+
+	private const int PlaceholderSize = 2048;
+
+	/// <summary>
+	/// Loads a collection the scene did not list from the bundle by name, as Load does. A name the
+	/// bundle lacks gets a blank placeholder: a blank texture, one sprite covering it and one
+	/// material per shader.
+	/// </summary>
+	private solnoroSpriteCollectionData AddCollection(string name)
+	{
+		solnoroSpriteCollectionData data;
+		GameObject currObj = assetBundle.LoadAsset<GameObject>(Path.GetFileNameWithoutExtension(name));
+		if(currObj != null)
+		{
+			data = new solnoroSpriteCollectionData(currObj.GetComponent<tk2dSpriteCollectionData>());
+			data.Init();
+		}
+		else
+		{
+			Texture2D tex = new Texture2D(PlaceholderSize, PlaceholderSize);
+			data = CreateSpriteCollection(tex, Path.GetFileNameWithoutExtension(name));
+			data.materials = new Material[shaders.Length];
+			for(int i=0; i<shaders.Length; i++)
+			{
+				data.materials[i] = new Material(shaders[i]);
+				data.materials[i].mainTexture = tex;
+			}
+		}
+		CollectionDictionary.Add(name, data);
+		return data;
+	}
+
+	/// <summary>
+	/// Loads a font the scene did not list from the bundle by name, as Load does, with its cached
+	/// text mesh. A name the bundle lacks gets a blank placeholder font with no characters.
+	/// </summary>
+	private tk2dFontData AddFont(string name)
+	{
+		tk2dFontData font;
+		GameObject currObj = assetBundle.LoadAsset<GameObject>(Path.GetFileNameWithoutExtension(name) + "data");
+		if(currObj != null)
+		{
+			font = currObj.GetComponent<tk2dFontData>();
+		}
+		else
+		{
+			font = new GameObject(Path.GetFileNameWithoutExtension(name) + "data").AddComponent<tk2dFontData>();
+			font.material = new Material(shaders[0]);
+		}
+		FontDictionary.Add(name, font);
+		solnoroTextMesh mesh = new solnoroTextMesh();
+		mesh.font = font;
+		mesh.Commit();
+		FontInstDictionary.Add(font, mesh);
+		return font;
 	}
 	
 	[System.Serializable]
@@ -161,6 +226,9 @@ public sealed class GLTexture : MonoBehaviour
 	{
 		if(Instance.CollectionDictionary.ContainsKey(name)) {
 			return Instance.CollectionDictionary[name];
+		}
+		if(Instance.assetBundle != null) {
+			return Instance.AddCollection(name);
 		}
 		Debug.LogError(name + " not there");
 		return null;
@@ -216,6 +284,9 @@ public sealed class GLTexture : MonoBehaviour
 	{
 		if(Instance.FontDictionary.ContainsKey(name)) {
 			return Instance.FontDictionary[name];
+		}
+		if(Instance.assetBundle != null) {
+			return Instance.AddFont(name);
 		}
 		Debug.LogError(name + " not there");
 		return null;

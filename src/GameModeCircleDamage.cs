@@ -1,4 +1,3 @@
-using ArabicSupport;
 using UnityEngine;
 
 /// <summary>

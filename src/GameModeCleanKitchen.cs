@@ -1,3 +1,4 @@
+using Pig;
 public sealed class GameModeCleanKitchen:GameMode
 {
 private int numSpawns = 0;

@@ -8,7 +8,7 @@ public class GenericButtonActioner : ButtonActioner
 	public int functionIndex = 0;
 	public int passThroughIndex = 0;
 
-	public GenericButtonActioner(int _function, int _passThrough)
+	public GenericButtonActioner(int _function, int _passThrough = 0)
 	{
 		functionIndex = _function;
 		passThroughIndex = _passThrough;

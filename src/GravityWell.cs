@@ -144,7 +144,7 @@ public sealed class GravityWell : WallBlock
 		if (spriteAnimSet == null)
 		{
 			spriteAnimSet = new SpriteAnimationSet("data/playeranims.png", ANIMS_MAX, 64, 64);
-			spriteAnimSet.InitAnimData(ANIMS_IDLE, newLooping: true, 16, 16, 64, 64, new Point(7, 3), 1);
+			spriteAnimSet.InitAnimData(ANIMS_IDLE, loop: true, 16, 16, 64, 64, new Point(7, 3), 1);
 		}
 		if (objListGame == null)
 		{
@@ -232,17 +232,17 @@ public sealed class GravityWell : WallBlock
 		currentAnimation = spriteAnimSet.NewAnimation(ANIMS_IDLE, animTimePerFrame, playSpeed);
 		// Slot 0 is the base layer, and slots 1 to 6 hold the swirl rings that Draw layers.
 		currentAnimation.CreateSprites(7);
-		currentAnimation.SetupSprite(0, newShareOriginData: false, origin, 0, pos, angle, scale, color);
-		currentAnimation.SetupSprite(1, newShareOriginData: false, origin, 1, pos, angle, scale, color);
-		currentAnimation.SetupSprite(2, newShareOriginData: false, origin, 1, pos, angle, scale, color);
-		currentAnimation.SetupSprite(3, newShareOriginData: false, origin, 1, pos, angle, scale, color);
-		currentAnimation.SetupSprite(4, newShareOriginData: false, origin, 1, pos, angle, scale, color);
-		currentAnimation.SetupSprite(5, newShareOriginData: false, origin, 1, pos, angle, scale, color);
-		currentAnimation.SetupSprite(6, newShareOriginData: false, origin, 1, pos, angle, scale, color);
+		currentAnimation.SetupSprite(0, isUI: false, origin, 0, pos, angle, scale, color);
+		currentAnimation.SetupSprite(1, isUI: false, origin, 1, pos, angle, scale, color);
+		currentAnimation.SetupSprite(2, isUI: false, origin, 1, pos, angle, scale, color);
+		currentAnimation.SetupSprite(3, isUI: false, origin, 1, pos, angle, scale, color);
+		currentAnimation.SetupSprite(4, isUI: false, origin, 1, pos, angle, scale, color);
+		currentAnimation.SetupSprite(5, isUI: false, origin, 1, pos, angle, scale, color);
+		currentAnimation.SetupSprite(6, isUI: false, origin, 1, pos, angle, scale, color);
 		collRect.FindCollRect(pos.x, pos.y, hitWidthHalf, hitHeightHalf);
 		UpdateCollExtents();
 		// Collision is off, so the well never blocks movement. It acts only through the pull.
-		CollOn(isOn: false);
+		CollOn(newCollOn: false);
 		vel.set(0f);
 		SetState(0);
 	}

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Pig;
 
 /// <summary>
 /// HUD for a level: goal counter, per-player scores and icons, multiplayer win tokens, medal timer,

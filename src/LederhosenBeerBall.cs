@@ -176,7 +176,7 @@ public sealed class LederhosenBeerBall : BallGrabObj {
 			}
 			break;
 		case 0:
-			CollOn(value: true);
+			CollOn(newCollOn: true);
 			// When the mug cannot be spat forward, it restarts at the eater's position with its
 			// velocity reversed and cut to a tenth; FindTarget then replaces that velocity anyway
 			// if a target exists.
@@ -190,7 +190,7 @@ public sealed class LederhosenBeerBall : BallGrabObj {
 			break;
 		case 11:
 			scale.set(0f);
-			CollOn(value: false);
+			CollOn(newCollOn: false);
 			break;
 		}
 	}
@@ -664,7 +664,7 @@ public sealed class LederhosenBeerBall : BallGrabObj {
 						Explode();
 					}
 					else {
-						CollOn(value: false);
+						CollOn(newCollOn: false);
 						pos.lerp(bossThrower.pos, 0.05f);
 					}
 				}

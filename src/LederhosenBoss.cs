@@ -42,7 +42,7 @@ public sealed class LederhosenBoss : PillBugBase
             case 217:
                 if (!(this.loopSoundId == 0L))
                 {
-                    PigGameObj.StopSound(this.loopSoundId);
+                    this.StopSound(this.loopSoundId);
                     this.loopSoundId = 0L;
                 }
                 break;
@@ -476,7 +476,7 @@ public sealed class LederhosenBoss : PillBugBase
         base.SetDeleted();
         if (this.loopSoundId != 0L)
         {
-            PigGameObj.StopSound(this.loopSoundId);
+            this.StopSound(this.loopSoundId);
             this.loopSoundId = 0L;
         }
         this.SetState(251);

@@ -230,14 +230,14 @@ public class LevelBack : QuadGameObj
 		}
 		if (BatchQuad.isUI)
 		{
-			BatchQuad.draw(LevelBack.spriteSheet.texture, this.pos.x, this.pos.y, LevelBack.spriteSheet.spriteDefinitions[this.dictStartIndex], this.angle, this.origin.x, this.origin.y, this.color, this.scale.x, this.scale.y, 0, this.scrollX, this.scrollY, this.dictStartIndex, this);
+			BatchQuad.draw(this.spriteSheet.texture, this.pos.x, this.pos.y, this.spriteSheet.spriteDefinitions[this.dictStartIndex], this.angle, this.origin.x, this.origin.y, this.color, this.scale.x, this.scale.y, 0, this.scrollX, this.scrollY, this.dictStartIndex, this);
 		}
 		else
 		{
 			// Outside the UI, the position goes through the camera and the scale is divided by
 			// zoom, so the background keeps a fixed screen size.
 			PigGameObj.PrepScrapDrawVecsCameraPosInverseNoRes(this.pos);
-			BatchQuad.draw(LevelBack.spriteSheet.texture, PigGameObj.scrapDrawVecCam.x, PigGameObj.scrapDrawVecCam.y, LevelBack.spriteSheet.spriteDefinitions[this.dictStartIndex], this.angle, this.origin.x, this.origin.y, this.color, this.scale.x / PigGameBase.camera2D.Zoom(), this.scale.y / PigGameBase.camera2D.Zoom(), 0, this.scrollX, this.scrollY, this.dictStartIndex, this);
+			BatchQuad.draw(this.spriteSheet.texture, PigGameObj.scrapDrawVecCam.x, PigGameObj.scrapDrawVecCam.y, this.spriteSheet.spriteDefinitions[this.dictStartIndex], this.angle, this.origin.x, this.origin.y, this.color, this.scale.x / PigGameBase.camera2D.Zoom(), this.scale.y / PigGameBase.camera2D.Zoom(), 0, this.scrollX, this.scrollY, this.dictStartIndex, this);
 		}
 		// The second pass is a faint copy, at 0.15 alpha, 10% larger and flipped through negative
 		// scale. It scrolls backward at half speed for a parallax effect.
@@ -246,10 +246,10 @@ public class LevelBack : QuadGameObj
 		float num2 = 0.5f;
 		if (BatchQuad.isUI)
 		{
-			BatchQuad.draw(LevelBack.spriteSheet.texture, this.pos.x, this.pos.y, LevelBack.spriteSheet.spriteDefinitions[this.dictStartIndex], 0f, this.origin.x, this.origin.y, new Color(this.Red(), this.Green(), this.Blue(), a), -this.scale.x * num, -this.scale.y * num, 0, -this.scrollX * num2, -this.scrollY * num2, this.dictStartIndex, this);
+			BatchQuad.draw(this.spriteSheet.texture, this.pos.x, this.pos.y, this.spriteSheet.spriteDefinitions[this.dictStartIndex], 0f, this.origin.x, this.origin.y, new Color(this.Red(), this.Green(), this.Blue(), a), -this.scale.x * num, -this.scale.y * num, 0, -this.scrollX * num2, -this.scrollY * num2, this.dictStartIndex, this);
 			return;
 		}
 		PigGameObj.PrepScrapDrawVecsCameraPosInverseNoRes(this.pos);
-		BatchQuad.draw(LevelBack.spriteSheet.texture, PigGameObj.scrapDrawVecCam.x, PigGameObj.scrapDrawVecCam.y, LevelBack.spriteSheet.spriteDefinitions[this.dictStartIndex], 0f, this.origin.x, this.origin.y, new Color(this.Red(), this.Green(), this.Blue(), a), -this.scale.x * num / PigGameBase.camera2D.Zoom(), -this.scale.y * num / PigGameBase.camera2D.Zoom(), 0, -this.scrollX * num2, -this.scrollY * num2, this.dictStartIndex, this);
+		BatchQuad.draw(this.spriteSheet.texture, PigGameObj.scrapDrawVecCam.x, PigGameObj.scrapDrawVecCam.y, this.spriteSheet.spriteDefinitions[this.dictStartIndex], 0f, this.origin.x, this.origin.y, new Color(this.Red(), this.Green(), this.Blue(), a), -this.scale.x * num / PigGameBase.camera2D.Zoom(), -this.scale.y * num / PigGameBase.camera2D.Zoom(), 0, -this.scrollX * num2, -this.scrollY * num2, this.dictStartIndex, this);
 	}
 }

@@ -706,7 +706,7 @@ public partial class LevelObj : PigGameObj
 					if (num2 > 2)
 					{
 						playerStarts[j] = false;
-						MidGame.staticMidGame.playerList[j].ActiveInLevel(java_active: false);
+						MidGame.staticMidGame.playerList[j].ActiveInLevel(value: false);
 					}
 				}
 			}
@@ -726,7 +726,7 @@ public partial class LevelObj : PigGameObj
 				num3 = k;
 			}
 			player.SetPlayerNum(k, k, num3, 0f);
-			player.ActiveInLevel(java_active: true);
+			player.ActiveInLevel(value: true);
 			player.FinalLevelPrep();
 			if (MidGame.gameCampaign == MidGame.GAME_CAMPAIGN.MULTIPLAYER && !controllersConfigured)
 			{
@@ -763,17 +763,17 @@ public partial class LevelObj : PigGameObj
 			player.Pos(loadPlayerList[k].pos.x, loadPlayerList[k].pos.y);
 			if (k == 1 && addPlayer2)
 			{
-				player.SetCPUControlled(java_cpuControlled: false);
+				player.SetCPUControlled(newCPU: false);
 				activePlayerNonCPU = 2;
 			}
 			if (k == 2 && addPlayer3)
 			{
-				player.SetCPUControlled(java_cpuControlled: false);
+				player.SetCPUControlled(newCPU: false);
 				activePlayerNonCPU = 3;
 			}
 			if (k == 3 && addPlayer4)
 			{
-				player.SetCPUControlled(java_cpuControlled: false);
+				player.SetCPUControlled(newCPU: false);
 				activePlayerNonCPU = 4;
 			}
 		}
@@ -790,7 +790,7 @@ public partial class LevelObj : PigGameObj
 				{
 					if (num4 >= activePlayerNonCPU)
 					{
-						MidGame.staticMidGame.playerList[m].SetCPUControlled(java_cpuControlled: true);
+						MidGame.staticMidGame.playerList[m].SetCPUControlled(newCPU: true);
 					}
 					num4++;
 				}
@@ -806,7 +806,7 @@ public partial class LevelObj : PigGameObj
 				{
 					if (num5 >= activePlayerNonCPU)
 					{
-						MidGame.staticMidGame.playerList[n].SetCPUControlled(java_cpuControlled: true);
+						MidGame.staticMidGame.playerList[n].SetCPUControlled(newCPU: true);
 					}
 					num5++;
 				}
@@ -853,7 +853,7 @@ public partial class LevelObj : PigGameObj
 				PigGameObj.scrapDrawVec2.set(MidGame.staticMidGame.playerList[i].pos);
 				PigGameObj.scrapDrawVec2.x += 16f;
 				PigGameObj.scrapDrawVec2.y += 16f;
-				PowerupSpawner.SpawnPowerupInLevel(num, PigGameObj.scrapDrawVec2, 0f, clearSpaceBlocks: false);
+				PowerupSpawner.SpawnPowerupInLevel(num, PigGameObj.scrapDrawVec2, 0f, startsMoving: false);
 				UsedPowerup = num;
 				if (num == 6)
 				{
@@ -883,10 +883,10 @@ public partial class LevelObj : PigGameObj
 					num3 = num;
 				}
 				player.SetPlayerNum(num, num, num3, 0f);
-				player.ActiveInLevel(java_active: true);
+				player.ActiveInLevel(value: true);
 				player.FinalLevelPrep();
 				player.Pos(player2.pos.x - 1f, player2.pos.y - 1f);
-				player.SetCPUControlled(java_cpuControlled: false);
+				player.SetCPUControlled(newCPU: false);
 				activePlayerNonCPU = 2;
 				MidGame.staticMidGame.activePlayerCount = 2;
 			}
@@ -905,7 +905,7 @@ public partial class LevelObj : PigGameObj
 			int num2 = 0;
 			if (playerStarts[num2])
 			{
-				MidGame.staticMidGame.playerList[num].ActiveInLevel(java_active: false);
+				MidGame.staticMidGame.playerList[num].ActiveInLevel(value: false);
 			}
 			activePlayerNonCPU = 1;
 		}

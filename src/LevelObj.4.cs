@@ -166,12 +166,12 @@ using Rewired;
 			return this.LineHitAllObjsSuper(linePos1, linePos2, testCollFlags, 0, 0, 0, -1, -1, false, false, false, ignoreObj);
 		}
 
-		public PigGameObj LineHitWallObjs4(Vec2 linePos1, Vec2 linePos2, int testCollFlags, int classTypeIgnore, int classTypeIgnore2, int classTypeOnly)
+		public PigGameObj LineHitWallObjs4(Vec2 linePos1, Vec2 linePos2, int testCollFlags, int classTypeIgnore = -1, int classTypeIgnore2 = -1, int classTypeOnly = -1)
 		{
 			return this.LineHitAllObjsSuper(linePos1, linePos2, testCollFlags, 0, classTypeIgnore, classTypeIgnore2, classTypeOnly, -1, false, false, false, null);
 		}
 
-		public PigGameObj LineHitWallObjs6(Vec2 linePos1, Vec2 linePos2, int testCollFlags, int ignoreCollFlags, int classTypeIgnore, int classTypeIgnore2, int classTypeOnly)
+		public PigGameObj LineHitWallObjs6(Vec2 linePos1, Vec2 linePos2, int testCollFlags, int ignoreCollFlags, int classTypeIgnore = -1, int classTypeIgnore2 = -1, int classTypeOnly = -1)
 		{
 			return this.LineHitAllObjsSuper(linePos1, linePos2, testCollFlags, ignoreCollFlags, classTypeIgnore, classTypeIgnore2, classTypeOnly, -1, false, false, false, null);
 		}
@@ -711,7 +711,7 @@ using Rewired;
 			return this.hitObjWorkList;
 		}
 
-		public PigGameObj CircleHitClosestWallObjs(Vec2 testPos, float testRadius, int testCollFlags, int classTypeIgnore, int classTypeIgnore2, int classTypeOnly1, int classTypeOnly2)
+		public PigGameObj CircleHitClosestWallObjs(Vec2 testPos, float testRadius, int testCollFlags, int classTypeIgnore, int classTypeIgnore2, int classTypeOnly1, int classTypeOnly2 = -1)
 		{
 			PigGameObj envObj = null;
 			CollHelp.finalCollHit.Reset();

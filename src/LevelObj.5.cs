@@ -97,7 +97,7 @@ public partial class LevelObj : PigGameObj
 	/// Finds the floor object first crossed by the segment from linePos1 to linePos2, or null when
 	/// none is hit.
 	/// </summary>
-	public PigGameObj LineHitFloorObjs(Vec2 linePos1, Vec2 linePos2, int testCollFlags, int classTypeIgnore, int classTypeIgnore2, int classTypeOnly)
+	public PigGameObj LineHitFloorObjs(Vec2 linePos1, Vec2 linePos2, int testCollFlags, int classTypeIgnore, int classTypeIgnore2 = -1, int classTypeOnly = -1)
 	{
 		PigGameObj pigGameObj = null;
 		CollHelp.finalCollHit.Reset();

@@ -127,7 +127,7 @@ public partial class LevelObj : PigGameObj
             // Slot 4 is rebuilt here as an empty mesh before DrawFirstAll writes floor quads into
             // it, so it is set up on the first frame before use.
             staticSprites[4] = new solnoroMesh();
-            staticSprites[4].Setup(GLTexture.GetSpriteCollection("data/levelobjs.png"), flipX: false, 0, new Rectangle(0f, 0f, 1f, 1f), 0, new Vec2(), Vec2.ZERO, UnityEngine.Quaternion.identity, UnityEngine.Vector3.one);
+            staticSprites[4].Setup(GLTexture.GetSpriteCollection("data/levelobjs.png"), false, 0, new Rectangle(0, 0, 1, 1), 0, new Vec2(), Vec2.ZERO, UnityEngine.Quaternion.identity, UnityEngine.Vector3.one);
             // drawFloorUnderWalls decides whether floors go down before or after the lower wall
             // layer. The same choice has to be made the same way in the cached branch below, or
             // the depth order shifts after the first frame.
@@ -370,7 +370,7 @@ public partial class LevelObj : PigGameObj
                 if (MidGame.MapActive())
                 {
                     Player player3 = MidGame.CurrentPlayer();
-                    DrawPlayer(player3, num, isJump: false);
+                    DrawPlayer(player3, num, isJumping: false);
                 }
                 else
                 {
@@ -379,7 +379,7 @@ public partial class LevelObj : PigGameObj
                         Player player4 = MidGame.staticMidGame.playerList[j];
                         if (player4 != null)
                         {
-                            DrawPlayer(player4, num, isJump: false);
+                            DrawPlayer(player4, num, isJumping: false);
                         }
                     }
                 }
@@ -439,7 +439,7 @@ public partial class LevelObj : PigGameObj
             if (MidGame.MapActive())
             {
                 Player player5 = MidGame.CurrentPlayer();
-                DrawPlayer(player5, num, isJump: true);
+                DrawPlayer(player5, num, isJumping: true);
             }
             else
             {
@@ -448,7 +448,7 @@ public partial class LevelObj : PigGameObj
                     Player player6 = MidGame.staticMidGame.playerList[n];
                     if (player6 != null)
                     {
-                        DrawPlayer(player6, num, isJump: true);
+                        DrawPlayer(player6, num, isJumping: true);
                     }
                 }
             }

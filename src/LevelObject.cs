@@ -1,4 +1,3 @@
-using ArabicSupport;
 using Rewired;
 using System.IO;
 using System.Runtime.CompilerServices;
@@ -7,6 +6,8 @@ using UnityEngine.Networking;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine.Video;
+using com.tG.Bout3;
+using Pig;
 
 public partial class LevelObj : PigGameObj
 {
@@ -148,7 +149,7 @@ public partial class LevelObj : PigGameObj
 			// playerType indexes both loadPlayerList and playerStarts. A value outside their
 			// bounds throws here, before anything is positioned.
 			int playerType = editorPlayerStart.playerType;
-			Player player = this.loadPlayerList[playerType];
+			Player player = LevelObj.loadPlayerList[playerType];
 			this.playerStarts[playerType] = true;
 			player.Pos(editorPlayerStart.pos);
 			player.angle = editorPlayerStart.angle;
@@ -1540,8 +1541,8 @@ public partial class LevelObj : PigGameObj
 			// is then registered, and it never moves the extents.
 			flag = false;
 			// Unknown class numbers also reach this branch, so their text is read as level data.
-			this.loadDataObj.LoadLevelData(scanner, verbose);
-			pigGameObj = this.loadDataObj;
+			LevelObj.loadDataObj.LoadLevelData(scanner, verbose);
+			pigGameObj = LevelObj.loadDataObj;
 			break;
 		}
 		}

@@ -265,7 +265,7 @@ public sealed class LogoScreen : MenuObj
 	{
 		if (this.logoFrame != null)
 		{
-			float num = frameTime.GetStep() * LogoScreen.lm;
+			float num = frameTime.GetStep() * this.lm;
 			this.currentStateTime += num;
 			switch (this.currentState)
 			{

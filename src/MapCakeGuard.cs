@@ -310,7 +310,7 @@ public sealed class MapCakeGuard : MapGameObj
 	{
 		base.Update(frameTime);
 		// Time is scaled by lm so all state timers share one unit.
-		float num = frameTime.GetStep() * MapCakeGuard.lm;
+		float num = frameTime.GetStep() * this.lm;
 		this.currentStateTime += num;
 		if (this.guardPearl != null)
 		{

@@ -336,7 +336,7 @@ public sealed class MapCakeGuardNode : MapGameObj
 	public override void Update(FrameTime frameTime)
 	{
 		base.Update(frameTime);
-		float num = frameTime.GetStep() * MapCakeGuardNode.lm;
+		float num = frameTime.GetStep() * this.lm;
 		this.currentStateTime += num;
 		if (this.guardPearl != null)
 		{

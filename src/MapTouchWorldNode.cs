@@ -822,7 +822,7 @@ public class MapTouchWorldNode : MapTouchObj{
 		
 		if (drawMenuSpecial)
 		{
-			Level level = MidGame.CurrentLevel();
+			LevelObj level = MidGame.CurrentLevel();
 			level.GetNewMenuSpecialDrawObj(this);
 		}
 	}
@@ -1022,7 +1022,7 @@ public class MapTouchWorldNode : MapTouchObj{
 			case MapTouchWorldNode.STATE_TALK_BUTTON_WAIT:
 				// Waits for the action button to be released so the same press does not also
 				// confirm the talk menu.
-				if (!MidGame.staticMidGame.ActionBoostPressed())
+				if (!MidGame.staticMidGame.ActionBoostPressed(0))
 				{
 					SetState(STATE_TALK_ACTIVE);
 				}

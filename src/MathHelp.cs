@@ -2,6 +2,13 @@ using UnityEngine;
 
 public sealed class MathHelp
 {
+	public const float DegToRad = 0.01745329252f;
+	public const float degToRadVal = DegToRad;
+	public const float RadToDeg = 57.29578f;
+	public const float RAD_TO_DEG = RadToDeg;
+	public const float RTOD = RadToDeg;
+	public const float RAD_TO_DEG_RATIO = RadToDeg;
+	public const float PI_OVER_2 = 1.5707963f;
 	
 	public MathHelp()
 	{
@@ -461,7 +468,7 @@ public sealed class MathHelp
 	/// <param name="convVec">
 	/// A <see cref="Vec2"/>
 	/// </param>
-	public static void VecToCardinal(Vec2 convVec)
+	public static Vec2 VecToCardinal(Vec2 convVec)
 	{
 		scrapVec1.@set(convVec);
 		if(!scrapVec1.isZero())
@@ -478,6 +485,7 @@ public sealed class MathHelp
 			}
 		}
 		convVec.@set(scrapVec1);
+		return convVec;
 	}
 
 	/// <summary>

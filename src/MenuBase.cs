@@ -161,8 +161,8 @@ public class MenuBase : BaseObj, JamInputProcessor
 		
 		buttonList.Add ( newButton );
 		
-		newButton.setNextButton ( ( int )Directions.directions.UP, upButton );
-		newButton.setNextButton ( ( int )Directions.directions.DOWN, downButton );
+		newButton.setNextButton ( ( int )ButtonBase.NEXT_UP, upButton );
+		newButton.setNextButton ( ( int )ButtonBase.NEXT_DOWN, downButton );
 		
 		if ( buttonManager != null ) 
 		{
@@ -189,8 +189,8 @@ public class MenuBase : BaseObj, JamInputProcessor
 		currentB   = buttonList [ 0 ];
 		nextB     = buttonList [ 1 ];
 		
-		currentB.setNextButton ( ( int )Directions.directions.UP, previousB );
-		currentB.setNextButton ( ( int )Directions.directions.DOWN, nextB );
+		currentB.setNextButton ( ( int )ButtonBase.NEXT_UP, previousB );
+		currentB.setNextButton ( ( int )ButtonBase.NEXT_DOWN, nextB );
 		
 		previousB = currentB;
 		// Covers the middle buttons only; the first and last are handled outside the loop so the
@@ -200,8 +200,8 @@ public class MenuBase : BaseObj, JamInputProcessor
 			currentB = buttonList [ i ];
 		    nextB    = buttonList [ i + 1 ];
 		
-		    currentB.setNextButton ( ( int )Directions.directions.UP, previousB );
-		    currentB.setNextButton ( ( int )Directions.directions.DOWN, nextB );
+		    currentB.setNextButton ( ( int )ButtonBase.NEXT_UP, previousB );
+		    currentB.setNextButton ( ( int )ButtonBase.NEXT_DOWN, nextB );
 		
 			previousB = currentB;
 		}
@@ -209,8 +209,8 @@ public class MenuBase : BaseObj, JamInputProcessor
 		currentB = buttonList [ buttonList.Count - 1 ];
 		nextB   = buttonList [ 0 ];
 		
-		currentB.setNextButton ( ( int )Directions.directions.UP, previousB );
-		currentB.setNextButton ( ( int )Directions.directions.DOWN, nextB );
+		currentB.setNextButton ( ( int )ButtonBase.NEXT_UP, previousB );
+		currentB.setNextButton ( ( int )ButtonBase.NEXT_DOWN, nextB );
 		
 	}
 	
@@ -223,13 +223,13 @@ public class MenuBase : BaseObj, JamInputProcessor
 	{
 		if ( leftButton != null ) 
 		{
-			newButton.setNextButton ( ( int )Directions.directions.LEFT, leftButton );
-			leftButton.setNextButton ( ( int )Directions.directions.RIGHT, newButton );
+			newButton.setNextButton ( ( int )ButtonBase.NEXT_LEFT, leftButton );
+			leftButton.setNextButton ( ( int )ButtonBase.NEXT_RIGHT, newButton );
 		}
 		if ( rightButton != null ) 
 		{
-			newButton.setNextButton ( ( int )Directions.directions.RIGHT, rightButton );
-			rightButton.setNextButton ( ( int )Directions.directions.LEFT, newButton );
+			newButton.setNextButton ( ( int )ButtonBase.NEXT_RIGHT, rightButton );
+			rightButton.setNextButton ( ( int )ButtonBase.NEXT_LEFT, newButton );
 		}
 	}
 	
@@ -847,8 +847,8 @@ public class MenuBase : BaseObj, JamInputProcessor
 	/// </summary>
 	public virtual bool LeftStickRight ( )
 	{
-		ButtonBase nbutton = currentButton.getNextButton ( (int)Directions.directions.RIGHT );
-		nbutton = NextButtonGreyedOut ( nbutton, (int)Directions.directions.RIGHT );
+		ButtonBase nbutton = currentButton.getNextButton ( (int)ButtonBase.NEXT_RIGHT );
+		nbutton = NextButtonGreyedOut ( nbutton, (int)ButtonBase.NEXT_RIGHT );
 		if ( nbutton != null ) 
 		{							
 			setCurrentButtonMoveCursor ( nbutton );
@@ -859,8 +859,8 @@ public class MenuBase : BaseObj, JamInputProcessor
 	
 	public virtual bool LeftStickLeft ( )
 	{
-		ButtonBase nbutton = currentButton.getNextButton ( (int)Directions.directions.LEFT );
-		nbutton = NextButtonGreyedOut ( nbutton, (int)Directions.directions.LEFT );
+		ButtonBase nbutton = currentButton.getNextButton ( (int)ButtonBase.NEXT_LEFT );
+		nbutton = NextButtonGreyedOut ( nbutton, (int)ButtonBase.NEXT_LEFT );
 		if ( nbutton != null ) 
 		{
 			setCurrentButtonMoveCursor ( nbutton );
@@ -871,8 +871,8 @@ public class MenuBase : BaseObj, JamInputProcessor
 		
 	public virtual bool LeftStickUp ( )
 	{
-		ButtonBase nbutton = currentButton.getNextButton ( (int)Directions.directions.UP );
-		nbutton = NextButtonGreyedOut ( nbutton, (int)Directions.directions.UP );
+		ButtonBase nbutton = currentButton.getNextButton ( (int)ButtonBase.NEXT_UP );
+		nbutton = NextButtonGreyedOut ( nbutton, (int)ButtonBase.NEXT_UP );
 		if ( nbutton != null ) 
 		{	
 			setCurrentButtonMoveCursor ( nbutton );
@@ -883,8 +883,8 @@ public class MenuBase : BaseObj, JamInputProcessor
 		
 	public virtual bool LeftStickDown ( )
 	{
-		ButtonBase nbutton = currentButton.getNextButton ( (int)Directions.directions.DOWN );
-		nbutton = NextButtonGreyedOut ( nbutton, (int)Directions.directions.DOWN );
+		ButtonBase nbutton = currentButton.getNextButton ( (int)ButtonBase.NEXT_DOWN );
+		nbutton = NextButtonGreyedOut ( nbutton, (int)ButtonBase.NEXT_DOWN );
 		if ( nbutton != null ) 
 		{							
 			setCurrentButtonMoveCursor ( nbutton );

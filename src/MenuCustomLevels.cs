@@ -624,11 +624,11 @@ public sealed class MenuCustomLevels : ScrollUnityPigMenu
                 // Official levels ignore the search text and always sort by field 1; only the
                 // world toggles filter them.
                 SolnoroLevelSearch.Instance.QueryAllTitled(OnQueryResults, OnPreviewResult,
-                    showAdventure: false, showParty: true, 
+                    findAdventure: false, findParty: true, 
                 //Just True for all but them changing everything
-                    showWorld1: toggleWorld1.isOn, showWorld2: toggleWorld2.isOn, showWorld3: toggleWorld3.isOn, 
-                    showWorld4: toggleWorld4.isOn, showWorld5: toggleWorld5.isOn, 
-                    searchName: string.Empty, sortField: 1
+                    world1: toggleWorld1.isOn, world2: toggleWorld2.isOn, world3: toggleWorld3.isOn, 
+                    world4: toggleWorld4.isOn, world5: toggleWorld5.isOn, 
+                    searchText: string.Empty, sort: 1
                 );
             }
         }

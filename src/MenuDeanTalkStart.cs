@@ -29,10 +29,10 @@ public sealed class MenuDeanTalkStart : MenuCharTalkBasic
 
 		// Spare heads the story cases swap in as leftHead; they are snapped into place now so they
 		// show up without sliding in.
-		leftHeadGuard = new TalkingHead(12);
+		leftHeadGuard = new TalkingHead(12, 1);
 		leftHeadGuard.ComeToForeground();
 		leftHeadGuard.SnapToTarget();
-		leftHeadKing = new TalkingHead(18);
+		leftHeadKing = new TalkingHead(18, 1);
 		leftHeadKing.ComeToForeground();
 		leftHeadKing.SnapToTarget();
 	}

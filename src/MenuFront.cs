@@ -204,7 +204,7 @@ public sealed class MenuFront : PigMenu
 	public override IEnumerator PreLoadContent()
 	{
 		yield return base.PreLoadContent();
-		mpLevelsMenu = new MenuCustomLevels("SearchMpUI", mpLevelMode: true);
+		mpLevelsMenu = new MenuCustomLevels("SearchMpUI", MenuCustomLevels.OFFICIAL_SOURCE);
 		yield return mpLevelsMenu.PreLoadContent();
 		mpLevelsMenu.setParentMenu(this);
 		mpLevelsMenu.LoadContent();
@@ -226,7 +226,7 @@ public sealed class MenuFront : PigMenu
 		yield return menuFeaturedLevels.PreLoadContent();
 		menuFeaturedLevels.setParentMenu(this);
 		menuFeaturedLevels.LoadContent();
-		customLevelsMenu = new MenuCustomLevels("SearchUI");
+		customLevelsMenu = new MenuCustomLevels("SearchUI", MenuCustomLevels.CUSTOM_SOURCE);
 		yield return customLevelsMenu.PreLoadContent();
 		customLevelsMenu.setParentMenu(this);
 		customLevelsMenu.LoadContent();
@@ -825,11 +825,11 @@ public sealed class MenuFront : PigMenu
 		MidGame.staticMidGame.SkillLevel(0);
 		for (int i = 0; i < 4; i++)
 		{
-			MidGame.staticMidGame.playerList[i].SetCPUControlled(setToCPU: true);
+			MidGame.staticMidGame.playerList[i].SetCPUControlled(newCPU: true);
 		}
 		for (int j = 0; j < functionNumber; j++)
 		{
-			MidGame.staticMidGame.playerList[j].SetCPUControlled(setToCPU: false);
+			MidGame.staticMidGame.playerList[j].SetCPUControlled(newCPU: false);
 		}
 		MidGame.hudObj.StartPlayers(functionNumber);
 		MidGame.staticMidGame.BeginMainGame(startDemo, confirmMapLoads, callback);
@@ -844,7 +844,7 @@ public sealed class MenuFront : PigMenu
 		{
 		case 9:
 		{
-			if (MidGame.staticMidGame.ShowControllerSelect(wait: false))
+			if (MidGame.staticMidGame.ShowControllerSelect(forceShow: false))
 			{
 				// When none of the three save slots loads valid, the screen fades straight into a
 				// new solo start. Otherwise the adventure slot menu opens.
@@ -879,7 +879,7 @@ public sealed class MenuFront : PigMenu
 			break;
 		case 12:
 			MidGame.gameCampaign = MidGame.GAME_CAMPAIGN.MULTIPLAYER;
-			MidGame.staticMidGame.ShowControllerSelect(wait: false);
+			MidGame.staticMidGame.ShowControllerSelect(forceShow: false);
 			// In the release demo, party mode skips the explainer and starts world 0's playlist
 			// directly.
 			if (MidGame.staticMidGame.releaseDemo)

@@ -183,7 +183,7 @@ public sealed class MenuGetNewDisguise : PigMenu
             PigGameButton.redBright_Red, PigGameButton.redBright_Green, PigGameButton.redBright_Blue,
             PigGameButton.solnoro_Red, PigGameButton.solnoro_Green, PigGameButton.solnoro_Blue,
             PigGameButton.redBright_Red, PigGameButton.redBright_Green, PigGameButton.redBright_Blue,
-            4f);
+            4f, 0f);
         fontVec1.y += 150f;
         shineAnim.Draw(fontVec1, shineAngle, shineOrigin, shineScale, 1, 1, 1, 0.5f, 1);
         // The shadow pass is drawn first at an offset in black, then the offset is undone for the
@@ -201,7 +201,7 @@ public sealed class MenuGetNewDisguise : PigMenu
             PigGameButton.redBright_Red, PigGameButton.redBright_Green, PigGameButton.redBright_Blue,
             PigGameButton.solnoro_Red, PigGameButton.solnoro_Green, PigGameButton.solnoro_Blue,
             PigGameButton.redBright_Red, PigGameButton.redBright_Green, PigGameButton.redBright_Blue,
-            4f);
+            4f, 0f);
         fontVec1.y += 60;
         fontDrawer2.scale.set(1f);
         fontDrawer2.color = new UnityEngine.Color(255, 255, 255, 255);

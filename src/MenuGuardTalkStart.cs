@@ -69,13 +69,13 @@ public sealed class MenuGuardTalkStart : MenuCharacterTalkBase
 		buttonManager.reset();
 		
 		buttonList.Add(startButton);
-		startButton.setNextButton(ButtonLink.DOWN, quitButton);
-		startButton.setNextButton(ButtonLink.UP, quitButton);
+		startButton.setNextButton(ButtonBase.NEXT_DOWN, quitButton);
+		startButton.setNextButton(ButtonBase.NEXT_UP, quitButton);
 		if(buttonManager != null) buttonManager.addButton(startButton);
 		
 		buttonList.Add(quitButton);
-		quitButton.setNextButton(ButtonLink.DOWN, startButton);
-		quitButton.setNextButton(ButtonLink.UP, startButton);
+		quitButton.setNextButton(ButtonBase.NEXT_DOWN, startButton);
+		quitButton.setNextButton(ButtonBase.NEXT_UP, startButton);
 		if(buttonManager != null) buttonManager.addButton(quitButton);
 		SnapToFirstButton();
 		
@@ -91,12 +91,12 @@ public sealed class MenuGuardTalkStart : MenuCharacterTalkBase
 		buttonList.Clear();
 		buttonManager.reset();
 		buttonList.Add(playButton);
-		playButton.setNextButton(ButtonLink.DOWN, quitButton);
-		playButton.setNextButton(ButtonLink.UP, quitButton);
+		playButton.setNextButton(ButtonBase.NEXT_DOWN, quitButton);
+		playButton.setNextButton(ButtonBase.NEXT_UP, quitButton);
 		if(buttonManager != null) buttonManager.addButton(playButton);
 		buttonList.Add(quitButton);
-		quitButton.setNextButton(ButtonLink.DOWN, playButton);
-		quitButton.setNextButton(ButtonLink.UP, playButton);
+		quitButton.setNextButton(ButtonBase.NEXT_DOWN, playButton);
+		quitButton.setNextButton(ButtonBase.NEXT_UP, playButton);
 		if(buttonManager != null) buttonManager.addButton(quitButton);
 		SnapToFirstButton();
 		DoStartup();
@@ -109,12 +109,12 @@ public sealed class MenuGuardTalkStart : MenuCharacterTalkBase
 		buttonList.Clear();
 		buttonManager.reset();
 		buttonList.Add(unlockButton);
-		unlockButton.setNextButton(ButtonLink.DOWN, quitButton);
-		unlockButton.setNextButton(ButtonLink.UP, quitButton);
+		unlockButton.setNextButton(ButtonBase.NEXT_DOWN, quitButton);
+		unlockButton.setNextButton(ButtonBase.NEXT_UP, quitButton);
 		if(buttonManager != null) buttonManager.addButton(unlockButton);
 		buttonList.Add(quitButton);
-		quitButton.setNextButton(ButtonLink.DOWN, unlockButton);
-		quitButton.setNextButton(ButtonLink.UP, unlockButton);
+		quitButton.setNextButton(ButtonBase.NEXT_DOWN, unlockButton);
+		quitButton.setNextButton(ButtonBase.NEXT_UP, unlockButton);
 		if(buttonManager != null) buttonManager.addButton(quitButton);
 		SnapToFirstButton();
 		DoStartup();
@@ -234,14 +234,14 @@ public sealed class MenuGuardTalkStart : MenuCharacterTalkBase
 		buttonManager.reset();
 		
 		buttonList.Add(nextButton);
-		nextButton.setNextButton(ButtonLink.DOWN, quitButton);
-		nextButton.setNextButton(ButtonLink.UP, quitButton);
+		nextButton.setNextButton(ButtonBase.NEXT_DOWN, quitButton);
+		nextButton.setNextButton(ButtonBase.NEXT_UP, quitButton);
 		// Passing -1 turns off the activate sound on the next button.
 		nextButton.SetActivateSound(-1);
 		if(buttonManager != null) buttonManager.addButton(nextButton);
 		buttonList.Add(quitButton);
-		quitButton.setNextButton(ButtonLink.DOWN, nextButton);
-		quitButton.setNextButton(ButtonLink.UP, nextButton);
+		quitButton.setNextButton(ButtonBase.NEXT_DOWN, nextButton);
+		quitButton.setNextButton(ButtonBase.NEXT_UP, nextButton);
 		if(buttonManager != null) buttonManager.addButton(quitButton);
 		SnapToFirstButton();
 

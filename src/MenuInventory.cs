@@ -108,10 +108,10 @@ public sealed class MenuInventory : PigMenu
 		
 		// Links right and left between the back button and the "no power-up" row. Every power-up
 		// row also points right to the back button.
-		ConnectTwoButtons(quitButton, noneActivator, ButtonLink.LEFT, ButtonLink.RIGHT);
+		ConnectTwoButtons(quitButton, noneActivator, ButtonBase.NEXT_LEFT, ButtonBase.NEXT_RIGHT);
 		for(int i = 0; i< powerupButtons.Length; i++)
 		{
-			powerupButtons[i].setNextButton(ButtonLink.RIGHT, quitButton);
+			powerupButtons[i].setNextButton(ButtonBase.NEXT_RIGHT, quitButton);
 		}
 	}
 	

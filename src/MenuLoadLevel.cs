@@ -342,7 +342,7 @@ public sealed class MenuLoadLevel : ScrollUnityPigMenu
             // to the largest count shown so far.
             if (levelButtonCount >= levelButtons.Count)
             {
-                levelButtons.Add(Instantiate(GLTexture.AssetBundle.LoadAsset<GameObject>("LevelButton")).GetComponent<UnityPigGameButtonCustomLevel>());
+                levelButtons.Add(UnityEngine.Object.Instantiate(GLTexture.AssetBundle.LoadAsset<GameObject>("LevelButton")).GetComponent<UnityPigGameButtonCustomLevel>());
                 levelButtons[levelButtonCount].Init(this, levelButtonCount, 128);
 
                 levelButtons[levelButtonCount].transform.SetParent(scrollRect.content, false);

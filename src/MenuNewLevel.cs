@@ -1,6 +1,5 @@
 using System;
 using UnityEngine;
-using Buttons;
 
 /// <summary>
 /// Menu for naming and creating a blank editor level. It moves through REGULAR, OVERWRITE, LOADING
@@ -199,12 +198,12 @@ public sealed class MenuNewLevel : PigMenu
 
 		if (firstButton != null)
 		{
-			firstButton.setNextButton(PigGameButton.BUTTON_UP, quitButton);
-			quitButton.setNextButton(PigGameButton.BUTTON_DOWN, firstButton);
+			firstButton.setNextButton(PigGameButton.NEXT_UP, quitButton);
+			quitButton.setNextButton(PigGameButton.NEXT_DOWN, firstButton);
 		}
 		if (oldButton != null)
 		{
-			oldButton.setNextButton(PigGameButton.BUTTON_DOWN, null);
+			oldButton.setNextButton(PigGameButton.NEXT_DOWN, null);
 		}
 
 		// Always returns to REGULAR, which re-enables the name and confirm buttons and strips the

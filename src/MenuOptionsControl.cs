@@ -179,61 +179,61 @@ public sealed class MenuOptionsControl : PigMenu
     // the first selected button.
     if (this.parentMenu == MidGame.staticMidGame.startGameMenu.frontMenu)
     {
-      this.addButton((ControllerButton) this.vibrationButton);
+      this.addButton((ButtonBase) this.vibrationButton);
       if (MidGame.IsDesktopPC())
       {
         if (EnvironmentAdapter.rmpshkrSpecial)
-          this.addButton((ControllerButton) this.calibrationButton);
+          this.addButton((ButtonBase) this.calibrationButton);
         for (int index = 0; index < this.controlsButton.Length; ++index)
-          this.addButton((ControllerButton) this.controlsButton[index]);
-        this.addButton((ControllerButton) this.mouseSensitiveButton);
-        this.addButton((ControllerButton) this.dottedLineButton);
-        this.addButton((ControllerButton) this.backButton);
+          this.addButton((ButtonBase) this.controlsButton[index]);
+        this.addButton((ButtonBase) this.mouseSensitiveButton);
+        this.addButton((ButtonBase) this.dottedLineButton);
+        this.addButton((ButtonBase) this.backButton);
         this.LinkAllButtonsVertically();
         this.mouseSensitiveButton.ConnectButtonsExtra();
-        this.SetBackButton((ControllerButton) this.backButton);
+        this.SetBackButton((ButtonBase) this.backButton);
         if (EnvironmentAdapter.rmpshkrSpecial)
-          this.SetFirstButton((ControllerButton) this.calibrationButton);
+          this.SetFirstButton((ButtonBase) this.calibrationButton);
         else
-          this.SetFirstButton((ControllerButton) this.vibrationButton);
+          this.SetFirstButton((ButtonBase) this.vibrationButton);
       }
       else
       {
         // Non-desktop builds show the deadzone and touch pad toggles instead of the per-player
         // controls and mouse options.
-        this.addButton((ControllerButton) this.deadzoneBorderButton);
-        this.addButton((ControllerButton) this.drawTouchpadsButton);
-        this.addButton((ControllerButton) this.backButton);
+        this.addButton((ButtonBase) this.deadzoneBorderButton);
+        this.addButton((ButtonBase) this.drawTouchpadsButton);
+        this.addButton((ButtonBase) this.backButton);
         this.LinkAllButtonsVertically();
-        this.SetBackButton((ControllerButton) this.backButton);
-        this.SetFirstButton((ControllerButton) this.vibrationButton);
+        this.SetBackButton((ButtonBase) this.backButton);
+        this.SetFirstButton((ButtonBase) this.vibrationButton);
       }
     }
     else
     {
-      this.addButton((ControllerButton) this.vibrationButton);
+      this.addButton((ButtonBase) this.vibrationButton);
       if (MidGame.IsDesktopPC())
       {
         if (EnvironmentAdapter.rmpshkrSpecial)
-          this.addButton((ControllerButton) this.calibrationButton);
+          this.addButton((ButtonBase) this.calibrationButton);
         for (int index = 0; index < this.controlsButton.Length; ++index)
-          this.addButton((ControllerButton) this.controlsButton[index]);
-        this.addButton((ControllerButton) this.mouseSensitiveButton);
-        this.addButton((ControllerButton) this.dottedLineButton);
-        this.addButton((ControllerButton) this.backButton);
+          this.addButton((ButtonBase) this.controlsButton[index]);
+        this.addButton((ButtonBase) this.mouseSensitiveButton);
+        this.addButton((ButtonBase) this.dottedLineButton);
+        this.addButton((ButtonBase) this.backButton);
         this.LinkAllButtonsVertically();
         this.mouseSensitiveButton.ConnectButtonsExtra();
-        this.SetBackButton((ControllerButton) this.backButton);
-        this.SetFirstButton((ControllerButton) this.vibrationButton);
+        this.SetBackButton((ButtonBase) this.backButton);
+        this.SetFirstButton((ButtonBase) this.vibrationButton);
       }
       else
       {
-        this.addButton((ControllerButton) this.deadzoneBorderButton);
-        this.addButton((ControllerButton) this.drawTouchpadsButton);
-        this.addButton((ControllerButton) this.backButton);
+        this.addButton((ButtonBase) this.deadzoneBorderButton);
+        this.addButton((ButtonBase) this.drawTouchpadsButton);
+        this.addButton((ButtonBase) this.backButton);
         this.LinkAllButtonsVertically();
-        this.SetBackButton((ControllerButton) this.backButton);
-        this.SetFirstButton((ControllerButton) this.vibrationButton);
+        this.SetBackButton((ButtonBase) this.backButton);
+        this.SetFirstButton((ButtonBase) this.vibrationButton);
       }
     }
     // Runs after every addButton call, so all the added buttons are widened.

@@ -95,16 +95,16 @@ public sealed class MenuOptionsControlRemapAll : PigMenu
     this.padMenu.playerIndex = this.playerIndex;
     if (this.controlsButton == null)
       this.controlsButton = new PigGameButtonSmall((MenuBase) this, "MENU_OPTIONS_CONTROLS_01_PLAYER", new FontDrawer(MidGame.talkFont), (ButtonActioner) new GenericButtonActioner(11 + this.playerIndex, 0), 0);
-    this.addButton((ControllerButton) this.controlsButton);
-    this.addButton((ControllerButton) this.controllerButton);
-    this.addButton((ControllerButton) this.keyboardButton);
-    this.addButton((ControllerButton) this.backButton);
+    this.addButton((ButtonBase) this.controlsButton);
+    this.addButton((ButtonBase) this.controllerButton);
+    this.addButton((ButtonBase) this.keyboardButton);
+    this.addButton((ButtonBase) this.backButton);
     this.LinkAllButtonsVertically();
-    this.SetBackButton((ControllerButton) this.backButton);
+    this.SetBackButton((ButtonBase) this.backButton);
     // Clears the first button before setting it again, so the first-button state is reset before
     // the new one is applied.
-    this.SetFirstButton((ControllerButton) null);
-    this.SetFirstButton((ControllerButton) this.controllerButton);
+    this.SetFirstButton((ButtonBase) null);
+    this.SetFirstButton((ButtonBase) this.controllerButton);
     this.MakeButtonsWide();
     this.lastButton = lastButton;
   }
@@ -116,7 +116,7 @@ public sealed class MenuOptionsControlRemapAll : PigMenu
     // again.
     this.buttonList.Clear();
     this.buttonManager.reset();
-    this.setCurrentButton((ControllerButton) null);
+    this.setCurrentButton((ButtonBase) null);
     this.ConnectButtons(this.playerIndex);
     this.buttonManager.setWidth(BaseObj.GetCastGame<MidGame>().getWidth());
     this.ControlsOptionUpdated();

@@ -243,9 +243,9 @@ public sealed class MenuOptionsVideo : PigMenu
 		/// </summary>
 		private IEnumerator WaitForFullscreen()
 		{
-			Cursor.lockState = CursorLockMode.None;
+			UnityEngine.Cursor.lockState = CursorLockMode.None;
 			yield return null;
-			Cursor.lockState = CursorLockMode.Confined;
+			UnityEngine.Cursor.lockState = CursorLockMode.Confined;
 
 			fullscreenButton.setNameAppend(fullscreenStr, new string[]{" " + Screen.fullScreen});
 
@@ -259,7 +259,7 @@ public sealed class MenuOptionsVideo : PigMenu
 		/// </summary>
 		private IEnumerator WaitForResolution()
 		{
-			Cursor.lockState = CursorLockMode.None;
+			UnityEngine.Cursor.lockState = CursorLockMode.None;
 			yield return null;
 			int tries = 1;
 			while(Screen.width != resolutions[currentRes].width || Screen.height != resolutions[currentRes].height)
@@ -274,7 +274,7 @@ public sealed class MenuOptionsVideo : PigMenu
 				tries++;
 				yield return null;
 			}
-			Cursor.lockState = CursorLockMode.Confined;
+			UnityEngine.Cursor.lockState = CursorLockMode.Confined;
 
 			resolutionButton.setNameAppend(resolutionStr, new string[]{" " + Screen.width + " x " + Screen.height});
 		}

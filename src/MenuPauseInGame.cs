@@ -1,7 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
-using PigEatBallGame;
+using static PigEatBallGame;
 
 public sealed class MenuPauseInGame : PigMenu
 {
@@ -304,7 +304,7 @@ public sealed class MenuPauseInGame : PigMenu
 
 	public void SetCallButtonRetained(int functionNumber)
 	{
-		this.callButtonTimer = PigMenu.shutdownTime;
+		this.callButtonTimer = this.shutdownTime;
 		this.callButtonRetainedIndex = functionNumber;
 	}
 

@@ -55,18 +55,18 @@ public sealed class MenuPickPigs : PigMenu
         addButtonHorizontalChain(pig1Button, backButton, pig2Button);
 
         addButton(pig1Button);
-        pig1Button.setNextButton(PigGameButton.DIRECTION_LEFT, backButton);
+        pig1Button.setNextButton(PigGameButton.NEXT_LEFT, backButton);
         // Up from player 1 wraps to player 4.
-        pig1Button.setNextButton(PigGameButton.DIRECTION_UP, pig4Button);
-        pig1Button.setNextButton(PigGameButton.DIRECTION_RIGHT, pig2Button);
+        pig1Button.setNextButton(PigGameButton.NEXT_UP, pig4Button);
+        pig1Button.setNextButton(PigGameButton.NEXT_RIGHT, pig2Button);
 
         addButtonHorizontalChain(pig2Button, pig1Button, pig3Button);
 		addButtonHorizontalChain(pig3Button, pig2Button, pig4Button);
 		addButtonHorizontalChain(pig4Button, pig3Button, pig1Button);
 		addButton(backButton);
 
-		backButton.setNextButton(PigGameButton.DIRECTION_DOWN, pig4Button);
-		backButton.setNextButton(PigGameButton.DIRECTION_LEFT, pig1Button);
+		backButton.setNextButton(PigGameButton.NEXT_DOWN, pig4Button);
+		backButton.setNextButton(PigGameButton.NEXT_LEFT, pig1Button);
         SetBackButton(backButton);
         SetFirstButton(pig1Button);
     }

@@ -142,7 +142,7 @@ public sealed class MenuStartGame : PigMenu
         if (this.currentState == 252)
         {
             // Fades the logo linearly over shutdownTime while in state 252.
-            this.logoSprite.Alpha(1f - this.currentStateTime / MenuBase.shutdownTime);
+            this.logoSprite.Alpha(1f - this.currentStateTime / this.shutdownTime);
         }
         this.fadeTime -= step;
         // Fades the back sprite from opaque, for example 0.75 after 250 units, reaching 0 at 1000.

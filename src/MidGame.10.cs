@@ -1,9 +1,5 @@
 using System.Runtime.CompilerServices;
-using ArabicSupport;
-using DarkTonic.MasterAudio;
 using Rewired;
-using RoboRyanTron.Unite2017.Events;
-using RoboRyanTron.Unite2017.Sets;
 using UnityEngine;
 using UnityEngine.Analytics;
 using UnityEngine.Audio;

@@ -1,7 +1,5 @@
 using System;
 using System.Runtime.CompilerServices;
-using ArabicSupport;
-using JamUtil;
 using Rewired;
 using UnityEngine;
 using UnityEngine.SceneManagement;
@@ -625,7 +623,7 @@ public sealed partial class MidGame : PigGameBase
         {
             if (playerWinIndex[0] == 0 || (MidGame.singlePlayerCoopActive && playerWinIndex[0] == 1))
             {
-                if (Player.ateOnlyAtMaxBoost && this.GetCurrentGameMode().IsEatBallsLevel())
+                if (Player.ateOnlyAtMaxBoost && GetCurrentGameMode().IsEatBallsLevel())
                 {
                     EventsManager.TriggerEvent(EventName.AteOnlyAtMaxBoost);
                 }
@@ -633,7 +631,7 @@ public sealed partial class MidGame : PigGameBase
                 {
                     EventsManager.TriggerEvent(EventName.NeverBoosted);
                 }
-                int medal = MenuWinScreen.FindMedal(this.GetCurrentGameMode().totalPlayTime / 1000f);
+                int medal = MenuWinScreen.FindMedal(GetCurrentGameMode().totalPlayTime / 1000f);
                 int medalWon = this.LevelNodeMedalWon(MidGame.currentLevel.levelFileName);
                 // The medal is saved only when it beats the stored one, so replaying for a lower
                 // medal never downgrades it; the gold events below fire only on that first
@@ -705,14 +703,14 @@ public sealed partial class MidGame : PigGameBase
                 }
                 // A best time of 0 means none is recorded yet, so it is always replaced;
                 // GotBetterTime fires only when a real earlier time is beaten.
-                if (this.GetCurrentBestTime(0) > this.GetCurrentGameMode().totalPlayTime / 1000f || this.GetCurrentBestTime(0) == 0f)
+                if (this.GetCurrentBestTime(0) > GetCurrentGameMode().totalPlayTime / 1000f || this.GetCurrentBestTime(0) == 0f)
                 {
                     if (this.GetCurrentBestTime(0) != 0f)
                     {
                         EventsManager.TriggerEvent(EventName.GotBetterTime);
                     }
                     // Time is stored in seconds: 83450 ms of play is saved as 83.45.
-                    this.LevelNodeUpdateBestTime(MidGame.currentLevel.levelFileName, playerWinIndex[0], this.GetCurrentGameMode().totalPlayTime / 1000f);
+                    this.LevelNodeUpdateBestTime(MidGame.currentLevel.levelFileName, playerWinIndex[0], GetCurrentGameMode().totalPlayTime / 1000f);
                 }
             }
         }
@@ -726,7 +724,7 @@ public sealed partial class MidGame : PigGameBase
                 // The assignment above is overwritten here, so controlTypeCurrentPlayer always
                 // ends as 0.
                 MidGame.controlTypeCurrentPlayer = 0;
-                if (this.GetCurrentGameMode().ModifyDifficultyOnComplete())
+                if (GetCurrentGameMode().ModifyDifficultyOnComplete())
                 {
                     // A human winner raises difficulty by difficultyIncrease, capped at 10, but
                     // only when the game mode opts in through ModifyDifficultyOnComplete; a CPU
@@ -752,11 +750,11 @@ public sealed partial class MidGame : PigGameBase
         {
             PigEatBallGame.CustomLevels.FinishLevel();
         }
-        else if (MidGame.launchLevelType == MidGame.LAUNCH_TYPE.GAME && PigEatBallGame.staticThis.gameSettings.enableLeaderboards && MidGame.gameCampaign == MidGame.GAME_CAMPAIGN.SINGLE_PLAYER && winnerCount > 0 && !MidGame.easyModeSet && !this.GetCurrentGameMode().GetUsedAntenna() && !this.debugGoldMedalMagic && this.DefaultGameplaySpeed())
+        else if (MidGame.launchLevelType == MidGame.LAUNCH_TYPE.GAME && PigEatBallGame.staticThis.gameSettings.enableLeaderboards && MidGame.gameCampaign == MidGame.GAME_CAMPAIGN.SINGLE_PLAYER && winnerCount > 0 && !MidGame.easyModeSet && !GetCurrentGameMode().GetUsedAntenna() && !this.debugGoldMedalMagic && this.DefaultGameplaySpeed())
         {
             // totalPlayTime is sent rounded to whole units (milliseconds, given the /1000f used
             // for seconds elsewhere), not as seconds.
-            PigEatBallGame.Leaderboard.UploadScore(this.CurrentLevel().levelFileName, Mathf.RoundToInt(this.CurrentLevel().gameMode.totalPlayTime), MidGame.staticMidGame.playerList[0].disguiseType, this.CurrentLevel().UsedPowerup);
+            PigEatBallGame.Leaderboard.UploadScore(CurrentLevel().levelFileName, Mathf.RoundToInt(CurrentLevel().gameMode.totalPlayTime), MidGame.staticMidGame.playerList[0].disguiseType, CurrentLevel().UsedPowerup);
         }
         // No winners shows the failure screen; otherwise the win screen gets time, places and
         // per-player win amounts for four slots.
@@ -768,7 +766,7 @@ public sealed partial class MidGame : PigGameBase
         {
             // The pearl flag shown also counts as true for any multiplayer level; pearlWon,
             // pearlWon2 and pearlWon3 are always false here.
-            this.winScreenNew.StartWin(this.CurrentLevel().gameMode.totalPlayTime, this.MultiplayerActive(), playerWinIndex[0], this.pearlWon1 || MidGame.currentLevel.MultiplayerActive(), this.GetCurrentGameMode().playerWinAmount[0], playerWinIndex[1], pearlWon, this.GetCurrentGameMode().playerWinAmount[1], playerWinIndex[2], pearlWon2, this.GetCurrentGameMode().playerWinAmount[2], playerWinIndex[3], pearlWon3, this.GetCurrentGameMode().playerWinAmount[3], this.CurrentLevel().gameMode.bossIconAwarded, this.CurrentLevel().gameMode.storySegment, this.CurrentLevel().gameMode.movieLevelName);
+            this.winScreenNew.StartWin(CurrentLevel().gameMode.totalPlayTime, MultiplayerActive(), playerWinIndex[0], this.pearlWon1 || MidGame.currentLevel.MultiplayerActive(), GetCurrentGameMode().playerWinAmount[0], playerWinIndex[1], pearlWon, GetCurrentGameMode().playerWinAmount[1], playerWinIndex[2], pearlWon2, GetCurrentGameMode().playerWinAmount[2], playerWinIndex[3], pearlWon3, GetCurrentGameMode().playerWinAmount[3], CurrentLevel().gameMode.bossIconAwarded, CurrentLevel().gameMode.storySegment, CurrentLevel().gameMode.movieLevelName);
         }
         if (MidGame.gameCampaign == MidGame.GAME_CAMPAIGN.SINGLE_PLAYER)
         {
@@ -800,15 +798,15 @@ public sealed partial class MidGame : PigGameBase
             {
                 if (i == 2)
                 {
-                    MidGame.playerProgress.YellowBallCountAdd(this.GetCurrentGameMode().winBallAmount3rd);
+                    MidGame.playerProgress.YellowBallCountAdd(GetCurrentGameMode().winBallAmount3rd);
                 }
                 if (i == 1)
                 {
-                    MidGame.playerProgress.YellowBallCountAdd(this.GetCurrentGameMode().winBallAmount2nd);
+                    MidGame.playerProgress.YellowBallCountAdd(GetCurrentGameMode().winBallAmount2nd);
                 }
                 if (i == 0)
                 {
-                    MidGame.playerProgress.YellowBallCountAdd(this.GetCurrentGameMode().winBallAmount1st);
+                    MidGame.playerProgress.YellowBallCountAdd(GetCurrentGameMode().winBallAmount1st);
                 }
             }
         }

@@ -9,8 +9,6 @@ using I2.Loc;
 
 public sealed partial class MidGame : PigGameBase
 {
-	static LevelObj currentMapNew;
-
 	/// <summary>
 	/// Looks for the path on disk first, then falls back to the levels bundle, which is matched on
 	/// the file name alone, so the folder part of the path is ignored there.

@@ -9,18 +9,18 @@ public sealed partial class MidGame : PigGameBase
     private void LeaveMap()
     {
         // All sounds stop before the map is left so map ambience does not carry into the level.
-        this.soundManager.stopAllSounds();
-        this.movieActive = false;
+        soundManager.stopAllSounds();
+        movieActive = false;
         // With a menu level active, the map status and stored camera are left alone.
-        if (!this.menuLevelActive)
+        if (!menuLevelActive)
         {
-            if (this.mapActive == MidGame.MAP_STATUS.WORLD)
+            if (mapActive == MidGame.MAP_STATUS.WORLD)
             {
                 // Only the world map stores its camera position, so returning to it can restore
                 // the view.
                 this.mapCameraPos.set(PigGameBase.camera2D.pos);
             }
-            this.mapActive = MidGame.MAP_STATUS.OFF;
+            mapActive = MidGame.MAP_STATUS.OFF;
         }
         // The map avatar stops colliding and every level player starts colliding; the two never
         // collide at the same time.
@@ -50,13 +50,13 @@ public sealed partial class MidGame : PigGameBase
     public void FullStartReset()
     {
         this.triedGameDataLoad = false;
-        if (this.currentMapNew != null)
+        if (currentMapNew != null)
         {
-            this.currentMapNew.Reset();
+            currentMapNew.Reset();
         }
-        if (this.currentMapMPNew != null)
+        if (currentMapMPNew != null)
         {
-            this.currentMapMPNew.Reset();
+            currentMapMPNew.Reset();
         }
         // The map player is deleted and dropped so the next map load makes a new one.
         if (this.mapPlayerNew != null)
@@ -64,16 +64,16 @@ public sealed partial class MidGame : PigGameBase
             this.mapPlayerNew.Deleted(true);
             this.mapPlayerNew = null;
         }
-        this.currentMapNew = null;
-        this.currentMapMPNew = null;
-        this.mainGameStarted = false;
+        currentMapNew = null;
+        currentMapMPNew = null;
+        mainGameStarted = false;
         this.mapInitObjects = true;
-        this.movieActive = false;
-        this.fxSparkLists.LoadContent();
-        this.fxMenuLists.LoadContent();
+        movieActive = false;
+        fxSparkLists.LoadContent();
+        fxMenuLists.LoadContent();
         // Progress starts empty; saved data is loaded again only after triedGameDataLoad is
         // cleared above.
-        this.playerProgress = new PlayerProgress();
+        playerProgress = new PlayerProgress();
     }
 
     public void MapTransferReset()
@@ -86,7 +86,7 @@ public sealed partial class MidGame : PigGameBase
             this.mapPlayerNew.Deleted(true);
             this.mapPlayerNew = null;
         }
-        this.fxSparkLists.LoadContent();
+        fxSparkLists.LoadContent();
     }
 
     public void LoadMPWorldmap(string mpWorldmapName, int newWorldMPIndex)
@@ -94,27 +94,27 @@ public sealed partial class MidGame : PigGameBase
         // The camera position is copied before the load and put back at the end, because building
         // the level moves the camera.
         Vec2 cameraPos = new Vec2(PigGameBase.camera2D.pos);
-        this.menuLevelActive = false;
-        this.currentMPWorldLevelName = mpWorldmapName;
-        this.mapActive = MidGame.MAP_STATUS.WORLD_MP;
-        if (this.currentMapMPNew != null)
+        menuLevelActive = false;
+        currentMPWorldLevelName = mpWorldmapName;
+        mapActive = MidGame.MAP_STATUS.WORLD_MP;
+        if (currentMapMPNew != null)
         {
-            this.currentMapMPNew.Reset();
-            this.currentMapMPNew = null;
+            currentMapMPNew.Reset();
+            currentMapMPNew = null;
         }
         // MP level nodes are cleared before the new MP map is built so nodes from the previous map
         // do not linger.
         MenuMPLevelSelect.ResetMPLevelNodes();
-        this.currentMapMPIndex = newWorldMPIndex;
-        this.currentMapMPNew = this.StartTestLevelFromFile(this.currentMapMPNew, mpWorldmapName, "Gameplay Medley");
-        this.currentMapMPNew.InitObjectsLoadFromString();
-        this.currentMapMPNew.InitObjectsFinishUp();
-        this.currentMapMPNew.FinalLevelPrep();
+        currentMapMPIndex = newWorldMPIndex;
+        currentMapMPNew = this.StartTestLevelFromFile(currentMapMPNew, mpWorldmapName, "Gameplay Medley");
+        currentMapMPNew.InitObjectsLoadFromString();
+        currentMapMPNew.InitObjectsFinishUp();
+        currentMapMPNew.FinalLevelPrep();
         // The freshly built map is cached in the slot for this MP world index.
-        this.worldMapMPNew[this.currentMapMPIndex] = this.currentMapMPNew;
-        this.currentMapMPNew = this.worldMapMPNew[this.currentMapMPIndex];
+        worldMapMPNew[currentMapMPIndex] = currentMapMPNew;
+        currentMapMPNew = worldMapMPNew[currentMapMPIndex];
         // menuLevelActive is kept false during the load and only turned on once the map is ready.
-        this.menuLevelActive = true;
+        menuLevelActive = true;
         PigGameBase.camera2D.Pos(cameraPos);
     }
 
@@ -123,52 +123,52 @@ public sealed partial class MidGame : PigGameBase
         UnityEngine.Debug.Log("BeginMainGame");
         // A game launch wipes maps and the map player through FullStartReset; other launch types
         // only get fresh progress and keep loaded maps.
-        if (this.launchLevelType != MidGame.LAUNCH_TYPE.GAME)
+        if (launchLevelType != MidGame.LAUNCH_TYPE.GAME)
         {
-            this.playerProgress = new PlayerProgress();
+            playerProgress = new PlayerProgress();
         }
         else
         {
             MidGame.staticMidGame.FullStartReset();
         }
         UnityEngine.Debug.Log(string.Concat("BeginMainGame startDemo ", startDemo));
-        this.menuLevelActive = false;
-        this.movieActive = false;
+        menuLevelActive = false;
+        movieActive = false;
         string levelName = "world_one_small";
         bool loadMap = false;
         // On that console the fixed default level name is kept; elsewhere startLevelName is used.
         if (!EnvironmentAdapter.ouyaRunning)
         {
-            levelName = this.startLevelName;
+            levelName = startLevelName;
         }
         // Without confirmMapLoads, a map is loaded only when none exists yet; an already loaded
         // map is kept even if currentMapName has changed.
         if (!confirmMapLoads)
         {
-            if (this.currentMapNew == null)
+            if (currentMapNew == null)
             {
                 loadMap = true;
             }
         }
         else if (!startDemo)
         {
-            this.isDemoMode = false;
+            isDemoMode = false;
             // Level names are compared ignoring case, so a map whose stored file name differs only
             // in case is not reloaded.
-            if (this.currentMapNew == null || string.Compare(this.currentMapNew.levelFileName, this.currentMapName, true) != 0)
+            if (currentMapNew == null || string.Compare(currentMapNew.levelFileName, this.currentMapName, true) != 0)
             {
-                this.mainGameStarted = false;
+                mainGameStarted = false;
                 loadMap = true;
                 this.mapInitObjects = true;
             }
         }
         else
         {
-            this.isDemoMode = true;
+            isDemoMode = true;
             levelName = "demoworld1";
-            if (this.currentMapNew == null || string.Compare(this.currentMapNew.levelFileName, levelName, true) != 0)
+            if (currentMapNew == null || string.Compare(currentMapNew.levelFileName, levelName, true) != 0)
             {
-                this.mainGameStarted = false;
+                mainGameStarted = false;
                 loadMap = true;
                 this.mapInitObjects = true;
             }
@@ -177,7 +177,7 @@ public sealed partial class MidGame : PigGameBase
         this.onFinishBeginMainGame = callback;
         // When the game is already started, the finish step runs right away on this thread and no
         // loading screen is shown.
-        if (!this.mainGameStarted)
+        if (!mainGameStarted)
         {
             // asyncLoading stays true from here until FinishBeginMainGame clears it, so anything
             // that checks it sees the whole background load as one busy span.
@@ -198,10 +198,10 @@ public sealed partial class MidGame : PigGameBase
             this.FinishBeginMainGame();
         }
         // Demo and world-map editor launches always reset the map disguise to the first one.
-        if (startDemo || this.launchLevelType == MidGame.LAUNCH_TYPE.EDITOR_WORLD_MAP)
+        if (startDemo || launchLevelType == MidGame.LAUNCH_TYPE.EDITOR_WORLD_MAP)
         {
             this.mapDisguiseType = 0;
-            this.AssignNewDisguise(0, 0, -1);
+            AssignNewDisguise(0, 0, -1);
         }
     }
 
@@ -212,27 +212,27 @@ public sealed partial class MidGame : PigGameBase
         bool loadMap = (bool)args[0];
         bool startDemo = (bool)args[1];
         string levelName = (string)args[2];
-        this.currentTouchLevelNode = null;
-        this.mapActive = MidGame.MAP_STATUS.WORLD;
+        currentTouchLevelNode = null;
+        mapActive = MidGame.MAP_STATUS.WORLD;
         // Both flags must hold: mapInitObjects alone, with loadMap false, keeps the existing
         // currentMapNew object.
         if (this.mapInitObjects && loadMap)
         {
             if (!startDemo)
             {
-                this.currentMapNew = this.StartTestLevelFromFile(this.currentMapNew, this.currentMapName, "CURRENT MAP");
+                currentMapNew = this.StartTestLevelFromFile(currentMapNew, this.currentMapName, "CURRENT MAP");
             }
             else
             {
-                this.currentMapNew = this.StartTestLevelFromFile(this.currentMapNew, levelName, "Gameplay Medley");
+                currentMapNew = this.StartTestLevelFromFile(currentMapNew, levelName, "Gameplay Medley");
             }
             Dictionary<string, object> eventData = new Dictionary<string, object>()
             {
-                { "level_name", this.currentMapNew.levelFileName }
+                { "level_name", currentMapNew.levelFileName }
             };
             EventsManager.TriggerGenericEvent(EventName.WORLD_LEVEL_LOADED, eventData);
         }
-        this.soundManager.stopAllSounds();
+        soundManager.stopAllSounds();
     }
 
     private void RunBeginMainGame(object param)
@@ -246,11 +246,11 @@ public sealed partial class MidGame : PigGameBase
             // The loading sprite may be switched to a screen capture by ScreenCaptured, which
             // clears this flag. Waiting first keeps the capture from being taken while the level
             // is half built.
-            while (this.screenCaptureNeeded)
+            while (screenCaptureNeeded)
             {
                 Thread.Sleep(30);
             }
-            this.solnoroMesh.isLoading = true;
+            solnoroMesh.isLoading = true;
             // When objects are already initialised, only the camera target is put back to the
             // stored start instead of reloading the level.
             if (!this.mapInitObjects)
@@ -260,10 +260,10 @@ public sealed partial class MidGame : PigGameBase
             }
             else
             {
-                this.currentMapName = this.currentMapNew.levelFileName;
-                this.currentMapNew.InitObjectsLoadFromString();
-                this.currentMapNew.InitObjectsFinishUp();
-                this.currentMapNew.FinalLevelPrep();
+                this.currentMapName = currentMapNew.levelFileName;
+                currentMapNew.InitObjectsLoadFromString();
+                currentMapNew.InitObjectsFinishUp();
+                currentMapNew.FinalLevelPrep();
                 // From now on a later BeginMainGame without a map change takes the branch above
                 // and only restores the stored camera start.
                 this.mapInitObjects = false;
@@ -277,7 +277,7 @@ public sealed partial class MidGame : PigGameBase
             // ReturnToMap sets the map up again.
             this.LeaveMap();
             this.ReturnToMap();
-            this.playerProgress = new PlayerProgress();
+            playerProgress = new PlayerProgress();
             // Clearing the flag lets TryLoadGameData below actually load, since it loads at most
             // once per flag reset.
             this.triedGameDataLoad = false;
@@ -298,32 +298,32 @@ public sealed partial class MidGame : PigGameBase
         }
         catch (Exception exception)
         {
-            this.SaveCrashData(exception);
+            SaveCrashData(exception);
         }
     }
 
     private void FinishBeginMainGame()
     {
-        this.solnoroMesh.isLoading = false;
-        this.soundManager.playSound(TUBE_TRANSFER_SOUND1, SoundManager.sfxVolume);
-        this.mainGameStarted = true;
+        solnoroMesh.isLoading = false;
+        soundManager.playSound(TUBE_TRANSFER_SOUND1, SoundManager.sfxVolume);
+        mainGameStarted = true;
         this.WorldAddedToProgress();
         // A save is written when no game data was loaded, so a first run gets a save file.
         if (!this.gameDataLoaded)
         {
             this.SaveGameData();
         }
-        this.currentMapNew.MapLevelUnlockUpdate(this.frameTime);
+        currentMapNew.MapLevelUnlockUpdate(this.frameTime);
         // The world and area title card is shown only when the map was newly initialised in this
         // load.
         if (this.needsTransition)
         {
-            string worldName = MenuTransitionName.GetWorldName(this.worldIndexMap, this.currentMapNew.levelFileName);
-            string areaName = MenuTransitionName.GetAreaName(this.worldIndexMap, this.currentMapNew.gameMode.areaType);
+            string worldName = MenuTransitionName.GetWorldName(worldIndexMap, currentMapNew.levelFileName);
+            string areaName = MenuTransitionName.GetAreaName(worldIndexMap, currentMapNew.gameMode.areaType);
             MenuTransitionName.LaunchObj(worldName, areaName);
         }
         // World music starts only when a level is present.
-        if (this.CurrentLevel() != null)
+        if (CurrentLevel() != null)
         {
             MusicManager.StartWorldMusic();
         }
@@ -339,7 +339,7 @@ public sealed partial class MidGame : PigGameBase
 
     public void PearlCheatUnlockLevels()
     {
-        this.currentMapNew.MapLevelUnlockUpdate(this.frameTime);
+        currentMapNew.MapLevelUnlockUpdate(this.frameTime);
     }
 
     /// <summary>
@@ -359,13 +359,13 @@ public sealed partial class MidGame : PigGameBase
         // Tie level name follows the MP world index, e.g. index 3 gives "MPWorld3Tie". An index
         // below 1 or a missing file falls back to world 1.
         string levelName = string.Concat("MPWorld", MenuMPWorldSelect.worldMPIndex, "Tie");
-        if (MenuMPWorldSelect.worldMPIndex < 1 || !this.LevelFileExistsFull(levelName))
+        if (MenuMPWorldSelect.worldMPIndex < 1 || !LevelFileExistsFull(levelName))
         {
             levelName = "MPWorld1Tie";
         }
         UnityEngine.Debug.Log(string.Concat("MidGame: LoadPearlTieLevel: ", levelName));
-        this.currentMapNew = this.StartTestLevelFromFile(this.currentMapNew, levelName, "MP_LEVEL_TITLE_TIE");
-        this.BeginFirstLevelFile(this.currentMapNew, "MP_LEVEL_TITLE_TIE", null);
+        currentMapNew = this.StartTestLevelFromFile(currentMapNew, levelName, "MP_LEVEL_TITLE_TIE");
+        this.BeginFirstLevelFile(currentMapNew, "MP_LEVEL_TITLE_TIE", null);
     }
 
     public LevelObj StartTestLevelFromFile(LevelObj newObj, string levName, string newLevelTitle)
@@ -382,91 +382,91 @@ public sealed partial class MidGame : PigGameBase
         this.frameTime.FullReset();
         // This check is case sensitive, unlike the tube station and bilge yard checks below, which
         // also accept a case-insensitive exact match.
-        if (string.Compare(levName, this.cakePalaceLevelFileNameBasic, false) == 0)
+        if (string.Compare(levName, cakePalaceLevelFileNameBasic, false) == 0)
         {
             // Default palace name is the base name plus the boss world index plus one. It is
             // replaced below when storyState falls in one of the listed bands, e.g. storyState 25
             // gives base name plus "2" and 100 or 110 gives the final palace.
-            MenuWinScreen.bossSimpleIndex = MenuWinScreen.GetBossWorldSimpleIndex(this.worldIndexMap) + 1;
-            string[] nameParts = new string[] { this.cakePalaceLevelFileName, string.Empty, MenuWinScreen.bossSimpleIndex.ToString() };
+            MenuWinScreen.bossSimpleIndex = MenuWinScreen.GetBossWorldSimpleIndex(worldIndexMap) + 1;
+            string[] nameParts = new string[] { cakePalaceLevelFileName, string.Empty, MenuWinScreen.bossSimpleIndex.ToString() };
             string palaceLevelName = string.Concat(nameParts);
             // A storyState between the bands, such as 95 or 105, or above 110, keeps the
             // boss-index name from above.
-            if (this.playerProgress.storyState <= 10)
+            if (playerProgress.storyState <= 10)
             {
-                palaceLevelName = string.Concat(this.cakePalaceLevelFileName, "1");
+                palaceLevelName = string.Concat(cakePalaceLevelFileName, "1");
             }
-            else if (this.playerProgress.storyState <= 30)
+            else if (playerProgress.storyState <= 30)
             {
-                palaceLevelName = string.Concat(this.cakePalaceLevelFileName, "2");
+                palaceLevelName = string.Concat(cakePalaceLevelFileName, "2");
             }
-            else if (this.playerProgress.storyState <= 50)
+            else if (playerProgress.storyState <= 50)
             {
-                palaceLevelName = string.Concat(this.cakePalaceLevelFileName, "3");
+                palaceLevelName = string.Concat(cakePalaceLevelFileName, "3");
             }
-            else if (this.playerProgress.storyState <= 70)
+            else if (playerProgress.storyState <= 70)
             {
-                palaceLevelName = string.Concat(this.cakePalaceLevelFileName, "4");
+                palaceLevelName = string.Concat(cakePalaceLevelFileName, "4");
             }
-            else if (this.playerProgress.storyState <= 90)
+            else if (playerProgress.storyState <= 90)
             {
-                palaceLevelName = string.Concat(this.cakePalaceLevelFileName, "5");
+                palaceLevelName = string.Concat(cakePalaceLevelFileName, "5");
             }
-            else if (this.playerProgress.storyState == 100 || this.playerProgress.storyState == 110)
+            else if (playerProgress.storyState == 100 || playerProgress.storyState == 110)
             {
-                palaceLevelName = this.cakePalaceLevelFileNameFinal;
+                palaceLevelName = cakePalaceLevelFileNameFinal;
             }
             levName = palaceLevelName;
         }
         // Uses the possibly replaced name, so every palace variant that contains the base name
         // counts as inside the palace.
-        if (levName.Contains(this.cakePalaceLevelFileNameBasic))
+        if (levName.Contains(cakePalaceLevelFileNameBasic))
         {
-            this.insideCakePalace = true;
+            insideCakePalace = true;
         }
         else
         {
-            this.insideCakePalace = false;
+            insideCakePalace = false;
         }
-        if (levName.Contains(this.tubeStationLevelFileName) || string.Compare(levName, this.tubeStationLevelFileName, true) == 0)
+        if (levName.Contains(tubeStationLevelFileName) || string.Compare(levName, tubeStationLevelFileName, true) == 0)
         {
-            this.insideTubeStation = true;
+            insideTubeStation = true;
         }
         else
         {
-            this.insideTubeStation = false;
+            insideTubeStation = false;
         }
-        if (levName.Contains(this.bilgeYardLevelFileName) || string.Compare(levName, this.bilgeYardLevelFileName, true) == 0)
+        if (levName.Contains(bilgeYardLevelFileName) || string.Compare(levName, bilgeYardLevelFileName, true) == 0)
         {
-            this.insideBilgeYard = true;
+            insideBilgeYard = true;
         }
         else
         {
-            this.insideBilgeYard = false;
+            insideBilgeYard = false;
         }
-        if (levName.Contains(this.demoLevelFileName))
+        if (levName.Contains(demoLevelFileName))
         {
-            this.insidePlayground = true;
+            insidePlayground = true;
         }
         else
         {
-            this.insidePlayground = false;
+            insidePlayground = false;
         }
-        if (this.verboseLog)
+        if (verboseLog)
         {
             UnityEngine.Debug.Log(string.Concat("StartTestLevelFromFile ", levName));
         }
         // editorLoadActive is true only for the time of the file load and is cleared before either
         // return.
-        this.editorLoadActive = true;
+        editorLoadActive = true;
         bool loaded = false;
-        this.currentLevelTitle = newLevelTitle;
+        currentLevelTitle = newLevelTitle;
         // Only the part before the first dot is kept as title, e.g. "level.ext" becomes "level".
-        int dotIndex = this.currentLevelTitle.IndexOf('.');
+        int dotIndex = currentLevelTitle.IndexOf('.');
         if (dotIndex >= 0)
         {
-            string titleWithoutExtension = this.currentLevelTitle.Substring(0, dotIndex);
-            this.currentLevelTitle = titleWithoutExtension;
+            string titleWithoutExtension = currentLevelTitle.Substring(0, dotIndex);
+            currentLevelTitle = titleWithoutExtension;
         }
         // When a full path is passed in, it is used as is and also serves as the short name.
         string shortLevName = fullLevName;
@@ -475,7 +475,7 @@ public sealed partial class MidGame : PigGameBase
             fullLevName = levName;
             // Only game launches drop a given extension; editor launches keep the name's own
             // extension.
-            if (this.launchLevelType == MidGame.LAUNCH_TYPE.GAME)
+            if (launchLevelType == MidGame.LAUNCH_TYPE.GAME)
             {
                 dotIndex = fullLevName.IndexOf('.');
                 if (dotIndex >= 0)
@@ -488,11 +488,11 @@ public sealed partial class MidGame : PigGameBase
             // mode flags choose which one, production taking priority over verbose.
             if (fullLevName.IndexOf('.') <= 0)
             {
-                if (this.productionSave)
+                if (productionSave)
                 {
                     fullLevName = string.Concat(fullLevName, ".", PigGameBase.prdFileExt);
                 }
-                else if (this.verboseSave)
+                else if (verboseSave)
                 {
                     fullLevName = string.Concat(fullLevName, ".", PigGameBase.levelFileExt);
                 }
@@ -506,24 +506,24 @@ public sealed partial class MidGame : PigGameBase
             // folder.
             fullLevName = Path.Combine(PigGameBase.levelFolderPath, fullLevName);
         }
-        if (this.verboseLog)
+        if (verboseLog)
         {
             UnityEngine.Debug.Log("StartTestLevelFromFile pre levelFileExists");
         }
         // An empty level name loads nothing and the method returns null.
         if (levName != string.Empty)
         {
-            if (this.LevelFileExists(fullLevName))
+            if (LevelFileExists(fullLevName))
             {
                 UnityEngine.Debug.Log(string.Concat("StartTestLevelFromFile, allocate newLevelObj: ", levName));
                 newObj = new LevelObj();
                 newObj.LoadContent();
-                if (this.verboseLog)
+                if (verboseLog)
                 {
                     UnityEngine.Debug.Log("MidGame::StartTestLevelFromFile after newObj.LoadContent");
                 }
                 loaded = newObj.LoadLevelFromFile(fullLevName, shortLevName, levName);
-                if (this.verboseLog)
+                if (verboseLog)
                 {
                     UnityEngine.Debug.Log("MidGame::StartTestLevelFromFile after newObj.LoadLevelFromFile");
                 }
@@ -536,17 +536,17 @@ public sealed partial class MidGame : PigGameBase
                 if (EditorButtonLoad.getExtension(fullLevName).Equals(PigGameBase.levelFileExt))
                 {
                     fullLevName = string.Concat(EditorButtonLoad.getFileNameWithoutExtension(fullLevName), ".", PigGameBase.prdFileExt);
-                    if (this.LevelFileExists(fullLevName))
+                    if (LevelFileExists(fullLevName))
                     {
                         UnityEngine.Debug.Log(string.Concat("StartTestLevelFromFile, allocate newLevelObj: ", levName));
                         newObj = new LevelObj();
                         newObj.LoadContent();
-                        if (this.verboseLog)
+                        if (verboseLog)
                         {
                             UnityEngine.Debug.Log("MidGame::StartTestLevelFromFile after newObj.LoadContent");
                         }
                         loaded = newObj.LoadLevelFromFile(fullLevName, shortLevName, levName);
-                        if (this.verboseLog)
+                        if (verboseLog)
                         {
                             UnityEngine.Debug.Log("MidGame::StartTestLevelFromFile after newObj.LoadLevelFromFile");
                         }
@@ -554,7 +554,7 @@ public sealed partial class MidGame : PigGameBase
                 }
             }
         }
-        this.editorLoadActive = false;
+        editorLoadActive = false;
         // Any failed or skipped load returns null, not the passed-in object, so callers lose their
         // old reference.
         if (!loaded)
@@ -572,53 +572,53 @@ public sealed partial class MidGame : PigGameBase
     public bool StartMovieLevel(string levName)
     {
         // Any running level is reset and dropped before the movie level loads in its place.
-        if (this.currentLevel != null)
+        if (currentLevel != null)
         {
-            this.currentLevel.Reset();
-            this.currentLevel = null;
+            currentLevel.Reset();
+            currentLevel = null;
         }
-        if (this.currentLevel != null)
+        if (currentLevel != null)
         {
             return true;
         }
         bool started = false;
         try
         {
-            this.currentLevel = this.StartTestLevelFromFile(this.currentLevel, levName, levName);
+            currentLevel = this.StartTestLevelFromFile(currentLevel, levName, levName);
         }
         catch (Exception exception)
         {
-            this.SaveCrashData(exception);
+            SaveCrashData(exception);
         }
-        this.mapActive = MidGame.MAP_STATUS.MOVIE;
-        this.currentLevel.InitObjectsLoadFromString();
-        this.currentLevel.InitObjectsFinishUp();
-        this.currentLevel.FinalLevelPrep();
+        mapActive = MidGame.MAP_STATUS.MOVIE;
+        currentLevel.InitObjectsLoadFromString();
+        currentLevel.InitObjectsFinishUp();
+        currentLevel.FinalLevelPrep();
         return started;
     }
 
     public bool StartMenuLevel(string levName)
     {
-        this.currentMenuLevelName = levName;
+        currentMenuLevelName = levName;
         // A menu level is built only once; a later call with a menu level already loaded only
         // restarts menu music and ignores the new name for loading.
-        if (this.currentLevelMenu == null)
+        if (currentLevelMenu == null)
         {
             bool started = false;
             try
             {
-                this.currentLevelMenu = this.StartTestLevelFromFile(this.currentLevelMenu, levName, levName);
+                currentLevelMenu = this.StartTestLevelFromFile(currentLevelMenu, levName, levName);
             }
             catch (Exception exception)
             {
-                this.SaveCrashData(exception);
+                SaveCrashData(exception);
             }
-            this.menuLevelActive = true;
-            this.movieActive = false;
+            menuLevelActive = true;
+            movieActive = false;
             // Object init runs on a worker thread; FinishStartMenuLevel clears the loading flags
             // once needsFinishStartMenuLevel is seen.
             CalnoLioBase.asyncLoading = true;
-            this.solnoroMesh.isLoading = true;
+            solnoroMesh.isLoading = true;
             new Thread(new ThreadStart(this.DoStartMenuLevel)).Start();
             return started;
         }
@@ -634,21 +634,21 @@ public sealed partial class MidGame : PigGameBase
     {
         try
         {
-            this.currentLevelMenu.InitObjectsLoadFromString();
-            this.currentLevelMenu.InitObjectsFinishUp();
-            this.currentLevelMenu.FinalLevelPrep();
+            currentLevelMenu.InitObjectsLoadFromString();
+            currentLevelMenu.InitObjectsFinishUp();
+            currentLevelMenu.FinalLevelPrep();
             // Set last, so the finish step runs only after the level is fully prepared.
             this.needsFinishStartMenuLevel = true;
         }
         catch (Exception exception)
         {
-            this.SaveCrashData(exception);
+            SaveCrashData(exception);
         }
     }
 
     private void FinishStartMenuLevel()
     {
-        this.solnoroMesh.isLoading = false;
+        solnoroMesh.isLoading = false;
         MusicManager.StartMenuMusic();
         CalnoLioBase.asyncLoading = false;
         this.needsFinishStartMenuLevel = false;
@@ -660,16 +660,16 @@ public sealed partial class MidGame : PigGameBase
         try
         {
             // The old map is reset before the new one is loaded and replaced.
-            if (this.currentMapNew != null)
+            if (currentMapNew != null)
             {
-                this.currentMapNew.Reset();
+                currentMapNew.Reset();
             }
             this.currentMapName = levName;
-            this.currentMapNew = this.StartTestLevelFromFile(this.currentMapNew, levName, levName);
+            currentMapNew = this.StartTestLevelFromFile(currentMapNew, levName, levName);
         }
         catch (Exception exception)
         {
-            this.SaveCrashData(exception);
+            SaveCrashData(exception);
         }
         return started;
     }
@@ -685,9 +685,9 @@ public sealed partial class MidGame : PigGameBase
 
     public void StartStorySuperHelper()
     {
-        this.storySuperHelper = new StorySuperHelper();
-        this.storySuperHelper.LoadContent();
-        this.storySuperHelper.Deleted(false);
+        storySuperHelper = new StorySuperHelper();
+        storySuperHelper.LoadContent();
+        storySuperHelper.Deleted(false);
     }
 
     public void ScreenCaptured(Texture2D screenTex)
@@ -698,9 +698,9 @@ public sealed partial class MidGame : PigGameBase
         // The capture is scaled to fill the game width, e.g. a 960 wide capture in a 1920 wide
         // game is drawn at scale 2.
         this.loadingSprite.Scale((float)((float)CalnoLioBase.GameWidth / (float)screenTex.width));
-        this.loadingSprite.pos.set(0f, (float)-this.letterboxYHalf);
+        this.loadingSprite.pos.set(0f, (float)-letterboxYHalf);
         // Clearing this flag releases loader threads waiting on the capture.
-        this.screenCaptureNeeded = false;
+        screenCaptureNeeded = false;
     }
 
     private void SetLoadingSpriteToSplash()
@@ -719,13 +719,13 @@ public sealed partial class MidGame : PigGameBase
     {
         try
         {
-            UnityEngine.Debug.Log(string.Concat("BeginFirstWorldMapFile mapActive ", this.mapActive));
+            UnityEngine.Debug.Log(string.Concat("BeginFirstWorldMapFile mapActive ", mapActive));
             this.winScreen.ResetOff();
             this.winScreenMPWrap.ResetOff();
-            this.currentMapNew = newLevelObj;
+            currentMapNew = newLevelObj;
             Dictionary<string, object> eventData = new Dictionary<string, object>()
             {
-                { "level_name", this.currentMapNew.levelFileName }
+                { "level_name", currentMapNew.levelFileName }
             };
             EventsManager.TriggerGenericEvent(EventName.WORLD_LEVEL_LOADED, eventData);
             this.onFinishBeginFirstWorld = callback;
@@ -745,7 +745,7 @@ public sealed partial class MidGame : PigGameBase
         }
         catch (Exception exception)
         {
-            this.SaveCrashData(exception);
+            SaveCrashData(exception);
         }
     }
 
@@ -754,14 +754,14 @@ public sealed partial class MidGame : PigGameBase
         try
         {
             // Waits until the screen capture is taken before building the level.
-            while (this.screenCaptureNeeded)
+            while (screenCaptureNeeded)
             {
                 Thread.Sleep(30);
             }
-            this.solnoroMesh.isLoading = true;
-            this.currentMapNew.InitObjectsLoadFromString();
-            this.currentMapNew.InitObjectsFinishUp();
-            this.currentMapNew.FinalLevelPrep();
+            solnoroMesh.isLoading = true;
+            currentMapNew.InitObjectsLoadFromString();
+            currentMapNew.InitObjectsFinishUp();
+            currentMapNew.FinalLevelPrep();
             this.ReturnToMap();
             this.WorldAddedToProgress();
             // Progress is saved after the world is added, so the new world is part of the save.
@@ -770,14 +770,14 @@ public sealed partial class MidGame : PigGameBase
         }
         catch (Exception exception)
         {
-            this.SaveCrashData(exception);
+            SaveCrashData(exception);
         }
     }
 
     private void FinishBeginFirstWorld()
     {
-        this.solnoroMesh.isLoading = false;
-        this.currentMapNew.MapLevelUnlockUpdate(this.frameTime);
+        solnoroMesh.isLoading = false;
+        currentMapNew.MapLevelUnlockUpdate(this.frameTime);
         this.setCurrentMenu(null);
         MusicManager.StartWorldMusic();
         this.needsFinishBeginFirstWorld = false;
@@ -802,59 +802,59 @@ public sealed partial class MidGame : PigGameBase
         // The copy overwrites any earlier copy, so republishing sends the current level file.
         File.Copy(Path.Combine(PigGameBase.levelFolderPath, levelFileName), Path.Combine(PigGameBase.levelFolderPath, string.Concat(workshopDir, Path.DirectorySeparatorChar, levelFileName)), true);
         // The level counts as multiplayer when more than one player is active before load.
-        PigEatBallGame.CustomLevels.Upload(title, description, notes, Path.Combine(Path.GetFullPath(PigGameBase.levelFolderPath), workshopDir), this.CurrentLevel().ActivePlayerCountPreLoad() > 1, callback);
+        PigEatBallGame.CustomLevels.Upload(title, description, notes, Path.Combine(Path.GetFullPath(PigGameBase.levelFolderPath), workshopDir), CurrentLevel().ActivePlayerCountPreLoad() > 1, callback);
     }
 
     public void BeginFirstLevelFile(LevelObj newLevelObj, string newLevelTitle, MapTouchLevelNode newTrailLevelNode)
     {
         try
         {
-            UnityEngine.Debug.Log(string.Concat("BeginFirstLevelFile ", newLevelTitle, " mapActive ", this.mapActive));
+            UnityEngine.Debug.Log(string.Concat("BeginFirstLevelFile ", newLevelTitle, " mapActive ", mapActive));
             bool fromWorldMap = false;
             // The editor counts as coming from the world map, so MP progress for the world is
             // fully reset below.
-            if (this.mapActive == MidGame.MAP_STATUS.WORLD || PigGameBase.editorActive)
+            if (mapActive == MidGame.MAP_STATUS.WORLD || PigGameBase.editorActive)
             {
                 fromWorldMap = true;
             }
             this.frameTime.FullReset();
-            this.menuLevelActive = false;
+            menuLevelActive = false;
             this.LeaveMap();
             this.setCurrentMenu(null);
             this.winScreen.ResetOff();
             this.winScreenMPWrap.ResetOff();
             this.currentLevelIndex = 0;
-            this.currentTouchLevelNode = newTrailLevelNode;
+            currentTouchLevelNode = newTrailLevelNode;
             // Statics are reset only when a previous level existed, after it was reset.
-            if (this.currentLevel != null)
+            if (currentLevel != null)
             {
-                this.currentLevel.Reset();
+                currentLevel.Reset();
                 LevelObj.ResetStatics();
             }
-            this.currentLevel = newLevelObj;
+            currentLevel = newLevelObj;
             // An empty title keeps the one set during the file load.
             if (newLevelTitle != string.Empty)
             {
-                this.currentLevelTitle = newLevelTitle;
+                currentLevelTitle = newLevelTitle;
             }
-            this.currentLevel.InitObjectsLoadFromString();
+            currentLevel.InitObjectsLoadFromString();
             // Game launches keep their campaign; other launches choose it from the level's player
             // count, and world-map editor tests are always single player.
-            if (this.launchLevelType != MidGame.LAUNCH_TYPE.GAME)
+            if (launchLevelType != MidGame.LAUNCH_TYPE.GAME)
             {
-                int playerCount = this.currentLevel.ActivePlayerCountPreLoad();
-                if (playerCount > 1 && this.editorTestMultiPlayers && this.launchLevelType != MidGame.LAUNCH_TYPE.EDITOR_WORLD_MAP)
+                int playerCount = currentLevel.ActivePlayerCountPreLoad();
+                if (playerCount > 1 && editorTestMultiPlayers && launchLevelType != MidGame.LAUNCH_TYPE.EDITOR_WORLD_MAP)
                 {
-                    this.gameCampaign = MidGame.GAME_CAMPAIGN.MULTIPLAYER;
+                    gameCampaign = MidGame.GAME_CAMPAIGN.MULTIPLAYER;
                 }
                 else
                 {
-                    this.gameCampaign = MidGame.GAME_CAMPAIGN.SINGLE_PLAYER;
+                    gameCampaign = MidGame.GAME_CAMPAIGN.SINGLE_PLAYER;
                 }
             }
             // Object setup is split around the campaign choice, so the finish step already sees
             // the chosen campaign.
-            this.currentLevel.InitObjectsFinishUp();
+            currentLevel.InitObjectsFinishUp();
             bool editorOnly = false;
             if (this.EditorOnlyLevel())
             {
@@ -867,20 +867,20 @@ public sealed partial class MidGame : PigGameBase
                 this.startScreen.BeginLevel();
             }
             // A pending goal time is used once and then cleared, so it applies only to this level.
-            if (this.gameModeLevelGoalTime > 0)
+            if (gameModeLevelGoalTime > 0)
             {
-                this.currentLevel.gameMode.setLevelGoalTime(this.gameModeLevelGoalTime);
-                this.gameModeLevelGoalTime = 0;
+                currentLevel.gameMode.setLevelGoalTime(gameModeLevelGoalTime);
+                gameModeLevelGoalTime = 0;
             }
             this.ResetPlayers();
             this.FinalLevelPrep();
-            if (this.currentTouchLevelNode != null)
+            if (currentTouchLevelNode != null)
             {
-                for (int i = 0; i < (int)this.currentTouchLevelNode.icons.Length; i++)
+                for (int i = 0; i < (int)currentTouchLevelNode.icons.Length; i++)
                 {
-                    if (this.currentTouchLevelNode.icons[i] != null && !this.currentTouchLevelNode.icons[i].Deleted())
+                    if (currentTouchLevelNode.icons[i] != null && !currentTouchLevelNode.icons[i].Deleted())
                     {
-                        this.currentTouchLevelNode.icons[i].pearlWon = false;
+                        currentTouchLevelNode.icons[i].pearlWon = false;
                     }
                 }
             }
@@ -895,14 +895,14 @@ public sealed partial class MidGame : PigGameBase
             // multiplayer campaign.
             if (!fromWorldMap)
             {
-                if (this.gameCampaign == MidGame.GAME_CAMPAIGN.MULTIPLAYER && this.currentTouchLevelNode != null)
+                if (gameCampaign == MidGame.GAME_CAMPAIGN.MULTIPLAYER && currentTouchLevelNode != null)
                 {
-                    this.playerProgressAllMP[MenuMPWorldSelect.worldMPIndex].ResetLevel(this.currentTouchLevelNode.lastLevelNodeIndex);
+                    playerProgressAllMP[MenuMPWorldSelect.worldMPIndex].ResetLevel(currentTouchLevelNode.lastLevelNodeIndex);
                 }
             }
             else
             {
-                this.playerProgressAllMP[MenuMPWorldSelect.worldMPIndex].Reset();
+                playerProgressAllMP[MenuMPWorldSelect.worldMPIndex].Reset();
             }
             this.SetFullScreenDark(0f);
             this.SetCreepyOverlayAlpha(0f);
@@ -914,7 +914,7 @@ public sealed partial class MidGame : PigGameBase
         }
         catch (Exception exception)
         {
-            this.SaveCrashData(exception);
+            SaveCrashData(exception);
         }
     }
 
@@ -926,10 +926,10 @@ public sealed partial class MidGame : PigGameBase
 
     public void ToggleShaders(bool value)
     {
-        this.shadersOn = value;
+        shadersOn = value;
         // The vignette follows the requested state only while its debug switch is on; otherwise it
         // stays off.
-        if (this.debugvignetteShaderOn)
+        if (debugvignetteShaderOn)
         {
             UnityStandardAssets.ImageEffects.VignetteAndChromaticAberration.staticThis.shaderIsOn = value;
         }
@@ -967,18 +967,18 @@ public sealed partial class MidGame : PigGameBase
         this.ToggleShaders(true);
         this.StopControllerVibration();
         this.fullscreenAlpha = 0f;
-        this.backAreaYellow.SetTargetAlpha(1f);
-        this.backAreaPink.SetTargetAlpha(0f);
-        this.backAreaRed.SetTargetAlpha(0f);
+        backAreaYellow.SetTargetAlpha(1f);
+        backAreaPink.SetTargetAlpha(0f);
+        backAreaRed.SetTargetAlpha(0f);
         this.startGameMenu.frontMenu.resetMenu();
         this.setCurrentMenu(this.startGameMenu.frontMenu);
     }
 
     public void ExitCurrentSession()
     {
-        UnityEngine.Debug.Log(string.Concat("ExitCurrentSession editorActive ", PigGameBase.editorActive, " mapActive ", this.mapActive));
-        MidGame.MAP_STATUS previousMapStatus = this.mapActive;
-        this.SetReadyToExitCurrentSession(false);
+        UnityEngine.Debug.Log(string.Concat("ExitCurrentSession editorActive ", PigGameBase.editorActive, " mapActive ", mapActive));
+        MidGame.MAP_STATUS previousMapStatus = mapActive;
+        SetReadyToExitCurrentSession(false);
         this.SetFullScreenDark(0f);
         this.SetCreepyOverlayAlpha(0f);
         this.ToggleShaders(true);
@@ -986,37 +986,37 @@ public sealed partial class MidGame : PigGameBase
         this.StopControllerVibration();
         this.fullscreenAlpha = 0f;
         this.ClearAllInsidePlaces();
-        this.editorLoadFullActive = false;
+        editorLoadFullActive = false;
         EditorMenuToolsSimple.eraserButtonActive = false;
         // Custom level, challenge and playlist sessions return to the menu level and their own
         // menu, and skip the map and editor handling below.
-        if (this.launchLevelType == MidGame.LAUNCH_TYPE.CUSTOM_LEVELS || this.launchLevelType == MidGame.LAUNCH_TYPE.CHALLENGE || this.launchLevelType == MidGame.LAUNCH_TYPE.PLAYLIST)
+        if (launchLevelType == MidGame.LAUNCH_TYPE.CUSTOM_LEVELS || launchLevelType == MidGame.LAUNCH_TYPE.CHALLENGE || launchLevelType == MidGame.LAUNCH_TYPE.PLAYLIST)
         {
             PigGameBase.editorActive = false;
-            if (!this.menuLevelActive && this.CurrentLevel() != null)
+            if (!menuLevelActive && CurrentLevel() != null)
             {
-                this.CurrentLevel().Reset();
+                CurrentLevel().Reset();
             }
             for (int j = 0; j < (int)this.editorMenus.Length; j++)
             {
                 CalnoLioBase.getInputHandler().removeFocus(this.editorMenus[j]);
             }
-            this.menuLevelActive = true;
-            if (this.menuLevelActive)
+            menuLevelActive = true;
+            if (menuLevelActive)
             {
-                this.StartMenuLevel(this.currentMenuLevelName);
+                this.StartMenuLevel(currentMenuLevelName);
             }
             // Challenge progress is recorded before the menu choice, so IsFinished below sees the
             // updated state.
-            if (this.launchLevelType == MidGame.LAUNCH_TYPE.CHALLENGE)
+            if (launchLevelType == MidGame.LAUNCH_TYPE.CHALLENGE)
             {
                 this.startGameMenu.frontMenu.GetChallengeMenu().MakeProgress();
             }
-            if (this.launchLevelType == MidGame.LAUNCH_TYPE.PLAYLIST)
+            if (launchLevelType == MidGame.LAUNCH_TYPE.PLAYLIST)
             {
                 this.SetPlaylistMenu();
             }
-            else if (this.launchLevelType == MidGame.LAUNCH_TYPE.CUSTOM_LEVELS || this.startGameMenu.frontMenu.GetChallengeMenu().IsFinished())
+            else if (launchLevelType == MidGame.LAUNCH_TYPE.CUSTOM_LEVELS || this.startGameMenu.frontMenu.GetChallengeMenu().IsFinished())
             {
                 this.SetCustomLevelsMenu();
             }
@@ -1030,9 +1030,9 @@ public sealed partial class MidGame : PigGameBase
         if (PigGameBase.editorActive)
         {
             PigGameBase.editorActive = false;
-            if (!this.menuLevelActive && this.CurrentLevel() != null)
+            if (!menuLevelActive && CurrentLevel() != null)
             {
-                this.CurrentLevel().Reset();
+                CurrentLevel().Reset();
             }
             PigGameBase.camera2D.KeepEditorPos();
             this.startGameMenu.frontMenu.resetMenu();
@@ -1041,38 +1041,38 @@ public sealed partial class MidGame : PigGameBase
             {
                 CalnoLioBase.getInputHandler().removeFocus(this.editorMenus[i]);
             }
-            this.menuLevelActive = true;
-            if (this.menuLevelActive)
+            menuLevelActive = true;
+            if (menuLevelActive)
             {
-                this.StartMenuLevel(this.currentMenuLevelName);
+                this.StartMenuLevel(currentMenuLevelName);
             }
             return;
         }
-        if (!this.menuLevelActive && this.CurrentLevel() != null)
+        if (!menuLevelActive && CurrentLevel() != null)
         {
-            this.CurrentLevel().Reset();
+            CurrentLevel().Reset();
         }
         // Leaving a level on the world map returns to the map; a multiplayer game goes back to its
         // MP world map when one was loaded, else to the last menu.
-        if (this.mapActive == MidGame.MAP_STATUS.WORLD)
+        if (mapActive == MidGame.MAP_STATUS.WORLD)
         {
-            this.fxSparkLists.DeleteAll();
+            fxSparkLists.DeleteAll();
             this.ReturnToMap();
             this.mapPlayerNew.pigHead.InitFX();
-            if (this.gameCampaign == MidGame.GAME_CAMPAIGN.MULTIPLAYER && this.launchLevelType == MidGame.LAUNCH_TYPE.GAME)
+            if (gameCampaign == MidGame.GAME_CAMPAIGN.MULTIPLAYER && launchLevelType == MidGame.LAUNCH_TYPE.GAME)
             {
-                if (string.IsNullOrEmpty(this.currentMPWorldLevelName))
+                if (string.IsNullOrEmpty(currentMPWorldLevelName))
                 {
                     this.SetLastMenu();
-                    this.menuLevelActive = true;
-                    if (this.menuLevelActive)
+                    menuLevelActive = true;
+                    if (menuLevelActive)
                     {
-                        this.StartMenuLevel(this.currentMenuLevelName);
+                        this.StartMenuLevel(currentMenuLevelName);
                     }
                 }
                 else
                 {
-                    this.LoadMPWorldmap(this.currentMPWorldLevelName, this.currentMapMPIndex);
+                    this.LoadMPWorldmap(currentMPWorldLevelName, currentMapMPIndex);
                     this.setCurrentMenu(this.startGameMenu.frontMenu.GetMPMenu());
                 }
             }
@@ -1081,49 +1081,49 @@ public sealed partial class MidGame : PigGameBase
         {
             this.LeaveMap();
             this.setCurrentMenu(this.startGameMenu.frontMenu);
-            this.menuLevelActive = true;
-            if (this.menuLevelActive)
+            menuLevelActive = true;
+            if (menuLevelActive)
             {
-                this.StartMenuLevel(this.currentMenuLevelName);
+                this.StartMenuLevel(currentMenuLevelName);
             }
         }
-        if (this.currentLevel != null)
+        if (currentLevel != null)
         {
-            this.currentLevel.Reset();
-            this.currentLevel = null;
+            currentLevel.Reset();
+            currentLevel = null;
         }
         this.startScreen.ResetOff();
         this.winScreen.ResetOff();
         this.winScreenMPWrap.ResetOff();
-        this.backAreaYellow.SetTargetAlpha(1f);
-        this.backAreaPink.SetTargetAlpha(0f);
-        this.backAreaRed.SetTargetAlpha(0f);
+        backAreaYellow.SetTargetAlpha(1f);
+        backAreaPink.SetTargetAlpha(0f);
+        backAreaRed.SetTargetAlpha(0f);
         // Editor launches return to the editor after the session ends and are set back to game
         // launch type. A world-map editor launch does so only when it did not start on the world
         // map.
-        if (this.launchLevelType == MidGame.LAUNCH_TYPE.EDITOR_ACTION)
+        if (launchLevelType == MidGame.LAUNCH_TYPE.EDITOR_ACTION)
         {
-            this.launchLevelType = MidGame.LAUNCH_TYPE.GAME;
+            launchLevelType = MidGame.LAUNCH_TYPE.GAME;
             this.StartEditor();
         }
-        else if (this.launchLevelType == MidGame.LAUNCH_TYPE.EDITOR_WORLD_MAP && previousMapStatus != MidGame.MAP_STATUS.WORLD)
+        else if (launchLevelType == MidGame.LAUNCH_TYPE.EDITOR_WORLD_MAP && previousMapStatus != MidGame.MAP_STATUS.WORLD)
         {
-            this.launchLevelType = MidGame.LAUNCH_TYPE.GAME;
+            launchLevelType = MidGame.LAUNCH_TYPE.GAME;
             this.StartEditor();
         }
-        UnityEngine.Debug.Log(string.Concat(new object[] { "ExitCurrentSession END editorActive ", PigGameBase.editorActive, " mapActive ", this.mapActive, " currentMenu ", this.currentMenu }));
+        UnityEngine.Debug.Log(string.Concat(new object[] { "ExitCurrentSession END editorActive ", PigGameBase.editorActive, " mapActive ", mapActive, " currentMenu ", this.currentMenu }));
         // Music is chosen from the final state: world music when on the world map with no menu,
         // menu music when any map has a menu open.
-        if (this.mapActive == MidGame.MAP_STATUS.WORLD && this.currentMenu == null)
+        if (mapActive == MidGame.MAP_STATUS.WORLD && this.currentMenu == null)
         {
             MusicManager.StartWorldMusic();
         }
-        if (this.mapActive == MidGame.MAP_STATUS.WORLD_MP && this.currentMenu != null)
+        if (mapActive == MidGame.MAP_STATUS.WORLD_MP && this.currentMenu != null)
         {
             MusicManager.StartMenuMusic();
             return;
         }
-        if (this.mapActive == MidGame.MAP_STATUS.WORLD && this.currentMenu != null)
+        if (mapActive == MidGame.MAP_STATUS.WORLD && this.currentMenu != null)
         {
             MusicManager.StartMenuMusic();
         }
@@ -1133,9 +1133,9 @@ public sealed partial class MidGame : PigGameBase
     {
         try
         {
-            this.backAreaYellow.Update(this.frameTime);
-            this.backAreaPink.Update(this.frameTime);
-            this.backAreaRed.Update(this.frameTime);
+            backAreaYellow.Update(this.frameTime);
+            backAreaPink.Update(this.frameTime);
+            backAreaRed.Update(this.frameTime);
             // The simple editor menu takes over updates only while it is active with a sub menu;
             // otherwise every editor menu updates.
             if (this.editorMenuMainSimple == null || !this.editorMenuMainSimple.MenuActive() || this.editorMenuMainSimple.getCurrentSubMenu() == null)
@@ -1152,11 +1152,11 @@ public sealed partial class MidGame : PigGameBase
             {
                 this.editorMenuMainSimple.Update(this.frameTime);
             }
-            this.fxMenuLists.Update(this.menuFrameTime);
+            fxMenuLists.Update(this.menuFrameTime);
         }
         catch (Exception exception)
         {
-            this.SaveCrashData(exception);
+            SaveCrashData(exception);
         }
     }
 }

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Rewired;
-using PigAssetData;
 
 public sealed partial class MidGame : PigGameBase
 {

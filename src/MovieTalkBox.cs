@@ -51,7 +51,7 @@ public sealed class MovieTalkBox : AnimSpriteObj
     this.hitHeightHalf = 150f;
     this.worldType = 3;
     // The text box has no world and starts with placeholder text until SetText is called.
-    this.pigTalkBox = new PigGameTalkBox((World) null, "TEXT", new FontDrawer(MidGame.talkFont), new GenericButtonActioner(0, 0), 0);
+    this.pigTalkBox = new PigGameTalkBox((MenuBase) null, "TEXT", new FontDrawer(MidGame.talkFont), new GenericButtonActioner(0, 0), 0);
   }
 
   /// <summary>

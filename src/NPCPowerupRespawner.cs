@@ -917,3 +917,9 @@ public sealed class NPCPowerupRespawner:MapTouchObj
 		this.talkGroup = barnItem.talkGroup;
 	}
 }
+
+//sound ids used by name
+public enum Sounds
+{
+	snd_boat_air_left_no_looping = 47
+}

@@ -2006,7 +2006,7 @@ public sealed class OctopusBoss : PillBugBase
                                 break;
                             }
                             ExplosionBig.LaunchObj(this, pos);
-                            PigGameBase.camera2D.CameraShake(250);
+                            PigGameBase.camera2D.CameraShake(250, 20);
                             PigGameObj.PlaySoundRand(453, 2);
                             SetDeleted();
                         }

@@ -139,7 +139,7 @@ public sealed class ParticleMakerBlock : WallBlock
 		this.pos.set(spawnPos);
 		this.CollOn(true);
 		this.triggerObj = null;
-		this.currentAnimation = PigGameObj.NewAnimationFull(ParticleMakerBlock.spriteAnimSet, 0, this.animTimePerFrame, this.playSpeed);
+		this.currentAnimation = this.NewAnimationFull(ParticleMakerBlock.spriteAnimSet, 0, this.animTimePerFrame, this.playSpeed);
 		this.collRect.FindCollRect(spawnPos.x, spawnPos.y, this.hitWidthHalf, this.hitHeightHalf, this.angle);
 		this.UpdateCollExtents();
 		this.SetState(0);

@@ -1,5 +1,4 @@
 using System;
-using com.galmero.flibs;
 
 /// <summary>
 /// Pooled pie projectile. It can be thrown, spat, or launched homing (state 91) at a player; on any

@@ -1,4 +1,3 @@
-using com.galmero.flibs;
 
 /// <summary>
 /// Shield-like part that follows behind its owner player. Every frame it pulls balls toward the

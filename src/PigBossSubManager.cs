@@ -75,9 +75,9 @@ public class PigBossSubManager : PigBossBase
 
 	private float minSpeed = 0.05f;
 
-	private DelayTimer chunkTimer = new DelayTimer(60f, 0f, false);
+	private DelayTimer chunkTimer = new DelayTimer(60f);
 
-	private DelayTimer talkStartTimer = new DelayTimer(10000f, 0f, false);
+	private DelayTimer talkStartTimer = new DelayTimer(10000f);
 
 	protected static float cameraStartPauseTime = 800f;
 
@@ -101,11 +101,11 @@ public class PigBossSubManager : PigBossBase
 
 	protected Vec2 cameraStartPos = new Vec2();
 
-	private DelayTimer moveTimer = new DelayTimer(500f, 0f, false);
+	private DelayTimer moveTimer = new DelayTimer(500f);
 
-	private DelayTimer desireTimer = new DelayTimer(2500f, 0f, false);
+	private DelayTimer desireTimer = new DelayTimer(2500f);
 
-	private DelayTimer foodGrowTimer = new DelayTimer(500f, 0f, false);
+	private DelayTimer foodGrowTimer = new DelayTimer(500f);
 
 	protected Vec2[] bombOffset = new Vec2[]
 	{
@@ -121,7 +121,7 @@ public class PigBossSubManager : PigBossBase
 
 	private static int flashMax = 1;
 
-	private DelayTimer flashTimer = new DelayTimer(30f, 0f, false);
+	private DelayTimer flashTimer = new DelayTimer(30f);
 
 	private float scaleBeforeReset = 2f;
 
@@ -151,9 +151,9 @@ public class PigBossSubManager : PigBossBase
 
 	protected bool shootsBombs;
 
-	protected DelayTimer bombTimer = new DelayTimer(2000f, 0f, false);
+	protected DelayTimer bombTimer = new DelayTimer(2000f);
 
-	protected DelayTimer bombWaitTimer = new DelayTimer(3000f, 0f, false);
+	protected DelayTimer bombWaitTimer = new DelayTimer(3000f);
 
 	protected int bombThrowMax = 5;
 

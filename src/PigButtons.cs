@@ -48,7 +48,7 @@ public sealed class PigButtons: AnimSpriteObj
 		this.InitAnim(ANIMS_LIGHTNING,true,rowEnd,columnEnd,new Point(1,0),1);
 		this.InitAnim(ANIMS_LEAF,true,rowEnd,columnEnd,new Point(2,0),1);
 		this.InitAnim(ANIMS_NINJA,true,rowEnd,columnEnd,new Point(3,0),1);
-		this.PlayAnim(0);
+		this.PlayAnim(0, playSpeed);
 	}
 
 	private void InitAnim(int newAnimIndex,bool newLooping,int rowEnd,int columnEnd,Point startFrame,int frames)
@@ -65,7 +65,7 @@ public sealed class PigButtons: AnimSpriteObj
 	/// </summary>
 	public void PigType(int newPigType)
 	{
-		this.PlayAnim(newPigType);
+		this.PlayAnim(newPigType, playSpeed);
 	}
 
 	public override void Draw()

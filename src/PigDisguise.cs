@@ -953,7 +953,7 @@ public sealed class PigDisguise: PigPart
 	{
 		if(newType!=this.currentType+51)
 		{
-			this.PlayAnim(newType);
+			this.PlayAnim(newType, playSpeed);
 			// currentType must be set before SetupGameplay and the DisguiseInfo lookups, because
 			// both read it.
 			this.currentType=newType-51;

@@ -5,7 +5,6 @@ using System.IO;
 using System.Text;
 using System.Xml;
 using System;
-using Shabby;
 using Rewired;
 using I2.Loc;
 using BrimeVo.Version;
@@ -201,7 +200,7 @@ public sealed class PigEatBallGame : MonoBehaviour
 
         GetComponent<MusicManager>().enabled = true;
 
-        Cursor.lockState = CursorLockMode.Confined;
+        UnityEngine.Cursor.lockState = CursorLockMode.Confined;
 
         // Level-group data comes from the bundle (fromResources is true); LoadProgressLevels reads
         // clams, so it must run after this.
@@ -237,7 +236,7 @@ public sealed class PigEatBallGame : MonoBehaviour
         // runs even before the game has started.
         if (Input.GetMouseButtonDown(0))
         {
-            Cursor.lockState = CursorLockMode.Confined;
+            UnityEngine.Cursor.lockState = CursorLockMode.Confined;
         }
 
         if (!isStarted)

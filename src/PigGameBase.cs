@@ -1,4 +1,6 @@
 using UnityEngine;
+using com.tG.Bout3;
+using Pig;
 
 // Handle global game resources and collections here
 public class PigGameBase: CalnoLioBase

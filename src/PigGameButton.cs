@@ -119,7 +119,7 @@ public class PigGameButton : GenericButton
 		Init(newTexture, _parentMenu, text, _fontDrawer, actioner, color);
 	}
 
-	public PigGameButton(MenuBase _parentMenu, string text, FontDrawer _fontDrawer, ButtonActioner actioner, int color)
+	public PigGameButton(MenuBase _parentMenu, string text, FontDrawer _fontDrawer, ButtonActioner actioner, int color = 0)
 		: base(_parentMenu, text, _fontDrawer, actioner)
 	{
 		Init(defaultBackTexture, _parentMenu, text, _fontDrawer, actioner, color);

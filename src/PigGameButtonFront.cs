@@ -60,7 +60,7 @@ public sealed class PigGameButtonFront : PigGameButton
         string text,
         FontDrawer _fontDrawer, 
         ButtonActioner actioner,
-        int color)
+        int color = 0)
         : base(_parentMenu, text, _fontDrawer, actioner, color)
     {
         // All six parts come from one atlas, named by artName plus a fixed suffix.

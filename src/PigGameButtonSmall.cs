@@ -13,7 +13,7 @@ public sealed class PigGameButtonSmall : PigGameButton
 	/// <summary>
 	/// Uses PigGameButton.defaultBackTexture as the sprite source for the frames.
 	/// </summary>
-	public PigGameButtonSmall(MenuBase _parentMenu, string text, FontDrawer _fontDrawer, ButtonActioner actioner, int color) : base(PigGameButton.defaultBackTexture, _parentMenu, text, _fontDrawer, actioner, color)
+	public PigGameButtonSmall(MenuBase _parentMenu, string text, FontDrawer _fontDrawer, ButtonActioner actioner, int color = 0) : base(PigGameButton.defaultBackTexture, _parentMenu, text, _fontDrawer, actioner, color)
 	{
 	}
 

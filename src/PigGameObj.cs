@@ -5,9 +5,6 @@ using System.IO;
 
 using UnityEngine;
 using System.Xml;
-using BornAgainSpritesLib;
-using JamTemplate;
-using DigitalRuby.Tween;
 
 /// <summary>
 /// The base class for most objects that take place in the game world.
@@ -86,6 +83,43 @@ public class PigGameObj : GameObj
     public const int WORLD_TYPE_MAX_CURRENT = 12;
     public const int WORLD_TYPE_MAX = 25;
     public int worldType;
+
+    //class types (the editor object number of the class)
+    public const int CLASS_SUSHI_GRASS = 42;
+    public const int CLASS_SPEED_STOP = 90;
+    public const int CLASS_PILLBUG = 56;
+    public const int CLASS_PILLBUG_DARTTHROWER = 65;
+    public const int TYPE_PILL_BUG_ON_FOOT = 82;
+    public const int CLASS_SHOWER = 158;
+    public const int CLASS_PILL_BUG_PC_GHOST = 161;
+    public const int CLASS_PILLBUG_RIDING_PADDLE = 191;
+    public const int CLASS_WALL_ZAP_GATE = 192;
+    public const int CLASS_BALL = 800;
+    public const int CLASS_TYPE_BOMB_BALL = 809;
+    public const int CLASS_PLAYER_NORMAL = 810;
+    public const int TYPE_PLAYER = CLASS_PLAYER_NORMAL;
+    public const int CLASS_BALL_WASABI = 812;
+    public const int CLASS_DART_BALL = 813;
+    public const int BOWLING_PIN_BALL = 823;
+    public const int BRAMBLEBALL = 827;
+    public const int CLASS_TYPE_BRAMBLE_BALL = BRAMBLEBALL;
+    public const int TYPE_BARF_BLOB = 829;
+    public const int NACHO_HEAD = 842;
+    public const int TYPE_BOSS_HEAD = 850;
+    public const int BIGEATBLOCK = 2;
+
+    //class flags
+    public const int CLASS_FLAG_LIST_MOVING = 1;
+    public const int CLASS_FLAG_NO_CAPTURE = 1024;
+
+    //collision flags of balls: bit 1 and 4 are what walls test against balls
+    public const int COLL_TYPE_WALLBLOCK = 1;
+    public const int COLL_TYPE_CIRCLE = 4;
+    public const int COLL_TYPE_CAPSULE = 16;
+    public const int COLL_TYPE_BALL = 64;
+
+    //the jump state shared by balls and bugs
+    public const int STATE_JUMP = BallObj.STATE_JUMPING;
 
     //LAYER TYPES
     public enum LAYER_TYPE
@@ -781,7 +815,7 @@ public class PigGameObj : GameObj
         drawAnim.Draw(SpriteIndex, pos, angle, origin, scale, color);
     }
 
-    public void DrawSpriteAnimCamera(SpriteAnim drawAnim, int blendMode)
+    public void DrawSpriteAnimCamera(SpriteAnim drawAnim, int blendMode = 0)
     {
         drawAnim.Draw(pos, angle, origin, scale, color, blendMode);
     }
@@ -1088,7 +1122,7 @@ public class PigGameObj : GameObj
         return newX;
     }
 
-    public static float FloatSnapToGrid(float newX, float testGridSize, float testGridSizeAdd)
+    public static float FloatSnapToGrid(float newX, float testGridSize, float testGridSizeAdd = 0f)
     {
         //snap to grid
         newX = newX + testGridSize * .5f;

@@ -522,7 +522,7 @@ public class PigMenu : MenuBase
             if (buttonList[i] != null)
             {
                 PigGameButton testButton = (PigGameButton)buttonList[i];
-                testButton.SetForceSize(maxWidth);
+                testButton.SetForceSize(maxWidth, 1f);
             }
         }
     }
@@ -552,7 +552,7 @@ public class PigMenu : MenuBase
             if (buttonList[i] != null)
             {
                 PigGameButton testButton = (PigGameButton)buttonList[i];
-                testButton.SetForceSize(maxWidth);
+                testButton.SetForceSize(maxWidth, 1f);
             }
         }
     }

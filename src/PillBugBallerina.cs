@@ -140,7 +140,7 @@ public sealed class PillBugBallerina : PillBugBase
 	{
 		if (loopSoundId != 0)
 		{
-			PigGameObj.StopSound(loopSoundId);
+			this.StopSound(loopSoundId);
 			loopSoundId = 0;
 		}
 	}
@@ -174,7 +174,7 @@ public sealed class PillBugBallerina : PillBugBase
 		{
 			if (loopSoundId != 0)
 			{
-				PigGameObj.StopSound(loopSoundId);
+				this.StopSound(loopSoundId);
 				loopSoundId = 0;
 			}
 		}
@@ -599,7 +599,7 @@ public sealed class PillBugBallerina : PillBugBase
 		SetState(STATE_DELETED);
 		if (loopSoundId != 0)
 		{
-			PigGameObj.StopSound(loopSoundId);
+			this.StopSound(loopSoundId);
 			loopSoundId = 0;
 		}
 	}
@@ -613,7 +613,7 @@ public sealed class PillBugBallerina : PillBugBase
 		{
 			if (loopSoundId != 0)
 			{
-				PigGameObj.StopSound(loopSoundId);
+				this.StopSound(loopSoundId);
 				loopSoundId = 0;
 			}	
 		}

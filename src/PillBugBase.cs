@@ -299,6 +299,12 @@ public class PillBugBase : BallObj
     }
     //-----------------------------------------------------------------
     protected Vec2 lastGroundPos = new Vec2(0);
+    protected Vec2 lt = new Vec2(0); //position the bug is heading for
+    protected Vec2 lw = new Vec2(0); //shake offset added while drawing
+    protected float lu = 0.002f; //deceleration of the walking speed
+    protected float zHeight { get { return jumpPosZ; } set { jumpPosZ = value; } }
+    protected Vec2 eyePos { get { return pos; } }
+    protected const int CLASS_FLAG_ADE_BOTTLE = 16384;
     //-----------------------------------------------------------------
     protected DelayTimer barfBlobTimer = new DelayTimer(60);
     protected Vec2 squishScale = new Vec2();
@@ -1710,4 +1716,13 @@ public class PillBugBase : BallObj
         }
     }
     //-----------------------------------------------------------------
+}
+
+//collision groups: group n is bit n-1 of collFlags / collHitFlags / collIgnoreFlags
+public static class CollisionInfo
+{
+    public const int GROUP_1 = 1;
+    public const int GROUP_3 = 1 << 2;
+    public const int GROUP_13 = 1 << 12;
+    public const int GROUP_14 = 1 << 13;
 }

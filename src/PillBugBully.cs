@@ -419,7 +419,7 @@ public sealed class PillBugBully : PillBugBase
 			if (this.loopSoundId != 0L)
 			{
 				float volumeFromCamera = this.GetVolumeFromCamera(this.soundMaxDist, this.soundFullVolume);
-				MidGame.soundManager.setSoundVolume(311, this.loopSoundId, PigGameObj.soundFullVolumeMod * volumeFromCamera);
+				MidGame.soundManager.setSoundVolume(311, this.loopSoundId, this.soundFullVolumeMod * volumeFromCamera);
 			}
 			else
 			{

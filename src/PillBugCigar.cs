@@ -10,6 +10,14 @@ public class PillBugCigar : PillBugBase
 	private const int STATE_INHALE = 13;
 	private const int STATE_EXHALE = 14;
 	private const int STATE_COUGH = 15;
+	// Names for the shared pill bug states; idle is state 0, the state cleaning resets to.
+	protected enum AI_STATE
+	{
+		IDLE = 0, PLAYER_HIT = STATE_PLAYER_HIT, START_UP = STATE_START_UP, IDLE_UP = STATE_IDLE_UP,
+		IDLE_DOWN = STATE_IDLE_DOWN, IDLE_LEFT = STATE_IDLE_LEFT, IDLE_RIGHT = STATE_IDLE_RIGHT,
+		WALL_HIT_WAIT = STATE_WALL_HIT_WAIT, SETUP_WAIT = STATE_SETUP_WAIT, STUNNED = STATE_STUNNED,
+		ATTACK_WAIT = STATE_ATTACK_WAIT
+	}
 	public const int objMax = 50;
 	private static PillBugCigar[] objList;
 	private static PillBugCigar[] objListGame;

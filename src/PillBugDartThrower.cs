@@ -32,6 +32,20 @@ public sealed class PillBugDartThrower : PillBugBase
 	const int ANIMS_MAX = 10;
 	const int STATE_ATTACK = 15;
 	const int STATE_COOLDOWN = 16;
+	// States named as in PillBugBase, so the states the base sets (0 after cleaning, stunned,
+	// traumatized, scared) reach these cases; the birthing and spitting states are this class's own.
+	static class State
+	{
+		public const int IDLE = 0;
+		public const int BIRTHING = 17;
+		public const int BIRTHING_FROM_ROCK = 18;
+		public const int SPITTING_TRAUMA = 19;
+		public const int STUNNED = STATE_STUNNED;
+		public const int TRAUMATIZED = STATE_TRAUMATIZED;
+		public const int CLEANING = STATE_CLEANING;
+		public const int SCARED = STATE_SCARED;
+		public const int DYING = STATE_DYING;
+	}
 	static SpriteSheet spriteSheet = null;
 	static SpriteAnimShared[] spriteAnimShared = null;
 	float aimAngle = 0;
@@ -512,7 +526,7 @@ public sealed class PillBugDartThrower : PillBugBase
 	{
 		if (otherPillbug is PillBugBallerina)
 		{
-			if (otherPillbug.currentState == PillBugBallerina.State.BALLET_POSING_FAST)
+			if (otherPillbug.currentState == PillBugBallerina.STATE_SPINNING)
 			{
 				PillBugOnFoot newPillBug = PillBugOnFoot.LaunchObj(pos);
 				newPillBug.SpitMe(otherPillbug, true, TYPE_NORMAL);

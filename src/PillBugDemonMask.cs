@@ -488,7 +488,7 @@ public sealed class PillBugDemonMask : PillBugBase
 		loopSoundId = 0L;
 		jawOffsetY = jawOffsetYMin;
 		headOffsetY = headOffsetYMin;
-		CollOn(on: true);
+		CollOn(newCollOn: true);
 		vel.set(0f);
 		SetState(229);
 		kh.set(pos);

@@ -1,9 +1,7 @@
 using System;
 using UnityEngine;
 using UnityEngine.Video;
-using Monster;
 using Rewired;
-using FlightCore;
 
 #if UNITY_PS4
 #elif UNITY_EDITOR || UNITY_STANDALONE_WIN

@@ -1,6 +1,5 @@
 using UnityEngine;
 
-using com.ootii.Messages;
 
 /// <summary>
 /// Has no members.

@@ -1,5 +1,4 @@
 using System.IO;
-using JamTemplate;
 using UnityEngine;
 
 public class RoosterBossStageManager : RoosterBossBase

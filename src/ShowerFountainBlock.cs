@@ -208,7 +208,7 @@ public sealed class ShowerFountainBlock : WallBlock
     public override bool BallBumped(BallObj bumpBall)
     {
         // Touching balls are washed; returning true reports the bump as handled.
-        bumpBall.UseShower();
+        bumpBall.UseShower(true);
         return true;
     }
 

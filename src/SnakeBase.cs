@@ -1,5 +1,4 @@
 using UnityEngine;
-using ModelsAndHelpers;
 using System.IO;
 public class SnakeBase : WallBreakableBlock 
 {

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System.IO;
+using com.tG.Bout3;
 
 /// <summary>
 /// Head of a snake chain. Each body part is linked to the head through prevPart, and each part
@@ -300,7 +301,7 @@ public sealed class SnakeHead : SnakeBase
         switch (currentState)
         {
 			case STATE_IDLE:
-                PlayAnim(ANIMS_CLOSED);
+                PlayAnim(ANIMS_CLOSED, playSpeed);
 				CollOn(true);
 				targetGrowPosStart.set(pos);
 				targetGrowPos.set(pos);
@@ -308,7 +309,7 @@ public sealed class SnakeHead : SnakeBase
                 break;
 
             case STATE_GROWING:
-                PlayAnim(ANIMS_OPEN);
+                PlayAnim(ANIMS_OPEN, playSpeed);
 				CollOn(true);
                 break;
 

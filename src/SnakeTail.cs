@@ -134,7 +134,7 @@ public sealed class SnakeTail : SnakeBase
 
             case STATE_GROWING:
                 didMove = true;
-                PlayAnim(ANIMS_MOVING);
+                PlayAnim(ANIMS_MOVING, playSpeed);
 				CollOn(true);
                 break;
        }
@@ -219,7 +219,7 @@ public sealed class SnakeTail : SnakeBase
 				case STATE_IDLE:
 					if (currentStateTime > idleTailTime)
 					{
-				        PlayAnim(ANIMS_STOPPED);
+				        PlayAnim(ANIMS_STOPPED, playSpeed);
 					}
 				
 					scale.y = MathHelp.Lerp(scale.y, squishStopped, squishLerp);

@@ -15,6 +15,11 @@ public sealed class SpriteAnim
     /// </summary>
     public static float defaultTimePerFrame = 1000f / defaultFramesPerSecond;
 
+    // Render modes callers hand to the renderMode argument of Draw.
+    public const int OVERRIDE_NONE = Quad.RENDER_MODE_NORMAL;
+    public const int OVERRIDE_ADD_LIGHTEN = Quad.RENDER_MODE_ADD;
+    public const int DrawTimeRandom = Quad.RENDER_MODE_NORMAL;
+
     private float timeAccumulator = 0;
     public bool playing = false;
     public bool reverseAtEnd = false;//if true, play anim in reverse when finished
@@ -112,7 +117,7 @@ public sealed class SpriteAnim
     /// Positive speed starts at frame 0, zero or negative at the last frame. At speed 0 the anim
     /// counts as playing but never advances.
     /// </summary>
-    public void PlayAnim(float newPlaySpeed)
+    public void PlayAnim(float newPlaySpeed = 1f)
     {
         playing = true;
         playSpeed = newPlaySpeed;
@@ -279,6 +284,10 @@ public sealed class SpriteAnim
     public void Draw(Vec2 pos, float rotation, Vec2 origin, Vec2 scale, float red, float green, float blue, float alpha) 
     {
         sharedData.Draw(CurrentFrame(), pos, rotation, origin, scale, red, green, blue, alpha, this);
+    }
+    public void Draw(Vec2 pos, float rotation, Vec2 origin, Vec2 scale, float red, float green, float blue)
+    {
+        Draw(pos, rotation, origin, scale, red, green, blue, 1f);
     }
     public void Draw(Vec2 pos, float rotation, Vec2 origin, Vec2 scale, UnityEngine.Color color)
     {

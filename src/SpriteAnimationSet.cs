@@ -128,46 +128,46 @@ public sealed class SpriteAnimationSet
         }
     }
 
-    public void InitAnimData(int newAnimIndex, bool newLooping,
+    public void InitAnimData(int newAnimIndex, bool loop,
         int sizeX, int sizeY,
         Point startFrame,
-        int frames)
+        int frames = 1)
     {
         // The frame size is also passed as rowEnd and columnEnd, so the grid is cut with sizeX
         // columns and sizeY rows.
         animations[newAnimIndex] = new SpriteAnimationData(sheet.textureWidth, sheet.textureHeight, 
-            newLooping, sizeX, sizeY, 0,
+            loop, sizeX, sizeY, 0,
             sizeX, sizeY,
             startFrame, frames);
     }
 
-    public void InitAnimData(int newAnimIndex, bool newLooping,
+    public void InitAnimData(int newAnimIndex, bool loop,
         int rowEnd, int columnEnd,
         int framewidth, int frameheight,
         Point startFrame,
-        int frames)
+        int frames = 1)
     {
         animations[newAnimIndex] = new SpriteAnimationData(sheet.textureWidth, sheet.textureHeight, 
-            newLooping, framewidth, frameheight, 0, 
+            loop, framewidth, frameheight, 0, 
             rowEnd, columnEnd,
             startFrame, frames);
     }
 
-    public void InitAnimData(int newAnimIndex, bool newLooping,
+    public void InitAnimData(int newAnimIndex, bool loop,
         Point startFrame,
         int frames)
     {
         animations[newAnimIndex] = new SpriteAnimationData(sheet.textureWidth, sheet.textureHeight, 
-            newLooping, frameWidth, frameHeight, 0,
+            loop, frameWidth, frameHeight, 0,
             startFrame, frames);
     }
 
-    public void InitAnimData(int newAnimIndex, bool newLooping,
+    public void InitAnimData(int newAnimIndex, bool loop,
         Point startFrame, int frames,
         int framewidth, int frameheight)
     {
         animations[newAnimIndex] = new SpriteAnimationData(sheet.textureWidth, sheet.textureHeight, 
-            newLooping, framewidth, frameheight, 0,
+            loop, framewidth, frameheight, 0,
             startFrame, frames);
     }
 

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.Networking;
+using Pig;
 /// <summary>
 /// Boost button that covers the whole screen and takes the second touch pointer. It reads its touch
 /// from the pad, not the input handler.

@@ -1,6 +1,7 @@
 using UnityEngine;
 using UnityEngine.Audio;
 using UnityEngine.Networking;
+using Pig;
 /// <summary>
 /// Floating direction pad on touch pointer 0. It follows the finger beyond a dead zone and aims a
 /// dotted line from the pad at this player.

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Pig;
 
 /// <summary>
 /// Level object that swallows thrown balls, shakes and flashes in the thrower's colour, and fires

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Pig;
 
 /// <summary>
 /// Floating junk boat that drifts toward random targets inside a box of ±800 by ±400 around its

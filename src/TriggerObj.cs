@@ -34,7 +34,7 @@ private void PlayerCollTest(Player player)
 {
 	// Hit radius is four times hitWidthHalf, so the default 16 gives a 64-unit circle around the
 	// zone.
-	if ( player != null && player.activeInLevel == true && CollHelp.CircleCircleHit(pos, 4f*hitWidthHalf, player.pos, player.hitWidthHalf) )
+	if ( player != null && player.activeInLevel == true && CollHelp.CircleCircleHit(pos, 4f*hitWidthHalf, player.pos, player.hitWidthHalf, true) )
 	{
 		beenTriggered = true;
 		OnTrigger();

@@ -692,7 +692,7 @@ public sealed class UnlockTubeDoor : UnlockBaseObj
 						{
 							int num2 = allGoldPearlWorldCheck[i];
 							int num3 = MidGame.pearlWorldCounts[num2] + 1;
-							if (MidGame.playerProgress.PearlCountWorld(num2) < num3 || !MidGame.playerProgress.pearlWorlds[num2].AllLevelsGoldCheck(goldPZero: false, num3))
+							if (MidGame.playerProgress.PearlCountWorld(num2) < num3 || !MidGame.playerProgress.pearlWorlds[num2].AllLevelsGoldCheck(testGold: false, num3))
 							{
 								flag = false;
 							}
@@ -706,7 +706,7 @@ public sealed class UnlockTubeDoor : UnlockBaseObj
 					else if (unlockType == 2)
 					{
 						int num4 = MidGame.pearlWorldCounts[MidGame.worldIndexMap];
-						if (MidGame.playerProgress.PearlCountWorld() >= num4 && MidGame.playerProgress.pearlWorlds[MidGame.worldIndexMap].AllLevelsGoldCheck(goldPZero: false, num4))
+						if (MidGame.playerProgress.PearlCountWorld() >= num4 && MidGame.playerProgress.pearlWorlds[MidGame.worldIndexMap].AllLevelsGoldCheck(testGold: false, num4))
 						{
 							BeginUnlocking();
 							break;

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.IO;
-using JamTools;
 
 public sealed class WallBleacher : WallBlock
 {

@@ -1,5 +1,4 @@
 using UnityEngine;
-using JamTools;
 
 public class WallBlock : AnimSpriteObj
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.IO;
-using JamTools;
 
 // Shake the wallblock
 public sealed class WallBowlingPin : WallBlock

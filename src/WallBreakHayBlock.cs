@@ -61,8 +61,8 @@ public sealed class WallBreakHayBlock : WallBreakableBlock
 			int newMsPerFrame = 64;
 			int newMsPerFrameFast = 32;
 			int newMsPerFrameSlow = newMsPerFrameFast;
-			spriteAnimSet.InitAnimData(ANIMS_SIDE, newLoop: true, newMsPerFrame, newMsPerFrame, newMsPerFrameFast, newMsPerFrameSlow, new Point(47, 8), 1);
-			spriteAnimSet.InitAnimData(ANIMS_DOWN, newLoop: true, newMsPerFrame, newMsPerFrame, newMsPerFrameFast, newMsPerFrameSlow, new Point(49, 8), 1);
+			spriteAnimSet.InitAnimData(ANIMS_SIDE, loop: true, newMsPerFrame, newMsPerFrame, newMsPerFrameFast, newMsPerFrameSlow, new Point(47, 8), 1);
+			spriteAnimSet.InitAnimData(ANIMS_DOWN, loop: true, newMsPerFrame, newMsPerFrame, newMsPerFrameFast, newMsPerFrameSlow, new Point(49, 8), 1);
 		}
 		if (objListGame == null)
 		{
@@ -124,7 +124,7 @@ public sealed class WallBreakHayBlock : WallBreakableBlock
 			nextAnimFrame = 0;
 		}
 		currentAnimation.CreateSprites(1);
-		currentAnimation.SetupSprite(0, syncAnim: false, origin, 0, pos, angle, scale, color);
+		currentAnimation.SetupSprite(0, isUI: false, origin, 0, pos, angle, scale, color);
 		cellWidth = 48;
 		cellHeight = 48;
 		hitWidthHalf = 32f;

@@ -205,7 +205,7 @@ public sealed class WallButaneTorch : WallBlock
 		angle = 0f;
 		octoSubmerged = false;
 		currentAnimation.CreateSprites(1);
-		currentAnimation.SetupSprite(0, flipX: false, origin, 0, pos, angle, scale, color);
+		currentAnimation.SetupSprite(0, isUI: false, origin, 0, pos, angle, scale, color);
 		collRect.FindCollRect(pos.x, pos.y, hitWidthHalf, hitHeightHalf);
 		UpdateCollExtents();
 		SetState(0);
@@ -214,8 +214,8 @@ public sealed class WallButaneTorch : WallBlock
 		originalTorchLength = torchLength;
 		flameAnim = spriteAnimSet.NewAnimation(ANIMS_FLAME, animTimePerFrame, playSpeed);
 		flameAnim.CreateSprites(2);
-		flameAnim.SetupSprite(0, flipX: false, originFlame, 1, pos, angle, scale, color);
-		flameAnim.SetupSprite(1, flipX: false, originFlame, 1, pos, angle, scale, color);
+		flameAnim.SetupSprite(0, isUI: false, originFlame, 1, pos, angle, scale, color);
+		flameAnim.SetupSprite(1, isUI: false, originFlame, 1, pos, angle, scale, color);
 		if (firstOffsetTime > 0f)
 		{
 			SetStateTorch(1);
@@ -530,7 +530,7 @@ public sealed class WallButaneTorch : WallBlock
 				if (smokeTimer.isReady())
 				{
 					smokeTimer.reset();
-					CigarBall.SpawnSmoke(pos, 270f, special: true);
+					CigarBall.SpawnSmoke(pos, 270f, offsetThis: true);
 				}
 				break;
 			}

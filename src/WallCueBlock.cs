@@ -97,7 +97,7 @@ public sealed class WallCueBlock : WallBlock
 	{
 		currentState = newState;
 		currentStateTime = 0f;
-		CollOn(turnOn: true);
+		CollOn(newCollOn: true);
 		switch (newState)
 		{
 		case 3:
@@ -134,8 +134,8 @@ public sealed class WallCueBlock : WallBlock
 		{
 			spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", 24, 32, 32);
 			int val = 32;
-			spriteAnimSet.InitAnimData(ANIMS_POINT, looping: true, val, val, new Point(11, 10), 1);
-			spriteAnimSet.InitAnimData(ANIMS_STICK, looping: true, val, val, new Point(10, 10), 1);
+			spriteAnimSet.InitAnimData(ANIMS_POINT, loop: true, val, val, new Point(11, 10), 1);
+			spriteAnimSet.InitAnimData(ANIMS_STICK, loop: true, val, val, new Point(10, 10), 1);
 		}
 	}
 
@@ -164,15 +164,15 @@ public sealed class WallCueBlock : WallBlock
 		angle = 0f;
 		stickScale.set(0f, 2f);
 		currentAnimation.CreateSprites(1);
-		currentAnimation.SetupSprite(0, swapHoriz: false, origin, 0, pos, angle, scale, color);
+		currentAnimation.SetupSprite(0, isUI: false, origin, 0, pos, angle, scale, color);
 		pointAnim = spriteAnimSet.NewAnimation(ANIMS_POINT, animTimePerFrame, playSpeed);
 		pointAnim.CreateSprites(2);
-		pointAnim.SetupSprite(0, swapHoriz: false, originStick, 0, pos, angle, scale, color);
-		pointAnim.SetupSprite(1, swapHoriz: false, originStick, 0, pos, angle, scale, color);
+		pointAnim.SetupSprite(0, isUI: false, originStick, 0, pos, angle, scale, color);
+		pointAnim.SetupSprite(1, isUI: false, originStick, 0, pos, angle, scale, color);
 		stickAnim = spriteAnimSet.NewAnimation(ANIMS_STICK, animTimePerFrame, playSpeed);
 		stickAnim.CreateSprites(2);
-		stickAnim.SetupSprite(0, swapHoriz: false, originStick, 0, pos, angle, scale, color);
-		stickAnim.SetupSprite(1, swapHoriz: false, originStick, 0, pos, angle, scale, color);
+		stickAnim.SetupSprite(0, isUI: false, originStick, 0, pos, angle, scale, color);
+		stickAnim.SetupSprite(1, isUI: false, originStick, 0, pos, angle, scale, color);
 		collRect.FindCollRect(spawnPos.x, spawnPos.y, hitWidthHalf, hitHeightHalf);
 		UpdateCollExtents();
 		PlayAnim(ANIMS_POINT, playSpeed);
@@ -197,7 +197,7 @@ public sealed class WallCueBlock : WallBlock
 	{
 		WallCueBlock wallCueBlock = new WallCueBlock();
 		wallCueBlock.LoadContent();
-		Level obj = MidGame.CurrentLevel();
+		LevelObj obj = MidGame.CurrentLevel();
 		int num = obj.GetNewWallObj(wallCueBlock);
 		// A negative slot index means the level has no room for the block, and the caller receives
 		// null.
@@ -213,7 +213,7 @@ public sealed class WallCueBlock : WallBlock
 	{
 		WallCueBlock wallCueBlock = new WallCueBlock();
 		wallCueBlock.LoadContent();
-		Level obj = MidGame.CurrentLevel();
+		LevelObj obj = MidGame.CurrentLevel();
 		int num = obj.GetNewWallObj(wallCueBlock);
 		if (num >= 0)
 		{
@@ -252,7 +252,7 @@ public sealed class WallCueBlock : WallBlock
 		PigGameBase.debugDraw.DrawLine(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 1f, 0.3f, 0.3f);
 		// The detection ray is 64 * baseStickLength long, starting 16 units ahead of the mount. It
 		// therefore shrinks when LengthTest finds a wall in the way.
-		PigGameObj pigGameObj = MidGame.CurrentLevel().LineHitAllObjsSuper(PigGameObj.lineStartPos, PigGameObj.lineEndPos, collHitFlags, 1, 62, -1, -1, -1, boxTest: true, hitBoxes: true, removeDestHit: false, this);
+		PigGameObj pigGameObj = MidGame.CurrentLevel().LineHitAllObjsSuper(PigGameObj.lineStartPos, PigGameObj.lineEndPos, collHitFlags, 1, 62, -1, -1, -1, testPlayer: true, testBalls: true, testCeilings: false, this);
 		if (pigGameObj != null)
 		{
 			// A ball in state 8 does not trigger a poke, and DamageTest skips pushing it as well.
@@ -277,7 +277,7 @@ public sealed class WallCueBlock : WallBlock
 		MathHelp.RotateVector(PigGameObj.lineEndPos, MathHelp.toRadians(pointAngle));
 		PigGameObj.lineEndPos.add(originalPos);
 		PigGameBase.debugDraw.DrawLine(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 0.7f, 1f, 0.3f);
-		PigGameObj hitObj = MidGame.CurrentLevel().LineHitAllObjsSuper(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 1, 0, -1, -1, -1, -1, boxTest: false, hitBoxes: false, removeDestHit: false, this);
+		PigGameObj hitObj = MidGame.CurrentLevel().LineHitAllObjsSuper(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 1, 0, -1, -1, -1, -1, testPlayer: false, testBalls: false, testCeilings: false, this);
 		// Reach defaults to the full editor length in 64-unit cells. It is shortened only when a
 		// wall hit is closer, so baseStickLength never exceeds stickLength.
 		float num2 = (float)stickLength * 64f;
@@ -312,7 +312,7 @@ public sealed class WallCueBlock : WallBlock
 		MathHelp.RotateVector(PigGameObj.lineEndPos, MathHelp.toRadians(pointAngle));
 		PigGameObj.lineEndPos.add(originalPos);
 		PigGameBase.debugDraw.DrawLine(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 0.3f, 1f, 0.3f);
-		PigGameObj pigGameObj = MidGame.CurrentLevel().LineHitAllObjsSuper(PigGameObj.lineStartPos, PigGameObj.lineEndPos, collHitFlags, 0, -1, -1, -1, -1, boxTest: true, hitBoxes: true, removeDestHit: false, this);
+		PigGameObj pigGameObj = MidGame.CurrentLevel().LineHitAllObjsSuper(PigGameObj.lineStartPos, PigGameObj.lineEndPos, collHitFlags, 0, -1, -1, -1, -1, testPlayer: true, testBalls: true, testCeilings: false, this);
 		if (pigGameObj != null)
 		{
 			// The push direction is chosen from the side of the block that the target is on, not

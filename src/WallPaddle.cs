@@ -503,7 +503,7 @@ public sealed class WallPaddle : PillBugBase
 			Player player = playerList[i];
 			if (player != null && player.CollOn() && this.CanCheckPlayerColl(player) && !player.Deleted())
 			{
-				if (CollHelp.RectCircleHit(this.pos, this.hitWidthHalf, this.hitHeightHalf, 0f, player.pos, player.hitWidthHalf, circleInsideRect: true))
+				if (CollHelp.RectCircleHit(this.pos, this.hitWidthHalf, this.hitHeightHalf, 0f, player.pos, player.hitWidthHalf, fullInfo: true))
 				{
 					PigGameObj.scrapVec1.set(player.pos);
 					PigGameObj.scrapVec1.subtract(this.pos);

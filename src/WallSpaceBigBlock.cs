@@ -1,6 +1,5 @@
 using UnityEngine;
 using System.IO;
-using JamTools;
 
 /// <summary>
 /// Breakable wall block that only the player, or certain other attackers, can smash once they reach

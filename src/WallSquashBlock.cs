@@ -73,7 +73,7 @@ public sealed class WallSquashBlock : WallBlock
     public WallSquashBlock()
     {
         // animUpMax belongs to the base class.
-        animEditorCycleMax = WallSquashBlock.animUpMax;
+        animEditorCycleMax = this.animUpMax;
         cellWidth = 32;
         cellHeight = 32;
         cellHeightUnder = 64F;

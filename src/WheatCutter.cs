@@ -453,7 +453,7 @@ public sealed class WheatCutter : BallObj
 				{
 					// Above flying speed the cutter slows down and is capped at big-spit speed; at
 					// or below it the speed is left alone.
-					if (currSpeed > BallObj.flySpeed)
+					if (currSpeed > this.flySpeed)
 					{
 						currSpeed = MathHelp.Decel(currSpeed, num, decelMag);
 						if (currSpeed > BallObj.bigSpitSpeed)

@@ -86,8 +86,8 @@ public sealed class WorldNodeWarp : WallBlock
 		{
 			spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", 24, 64, 64);
 			int cycleTime = 8;
-			spriteAnimSet.InitAnimData(7, shared: true, cycleTime, cycleTime, 64, 64, new Point(6, 7), 1);
-			spriteAnimSet.InitAnimData(8, shared: true, cycleTime, cycleTime, 64, 64, new Point(6, 7), 1);
+			spriteAnimSet.InitAnimData(7, loop: true, cycleTime, cycleTime, 64, 64, new Point(6, 7), 1);
+			spriteAnimSet.InitAnimData(8, loop: true, cycleTime, cycleTime, 64, 64, new Point(6, 7), 1);
 		}
 		if (objListGame == null)
 		{

@@ -69,7 +69,7 @@ public sealed class YetiArm : YetiArmBase
 	{
 		handOwner = newOwner;
 		movePathIndex = newPathIndex;
-		CollOn(collOn: false);
+		CollOn(newCollOn: false);
 		SetState(300);
 	}
 
@@ -89,7 +89,7 @@ public sealed class YetiArm : YetiArmBase
 	public override void SetState(int newState)
 	{
 		base.SetState(newState);
-		CollOn(collOn: false);
+		CollOn(newCollOn: false);
 		switch (currentState)
 		{
 		case 302:
@@ -152,16 +152,16 @@ public sealed class YetiArm : YetiArmBase
 		// The hole sprite sits one 64-wide fur cell further along, at 1696, and is 96 by 96.
 		int num2 = 1568;
 		int num3 = 400;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, shared: true, spriteSheet, cellWidth, cellHeight, 0, new Point(num2, num3), 1, animTimePerFrame);
+		anims[num] = new SpriteAnim(spriteAnimShared[num], num, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(num2, num3), 1, animTimePerFrame);
 		segmentAnim = anims[0];
 		segmentAnim.PlayAnim(1f);
 		num2 += cellWidth;
 		num = 1;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, shared: true, spriteSheet, cellWidth, cellHeight, 0, new Point(num2, num3), 1, animTimePerFrame);
+		anims[num] = new SpriteAnim(spriteAnimShared[num], num, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(num2, num3), 1, animTimePerFrame);
 		cellWidth = 96;
 		cellHeight = 96;
 		num = 2;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, shared: true, spriteSheet, cellWidth, cellHeight, 0, new Point(1696, 400), 1, animTimePerFrame);
+		anims[num] = new SpriteAnim(spriteAnimShared[num], num, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(1696, 400), 1, animTimePerFrame);
 		holeAnim = anims[2];
 		holeAnim.PlayAnim(1f);
 		holeAnimUnder = anims[0];
@@ -219,7 +219,7 @@ public sealed class YetiArm : YetiArmBase
 		UpdateCollExtents();
 		stuckInsideSameCount = 0;
 		hadPlayerCollision = false;
-		CollOn(collOn: false);
+		CollOn(newCollOn: false);
 		vel.set(0f);
 		SetState(229);
 		// Index 1 is the first leg, running from path point 0 to path point 1; the path code only

@@ -516,7 +516,7 @@ public sealed class YetiBoss : PillBugBase
 
 	public void PlaySoundVoice(int newIndex, int randomNum)
 	{
-		PigGameObj.StopSound(this.talkingSoundId);
+		this.StopSound(this.talkingSoundId);
 		if (randomNum > 1)
 		{
 			this.talkingSoundId = PigGameObj.PlaySoundRand(newIndex, randomNum, 1f);
@@ -530,7 +530,7 @@ public sealed class YetiBoss : PillBugBase
 	public override void SetDeleted()
 	{
 		YetiBoss.staticThis = null;
-		PigGameObj.StopSound(this.talkingSoundId);
+		this.StopSound(this.talkingSoundId);
 		this.handIndex = 0;
 		for (int i = 0; i < this.armsList.Length; i++)
 		{

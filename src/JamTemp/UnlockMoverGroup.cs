@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 
-namespace JamTemp {
     /// <summary>
     /// Level object that, once enough pearls or balls are counted, slides the area between its own
     /// position and the far-right object to the destination object, carrying everything inside it.
@@ -1026,4 +1025,3 @@ namespace JamTemp {
             worldPearlsNeeded = srcObj.worldPearlsNeeded;
         }
     }
-}

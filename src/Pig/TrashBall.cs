@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
-using JamTestGameLib;
-using ArabicSupport;
+using Random = System.Random;
 
 namespace Pig
 {
@@ -287,7 +286,7 @@ namespace Pig
 		/// </summary>
 		public static TrashBall LaunchObj(Vec2 spawnPos)
 		{
-			if(Pig.PigGameBase.editorActive)
+			if(PigGameBase.editorActive)
 			{
 				objList = objListEditor;
 			}

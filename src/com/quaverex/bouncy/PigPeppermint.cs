@@ -1,9 +1,6 @@
-using Microsoft.Xna.Framework.Input.Touch;
 using Color = UnityEngine.Color;
 using Rectangle = UnityEngine.Rect;
 
-namespace com.quaverex.bouncy
-{
     /// <summary>
     /// Companion mint that trails behind the owner and cancels barf a limited number of times,
     /// shrinking with each use until it bursts.
@@ -174,4 +171,3 @@ namespace com.quaverex.bouncy
 
         }
     }
-}

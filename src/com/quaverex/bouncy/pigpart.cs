@@ -1,11 +1,8 @@
 using UnityEngine;
 using System;
-using Microsoft.Xna.Framework.Input.Touch;
 using Color = UnityEngine.Color;
 using Rectangle = UnityEngine.Rect;
 
-namespace com.quaverex.bouncy
-{
     //This might be a misleading name. Parts are part of the player but they are separate 
     // objects such as: eyes, body, tail, mouth.
     public class PigPart : AnimSpriteObj
@@ -370,4 +367,3 @@ namespace com.quaverex.bouncy
             }
 		}
     }
-}

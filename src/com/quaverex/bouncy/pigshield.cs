@@ -1,10 +1,7 @@
 using System;
-using Microsoft.Xna.Framework.Input.Touch;
 using Color = UnityEngine.Color;
 using Rectangle = UnityEngine.Rect;
 
-namespace com.quaverex.bouncy
-{
     /// <summary>
     /// Shield that follows the player, absorbs a limited number of hits with a cooldown between
     /// them, then shrinks away.
@@ -246,4 +243,3 @@ namespace com.quaverex.bouncy
             Scale(startScale);
         }
     }
-}

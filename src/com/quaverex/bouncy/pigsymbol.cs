@@ -1,9 +1,6 @@
-using Microsoft.Xna.Framework.Input.Touch;
 using Color = UnityEngine.Color;
 using Rectangle = UnityEngine.Rect;
 
-namespace com.quaverex.bouncy
-{
     /// <summary>
     /// Marker drawn over the player; it can pulse bigger or smaller for a short time and then eases
     /// back to its base size.
@@ -136,4 +133,3 @@ namespace com.quaverex.bouncy
             }
 		}
     }
-}

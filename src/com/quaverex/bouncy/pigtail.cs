@@ -1,9 +1,6 @@
-using Microsoft.Xna.Framework.Input.Touch;
 using Color = UnityEngine.Color;
 using Rectangle = UnityEngine.Rect;
 
-namespace com.quaverex.bouncy
-{
     /// <summary>
     /// Tail part that plays a one-shot wince when the player hits a wall and then returns to its
     /// idle loop.
@@ -68,4 +65,3 @@ namespace com.quaverex.bouncy
         }
 
     }
-}

@@ -1,9 +1,6 @@
-using Microsoft.Xna.Framework.Input.Touch;
 using Color = UnityEngine.Color;
 using Rectangle = UnityEngine.Rect;
 
-namespace com.quaverex.bouncy
-{
     /// <summary>
     /// Tail variant that draws larger robot frames from its own shared animation table.
     /// </summary>
@@ -33,4 +30,3 @@ namespace com.quaverex.bouncy
             InitAnim(ANIMS_TAIL_DAMAGE, false, cellWidthHalf, cellHeightHalf, new Point(23, 2), 2, spriteAnimSharedTailRobot);
         }
     }
-}

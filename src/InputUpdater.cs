@@ -1,0 +1,136 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Polls the engine's mouse and keys once a frame and hands them to the game's input handler.
+/// Positions are in game pixels with y growing downwards from the top (the handler flips y back);
+/// deltas are in game pixels with y growing upwards, as game objects move.
+/// </summary>
+public sealed class InputUpdater
+{
+	private static InputHandler processor;
+
+	private static float x;
+	private static float y;
+	private static float deltaX;
+	private static float deltaY;
+
+	private static readonly KeyCode[] keys = (KeyCode[])Enum.GetValues(typeof(KeyCode));
+
+	public static void setInputProcessor(InputHandler inputProcessor)
+	{
+		processor = inputProcessor;
+		ReadMouse(out x, out y);
+	}
+
+	private static float ScaleX
+	{
+		get { return (float)CalnoLioBase.GameWidth / Screen.width; }
+	}
+
+	private static float ScaleY
+	{
+		get { return (float)CalnoLioBase.GameHeight / Screen.height; }
+	}
+
+	private static void ReadMouse(out float mouseX, out float mouseY)
+	{
+		Vector3 mouse = Input.mousePosition;
+		mouseX = mouse.x * ScaleX;
+		mouseY = CalnoLioBase.GameHeight - mouse.y * ScaleY;
+	}
+
+	public static float getX()
+	{
+		return x;
+	}
+
+	public static float getY()
+	{
+		return y;
+	}
+
+	public static float getDeltaX()
+	{
+		return deltaX;
+	}
+
+	public static float getDeltaY()
+	{
+		return deltaY;
+	}
+
+	public static bool MouseMoved()
+	{
+		return deltaX != 0f || deltaY != 0f;
+	}
+
+	/// <summary>
+	/// Moves the pointer to (newX, newY), top-down game pixels; this is no movement of the player's,
+	/// so the deltas are left alone.
+	/// </summary>
+	public static void setCursorPosition(int newX, int newY)
+	{
+		x = newX;
+		y = newY;
+		Input.mousePosition = new Vector3(newX / ScaleX, (CalnoLioBase.GameHeight - newY) / ScaleY, 0f);
+	}
+
+	public void Update()
+	{
+		float newX, newY;
+		ReadMouse(out newX, out newY);
+		deltaX = newX - x;
+		deltaY = y - newY;
+		x = newX;
+		y = newY;
+
+		if (processor == null)
+		{
+			return;
+		}
+
+		int ix = (int)x;
+		int iy = (int)y;
+		bool anyHeld = false;
+		for (int button = 0; button < 3; button++)
+		{
+			if (Input.GetMouseButtonDown(button))
+			{
+				processor.touchDown(ix, iy, 0, button);
+			}
+			if (Input.GetMouseButtonUp(button))
+			{
+				processor.touchUp(ix, iy, 0, button);
+			}
+			anyHeld |= Input.GetMouseButton(button);
+		}
+		if (MouseMoved())
+		{
+			if (anyHeld)
+			{
+				processor.touchDragged(ix, iy, 0);
+			}
+			else
+			{
+				processor.mouseMoved(ix, iy);
+			}
+		}
+
+		for (int i = 0; i < keys.Length; i++)
+		{
+			if (keys[i] >= KeyCode.Mouse0 && keys[i] <= KeyCode.Mouse6)
+			{
+				continue;
+			}
+			if (Input.GetKeyDown(keys[i]))
+			{
+				processor.keyDown(keys[i]);
+			}
+			if (Input.GetKeyUp(keys[i]))
+			{
+				processor.keyUp(keys[i]);
+			}
+		}
+	}
+}

@@ -1,0 +1,98 @@
+// Stands in for the engine's UnityEngine.Transform: parent/children hierarchy (positions in Transform.Space.cs).
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+	public partial class Transform : Component
+	{
+		internal Transform parentTransform;
+		internal List<Transform> children = new List<Transform>();
+
+		public Transform parent
+		{
+			get { return parentTransform; }
+			set { SetParent(value); }
+		}
+
+		public int childCount
+		{
+			get { return children.Count; }
+		}
+
+		public void SetParent(Transform p)
+		{
+			SetParent(p, true);
+		}
+
+		public void SetParent(Transform p, bool worldPositionStays)
+		{
+			if (p == parentTransform)
+				return;
+			bool was = gameObject.activeInHierarchy;
+			KeepWorld(worldPositionStays, () =>
+			{
+				if (parentTransform != null)
+					parentTransform.children.Remove(this);
+				parentTransform = p;
+				if (p != null)
+					p.children.Add(this);
+			});
+			bool now = gameObject.activeInHierarchy;
+			if (was != now)
+				StandIn.ActiveChanged(gameObject, now);
+		}
+
+		public Transform GetChild(int index)
+		{
+			return children[index];
+		}
+
+		public Transform Find(string n)
+		{
+			Transform t = this;
+			foreach (string part in n.Split('/'))
+			{
+				Transform next = null;
+				foreach (Transform c in t.children)
+				{
+					if (!c.destroyed && c.name == part)
+					{
+						next = c;
+						break;
+					}
+				}
+				if (next == null)
+					return null;
+				t = next;
+			}
+			return t;
+		}
+	}
+
+	public class RectTransform : Transform
+	{
+		public enum Axis
+		{
+			Horizontal,
+			Vertical
+		}
+
+		public Vector2 anchoredPosition;
+		public Vector2 sizeDelta;
+
+		// pivot at the centre
+		public Rect rect
+		{
+			get { return new Rect(-sizeDelta.x / 2f, -sizeDelta.y / 2f, sizeDelta.x, sizeDelta.y); }
+		}
+
+		public void SetSizeWithCurrentAnchors(Axis axis, float size)
+		{
+			if (axis == Axis.Horizontal)
+				sizeDelta.x = size;
+			else
+				sizeDelta.y = size;
+		}
+	}
+}
