@@ -1,0 +1,57 @@
+using Xunit;
+
+public class MathTests
+{
+	[Fact]
+	public void ReflectVectorBouncesOffAWall()
+	{
+		Vec2 reflected = new Vec2();
+		MathHelp.ReflectVector(new Vec2(3f, -4f), new Vec2(0f, 1f), reflected);
+		Assert.Equal(3f, reflected.x, 4);
+		Assert.Equal(4f, reflected.y, 4);
+
+		// restitution scales the part along the normal, friction the part across it
+		MathHelp.ReflectVector(new Vec2(3f, -4f), new Vec2(0f, 1f), reflected, 0.5f, 0f);
+		Assert.Equal(0f, reflected.x, 4);
+		Assert.Equal(2f, reflected.y, 4);
+	}
+
+	[Fact]
+	public void AnglesAndVectorsRoundTrip()
+	{
+		Vec2 dir = new Vec2();
+		MathHelp.AngToVector(MathHelp.toRadians(90f), dir);
+		Assert.Equal(1f, dir.length(), 4);
+		Assert.Equal(90f, MathHelp.toDegrees(MathHelp.VectorToAng(dir)), 2);
+
+		Vec2 v = new Vec2(2f, 0f);
+		MathHelp.RotateVector(v, MathHelp.toRadians(90f));
+		Assert.Equal(0f, v.x, 4);
+		Assert.Equal(2f, v.y, 4);
+	}
+
+	[Fact]
+	public void PointOnLineAndMirror()
+	{
+		Vec2 p = MathHelp.GetPointOnLine(new Vec2(0f, 0f), new Vec2(10f, 20f), 0.25f);
+		Assert.Equal(2.5f, p.x, 4);
+		Assert.Equal(5f, p.y, 4);
+
+		Vec2 q = new Vec2(3f, 1f);
+		MathHelp.Mirror(q, new Vec2(1f, 1f), new Vec2(-1f, 1f));
+		Assert.Equal(-1f, q.x, 4);
+		Assert.Equal(1f, q.y, 4);
+	}
+
+	[Fact]
+	public void CollRectsOverlapOnlyWhenTheyTouch()
+	{
+		CollRect a = new CollRect();
+		CollRect b = new CollRect();
+		a.FindCollRect(0f, 0f, 10f, 10f);
+		b.FindCollRect(15f, 5f, 6f, 6f);
+		Assert.True(a.CheckHitRect(b));
+		b.FindCollRect(30f, 5f, 6f, 6f);
+		Assert.False(a.CheckHitRect(b));
+	}
+}
