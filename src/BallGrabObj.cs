@@ -3,6 +3,7 @@ public class BallGrabObj : BallObj
 	public float spitSpeed = 0.7f;
 	protected float kf = 0.0003f;
 	protected float kg = 0.05f;
+	protected Vec2 ki = new Vec2(0f); //forward test vector of the wall tests
 	protected float angleOfs;
 	protected float spitterSpeed;
 	public const int STATE_SMOKE = 90;

@@ -97,6 +97,34 @@ public class BallObj : AnimSpriteObj
 	public const int ATTR_COIN = 51;
 	public const int ATTR_BRAMBLE = 52;
 
+	// the special attributes under the names the pill bugs test them by
+	public static class ID
+	{
+		public const int BARF_PROJ = ATTR_BARF;
+		public const int SPACE = ATTR_EIGHT;
+		public const int ICE_CUBE = ATTR_ICE_CUBE;
+		public const int BEER_MUG = ATTR_BEER;
+		public const int FLAMING = ATTR_FIRE;
+		// no ball of the game is given these two
+		public const int SWEAT = -2;
+		public const int WHIFFLE = -3;
+	}
+
+	// more names of the bugs for attributes and the ball class: a barfed ball sets a bug
+	// barfing, the bombs hurt the glutton, the tennis ball is the plain ball
+	public const int objSpecialLetter = ATTR_BARF;
+	public const int TYPE_RELEASE = ATTR_BARF;
+	public const int ATTRIB_DOOMINOTRAIL = ATTR_BOMB;
+	public const int ATTRIB_DOOMINOTRAIL_WALLMODE = ATTR_BOMB_RESPAWN;
+	public const int TYPE_TENNIS = PigGameObj.CLASS_BALL;
+
+	// render modes of the effect packs (FxInfoPack.renderMode)
+	public enum BLEND_MODE
+	{
+		NORMAL = Quad.RENDER_MODE_NORMAL,
+		ADD = Quad.RENDER_MODE_ADD
+	}
+
 
 	public int specialAttribute;
 

@@ -41,6 +41,33 @@ public sealed class BallSpawner : AnimSpriteObj
     //note that some of these sprite sheets don't fit within the animation, it runs over
 
     public const int ANIMS_MAX = 32;
+
+    // class numbers under the names this file uses (EditObj holds them)
+    private const int CLASS_T_BALL_SPAWNER = EditObj.BALLS_TO_EAT_CLASS;
+    private const int CLASS_T_BALLOON = EditObj.BALLOON_BALL_CLASS;
+    private const int CLASS_T_TENNIS_BALL = EditObj.TENNIS_BALL_CLASS;
+    private const int CLASS_T_SPIKEBALL = EditObj.SPIKE_BALL_CLASS;
+    private const int CLASS_T_BOMBBALL = EditObj.BOMB_BALL_CLASS;
+    private const int CLASS_T_WASABIBALL = EditObj.WASABI_BALL_CLASS;
+    private const int CLASS_T_CHILI = EditObj.CHILI_BALL_CLASS;
+    private const int CLASS_T_DARTBALL = EditObj.DART_BALL_CLASS;
+    private const int CLASS_T_SPIKEBALL_BIG = EditObj.SPIKE_BALL_BIG_CLASS;
+    private const int CLASS_T_JELLO_BALL = EditObj.JELLO_BALL_CLASS;
+    private const int CLASS_T_PIE_BALL = EditObj.PIE_BALL_CLASS;
+    private const int CLASS_T_GUM_BALL = EditObj.BUBBLEGUM_BALL_CLASS;
+    private const int CLASS_T_SODABALL = EditObj.SODA_BALL_CLASS;
+    private const int CLASS_T_BEER_MUG = EditObj.BEER_BALL_CLASS;
+    private const int CLASS_T_BOWLING_BALL = EditObj.BOWLING_BALL_CLASS;
+    private const int CLASS_T_CIGARBALL = EditObj.CIGAR_BALL_CLASS;
+    private const int CLASS_T_SPIKE_BALL_YUMMY = EditObj.SPIKE_BALL_YUMMY_CLASS;
+    private const int CLASS_T_SCRUB_SPONGE = EditObj.SCRUB_SPONGE_BALL_CLASS;
+    private const int CLASS_T_BARF_BLOB = EditObj.BARF_BLOB_CLASS;
+    private const int CLASS_T_BOWLING_BALL_PILLBUG = EditObj.BOWLING_PILLBUG_CLASS;
+    private const int CLASS_T_FIREBALL = EditObj.FIRE_BALL_CLASS;
+    private const int CLASS_T_COIN = EditObj.COIN_BALL_CLASS;
+    private const int CLASS_T_BRAMBLE_EGG = EditObj.BRAMBLE_BALL_CLASS;
+    private const int CLASS_T_BLOCK_TRASH = EditObj.TRASH_BALL_CLASS;
+    private const int CLASS_T_BLOCK_FOOD = EditObj.WALL_FRUIT_CLASS;
     public const int SPAWN_MAX = 10;
     public const int objMax = 400;
 

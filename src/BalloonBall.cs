@@ -458,13 +458,13 @@ public sealed class BalloonBall : BallGrabObj
 			//straight forward test
 			lineStartPos.set (kh);
 			lineEndPos.set (pos.x + forwardVec.x, pos.y + forwardVec.y);
-			debugDraw.DrawLine (lineStartPos, lineEndPos, 0.5f, 0.5f, 1f);
+			PigGameBase.debugDraw.DrawLine (lineStartPos, lineEndPos, 0.5f, 0.5f, 1f);
 			if (MidGame.CurrentLevel ().BallLineHitWallObjs (this, lineStartPos, lineEndPos, true)) {
 				if (CollHelp.finalCollHit.startInside) {
 					TestWallsStartInside ();
 				} else {
 					HitWallEffects (CollHelp.finalCollHit.pos, CollHelp.finalCollHit.normal,
-						CollHelp.finalCollHit.gameObj);
+						(PigGameObj)CollHelp.finalCollHit.gameObj);
 					HitWallBounce (CollHelp.finalCollHit);
 				}
 			}
@@ -475,13 +475,13 @@ public sealed class BalloonBall : BallGrabObj
 			MathHelp.RotateVector (scrapVec1, MathHelp.toRadians (deltaAngle));
 			lineStartPos.set (kh);
 			lineEndPos.set (pos.x + scrapVec1.x, pos.y + scrapVec1.y);
-			debugDraw.DrawLine (lineStartPos, lineEndPos, 0.5f, 0.5f, 1f);
+			PigGameBase.debugDraw.DrawLine (lineStartPos, lineEndPos, 0.5f, 0.5f, 1f);
 			if (MidGame.CurrentLevel ().BallLineHitWallObjs (this, lineStartPos, lineEndPos, true)) {
 				if (CollHelp.finalCollHit.startInside) {
 					TestWallsStartInside ();
 				} else {
 					HitWallEffects (CollHelp.finalCollHit.pos, CollHelp.finalCollHit.normal,
-						CollHelp.finalCollHit.gameObj);
+						(PigGameObj)CollHelp.finalCollHit.gameObj);
 					HitWallBounce (CollHelp.finalCollHit);
 				}
 			}
@@ -491,13 +491,13 @@ public sealed class BalloonBall : BallGrabObj
 			MathHelp.RotateVector (scrapVec1, MathHelp.toRadians (-deltaAngle));
 			lineStartPos.set (kh);
 			lineEndPos.set (pos.x + scrapVec1.x, pos.y + scrapVec1.y);
-			debugDraw.DrawLine (lineStartPos, lineEndPos, 0.5f, 0.5f, 1f);
+			PigGameBase.debugDraw.DrawLine (lineStartPos, lineEndPos, 0.5f, 0.5f, 1f);
 			if (MidGame.CurrentLevel ().BallLineHitWallObjs (this, lineStartPos, lineEndPos, true)) {
 				if (CollHelp.finalCollHit.startInside) {
 					TestWallsStartInside ();
 				} else {
 					HitWallEffects (CollHelp.finalCollHit.pos, CollHelp.finalCollHit.normal,
-						CollHelp.finalCollHit.gameObj);
+						(PigGameObj)CollHelp.finalCollHit.gameObj);
 					HitWallBounce (CollHelp.finalCollHit);
 				}
 			}
@@ -894,19 +894,19 @@ public sealed class BalloonBall : BallGrabObj
 		if (tetheredObj != null && tetheredObj.pos.x > 0 && tetheredObj.pos.y > 0) {
 			switch ((int)ownerDist) {
 				case PIG_CLOSE:
-				debugDraw.DrawLine (pos, tetheredObj.pos, .3f, 1f, .3f);
+				PigGameBase.debugDraw.DrawLine (pos, tetheredObj.pos, .3f, 1f, .3f);
 				break;
 				case CHAIN_TOWARDS:
-				debugDraw.DrawLine (pos, tetheredObj.pos, .3f, .3f, 1f);
+				PigGameBase.debugDraw.DrawLine (pos, tetheredObj.pos, .3f, .3f, 1f);
 				break;
 				case CHAIN_PULLING:
-				debugDraw.DrawLine (pos, tetheredObj.pos, 1f, .3f, .3f);
+				PigGameBase.debugDraw.DrawLine (pos, tetheredObj.pos, 1f, .3f, .3f);
 				break;
 				case TENSION_TOWARDS:
-				debugDraw.DrawLine (pos, tetheredObj.pos, 1f, 1f, .3f);
+				PigGameBase.debugDraw.DrawLine (pos, tetheredObj.pos, 1f, 1f, .3f);
 				break;
 				case TENSION_PULLING:
-				debugDraw.DrawLine (pos, tetheredObj.pos, .3f, 1f, 1f);
+				PigGameBase.debugDraw.DrawLine (pos, tetheredObj.pos, .3f, 1f, 1f);
 				break;
 			}
 		}

@@ -11,6 +11,9 @@ public sealed class BrambleBall : BallGrabObj
 
 	private const int ANIMS_TARGET				= 2;
 
+	// class flag of the walls an egg lands on without bursting (the spiky ones)
+	private const int WALL_FLAG_BRAMBLEBALL = EditObj.CLASS_FLAG_SPIKES;
+
 	private static float lastSpitterTime = 500;
 	private static float spitFlyFastTime = 800;
 	private static float spinSpeed = 0.1f;
@@ -93,7 +96,7 @@ public sealed class BrambleBall : BallGrabObj
 		bounceEnergy = 0.2f;
 		
 		kf = 0.0006f;
-		attackDamageType = PigGameObj.ATTACK_NORMAL;
+		attackDamageType = DamageInfo.DAMAGE_TYPE_BUMP;
 	}
 
 	public override float GetMyBallScale()
@@ -147,13 +150,13 @@ public sealed class BrambleBall : BallGrabObj
 	/// </summary>
 	public override bool DamageHit( DamageInfo damageInfo )
 	{
-		if( damageInfo.damageAmount > 0 && damageInfo.HasDamage( PigGameObj.ATTACK_FAST | PigGameObj.ATTACK_EXPLODE | PigGameObj.ATTACK_SPEED ) == true )
+		if( damageInfo.damageAmount > 0 && damageInfo.HasDamage( DamageInfo.DAMAGE_TYPE_PLAYER_BOOST | DamageInfo.DAMAGE_TYPE_EXPLOSION | DamageInfo.DAMAGE_TYPE_BUMP ) == true )
 		{
-			if( damageInfo.HasDamage(PigGameObj.ATTACK_EXPLODE) == true )
+			if( damageInfo.HasDamage(DamageInfo.DAMAGE_TYPE_EXPLOSION) == true )
 			{
 				return true;
 			}
-			else if( damageInfo.HasDamage( PigGameObj.ATTACK_FAST | PigGameObj.ATTACK_SPEED ) == true && explodeOn == true )
+			else if( damageInfo.HasDamage( DamageInfo.DAMAGE_TYPE_PLAYER_BOOST | DamageInfo.DAMAGE_TYPE_BUMP ) == true && explodeOn == true )
 			{
 				return true;
 			}
@@ -450,7 +453,7 @@ public sealed class BrambleBall : BallGrabObj
 
 	public override bool FavoriteGoalTypeInUse( Player playerObj )
 	{
-		return (MidGame.GetCurrentGameMode().goalType == GameMode.BRAMBLEBALLS);
+		return (MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_EIGHT_BALL);
 	}
 
 	public override bool EatenByPig( Player newEaterPlayer )
@@ -516,7 +519,7 @@ public sealed class BrambleBall : BallGrabObj
 		{
 			if( OnScreen() == true )
 			{
-				PlaySoundRand( BOMBBLOCK_EXPLODE, 2 );
+				PlaySoundRand( MidGame.BIG_EXPLODE_SOUND1, 2 );
 			}
 			
 			// Release the ball from its eater before it is deleted.
@@ -543,7 +546,7 @@ public sealed class BrambleBall : BallGrabObj
 			FxInfoPack.staticPack.spinSpeedMin = 0.4f;
 			FxInfoPack.staticPack.decelSpeedSpin = 0.001f;
 
-			FxInfoPack.staticPack.newIdleAnimIndex = MidGame.ANIM_BORKENBLOCK_CHUNK;
+			FxInfoPack.staticPack.newIdleAnimIndex = FxChunksGeneral.ANIMS_BRAMBLE_CHUNKS;
 			FxInfoPack.staticPack.newLoopingAnim = false;
 			FxInfoPack.staticPack.randomizeFrame = true;
 			
@@ -559,7 +562,7 @@ public sealed class BrambleBall : BallGrabObj
 
 			FxInfoPack.staticPack.startPos.set( pos );
 			
-			FxInfoPack.staticPack.newIdleAnimIndex = MidGame.ANIM_EXPLODE_START;
+			FxInfoPack.staticPack.newIdleAnimIndex = 0;
 			
 			FxInfoPack.staticPack.newLoopingAnim = false;
 			
@@ -591,7 +594,7 @@ public sealed class BrambleBall : BallGrabObj
 			newWall.pos.x = PigGameObj.FloatSnapToGrid( pos.x, MidGame.gridSize, 0 );
 			newWall.pos.y = PigGameObj.FloatSnapToGrid( pos.y, MidGame.gridSize, 0 );
 
-			newWall.SetState( StaticObj.BRAMBLE_SPREAD_ANIM );
+			newWall.SetState( WallBrambles.STATE_GROWING );
 		}
 	}
 
@@ -606,7 +609,7 @@ public sealed class BrambleBall : BallGrabObj
 		
 		PigGameBase.debugDraw.DrawLine( lineStartPos, lineEndPos, 1.0f, 1.0f, 1.0f );
 	
-		PigGameObj blockObj = MidGame.CurrentLevel().LineHitWallObjs4( lineStartPos, lineEndPos, PigGameObj.WALL_OBJ, -1, -1, -1 );
+		PigGameObj blockObj = MidGame.CurrentLevel().LineHitWallObjs4( lineStartPos, lineEndPos, EditObj.COLL_FLAG_SOLID, -1, -1, -1 );
 		
 		// Landing on a wall flagged for bramble balls never explodes. Otherwise a pillbug-made
 		// ball explodes on landing.
@@ -661,7 +664,7 @@ public sealed class BrambleBall : BallGrabObj
 		{
 			fallDownSound = true;
 			
-			PlaySoundRand( FALL_FROM_FLY_FLOWER, 2 );
+			PlaySoundRand( MidGame.FALL_WHISTLE1_SOUND, 2 );
 		}
 		
 

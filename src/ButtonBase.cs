@@ -19,6 +19,8 @@ public abstract class ButtonBase : BaseObj, JamInputProcessor
 	public const int NEXT_LEFT = 1;
 	public const int NEXT_RIGHT = 2;
 	public const int NEXT_UP = 3;
+	public const int UP = NEXT_UP;
+	public const int DOWN = NEXT_DOWN;
 
 	protected bool hasFocus = false;
 	public bool manualDraw = false;

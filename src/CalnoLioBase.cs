@@ -12,6 +12,8 @@ public class CalnoLioBase : JamInputProcessor
 	protected bool debugging;
 
 	// Screen Size vars
+	// Player slots of a game (MidGame.playerList, controlTypePlayer).
+	public const int MAX_PLAYERS = 4;
 	public static int GameWidth = 1920;
 	/// <summary>
 	/// Logical resolution; input Y flipping and pixel snapping both use these values.

@@ -14,6 +14,14 @@ public class CentiBase : PillBugBase
     private bool needsExtendSound;
     public const int STATE_BARF_TRANSFER_PRE = 290;
     public const int STATE_BARF_TRANSFER = 291;
+    public const int STATE_VALID_FREE_MOVE = 292;
+    public const int STATE_SWORD_POSE = 293;
+    public const int STATE_SWORDING = 294;
+    public const int STATE_WAIT_TO_DROP_SWORD = 295;
+    public const int STATE_DAMAGE_TRIGGER = 296;
+    public const int STATE_DAMAGE_GREEN = 297;
+
+    protected const int CentiWorld = 1; //light world, as CentiBoss
     public BossPart partLeft;
     public BossPart partRight;
     protected float lastDrawAngle;
@@ -320,11 +328,11 @@ public class CentiBase : PillBugBase
     {
         if (!drawPart.usesOrigin)
         {
-            drawSprite.Draw(lastDrawPos, lastDrawAngle, this.origin, lastDrawScale, this.color, RenderSprite.RenderMode.Sprite);
+            drawSprite.Draw(lastDrawPos, lastDrawAngle, this.origin, lastDrawScale, this.color, Quad.RENDER_MODE_NORMAL);
         }
         else
         {
-            drawSprite.Draw(lastDrawPos, lastDrawAngle, drawPart.origin, lastDrawScale, this.color, RenderSprite.RenderMode.Sprite);
+            drawSprite.Draw(lastDrawPos, lastDrawAngle, drawPart.origin, lastDrawScale, this.color, Quad.RENDER_MODE_NORMAL);
         }
     }
 
@@ -334,13 +342,13 @@ public class CentiBase : PillBugBase
         {
             scrapVec1.set(lastDrawPos);
             scrapVec1.add(shadowOfsExtraHigh);
-            drawSprite.Draw(scrapVec1, lastDrawAngle, this.origin, lastDrawScale, 0f, 0f, 0f, shadowAlpha, RenderSprite.RenderMode.Sprite);
+            drawSprite.Draw(scrapVec1, lastDrawAngle, this.origin, lastDrawScale, 0f, 0f, 0f, shadowAlpha, Quad.RENDER_MODE_NORMAL);
         }
         else
         {
             scrapVec1.set(lastDrawPos);
             scrapVec1.add(shadowOfsExtraHigh);
-            drawSprite.Draw(scrapVec1, lastDrawAngle, drawPart.origin, lastDrawScale, 0f, 0f, 0f, shadowAlpha, RenderSprite.RenderMode.Sprite);
+            drawSprite.Draw(scrapVec1, lastDrawAngle, drawPart.origin, lastDrawScale, 0f, 0f, 0f, shadowAlpha, Quad.RENDER_MODE_NORMAL);
         }
     }
 
@@ -377,6 +385,6 @@ public class CentiBase : PillBugBase
         {
             drawGlobalAngle = (nextS.angle + this.angle) * 0.5f;
         }
-        drawSprite.Draw(scrapDrawVec1, drawGlobalAngle, this.origin, scrapDrawVec2, darkness * this.Red(), darkness * this.Green(), darkness * this.Blue(), this.Alpha(), RenderSprite.RenderMode.Sprite);
+        drawSprite.Draw(scrapDrawVec1, drawGlobalAngle, this.origin, scrapDrawVec2, darkness * this.Red(), darkness * this.Green(), darkness * this.Blue(), this.Alpha(), Quad.RENDER_MODE_NORMAL);
     }
 }

@@ -254,7 +254,7 @@ public sealed class CentiBoss : CentiBase
     }
     public override void Update(FrameTime frameTime)
     {
-        float step = frameTime.GetStep() * timescale;
+        float step = frameTime.GetStep() * lm;
         if (!PigGameBase.editorActive)
             base.Update(frameTime);
         currentStateTime += step;
@@ -309,7 +309,7 @@ public sealed class CentiBoss : CentiBase
                 // boss follows the head at index 0.
                 case 229:
                     {
-                        speed = MathHelp.Decel(speed, step, decelRate);
+                        speed = MathHelp.Decel(speed, step, lu);
                         vel.normalize();
                         vel.multiply(speed);
 

@@ -71,7 +71,7 @@ public sealed class CentiNeck : CentiBase
     {
         // Every pooled instance runs this constructor, so the shared spriteAnimShared array is
         // reallocated each time and holds no data from earlier instances.
-        classType = ClassTypes.CLASS_TYPE_CENTI_NECK;
+        classType = EditObj.CENTIPEDE_NECK_CLASS;
 
         anims = new SpriteAnim[ANIMS_MAX];
         spriteAnimShared = new SpriteAnimShared[ANIMS_MAX];
@@ -264,7 +264,7 @@ public sealed class CentiNeck : CentiBase
     //****************************************************
     public void Launch(Vec2 newPos)
     {
-        specialAttribute = MidGame.ATTRIB_OBJECT_CENTI_SEGMENT;
+        specialAttribute = 20;
 
         // Spawn runs before the fields are reset, so anything Spawn sets to pos or vel is
         // overwritten below.

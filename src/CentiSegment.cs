@@ -93,7 +93,7 @@ public sealed class CentiSegment : CentiBase
     //****************************************************
     public CentiSegment()
     {
-        classType = ClassTypes.CLASS_TYPE_CENTI_SEGMENT;
+        classType = EditObj.CENTIPEDE_SEGMENT_CLASS;
 
         anims = new SpriteAnim[ANIMS_MAX];
         spriteAnimShared = new SpriteAnimShared[ANIMS_MAX];
@@ -127,7 +127,7 @@ public sealed class CentiSegment : CentiBase
         {
             // Values at or below TYPE_NO_BALL count as empty, so empty squishable segments ask for
             // a ball.
-            return (hasBallType <= BallTypes.TYPE_NO_BALL);
+            return (hasBallType <= -1);
         } // END if ( segmentCanSquish )
         else
         {
@@ -165,7 +165,7 @@ public sealed class CentiSegment : CentiBase
                 // their fixed look.
                 if (segmentCanSquish)
                 {
-                    if (hasBallType > BallTypes.TYPE_NO_BALL)
+                    if (hasBallType > -1)
                     {
                         bodySegmentLen = bodySegmentLenBall;
 
@@ -391,7 +391,7 @@ public sealed class CentiSegment : CentiBase
     //****************************************************
     public void Launch(Vec2 newPos)
     {
-        specialAttribute = MidGame.ATTRIB_OBJECT_CENTI_SEGMENT;
+        specialAttribute = 20;
 
         Spawn();
 

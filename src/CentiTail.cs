@@ -41,7 +41,12 @@ public sealed class CentiTail : CentiBase
     /// State local to this class, outside the states declared in CentiBase; its value must not
     /// collide with them.
     /// </summary>
-    private const int STATE_SHIELD_CLOSED_WAIT = 291;
+    private const int STATE_SHIELD_CLOSED_WAIT = 299;
+    private const int STATE_BARF_WAITFIRST = 300;
+    private const int STATE_CONTINUE_SEGMENTS = 301;
+    private const int STATE_CONTINUE_SEGMENTS_PERSIST = 302;
+    private const int STATE_START_ACTION_DELAY = 303;
+    private const int STATE_START_ACTION_PERSIST = 304;
 
     public float playSpeed = 0.4f;
 
@@ -64,7 +69,7 @@ public sealed class CentiTail : CentiBase
 
     public CentiTail()
     {
-        this.classType = (short)PigGameBase.ClassType.CentiTail;
+        this.classType = EditObj.CENTIPEDE_TAIL_CLASS;
 
         this.anims = new SpriteAnim[ANIMS_MAX];
         // Reallocated by every constructor call, so the static array ends up belonging to the last
@@ -251,7 +256,7 @@ public sealed class CentiTail : CentiBase
     public void Launch(Vec2 newPos)
     {
         // Replaces any attributes left from the previous use of this pooled slot.
-        this.specialAttribute = PigGameBase.SpecialAttribute.LockInPlayerX | PigGameBase.SpecialAttribute.SlowCheckpoint;
+        this.specialAttribute = 20;
         this.Spawn();
         this.partType = -1;
         this.pos.set(newPos);

@@ -1099,7 +1099,7 @@ public sealed class CentiWorm : PillBugBase
 			case 228:
 				// In the knocked-up state the angle shrinks as time in the state grows, so the
 				// spin slows down.
-				this.angle = PillBugBase.traumaWaitTime * 180f / this.currentStateTime;
+				this.angle = this.traumaWaitTime * 180f / this.currentStateTime;
 				this.kj += this.kk * dt;
 				this.kl += this.kj * dt;
 				if (this.kl < 0f)

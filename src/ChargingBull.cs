@@ -375,7 +375,7 @@ public sealed class ChargingBull : PillBugBase
 			PlayBullAnims(ANIMS_BODY_IDLE, ANIMS_HEAD_IDLE, playSpeed, playSpeed);
 			break;
 		case 4:
-			if (this.OnScreen() || MidGame.gameCampaign == MidGame.GameCampaign.MAIN)
+			if (this.OnScreen() || MidGame.gameCampaign == MidGame.GAME_CAMPAIGN.MAIN)
 			{
 				PigGameBase.camera2D.CameraShake(500f, 10f);
 				float volumeFromPos = GetVolumeFromPos(MidGame.CurrentPlayer().pos, 300f, 30f);
@@ -533,7 +533,7 @@ public sealed class ChargingBull : PillBugBase
 		// 0 from that home position.
 		ResetChargingPositions();
 		scale.set(defaultScale);
-		if (MidGame.gameCampaign == MidGame.GameCampaign.MAIN)
+		if (MidGame.gameCampaign == MidGame.GAME_CAMPAIGN.MAIN)
 		{
 			ChargingBullNest.LaunchObj(spawnPos, 0);
 		}
@@ -964,7 +964,7 @@ public sealed class ChargingBull : PillBugBase
 	{
 		base.Update(frameTime);
 		headAnim.Update(frameTime);
-		float num = frameTime.GetStep() * timestep;
+		float num = frameTime.GetStep() * lm;
 		if (!MidGame.staticMidGame.LevelGameplayRunning())
 		{
 			return;

@@ -24,6 +24,19 @@ public sealed class DamageInfo
 	public const int damageTypeFire = DAMAGE_TYPE_FIRE;
 	public const int damageTypeDash = DAMAGE_TYPE_PLAYER_BOOST;
 	public const int DAMAGE_TYPE_SPIKE_HIT = DAMAGE_TYPE_SPIKES;
+	//hits by a bug on a player or ball, and by a boosting player on a bug
+	public const int DAMAGE_TYPE_NORMAL = DAMAGE_TYPE_PILLBUG;
+	public const int damageTypeImpact = DAMAGE_TYPE_PILLBUG;
+	public const int damageTypeDizzy = DAMAGE_TYPE_ELECTRIC;
+	public const int TYPE_SPIT = DAMAGE_TYPE_PILLBUG;
+	public const int TYPE_BOOSTER = DAMAGE_TYPE_PLAYER_BOOST;
+	public const int TYPE_GENERAL = DAMAGE_TYPE_PLAYER_BOOST;
+	public const int TYPE_SUFFOCATE = DAMAGE_TYPE_BUMP;
+	public static class DAMAGE_TYPE
+	{
+		public const int PLAYER_BOUNCE = DAMAGE_TYPE_PILLBUG;
+		public const int PLAYER_COMBAT = DAMAGE_TYPE_PLAYER_BOOST;
+	}
 	public PigGameObj damager;
 	public PigGameObj instigator;
 	public int damageAmount;

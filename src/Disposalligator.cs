@@ -868,6 +868,7 @@ public sealed class Disposalligator : PillBugBase
 	private const int ANIMS_MAX = 6;
 
 	private const int STATE_MOVING = 53;
+	public const int STATE_ATTACH_WAIT_OWNER = 460;
 
 	private const int UP_DIR = 0;
 

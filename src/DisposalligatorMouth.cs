@@ -337,7 +337,7 @@ public sealed class DisposalligatorMouth : PillBugBase
 						damageInfo.attackDir.set(vel);
 						damageInfo.attackPos.set(pos);
 						damageInfo.damageAmount = 1;
-						damageInfo.damageType = DamageInfo.damageTypePain;
+						damageInfo.damageType = DamageInfo.DAMAGE_TYPE_BUMP;
 						player.DamageHit(damageInfo);
 
 						// Angle is in degrees; the jump direction follows the mouth's facing, not
@@ -362,7 +362,7 @@ public sealed class DisposalligatorMouth : PillBugBase
 	public override void OtherBallTest(BallObj otherBallObj)
 	{
 		// Only spit balls or non-suckable balls get the base collision test.
-		if( otherBallObj.specialAttribute == BallObj.specialAttributeSpit || !otherBallObj.suckableBall )
+		if( otherBallObj.specialAttribute == BallObj.ATTR_BARF || !otherBallObj.suckableBall )
 			base.OtherBallTest(otherBallObj);
 	}
 	
@@ -383,7 +383,7 @@ public sealed class DisposalligatorMouth : PillBugBase
 			damageInfo.attackDir.set(ownerObj.vel);
 			damageInfo.attackPos.set(pos);
 			damageInfo.damageAmount = 1;
-			damageInfo.damageType = DamageInfo.damageTypeDisintegrate;
+			damageInfo.damageType = DamageInfo.DAMAGE_TYPE_CUTTER;
 			otherBallObj.DamageHit(damageInfo);
 		}
 
@@ -437,7 +437,7 @@ public sealed class DisposalligatorMouth : PillBugBase
 		lineStartPos.set(kh);
 		lineEndPos.set(pos);
 
-		PigGameObj block = MidGame.CurrentLevel().LineHitWallObjs6(lineStartPos, lineEndPos, collHitFlags, 0, GameObj.TYPE_ALL, -1, -1 );
+		PigGameObj block = MidGame.CurrentLevel().LineHitWallObjs6(lineStartPos, lineEndPos, collHitFlags, 0, -1, -1, -1 );
 
 		PigGameBase.debugDraw.DrawLine(lineStartPos, lineEndPos, 1f, 0.3f, 0.3f);
 
@@ -455,7 +455,7 @@ public sealed class DisposalligatorMouth : PillBugBase
 
 		PigGameObj block = MidGame.CurrentLevel().LineHitFloorObjs(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 
 			8,
-			GameObj.TYPE_ALL, -1, -1);
+			-1, -1, -1);
 
 		PigGameBase.debugDraw.DrawLine(lineStartPos, lineEndPos, 1f, 0.3f, 0.3f);
 
@@ -503,6 +503,8 @@ public sealed class DisposalligatorMouth : PillBugBase
 	/// <summary>
 	/// Every state change turns collision back on; only the dying state switches it off.
 	/// </summary>
+	private const int StateDieRight = PillBugBase.STATE_DELETED;
+
 	public override void SetState(int newState)
 	{
 		CollOn(true);

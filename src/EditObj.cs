@@ -6301,6 +6301,13 @@ public class EditObj : EditorBaseObj
 
 	public const int COLL_FLAG_BOSS_HITS = 8192;
 
+	// Together the plain wall flags (7), as WallCollisionBlock sets them.
+	public const int COLLIDES = COLL_FLAG_SOLID;
+
+	public const int COLLIDES_ENVIRO = COLL_FLAG_PIG_HITS;
+
+	public const int COLLIDES_BALL = COLL_FLAG_BALL_HITS;
+
 	public const int CLASS_FLAG_BALL = 1;
 
 	public const int CLASS_FLAG_PLAYER = 2;

@@ -26,6 +26,7 @@ public class EditorButtonInput : EditorButtonBase
     /// </summary>
     public const int INPUT_TYPE_TEXT = 3;
     public const int INPUT_TYPE_STRING = 3;
+    public const int TEXT = INPUT_TYPE_TEXT;
     public const int INPUT_TYPE_BOOLEAN = 4;
     public const int INPUT_TYPE_OBJ_LINK = 5;
     public const int INPUT_TYPE_NOTHING = 6;

@@ -270,7 +270,7 @@ public sealed class EditorMenuMainSimple : EditorMenuBase
             PigGameBase.mainSpriteImage,
 			this,//parentMenu
 			"Button_Play",//label
-			new FontDrawer(spriteFont),//fontDraw
+			new FontDrawer(PigGameBase.spriteFont),//fontDraw
             new GenericButtonActioner(0, 0),
 			0, //highlightLimit
 			0, //keyStroke
@@ -286,7 +286,7 @@ public sealed class EditorMenuMainSimple : EditorMenuBase
             PigGameBase.mainSpriteImage,
 			this,//parentMenu
 			"OPTIONS",//label
-			new FontDrawer(spriteFont),//fontDraw
+			new FontDrawer(PigGameBase.spriteFont),//fontDraw
             new GenericButtonActioner(EXPAND_OPTIONS_BUTTON,0),
 			0, //highlightLimit
 			0, //keyStroke
@@ -405,7 +405,7 @@ public sealed class EditorMenuMainSimple : EditorMenuBase
             PigGameBase.mainSpriteImage,
 			this,//parentMenu
 			"LIST",//label
-            new FontDrawer(spriteFont),//fontDraw
+            new FontDrawer(PigGameBase.spriteFont),//fontDraw
             new GenericButtonActioner(EXPAND_PALETTE_BUTTON, 0),
 			0, //highlightLimit
 			0, //keyStroke

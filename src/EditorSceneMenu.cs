@@ -1166,4 +1166,16 @@ sealed public class EditorSceneMenu : EditorMenuBase
 	HudSprite mouseArt;
 
 	public static EditorSceneMenu staticThis;
+
+	// Editor sound ids under the names this menu plays them by (registered in MidGame.LoadOtherSounds
+	// as EDITOR_*_SOUND): MenuReady + 1 is the increase sound that the rotate sound's pitch is set
+	// on, and MenuMoveHard + 1 is switch off.
+	private static class S
+	{
+		public const int MenuReady = MidGame.EDITOR_GRAB_SOUND;
+		public const int QuickRelease0 = MidGame.EDITOR_INCREASE_SOUND;
+		public const int Grease = MidGame.EDITOR_NEXT_OBJECT_SOUND;
+		public const int Lerner = MidGame.EDITOR_PREVIOUS_OBJECT_SOUND;
+		public const int MenuMoveHard = MidGame.EDITOR_SWITCH_ON_SOUND;
+	}
 }

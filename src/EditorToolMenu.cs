@@ -1272,7 +1272,7 @@ public sealed class EditorToolMenu : EditorMenuBase {
     MidGame.testLoadUsed = true;
     if (MidGame.staticMidGame.gameplayLevel != null)
     {
-      MidGame.staticMidGame.BeginFirstLevelFile(MidGame.staticMidGame.gameplayLevel, string.Empty, (MidGame.OnFinishBeginningLoad) null);
+      MidGame.staticMidGame.BeginFirstLevelFile(MidGame.staticMidGame.gameplayLevel, string.Empty, null);
       MidGame.editorLoadFullActive = false;
     }
     else

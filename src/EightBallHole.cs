@@ -786,13 +786,13 @@ public sealed class EightBallHole : AnimSpriteObj
         {
             saveStr = base.SaveEditorData(saveStr, verbose);
             saveStr = SaveVerbose(saveStr, editorNames[metaIndex], verbose);
-            saveStr = saveValue(saveStr, spitterIdLink);
+            saveStr = EditObj.saveValue(saveStr, spitterIdLink);
             metaIndex++;
             saveStr = SaveVerbose(saveStr, editorNames[metaIndex], verbose);
-            saveStr = saveValue(saveStr, destroysCueball);
+            saveStr = EditObj.saveValue(saveStr, destroysCueball);
             metaIndex++;
             saveStr = SaveVerbose(saveStr, editorNames[metaIndex], verbose);
-            saveStr = saveValue(saveStr, autoLink);
+            saveStr = EditObj.saveValue(saveStr, autoLink);
             metaIndex++;
         }
         return (saveStr);

@@ -943,10 +943,10 @@ public sealed class EightBallSpitter : AnimSpriteObj
 		saveStr = base.SaveEditorData(saveStr, verbose);
 		// The write order here must match LoadLevelData: spawnsNewBalls first, then breakoutBall.
 		saveStr = SaveVerbose(saveStr, editorNames[num], verbose);
-		saveStr = saveValue(saveStr, spawnsNewBalls);
+		saveStr = EditObj.saveValue(saveStr, spawnsNewBalls);
 		num++;
 		saveStr = SaveVerbose(saveStr, editorNames[num], verbose);
-		saveStr = saveValue(saveStr, breakoutBall);
+		saveStr = EditObj.saveValue(saveStr, breakoutBall);
 		num++;
 		return saveStr;
 	}

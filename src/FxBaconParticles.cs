@@ -65,7 +65,7 @@ public sealed class FxBaconParticles : FxChunksGeneral
 	public override void LoadContent()
 	{
         float fps = (1000f / 12f);
-		currentAnimation = spriteAnimSet.NewAnimation(0, fps, maxLoopingSeconds);
+		currentAnimation = spriteAnimSet.NewAnimation(0, fps, aniSpeedMod);
 		currentAnimation.CreateSprites(1);
         currentAnimation.SetupSprite(0, false, origin, 0, pos, angle, scale, color);
         SetState(0);

@@ -104,6 +104,8 @@ public class FxChunksGeneral : ChunksObj
 	protected AttachInfo  attachInfo = new AttachInfo();
 	private int idleAnimIndex;
 	private bool loopingAnim;
+	// play speed of the idle anim, from FxInfoPack.playSpeed at launch
+	protected float aniSpeedMod = 1f;
 	
 public FxChunksGeneral()  
 {
@@ -529,7 +531,7 @@ public override void		AttachUpdate(FrameTime frameTime)
 			// Velocity moves the offset from the owner rather than the world position, so pieces
 			// drift relative to an owner that keeps moving. The step is scaled by timeModValue to
 			// match TimeMod.
-			step = frameTime.GetStep() * timeModValue; 
+			step = frameTime.GetStep() * lm; 
 			attachInfo.attachOffset.x += step * vel.x; 
 			attachInfo.attachOffset.y += step * vel.y; 
 			

@@ -19,6 +19,15 @@ public sealed class FxInfoPack
 	public const int FX_TYPE_DECAL_OVER_WALL = 6;
 	public const int FX_TYPE_DECAL = FX_TYPE_DECAL_FLOOR;
 
+	// the same types under the names the big chunks use (FxChunksGeneral reads them as numbers)
+	public const int FX_BIGCHUNKS_ADDITIVE = FX_TYPE_GAMEPLAY;
+	public const int FX_BIGCHUNKS_HUD = FX_TYPE_HUD;
+	public const int FX_BIGCHUNKS_FINE = FX_TYPE_BACKGROUND;
+	public const int FX_BIGCHUNKS_FLOOR_DECAL = FX_TYPE_DECAL_FLOOR;
+	public const int FX_BIGCHUNKS_WALL_DECAL = FX_TYPE_DECAL_WALL;
+	public const int FX_BIGCHUNKS_MENU = FX_TYPE_MENU;
+	public const int FX_BIGCHUNKS_OVER_WALL_DECAL = FX_TYPE_DECAL_OVER_WALL;
+
 	public enum FX_TYPE_ENUM
 	{
 		EFFECTS_SIDE_PARTICLES_PANIC = FX_TYPE_GAMEPLAY,

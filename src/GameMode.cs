@@ -21,6 +21,8 @@ public class GameMode{
 	public int areaType = AREA_TYPE_A; 
 
 	public int goalType;
+	// The goal whose level offers to buy more time on retry (collect all balls before time runs out).
+	public const int GOAL_GET_CURRENCY_RETRY_PURCHASE = LevelObj.GOAL_ALL_BALLS;
 	
 	public bool iconRotates;
 	public bool eatBarfBalls;

@@ -101,7 +101,7 @@ public sealed class GameModeBarfBall : GameMode
 
     public override void FindTargetSpecific(Player thisPlayer)
     {
-        if(thisPlayer.pigType == PigType.stealth)
+        if(thisPlayer.pigType == Player.PIG_TYPE_LEAF)
         {
             // Stealth opponents head for the furthest spat-out ball and keep that target three
             // times longer.

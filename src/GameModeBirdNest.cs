@@ -121,21 +121,21 @@ public sealed class GameModeBirdNest : GameMode
     {
         if(thisPlayer.targetNest != null && thisPlayer.targetNest.EggNeedsHatching() == true)
         {
-            thisPlayer.SetNewTarget(BirdNest.GetObjClosest(BirdNest.objList, thisPlayer.pos, thisPlayer.playerNum), TargetType.nest);
+            thisPlayer.SetNewTarget(BirdNest.GetObjClosest(BirdNest.objList, thisPlayer.pos, thisPlayer.playerNum), Player.TARGET_TYPE_NEST);
         }
         else if(thisPlayer.ballCapturedObj == null)
         {
-            thisPlayer.SetNewTarget(BirdEgg.GetObjClosest(BirdEgg.objList, thisPlayer.pos, MidGame.CurrentLevel()), TargetType.birdEgg);
+            thisPlayer.SetNewTarget(LevelObj.GetObjClosest(BirdEgg.objList, thisPlayer.pos, MidGame.CurrentLevel()), Player.TARGET_TYPE_GENERAL);
         }
         else
         {
             // Carrying an egg heads for the player's own closest nest; if that nest still holds an
             // egg, a path node is chosen instead.
-            thisPlayer.SetNewTarget(BirdNest.GetObjClosest(BirdNest.objList, thisPlayer.pos, thisPlayer.playerNum), TargetType.nest);
+            thisPlayer.SetNewTarget(BirdNest.GetObjClosest(BirdNest.objList, thisPlayer.pos, thisPlayer.playerNum), Player.TARGET_TYPE_NEST);
 
             if (thisPlayer.targetNest.EggNeedsHatching() == true)
             {
-                thisPlayer.SetNewTarget(PathNode.GetObjClosest(PathNode.objList, thisPlayer.pos, MidGame.CurrentLevel()), TargetType.pathNode);
+                thisPlayer.SetNewTarget(LevelObj.GetObjClosest(PathNode.objList, thisPlayer.pos, MidGame.CurrentLevel()), Player.TARGET_TYPE_GENERAL);
             }
         }
     }

@@ -224,7 +224,7 @@ public override void assembleBeginningMessage(FontDrawer drawer)
 drawer.Clear();
 
 // The alternate intro is used only past the story threshold and while that boss is still present.
-if(MidGame.playerProgress.storyState >= PlayerProgress.STORY_STATE_100 && (YetiBoss.staticThis != null) && (!YetiBoss.staticThis.Deleted()))
+if(MidGame.playerProgress.storyState >= PlayerProgress.STORY_STATE_GAME_ENDING1 && (YetiBoss.staticThis != null) && (!YetiBoss.staticThis.Deleted()))
 {
 drawer.AppendLocal("GAME_MODE_KILL_DEAN");
 }

@@ -114,7 +114,7 @@ public sealed class HudSpriteFlyBall : HudSprite
 	public static void LaunchSparkles2(int launchCount, Vec2 newPos, float dirX, float mag, bool hudFx)
 	{
 		FxInfoPack.staticPack.Clear();
-		FxInfoPack.staticPack.fxType = (uint)(hudFx ? 1 : 0);
+		FxInfoPack.staticPack.fxType = (int)(hudFx ? 1 : 0);
 		FxInfoPack.staticPack.startPos.set(newPos);
 		FxInfoPack.staticPack.playSpeed = 0.6f;
 		// Acceleration opposes dirX, so the sparks drift out sideways and slow down; calling this

@@ -48,7 +48,7 @@ public sealed class LederhosenBoss : PillBugBase
                 break;
             // Leaving the angry state (214) restores the calm face and stops its pulsing.
             case 214:
-                this.facePart.PlayAnim(LederhosenBossPart.ANIM_SMILE_FACE);
+                this.facePart.PlayAnim(LederhosenBossPart.ANIMS_FACE_REGULAR);
                 this.facePart.pulseState = 0;
                 this.UpdateFacingDir();
                 break;
@@ -66,56 +66,56 @@ public sealed class LederhosenBoss : PillBugBase
             // State 0 is the idle, seated pose. After 1000 ms, and only once no mug is out, Update
             // moves on to 220.
             case 0:
-                this.frontArmsPart.PlayAnim(LederhosenBossPart.ANIM_FRONT_ARMS_BEER_WAITING);
-                this.frontBeerPart.PlayAnim(LederhosenBossPart.ANIM_FRONT_BEER_BEERY);
+                this.frontArmsPart.PlayAnim(LederhosenBossPart.ANIMS_FRONT_ARMS);
+                this.frontBeerPart.PlayAnim(LederhosenBossPart.ANIMS_BEER_CLOSED);
                 this.frontBeerPart.facingDirX = -1;
                 this.frontBeerPart.targetOfs.set(this.frontBeerOffsetRegular);
                 this.frontBeerPart.angle = 0f;
                 this.frontBeerPart.showFoam = false;
-                this.facePart.PlayAnim(LederhosenBossPart.ANIM_SMILE_FACE);
+                this.facePart.PlayAnim(LederhosenBossPart.ANIMS_FACE_REGULAR);
                 this.facePart.pulseState = 0;
-                this.backArmsPart.PlayAnim(LederhosenBossPart.ANIM_BEER_ARMS_READY);
-                this.legsPart.PlayAnim(LederhosenBossPart.ANIM_LEGS_SIT_CROSS);
+                this.backArmsPart.PlayAnim(LederhosenBossPart.ANIMS_BACK_ARMS_THROW);
+                this.legsPart.PlayAnim(LederhosenBossPart.ANIMS_STANDING_LEGS);
                 this.UpdateFacingDir();
                 // Re-picks the target on every return to idle, because taps may have broken or
                 // come into view since the last throw.
                 this.UpdateTapTarget();
                 break;
             case 214:
-                this.frontArmsPart.PlayAnim(LederhosenBossPart.ANIM_FRONT_ARMS_BEER_WAITING);
-                this.frontBeerPart.PlayAnim(LederhosenBossPart.ANIM_FRONT_BEER_BEERY);
+                this.frontArmsPart.PlayAnim(LederhosenBossPart.ANIMS_FRONT_ARMS);
+                this.frontBeerPart.PlayAnim(LederhosenBossPart.ANIMS_BEER_CLOSED);
                 this.frontBeerPart.facingDirX = -1;
                 this.frontBeerPart.targetOfs.set(this.frontBeerOffsetRegular);
                 this.frontBeerPart.angle = 0f;
                 var volumeGameEdit = base.GetVolumeFromCamera(base.soundMaxDist, base.soundFullVolume);
-                PigGameObj.PlaySoundRand(PigGameObj.STATE_FIRE_STUN, 2, volumeGameEdit);
+                PigGameObj.PlaySoundRand(MidGame.BIG_BUG_ANGRY1_SOUND, 2, volumeGameEdit);
                 this.ShowAngryFace();
-                this.backArmsPart.PlayAnim(LederhosenBossPart.ANIM_BEER_ARMS_READY);
-                this.legsPart.PlayAnim(LederhosenBossPart.ANIM_LEGS_NORMAL);
+                this.backArmsPart.PlayAnim(LederhosenBossPart.ANIMS_BACK_ARMS_THROW);
+                this.legsPart.PlayAnim(LederhosenBossPart.ANIMS_RUNNING_LEGS);
                 this.UpdateFacingDir();
                 break;
             // Hiccup reaction, entered from PlayerWasHit. Update returns to idle after 1500 ms.
             case 221:
                 var volumeHICCUP = base.GetVolumeFromCamera(base.soundMaxDist, base.soundFullVolume);
-                facePart.PlayAnim(LederhosenBossPart.ANIM_FREAKOUT);
-                facePart.pulseState = LederhosenBossPart.PULSE_WILD_RATE;
-                backArmsPart.PlayAnim(LederhosenBossPart.ANIM_BEER_ARMS_READY);
-                legsPart.PlayAnim(LederhosenBossPart.ANIM_LEGS_SIT_CROSS);
+                facePart.PlayAnim(LederhosenBossPart.ANIMS_FACE_LAUGH);
+                facePart.pulseState = LederhosenBossPart.PULSE_STATE_VIBRATE;
+                backArmsPart.PlayAnim(LederhosenBossPart.ANIMS_BACK_ARMS_THROW);
+                legsPart.PlayAnim(LederhosenBossPart.ANIMS_STANDING_LEGS);
                 PigGameObj.PlaySoundRand(318, 2, volumeHICCUP);
                 UpdateFacingDir();
                 break;
             case 217:
-                this.frontArmsPart.PlayAnim(LederhosenBossPart.ANIM_FRONT_ARMS_BEER_WAITING);
-                this.frontBeerPart.PlayAnim(LederhosenBossPart.ANIM_FRONT_BEER_BEERY);
+                this.frontArmsPart.PlayAnim(LederhosenBossPart.ANIMS_FRONT_ARMS);
+                this.frontBeerPart.PlayAnim(LederhosenBossPart.ANIMS_BEER_CLOSED);
                 this.frontBeerPart.facingDirX = -1;
                 this.frontBeerPart.targetOfs.set(this.frontBeerOffsetRegular);
                 // The 30 degree tilt is the drinking pose, held for the whole of state 217.
                 this.frontBeerPart.angle = 30f;
                 this.frontBeerPart.showFoam = false;
-                this.facePart.PlayAnim(LederhosenBossPart.ANIM_DRUNK_FACE);
-                this.facePart.pulseState = LederhosenBossPart.PULSE_WILD_RATE;
-                this.backArmsPart.PlayAnim(LederhosenBossPart.ANIM_BEER_ARMS_READY);
-                this.legsPart.PlayAnim(LederhosenBossPart.ANIM_LEGS_SIT_CROSS);
+                this.facePart.PlayAnim(LederhosenBossPart.ANIMS_FACE_DRUNK);
+                this.facePart.pulseState = LederhosenBossPart.PULSE_STATE_VIBRATE;
+                this.backArmsPart.PlayAnim(LederhosenBossPart.ANIMS_BACK_ARMS_THROW);
+                this.legsPart.PlayAnim(LederhosenBossPart.ANIMS_STANDING_LEGS);
                 this.UpdateFacingDir();
                 break;
             // 216 is entered with a full or non-seeking mug and 219 with an empty mug that was
@@ -124,8 +124,8 @@ public sealed class LederhosenBoss : PillBugBase
             case 216:
             case 219:
                 this.UpdateTapTarget();
-                this.frontArmsPart.PlayAnim(LederhosenBossPart.ANIM_FRONT_ARMS_BEER_WAITING);
-                this.frontBeerPart.PlayAnim((!this.beerWasFull) ? LederhosenBossPart.ANIM_FRONT_BEER_USED : 15);
+                this.frontArmsPart.PlayAnim(LederhosenBossPart.ANIMS_FRONT_ARMS);
+                this.frontBeerPart.PlayAnim((!this.beerWasFull) ? LederhosenBossPart.ANIMS_BEER_OPEN : 15);
                 this.frontBeerPart.drawOn = true;
                 this.frontBeerPart.CollOn(true);
                 this.frontBeerPart.facingDirX = 1;
@@ -134,16 +134,16 @@ public sealed class LederhosenBoss : PillBugBase
                 this.frontBeerPart.showFoam = this.beerWasFull;
                 var volumeGlassFill = base.GetVolumeFromCamera(base.soundMaxDist, base.soundFullVolume);
                 PigGameObj.PlaySound(323, volumeGlassFill);
-                this.facePart.PlayAnim(LederhosenBossPart.ANIM_SMILE_FACE);
-                this.backArmsPart.PlayAnim(LederhosenBossPart.ANIM_BEER_ARMS_READY);
-                this.legsPart.PlayAnim(LederhosenBossPart.ANIM_LEGS_SIT_CROSS);
+                this.facePart.PlayAnim(LederhosenBossPart.ANIMS_FACE_REGULAR);
+                this.backArmsPart.PlayAnim(LederhosenBossPart.ANIMS_BACK_ARMS_THROW);
+                this.legsPart.PlayAnim(LederhosenBossPart.ANIMS_STANDING_LEGS);
                 this.UpdateFacingDir();
                 break;
             // Pre-drink. The refill sound plays only for a full mug. An empty mug turns the boss
             // angry after 300 ms (see Update).
             case 215:
-                this.frontArmsPart.PlayAnim(LederhosenBossPart.ANIM_FRONT_ARMS_BEER_PRE_DRINK);
-                this.frontBeerPart.PlayAnim(LederhosenBossPart.ANIM_FRONT_BEER_BEERY_PRE_DRINK);
+                this.frontArmsPart.PlayAnim(LederhosenBossPart.ANIMS_FRONT_ARMS_DRINK);
+                this.frontBeerPart.PlayAnim(LederhosenBossPart.ANIMS_BEER_DRINK);
                 this.frontBeerPart.facingDirX = 1;
                 this.frontBeerPart.targetOfs.set(this.frontBeerOffsetDrink);
                 var volumeGlassPreFill = base.GetVolumeFromCamera(base.soundMaxDist, base.soundFullVolume);
@@ -151,9 +151,9 @@ public sealed class LederhosenBoss : PillBugBase
                 {
                     PigGameObj.PlaySound(310, volumeGlassPreFill);
                 }
-                this.facePart.PlayAnim(LederhosenBossPart.ANIM_TIPSY_PREFACE);
-                this.backArmsPart.PlayAnim(LederhosenBossPart.ANIM_BEER_ARMS_READY);
-                this.legsPart.PlayAnim(LederhosenBossPart.ANIM_LEGS_SIT_CROSS);
+                this.facePart.PlayAnim(LederhosenBossPart.ANIMS_FACE_THROW);
+                this.backArmsPart.PlayAnim(LederhosenBossPart.ANIMS_BACK_ARMS_THROW);
+                this.legsPart.PlayAnim(LederhosenBossPart.ANIMS_STANDING_LEGS);
                 this.UpdateFacingDir();
                 break;
             case 210:
@@ -181,12 +181,12 @@ public sealed class LederhosenBoss : PillBugBase
                 // The reference is kept so that RecapturedBeer only reacts to this mug and
                 // UpdateFacingDir can turn toward it.
                 this.thrownBeerRight = LederhosenBeerBall.LaunchObj(PigGameObj.scrapVec2.x, PigGameObj.scrapVec2.y, 0f, PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, true, shortToss, this);
-                this.frontArmsPart.PlayAnim(LederhosenBossPart.ANIM_FRONT_ARMS_BEER_RELEASE);
-                this.facePart.PlayAnim(LederhosenBossPart.ANIM_TIPSY_PREFACE);
+                this.frontArmsPart.PlayAnim(LederhosenBossPart.ANIMS_FRONT_ARMS_THROW);
+                this.facePart.PlayAnim(LederhosenBossPart.ANIMS_FACE_THROW);
                 this.frontBeerPart.drawOn = false;
                 this.frontBeerPart.CollOn(false);
                 this.frontBeerPart.showFoam = false;
-                this.legsPart.PlayAnim(LederhosenBossPart.ANIM_LEGS_SIT_CROSS);
+                this.legsPart.PlayAnim(LederhosenBossPart.ANIMS_STANDING_LEGS);
                 var volumeRelease = base.GetVolumeFromCamera(base.soundMaxDist, base.soundFullVolume);
                 PigGameObj.PlaySound(324, volumeRelease);
                 this.UpdateTapTarget();
@@ -219,8 +219,8 @@ public sealed class LederhosenBoss : PillBugBase
                 PigGameObj.scrapVec1.set(num4, 0f);
                 bool shortToss2 = true;
                 this.thrownBeerRight = LederhosenBeerBall.LaunchObj(PigGameObj.scrapVec2.x, PigGameObj.scrapVec2.y, 0f, PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, true, shortToss2, this);
-                this.frontArmsPart.PlayAnim(LederhosenBossPart.ANIM_FRONT_ARMS_BEER_RELEASE);
-                this.legsPart.PlayAnim(LederhosenBossPart.ANIM_LEGS_SIT_CROSS);
+                this.frontArmsPart.PlayAnim(LederhosenBossPart.ANIMS_FRONT_ARMS_THROW);
+                this.legsPart.PlayAnim(LederhosenBossPart.ANIMS_STANDING_LEGS);
                 this.ShowAngryFace();
                 var volumeReleaseAgro = base.GetVolumeFromCamera(base.soundMaxDist, base.soundFullVolume);
                 PigGameObj.PlaySound(324, volumeReleaseAgro);
@@ -379,18 +379,18 @@ public sealed class LederhosenBoss : PillBugBase
     /// </summary>
     private void ShowAngryFace()
     {
-        if (this.facePart.currentAnim.AnimIndex() != LederhosenBossPart.ANIM_ANGRY_FACE)
+        if (this.facePart.currentAnim.AnimIndex() != LederhosenBossPart.ANIMS_FACE_ANGRY)
         {
             var volumeAngerOut = base.GetVolumeFromCamera(base.soundMaxDist, base.soundFullVolume);
-            PigGameObj.PlaySoundRand(PigGameObj.STATE_FIRE_STUN, 2, volumeAngerOut);
+            PigGameObj.PlaySoundRand(MidGame.BIG_BUG_ANGRY1_SOUND, 2, volumeAngerOut);
         }
-        this.facePart.PlayAnim(LederhosenBossPart.ANIM_ANGRY_FACE);
-        this.facePart.pulseState = LederhosenBossPart.PULSE_WILD_RATE;
+        this.facePart.PlayAnim(LederhosenBossPart.ANIMS_FACE_ANGRY);
+        this.facePart.pulseState = LederhosenBossPart.PULSE_STATE_VIBRATE;
     }
 
     private void ShowRegularFace()
     {
-        this.facePart.PlayAnim(LederhosenBossPart.ANIM_SMILE_FACE);
+        this.facePart.PlayAnim(LederhosenBossPart.ANIMS_FACE_REGULAR);
         this.facePart.pulseState = 0;
     }
 
@@ -734,7 +734,7 @@ public sealed class LederhosenBoss : PillBugBase
                 if (pigGameObj == null)
                 {
                     this.seekTargetObj = lederhosenBeerTap;
-                    if (this.facePart.currentAnim.AnimIndex() == LederhosenBossPart.ANIM_ANGRY_FACE)
+                    if (this.facePart.currentAnim.AnimIndex() == LederhosenBossPart.ANIMS_FACE_ANGRY)
                     {
                         this.ShowRegularFace();
                     }
@@ -787,21 +787,21 @@ public sealed class LederhosenBoss : PillBugBase
                 this.hatPart.pulseY = 1f;
                 this.partList[num3++] = this.hatPart;
                 this.antennaPart = LederhosenBossPart.LaunchObj(this.pos, new Vec2(-30f, -58f), this);
-                this.antennaPart.PlayAnim(LederhosenBossPart.ANIM_ANTENNA);
+                this.antennaPart.PlayAnim(LederhosenBossPart.ANIMS_ANTENNA);
                 this.antennaPart.pulseState = 0;
                 this.partList[num3++] = this.antennaPart;
                 this.backArmsPart = LederhosenBossPart.LaunchObj(this.pos, new Vec2(-64f, 8f), this);
-                this.backArmsPart.PlayAnim(LederhosenBossPart.ANIM_BACK_ARMS);
+                this.backArmsPart.PlayAnim(LederhosenBossPart.ANIMS_BACK_ARMS);
                 this.partList[num3++] = this.backArmsPart;
                 this.frontArmsPart = LederhosenBossPart.LaunchObj(this.pos, new Vec2(24f, 16f), this);
-                this.frontArmsPart.PlayAnim(LederhosenBossPart.ANIM_FRONT_ARMS_BEER_WAITING);
+                this.frontArmsPart.PlayAnim(LederhosenBossPart.ANIMS_FRONT_ARMS);
                 this.partList[num3++] = this.frontArmsPart;
                 this.facePart = LederhosenBossPart.LaunchObj(this.pos, new Vec2(-14f, -42f), this);
-                this.facePart.PlayAnim(LederhosenBossPart.ANIM_SMILE_FACE);
+                this.facePart.PlayAnim(LederhosenBossPart.ANIMS_FACE_REGULAR);
                 this.facePart.pulseState = 0;
                 this.partList[num3++] = this.facePart;
                 this.legsPart = LederhosenBossPart.LaunchObj(this.pos, new Vec2(-26f, 92f), this);
-                this.legsPart.PlayAnim(LederhosenBossPart.ANIM_LEGS_SIT_CROSS);
+                this.legsPart.PlayAnim(LederhosenBossPart.ANIMS_STANDING_LEGS);
                 this.legsPart.pulseState = 0;
                 this.legsPart.useBigShadow = true;
                 this.partList[num3++] = this.legsPart;
@@ -810,7 +810,7 @@ public sealed class LederhosenBoss : PillBugBase
                 this.backBeerPart = LederhosenBossPart.LaunchObj(this.pos, new Vec2(-120f, 0f), this);
                 this.backBeerPart.startingScale = 2f;
                 this.backBeerPart.Scale(this.backBeerPart.startingScale);
-                this.backBeerPart.PlayAnim(LederhosenBossPart.ANIM_FRONT_BEER_BEERY);
+                this.backBeerPart.PlayAnim(LederhosenBossPart.ANIMS_BEER_CLOSED);
                 this.backBeerPart.pulseTimeOffset = num4;
                 this.backBeerPart.useBigShadow = true;
                 this.backBeerPart.shadowOfsBeer.y -= num5;
@@ -820,7 +820,7 @@ public sealed class LederhosenBoss : PillBugBase
                 this.frontBeerPart.startingScale = 2f;
                 // The front mug takes the back mug's starting scale. Both are 2.
                 this.frontBeerPart.Scale(this.backBeerPart.startingScale);
-                this.frontBeerPart.PlayAnim(LederhosenBossPart.ANIM_FRONT_BEER_BEERY);
+                this.frontBeerPart.PlayAnim(LederhosenBossPart.ANIMS_BEER_CLOSED);
                 this.frontBeerPart.pulseTimeOffset = num4;
                 this.frontBeerPart.useBigShadow = true;
                 this.frontBeerPart.shadowOfsBeer.y += num5;

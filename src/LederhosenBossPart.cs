@@ -386,7 +386,7 @@ public sealed class LederhosenBossPart : PillBugBase
 		{
 			this.currentAnim.Update(frameTime);
 		}
-		float num = frameTime.GetStep() * PigGameObj.lm;
+		float num = frameTime.GetStep() * this.lm;
 		this.currentStateTime += num;
 		if (this.useBigShadow)
 		{

@@ -163,7 +163,7 @@ public class LevelBack : QuadGameObj
 	public override void Update(FrameTime frameTime)
 	{
 		base.Update(frameTime);
-		float num = frameTime.GetStep() * PigGameObj.lm;
+		float num = frameTime.GetStep() * this.lm;
 		this.totalTime += num;
 		// The angle rocks back and forth within ±5 rather than spinning all the way round.
 		this.angle = this.spinSpeed * Mathf.Sin(9E-05f * this.totalTime);

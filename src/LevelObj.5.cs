@@ -89,7 +89,7 @@ public partial class LevelObj : PigGameObj
 		// Results are handed back through the shared CollHelp.resultCollHit, so callers must read
 		// it before another collision query overwrites it.
 		CollHelp.resultCollHit.Copy(CollHelp.finalCollHit);
-		return CollHelp.resultCollHit.gameObj;
+		return (PigGameObj)CollHelp.resultCollHit.gameObj;
 	}
 
 	
@@ -124,7 +124,7 @@ public partial class LevelObj : PigGameObj
 			}
 		}
 		CollHelp.resultCollHit.Copy(CollHelp.finalCollHit);
-		return CollHelp.resultCollHit.gameObj;
+		return (PigGameObj)CollHelp.resultCollHit.gameObj;
 	}
 
 	
@@ -145,7 +145,7 @@ public partial class LevelObj : PigGameObj
 			}
 		}
 		CollHelp.resultCollHit.Copy(CollHelp.finalCollHit);
-		return CollHelp.resultCollHit.gameObj;
+		return (PigGameObj)CollHelp.resultCollHit.gameObj;
 	}
 
 	

@@ -564,11 +564,11 @@ public partial class LevelObj : PigGameObj
                 {
                     if (envCollActiveList[i].angle != 0f)
                     {
-                        debugDraw.DrawRect(envCollActiveList[i].collRect.extentPts, 1f, 1f, 1f);
+                        PigGameBase.debugDraw.DrawRect(envCollActiveList[i].collRect.extentPts, 1f, 1f, 1f);
                     }
                     else
                     {
-                        debugDraw.DrawRect(envCollActiveList[i].collRect.min, envCollActiveList[i].collRect.max, 1f, 1f, 1f);
+                        PigGameBase.debugDraw.DrawRect(envCollActiveList[i].collRect.min, envCollActiveList[i].collRect.max, 1f, 1f, 1f);
                     }
                 }
             }

@@ -357,7 +357,7 @@ public partial class LevelObj : PigGameObj
 	{
 		// The world map modes are only allowed while a map is active; in an action level they fall
 		// back to all balls.
-		if(MidGame.mapActive == MidGame.MapLocation.None && (gameModeEditor.gameMode == LevelObj.GOAL_WORLD_MAP || gameModeEditor.gameMode == LevelObj.GOAL_MP_WORLD_MAP))
+		if(MidGame.mapActive == MidGame.MAP_STATUS.OFF && (gameModeEditor.gameMode == LevelObj.GOAL_WORLD_MAP || gameModeEditor.gameMode == LevelObj.GOAL_MP_WORLD_MAP))
 		{
 			gameModeEditor.gameMode = LevelObj.GOAL_ALL_BALLS;
 			Debug.Log(" ERROR === ERROR: BAD GAME MODE for action level. Swapping to default 'all balls'.");

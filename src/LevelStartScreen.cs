@@ -49,6 +49,8 @@ public sealed class LevelStartScreen : PigMenuScrollBar
     float buttonSpacing = 50f;
     PigGameButton lastButton;
     private bool checkLastButton = true;
+    // Last disguise button whose disguise was shown, so a held focus does not show it again.
+    private ButtonBase ln;
     private ButtonBase lastCurrentButton;
     private bool enhancedDisguise;
     private bool enhancedPowerups;

@@ -19,6 +19,14 @@ public class MenuBase : BaseObj, JamInputProcessor
 	public const int STATE_SHUTDOWN_PRE = 251;
 	public const int STATE_SHUTDOWN   = 252;
 	public const int STATE_SHUTDOWN_BUTTONS   = 255;
+	// Names the UI-canvas menus give the same states: shown, leaving and off.
+	public const int STATE_UPDATE = STATE_ACTIVE;
+	public const int STATE_WAIT = STATE_ACTIVE;
+	public const int STATE_TRANSITION_ON = STATE_START_UP;
+	public const int STATE_FADE_IN = STATE_START_UP;
+	public const int STATE_DONE = STATE_OFF;
+	public const int STATE_INACTIVE = STATE_OFF;
+	public const int STATE_MENU_DEAD = 254;
 	
 	public const int DEFAULT_BACK_FUNCTION = 0;
 	
@@ -35,7 +43,9 @@ public class MenuBase : BaseObj, JamInputProcessor
 	protected ButtonBase currentButton = null;
 	public ButtonBase lastButton = null;
 	protected ButtonBase backButton = null;		//This is the button called when a specific back button is pressed.
+	protected ButtonBase jz { get { return backButton; } set { backButton = value; } }
 	protected ButtonBase firstButton = null;
+	protected ButtonBase ka { get { return firstButton; } }
 	public ButtonBase focusButton = null;
 	
 	public bool drawParent = false;

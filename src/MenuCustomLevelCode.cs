@@ -108,7 +108,7 @@ public sealed class MenuCustomLevelCode : ScrollUnityPigMenu
 		this.codeInput.onValueChanged.AddListener(new UnityEngine.Events.UnityAction<string>(this.OnCodeChange));
 		this.backButton = this.uiObj.transform.Find("Canvas").Find("Back").GetComponent<UnitySolnoroButton>();
 		this.backButton.Init(new GoBackMenuActioner(), this);
-		this.backButton.SetActivateSound(SoundID.button_back);
+		this.backButton.SetActivateSound(MidGame.MENU_BACK_SOUND);
 		this.backSprite.SetColor(0f, 0f, 0f, 0.7f);
 		this.uiObj.SetActive(false);
 		this.isQuerying = true;

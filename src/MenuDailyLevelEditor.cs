@@ -69,7 +69,7 @@ public sealed class MenuDailyLevelEditor : ScrollUnityPigMenu
 		this.updateGame = true;
 		this.doesTransition = false;
 		this.drawBackgroundSprite = false;
-		this.centerBox = BOX_TYPE.PINK;
+		this.centerBox = PigGameExpandBack.BOX_TYPE.PINK;
 		this.centerBoxAutoPos = false;
 	}
 

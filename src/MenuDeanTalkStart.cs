@@ -14,7 +14,7 @@ public sealed class MenuDeanTalkStart : MenuCharTalkBasic
 		this.drawBackgroundSprite = false;
 		this.drawRunningGame = true;
 		this.doesTransition = true;
-		this.centerBox = BOX_TYPE.PINK;
+		this.centerBox = PigGameExpandBack.BOX_TYPE.PINK;
 		this.centerBoxAutoPos = false;
 	}
 
@@ -40,7 +40,7 @@ public sealed class MenuDeanTalkStart : MenuCharTalkBasic
 	public override void DoStartup()
 	{
 		base.DoStartup();
-		this.centerBox = BOX_TYPE.NONE;
+		this.centerBox = PigGameExpandBack.BOX_TYPE.NONE;
 		this.drawBackgroundSprite = true;
 	}
 

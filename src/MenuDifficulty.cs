@@ -59,7 +59,7 @@ public sealed class MenuDifficulty : PigMenu
 	public override void resetMenu()
 	{
 		base.resetMenu();
-		this.buttonManager.setWidth(MidGame.GetCastGame<MidGame>().getWidth());
+		this.buttonManager.setWidth(BaseObj.GetCastGame<MidGame>().getWidth());
 	}
 
 	public override void MenuUpdate(FrameTime frameTime)

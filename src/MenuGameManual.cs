@@ -8,6 +8,7 @@ public sealed class MenuGameManual : PigMenu
 
     PigGameButtonSmall adventureButton;
     PigGameButtonSmall partyButton;
+    PigGameButtonSmall returnButton;
 
     # endregion
 

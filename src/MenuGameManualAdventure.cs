@@ -14,6 +14,7 @@ public sealed class MenuGameManualAdventure : PigMenu
     PigGameButtonSmall powerupsButton;
     PigGameButtonSmall medalsButton;
     PigGameButtonSmall goldClamsButton;
+    PigGameButtonSmall returnButton;
 
     # endregion
 

@@ -8,6 +8,7 @@ public sealed class MenuGameManualParty : PigMenu
     PigGameButtonSmall overviewButton;
     PigGameButtonSmall basicButton;
     PigGameButtonSmall customButton;
+    PigGameButtonSmall returnButton;
 
     # endregion
 

@@ -28,8 +28,8 @@ public sealed class MenuGuardTalkStart : MenuCharacterTalkBase
 		buttonManager.DrawOffset().set(CalnoLioBase.GameWidth / 2, CalnoLioBase.GameHeight / 2 + talkBoxOfsY);
 		setButtonManager(buttonManager);
 		
-		guardHead = new TalkingHead(TalkingHead.head_Guard, TalkingHead.guardAnim_Idle);
-		bowHead = new TalkingHead(TalkingHead.head_Bow, TalkingHead.bowAnim_Idle);
+		guardHead = new TalkingHead(TalkingHead.HEAD_TYPE_GUARD, 0);
+		bowHead = new TalkingHead(TalkingHead.HEAD_TYPE_BOW, 1);
 		guardHead.ComeToForeground();
 		guardHead.SnapToTarget();
 		bowHead.ComeToForeground();
@@ -451,17 +451,17 @@ public sealed class MenuGuardTalkStart : MenuCharacterTalkBase
 	{
 		// Whichever head is speaking gets the talking state and its own name and sound; the other
 		// head is set to focused.
-		if(activeExchange[exchangeSubCount].headType == TalkingHead.head_Guard)
+		if(activeExchange[exchangeSubCount].headType == TalkingHead.HEAD_TYPE_GUARD)
 		{
-			guardHead.SetState(TalkingHead.TALKING_STATE, activeExchange[exchangeSubCount].specialAnim);
-			bowHead.SetState(TalkingHead.FOCUSED_STATE);
-			talkBox.setName(activeExchange[exchangeSubCount].displayText, TalkingHead.headNames[2], guardHead, true, MidGameStateController.MnuTlk_Sound_Guard);
+			guardHead.SetState(TalkingHead.STATES_TALK, activeExchange[exchangeSubCount].specialAnim);
+			bowHead.SetState(TalkingHead.STATES_IDLE);
+			talkBox.setName(activeExchange[exchangeSubCount].displayText, TalkingHead.headNames[2], guardHead, true, TalkingHead.HEAD_TYPE_GUARD);
 		}
 		else
 		{
-			guardHead.SetState(TalkingHead.FOCUSED_STATE);
-			bowHead.SetState(TalkingHead.TALKING_STATE);
-			talkBox.setName(activeExchange[exchangeSubCount].displayText, TalkingHead.headNames[1], bowHead, false, MidGameStateController.MnuTlk_Sound_Bow);
+			guardHead.SetState(TalkingHead.STATES_IDLE);
+			bowHead.SetState(TalkingHead.STATES_TALK);
+			talkBox.setName(activeExchange[exchangeSubCount].displayText, TalkingHead.headNames[1], bowHead, false, TalkingHead.HEAD_TYPE_BOW);
 		}
 	}
 
@@ -597,6 +597,13 @@ public sealed class MenuGuardTalkStart : MenuCharacterTalkBase
 	public const int NEXT_BUTTON    = 12;
 	public const int QUIT_BUTTON 	= 13;
 	public const int UNLOCK_BUTTON	= 14;
+
+	// Character states of this menu under the base class's values.
+	private const int STATE_START = CHAR_STATE_START;
+	private const int STATE_TALKING = CHAR_STATE_TALK;
+	private const int STATE_START_LEVEL = CHAR_STATE_PLAY;
+	private const int STATE_UNLOCK_LEVEL = CHAR_STATE_UNLOCK;
+	private const int STATE_LEVEL_SELECT = CHAR_STATE_LEVEL;
 
 	public const int TALK_STATE_DEFAULT         = 0;
 	public const int TALK_STATE_UNLOCKING       = 1;

@@ -33,7 +33,7 @@ public sealed class MenuHowToPlay : ScrollUnityPigMenu
 
 		backButton = uiObj.transform.Find("Canvas").Find("Back").GetComponent<UnitySolnoroButton>();
 		backButton.Init(new GoBackMenuActioner(), this);
-		backButton.SetActivateSound((int)PigSoundPlayer.Sound.PauseForward);
+		backButton.SetActivateSound(MidGame.MENU_FORWARD_SOUND);
 
 		// The canvas stays hidden until the menu enters STATE_UPDATE.
 		uiObj.SetActive(false);
@@ -111,8 +111,8 @@ public sealed class MenuHowToPlay : ScrollUnityPigMenu
 		for (int p = 0; p < MidGame.controlTypePlayer.Length; p++)
 		{
 			// If the player is using a Joystick
-			if(MidGame.controlTypePlayer[p] >= MidGame.CONTROL_TYPE_JOY_01
-				&& MidGame.controlTypePlayer[p] <= MidGame.CONTROL_TYPE_JOY_08
+			if(MidGame.controlTypePlayer[p] >= ControlType.CONTROLLER_0
+				&& MidGame.controlTypePlayer[p] <= ControlType.CONTROLLER_7
 				&& MidGame.staticMidGame.IsValidPlayer(p)
 				&& ReInput.players.GetPlayer(p).controllers.joystickCount > 0)
 			{

@@ -86,8 +86,8 @@ public sealed class MenuInventory : PigMenu
 		noneActivator.setName("MENU_POWERUPS_NONE");
 		noneActivator.SetForceSize(longestButtonWidth, 1.0f);
 
-		if(MidGame.GetCurrentGameMode().goalType == MidGameMetrics.GOAL_DANCE
-			|| MidGame.GetCurrentGameMode().goalType == MidGameMetrics.GOAL_PATROL)
+		if(MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_ALL_BALLS_HEALTH
+			|| MidGame.GetCurrentGameMode().goalType == (int)GoalType.Charge_Touch_Button)
 		{
 			// Slot 4 is only usable in dance and patrol goal modes.
 			powerupButtons[4].greyedOut = false;

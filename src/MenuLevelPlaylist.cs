@@ -95,7 +95,7 @@ public sealed class MenuLevelPlaylist : ScrollUnityPigMenu
 			navigation.mode = Navigation.Mode.Explicit;
 			// In a multiplayer play launch only the Add button is visible, so left from a row must
 			// go there instead of to search.
-			if (MidGame.gameCampaign == MidGame.GAME_CAMPAIGN.MULTIPLAYER && MidGame.launchLevelType == MidGame.LAUNCH_LEVEL.PLAY)
+			if (MidGame.gameCampaign == MidGame.GAME_CAMPAIGN.MULTIPLAYER && MidGame.launchLevelType == MidGame.LAUNCH_TYPE.GAME)
 			{
 				navigation.selectOnLeft = this.addAddButton.button;
 			}
@@ -195,7 +195,7 @@ public sealed class MenuLevelPlaylist : ScrollUnityPigMenu
 	{
 		base.resetMenu();
 		this.levelIndex = 0;
-		if (MidGame.gameCampaign == MidGame.GAME_CAMPAIGN.MULTIPLAYER && MidGame.launchLevelType == MidGame.LAUNCH_LEVEL.PLAY)
+		if (MidGame.gameCampaign == MidGame.GAME_CAMPAIGN.MULTIPLAYER && MidGame.launchLevelType == MidGame.LAUNCH_TYPE.GAME)
 		{
 			this.addCodeButton.gameObject.SetActive(false);
 			this.addSearchButton.gameObject.SetActive(false);
@@ -222,7 +222,7 @@ public sealed class MenuLevelPlaylist : ScrollUnityPigMenu
 			EventSystem.current.SetSelectedGameObject(this.playButton.gameObject);
 			return;
 		}
-		if (MidGame.gameCampaign == MidGame.GAME_CAMPAIGN.MULTIPLAYER && MidGame.launchLevelType == MidGame.LAUNCH_LEVEL.PLAY)
+		if (MidGame.gameCampaign == MidGame.GAME_CAMPAIGN.MULTIPLAYER && MidGame.launchLevelType == MidGame.LAUNCH_TYPE.GAME)
 		{
 			EventSystem.current.SetSelectedGameObject(this.addAddButton.gameObject);
 			return;
@@ -337,7 +337,7 @@ public sealed class MenuLevelPlaylist : ScrollUnityPigMenu
 					EventSystem.current.SetSelectedGameObject(this.levelButtons[this.lastItems.Count - 1].gameObject);
 					return;
 				}
-				if (MidGame.gameCampaign == MidGame.GAME_CAMPAIGN.MULTIPLAYER && MidGame.launchLevelType == MidGame.LAUNCH_LEVEL.PLAY)
+				if (MidGame.gameCampaign == MidGame.GAME_CAMPAIGN.MULTIPLAYER && MidGame.launchLevelType == MidGame.LAUNCH_TYPE.GAME)
 				{
 					EventSystem.current.SetSelectedGameObject(this.addAddButton.gameObject);
 					return;

@@ -22,7 +22,7 @@ public sealed class MenuNewGameAdventure : PigMenu
         int num = 32;
         // Source rectangle is cell (26, 14) on a 32-pixel grid, so x = 832 and y = 448, with a
         // 48x48 size.
-        MenuNewGameAdventure.trashSprite = new SpriteObj("data/levelobjs.png", new Rectangle((float)(26 * num), (float)(14 * num), 48f, 48f));
+        MenuNewGameAdventure.trashSprite = new SpriteObj(GLTexture.GetSpriteCollection("data/levelobjs.png"), new Rectangle(26 * num, 14 * num, 48, 48));
         MenuNewGameAdventure.trashSprite.origin.set(0.25f);
         MenuNewGameAdventure.trashSprite.scale.set(1.8f);
         MenuNewGameAdventure.trashSprite.SetColor(1f, 1f, 1f, 1f);

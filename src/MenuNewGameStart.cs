@@ -72,13 +72,13 @@ public sealed class MenuNewGameStart : PigMenu {
 		buttonManager.DrawOffset().set( CalnoLioBase.GameWidth/2, CalnoLioBase.GameHeight/2);
 		setButtonManager (buttonManager);
 
-		startGameButton = new PigGameButton (this, newGameStr, new FontDrawer (spriteFont), new GenericButtonActioner (START_BUTTON), 0);
-		deleteGameButton = new PigGameButton (this, deleteGameStr, new FontDrawer (spriteFont), new GenericButtonActioner (DELETE_BUTTON), 0);
+		startGameButton = new PigGameButton (this, newGameStr, new FontDrawer (PigGameBase.spriteFont), new GenericButtonActioner (START_BUTTON), 0);
+		deleteGameButton = new PigGameButton (this, deleteGameStr, new FontDrawer (PigGameBase.spriteFont), new GenericButtonActioner (DELETE_BUTTON), 0);
 
-		deleteYesGameButton = new PigGameButton (this, deleteYesGameStr, new FontDrawer (spriteFont), new GenericButtonActioner (DELETE_YES_BUTTON), 0);
-		deleteNoGameButton = new PigGameButton (this, deleteNoGameStr, new FontDrawer (spriteFont), new GenericButtonActioner (DELETE_NO_BUTTON), 0);
+		deleteYesGameButton = new PigGameButton (this, deleteYesGameStr, new FontDrawer (PigGameBase.spriteFont), new GenericButtonActioner (DELETE_YES_BUTTON), 0);
+		deleteNoGameButton = new PigGameButton (this, deleteNoGameStr, new FontDrawer (PigGameBase.spriteFont), new GenericButtonActioner (DELETE_NO_BUTTON), 0);
 
-		backButton = new PigGameButton (this, "Back_Button", new FontDrawer (spriteFont), new GoToMenuActioner (parentMenu), 0);
+		backButton = new PigGameButton (this, "Back_Button", new FontDrawer (PigGameBase.spriteFont), new GoToMenuActioner (parentMenu), 0);
 
 		ConnectButtons ();
 	}

@@ -68,11 +68,11 @@ public sealed class MenuNewLevel : PigMenu
 		base.SetState(newState);
 		switch (currentState)
 		{
-			case StartGameMenu.STATE_ACTIVE:
+			case MenuStartGame.STATE_ACTIVE:
 				MidGame.backAreaRed.SetTargetPos(((float)CalnoLioBase.GameWidth) * 0.5f, ((float)CalnoLioBase.GameHeight) * 0.5f);
 				MidGame.backAreaRed.SetTargetSize(((float)CalnoLioBase.GameWidth) * 1f, ((float)CalnoLioBase.GameHeight) * 1f);
 				break;
-			case StartGameMenu.STATE_FADE_IN:
+			case MenuStartGame.STATE_FADE_IN:
 				MidGame.backAreaRed.SetTargetPos(((float)CalnoLioBase.GameWidth) * 0.5f, ((float)CalnoLioBase.GameHeight) * 0.5f);
 				MidGame.backAreaRed.SetTargetSize(((float)CalnoLioBase.GameWidth) * 1f, ((float)CalnoLioBase.GameHeight) * 1f);
 				MidGame.backAreaRed.SetTargetAlpha(1f);
@@ -160,7 +160,7 @@ public sealed class MenuNewLevel : PigMenu
 		float topFrameColor = 1f;
 		topFrame.SetColor(topFrameColor, topFrameColor, topFrameColor);
 
-		SetState(StartGameMenu.STATE_FADE_IN);
+		SetState(MenuStartGame.STATE_FADE_IN);
 		backSprite.SetColor(0.0f, 0.0f, 0.0f, 0.7f);
 	}
 

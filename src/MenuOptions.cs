@@ -264,7 +264,7 @@ public sealed class MenuOptions : PigMenu
 	public override void MenuUpdate(FrameTime frameTime)
 	{
 		base.MenuUpdate(frameTime);
-		if(currentState == StartGameMenu.STATE_ACTIVE || currentState == StartGameMenu.STATE_FADE_IN)
+		if(currentState == MenuStartGame.STATE_ACTIVE || currentState == MenuStartGame.STATE_FADE_IN)
         {
 			MidGame.backAreaYellow.SetTargetPos(((float)CalnoLioBase.GameWidth) * 0.5f, ((float)CalnoLioBase.GameHeight) * 0.5f);
 			MidGame.backAreaYellow.SetTargetSize(((float)CalnoLioBase.GameWidth) * 1f, ((float)CalnoLioBase.GameHeight) * 1f);

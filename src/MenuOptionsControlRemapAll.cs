@@ -165,9 +165,9 @@ public sealed class MenuOptionsControlRemapAll : PigMenu
         // pad entry in controlTypeStrs. For example player 2 gets 4, which is PAD2. Any other
         // setting is used as the control type directly.
         if (MidGame.controlSettingPlayer[index] == (sbyte) 12)
-          MidGame.controlTypePlayer[index] = (MidGame.controlType_enum) (3 + index);
+          MidGame.controlTypePlayer[index] = (int) (3 + index);
         else
-          MidGame.controlTypePlayer[index] = (MidGame.controlType_enum) MidGame.controlSettingPlayer[index];
+          MidGame.controlTypePlayer[index] = (int) MidGame.controlSettingPlayer[index];
         // The player's input must be updated before the label is refreshed.
         MidGame.UpdateControlType(index);
         this.ControlsOptionUpdated();

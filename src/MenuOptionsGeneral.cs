@@ -197,7 +197,7 @@ public sealed class MenuOptionsGeneral : PigMenu
 			symbolSizeButton.setNameAppend(playerIconStr, new string[]{" ", PigSymbol.symbolExtraSizeNames[PigSymbol.symbolExtraSizeIndex]});
 			showLessButton.setNameAppend(showLessStr, new string[]{" " + MidGame.captureVideoSpecial});
 
-			buttonManager.setWidth(CalnoLioBase.GetCastGame<MidGame>().getWidth());
+			buttonManager.setWidth(BaseObj.GetCastGame<MidGame>().getWidth());
 			// IndexOf gives -1 if the current language is not in the cached list. A right step
 			// then lands on 0, and a left step wraps to the last entry.
 			languageIndex = allLanguages.IndexOf(I2.Loc.LocalizationManager.CurrentLanguage);
@@ -210,7 +210,7 @@ public sealed class MenuOptionsGeneral : PigMenu
 
 		public override void callFunction(ButtonActioner actioner)
 		{
-			int index = actioner.functionIndex;
+			int index = ((GenericButtonActioner)actioner).functionIndex;
 
 			switch(index)
 			{

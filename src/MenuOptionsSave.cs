@@ -63,12 +63,12 @@ using UnityEngine.Video;
 
 			savingButton.setNameAppend(savingStr, new string[]{" " + !PigEatBallGame.Storage.IsWriteDisabled});
 
-			buttonManager.setWidth(CalnoLioBase.GetCastGame<MidGame>().getWidth());
+			buttonManager.setWidth(BaseObj.GetCastGame<MidGame>().getWidth());
 		}
 
 		public override void callFunction(ButtonActioner actioner)
 		{
-			int index = actioner.functionIndex;
+			int index = ((GenericButtonActioner)actioner).functionIndex;
 
 			switch(index)
 			{

@@ -200,7 +200,7 @@ public sealed class MenuOptionsVideo : PigMenu
 			particleOptionButton.setNameAppend(particleStr, new string[]{" ", particleOptionsStr[MidGame.particleOption]});
 			barfOptionButton.setNameAppend(barfStr, new string[]{" ", barfOptionsStr[MidGame.barfOption]});
 
-			buttonManager.setWidth(CalnoLioBase.GetCastGame<MidGame>().getWidth());
+			buttonManager.setWidth(BaseObj.GetCastGame<MidGame>().getWidth());
 
 			if(lastButton != null)
 			{
@@ -306,7 +306,7 @@ public sealed class MenuOptionsVideo : PigMenu
 		
 		public override void callFunction(ButtonActioner actioner)
 		{
-			int index = actioner.functionIndex;
+			int index = ((GenericButtonActioner)actioner).functionIndex;
 
 			switch(index)
 			{

@@ -348,7 +348,7 @@ public sealed class MenuPauseInGame : PigMenu
 
 				// In the easy campaign the next level depends on whether the node last touched on
 				// the map has its pearl won; with no touched node it counts as not won.
-				if (MidGame.gameCampaign == Campaign.EASY)
+				if (MidGame.gameCampaign == MidGame.GAME_CAMPAIGN.SINGLE_PLAYER)
 				{
 					bool currentNodeWon = false;
 					MapTouchObj mapTouchObj = MidGame.staticMidGame.mapPlayerNew.lastTouchObj;

@@ -32,6 +32,9 @@ public sealed class MenuSaveLevel : PigMenuScrollBar
     public const int SAVE_CONFIRM_BUTTON = 91;
     public const int OVERWRITE_BUTTON = 92;
     public const int CANCEL_OVERWRITE_BUTTON = 93;
+    // ON fades the red back area in as the menu opens; EXTERNAL_ON shows it at once.
+    public const int STATE_ON = STATE_FADE_IN;
+    public const int STATE_EXTERNAL_ON = STATE_ACTIVE;
     public const int SAVE_TEMP_BUTTON = 94;
 
 

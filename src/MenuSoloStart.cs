@@ -158,7 +158,7 @@ public sealed class MenuSoloStart : PigMenu
 	
 	private TalkingExchange[] conv2 = new TalkingExchange[1]
 	{
-		new TalkingExchange(PigTalkBox.HeadType.BOW, "KING_INTRO_15_BOW")
+		new TalkingExchange(TalkingHead.HEAD_TYPE_BOW, "KING_INTRO_15_BOW")
 	};
 	
 	/// <summary>
@@ -167,20 +167,20 @@ public sealed class MenuSoloStart : PigMenu
 	/// </summary>
 	private TalkingExchange[] conv1 = new TalkingExchange[14]
 	{
-		new TalkingExchange(PigTalkBox.HeadType.BOW, "KING_INTRO_1_BOW"),
-		new TalkingExchange(PigTalkBox.HeadType.KING, "KING_INTRO_2_KING"),
-		new TalkingExchange(PigTalkBox.HeadType.BOW, "KING_INTRO_3_BOW"),
-		new TalkingExchange(PigTalkBox.HeadType.KING, "KING_INTRO_4_KING"),
-		new TalkingExchange(PigTalkBox.HeadType.BOW, "KING_INTRO_5_BOW"),
-		new TalkingExchange(PigTalkBox.HeadType.KING, "KING_INTRO_6_KING"),
-		new TalkingExchange(PigTalkBox.HeadType.BOW, "KING_INTRO_7_BOW"),
-		new TalkingExchange(PigTalkBox.HeadType.KING, "KING_INTRO_8_KING"),
-		new TalkingExchange(PigTalkBox.HeadType.BOW, "KING_INTRO_9_BOW"),
-		new TalkingExchange(PigTalkBox.HeadType.KING, "KING_INTRO_10_KING"),
-		new TalkingExchange(PigTalkBox.HeadType.BOW, "KING_INTRO_11_BOW"),
-		new TalkingExchange(PigTalkBox.HeadType.KING, "KING_INTRO_12_KING"),
-		new TalkingExchange(PigTalkBox.HeadType.KING, "KING_INTRO_13_KING"),
-		new TalkingExchange(PigTalkBox.HeadType.KING, "KING_INTRO_14_KING")
+		new TalkingExchange(TalkingHead.HEAD_TYPE_BOW, "KING_INTRO_1_BOW"),
+		new TalkingExchange(TalkingHead.HEAD_TYPE_KING, "KING_INTRO_2_KING"),
+		new TalkingExchange(TalkingHead.HEAD_TYPE_BOW, "KING_INTRO_3_BOW"),
+		new TalkingExchange(TalkingHead.HEAD_TYPE_KING, "KING_INTRO_4_KING"),
+		new TalkingExchange(TalkingHead.HEAD_TYPE_BOW, "KING_INTRO_5_BOW"),
+		new TalkingExchange(TalkingHead.HEAD_TYPE_KING, "KING_INTRO_6_KING"),
+		new TalkingExchange(TalkingHead.HEAD_TYPE_BOW, "KING_INTRO_7_BOW"),
+		new TalkingExchange(TalkingHead.HEAD_TYPE_KING, "KING_INTRO_8_KING"),
+		new TalkingExchange(TalkingHead.HEAD_TYPE_BOW, "KING_INTRO_9_BOW"),
+		new TalkingExchange(TalkingHead.HEAD_TYPE_KING, "KING_INTRO_10_KING"),
+		new TalkingExchange(TalkingHead.HEAD_TYPE_BOW, "KING_INTRO_11_BOW"),
+		new TalkingExchange(TalkingHead.HEAD_TYPE_KING, "KING_INTRO_12_KING"),
+		new TalkingExchange(TalkingHead.HEAD_TYPE_KING, "KING_INTRO_13_KING"),
+		new TalkingExchange(TalkingHead.HEAD_TYPE_KING, "KING_INTRO_14_KING")
 	};
 
 	/// <summary>
@@ -199,11 +199,11 @@ public sealed class MenuSoloStart : PigMenu
 	{
 		int ofs = 32;
 		
-		backgroundSpace = new SpriteObj("data/level2backb.png", new Rectangle(0, 0, 1024, 512));
+		backgroundSpace = new SpriteObj(GLTexture.GetSpriteCollection("data/level2backb.png"), new Rectangle(0, 0, 1024, 512));
 		backgroundSpace.LoadContent();
 		backgroundSpace.origin = new Vec2(0.5f, 0.5f);
 
-		backgroundSpace2 = new SpriteObj("data/level1back.png", new Rectangle(0, 0, 1024, 512));
+		backgroundSpace2 = new SpriteObj(GLTexture.GetSpriteCollection("data/level1back.png"), new Rectangle(0, 0, 1024, 512));
 		backgroundSpace2.LoadContent();
 		backgroundSpace2.origin = new Vec2(0.5f, 0.5f);
 		

@@ -872,7 +872,7 @@ public sealed class MenuWinScreen : PigMenu
 		MenuSoloStart.movieBow.Alpha(1f);
 		// The core campaign fires confetti bursts every 30 ms; other campaigns use 60 ms.
 		this.confettiFullTimer.reset(MenuWinScreen.totalConfettiTime);
-		if (MidGame.gameCampaign == GameCampaign.CORE)
+		if (MidGame.gameCampaign == MidGame.GAME_CAMPAIGN.SINGLE_PLAYER)
 		{
 			this.confettiTimer.reset(30f);
 		}
@@ -883,7 +883,7 @@ public sealed class MenuWinScreen : PigMenu
 		// Both cached lists are emptied, so each result screen fetches fresh entries.
 		this.globalLeaderboardEntries.Clear();
 		this.friendsLeaderboardEntries.Clear();
-		if (PigEatBallGame.staticThis.gameSettings.enableLeaderboards && MidGame.gameCampaign == GameCampaign.CORE)
+		if (PigEatBallGame.staticThis.gameSettings.enableLeaderboards && MidGame.gameCampaign == MidGame.GAME_CAMPAIGN.SINGLE_PLAYER)
 		{
 			if (MidGame.launchLevelType != MidGame.LAUNCH_TYPE.CUSTOM_LEVELS && MidGame.launchLevelType != MidGame.LAUNCH_TYPE.CHALLENGE && MidGame.launchLevelType != MidGame.LAUNCH_TYPE.PLAYLIST)
 			{
@@ -3538,7 +3538,7 @@ public sealed class MenuWinScreen : PigMenu
 				// therefore sets the button's cycling order.
 				this.leaderboardState = (MenuWinScreen.LeaderboardState)(((int)this.leaderboardState + 1) % Enum.GetNames(typeof(MenuWinScreen.LeaderboardState)).Length);
 				this.leaderboardButton.setName((this.leaderboardState != MenuWinScreen.LeaderboardState.None) ? "MENU_OPTIONS_BASE_NEXT" : "WIN_SCREEN_LEADERBOARD_SHOW");
-				if (PigEatBallGame.staticThis.gameSettings.enableLeaderboards && MidGame.launchLevelType == MidGame.LAUNCH_TYPE.CORE_LEVELS && MidGame.gameCampaign == GameCampaign.CORE)
+				if (PigEatBallGame.staticThis.gameSettings.enableLeaderboards && MidGame.launchLevelType == MidGame.LAUNCH_TYPE.CORE_LEVELS && MidGame.gameCampaign == MidGame.GAME_CAMPAIGN.SINGLE_PLAYER)
 				{
 					if (this.leaderboardState == MenuWinScreen.LeaderboardState.Friends)
 					{

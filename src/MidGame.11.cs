@@ -16,13 +16,22 @@ public sealed partial class MidGame : PigGameBase
         CUSTOM_LEVELS,
         CHALLENGE,
         PLAYLIST,
-        MENU
+        MENU,
+        // other names the code uses for a level of the game itself
+        NONE = GAME,
+        CORE_LEVELS = GAME
     }
 
     public enum GAME_CAMPAIGN
     {
         SINGLE_PLAYER,
-        MULTIPLAYER
+        MULTIPLAYER,
+        // other names the code uses for the single-player story campaign
+        STORY = SINGLE_PLAYER,
+        MAIN = SINGLE_PLAYER,
+        NORMAL = SINGLE_PLAYER,
+        CAMPAIGN = SINGLE_PLAYER,
+        CAMPAIGN_STANDARD = SINGLE_PLAYER
     }
 
     public enum MAP_STATUS
@@ -30,7 +39,26 @@ public sealed partial class MidGame : PigGameBase
         OFF,
         WORLD,
         WORLD_MP,
-        MOVIE
+        MOVIE,
+        // a level being played, no map
+        LEVEL = OFF
+    }
+
+    // slots of the per-powerup counts (PlayerProgress.powerupCountPending)
+    public const int MAX_POWERUPS = PowerupBase.POWERUP_MAX;
+
+    public const int CONTROL_TYPE_KEYBOARD = MenuBase.CONTROL_TYPE_KEYBOARD;
+
+    // the world a custom level is filed under in the level search, picked by its background
+    public enum BACKGROUND_TYPE
+    {
+        GRASSLANDS,
+        BEACH,
+        LAVA,
+        RUINS,
+        UNDERWATER,
+        MECHAZONE,
+        HEAVENS_ROAD
     }
 
     public delegate void OnFinishBeginningLoad();
@@ -339,6 +367,9 @@ public sealed partial class MidGame : PigGameBase
     };
 
     private static float gameplaySpeedAdjust = 0.1f;
+    // Extra speed factor of the HUD fly-in effects on top of the frame step (which already carries
+    // the gameplay speed).
+    public const float DIFFICULTY_SPEED = 1f;
 
     public static FxSparkLists fxSparkLists = new FxSparkLists();
 
@@ -871,8 +902,8 @@ public sealed partial class MidGame : PigGameBase
         // Cameras start centred on the game area, pulled back to z -1000 so the 2D scene lies in
         // front of them.
         gameObject2.transform.position = new Vector3((float)MidGame.GameWidth / 2f, (float)MidGame.GameHeight / 2f, -1000f);
-        MidGame.cam = gameObject2.GetComponent<tk2dCamera>();
-        MidGame.cam2 = gameObject2.GetComponent<Camera>();
+        this.cam = gameObject2.GetComponent<tk2dCamera>();
+        this.cam2 = gameObject2.GetComponent<Camera>();
         gameObject2 = UnityEngine.Object.Instantiate<GameObject>(gameObject);
         gameObject2.transform.position = new Vector3((float)MidGame.GameWidth / 2f, (float)MidGame.GameHeight / 2f, -1000f);
         // The co-op cameras start inactive and split the screen in halves: player 0 left, player 1
@@ -889,15 +920,15 @@ public sealed partial class MidGame : PigGameBase
         this.CoopCameras[1].CameraSettings.rect = new Rect(0.5f, 0f, 0.5f, 1f);
         // Size of one screen pixel in world units, read from the main camera, so the main camera
         // must exist here.
-        MidGame.worldPixelUnit = Camera.main.ScreenToWorldPoint(new Vector3(1f, 1f, 0f)) - Camera.main.ScreenToWorldPoint(new Vector3(0f, 0f, 0f));
+        this.worldPixelUnit = Camera.main.ScreenToWorldPoint(new Vector3(1f, 1f, 0f)) - Camera.main.ScreenToWorldPoint(new Vector3(0f, 0f, 0f));
         gameObject = PigEatBallGame.mainBundle.LoadAsset<GameObject>("CameraUI");
         gameObject2 = UnityEngine.Object.Instantiate<GameObject>(gameObject);
         gameObject2.transform.position = this.GetPixelPerfectPos(new Vec2(0f, 0f), -1000f);
-        MidGame.camUI = gameObject2.GetComponent<tk2dCamera>();
-        MidGame.camUI2 = gameObject2.GetComponent<Camera>();
+        this.camUI = gameObject2.GetComponent<tk2dCamera>();
+        this.camUI2 = gameObject2.GetComponent<Camera>();
         // The UI camera's negative vertical screen offset is the letterbox bar height; it is
         // rounded up so no gap is left.
-        MidGame.letterboxYHalf = (int)Math.Ceiling((double)(MidGame.camUI.ScreenOffset.y * -1f));
+        MidGame.letterboxYHalf = (int)Math.Ceiling((double)(this.camUI.ScreenOffset.y * -1f));
         // The bar sprite is 1920 wide, matching preferredGameWidth.
         this.letterBoxSprite.Scale(1920f, (float)MidGame.letterboxYHalf);
     }

@@ -723,7 +723,7 @@ public sealed partial class MidGame : PigGameBase
         }
         catch (Exception use)
         {
-            PigGameBase.SaveCrashData(use);
+            MidGame.SaveCrashData(use);
         }
     }
 

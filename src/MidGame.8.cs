@@ -999,8 +999,8 @@ public sealed partial class MidGame : PigGameBase
                             // keyboard-only controls, or if the mouse is awake.
                             for (int cType = 0; cType < controlTypePlayer.Length; cType++)
                             {
-                                if (controlTypePlayer[cType] == ControlTypes.CONTROLS_MOUSE_CLICK ||
-                                    controlTypePlayer[cType] == ControlTypes.CONTROLS_PC_KEYB_ONLY)
+                                if (controlTypePlayer[cType] == ControlType.Mouse ||
+                                    controlTypePlayer[cType] == ControlType.Keyboard)
                                 {
                                     mouseUsedInLocalOrOnlineMP = true;
                                 }
@@ -1025,8 +1025,8 @@ public sealed partial class MidGame : PigGameBase
                                 bool mouseUsedInLocalOrOnlineMP = false;
                                 for (int cType = 0; cType < controlTypePlayer.Length; cType++)
                                 {
-                                    if (controlTypePlayer[cType] == ControlTypes.CONTROLS_MOUSE_CLICK ||
-                                        controlTypePlayer[cType] == ControlTypes.CONTROLS_PC_KEYB_ONLY)
+                                    if (controlTypePlayer[cType] == ControlType.Mouse ||
+                                        controlTypePlayer[cType] == ControlType.Keyboard)
                                     {
                                         mouseUsedInLocalOrOnlineMP = true;
                                     }
@@ -1040,7 +1040,7 @@ public sealed partial class MidGame : PigGameBase
                                 // The dotted line starts from the player's camera-space position
                                 // and is drawn only when the main player uses mouse-click controls
                                 // and no menu is open.
-                                if (drawDottedLine == true && currentMenu == null && controlTypePlayer[controlTypeMainPlayer] == ControlTypes.CONTROLS_MOUSE_CLICK)
+                                if (drawDottedLine == true && currentMenu == null && controlTypePlayer[controlTypeMainPlayer] == ControlType.Mouse)
                                 {
                                     PigGameObj.PrepScrapDrawVecsCameraPos(CurrentPlayer().pos);
                                     DrawDottedLine(PigGameObj.scrapDrawVecCam, mouseCursor.pos,
@@ -1188,7 +1188,7 @@ public sealed partial class MidGame : PigGameBase
         // resets it to single player. Only a multiplayer versus level goes to the multiplayer
         // world.
         if (gameCampaign == GAME_CAMPAIGN.SINGLE_PLAYER ||
-            launchLevelType != LAUNCH_LEVEL_TYPE.VERSUS_LEVEL )
+            launchLevelType != LAUNCH_TYPE.GAME )
         {
             mapActive = MAP_STATUS.WORLD;
             gameCampaign = GAME_CAMPAIGN.SINGLE_PLAYER; // revert to single player when done with basement!!!

@@ -15,6 +15,18 @@ public sealed class MobSpaceGoat : PillBugBase
     /// </summary>
     private const int STATE_CRUNCH = 12;
     private const int STATE_EATING = 13;
+    private const int STATE_READY_TO_ROLL = 14;
+    private const int STATE_HIT_WALL = 15;
+    private const int STATE_START_MOVING = 16;
+    private const int STATE_START_MOVING_UP = 17;
+    private const int STATE_START_MOVING_DOWN = 18;
+    private const int STATE_START_MOVING_LEFT = 20;
+    private const int STATE_START_MOVING_RIGHT = 21;
+    private const int STATE_TELEGRAPH = 22;
+    private const int STATE_NULL = BallObj.STATE_IDLE;
+
+    private const int WORLD_SHORT = PigGameObj.WORLD_TYPE_FARM;
+    private const int SPECIAL_EDITOR_CAN_FLIP = BallObj.ATTR_NONE;
 	
 	// Movement Direction
 	private const int MOVING_UP = 0;
@@ -735,7 +747,7 @@ public sealed class MobSpaceGoat : PillBugBase
     {
         if (damageInfo.damageAmount > 0)
         {			
-            if(damageInfo.HasDamage(DamageInfo.TYPE_SUCK_BACK))
+            if(damageInfo.HasDamage(DamageInfo.DAMAGE_TYPE_PLAYER_BOOST))
             {
                 SetState(STATE_PLAYER_HIT);
             }
@@ -760,7 +772,7 @@ public sealed class MobSpaceGoat : PillBugBase
         PigGameObj.lineEndPos.multiply(hitWidthHalf - 5);
         PigGameObj.lineEndPos.add(PigGameObj.lineStartPos);
         PigGameObj hitObj = MidGame.CurrentLevel().LineHitWallObjs6(PigGameObj.lineStartPos, PigGameObj.lineEndPos, collHitFlags, collIgnoreFlags,
-            PigGameObj.COLL_LEVEL_OBJ_WHEAT, PigGameObj.COLL_LEVEL_OBJ_WHEAT_TYPE_SHORT_WHEAT, -1);
+            EditObj.WALL_WHEAT_CLASS, -1, -1);
         PigGameBase.debugDraw.DrawLine(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 1f, 0.3f, 1f);
         if (hitObj != null)
         {
@@ -932,7 +944,7 @@ public sealed class MobSpaceGoat : PillBugBase
                             DamageInfo.staticDamage.instigator = this;
                             DamageInfo.staticDamage.attackDir.set(normalVec);
                             DamageInfo.staticDamage.damageAmount = 1;
-                            DamageInfo.staticDamage.damageType = DamageInfo.TYPE_SWIPE;
+                            DamageInfo.staticDamage.damageType = DamageInfo.DAMAGE_TYPE_BUMP;
 
                             // A boosting player knocks the goat back along the normal and stuns
                             // it. The player is still bounced the other way below.
@@ -991,7 +1003,7 @@ public sealed class MobSpaceGoat : PillBugBase
                 if (CollHelp.resultCollHit.startInside)
                 {
                     PigGameObj otherObj = (PigGameObj)CollHelp.resultCollHit.gameObj;
-                    if (otherObj.classType == PigGameObj.COLL_LEVEL_OBJ_BRICK)
+                    if (otherObj.classType == EditObj.WALL_SPACEBREAK_CLASS)
                     {
                         AddToIgnoreList(otherObj);
                     }
@@ -1051,10 +1063,10 @@ public sealed class MobSpaceGoat : PillBugBase
             {
                 // Platforms are excluded from the start-inside case, so they fall through to the
                 // normal tests.
-                if (CollHelp.resultCollHit.startInside && hitObj.classType != PigGameObj.COLL_CAR_PLATFORM)
+                if (CollHelp.resultCollHit.startInside && hitObj.classType != EditObj.WALL_CONVEYOR_CLASS)
                 {
                     PigGameObj otherObj = (PigGameObj)CollHelp.resultCollHit.gameObj;
-                    if (otherObj.classType == PigGameObj.COLL_LEVEL_OBJ_BRICK)
+                    if (otherObj.classType == EditObj.WALL_SPACEBREAK_CLASS)
                     {
                         AddToIgnoreList(otherObj);
                     }
@@ -1330,12 +1342,12 @@ public sealed class MobSpaceGoat : PillBugBase
     private bool CheckForEdibles()
     {
         bool checkBools = false;
-        PigGameObj hitObj = MidGame.CurrentLevel().CircleHitClosestWallObjs(pos, 256f, collHitFlags, -1, -1, PigGameObj.COLL_LEVEL_OBJ_WHEAT, PigGameObj.COLL_LEVEL_OBJ_WHEAT_TYPE_SHORT_WHEAT);
+        PigGameObj hitObj = MidGame.CurrentLevel().CircleHitClosestWallObjs(pos, 256f, collHitFlags, -1, -1, EditObj.WALL_WHEAT_CLASS, -1);
         if (hitObj != null)
         {
             if(hitObj is WallWheat)
             {
-                if(hitObj.currentState == WallWheat.STATE_NORMAL)
+                if(hitObj.currentState == WallWheat.STATE_IDLE)
                 {
                     lt.set(hitObj.pos);
                     AimAtTargetPickState(true);

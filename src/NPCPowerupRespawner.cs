@@ -921,5 +921,5 @@ public sealed class NPCPowerupRespawner:MapTouchObj
 //sound ids used by name
 public enum Sounds
 {
-	snd_boat_air_left_no_looping = 47
+	snd_boat_air_left_no_looping = MidGame.BIRD_FLAP1_SOUND
 }

@@ -51,6 +51,15 @@ public sealed class NachoHead : PillBugBase
 	
 	private const int STATE_DASH_PRE = 408;
 	private const int STATE_DASH = 409;
+	private const int STATE_AIM = 410;
+	private const int STATE_BITE_SPIT_SALSA = 411;
+	private const int STATE_DYING2 = 412;
+	private const int STATE_RESET = 413;
+	private const int STATE_RESURRECT = 414;
+	private const int STATE_HURT = 415;
+	private const int STATE_HIT_REACT = 416;
+	private const int STATE_DEAD = 417;
+	private const int STATE_REMOVE = 418;
 	
 	private float angryFxSmokeTimer = 0.0f;
 	private float angryFxSmokeTimeMax = 100.0f;
@@ -172,8 +181,8 @@ public sealed class NachoHead : PillBugBase
 		hitWidthHalf = 80.0f;
 		hitHeightHalf = hitWidthHalf;
 		
-		worldType = PigGameObj.WORLD_LEVEL;
-		collFlags = PigGameObj.COLL_OBJS;
+		worldType = 5;
+		collFlags = 7;
 		
 		hitWidthSquared = hitWidthHalf * hitWidthHalf;
 
@@ -200,7 +209,7 @@ public sealed class NachoHead : PillBugBase
 			break;
 			
 			case STATE_HIT_REACT:
-			PigGameObj.PlaySoundRand(PigGameObj.SOUND_BUZZER_HURT1, 3);
+			PigGameObj.PlaySoundRand(MidGame.NACHO_BOSS_HURT_SOUND1, 3);
 			flySpeed = flySpeedLocate;
 			break;
 			
@@ -222,7 +231,7 @@ public sealed class NachoHead : PillBugBase
 			case STATE_BITE_SPIT_SALSA:
 			SetAngryEyes();
 			SetColor(1, 1, 1, 1);
-			PigGameObj.PlaySoundRand(PigGameObj.SOUND_BUZZER_HURT1, 3);
+			PigGameObj.PlaySoundRand(MidGame.NACHO_BOSS_HURT_SOUND1, 3);
 			
 			partMouthBacks[0].posOffset.y -= smileOffsetY;
 			partMouthBacks[partMouthBacks.Length-1].posOffset.y -= smileOffsetY;
@@ -259,11 +268,11 @@ public sealed class NachoHead : PillBugBase
 			
 			if (attackStage == 1)
 			{
-				PigGameObj.PlaySound(PigGameObj.SOUND_BOSS_NACHO_2, 1.0f);
+				PigGameObj.PlaySound(MidGame.NACHO_BOSS_ANGRY_SOUND1, 1.0f);
 			}
 			else
 			{
-				PigGameObj.PlaySound(PigGameObj.SOUND_BOSS_NACHO_3, 1.0f);
+				PigGameObj.PlaySound(MidGame.NACHO_BOSS_ANGRY_SOUND2, 1.0f);
 			}
 			break;
 			
@@ -377,7 +386,7 @@ public sealed class NachoHead : PillBugBase
 		this.darkBackAnim = anims[ANIM_INDEX];
 		this.darkBackAnim.PlayAnim(1.0f);
 
-		this.PlayAnim(ANIM_IDLE, playSpeed);
+		this.PlayAnim(ANIMS_IDLE, playSpeed);
 		
 		this.scale.set(defaultScale);
 		
@@ -493,11 +502,11 @@ public sealed class NachoHead : PillBugBase
 	
 	new public void Launch(Vec2 newPos)
 	{
-		this.specialAttribute = PigGameObj.SPECIAL_ATTRIBUTE_CAMPFIRE_CLEARABLE;
+		this.specialAttribute = 20;
 
 		this.Spawn();
 
-		partType = PigGameObj.PART_NONE;	
+		partType = -1;	
 
 		pos.set(newPos);
 		angle = 0.0f;
@@ -580,13 +589,13 @@ public sealed class NachoHead : PillBugBase
 		
 		MathHelp.RotateVector(PigGameObj.scrapVec2, MathHelp.toRadians(newAngle));
 		
-		if (newSpitType == SpikeBall.BALL_TYPE_SPIKE)
+		if (newSpitType == BallObj.ATTR_SPIKES)
 		{
-			SpikeBall newSpikeBall = SpikeBall.LaunchObj(PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, newAngle, PigGameObj.scrapVec2.x, PigGameObj.scrapVec2.y, true, SpikeBall.BALL_TYPE_SPIKE, this);
+			SpikeBall newSpikeBall = SpikeBall.LaunchObj(PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, newAngle, PigGameObj.scrapVec2.x, PigGameObj.scrapVec2.y, true, BallObj.ATTR_SPIKES, this);
 		}
 		else
 		{
-			TennisBall newTennisBall = TennisBall.LaunchObj(PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, newAngle, PigGameObj.scrapVec2.x, PigGameObj.scrapVec2.y, true, TennisBall.BALL_TYPE_YELLOW, this);
+			TennisBall newTennisBall = TennisBall.LaunchObj(PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, newAngle, PigGameObj.scrapVec2.x, PigGameObj.scrapVec2.y, true, BallObj.ATTR_NONE, this);
 		}
 	}
 	
@@ -614,7 +623,7 @@ public sealed class NachoHead : PillBugBase
 		{
 			theObj = wallList[i];
 
-			if ((theObj != null) && theObj.CollOn() && ((theObj.collFlags & PigGameObj.COLL_WALLS) != 0) && (!theObj.Deleted()))
+			if ((theObj != null) && theObj.CollOn() && ((theObj.collFlags & CollisionInfo.GROUP_1) != 0) && (!theObj.Deleted()))
 			{
 				PigGameObj.scrapVec1.set(pos);
 				PigGameObj.scrapVec1.subtract(theObj.pos);
@@ -729,7 +738,7 @@ public sealed class NachoHead : PillBugBase
 		
 			FxInfoPack.staticPack.startPos.set(pos);
 			FxInfoPack.staticPack.startPos.add(PigGameObj.scrapVec1);
-			FxInfoPack.staticPack.fxType = FxChunk.CHUNK_NACHO_FG_SMOKE;
+			FxInfoPack.staticPack.fxType = FxInfoPack.FX_TYPE_GAMEPLAY;
 			FxInfoPack.staticPack.velLaunchAngle = ang;
 			FxInfoPack.staticPack.decelSpeed = 0.0006f;
 			FxInfoPack.staticPack.spawnRangeX = 24;
@@ -738,7 +747,7 @@ public sealed class NachoHead : PillBugBase
 			FxInfoPack.staticPack.speedMin = 0.2f;
 			FxInfoPack.staticPack.launchAngleRange = 60.0f;
 			FxInfoPack.staticPack.launchAngleIsVel = true;
-			FxInfoPack.staticPack.newIdleAnimIndex = FxChunk.ANIM_SMOKE;
+			FxInfoPack.staticPack.newIdleAnimIndex = FxChunksGeneral.ANIMS_SMOKE_TRAIL;
 			FxInfoPack.staticPack.spinSpeedAdd = 0.01f;
 			FxInfoPack.staticPack.spinSpeedMin = 0.01f;
 			FxInfoPack.staticPack.startScale = 5.0f;
@@ -767,7 +776,7 @@ public sealed class NachoHead : PillBugBase
 		FxInfoPack.staticPack.speedMin = 0.4f;
 		FxInfoPack.staticPack.launchAngleRange = 60.0f;
 		FxInfoPack.staticPack.launchAngleIsVel = true;
-		FxInfoPack.staticPack.newIdleAnimIndex = FxChunk.ANIM_SMOKE;
+		FxInfoPack.staticPack.newIdleAnimIndex = FxChunksGeneral.ANIMS_SMOKE_TRAIL;
 		FxInfoPack.staticPack.spinSpeedAdd = 0.01f;
 		FxInfoPack.staticPack.spinSpeedMin = 0.01f;
 		FxInfoPack.staticPack.startScale = 6.0f;
@@ -799,7 +808,7 @@ public sealed class NachoHead : PillBugBase
 			ExplosionBig newExplosion = ExplosionBig.LaunchObj(this, pos);
 			PigGameBase.camera2D.CameraShake(250, 20.0f);
 			
-			PigGameObj.PlaySoundRand(PigGameObj.SOUND_HEAD_EXPLODE, 2, 1.0f);
+			PigGameObj.PlaySoundRand(MidGame.BIG_EXPLODE_SOUND1, 2, 1.0f);
 		
 			SetState(STATE_DEAD);
 		}
@@ -883,11 +892,11 @@ public sealed class NachoHead : PillBugBase
 
 		if (!drawPart.usesOrigin)
 		{
-			drawSprite.Draw(lastDrawPos, lastDrawAngle, origin, lastDrawScale, color, VisualEffect.EFFECT_NONE);
+			drawSprite.Draw(lastDrawPos, lastDrawAngle, origin, lastDrawScale, color, Quad.RENDER_MODE_NORMAL);
 		}
 		else
 		{
-			drawSprite.Draw(lastDrawPos, lastDrawAngle, drawPart.origin, lastDrawScale, color, VisualEffect.EFFECT_NONE);
+			drawSprite.Draw(lastDrawPos, lastDrawAngle, drawPart.origin, lastDrawScale, color, Quad.RENDER_MODE_NORMAL);
 		}
 	}
 	#endregion
@@ -1272,7 +1281,7 @@ public sealed class NachoHead : PillBugBase
 		{
 			if (CanTakeDamage())
 			{
-				PigGameObj.PlaySoundRand(PigGameObj.SOUND_NACHO_INJURED1, 4);
+				PigGameObj.PlaySoundRand(MidGame.NACHO_BOSS_HURT_SOUND1, 4);
 				SetState(STATE_INJURED);
 			}
 		}
@@ -1316,7 +1325,7 @@ public sealed class NachoHead : PillBugBase
 			FxInfoPack.staticPack.spinSpeedMin = 0.05f;
 			FxInfoPack.staticPack.decelSpeedSpin = 0.0005f;
 			FxInfoPack.staticPack.launchAngleRange = 360.0f;
-			FxInfoPack.staticPack.newIdleAnimIndex = FxChunk.ANIM_SMOKE;
+			FxInfoPack.staticPack.newIdleAnimIndex = FxChunksGeneral.ANIMS_SMOKE_TRAIL;
 			FxInfoPack.staticPack.newAlpha = 0.75f;
 			FxInfoPack.staticPack.playSpeed = 0.1f;
 			
@@ -1352,7 +1361,7 @@ public sealed class NachoHead : PillBugBase
 			
 			PigGameObj.scrapDrawVec2.add(pos);
 			
-			SalsaShot newShot = SalsaShot.LaunchObj(PigGameObj.scrapDrawVec2.x, PigGameObj.scrapDrawVec2.y, 0, PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, true, FxChunk.CHUNK_NACHO_SALSA_HELIX, null);
+			SalsaShot newShot = SalsaShot.LaunchObj(PigGameObj.scrapDrawVec2.x, PigGameObj.scrapDrawVec2.y, 0, PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, true, BallObj.ATTR_SALSA, null);
 			
 			if (newShot != null)
 			{
@@ -1361,7 +1370,7 @@ public sealed class NachoHead : PillBugBase
 				if (this.OnScreen())
 				{
 					float newVolume = GetVolumeFromPos(MidGame.CurrentPlayer().pos, 1000, 300);
-					PigGameObj.PlaySound(PigGameObj.SOUND_SHELL_FIRE, newVolume);
+					PigGameObj.PlaySound(MidGame.SPIT_BALL_SOUND, newVolume);
 				}
 			}
 		}
@@ -2017,7 +2026,7 @@ public sealed class NachoHead : PillBugBase
 		}
 
 		PigGameObj.scrapDrawVec2.set(3.75f, 2.25f);
-		darkBackAnim.Draw(PigGameObj.scrapDrawVec1, angle, origin, PigGameObj.scrapDrawVec2, 0, 0, 0, 0.5f, VisualEffect.EFFECT_NONE);
+		darkBackAnim.Draw(PigGameObj.scrapDrawVec1, angle, origin, PigGameObj.scrapDrawVec2, 0, 0, 0, 0.5f, Quad.RENDER_MODE_NORMAL);
 		
 		PigGameObj.scrapDrawVec1.set(offsetPos);
 		
@@ -2031,7 +2040,7 @@ public sealed class NachoHead : PillBugBase
 		}
 
 		PigGameObj.scrapDrawVec2.set(0-3.25f, 2f);
-		darkBackAnim.Draw(PigGameObj.scrapDrawVec1, angle, origin, PigGameObj.scrapDrawVec2, 0, 0, 0, 0.5f, VisualEffect.EFFECT_NONE);
+		darkBackAnim.Draw(PigGameObj.scrapDrawVec1, angle, origin, PigGameObj.scrapDrawVec2, 0, 0, 0, 0.5f, Quad.RENDER_MODE_NORMAL);
 		
 		float drawXScale = scale.x;
 		float drawYScale = scale.y;

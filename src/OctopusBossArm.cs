@@ -101,6 +101,12 @@ public sealed class OctopusBossArm : PillBugBase
 
     public const int STATE_OCTO_SPIN = 314;
     public const int STATE_OCTO_SPIN_END = 315;
+    const int STATE_SPAWNING0 = 440;
+    const int STATE_GONE = 441;
+    const int STATE_REMOVING = 442;
+
+    const int CLASS_SHELL_TANK_ARM = EditObj.OCTOPUS_BOSS_ARM_CLASS;
+    const int CLASS_SHELL_TANK_SHELL = EditObj.OCTOPUS_BOSS_CLASS;
 
     bool isDiving = false;
 
@@ -355,9 +361,9 @@ public sealed class OctopusBossArm : PillBugBase
 
     public void Launch(Vec2 newPos)
     {
-        specialAttribute = Egg.EGG_TYPE_OTHER_20;
+        specialAttribute = 20;
         Spawn();
-        partType = PigGameObj.PART_TYPE_NONE_M1;
+        partType = -1;
         pos.set(newPos);
         angle = 0;
         collRect.FindCollRect(pos.x, pos.y, hitWidthHalf, hitHeightHalf);
@@ -402,8 +408,8 @@ public sealed class OctopusBossArm : PillBugBase
     {
         ownerBoss = newBoss;
         hasOctopus = true;
-        collHitFlags = (PigGameObj.HIT_FLAG_WALLS_0 | PigGameObj.HIT_FLAG_PLAYERS_12);
-        collFlags = PigGameObj.COLL_FLAG_OTHER_GROUP_7;
+        collHitFlags = (CollisionInfo.GROUP_1 | CollisionInfo.GROUP_13);
+        collFlags = (1 << 7);
     }
 
     void InitAnim(int newAnimIndex, bool newLooping,
@@ -716,7 +722,7 @@ public sealed class OctopusBossArm : PillBugBase
 
     public override void BallHit(BallObj otherBallObj)
     {
-        if (otherBallObj.specialAttribute == Egg.EGG_TYPE_BOMB_12 || otherBallObj.specialAttribute == Egg.EGG_TYPE_OTHER_30)
+        if (otherBallObj.specialAttribute == BallObj.ATTR_BOMB || otherBallObj.specialAttribute == BallObj.ATTR_BOMB_RESPAWN)
         {
             if(currentState == STATE_OCTO_SPIN)
                 BombHit((BombBall)otherBallObj);
@@ -737,7 +743,7 @@ public sealed class OctopusBossArm : PillBugBase
             // wall is the block that we are possibly colliding with
             PigGameObj w = wallList[i];
             if (w != null && w.CollOn() &&
-                (w.collFlags & PigGameObj.COLL_FLAG_WALLS_0) != 0 &&
+                (w.collFlags & CollisionInfo.GROUP_1) != 0 &&
                 !w.Deleted())
             {
                 PigGameObj.scrapVec1.set(pos);
@@ -811,8 +817,8 @@ public sealed class OctopusBossArm : PillBugBase
             FxInfoPack.staticPack.startPos.set(PigGameObj.scrapDrawVec1);
             FxInfoPack.staticPack.spawnRangeX = 15;
             FxInfoPack.staticPack.spawnRangeY = 15;
-            FxInfoPack.staticPack.fxType = FxInfoPack.TYPE_DISSOLVE_3;
-            FxInfoPack.staticPack.newIdleAnimIndex = FxDissolve.TYPE_SMALL_ALPHA_SPIN_0;
+            FxInfoPack.staticPack.fxType = FxInfoPack.FX_TYPE_DECAL_FLOOR;
+            FxInfoPack.staticPack.newIdleAnimIndex = 0;
             FxInfoPack.staticPack.newLoopingAnim = false;
             FxInfoPack.staticPack.startScale = 2f + (float)CalnoLioBase.Rand.NextDouble();
             FxInfoPack.staticPack.endScale = 3;
@@ -982,7 +988,7 @@ public sealed class OctopusBossArm : PillBugBase
             // manually play sound
             float fVolume = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
             long soundId = PigGameObj.PlaySound(
-            PigGameObj.SOUND_ID_482_OCTOPUS_SWISH0, 1);
+            MidGame.OCTO_BLADE_SWISH_SOUND, 1);
         }        
     }
 
@@ -1371,7 +1377,7 @@ public sealed class OctopusBossArm : PillBugBase
             FxInfoPack.staticPack.startPos.set(pos);
             FxInfoPack.staticPack.spawnRangeX = hitWidthHalf * scale.x;
             FxInfoPack.staticPack.spawnRangeY = hitHeightHalf * scale.y;
-            FxInfoPack.staticPack.newIdleAnimIndex = FxDissolve.TYPE_WATER_SPLASH_3;
+            FxInfoPack.staticPack.newIdleAnimIndex = 3;
             FxInfoPack.staticPack.lifetime = 3000;
             FxInfoPack.staticPack.startScale = 3;
             FxInfoPack.staticPack.endScale = 3;
@@ -1388,7 +1394,7 @@ public sealed class OctopusBossArm : PillBugBase
             FxInfoPack.staticPack.startPos.set(startPos);
             FxInfoPack.staticPack.spawnRangeX = 35;
             FxInfoPack.staticPack.spawnRangeY = 35;
-            FxInfoPack.staticPack.newIdleAnimIndex = FxFlash.TYPE_0_SHRINK;
+            FxInfoPack.staticPack.newIdleAnimIndex = FlashObj.ANIMS_FLASH_WHITE;
             FxInfoPack.staticPack.newLoopingAnim = false;
             FxInfoPack.staticPack.newRed = 1f;
             FxInfoPack.staticPack.newGreen = 1f;
@@ -1494,7 +1500,7 @@ public sealed class OctopusBossArm : PillBugBase
                     // start attacking to the right
                     float fVolume = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
                     PigGameObj.PlaySoundRand(
-                    PigGameObj.SOUND_ID_257_TREE_GUY_ATTACK, 2, fVolume);
+                    MidGame.OCTOPUS_SPLASH1_SOUND, 2, fVolume);
                     PigGameObj.scrapDrawVec1.set(pos);
                     // The strike explosion lands a fixed attackHitDist, 250 units, to the side of
                     // the arm base, not at the drawn blade tip.
@@ -1525,7 +1531,7 @@ public sealed class OctopusBossArm : PillBugBase
                     // start attacking to the left
                     float fVolume = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
                     PigGameObj.PlaySoundRand(
-                    PigGameObj.SOUND_ID_257_TREE_GUY_ATTACK, 2, fVolume);
+                    MidGame.OCTOPUS_SPLASH1_SOUND, 2, fVolume);
                     PigGameObj.scrapDrawVec1.set(pos);
                     PigGameObj.scrapDrawVec1.x -= attackHitDist;
                     Explosion.LaunchObj(this, PigGameObj.scrapDrawVec1, 3, 2);

@@ -624,7 +624,7 @@ public sealed class PigBallArrow : PigPart
 	{
 		// Only in campaign play, with a level loaded that is not a multiplayer goal type. In any
 		// other case the state is left as it is.
-		if (MidGame.gameCampaign == PigGameBase.GameCampaign.Campaign && MidGame.CurrentLevel() != null && !MidGame.CurrentLevel().MultiplayerGoalType())
+		if (MidGame.gameCampaign == MidGame.GAME_CAMPAIGN.SINGLE_PLAYER && MidGame.CurrentLevel() != null && !MidGame.CurrentLevel().MultiplayerGoalType())
 		{
 			SetState(STATE_ACTIVE);
 		}

@@ -391,7 +391,7 @@ public sealed class PigBossFoodSpitter : AnimSpriteObj
 
     public override void Update(FrameTime frameTime)
     {
-        float timeStep = frameTime.GetStep() * timeFactor;
+        float timeStep = frameTime.GetStep() * lm;
 
         if (PigGameBase.staticGame.LevelGameplayRunning())
         {

@@ -16,6 +16,16 @@ public sealed class PigBossHead : PigBossBase
     private const int ANIMS_MEAT    = ANIMS_FOOD_OFFSET + 3;
     private const int ANIMS_MAX     = ANIMS_MEAT + 1;
 
+    private enum EnemyState
+    {
+        DoDying = PillBugBase.STATE_DYING,
+        DoDyingInit = 430,
+        PlayerEatMe = PillBugBase.STATE_IN_PIG_MOUTH,
+        PlayerEatenAlert = 431,
+        BossHeadFinish = 432,
+        BossHeadFinishLoop = 433
+    }
+
     public static int[] ANIMS_HEAD_OPEN       =  new int[] {  0, 7, 14 };
     public static int[] ANIMS_HEAD_CLOSED     =  new int[] {  1, 8, 15 };
     public static int[] ANIMS_HEAD_HOLD_BREATH =  new int[] {  2, 9, 16 };
@@ -170,7 +180,7 @@ public sealed class PigBossHead : PigBossBase
         hitWidthHalf = hitSize;
         hitHeightHalf = hitWidthHalf;
 
-        worldType = PigGameObj.WORLD_TYPE_NOT_GRID;
+        worldType = PigGameObj.WORLD_TYPE_KITCHEN;
 
         hitWidthSquared = hitWidthHalf * hitWidthHalf;
 
@@ -265,7 +275,7 @@ public sealed class PigBossHead : PigBossBase
             case FACE_STATE_PRE_DYING:
 
                 StopSound(talkingSoundId);
-                talkingSoundId = PlaySoundBarf(580);
+                talkingSoundId = PlaySoundBarf(580, 1f);
 
                 headAnimCurrent = headAnimHoldBreath[currentStage];
                 jawAnimCurrent = jawAnimBase[currentStage];
@@ -301,7 +311,7 @@ public sealed class PigBossHead : PigBossBase
             case FACE_STATE_EATING:
 
                 StopSound(talkingSoundId);
-                talkingSoundId = PlaySoundRand(ocSoundType.EnemyTalk0, 2);
+                talkingSoundId = PlaySoundRand(MidGame.BOSS_PIG_TALK_SOUND1, 2, 1f);
 
                 // Eating starts on the closed-head frame (index 1) and then alternates with the
                 // open frame in UpdateEating.
@@ -368,7 +378,7 @@ public sealed class PigBossHead : PigBossBase
     public void TryTalking()
     {
         StopSound(talkingSoundId);
-        talkingSoundId = PlaySoundRand(ocSoundType.EnemyTalk1, 5);
+        talkingSoundId = PlaySoundRand(MidGame.BOSS_PIG_TALK_SOUND3, 5, 1f);
     }
 
     public void DoFaceSuperShot()
@@ -817,7 +827,7 @@ public sealed class PigBossHead : PigBossBase
     /// </summary>
     public void Launch(Vec2 newPos, int passedStage)
     {
-        specialAttribute = SpecialAttributes.WORM_GIVE;
+        specialAttribute = 20;
 
         Spawn();
         partType = -1;
@@ -912,7 +922,7 @@ public sealed class PigBossHead : PigBossBase
     /// </summary>
     public override void BallHit(BallObj otherBallObj)
     {
-        if (otherBallObj.classType == PigGameObj.TYPE_FOOD_BALL)
+        if (otherBallObj.classType == EditObj.SANDWICH_PART_CLASS)
         {
             if (!MidGame.movieActive)
             {
@@ -988,9 +998,9 @@ public sealed class PigBossHead : PigBossBase
 
                         MathHelp.RotateVector(PigGameObj.scrapDrawVec2, MathHelp.toRadians(angleUse));
 
-                        WallSpaceBigBlock.SpawnOtherBalls(PigGameObj.scrapDrawVec1, angle, PigGameObj.scrapDrawVec2, true, 48, this, 1, ocIDAnimation.PigBowlProjectile);
+                        WallSpaceBigBlock.SpawnOtherBalls(PigGameObj.scrapDrawVec1, angle, PigGameObj.scrapDrawVec2, true, 48, this, 1, BallSpawner.ANIMS_FIREBALL);
 
-                        PlaySoundRand(ocSoundType.EnemyStand, 2);
+                        PlaySoundRand(MidGame.BOSS_PIG_SMASH_SOUND1, 2);
 
 
                         shootLeft = !shootLeft;
@@ -1039,19 +1049,19 @@ public sealed class PigBossHead : PigBossBase
                 switch (lastFoodDesire)
                 {
                     case 0:
-                        FxInfoPack.staticPack.newIdleAnimIndex = ocIDAnimation.FragBeanBurrito;
+                        FxInfoPack.staticPack.newIdleAnimIndex = FxChunksGeneral.ANIMS_CHUNK_BREAD;
                         break;
                     case 1:
-                        FxInfoPack.staticPack.newIdleAnimIndex = ocIDAnimation.FragLettuceBurrito;
+                        FxInfoPack.staticPack.newIdleAnimIndex = FxChunksGeneral.ANIMS_CHUNK_LETTUCE;
                         break;
                     case 2:
-                        FxInfoPack.staticPack.newIdleAnimIndex = ocIDAnimation.FragCheeseBurrito;
+                        FxInfoPack.staticPack.newIdleAnimIndex = FxChunksGeneral.ANIMS_CHUNK_CHEESE;
                         break;
                     case 3:
-                        FxInfoPack.staticPack.newIdleAnimIndex = ocIDAnimation.FragMeatBurrito;
+                        FxInfoPack.staticPack.newIdleAnimIndex = FxChunksGeneral.ANIMS_CHUNK_MEAT;
                         break;
                     default:
-                        FxInfoPack.staticPack.newIdleAnimIndex = ocIDAnimation.FragBeanBurrito;
+                        FxInfoPack.staticPack.newIdleAnimIndex = FxChunksGeneral.ANIMS_CHUNK_BREAD;
                         break;
                 }
 
@@ -1070,19 +1080,19 @@ public sealed class PigBossHead : PigBossBase
                 {
                     // The fragment choice is set again, the same way as before the first burst.
                     case 0:
-                        FxInfoPack.staticPack.newIdleAnimIndex = ocIDAnimation.FragBeanBurrito;
+                        FxInfoPack.staticPack.newIdleAnimIndex = FxChunksGeneral.ANIMS_CHUNK_BREAD;
                         break;
                     case 1:
-                        FxInfoPack.staticPack.newIdleAnimIndex = ocIDAnimation.FragLettuceBurrito;
+                        FxInfoPack.staticPack.newIdleAnimIndex = FxChunksGeneral.ANIMS_CHUNK_LETTUCE;
                         break;
                     case 2:
-                        FxInfoPack.staticPack.newIdleAnimIndex = ocIDAnimation.FragCheeseBurrito;
+                        FxInfoPack.staticPack.newIdleAnimIndex = FxChunksGeneral.ANIMS_CHUNK_CHEESE;
                         break;
                     case 3:
-                        FxInfoPack.staticPack.newIdleAnimIndex = ocIDAnimation.FragMeatBurrito;
+                        FxInfoPack.staticPack.newIdleAnimIndex = FxChunksGeneral.ANIMS_CHUNK_MEAT;
                         break;
                     default:
-                        FxInfoPack.staticPack.newIdleAnimIndex = ocIDAnimation.FragBeanBurrito;
+                        FxInfoPack.staticPack.newIdleAnimIndex = FxChunksGeneral.ANIMS_CHUNK_BREAD;
                         break;
                 }
 

@@ -144,6 +144,8 @@ public class PigBossSubManager : PigBossBase
 	private static float flySpeedAttack = 0.05f;
 
 	private Vec2 moveTargetPos = new Vec2();
+	private Vec2 targetLoc = new Vec2();
+	private Vec2 lastGoodPos = new Vec2();
 
 	private static float acc = 0.0004f;
 
@@ -690,7 +692,7 @@ public class PigBossSubManager : PigBossBase
 		base.Update(frameTime);
 		// All state timing uses this scaled step. The Lerp moves below use a fixed 0.1 per frame
 		// and do not scale with it.
-		float step = frameTime.GetStep() * this.timeMultiplier;
+		float step = frameTime.GetStep() * this.lm;
 		this.oldTime = this.currentStateTime;
 		this.currentStateTime += step;
 		if (PigGameBase.staticGame.LevelGameplayRunning())
@@ -1019,13 +1021,13 @@ public class PigBossSubManager : PigBossBase
 				break;
 			case 408:
 			{
-				this.explodeWiggleTimer.update(step);
-				if (this.explodeWiggleTimer.isReady())
+				this.lv.update(step);
+				if (this.lv.isReady())
 				{
-					this.explodeWiggleTimer.reset();
+					this.lv.reset();
 					float shakeScale = 1f;
 					float extraShake = PillBugBase.shakeDistExtra;
-					MathHelp.RandVector2(this.shakeAdd, CalnoLioBase.Rand, shakeScale * (PillBugBase.shakeDist + extraShake));
+					MathHelp.RandVector2(this.lw, CalnoLioBase.Rand, shakeScale * (PillBugBase.shakeDist + extraShake));
 				}
 				float holdTime = 1000f;
 				if (this.currentStateTime >= holdTime)
@@ -1036,13 +1038,13 @@ public class PigBossSubManager : PigBossBase
 			}
 			case 237:
 			{
-				this.explodeWiggleTimer.update(step);
-				if (this.explodeWiggleTimer.isReady())
+				this.lv.update(step);
+				if (this.lv.isReady())
 				{
-					this.explodeWiggleTimer.reset();
+					this.lv.reset();
 					float barfSprayDist = 1f;
 					float extraShake = 0.25f * PillBugBase.shakeDistExtra;
-					MathHelp.RandVector2(this.shakeAdd, CalnoLioBase.Rand, barfSprayDist * (0.5f * PillBugBase.shakeDist + extraShake));
+					MathHelp.RandVector2(this.lw, CalnoLioBase.Rand, barfSprayDist * (0.5f * PillBugBase.shakeDist + extraShake));
 				}
 				this.barfBlobTimer.update(step);
 				if (this.barfBlobTimer.isReady())
@@ -1084,11 +1086,11 @@ public class PigBossSubManager : PigBossBase
 				break;
 			}
 			case 241:
-				this.explodeWiggleTimer.update(step);
-				if (this.explodeWiggleTimer.isReady())
+				this.lv.update(step);
+				if (this.lv.isReady())
 				{
-					this.explodeWiggleTimer.reset();
-					MathHelp.RandVector2(this.shakeAdd, CalnoLioBase.Rand, 0.5f * PillBugBase.shakeDist);
+					this.lv.reset();
+					MathHelp.RandVector2(this.lw, CalnoLioBase.Rand, 0.5f * PillBugBase.shakeDist);
 				}
 				if (this.currentStateTime > 1000f)
 				{
@@ -1098,15 +1100,15 @@ public class PigBossSubManager : PigBossBase
 			case 242:
 			{
 				float shakeTime = 100f;
-				this.explodeWiggleTimer.update(step);
-				if (this.explodeWiggleTimer.isReady())
+				this.lv.update(step);
+				if (this.lv.isReady())
 				{
-					this.explodeWiggleTimer.reset();
+					this.lv.reset();
 					float shakePercent = this.currentStateTime / shakeTime;
 					float extraShake = PillBugBase.shakeDistExtra;
 					// The radius grows with time in the state. At 50 ms it is half of shakeDist +
 					// shakeDistExtra, plus shakeDist.
-					MathHelp.RandVector2(this.shakeAdd, CalnoLioBase.Rand, shakePercent * (PillBugBase.shakeDist + extraShake) + PillBugBase.shakeDist);
+					MathHelp.RandVector2(this.lw, CalnoLioBase.Rand, shakePercent * (PillBugBase.shakeDist + extraShake) + PillBugBase.shakeDist);
 				}
 				if (this.currentStateTime > shakeTime)
 				{
@@ -1196,7 +1198,7 @@ public class PigBossSubManager : PigBossBase
 	{
 		this.bodySegments[0].pos.set(this.pos);
 		// Only the head gets the shake offset. The body is placed from the unshaken pos.
-		this.myHead.pos.add(this.shakeAdd);
+		this.myHead.pos.add(this.lw);
 		PigGameObj.scrapVec1.set((float)(-1 * this.bodySegLen[1]), 0f);
 		PigGameObj.scrapVec1.add(this.pos);
 		this.bodySegments[1].pos.set(PigGameObj.scrapVec1);

@@ -102,6 +102,10 @@ public class PigGameButton : GenericButton
 	protected const int STATE_SHUTDOWN_WAIT = 255;
 	protected const int STATE_SHUTDOWN = 256;
 
+	// Button numbers that PigMenu passes to controllerButtonDown for the Confirm and Backup actions.
+	public const int CONFIRM_INTERACT = (int)GameInput.buttonType.A;
+	public const int BACKUP_NAV_FUNC = (int)GameInput.buttonType.B;
+
 	protected float pulseScale;
 	public int paddingX = 10;
 	/// <summary>

@@ -1,4 +1,5 @@
 using UnityEngine;
+using static PigGameObj;
 
 public sealed class PigGameButtonFront : PigGameButton
 {
@@ -185,8 +186,8 @@ public sealed class PigGameButtonFront : PigGameButton
             hotSpot.setPos((int)drawPos.x, (int)drawPos.y);
             hotSpot.x -= 2 * (int)(buttonGraphic.getSpriteWidth() * 0.5f);
             hotSpot.y -= 2 * (int)(buttonGraphic.getSpriteHeight() * 0.5f);
-            hotSpot.width = 2 * buttonGraphic.getSpriteWidth();
-            hotSpot.height = 2 * buttonGraphic.getSpriteHeight();
+            hotSpot.width = (int)(2 * buttonGraphic.getSpriteWidth());
+            hotSpot.height = (int)(2 * buttonGraphic.getSpriteHeight());
         }
     }
 

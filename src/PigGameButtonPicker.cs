@@ -64,7 +64,7 @@ public sealed class PigGameButtonPicker : GenericButton
         }
         else
         {
-            backgroundBox.SetColor(solnoro_Red, solnoro_Green, solnoro_Blue, 1f);
+            backgroundBox.SetColor(PigGameButton.solnoro_Red, PigGameButton.solnoro_Green, PigGameButton.solnoro_Blue, 1f);
             pulseScale = 0f;
             backgroundBox.setSize(fontDrawer.getWidth()
                                   + paddingX * 2f,

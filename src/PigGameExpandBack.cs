@@ -317,6 +317,22 @@ public sealed class PigGameExpandBack : GenericButton
 
 	protected float pulseScale;
 
+	// Menu states that PigMenu runs its box and buttons through; they share MenuBase's values so
+	// that MenuBase's own checks see the same state.
+	public const int STATE_OFF = MenuBase.STATE_OFF;
+
+	public const int STATE_IDLE = MenuBase.STATE_ACTIVE;
+
+	public const int STATE_INIT = MenuBase.STATE_INIT;
+
+	public const int STATE_STARTUP = MenuBase.STATE_START_UP;
+
+	public const int STATE_SHUTDOWN_PRE = MenuBase.STATE_SHUTDOWN_PRE;
+
+	public const int STATE_SHUTDOWN = MenuBase.STATE_SHUTDOWN;
+
+	public const int STATE_LOSE = 253;
+
 	public enum BOX_TYPE
 	{
 		YELLOW,

@@ -90,6 +90,7 @@ public class PigGameObj : GameObj
     public const int CLASS_PILLBUG = 56;
     public const int CLASS_PILLBUG_DARTTHROWER = 65;
     public const int TYPE_PILL_BUG_ON_FOOT = 82;
+    public const int CLASS_PIG_TRASHBALL = 115;
     public const int CLASS_SHOWER = 158;
     public const int CLASS_PILL_BUG_PC_GHOST = 161;
     public const int CLASS_PILLBUG_RIDING_PADDLE = 191;
@@ -118,6 +119,31 @@ public class PigGameObj : GameObj
     public const int COLL_TYPE_CAPSULE = 16;
     public const int COLL_TYPE_BALL = 64;
 
+    //line test layers: MIDDLE is the solid wall group of line-of-sight tests, TRAP_AIR_OFFSET a
+    //higher bit for traps in the air; UNDER_GROUND is the class type of the ground shadow tiles
+    //(editor object 25) that floor line tests skip
+    public const int MIDDLE = 1;
+    public const int TRAP_AIR_OFFSET = 1 << 14;
+    public const int UNDER_GROUND = 25;
+
+    //wall reactions of the ghost bug, by the names it tests them under (the walking bug tests the
+    //same blocks as TYPE_WALL_PASS_THROUGH, TYPE_BALL_YELLOW, TYPE_WALL_BARRIER, TYPE_WALL_GHOST)
+    public const int CLASS_NULL = 78;
+    public const int CLASS_NULL_INVERTED = 8;
+    public const int CLASS_SEE_SAW = 126;
+    public const int CLASS_WAND = 130;
+    public const int STATE_SMOKING = 2; //the burning state of that barrier (WallBrambles)
+    //only balls carry CLASS_BALL and wall line tests return no balls, so nothing is set to this
+    public const int STATE_CHEWED_UP = 1;
+    //class types the ghost's wall line test skips (-1: none)
+    public const int IGNORE_FLAGS_WALL_INVERTED = CLASS_NULL;
+    public const int CLASS_NULL_WALL_INVERTED = -1;
+    public const int COLL_FLAG_JUST_COLLIDE = 8; //walls that are passed into (EditObj.COLL_FLAG_PASS_INSIDE)
+    public const int COLL_FLAG_WATER_BALL = COLL_TYPE_WALLBLOCK;
+    //fire states, the same values as PillBugBase
+    public const int STATE_ON_FIRE = 319;
+    public const int STATE_FIRE_STUN = 320;
+
     //the jump state shared by balls and bugs
     public const int STATE_JUMP = BallObj.STATE_JUMPING;
 
@@ -130,6 +156,32 @@ public class PigGameObj : GameObj
         FLOOR_NEAR = 3,
         FLOOR_MID = 4,
         FLOOR_FAR = 5
+    }
+
+    //pill bug sound ids under the names the bugs play them by (ids MidGame registers them under)
+    public static class Sfx
+    {
+        public const int PB_FELLONFACE = MidGame.BUG_FACE_SQUISHED_SOUND1;
+        public const int PB_FELLONHEAD = MidGame.BUG_FACE_SQUISHED_SOUND2;
+        public const int PB_FLATTENED = MidGame.BUG_SQUISHED_CRY_SOUND1;
+        public const int PB_OUCH_FALL_FLAT_ON_BUTT = MidGame.BUG_TRIP1_SOUND;
+        public const int PB_TRAUMATIZED_REACT = MidGame.BUG_SOBBING1_SOUND; //random pick of two
+        public const int PB_BELL_RING = MidGame.BUG_TEETERING_SOUND1;
+        public const int PB_BELL_CLANG = MidGame.BUG_TEETERING_FALL_SOUND1;
+        public const int PB_SURPRISED = MidGame.BUG_SCREAM1_SOUND;
+        public const int PB_TUMMY_GURGLE_3 = MidGame.BUG_SICK_READY_SOUND1;
+        public const int PB_TUMMY_GURGLE_6 = MidGame.BUG_SICK_READY_SOUND2;
+        public const int PB_TUMMY_GURGLE_9 = MidGame.BUG_SICK_READY_SOUND3;
+        public const int PB_TUMMY_GURGLE_12 = MidGame.BUG_SICK_READY_SOUND4;
+        public const int PB_BARFING_PROJECTILE_STANDING = MidGame.BUG_SICK_READY_SOUND5;
+        public const int PB_GUTS_BUBBLE = MidGame.INFLATE_BUBBLE1_SOUND;
+        public const int PB_BARFING_FLYING = MidGame.BUG_BARFING1_SOUND;
+        public const int PB_BARFING_FLYING_FACE_FRONT = MidGame.BUG_BARFING2_SOUND;
+        public const int PB_DARTED_BOING = MidGame.BUG_DARTINBUTT_CRY_SOUND1; //random pick of two
+        public const int PB_HAPPY_LAUGH = MidGame.BUG_LAUGH1_SOUND;
+        public const int ROLL_ON = MidGame.BUG_JUMPING_SOUND1; //random pick of two
+        public const int SPACE_CONVERT = MidGame.GLUTTON_BALL_CONVERT_SOUND;
+        public const int PERSON_COUGH_1_F = MidGame.BUG_COUGHING_SOUND1; //random pick of two
     }
 
     public int frameDrawnLast = 0;
@@ -153,6 +205,12 @@ public class PigGameObj : GameObj
     public const int EDITOR_SCALE_X = 6;
     public const int EDITOR_SCALE_Y = 7;
     public const int EDITOR_VAR_MAX = 8;
+    public const int INFO_BOX_EXTRA_INDEX = EDITOR_VAR_MAX; //first info box slot of a subclass
+
+    public const float degToRad = 0.017453292f;
+
+    //the game's editor flag, read by the objects under this short name
+    protected static bool editorActive { get { return PigGameBase.editorActive; } }
 
     private Rectangle sourceRec; //use to define area on texture to render
     private UnityEngine.Texture texture;

@@ -254,7 +254,7 @@ public class PigMenu : MenuBase
         // default sound.
         if (jz != null)
         {
-            jz.SetActivateSound(PigGameSound.UI_BACK);
+            jz.SetActivateSound(MidGame.MENU_BACK_SOUND);
         }
     }
 
@@ -308,6 +308,12 @@ public class PigMenu : MenuBase
     }
 
     public static float buttonSpacing = 20;
+    // A menu without transitions is shown in INIT and one back from a sub menu in ACTIVE. INACTIVE
+    // is a state of its own here, apart from OFF.
+    public const int stateActive = PigGameExpandBack.STATE_INIT;
+    public const int stateInactiveFocus = PigGameExpandBack.STATE_IDLE;
+    public new const int STATE_INACTIVE = STATE_MENU_DEAD;
+    public const int STATE_TRANSITIONING_OUT = PigGameExpandBack.STATE_SHUTDOWN_PRE;
     public void ResetOff()
     {
         SetState(PigGameExpandBack.STATE_OFF);
@@ -839,11 +845,11 @@ public class PigMenu : MenuBase
                     // plays the down sound, including the first selection.
                     if(previousButton != null && currentButton.DrawPos().y < previousButton.DrawPos().y)
                     {
-                        PigGameObj.PlaySound(PigGameSound.UI_MOVE_UP);
+                        PigGameObj.PlaySound(MidGame.MENU_MOVE_SOUND);
                     }
                     else
                     {
-                        PigGameObj.PlaySound(PigGameSound.UI_MOVE_DOWN);
+                        PigGameObj.PlaySound(MidGame.MENU_MOVE_DOWN_SOUND);
                     }
                 }
 

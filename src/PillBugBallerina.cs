@@ -10,6 +10,30 @@ public sealed class PillBugBallerina : PillBugBase
 	
 	public const int STATE_SPINNING = 13;
 	public const int STATE_DIZZY = 14;
+	// the spin that knocks the smoking bug's cigar out
+	public const int STATE_JUMP_WAIT = STATE_SPINNING;
+	// barfing after a barf ball hit is the base's traumatized state
+	const int STATE_BARFING = STATE_TRAUMATIZED;
+	// a fire ball sets the bug burning
+	const int specialAttributeBarf = ATTR_FIRE;
+
+	// sound ids MidGame registers these sounds under
+	const int soundCuePillbugBallerina = MidGame.BALLERINA_SOUND;
+	const int soundCuePillbugBallerinaTurntable = MidGame.BALLERINA_SOUND;
+	const int soundCueDizzy = MidGame.BULL_DIZZY_SOUND;
+	const int soundCueDizzyTire = MidGame.HIT_BRAKES_SOUND1;
+	const int soundCueBarf = MidGame.BUG_BARFING1_SOUND;
+	const int soundCueBubbles = MidGame.SCRUB_BRUSH_SOUND1;
+
+	// the dust puffs are big chunk effects on the additive layer (fxType 0)
+	static class FxManager
+	{
+		public const int fxTypeGeneric3 = 0;
+	}
+	static class FxGeneric3Constants
+	{
+		public const int ANIMS_ANIM_GENERIC3 = FxChunksGeneralBig.ANIMS_DUST_CLOUDS;
+	}
 	
 	private static SpriteSheet spriteSheet = null;
 	private static SpriteAnimShared[] spriteAnimShared = null;

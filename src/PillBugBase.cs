@@ -64,6 +64,11 @@ public class PillBugBase : BallObj
     public const int STATE_MOVIE = 249;
     public const int STATE_MOVIE_CHEERING = 250;
     public const int STATE_DELETED = 251;
+    //walking directions are the idle facings (the debug readout names them so)
+    public const int STATE_UP = STATE_IDLE_UP;
+    public const int STATE_DOWN = STATE_IDLE_DOWN;
+    public const int STATE_LEFT = STATE_IDLE_LEFT;
+    public const int STATE_RIGHT = STATE_IDLE_RIGHT;
 
     /// <summary>
     /// Fire states sit outside the 201-251 block; BurnMe and LaughMe test them by name, so keep
@@ -301,6 +306,10 @@ public class PillBugBase : BallObj
     protected Vec2 lastGroundPos = new Vec2(0);
     protected Vec2 lt = new Vec2(0); //position the bug is heading for
     protected Vec2 lw = new Vec2(0); //shake offset added while drawing
+    protected DelayTimer lv = new DelayTimer(30); //picks a new shake offset when ready
+    protected DelayTimer lq = new DelayTimer(200); //squish and barf bits while cleaning
+    protected DelayTimer lo = new DelayTimer(100); //flames while burning, smoke after
+    protected DelayTimer ls = new DelayTimer(400); //stars while stunned
     protected float lu = 0.002f; //deceleration of the walking speed
     protected float zHeight { get { return jumpPosZ; } set { jumpPosZ = value; } }
     protected Vec2 eyePos { get { return pos; } }
@@ -1302,7 +1311,7 @@ public class PillBugBase : BallObj
     //-----------------------------------------------------------------
     public override bool isJumping()
     {
-        return (currentState == PigGameBase.STATE_JUMP || currentState == PillBugBase.STATE_KNOCKED_UP);
+        return (currentState == PigGameObj.STATE_JUMP || currentState == PillBugBase.STATE_KNOCKED_UP);
     }
     //-----------------------------------------------------------------
     public override bool IsBarfedOn()
@@ -1725,4 +1734,10 @@ public static class CollisionInfo
     public const int GROUP_3 = 1 << 2;
     public const int GROUP_13 = 1 << 12;
     public const int GROUP_14 = 1 << 13;
+}
+
+//bug sounds by bank name
+public static class bank_0
+{
+    public const int cough_robot_6 = MidGame.BUG_BARFING_BLOB_SOUND1; //first of six barfing coughs
 }

@@ -18,6 +18,35 @@ public class PillBugCigar : PillBugBase
 		WALL_HIT_WAIT = STATE_WALL_HIT_WAIT, SETUP_WAIT = STATE_SETUP_WAIT, STUNNED = STATE_STUNNED,
 		ATTACK_WAIT = STATE_ATTACK_WAIT
 	}
+	// the names this bug uses for numbers that the other classes hold
+	protected static class ClassType
+	{
+		public const int PILLBUG_CIGAR = 110; //editor object number
+	}
+	protected static class Globals
+	{
+		public const int DAMAGE_BURN = DamageInfo.DAMAGE_TYPE_FIRE;
+		public const int DAMAGE_ELECTRIC = DamageInfo.DAMAGE_TYPE_ELECTRIC;
+		public const int DAMAGE_COALUP = DamageInfo.DAMAGE_TYPE_EXPLOSION;
+		public const int DAMAGE_CHARGE = DamageInfo.DAMAGE_TYPE_PLAYER_BOOST;
+	}
+	protected enum GameObjectType
+	{
+		PILL_BUG_LAUNCH = 20, //the attribute the other bugs carry too
+		FIRE_HEX = ATTR_FIRE,
+		WATER_HEX = ATTR_CHILI
+	}
+	protected enum PartType { INVALID = -1 }
+	protected enum PILLBUGONFOOT_STATE
+	{
+		SPOOKED = PillBugOnFoot.STATE_STARTLED,
+		BURN_WAKE = STATE_ON_FIRE
+	}
+	protected enum PILLBUGONFOOT_SPIT_TYPE { SMALL = 0 } //no barf blobs
+	// the blocks PillBugDriller tests the same way: 78 is passed, 8 is ignored once inside
+	protected enum ObjClass { DIAGONALOBJ = 78, WALLOBJ = 8 }
+	protected enum PILLBUG_STATE { DELETED = STATE_DELETED }
+	protected enum ParticleAnim { PARTICLESMOKE_ANIM = FxChunksGeneral.ANIMS_SMOKE_TRAIL }
 	public const int objMax = 50;
 	private static PillBugCigar[] objList;
 	private static PillBugCigar[] objListGame;
@@ -636,7 +665,7 @@ public class PillBugCigar : PillBugBase
 
 	public virtual void SpawnCigar()
 	{
-		WallSpaceBigBlock.SpawnOtherBalls(pos,0f,null,true, -1, this, 1, (int)PillBugBallerina.STATE_EXHALE);
+		WallSpaceBigBlock.SpawnOtherBalls(pos,0f,null,true, -1, this, 1, BallSpawner.ANIMS_CIGAR);
 	}
 	public virtual void ThrowCigar(Vec2 scarerPos)
 	{
@@ -649,7 +678,7 @@ public class PillBugCigar : PillBugBase
 		// direction. A scarer at the exact same position gives a zero direction.
 		PigGameObj.scrapDrawVec1.multiply(cellWidth*2f);
 		PigGameObj.scrapDrawVec1.add(pos);
-		WallSpaceBigBlock.SpawnOtherBalls(PigGameObj.scrapDrawVec1,0f,PigGameObj.scrapDrawVec2,true, -1, this, 1, (int)PillBugBallerina.STATE_EXHALE);
+		WallSpaceBigBlock.SpawnOtherBalls(PigGameObj.scrapDrawVec1,0f,PigGameObj.scrapDrawVec2,true, -1, this, 1, BallSpawner.ANIMS_CIGAR);
 	}
 
 	public override void Update(FrameTime frameTime)

@@ -32,6 +32,9 @@ public sealed class PillBugDiner : PillBugBase
 
     public const int STATE_SITTING = 101;
     public const int STATE_EATING = 102;
+    // set by a bug that walks up to a free chair, just before it sits down there
+    public const int STATE_WALK_INTO_FRAME = 103;
+    const int IGNORE_FLAG_NONE = 0;
 
     public const int objMax = 100;
     static PillBugDiner[] objList;

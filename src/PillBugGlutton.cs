@@ -13,6 +13,8 @@ public sealed class PillBugGlutton : PillBugBase
     private static PillBugGlutton[] objListGame;
     private static PillBugGlutton[] objListEditor;
 
+    protected static int ANIM_REG = 0;
+    protected static int ANIM_SPIT = 1;
     protected static int ANIMS_EAT = 2;
     protected static int ANIMS_LEGS = 3;
     protected static int ANIMS_ARMS_LEFT = 4;
@@ -40,6 +42,29 @@ public sealed class PillBugGlutton : PillBugBase
     private DelayTimer tearsFxTimer = new DelayTimer(150);
 
     private int ballsEaten;
+
+    // this bug's names for the base states
+    const int STATE_NORMAL = STATE_IDLE;
+    const int STATE_EAT_FULL = STATE_EAT;
+    const int STATE_SHAKE_PREP = STATE_SPIT_PREP;
+    const int STATE_ADVANCE_PREP = STATE_SPIT_CONVERT;
+
+    // sound ids MidGame registers the glutton sounds under
+    static class SoundInfo
+    {
+        public const int PEBBUG_GLUTTON_EAT_FINISH = MidGame.GLUTTON_EAT_SOUND;
+        public const int PEBBUG_GLUTTON_SPIT_PREP = MidGame.GLUTTON_BARF_PREP_SOUND;
+        public const int PEBBUG_GLUTTON_SPIT = MidGame.GLUTTON_SPIT_SOUND;
+        public const int PEBBUG_GLUTTON_GLOMB = MidGame.GLUTTON_BALL_CONVERT_SOUND;
+        public const int PEBBUG_GLUTTON_FORM = MidGame.GLUTTON_BALL_CONVERT_BACK_SOUND;
+        public const int PEBBUG_GLUTTON_HURT = MidGame.GLUTTON_HURT_SOUND;
+    }
+
+    // footprints go to the floor decal layer (fxType 3)
+    static class DecalInfo
+    {
+        public const int TYPE_FOOTSTEPS = 3;
+    }
 
     public PillBugGlutton()
     {

@@ -42,11 +42,60 @@ public sealed class PillBugOnFoot : PillBugBase
 	const int STATE_NO_TOSS = 212;
 	const int STATE_SETUP_WAIT = 229;
 	const int STATE_BUSY = 234;
+	// Names this class uses for the base states; the debug readout and the base lists
+	// (IsBarfedOn, isJumping, the laugh refusal) pair them.
+	const int STATE_STARTUP = STATE_START_UP;
+	const int STATE_FALL = STATE_STUNNED;
+	const int STATE_KICKED = STATE_FLYING_FACE_FORWARD;
+	const int STATE_KICKED_HIT_WALL = STATE_FLYING_FACE_HIT;
+	const int STATE_JUMP_DARTED = STATE_DARTED;
+	const int STATE_JUMP_SUCK_IN = STATE_KNOCKED_UP;
+	const int STATE_BARF_ON_FLOOR = STATE_BARFING_BIG;
+	const int STATE_BARFING_IN_FLIGHT = STATE_CLEANING;
+	const int STATE_BARF_INSIDE = STATE_ROCKET_BARF;
+	const int STATE_SITTING = STATE_SIT_CHEERING;
+	const int STATE_JUMP_ON_WALL = STATE_LEDGE_TEETER;
+	const int STATE_JUST_LANDED = STATE_LEDGE_FALL;
+	const int STATE_LAUGHING = STATE_LAUGH;
+	const int STATE_IS_DELETED = STATE_DELETED;
 	
 	const int TYPE_PILL_BUG_CLINGER = 94;
 	const int TYPE_WALL_PASS_THROUGH = 78;
 	const int TYPE_DART_BALL = 813;
 	const int CLASS_FLAG_PILLBUG = 256;
+	// editor object numbers (EditObj) of the blocks the bug reacts to
+	const int TYPE_WALL_1 = 1;
+	const int TYPE_RUBBER = 4;
+	const int TYPE_WALL_SUSHI = PigGameObj.CLASS_SUSHI_GRASS;
+	const int TYPE_WALL_BIG_PARTS = 89;
+	const int TYPE_WALL_BARRIER = 126;
+	const int TYPE_WALL_GHOST = 130;
+	const int TYPE_WALL_BLEACHER = 157;
+	const int TYPE_WALL_SHOWER = PigGameObj.CLASS_SHOWER;
+	const int TYPE_WALL_SUSHI_CORNER = 170;
+	const int TYPE_WALL_POP_UP = 190;
+	const int TYPE_BALL_YELLOW = 8; // the ball stop block (PillBugDriller tests the same)
+	// No ice wall is among the editor's objects, so this number matches no block.
+	const int TYPE_WALL_ICE = -1;
+	static class WallIce
+	{
+		public const int STATE_MELTING = 1;
+	}
+	// effect anims by the names this class launches them under
+	static class FxAnimates
+	{
+		public const int EXLAMATION_POINT = FxChunksGeneral.ANIMS_SURPRISE_MARK;
+		public const int TEAR1 = FxChunksGeneral.ANIMS_TEARS_RIGHT;
+		public const int TEAR2 = FxChunksGeneral.ANIMS_TEARS_LEFT;
+		public const int BALL = FxChunksGeneral.ANIMS_SMALL_YELLOW_BALL;
+		public const int FLAME = FxChunksGeneral.ANIMS_SMALL_FIRE;
+		public const int PUFF = FxChunksGeneralBig.ANIMS_DUST_CLOUDS;
+	}
+	// barf splats go to the floor decal layer (fxType 3)
+	static class FxBall
+	{
+		public const int theType = 3;
+	}
 
 	const int ANIMS_IDLE = 0;
 	const int ANIMS_UP = 1;
@@ -3899,9 +3948,9 @@ public sealed class PillBugOnFoot : PillBugBase
 					hitBlock.SetState( WallIce.STATE_MELTING );
 				}
 
-				if (hitBlock.classType == TYPE_WALL_BARRIER && hitBlock.currentState != WallBarrierTemporary.STATE_BURNING )
+				if (hitBlock.classType == TYPE_WALL_BARRIER && hitBlock.currentState != WallBrambles.STATE_BURNING )
 				{
-					hitBlock.SetState( WallBarrierTemporary.STATE_BURNING );
+					hitBlock.SetState( WallBrambles.STATE_BURNING );
 				}
 			}
 

@@ -68,6 +68,12 @@ public sealed class PillBugPCGhost : PillBugBase
 	public const int STATE_GO_HOME = 245;
 	public const int STATE_EATEN = 246;
 	public const int STATE_START_HOME = 247;
+	public const int STATE_OUTSIDE_WAIT = 244;
+	public const int STATE_START_WAIT = 252;
+	// the state a deleted ghost is left in
+	const int STATE_LAUNCH = STATE_DELETED;
+	// ghosts belong to no level world of their own
+	const int WORLD_ARCADE = WORLD_TYPE_GENERAL;
 
 	private const int RED_GHOST = 0;
 	private const int PINK_GHOST = 1;

@@ -80,46 +80,46 @@ public partial class Player : AnimSpriteObj
         //power ups
         switch (powerupActiveType)
         {
-            case PigPowerup.TYPE_SHIELD:
+            case PowerupBase.POWERUP_SHIELD:
                 pigShield.Update(frameTime);
                 if (pigShield.ShieldIsDead())
                 {
-                    powerupActiveType = PigPowerup.TYPE_NONE;
+                    powerupActiveType = PowerupBase.POWERUP_NONE;
                 }
                 break;
-            case PigPowerup.TYPE_BANANA:
+            case PowerupBase.POWERUP_BANANAS:
                 pigBanana.Update(frameTime);
                 if (pigBanana.BananaIsDead())
                 {
-                    powerupActiveType = PigPowerup.TYPE_NONE;
+                    powerupActiveType = PowerupBase.POWERUP_NONE;
                 }
                 break;
-            case PigPowerup.TYPE_MAGNET:
+            case PowerupBase.POWERUP_MAGNET:
                 pigMagnet.Update(frameTime);
                 if (pigMagnet.MagnetIsDead())
                 {
-                    powerupActiveType = PigPowerup.TYPE_NONE;
+                    powerupActiveType = PowerupBase.POWERUP_NONE;
                 }
                 break;
-            case PigPowerup.TYPE_ANTENNA:
+            case PowerupBase.POWERUP_ANTENNA:
                 pigAntenna.Update(frameTime);
                 if (pigAntenna.AntennaIsDead())
                 {
-                    powerupActiveType = PigPowerup.TYPE_NONE;
+                    powerupActiveType = PowerupBase.POWERUP_NONE;
                 }
                 break;
-            case PigPowerup.TYPE_WAND:
+            case PowerupBase.POWERUP_WAND:
                 pigWand.Update(frameTime);
                 if (pigWand.WandIsDead())
                 {
-                    powerupActiveType = PigPowerup.TYPE_NONE;
+                    powerupActiveType = PowerupBase.POWERUP_NONE;
                 }
                 break;
-            case PigPowerup.TYPE_PEPPERMINT:
+            case PowerupBase.POWERUP_PEPPERMINT:
                 pigPeppermint.Update(frameTime);
                 if (pigPeppermint.PeppermintIsDead())
                 {
-                    powerupActiveType = PigPowerup.TYPE_NONE;
+                    powerupActiveType = PowerupBase.POWERUP_NONE;
                 }
                 break;
 
@@ -206,7 +206,7 @@ public partial class Player : AnimSpriteObj
             // Start and end are the same point, so the line test only checks what lies directly
             // under the player.
             lineEndPos.set(lineStartPos);
-            hitBelowObj = MidGame.CurrentLevel().LineHitWallObjs4(lineStartPos, lineEndPos, PigTileType.WALL | PigTileType.VOIDTILE, PigTileType.FLAG_JUMPOVER, -1, -1);
+            hitBelowObj = MidGame.CurrentLevel().LineHitWallObjs4(lineStartPos, lineEndPos, PigGameObj.COLL_TYPE_WALLBLOCK, -1, -1, -1);
         }
         else
         {
@@ -437,7 +437,7 @@ public partial class Player : AnimSpriteObj
                 scrapDrawVec1.y -= fontHeight;
                 fontDrawer.drawString(scrapDrawVec1.x, scrapDrawVec1.y);
             }
-            else if (targetObjType == PigPeg.PEG_GOAL_TARGET)
+            else if (targetObjType == 4)
             {
                 fontDrawer.Append("pig ");
 
@@ -820,22 +820,22 @@ public partial class Player : AnimSpriteObj
 
             switch (powerupActiveType)
             {
-                case PigPowerup.TYPE_SHIELD:
+                case PowerupBase.POWERUP_SHIELD:
                     pigShield.Draw();
                     break;
-                case PigPowerup.TYPE_BANANA:
+                case PowerupBase.POWERUP_BANANAS:
                     pigBanana.Draw();
                     break;
-                case PigPowerup.TYPE_PEPPERMINT:
+                case PowerupBase.POWERUP_PEPPERMINT:
                     pigPeppermint.Draw();
                     break;
-                case PigPowerup.TYPE_WAND:
+                case PowerupBase.POWERUP_WAND:
                     pigWand.Draw();
                     break;
-                case PigPowerup.TYPE_MAGNET:
+                case PowerupBase.POWERUP_MAGNET:
                     pigMagnet.Draw();
                     break;
-                case PigPowerup.TYPE_ANTENNA:
+                case PowerupBase.POWERUP_ANTENNA:
                     pigAntenna.Draw();
                     break;
 
@@ -1073,7 +1073,7 @@ public partial class Player : AnimSpriteObj
         }
         else
         {
-            if (MidGame.GetCurrentGameMode().goalType == PigPeg.PEG_GOAL_POWER_UP)
+            if (MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_ALL_BALLS_HEALTH)
             {
                 MakePointsEffect(pos);
             }
@@ -1088,8 +1088,8 @@ public partial class Player : AnimSpriteObj
         // carried over.
         FxInfoPack.staticPack.Clear();
 
-        FxInfoPack.staticPack.newIdleAnimIndex = PigFlashAnimGroup.FLASH_BARF_CHARGE;
-        FxInfoPack.staticPack.fxType = PigFlash.FLASH_FX_GROW_CIRCLE;
+        FxInfoPack.staticPack.newIdleAnimIndex = FlashObj.ANIMS_FLASH_WHITE_BIG;
+        FxInfoPack.staticPack.fxType = FxInfoPack.FX_TYPE_GAMEPLAY;
         FxInfoPack.staticPack.attachMatchAngle = false;
 
         FxInfoPack.staticPack.newRed = 0.2f;
@@ -1113,8 +1113,8 @@ public partial class Player : AnimSpriteObj
 
             FxInfoPack.staticPack.Clear();
 
-            FxInfoPack.staticPack.newIdleAnimIndex = PigFlashAnimGroup.FLASH_BARF_CHARGE;
-            FxInfoPack.staticPack.fxType = PigFlash.FLASH_FX_GROW_CIRCLE;
+            FxInfoPack.staticPack.newIdleAnimIndex = FlashObj.ANIMS_FLASH_WHITE_BIG;
+            FxInfoPack.staticPack.fxType = FxInfoPack.FX_TYPE_GAMEPLAY;
             FxInfoPack.staticPack.attachMatchAngle = false;
             // The owner is set here, unlike in DoBarfPreFlash, which leaves the flash without an
             // owner.
@@ -1138,8 +1138,8 @@ public partial class Player : AnimSpriteObj
     {
         FxInfoPack.staticPack.Clear();
 
-        FxInfoPack.staticPack.newIdleAnimIndex = PigFlashAnimGroup.FLASH_BARF_CHARGE;
-        FxInfoPack.staticPack.fxType = PigFlash.FLASH_FX_GROW_CIRCLE;
+        FxInfoPack.staticPack.newIdleAnimIndex = FlashObj.ANIMS_FLASH_WHITE_BIG;
+        FxInfoPack.staticPack.fxType = FxInfoPack.FX_TYPE_GAMEPLAY;
         FxInfoPack.staticPack.attachMatchAngle = false;
         FxInfoPack.staticPack.newOwner = this;
 
@@ -1159,8 +1159,8 @@ public partial class Player : AnimSpriteObj
     {
         FxInfoPack.staticPack.Clear();
 
-        FxInfoPack.staticPack.newIdleAnimIndex = PigFlashAnimGroup.FLASH_BARF_CHARGE;
-        FxInfoPack.staticPack.fxType = PigFlash.FLASH_FX_GROW_CIRCLE;
+        FxInfoPack.staticPack.newIdleAnimIndex = FlashObj.ANIMS_FLASH_WHITE_BIG;
+        FxInfoPack.staticPack.fxType = FxInfoPack.FX_TYPE_GAMEPLAY;
         FxInfoPack.staticPack.attachMatchAngle = false;
         FxInfoPack.staticPack.newOwner = this;
 

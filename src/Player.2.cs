@@ -557,7 +557,7 @@ public partial class Player : AnimSpriteObj
 
                     // With keypad direct-move controls, a boost snaps aim to the held stick
                     // direction, so the boost goes where the stick points.
-                    if (MidGame.controlTypePlayer[padInputValue] == (int)ENUMS.CONTROLTYPE.CONTROLTYPE_KEYPAD && MidGame.staticMidGame.directMoveControls == true && leftStickDir.isZero() == false)
+                    if (MidGame.controlTypePlayer[padInputValue] == ControlType.Keyboard && MidGame.staticMidGame.directMoveControls == true && leftStickDir.isZero() == false)
                     {
                         aimDir.set(leftStickDir);
                         aimAngleDesired = MathHelp.VectorToAng(leftStickDir) * MathHelp.RadToDeg;
@@ -724,7 +724,7 @@ public partial class Player : AnimSpriteObj
         // A lowered max stage from the previous level is restored here.
         boostStageMaxActual = boostStageMax;
 
-        playerDamageType = (int)PLAYERDAMAGESTATS.PIGTYPE_PINK;
+        playerDamageType = DamageInfo.DAMAGE_TYPE_PLAYER_BOOST;
 
         holeCount = 0;
 
@@ -866,7 +866,7 @@ public partial class Player : AnimSpriteObj
         safeSpotValid = true;
 
 
-        this.confettiStateFX = (int)ParticleEffectsType.PARTEFFECTS_CONFETTI_PIECES_STEADY;
+        this.confettiStateFX = 42; // the steady confetti it starts with
 
         //used for camera look ahead
         for(int counter = 0; counter < lastPosList.Length; counter++)

@@ -874,7 +874,7 @@ public partial class Player : AnimSpriteObj
                 && currentStateTime < boostTimeTravel
                 && cpuControlled)
             {
-                MathHelp.AngToVector(boostInitialAngle * MathHelp.RAD_TO_DEG, scrapVec1);
+                MathHelp.AngToVector(boostInitialAngle * MathHelp.DegToRad, scrapVec1);
                 axisLeftStickX2 = scrapVec1.x;
                 axisLeftStickY2 = scrapVec1.y;
             }
@@ -1266,7 +1266,7 @@ public partial class Player : AnimSpriteObj
         {
             FxInfoPack.staticPack.Clear();
             FxInfoPack.staticPack.startPos.set(pigTail.pos);
-            FxInfoPack.staticPack.newIdleAnimIndex = (int)FX_ROOT_OBJ.FLASH_YELLOW_CIRCLE;
+            FxInfoPack.staticPack.newIdleAnimIndex = FlashObj.ANIMS_FLASH_ORANGE;
             FxInfoPack.staticPack.newLoopingAnim = false;
             FxInfoPack.staticPack.startScale = 3.0f;
             FxInfoPack.staticPack.endScale = 3.0f;

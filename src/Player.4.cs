@@ -469,7 +469,7 @@ public partial class Player : AnimSpriteObj
 				DamageInfo.staticDamage.attackDir.set(mainVel);
 				DamageInfo.staticDamage.attackPos.set(pos);
 				DamageInfo.staticDamage.damageAmount = 1;
-				DamageInfo.staticDamage.damageType = playerDamageType | (int)DamageInfo.DamageType.CAN_JUMP_ON;
+				DamageInfo.staticDamage.damageType = playerDamageType | DamageInfo.DAMAGE_TYPE_ABOVE;
 				thisBlock.DamageHit(DamageInfo.staticDamage);
 				if (thisBlock.damagesPlayerWhenJumpedOn)
 				{
@@ -575,7 +575,7 @@ public partial class Player : AnimSpriteObj
 					DamageInfo.staticDamage.attackDir.set(mainVel);
 					DamageInfo.staticDamage.attackPos.set(pos);
 					DamageInfo.staticDamage.damageAmount = 1;
-					DamageInfo.staticDamage.damageType = playerDamageType | (int)DamageInfo.DamageType.CAN_JUMP_ON;
+					DamageInfo.staticDamage.damageType = playerDamageType | DamageInfo.DAMAGE_TYPE_ABOVE;
 					thisBlock.DamageHit(DamageInfo.staticDamage);
 
 					// Same block collision code as above
@@ -679,7 +679,7 @@ public partial class Player : AnimSpriteObj
 				DamageInfo.staticDamage.attackDir.set(mainVel);
 				DamageInfo.staticDamage.attackPos.set(pos);
 				DamageInfo.staticDamage.damageAmount = 1;
-				DamageInfo.staticDamage.damageType = playerDamageType | (int)DamageInfo.DamageType.CAN_JUMP_ON;
+				DamageInfo.staticDamage.damageType = playerDamageType | DamageInfo.DAMAGE_TYPE_ABOVE;
 				thisBlock.DamageHit(DamageInfo.staticDamage);
 
 				// Same block collision code as above

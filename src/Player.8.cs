@@ -568,7 +568,7 @@ public partial class Player : AnimSpriteObj
 				}
 				else if (ballCount > 0)
 				{
-					pigSymbol.TriggerGrow(bounce: false);
+					pigSymbol.TriggerGrow(grow: false);
 					TennisBall.LaunchObj(PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, spitAngle, PigGameObj.scrapVec2.x, PigGameObj.scrapVec2.y, true, confettiBarf ? 0 : 1, this);
 					if (barfsSpikeballs)
 					{

@@ -1683,7 +1683,7 @@ public partial class Player : AnimSpriteObj
             if (currentState == STATE_BOOST)
             {
                 FxInfoPack.staticPack.Clear();
-                FxInfoPack.staticPack.fxType = FxGeneral.FX_GENERAL_FREESPRITE;
+                FxInfoPack.staticPack.fxType = FxInfoPack.FX_TYPE_GAMEPLAY;
                 FxInfoPack.staticPack.spawnRangeX = 6f;
                 FxInfoPack.staticPack.spawnRangeY = 6f;
                 FxInfoPack.staticPack.startPos.set(pos);
@@ -1724,7 +1724,7 @@ public partial class Player : AnimSpriteObj
             else if (currentState == STATE_NORMAL)
             {
                 FxInfoPack.staticPack.Clear();
-                FxInfoPack.staticPack.fxType = FxGeneral.FX_GENERAL_FREESPRITE;
+                FxInfoPack.staticPack.fxType = FxInfoPack.FX_TYPE_GAMEPLAY;
                 FxInfoPack.staticPack.spawnRangeX = 6f;
                 FxInfoPack.staticPack.spawnRangeY = 6f;
                 FxInfoPack.staticPack.startPos.set(pos);

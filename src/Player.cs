@@ -158,7 +158,77 @@ public partial class Player : AnimSpriteObj
     public const int STATE_CLAM_FINISH = 22;
     public const int STATE_JUMPING_ZAP = 23;
     public const int STATE_INIT = 24;
+    // the kicked (flying face first) state of a pill bug, which the bugs test under this name
+    public const int Cling = PillBugBase.STATE_FLYING_FACE_FORWARD;
+    // Player.9.cs's names for the same states and substates
+    public const int STATE_NORMAL = STATE_IDLE;
+    public const int STATE_NONE = (int)PLAYERSUBSTATE.SUB_STATE_NORMAL;
+    public const int STATE_BARF_STUCK = STATE_STUCK_BARFING;
+    public const int STATE_BARF_STUCK_BREAK = STATE_STUCK;
+    public const int STATE_TELEPORT_OUTOF_LEVEL = STATE_TELEPORTING;
+    public const int STATE_TELEPORT_INTO_LEVEL = STATE_TELEPORTER_EXIT;
+    public const int STATE_OILY_SLIDE = STATE_OIL;
+    public const int STATE_JUST_BARFED = STATE_BARFING;
+    public const int STATE_FLOATING_PEARL = STATE_UPDATE_HUD_PEARLS;
+    public const int STATE_FLOATING_YELLOW_BALL = STATE_UPDATE_HUD_YELLOW_BALLS;
+    public const int STATE_FLOATING_FRUIT = STATE_UPDATE_HUD_POWERUPS;
+    public const int STATE_RAINBOW = STATE_JUMPING;
+    // set by nothing in the code
+    public const int STATE_RAINBOW_LANDING = 30;
+    public const int STATE_DEIFYING = 31;
+    // indices of an attribute's MIN..MAX pair (getDifficultyValue)
+    public enum DIFFEREMTIAL_VALUE
+    {
+        MIN = 0,
+        MAX = 1
+    }
+    public enum GAME_MODE_TYPE
+    {
+        ALLBALLS_HEALTH = LevelObj.GOAL_ALL_BALLS_HEALTH,
+        DEFEAT_BOSS = LevelObj.GOAL_DEFEAT_BOSS,
+        TIMED_ALLBALLS = LevelObj.GOAL_YELLOW_BALL_TIMED,
+        RESCUE = LevelObj.GOAL_RACE
+    }
+    // class numbers; no class of the code is a prize case or carries a class number as map clam,
+    // so those match nothing
+    public enum GAME_OBJ_TYPES
+    {
+        SPIKEY_BALL = 804,
+        GEM_ROCKET = CLASS_DART_BALL,
+        FLOW_FIX_SPIKEY = BRAMBLEBALL,
+        PRIZE_CASE = -1,
+        MAP_CLAM = -1
+    }
+    // no collision flag marks spikes in this code, so SPIKEY matches no object
+    public enum COLL_LAYER
+    {
+        SPIKEY = 0
+    }
+    // Player.3.cs names the same states; the ones nothing else sets get their own values
+    public enum PLAYER_STATE
+    {
+        FLOATING = STATE_IDLE,
+        BOOSTING = STATE_BOOST,
+        HURT = STATE_TAIL_HURT,
+        NON_CONTROL = STATE_MENU_WAIT,
+        NOATTACK = 25,
+        HOTSPOT = 26,
+        ENTERING_CRAB_COMBO = 27,
+        CRAB_COMBO = 28,
+        EXITING_CRAB_COMBO = 29
+    }
+    public enum SUB_STATE
+    {
+        NORMAL = (int)PLAYERSUBSTATE.SUB_STATE_NORMAL,
+        NEEDS_CORRAL = 25,
+        CORRALLED = 26
+    }
     public int PLAYER_GHOST_SOLID_COLL = 1;
+    // collision flags of objects every part of the game collides with (solid, hit by pigs and balls)
+    public const int COLL_ALL = EditObj.COLL_FLAG_SOLID | EditObj.COLL_FLAG_PIG_HITS | EditObj.COLL_FLAG_BALL_HITS;
+    public bool IsGhosting() { return subState == SUB_STATE_GHOSTING; }
+    public bool IsStuck() { return stuckBetweenWalls > 0; }
+    public float GetCurrSpeed() { return currSpeed; }
     public bool isFirey;
     public int fireSize;
     public PigHead pigHead;
@@ -524,6 +594,8 @@ public partial class Player : AnimSpriteObj
     private bool playTailHurtGrowlSound;
     private float boostInitialAngle;
     public int boostStage;
+    // boost stages by name: from stage 1 a boost rams bugs (as PillBugCoffee and PieThrower test)
+    public enum BOOST_STAGES { NONE = 0, ATTACK_RAM = 1 }
     private int extraCrateHit;
     private float boostSpeedFull = boostSpeedFullStart;
     private int boostStageMax = 2;

@@ -9,6 +9,12 @@ public class RoosterBossBase : PillBugBase
 {
 	protected static float hitSize = 128;
 	public static float defaultScale = 3;
+
+	protected const int CollFlagEggs = EditObj.COLL_FLAG_BOSS_HITS;
+	protected const int ClassBallHunter = EditObj.CLASS_FLAG_BOSS;
+	protected const int HpMax = 20; //the boss parts' specialAttribute
+	protected const int DieAnim = PillBugBase.STATE_DYING;
+	protected const int WorldActive = PigGameObj.WORLD_TYPE_FARM;
 	/// <summary>
 	/// Scratch state shared by every segment. A Prep call fills these and the next Draw or Shadow
 	/// call reads them, so nothing may run a Prep for another part in between.

@@ -49,10 +49,15 @@ public sealed class RoosterBossBody : RoosterBossBase
 	private DelayTimer moveSoundTimer = new DelayTimer(1500);
 	public float playSpeed = 0.4f;
 
+	private const int STATE_EAT_AIR = 450;
+	private const int STATE_STOPPED = 451;
+	private const int STATE_DIG_OUT = 452;
+	private const int STATE_DIG_IN = 453;
+
 	public RoosterBossBody()
 	{
 
-		classType = ClassRoosterBossBody;
+		classType = EditObj.ROOSTER_BOSS_BODY_CLASS;
 		anims = new SpriteAnim[ANIMS_MAX];
 		// This reassigns the static shared array on every construction. Each new instance replaces
 		// the array seen by all bodies.
@@ -301,7 +306,7 @@ public sealed class RoosterBossBody : RoosterBossBase
 		FxInfoPack.staticPack.startPos.set(startPos);
 		FxInfoPack.staticPack.spawnRangeX = 50;
 		FxInfoPack.staticPack.spawnRangeY = 50;
-		FxInfoPack.staticPack.newIdleAnimIndex = Glint.ANIM_IDLE;
+		FxInfoPack.staticPack.newIdleAnimIndex = FlashObj.ANIMS_SPARKLES;
 		FxInfoPack.staticPack.newLoopingAnim = false;
 		FxInfoPack.staticPack.newRed = 1;
 		FxInfoPack.staticPack.newGreen = 1;

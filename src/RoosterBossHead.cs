@@ -88,7 +88,7 @@ public sealed class RoosterBossHead : RoosterBossBase {
             case FACE_STATE_PRE_DYING:
                 // The previous talk sound is stopped first so only one voice clip plays at a time.
                 StopSound(talkingSoundId);
-                talkingSoundId = PigGameObj.PlaySound(580);
+                talkingSoundId = PigGameObj.PlaySound(580, 1f);
                 eyeBallParts[0] = partEyeLeft[currentStage];
                 eyeBallParts[1] = partEyeRight[currentStage];
                 break;
@@ -151,7 +151,7 @@ public sealed class RoosterBossHead : RoosterBossBase {
 
     public void TryTalking() {
         StopSound(talkingSoundId);
-        talkingSoundId = PigGameObj.PlaySoundRand(573, 5);
+        talkingSoundId = PigGameObj.PlaySoundRand(573, 5, 1f);
     }
 
     public void DoFaceSuperShot() {

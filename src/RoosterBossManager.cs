@@ -6,7 +6,7 @@ public sealed class RoosterBossManager : PillBugBase
 {
 	public RoosterBossManager()
 	{
-		classType = (int)CLASSTYPE.ROOSTERBOSSMANAGER;
+		classType = EditObj.ROOSTER_BOSS_MANAGER_CLASS;
 		anims = new SpriteAnim[ANIMS_MAX];
 		spriteAnimShared = new SpriteAnimShared[ANIMS_MAX];
 		cellWidth = 32;
@@ -15,9 +15,9 @@ public sealed class RoosterBossManager : PillBugBase
 		hitWidthHalf = 80;
 		hitHeightHalf = hitWidthHalf;
 		
-		worldType = WorldType.BOSS;
+		worldType = PigGameObj.WORLD_TYPE_FARM;
 		
-		collFlags |= COLL_ENEMY;
+		collFlags |= EditObj.COLL_FLAG_BOSS_HITS;
 		
 		mIsBoss = true;
 

@@ -251,7 +251,7 @@ public sealed class RoosterBossTail : RoosterBossBase
 
     public void Launch(Vec2 newPos)
     {
-        specialAttribute = attrMeaning.a20_Boss;
+        specialAttribute = 20;
         Spawn();
 
         partType = -1;

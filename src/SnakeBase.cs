@@ -22,6 +22,37 @@ protected const int STATE_MOVING = 1;
 protected const int STATE_DELAY = 2;
 protected const int STATE_STUCK = 3;
 protected const int STATE_INIT = 4;
+protected const int STATE_GROWING = 5;
+protected const int STATE_NEWGAME = 6;
+protected const int STATE_DYING = 7;
+
+protected const int CLASS_TYPE_NONE = EditObj.NO_CLASS;
+protected const int CLASS_TYPE_SNAKE_BODY = EditObj.SNAKE_BODY_CLASS;
+protected const int CLASSTYPE_SNAKE_HEAD = EditObj.SNAKE_HEAD_CLASS;
+protected const int CLASSTYPE_SNAKE_BODY = EditObj.SNAKE_BODY_CLASS;
+protected const int CLASSTYPE_SNAKE_TAIL = EditObj.SNAKE_TAIL_CLASS;
+protected const int CLASSTYPE_BOMB_BALL = EditObj.BOMB_BALL_CLASS;
+protected const int CLASSTYPE_BRAMBLE_BALL = EditObj.BRAMBLE_BALL_CLASS;
+protected const int CLASSTYPE_MOVING_BLOCK = EditObj.PUZZLE_PIECE_CLASS;
+protected const int CLASSTYPE_WALL_WOODEN = EditObj.WALL_BARN_CLASS;
+protected const int CLASSTYPE_WALL_SPACE_LARGE = EditObj.WALL_SPACEBREAK_CLASS;
+protected const int CLASSTYPE_WALL_INVISIBLE = EditObj.COLLISION_BLOCK_CLASS;
+protected const int CLASSTYPE_WALL_DOOR = EditObj.WALL_DOOR_CLASS;
+protected const int CLASSTYPE_WALL_DOUBLE_DOOR = EditObj.WALL_DOUBLEDOOR_CLASS;
+protected const int CLASSTYPE_WALL_GROUND = EditObj.WALL_HAY_CLASS;
+protected const int CLASSTYPE_WALL_SPACE_BIG = EditObj.WALL_SPACEBIG_CLASS;
+
+// held-ball special attributes (the ball's specialAttribute)
+protected const int EDITOBJ_CAKE_OFFSET = BallObj.ATTR_QUEST;
+protected const int EDITOBJ_DISGUISE_OFFSET = BallObj.ATTR_DISGUISE_POWERUP;
+protected const int EDITOBJ_POWERUP_OFFSET = BallObj.ATTR_POWERUP_BASE;
+protected const int SPECIAL_ATTR_CAKE = EDITOBJ_CAKE_OFFSET;
+protected const int SPECIAL_ATTR_DISGUISE = EDITOBJ_DISGUISE_OFFSET;
+protected const int SPECIAL_ATTR_POWERUP = EDITOBJ_POWERUP_OFFSET;
+
+protected const int DMG_TYPE_BASH = DamageInfo.DAMAGE_TYPE_BUMP;
+protected const int DMG_TYPE_EXPLODE = DamageInfo.DAMAGE_TYPE_EXPLOSION;
+protected const int DMG_TYPE_CRUSH = DamageInfo.FLAG_CRUSH;
 
 
 public float playSpeed = 1.0f/24.0f;
@@ -162,7 +193,7 @@ protected int specialDisguiseType = -1;
 
 				FxInfoPack.staticPack.Clear();
 				FxInfoPack.staticPack.startPos.set(pos);
-				FxInfoPack.staticPack.newIdleAnimIndex = FxChunksGeneral.ANIM_INDEX_BIG_FLASH;						
+				FxInfoPack.staticPack.newIdleAnimIndex = FlashObj.ANIMS_FLASH_WHITE_BIG;						
 				FxInfoPack.staticPack.newLoopingAnim = false;
 				FxInfoPack.staticPack.startScale = 4;
 				FxInfoPack.staticPack.endScale = 4;
@@ -185,7 +216,7 @@ protected int specialDisguiseType = -1;
 					FxInfoPack.staticPack.speedAddZ = 0.6f;
 					FxInfoPack.staticPack.speedMinZ = 0.6f;
 					FxInfoPack.staticPack.zPercentJump = 0.35f;
-					FxInfoPack.staticPack.newIdleAnimIndex = FxChunksGeneral.ANIM_INDEX_PARTICLE_4CORNER;		
+					FxInfoPack.staticPack.newIdleAnimIndex = FxChunksGeneral.ANIMS_SPACE_BREAK_BLOCKS;		
 					FxInfoPack.staticPack.newLoopingAnim = false;					
 					FxInfoPack.staticPack.randomizeFrame = true;
 					FxInfoPack.staticPack.startScale = scale.x;
@@ -202,7 +233,7 @@ protected int specialDisguiseType = -1;
 					}
 				}
 
-				PigGameObj.PlaySoundRand(SoundInfo.LAST_SCREEN_DESTRUCTION_SOUND_1,3);
+				PigGameObj.PlaySoundRand(SoundManager.SOUND_METAL_BREAK_0,3);
 
 				// The part is deleted before the spit. Spitting still uses pos and angle, which
 				// SetDeleted leaves unchanged.
@@ -317,7 +348,7 @@ protected int specialDisguiseType = -1;
 
 
 			if (OnScreen())
-				PigGameObj.PlaySound(SoundInfo.SPIT_IN_SOUND);
+				PigGameObj.PlaySound(MidGame.VACUUM_SUCK_BALL_SOUND);
 			// grabbedAttr is always -1 here, so any cake, disguise or powerup attribute on this
 			// part is cleared when it swallows a ball.
 			specialAttr = grabbedAttr;
@@ -325,7 +356,7 @@ protected int specialDisguiseType = -1;
 			specialExtraInt = grabbedAnimIndex;
 			FxInfoPack.staticPack.Clear();
 			FxInfoPack.staticPack.startPos.set(pos);
-			FxInfoPack.staticPack.newIdleAnimIndex = FxChunksGeneral.ANIM_INDEX_BIG_FLASH;						
+			FxInfoPack.staticPack.newIdleAnimIndex = FlashObj.ANIMS_FLASH_WHITE_BIG;						
 			FxInfoPack.staticPack.newLoopingAnim = false;
 			FxInfoPack.staticPack.startScale = 3;
 			FxInfoPack.staticPack.endScale = 3;
@@ -381,11 +412,11 @@ private bool SpecialBallsNeedSpitting(int newClassType,int newExtraInt)
 		EightBallSpitter.SpitOutBall(this, specialBallClassType, -1, -1, specialExtraInt, angle, 0f);
 
 		if (OnScreen())
-			PigGameObj.PlaySound(SoundInfo.SPIT_OUT_BALL_SOUND);
+			PigGameObj.PlaySound(MidGame.SPIT_BALL_SOUND);
 
 		FxInfoPack.staticPack.Clear();
 		FxInfoPack.staticPack.startPos.set(pos);
-		FxInfoPack.staticPack.newIdleAnimIndex = FxChunksGeneral.ANIM_INDEX_BIG_FLASH;						
+		FxInfoPack.staticPack.newIdleAnimIndex = FlashObj.ANIMS_FLASH_WHITE_BIG;						
 		FxInfoPack.staticPack.newLoopingAnim = false;
 		FxInfoPack.staticPack.startScale = 3;
 		FxInfoPack.staticPack.endScale = 3;
@@ -659,10 +690,10 @@ private static SpriteAnimationSet  spriteAnimSet;
 	{
 		// Only wall-destroying, missile, bomb or player damage breaks a body part. Every other
 		// damage type is ignored.
-		if (damageInfo.HasDamage(DamageInfo.DAMAGE_TYPE_DESTROY_WALLS)
-			|| damageInfo.HasDamage(DamageInfo.DAMAGE_TYPE_GAINER_MISSILE)
-			|| damageInfo.HasDamage(DamageInfo.DAMAGE_TYPE_FROM_BOMB)
-			|| damageInfo.HasDamage(DamageInfo.DAMAGE_TYPE_FROM_PLAYER))
+		if (damageInfo.HasDamage(DamageInfo.DAMAGE_TYPE_EXPLOSION)
+			|| damageInfo.HasDamage(DamageInfo.DAMAGE_TYPE_CUTTER)
+			|| damageInfo.HasDamage(DamageInfo.DAMAGE_EXPLOSION)
+			|| damageInfo.HasDamage(DamageInfo.DAMAGE_TYPE_PLAYER_BOOST))
 		{
 			return Explode(damageInfo);
 		}

@@ -273,7 +273,7 @@ public sealed class SnakeHead : SnakeBase
 			// The burp sound is skipped for the first 800 time units, which keeps it quiet when
 			// balls are eaten right after spawn.
 			if (this.OnScreen() && totalLivingTime > 800)
-				PlaySound(GameSound.ANIMAL_BURP_1);
+				PlaySound(MidGame.PIG_BOW_BURP_SOUND1);
 			
 			specialBallClassType = hitClassType;
 			specialExtraInt = hitAnimIndex;
@@ -650,13 +650,13 @@ public sealed class SnakeHead : SnakeBase
 					
 					// The degenerate 1-unit probe finds whatever overlaps the head, with snake
 					// heads excluded.
-					PigGameObj hitBlock = MidGame.CurrentLevel().LineHitWallObjs4(PigGameObj.lineStartPos, 
+					PigGameObj growHitBlock = MidGame.CurrentLevel().LineHitWallObjs4(PigGameObj.lineStartPos, 
 						PigGameObj.lineEndPos, testFlags, CLASSTYPE_SNAKE_HEAD);
 					
-					if (hitBlock != null && !hitBlock.Deleted())
+					if (growHitBlock != null && !growHitBlock.Deleted())
 					{
 						bool hitBlockHit = true;
-						if (HitMyOwnPart(hitBlock))
+						if (HitMyOwnPart(growHitBlock))
 						{
 							hitBlockHit = false;
 						}
@@ -669,9 +669,9 @@ public sealed class SnakeHead : SnakeBase
 							MathHelp.AngToVector(MathHelp.toRadians(angle), DamageInfo.staticDamage.attackDir);
 							DamageInfo.staticDamage.damageAmount = 1;
 							DamageInfo.staticDamage.damageType = DMG_TYPE_CRUSH;
-							hitBlock.DamageHit(DamageInfo.staticDamage);
+							growHitBlock.DamageHit(DamageInfo.staticDamage);
 							
-							if (!CanEnterBlock(hitBlock))
+							if (!CanEnterBlock(growHitBlock))
 							{							
 								// When the head cannot pass a block, this frame's progress is
 								// undone, so the head stalls while it keeps dealing crush damage

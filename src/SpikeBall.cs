@@ -14,6 +14,8 @@ public sealed class SpikeBall : BallObj
     static SpriteAnimShared[] spriteAnimShared;
 
     public const int objMax = 200;
+    // the special attribute every launch gives a plain spike ball
+    public const int OBJ_SPIKEBALL_NORMAL = 8;
 
     static SpikeBall[] objList;
     static SpikeBall[] objListGame;

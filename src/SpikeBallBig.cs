@@ -145,7 +145,7 @@ public sealed partial class SpikeBallBig : BallObj
 
         // Motion, state time and trails advance only while gameplay runs or in circle-goal mode.
         // Otherwise currSpeed stays 0 for the state logic below.
-        if (MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == GameMode.ReachGoal.TYPE_CIRCLE)
+        if (MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_MENU)
         {
             currSpeed = vel.length();
             currentStateTime += timestep;
@@ -190,7 +190,7 @@ public sealed partial class SpikeBallBig : BallObj
                 FxInfoPack.staticPack.launchAngleIsVel = true;
                 FxInfoPack.staticPack.launchAngleRange = 20;
                 FxInfoPack.staticPack.newIdleAnimIndex = 1;
-                FxInfoPack.staticPack.fxType = (int)FxInfoPack.GENERAL_ANIM;
+                FxInfoPack.staticPack.fxType = FxInfoPack.FX_TYPE_GAMEPLAY;
                 FxInfoPack.staticPack.startScale = 2.5f;
                 FxInfoPack.staticPack.endScale = 0.0f;
                 FxInfoPack.staticPack.spinSpeedAdd = 0.03f;

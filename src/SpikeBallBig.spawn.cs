@@ -46,9 +46,9 @@ public sealed partial class SpikeBallBig : BallObj
         suctionBallMag = 0.2f;
         suckInSpeedMax = 0.05f;
         suckInSpeedMaxSquared = suckInSpeedMax * suckInSpeedMax;
-        classType = ClassType.SpikeBallBig;
+        classType = EditObj.SPIKE_BALL_BIG_CLASS;
 
-        attackDamageType = DamageParams.eSpiked;
+        attackDamageType = DamageInfo.DAMAGE_TYPE_SPIKES;
     }
 
 
@@ -58,7 +58,7 @@ public sealed partial class SpikeBallBig : BallObj
     /// </summary>
     public override float GetMyBallScale()
     {
-        if (currentState == STATE_IN_GRAVITATIONAL_FIELD && specialOwnerObj != null)
+        if (currentState == STATE_CAPTURED && specialOwnerObj != null)
             return ballScale * capturedScaleMod;
         else
             return ballScale;

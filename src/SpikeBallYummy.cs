@@ -19,7 +19,7 @@ public sealed partial class SpikeBallYummy : BallObj
     /// </summary>
     public override bool DamageHit(DamageInfo damageInfo)
     {
-        if (damageInfo.HasDamage(DamageParams.eExplosive))
+        if (damageInfo.HasDamage(DamageInfo.DAMAGE_TYPE_EXPLOSION))
         {
             return Explode(damageInfo);
         }
@@ -175,7 +175,7 @@ public sealed partial class SpikeBallYummy : BallObj
         angle += timestep * spinSpeed;
         currSpeed = 0;
 
-        if (MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == GameMode.ReachGoal.TYPE_CIRCLE)
+        if (MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_MENU)
         {
             currSpeed = vel.length();
             currentStateTime += timestep;
@@ -208,8 +208,8 @@ public sealed partial class SpikeBallYummy : BallObj
                     FxInfoPack.staticPack.velLaunchAngle = MathHelp.toDegrees(MathHelp.VectorToAng(vel));
                     FxInfoPack.staticPack.launchAngle = angle;
 
-                    FxInfoPack.staticPack.newIdleAnimIndex = (int)FxDecalsGeneral.BALL_TRAIL;
-                    FxInfoPack.staticPack.fxType = (int)FxInfoPack.GENERAL_DECAL;
+                    FxInfoPack.staticPack.newIdleAnimIndex = FxDecalsGeneral.ANIMS_SPIKEY_YUMMY_BALL;
+                    FxInfoPack.staticPack.fxType = FxInfoPack.FX_TYPE_DECAL_OVER_WALL;
                     FxInfoPack.staticPack.newAlpha = 0.35f;
                     FxInfoPack.staticPack.startScale = scale.x;
                     // Decals shrink to half the ball's scale over 400 units. For example, scale 2
@@ -247,7 +247,7 @@ public sealed partial class SpikeBallYummy : BallObj
                 break;
             // While melting the ball still moves as in idle, then returns to idle after
             // TennisBall.convertedTime.
-            case STATE_MELTING:
+            case STATE_CONVERTED:
                 IdleUpdate(timestep);
                 if (currentStateTime > TennisBall.convertedTime)
                 {

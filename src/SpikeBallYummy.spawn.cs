@@ -8,6 +8,8 @@ public sealed partial class SpikeBallYummy : BallObj
     /// Deleted state id is 20 here, against 10 in SpikeBallBig.
     /// </summary>
     const int STATE_DELETED = 20;
+    // class flag bit (above EditObj's CLASS_FLAG_ ones) marking balls a map reset removes
+    const int CLASS_FLAG_REMOVE_ON_RESET_MAP = 1 << 19;
 
     static SpriteSheet spriteSheet;
     static SpriteAnimShared[] spriteAnimShared;
@@ -46,17 +48,17 @@ public sealed partial class SpikeBallYummy : BallObj
         suctionBallMag = 0.5f;
         suckInSpeedMax = 0.2f;
         suckInSpeedMaxSquared = suckInSpeedMax * suckInSpeedMax;
-        classType = ClassType.SpikeBallYummy;
+        classType = EditObj.SPIKE_BALL_YUMMY_CLASS;
 
-        attackDamageType = DamageParams.eSpiked;
+        attackDamageType = DamageInfo.DAMAGE_TYPE_SPIKES;
         // Flagged so a map reset removes these balls.
-        classFlags |= ClassFlags.removeOnResetMap;
+        classFlags |= CLASS_FLAG_REMOVE_ON_RESET_MAP;
     }
 
 
     public override float GetMyBallScale()
     {
-        if (currentState == STATE_IN_GRAVITATIONAL_FIELD && specialOwnerObj != null)
+        if (currentState == STATE_CAPTURED && specialOwnerObj != null)
             return ballScale * capturedScaleMod;
         else
             return ballScale;
@@ -180,7 +182,7 @@ public sealed partial class SpikeBallYummy : BallObj
             vel.normalize();
             // Balls from a YummyMachineGun spit at flySpeed rather than bigSpitSpeed. The
             // machine-gun check wins even when spit is false.
-            if (newSpitterObj != null && newSpitterObj.classType == ClassType.YummyMachineGun)
+            if (newSpitterObj != null && newSpitterObj.classType == EditObj.BALLS_TO_EAT_CLASS)
             {
                 newMaxSpeed = flySpeed;
                 SetState(STATE_SPIT);

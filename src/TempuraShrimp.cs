@@ -74,6 +74,23 @@ public sealed class TempuraShrimp : PillBugBase
 	private const int SUB_STATE_ATTACKING = 1;
 	
 	int subState = SUB_STATE_SEEKING;
+
+	private const int STATE_SEEKING = 401;
+	private const int STATE_SEEK_RIGHT = 402;
+	private const int STATE_SEEK_LEFT = 403;
+	private const int STATE_SEEK_DOWN = 404;
+	private const int STATE_SEEK_UP = 405;
+	private const int STATE_BARFED_ON = 406;
+	private const int STATE_KNOCKED_TO_CEILING = 407;
+	private const int StateFallToCeiling = 408;
+	private const int StateKnockedHigh = 409;
+	private const int STATE_THROWN = 410;
+	private const int STATE_FLY = 411;
+	private const int STATE_DELETING = PillBugBase.STATE_DELETED;
+	private const int StateKnockedUp = PillBugBase.STATE_KNOCKED_UP;
+
+	private float roofZ { get { return kl; } set { kl = value; } }
+	bool requestFloorTestAll;
 	float subStateTimer = 0f;
 	
 	float	driveSpeed = 0.25f;
@@ -109,7 +126,7 @@ public sealed class TempuraShrimp : PillBugBase
 		hitHeightHalf = 40f;
 		hitWidthSquared = hitWidthHalf * hitWidthHalf;
 		
-		worldType = PigGameObj._WorldType.World;
+		worldType = PigGameObj.WORLD_TYPE_GENERAL;
 		
 		suctionBallMag = 0f;
 		flySpeed = 0.4f;
@@ -286,7 +303,7 @@ public sealed class TempuraShrimp : PillBugBase
 				    float playVolMult = GetVolumeFromPos(MidGame.CurrentPlayer().pos, 400f, 30f);				
 					if (OnScreen())
 					{
-						PigGameObj.PlaySound(_AudioClip.Toss_Lion, playVolMult);
+						PigGameObj.PlaySound(MidGame.BUG_THROW_SOUND, playVolMult);
 					}
 				
 					PlayAnim(ANIMS_JUMPING, playSpeed);
@@ -572,7 +589,7 @@ public sealed class TempuraShrimp : PillBugBase
 			
 		Spawn();	
 			
-		partType = _PartType.Invalid;
+		partType = -1;
 			
 		pos.set(newPos);
 		collRect.FindCollRect(pos.x, pos.y, hitWidthHalf, hitHeightHalf);
@@ -1620,7 +1637,7 @@ public sealed class TempuraShrimp : PillBugBase
 	
 	public override void Update(FrameTime frameTime)
 	{	
-		float totalTime = frameTime.GetStep()  * updateMag;
+		float totalTime = frameTime.GetStep()  * lm;
 		
 		if (!PigGameBase.editorActive)
 		{
@@ -1682,7 +1699,7 @@ public sealed class TempuraShrimp : PillBugBase
 		        float playVolMult = GetVolumeFromPos(MidGame.CurrentPlayer().pos, 300f, 30f);				
 				if (OnScreen() && MidGame.staticMidGame.LevelGameplayRunning() )
 				{
-					PigGameObj.PlaySoundRand(_AudioClip.Character_Step, 2, playVolMult);
+					PigGameObj.PlaySoundRand(MidGame.SHRIMP_SQUISH1_SOUND, 2, playVolMult);
 				}
 			}
 		}

@@ -22,6 +22,9 @@ public sealed class TennisBall : BallObj
 
 	public const int objMax = 200;
 
+	// specialAttribute of a plain yellow ball (1 makes it a barf ball)
+	public const int ATTR_NORMAL = 0;
+
 	private static TennisBall[] objList;
 
 	private static TennisBall[] objListGame;

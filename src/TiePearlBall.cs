@@ -226,7 +226,7 @@ public sealed class TiePearlBall : BallGrabObj
 			}
 			else
 			{
-				this.HitWallEffects(CollHelp.finalCollHit.pos, CollHelp.finalCollHit.normal, CollHelp.finalCollHit.gameObj);
+				this.HitWallEffects(CollHelp.finalCollHit.pos, CollHelp.finalCollHit.normal, (PigGameObj)CollHelp.finalCollHit.gameObj);
 				this.HitWallBounce(CollHelp.finalCollHit);
 			}
 		}
@@ -246,7 +246,7 @@ public sealed class TiePearlBall : BallGrabObj
 			}
 			else
 			{
-				this.HitWallEffects(CollHelp.finalCollHit.pos, CollHelp.finalCollHit.normal, CollHelp.finalCollHit.gameObj);
+				this.HitWallEffects(CollHelp.finalCollHit.pos, CollHelp.finalCollHit.normal, (PigGameObj)CollHelp.finalCollHit.gameObj);
 				this.HitWallBounce(CollHelp.finalCollHit);
 			}
 		}
@@ -263,7 +263,7 @@ public sealed class TiePearlBall : BallGrabObj
 			}
 			else
 			{
-				this.HitWallEffects(CollHelp.finalCollHit.pos, CollHelp.finalCollHit.normal, CollHelp.finalCollHit.gameObj);
+				this.HitWallEffects(CollHelp.finalCollHit.pos, CollHelp.finalCollHit.normal, (PigGameObj)CollHelp.finalCollHit.gameObj);
 				this.HitWallBounce(CollHelp.finalCollHit);
 			}
 		}

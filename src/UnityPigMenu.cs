@@ -1,4 +1,3 @@
-#define UNITY_5_3_OR_NEWER
 using System.Collections.Generic;
 
 #if UNITY_5_3_OR_NEWER

@@ -52,6 +52,12 @@ public class Vec2
 		this.y = y;
 	}
 
+	public void set(double x, double y)
+	{
+		this.x = (float)x;
+		this.y = (float)y;
+	}
+
 	public void set(Vec2 v)
 	{
 		x = v.x;

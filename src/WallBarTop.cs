@@ -16,9 +16,9 @@ public sealed class WallBarTop : WallBlock
 		cellHeightUnder = 64;
 		hitWidthHalf = 16;
 		hitHeightHalf = 16;
-		worldType = (int)eWorldType.Enemy;
+		worldType = WORLD_TYPE_POOL;
 		classType = 186;
-		collFlags = (int)(eCollFlags.HitWall | eCollFlags.HitBall | eCollFlags.HitPig);
+		collFlags = EditObj.COLL_FLAG_SOLID | EditObj.COLL_FLAG_PIG_HITS | EditObj.COLL_FLAG_BALL_HITS;
 	}
 	public static void StaticLoad()
 	{
@@ -189,7 +189,7 @@ public sealed class WallBarTop : WallBlock
 	/// </summary>
 	public override bool BallBumped(BallObj ballObj)
 	{
-	if (ballObj.classType == (int)GameObjType.BeerBall)
+	if (ballObj.classType == EditObj.BEER_BALL_CLASS)
 	{
 		BeerBall bb = (BeerBall)ballObj;
 		bb.HitBarTop(pos.y);

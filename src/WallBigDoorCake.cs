@@ -14,10 +14,10 @@ public sealed class WallBigDoorCake : WallBlock
 		cellHeight = 64;
 		hitWidthHalf = cellWidth/2;
 		hitHeightHalf = cellHeight/3;
-		worldType = (int)eWorldType.Enemy;
+		worldType = WORLD_TYPE_CAKE;
 		// Collision stays off until Launch sets the closed state.
 		CollOn(false);
-		collFlags = (int)(eCollFlags.HitWall | eCollFlags.HitBall | eCollFlags.HitPig);
+		collFlags = EditObj.COLL_FLAG_SOLID | EditObj.COLL_FLAG_PIG_HITS | EditObj.COLL_FLAG_BALL_HITS;
 		editorSinglePlacement = true;
 	}
 	

@@ -10,7 +10,7 @@ public sealed class WallBilgeTrash : WallBreakableBlock
 
 	public WallBilgeTrash()
 	{
-		classType = (int)GameObjType.WallBilgeTrash;
+		classType = EditObj.BILGE_TRASH_CLASS;
 		animUpMax = ANIMS_MAX;
 
 		cellWidth = 32;
@@ -18,10 +18,10 @@ public sealed class WallBilgeTrash : WallBreakableBlock
 		hitWidthHalf = 16;
 		hitHeightHalf = 16;
 
-		worldType = (int)eWorldType.Wall;
+		worldType = WORLD_TYPE_BILGE_YARD;
 		breakable = true;
 		cancelsBoostOnTouch = false;
-		collFlags = (int)(eCollFlags.HitWall | eCollFlags.HitBall | eCollFlags.AffectedByFan | eCollFlags.HitPig);
+		collFlags = EditObj.COLL_FLAG_SOLID | EditObj.COLL_FLAG_BALL_HITS | EditObj.COLL_FLAG_BREAKABLE | EditObj.COLL_FLAG_PIG_HITS;
 		editorSinglePlacement = true;
 	}
 
@@ -282,7 +282,7 @@ public sealed class WallBilgeTrash : WallBreakableBlock
 	public override bool CanBeBouncer()
 	{
 		// In the HOBOQ goal mode this trash never acts as a bouncer.
-		if (MidGame.GetCurrentGameMode().goalType == LevelScriptInfo.GOAL_HOBOQ)
+		if (MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_BREAK_SPACE_BLOCK)
 		{
 			return (false);
 		}

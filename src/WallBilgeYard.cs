@@ -8,7 +8,7 @@ public sealed class WallBilgeYard : WallBlock
 {
 	public WallBilgeYard()
 	{
-		classType = (int)GameObjType.WallBilgeYard;
+		classType = EditObj.WALL_BILGE_CLASS;
 		useStaticRendering = true;
 		animEditorCycleMax = animUpMax;
 
@@ -16,8 +16,8 @@ public sealed class WallBilgeYard : WallBlock
 		cellHeight = 32;
 		hitWidthHalf = 16;
 		hitHeightHalf = 16;
-		worldType = (int)eWorldType.Wall;
-		collFlags = (int)(eCollFlags.HitWall | eCollFlags.HitBall | eCollFlags.HitPig);
+		worldType = WORLD_TYPE_BILGE_YARD;
+		collFlags = EditObj.COLL_FLAG_SOLID | EditObj.COLL_FLAG_PIG_HITS | EditObj.COLL_FLAG_BALL_HITS;
 	}
 	public static void StaticLoad()
 	{

@@ -35,6 +35,9 @@ public class WallBlock : AnimSpriteObj
     public const int COVERED_SIDE_LEFT = 2;
     public const int COVERED_SIDE_RIGHT = 3;
     public const int COVERED_SIDE_NONE = 4;
+    // sprite slots of blocks that draw a second, active layer over the first
+    protected const int INACTIVE_SPRITE = 0;
+    protected const int ACTIVE_SPRITE = 1;
     private int decalCount = 0;
     // How long for the extra big bump
     public int bigBumpCounter = 0;

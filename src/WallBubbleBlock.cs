@@ -507,7 +507,7 @@ public sealed class WallBubbleBlock : WallBreakableBlock
                 if (bumpPlayer.GetVelocity().length() > 0.1f && currentState != STATE_BOUNCED)
                 {
                     // The shake starts at an amplitude between 10 and 15.
-                    shakeSize = 10 + (float)(Rand.NextDouble() * 5);
+                    shakeSize = 10 + (float)(CalnoLioBase.Rand.NextDouble() * 5);
 
                     scrapVec1.set(bumpPlayer.pos);
                     scrapVec1.subtract(pos);
@@ -525,7 +525,7 @@ public sealed class WallBubbleBlock : WallBreakableBlock
                     scrapVec1.normalize();
                     // Pushes the player away at a random speed from 1.5 to 3, that is,
                     // wallHitSpeedBounce up to double it.
-                    scrapVec1.multiply(-(wallHitSpeedBounce + (float)(Rand.NextDouble() * wallHitSpeedBounce)));
+                    scrapVec1.multiply(-(wallHitSpeedBounce + (float)(CalnoLioBase.Rand.NextDouble() * wallHitSpeedBounce)));
 
                     bumpPlayer.AddExternalVelocity(scrapVec1);
                 }

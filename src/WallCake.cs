@@ -6,6 +6,8 @@ using UnityEngine;
 public sealed class WallCake : WallBlock
 {
     static SpriteAnimationSet spriteAnimSet = null;
+    // the cake set holds the wall anims at WallBlock's own indices
+    const int ANIMINDEX_WALL_CAKE = ANIMS_HORIZ;
     public float playSpeed = 1f/24;
     /// <summary>
     /// Shared across all cakes so neighbouring tiles take successive frames instead of all

@@ -19,12 +19,12 @@ public sealed class WallCollisionBlockAttach : WallCollisionBlock
         cellHeight = 32;
         hitWidthHalf = 16;
         hitHeightHalf = 16;
-        classType = PigGameObj.GameobjectType.WallCollisionBlockAttach;
-        worldType = UberMid.UberType.INDEPENDENT;
+        classType = EditObj.COLLISION_BLOCK_ATTACH_CLASS;
+        worldType = WORLD_TYPE_GENERAL;
         collFlags = EditObj.COLLIDES | EditObj.COLLIDES_BALL | EditObj.COLLIDES_ENVIRO;
         // This second assignment replaces the value set a few lines up, so instances report
         // WallCollisionBlock as their class type.
-        classType = PigGameObj.GameobjectType.WallCollisionBlock;
+        classType = EditObj.COLLISION_BLOCK_CLASS;
     }
 
     public static void StaticLoad()
@@ -33,11 +33,11 @@ public sealed class WallCollisionBlockAttach : WallCollisionBlock
         {
             // Built once and shared by every instance; later calls return without reloading the
             // sheet.
-            spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", MidLevel.MAX_WALL_RENDER_LAYERS, 32, 32);
+            spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", ANIMS_MAX, 32, 32);
 
             int size = 32;
 
-            spriteAnimSet.InitAnimData((int)arrowAnim.ARROW_REMOTE_SIGNAL_CLAMP_LEFT, true, new Point(800, 10 * size), 4, size, size);
+            spriteAnimSet.InitAnimData(ANIMS_HORIZ, true, new Point(800, 10 * size), 4, size, size);
         }
     }
 
@@ -50,7 +50,7 @@ public sealed class WallCollisionBlockAttach : WallCollisionBlock
     {
         Spawn();
 
-        currentAnimation = spriteAnimSet.NewAnimation((int)arrowAnim.ARROW_REMOTE_SIGNAL_CLAMP_LEFT, animTimePerFrame, playSpeed);
+        currentAnimation = spriteAnimSet.NewAnimation(ANIMS_HORIZ, animTimePerFrame, playSpeed);
         RandomizeAnimFrame();
 
         pos.set(spawnPos);

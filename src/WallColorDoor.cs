@@ -59,8 +59,8 @@ public sealed class WallColorDoor : WallBlock
         cellHeight = 32;
         hitWidthHalf = 16;
         hitHeightHalf = 16;
-        worldType = UberMid.UberType.WALL;
-        classFlags |= PigGameObj.ClassFlags.DecorTopGameplay;
+        worldType = WORLD_TYPE_SUSHI;
+        classFlags |= EditObj.CLASS_FLAG_TAKES_NO_DECALS;
         collFlags = EditObj.COLLIDES | EditObj.COLLIDES_BALL | EditObj.COLLIDES_ENVIRO;
         needsEditorAngleArrow = false;
         editorSinglePlacement = true;
@@ -88,7 +88,7 @@ public sealed class WallColorDoor : WallBlock
                 // of the level silent.
                 if ((OnScreen()) && (MidGame.staticMidGame.LevelGameplayRunning()) && (lifeTimer > openTimeMin))
                 {
-                    PlaySound(SoundTypes.OBS_COLORDOOR_OPEN);
+                    PlaySound(MidGame.COLOR_DOOR_OPEN_SOUND);
                 }
 
                 break;
@@ -100,7 +100,7 @@ public sealed class WallColorDoor : WallBlock
             case (STATE_CLOSED):
                 if ((OnScreen()) && (MidGame.staticMidGame.LevelGameplayRunning()) && (lifeTimer > openTimeMin))
                 {
-                    PlaySound(SoundTypes.OBS_COLORDOOR_CLOSE);
+                    PlaySound(MidGame.COLOR_DOOR_CLOSE_SOUND);
                 }
                 CollOn(true);
                 // A fresh full interval passes before the stack begins to rise again.
@@ -113,7 +113,7 @@ public sealed class WallColorDoor : WallBlock
     {
         if (spriteAnimSet == null)
         {
-            spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", MidLevel.MAX_WALL_RENDER_LAYERS, 32, 32);
+            spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", ANIMS_MAX, 32, 32);
 
             int size = 32;
 
@@ -395,7 +395,7 @@ public sealed class WallColorDoor : WallBlock
                 if (newObj != null)
                 {
                     // must be the right type
-                    if (newObj.classType == PigGameObj.GameobjectType.FloorColorChange)
+                    if (newObj.classType == EditObj.COLOR_CHANGE_FLOOR_CLASS)
                     {
                         neighborsList[testNeighborIndex] = newObj;
                     }
@@ -413,7 +413,7 @@ public sealed class WallColorDoor : WallBlock
                 if (newObj != null)
                 {
                     // must be the right type
-                    if (newObj.classType == PigGameObj.GameobjectType.FloorColorChange)
+                    if (newObj.classType == EditObj.COLOR_CHANGE_FLOOR_CLASS)
                     {
                         neighborsList[testNeighborIndex] = newObj;
                     }

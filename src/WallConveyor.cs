@@ -34,7 +34,7 @@ public class WallConveyor : WallBlock
         // The mask is set as a raw number, unlike the named flags used by the other wall objects.
         collFlags = 14;
         playerCanJumpAgainOnMe = false;
-        classFlags |= PigGameObj.ClassFlags.DecorTopGameplay | PigGameObj.ClassFlags.Conveyor;
+        classFlags |= EditObj.CLASS_FLAG_TAKES_NO_DECALS | EditObj.CLASS_FLAG_SPECIAL_FLOOR;
         layerType = LAYER_TYPE.FLOOR_NEAR;
         editorCanRotate = true;
         wallBlockType = false;
@@ -58,10 +58,10 @@ public class WallConveyor : WallBlock
         {
             int width = 16;
             int height = 16;
-            spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", MidLevel.MAX_FLOOR_RENDER_LAYERS, width, height);
+            spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", ANIMS_MAX, width, height);
 
             spriteAnimSet.InitAnimData(
-                (int)floorObjAnims.CONVEYOR,
+                ANIMS_HORIZ,
                 true,
                 16, 16,
                 32, 32,
@@ -97,7 +97,7 @@ public class WallConveyor : WallBlock
         angle = newAngle;
         lifeTime = 0;
 
-        currentAnimation = spriteAnimSet.NewAnimation((int)floorObjAnims.CONVEYOR, animTimePerFrame, playSpeed);
+        currentAnimation = spriteAnimSet.NewAnimation(ANIMS_HORIZ, animTimePerFrame, playSpeed);
         currentAnimation.PlayAnim(playSpeed);
         currentAnimation.CreateSprites(1);
         currentAnimation.SetupSprite(
@@ -242,7 +242,7 @@ public class WallConveyor : WallBlock
             MoveVelVector(bumpBall.pos, bumpBall.vel, true);
             bumpBall.VelocityAdded();
 
-            if (bumpBall.classType == GameobjectType.BowlingBall)
+            if (bumpBall.classType == EditObj.BOWLING_BALL_CLASS)
             {
                 BowlingBall convBall = (BowlingBall)bumpBall;
                 convBall.ConveyorBumped(this);
@@ -261,17 +261,17 @@ public class WallConveyor : WallBlock
     {
         // Pill bugs are checked before the deletion test, so a deleted belt can still report a
         // bump with them.
-        if ((bumpObj.classFlags & PigGameObj.ClassFlags.PillBugBase) != 0)
+        if ((bumpObj.classFlags & EditObj.CLASS_FLAG_PILLBUG) != 0)
         {
             PillBugBase checkObj = (PillBugBase)bumpObj;
-            return ((checkObj.collIgnoreFlags & PigGameObj.CollIgnoreFlags.Conveyor) == 0);
+            return ((checkObj.collIgnoreFlags & EditObj.COLL_FLAG_PASS_INSIDE) == 0);
         }
         else if (!Deleted())
         {
-            if ((bumpObj.classFlags & PigGameObj.ClassFlags.BallBase) != 0)
+            if ((bumpObj.classFlags & EditObj.CLASS_FLAG_BALL) != 0)
             {
                 BallObj checkObj = (BallObj)bumpObj;
-                return ((checkObj.collIgnoreFlags & PigGameObj.CollIgnoreFlags.Conveyor) == 0);
+                return ((checkObj.collIgnoreFlags & EditObj.COLL_FLAG_PASS_INSIDE) == 0);
             }
             else
             {
@@ -351,10 +351,10 @@ public sealed class WallConveyorTurn : WallConveyor
         {
             int width = 64;
             int height = 64;
-            spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", MidLevel.MAX_FLOOR_RENDER_LAYERS, width, height);
+            spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", ANIMS_MAX, width, height);
 
             spriteAnimSet.InitAnimData(
-                (int)floorObjAnims.CONVEYOR,
+                ANIMS_HORIZ,
                 true,
                 64, 64,
                 new Point(48, 35),

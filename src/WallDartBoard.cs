@@ -72,7 +72,7 @@ public sealed class WallDartBoard : WallBlock
 
         classType = 67;
 
-        collFlags = CollInfo.groundType | CollInfo.playerType | CollInfo.enemyType;
+        collFlags = EditObj.COLL_FLAG_SOLID | EditObj.COLL_FLAG_PIG_HITS | EditObj.COLL_FLAG_BALL_HITS | EditObj.COLL_FLAG_BREAKABLE;
 
         // Editor object initialization
         editorSinglePlacement = true;
@@ -356,7 +356,7 @@ public sealed class WallDartBoard : WallBlock
             if (damageInfo.damager != null)
             {
                 // Only darts count. Damage from any other source, or with no amount, is ignored.
-                if (damageInfo.damager.classType == (int)PigType.DART_BALL)
+                if (damageInfo.damager.classType == EditObj.DART_BALL_CLASS)
                 {
                     NewDartHit((DartBall)damageInfo.damager);
                 }
@@ -446,7 +446,7 @@ public sealed class WallDartBoard : WallBlock
             FlashObj.LaunchGroupSpread(1);
             // Balls are spawned only in the global campaign's single-player map when CPU players
             // are not active. Disguises and power-ups are not limited this way.
-            if (MidGame.gameCampaign == MidGame.campaignGlobal && MidGame.mapActive == MidGame.campaignSingle && !MidGame.CurrentLevel().singlePlayerCPUsActive)
+            if (MidGame.gameCampaign == MidGame.GAME_CAMPAIGN.SINGLE_PLAYER && MidGame.mapActive == MidGame.MAP_STATUS.OFF && !MidGame.CurrentLevel().singlePlayerCPUsActive)
             {
                 if (ballType >= 0 && ballsLaunchedMax > 0)
                 {
@@ -547,7 +547,7 @@ public sealed class WallDartBoard : WallBlock
         MathHelp.RotateVector(PigGameObj.scrapVec1, offsetDegrees);
         PigGameObj.scrapVec2.set(PigGameObj.scrapVec1);
         PigGameObj.scrapVec2.multiply(offsetV);
-        if (ballAttr == BallAction.ATTR_SPIKE)
+        if (ballAttr == BallObj.ATTR_SPIKES)
         {
             SpikeBall spikeBall = SpikeBall.LaunchObj(spawnPos.x + PigGameObj.scrapVec2.x, spawnPos.y + PigGameObj.scrapVec2.y, 0, 0, 0,
                 false, ballAttr, spitterObj);
@@ -611,7 +611,7 @@ public sealed class WallDartBoard : WallBlock
     public override bool CanBeBouncer()
     {
         // In dartboard mode, boards can't act as bouncers.
-        if (MidGame.GetCurrentGameMode().goalType == GameModeDartboard.DARTBOARD_TYPE)
+        if (MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_DART_BOARD)
         {
             return false;
         }

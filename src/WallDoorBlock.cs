@@ -20,6 +20,8 @@ public sealed class WallDoorBlock : WallBlock
     public const int STATE_CLOSED = 0;
     public const int STATE_OPEN = 1;
     public const int STATE_INIT = 2;
+    const int ANIMS_DOOR_IDLE = 0;
+    const int ANIMS_DOOR_OPEN = 1;
 
     public WallDoorBlock()
     {
@@ -30,9 +32,9 @@ public sealed class WallDoorBlock : WallBlock
 
         worldType = 1;
 
-        classFlags |= (uint)ColorAction.TEAM_OPTION;
+        classFlags |= EditObj.CLASS_FLAG_WALL;
 
-        collFlags = CollInfo.groundType | CollInfo.playerType | CollInfo.enemyType;
+        collFlags = EditObj.COLL_FLAG_SOLID | EditObj.COLL_FLAG_PIG_HITS | EditObj.COLL_FLAG_BALL_HITS;
 
         // Editor object initialization
         needsEditorAngleArrow = true;
@@ -52,11 +54,11 @@ public sealed class WallDoorBlock : WallBlock
         {
             case STATE_INIT:
                 CollOn(true);
-                PlayAnim(ColorAction.ANIM_Door_Block_Idle, playSpeed);
+                PlayAnim(ANIMS_DOOR_IDLE, playSpeed);
                 break;
             case STATE_OPEN:
                 CollOn(false);
-                PlayAnim(ColorAction.ANIM_Door_Block_Open, playSpeed);
+                PlayAnim(ANIMS_DOOR_OPEN, playSpeed);
                 if (this.OnScreen())
                 {
                     PigGameObj.PlaySound(247);
@@ -73,8 +75,8 @@ public sealed class WallDoorBlock : WallBlock
         {
             int width = 32;
             spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", 24, width, width);
-            spriteAnimSet.InitAnimData(ColorAction.ANIM_Door_Block_Idle, true, new Point(16 * 32, 35 * 32), 5, width, width);
-            spriteAnimSet.InitAnimData(ColorAction.ANIM_Door_Block_Open, false, width, width, new Point(10, 9), 3);
+            spriteAnimSet.InitAnimData(ANIMS_DOOR_IDLE, true, new Point(16 * 32, 35 * 32), 5, width, width);
+            spriteAnimSet.InitAnimData(ANIMS_DOOR_OPEN, false, width, width, new Point(10, 9), 3);
         }
     }
 
@@ -97,7 +99,7 @@ public sealed class WallDoorBlock : WallBlock
         shapeType = newShapeType;
         pos.set(spawnPos);
         angle = newAngle;
-        currentAnimation = spriteAnimSet.NewAnimation(ColorAction.ANIM_Door_Block_Idle, animTimePerFrame, playSpeed);
+        currentAnimation = spriteAnimSet.NewAnimation(ANIMS_DOOR_IDLE, animTimePerFrame, playSpeed);
         RandomizeAnimFrame();
         currentAnimation.CreateSprites(1);
         currentAnimation.SetupSprite(0, false, origin, 0, pos, angle, scale, color);
@@ -172,7 +174,7 @@ public sealed class WallDoorBlock : WallBlock
 
     public override bool DamageHit(DamageInfo damageInfo)
     {
-        if (CanOpen(damageInfo.attackPos) || damageInfo.HasDamage(1 << CharAction.ATTACK_OPEN_DOOR))
+        if (CanOpen(damageInfo.attackPos) || damageInfo.HasDamage(DamageInfo.DAMAGE_TYPE_PLAYER_BOOST))
         {
             SetState(STATE_OPEN);
             return true;

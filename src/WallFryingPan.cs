@@ -65,7 +65,7 @@ public sealed class WallFryingPan:WallBlock
 		hitHeightHalf = 4 * 2;
 
 		worldType = 7;
-		collFlags = GetOutMask.Top | GetOutMask.Right | GetOutMask.Left;
+		collFlags = EditObj.COLL_FLAG_SOLID | EditObj.COLL_FLAG_PIG_HITS | EditObj.COLL_FLAG_BALL_HITS;
 
 		playerCanJumpAgainOnMe = false;
 
@@ -241,7 +241,7 @@ public sealed class WallFryingPan:WallBlock
 		
 			if (distToPlayer < distSqrdPlaySizzle)
 			{
-				PlaySoundRand(AudioId.Sizzle,2);
+				PlaySoundRand(MidGame.FRYING_PAN_START1_SOUND,2);
 			}
 		}
 

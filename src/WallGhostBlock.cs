@@ -49,9 +49,9 @@ public sealed class WallGhostBlock:WallBlock
 		hitHeightHalf = origHitHeightHalf;
 
 		worldType = 0;
-		collFlags = GetOutMask.Left | GetOutMask.Right | GetOutMask.Bottom;
+		collFlags = EditObj.COLL_FLAG_SOLID | EditObj.COLL_FLAG_PIG_HITS | EditObj.COLL_FLAG_BALL_HITS;
 		
-		classFlags |= ClassFlags.GrayBallBumpable;
+		classFlags |= EditObj.CLASS_FLAG_GHOST;
 
 		playerCanJumpAgainOnMe = false;
 
@@ -251,15 +251,15 @@ public sealed class WallGhostBlock:WallBlock
 		// player to the block centre with no speed.
 		if (currentState == STATE_IDLE)
 		{
-			if (bumpPlayer.subState == Player.SUBSTATE_GHOSTBLOCK)
+			if (bumpPlayer.subState == Player.SUB_STATE_GHOSTING)
 			{
-				bumpPlayer.SetSubState(Player.SUBSTATE_DEFAULT);
+				bumpPlayer.SetSubState((int)PLAYERSUBSTATE.SUB_STATE_NORMAL);
 				bumpPlayer.TransferPosSet(pos);
 				bumpPlayer.ClearSpeed();
 			}
 			else
 			{
-				bumpPlayer.SetSubState(Player.SUBSTATE_GHOSTBLOCK);
+				bumpPlayer.SetSubState(Player.SUB_STATE_GHOSTING);
 			}
 
 			SetState(STATE_COOLDOWN);

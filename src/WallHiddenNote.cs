@@ -90,7 +90,7 @@ public sealed class WallHiddenNote : WallBlock
         hitHeightHalf = 16;
         collFlags = Player.COLL_ALL;
         playerCanJumpAgainOnMe = false;
-        classFlags |= PigGameObj.FLAG_IS_COLLECTIBLE;
+        classFlags |= EditObj.CLASS_FLAG_POWERUP;
         layerType = LAYER_TYPE.FLOOR_NEAR;
         editorCanRotate = true;
         editorSinglePlacement = true;
@@ -238,7 +238,7 @@ public sealed class WallHiddenNote : WallBlock
 
         if (lastNoteObj != null)
         {
-            if (lastNoteObj.classType == CLASS_TYPE.WALL_HIDDEN_NOTE)
+            if (lastNoteObj.classType == EditObj.WALL_HIDDEN_NOTE_CLASS)
             {
                 WallHiddenNote lastNote = (WallHiddenNote)lastNoteObj;
                 lastNote.showMessage = false;
@@ -250,7 +250,7 @@ public sealed class WallHiddenNote : WallBlock
             // Activating the next note makes it drawable and bumpable. Its own sit timer still has
             // to run before it reveals itself.
             nextNoteObj.TriggerActivate();
-            if (nextNoteObj.classType == CLASS_TYPE.WALL_HIDDEN_NOTE)
+            if (nextNoteObj.classType == EditObj.WALL_HIDDEN_NOTE_CLASS)
             {
                 WallHiddenNote nextNote = (WallHiddenNote)nextNoteObj;
                 nextNote.lastNoteObj = this;

@@ -77,7 +77,7 @@ public sealed class WallInfoSign : WallBlock
         cellHeight = 32;
         hitWidthHalf = 32;
         hitHeightHalf = 32;
-        classType = CLASS_TYPE.WALL_INFO_SIGN;
+        classType = EditObj.INFO_SIGN_CLASS;
         collFlags = Player.COLL_ALL;
         playerCanJumpAgainOnMe = false;
     }

@@ -463,7 +463,7 @@ public sealed class WallJukeBox : WallBlock
 
 	override public bool CanBeBouncer()
 	{
-		if (MidGame.GetCurrentGameMode().goalType == GameModeType.KotH) {
+		if (MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_BREAK_SPACE_BLOCK) {
 			return false;
 		}
 

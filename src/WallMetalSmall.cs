@@ -34,7 +34,7 @@ public sealed class WallMetalSmall : WallBlock
 		gridSizeAdd = -16;
 		// Solid from the top and both sides only; the flags are OR-ed, so adding a side means
 		// adding its flag here.
-		collFlags = (CollInfo.floorFlag | CollInfo.leftFlag | CollInfo.rightFlag);
+		collFlags = (EditObj.COLL_FLAG_SOLID | EditObj.COLL_FLAG_PIG_HITS | EditObj.COLL_FLAG_BALL_HITS);
 	}
 	/// <summary>
 	/// Builds the shared sprite set once; later calls do nothing while spriteAnimSet is non-null.

@@ -50,7 +50,7 @@ public sealed class WallOneWaySpike : WallBlock
 		hitHeightHalf = 16;
 		worldType = 9;
 
-		collFlags = (CollInfo.floorFlag | CollInfo.leftFlag | CollInfo.rightFlag );
+		collFlags = (EditObj.COLL_FLAG_SOLID | EditObj.COLL_FLAG_PIG_HITS | EditObj.COLL_FLAG_BALL_HITS );
 
         needsEditorAngleArrow = true;
         editorCanRotate = true;

@@ -46,8 +46,8 @@ public sealed class WallScreenBlock : WallBlock
 	{
 		if (spriteAnimSet == null)
 		{
-			float cellWidth = 32;
-			float cellHeight= 32;
+			int cellWidth = 32;
+			int cellHeight= 32;
 			// Anim indices 0, 1, 6, 7, 9 and 10 are registered; Launch uses the level's shape type
 			// as the anim index, so it must be one of these.
 			spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", 24, (int)cellWidth, (int)cellHeight);

@@ -16,7 +16,7 @@ public sealed class WallSpaceBreakBlock : WallBreakableBlock
 	public const int ANIMS_GREEN = 9;
 	/// <summary>
 	/// Color block animations. CycleAnim walks the range from ANIMS_WHITE up to ANIMS_MAX_COLOR - 1
-	/// and skips BreakBlockSpace.ANIMS_IDLE_YELLOW.
+	/// and skips ANIMS_IDLE_YELLOW.
 	/// </summary>
 	public const int ANIMS_PURPLE = 10;
 	public const int ANIMS_BLUE = 11;
@@ -24,9 +24,12 @@ public sealed class WallSpaceBreakBlock : WallBreakableBlock
 	public const int ANIMS_MAX_COLOR = 13;
 
 	const int ANIMS_WHITE = 7;
+	// the yellow (ball holding) shape, and the plain shape that shows as white
+	public const int ANIMS_IDLE_YELLOW = 8;
+	public const int ANIMS_IDLE = 0;
 
 	/// <summary>
-	/// The ball type is an index. EditorDraw adds it to GroundObj.ANIMS_CELL_26_2 to pick the icon
+	/// The ball type is an index. EditorDraw adds it to ANIMS_YELLOW_BALL to pick the icon
 	/// of the ball inside, so this order must match the three cells set up in StaticLoad.
 	/// </summary>
 	const int BALL_TYPE_YELLOW = 0;
@@ -90,17 +93,17 @@ public sealed class WallSpaceBreakBlock : WallBreakableBlock
 		hitWidthHalf = 16;
 		hitHeightHalf = 16;
 
-		worldType = World.WORLD_TYPE_SPACE;
+		worldType = WORLD_TYPE_TENNIS;
 
 		breakable = true;
 
 		cancelsBoostOnTouch = false;
 
 		collFlags =
-			COLL_FLAG_PLAYER |
-			COLL_FLAG_ENEMY |
-			COLL_FLAG_FIREBALL |
-			COLL_FLAG_GROUND_PROPERTY;
+			EditObj.COLL_FLAG_PIG_HITS |
+			EditObj.COLL_FLAG_SOLID |
+			EditObj.COLL_FLAG_BALL_HITS |
+			EditObj.COLL_FLAG_BREAKABLE;
 
 		editorPriority = 6;
 	}
@@ -124,7 +127,7 @@ public sealed class WallSpaceBreakBlock : WallBreakableBlock
 			cellWidth = base_gapX;
 			cellHeight = cellWidth;
 			spriteAnimSet.InitAnimData(ANIMS_WHITE, true, new Point(base_startX, base_startY), 1, cellWidth, cellHeight);
-			spriteAnimSet.InitAnimData(BreakBlockSpace.ANIMS_IDLE_YELLOW, true, new Point(base_startX, base_startY), 1, cellWidth, cellHeight);
+			spriteAnimSet.InitAnimData(ANIMS_IDLE_YELLOW, true, new Point(base_startX, base_startY), 1, cellWidth, cellHeight);
 			base_startX += base_gapX;
 			spriteAnimSet.InitAnimData(WallSpaceBreakBlock.ANIMS_GREEN, true, new Point(base_startX, base_startY), 1, cellWidth, cellHeight);
 			base_startX += base_gapX;
@@ -146,15 +149,15 @@ public sealed class WallSpaceBreakBlock : WallBreakableBlock
 			// order.
 			base_startX = (26 * frameCellWidth);
 			base_startY = (2 * frameCellHeight);
-			spriteAnimSet.InitAnimData(GroundObj.ANIMS_CELL_26_2, cacheTexture, cellWidth, cellHeight, frameCellWidth, frameCellHeight, new Point(base_startX, base_startY), 1);
+			spriteAnimSet.InitAnimData(ANIMS_YELLOW_BALL, cacheTexture, cellWidth, cellHeight, frameCellWidth, frameCellHeight, new Point(base_startX, base_startY), 1);
 
 			base_startX = (30 * frameCellWidth);
 			base_startY = (8 * frameCellHeight);
-			spriteAnimSet.InitAnimData(GroundObj.ANIMS_CELL_30_8, cacheTexture, cellWidth, cellHeight, frameCellWidth, frameCellHeight, new Point(base_startX, base_startY), 1);
+			spriteAnimSet.InitAnimData(ANIMS_BARF_BALL, cacheTexture, cellWidth, cellHeight, frameCellWidth, frameCellHeight, new Point(base_startX, base_startY), 1);
 
 			base_startX = (31 * frameCellWidth);
 			base_startY = (8 * frameCellHeight);
-			spriteAnimSet.InitAnimData(GroundObj.ANIMS_CELL_31_8, cacheTexture, cellWidth, cellHeight, frameCellWidth, frameCellHeight, new Point(base_startX, base_startY), 1);
+			spriteAnimSet.InitAnimData(ANIMS_SPIKE_BALL, cacheTexture, cellWidth, cellHeight, frameCellWidth, frameCellHeight, new Point(base_startX, base_startY), 1);
 		}
 
 		if (objListGame == null)
@@ -218,7 +221,7 @@ public sealed class WallSpaceBreakBlock : WallBreakableBlock
 		{
 			if (objList[i] != null && !objList[i].Deleted() && objList[i].currentLevel == MidGame.CurrentLevel())
 			{
-				if (objList[i].shapeType == BreakBlockSpace.ANIMS_IDLE_YELLOW)
+				if (objList[i].shapeType == ANIMS_IDLE_YELLOW)
 				{
 					if (objList[i].ballType == BALL_TYPE_YELLOW || objList[i].ballType == BALL_TYPE_BARF)
 					{
@@ -266,7 +269,7 @@ public sealed class WallSpaceBreakBlock : WallBreakableBlock
         {
             if (objList[i] != null && !objList[i].Deleted() && objList[i].currentLevel == MidGame.CurrentLevel())
             {
-                if (objList[i].shapeType == BreakBlockSpace.ANIMS_IDLE_YELLOW)
+                if (objList[i].shapeType == ANIMS_IDLE_YELLOW)
                 {
                     if (objList[i].ballType == BALL_TYPE_YELLOW || objList[i].ballType == BALL_TYPE_BARF)
                     {
@@ -295,7 +298,7 @@ public sealed class WallSpaceBreakBlock : WallBreakableBlock
 		{
 			animIndex += dir;
 			// The yellow shape marks a ball-holding block, so manual cycling never selects it.
-			if (animIndex == BreakBlockSpace.ANIMS_IDLE_YELLOW)
+			if (animIndex == ANIMS_IDLE_YELLOW)
 			{
 				animIndex += dir;
 			}
@@ -345,9 +348,9 @@ public sealed class WallSpaceBreakBlock : WallBreakableBlock
 		shapeType = newShapeType;
         if (hasBalls)
         {
-            shapeType = BreakBlockSpace.ANIMS_IDLE_YELLOW;
+            shapeType = ANIMS_IDLE_YELLOW;
         }
-        if (shapeType == BreakBlockSpace.ANIMS_IDLE)
+        if (shapeType == ANIMS_IDLE)
         {
             shapeType = ANIMS_WHITE;
         }
@@ -381,7 +384,7 @@ public sealed class WallSpaceBreakBlock : WallBreakableBlock
 		currentAnimation.SetupSprite(drawIndex, false, origin, 0, pos, angle, scale, color);
 
 		//ball inside
-		ballInsideAnim = spriteAnimSet.NewAnimation(GroundObj.ANIMS_CELL_26_2, animTimePerFrame, playSpeed);
+		ballInsideAnim = spriteAnimSet.NewAnimation(ANIMS_YELLOW_BALL, animTimePerFrame, playSpeed);
 		ballInsideAnim.CreateSprites(numSprites);
 		ballInsideAnim.SetupSprite(drawIndex, false, origin, 0, pos, angle, scale, color);
 
@@ -396,7 +399,7 @@ public sealed class WallSpaceBreakBlock : WallBreakableBlock
         // The inside ball is a hidden effect chunk. It is made only for yellow-shape blocks and is
         // then moved by UpdateYellowBall.
         ClearYellowBall();
-        if (shapeType == BreakBlockSpace.ANIMS_IDLE_YELLOW && insideYellowBall == null)
+        if (shapeType == ANIMS_IDLE_YELLOW && insideYellowBall == null)
         {
             FxInfoPack.staticPack.Clear();
             FxInfoPack.staticPack.startPos.set(pos);
@@ -408,13 +411,13 @@ public sealed class WallSpaceBreakBlock : WallBreakableBlock
             {
                 case BALL_TYPE_SPIKE:
 					// Spike balls show the yummy chunk animation inside the block.
-					FxInfoPack.staticPack.newIdleAnimIndex = (FxChunk.ANIMS_IDLE_YELLOW_YUMMY);
+					FxInfoPack.staticPack.newIdleAnimIndex = (FxChunksGeneral.ANIMS_SMALL_SPIKES_BALL);
 					break;
                 case BALL_TYPE_BARF:
-                    FxInfoPack.staticPack.newIdleAnimIndex = (FxChunk.ANIMS_IDLE_YELLOW_BARF);
+                    FxInfoPack.staticPack.newIdleAnimIndex = (FxChunksGeneral.ANIMS_SMALL_BARF_BALL);
                     break;
                 default:
-                    FxInfoPack.staticPack.newIdleAnimIndex = (FxChunk.ANIMS_IDLE_YELLOW);
+                    FxInfoPack.staticPack.newIdleAnimIndex = (FxChunksGeneral.ANIMS_SMALL_YELLOW_BALL);
                     break;
             }
 
@@ -518,7 +521,7 @@ public sealed class WallSpaceBreakBlock : WallBreakableBlock
 		if (damageInfo != null)
 		{
 			instigator = damageInfo.instigator;
-			extraKick = damageInfo.HasDamage(DamageInfo.DAMAGE_TYPE_IS_KICK);
+			extraKick = damageInfo.HasDamage(DamageInfo.DAMAGE_TYPE_BUMP);
 		}
 
 		// Guards against a second explosion. Only the first call spawns effects and balls and
@@ -545,7 +548,7 @@ public sealed class WallSpaceBreakBlock : WallBreakableBlock
 				FxInfoPack.staticPack.speedAdd = (0.800f);
 			}
 
-			FxInfoPack.staticPack.newIdleAnimIndex = (FxChunk.ANIMS_CHUNK_WHITE);
+			FxInfoPack.staticPack.newIdleAnimIndex = (FxChunksGeneral.ANIMS_SPACE_BREAK_BLOCKS);
 			FxInfoPack.staticPack.newLoopingAnim = (false);
 			FxInfoPack.staticPack.randomizeFrame = (true);
 			FxInfoPack.staticPack.startScale = (scale.x);
@@ -573,7 +576,7 @@ public sealed class WallSpaceBreakBlock : WallBreakableBlock
             ClearYellowBall();
             // The shape is checked, not hasBalls, so Copy or EditorDraw must keep the yellow shape
             // in step with hasBalls.
-            if (shapeType == BreakBlockSpace.ANIMS_IDLE_YELLOW)
+            if (shapeType == ANIMS_IDLE_YELLOW)
             {
                 int ballAttr = TennisBall.ATTR_NORMAL;
                 if (ballType == BALL_TYPE_BARF)
@@ -681,15 +684,15 @@ public sealed class WallSpaceBreakBlock : WallBreakableBlock
 	{
         if (hasBalls == false)
         {
-            if (shapeType == BreakBlockSpace.ANIMS_IDLE_YELLOW)
+            if (shapeType == ANIMS_IDLE_YELLOW)
             {
                 shapeType = ANIMS_WHITE;
             }
         }
         else
 		{
-			shapeType = BreakBlockSpace.ANIMS_IDLE_YELLOW;
-			ballInsideAnim.Play(ballType + GroundObj.ANIMS_CELL_26_2, playSpeed);
+			shapeType = ANIMS_IDLE_YELLOW;
+			ballInsideAnim.Play(ballType + ANIMS_YELLOW_BALL, playSpeed);
 			ballInsideAnim.Draw(0, pos, angle, origin, scale, color);
 		}
 
@@ -726,7 +729,7 @@ public sealed class WallSpaceBreakBlock : WallBreakableBlock
 	public override bool CanBeBouncer()
 	{
         // These blocks never act as bouncers in the ILuvBalls goal mode.
-        if (MidGame.GetCurrentGameMode().goalType == GoalType.ILuvBalls)
+        if (MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_BREAK_SPACE_BLOCK)
         {
 			return false;
         }
@@ -781,7 +784,7 @@ public sealed class WallSpaceBreakBlock : WallBreakableBlock
 			}
 		} else
 		{
-			if (loadAnimIndex == BreakBlockSpace.ANIMS_IDLE_YELLOW)
+			if (loadAnimIndex == ANIMS_IDLE_YELLOW)
 			{
 				hasBalls = true;
 			}
@@ -791,7 +794,7 @@ public sealed class WallSpaceBreakBlock : WallBreakableBlock
 		{
 			// A block without balls keeps its saved color. The idle index keeps whatever shape it
 			// already has.
-			if (loadAnimIndex != BreakBlockSpace.ANIMS_IDLE)
+			if (loadAnimIndex != ANIMS_IDLE)
 			{
                 shapeType = loadAnimIndex;
                 PlayAnim(loadAnimIndex, 1f);
@@ -903,7 +906,7 @@ public sealed class WallSpaceBreakBlock : WallBreakableBlock
 		// Launch forces yellow.
 		if (hasBalls == false)
 		{
-			if (shapeType != BreakBlockSpace.ANIMS_IDLE)
+			if (shapeType != ANIMS_IDLE)
 			{
                 shapeType = temp.shapeType;
                 PlayAnim(shapeType, 1f);

@@ -7,6 +7,8 @@ using System;
 public sealed class WallSpaceSpikes : WallBreakableBlock
 {
 	static SpriteAnimationSet spriteAnimSet;
+	const int ANIMS_64_SPIKES = 0;
+	const int ANIMS_BROKEN = 1;
 
 	static int nextAnimFrame = 0;
 
@@ -24,17 +26,17 @@ public sealed class WallSpaceSpikes : WallBreakableBlock
 		hitWidthHalf = 16;
 		hitHeightHalf = 16;
 
-		worldType = World.WORLD_TYPE_SPACE;
+		worldType = WORLD_TYPE_TENNIS;
 
 		// The flag makes BallBumped damage balls. The player is hurt even when jumping on top.
 		shadowDarkness = .7f;
 
-		classFlags |= CLASS_IS_INSTANT_DEATH;
+		classFlags |= EditObj.CLASS_FLAG_SPIKES;
 
 		collFlags =
-			COLL_FLAG_PLAYER |
-			COLL_FLAG_ENEMY |
-			COLL_FLAG_FIREBALL;
+			EditObj.COLL_FLAG_PIG_HITS |
+			EditObj.COLL_FLAG_SOLID |
+			EditObj.COLL_FLAG_BALL_HITS;
 
 		damagesPlayerWhenJumpedOn = true;
 		playerCanJumpAgainOnMe = true;
@@ -58,16 +60,16 @@ public sealed class WallSpaceSpikes : WallBreakableBlock
 			cell_height = new_base_cellHeight;
 			// Two-frame 64-pixel spike animation, taken from sheet cell (2,5) at a 64-pixel frame
 			// size.
-			spriteAnimSet.InitAnimData(GroundObj.ANIMS_64_SPIKES, false, 8, 8, cell_width, cell_height, new Point(2, 5), 2);
+			spriteAnimSet.InitAnimData(ANIMS_64_SPIKES, false, 8, 8, cell_width, cell_height, new Point(2, 5), 2);
 
-			anim_index = BreakBlockSpace.ANIMS_BROKEN;
+			anim_index = ANIMS_BROKEN;
 			int frameCellWidth = 32;
 			int frameCellHeight = 32;
 			cell_width = frameCellWidth;
 			cell_height = frameCellHeight;
 			spriteAnimSet.InitAnimData(anim_index, true, cell_width, cell_height, new Point(1, 9), 1);
 
-			anim_index = GroundObj.ANIMS_CELL_26_2;
+			anim_index = ANIMS_DOWN_UNDER_SINGLE;
 			new_base_cellWidth = 64;
 			new_base_cellHeight = 64;
 			cell_width = new_base_cellWidth;
@@ -106,7 +108,7 @@ public sealed class WallSpaceSpikes : WallBreakableBlock
 		//angle
 		angle = newAngle;
 
-		int animIndex = GroundObj.ANIMS_64_SPIKES;
+		int animIndex = ANIMS_64_SPIKES;
 
 		currentAnimation = spriteAnimSet.NewAnimation(animIndex, animTimePerFrame, playSpeed);
 
@@ -123,7 +125,7 @@ public sealed class WallSpaceSpikes : WallBreakableBlock
 
 		// cellHeightUnder and the under animation are read by SetupAnimUnder and DoDrawUnder.
 		cellHeightUnder = 70;
-		int animIndexUnder = GroundObj.ANIMS_CELL_26_2;
+		int animIndexUnder = ANIMS_DOWN_UNDER_SINGLE;
 		currentAnimationUnder = spriteAnimSet.NewAnimation(animIndexUnder, animTimePerFrame, playSpeed);
 		SetupAnimUnder();
 
@@ -207,7 +209,7 @@ public sealed class WallSpaceSpikes : WallBreakableBlock
 		// Covering shows the broken frame. The spikes come back only when the last cover is
 		// removed.
 		coveredSideCount[newSide]++;
-		PlayAnim(BreakBlockSpace.ANIMS_BROKEN, playSpeed);
+		PlayAnim(ANIMS_BROKEN, playSpeed);
 	}
 
 	public override void CoveredSideRemove(int newSide)
@@ -229,7 +231,7 @@ public sealed class WallSpaceSpikes : WallBreakableBlock
 
 			if (count <= 0)
 			{
-				PlayAnim(GroundObj.ANIMS_64_SPIKES, playSpeed);
+				PlayAnim(ANIMS_64_SPIKES, playSpeed);
 
 				RandomizeAnimFrame();
 				// Restores the spikes on a random but frozen frame.
@@ -240,7 +242,7 @@ public sealed class WallSpaceSpikes : WallBreakableBlock
 
 	public override bool DamageHit(DamageInfo damageInfo)
 	{
-		if (damageInfo.HasDamage(DamageInfo.DAMAGE_TYPE_DEATH_INSTANT))
+		if (damageInfo.HasDamage(DamageInfo.DAMAGE_TYPE_EXPLOSION))
 		{
 			return Explode(damageInfo);
 		}
@@ -278,7 +280,7 @@ public sealed class WallSpaceSpikes : WallBreakableBlock
 				FxInfoPack.staticPack.speedMinZ = (0.600f);
 				FxInfoPack.staticPack.zPercentJump = (0.35f);
 
-				FxInfoPack.staticPack.newIdleAnimIndex = (FxChunk.ANIMS_CHUNK_WHITE_BIG);
+				FxInfoPack.staticPack.newIdleAnimIndex = (FxChunksGeneral.ANIMS_CHUNK_SPIKES);
 				FxInfoPack.staticPack.newLoopingAnim = (false);
 				FxInfoPack.staticPack.randomizeFrame = (true);
 				FxInfoPack.staticPack.startScale = (scale.x);
@@ -299,7 +301,7 @@ public sealed class WallSpaceSpikes : WallBreakableBlock
 			ClearYellowBall();
 			// shapeType comes from newShapeType or the loaded animation index. Only the yellow
 			// value releases a fixed ballsLaunchedMax balls.
-			if (shapeType == BreakBlockSpace.ANIMS_IDLE_YELLOW)
+			if (shapeType == WallSpaceBreakBlock.ANIMS_IDLE_YELLOW)
 			{
 				SpawnSomeBalls(pos, this, TennisBall.ATTR_NORMAL, ballsLaunchedMax);
 			}
@@ -353,14 +355,14 @@ public sealed class WallSpaceSpikes : WallBreakableBlock
 
 	public override bool BallBumped(BallObj ballObj)
 	{
-		if ((classFlags & CLASS_IS_INSTANT_DEATH) != 0)
+		if ((classFlags & EditObj.CLASS_FLAG_SPIKES) != 0)
 		{
 			DamageInfo.staticDamage.Clear();
 			DamageInfo.staticDamage.damager = this;
 			DamageInfo.staticDamage.instigator = this;
 			DamageInfo.staticDamage.attackDir.set(1, 0);
 			DamageInfo.staticDamage.damageAmount = 1;
-			DamageInfo.staticDamage.damageType = DamageInfo.DAMAGE_TYPE_IS_EXPLOSION;
+			DamageInfo.staticDamage.damageType = DamageInfo.DAMAGE_TYPE_EXPLOSION;
 
 			return ballObj.DamageHit(DamageInfo.staticDamage);
 		}

@@ -79,10 +79,10 @@ public sealed class WallSquashBlock : WallBlock
         cellHeightUnder = 64F;
         hitWidthHalf = 16F;
         hitHeightHalf = 16F;
-        worldType = GameWorldType.background;
-        collFlags = Collision.SOLID |
-                    Collision.TOP |
-                    Collision.BOTTOM;
+        worldType = WORLD_TYPE_FARM;
+        collFlags = EditObj.COLL_FLAG_SOLID |
+                    EditObj.COLL_FLAG_PIG_HITS |
+                    EditObj.COLL_FLAG_BALL_HITS;
     }
 
     public static void StaticLoad()

@@ -38,13 +38,13 @@ public sealed class WallSquashSource : WallBreakableBlock
         cellHeight = 48;
         hitWidthHalf = 32F;
         hitHeightHalf = 24F;
-        worldType = GameWorldType.background;
+        worldType = WORLD_TYPE_FARM;
         breakable = true;
         cancelsBoostOnTouch = false;
-        collFlags = Collision.PLAYER |
-                    Collision.BALL_SHOT |
-                    Collision.BALLS |
-                    Collision.B_MONKEY_SHOT;
+        collFlags = EditObj.COLL_FLAG_PIG_HITS |
+                    EditObj.COLL_FLAG_BALL_HITS |
+                    EditObj.COLL_FLAG_SOLID |
+                    EditObj.COLL_FLAG_BREAKABLE;
         editorSinglePlacement = true;
     }
 
@@ -185,7 +185,7 @@ public sealed class WallSquashSource : WallBreakableBlock
         if (damageInfo != null)
         {
             instigator = damageInfo.instigator;
-            fromWaveBlast = damageInfo.HasDamage((short)MidGame.DamageType.FLIP_BALLS);
+            fromWaveBlast = damageInfo.HasDamage(DamageInfo.FLAG_FORCE);
         }
         if (!deleted)
         {

@@ -314,7 +314,7 @@ public class WallStrawBlock : WallBlock {
         if (lastSuckingPlayer != null && lastSuckingPlayer.currentLevel == currentLevel && lastSuckingPlayer.pigHead.SuckingInAir()) {
             lineStartPos.set(lastSuckingPlayer.pigHead.pos);
             lineEndPos.set(pos);
-            debugDraw.DrawLine(lineStartPos, lineEndPos, 1, 1, 0);
+            PigGameBase.debugDraw.DrawLine(lineStartPos, lineEndPos, 1, 1, 0);
             // Raises the global hit range to 2048 squared for this long line test, then puts back
             // 256 squared; other objects share this value.
             LevelObj.MAXCOLLISIONDISTANCESQUARED = 4194304f;
@@ -461,11 +461,11 @@ public class WallStrawBlock : WallBlock {
                     bool foundSuck = false;
                     int wallHitIndex = -1;
                     for (int i2 = 0; i2 < forwardMaxSuckIndex; i2++) {
-                        debugDraw.DrawCircle(forwardSuctionPos[i2], bumpPlayer.suctionSize, 1, 1, 1);
+                        PigGameBase.debugDraw.DrawCircle(forwardSuctionPos[i2], bumpPlayer.suctionSize, 1, 1, 1);
                         if (CollHelp.CircleCircleHit(forwardSuctionPos[i2], bumpPlayer.suctionSize, testBall.pos, testBall.hitWidthHalf, true)) {
                             lineStartPos.set(forwardSuctionPos[i2]);
                             lineEndPos.set(testBall.pos);
-                            debugDraw.DrawLine(lineStartPos, lineEndPos, 1, 1, 0);
+                            PigGameBase.debugDraw.DrawLine(lineStartPos, lineEndPos, 1, 1, 0);
 
                             PigGameObj wallHit = MidGame.CurrentLevel().LineHitWallObjs6(lineStartPos, lineEndPos, collHitFlags, 0, -1, -1, -1);
                             if (wallHit == null) {

@@ -104,7 +104,7 @@ public sealed class WallSyrupBlock : WallBlock
   {
     WallSyrupBlock wallSyrupBlock = new WallSyrupBlock();
     wallSyrupBlock.LoadContent();
-    if (MidGame.CurrentLevel().GetNewWallObj((PigGameObj) wallSyrupBlock) < 0)
+    if (MidGame.CurrentLevel().GetNewWallObj(wallSyrupBlock) < 0)
       return (WallSyrupBlock) null;
     wallSyrupBlock.Launch(spawnPos, newAngle, newShapeType);
     return wallSyrupBlock;
@@ -114,7 +114,7 @@ public sealed class WallSyrupBlock : WallBlock
   {
     WallSyrupBlock wallSyrupBlock = new WallSyrupBlock();
     wallSyrupBlock.LoadContent();
-    if (MidGame.CurrentLevel().GetNewWallObj((PigGameObj) wallSyrupBlock) < 0)
+    if (MidGame.CurrentLevel().GetNewWallObj(wallSyrupBlock) < 0)
       return (WallSyrupBlock) null;
     wallSyrupBlock.LoadLevelData(scanner, verbose);
     // The shape type is read from the loaded animation index.

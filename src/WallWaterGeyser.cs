@@ -256,7 +256,7 @@ public sealed class WallWaterGeyser : WallBlock
     {
         // Bounces only happen in the Free campaign without single-player CPUs. In every case this
         // returns true, so the bump counts as handled.
-        if (MidGame.gameCampaign == GameMode.GameCampaign.Free && !MidGame.CurrentLevel().singlePlayerCPUsActive)
+        if (MidGame.gameCampaign == MidGame.GAME_CAMPAIGN.SINGLE_PLAYER && !MidGame.CurrentLevel().singlePlayerCPUsActive)
         {
             PigGameObj.scrapVec1.set(bumpPlayer.GetVelocity());
             // The player is relaunched at 70% of their own current velocity.
@@ -276,7 +276,7 @@ public sealed class WallWaterGeyser : WallBlock
 
     public override bool BallBumped(BallObj bumpBall)
     {
-        if (MidGame.gameCampaign == GameMode.GameCampaign.Free && bumpBall != null && this.ObjBumped(bumpBall, bumpBall.vel))
+        if (MidGame.gameCampaign == MidGame.GAME_CAMPAIGN.SINGLE_PLAYER && bumpBall != null && this.ObjBumped(bumpBall, bumpBall.vel))
         {
             PigGameObj.scrapVec1.set(bumpBall.vel);
             if (bumpBall.StartJumpWaterGeyser(PigGameObj.scrapVec1, bumpBall.pos))

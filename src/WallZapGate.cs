@@ -39,8 +39,8 @@ public sealed class WallZapGate : WallBlock
 		classType = PigGameObj.CLASS_WALL_ZAP_GATE;
 		cellWidth = 32;
 		cellHeight = 32;
-		worldType = PigGameObj.WORLD_TYPE_GAMEPLAY;
-		collFlags = COLL_FLAG_SOLID;
+		worldType = PigGameObj.WORLD_TYPE_GENERAL;
+		collFlags = EditObj.COLL_FLAG_SOLID;
 		playerCanJumpAgainOnMe = false;
 	}
 	
@@ -302,7 +302,7 @@ public sealed class WallZapGate : WallBlock
 		FxInfoPack.staticPack.spawnRangeX = 0;
 		FxInfoPack.staticPack.spawnRangeY = 0;
 		FxInfoPack.staticPack.launchAngle = drawAng;
-		FxInfoPack.staticPack.newIdleAnimIndex = PigGameObj.ANIM_HIT_SPARKLES;
+		FxInfoPack.staticPack.newIdleAnimIndex = FxChunksGeneral.ANIMS_SPARKLES;
 		FxInfoPack.staticPack.newLoopingAnim = true;
 		FxInfoPack.staticPack.playSpeed = 0.5f;
 		FxInfoPack.staticPack.randomizeFrame = true;

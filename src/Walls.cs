@@ -25,9 +25,9 @@ public sealed class WallKitchenTile : WallBlock
 		cellHeight = 32;
 		hitWidthHalf = 16f;
 		hitHeightHalf = 16f;
-		worldType = World.KITCHEN;
+		worldType = WORLD_TYPE_KITCHEN;
 		classType = LevelObj.WALLKITCHENTILE;
-		collFlags = Mover.collFlagLevel | Mover.collFlagEnemy | Mover.collFlagSpike;
+		collFlags = EditObj.COLL_FLAG_SOLID | EditObj.COLL_FLAG_PIG_HITS | EditObj.COLL_FLAG_BALL_HITS;
 	}
 	public	static	void	StaticLoad()
 	{
@@ -242,7 +242,7 @@ public sealed class WallLibrary : WallBlock
 		cellHeight = 32;
 		hitWidthHalf = 16f;
 		hitHeightHalf = 16f;
-		collFlags = Mover.collFlagLevel | Mover.collFlagEnemy | Mover.collFlagSpike;
+		collFlags = EditObj.COLL_FLAG_SOLID | EditObj.COLL_FLAG_PIG_HITS | EditObj.COLL_FLAG_BALL_HITS;
 	}
 	public	static	void	StaticLoad()
 	{

@@ -88,7 +88,7 @@ public sealed class WasabiBall : BallObj
 	
 	public override float GetMyBallScale()
 	{
-		if (currentState == STATE_SUCK_IN && specialOwnerObj != null)
+		if (currentState == STATE_CAPTURED && specialOwnerObj != null)
 		{
 			return ballScale * capturedScaleMod;
 		}
@@ -385,7 +385,7 @@ public sealed class WasabiBall : BallObj
 	{
 		base.BallHit(otherBallObj);
 		
-		if (otherBallObj.specialAttribute == ATTR_BIG_SPIT_OUT)
+		if (otherBallObj.specialAttribute == ATTR_SPIKES_BIG)
 		{
 			FlashDelete();
 		}
@@ -426,7 +426,7 @@ public sealed class WasabiBall : BallObj
 		currSpeed = 0;
 		
 		// Motion also runs in barf-turnaround mode even when gameplay is not running.
-		if (MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == MidGame.GOAL_TYPE_BARF_TURNAROUND)
+		if (MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_MENU)
 		{
 			if (attachObj == null)
 			{
@@ -456,7 +456,7 @@ public sealed class WasabiBall : BallObj
 					FxInfoPack.staticPack.speedMin = 0.005f;
 					FxInfoPack.staticPack.velLaunchAngle = MathHelp.toDegrees(MathHelp.VectorToAng(vel));
 					FxInfoPack.staticPack.launchAngle = angle;
-					FxInfoPack.staticPack.newIdleAnimIndex = ANIM_WASABI_TRAIL;
+					FxInfoPack.staticPack.newIdleAnimIndex = FxDecalsGeneral.ANIMS_WASABI_BALL;
 					FxInfoPack.staticPack.fxType = 6;
 					FxInfoPack.staticPack.newAlpha = 0.35f;
 					FxInfoPack.staticPack.startScale = scale.x;

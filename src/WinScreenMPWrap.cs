@@ -2,6 +2,7 @@ using UnityEngine;
 
 public sealed class WinScreenMPWrap : PigMenu
 {
+    public new const int STATE_INACTIVE = MenuBase.STATE_INACTIVE;
     public const int STATE_START_RETRY = 1;
     public const int STATE_START = 2;
     public const int STATE_START_NEXT = 3;

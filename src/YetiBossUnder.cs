@@ -59,7 +59,7 @@ public sealed class YetiBossUnder : WallBlock
 
 	public YetiBossUnder()
 	{
-		classType = PigGameClassTypes.YETIBOSSUNDER;
+		classType = EditObj.YETI_BOSS_UNDER_CLASS;
 		anims = new SpriteAnim[ANIMS_MAX];
 		spriteAnimShared = new SpriteAnimShared[ANIMS_MAX];
 
@@ -70,11 +70,11 @@ public sealed class YetiBossUnder : WallBlock
 		hitWidthHalf = 380f;
 		hitHeightHalf = hitWidthHalf;
 
-		worldType = WorldType.WALL;
+		worldType = 3;
 
 		collFlags |= 0x00002000;
 
-		classFlags |= ClassFlags.SHADOW_NOT_DRAWN;
+		classFlags |= EditObj.CLASS_FLAG_TAKES_NO_DECALS;
 
 		useStaticRendering = false;
 

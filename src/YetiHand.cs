@@ -363,6 +363,7 @@ public sealed class YetiHand : YetiArmBase
 				if (movePathIndex >= movePathPoints.Length)
 				{
 					movePathIndex = movePathPoints.Length - 1;
+					movePathTime = movePathTimeMax;
 					pos.set(movePathPoints[movePathIndex]);
 					for (int i = 0; i < armCount; i++)
 					{
@@ -471,13 +472,6 @@ public sealed class YetiHand : YetiArmBase
 			if (currentState != STATE_HOME)
 			{
 				DrawAttach(true, partSegmentCurrent, handAnim);
-			}
-		}
-		for (int i = 0; i < armCount; i++)
-		{
-			if (arms[i] != null)
-			{
-				arms[i].DrawHoleAnim();
 			}
 		}
 		drawComplete = true;

@@ -7,6 +7,19 @@ using System.Xml.Serialization;
 /// </summary>
 public sealed class DifficultyScreen : MenuObj
 {
+	// SetActive starts the screen at START_HIDDEN (MenuObj.STATE_START); OFFDRAW is off.
+	private const int STATE_START_HIDDEN = STATE_START;
+	private const int STATE_START_OUT = 10;
+	private const int STATE_START_CLICK = 11;
+	private const int STATE_START_EXIT = 12;
+	private const int STATE_START_AFTER_PRESS3 = 13;
+	private const int STATE_OFFDRAW = STATE_OFF;
+
+	private static FontDrawer fontDrawer
+	{
+		get { return PigGameBase.fontDrawer; }
+	}
+
 	public DifficultyScreen()
   {
   }
@@ -162,17 +175,17 @@ public sealed class DifficultyScreen : MenuObj
       }
       if (MidGame.staticMidGame.ButtonOPressed())
       {
-        MidGame.staticMidGame.SkillLevel(MidGame.EASY);
+        MidGame.staticMidGame.SkillLevel(MidGame.SKILL_LOW);
         SetState(STATE_START_AFTER_PRESS3);
       }
       if (MidGame.staticMidGame.ButtonUPressed())
       {
-        MidGame.staticMidGame.SkillLevel(MidGame.MEDIUM);
+        MidGame.staticMidGame.SkillLevel(MidGame.SKILL_MEDIUM);
         SetState(STATE_START_AFTER_PRESS3);
       }
       if (MidGame.staticMidGame.ButtonYPressed())
       {
-        MidGame.staticMidGame.SkillLevel(MidGame.HARD);
+        MidGame.staticMidGame.SkillLevel(MidGame.SKILL_HIGH);
         SetState(STATE_START_AFTER_PRESS3);
       }
       break;

@@ -12,6 +12,11 @@ namespace Pig
 	{
 		public const float expandTime = 200;
 
+		public const int STATE_FLY_FREE = 20;
+		public const int STATE_DISAPPEAR = 21;
+		public const int STATE_REAPPEAR = 22;
+		public const int STATE_SARA_DEN_AWAY = 23;
+
 		protected static  int ANIMS_TRASH1 = 1;
 		protected static  int ANIMS_TRASH2 = 2;
 		protected static  int ANIMS_TRASH3 = 3;
@@ -84,7 +89,7 @@ namespace Pig
 			
 			layerType = LAYER_TYPE.GROUND_NEAR;
 			
-			specialAttribute = LevelEditor.LevelSpecialAttributes.TRASH;
+			specialAttribute = ATTR_TRASH;
 			
 			cellWidth = 32;
 			cellHeight = 32;

@@ -8,6 +8,11 @@ namespace UnityEngine
 		public Shader shader;
 		public Texture mainTexture;
 
+		// for the bundle format, which sets the fields after creating it
+		public Material()
+		{
+		}
+
 		public Material(Shader shader)
 		{
 			this.shader = shader;

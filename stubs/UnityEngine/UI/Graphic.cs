@@ -25,6 +25,11 @@ namespace UnityEngine.UI
 	{
 	}
 
+	public class RawImage : Graphic
+	{
+		public Texture texture;
+	}
+
 	public class GraphicRaycaster : UIBehaviour
 	{
 	}
