@@ -248,7 +248,7 @@ public sealed class CeilingMetal : CeilingBlock
             AdjustAngles();
         }
         base.Update(frameTime);
-        float step = frameTime.GetStep() * timescale;
+        float step = frameTime.GetStep() * lm;
         currentStateTime += step;
         switch (currentState)
         {

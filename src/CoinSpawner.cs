@@ -72,7 +72,7 @@ public sealed class CoinSpawner : AnimSpriteObj
 
     needsEditorAngleArrow = true;
     editorCanRotate = true;
-    classType = (int)ClassType.COIN_SPAWNER;
+    classType = EditObj.COIN_SPAWNER_CLASS;
     worldType = 7;
   }
 
@@ -89,7 +89,7 @@ public sealed class CoinSpawner : AnimSpriteObj
     PigGameObj.scrapVec1.multiply((float)hitWidthHalf * 1.3f);
     PigGameObj.scrapVec1.add(pos);
 
-    CoinBall tempCoin = (CoinBall)CoinBall.LaunchObj(PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, 0, PigGameObj.scrapVec2.x, PigGameObj.scrapVec2.y, false, ClassType.COIN_BALL, this);
+    CoinBall tempCoin = (CoinBall)CoinBall.LaunchObj(PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, 0, PigGameObj.scrapVec2.x, PigGameObj.scrapVec2.y, false, BallObj.ATTR_COIN, this);
 
     if (tempCoin != null)
     {

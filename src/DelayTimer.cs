@@ -6,6 +6,9 @@ using UnityEngine;
 /// </summary>
 public sealed class DelayTimer
 {
+	// delays are in milliseconds
+	public const float DELAY_ONE_SECOND = 1000f;
+
 	public DelayTimer(float delay)
 	{
 		this.delay = delay;

@@ -108,7 +108,7 @@ public sealed class DottedLine : ChunksObj
 				currCount++;
 
 				fxList[c].LaunchInternal(newOwner, startPos, Vec2.ZERO, Vec2.ZERO, startScale, 0f, 
-					0f, newAlpha, 0f, endScale, lifetime, true, FxInfoPack.staticPack.fxType == FxInfoPack.typeShadow, 0f);
+					0f, newAlpha, 0f, endScale, lifetime, true, FxInfoPack.staticPack.fxType == FxInfoPack.FX_TYPE_HUD, 0f);
 
 				fxList[c].SetColor(newRed, newGreen, newBlue, newAlpha);
 
@@ -169,7 +169,7 @@ public sealed class DottedLine : ChunksObj
 			if(fxList[c].IsDead() || fxList[c].Deleted())
 			{	
 				fxList[c].LaunchInternal(newOwner, startPos, Vec2.ZERO, Vec2.ZERO, startScale, 0f, 
-					0f, startAlpha, 0f, endScale, lifetime, true, FxInfoPack.staticPack.fxType == FxInfoPack.typeShadow, 0f);
+					0f, startAlpha, 0f, endScale, lifetime, true, FxInfoPack.staticPack.fxType == FxInfoPack.FX_TYPE_HUD, 0f);
 
 				fxList[c].SetColor(newRed, newGreen, newBlue, startAlpha);
 				fxList[c].attachValid = false;
@@ -183,6 +183,10 @@ public sealed class DottedLine : ChunksObj
 	
 	public static Vec2 scrapV1 = new Vec2(0f);
 	public static Vec2 scrapV2 = new Vec2(0f);
+
+	// the live states it is drawn in
+	private const int STATE_EXPLODE = STATES_IDLE;
+	private const int STATE_NONE = STATES_INIT;
 	
 	public override void Draw()
 	{

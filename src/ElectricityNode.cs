@@ -76,8 +76,8 @@ public sealed class ElectricityNode : AnimSpriteObj
 	public void findPartner()
 	{
     if (partner != null) return;
-    int xdir = (int)(float)Math.Cos((double)(this.angle * MathHelper.Pi / 180f));
-    int ydir = (int)(float)Math.Sin((double)(this.angle * MathHelper.Pi / 180f));
+    int xdir = (int)(float)Math.Cos((double)(this.angle * Mathf.PI / 180f));
+    int ydir = (int)(float)Math.Sin((double)(this.angle * Mathf.PI / 180f));
     int xg = this.gridX + xdir;
     int yg = this.gridY + ydir;
 	}
@@ -315,8 +315,8 @@ public sealed class ElectricityNode : AnimSpriteObj
       float drawY = gridY + 0.5f;
 			for (int i = 0; i < howMany; i++)
 			{
-        drawX += (int)Mathf.Cos((float)this.angle * MathHelper.Pi / 180f);
-        drawY += (int)Mathf.Sin((float)this.angle * MathHelper.Pi / 180f);
+        drawX += (int)Mathf.Cos((float)this.angle * Mathf.PI / 180f);
+        drawY += (int)Mathf.Sin((float)this.angle * Mathf.PI / 180f);
 				// Neighbouring segments use opposite frames, so the bolt flickers along its
 				// length.
 				int newFrame = (this.currentLightningFrame + i % 2) % 2;

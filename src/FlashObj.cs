@@ -129,7 +129,7 @@ public sealed class FlashObj : ChunksObj
         int countLaunch = 0;
         const double RAD_TO_DEGREES = 57.2957795130823;
         float launchDeg, startScale, endScale;
-        int newAlpha;
+        float newAlpha;
 
         // Angles in the pack are in degrees and converted to radians. The launch direction is
         // randomised across the whole range, centred on velLaunchAngle.

@@ -137,7 +137,7 @@ public sealed class IceCreamObj : FxObj
 			if (IceCreamObj.soundTimer.isReady())
 			{
 				float time = 800f;
-				uint speedState = GameModeIceCream.speedState;
+				int speedState = GameModeIceCream.speedState;
 				if (speedState != GameModeIceCream.STATE_SPEED_FAST)
 				{
 					if (speedState == GameModeIceCream.STATE_SPEED_FASTEST)
@@ -158,7 +158,7 @@ public sealed class IceCreamObj : FxObj
 			if (IceCreamObj.soundSplatTimer.isReady())
 			{
 				float time2 = 700f;
-				uint speedState = GameModeIceCream.speedState;
+				int speedState = GameModeIceCream.speedState;
 				if (speedState != GameModeIceCream.STATE_SPEED_FAST)
 				{
 					if (speedState == GameModeIceCream.STATE_SPEED_FASTEST)

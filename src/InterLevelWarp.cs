@@ -323,7 +323,7 @@ public sealed class InterLevelWarp : MapTouchWorldNode {
 			float angle = CalnoLioBase.Rand.Next( 0, 360 );
 			FxInfoPack.staticPack.Clear();
 			PigGameObj.scrapVec2.set( 128f, 0f );
-			MathHelp.RotateVector( PigGameObj.scrapVec2, PigGameBase.toRadians * angle );
+			MathHelp.RotateVector( PigGameObj.scrapVec2, MathHelp.DegToRad * angle );
 			PigGameObj.scrapVec1.set( pos );
 			PigGameObj.scrapVec1.add( PigGameObj.scrapVec2 );
 			FxInfoPack.staticPack.startPos.set( PigGameObj.scrapVec1 );
@@ -354,7 +354,7 @@ public sealed class InterLevelWarp : MapTouchWorldNode {
 			float launchAngle = angle + 180f;
 			FxInfoPack.staticPack.Clear();
 			PigGameObj.scrapVec2.set( 256f, 0f );
-			MathHelp.RotateVector( PigGameObj.scrapVec2, PigGameBase.toRadians * launchAngle );
+			MathHelp.RotateVector( PigGameObj.scrapVec2, MathHelp.DegToRad * launchAngle );
 			PigGameObj.scrapVec1.set( pos );
 			PigGameObj.scrapVec1.add( bodyOfs );
 			PigGameObj.scrapVec1.y -= bobY * bobYMod;
@@ -380,7 +380,7 @@ public sealed class InterLevelWarp : MapTouchWorldNode {
 			FxAttractParticles.Launch();
 			if ( MidGame.particleOption > MidGame.PARTICLE_OPTION_LEAST ) {
 				PigGameObj.scrapVec2.set( 192f, 0f );
-				MathHelp.RotateVector( PigGameObj.scrapVec2, PigGameBase.toRadians * launchAngle );
+				MathHelp.RotateVector( PigGameObj.scrapVec2, MathHelp.DegToRad * launchAngle );
 				PigGameObj.scrapVec1.set( pos );
 				PigGameObj.scrapVec1.add( bodyOfs );
 				PigGameObj.scrapVec1.y -= bobY * bobYMod;
@@ -426,7 +426,7 @@ public sealed class InterLevelWarp : MapTouchWorldNode {
 				float cardAheadOfs = 48f;
 				FxInfoPack.staticPack.Clear();
 				PigGameObj.scrapVec2.set( cardAheadOfs, 0f );
-				MathHelp.RotateVector( PigGameObj.scrapVec2, PigGameBase.toRadians * angle );
+				MathHelp.RotateVector( PigGameObj.scrapVec2, MathHelp.DegToRad * angle );
 				PigGameObj.scrapVec1.set( pos );
 				PigGameObj.scrapVec1.add( bodyOfs );
 				PigGameObj.scrapVec1.y -= bobY * bobYMod;
@@ -456,7 +456,7 @@ public sealed class InterLevelWarp : MapTouchWorldNode {
 				// to pigs sides
 				float outwardAngle = 180f + angle;
 				PigGameObj.scrapVec2.set( cardAheadOfs, 0f );
-				MathHelp.RotateVector( PigGameObj.scrapVec2, PigGameBase.toRadians * outwardAngle );
+				MathHelp.RotateVector( PigGameObj.scrapVec2, MathHelp.DegToRad * outwardAngle );
 				PigGameObj.scrapVec1.set( pos );
 				PigGameObj.scrapVec1.add( bodyOfs );
 				PigGameObj.scrapVec1.y -= bobY * bobYMod;
@@ -668,7 +668,7 @@ public sealed class InterLevelWarp : MapTouchWorldNode {
 							insideWarpGameObj = null;
 						}
 					}
-					if ( MidGame.mapActive == MidGame.MAP_ON_OVERWORLD ) {
+					if ( MidGame.mapActive == MidGame.MAP_STATUS.WORLD ) {
 						PlayAnim( ANIMS_WARP_SMALL, playSpeed );
 						coverAnim.Play( ANIMS_WARP_SMALL_GLOW, playSpeed );
 					}

@@ -49,6 +49,9 @@ public sealed partial class MidGame : PigGameBase
 
     public const int CONTROL_TYPE_KEYBOARD = MenuBase.CONTROL_TYPE_KEYBOARD;
 
+    // world type of the movie scene props, the one MovieTalkBox has
+    public const int ENTITY_IN_FRONT_OF_BLACK_SAND_SCREEN = 3;
+
     // the world a custom level is filed under in the level search, picked by its background
     public enum BACKGROUND_TYPE
     {

@@ -126,10 +126,10 @@ public sealed class MobGourmetGoblin : WallBlock
 		cellHeight = 48;
 		hitWidthHalf = 32f;
 		hitHeightHalf = 24f;
-		worldType = WorldType_.NUETRAL_WORLD;
+		worldType = WORLD_TYPE_GENERAL;
 		breakable = false;
 		cancelsBoostOnTouch = true;
-		collFlags = collisionFlags.WALL_PLAGUE | collisionFlags.WALL_FIRE | collisionFlags.WALL_GOO;
+		collFlags = EditObj.COLL_FLAG_SOLID | EditObj.COLL_FLAG_PIG_HITS | EditObj.COLL_FLAG_BALL_HITS;
 		soundMaxDist = 800f;
 		soundFullVolume = 400f;
 		soundFullVolumeMod = 1f;

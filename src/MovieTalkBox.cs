@@ -172,7 +172,7 @@ public sealed class MovieTalkBox : AnimSpriteObj
   {
     base.Update(frameTime);
     // Bob time advances with the scaled step, so bob speed follows that multiplier.
-    float step = frameTime.GetStep() * PigGameObj.lm;
+    float step = frameTime.GetStep() * lm;
     this.currentStateTime += step;
     this.pointerLeftAnim.Update(frameTime);
     this.pointerRightAnim.Update(frameTime);

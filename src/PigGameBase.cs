@@ -63,6 +63,19 @@ public class PigGameBase: CalnoLioBase
    
    public static DebugDraw debugDraw = new DebugDraw();
    public static DebugDrawUI debugDrawUI = new DebugDrawUI();
+
+   // The sushi plate's names for collision flags, class numbers, chunk anims and sounds.
+   public const int TYPE_WALL = EditObj.COLL_FLAG_SOLID;
+   public const int TYPE_PIG = EditObj.COLL_FLAG_PIG_HITS;
+   public const int TYPE_OBJECT = EditObj.COLL_FLAG_BALL_HITS;
+   public const int CLASSTYPE_CONVEYOR = EditObj.WALL_CONVEYOR_CLASS;
+   public const int CLASSTYPE_CONVEYOR_TURN = EditObj.WALL_CONVEYOR_TURN_CLASS;
+   public const int CLASSTYPE_SUSHI_PLATE = EditObj.SUSHI_PLATE_CLASS;
+   // the chef's knives are what prepares the food on a plate
+   public const int CLASSTYPE_FOOD = EditObj.SUSHI_KNIFE_CLASS;
+   public const int ANIM_INDEX_ITEM_BIG_ITEM_FOOD_00000 = FxChunksGeneral.ANIMS_RICE_SUSHI_ROLL;
+   public const int ANIM_INDEX_ITEM_BIG_MASSIVE_FOOD_00000 = FxChunksGeneral.ANIMS_BARF_CHUNKS;
+   public const int SOUND_INDEX_FOOD_AMMO_WARN = MidGame.BUG_CHOP_FOOD_SOUND1;
    
    /// <summary>
    /// Both resolution factors start at 1, meaning no scaling until something else sets them.

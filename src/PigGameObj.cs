@@ -102,7 +102,7 @@ public class PigGameObj : GameObj
     public const int CLASS_BALL_WASABI = 812;
     public const int CLASS_DART_BALL = 813;
     public const int BOWLING_PIN_BALL = 823;
-    public const int BRAMBLEBALL = 827;
+    public const int BRAMBLEBALL = EditObj.BRAMBLE_BALL_CLASS; //861, the bramble egg (827 is the yummy spike ball)
     public const int CLASS_TYPE_BRAMBLE_BALL = BRAMBLEBALL;
     public const int TYPE_BARF_BLOB = 829;
     public const int NACHO_HEAD = 842;
@@ -140,6 +140,20 @@ public class PigGameObj : GameObj
     public const int CLASS_NULL_WALL_INVERTED = -1;
     public const int COLL_FLAG_JUST_COLLIDE = 8; //walls that are passed into (EditObj.COLL_FLAG_PASS_INSIDE)
     public const int COLL_FLAG_WATER_BALL = COLL_TYPE_WALLBLOCK;
+    //standing bug states under these names: the facings, the movie pair (the values of the
+    //signals MenuCharTalkBasic.pillbugsMovieState gives) and start up, as in PillBugBase
+    public const int S_PILLBUG_IDLE_START_UP_SMALL = 202;
+    public const int S_PILLBUG_ATTACK_LEFT = 205;
+    public const int S_PILLBUG_ATTACK_RIGHT = 206;
+    public const int S_PILLBUG_ATTACK_MOVIE_RIGHT = 249;
+    public const int S_PILLBUG_ATTACK_MOVIE_WAIT = 250;
+    //the special attribute the bugs carry (the other bugs write it as 20)
+    public const int SA_PILLBUG_IDLE = 20;
+    public const int SA_PILLBUG_RIDING_PADDLE = 20;
+    //coffee bug sound ids (ids MidGame registers): its cry, the mug thrown, the mug sliding (two)
+    public const int SOUND_CUTESLOTH_END = MidGame.BUG_SCREAM2_SOUND;
+    public const int SOUND_BUTTONHINGEOPEN = MidGame.BUG_THROW_SOUND;
+    public const int SOUND_PUSHOBJ_BIKE_RAIL_START = MidGame.BOTTLE_SLIDE1_SOUND;
     //fire states, the same values as PillBugBase
     public const int STATE_ON_FIRE = 319;
     public const int STATE_FIRE_STUN = 320;

@@ -69,6 +69,20 @@ public class PillBugBase : BallObj
     public const int STATE_DOWN = STATE_IDLE_DOWN;
     public const int STATE_LEFT = STATE_IDLE_LEFT;
     public const int STATE_RIGHT = STATE_IDLE_RIGHT;
+    //barf blob count of a bug spat out plainly (PillBugOnFoot.SpitMe)
+    public const int TYPE_NORMAL = 0;
+    //names some bugs use for the sheet, their editor object numbers and sprite set-up values
+    protected static class PigConfigs
+    {
+        public const string PLAYER_IMAGENAME = "data/playeranims.png";
+        public const int CLASS_TYPE_PILLBUG_JONES = 111;
+        public const int CLASS_TYPE_PILLBUG_JOYSTICK = 189;
+    }
+    protected static class HitLayer
+    {
+        public const int HIT_TYPE_ENEMY = 0; //the frame padding every bug passes
+        public const int ENEMY_HURTBOX_UNKILLABLE = 20; //the special attribute the bugs carry
+    }
 
     /// <summary>
     /// Fire states sit outside the 201-251 block; BurnMe and LaughMe test them by name, so keep

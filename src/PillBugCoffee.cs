@@ -46,6 +46,18 @@ public sealed class PillBugCoffee	:	PillBugBase
 	   private float addedStateTime = 0;
 	private const int		STATE_THROWN_MUG = 13;
 	private const int		STATE_INVIS_THROWN_MUG = 14;
+	private const int		CLASSTYPE_PILLBUG_COFFEE = 99; //editor object number
+	// a spinning ballerina knocks the bug off its seat (as it does the smoking bug)
+	private const int		STATE_THROW_BOX_WAIT = PillBugBallerina.STATE_SPINNING;
+	// the blocks the other bugs test the same way: 158 (shower) is skipped, 78 passed, 8 ignored once inside
+	private static class PushObj
+	{
+		public const int CLASSTYPE_CRUMB_BLOCK = PigGameObj.CLASS_SHOWER;
+		public const int CLASSTYPE_CRISPY_BLOCK = 78;
+	}
+	private const int		CLASSTYPE_PUSHOBJ_BIKE = 8;
+	private const int		ANIM_INDEX_ANIMMISC6_EFFECT_PHYSICAL_GLOW_SPIN = FxChunksGeneral.ANIMS_SPARKLES;
+	private const int		ANIM_INDEX_ANIMMISC6_EFFECT_NOISE_STEAM = FxChunksGeneral.ANIMS_STEAM_SMALL;
 	
 	private static float newShadowOfs = 16;
 	private static float defaultScale = PillBugOnFoot.defaultScale;

@@ -11,7 +11,7 @@ public sealed class PillBugDartThrower : PillBugBase
 		cellHeight = CELLSIZE;
 		hitWidthHalf = CELLSIZE * 0.5f;
 		hitHeightHalf = CELLSIZE * 0.5f;
-		worldType = BallSpawner.WORLDSPAWN_POLKA_TOWN;
+		worldType = PigGameObj.WORLD_TYPE_POOL;
 		collIgnoreFlags = 0;
 		hitWidthSquared = hitWidthHalf * hitWidthHalf;
 		flySpeed = 0.4f;
@@ -68,6 +68,27 @@ public sealed class PillBugDartThrower : PillBugBase
 	float startOffsetSec = 1.0f;
 	public const int EDITOR_THROW_OBJECT = 11;
 	int ballType = 5;
+	// what is thrown, as BallSpawner anim indexes: bombs below the darts (5), brambles above
+	const int WORLDSPAWN_FIRE = BallSpawner.ANIMS_BOMB;
+	const int WORLDSPAWN_BRACKLE = BallSpawner.ANIMS_BRAMBLE;
+	const int CELLSIZE = 32;
+	const int TYPE_MOTION = ATTR_PILL_BUG_DART_THROWER;
+	static class TypeCast
+	{
+		public static float IntToFloat(int value) { return (float)value; }
+	}
+	static class Timer
+	{
+		public const int SecondsToMilliseconds = 1000;
+	}
+	static class Const
+	{
+		public const float overVol = 2.0f; //above 1: no camera distance fade
+	}
+	static class LevelSave
+	{
+		public const int FILE_VERSION_BRAMBLE_BALL = 34;
+	}
 	static float defaultScale = PillBugOnFoot.defaultScale;
 	#endregion
 	#region State Functions
@@ -593,7 +614,7 @@ public sealed class PillBugDartThrower : PillBugBase
 			#region Fire
 			if (ballType == WORLDSPAWN_FIRE)
 			{
-				BombBall tempObj = BombBall.LaunchObj(PigGameObj.scrapVec2.x, PigGameObj.scrapVec2.y, 0, PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, true, BallSpawner.WORLDSPAWN_FIRE, this);
+				BombBall tempObj = BombBall.LaunchObj(PigGameObj.scrapVec2.x, PigGameObj.scrapVec2.y, 0, PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, true, BallObj.ATTR_BOMB, this);
 				if(tempObj != null)
 				{
 					// targetObj was set by CheckToAttack before STATE_ATTACK began, and the throw
@@ -611,7 +632,7 @@ public sealed class PillBugDartThrower : PillBugBase
 			#region Bramble
 			else if(ballType == WORLDSPAWN_BRACKLE)
 			{
-				BrambleBall tempObj = BrambleBall.LaunchObj(PigGameObj.scrapVec2.x, PigGameObj.scrapVec2.y, 0, PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, true, BallSpawner.WORLDSPAWN_BRACKLE, this);
+				BrambleBall tempObj = BrambleBall.LaunchObj(PigGameObj.scrapVec2.x, PigGameObj.scrapVec2.y, 0, PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, true, BallObj.ATTR_BRAMBLE, this);
 				if (tempObj != null)
 				{
 					tempObj.LaunchByPillbug(targetObj.getTargetingPos());
@@ -839,7 +860,7 @@ public sealed class PillBugDartThrower : PillBugBase
 				FxInfoPack.staticPack.speedMin = 0.05f;
 				FxInfoPack.staticPack.launchAngleRange = 50;
 				FxInfoPack.staticPack.velLaunchAngle = 270;
-				FxInfoPack.staticPack.newIdleAnimIndex = FxChunksGeneral.STAR_ANIM;
+				FxInfoPack.staticPack.newIdleAnimIndex = FxChunksGeneral.ANIMS_DIZZY_BIRDS;
 				FxInfoPack.staticPack.newLoopingAnim = true;
 				FxInfoPack.staticPack.lifetime = 2000;
 				FxInfoPack.staticPack.startScale = 2;
@@ -865,7 +886,7 @@ public sealed class PillBugDartThrower : PillBugBase
 				FxInfoPack.staticPack.spinSpeedMin = 0.2f;
 				FxInfoPack.staticPack.launchAngleRange = 360;
 				FxInfoPack.staticPack.velLaunchAngle = 0;
-				FxInfoPack.staticPack.newIdleAnimIndex = FxChunksGeneral.DIZZY_ANIM;
+				FxInfoPack.staticPack.newIdleAnimIndex = FxChunksGeneral.ANIMS_DIZZY_MARK;
 				FxInfoPack.staticPack.newLoopingAnim = true;
 				FxInfoPack.staticPack.lifetime = 1000;
 				FxInfoPack.staticPack.startScale = 1;

@@ -3,6 +3,10 @@ using System;
 using System.IO;
 
 public sealed class PillBugGhost : PillBugBase {
+	// the story campaign, the only one that launches ghosts
+	static class GameCampaign {
+		public const MidGame.GAME_CAMPAIGN Main = MidGame.GAME_CAMPAIGN.MAIN;
+	}
 	protected const int ANIMS_IDLE = 0;
 	protected const int ANIMS_MOVING = 1;
 	protected const int ANIMS_GRAB = 2;

@@ -9,6 +9,18 @@ public sealed class PillBugJones : PillBugCigar
 	private static PillBugJones[] objListGame;
 	private static PillBugJones[] objListEditor;
 
+	// this bug's names for values the other bugs write out
+	static class CollLayer
+	{
+		public const int COLL_IGNORE_DEFAULT = 0;
+	}
+	const int ANIMS_SITTING = 0;
+	const int ANIMS_FIRING = 1;
+	const int ANIMS_AIM_LEFT = 2;
+	const int ANIMS_AIM_RIGHT = 3;
+	// Jones sits in the idle state PillBugCigar launches it in
+	const int STATE_JONES_SIT_AND_SMOKE = (int)AI_STATE.IDLE;
+
 	public PillBugJones()
 	{
 		collIgnoreFlags = CollLayer.COLL_IGNORE_DEFAULT;
@@ -132,7 +144,7 @@ public sealed class PillBugJones : PillBugCigar
 		// Only the first spawned ball is used and cast to CigarBall, so SpawnOtherBalls must
 		// return at least one ball and that ball must be a CigarBall.
 		CigarBall c = (CigarBall)WallSpaceBigBlock.SpawnOtherBalls(pos, 0, null, true, -1, this, 1, 14)[0];
-		c.PlayAnim(CigarBall.ANIM_SMOKE, c.playSpeed);
+		c.PlayAnim(CigarBall.ANIMS_TORCH, c.playSpeed);
 	}
 
 	public override void ThrowCigar(Vec2 scarerPos)
@@ -147,7 +159,7 @@ public sealed class PillBugJones : PillBugCigar
 		scrapDrawVec1.multiply(cellWidth * 2);
 		scrapDrawVec1.add(pos);
 		CigarBall c = (CigarBall)WallSpaceBigBlock.SpawnOtherBalls(scrapDrawVec1, 0, scrapDrawVec2, true, -1, this, 1, 14)[0];
-		c.PlayAnim(CigarBall.ANIM_SMOKE, c.playSpeed);
+		c.PlayAnim(CigarBall.ANIMS_TORCH, c.playSpeed);
 	}
 
 	public override void Update(FrameTime frameTime)

@@ -9,6 +9,8 @@ public sealed class PillBugJoystick : PillBugBase
 	const int ANIMS_AIM_RIGHT = 2;
 	public const int ANIMS_DOTTED_LINE = 3; // custom sprite strip
 	const int ANIMS_MAX = 4;
+	// steering its paddle during play (the base has no such state)
+	const int STATE_ACTIVE = 13;
 
 	public const int objMax = 50;
 	private static PillBugJoystick[] objList;

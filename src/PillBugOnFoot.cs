@@ -37,6 +37,8 @@ public sealed class PillBugOnFoot : PillBugBase
 	public const int STATE_DRUNK = 120;
 	public const int STATE_DRINKING_BARF = 121;
 	public const int STATE_THROWING = 122;
+	// a walking bug set free by an explosion starts out startled
+	public const int STATE_KIDNAPPED_INACTIVE = STATE_STARTLED;
 
 	const int STATE_START_UP = 202;
 	const int STATE_NO_TOSS = 212;

@@ -672,11 +672,11 @@ public sealed class PillBugSushiChef : PillBugBase
                     break;
                 case 222:
                     this.barfTimer.update(step);
-                    if (this.currentStateTime > PillBugBase.cleaningWaitTime)
+                    if (this.currentStateTime > this.cleaningWaitTime)
                     {
                         this.SetClean();
                     }
-                    else if (this.currentStateTime * 2f > PillBugBase.cleaningWaitTime)
+                    else if (this.currentStateTime * 2f > this.cleaningWaitTime)
                     {
                         PillBugBase.DrawBarfFloor(this.pos, this.scale, this.angle);
                     }
@@ -687,7 +687,7 @@ public sealed class PillBugSushiChef : PillBugBase
                     }
                     break;
                 case 230:
-                    if (this.currentStateTime > PillBugBase.traumaWaitTime)
+                    if (this.currentStateTime > this.traumaWaitTime)
                     {
                         this.SetState(222);
                     }

@@ -1041,7 +1041,7 @@ public partial class Player : AnimSpriteObj
 
                 if (breakBlock.canMakeSpikeys == true && this.cratesMakeSpikeys == true)
                 {
-                    SpikeBall newBall = SpikeBall.LaunchObj(breakBlock.pos.x, breakBlock.pos.y, 0f, 0f, 0f, false, PigGameObj.SPIKEBALL_CHASE_PLAYER, this);
+                    SpikeBall newBall = SpikeBall.LaunchObj(breakBlock.pos.x, breakBlock.pos.y, 0f, 0f, 0f, false, SpikeBall.OBJ_SPIKEBALL_NORMAL, this);
                     if (newBall != null)
                     {
                         // The jump end point sits 0.001 to the right of the start, so the jump has

@@ -229,6 +229,71 @@ public partial class Player : AnimSpriteObj
     public bool IsGhosting() { return subState == SUB_STATE_GHOSTING; }
     public bool IsStuck() { return stuckBetweenWalls > 0; }
     public float GetCurrSpeed() { return currSpeed; }
+
+    // Jumps and slides that walls start; the sub state update runs them (STATE_JUMPING_CONTROL,
+    // STATE_JUMPING_ZAP, STATE_OILY_SLIDE). A jump already under way is not interrupted.
+    public void StartJumpSushiGrass(Vec2 newJumpVec, Vec2 startPos)
+    {
+        if (subState == STATE_JUMPING_CONTROL || subState == STATE_JUMPING_ZAP)
+        {
+            return;
+        }
+        jumpTargetPos.set(startPos);
+        jumpTargetPos.add(newJumpVec);
+        jumpStartPos.set(startPos);
+        Pos(startPos);
+        SetSubState(STATE_JUMPING_CONTROL);
+        jumpTargetValid = true;
+        mainVel.set(newJumpVec);
+        mainVel.normalize();
+        currSpeed = jumpSpeedSushiGrass;
+        mainVel.multiply(currSpeed);
+        jumpVelXY.set(mainVel);
+        jumpSpeedZ = jumpSpeedZStartSushiGrass;
+    }
+
+    // The geyser throws the pig ten blocks along newJumpDir, whose length is the ground speed.
+    public bool StartJumpWaterGeyser(Vec2 newJumpDir, Vec2 startPos)
+    {
+        if (subState == STATE_JUMPING_CONTROL || subState == STATE_JUMPING_ZAP)
+        {
+            return false;
+        }
+        jumpTargetPos.set(startPos.x + 10 * newJumpDir.x * Defines.TILEWIDTH,
+                          startPos.y + 10 * newJumpDir.y * Defines.TILEWIDTH);
+        jumpStartPos.set(startPos);
+        Pos(startPos);
+        SetSubState(STATE_JUMPING_CONTROL);
+        jumpTargetValid = true;
+        mainVel.set(newJumpDir);
+        currSpeed = mainVel.length();
+        jumpVelXY.set(mainVel);
+        jumpSpeedZ = 2f * jumpSpeedZStartSushiGrass;
+        return true;
+    }
+
+    // Flies to the gate at gatePos with jumpVel; flyTime (ms) is how long the arc lasts, so the
+    // rise speed is chosen for the zap gravity to bring the pig down on arrival.
+    public void StartJumpZapGate(Vec2 gatePos, Vec2 jumpVel, float flyTime)
+    {
+        jumpStartPos.set(pos);
+        jumpTargetPos.set(gatePos);
+        jumpTargetValid = true;
+        SetSubState(STATE_JUMPING_ZAP);
+        mainVel.set(jumpVel);
+        currSpeed = mainVel.length();
+        jumpVelXY.set(mainVel);
+        jumpZapAccZ = jumpZapAccZDefault;
+        jumpSpeedZ = -jumpZapAccZ * flyTime * 0.5f;
+    }
+
+    public void StartOilState(PigGameObj oilObj)
+    {
+        if (subState != STATE_OILY_SLIDE)
+        {
+            SetSubState(STATE_OILY_SLIDE);
+        }
+    }
     public bool isFirey;
     public int fireSize;
     public PigHead pigHead;
@@ -596,6 +661,7 @@ public partial class Player : AnimSpriteObj
     public int boostStage;
     // boost stages by name: from stage 1 a boost rams bugs (as PillBugCoffee and PieThrower test)
     public enum BOOST_STAGES { NONE = 0, ATTACK_RAM = 1 }
+    public const int BOOST_STAGE_BOUNCE = (int)BOOST_STAGES.ATTACK_RAM;
     private int extraCrateHit;
     private float boostSpeedFull = boostSpeedFullStart;
     private int boostStageMax = 2;

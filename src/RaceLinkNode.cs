@@ -210,7 +210,7 @@ public sealed class RaceLinkNode : WallBlock
 
     public override void Update(FrameTime frameTime) {
         base.Update(frameTime);
-        float step = frameTime.GetStep() * GlobalTimerMod;
+        float step = frameTime.GetStep() * lm;
         currentStateTime += step;
         switch (currentState) {
           case STATE_INIT:

@@ -440,7 +440,7 @@ public sealed class RaceTeamNode : AnimSpriteObj
       currentAnim.CurrentFrame(0);
       
       currentAnim.ClampFrameNum();
-      currentAnim.Draw(pos, 0, origin, scale, color, (int)SpriteEffects.None);
+      currentAnim.Draw(pos, 0, origin, scale, color, Quad.RENDER_MODE_NORMAL);
       
       for (int i = 0; i < lightTeam.Length; i++)
       {

@@ -428,7 +428,7 @@ public sealed class SalsaShot : BallObj
 
 	public override bool Explode(PigGameObj hitObj)
 	{
-		PigGameBase.PlaySoundInRange(536, 1000f, 300f);
+		PlaySoundInRange(536, 1000f, 300f);
 		if (MidGame.particleOption > MidGame.PARTICLE_OPTION_LEAST)
 		{
 			FxInfoPack.staticPack.Clear();

@@ -439,7 +439,7 @@ public sealed class SushiPlate : AnimSpriteObj
 		if(damageHitTimer.isReady())
 		{
 			damageHitTimer.reset();
-			if(damageInfo.HasDamage(DamageInfo.DAMAGE_SWORD_SLASH_BIG))
+			if(damageInfo.HasDamage(DamageInfo.DAMAGE_TYPE_KNIFE))
 			{
 				PrepareFood();
 				

@@ -1,4 +1,3 @@
-using JamTime;
 
 /// <summary>
 /// Pooled rope linking two objects; while idle it pulls each attached object toward the other and
@@ -575,7 +574,7 @@ public sealed class SyrupRope : AnimSpriteObj
 			scrapDrawVec2.y *= ((float)tempRatio * yAxisBias) + distRatio;
 
 
-			dripAnim[i].Draw(scrapVec1, recadjustAngle, origin, scrapDrawVec2, color, JamTime.Draw.SpriteEffects.None);	
+			dripAnim[i].Draw(scrapVec1, recadjustAngle, origin, scrapDrawVec2, color, Quad.RENDER_MODE_NORMAL);	
 		}
 	}
 }

@@ -460,7 +460,7 @@ public sealed class TiePearlGoal : AnimSpriteObj
 	{
 		// In the easy campaign only player 0's goal gets a label, and its text is a looked-up
 		// string rather than a number.
-		if (MidGame.gameCampaign == Campaign.Easy)
+		if (MidGame.easyModeSet && MidGame.gameCampaign == MidGame.GAME_CAMPAIGN.STORY)
 		{
 			if (holeOwnerIndex == 0)
 			{

@@ -563,6 +563,9 @@ public sealed class WheatCutter : BallObj
 
 	private SpriteAnim bladeAnim;
 
+	// probe vector of the wall tests, across the body
+	private Vec2 ki = new Vec2(0f);
+
 	public const int STATE_FIND_PLAYER = 0;
 
 	public const int STATE_CUTTING = 1;
@@ -570,6 +573,13 @@ public sealed class WheatCutter : BallObj
 	public const int STATE_OFF_GHOSTING = 2;
 
 	public const int STATE_DELETED = 10;
+
+	// the states under the names Player uses when it removes, switches off and back on its cutter
+	public const int STATE_DEAD = STATE_DELETED;
+
+	public const int STATE_ROLL_AWAY = STATE_OFF_GHOSTING;
+
+	public const int STATE_REFORM = STATE_FIND_PLAYER;
 
 	private const int ANIMS_IDLE = 0;
 
