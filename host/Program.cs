@@ -1,5 +1,5 @@
 // The start: does the engine's part. Makes the "Managers" game object with the components the scene
-// holds, then runs frames through the engine stand-in at a fixed 1/60 s step.
+// holds, then runs frames through the engine stand-in at a fixed 1/60 s step, each lasting 1/60 s.
 //   dotnet run --project host -- [--frames N] [--key FRAME:Key]... [--release FRAME:Key]... [--print FRAME]... [--print-all]
 // Key is a KeyCode name (Return, Escape, Space, A, UpArrow, ...). A key pressed at FRAME with --key
 // is held during that frame and released on the next one, unless a --release of that key comes
@@ -64,8 +64,14 @@ internal static class Program
 		}
 		managers.SetActive(true);
 
+		// as in the engine, a frame lasts its step in real time: the game's loading threads run on real
+		// time while the frames poll them
+		System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
 		for (int frame = 1; frame <= frames && !StandIn.QuitRequested; frame++)
 		{
+			int ahead = (int)(frame * 1000L / 60 - clock.ElapsedMilliseconds);
+			if (ahead > 0)
+				System.Threading.Thread.Sleep(ahead);
 			foreach (var k in keys.FindAll(k => k.frame == frame && !k.down))
 				StandIn.SetKey(k.key, false);
 			foreach (var k in keys.FindAll(k => k.frame == frame && k.down))

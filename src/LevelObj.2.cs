@@ -489,6 +489,8 @@ public partial class LevelObj : PigGameObj
 			fullscreenSprite.SetColor(0f, 0f, 0f, 1f);
 			fullscreenSprite.scale.set(fullscreenScaleX, fullscreenScaleX);
 		}
+		// nothing else gives a level its background (Update draws currentBack)
+		SetData(0, levelFileName);
 	}
 
 	public static int FloorObjLimit()

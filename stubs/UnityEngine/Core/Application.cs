@@ -7,7 +7,7 @@ namespace UnityEngine
 {
 	public static class Application
 	{
-		public static string unityVersion = "stand-in";
+		public static string unityVersion = "5.6.7f1";
 
 		public static string persistentDataPath
 		{

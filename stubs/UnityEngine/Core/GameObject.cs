@@ -17,7 +17,10 @@ namespace UnityEngine
 			trans.gameObject = this;
 			components.Add(trans);
 			if (!StandIn.BuildingAsset)
-				StandIn.Objects.Add(this);
+			{
+				lock (StandIn.Objects)
+					StandIn.Objects.Add(this);
+			}
 		}
 
 		public Transform transform
@@ -80,7 +83,8 @@ namespace UnityEngine
 			Component c = (Component)Activator.CreateInstance(componentType, true);
 			c.gameObject = this;
 			StandIn.InitSerializedFields(c);
-			components.Add(c);
+			lock (components)
+				components.Add(c);
 			StandIn.Added(c);
 			return c;
 		}
@@ -92,10 +96,13 @@ namespace UnityEngine
 
 		public Component GetComponent(Type type)
 		{
-			foreach (Component c in components)
+			lock (components)
 			{
-				if (!c.destroyed && type.IsInstanceOfType(c))
-					return c;
+				foreach (Component c in components)
+				{
+					if (!c.destroyed && type.IsInstanceOfType(c))
+						return c;
+				}
 			}
 			return null;
 		}
@@ -103,10 +110,13 @@ namespace UnityEngine
 		public T[] GetComponents<T>()
 		{
 			List<T> found = new List<T>();
-			foreach (Component c in components)
+			lock (components)
 			{
-				if (!c.destroyed && c is T t)
-					found.Add(t);
+				foreach (Component c in components)
+				{
+					if (!c.destroyed && c is T t)
+						found.Add(t);
+				}
 			}
 			return found.ToArray();
 		}
@@ -138,10 +148,13 @@ namespace UnityEngine
 		{
 			if (!includeInactive && !go.activeInHierarchy)
 				return;
-			foreach (Component c in go.components)
+			lock (go.components)
 			{
-				if (!c.destroyed && c is T t)
-					found.Add(t);
+				foreach (Component c in go.components)
+				{
+					if (!c.destroyed && c is T t)
+						found.Add(t);
+				}
 			}
 			foreach (Transform child in go.trans.children)
 				CollectInChildren(child.gameObject, includeInactive, found);
@@ -158,7 +171,7 @@ namespace UnityEngine
 				Transform t = root.transform.Find(string.Join("/", parts, 1, parts.Length - 1));
 				return t != null && t.gameObject.activeInHierarchy ? t.gameObject : null;
 			}
-			foreach (GameObject go in StandIn.Objects)
+			foreach (GameObject go in StandIn.ObjectsNow())
 			{
 				if (!go.destroyed && go.name == name && go.activeInHierarchy)
 					return go;

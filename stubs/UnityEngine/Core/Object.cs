@@ -87,16 +87,19 @@ namespace UnityEngine
 		public static Object[] FindObjectsOfType(Type type)
 		{
 			List<Object> found = new List<Object>();
-			foreach (GameObject go in StandIn.Objects)
+			foreach (GameObject go in StandIn.ObjectsNow())
 			{
 				if (go.destroyed || !go.activeInHierarchy)
 					continue;
 				if (type.IsInstanceOfType(go))
 					found.Add(go);
-				foreach (Component c in go.components)
+				lock (go.components)
 				{
-					if (!c.destroyed && type.IsInstanceOfType(c))
-						found.Add(c);
+					foreach (Component c in go.components)
+					{
+						if (!c.destroyed && type.IsInstanceOfType(c))
+							found.Add(c);
+					}
 				}
 			}
 			return found.ToArray();

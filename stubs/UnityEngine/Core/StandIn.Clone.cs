@@ -67,7 +67,8 @@ namespace UnityEngine
 			t.children = new List<Transform>();
 			if (parent != null)
 				parent.children.Add(t);
-			Objects.Add(dst);
+			lock (Objects)
+				Objects.Add(dst);
 			foreach (Transform child in src.transform.children)
 				CloneTree(child.gameObject, t, map, made);
 			return dst;

@@ -12,6 +12,12 @@ namespace UnityEngine
 		public static List<string> DrawnStrings = new List<string>();
 		public static bool QuitRequested;
 		internal static List<GameObject> Objects = new List<GameObject>();
+		// the game's loading threads make objects too: Objects, and each object's components, are used under their lock
+		internal static GameObject[] ObjectsNow()
+		{
+			lock (Objects)
+				return Objects.ToArray();
+		}
 		// set while a bundle builds a prefab: its objects stay out of the scene and are not woken
 		internal static bool BuildingAsset;
 		private static List<Coroutine> routines = new List<Coroutine>();
@@ -107,13 +113,14 @@ namespace UnityEngine
 
 		public static void Reset()
 		{
-			foreach (GameObject go in Objects.ToArray())
+			foreach (GameObject go in ObjectsNow())
 			{
 				go.destroyed = true;
 				foreach (Component c in go.components)
 					c.destroyed = true;
 			}
-			Objects.Clear();
+			lock (Objects)
+				Objects.Clear();
 			routines.Clear();
 			toDestroy.Clear();
 			DrawnStrings.Clear();
@@ -127,14 +134,17 @@ namespace UnityEngine
 		private static List<MonoBehaviour> Behaviours()
 		{
 			List<MonoBehaviour> list = new List<MonoBehaviour>();
-			foreach (GameObject go in Objects.ToArray())
+			foreach (GameObject go in ObjectsNow())
 			{
 				if (go.destroyed || !go.activeInHierarchy)
 					continue;
-				foreach (Component c in go.components)
+				lock (go.components)
 				{
-					if (c is MonoBehaviour b)
-						list.Add(b);
+					foreach (Component c in go.components)
+					{
+						if (c is MonoBehaviour b)
+							list.Add(b);
+					}
 				}
 			}
 			return list;
@@ -262,7 +272,8 @@ namespace UnityEngine
 				go.destroyed = true;
 				if (go.transform.parent != null)
 					go.transform.parent.children.Remove(go.transform);
-				Objects.Remove(go);
+				lock (Objects)
+					Objects.Remove(go);
 			}
 			else if (o is Transform t)
 				DestroyNow(t.gameObject);
