@@ -8,9 +8,9 @@ using System;
 using System.Collections.Generic;
 using UnityEngine;
 
-internal static class Program
+public static class Program
 {
-	private static int Main(string[] args)
+	public static int Main(string[] args)
 	{
 		int frames = 600;
 		bool printAll = false;

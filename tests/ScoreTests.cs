@@ -10,7 +10,7 @@ public class ScoreTests
 	public void PostedTimeComesBackAsThePlayersBest()
 	{
 		StandIn.PersistentDataPath = Path.Combine(Path.GetTempPath(), "pig-scores-" + Path.GetRandomFileName());
-		PigEatBallGame.Platform = Manager.CreateManager<PlatformManager>(new GameObject("Managers"));
+		PigEatBallGame.Platform = Manager.CreateManager<PlatformManager>(new GameObject("Platform"));
 		LeaderboardManager board = new LeaderboardManager();
 
 		board.UploadScore("w1l1.prd", 500, 1, 2);
