@@ -1,5 +1,3 @@
-using System.IO;
-using UnityEngine;
 using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
@@ -9,9 +7,8 @@ public class ScoreTests
 	[Fact]
 	public void PostedTimeComesBackAsThePlayersBest()
 	{
-		StandIn.PersistentDataPath = Path.Combine(Path.GetTempPath(), "pig-scores-" + Path.GetRandomFileName());
-		PigEatBallGame.Platform = Manager.CreateManager<PlatformManager>(new GameObject("Platform"));
-		LeaderboardManager board = new LeaderboardManager();
+		GameRun.Start();
+		LeaderboardManager board = PigEatBallGame.Leaderboard;
 
 		board.UploadScore("w1l1.prd", 500, 1, 2);
 		board.UploadScore("w1l1.prd", 700, 0, 0);
