@@ -39,7 +39,7 @@ public sealed class CustomLevelsManager
 
 	private static bool FromServer(UGCItem item)
 	{
-		return item != null && !string.IsNullOrEmpty(item.code);
+		return !string.IsNullOrEmpty(item.code);
 	}
 
 	private static void ReadCounts(List<string> from, Dictionary<int, int> to)
@@ -299,8 +299,8 @@ public sealed class CustomLevelsManager
 
 	private void ReplyPlayable(OnQueryResults callback, LevelRecord level)
 	{
-		UGCItem item = level == null ? null : Fetch(MakeItem(level));
-		if (item == null || !item.downloaded)
+		UGCItem item = level == null ? default(UGCItem) : Fetch(MakeItem(level));
+		if (!item.downloaded)
 		{
 			ReplyError(callback, "Menu_Text_NoLevels");
 			return;
@@ -319,8 +319,8 @@ public sealed class CustomLevelsManager
 
 	public void DownloadItem(UGCItem item, OnDownloadComplete callback, object param)
 	{
-		Fetch(item);
-		pending.Add(() => callback(item.downloaded, item));
+		UGCItem fetched = Fetch(item);
+		pending.Add(() => callback(fetched.downloaded, fetched));
 	}
 
 	/// <summary>
@@ -339,7 +339,7 @@ public sealed class CustomLevelsManager
 	public UGCItem GetItem(string filename)
 	{
 		LevelRecord level = OwnLevel(filename);
-		return level == null ? null : MakeItem(level);
+		return level == null ? default(UGCItem) : MakeItem(level);
 	}
 
 	/// <summary>

@@ -136,7 +136,7 @@ public sealed class GLTexture : MonoBehaviour
 		
 	}
 
-	private const int PlaceholderSize = 2048;
+	private const int PlaceholderSize = 1;
 
 	/// <summary>
 	/// Loads a collection the scene did not list from the bundle by name, as Load does. A name the

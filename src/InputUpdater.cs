@@ -3,8 +3,9 @@ using UnityEngine;
 
 /// <summary>
 /// Polls the engine's mouse and keys once a frame and hands them to the game's input handler.
-/// Positions are in game pixels with y growing downwards from the top (the handler flips y back);
-/// deltas are in game pixels with y growing upwards, as game objects move.
+/// Positions are in game pixels with y growing upwards from the bottom, as the engine's mouse (the
+/// handler and MidGame.GetInputY flip y to the top-down menu and screen y); deltas are in the
+/// top-down screen y, as the game cursor and the MoveY axis move.
 /// </summary>
 public sealed class InputUpdater
 {
@@ -37,7 +38,7 @@ public sealed class InputUpdater
 	{
 		Vector3 mouse = Input.mousePosition;
 		mouseX = mouse.x * ScaleX;
-		mouseY = CalnoLioBase.GameHeight - mouse.y * ScaleY;
+		mouseY = mouse.y * ScaleY;
 	}
 
 	public static float getX()
@@ -66,14 +67,14 @@ public sealed class InputUpdater
 	}
 
 	/// <summary>
-	/// Moves the pointer to (newX, newY), top-down game pixels; this is no movement of the player's,
+	/// Moves the pointer to (newX, newY), game pixels as getX/getY; this is no movement of the player's,
 	/// so the deltas are left alone.
 	/// </summary>
 	public static void setCursorPosition(int newX, int newY)
 	{
 		x = newX;
 		y = newY;
-		Input.mousePosition = new Vector3(newX / ScaleX, (CalnoLioBase.GameHeight - newY) / ScaleY, 0f);
+		Input.mousePosition = new Vector3(newX / ScaleX, newY / ScaleY, 0f);
 	}
 
 	public void Update()

@@ -205,9 +205,23 @@ public sealed partial class MidGame : PigGameBase
         }
     }
 
+    // the map load makes the map player when there is none (FullStartReset and MapTransferReset drop it)
+    private void NewMapPlayerIfNeeded()
+    {
+        if (this.mapPlayerNew == null)
+        {
+            this.mapPlayerNew = new MapPlayerNew();
+            this.mapPlayerNew.LoadContent();
+            this.mapPlayerNew.Spawn();
+            this.mapPlayerNew.SetPlayerNum(0, 0, 0, 0f);
+            playerListAll[4] = this.mapPlayerNew;
+        }
+    }
+
     private void PreRunBeginMainGame(object param)
     {
         this.StopControllerVibration();
+        this.NewMapPlayerIfNeeded();
         object[] args = (object[])param;
         bool loadMap = (bool)args[0];
         bool startDemo = (bool)args[1];
@@ -720,6 +734,7 @@ public sealed partial class MidGame : PigGameBase
         try
         {
             UnityEngine.Debug.Log(string.Concat("BeginFirstWorldMapFile mapActive ", mapActive));
+            this.NewMapPlayerIfNeeded();
             this.winScreen.ResetOff();
             this.winScreenMPWrap.ResetOff();
             currentMapNew = newLevelObj;
@@ -819,6 +834,7 @@ public sealed partial class MidGame : PigGameBase
             }
             this.frameTime.FullReset();
             menuLevelActive = false;
+            this.NewMapPlayerIfNeeded();
             this.LeaveMap();
             this.setCurrentMenu(null);
             this.winScreen.ResetOff();

@@ -3,9 +3,10 @@ using UnityEngine;
 
 /// <summary>
 /// One level as listed by the level searches: its metadata, where its files are and whether they
-/// are on this machine. Items are handed out as shared objects, so callers compare them by reference.
+/// are on this machine. A value: the searches hand out copies (SolnoroLevelSearch and MenuMPWorlds
+/// change the title of their copy), and two items are the same level when id and file name match.
 /// </summary>
-public sealed class UGCItem
+public struct UGCItem
 {
 	public string title;
 	public ulong id;
@@ -38,5 +39,25 @@ public sealed class UGCItem
 		this.description = string.Empty;
 		this.ownerName = string.Empty;
 		this.daily = string.Empty;
+	}
+
+	public static bool operator ==(UGCItem a, UGCItem b)
+	{
+		return a.id == b.id && a.filename == b.filename;
+	}
+
+	public static bool operator !=(UGCItem a, UGCItem b)
+	{
+		return !(a == b);
+	}
+
+	public override bool Equals(object obj)
+	{
+		return obj is UGCItem && this == (UGCItem)obj;
+	}
+
+	public override int GetHashCode()
+	{
+		return id.GetHashCode() ^ (filename == null ? 0 : filename.GetHashCode());
 	}
 }

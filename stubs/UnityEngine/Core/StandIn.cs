@@ -106,6 +106,16 @@ namespace UnityEngine
 				if (b.started && b.isActiveAndEnabled && !b.destroyed)
 					CallMethod(b, "LateUpdate");
 			}
+			// the render step: scripts on an enabled camera's object hear OnPreRender and OnPostRender
+			foreach (MonoBehaviour b in Behaviours())
+			{
+				Camera cam = b.started && b.isActiveAndEnabled && !b.destroyed ? b.GetComponent<Camera>() : null;
+				if (cam != null && cam.enabled)
+				{
+					CallMethod(b, "OnPreRender");
+					CallMethod(b, "OnPostRender");
+				}
+			}
 			foreach (Object o in toDestroy.ToArray())
 				DestroyNow(o);
 			toDestroy.Clear();

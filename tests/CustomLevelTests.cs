@@ -1,0 +1,35 @@
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class CustomLevelTests
+{
+	[Fact]
+	public void AnUploadedLevelComesBackInASearch()
+	{
+		GameRun.Start();
+		// as MidGame.PublishCustomLevelToSteamworks lays it out: the level file in a folder of its own
+		string folder = Path.Combine(Path.GetTempPath(), "pig-publish-" + Path.GetRandomFileName());
+		Directory.CreateDirectory(folder);
+		File.WriteAllText(Path.Combine(folder, "mytest.prd"), MidGame.levelsBundle.LoadAsset<TextAsset>("tennis_first").text);
+
+		QueryResponse uploaded = null;
+		PigEatBallGame.CustomLevels.Upload("My level", "about it", "notes", folder, false, r => uploaded = r);
+		StandIn.Frame(1f / 60f);
+		Assert.True(uploaded.resultOK);
+
+		UGCItem[] found = null;
+		PigEatBallGame.CustomLevels.QueryAll((r, items) => found = items, (ok, item) => { }, false, false, false, false, false, false, "my lev", 1);
+		Assert.Null(found);
+		StandIn.Frame(1f / 60f);
+		UGCItem level = Assert.Single(found);
+		Assert.Equal("My level", level.title);
+		Assert.Equal("mytest.prd", level.filename);
+		Assert.Equal(PigEatBallGame.Platform.UserName, level.ownerName);
+		Assert.False(level.downloaded);
+
+		PigEatBallGame.CustomLevels.QueryAll((r, items) => found = items, (ok, item) => { }, false, false, false, false, false, false, "nothing like it", 1);
+		StandIn.Frame(1f / 60f);
+		Assert.Empty(found);
+	}
+}
