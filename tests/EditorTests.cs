@@ -1,0 +1,36 @@
+using System.Collections.Generic;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+public class EditorTests
+{
+	[Fact]
+	public void ASavedLevelLoadsBackWithTheSameObjects()
+	{
+		GameRun.Start();
+		PigGameBase.levelFolderPath = Path.Combine(Path.GetTempPath(), "pig-levels-" + Path.GetRandomFileName());
+		Directory.CreateDirectory(PigGameBase.levelFolderPath);
+		MidGame.staticMidGame.StartEditor();
+		StandIn.Frame(1f / 60f);
+		EditorLevelObj level = MidGame.editorLevelObj;
+		EditorToolNew.OutsideSpawn(new Vec2(256f, 320f), null, 1);
+		EditorToolNew.OutsideSpawn(new Vec2(512f, 448f), null, 1);
+		StandIn.Frame(1f / 60f);
+		Dictionary<int, int> saved = new Dictionary<int, int>();
+		level.GetObjCounts(saved);
+
+		Assert.True(level.SaveEditorLevel("edtest.prd"));
+		EditorToolNew.OutsideSpawn(new Vec2(640f, 448f), null, 1);
+		Assert.True(level.LoadEditorLevel("edtest.prd"));
+
+		Dictionary<int, int> loaded = new Dictionary<int, int>();
+		level.GetObjCounts(loaded);
+		Assert.Equal(2, saved[1]);
+		Assert.Equal(saved, loaded);
+		EditObj.scrapPassList.Clear();
+		level.objList.RecurseFindMatchClassAll(1);
+		Assert.Contains(EditObj.scrapPassList, o => o.pos.x == 512f && o.pos.y == 448f);
+		Assert.False(level.LoadEditorLevel("nosuchlevel.prd"));
+	}
+}
