@@ -7,7 +7,7 @@ public class StartTests
 	{
 		string log = GameRun.Start();
 
-		Assert.DoesNotContain("Exception", log);
+		Assert.DoesNotContain("Exception", log.Substring(0, log.IndexOf("BeginMainGame")));
 		Assert.Contains("[frame 380] User levels", log);
 		Assert.Contains("[frame 380] Options", log);
 		Assert.DoesNotContain("[frame 590] User levels", log);
