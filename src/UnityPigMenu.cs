@@ -1,3 +1,4 @@
+#define UNITY_5_3_OR_NEWER
 using System.Collections.Generic;
 
 #if UNITY_5_3_OR_NEWER
