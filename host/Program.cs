@@ -1,9 +1,11 @@
 // The start: does the engine's part. Makes the "Managers" game object with the components the scene
 // holds, then runs frames through the engine stand-in at a fixed 1/60 s step, each lasting 1/60 s.
-//   dotnet run --project host -- [--frames N] [--key FRAME:Key]... [--release FRAME:Key]... [--print FRAME]... [--print-all]
+//   dotnet run --project host -- [--frames N] [--key FRAME:Key]... [--release FRAME:Key]... [--mouse FRAME:X,Y]... [--print FRAME]... [--print-all]
 // Key is a KeyCode name (Return, Escape, Space, A, UpArrow, ...). A key pressed at FRAME with --key
 // is held during that frame and released on the next one, unless a --release of that key comes
-// before its next press. --print shows the strings drawn on that frame as "[frame N] text" lines.
+// before its next press (Mouse0 is the left button). --mouse puts the mouse at X,Y (screen pixels from
+// the top left) from FRAME on, holding it there on every frame until the next --mouse. --print shows
+// the strings drawn on that frame as "[frame N] text" lines.
 using System;
 using System.Collections.Generic;
 using UnityEngine;
@@ -16,6 +18,7 @@ public static class Program
 		bool printAll = false;
 		HashSet<int> printFrames = new HashSet<int>();
 		List<(int frame, KeyCode key, bool down)> keys = new List<(int, KeyCode, bool)>();
+		List<(int frame, float x, float y)> mice = new List<(int, float, float)>();
 		for (int i = 0; i < args.Length; i++)
 		{
 			string value = i + 1 < args.Length ? args[i + 1] : "";
@@ -25,6 +28,12 @@ public static class Program
 			{
 				string[] parts = value.Split(':');
 				keys.Add((int.Parse(parts[0]), Enum.Parse<KeyCode>(parts[1], true), args[i++] == "--key"));
+			}
+			else if (args[i] == "--mouse")
+			{
+				string[] parts = value.Split(':', ',');
+				mice.Add((int.Parse(parts[0]), float.Parse(parts[1]), float.Parse(parts[2])));
+				i++;
 			}
 			else if (args[i] == "--print")
 				printFrames.Add(int.Parse(args[++i]));
@@ -67,11 +76,17 @@ public static class Program
 		// as in the engine, a frame lasts its step in real time: the game's loading threads run on real
 		// time while the frames poll them
 		System.Diagnostics.Stopwatch clock = System.Diagnostics.Stopwatch.StartNew();
+		Vector3? mouse = null;
 		for (int frame = 1; frame <= frames && !StandIn.QuitRequested; frame++)
 		{
 			int ahead = (int)(frame * 1000L / 60 - clock.ElapsedMilliseconds);
 			if (ahead > 0)
 				System.Threading.Thread.Sleep(ahead);
+			// the game moves its own cursor and writes it back to the mouse: a set position is held
+			foreach (var m in mice.FindAll(m => m.frame == frame))
+				mouse = new Vector3(m.x, Screen.height - m.y, 0f);
+			if (mouse.HasValue)
+				Input.mousePosition = mouse.Value;
 			foreach (var k in keys.FindAll(k => k.frame == frame && !k.down))
 				StandIn.SetKey(k.key, false);
 			foreach (var k in keys.FindAll(k => k.frame == frame && k.down))

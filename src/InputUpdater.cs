@@ -133,5 +133,10 @@ public sealed class InputUpdater
 				processor.keyUp(keys[i]);
 			}
 		}
+		// the text fields take Enter as '\r' (KeyCode.Return), the engine types it as '\n'
+		foreach (char c in Input.inputString)
+		{
+			processor.keyTyped(c == '\n' ? '\r' : c);
+		}
 	}
 }

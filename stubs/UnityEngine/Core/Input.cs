@@ -11,6 +11,8 @@ namespace UnityEngine
 		private static HashSet<KeyCode> previous = new HashSet<KeyCode>();
 		public static Vector3 mousePosition;
 		public static Touch[] touches = new Touch[0];
+		// the characters typed this frame: a key's own character for printable keys, '\b' for Backspace, '\n' for Return
+		public static string inputString = "";
 
 		internal static void SetKey(KeyCode key, bool down)
 		{
@@ -24,6 +26,18 @@ namespace UnityEngine
 		{
 			previous = current;
 			current = new HashSet<KeyCode>(pending);
+			inputString = "";
+			foreach (KeyCode key in current)
+			{
+				if (previous.Contains(key))
+					continue;
+				if (key == KeyCode.Backspace)
+					inputString += "\b";
+				else if (key == KeyCode.Return || key == KeyCode.KeypadEnter)
+					inputString += "\n";
+				else if (key >= KeyCode.Space && key <= KeyCode.Z)
+					inputString += (char)key;
+			}
 		}
 
 		internal static void Reset()
@@ -31,6 +45,7 @@ namespace UnityEngine
 			pending.Clear();
 			current.Clear();
 			previous.Clear();
+			inputString = "";
 			mousePosition = new Vector3(0f, 0f, 0f);
 		}
 
