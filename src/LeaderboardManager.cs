@@ -17,7 +17,8 @@ public sealed class LeaderboardManager
 	}
 
 	/// <summary>
-	/// The top ten, plus the player's own row below them when the player is not among them.
+	/// The top ten, plus the player's own row below them when the player is not among them, ranked
+	/// -1, which the win screen shows as "N+".
 	/// </summary>
 	public void GetLeaders(string levelName, OnGotLeaders callback)
 	{
@@ -27,7 +28,7 @@ public sealed class LeaderboardManager
 		{
 			if (i < topCount || scores[i].user == PigEatBallGame.Platform.UserName)
 			{
-				entries.Add(MakeEntry(scores[i], i + 1));
+				entries.Add(MakeEntry(scores[i], i < topCount ? i + 1 : -1));
 			}
 		}
 		callback(entries.ToArray());

@@ -145,6 +145,21 @@ public class Vec2
 		return x == v.x && y == v.y;
 	}
 
+	// Callers test "!= Vec2.ZERO" to skip a zero offset, so == compares values.
+	public static bool operator ==(Vec2 a, Vec2 b)
+	{
+		if (ReferenceEquals(a, b))
+		{
+			return true;
+		}
+		return !ReferenceEquals(a, null) && !ReferenceEquals(b, null) && a.equalTo(b);
+	}
+
+	public static bool operator !=(Vec2 a, Vec2 b)
+	{
+		return !(a == b);
+	}
+
 	public float length()
 	{
 		return (float)Math.Sqrt(x * x + y * y);

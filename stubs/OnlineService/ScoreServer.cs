@@ -2,6 +2,7 @@
 // <persistentDataPath>/OnlineService/scores, holding every player's best (lowest) time.
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Xml.Serialization;
 using UnityEngine;
 
@@ -42,9 +43,8 @@ namespace OnlineService
 					scores = (List<ScoreRecord>)new XmlSerializer(typeof(List<ScoreRecord>)).Deserialize(stream);
 				}
 			}
-			List<ScoreRecord> sorted = new List<ScoreRecord>(scores);
-			sorted.Sort((a, b) => a.score.CompareTo(b.score));
-			return sorted;
+			// OrderBy keeps equal times in posted order; List.Sort would not
+			return scores.OrderBy(s => s.score).ToList();
 		}
 
 		/// <summary>
