@@ -82,6 +82,8 @@ public sealed class MenuDemoVideo : UnityPigMenu
 		this.buttonList.Clear();
 		this.buttonManager.reset();
 		this.ConnectButtons();
+		// Shown when it becomes the current menu, as the sales menu is in its resetMenu.
+		this.SetState(STATE_WAIT);
 	}
 
 	public override void MenuUpdate(FrameTime frameTime)
