@@ -1,0 +1,46 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using Xunit;
+
+public class DemoTests
+{
+	[Fact]
+	public void TheReleaseDemoStartsOnItsFrontMenuAndDemoLoadsTheDemoWorld()
+	{
+		// a demo build: a copy of the data whose main bundle sets releaseDemo
+		string home = Path.Combine(Path.GetTempPath(), "pig-demo-" + Path.GetRandomFileName());
+		Directory.CreateDirectory(Path.Combine(home, "Documents"));
+		string data = Path.Combine(home, "StreamingAssets");
+		foreach (string file in Directory.GetFiles(UnityEngine.StandIn.StreamingAssetsPath, "*", SearchOption.AllDirectories))
+		{
+			string copy = Path.Combine(data, Path.GetRelativePath(UnityEngine.StandIn.StreamingAssetsPath, file));
+			Directory.CreateDirectory(Path.GetDirectoryName(copy));
+			File.Copy(file, copy);
+		}
+		string main = Path.Combine(data, "Bundles", "main");
+		File.WriteAllText(main, File.ReadAllText(main).Replace("releaseDemo = false", "releaseDemo = true"));
+
+		ProcessStartInfo start = new ProcessStartInfo("dotnet");
+		start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
+		foreach (string a in "--frames 1000 --key 300:Return --print 440 --key 450:Return".Split(' '))
+			start.ArgumentList.Add(a);
+		start.WorkingDirectory = home;
+		start.Environment["HOME"] = home;
+		start.Environment["GAME_STREAMING_ASSETS"] = data;
+		start.Environment["GAME_PERSISTENT_DATA"] = Path.Combine(home, "PersistentData");
+		start.RedirectStandardOutput = true;
+		using (Process host = Process.Start(start))
+		{
+			string log = host.StandardOutput.ReadToEnd();
+			host.WaitForExit();
+
+			Assert.Contains("Analytics: Initialized build=releaseDemo", log);
+			Assert.Contains("[frame 440] Play the demo", log);
+			Assert.Contains("BeginMainGame startDemo True", log);
+			Assert.Contains("WORLD_LEVEL_LOADED level_name=demoworld1", log);
+			Assert.Contains("Finished BeginMainGame", log);
+			Assert.DoesNotContain("Exception:", log);
+		}
+	}
+}
