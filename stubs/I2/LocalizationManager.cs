@@ -190,7 +190,8 @@ namespace I2.Loc
 			return GetTermTranslation(Term, IsRight2Left, 0, false);
 		}
 
-		// null when no source has the term; right-to-left reshaping is left to the renderer
+		// a text that no source has as a term comes back as it was given (option values such as " 125%");
+		// right-to-left reshaping is left to the renderer
 		public static string GetTermTranslation(string Term, bool FixForRTL, int maxLineLengthForRTL, bool ignoreRTLnumbers)
 		{
 			InitializeIfNeeded();
@@ -200,7 +201,7 @@ namespace I2.Loc
 				if (translation != null)
 					return translation;
 			}
-			return null;
+			return Term;
 		}
 
 		// replaces each {[NAME]} with the value that the given manager, or else a global one, has for NAME
