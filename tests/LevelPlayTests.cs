@@ -15,7 +15,7 @@ public class LevelPlayTests
 		ProcessStartInfo start = new ProcessStartInfo("dotnet");
 		start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
 		foreach (string a in ("--frames 2400 --key 300:Return --key 450:Return --key 600:DownArrow --key 650:Return --key 1300:RightArrow --release 1318:RightArrow "
-			+ "--key 1500:LeftShift --release 1510:LeftShift --key 1560:Return --key 1600:Return --key 1800:Return "
+			+ "--key 1500:LeftShift --release 1510:LeftShift --key 1560:Return --key 1600:Return --key 1640:Return --key 1800:Return "
 			+ "--key 1950:RightArrow --key 1955:Space --release 2060:RightArrow --print 1750 --print 2350").Split(' '))
 			start.ArgumentList.Add(a);
 		start.WorkingDirectory = home;
