@@ -1075,7 +1075,7 @@ public class MapTouchWorldNode : MapTouchObj{
 	public override void Update(FrameTime frameTime)
 	{
 		float step = frameTime.GetStep()*lm;
-		
+		currentStateTime += step;
 		NodeUpdate(frameTime);
 		
 		base.Update(frameTime);
