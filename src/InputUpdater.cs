@@ -1,5 +1,7 @@
 using System;
 using UnityEngine;
+using UnityEngine.EventSystems;
+using UnityEngine.UI;
 
 /// <summary>
 /// Polls the engine's mouse and keys once a frame and hands them to the game's input handler.
@@ -118,9 +120,18 @@ public sealed class InputUpdater
 			}
 		}
 
+		// a selected engine UI text field takes the typed text itself: its keys are not the game's then
+		GameObject selected = EventSystem.current != null ? EventSystem.current.currentSelectedGameObject : null;
+		InputField field = selected != null && selected.activeInHierarchy ? selected.GetComponent<InputField>() : null;
+		bool typing = field != null && field.isFocused;
+
 		for (int i = 0; i < keys.Length; i++)
 		{
 			if (keys[i] >= KeyCode.Mouse0 && keys[i] <= KeyCode.Mouse6)
+			{
+				continue;
+			}
+			if (typing && (keys[i] == KeyCode.Backspace || (keys[i] >= KeyCode.Space && keys[i] <= KeyCode.Z)))
 			{
 				continue;
 			}
@@ -134,7 +145,7 @@ public sealed class InputUpdater
 			}
 		}
 		// the text fields take Enter as '\r' (KeyCode.Return), the engine types it as '\n'
-		foreach (char c in Input.inputString)
+		foreach (char c in typing ? string.Empty : Input.inputString)
 		{
 			processor.keyTyped(c == '\n' ? '\r' : c);
 		}

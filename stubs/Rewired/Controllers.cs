@@ -64,6 +64,9 @@ namespace Rewired
 
 		internal static bool KeyHeld(KeyCode key, bool previous)
 		{
+			// while a UI text field takes the typed text, the keys that type are no game keys
+			if (UnityEngine.UI.InputField.Types(key) && UnityEngine.UI.InputField.Focused() != null)
+				return false;
 			if (previous)
 				return (Input.GetKey(key) && !Input.GetKeyDown(key)) || Input.GetKeyUp(key);
 			return Input.GetKey(key);

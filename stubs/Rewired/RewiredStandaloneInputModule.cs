@@ -1,7 +1,8 @@
 // Stands in for the input library's (Rewired) UI input module, the event-system component that lets the
-// mouse drive the engine's UI; the game only switches its mouse input on and off. Each frame player 0's
-// move actions step the event system's selection along the selected Selectable's navigation and its
-// submit action clicks the selected Button or flips the selected Toggle.
+// mouse drive the engine's UI; the game only switches its mouse input on and off. Each frame the selected
+// InputField takes the typed text, player 0's move actions step the event system's selection along the
+// selected Selectable's navigation (or through an open Dropdown's options) and its submit action clicks
+// the selected Button, flips the selected Toggle or opens the selected Dropdown and chooses its option.
 using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -33,10 +34,22 @@ namespace Rewired.Integration.UnityUI
 			Selectable current = Selected(system);
 			if (current == null)
 				return;
+			// the selected field takes what was typed, as the engine's field does on its update event
+			InputField field = current as InputField;
+			if (field != null && field.isFocused)
+				field.TakeTyped(Input.inputString);
+			Dropdown drop = current as Dropdown;
 			if (moveX || moveY)
 			{
 				// the stronger axis wins, as one move event has one direction
 				bool horizontal = moveX && (!moveY || Math.Abs(x) >= Math.Abs(y));
+				if (drop != null && drop.expanded)
+				{
+					// an open list: up and down step through its options
+					if (!horizontal)
+						drop.Step(y > 0f ? -1 : 1);
+					return;
+				}
 				Selectable next = horizontal ? Navigate(current, x > 0f ? 1f : -1f, 0f) : Navigate(current, 0f, y > 0f ? 1f : -1f);
 				if (next != null)
 					next.Select();
@@ -47,6 +60,8 @@ namespace Rewired.Integration.UnityUI
 					((Button)current).onClick.Invoke();
 				else if (current is Toggle)
 					((Toggle)current).isOn = !((Toggle)current).isOn;
+				else if (drop != null)
+					drop.Submit();
 			}
 		}
 

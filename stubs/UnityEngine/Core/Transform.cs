@@ -78,8 +78,14 @@ namespace UnityEngine
 			Vertical
 		}
 
-		public Vector2 anchoredPosition;
 		public Vector2 sizeDelta;
+
+		// the place of the pivot from the anchor, here the parent's pivot: it places the element in its parent
+		public Vector2 anchoredPosition
+		{
+			get { return new Vector2(localPosition.x, localPosition.y); }
+			set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
+		}
 
 		// pivot at the centre
 		public Rect rect
