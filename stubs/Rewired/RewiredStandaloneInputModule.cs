@@ -25,8 +25,9 @@ namespace Rewired.Integration.UnityUI
 			Player player = ReInput.players.GetPlayer(0);
 			float x = player.GetAxis(horizontalAxis);
 			float y = player.GetAxis(verticalAxis);
-			bool moveX = x != 0f && Math.Sign(x) != Math.Sign(lastX);
-			bool moveY = y != 0f && Math.Sign(y) != Math.Sign(lastY);
+			// a move is an axis pushed past half way (a pointer that the game feeds to the axes can hold them below it)
+			bool moveX = Math.Abs(x) >= 0.5f && (Math.Abs(lastX) < 0.5f || Math.Sign(x) != Math.Sign(lastX));
+			bool moveY = Math.Abs(y) >= 0.5f && (Math.Abs(lastY) < 0.5f || Math.Sign(y) != Math.Sign(lastY));
 			lastX = x;
 			lastY = y;
 			if (system == null || system.GetComponent<RewiredStandaloneInputModule>() != this)
