@@ -49,6 +49,11 @@ public class ComplexSearchUI : MonoBehaviour
 		name = (name ?? string.Empty).Trim();
 		if (name.Length == 0)
 		{
+			// leaving the empty field (its edit ends on deselect) changes nothing when nothing is picked
+			if (picked.Count == 0)
+			{
+				return;
+			}
 			picked.Clear();
 		}
 		else
