@@ -1,7 +1,8 @@
 // Stands in for the input library's (Rewired) UI input module, the event-system component that lets the
-// mouse drive the engine's UI; the game only switches its mouse input on and off. Each frame player 0's
-// move actions step the event system's selection along the selected Selectable's navigation and its
-// submit action clicks the selected Button or flips the selected Toggle.
+// mouse drive the engine's UI; the game only switches its mouse input on and off. Each frame the selected
+// InputField takes the typed text, player 0's move actions step the event system's selection along the
+// selected Selectable's navigation (or through an open Dropdown's options) and its submit action clicks
+// the selected Button, flips the selected Toggle or opens the selected Dropdown and chooses its option.
 using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
@@ -24,8 +25,9 @@ namespace Rewired.Integration.UnityUI
 			Player player = ReInput.players.GetPlayer(0);
 			float x = player.GetAxis(horizontalAxis);
 			float y = player.GetAxis(verticalAxis);
-			bool moveX = x != 0f && Math.Sign(x) != Math.Sign(lastX);
-			bool moveY = y != 0f && Math.Sign(y) != Math.Sign(lastY);
+			// a move is an axis pushed past half way (a pointer that the game feeds to the axes can hold them below it)
+			bool moveX = Math.Abs(x) >= 0.5f && (Math.Abs(lastX) < 0.5f || Math.Sign(x) != Math.Sign(lastX));
+			bool moveY = Math.Abs(y) >= 0.5f && (Math.Abs(lastY) < 0.5f || Math.Sign(y) != Math.Sign(lastY));
 			lastX = x;
 			lastY = y;
 			if (system == null || system.GetComponent<RewiredStandaloneInputModule>() != this)
@@ -33,10 +35,22 @@ namespace Rewired.Integration.UnityUI
 			Selectable current = Selected(system);
 			if (current == null)
 				return;
+			// the selected field takes what was typed, as the engine's field does on its update event
+			InputField field = current as InputField;
+			if (field != null && field.isFocused)
+				field.TakeTyped(Input.inputString);
+			Dropdown drop = current as Dropdown;
 			if (moveX || moveY)
 			{
 				// the stronger axis wins, as one move event has one direction
 				bool horizontal = moveX && (!moveY || Math.Abs(x) >= Math.Abs(y));
+				if (drop != null && drop.expanded)
+				{
+					// an open list: up and down step through its options
+					if (!horizontal)
+						drop.Step(y > 0f ? -1 : 1);
+					return;
+				}
 				Selectable next = horizontal ? Navigate(current, x > 0f ? 1f : -1f, 0f) : Navigate(current, 0f, y > 0f ? 1f : -1f);
 				if (next != null)
 					next.Select();
@@ -47,6 +61,8 @@ namespace Rewired.Integration.UnityUI
 					((Button)current).onClick.Invoke();
 				else if (current is Toggle)
 					((Toggle)current).isOn = !((Toggle)current).isOn;
+				else if (drop != null)
+					drop.Submit();
 			}
 		}
 
