@@ -131,8 +131,9 @@ public class CalnoLioBase : JamInputProcessor
 		if(!asyncLoading)
 		{		
 			MenuUpdate();
-			// Game logic runs when no menu is open or the menu or a child asks for it.
-			if(currentMenu == null || currentMenu.updateGame || currentMenu.AnyChildUpdateGame())
+			// Game logic runs when no menu is open or the menu or a child asks for it, and not once
+			// the menu has started a load (its thread is still building the level).
+			if(!asyncLoading && (currentMenu == null || currentMenu.updateGame || currentMenu.AnyChildUpdateGame()))
 			{
 				GameUpdate();
 			}

@@ -1068,9 +1068,9 @@ public sealed partial class MidGame : PigGameBase
         {
             CurrentLevel().Reset();
         }
-        // Leaving a level on the world map returns to the map; a multiplayer game goes back to its
-        // MP world map when one was loaded, else to the last menu.
-        if (mapActive == MidGame.MAP_STATUS.WORLD)
+        // Leaving a level started from a map node (or the map itself) returns to the map; a
+        // multiplayer game goes back to its MP world map when one was loaded, else to the last menu.
+        if (mapActive == MidGame.MAP_STATUS.WORLD || currentTouchLevelNode != null)
         {
             fxSparkLists.DeleteAll();
             this.ReturnToMap();
