@@ -156,7 +156,7 @@ public partial class LevelObj : PigGameObj
 
 	
 	/// <summary>
-	/// playerWinIndex is not stored; only the reached flag is set, and nothing here clears it.
+	/// playerWinIndex is not stored; only the reached flag is set, and Reset clears it.
 	/// </summary>
 	public void LevelGoalReached(int playerWinIndex)
 	{

@@ -177,6 +177,8 @@ public partial class LevelObj : PigGameObj
 		}
 		timeExtraPowerup = 0;
 		healthExtraPowerup = 0;
+		// a level played again (Retry, the node's level) starts with its goal not reached
+		levelGoalReached = false;
 		
 		// The prompt is marked deleted and its reference dropped, so a later FinalLevelPrep starts
 		// a new one.

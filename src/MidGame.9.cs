@@ -994,6 +994,8 @@ public sealed partial class MidGame : PigGameBase
     {
         UnityEngine.Debug.Log(string.Concat("ExitCurrentSession editorActive ", PigGameBase.editorActive, " mapActive ", mapActive));
         MidGame.MAP_STATUS previousMapStatus = mapActive;
+        // the front menu's reset below sets the launch type back to GAME
+        MidGame.LAUNCH_TYPE previousLaunchType = launchLevelType;
         SetReadyToExitCurrentSession(false);
         this.SetFullScreenDark(0f);
         this.SetCreepyOverlayAlpha(0f);
@@ -1117,12 +1119,12 @@ public sealed partial class MidGame : PigGameBase
         // Editor launches return to the editor after the session ends and are set back to game
         // launch type. A world-map editor launch does so only when it did not start on the world
         // map.
-        if (launchLevelType == MidGame.LAUNCH_TYPE.EDITOR_ACTION)
+        if (previousLaunchType == MidGame.LAUNCH_TYPE.EDITOR_ACTION)
         {
             launchLevelType = MidGame.LAUNCH_TYPE.GAME;
             this.StartEditor();
         }
-        else if (launchLevelType == MidGame.LAUNCH_TYPE.EDITOR_WORLD_MAP && previousMapStatus != MidGame.MAP_STATUS.WORLD)
+        else if (previousLaunchType == MidGame.LAUNCH_TYPE.EDITOR_WORLD_MAP && previousMapStatus != MidGame.MAP_STATUS.WORLD)
         {
             launchLevelType = MidGame.LAUNCH_TYPE.GAME;
             this.StartEditor();
