@@ -961,9 +961,9 @@ public sealed partial class MidGame : PigGameBase
             // True when the last played index is the final slot, for example index 4 of 5 nodes.
             return currentTouchLevelNode.lastLevelNodeIndex == currentTouchLevelNode.levelNodeCount - 1;
         }
-        // Without a level node, playlists and multiplayer editor launches ask the playlist menu;
-        // every other launch counts as a single, final level.
-        if (launchLevelType == MidGame.LAUNCH_TYPE.PLAYLIST || (launchLevelType == MidGame.LAUNCH_TYPE.EDITOR_ACTION && gameCampaign == MidGame.GAME_CAMPAIGN.MULTIPLAYER))
+        // Without a level node, playlists, party games and multiplayer editor launches ask the
+        // playlist menu; every other launch counts as a single, final level.
+        if (launchLevelType == MidGame.LAUNCH_TYPE.PLAYLIST || ((launchLevelType == MidGame.LAUNCH_TYPE.EDITOR_ACTION || launchLevelType == MidGame.LAUNCH_TYPE.GAME) && gameCampaign == MidGame.GAME_CAMPAIGN.MULTIPLAYER))
         {
             return startGameMenu.frontMenu.GetPlaylistMenu().IsLastLevel();
         }

@@ -607,8 +607,9 @@ public sealed partial class MidGame : PigGameBase
 
     public bool LastLevelInGroupPlayed()
     {
-        // levelCount is 0, so this always returns true.
-        int levelCount = 0;
+        // A group here is the level being played (currentLevelIndex stays 0); nodes and playlists
+        // tell their own last level through CurrentLevelNodeLastLevel.
+        int levelCount = 1;
         return this.currentLevelIndex + 1 >= levelCount;
     }
 
