@@ -15,7 +15,7 @@ public class ReturnTests
 		ProcessStartInfo start = new ProcessStartInfo("dotnet");
 		start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
 		foreach (string a in ("--frames 2300 --key 300:Return --key 450:Return --key 600:DownArrow --key 650:Return --key 1300:RightArrow --release 1318:RightArrow "
-			+ "--key 1500:LeftShift --release 1510:LeftShift --key 1560:Return --key 1600:Return --key 1800:Return "
+			+ "--key 1500:LeftShift --release 1510:LeftShift --key 1560:Return --key 1600:Return --key 1640:Return --key 1800:Return "
 			+ "--key 1900:Escape --key 2000:UpArrow --key 2050:Return --print 1990 --print 2290").Split(' '))
 			start.ArgumentList.Add(a);
 		start.WorkingDirectory = home;
