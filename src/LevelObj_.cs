@@ -214,7 +214,10 @@ public partial class LevelObj : PigGameObj
 		otherListCurr = PigGameObj.DeleteAndUnloadAll(otherList);		
 		postListCurr = PigGameObj.DeleteAndUnloadAll(postList);		
 		backListCurr = PigGameObj.DeleteAndUnloadAll(backList);		
-		menuSpecialDrawListCurr = PigGameObj.DeleteAndUnloadAll(menuSpecialDrawList);
+		// The menu-layer list only queues objects for a draw pass: the level's own are deleted with their
+		// lists above, and the shared button prompt (WallButtonPrompts.staticDraw) is not the level's.
+		Array.Clear(menuSpecialDrawList, 0, menuSpecialDrawList.Length);
+		menuSpecialDrawListCurr = 0;
 		
 		FxSparkLists.LevelResetStatic(MidGame.fxSparkLists);
 

@@ -1070,9 +1070,10 @@ public sealed partial class MidGame : PigGameBase
         {
             CurrentLevel().Reset();
         }
-        // Leaving a level started from a map node (or the map itself) returns to the map; a
-        // multiplayer game goes back to its MP world map when one was loaded, else to the last menu.
-        if (mapActive == MidGame.MAP_STATUS.WORLD || currentTouchLevelNode != null)
+        // Leaving a level started from a map node (or on the map) returns to the map; a multiplayer
+        // game goes back to its MP world map when one was loaded, else to the last menu. Leaving the
+        // map itself (no level running: its reset above emptied it) goes to the front menu.
+        if (currentLevel != null && (mapActive == MidGame.MAP_STATUS.WORLD || currentTouchLevelNode != null))
         {
             fxSparkLists.DeleteAll();
             this.ReturnToMap();

@@ -180,12 +180,6 @@ public sealed class WallButtonPrompts : WallBlock
     {
         messageIndex = animIndex;
 
-        // a level reset unloads the shared prompt with the menu-layer draw list it was queued in
-        if (currentAnimation == null)
-        {
-            Launch(Vec2.ZERO, animIndex);
-        }
-
         int newAnimIndex = animIndex;
 
         if(!MidGame.mouseAwake)
