@@ -190,6 +190,7 @@ public sealed class SandwichPart : BallGrabObj
 	public void Launch(Vec2 spawnPos, int newPartType)
 	{
 		this.pos.set(spawnPos);
+		this.SetSafeSpawnPos(spawnPos);
 		this.Spawn();
 		float amt = 20f;
 		// The random vector is computed but does not feed the spawn position.
