@@ -763,10 +763,12 @@ public partial class LevelObj : PigGameObj
 			// Start positions come from loadPlayerList, which the level loader fills. The indexes
 			// match playerList one to one.
 			player.Pos(loadPlayerList[k].pos.x, loadPlayerList[k].pos.y);
-			// on a world map the map player starts at the first player start
+			// on a world map the map player starts at the first player start, in this level (it was
+			// spawned before the first map was loaded)
 			if (k == 0 && MidGame.mapActive == MidGame.MAP_STATUS.WORLD && MidGame.staticMidGame.mapPlayerNew != null)
 			{
 				MidGame.staticMidGame.mapPlayerNew.Pos(loadPlayerList[k].pos.x, loadPlayerList[k].pos.y);
+				MidGame.staticMidGame.mapPlayerNew.currentLevel = this;
 			}
 			if (k == 1 && addPlayer2)
 			{
