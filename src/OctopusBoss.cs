@@ -774,10 +774,14 @@ public sealed class OctopusBoss : PillBugBase
         hadPlayerCollision = false;
         spinSpeed = .04f;
         // armPos indices 0..3 are first-stage arms and 4..7 last-stage arms; lastArmsOffset is the
-        // boundary.
+        // boundary. Every slot starts at the body; in the editor they stay there.
         lastArmsOffset = firstStageArms.Length;
         armPos = new Vec2[firstStageArms.Length + lastStageArms.Length];
         armAngle = new float[armPos.Length];
+        for (int i = 0; i < armPos.Length; ++i)
+        {
+            armPos[i] = new Vec2(pos);
+        }
         sunkOfCur.set(0f);
         lt.set(pos);
         lt.y += 10;
