@@ -158,6 +158,7 @@ public sealed class TiePearlBall : BallGrabObj
 		this.partType = -1;
 		this.specialAttribute = 34;
 		this.pos.set(spawnPos);
+		this.SetSafeSpawnPos(spawnPos);
 		this.Spawn();
 		this.kh.set(this.pos);
 		this.angle = 0f;
