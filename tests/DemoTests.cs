@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using Xunit;
 
@@ -9,8 +8,7 @@ public class DemoTests
 	public void TheReleaseDemoStartsOnItsFrontMenuAndDemoLoadsTheDemoWorldWhoseWallLeadsToTheUpsell()
 	{
 		// a demo build: a copy of the data whose main bundle sets releaseDemo
-		string home = Path.Combine(Path.GetTempPath(), "pig-demo-" + Path.GetRandomFileName());
-		Directory.CreateDirectory(Path.Combine(home, "Documents"));
+		string home = GameRun.NewHome("demo");
 		string data = Path.Combine(home, "StreamingAssets");
 		foreach (string file in Directory.GetFiles(UnityEngine.StandIn.StreamingAssetsPath, "*", SearchOption.AllDirectories))
 		{
@@ -21,34 +19,21 @@ public class DemoTests
 		string main = Path.Combine(data, "Bundles", "main");
 		File.WriteAllText(main, File.ReadAllText(main).Replace("releaseDemo = false", "releaseDemo = true"));
 
-		ProcessStartInfo start = new ProcessStartInfo("dotnet");
-		start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
-		foreach (string a in ("--frames 1750 --key 300:Return --print 440 --key 450:Return --key 1000:LeftArrow --release 1012:LeftArrow --print 1025 "
-			+ "--key 1200:Space --print 1250 --print 1380 --key 1600:LeftArrow --key 1630:Return --print 1740").Split(' '))
-			start.ArgumentList.Add(a);
-		start.WorkingDirectory = home;
-		start.Environment["HOME"] = home;
-		start.Environment["GAME_STREAMING_ASSETS"] = data;
-		start.Environment["GAME_PERSISTENT_DATA"] = Path.Combine(home, "PersistentData");
-		start.RedirectStandardOutput = true;
-		using (Process host = Process.Start(start))
-		{
-			string log = host.StandardOutput.ReadToEnd();
-			host.WaitForExit();
+		string log = GameRun.Host(home, "--frames 1750 --key 300:Return --print 440 --key 450:Return --key 1000:LeftArrow --release 1012:LeftArrow --print 1025 "
+			+ "--key 1200:Space --print 1250 --print 1380 --key 1600:LeftArrow --key 1630:Return --print 1740", data);
 
-			Assert.Contains("Analytics: Initialized build=releaseDemo", log);
-			Assert.Contains("[frame 440] Play the demo", log);
-			Assert.Contains("BeginMainGame startDemo True", log);
-			Assert.Contains("WORLD_LEVEL_LOADED level_name=demoworld1", log);
-			Assert.Contains("Finished BeginMainGame", log);
-			// the map's full-game wall, left of the start: its message, the demo video (a key skips it),
-			// the upsell whose screens cycle, and its Back to the front menu
-			Assert.Contains("[frame 1025] Get the full game", log);
-			Assert.Contains("[frame 1250] Screen 1", log);
-			Assert.Contains("[frame 1380] Screen 2", log);
-			Assert.Contains("[frame 1380] Back", log);
-			Assert.Contains("[frame 1740] Play the demo", log);
-			Assert.DoesNotContain("Exception:", log);
-		}
+		Assert.Contains("Analytics: Initialized build=releaseDemo", log);
+		Assert.Contains("[frame 440] Play the demo", log);
+		Assert.Contains("BeginMainGame startDemo True", log);
+		Assert.Contains("WORLD_LEVEL_LOADED level_name=demoworld1", log);
+		Assert.Contains("Finished BeginMainGame", log);
+		// the map's full-game wall, left of the start: its message, the demo video (a key skips it),
+		// the upsell whose screens cycle, and its Back to the front menu
+		Assert.Contains("[frame 1025] Get the full game", log);
+		Assert.Contains("[frame 1250] Screen 1", log);
+		Assert.Contains("[frame 1380] Screen 2", log);
+		Assert.Contains("[frame 1380] Back", log);
+		Assert.Contains("[frame 1740] Play the demo", log);
+		Assert.DoesNotContain("Exception:", log);
 	}
 }

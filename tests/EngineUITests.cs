@@ -1,5 +1,4 @@
 using System;
-using System.Diagnostics;
 using System.IO;
 using UnityEngine;
 using Xunit;
@@ -21,30 +20,15 @@ public class EngineUITests
 		string code = Array.Find(found, i => i.title == "Level by code").code;
 
 		// a host of its own on the same online service: User levels, Playlist, Add by code, the code typed
-		string home = Path.Combine(Path.GetTempPath(), "pig-code-" + Path.GetRandomFileName());
-		Directory.CreateDirectory(Path.Combine(home, "Documents"));
-		ProcessStartInfo start = new ProcessStartInfo("dotnet");
-		start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
 		string args = "--frames 860 --key 300:Return --key 400:DownArrow --key 420:LeftArrow --key 450:Return --key 520:DownArrow --key 530:DownArrow "
 			+ "--key 540:DownArrow --key 550:DownArrow --key 570:Return --key 630:DownArrow --key 650:Return --print 720 --print 850";
 		for (int i = 0; i < code.Length; i++)
 			args += " --key " + (730 + 10 * i) + ":" + (char.IsDigit(code[i]) ? "Alpha" + code[i] : code[i].ToString());
-		foreach (string a in args.Split(' '))
-			start.ArgumentList.Add(a);
-		start.WorkingDirectory = home;
-		start.Environment["HOME"] = home;
-		start.Environment["GAME_STREAMING_ASSETS"] = StandIn.StreamingAssetsPath;
-		start.Environment["GAME_PERSISTENT_DATA"] = StandIn.PersistentDataPath;
-		start.RedirectStandardOutput = true;
-		using (Process host = Process.Start(start))
-		{
-			string log = host.StandardOutput.ReadToEnd();
-			host.WaitForExit();
+		string log = GameRun.Host(GameRun.NewHome("code"), args, null, StandIn.PersistentDataPath);
 
-			Assert.DoesNotContain("[frame 720] Level by code", log);
-			Assert.Contains("[frame 850] " + code.ToLowerInvariant(), log);
-			Assert.Contains("[frame 850] Level by code", log);
-			Assert.DoesNotContain("[frame 850] No levels found", log);
-		}
+		Assert.DoesNotContain("[frame 720] Level by code", log);
+		Assert.Contains("[frame 850] " + code.ToLowerInvariant(), log);
+		Assert.Contains("[frame 850] Level by code", log);
+		Assert.DoesNotContain("[frame 850] No levels found", log);
 	}
 }

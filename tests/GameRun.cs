@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using UnityEngine;
 
@@ -36,5 +37,36 @@ public static class GameRun
 			log = output.ToString();
 		}
 		return log;
+	}
+
+	/// <summary>A fresh home folder (with Documents) for a host of its own.</summary>
+	public static string NewHome(string name)
+	{
+		string home = Path.Combine(Path.GetTempPath(), "pig-" + name + "-" + Path.GetRandomFileName());
+		Directory.CreateDirectory(Path.Combine(home, "Documents"));
+		return home;
+	}
+
+	/// <summary>
+	/// Runs the host as the README does, in a process of its own (the game starts once per process),
+	/// from the home folder with HOME and the persistent data pointing into it, and returns its log.
+	/// </summary>
+	public static string Host(string home, string args, string data = null, string persistent = null)
+	{
+		ProcessStartInfo start = new ProcessStartInfo("dotnet");
+		start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
+		foreach (string a in args.Split(' '))
+			start.ArgumentList.Add(a);
+		start.WorkingDirectory = home;
+		start.Environment["HOME"] = home;
+		start.Environment["GAME_STREAMING_ASSETS"] = data ?? StandIn.StreamingAssetsPath;
+		start.Environment["GAME_PERSISTENT_DATA"] = persistent ?? Path.Combine(home, "PersistentData");
+		start.RedirectStandardOutput = true;
+		using (Process host = Process.Start(start))
+		{
+			string log = host.StandardOutput.ReadToEnd();
+			host.WaitForExit();
+			return log;
+		}
 	}
 }

@@ -1,6 +1,3 @@
-using System;
-using System.Diagnostics;
-using System.IO;
 using Xunit;
 
 public class PartyTests
@@ -10,30 +7,16 @@ public class PartyTests
 	{
 		// Party, Next, 1. Arenas plays the world's first arena; the first pig boosts right through
 		// the row of balls in front of its start and wins the round
-		string home = Path.Combine(Path.GetTempPath(), "pig-party-" + Path.GetRandomFileName());
-		Directory.CreateDirectory(Path.Combine(home, "Documents"));
-		ProcessStartInfo start = new ProcessStartInfo("dotnet");
-		start.ArgumentList.Add(Path.Combine(AppContext.BaseDirectory, "Host.dll"));
-		foreach (string a in ("--frames 1000 --key 300:Return --key 400:RightArrow --key 430:Return --key 520:Return --key 600:Return "
-			+ "--key 700:RightArrow --key 705:Space --release 800:RightArrow --print 590 --print 880 --print 890 --print 900").Split(' '))
-			start.ArgumentList.Add(a);
-		start.WorkingDirectory = home;
-		start.Environment["HOME"] = home;
-		start.Environment["GAME_STREAMING_ASSETS"] = UnityEngine.StandIn.StreamingAssetsPath;
-		start.Environment["GAME_PERSISTENT_DATA"] = Path.Combine(home, "PersistentData");
-		start.RedirectStandardOutput = true;
-		using (Process host = Process.Start(start))
-		{
-			string log = host.StandardOutput.ReadToEnd();
-			host.WaitForExit();
+		string home = GameRun.NewHome("party");
+		string log = GameRun.Host(home, "--frames 1000 --key 300:Return --key 400:RightArrow --key 430:Return --key 520:Return --key 600:Return "
+			+ "--key 700:RightArrow --key 705:Space --release 800:RightArrow --print 590 --print 880 --print 890 --print 900");
 
-			Assert.Contains("[frame 590] 1. Arenas", log);
-			Assert.Contains("LevelComplete level_name=arena_pool", log);
-			// a row for each pig with its points and the points its place gave
-			Assert.Contains("] (+100)", log);
-			Assert.Contains("] (+10)", log);
-			Assert.Contains("] Player 4", log);
-			Assert.DoesNotContain("Exception:", log);
-		}
+		Assert.Contains("[frame 590] 1. Arenas", log);
+		Assert.Contains("LevelComplete level_name=arena_pool", log);
+		// a row for each pig with its points and the points its place gave
+		Assert.Contains("] (+100)", log);
+		Assert.Contains("] (+10)", log);
+		Assert.Contains("] Player 4", log);
+		Assert.DoesNotContain("Exception:", log);
 	}
 }
