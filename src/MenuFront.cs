@@ -522,7 +522,6 @@ public sealed class MenuFront : PigMenu
 			if (MidGame.magFestDemo)
 			{
 				addButton(challengeLevelButton);
-				ConnectTwoButtons(optionsButton, challengeLevelButton, 2, 1);
 			}
 			addButton(customLevelsButton);
 			levelEditorButton.setNextButton(0, customLevelsButton);
@@ -536,6 +535,10 @@ public sealed class MenuFront : PigMenu
 			// Custom levels, options and discord form the bottom row. Quit is reached only from
 			// discord, in either direction.
 			addButtonHorizontalChain(optionsButton, customLevelsButton, discordButton);
+			if (MidGame.magFestDemo)
+			{
+				ConnectTwoButtons(optionsButton, challengeLevelButton, 2, 1);
+			}
 			discordButton.setNextButton(2, quitButton);
 			quitButton.setNextButton(1, discordButton);
 			discordButton.setNextButton(0, quitButton);
