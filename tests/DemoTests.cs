@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using Xunit;
 
 public class DemoTests
@@ -9,15 +7,7 @@ public class DemoTests
 	{
 		// a demo build: a copy of the data whose main bundle sets releaseDemo
 		string home = GameRun.NewHome("demo");
-		string data = Path.Combine(home, "StreamingAssets");
-		foreach (string file in Directory.GetFiles(UnityEngine.StandIn.StreamingAssetsPath, "*", SearchOption.AllDirectories))
-		{
-			string copy = Path.Combine(data, Path.GetRelativePath(UnityEngine.StandIn.StreamingAssetsPath, file));
-			Directory.CreateDirectory(Path.GetDirectoryName(copy));
-			File.Copy(file, copy);
-		}
-		string main = Path.Combine(data, "Bundles", "main");
-		File.WriteAllText(main, File.ReadAllText(main).Replace("releaseDemo = false", "releaseDemo = true"));
+		string data = GameRun.DataWith(home, "releaseDemo");
 
 		string log = GameRun.Host(home, "--frames 1750 --key 300:Return --print 440 --key 450:Return --key 1000:LeftArrow --release 1012:LeftArrow --print 1025 "
 			+ "--key 1200:Space --print 1250 --print 1380 --key 1600:LeftArrow --key 1630:Return --print 1740", data);

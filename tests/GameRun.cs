@@ -47,6 +47,21 @@ public static class GameRun
 		return home;
 	}
 
+	/// <summary>A copy of the game's data in the home folder whose main bundle turns a build flag on.</summary>
+	public static string DataWith(string home, string flag)
+	{
+		string data = Path.Combine(home, "StreamingAssets");
+		foreach (string file in Directory.GetFiles(StandIn.StreamingAssetsPath, "*", SearchOption.AllDirectories))
+		{
+			string copy = Path.Combine(data, Path.GetRelativePath(StandIn.StreamingAssetsPath, file));
+			Directory.CreateDirectory(Path.GetDirectoryName(copy));
+			File.Copy(file, copy);
+		}
+		string main = Path.Combine(data, "Bundles", "main");
+		File.WriteAllText(main, File.ReadAllText(main).Replace(flag + " = false", flag + " = true"));
+		return data;
+	}
+
 	/// <summary>
 	/// Runs the host as the README does, in a process of its own (the game starts once per process),
 	/// from the home folder with HOME and the persistent data pointing into it, and returns its log.
