@@ -169,7 +169,7 @@ public sealed class GLTexture : MonoBehaviour
 
 	/// <summary>
 	/// Loads a font the scene did not list from the bundle by name, as Load does, with its cached
-	/// text mesh. A name the bundle lacks gets a blank placeholder font with no characters.
+	/// text mesh. A name the bundle lacks gets a blank placeholder font (blank glyphs of one size).
 	/// </summary>
 	private tk2dFontData AddFont(string name)
 	{
