@@ -122,7 +122,7 @@ public sealed class InputUpdater
 
 		// a selected engine UI text field takes the typed text itself: its keys are not the game's then
 		GameObject selected = EventSystem.current != null ? EventSystem.current.currentSelectedGameObject : null;
-		InputField field = selected != null && selected.activeInHierarchy ? selected.GetComponent<InputField>() : null;
+		InputField field = selected != null ? selected.GetComponent<InputField>() : null;
 		bool typing = field != null && field.isFocused;
 
 		for (int i = 0; i < keys.Length; i++)
