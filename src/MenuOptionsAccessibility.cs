@@ -152,6 +152,7 @@ public sealed class MenuOptionsAccessibility : PigMenu
 		ballScaleOtherButton.setNameAppend(ballOptionStrOther, " ", ballSizeStrs[MidGame.ballDrawSizeOther]);
 		backgroundDrawButton.setNameAppend(backgroundStr, " " + (MidGame.drawBackgroundArt == 0));
 		showHintsButton.setNameAppend(showHintsStr, " " + MidGame.showHints);
+		showHintsTimerButton.setNameAppend(showHintsTimerStr, " ", showHintsTimeLenStrs[MidGame.showHintsTimerLen]);
 		colorBlindModeButton.setNameAppend(colorBlindStr, " " + MidGame.colorBlindSymbols);
 
 		buttonManager.setWidth(BaseObj.GetCastGame<MidGame>().getWidth());

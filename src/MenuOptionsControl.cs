@@ -248,6 +248,7 @@ public sealed class MenuOptionsControl : PigMenu
     this.buttonManager.setWidth(BaseObj.GetCastGame<MidGame>().getWidth());
     this.dottedLineButton.setNameAppend(MenuOptionsControl.dottedLineStr, " " + MidGame.drawDottedLine.ToString());
     this.vibrationButton.setNameAppend(MenuOptionsControl.vibrationStr, " " + MidGame.controllerVibration.ToString());
+    this.mouseSensitiveButton.setNameAppend(MenuOptionsControl.mouseSensitivityStr, " " + MidGame.mouseSensitivity.ToString());
     // Restores the previously selected button if there was one. Otherwise the button chosen by
     // SetFirstButton stays selected.
     if (this.lastButton == null)
