@@ -583,8 +583,21 @@ public sealed class EditorMenuToolsSimple : EditorMenuBase
         return false;
       }
     }
-    public void LoadGameMode(int newLimit)
+    public void LoadGameMode(int newMode, int newLimit)
     {
+      // The level stores the goal multiplied out (see UpdateOptionsName); the panel keeps the step.
+      switch (newMode)
+      {
+        case 0:
+        newLimit /= 5;
+        break;
+        case 4:
+        newLimit /= 3;
+        break;
+        case 16:
+        newLimit /= 30;
+        break;
+      }
       this.currentGoal = newLimit;
     }
     /// <summary>

@@ -422,7 +422,7 @@ public sealed class GameModeEditor : AnimSpriteObj
 		this.timeLimit = PigGameObj.LoadFloat(scanner);
 		if (EditorMenuToolsSimple.staticThis != null)
 		{
-			EditorMenuToolsSimple.staticThis.LoadGameMode((int)this.timeLimit);
+			EditorMenuToolsSimple.staticThis.LoadGameMode(this.gameMode, (int)this.timeLimit);
 		}
 		
 		// The medal limits are read only from files at or above version 24. Below that,

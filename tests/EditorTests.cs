@@ -19,10 +19,16 @@ public class EditorTests
 		StandIn.Frame(1f / 60f);
 		Dictionary<int, int> saved = new Dictionary<int, int>();
 		level.GetObjCounts(saved);
+		GameModeEditor.lastGameModeEditor.gameMode = 0;
+		GameModeEditor.lastGameModeEditor.timeLimit = 10f;
 
 		Assert.True(level.SaveEditorLevel("edtest.prd"));
 		EditorToolNew.OutsideSpawn(new Vec2(640f, 448f), null, 1);
 		Assert.True(level.LoadEditorLevel("edtest.prd"));
+		// As the Load menu does, then GAMEMODE opened: the Balls goal stays 10.
+		MidGame.staticMidGame.editorMenuToolsSimple.LoadGMData();
+		MidGame.staticMidGame.editorMenuToolsSimple.SetSubState(1);
+		Assert.Equal(10f, GameModeEditor.lastGameModeEditor.timeLimit);
 
 		Dictionary<int, int> loaded = new Dictionary<int, int>();
 		level.GetObjCounts(loaded);
