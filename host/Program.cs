@@ -1,10 +1,11 @@
 // The start: does the engine's part. Makes the "Managers" game object with the components the scene
 // holds, then runs frames through the engine stand-in at a fixed 1/60 s step, each lasting 1/60 s.
-//   dotnet run --project host -- [--frames N] [--key FRAME:Key]... [--release FRAME:Key]... [--mouse FRAME:X,Y]... [--print FRAME]... [--print-all]
+//   dotnet run --project host -- [--frames N] [--key FRAME:Key]... [--release FRAME:Key]... [--mouse FRAME:X,Y]... [--scroll FRAME:N]... [--print FRAME]... [--print-all]
 // Key is a KeyCode name (Return, Escape, Space, A, UpArrow, ...). A key pressed at FRAME with --key
 // is held during that frame and released on the next one, unless a --release of that key comes
 // before its next press (Mouse0 is the left button). --mouse puts the mouse at X,Y (screen pixels from
-// the top left) from FRAME on, holding it there on every frame until the next --mouse. --print shows
+// the top left) from FRAME on, holding it there on every frame until the next --mouse. --scroll turns
+// the mouse wheel N notches at FRAME (N < 0 towards the user, as the engine's). --print shows
 // the strings drawn on that frame as "[frame N] text" lines.
 using System;
 using System.Collections.Generic;
@@ -19,6 +20,7 @@ public static class Program
 		HashSet<int> printFrames = new HashSet<int>();
 		List<(int frame, KeyCode key, bool down)> keys = new List<(int, KeyCode, bool)>();
 		List<(int frame, float x, float y)> mice = new List<(int, float, float)>();
+		List<(int frame, float notches)> scrolls = new List<(int, float)>();
 		for (int i = 0; i < args.Length; i++)
 		{
 			string value = i + 1 < args.Length ? args[i + 1] : "";
@@ -33,6 +35,12 @@ public static class Program
 			{
 				string[] parts = value.Split(':', ',');
 				mice.Add((int.Parse(parts[0]), float.Parse(parts[1]), float.Parse(parts[2])));
+				i++;
+			}
+			else if (args[i] == "--scroll")
+			{
+				string[] parts = value.Split(':');
+				scrolls.Add((int.Parse(parts[0]), float.Parse(parts[1])));
 				i++;
 			}
 			else if (args[i] == "--print")
@@ -91,6 +99,8 @@ public static class Program
 				StandIn.SetKey(k.key, false);
 			foreach (var k in keys.FindAll(k => k.frame == frame && k.down))
 				StandIn.SetKey(k.key, true);
+			foreach (var w in scrolls.FindAll(w => w.frame == frame))
+				StandIn.SetScroll(w.notches);
 			StandIn.Frame(1f / 60f);
 			if (printAll || printFrames.Contains(frame))
 			{

@@ -120,6 +120,12 @@ public sealed class InputUpdater
 			}
 		}
 
+		// the handler's lists scroll down for a positive amount, the engine's wheel for a negative one
+		if (Input.mouseScrollDelta.y != 0f)
+		{
+			processor.scrolled(-(int)Input.mouseScrollDelta.y, false);
+		}
+
 		// a selected engine UI text field takes the typed text itself: its keys are not the game's then
 		GameObject selected = EventSystem.current != null ? EventSystem.current.currentSelectedGameObject : null;
 		InputField field = selected != null ? selected.GetComponent<InputField>() : null;

@@ -13,6 +13,9 @@ namespace UnityEngine
 		public static Touch[] touches = new Touch[0];
 		// the characters typed this frame: a key's own character for printable keys, '\b' for Backspace, '\n' for Return
 		public static string inputString = "";
+		// the wheel's turn this frame, in notches (y > 0 away from the user)
+		public static Vector2 mouseScrollDelta;
+		private static float pendingScroll;
 
 		internal static void SetKey(KeyCode key, bool down)
 		{
@@ -22,8 +25,15 @@ namespace UnityEngine
 				pending.Remove(key);
 		}
 
+		internal static void SetScroll(float notches)
+		{
+			pendingScroll += notches;
+		}
+
 		internal static void NextFrame()
 		{
+			mouseScrollDelta = new Vector2(0f, pendingScroll);
+			pendingScroll = 0f;
 			previous = current;
 			current = new HashSet<KeyCode>(pending);
 			inputString = "";
@@ -47,6 +57,8 @@ namespace UnityEngine
 			previous.Clear();
 			inputString = "";
 			mousePosition = new Vector3(0f, 0f, 0f);
+			mouseScrollDelta = new Vector2(0f, 0f);
+			pendingScroll = 0f;
 		}
 
 		public static bool GetKey(KeyCode key)

@@ -73,6 +73,11 @@ namespace UnityEngine
 			Input.SetKey(key, down);
 		}
 
+		public static void SetScroll(float notches)
+		{
+			Input.SetScroll(notches);
+		}
+
 		// one engine frame: Start, FixedUpdate at its own step, Update, coroutines, LateUpdate, destroys
 		public static void Frame(float dt)
 		{
