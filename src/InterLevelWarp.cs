@@ -104,6 +104,7 @@ public sealed class InterLevelWarp : MapTouchWorldNode {
 		cellHeight = 32;
 		hitWidthHalf = 16f;
 		hitHeightHalf = 16f;
+		classType = 151;
 		collFlags = 10;
 		playerCanJumpAgainOnMe = false;
 	}
