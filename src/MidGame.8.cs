@@ -1222,6 +1222,12 @@ public sealed partial class MidGame : PigGameBase
             insidePlayground = false;
         }
 
+        if (currentMapNew != null)
+        {
+            worldIndexMap = getWorldIndex(worldIndexMap, currentMapNew.levelFileName);
+            areaIndexMap = currentMapNew.gameMode.areaType;
+        }
+
         UpdateZoomPlayer();
 
         // Slot 4 of the full player list holds the map player.

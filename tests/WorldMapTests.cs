@@ -9,6 +9,8 @@ public class WorldMapTests
 		GameRun.Start();
 		LevelObj map = MidGame.CurrentMapNew();
 		Assert.Equal("tennis_courts_a", map.levelFileName);
+		// the map HUD's "N / total" counts the pearls of the map's world, the tennis courts' 13
+		Assert.Equal(13, MidGame.pearlWorldCounts[MidGame.worldIndexMap]);
 		List<MapTouchObj> nodes = new List<MapTouchObj>();
 		for (int i = 0; i < map.envCollListCurr; i++)
 		{
