@@ -1226,6 +1226,8 @@ public sealed partial class MidGame : PigGameBase
         {
             worldIndexMap = getWorldIndex(worldIndexMap, currentMapNew.levelFileName);
             areaIndexMap = currentMapNew.gameMode.areaType;
+            currentMapNew.worldIndexLevel = worldIndexMap;
+            currentMapNew.worldType = MenuSoloStart.ConvertWorldIndexBasic(worldIndexMap);
         }
 
         UpdateZoomPlayer();
