@@ -117,6 +117,7 @@ public sealed class BirdNest : AnimSpriteObj
 		hitHeightHalf = 4f;
 		currentState = 0;
 		editorSinglePlacement = true;
+		classType = 49;
 	}
 
 	public override void SetState(int newState)

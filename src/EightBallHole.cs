@@ -83,6 +83,7 @@ public sealed class EightBallHole : AnimSpriteObj
 
         worldType = 5;
         collFlags = 4;
+        classType = 45;
 
         for (int i = 0; i < specialBallSpitterIdLevel.Length; i++)
         {

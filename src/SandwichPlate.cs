@@ -16,6 +16,7 @@ public sealed class SandwichPlate : AnimSpriteObj
 		this.editorSinglePlacement = true;
 		this.editorDoNotPlaceOnWalls = true;
 		this.canDeleteInEditor = false;
+		this.classType = 47;
 	}
 
 	public override void SetState(int newState)

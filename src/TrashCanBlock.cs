@@ -30,6 +30,7 @@ public sealed class TrashCanBlock : WallBlock
     editorSinglePlacement = true;
 
     collFlags = 14;
+    classType = 63;
   }
 
   public static void StaticLoad()

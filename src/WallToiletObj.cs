@@ -21,6 +21,7 @@ public sealed class WallToiletObj : WallBreakableBlock
         worldType = 7;
         collFlags = 7;
         editorSinglePlacement = true;
+        classType = 147;
     }
 
     /// <summary>
