@@ -196,18 +196,19 @@ public partial class Player : AnimSpriteObj
             }
         }
 
-        if (targetObj != null && (targetObj.Deleted() || !targetObj.CollOn()))
+        if (targetObj != null && targetObj.Deleted())
         {
             ClearAttackTarget();
         }
         noAttackTimer -= timestep;
         newTargetTimer -= timestep;
-        if (targetObj == null && newTargetTimer <= 0f)
+        if (newTargetTimer <= 0f)
         {
             newTargetTimer = newTargetTime;
+            gameMode.CheckTargetObj(this);
+            ClearAttackTarget();
             gameMode.FindTargetObj(this);
         }
-        gameMode.CheckTargetObj(this);
 
         if (targetObj != null)
         {
@@ -222,7 +223,7 @@ public partial class Player : AnimSpriteObj
         {
             PigGameObj.scrapVec1.set(primaryTargetPos);
             PigGameObj.scrapVec1.subtract(pos);
-            if (!PigGameObj.scrapVec1.isZero())
+            if (PigGameObj.scrapVec1.length2() > targetPosDeadZoneSquared)
             {
                 PigGameObj.scrapVec1.normalize();
                 leftStickDir.set(PigGameObj.scrapVec1);
