@@ -142,7 +142,8 @@ public partial class LevelObj : PigGameObj
 	{
 		levelScrapVec.set(checkPos);
 		SnapToBlockPos(levelScrapVec);
-		return !PosOutsideLevel(levelScrapVec) && FindWallObjByPos(levelScrapVec) == null;
+		PigGameObj wallObj = FindWallObjByPos(levelScrapVec);
+		return !PosOutsideLevel(levelScrapVec) && (wallObj == null || !wallObj.CollOn());
 	}
 
 	/// <summary>
