@@ -265,6 +265,10 @@ if(thisPlayer.targetToilet == null || thisPlayer.targetToilet.ToiletBroken())
 {
 thisPlayer.SetNewTarget(GameModeDefendToilet.GetObjBestToilet(WallToiletObj.objList, thisPlayer.playerNum, thisPlayer.pos, MidGame.CurrentLevel()), 7);
 }
+else
+{
+thisPlayer.SetNewTarget(thisPlayer.targetToilet, 7);
+}
 }
 }
 

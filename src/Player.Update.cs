@@ -196,19 +196,18 @@ public partial class Player : AnimSpriteObj
             }
         }
 
-        if (targetObj != null && targetObj.Deleted())
+        if (targetObj != null && (targetObj.Deleted() || targetObj == ballCapturedObj))
         {
             ClearAttackTarget();
         }
         noAttackTimer -= timestep;
         newTargetTimer -= timestep;
-        if (newTargetTimer <= 0f)
+        if (targetObj == null && newTargetTimer <= 0f)
         {
             newTargetTimer = newTargetTime;
-            gameMode.CheckTargetObj(this);
-            ClearAttackTarget();
             gameMode.FindTargetObj(this);
         }
+        gameMode.CheckTargetObj(this);
 
         if (targetObj != null)
         {
@@ -229,6 +228,17 @@ public partial class Player : AnimSpriteObj
                 leftStickDir.set(PigGameObj.scrapVec1);
                 aimDir.set(PigGameObj.scrapVec1);
                 aimAngleDesired = MathHelp.VectorToAng(aimDir) * MathHelp.RadToDeg;
+            }
+        }
+
+        // a pig carrying a ball to a plate, hole, bin, dartboard or toilet spits it there once the
+        // spit time that SetNewTarget set has run out
+        if (spitTimer > 0f && CapturedBall())
+        {
+            spitTimer -= timestep;
+            if (spitTimer <= 0f)
+            {
+                SpitBallIntentional();
             }
         }
 
