@@ -202,12 +202,12 @@ public partial class Player : AnimSpriteObj
         }
         noAttackTimer -= timestep;
         newTargetTimer -= timestep;
-        if (targetObj == null && newTargetTimer <= 0f)
+        if (newTargetTimer <= 0f)
         {
             newTargetTimer = newTargetTime;
+            gameMode.CheckTargetObj(this);
             gameMode.FindTargetObj(this);
         }
-        gameMode.CheckTargetObj(this);
 
         if (targetObj != null)
         {
