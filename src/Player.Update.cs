@@ -242,7 +242,11 @@ public partial class Player : AnimSpriteObj
             }
         }
 
-        gameMode.CheckToBoost(this, timestep);
+        // a pig on its own nest stays there while the egg hatches: it rolls for no boost
+        if (targetObj == null || targetObj != targetNest || !targetNest.EggNeedsHatching())
+        {
+            gameMode.CheckToBoost(this, timestep);
+        }
     }
 
     // the wings of a human pig go back to their idle flap once it stops boosting
