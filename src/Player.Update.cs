@@ -224,8 +224,13 @@ public partial class Player : AnimSpriteObj
             PigGameObj.scrapVec1.subtract(pos);
             if (PigGameObj.scrapVec1.length2() > targetPosDeadZoneSquared)
             {
+                // the stick eases off near the target, so that the pig glides to a stop on it (the
+                // modes' dead zones are a few units): stopSpeed is the speed that decelMag stops there
+                float stopSpeed = Mathf.Sqrt(2f * decelMag * PigGameObj.scrapVec1.length());
+                float speedNow = mainVel.length();
                 PigGameObj.scrapVec1.normalize();
                 leftStickDir.set(PigGameObj.scrapVec1);
+                leftStickDir.multiply(speedNow < stopSpeed ? Mathf.Min(1f, (stopSpeed - speedNow) / (timestep * accMag)) : 0f);
                 aimDir.set(PigGameObj.scrapVec1);
                 aimAngleDesired = MathHelp.VectorToAng(aimDir) * MathHelp.RadToDeg;
             }
@@ -243,10 +248,15 @@ public partial class Player : AnimSpriteObj
         }
 
         // a pig on its own nest stays there while the egg hatches: it rolls for no boost
-        if (targetObj == null || targetObj != targetNest || !targetNest.EggNeedsHatching())
+        if (!HatchingOnOwnNest())
         {
             gameMode.CheckToBoost(this, timestep);
         }
+    }
+
+    private bool HatchingOnOwnNest()
+    {
+        return targetObj != null && targetObj == targetNest && targetNest.EggNeedsHatching();
     }
 
     // the wings of a human pig go back to their idle flap once it stops boosting
@@ -316,7 +326,7 @@ public partial class Player : AnimSpriteObj
 
     /// <summary>
     /// A pig that hardly moves flashes while stuck; a computer pig that sits still for
-    /// stationaryTimer boosts away.
+    /// stationaryTimer boosts away, unless it sits on its own nest while the egg hatches.
     /// </summary>
     private void StationaryUpdate(float timestep)
     {
@@ -330,7 +340,7 @@ public partial class Player : AnimSpriteObj
             return;
         }
         stationaryTimer.update(timestep);
-        if (stationaryTimer.isReady())
+        if (stationaryTimer.isReady() && !HatchingOnOwnNest())
         {
             stationaryTimer.reset();
             StartBoostCPU();
