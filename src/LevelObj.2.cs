@@ -713,12 +713,14 @@ public partial class LevelObj : PigGameObj
 				}
 			}
 		}
+		MidGame.staticMidGame.activePlayerCount = 0;
 		for (int k = 0; k < playerStarts.Length; k++)
 		{
 			if (!playerStarts[k])
 			{
 				continue;
 			}
+			MidGame.staticMidGame.activePlayerCount++;
 			Player player = MidGame.staticMidGame.playerList[k];
 			int num3 = MidGame.staticMidGame.pigControllerRemap[k];
 			// A remap of -1 or lower means the player has no remapped controller, so the player's
