@@ -82,6 +82,7 @@ public sealed partial class MidGame : PigGameBase
 		currentMapName = "tennis_courts_a";
 		easyModeRepeatUseCount = 0;
 		playerProgress = new PlayerProgress();
+		NewMapPlayerIfNeeded();
 		ResetPlayers();
 		mapDisguiseType = 0;
 		AssignNewDisguise(0, 0, -1);
