@@ -75,6 +75,9 @@ public sealed class AsteroidObj:FxObj
 	public void Launch(Vec2 spawnPos,bool newShowMark, bool dropNow)
 	{
 		Spawn();
+		superSized = false;
+		baseScale = baseScaleRegular;
+		forceSound = false;
 		destination.set(spawnPos);
 		
 		// The start point is a random offset of length up to expandTime from the target.
