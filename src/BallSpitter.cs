@@ -503,5 +503,6 @@ public sealed class BallSpitter : AnimSpriteObj
 		base.Copy(src);
 		BallSpitter s = (BallSpitter)src;
 		singlePlayerLimit = s.singlePlayerLimit;
+		movesAround = s.movesAround;
 	}
 }
