@@ -687,12 +687,13 @@ public sealed class BalloonBall : BallGrabObj
 						// moves sideways; the ball is clamped back toward the tethered object.
 						if (atMaxDist && (int)ownerDist == TENSION_PULLING) {
 							if (tetheredObj.GetVelocity () != null) {
+								cosDir = OwnerDistFinder ();
 								scrapVec1.set (pos);
 								scrapVec1.subtract (tetheredObj.pos);
 								scrapVec1.normalize ();
 								// ownerDist holds TENSION_PULLING (4) here, not a distance, so
-								// this gives 0.5 * (4 - 256) + 256 = 130.
-								cosDir = .5f * (ownerDist - TENSION_LENGTH) + TENSION_LENGTH;
+								// the real distance is measured again above.
+								cosDir = .5f * (cosDir - TENSION_LENGTH) + TENSION_LENGTH;
 								scrapVec1.multiply (cosDir);
 								scrapDrawVec2.set (tetheredObj.pos);
 								scrapDrawVec3.set (pos);
