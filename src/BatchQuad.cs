@@ -54,7 +54,7 @@ public sealed class BatchQuad : Quad
 	static Vec2 scratchVec2 = new Vec2 ();
 
 	static public solnoroMesh draw(solnoroSpriteCollectionData texture, float x, float y, float angle, float xOrigin, float yOrigin, UnityEngine.Color color, float scaleX, float scaleY, int RENDER_MODE, solnoroMesh sprite, Rectangle sourceRectangle, int rectIndex){
-		if (mode == DrawMode.Dynamic) {
+		if (mode == DrawMode.Dynamic || isEditor) {
 			UnityEngine.Vector3 position;
 			UnityEngine.Quaternion rot;
 			UnityEngine.Vector3 scale;
@@ -95,9 +95,12 @@ public sealed class BatchQuad : Quad
 			else
 			{
 				scratchVec2.set (xOrigin, yOrigin);
-				// A reused sprite keeps its collection and only has its rectangle, origin and
-				// color changed.
-				sprite.Change (sourceRectangle, rectIndex, scratchVec2, Vec2.ZERO, UnityEngine.Quaternion.identity, color, UnityEngine.Vector3.one);
+				// A reused sprite is set up again when its collection differs; otherwise only its
+				// rectangle, origin and color are changed.
+				if (sprite.Collection != texture)
+					sprite.Setup (texture, isUI, RENDER_MODE, sourceRectangle, rectIndex, scratchVec2, Vec2.ZERO, UnityEngine.Quaternion.identity, UnityEngine.Vector3.one);
+				else
+					sprite.Change (sourceRectangle, rectIndex, scratchVec2, Vec2.ZERO, UnityEngine.Quaternion.identity, color, UnityEngine.Vector3.one);
 				if (isScreen){
 					position = new UnityEngine.Vector3(x + PigGameBase.camera2D.pos.x, CalnoLioBase.GameHeight - y - PigGameBase.camera2D.pos.y, drawIndex * -0.1f);
 				}else
