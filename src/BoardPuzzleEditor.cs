@@ -226,12 +226,18 @@ public sealed class BoardPuzzleEditor : AnimSpriteObj
 					PigGameObj.scrapVec1.add(pos);
 					BoardPuzzleFloor boardPuzzleFloor = BoardPuzzleFloor.LaunchObj(PigGameObj.scrapVec1);
 					// Piece j plays anim j, so each piece shows its own image.
-					boardPuzzleFloor.PlayAnim(j, BoardPuzzleFloor.playSpeed);
-					boardPuzzleFloor.pieceTracker = this;
+					if (boardPuzzleFloor != null)
+					{
+						boardPuzzleFloor.PlayAnim(j, BoardPuzzleFloor.playSpeed);
+						boardPuzzleFloor.pieceTracker = this;
+					}
 					if (MidGame.playerProgress.ActivatedObjectCheckSaved(j, "puzzle" + MidGame.worldIndexMap))
 					{
 						completedCounts[j] = true;
-						boardPuzzleFloor.GoodPieceBumped(null, null);
+						if (boardPuzzleFloor != null)
+						{
+							boardPuzzleFloor.GoodPieceBumped(null, null);
+						}
 					}
 					column++;
 					if (column > columnMax)
