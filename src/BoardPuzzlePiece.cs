@@ -12,11 +12,12 @@ public sealed class BoardPuzzlePiece : BallGrabObj
 		suckInSpeedMax = 0.1f;
 		suckInSpeedMaxSquared = suckInSpeedMax * suckInSpeedMax;
 		capturedBallSlowMod = 1f;
-		if (MidGame.IsTablet())
+		if (MidGame.IsTablet() && !tabletScaleApplied)
 		{
-			// ballScale is static, so adding the tablet bonus in every constructor raises it once
-			// for each pooled instance.
+			// ballScale is static, so the tablet bonus is added only once, by the first
+			// constructed instance.
 			ballScale += Player.tabletExtraScale;
+			tabletScaleApplied = true;
 		}
 		anims = new SpriteAnim[ANIMS_MAX];
 		spriteAnimShared = new SpriteAnimShared[ANIMS_MAX];
@@ -350,6 +351,8 @@ public sealed class BoardPuzzlePiece : BallGrabObj
 	}
 
 	private static float ballScale = 2.5f;
+
+	private static bool tabletScaleApplied = false;
 
 	public override void Update(FrameTime frameTime)
 	{
