@@ -37,10 +37,13 @@ public sealed class BoardPuzzlePieceSpawner : AnimSpriteObj
 						scrapVec1.set(1f,0f);
 						MathHelp.RotateVector(scrapVec1, MathHelp.toRadians(angle));
 					}
-					// LaunchObj returns null when the piece pool is full, and this line
-					// dereferences the result right away.
+					// LaunchObj returns null when the piece pool is full, so the result
+					// is checked before use.
 					BoardPuzzlePiece pieceObj = BoardPuzzlePiece.LaunchObj(pos.x, pos.y, 0f, scrapVec1.x, scrapVec1.y, false, spawnType, null);
-					pieceObj.idLevel = idLevel;
+					if (pieceObj != null)
+					{
+						pieceObj.idLevel = idLevel;
+					}
 				}
 				break;
 		}
