@@ -698,6 +698,11 @@ public sealed class BombBall : BallGrabObj
         }
         if (!respawnerVersion)
         {
+            if (eaterPlayer != null)
+            {
+                eaterPlayer.DisconnectCapturedBall();
+                eaterPlayer = null;
+            }
             MakeFlash();
             SetDeleted();
             return true;
