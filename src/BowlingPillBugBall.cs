@@ -947,7 +947,7 @@ public sealed class BowlingPillBugPin : BallObj
 				vel.multiply(currSpeed);
 			}
 
-			if (currentStateTime > slowDownTime) {
+			if (currentStateTime > slowDownTime && currSpeed > 0) {
 				currSpeed = MathHelp.Decel(currSpeed, step, decelSlowMag);
 				if (currSpeed > BallObj.bigSpitSpeed) {
 					currSpeed = BallObj.bigSpitSpeed;
