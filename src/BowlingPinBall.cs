@@ -508,7 +508,7 @@ public sealed class BowlingPinBall : BallObj
 				}
 				
 				// After 300 units a second, gentler deceleration applies at any speed.
-				if (currentStateTime > slowDownTime)
+				if (currentStateTime > slowDownTime && currSpeed > 0)
 				{
 			    	currSpeed = MathHelp.Decel( currSpeed, adjStep, decelSlowMag );
 			    	
