@@ -425,11 +425,11 @@ public sealed class BrambleBall : BallGrabObj
 		// anything else.
 		if( newSpitterObj != null && newSpitterObj.isPlayer() == true )
 		{
-			spitFlyFastTime = 0.4f;
+			spitFlyFastTime = 400.0f;
 		}
 		else
 		{
-			spitFlyFastTime = 0.15f;
+			spitFlyFastTime = 150.0f;
 		}
 	}
 
