@@ -142,7 +142,7 @@ public sealed class ButtonPositionManager : ButtonBase
 						break;
 				}
 				if(button.active && button.parentButton == this)
-					y += (float)(spacingX+button.getHeight());
+					y += (float)(spacingY+button.getHeight());
 				// Runs after the offset is set so the child is placed from its new offset.
 				button.updatePosition();
 			}
