@@ -668,7 +668,10 @@ public sealed class ButtonPromptAlways : PigGameObj
             {
                 return true;
             }
-            displayCount--;
+            if (displayCount != -1)
+            {
+                displayCount--;
+            }
 
             // The intro opens only after 500 with no bumps, and every bump restarts that wait, so
             // a player resting against the object does not retrigger it.
