@@ -61,7 +61,7 @@ public class ButtonSprite : ButtonBase
 		}
 		else
 		{
-			backgroundBox.SetColor(1, 0.95f, backgroundBox.Alpha());
+			backgroundBox.SetColor(1, 0.95f, 0.95f, backgroundBox.Alpha());
 			pulseScale = 0;
 		}
 	}
