@@ -478,10 +478,13 @@ public sealed class CakeGuardStanding : MapTouchObj
 		PigGameObj.scrapDrawVec1.y -= this.bobY * this.bobYMod;
 		PigGameObj.scrapDrawVec1.y -= this.mapShadowYOfsUse;
 		this.currentAnim.Draw(PigGameObj.scrapDrawVec1, this.angle, this.origin, this.scale, this.color, 0);
-		// The shared button is switched off every draw. Only a guard that has been in
-		// confront-start for more than 500 ms switches it back on, so it shows for at most that
-		// guard.
-		CakeGuardStanding.la.active = false;
+		// The shared button is switched off when the guard that last switched it on draws. Only a
+		// guard that has been in confront-start for more than 500 ms switches it back on, so it
+		// shows for at most that guard.
+		if (CakeGuardStanding.laOwner == this)
+		{
+			CakeGuardStanding.la.active = false;
+		}
 		if (PlayerStartedConfront() && this.currentStateTime > 500.0f)
 		{
 			// The requirement icon is drawn only when pearls are required or a souvenir id is set
@@ -491,6 +494,7 @@ public sealed class CakeGuardStanding : MapTouchObj
 				this.guardPearl.DrawExtra();
 			}
 			CakeGuardStanding.la.active = true;
+			CakeGuardStanding.laOwner = this;
 			MidGame.CurrentLevel().GetNewMenuSpecialDrawObj(this);
 		}
 	}
@@ -540,6 +544,7 @@ public sealed class CakeGuardStanding : MapTouchObj
 	private static SpriteSheet spriteSheet = null;
 	private static SpriteAnimShared[] spriteAnimShared = null;
 	private static int PLAY_BUTTON = 1;
+	private static CakeGuardStanding laOwner;
 	private static float confrontMoveSpeed = 0.3f;
 	private static float returnMoveSpeed = 0.1f;
 	private static float bobTimeMod = 0.003f;
