@@ -193,11 +193,15 @@ public sealed class CakeQuestObj : BallGrabObj
 		int shineIndex = ANIMS_SHINE;
 		int shineCell = 32;
 		// cellWidth/cellHeight are changed for the shine strip (192x64) after the item anims are
-		// built. Any InitAnim call after this point would use the shine size.
+		// built, then restored to the item cell size.
+		int itemCellWidth = cellWidth;
+		int itemCellHeight = cellHeight;
 		cellWidth = shineCell * 6;
 		cellHeight = shineCell * 2;
 		anims[shineIndex] = new SpriteAnim(spriteAnimShared[shineIndex], shineIndex, true, spriteSheet2, cellWidth, cellHeight, 0, new Point(0 * shineCell, 30 * shineCell), 1, animTimePerFrame);
 		shineAnim = anims[shineIndex];
+		cellWidth = itemCellWidth;
+		cellHeight = itemCellHeight;
 		shineAnim.PlayAnim(playSpeed);
 		
 		pos.x = 600;
