@@ -94,7 +94,7 @@ public sealed class CakeQuestObjSpawner : AnimSpriteObj
 			case STATE_SHOOT:
 			
 				// The saved check here uses idLevel, while STATE_INIT uses GetID().
-				if (!MidGame.playerProgress.ActivatedObjectCheckSaved(idLevel, MidGame.CurrentLevel().levelFileName))															
+				if (MidGame.playerProgress == null || !MidGame.playerProgress.ActivatedObjectCheckSaved(idLevel, MidGame.CurrentLevel().levelFileName))															
 				{
 					scrapVec1.@set(0);
 					if (startsMoving)
@@ -435,16 +435,16 @@ public sealed class CakeQuestObjSpawner : AnimSpriteObj
 					
 				spawnType = inputButton.GetInt();
 				
-				// spawnType is clamped to 0-9, and the info box is refreshed when a value is
-				// clamped.
+				// spawnType is clamped to 0-8, the quest types below the shine slot, and the info
+				// box is refreshed when a value is clamped.
 				if (spawnType < 0)
 				{
 					spawnType = 0;
 					PigGameObj.updateInfoButton = true;
 				}
-				if (spawnType >= CakeQuestObj.ANIMS_MAX)
+				if (spawnType >= CakeQuestObj.ANIMS_SHINE)
 				{
-					spawnType = CakeQuestObj.ANIMS_MAX-1;
+					spawnType = CakeQuestObj.ANIMS_SHINE-1;
 					PigGameObj.updateInfoButton = true;
 				}
 				
