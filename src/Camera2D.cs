@@ -222,7 +222,7 @@ public sealed class Camera2D
 		this.offsPos.y = newPos.y - this.oldFollowPos.y;
 		if ( this.offsPos.y > followBorderY / this.zoom ){
 			this.offsPos.y -= followBorderY / this.zoom;
-		}else if ( this.offsPos.y < -followBorderY / this.zoom + 32 ){
+		}else if ( this.offsPos.y < -followBorderY / this.zoom ){
 			this.offsPos.y += followBorderY / this.zoom;
 		}else{
 			this.offsPos.y = 0f;
@@ -288,7 +288,7 @@ public sealed class Camera2D
 		this.scrapVec.set( newPos );
 		
 		if ( levelExtentsMax.x - levelExtentsMin.x < CalnoLioBase.GameWidth ){
-			this.scrapVec.x = ( levelExtentsMax.x - levelExtentsMin.x ) * 0.5f;
+			this.scrapVec.x = ( levelExtentsMax.x + levelExtentsMin.x ) * 0.5f;
 		}else{
 			if ( this.scrapVec.x < ( levelExtentsMin.x + CalnoLioBase.GameWidth * 0.5f ) / this.zoom ){
 				this.scrapVec.x = ( levelExtentsMin.x + CalnoLioBase.GameWidth * 0.5f ) / this.zoom;
@@ -300,7 +300,7 @@ public sealed class Camera2D
 		}
 		
 		if ( levelExtentsMax.y - levelExtentsMin.y < CalnoLioBase.GameHeight ){
-			this.scrapVec.y = levelExtentsMax.y - levelExtentsMin.y;
+			this.scrapVec.y = ( levelExtentsMax.y + levelExtentsMin.y ) * 0.5f;
 		}else{
 			if ( this.scrapVec.y < ( levelExtentsMin.y + CalnoLioBase.GameHeight * 0.5f - (2f*MidGame.letterboxYHalf) ) / this.zoom ){
 				this.scrapVec.y = ( levelExtentsMin.y + CalnoLioBase.GameHeight * 0.5f - (2f*MidGame.letterboxYHalf) ) / this.zoom;
