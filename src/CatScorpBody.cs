@@ -331,6 +331,9 @@ public class CatScorpBody : CatScorpBase {
 		Spawn();
 		isTailPart = false;
 		isStingerPart = false;
+		canAttack = false;
+		collOffsetY = 0f;
+		partSegmentLeft.posOffset.set(0f, 0f);
 		partType = -1;
 		pos.set(newPos);
 		angle = 0f;
