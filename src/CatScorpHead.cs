@@ -117,6 +117,10 @@ public sealed class CatScorpHead : CatScorpBase
 
 	private long buzzSoundId;
 
+	private bool flySoundPaused;
+
+	private bool buzzSoundPaused;
+
 	public float playSpeed = 0.4f;
 
 	public const int STATE_TAIL_SWING = 300;
@@ -195,8 +199,8 @@ public sealed class CatScorpHead : CatScorpBase
 			flySpeed = flySpeedHitPlayer;
 			break;
 		case 301:
-			// The target is chosen only when a chase starts. UpdateTarget reads targetPlayer every
-			// frame, so state 301 must be entered before gameplay updates run.
+			// The target is chosen at launch and again whenever a chase starts. UpdateTarget reads
+			// targetPlayer every frame.
 			targetPlayer = MidGame.ClosestCurrentPlayer(pos);
 			flySpeed = flySpeedMove;
 			break;
@@ -258,26 +262,30 @@ public sealed class CatScorpHead : CatScorpBase
 		{
 			StopSound(flySoundId);
 			flySoundId = 0L;
+			flySoundPaused = true;
 		}
 		if (buzzSoundId != 0L)
 		{
 			StopSound(buzzSoundId);
 			buzzSoundId = 0L;
+			buzzSoundPaused = true;
 		}
 	}
 
 	/// <summary>
-	/// onPause sets both ids to 0, so these checks are false right after a pause and the loops are
-	/// not restarted here.
+	/// onPause sets both ids to 0 and remembers which loops were playing, so those loops are
+	/// restarted here.
 	/// </summary>
 	public override void onUnPause()
 	{
-		if (flySoundId != 0L)
+		if (flySoundPaused)
 		{
+			flySoundPaused = false;
 			flySoundId = PigGameObj.PlaySoundLooped(519);
 		}
-		if (buzzSoundId != 0L)
+		if (buzzSoundPaused)
 		{
+			buzzSoundPaused = false;
 			buzzSoundId = PigGameObj.PlaySoundLooped(520);
 		}
 	}
@@ -294,6 +302,8 @@ public sealed class CatScorpHead : CatScorpBase
 			StopSound(buzzSoundId);
 			buzzSoundId = 0L;
 		}
+		flySoundPaused = false;
+		buzzSoundPaused = false;
 		catScorpBoss = null;
 		base.SetDeleted();
 	}
@@ -433,6 +443,7 @@ public sealed class CatScorpHead : CatScorpBase
 		Spawn();
 		partType = -1;
 		pos.set(newPos);
+		targetPlayer = MidGame.ClosestCurrentPlayer(pos);
 		angle = 90f;
 		collRect.FindCollRect(pos.x, pos.y, hitWidthHalf, hitHeightHalf);
 		UpdateCollExtents();
