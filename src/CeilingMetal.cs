@@ -221,7 +221,7 @@ public sealed class CeilingMetal : CeilingBlock
     /// </summary>
     public bool PlayerInRange()
     {
-        return MidGame.CurrentLevel().CircleHitPlayers(pos, hitWidthHalf) == null;
+        return MidGame.CurrentLevel().CircleHitPlayers(pos, hitWidthHalf)[0] == null;
     }
 
     public override void SetState(int newState)
@@ -280,7 +280,7 @@ public sealed class CeilingMetal : CeilingBlock
                     }
                     // A test happens at most every 500 ms, and the state goes back to idle only
                     // when PlayerInRange is true, meaning no player is touching the tile.
-                    if (playerTestTimer.isReady() && !PlayerInRange())
+                    if (playerTestTimer.isReady() && PlayerInRange())
                     {
                         playerTestTimer.reset();
                         SetState(STATE_IDLE);
