@@ -305,10 +305,10 @@ public class CentiBase : PillBugBase
         scrapDrawVec1.add(pos);
         if (drawPart.animScaleX != 0f || drawPart.animScaleY != 0f)
         {
-            // Pulsing parts use 2 plus a sine wave as their scale; for example, animScaleX 0.2
-            // gives a scale from 1.8 to 2.2, which replaces this.scale.
-            float xFactor = drawPart.animScaleX * Mathf.Sin(drawPart.animTimeX * drawPart.animSpeedX) + 2f;
-            float yFactor = drawPart.animScaleY * Mathf.Sin(drawPart.animTimeY * drawPart.animSpeedY) + 2f;
+            // Pulsing parts use this.scale plus a sine wave as their scale; for example, at scale 2
+            // animScaleX 0.2 gives a scale from 1.8 to 2.2.
+            float xFactor = drawPart.animScaleX * Mathf.Sin(drawPart.animTimeX * drawPart.animSpeedX) + this.scale.x;
+            float yFactor = drawPart.animScaleY * Mathf.Sin(drawPart.animTimeY * drawPart.animSpeedY) + this.scale.y;
             scrapDrawVec2.set(xFactor, yFactor);
         }
         else
