@@ -1072,7 +1072,7 @@ public sealed class ChargingBull : PillBugBase
 			// A point is recorded only when the straight line back to the previous point is clear
 			// or see-through. The return trip replays these points in reverse, so each leg it
 			// follows must have been passable.
-			if (num2 >= (float)currentChargeDist && !TestToPrevPos())
+			if (num2 >= (float)currentChargeDist && TestToPrevPos())
 			{
 				prevPos[currentChargeDist].set(pos);
 				currentChargeDist++;
