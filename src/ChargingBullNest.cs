@@ -483,8 +483,8 @@ public sealed class ChargingBullNest : AnimSpriteObj
 	{
 		if (functionNumber == 8)
 		{
-			// Typed input is not clamped here, unlike CycleVariables.
-			nestType = inputButton.GetInt();
+			// Typed input is clamped to 0 to 3, like CycleVariables.
+			nestType = Math.Max(0, Math.Min(3, inputButton.GetInt()));
 		}
 	}
 
