@@ -232,6 +232,7 @@ public sealed class ChiliBall : BallObj {
 		// previous use.
 		specialAttribute = 49;
 		isPepper = false;
+		PlayAnim(ANIMS_WASABI, playSpeed);
 		dieAfterSpawnTimer = 0f;
 		pos.set(spawnPosX, spawnPosY);
 		Spawn();
@@ -434,7 +435,7 @@ public sealed class ChiliBall : BallObj {
 						vel.normalize();
 						vel.multiply(currSpeed);
 					}
-					if(currentStateTime > slowDownTime){
+					if(currentStateTime > slowDownTime && currSpeed > 0f){
 						currSpeed = MathHelp.Decel(currSpeed, step, decelSlowMag);
 						if(currSpeed > BallObj.bigSpitSpeed){
 							currSpeed = BallObj.bigSpitSpeed;
