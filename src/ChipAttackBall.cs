@@ -254,7 +254,9 @@ public sealed class ChipAttackBall : BallObj {
 	/// no normal player hit.
 	/// </summary>
 	public override bool HitPlayerCheck(Player player) {
-		player.OutsideDamage();
+		if(player != null){
+			player.OutsideDamage();
+		}
 		movingFromSpawn = false;
 		if(currentState != STATE_RETURN_TO_SPITTER){
 			SetState(STATE_RETURN_TO_SPITTER);
