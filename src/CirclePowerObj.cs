@@ -479,9 +479,9 @@ public sealed class CirclePowerObj : AnimSpriteObj
 	            	case STATE_SHRINKING:
 	            		MoveUpdate( lmStep);
 	            		
-	            		// Unlike the expanding branch, this previous value is scaled by sizeMod,
-	            		// so the crossing test only matches expanding when sizeMod is 1.
-	            		float prevScaledRadius = circleRadius * sizeMod;
+	            		// As in the expanding branch, this previous value is the radius itself,
+	            		// already scaled, so the crossing test matches expanding for any sizeMod.
+	            		float prevScaledRadius = circleRadius;
 	            		
 	            		circleRadius -= radiusSpeed * lmStep;
 	            		circleRadiusSquared = circleRadius * circleRadius;
