@@ -735,8 +735,8 @@ public sealed class CollHelp
     }
 
     /// <summary>
-    /// The test is distSquared &lt; r1^2 + r2^2, which is not the same as (r1 + r2)^2: it accepts
-    /// less overlap than CircleCircleHit.
+    /// The test is distSquared &lt; (r1 + r2)^2, so it accepts the same overlap as
+    /// CircleCircleHit.
     /// </summary>
     public static bool CircleCircleSquaredLengthHit(Vec2 pos, float radSquared, float rad, Vec2 otherPos, float otherRadSquared, bool fullInfo)
     {
@@ -747,7 +747,7 @@ public sealed class CollHelp
 
       float distSquared = Vec2.length2(cDifX, cDifY);
 
-      if (distSquared < radSquared + otherRadSquared)
+      if (distSquared < radSquared + otherRadSquared + 2f * Mathf.Sqrt(radSquared) * Mathf.Sqrt(otherRadSquared))
       {
         resultCollHit.Reset();
 
