@@ -70,6 +70,15 @@ public sealed class CollRect
 		max.set(widthHalf, heightHalf);
 		MathHelp.RotateVector(max, angle);
 		max.add(posX, posY);
+		extentPts[3].set(min.x, min.y);
+		extentPts[1].set(max.x, max.y);
+		extentPts[0].set(widthHalf, -heightHalf);
+		MathHelp.RotateVector(extentPts[0], angle);
+		extentPts[0].add(posX, posY);
+		extentPts[2].set(-widthHalf, heightHalf);
+		MathHelp.RotateVector(extentPts[2], angle);
+		extentPts[2].add(posX, posY);
+		CalcExtentsPoints();
 	}
 
 	public bool LineTestRect(float startPosX, float startPosY, float endPosX, float endPosY, float tval, float normalX, float normalY)
