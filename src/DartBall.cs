@@ -224,11 +224,9 @@ public sealed class DartBall : BallGrabObj
 				break;
 			case 29:
 				PigGameObj.PlaySoundRand(255, 2);
-				// The stuck animation is only used when the dart was showing animation 0.
-				if (this.currentAnim.AnimIndex() != 0)
-				{
-					this.PlayAnim(9, this.playSpeed);
-				}
+				// The stuck animation is used whether the dart was flying (animation 0) or landing
+				// from a lob (animations 4 to 7).
+				this.PlayAnim(9, this.playSpeed);
 				this.CollOn(true);
 				this.canTriggerAchievement = false;
 				this.vel.set(0f);
