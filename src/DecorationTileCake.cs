@@ -245,8 +245,12 @@ public sealed class DecorationTileCake : WallBlock
 		currentAnimation = NewAnimationFull(spriteAnimSet, shapeType, animTimePerFrame, playSpeed);
 
 		// Shapes that are not listed keep the 32 by 32 cell and centred origin from the
-		// constructor and LoadContent. A reused pooled piece is not reset, so sizes set here for
-		// one shape carry over when it is later launched as another shape.
+		// constructor and LoadContent. A reused pooled piece is reset to those values first, so
+		// sizes set here for one shape do not carry over to another shape. The scale is left to
+		// the level file or LoadContent.
+		cellWidth = 32;
+		cellHeight = 32;
+		origin.set(0.5f);
 		switch (shapeType) {
 		case ANIMS_KING_THRONE:
 			origin.set(0.5f, 0.8f);
