@@ -593,11 +593,11 @@ public sealed class DisposalligatorMouth : PillBugBase
 
 				if(myCollBlock != null)
 				{
-					// Block follows at the rotated offset, but its collision rect is centred on
-					// the mouth position.
+					// Block follows at the rotated offset, and its collision rect is centred on
+					// the block position.
 					myCollBlock.pos.set(collBlockOfs.x, collBlockOfs.y);
 					myCollBlock.pos.add(pos);
-					myCollBlock.collRect.FindCollRect(pos.x,pos.y,hitWidthHalf,hitHeightHalf);
+					myCollBlock.collRect.FindCollRect(myCollBlock.pos.x,myCollBlock.pos.y,hitWidthHalf,hitHeightHalf);
 					myCollBlock.UpdateCollExtents();
 				}
 
