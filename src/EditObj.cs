@@ -2384,6 +2384,7 @@ public class EditObj : EditorBaseObj
 				if (wallKitchen != null)
 				{
 					wallKitchen.LoadContent();
+					wallKitchen.Launch(pos, 0f, 0);
 					result = wallKitchen;
 				}
 				break;
@@ -4704,11 +4705,11 @@ public class EditObj : EditorBaseObj
 	{
 		if (child != 0)
 		{
-			return this.RecurseFindThis(child - 1, next);
+			return this.childInLine.RecurseFindThis(child - 1, next);
 		}
 		if (next != 0)
 		{
-			return this.RecurseFindThis(0, next - 1);
+			return this.nextInLine.RecurseFindThis(0, next - 1);
 		}
 		return this;
 	}
@@ -5748,7 +5749,10 @@ public class EditObj : EditorBaseObj
 			editObj.recordAnimIndex = editObj.gameplayRefObj.currentAnimation.AnimIndex();
 			return;
 		}
-		editObj.recordAnimIndex = editObj.gameplayRefObj.currentAnim.AnimIndex();
+		if (editObj.gameplayRefObj.currentAnim != null)
+		{
+			editObj.recordAnimIndex = editObj.gameplayRefObj.currentAnim.AnimIndex();
+		}
 	}
 
 	/// <summary>
