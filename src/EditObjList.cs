@@ -119,6 +119,7 @@ public sealed class EditObjList : EditObj
 		{
 			// This requires referenceObj.prevInLine to be non-null. Inserting before the first
 			// object of a chain throws.
+			newObj.prevInLine = referenceObj.prevInLine;
 			referenceObj.prevInLine.nextInLine = newObj;
 			referenceObj.prevInLine = newObj;
 			newObj.nextInLine = referenceObj;
@@ -186,6 +187,7 @@ public sealed class EditObjList : EditObj
 		}
 		else if (insertType == this.INSERT_BEFORE_OBJ)
 		{
+			newObj.prevInLine = referenceObj.prevInLine;
 			referenceObj.prevInLine.nextInLine = newObj;
 			referenceObj.prevInLine = newObj;
 			newObj.nextInLine = referenceObj;
