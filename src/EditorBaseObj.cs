@@ -192,11 +192,13 @@ public class EditorBaseObj : PigGameObj
 
     public static void LoadGameDataAll(XmlNode gameData, EditorBaseObj[] objList)
     {
+        XmlNodeList objNodes = gameData.SelectNodes("obj");
+        int nodeIndex = 0;
         for (int i = 0; i < objList.Length; i++)
         {
             if (objList[i] != null && !objList[i].Deleted())
             {
-                objList[i].LoadGameData(gameData);
+                objList[i].LoadGameData(objNodes[nodeIndex++]);
             }
         }
     }
