@@ -760,7 +760,10 @@ public class EditorButtonBase : GenericButton
 		{
 			// Unlinking from the parent's child pointer must happen before removeFromList, which
 			// only fixes sibling links.
-			this.removalForChild(MidGame.editorLevelObj.objList, reparentObj);
+			if (this.parentObj is EditObjList || this.parentObj is EditorLayerObj)
+			{
+				this.removalForChild(MidGame.editorLevelObj.objList, reparentObj);
+			}
 			if (this.parentObj is EditObjList && this.parentObj.childInLine != reparentObj)
 			{
 				this.removeFromList(reparentObj);
@@ -807,6 +810,10 @@ public class EditorButtonBase : GenericButton
 		}
 		else
 		{
+			if (this.parentObj is EditObjList)
+			{
+				return;
+			}
 			// A hidden object is counted off its old parent now and counted onto its new parent at
 			// the end.
 			if (reparentObj.isHidden)
