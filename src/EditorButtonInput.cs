@@ -187,8 +187,13 @@ public class EditorButtonInput : EditorButtonBase
 
     public bool GetBoolean()
     {
-        // bool.Parse throws unless the text is "true" or "false" in any letter case.
-        return bool.Parse(editText);
+        // Text other than "true" or "false" in any letter case falls back to the default.
+        if (!bool.TryParse(editText, out bool retBool))
+        {
+            retBool = defaultBoolean;
+            editText = retBool.ToString();
+        }
+        return retBool;
     }
 
     public void SetNewText(string newStr)
@@ -233,7 +238,7 @@ public class EditorButtonInput : EditorButtonBase
 
                 useButton();
             }
-            if (inputType == INPUT_TYPE_BOOLEAN)
+            else if (inputType == INPUT_TYPE_BOOLEAN)
             {
                 // Any text that sorts at or after "t" (e.g. "true") flips to false; anything
                 // before it (e.g. "false", "") flips to true.
