@@ -521,7 +521,7 @@ public class EditorButtonLoad : EditorButtonInput
 
                 if ((attr & FileAttributes.Directory) == FileAttributes.Directory)
                 {
-                    setFullPath(getFullFilePath());
+                    setFullPath(getFullFilePath() + System.IO.Path.DirectorySeparatorChar);
                     editText = string.Empty;
                     clrChar = true;
                 }
@@ -531,7 +531,7 @@ public class EditorButtonLoad : EditorButtonInput
 
                     // The leading "*" matches the synthetic entry added to every match list, which
                     // loads without any file check.
-                    if (getFullFilePath().StartsWith("*"))
+                    if (editText.StartsWith("*"))
                     {
                         useButton();
                         activated = true;
