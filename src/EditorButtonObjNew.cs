@@ -178,7 +178,6 @@ public sealed class EditorButtonObjNew : EditorButtonBase
 			float operand4 = (float)((!this.hasFocus) ? 0.5f : 1);
 			PigGameObj.scrapDrawVec1.set(this.drawPos);
 			PigGameObj.scrapDrawVec1.add(0f, operand3);
-			this.backBox.Draw();
 			if (this.buttonGraphic != null)
 			{
 				if (this.hasFocus || (!this.hasFocus && !this.textOnlyFocus))
