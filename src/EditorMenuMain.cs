@@ -249,9 +249,13 @@ public sealed class EditorMenuMain : EditorMenuBase
 					if (MidGame.editorLevelObj.SaveEditorLevel(saveInputButton.editText))
 					{
 						SetFileName(saveInputButton.editText);
+						MidGame.editorSaveActive = false;
+						NewMessage("SAVED: " + saveInputButton.editText, 1000f);
 					}
-					MidGame.editorSaveActive = false;
-					NewMessage("SAVED: " + saveInputButton.editText, 1000f);
+					else
+					{
+						NewMessage("SAVE FAILED: " + saveInputButton.editText, 1000f);
+					}
 				}
 				catch (Exception e)
 				{
