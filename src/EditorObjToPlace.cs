@@ -9,6 +9,7 @@ public sealed class EditorObjToPlace : EditObj
     /// Reused for the selection line so drawing makes no new vector each frame.
     /// </summary>
     private Vec2 scrapDrawVec3 = new Vec2(0.0f);
+    private static SpriteAnimation animState = new SpriteAnimation(null, 0f);
     /// <summary>
     /// When set, animations are left still and the tile variant column is not drawn.
     /// </summary>
@@ -153,6 +154,12 @@ public sealed class EditorObjToPlace : EditObj
         if (gameplayRefObj != null &&
                 gameplayRefObj.currentAnimation != null)
         {
+            // Empty slots are not drawn and bump nullcounter, as in the anims branch below.
+            if (!gameplayRefObj.currentAnimation.AnimationExists(index))
+            {
+                nullcounter++;
+                return;
+            }
             // h1 is half the column height and h2 the full height, at 64 pixels per variant. With
             // 4 variants, h1 is 128 and h2 is 256.
             float h1 = 64.0f * (gameplayRefObj.animEditorCycleMax / 2.0f);
@@ -164,8 +171,15 @@ public sealed class EditorObjToPlace : EditObj
             // pos.y + 128 and each later index is 64 pixels lower.
             PigGameObj.scrapDrawVec1.y -= 64.0f * index - h2 - 64.0f * nullcounter + h1;
             float colMod = 0.85f;
+            // Draw's first argument is the sprite slot, not the animation, so the row's variant is
+            // played for this draw and the animation is then put back with its frame and timing.
+            int animIndex = gameplayRefObj.currentAnimation.AnimIndex();
+            animState.Copy(gameplayRefObj.currentAnimation);
+            gameplayRefObj.currentAnimation.Play(index, 1f);
             gameplayRefObj.currentAnimation.Draw(0, PigGameObj.scrapDrawVec1,
                 angle, origin, scale, colMod * Red(), colMod * Green(), colMod * Blue(), Alpha());
+            gameplayRefObj.currentAnimation.Play(animIndex, 1f);
+            gameplayRefObj.currentAnimation.Copy(animState);
             // If this is the selected animation then draw a square around it and an arrow indicating it is selected.
             if (index == gameplayRefObj.currentAnimation.AnimIndex())
             {
