@@ -2146,8 +2146,8 @@ public sealed class EditorToolMenu : EditorMenuBase {
       }
       this.gameclassButton[0].ToggleSet(false);
     }
-    // Info indexes map directly to infoButton slots. For example, 503 is slot 3. The slot must
-    // hold an EditorButtonInput or the cast throws. Edits go to every selected object.
+    // Info indexes map directly to infoButton slots. For example, 503 is slot 3. A slot that does
+    // not hold an EditorButtonInput is ignored. Edits go to every selected object.
     if (functionIndex > 500 && functionIndex < 570)
     {
       int index1 = functionIndex - 500;
@@ -2156,9 +2156,12 @@ public sealed class EditorToolMenu : EditorMenuBase {
         this.infoFileList = (EditorButtonLoadInfo) this.infoButton[index1];
         this.infoFileList.infoButtonFunctionNumber = index1;
       }
-      EditorButtonInput selectedButton = (EditorButtonInput) this.infoButton[index1];
-      this.ResetInfoButtons(selectedButton);
-      MidGame.editorLevelObj.objList.RecurseInfoBoxEditValue(index1, selectedButton);
+      EditorButtonInput selectedButton = this.infoButton[index1] as EditorButtonInput;
+      if (selectedButton != null)
+      {
+        this.ResetInfoButtons(selectedButton);
+        MidGame.editorLevelObj.objList.RecurseInfoBoxEditValue(index1, selectedButton);
+      }
     }
     // File list rows 571..599 map to loadButtons[0..28] of the last opened file box. An empty row
     // is ignored.
