@@ -1582,6 +1582,7 @@ public sealed class EditorToolNew : EditorToolBase
 							{
 								EditorToolNew.workingObj.isOnTopOfObject = true;
 							}
+							EditObj placedObj = EditorToolNew.workingObj;
 							if (EditorToolNew.DoesSmartFloor(MidGame.editorLevelObj.currentGameplayClass))
 							{
 								EditorToolNew.FloorMatch(EditorToolNew.workingObj);
@@ -1594,6 +1595,7 @@ public sealed class EditorToolNew : EditorToolBase
 							{
 								MidGame.objToPlace.gameplayRefObj.CycleAnim(1);
 							}
+							EditorToolNew.workingObj = placedObj;
 							if (EditorToolNew.workingObj != null)
 							{
 								EditorToolNew.workingObj.gameplayRefObj.EditorCleanUp();
