@@ -525,9 +525,8 @@ public sealed class EditorToolNewAlt : EditorToolBase
                     MidGame.editorLevelObj.layerArray[(int)MidGame.objToPlace.gameplayRefObj.layerType].setIsSelected(true);
                 }
 
-                // This lookup uses the unsnapped point, not the snapped xTemp and yTemp computed
-                // above.
-                objHere = layerObj.FindMatchInLayer(screenX2, screenY2);
+                // This lookup uses the snapped xTemp and yTemp computed above.
+                objHere = layerObj.FindMatchInLayer(xTemp, yTemp);
 
                 if (objHere != null)
                 {
@@ -669,8 +668,8 @@ public sealed class EditorToolNewAlt : EditorToolBase
                 {
                     // Snaps the offset from the selected layer's origin, then adds the origin
                     // back. The grid lines therefore follow a layer that is moved off zero.
-                    xTemp = PigGameObj.FloatSnapToGrid(originalX - MidGame.editorLevelObj.objList.getSelectedLayer().pos.x, useGridSize, 0f) + MidGame.editorLevelObj.objList.getSelectedLayer().pos.x;
-                    yTemp = PigGameObj.FloatSnapToGrid(originalY - MidGame.editorLevelObj.objList.getSelectedLayer().pos.y, useGridSize, 0f) + MidGame.editorLevelObj.objList.getSelectedLayer().pos.y;
+                    xTemp = PigGameObj.FloatSnapToGrid(originalX - MidGame.editorLevelObj.objList.getSelectedLayer().pos.x, useGridSize, gridSizeAdd) + MidGame.editorLevelObj.objList.getSelectedLayer().pos.x;
+                    yTemp = PigGameObj.FloatSnapToGrid(originalY - MidGame.editorLevelObj.objList.getSelectedLayer().pos.y, useGridSize, gridSizeAdd) + MidGame.editorLevelObj.objList.getSelectedLayer().pos.y;
                 }
             }
 
