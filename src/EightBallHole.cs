@@ -649,6 +649,7 @@ public sealed class EightBallHole : AnimSpriteObj
                     specialBallExtraInt[i] = 0;
                     specialBallSpitterIdLevel[i] = -1;
                     specialBallObjIdLevel[i] = -1;
+                    specialsWaitingCount--;
                 }
             }
         }
