@@ -310,7 +310,7 @@ public sealed class ElectricityNode : AnimSpriteObj
       int xdif = gridX - partner.gridX;
       int ydif = gridY - partner.gridY;
       // Number of bolt segments drawn between the two nodes, one per grid step from this node.
-      int howMany = xdif + ydif - 1;
+      int howMany = Math.Abs(xdif) + Math.Abs(ydif) - 1;
       float drawX = gridX + 0.5f;
       float drawY = gridY + 0.5f;
 			for (int i = 0; i < howMany; i++)
