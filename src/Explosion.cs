@@ -50,7 +50,7 @@ public sealed class Explosion : FxObj
 			if (gettingHit.isPillBug())
 			{
 				Player onHitPlayer = null;
-				if (this.instigator.isPlayer())
+				if (this.instigator != null && this.instigator.isPlayer())
 				{
 					onHitPlayer = (Player)this.instigator;
 				}
@@ -68,7 +68,7 @@ public sealed class Explosion : FxObj
 		else if (this.fxType == 3 || this.fxType == 5)
 		{
 			Player onHitPlayer2 = null;
-			if (this.instigator.isPlayer())
+			if (this.instigator != null && this.instigator.isPlayer())
 			{
 				onHitPlayer2 = (Player)this.instigator;
 			}
