@@ -95,9 +95,9 @@ public sealed class ExplosionBig : FxObj
 				this.DoMakeMarks();
 				this.madeMark = true;
 			}
-			// A stage fires on the one frame where the timer crosses its time. The previous time
-			// is compared so each stage fires exactly once, even when a frame is long.
-			if (num <= ExplosionBig.creationInfo[this.timeIndex].time && this.currentStateTime > ExplosionBig.creationInfo[this.timeIndex].time)
+			// A stage fires on the first frame where the timer has passed its time. timeIndex
+			// advances after each stage so each fires exactly once, even when a frame is long.
+			if (this.currentStateTime > ExplosionBig.creationInfo[this.timeIndex].time)
 			{
 				PigGameObj.scrapVec1.set(ExplosionBig.creationInfo[this.timeIndex].flashRadius, 0f);
 				// The angle between flashes is 360 / flashCount degrees, in radians. A random
