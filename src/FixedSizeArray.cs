@@ -184,13 +184,12 @@ public sealed class FixedSizeArray<T> where T : BaseObj
 		{
 			if (comparator != null)
 			{
-				// Searches the whole list, null tail slots included, and any negative result
-				// becomes -1.
-				index = mContents.BinarySearch(obj, comparator);
+				// Searches only the slots in use, and any negative result becomes -1.
+				index = mContents.BinarySearch(0, count, obj, comparator);
 			}
 			else
 			{
-				index = mContents.BinarySearch(obj);
+				index = mContents.BinarySearch(0, count, obj, null);
 			}
 			if (index < 0)
 			{
@@ -235,13 +234,12 @@ public sealed class FixedSizeArray<T> where T : BaseObj
 		{
 			if (mComparator != null)
 			{
-				// Sorts every slot, including the null tail, with the comparator, which must cope
-				// with nulls.
-				mContents.Sort(mComparator);
+				// Sorts only the slots in use with the comparator, leaving the null tail in place.
+				mContents.Sort(0, mCount, mComparator);
 			}
 			else
 			{
-				mContents.Sort();
+				mContents.Sort(0, mCount, null);
 			}
 			mSorted = true;
 		}
