@@ -16,9 +16,9 @@ public sealed class FloorTilesBarn : FloorTiles
 	}
 
 	/// <summary>
-	/// No override here, so calls through a FloorTiles reference reach the base version instead.
+	/// Overrides the base version, so calls through a FloorTiles reference reach this one.
 	/// </summary>
-	public void SetState(int newState)
+	public override void SetState(int newState)
 	{
 		currentState = newState;
 		currentStateTime = 0f;
