@@ -62,9 +62,9 @@ public sealed class FloorTilesKitchen : FloorTiles
 			int gridWidth = 32;
 			int gridHeight = 32;
 			spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", 14, gridWidth, gridHeight);
-			// Frames are 32 wide and 64 high, which is not square, so a quarter turn swaps the
-			// drawn width and height.
-			int frameWidth = 32;
+			// These two are the sheet's row and column counts (64 by 64 cells, as for the other
+			// floor tiles); the frames themselves are gridWidth by gridHeight.
+			int frameWidth = 64;
 			int frameHeight = 64;
 			int column = 42;
 			int row = 2;
