@@ -28,6 +28,8 @@ public sealed class FontDrawer : DrawObj
 	private bool builderDirty = true;
 	private bool builderDirtyColor = true;
 	private bool builderDirtyOutline = true;
+	private Color outlineUsed, outlineSpecUsed, colorUsed, colorSpecUsed;
+	private bool outlineStartSpecialUsed, colorStartSpecialUsed;
 	private List<string> term = new List<string>();
 	private List<object[]> formatArgs = new List<object[]>();
 
@@ -271,11 +273,16 @@ public sealed class FontDrawer : DrawObj
 		if (outlineOfs != 0)
 		{
 			SetColor(colorRedOutline, colorGreenOutline, colorBlueOutline, 1f);
-			// The cached outline string is rebuilt only when the text changes, so new outline
-			// colours with the same text keep the old colours.
-			if (builderDirtyOutline)
+			// The cached outline string is rebuilt when the text, the outline colours or
+			// startSpecial change.
+			Color outlineNow = new Color(colorRedOutline, colorGreenOutline, colorBlueOutline);
+			Color outlineSpecNow = new Color(colorRedOutlineSpec, colorGreenOutlineSpec, colorBlueOutlineSpec);
+			if (builderDirtyOutline || !outlineNow.Equals(outlineUsed) || !outlineSpecNow.Equals(outlineSpecUsed) || startSpecial != outlineStartSpecialUsed)
 			{
 				toDrawOutline = getStringCheckColor(builder, colorRedOutline, colorGreenOutline, colorBlueOutline, colorRedOutlineSpec, colorGreenOutlineSpec, colorBlueOutlineSpec);
+				outlineUsed = outlineNow;
+				outlineSpecUsed = outlineSpecNow;
+				outlineStartSpecialUsed = startSpecial;
 				builderDirtyOutline = false;
 			}
 
@@ -288,9 +295,14 @@ public sealed class FontDrawer : DrawObj
 
 		//draw main text
 		SetColor(colorRed, colorGreen, colorBlue, 1f);
-		if (builderDirtyColor)
+		Color colorNow = new Color(colorRed, colorGreen, colorBlue);
+		Color colorSpecNow = new Color(colorRedSpec, colorGreenSpec, colorBlueSpec);
+		if (builderDirtyColor || !colorNow.Equals(colorUsed) || !colorSpecNow.Equals(colorSpecUsed) || startSpecial != colorStartSpecialUsed)
 		{
 			toDrawColor = getStringCheckColor(builder, colorRed, colorGreen, colorBlue, colorRedSpec, colorGreenSpec, colorBlueSpec);
+			colorUsed = colorNow;
+			colorSpecUsed = colorSpecNow;
+			colorStartSpecialUsed = startSpecial;
 			builderDirtyColor = false;
 		}
 		
