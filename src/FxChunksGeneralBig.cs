@@ -644,11 +644,15 @@ public sealed class FxDecalMaker : FxObj
 	}
 	
 	/// <summary>
-	/// The pool is filled only once, tested by its first slot. This throws if LevelDestroyStatic
-	/// has already set fxList to null.
+	/// The pool is filled only once, tested by its first slot. If LevelDestroyStatic has set
+	/// fxList to null, a new pool of 50 is built.
 	/// </summary>
 	public static void PreLoad()
 	{
+		if (fxList == null)
+		{
+			fxList = new FxDecalMaker[50];
+		}
 		if (fxList[0] == null)
 		{
 			for	(int i=0; i<fxList.Length; i++)
