@@ -147,7 +147,7 @@ public sealed class FxGravityWellPlayer : ChunksObj
 	public override void AttachUpdate(FrameTime frameTime)
 	{
 		PigGameObj.scrapVec1.set(endAttractPos);
-		if (attachInfo.attachObj != null)
+		if (attachValid && attachInfo.attachObj != null)
 		{
 			PigGameObj.scrapVec1.subtract(attachInfo.attachObj.pos);
 			if (!PigGameObj.scrapVec1.isZero())
