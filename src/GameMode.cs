@@ -901,11 +901,11 @@ public class GameMode{
 	}
 
 	public virtual float getPlayerScoreLerp(Player player){
-		return player.BallCount() / levelGoal;
+		return (float)player.BallCount() / (float)levelGoal;
 	}
 
 	public float getPlayerScoreLerpManual(int checkCount, Player player){
-		return checkCount / levelGoal;
+		return (float)checkCount / (float)levelGoal;
 	}
 
 	/// <summary>
