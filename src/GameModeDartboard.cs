@@ -97,6 +97,8 @@ SortMostDartboards(1000);
 if(playerWinAmount[0] == playerWinAmount[1])
 {
 tieBreakerActive = true;
+// Every board is broken here, so a repeated tie spawns the stored boards again from the first.
+numSpawns = 0;
 
 // Calls once per player slot; each call spawns the next stored block until numSpawns reaches the
 // slot count or an empty slot.
