@@ -134,7 +134,7 @@ public sealed class InputHandler : JamInputProcessor
             retVal |= iP.getProcessor().mouseMoved(screenX, screenY);
         }
         // Like keyUp, reports true only when no processor handled the move.
-        if(i==-1) { return true; }
+        if(!retVal) { return true; }
         return false;
     }
 
