@@ -131,8 +131,8 @@ using System.IO;
 
         public override void SetState(int newState) {
             // This switch runs on the state being left, before currentState changes. Leaving
-            // FOLLOW snaps pos to connectPos while keeping the last pos in oldPos, so the
-            // PRE_FINISH PostUpdate moves the contents by the remaining gap.
+            // FOLLOW snaps pos to connectPos while oldPos keeps the pos from before the last
+            // FOLLOW step, so the PRE_FINISH PostUpdate moves the contents by the remaining gap.
             switch (currentState) {
                 case STATE_OPENING_CAMERA_FOLLOW_FINISH: {
                         // Leaving FOLLOW_FINISH hands the contents back (time, collision, doors)
@@ -140,7 +140,6 @@ using System.IO;
                         ClearMoverList();
                     } break;
                 case STATE_OPENING_CAMERA_FOLLOW: {
-                        oldPos.set(pos);
                         pos.set(connectPos);
                     } break;
             }
@@ -446,7 +445,7 @@ using System.IO;
         }
 
         public override void TriggerActivate() {
-            if (!triggered) {
+            if (!triggered && destinationObj != null && farRightCheckObj != null) {
                 CheckBeginUnlocking();
             }
             base.TriggerActivate();
@@ -454,7 +453,7 @@ using System.IO;
 
         /// <summary>
         /// Needs the link to destinationObj resolved. The STATE_CLOSED caller checks both links,
-        /// but TriggerActivate does not.
+        /// and so does TriggerActivate.
         /// </summary>
         private void CheckBeginUnlocking() {
             if (currentState == STATE_CLOSED &&
