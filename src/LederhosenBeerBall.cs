@@ -643,6 +643,9 @@ public sealed class LederhosenBeerBall : BallGrabObj {
 				break;
 			case 10:
 				UpdateSeeking(num);
+				if (deleted) {
+					break;
+				}
 				if (currSpeed > flySpeed) {
 					currSpeed = MathHelp.Decel(currSpeed, num, kf);
 					if (currSpeed > BallObj.bigSpitSpeed) {
