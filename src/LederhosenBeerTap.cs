@@ -248,7 +248,9 @@ public sealed class LederhosenBeerTap : WallBreakableBlock
 
                 // The fill lasts 2000 accumulated time units of scaled timestep. After that the
                 // beer is told it is full and the tap returns to idle, which also releases myBeer.
-                if (currentStateTime > 2000f)
+                if (!MyBeerActive())
+                    SetState(STATE_IDLE);
+                else if (currentStateTime > 2000f)
                 {
                     myBeer.FillComplete();
                     SetState(STATE_IDLE);
