@@ -1187,9 +1187,14 @@ public partial class LevelObj : PigGameObj
 		PigGameObj pigGameObj = null;
 		int num = 0;
 		int num2 = 5;
+		List<PigGameObj> list = new List<PigGameObj>(checkList);
 		do
 		{
-			pigGameObj = PigGameObj.FindObjByPos(floorList, checkPos, checkList);
+			pigGameObj = PigGameObj.FindObjByPos(floorList, checkPos, list.ToArray());
+			if (pigGameObj != null)
+			{
+				list.Insert(0, pigGameObj);
+			}
 			if (pigGameObj != null && pigGameObj.classType == 25)
 			{
 				checkList[checkListCurr++] = pigGameObj;
