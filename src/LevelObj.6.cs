@@ -287,9 +287,11 @@ public partial class LevelObj : PigGameObj
             {
                 PigGameObj.DrawAll(BoostTrail.objList, boostTrailListCurr);
                 MidGame.fxSparkLists.DrawFloorDecal();
+                DrawWallUnder();
             }
             else
             {
+                DrawWallUnder();
                 PigGameObj.DrawAll(BoostTrail.objList, boostTrailListCurr);
                 MidGame.fxSparkLists.DrawFloorDecal();
                 if (staticSprites[5] != null)
