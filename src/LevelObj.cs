@@ -642,15 +642,19 @@ public sealed class EditorLevelObj : LevelObj
 
 
 		// Determining which game mode the level is using.
+		EditObj.scrapPassObj = null;
 		this.objList.RecurseFindMatchClass (12);
-		GameModeEditor gameMode = EditObj.scrapPassObj.gameplayRefObj as GameModeEditor;
+		GameModeEditor gameMode = EditObj.scrapPassObj != null ? EditObj.scrapPassObj.gameplayRefObj as GameModeEditor : null;
 
 		metadata.world = result;
 		// A level counts as multiplayer when it holds more than one object of class 10.
 		metadata.multiplayer = GetCount (metadata.objCounts, 10) > 1;
-		metadata.goal = gameMode.gameMode;
-		metadata.goldTime = gameMode.goldLimit;
-		metadata.silverTime = gameMode.silverLimit;
+		if (gameMode != null)
+		{
+			metadata.goal = gameMode.gameMode;
+			metadata.goldTime = gameMode.goldLimit;
+			metadata.silverTime = gameMode.silverLimit;
+		}
 
 
 		SolnoroLevelSearch.Instance.UpdateLevel (metadata);
