@@ -1367,6 +1367,7 @@ public sealed class LevelStartScreen : PigMenuScrollBar
             else if (enhancedDisguise)
             {
                 int oldClicked = ResetCurrentDisguise();
+                lastCurrentButton = currentButton;
 
                 bool result = baseKeyDown(keycode);
 
