@@ -1118,7 +1118,7 @@ public class MapTouchWorldNode : MapTouchObj{
 		
 		try
 		{
-			writer.WriteStartElement("currentStateTube element");
+			writer.WriteStartElement("currentStateTubeElement");
 			writer.WriteAttributeString("currentStateTube", currentStateTube.ToString());
 			writer.WriteEndElement();
 		}
@@ -1134,7 +1134,7 @@ public class MapTouchWorldNode : MapTouchObj{
 			
 		// The element name must match the one written in SaveGameData exactly; a missing element
 		// or attribute stops the load with an exception.
-		System.Xml.XmlNode levelInfo = gameData["currentStateTube element"];
+		System.Xml.XmlNode levelInfo = gameData["currentStateTubeElement"];
 			
 		SetStateTube(int.Parse(levelInfo.Attributes["currentStateTube"].Value));
 	}
