@@ -303,7 +303,7 @@ public sealed class MenuChallengeLevelProgress : ScrollUnityPigMenu
 		// place.
 		if (IsFinished())
 		{
-			StartQuery();
+			StartNewChallenge();
 		}
 		SnapToFirstButton();
 	}
@@ -453,7 +453,7 @@ public sealed class MenuChallengeLevelProgress : ScrollUnityPigMenu
 		// A finished run on disk is replaced by a fresh top-levels query.
 		if (IsFinished())
 		{
-			StartQuery();
+			StartNewChallenge();
 		}
 		else
 		{
