@@ -265,7 +265,7 @@ public class MenuCharTalkBasic : MenuCharacterTalkBase
 
                 // When exchangeCount has passed the number checked against, it wraps to 0 so the
                 // conversations cycle. lastTouch must be non-null here.
-                if (lastTouch.exchangeCount >= TalkingHead.kingExchangesLoungingGameStart[talkIndex].Length)
+                if (lastTouch.exchangeCount >= TalkingHead.kingExchangesLoungingGameStart.Length)
                 {
                     lastTouch.exchangeCount = 0;
                 }
@@ -546,6 +546,12 @@ public class MenuCharTalkBasic : MenuCharacterTalkBase
             case (START_BUTTON):
                 SetCharState(1);
                 didTalking = true;
+                break;
+            case (PLAY_BUTTON):
+                StartPlayLevel();
+                break;
+            case (UNLOCK_BUTTON):
+                StartUnlockLevel();
                 break;
             // Next works in two steps: a first press while the text is still typing only sets
             // quickSkipActive and skips to the full line; the press after that advances
