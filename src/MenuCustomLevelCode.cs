@@ -26,6 +26,8 @@ public sealed class MenuCustomLevelCode : ScrollUnityPigMenu
 
 	private bool isById;
 
+	private int queryVersion;
+
 	private GameObject searchingText;
 
 	private GameObject noneText;
@@ -120,6 +122,7 @@ public sealed class MenuCustomLevelCode : ScrollUnityPigMenu
 	{
 		this.errorText.gameObject.SetActive(false);
 		this.retryButton.SetActive(false);
+		int version = ++this.queryVersion;
 		if (newCode.Length > 0)
 		{
 			this.isQuerying = true;
@@ -127,7 +130,13 @@ public sealed class MenuCustomLevelCode : ScrollUnityPigMenu
 			this.searchingText.SetActive(true);
 			this.levelButtonCount = 0;
 			this.ResetButtons();
-			OnQueryResults onQueryResults = new OnQueryResults(this.OnQueryResults);
+			OnQueryResults onQueryResults = delegate(QueryResponse response, UGCItem[] items)
+			{
+				if (version == this.queryVersion)
+				{
+					this.OnQueryResults(response, items);
+				}
+			};
 			OnItemPreview onPreview = new OnItemPreview(this.OnPreviewResult);
 			PigEatBallGame.CustomLevels.QueryId(onQueryResults, onPreview, newCode);
 		}
