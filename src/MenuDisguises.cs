@@ -281,6 +281,7 @@ public sealed class MenuDisguises : PigMenuScrollBar
 				addButtonScroll(disguiseButtons[i]);
 				disguiseButtons[i].setName(PigDisguise.DisguiseInfo[i].getName());
 				disguiseButtons[i].SetForceSize(w, 1f);
+				disguiseButtons[i].greyedOut = false;
 				countActive++;
 				displayOrder[i] = num2;
 				num2++;
@@ -488,6 +489,18 @@ public sealed class MenuDisguises : PigMenuScrollBar
 		}
 	}
 
+	private int DisguiseAtRow(int row)
+	{
+		for (int i = 0; i < displayOrder.Length; i++)
+		{
+			if (displayOrder[i] == row)
+			{
+				return i;
+			}
+		}
+		return -1;
+	}
+
 	private void ExitToBackMenu()
 	{
 		if (parentMenu != null)
@@ -521,13 +534,12 @@ public sealed class MenuDisguises : PigMenuScrollBar
 		{
 			case 82:
 				ScrollButtons(true);
-				// After scrolling, the row index is applied as a disguise index. This is valid
-				// because owned disguises fill the first rows.
-				UpdateDisguiseByIndex((int)buttonScrollCurrentIndex);
+				// After scrolling, the disguise shown on the current row is applied.
+				UpdateDisguiseByIndex(DisguiseAtRow((int)buttonScrollCurrentIndex));
 				break;
 			case 83:
 				ScrollButtons(false);
-				UpdateDisguiseByIndex((int)buttonScrollCurrentIndex);
+				UpdateDisguiseByIndex(DisguiseAtRow((int)buttonScrollCurrentIndex));
 				break;
 			case 81:
 				ExitToBackMenu();
