@@ -66,10 +66,11 @@ public sealed class MenuNewGamePicker : PigMenu
 
     public void FinishConnectButtons(int i)
     {
-        // A valid preview keeps the button's current name and only turns on the pearl. An invalid
+        // A valid preview sets the button's name to the slot's save info and turns on the pearl. An invalid
         // one resets the name to the empty-slot text.
         if (PlayerProgress.previewDatas[i].loadValid)
         {
+            this.newGameButtons[i].setName(this.GetGameInfoStr(i));
             this.newGameButtons[i].SetPearl(true);
         }
         else
