@@ -186,6 +186,7 @@ public sealed class MenuNewGameStart : PigMenu {
 
 		if (PlayerProgress.previewDatas [MenuNewGamePicker.gameFileIndex].loadValid) {
 			startGameButton.setName (loadGameStr);
+			gameInfoStr = "MENU_NEW_GAME_INFO";
 			string str = MenuTransitionName.GetWorldName (PlayerProgress.previewDatas [MenuNewGamePicker.gameFileIndex].currentWorldIndex, "");
 			deleteGameButton.active = true;
 
