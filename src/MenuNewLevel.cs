@@ -252,6 +252,7 @@ public sealed class MenuNewLevel : PigMenu
 					PigGameButton.redBright_Red, PigGameButton.redBright_Green, PigGameButton.redBright_Blue,
 					3f, 12f);
 
+				loadInputButton.Draw();
 				loadConfirmButton.Draw();
 				quitButton.Draw();
 
