@@ -35,9 +35,8 @@ public sealed class MenuOptionsEasyMode : PigMenu
         this.LinkAllButtonsVertically();
         this.easyModeButton.ConnectButtonsExtra();
         this.SetBackButton(this.backButton);
-        // debugLinesButton is never assigned in this class, so the value passed here is whatever
-        // the field holds.
-        this.SetFirstButton(this.debugLinesButton);
+        // The easy mode toggle is selected first when the menu opens.
+        this.SetFirstButton(this.easyModeButton);
         this.MakeButtonsWide();
     }
 
