@@ -81,6 +81,7 @@ public sealed class MenuPickPCInput : PigMenu
         addButtonHorizontalChain(pig3Button, pig2Button, pig4Button);
         // Right from player 4 wraps back to player 1, closing the loop of pickers.
         addButtonHorizontalChain(pig4Button, pig3Button, pig1Button);
+        pig4Button.setNextButton(PigGameButton.NEXT_DOWN, goButton);
 
         addButton(goButton);
         goButton.setNextButton(PigGameButton.NEXT_LEFT, pig4Button);
