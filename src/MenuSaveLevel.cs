@@ -487,14 +487,14 @@ public sealed class MenuSaveLevel : PigMenuScrollBar
         DoSave(true, saveInputButtonTemp.editText);
     }
     /// <summary>
-    /// The canOverwrite argument is not passed on: DoSave always gets true, so both this path and
-    /// the confirm button save without asking.
+    /// The canOverwrite argument is passed on to DoSave, so a false value asks before replacing an
+    /// existing level.
     /// </summary>
     public void ExternalSave(bool canOverwrite)
     {
         saveInputButton.CleanExtension();
         saveInputButton.setEditTextFile();
-        DoSave(true, saveInputButton.editText);
+        DoSave(canOverwrite, saveInputButton.editText);
     }
     public string GetLevelName()
     {
@@ -519,13 +519,12 @@ public sealed class MenuSaveLevel : PigMenuScrollBar
                     return;
                 }
             }
-            // The result of the save is not checked; the menu moves to SAVING and clears
-            // editorSaveActive either way.
+            // Only a successful save moves the menu to SAVING and clears editorSaveActive.
             if (MidGame.editorLevelObj.SaveEditorLevel(saveName + "." + PigGameBase.prdFileExt))
             {
+                MidGame.editorSaveActive = false;
+                SetSubState(SUB_STATE.SAVING);
             }
-            MidGame.editorSaveActive = false;
-            SetSubState(SUB_STATE.SAVING);
         }
         catch (System.Exception ex)
         {
