@@ -310,6 +310,10 @@ public sealed partial class MidGame : PigGameBase
     /// </summary>
     public void CreateEditorObjToFall(EditObj copyObj)
     {
+        if (copyObj.gameplayRefObj == null)
+        {
+            return;
+        }
         EditorObjToFall editorObjToFall = EditorObjToFall.Launch(copyObj.gameplayRefObj.pos);
         editorObjToFall.SetClassType(copyObj.gameplayClassType);
         editorObjToFall.pos.set(copyObj.gameplayRefObj.pos);
@@ -946,12 +950,12 @@ public sealed partial class MidGame : PigGameBase
 
     public bool CurrentLevelNodeAllPearlsWonNew()
     {
-        return LevelNodePearlWon(GetProgressLevelName(currentLevel.levelFileName)) && pearlWon1;
+        return LevelNodePearlWon(currentLevel.levelFileName) && pearlWon1;
     }
 
     public bool CurrentLevelNodeAllPearlsWon()
     {
-        return LevelNodePearlWon(GetProgressLevelName(currentLevel.levelFileName));
+        return LevelNodePearlWon(currentLevel.levelFileName);
     }
 
     public bool CurrentLevelNodeLastLevel()
@@ -974,7 +978,7 @@ public sealed partial class MidGame : PigGameBase
     {
         if (currentTouchLevelNode != null)
         {
-            return currentTouchLevelNode.levelNodeCount == 0;
+            return currentTouchLevelNode.lastLevelNodeIndex == 0;
         }
         return true;
     }
