@@ -623,13 +623,13 @@ public sealed partial class MidGame : PigGameBase
         if (MidGame.gameCampaign == MidGame.GAME_CAMPAIGN.SINGLE_PLAYER)
         {
             MidGame.currentLevel.gameMode.CheckAntennaAddTime();
-            // In single player a win means the winner slot holds player 0; in co-op the second
-            // slot holding player 0 also counts.
+            // In single player a win means the winner slot holds player 0; in co-op the winner
+            // slot holding player 1, or the second slot holding player 0, also counts.
             if (MidGame.currentLevel.gameMode.playerWinIndex[0] == 0)
             {
                 winnerCount++;
             }
-            else if (MidGame.singlePlayerCoopActive && MidGame.currentLevel.gameMode.playerWinIndex[1] == 0)
+            else if (MidGame.singlePlayerCoopActive && (MidGame.currentLevel.gameMode.playerWinIndex[0] == 1 || MidGame.currentLevel.gameMode.playerWinIndex[1] == 0))
             {
                 winnerCount++;
             }
