@@ -330,7 +330,7 @@ public sealed partial class MidGame : PigGameBase
 		// when Unity reports a dpi of 0.
 		if (Screen.dpi / 160 > 0f)
 		{
-			mouseMovePigMod = mouseMovePigModOriginal / Screen.dpi / 160;
+			mouseMovePigMod = mouseMovePigModOriginal / (Screen.dpi / 160);
 		}
 		
 		if (IsDesktopPC() || EnvironmentAdapter.ouyaRunning)
