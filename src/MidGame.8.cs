@@ -116,7 +116,8 @@ public sealed partial class MidGame : PigGameBase
             // Everything from here to the end is drawn in the UI batch.
             BatchQuad.isUI = true;
 
-            objToPlace.DrawMoveArrows(InputUpdater.getX(), GetInputY());
+            if (objToPlace != null)
+                objToPlace.DrawMoveArrows(InputUpdater.getX(), GetInputY());
 
 
             if (editorDrawMenus == true)
