@@ -446,7 +446,10 @@ public sealed partial class MidGame : PigGameBase
 			&& Input.GetKey(KeyCode.C))
 		{
 			colorBlindSymbols = !colorBlindSymbols;
-			CurrentLevel().ResetBallAnims();
+			if (CurrentLevel() != null)
+			{
+				CurrentLevel().ResetBallAnims();
+			}
 			colorBlindSymbolsKeyDown = 2;
 		}
 		// This key combination turns debug keys on for the session. Nothing in this method turns
