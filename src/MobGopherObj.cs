@@ -400,7 +400,7 @@ public sealed class MobGopherObj : WallBlock
     public void PlayGopherAnim(int animToPlay, int animBody, float passSpeed)
     {
         PlayAnim(animToPlay, passSpeed);
-        bodyAnim.PlayAnim(playSpeed);
+        bodyAnim.Play(animBody, playSpeed);
     }
 
     public override void SetDeleted()
