@@ -24,10 +24,10 @@ public sealed class MobPinataObj : BallObj
 	private static MobPinataObj [] objListEditor;
 	
 	/// <summary>
-	/// Shared by every instance: Launch resets it to zero, so launching any pinata restarts the hit
-	/// tally for all, and confetti amounts elsewhere scale with it.
+	/// Kept per instance: Launch resets it to zero for this pinata only, and confetti amounts
+	/// elsewhere scale with it.
 	/// </summary>
-	private static int hitCount = 0;
+	private int hitCount = 0;
 	private static float stunnedFxYOfs = 20.0f;
 	private static float playerHitTime = 1500.0f;
 	private const int HIT_MAX = 3;
