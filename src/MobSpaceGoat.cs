@@ -639,7 +639,9 @@ public sealed class MobSpaceGoat : PillBugBase
             if (objList[q].Deleted() && MidGame.CurrentLevel().GetNewPillBugObj(objList[q]) >= 0)
             {
                 objList[q].LoadLevelData(scanner, verbose);
+                float loadedAngle = objList[q].angle;
                 objList[q].Launch(objList[q].pos);
+                objList[q].angle = loadedAngle;
                 return objList[q];
             }
         }
@@ -783,9 +785,8 @@ public sealed class MobSpaceGoat : PillBugBase
 
     /// <summary>
     /// Puts lt 500 units past pos on the side facing away from lastTarget. For example, at pos
-    /// (100,0) with lastTarget (0,0), lt moves to its old value plus (600,0). It adds to lt rather
-    /// than replacing it, so lt ends up at old lt + pos + 500 × dir. If pos equals lastTarget,
-    /// nothing changes.
+    /// (100,0) with lastTarget (0,0), lt moves to (600,0). It replaces lt, so lt ends up at
+    /// pos + 500 × dir. If pos equals lastTarget, nothing changes.
     /// </summary>
     private void SeekNewTarget(Vec2 lastTarget)
     {
@@ -796,8 +797,8 @@ public sealed class MobSpaceGoat : PillBugBase
             PigGameObj.scrapVec1.normalize();
             float extraSeekDist = 300f;
             PigGameObj.scrapVec1.multiply(extraSeekDist + 200f);
+            lt.set(pos);
             lt.add(PigGameObj.scrapVec1);
-            lt.add(pos);
             playerIsTarget = false;
         }		
     }
@@ -1452,8 +1453,8 @@ public sealed class MobSpaceGoat : PillBugBase
 					targetPlayer = MidGame.ClosestCurrentPlayer(pos);
 					lt.set(targetPlayer.getTargetingPos());
 					
-					// Brings a negative angle back into 0-360, but gives up after 10 turns. Launch
-					// sets angle to 0, so this picks MOVING_RIGHT.
+					// Brings a negative angle back into 0-360, but gives up after 10 turns. A goat
+					// spawned without level data has angle 0, so this picks MOVING_RIGHT.
 					for (int q = 0; angle < 0f && q < 10; q++)
 						angle += 360f;
 					
@@ -1473,6 +1474,7 @@ public sealed class MobSpaceGoat : PillBugBase
 					{
 						SetMoveDirection(MOVING_UP);
 					}
+					angle = 0f;
 					
 					break;
 
