@@ -160,8 +160,9 @@ public sealed class MovieKingLounging : AnimSpriteObj
 		
 		scrapDrawVec1.set(pos);
 		scrapDrawVec2.set(headOfs);//Head Ofs
-		// The head offset scales with Y scale only, so a negative X scale doesn't mirror it.
-		scrapDrawVec2.multiply(scale.y);
+		// The head offset scales per axis, so a negative X scale mirrors it with the body.
+		scrapDrawVec2.x *= scale.x;
+		scrapDrawVec2.y *= scale.y;
 		scrapDrawVec1.add(scrapDrawVec2);
 		// Only the head bobs. Amplitude is 3 times the scale, for example 7.5 px at 2.5.
 		scrapDrawVec1.y -= bobY * bobYMod * scale.y;
