@@ -784,6 +784,7 @@ public sealed class NPCPowerupRespawner:MapTouchObj
 			    this.pos.y = this.yOrigin + this.posYOffset;
                 if (this.pos.y <= -48f)
                 {
+                    StopLoopedSound();
                     SetDeleted();
                 }
                 break;
