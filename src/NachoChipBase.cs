@@ -147,6 +147,7 @@ public sealed class NachoChipBase : BallGrabObj
 		else
 		{
 			this.ownerBoss = newBoss;
+			this.isFloorNacho = false;
 			this.hitWidthHalf = 32f;
 			this.hitWidthSquared = 1024f;
 		}
