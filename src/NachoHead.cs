@@ -940,6 +940,7 @@ public sealed class NachoHead : PillBugBase
 		return  ((this.currentState != STATE_HURT)
 			  && (this.currentState != STATE_DYING2)
 			  && (this.currentState != STATE_DYING)
+			  && (this.currentState != STATE_DEAD)
 			  && (this.currentState != STATE_CAMERA_START)
 			  && (this.currentState != STATE_CAMERA_END));
 	}
