@@ -87,6 +87,8 @@ public sealed class PigBallArrow : PigPart
 			targetBall[i] = null;
 		}
 		int j = 0;
+		farthestDistance = 0;
+		farthestInc = 0;
 		float distance = 1000000f;
 		int ballListCurr = MidGame.CurrentLevel().ballListCurr;
 		BallObj[] ballList = MidGame.CurrentLevel().ballList;
