@@ -129,6 +129,8 @@ public class PigBossBase : PillBugBase
 		// resets cannot override them.
 		this.specialAttribute = 20;
 		this.Spawn();
+		this.pos.set(newPos);
+		this.startPos.set(newPos);
 		this.health = 12;
 		this.subHealth = 4;
 		// Collision is off and velocity is zeroed at launch. Movement comes from the segment chain
