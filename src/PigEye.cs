@@ -85,7 +85,7 @@ public class PigEyes : PigPart
          
          // Averaging the head's x and y scale gives one uniform size; Abs keeps it positive when
          // the head is flipped. Head scale (-1.2, 1.0) gives 1.1.
-         float absScale = Mathf.Abs(0.5f * (this.ownerPlayer.pigHead.scale.x + this.ownerPlayer.pigHead.scale.y));
+         float absScale = 0.5f * (Mathf.Abs(this.ownerPlayer.pigHead.scale.x) + Mathf.Abs(this.ownerPlayer.pigHead.scale.y));
          this.scale.set(absScale);
       }
       
