@@ -198,7 +198,7 @@ public sealed class PigGameButtonInput : PigGameButton
                 useButton();
             }
 
-            if (inputType == INPUT_TYPE_BOOLEAN)
+            else if (inputType == INPUT_TYPE_BOOLEAN)
             {
                 // Ordinal-ish text compare: anything sorting at or after "t", such as "true",
                 // flips to "false", and anything before it, such as "false" or empty, flips to
@@ -450,7 +450,8 @@ public sealed class PigGameButtonInput : PigGameButton
                         character == '.')
                     {
                         // Int and link fields never take '.'.
-                        if (inputType != INPUT_TYPE_INT && inputType != INPUT_TYPE_OBJ_LINK)
+                        if (inputType != INPUT_TYPE_INT && inputType != INPUT_TYPE_OBJ_LINK &&
+                            inputType != INPUT_TYPE_FILE && inputType != INPUT_TYPE_TEXT)
                         {
                             if (character == '.')
                             {
@@ -478,7 +479,8 @@ public sealed class PigGameButtonInput : PigGameButton
                         character == '.' ||
                         character == '-')
                     {
-                        if (inputType != INPUT_TYPE_INT && inputType != INPUT_TYPE_OBJ_LINK)
+                        if (inputType != INPUT_TYPE_INT && inputType != INPUT_TYPE_OBJ_LINK &&
+                            inputType != INPUT_TYPE_FILE && inputType != INPUT_TYPE_TEXT)
                         {
                             if (character == '.')
                             {
