@@ -2328,7 +2328,7 @@ public class PigGameObj : GameObj
 
     public override void LoadGameData(XmlNode gameData)
     {
-        int id = int.Parse(gameData.Attributes["id"].Value);
+        id = int.Parse(gameData.Attributes["id"].Value);
     }
     
     private static string loadDebugStrOld2 = "";
