@@ -124,6 +124,10 @@ public sealed class PigGameTalkBox : GenericButton
 			setNameInternal(currentName, titleName, null, false);
 			breakCountCurrent++;
 		}
+		if (breakCountCurrent > name.Length)
+		{
+			breakCountCurrent = name.Length;
+		}
 		PlayBipSound();
 	}
 
@@ -250,7 +254,7 @@ public sealed class PigGameTalkBox : GenericButton
 				insideSpecial = !insideSpecial;
 			}
 			bool forceLineBreak = false;
-			if (endLineIndex + currentCharIndex < newString.Length)
+			if (lineNumber < LINE_MAX && endLineIndex + currentCharIndex < newString.Length)
 			{
 				int lookAhead = 0;
 				int wordEndCharIndex = currentCharIndex + lookAhead;
@@ -279,7 +283,7 @@ public sealed class PigGameTalkBox : GenericButton
 				}
 			}
 			insideSpecialOld = insideSpecial;
-			if (endLineIndex + currentCharIndex < newString.Length && breakCountCurrent < newString.Length)
+			if (lineNumber < LINE_MAX && endLineIndex + currentCharIndex < newString.Length && breakCountCurrent < newString.Length)
 			{
 				if (!forceLineBreak)
 				{
@@ -300,7 +304,7 @@ public sealed class PigGameTalkBox : GenericButton
 						{
 							currentCharIndex++;
 							breakCountCurrent++;
-							if (breakCountCurrent - endLineIndex + 1 < newString.Length)
+							if (breakCountCurrent < newString.Length)
 							{
 								nameList[lineNumber] = newString.Substring(endLineIndex, breakCountCurrent - endLineIndex + 1);
 								fontDrawerList[lineNumber].Clear();
@@ -324,7 +328,10 @@ public sealed class PigGameTalkBox : GenericButton
 					lineNumber++;
 					// Records whether a special-marked run is still open so the next line starts
 					// drawing in that state.
-					startSpecial[lineNumber] = insideSpecial;
+					if (lineNumber < LINE_MAX)
+					{
+						startSpecial[lineNumber] = insideSpecial;
+					}
 				}
 			}
 		}
