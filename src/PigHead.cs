@@ -1795,6 +1795,8 @@ public class PigHead : PigPart
 					
 					if( SuckingInAir() )
 					{
+						fxAirSucks[q].drawOn = true;
+						
 						// The attract timer is stepped once more for every active slot while
 						// sucking. With three slots it runs about four times faster than the 60
 						// delay alone would give.
