@@ -114,6 +114,7 @@ public sealed class PigWand : PigPart
 		this.sparkleTimer.update(timestep);
 		if (this.sparkleTimer.isReady())
 		{
+			this.sparkleTimer.reset();
 			FxInfoPack.staticPack.Clear();
 			FxInfoPack.staticPack.startPos.set(this.pos.x, this.pos.y);
 			FxInfoPack.staticPack.decelSpeed = 0.0003f;
