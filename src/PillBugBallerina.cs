@@ -343,6 +343,7 @@ public sealed class PillBugBallerina : PillBugBase
 					PillBugOnFoot newObj = PillBugOnFoot.LaunchObj(pos);
 					newObj.ScareMe(comparePlayer);
 					SetDeleted();
+					return;
 				}
 				// Laughing ignores the state and also fires from on top of a wall without line of
 				// sight. The bug is replaced and deleted the same way as when scared.
@@ -353,6 +354,7 @@ public sealed class PillBugBallerina : PillBugBase
 						PillBugOnFoot newObj = PillBugOnFoot.LaunchObj(pos);
 						newObj.LaughMe(comparePlayer, comparePlayer.dancingPillbugs);
 						SetDeleted();
+						return;
 					}
 				}
 				
