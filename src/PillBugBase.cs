@@ -793,7 +793,7 @@ public class PillBugBase : BallObj
                         if ((damageOnTouch && curPlayer.DamageHit(DamageInfo.staticDamage)))
                         {
                             normalVec.normalize();
-                            normalVec.multiply(wallHitSpeedBounce + (float)CalnoLioBase.Rand.NextDouble() * wallHitSpeedBounce);
+                            normalVec.multiply(-(wallHitSpeedBounce + (float)CalnoLioBase.Rand.NextDouble() * wallHitSpeedBounce));
 
                             vel.add(normalVec); //no hit-stun, but bump off players
                             // A touch that does damage always enters STATE_PLAYER_HIT, whatever
