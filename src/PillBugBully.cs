@@ -586,7 +586,10 @@ public sealed class PillBugBully : PillBugBase
 		if (otherPillbug is PillBugBallerina && otherPillbug.currentState == 13)
 		{
 			PillBugOnFoot pillBugOnFoot = PillBugOnFoot.LaunchObj(this.pos);
-			pillBugOnFoot.SpitMe(otherPillbug, true, 0);
+			if (pillBugOnFoot != null)
+			{
+				pillBugOnFoot.SpitMe(otherPillbug, true, 0);
+			}
 			this.SetDeleted();
 		}
 	}
