@@ -272,7 +272,8 @@ public class PillBugCigar : PillBugBase
 	public override void BurnMe()
 	{
 		PillBugOnFoot newPillBug = PillBugOnFoot.LaunchObj(pos);
-		newPillBug.BurnMe();
+		if (newPillBug != null)
+			newPillBug.BurnMe();
 		SpawnCigar();
 		SetDeleted();
 	}
@@ -298,7 +299,8 @@ public class PillBugCigar : PillBugBase
 			else if(damageInfo.HasDamage(Globals.DAMAGE_COALUP))
 			{
 				PillBugOnFoot pillBugOnFootObj = PillBugOnFoot.LaunchObj(pos);
-				pillBugOnFootObj.SetState((int)PILLBUGONFOOT_STATE.SPOOKED);
+				if (pillBugOnFootObj != null)
+					pillBugOnFootObj.SetState((int)PILLBUGONFOOT_STATE.SPOOKED);
 				SpawnCigar();
 				SetDeleted();
 			}
@@ -332,14 +334,16 @@ public class PillBugCigar : PillBugBase
 				if (tempDist < player.getScareDistAddSquared() && (testLOS(player.getTargetingPos()) || onTopWall))
 				{
 					PillBugOnFoot newPillBug = PillBugOnFoot.LaunchObj(pos);
-					newPillBug.ScareMe(player);
+					if (newPillBug != null)
+						newPillBug.ScareMe(player);
 					ThrowCigar(player.getTargetingPos());
 					SetDeleted();
 				}
 				if(tempDist < player.getLaughDistAddSquared() && (testLOS(player.getTargetingPos()) || onTopWall))
 				{
 					PillBugOnFoot newPillBug = PillBugOnFoot.LaunchObj(pos);
-					newPillBug.LaughMe(player,player.dancingPillbugs);
+					if (newPillBug != null)
+						newPillBug.LaughMe(player,player.dancingPillbugs);
 					ThrowCigar(player.getTargetingPos());
 					SetDeleted();
 				}
@@ -382,7 +386,8 @@ public class PillBugCigar : PillBugBase
 							if (player.boostStage >= (int)Player.BOOST_STAGES.ATTACK_RAM)
 							{
 								PillBugOnFoot pillBugOnFoot = PillBugOnFoot.LaunchObj(pos);
-								pillBugOnFoot.SpitMe(player, true, (int)PILLBUGONFOOT_SPIT_TYPE.SMALL);
+								if (pillBugOnFoot != null)
+									pillBugOnFoot.SpitMe(player, true, (int)PILLBUGONFOOT_SPIT_TYPE.SMALL);
 								SpawnCigar();
 								SetDeleted();
 							}
@@ -424,7 +429,8 @@ public class PillBugCigar : PillBugBase
 		if (otherBallObj.specialAttribute == (int)GameObjectType.FIRE_HEX)
 		{
 			PillBugOnFoot pillBugOnFootObj = PillBugOnFoot.LaunchObj(pos);
-			pillBugOnFootObj.SetState((int)PILLBUGONFOOT_STATE.BURN_WAKE);
+			if (pillBugOnFootObj != null)
+				pillBugOnFootObj.SetState((int)PILLBUGONFOOT_STATE.BURN_WAKE);
 			SetDeleted();
 		}
 		else if(otherBallObj.specialAttribute == (int)GameObjectType.WATER_HEX)
@@ -469,7 +475,8 @@ public class PillBugCigar : PillBugBase
 		if(otherPillbug is PillBugBallerina && otherPillbug.currentState == (int)PillBugBallerina.STATE_JUMP_WAIT)
 		{
 			PillBugOnFoot newPillBug = PillBugOnFoot.LaunchObj(pos);
-			newPillBug.SpitMe(otherPillbug,true,0);
+			if (newPillBug != null)
+				newPillBug.SpitMe(otherPillbug,true,0);
 			SpawnCigar();
 			SetDeleted();
 		}
@@ -649,7 +656,8 @@ public class PillBugCigar : PillBugBase
 						// Stunning swaps this bug for a stunned walking bug. SetDeleted re-enters
 						// SetState with DELETED from inside this switch.
 						PillBugOnFoot pillBugObj = PillBugOnFoot.LaunchObj(pos);
-						pillBugObj.StunMeBasic();
+						if (pillBugObj != null)
+							pillBugObj.StunMeBasic();
 						SpawnCigar();
 						SetDeleted();
 					}
