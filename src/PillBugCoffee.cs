@@ -293,9 +293,9 @@ public sealed class PillBugCoffee	:	PillBugBase
 	}
 	public override bool DamageHit(DamageInfo damageInfo)
 	{
-			// Damage is ignored in every state except the invisible thrown-mug state. So the check
-			// below can only move INVIS_THROWN_MUG into THROWN_MUG.
-			if(currentState != STATE_INVIS_THROWN_MUG) return false;
+			// Damage is ignored in the invisible thrown-mug state. Otherwise the check below
+			// moves any state other than stunned or thrown into THROWN_MUG.
+			if(currentState == STATE_INVIS_THROWN_MUG) return false;
 			if(damageInfo.damageAmount > 0 && currentState != STATE_STUNNED && currentState != STATE_THROWN_MUG)
 			{
 				SetState(STATE_THROWN_MUG);
@@ -361,19 +361,21 @@ public sealed class PillBugCoffee	:	PillBugBase
 			PigGameObj.scrapVec1.subtract(p.getTargetingPos());
 			float distSq = PigGameObj.scrapVec1.length2();
 
-			// Being in scare range and in laugh range are tested separately. Both can fire in the
-			// same frame and launch two on-foot creatures.
+			// Scare range is tested first. Either reaction leaves only the thrown mug and ends the
+			// player tests, so at most one on-foot creature is launched.
 			if(distSq < p.getScareDistAddSquared() && testLOS(p.getTargetingPos()))
 			{
 					PillBugOnFoot nillbugOnFoot = PillBugOnFoot.LaunchObj(pos);
 					nillbugOnFoot.ScareMe(p);
 					SetState(STATE_INVIS_THROWN_MUG);
+					return;
 			}
 			if(distSq < p.getLaughDistAddSquared() && testLOS(p.getTargetingPos()))
 			{
 					PillBugOnFoot nillbugOnFoot = PillBugOnFoot.LaunchObj(pos);
 					nillbugOnFoot.LaughMe(p,p.dancingPillbugs);
 					SetState(STATE_INVIS_THROWN_MUG);
+					return;
 			}
 
 			// The push-out is only tested when the centres are within the sum of the two half
@@ -417,6 +419,7 @@ public sealed class PillBugCoffee	:	PillBugBase
 							PillBugOnFoot nillbugOnFoot = PillBugOnFoot.LaunchObj(pos);
 							nillbugOnFoot.SpitMe(p,true,0);
 							SetDeleted();
+							return;
 						}
 						else
 						{
