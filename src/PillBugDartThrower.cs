@@ -435,6 +435,7 @@ public sealed class PillBugDartThrower : PillBugBase
 						newPillBug.OnTopWallTestAll();
 						newPillBug.ScareMe(small);
 						SetDeleted();
+						return;
 					}
 				}
 				if (distSquared < small.getLaughDistAddSquared())
@@ -444,6 +445,7 @@ public sealed class PillBugDartThrower : PillBugBase
 						PillBugOnFoot newPillBug = PillBugOnFoot.LaunchObj(pos);
 						newPillBug.LaughMe(small, small.dancingPillbugs);
 						SetDeleted();
+						return;
 					}
 				}
 				PigGameObj.scrapVec1.set(pos);
@@ -505,6 +507,7 @@ public sealed class PillBugDartThrower : PillBugBase
 									PillBugOnFoot newPillBug = PillBugOnFoot.LaunchObj(pos);
 									newPillBug.SpitMe(small, true, PillBugBase.TYPE_NORMAL);
 									SetDeleted();
+									return;
 								}
 								else
 								{
