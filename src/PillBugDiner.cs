@@ -82,6 +82,7 @@ public sealed class PillBugDiner : PillBugBase
         lastSpitterObj = null;
         currentState = newState;
         currentStateTime = 0f;
+        if (newState != STATE_EATING) onPause(); // Leaving eating stops the eating loop
         
         if(facingSide == FACING_LEFT_OFFSET)
         {
@@ -769,13 +770,13 @@ public sealed class PillBugDiner : PillBugBase
              -1,
              166);
 
-        // The plate reference is kept even when the plate is not fully prepared. In that case the
+        // The plate reference is kept only when the plate is fully prepared. Otherwise the
         // method returns false without marking the plate as grabbed.
         if(rayResult != null && rayResult.classType == 166)
         {
-            grabbedPlate = (SushiPlate)rayResult;
-            if(grabbedPlate.isFullyPrepared == true)
+            if(((SushiPlate)rayResult).isFullyPrepared == true)
             {
+                grabbedPlate = (SushiPlate)rayResult;
                 grabbedPlate.isGrabbed = true;
                 grabbedPlate.vel.setZero();
 
