@@ -705,6 +705,9 @@ public sealed class PillBugDriller : PillBugBase
 		if (!PigGameBase.editorActive && player != null)
 		{
 			lt.set(player.getTargetingPos());
+			PigGameObj.scrapVec1.set(lt);
+			PigGameObj.scrapVec1.subtract(pos);
+			angle = MathHelp.toDegrees(MathHelp.VectorToAng(PigGameObj.scrapVec1));
 			for (int tries = 0; angle < 0f && tries < 10; tries++)
 			{
 				angle += 360f;
@@ -924,7 +927,7 @@ public sealed class PillBugDriller : PillBugBase
 	}
 
 	/// <summary>
-	/// Adds pos plus a 500-unit step pointing away from lastTarget to lt. Does nothing when pos
+	/// Sets lt to pos plus a 500-unit step pointing away from lastTarget. Does nothing when pos
 	/// equals lastTarget.
 	/// </summary>
 	private void SeekNewTarget(Vec2 lastTarget)
@@ -936,7 +939,7 @@ public sealed class PillBugDriller : PillBugBase
 			PigGameObj.scrapVec1.normalize();
 			float seekDist = 300f;
 			PigGameObj.scrapVec1.multiply(seekDist + 200f);
-			lt.add(PigGameObj.scrapVec1);
+			lt.set(PigGameObj.scrapVec1);
 			lt.add(pos);
 			playerIsTarget = false;
 		}
