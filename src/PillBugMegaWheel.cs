@@ -245,8 +245,9 @@ public sealed class PillBugMegaWheel : PillBugBase {
 	}
 
 	public override void OtherPillbugHit(PillBugBase otherPillbug) {
-        // The timer is checked but never reset here, so this gate stays open once ready.
+        // The timer is reset on each accepted hit, so repeat contact waits for the cooldown.
         if (pillbugHitTimer.isReady()) {
+            pillbugHitTimer.reset();
             lastHitPillBug = otherPillbug;
             PigGameObj.scrapVec1.set(pos);
             PigGameObj.scrapVec1.subtract(otherPillbug.pos);
