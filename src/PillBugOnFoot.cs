@@ -1532,7 +1532,7 @@ public sealed class PillBugOnFoot : PillBugBase
 	
 	/// <summary>
 	/// Bugs that are busy, airborne, kicked, burning or barfed on ignore scares. ScarerTest returns
-	/// 1 for flee and 2 for scared, and any other value is ignored.
+	/// SUB_STATE_FLEEING for flee and SUB_STATE_SCARED for scared, and any other value is ignored.
 	/// </summary>
 	public override void ScareMe( PigGameObj scarerObj )
 	{
@@ -1555,12 +1555,12 @@ public sealed class PillBugOnFoot : PillBugBase
 		int testResult = ScarerTest( scarerObj );
 		// A plain flee does not restart the startled state, but the scared sub state is applied
 		// even when already startled.
-		if ( testResult == 1 && currentState != STATE_STARTLED)
+		if ( testResult == SUB_STATE_FLEEING && currentState != STATE_STARTLED)
 		{
 			SetState(STATE_STARTLED);
 			SetSubState( SUB_STATE_FLEEING );
 		}
-		else if ( testResult == 2 )
+		else if ( testResult == SUB_STATE_SCARED )
 		{
 			if ( currentState != STATE_STARTLED )
 			{
