@@ -1373,11 +1373,9 @@ public sealed class PillBugPCGhost : PillBugBase
 					MathHelp.RotateVector(PigGameObj.scrapVec1, 0.017453292f * this.targetPlayer.angle);
 					PigGameObj.scrapVec1.add(this.targetPlayer.getTargetingPos());
 
-					// This overwrites the look-ahead point just computed, so the mirror is taken
-					// from the previous lt and not from that point. The result is red ghost pos +
-					// 2 * (lt - red pos). For example, red at (0,0) with lt at (64,0) gives
-					// (128,0).
-					PigGameObj.scrapVec1.set(this.lt);
+					// The mirror is taken from the look-ahead point just computed. The result is
+					// red ghost pos + 2 * (point - red pos). For example, red at (0,0) with the
+					// point at (64,0) gives (128,0).
 					PigGameObj.scrapVec2.set(this.nearbyRedGhost.pos);
 					PigGameObj.scrapVec1.subtract(PigGameObj.scrapVec2);
 					float amountToDest = PigGameObj.scrapVec1.length();
