@@ -448,6 +448,7 @@ public sealed class PillBugPieThrower : PillBugBase
                         PillBugOnFoot pillBugOnFoot = PillBugOnFoot.LaunchObj(pos);
                         pillBugOnFoot.ScareMe(player);
                         SetDeleted();
+                        return;
                     }
                 }
                 else if (num2 < player.getLaughDistAddSquared())
@@ -457,6 +458,7 @@ public sealed class PillBugPieThrower : PillBugBase
                         PillBugOnFoot pillBugOnFoot2 = PillBugOnFoot.LaunchObj(pos);
                         pillBugOnFoot2.LaughMe(player, player.dancingPillbugs);
                         SetDeleted();
+                        return;
                     }
                 }
 
@@ -510,6 +512,7 @@ public sealed class PillBugPieThrower : PillBugBase
                                 PillBugOnFoot pillBugOnFoot3 = PillBugOnFoot.LaunchObj(pos);
                                 pillBugOnFoot3.SpitMe(player, true, 0);
                                 SetDeleted();
+                                return;
                             }
                             else
                             {
