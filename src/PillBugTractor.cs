@@ -867,8 +867,8 @@ public sealed class PillBugTractor : PillBugBase
         return true;
     }
     /// <summary>
-    /// Moves lt 500 units further along the direction from lastTarget to the tractor; a zero
-    /// direction leaves lt as it was.
+    /// Sets lt 500 units from the tractor along the direction from lastTarget to the tractor; a
+    /// zero direction leaves lt as it was.
     /// </summary>
     void SeekNewTarget(Vec2 lastTarget)
     {
@@ -881,7 +881,7 @@ public sealed class PillBugTractor : PillBugBase
                 scrapVec1.normalize();
                 float d = 300;
                 scrapVec1.multiply(d + 200);
-                lt.add(scrapVec1);
+                lt.set(scrapVec1);
                 lt.add(pos);
 
             }
