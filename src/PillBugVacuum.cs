@@ -164,7 +164,7 @@ public sealed class PillBugVacuum : PillBugBase
 				break;
 			}
 			// aimAngle is recomputed from aimDir on every real state change.
-			this.aimAngle = MathHelp.VectorToAng(this.aimDir);
+			this.aimAngle = MathHelp.toDegrees(MathHelp.VectorToAng(this.aimDir));
 		}
 		else if (this.currentState == 221)
 		{
@@ -991,9 +991,9 @@ public sealed class PillBugVacuum : PillBugBase
 			PigGameObj.scrapVec1.normalize();
 			float seekDist = 300f;
 			PigGameObj.scrapVec1.multiply(seekDist + 200f);
-			// lt is moved 500 units further along the away-from-lastTarget direction, plus the
-			// bug's position.
-			this.lt.add(PigGameObj.scrapVec1);
+			// lt becomes the bug's position moved 500 units along the away-from-lastTarget
+			// direction.
+			this.lt.set(PigGameObj.scrapVec1);
 			this.lt.add(this.pos);
 		}
 	}
@@ -1069,8 +1069,8 @@ public sealed class PillBugVacuum : PillBugBase
 		// sideways each way. For example, hitWidthHalf 30 gives 15 ahead and 7.5 to the side.
 		PigGameObj.lineEndPos.set(lineScale * this.hitWidthHalf, 0f);
 		PigGameObj.scrapVec1.set(0f, lineScale * this.hitWidthHalf * 0.5f);
-		MathHelp.RotateVector(PigGameObj.lineEndPos, this.aimAngle);
-		MathHelp.RotateVector(PigGameObj.scrapVec1, this.aimAngle);
+		MathHelp.RotateVector(PigGameObj.lineEndPos, MathHelp.toRadians(this.aimAngle));
+		MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(this.aimAngle));
 		PigGameObj.lineEndPos.add(PigGameObj.scrapVec1);
 		PigGameObj.lineEndPos.add(this.pos);
 		PigGameObj hitObj = MidGame.CurrentLevel().LineHitWallObjs6(PigGameObj.lineStartPos, PigGameObj.lineEndPos, this.collHitFlags, this.collIgnoreFlags, 158, 124, -1);
@@ -1097,8 +1097,8 @@ public sealed class PillBugVacuum : PillBugBase
 		}
 		PigGameObj.lineEndPos.set(lineScale * this.hitWidthHalf, 0f);
 		PigGameObj.scrapVec1.set(0f, lineScale * this.hitWidthHalf * 0.5f);
-		MathHelp.RotateVector(PigGameObj.lineEndPos, this.aimAngle);
-		MathHelp.RotateVector(PigGameObj.scrapVec1, this.aimAngle);
+		MathHelp.RotateVector(PigGameObj.lineEndPos, MathHelp.toRadians(this.aimAngle));
+		MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(this.aimAngle));
 		PigGameObj.lineEndPos.subtract(PigGameObj.scrapVec1);
 		PigGameObj.lineEndPos.add(this.pos);
 		hitObj = MidGame.CurrentLevel().LineHitWallObjs6(PigGameObj.lineStartPos, PigGameObj.lineEndPos, this.collHitFlags, this.collIgnoreFlags, 158, 124, -1);
@@ -1199,12 +1199,7 @@ public sealed class PillBugVacuum : PillBugBase
 		PigGameObj.scrapVec1.set(this.targetPlayer.getTargetingPos());
 		bool canSee = this.testLOS(PigGameObj.scrapVec1);
 		PigGameObj.scrapVec1.subtract(this.pos);
-		// When the player is visible it returns here. Otherwise it looks for the nearest class 800
-		// ball to charge at.
-		if (canSee)
-		{
-			return;
-		}
+		// When the player is not visible, it looks for the nearest class 800 ball to charge at.
 		BallObj[] ballList = MidGame.CurrentLevel().ballList;
 		int closestBall = -1;
 		float closestDistSquared = 1600f;
@@ -1224,7 +1219,7 @@ public sealed class PillBugVacuum : PillBugBase
 				}
 			}
 		}
-		if (closestBall != -1)
+		if (!canSee && closestBall != -1)
 		{
 			PigGameObj.scrapVec1.set(ballList[closestBall].pos);
 			canSee = this.testLOS(PigGameObj.scrapVec1);
