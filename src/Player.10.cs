@@ -26,9 +26,9 @@ public partial class Player : AnimSpriteObj
             //override a conveyor
             float conveyorDist = newConveyor.pos.distance(pos);
 
-            // A different conveyor only replaces the current one when it is within 16 units,
-            // whatever the current one's distance.
-            if (conveyorDist < 16f)
+            // A different conveyor only replaces the current one when it is within 16 units and
+            // nearer than the current one, and never replaces the conveyor kept from last frame.
+            if (!lastConveyorHit && conveyorDist < 16f && conveyorDist < closeConveyorDist)
             {
                 closeConveyorDist = conveyorDist;
                 closeConveyorObj = newConveyor;
