@@ -417,7 +417,7 @@ public partial class Player : AnimSpriteObj
                         // kept.
                         if (scrapVec1.isZero() == false)
                         {
-                            angle = MathHelp.VectorToAng(scrapVec1);
+                            angle = MathHelp.VectorToAng(scrapVec1) * MathHelp.RAD_TO_DEG;
                         }
                     };
                     break;
