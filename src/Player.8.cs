@@ -794,12 +794,12 @@ public partial class Player : AnimSpriteObj
 	}
 
 	/// <summary>
-	/// Uses BallsToBarf, so a captured ball with zero count still lets this decrement go below
+	/// Only takes a ball when the counted balls are above zero, so the count never goes below
 	/// zero.
 	/// </summary>
 	public void BallStolenByGhost()
 	{
-		if (BallsToBarf())
+		if (ballCount > 0)
 		{
 			ballCount--;
 			UpdateBallCount();
