@@ -1509,11 +1509,12 @@ public partial class Player : AnimSpriteObj
                     }
                 }
 
-                // When stuck tight, the aim faces the opposite way to scrapVec1. That vector is
-                // the snapped stick direction only if the branch above ran this frame; otherwise
-                // it holds its last value.
+                // When stuck tight, the aim faces the opposite way to scrapVec1, which holds the
+                // stick direction snapped to a cardinal.
                 if (stuckTight != 0 || totallyStuck)
                 {
+                    PigGameObj.scrapVec1.set(leftStickDir);
+                    MathHelp.VecToCardinal(PigGameObj.scrapVec1);
                     aimDir.set(PigGameObj.scrapVec1);
                     aimDir.negate();
 
