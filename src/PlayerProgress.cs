@@ -400,16 +400,17 @@ public sealed class PlayerProgress
 	/// <summary>
 	/// When the next slot holds a real entry, it is moved back one place over the marker. If the
 	/// next slot is also a marker, this recurses first. Once an empty slot follows, the run of
-	/// markers ending here is blanked. Reads startingIndex + 1, so startingIndex must be below the
-	/// last array index.
+	/// markers ending here is blanked. At the last array index it is treated as followed by an
+	/// empty slot.
 	/// </summary>
 	public void FixPowerupCollectedLevelNameIds(int startingIndex, string clearName)
 	{
-		if (powerupCollectedLevelNameIds[startingIndex + 1] != null && powerupCollectedLevelNameIds[startingIndex + 1].Length > 0)
+		if (startingIndex + 1 < powerupCollectedLevelNameIds.Length && powerupCollectedLevelNameIds[startingIndex + 1] != null && powerupCollectedLevelNameIds[startingIndex + 1].Length > 0)
 		{
 			if (string.Compare(powerupCollectedLevelNameIds[startingIndex + 1], clearName, true) == 0)
 			{
 				FixPowerupCollectedLevelNameIds(startingIndex + 1, clearName);
+				FixPowerupCollectedLevelNameIds(startingIndex, clearName);
 			}
 			else
 			{
