@@ -37,7 +37,7 @@ public sealed class PlayerProgressLevel
 	}
 
 	/// <summary>
-	/// clamType is left alone here and in Copy, so it keeps its old value when an entry is reused.
+	/// clamType is left alone here, so it keeps its old value when an entry is cleared and reused.
 	/// </summary>
 	public void Clear()
 	{
@@ -64,6 +64,7 @@ public sealed class PlayerProgressLevel
 		this.worldNum = sourceLevel.worldNum;
 		this.clamIdLevel = sourceLevel.clamIdLevel;
 		this.clamNum = sourceLevel.clamNum;
+		this.clamType = sourceLevel.clamType;
 	}
 
 	/// <summary>
