@@ -175,7 +175,7 @@ public sealed class RaceLinkNode : WallBlock
       // chain then skips it and comes up short of numNodes.
       for (int i = 0; i < numNodes; i++) {
         for (int j = 0; j < objList.Length; j++) {
-          if (objList[j].nodeNumber == i) {
+          if (!objList[j].Deleted() && objList[j].nodeNumber == i) {
             if (firstLinkNode == null) {
               firstLinkNode = objList[j];
             }
