@@ -281,7 +281,7 @@ public sealed class RaceTeamNode : AnimSpriteObj
         // This gives the gate's cell span between the partners, minus one. The loop below runs
         // span+2 times, covering both end cells. For partners three cells apart along x, the value
         // is 2 and the loop makes 4 steps.
-        int spawnGridX = gridX-partner.gridX+(gridY-partner.gridY)-1;
+        int spawnGridX = Mathf.Abs(partner.gridX-gridX)+Mathf.Abs(partner.gridY-gridY)-1;
         
 
         PigGameBase.camera2D.CameraShake(500, 10);
@@ -317,7 +317,7 @@ public sealed class RaceTeamNode : AnimSpriteObj
       int directionX = (int)Mathf.Cos(angle*Mathf.PI/180.0f);
       int directionY = (int)Mathf.Sin(angle*Mathf.PI/180.0f);
 
-      int spawnGridX = gridX-partner.gridX+(gridY-partner.gridY)-1;
+      int spawnGridX = Mathf.Abs(partner.gridX-gridX)+Mathf.Abs(partner.gridY-gridY)-1;
 
       float aheadX = gridX+0.5f;
       float aheadY = gridY+0.5f;
@@ -417,7 +417,7 @@ public sealed class RaceTeamNode : AnimSpriteObj
         int directionX = (int)Mathf.Cos(angle*Mathf.PI/180.0f);
         int directionY = (int)Mathf.Sin(angle*Mathf.PI/180.0f);
 
-        int spawnGridX = gridX - partner.gridX + (gridY - partner.gridY) - 1;
+        int spawnGridX = Mathf.Abs(partner.gridX - gridX) + Mathf.Abs(partner.gridY - gridY) - 1;
         
         
         float aheadX = gridX+0.5f;
