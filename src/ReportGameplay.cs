@@ -194,7 +194,8 @@ public sealed class ReportGameplay
       Debug.Log("reportGameplay LoadGameData internal\n");
       // The result arrives in OnGameDataLoaded. A null or empty result leaves the current values
       // untouched.
-      PigEatBallGame.Storage.Load(-1, saveGameFileName, new OnSaveLoadFinish(OnGameDataLoaded));
+      String fileName = MidGame.UpdateSavePath(saveGameFileName);
+      PigEatBallGame.Storage.Load(-1, fileName, new OnSaveLoadFinish(OnGameDataLoaded));
     }
 
     private void OnGameDataLoaded(byte[] bytes, object param) {
