@@ -639,7 +639,7 @@ public sealed class RoosterBossHead : RoosterBossBase {
                         // Hurt ends only after 2000 ms and once the camera is still, so the face
                         // does not recover while the manager is panning.
                         if (faceStateTime > 2000f && !pBManager.MovingCamera()) {
-                            SetState(0);
+                            SetFaceState(FACE_STATE_IDLE);
                         }
 
                         break;
@@ -742,6 +742,7 @@ public sealed class RoosterBossHead : RoosterBossBase {
                             if (eyeballShootSub >= eyeballShootSubMax) {
                                 eyeballShootTimer.reset();
                                 eyeballShootSub = 0;
+                                regularShotCount++;
                                 SetFaceState(0);
                             } else {
                                 SetFaceState(FACE_STATE_DO_LASERS_WAIT);
