@@ -441,6 +441,7 @@ public sealed class RoosterBossTail : RoosterBossBase
 
             // Runs at every particle level; scrapVec2 holds pos even when the particle block above
             // was skipped.
+            PigGameObj.scrapVec2.set(pos);
             MakeFlash(6, PigGameObj.scrapVec2);
 
             for (int i = 0; i < 3; i++)
