@@ -134,6 +134,7 @@ public sealed class SnakeTail : SnakeBase
 
             case STATE_GROWING:
                 didMove = true;
+                moveLerp = 0;
                 PlayAnim(ANIMS_MOVING, playSpeed);
 				CollOn(true);
                 break;
