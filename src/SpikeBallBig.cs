@@ -63,7 +63,8 @@ public sealed partial class SpikeBallBig : BallObj
         DamageInfo.staticDamage.attackPos.set(pos);
         DamageInfo.staticDamage.damageAmount = 1;
         DamageInfo.staticDamage.damageType = attackDamageType;
-        player.DamageHit(DamageInfo.staticDamage);
+        if (player != null)
+            player.DamageHit(DamageInfo.staticDamage);
         movingFromSpawn = false;
 
         return false;
