@@ -72,7 +72,8 @@ public sealed partial class SpikeBallYummy : BallObj
         DamageInfo.staticDamage.attackPos.set(pos);
         DamageInfo.staticDamage.damageAmount = 1;
         DamageInfo.staticDamage.damageType = attackDamageType;
-        player.DamageHit(DamageInfo.staticDamage);
+        if (player != null)
+            player.DamageHit(DamageInfo.staticDamage);
         movingFromSpawn = false;
 
         return false;
@@ -157,7 +158,7 @@ public sealed partial class SpikeBallYummy : BallObj
             vel.multiply(currSpeed);
         }
 
-        if (currentStateTime > SpikeBallYummy.slowDownTime && !movingFromSpawn)
+        if (currentStateTime > SpikeBallYummy.slowDownTime && !movingFromSpawn && currSpeed > 0)
         {
             currSpeed = MathHelp.Decel(currSpeed, timestep, decelSlowMag);
             if (currSpeed > bigSpitSpeed)
