@@ -90,6 +90,7 @@ public sealed class SpriteAnimShared
             }
             else if (textureRow + frameHeight < spriteSheet.textureHeight)
             {
+                textureCol = 0;
                 textureRow += frameHeight;
             }
         }
@@ -112,9 +113,12 @@ public sealed class SpriteAnimShared
         numFrames = frames;
 
         dictStartIndex = currentDictIndex;
-        // Records a single whole-texture frame, whatever frames is set to.
-        sheet.AddSourceSprite(currentDictIndex, sheet.texture.textureRects[0]);
-        currentDictIndex++;
+        // Records the whole-texture rectangle once for each frame.
+        for (int n = 0; n < numFrames; ++n)
+        {
+            sheet.AddSourceSprite(currentDictIndex, sheet.texture.textureRects[0]);
+            currentDictIndex++;
+        }
     }
 
 
