@@ -79,6 +79,7 @@ public sealed class SpriteAnimationSet
                 }
                 else if (textureRow + frameheight < textureHeight)
                 {
+                    textureCol = 0;
                     textureRow += frameheight;
                 }
             }
