@@ -482,8 +482,8 @@ public sealed class SyrupRope : AnimSpriteObj
 							if (currentRopeDist > operateDist)
 							{
 								// scrapVec1 points from the second end to the first; it is added
-								// to the first object unchanged and to the second without flipping
-								// sign.
+								// to the first object with flipped sign and to the second without
+								// flipping sign.
 								scrapVec1.normalize();
 
 								collVec1.set(scrapVec1);
@@ -495,7 +495,7 @@ public sealed class SyrupRope : AnimSpriteObj
 								scrapVec2.multiply(slowMod);
 								float tempSpeed = scrapVec2.length();
 								tempAttachObj.AddExternalVelocity(scrapVec2);
-								collVec1.multiply(pullMag * tempSpeed);
+								collVec1.multiply(-pullMag * tempSpeed);
 								tempAttachObj.AddExternalVelocity(collVec1);
 
 								tempAttachObj = attachInfo2.attachObj;
