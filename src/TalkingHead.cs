@@ -2462,9 +2462,6 @@ public class TalkingHead : PigGameObj
 	public void SnapToTarget() {
 		pos.set(targetPos);
 		scale.set(targetScale);
-		if (flipHoriz) {
-			targetScale.x = -targetScale.x;
-		}
 	}
 
 	public override void SetState(int newState) {
