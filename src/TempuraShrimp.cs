@@ -953,6 +953,7 @@ public sealed class TempuraShrimp : PillBugBase
 		PigGameObj.lineStartPos.set(pos);
 		
 		PigGameObj.lineEndPos.set(dirX, dirY);
+		PigGameObj.lineEndPos.normalize();
 		// The side probe reaches 5 units past the body edge, e.g. 45 units with hitWidthHalf 40.
 		PigGameObj.lineEndPos.multiply(hitWidthHalf + 5);
 		PigGameObj.lineEndPos.add(PigGameObj.lineStartPos);
