@@ -189,10 +189,10 @@ public sealed class TouchButtonDPad : ButtonSprite
             PigGameObj.scrapVec2.y *= borderPercentH;
 
             // Maps the player's world position into the screen box inside the dead-zone border.
-            // For example, with width 1000 and border 100, x 1000 maps to 500*0.8 + 500 + 100 =
-            // 1000.
-            PigGameObj.scrapVec1.x = PigGameObj.scrapVec2.x + CalnoLioBase.GameWidth * .5f + tmpDeadZoneBorder;
-            PigGameObj.scrapVec1.y = PigGameObj.scrapVec2.y + CalnoLioBase.GameHeight * .5f + tmpDeadZoneBorderY;
+            // For example, with width 1000 and border 100, x 1000 maps to 500*0.8 + 500 =
+            // 900.
+            PigGameObj.scrapVec1.x = PigGameObj.scrapVec2.x + CalnoLioBase.GameWidth * .5f;
+            PigGameObj.scrapVec1.y = PigGameObj.scrapVec2.y + CalnoLioBase.GameHeight * .5f;
 
             PigGameObj.scrapVec2.set(PigGameObj.scrapVec1);
             PigGameObj.scrapVec1.subtract(startLinePos);
