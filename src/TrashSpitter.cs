@@ -658,7 +658,7 @@ public sealed class TrashSpitter : AnimSpriteObj
     {
       pillbugAnimObj[i].pos.set(
         pillbugOfs[i].x * sx, pillbugOfs[i].y);
-      PigGameObj.scrapDrawVec1.multiply(newScaleMod);
+      pillbugAnimObj[i].pos.multiply(newScaleMod);
       pillbugAnimObj[i].pos.add(extraVec);
       pillbugAnimObj[i].Scale(scale);
       pillbugAnimObj[i].Draw();
