@@ -422,7 +422,10 @@ public sealed class WallBallTree : WallBreakableBlock
 			{
 				PigGameObj.scrapDrawVec1.set(this.pos.x + this.ballDropOffset[dropGroup].x, this.pos.y + this.ballDropOffset[dropGroup].y);
 			}
-			PigGameObj.scrapDrawVec1.set(this.altTarget[0].x, this.altTarget[0].y);
+			else
+			{
+				PigGameObj.scrapDrawVec1.set(this.altTarget[0].x, this.altTarget[0].y);
+			}
 			this.altTarget[0].set(-1f);
 			this.useAltTarget[0] = false;
 		}
@@ -442,7 +445,10 @@ public sealed class WallBallTree : WallBreakableBlock
 			{
 				PigGameObj.scrapDrawVec1.set(this.pos.x - this.ballDropOffset[dropGroup].x, this.pos.y - this.ballDropOffset[dropGroup].y);
 			}
-			PigGameObj.scrapDrawVec1.set(this.altTarget[1].x, this.altTarget[1].y);
+			else
+			{
+				PigGameObj.scrapDrawVec1.set(this.altTarget[1].x, this.altTarget[1].y);
+			}
 			this.altTarget[1].set(-1f);
 			this.useAltTarget[1] = false;
 		}
