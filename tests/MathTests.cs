@@ -54,4 +54,22 @@ public class MathTests
 		b.FindCollRect(30f, 5f, 6f, 6f);
 		Assert.False(a.CheckHitRect(b));
 	}
+
+	[Fact]
+	public void TheCameraStartsAtASmallLevelsCentreAndStaysStillInsideItsDeadZone()
+	{
+		Camera2D camera = new Camera2D();
+		// a level narrower and shorter than the screen, away from the origin
+		camera.InitialClamp(new Vec2(1100f, 2100f), new Vec2(1000f, 2000f), new Vec2(1800f, 2600f));
+		Assert.Equal(1400f, camera.targetPos.x, 3);
+		Assert.Equal(2300f, camera.targetPos.y, 3);
+
+		// on a large level the target moves 30 up, inside the 50 border: the camera does not move
+		Vec2 min = new Vec2(0f, 0f);
+		Vec2 max = new Vec2(10000f, 10000f);
+		camera.InitialClamp(new Vec2(5000f, 5000f), min, max);
+		camera.FollowPos(new Vec2(5000f, 4970f), min, max, true);
+		Assert.Equal(5000f, camera.targetPos.x, 3);
+		Assert.Equal(5000f, camera.targetPos.y, 3);
+	}
 }
