@@ -25,4 +25,33 @@ public class WorldMapTests
 		// the walk right ended on the level node, which its own update marks as touched
 		Assert.True(levelNode.playerTouched);
 	}
+
+	[Fact]
+	public void AMetalCeilingStaysSeeThroughWhileThePlayerIsUnderItAndClearsOnceHeLeaves()
+	{
+		GameRun.Start();
+		PigGameObj player = MidGame.mapActive == 0 ? (PigGameObj)MidGame.staticMidGame.playerList[0] : MidGame.staticMidGame.mapPlayerNew;
+		CeilingMetal.StaticLoad();
+		CeilingMetal ceiling = new CeilingMetal();
+		ceiling.LoadContent();
+		// steps of 100 ms
+		FrameTime step = new FrameTime();
+		float now = UnityEngine.Time.time;
+		UnityEngine.Time.time = now + 0.1f;
+		step.Update();
+		UnityEngine.Time.time = now;
+
+		// bumped, with the player still under it after the 500 ms test: it stays see-through
+		ceiling.pos.set(player.pos);
+		ceiling.SetState(CeilingMetal.STATE_TRANSPARENT);
+		for (int i = 0; i < 6; i++)
+			ceiling.Update(step);
+		Assert.Equal(CeilingMetal.STATE_TRANSPARENT, ceiling.currentState);
+
+		// the player gone: it turns back
+		ceiling.pos.set(player.pos.x + 5000f, player.pos.y);
+		for (int i = 0; i < 6; i++)
+			ceiling.Update(step);
+		Assert.Equal(CeilingMetal.STATE_IDLE, ceiling.currentState);
+	}
 }
