@@ -72,4 +72,17 @@ public class MathTests
 		Assert.Equal(5000f, camera.targetPos.x, 3);
 		Assert.Equal(5000f, camera.targetPos.y, 3);
 	}
+
+	[Fact]
+	public void TurnedCollRectCoversItsTurnedCorners()
+	{
+		// a 100 by 20 bar turned ninety degrees stands 20 wide and 100 high
+		CollRect bar = new CollRect();
+		CollRect box = new CollRect();
+		bar.FindCollRect(0f, 0f, 50f, 10f, 90f);
+		box.FindCollRect(0f, 40f, 5f, 5f);
+		Assert.True(bar.CheckHitRect(box));
+		box.FindCollRect(30f, 0f, 5f, 5f);
+		Assert.False(bar.CheckHitRect(box));
+	}
 }
