@@ -30,4 +30,19 @@ public class StartTests
 		Assert.Equal(0.3f, MidGame.musicVolume, 4);
 		Assert.Equal(0.6f, SoundManager.sfxVolume, 4);
 	}
+
+	[Fact]
+	public void TextDrawnAgainInOtherColoursTakesTheNewColours()
+	{
+		GameRun.Start();
+		FontDrawer drawer = new FontDrawer(PigGameBase.spriteFont);
+		drawer.Append("Play");
+
+		// the outline's four copies take the first four text meshes, the text itself the fifth
+		drawer.drawString(0f, 0f, 1f, 0f, 0f, 0f, 0f, 0f, 1f, 0f, 0f, 0f, 0f, 0f, 2f, 0f);
+		drawer.textIndex = 0;
+		drawer.drawString(0f, 0f, 0f, 0f, 1f, 1f, 1f, 0f, 0f, 0f, 1f, 1f, 1f, 0f, 2f, 0f);
+		Assert.Equal("^CFFFF00ffPlay", drawer.solnoroText[0].text);
+		Assert.Equal("^C0000FFffPlay", drawer.solnoroText[4].text);
+	}
 }
