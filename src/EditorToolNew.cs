@@ -723,7 +723,7 @@ public sealed class EditorToolNew : EditorToolBase
 				MidGame.editorLevelObj.UnselectAllLayers();
 				MidGame.editorLevelObj.layerArray[(int)MidGame.objToPlace.gameplayRefObj.layerType].setIsSelected(true);
 			}
-			editObj = editorLayerObj.FindMatchInLayer(x2, y2);
+			editObj = editorLayerObj.FindMatchInLayer(x3, y3);
 			// Dragging over an object that allows single placement re-joins its neighbours and
 			// breaks the chain, without painting over it.
 			if (editObj != null && editObj.gameplayRefObj.editorSinglePlacement)
