@@ -54,4 +54,26 @@ public class WorldMapTests
 			ceiling.Update(step);
 		Assert.Equal(CeilingMetal.STATE_IDLE, ceiling.currentState);
 	}
+
+	[Fact]
+	public void TheShadowSearchEndsOnAFloorTileThatIsNoShadow()
+	{
+		GameRun.Start();
+		LevelObj level = MidGame.editorLevelObj;
+		FloorTilesTennis floor = new FloorTilesTennis();
+		floor.pos.set(320f, 320f);
+		floor.Deleted(false);
+		Assert.True(level.GetNewFloorObj(floor) >= 0);
+		try
+		{
+			// as UnlockMoverGroup collects the shadow tiles beside it: a plain floor tile is passed over
+			int count = -1;
+			Assert.True(System.Threading.Tasks.Task.Run(() => count = level.AddShadowToListByPos(new Vec2(320f, 320f), new PigGameObj[20], 0)).Wait(5000));
+			Assert.Equal(0, count);
+		}
+		finally
+		{
+			floor.SetDeleted();
+		}
+	}
 }
