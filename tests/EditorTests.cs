@@ -39,4 +39,30 @@ public class EditorTests
 		Assert.Contains(EditObj.scrapPassList, o => o.pos.x == 512f && o.pos.y == 448f);
 		Assert.False(level.LoadEditorLevel("nosuchlevel.prd"));
 	}
+
+	[Fact]
+	public void SaveItOnTheNameOfASavedLevelAsksBeforeReplacingIt()
+	{
+		GameRun.Start();
+		string folder = PigGameBase.levelFolderPath;
+		PigGameBase.levelFolderPath = Path.Combine(Path.GetTempPath(), "pig-levels-" + Path.GetRandomFileName());
+		try
+		{
+			Directory.CreateDirectory(PigGameBase.levelFolderPath);
+			string saved = Path.Combine(PigGameBase.levelFolderPath, "keepme.prd");
+			File.WriteAllText(saved, "the level saved earlier");
+			MenuSaveLevel menu = new MenuSaveLevel();
+			menu.LoadContent();
+			menu.UpdateSaveName("keepme");
+
+			// SAVE IT! (the confirm button) saves with canOverwrite false
+			menu.ExternalSave(false);
+
+			Assert.Equal("the level saved earlier", File.ReadAllText(saved));
+		}
+		finally
+		{
+			PigGameBase.levelFolderPath = folder;
+		}
+	}
 }
