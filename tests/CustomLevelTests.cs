@@ -32,4 +32,31 @@ public class CustomLevelTests
 		StandIn.Frame(1f / 60f);
 		Assert.Empty(found);
 	}
+
+	[Fact]
+	public void AFinishedChallengeStartsAgainFromItsFirstLevel()
+	{
+		GameRun.Start();
+		string folder = Path.Combine(Path.GetTempPath(), "pig-publish-" + Path.GetRandomFileName());
+		Directory.CreateDirectory(folder);
+		File.WriteAllText(Path.Combine(folder, "challenge.prd"), MidGame.levelsBundle.LoadAsset<TextAsset>("tennis_first").text);
+		PigEatBallGame.CustomLevels.Upload("Challenge level", "", "", folder, false, r => { });
+		StandIn.Frame(1f / 60f);
+		MenuChallengeLevelProgress challenge = MidGame.staticMidGame.startGameMenu.frontMenu.GetChallengeMenu();
+		MidGame.LAUNCH_TYPE launchType = MidGame.launchLevelType;
+		challenge.StartNewChallenge();
+		StandIn.Frame(1f / 60f);
+		Assert.False(challenge.IsFinished());
+
+		// every level of the run cleared, then the challenge menu opened again
+		while (!challenge.IsFinished())
+			challenge.MakeProgress();
+		challenge.resetMenu();
+		StandIn.Frame(1f / 60f);
+
+		Assert.False(challenge.IsFinished());
+		// the menu's reset marks challenge launches and shows its UI; both are put back
+		challenge.SetState(0);
+		MidGame.launchLevelType = launchType;
+	}
 }
