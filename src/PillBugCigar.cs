@@ -338,6 +338,7 @@ public class PillBugCigar : PillBugBase
 						newPillBug.ScareMe(player);
 					ThrowCigar(player.getTargetingPos());
 					SetDeleted();
+					return;
 				}
 				if(tempDist < player.getLaughDistAddSquared() && (testLOS(player.getTargetingPos()) || onTopWall))
 				{
@@ -346,6 +347,7 @@ public class PillBugCigar : PillBugBase
 						newPillBug.LaughMe(player,player.dancingPillbugs);
 					ThrowCigar(player.getTargetingPos());
 					SetDeleted();
+					return;
 				}
 
 				float compoundHitWidthHalf = hitWidthHalf + player.hitWidthHalf;
@@ -390,6 +392,7 @@ public class PillBugCigar : PillBugBase
 									pillBugOnFoot.SpitMe(player, true, (int)PILLBUGONFOOT_SPIT_TYPE.SMALL);
 								SpawnCigar();
 								SetDeleted();
+								return;
 							}
 							else
 							{
