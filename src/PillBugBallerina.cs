@@ -292,7 +292,8 @@ public sealed class PillBugBallerina : PillBugBase
 	public override void BurnMe()
 	{
 		PillBugOnFoot newObj = PillBugOnFoot.LaunchObj(pos);
-		newObj.BurnMe();
+		if (newObj != null)
+			newObj.BurnMe();
 		SetDeleted();
 	}
 	
@@ -341,7 +342,8 @@ public sealed class PillBugBallerina : PillBugBase
 					currentState == STATE_IDLE)
 				{
 					PillBugOnFoot newObj = PillBugOnFoot.LaunchObj(pos);
-					newObj.ScareMe(comparePlayer);
+					if (newObj != null)
+						newObj.ScareMe(comparePlayer);
 					SetDeleted();
 					return;
 				}
@@ -352,7 +354,8 @@ public sealed class PillBugBallerina : PillBugBase
 					if (testLOS(comparePlayer.getTargetingPos()) || onTopWall)
 					{
 						PillBugOnFoot newObj = PillBugOnFoot.LaunchObj(pos);
-						newObj.LaughMe(comparePlayer, comparePlayer.dancingPillbugs);
+						if (newObj != null)
+							newObj.LaughMe(comparePlayer, comparePlayer.dancingPillbugs);
 						SetDeleted();
 						return;
 					}
