@@ -366,14 +366,16 @@ public sealed class PillBugCoffee	:	PillBugBase
 			if(distSq < p.getScareDistAddSquared() && testLOS(p.getTargetingPos()))
 			{
 					PillBugOnFoot nillbugOnFoot = PillBugOnFoot.LaunchObj(pos);
-					nillbugOnFoot.ScareMe(p);
+					if(nillbugOnFoot != null)
+						nillbugOnFoot.ScareMe(p);
 					SetState(STATE_INVIS_THROWN_MUG);
 					return;
 			}
 			if(distSq < p.getLaughDistAddSquared() && testLOS(p.getTargetingPos()))
 			{
 					PillBugOnFoot nillbugOnFoot = PillBugOnFoot.LaunchObj(pos);
-					nillbugOnFoot.LaughMe(p,p.dancingPillbugs);
+					if(nillbugOnFoot != null)
+						nillbugOnFoot.LaughMe(p,p.dancingPillbugs);
 					SetState(STATE_INVIS_THROWN_MUG);
 					return;
 			}
@@ -417,7 +419,8 @@ public sealed class PillBugCoffee	:	PillBugBase
 						if(p.boostStage >= 1)
 						{
 							PillBugOnFoot nillbugOnFoot = PillBugOnFoot.LaunchObj(pos);
-							nillbugOnFoot.SpitMe(p,true,0);
+							if(nillbugOnFoot != null)
+								nillbugOnFoot.SpitMe(p,true,0);
 							SetDeleted();
 							return;
 						}
@@ -455,7 +458,8 @@ public sealed class PillBugCoffee	:	PillBugBase
 		if(otherBallObj.specialAttribute == 1)		//explosives!
 		{
 			PillBugOnFoot ghostPillbug = PillBugOnFoot.LaunchObj(pos);
-			ghostPillbug.SetState(PillBugOnFoot.STATE_KIDNAPPED_INACTIVE);
+			if(ghostPillbug != null)
+				ghostPillbug.SetState(PillBugOnFoot.STATE_KIDNAPPED_INACTIVE);
 			SetDeleted();
 		}
 		else
@@ -494,7 +498,8 @@ public sealed class PillBugCoffee	:	PillBugBase
 		if(otherPillbug is PillBugBallerina && otherPillbug.currentState == STATE_THROW_BOX_WAIT)
 		{
 			PillBugOnFoot nillbugOnFoot = PillBugOnFoot.LaunchObj(pos);
-			nillbugOnFoot.SpitMe(otherPillbug,true,0);
+			if(nillbugOnFoot != null)
+				nillbugOnFoot.SpitMe(otherPillbug,true,0);
 			SetDeleted();
 		}
 	}
@@ -892,7 +897,8 @@ public sealed class PillBugCoffee	:	PillBugBase
 				if(currentStateTime > stunnedTime)
 				{
 					PillBugOnFoot nillbugOnFoot = PillBugOnFoot.LaunchObj(pos);
-					nillbugOnFoot.SetState(PillBugOnFoot.STATE_IDLE);
+					if(nillbugOnFoot != null)
+						nillbugOnFoot.SetState(PillBugOnFoot.STATE_IDLE);
 					SetDeleted();
 				}
 				WatchBounds();
