@@ -395,7 +395,8 @@ public sealed class PillBugDartThrower : PillBugBase
 				if (damageInfo.instigator.classType == PigGameObj.CLASS_DART_BALL)
 				{
 					PillBugOnFoot newPillBug = PillBugOnFoot.LaunchObj(pos);
-					newPillBug.DartMe(damageInfo.instigator);
+					if (newPillBug != null)
+						newPillBug.DartMe(damageInfo.instigator);
 					SetDeleted();
 				}
 			}
@@ -432,8 +433,11 @@ public sealed class PillBugDartThrower : PillBugBase
 					if (testLOS(small.getTargetingPos()) || onTopWall)
 					{
 						PillBugOnFoot newPillBug = PillBugOnFoot.LaunchObj(pos);
-						newPillBug.OnTopWallTestAll();
-						newPillBug.ScareMe(small);
+						if (newPillBug != null)
+						{
+							newPillBug.OnTopWallTestAll();
+							newPillBug.ScareMe(small);
+						}
 						SetDeleted();
 						return;
 					}
@@ -443,7 +447,8 @@ public sealed class PillBugDartThrower : PillBugBase
 					if (testLOS(small.getTargetingPos()) || onTopWall)
 					{
 						PillBugOnFoot newPillBug = PillBugOnFoot.LaunchObj(pos);
-						newPillBug.LaughMe(small, small.dancingPillbugs);
+						if (newPillBug != null)
+							newPillBug.LaughMe(small, small.dancingPillbugs);
 						SetDeleted();
 						return;
 					}
@@ -505,7 +510,8 @@ public sealed class PillBugDartThrower : PillBugBase
 								if (small.boostStage >= Player.BOOST_STAGE_BOUNCE)
 								{
 									PillBugOnFoot newPillBug = PillBugOnFoot.LaunchObj(pos);
-									newPillBug.SpitMe(small, true, PillBugBase.TYPE_NORMAL);
+									if (newPillBug != null)
+										newPillBug.SpitMe(small, true, PillBugBase.TYPE_NORMAL);
 									SetDeleted();
 									return;
 								}
@@ -553,7 +559,8 @@ public sealed class PillBugDartThrower : PillBugBase
 			if (otherPillbug.currentState == PillBugBallerina.STATE_SPINNING)
 			{
 				PillBugOnFoot newPillBug = PillBugOnFoot.LaunchObj(pos);
-				newPillBug.SpitMe(otherPillbug, true, TYPE_NORMAL);
+				if (newPillBug != null)
+					newPillBug.SpitMe(otherPillbug, true, TYPE_NORMAL);
 				SetDeleted();
 			}
 		}
