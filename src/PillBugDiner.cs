@@ -133,7 +133,8 @@ public sealed class PillBugDiner : PillBugBase
                     // SetDeleted. Deleting first would release the chair and plate and move this
                     // object to state 251 before the handoff.
                     PillBugOnFoot myPillBugOnFoot = PillBugOnFoot.LaunchObj(pos);
-                    myPillBugOnFoot.StunMeBasic();
+                    if (myPillBugOnFoot != null)
+                        myPillBugOnFoot.StunMeBasic();
                     SetDeleted();
                 }
                 break;
@@ -143,7 +144,8 @@ public sealed class PillBugDiner : PillBugBase
             case STATE_DARTED:
                 {
                     PillBugOnFoot myPillBugOnFoot = PillBugOnFoot.LaunchObj(pos);
-                    myPillBugOnFoot.SetState(STATE_DARTED);
+                    if (myPillBugOnFoot != null)
+                        myPillBugOnFoot.SetState(STATE_DARTED);
                     SetDeleted();
                 }
                 break;
@@ -155,7 +157,8 @@ public sealed class PillBugDiner : PillBugBase
             case 228:
                 {
                     PillBugOnFoot myPillBugOnFoot = PillBugOnFoot.LaunchObj(pos);
-                    myPillBugOnFoot.SetState(228);
+                    if (myPillBugOnFoot != null)
+                        myPillBugOnFoot.SetState(228);
                     SetDeleted();
                 }
                 break;
@@ -438,21 +441,24 @@ public sealed class PillBugDiner : PillBugBase
     {
         //Try to move me out the way a bit
         PillBugOnFoot myPillBugOnFoot = PillBugOnFoot.LaunchObj(pos);
-        myPillBugOnFoot.SpitMe(damagerObj, true, 0);
+        if (myPillBugOnFoot != null)
+            myPillBugOnFoot.SpitMe(damagerObj, true, 0);
         SetDeleted();
     }
 
     public override void BurnMe()
     {
         PillBugOnFoot myPillBugOnFoot = PillBugOnFoot.LaunchObj(pos);
-        myPillBugOnFoot.BurnMe();
+        if (myPillBugOnFoot != null)
+            myPillBugOnFoot.BurnMe();
         SetDeleted();
     }
 
     public void FlattenMe(PigGameObj hitObj)
     {
         PillBugOnFoot myPillBugOnFoot = PillBugOnFoot.LaunchObj(pos);
-        myPillBugOnFoot.FlattenMe(hitObj);
+        if (myPillBugOnFoot != null)
+            myPillBugOnFoot.FlattenMe(hitObj);
         SetDeleted();
     }
 
@@ -462,7 +468,7 @@ public sealed class PillBugDiner : PillBugBase
         // Barf is applied SICK_COUNT_MAX times so the walking bug reaches the maximum sick level
         // at once. grabbedPlate is still set at this point, because SetDeleted clears it
         // afterward.
-        for (int i = 0; i < SICK_COUNT_MAX; ++i)
+        for (int i = 0; myPillBugOnFoot != null && i < SICK_COUNT_MAX; ++i)
         {
             myPillBugOnFoot.BarfedOn(Vec2.ZERO, pos, grabbedPlate, null);
         }
@@ -477,7 +483,8 @@ public sealed class PillBugDiner : PillBugBase
     {
         // Throw up an on foot pill bug
         PillBugOnFoot myPillBugOnFoot = PillBugOnFoot.LaunchObj(pos);
-        myPillBugOnFoot.SetState(STATE_TRAUMATIZED);
+        if (myPillBugOnFoot != null)
+            myPillBugOnFoot.SetState(STATE_TRAUMATIZED);
         SetDeleted();
     }
 
