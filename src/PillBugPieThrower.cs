@@ -446,7 +446,8 @@ public sealed class PillBugPieThrower : PillBugBase
                     if (testLOS(player.getTargetingPos()) || onTopWall)
                     {
                         PillBugOnFoot pillBugOnFoot = PillBugOnFoot.LaunchObj(pos);
-                        pillBugOnFoot.ScareMe(player);
+                        if (pillBugOnFoot != null)
+                            pillBugOnFoot.ScareMe(player);
                         SetDeleted();
                         return;
                     }
@@ -456,7 +457,8 @@ public sealed class PillBugPieThrower : PillBugBase
                     if (testLOS(player.getTargetingPos()) || onTopWall)
                     {
                         PillBugOnFoot pillBugOnFoot2 = PillBugOnFoot.LaunchObj(pos);
-                        pillBugOnFoot2.LaughMe(player, player.dancingPillbugs);
+                        if (pillBugOnFoot2 != null)
+                            pillBugOnFoot2.LaughMe(player, player.dancingPillbugs);
                         SetDeleted();
                         return;
                     }
@@ -510,7 +512,8 @@ public sealed class PillBugPieThrower : PillBugBase
                             if (player.boostStage >= 1)
                             {
                                 PillBugOnFoot pillBugOnFoot3 = PillBugOnFoot.LaunchObj(pos);
-                                pillBugOnFoot3.SpitMe(player, true, 0);
+                                if (pillBugOnFoot3 != null)
+                                    pillBugOnFoot3.SpitMe(player, true, 0);
                                 SetDeleted();
                                 return;
                             }
@@ -547,7 +550,8 @@ public sealed class PillBugPieThrower : PillBugBase
         if (otherPillbug is PillBugBallerina && otherPillbug.currentState == 13)
         {
             PillBugOnFoot pillBugOnFoot = PillBugOnFoot.LaunchObj(pos);
-            pillBugOnFoot.SpitMe(otherPillbug, true, 0);
+            if (pillBugOnFoot != null)
+                pillBugOnFoot.SpitMe(otherPillbug, true, 0);
             SetDeleted();
         }
     }
