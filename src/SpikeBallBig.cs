@@ -252,7 +252,7 @@ public sealed partial class SpikeBallBig : BallObj
 
                 // After 2000 units in idle, and only once movingFromSpawn is cleared, a slower
                 // decel applies on top.
-                if (currentStateTime > SpikeBallBig.slowDownTime && !movingFromSpawn)
+                if (currentStateTime > SpikeBallBig.slowDownTime && !movingFromSpawn && currSpeed > 0)
                 {
                     currSpeed = MathHelp.Decel(currSpeed, timestep, decelSlowMag);
                     if (currSpeed > bigSpitSpeed)
