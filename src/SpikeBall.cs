@@ -322,7 +322,7 @@ public sealed class SpikeBall : BallObj
         }
 
         // A player able to damage spikes breaks the ball instead of being hurt.
-        if (player.CanDamageSpikes())
+        if (player != null && player.CanDamageSpikes())
         {
             DamageInfo.staticDamage.Clear();
             DamageInfo.staticDamage.instigator = player;
@@ -346,7 +346,8 @@ public sealed class SpikeBall : BallObj
         DamageInfo.staticDamage.attackPos.set(pos);
         DamageInfo.staticDamage.damageAmount = 1;
         DamageInfo.staticDamage.damageType = attackDamageType;
-        player.DamageHit(DamageInfo.staticDamage);
+        if (player != null)
+            player.DamageHit(DamageInfo.staticDamage);
 
         movingFromSpawn = false;
 
@@ -510,7 +511,7 @@ public sealed class SpikeBall : BallObj
 
                 // After the slow-down time, unless still moving from spawn, even slow balls keep
                 // losing speed.
-                if (currentStateTime > slowDownTime && !movingFromSpawn)
+                if (currentStateTime > slowDownTime && !movingFromSpawn && currSpeed > 0)
                 {
                     currSpeed = MathHelp.Decel(currSpeed, step, decelSlowMag);
                     if (currSpeed > BallObj.bigSpitSpeed)
