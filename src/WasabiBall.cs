@@ -532,7 +532,7 @@ public sealed class WasabiBall : BallObj
 						vel.multiply(currSpeed);
 					}
 					
-					if (currentStateTime > slowDownTime)
+					if (currentStateTime > slowDownTime && currSpeed > 0)
 					{
 						currSpeed = MathHelp.Decel(currSpeed, slice, decelSlowMag);
 						if (currSpeed > BallObj.bigSpitSpeed)
