@@ -461,7 +461,10 @@ public class ShotObj : BallObj
 
 	public override bool HitPlayerCheck(Player player)
 	{
-		player.OutsideDamage();
+		if (player != null)
+		{
+			player.OutsideDamage();
+		}
 		return false;
 	}
 }
