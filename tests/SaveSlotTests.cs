@@ -20,4 +20,28 @@ public class SaveSlotTests
 		Assert.Contains("[frame 920] User levels", log);
 		Assert.False(File.Exists(Path.Combine(home, "Documents", "Pig Eat Ball", "PigGameData1")));
 	}
+
+	[Fact]
+	public void ClearingALevelsCollectedPowerupsKeepsTheOtherLevelsOnes()
+	{
+		// the cleared level's two entries side by side, a kept entry after them
+		PlayerProgress progress = new PlayerProgress();
+		progress.PowerupSave(1, "beach_a");
+		progress.PowerupSave(2, "beach_a");
+		progress.PowerupSave(3, "beach_b");
+		progress.PowerupNPCClear("beach_a");
+		Assert.False(progress.PowerupLevelCheck("beach_a"));
+		Assert.True(progress.PowerupCheckSaved(3, "beach_b"));
+
+		// all 200 slots used, the last one the cleared level's
+		progress = new PlayerProgress();
+		for (int i = 0; i < 199; i++)
+		{
+			progress.PowerupSave(i, "beach_b");
+		}
+		progress.PowerupSave(1, "beach_a");
+		progress.PowerupNPCClear("beach_a");
+		Assert.False(progress.PowerupLevelCheck("beach_a"));
+		Assert.True(progress.PowerupCheckSaved(198, "beach_b"));
+	}
 }
