@@ -542,7 +542,8 @@ public class EditorButtonInput : EditorButtonBase
                         {
                             // A '.' is kept only for types other than int and obj-link, and only
                             // when none is present yet.
-                            if (inputType != INPUT_TYPE_INT && inputType != INPUT_TYPE_OBJ_LINK)
+                            if (inputType != INPUT_TYPE_INT && inputType != INPUT_TYPE_OBJ_LINK &&
+                                inputType != INPUT_TYPE_FILE && inputType != INPUT_TYPE_TEXT)
                             {
                                 if (character == '.' && !BlockExtraDecimals())
                                 {
@@ -568,7 +569,8 @@ public class EditorButtonInput : EditorButtonBase
                         }
                         else if (character == '.' || character == '-')
                         {
-                            if (inputType != INPUT_TYPE_INT &&  inputType != INPUT_TYPE_OBJ_LINK)
+                            if (inputType != INPUT_TYPE_INT && inputType != INPUT_TYPE_OBJ_LINK &&
+                                inputType != INPUT_TYPE_FILE && inputType != INPUT_TYPE_TEXT)
                             {
                                 if (character == '.' && !BlockExtraDecimals())
                                 {
