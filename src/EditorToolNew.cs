@@ -723,7 +723,7 @@ public sealed class EditorToolNew : EditorToolBase
 				MidGame.editorLevelObj.UnselectAllLayers();
 				MidGame.editorLevelObj.layerArray[(int)MidGame.objToPlace.gameplayRefObj.layerType].setIsSelected(true);
 			}
-			editObj = editorLayerObj.FindMatchInLayer(x2, y2);
+			editObj = editorLayerObj.FindMatchInLayer(x3, y3);
 			// Dragging over an object that allows single placement re-joins its neighbours and
 			// breaks the chain, without painting over it.
 			if (editObj != null && editObj.gameplayRefObj.editorSinglePlacement)
@@ -1582,6 +1582,7 @@ public sealed class EditorToolNew : EditorToolBase
 							{
 								EditorToolNew.workingObj.isOnTopOfObject = true;
 							}
+							EditObj placedObj = EditorToolNew.workingObj;
 							if (EditorToolNew.DoesSmartFloor(MidGame.editorLevelObj.currentGameplayClass))
 							{
 								EditorToolNew.FloorMatch(EditorToolNew.workingObj);
@@ -1594,6 +1595,7 @@ public sealed class EditorToolNew : EditorToolBase
 							{
 								MidGame.objToPlace.gameplayRefObj.CycleAnim(1);
 							}
+							EditorToolNew.workingObj = placedObj;
 							if (EditorToolNew.workingObj != null)
 							{
 								EditorToolNew.workingObj.gameplayRefObj.EditorCleanUp();

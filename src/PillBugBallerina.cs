@@ -292,7 +292,8 @@ public sealed class PillBugBallerina : PillBugBase
 	public override void BurnMe()
 	{
 		PillBugOnFoot newObj = PillBugOnFoot.LaunchObj(pos);
-		newObj.BurnMe();
+		if (newObj != null)
+			newObj.BurnMe();
 		SetDeleted();
 	}
 	
@@ -341,8 +342,10 @@ public sealed class PillBugBallerina : PillBugBase
 					currentState == STATE_IDLE)
 				{
 					PillBugOnFoot newObj = PillBugOnFoot.LaunchObj(pos);
-					newObj.ScareMe(comparePlayer);
+					if (newObj != null)
+						newObj.ScareMe(comparePlayer);
 					SetDeleted();
+					return;
 				}
 				// Laughing ignores the state and also fires from on top of a wall without line of
 				// sight. The bug is replaced and deleted the same way as when scared.
@@ -351,8 +354,10 @@ public sealed class PillBugBallerina : PillBugBase
 					if (testLOS(comparePlayer.getTargetingPos()) || onTopWall)
 					{
 						PillBugOnFoot newObj = PillBugOnFoot.LaunchObj(pos);
-						newObj.LaughMe(comparePlayer, comparePlayer.dancingPillbugs);
+						if (newObj != null)
+							newObj.LaughMe(comparePlayer, comparePlayer.dancingPillbugs);
 						SetDeleted();
+						return;
 					}
 				}
 				

@@ -293,9 +293,9 @@ public sealed class PillBugCoffee	:	PillBugBase
 	}
 	public override bool DamageHit(DamageInfo damageInfo)
 	{
-			// Damage is ignored in every state except the invisible thrown-mug state. So the check
-			// below can only move INVIS_THROWN_MUG into THROWN_MUG.
-			if(currentState != STATE_INVIS_THROWN_MUG) return false;
+			// Damage is ignored in the invisible thrown-mug state. Otherwise the check below
+			// moves any state other than stunned or thrown into THROWN_MUG.
+			if(currentState == STATE_INVIS_THROWN_MUG) return false;
 			if(damageInfo.damageAmount > 0 && currentState != STATE_STUNNED && currentState != STATE_THROWN_MUG)
 			{
 				SetState(STATE_THROWN_MUG);
@@ -361,19 +361,23 @@ public sealed class PillBugCoffee	:	PillBugBase
 			PigGameObj.scrapVec1.subtract(p.getTargetingPos());
 			float distSq = PigGameObj.scrapVec1.length2();
 
-			// Being in scare range and in laugh range are tested separately. Both can fire in the
-			// same frame and launch two on-foot creatures.
+			// Scare range is tested first. Either reaction leaves only the thrown mug and ends the
+			// player tests, so at most one on-foot creature is launched.
 			if(distSq < p.getScareDistAddSquared() && testLOS(p.getTargetingPos()))
 			{
 					PillBugOnFoot nillbugOnFoot = PillBugOnFoot.LaunchObj(pos);
-					nillbugOnFoot.ScareMe(p);
+					if(nillbugOnFoot != null)
+						nillbugOnFoot.ScareMe(p);
 					SetState(STATE_INVIS_THROWN_MUG);
+					return;
 			}
 			if(distSq < p.getLaughDistAddSquared() && testLOS(p.getTargetingPos()))
 			{
 					PillBugOnFoot nillbugOnFoot = PillBugOnFoot.LaunchObj(pos);
-					nillbugOnFoot.LaughMe(p,p.dancingPillbugs);
+					if(nillbugOnFoot != null)
+						nillbugOnFoot.LaughMe(p,p.dancingPillbugs);
 					SetState(STATE_INVIS_THROWN_MUG);
+					return;
 			}
 
 			// The push-out is only tested when the centres are within the sum of the two half
@@ -415,8 +419,10 @@ public sealed class PillBugCoffee	:	PillBugBase
 						if(p.boostStage >= 1)
 						{
 							PillBugOnFoot nillbugOnFoot = PillBugOnFoot.LaunchObj(pos);
-							nillbugOnFoot.SpitMe(p,true,0);
+							if(nillbugOnFoot != null)
+								nillbugOnFoot.SpitMe(p,true,0);
 							SetDeleted();
+							return;
 						}
 						else
 						{
@@ -452,7 +458,8 @@ public sealed class PillBugCoffee	:	PillBugBase
 		if(otherBallObj.specialAttribute == 1)		//explosives!
 		{
 			PillBugOnFoot ghostPillbug = PillBugOnFoot.LaunchObj(pos);
-			ghostPillbug.SetState(PillBugOnFoot.STATE_KIDNAPPED_INACTIVE);
+			if(ghostPillbug != null)
+				ghostPillbug.SetState(PillBugOnFoot.STATE_KIDNAPPED_INACTIVE);
 			SetDeleted();
 		}
 		else
@@ -491,7 +498,8 @@ public sealed class PillBugCoffee	:	PillBugBase
 		if(otherPillbug is PillBugBallerina && otherPillbug.currentState == STATE_THROW_BOX_WAIT)
 		{
 			PillBugOnFoot nillbugOnFoot = PillBugOnFoot.LaunchObj(pos);
-			nillbugOnFoot.SpitMe(otherPillbug,true,0);
+			if(nillbugOnFoot != null)
+				nillbugOnFoot.SpitMe(otherPillbug,true,0);
 			SetDeleted();
 		}
 	}
@@ -889,7 +897,8 @@ public sealed class PillBugCoffee	:	PillBugBase
 				if(currentStateTime > stunnedTime)
 				{
 					PillBugOnFoot nillbugOnFoot = PillBugOnFoot.LaunchObj(pos);
-					nillbugOnFoot.SetState(PillBugOnFoot.STATE_IDLE);
+					if(nillbugOnFoot != null)
+						nillbugOnFoot.SetState(PillBugOnFoot.STATE_IDLE);
 					SetDeleted();
 				}
 				WatchBounds();

@@ -25,4 +25,55 @@ public class WorldMapTests
 		// the walk right ended on the level node, which its own update marks as touched
 		Assert.True(levelNode.playerTouched);
 	}
+
+	[Fact]
+	public void AMetalCeilingStaysSeeThroughWhileThePlayerIsUnderItAndClearsOnceHeLeaves()
+	{
+		GameRun.Start();
+		PigGameObj player = MidGame.mapActive == 0 ? (PigGameObj)MidGame.staticMidGame.playerList[0] : MidGame.staticMidGame.mapPlayerNew;
+		CeilingMetal.StaticLoad();
+		CeilingMetal ceiling = new CeilingMetal();
+		ceiling.LoadContent();
+		// steps of 100 ms
+		FrameTime step = new FrameTime();
+		float now = UnityEngine.Time.time;
+		UnityEngine.Time.time = now + 0.1f;
+		step.Update();
+		UnityEngine.Time.time = now;
+
+		// bumped, with the player still under it after the 500 ms test: it stays see-through
+		ceiling.pos.set(player.pos);
+		ceiling.SetState(CeilingMetal.STATE_TRANSPARENT);
+		for (int i = 0; i < 6; i++)
+			ceiling.Update(step);
+		Assert.Equal(CeilingMetal.STATE_TRANSPARENT, ceiling.currentState);
+
+		// the player gone: it turns back
+		ceiling.pos.set(player.pos.x + 5000f, player.pos.y);
+		for (int i = 0; i < 6; i++)
+			ceiling.Update(step);
+		Assert.Equal(CeilingMetal.STATE_IDLE, ceiling.currentState);
+	}
+
+	[Fact]
+	public void TheShadowSearchEndsOnAFloorTileThatIsNoShadow()
+	{
+		GameRun.Start();
+		LevelObj level = MidGame.editorLevelObj;
+		FloorTilesTennis floor = new FloorTilesTennis();
+		floor.pos.set(320f, 320f);
+		floor.Deleted(false);
+		Assert.True(level.GetNewFloorObj(floor) >= 0);
+		try
+		{
+			// as UnlockMoverGroup collects the shadow tiles beside it: a plain floor tile is passed over
+			int count = -1;
+			Assert.True(System.Threading.Tasks.Task.Run(() => count = level.AddShadowToListByPos(new Vec2(320f, 320f), new PigGameObj[20], 0)).Wait(5000));
+			Assert.Equal(0, count);
+		}
+		finally
+		{
+			floor.SetDeleted();
+		}
+	}
 }
