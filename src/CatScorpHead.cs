@@ -117,10 +117,6 @@ public sealed class CatScorpHead : CatScorpBase
 
 	private long buzzSoundId;
 
-	private bool flySoundPaused;
-
-	private bool buzzSoundPaused;
-
 	public float playSpeed = 0.4f;
 
 	public const int STATE_TAIL_SWING = 300;
@@ -261,31 +257,25 @@ public sealed class CatScorpHead : CatScorpBase
 		if (flySoundId != 0L)
 		{
 			StopSound(flySoundId);
-			flySoundId = 0L;
-			flySoundPaused = true;
 		}
 		if (buzzSoundId != 0L)
 		{
 			StopSound(buzzSoundId);
-			buzzSoundId = 0L;
-			buzzSoundPaused = true;
 		}
 	}
 
 	/// <summary>
-	/// onPause sets both ids to 0 and remembers which loops were playing, so those loops are
-	/// restarted here.
+	/// onPause stops the loops but keeps their ids, so the loops that were playing are restarted
+	/// here.
 	/// </summary>
 	public override void onUnPause()
 	{
-		if (flySoundPaused)
+		if (flySoundId != 0L)
 		{
-			flySoundPaused = false;
 			flySoundId = PigGameObj.PlaySoundLooped(519);
 		}
-		if (buzzSoundPaused)
+		if (buzzSoundId != 0L)
 		{
-			buzzSoundPaused = false;
 			buzzSoundId = PigGameObj.PlaySoundLooped(520);
 		}
 	}
@@ -302,8 +292,6 @@ public sealed class CatScorpHead : CatScorpBase
 			StopSound(buzzSoundId);
 			buzzSoundId = 0L;
 		}
-		flySoundPaused = false;
-		buzzSoundPaused = false;
 		catScorpBoss = null;
 		base.SetDeleted();
 	}
