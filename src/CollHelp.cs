@@ -747,7 +747,7 @@ public sealed class CollHelp
 
       float distSquared = Vec2.length2(cDifX, cDifY);
 
-      if (distSquared < radSquared + otherRadSquared + 2f * Mathf.Sqrt(radSquared) * Mathf.Sqrt(otherRadSquared))
+      if (distSquared < radSquared + otherRadSquared + 2f * rad * Mathf.Sqrt(otherRadSquared))
       {
         resultCollHit.Reset();
 
