@@ -1,4 +1,3 @@
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -8,10 +7,7 @@ public class CustomLevelTests
 	public void AnUploadedLevelComesBackInASearch()
 	{
 		GameRun.Start();
-		// as MidGame.PublishCustomLevelToSteamworks lays it out: the level file in a folder of its own
-		string folder = Path.Combine(Path.GetTempPath(), "pig-publish-" + Path.GetRandomFileName());
-		Directory.CreateDirectory(folder);
-		File.WriteAllText(Path.Combine(folder, "mytest.prd"), MidGame.levelsBundle.LoadAsset<TextAsset>("tennis_first").text);
+		string folder = GameRun.LevelFolder("mytest.prd");
 
 		QueryResponse uploaded = null;
 		PigEatBallGame.CustomLevels.Upload("My level", "about it", "notes", folder, false, r => uploaded = r);
@@ -37,9 +33,7 @@ public class CustomLevelTests
 	public void AFinishedChallengeStartsAgainFromItsFirstLevel()
 	{
 		GameRun.Start();
-		string folder = Path.Combine(Path.GetTempPath(), "pig-publish-" + Path.GetRandomFileName());
-		Directory.CreateDirectory(folder);
-		File.WriteAllText(Path.Combine(folder, "challenge.prd"), MidGame.levelsBundle.LoadAsset<TextAsset>("tennis_first").text);
+		string folder = GameRun.LevelFolder("challenge.prd");
 		PigEatBallGame.CustomLevels.Upload("Challenge level", "", "", folder, false, r => { });
 		StandIn.Frame(1f / 60f);
 		MenuChallengeLevelProgress challenge = MidGame.staticMidGame.startGameMenu.frontMenu.GetChallengeMenu();

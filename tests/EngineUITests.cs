@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 
@@ -9,9 +8,7 @@ public class EngineUITests
 	public void ATypedCodeFindsAPublishedLevel()
 	{
 		GameRun.Start();
-		string folder = Path.Combine(Path.GetTempPath(), "pig-publish-" + Path.GetRandomFileName());
-		Directory.CreateDirectory(folder);
-		File.WriteAllText(Path.Combine(folder, "codetest.prd"), MidGame.levelsBundle.LoadAsset<TextAsset>("tennis_first").text);
+		string folder = GameRun.LevelFolder("codetest.prd");
 		PigEatBallGame.CustomLevels.Upload("Level by code", "", "", folder, false, r => { });
 		StandIn.Frame(1f / 60f);
 		UGCItem[] found = null;

@@ -47,6 +47,18 @@ public static class GameRun
 		return home;
 	}
 
+	/// <summary>
+	/// A level to upload, as MidGame.PublishCustomLevelToSteamworks lays it out: the first level's
+	/// file, under the given name, in a folder of its own.
+	/// </summary>
+	public static string LevelFolder(string fileName)
+	{
+		string folder = Path.Combine(Path.GetTempPath(), "pig-publish-" + Path.GetRandomFileName());
+		Directory.CreateDirectory(folder);
+		File.WriteAllText(Path.Combine(folder, fileName), MidGame.levelsBundle.LoadAsset<TextAsset>("tennis_first").text);
+		return folder;
+	}
+
 	/// <summary>A copy of the game's data in the home folder whose main bundle turns a build flag on.</summary>
 	public static string DataWith(string home, string flag)
 	{
