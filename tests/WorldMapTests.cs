@@ -41,18 +41,29 @@ public class WorldMapTests
 		step.Update();
 		UnityEngine.Time.time = now;
 
-		// bumped, with the player still under it after the 500 ms test: it stays see-through
-		ceiling.pos.set(player.pos);
-		ceiling.SetState(CeilingMetal.STATE_TRANSPARENT);
-		for (int i = 0; i < 6; i++)
-			ceiling.Update(step);
-		Assert.Equal(CeilingMetal.STATE_TRANSPARENT, ceiling.currentState);
+		// the ceiling's test sees only a player with collision on, which the editor (opened by
+		// another test, as the case may be) turns off
+		bool collOn = player.CollOn();
+		player.CollOn(true);
+		try
+		{
+			// bumped, with the player still under it after the 500 ms test: it stays see-through
+			ceiling.pos.set(player.pos);
+			ceiling.SetState(CeilingMetal.STATE_TRANSPARENT);
+			for (int i = 0; i < 6; i++)
+				ceiling.Update(step);
+			Assert.Equal(CeilingMetal.STATE_TRANSPARENT, ceiling.currentState);
 
-		// the player gone: it turns back
-		ceiling.pos.set(player.pos.x + 5000f, player.pos.y);
-		for (int i = 0; i < 6; i++)
-			ceiling.Update(step);
-		Assert.Equal(CeilingMetal.STATE_IDLE, ceiling.currentState);
+			// the player gone: it turns back
+			ceiling.pos.set(player.pos.x + 5000f, player.pos.y);
+			for (int i = 0; i < 6; i++)
+				ceiling.Update(step);
+			Assert.Equal(CeilingMetal.STATE_IDLE, ceiling.currentState);
+		}
+		finally
+		{
+			player.CollOn(collOn);
+		}
 	}
 
 	[Fact]
