@@ -104,8 +104,9 @@ public sealed class WallBilgeTrash : WallBreakableBlock
 			nextAnimFrame = 0;
 		}
 		StopAnim();
-		currentAnimation.CreateSprites(1);
+		currentAnimation.CreateSprites(2);
 		currentAnimation.SetupSprite(0,false,origin,0, pos,angle,scale,color);
+		currentAnimation.SetupSprite(1,false,origin,0, pos,angle,scale,color);
 		// Collision uses the full 48 cell as the half-extent, giving a 96x96 box around pos.
 		cellWidth = 48;
 		cellHeight = 48;
