@@ -201,6 +201,7 @@ public sealed class WallBleacher : WallBlock
         {	
 			if (objList[i].Deleted() && MidGame.CurrentLevel().GetNewWallObj(objList[i]) >= 0)
 			{			
+				objList[i].isChair = (newShapeType == ANIMS_CHAIR);
 				objList[i].Launch(spawnPos, newAngle, newShapeType);
 				return objList[i];
 			}      			
