@@ -414,6 +414,10 @@ public sealed class WallBrambles : WallBreakableBlock
             // Deleting before the pool scan below keeps this vine from counting as one still
             // standing.
             this.SetDeleted();
+            if (this.currentParent != null && this.currentParent.currentChild == this)
+            {
+                this.currentParent.currentChild = null;
+            }
             FxInfoPack.staticPack.Clear();
             FxInfoPack.staticPack.startPos.set(this.pos);
             FxInfoPack.staticPack.spawnRangeX = 10f;
