@@ -407,6 +407,12 @@ public sealed class WallButaneTorch : WallBlock
 	{
 		bool result = IsBarfedOn();
 		isBarfy = false;
+		if (result)
+		{
+			PlayAnim(10, 1f);
+			StopAnim();
+			currentAnimation.SetFrame(topAnimFrame);
+		}
 		return result;
 	}
 
