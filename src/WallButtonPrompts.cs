@@ -166,8 +166,12 @@ public sealed class WallButtonPrompts : WallBlock
                 break;
 
             case (STATE_BUMPED_PLAYER_OUTRO):
-                // Each finished showing uses up one of the limited displays.
-                displayCount--;
+                // Each finished showing uses up one of the limited displays; prompts opened from
+                // their own checks in Update already counted it when opening.
+                if(displayCount > 0 && messageIndex != (int)PROMPT_BARF_WHEN_STUCK && messageIndex != (int)PROMPT_CONTEXT_SPIT)
+                {
+                    displayCount--;
+                }
                 break;
         }
     }
