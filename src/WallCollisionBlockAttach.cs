@@ -129,11 +129,14 @@ public sealed class WallCollisionBlockAttach : WallCollisionBlock
     }
 
     /// <summary>
-    /// Requires ownerObj to be set; a block with no owner throws here when hit.
+    /// Passes barf hits to ownerObj; a block with no owner ignores them.
     /// </summary>
     public override void BarfedOn(Vec2 hitNormal, Vec2 hitPos, PigGameObj barfingObj, Player playerBarfer)
     {
-        ownerObj.BarfedOn(hitNormal, hitPos, barfingObj, playerBarfer);
+        if (ownerObj != null)
+        {
+            ownerObj.BarfedOn(hitNormal, hitPos, barfingObj, playerBarfer);
+        }
     }
 
     /// <summary>
@@ -145,6 +148,19 @@ public sealed class WallCollisionBlockAttach : WallCollisionBlock
         if ((ownerObj != null) && (followOwnerPos))
         {
             pos.set(ownerObj.pos);
+
+            collRect.FindCollRect(
+                pos.x,
+                pos.y,
+                0.5f * scale.x * hitWidthHalf,
+                0.5f * scale.y * hitHeightHalf);
+
+            CollHelp.GetRectPoints(
+                pos,
+                0.5f * scale.x * hitWidthHalf,
+                0.5f * scale.y * hitHeightHalf,
+                MathHelp.toRadians(angle),
+                collRect.extentPts);
         }
     }
 }
