@@ -360,7 +360,7 @@ public sealed class WallColorDoor : WallBlock
 
         // A player near the centre of a door that is not fully closed keeps it passable, so the
         // door never closes on the player.
-        if ((stackHeight < stackHeightMax) && (bumpPlayer.pos.distance(pos) < 20))
+        if ((currentState != STATE_OPEN) && (stackHeight < stackHeightMax) && (bumpPlayer.pos.distance(pos) < 20))
         {
             SetState(STATE_CLOSED_WAIT);
         }
