@@ -577,9 +577,8 @@ public sealed class WallDartBoard : WallBlock
             switch (currentState)
             {
                 case STATE_INIT:
-                    // The saved activation is checked only while in STATE_INIT. In the code shown,
-                    // nothing moves the board out of STATE_INIT, so the saved check runs every
-                    // frame and STATE_IDLE logic never runs.
+                    // The saved activation is checked only while in STATE_INIT. A board that is
+                    // not deleted by the check then moves on to STATE_IDLE.
                     if (currentLevel.goalType == 17)
                     {
                         if (MidGame.playerProgress.ActivatedObjectCheckSaved(idLevel, MidGame.CurrentLevel().levelFileName))
@@ -587,6 +586,10 @@ public sealed class WallDartBoard : WallBlock
                             SetDeleted();
                             SetState(STATE_DELETED);
                         }
+                    }
+                    if (currentState == STATE_INIT)
+                    {
+                        SetState(STATE_IDLE);
                     }
                     break;
                 case STATE_IDLE:
