@@ -307,7 +307,7 @@ public sealed class WallHiddenNote : WallBlock
 
             if (beenSatOn)
             {
-                if (showMessage)
+                if (showMessage && tutorialMessageObj != null)
                 {
                     // Re-sent every frame the player stands here, so the message follows the note.
                     // nextPosX and nextPosY stay 0 when there is no next note.
