@@ -125,8 +125,8 @@ public sealed class WallOneWaySpike : WallBlock
 				SetState(STATE_CLOSED);
 		}
 		// Set after SetState, so the closed or inactive animation SetState just played is replaced
-		// by animation 8.
-		currentAnimation = spriteAnimSet.NewAnimation(8, animTimePerFrame, playSpeed);
+		// by a new animation for the same state.
+		currentAnimation = spriteAnimSet.NewAnimation(startsActive ? 8 : 7, animTimePerFrame, playSpeed);
 		RandomizeAnimFrame();
 
 		pos.set(spawnPos);
