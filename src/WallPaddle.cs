@@ -320,14 +320,13 @@ public sealed class WallPaddle : PillBugBase
 	}
 
 	/// <summary>
-	/// Casts from 48 below the joystick to the target. The joystick must already exist: this reads
-	/// pillbugJoystick.pos with no null check, and FindFollowBall calls it only after CheckWalls
-	/// has run.
+	/// Casts from 48 below the joystick to the target. When no joystick exists, the cast starts 48
+	/// below the paddle centre instead. FindFollowBall calls it only after CheckWalls has run.
 	/// </summary>
 	protected override bool testLOS(Vec2 testPos)
 	{
 		LevelObj.MAXCOLLISIONDISTANCESQUARED = 4194304f;
-		PigGameObj.lineStartPos.set(this.pillbugJoystick.pos);
+		PigGameObj.lineStartPos.set(this.pillbugJoystick != null ? this.pillbugJoystick.pos : this.pos);
 		PigGameObj.lineStartPos.y += 48f;
 		PigGameObj.lineEndPos.set(testPos);
 		// Walls of the paddle's own class type are passed to the query, so other paddles are not
