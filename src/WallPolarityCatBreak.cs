@@ -141,7 +141,7 @@ using System.IO;
             while (!flag)
             {
                 num += dir;
-                if (num == 8)
+                if (num - dir == 8)
                 {
                     num = 7;
                 }
