@@ -73,7 +73,7 @@ using System.IO;
             this.angle = newAngle;
             // Looping tiles start on a different frame each time, so adjacent animated tiles are
             // out of step.
-            this.SetAnimFrame(WallRaceway.nextAnimFrame);
+            this.SetAnimFrame(WallRaceway.nextAnimFrame % this.currentAnimation.NumFrames());
             WallRaceway.nextAnimFrame++;
             if (WallRaceway.nextAnimFrame >= this.currentAnimation.NumFrames())
             {
