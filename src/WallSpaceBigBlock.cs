@@ -135,10 +135,10 @@ public sealed class WallSpaceBigBlock : WallBreakableBlock
 	        cellWidth = halfSize;
 	        cellHeight = halfSize;
 	        // The small 16-pixel cells hold the ball-inside icons. EditorDraw plays these at
-	        // ballType+20, so ball types 0..2 map to animations 20..22.
-	        spriteAnimSet.InitAnimData(20, true, cellWidth, cellHeight, new Point(ANIMS_MAX*halfSize, 2*halfSize), 1);
-	        spriteAnimSet.InitAnimData(22, true, cellWidth, cellHeight, new Point(30*halfSize, 8*halfSize), 1);
-	        spriteAnimSet.InitAnimData(21, true, cellWidth, cellHeight, new Point(31*halfSize, 8*halfSize), 1);
+	        // ballType+1, so ball types 0..2 map to animations 1..3.
+	        spriteAnimSet.InitAnimData(1, true, cellWidth, cellHeight, new Point(ANIMS_MAX*halfSize, 2*halfSize), 1);
+	        spriteAnimSet.InitAnimData(3, true, cellWidth, cellHeight, new Point(30*halfSize, 8*halfSize), 1);
+	        spriteAnimSet.InitAnimData(2, true, cellWidth, cellHeight, new Point(31*halfSize, 8*halfSize), 1);
 
 	        int xOfs = 1184;
 	        int yOfs = 2000;
@@ -379,7 +379,7 @@ public sealed class WallSpaceBigBlock : WallBreakableBlock
         currentAnimation.SetupSprite(1, false, origin, 0, pos, angle, scale, color);
         currentAnimation.SetupSprite(2, false, origin, 1, pos, angle, scale, color);
 
-		ballInsideAnim = spriteAnimSet.NewAnimation(20, animTimePerFrame, playSpeed);
+		ballInsideAnim = spriteAnimSet.NewAnimation(1, animTimePerFrame, playSpeed);
 		ballInsideAnim.CreateSprites(1);
         ballInsideAnim.SetupSprite(0, false, origin, 0, pos, angle, scale, color);
 
@@ -1316,7 +1316,7 @@ public sealed class WallSpaceBigBlock : WallBreakableBlock
                 shapeType = ANIMS_SOLID_SHUT_BIG;
 			}
 
-			ballInsideAnim.Play(ballType+20, playSpeed);
+			ballInsideAnim.Play(ballType+1, playSpeed);
             ballInsideAnim.Draw(0, pos, angle, origin, scale, color);
 		}
         
@@ -1413,7 +1413,7 @@ public sealed class WallSpaceBigBlock : WallBreakableBlock
 
 		DrawSpriteAnimationCameraShadow(1, currentAnimation, PigGameObj.shadowOfsHigh);
 
-		if(hasBalls && ballType > -1)
+		if(hasBalls && ballType > -1 && insideYellowBall != null)
 		{
 			BallSpawner.DrawOutside(ballType, insideYellowBall.pos, 0);
 			Alpha(0.9f);
