@@ -491,8 +491,8 @@ public sealed class WallSpaceBreakBlock : WallBreakableBlock
 	}
 
 	/// <summary>
-	/// The level-file path always uses the game pool. hasBalls and ballType are reset first because
-	/// LoadLevelData reads them only for file version 14 and later.
+	/// The level-file path always uses the game pool. hasBalls, ballType and ballCountLaunch are reset
+	/// first because LoadLevelData reads them only for file versions 14 and 31 and later.
 	/// </summary>
 	public static WallSpaceBreakBlock LaunchObj(System.IO.StringReader scanner, bool verbose)
 	{
@@ -503,6 +503,7 @@ public sealed class WallSpaceBreakBlock : WallBreakableBlock
 			{
 				objList[i].hasBalls = false;
                 objList[i].ballType = BALL_TYPE_YELLOW;
+                objList[i].ballCountLaunch = ballsLaunchedMax;
                 objList[i].LoadLevelData(scanner, verbose);
 				objList[i].Launch(objList[i].pos, objList[i].angle, objList[i].loadAnimIndex);
 				return objList[i];
