@@ -591,9 +591,9 @@ public sealed class WallSteinBlock : WallBreakableBlock
 
 	protected override bool Explode(DamageInfo damageInfo)
 	{
-		// The deleted check stops a second explosion on the same frame from respawning fx or
+		// The deleted and breaking checks stop a second explosion from respawning fx or
 		// balls.
-		if (!deleted)
+		if (!deleted && currentState != STATE_BREAKING)
 		{
 			onExplode();
 			SetState(STATE_BREAKING);
