@@ -763,6 +763,8 @@ public class WallStrawBlock : WallBlock {
                             if (nextWallStraw.transitBallAttr == -1) {
                                 nextWallStraw.AddHoldingObj(transitBallAttr, holdingAttr, transitBallOriginPos, transitBallOriginVel);
                                 nextWallStraw.transitTimer.reset();
+                                nextWallStraw.transitDirection = transitDirection;
+                                nextWallStraw.transitSuctionTimer.reset();
                                 RemoveHoldingObj(); // this must come after transit ball origins are passed if we need them
                             }
                         }
@@ -776,6 +778,8 @@ public class WallStrawBlock : WallBlock {
                             if (prevWallStraw.transitBallAttr == -1) {
                                 prevWallStraw.AddHoldingObj(transitBallAttr, holdingAttr, transitBallOriginPos, transitBallOriginVel);
                                 prevWallStraw.transitTimer.reset();
+                                prevWallStraw.transitDirection = transitDirection;
+                                prevWallStraw.transitSuctionTimer.reset();
                                 RemoveHoldingObj(); // this must come after transit ball origins are passed if we need them
                             }
                         }
