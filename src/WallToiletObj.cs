@@ -163,6 +163,7 @@ public sealed class WallToiletObj : WallBreakableBlock
         CollOn(true);
         this.toiletIsBroken = false;
         this.aliveTime = 0f;
+        this.playerNum = newPlayerNum;
         currentAnimation = WallToiletObj.spriteAnimSet.NewAnimation(0, animTimePerFrame, playSpeed);
         pos.set(spawnPos);
         currentAnimation.CreateSprites(1);
