@@ -764,6 +764,7 @@ public sealed class WallWheat : WallBreakableBlock
 			{
 				BurnNeighbors();
 				SetState(5);
+				break;
 			}
 			if (neighborBurnTimer.isReady())
 			{
