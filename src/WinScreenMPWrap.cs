@@ -176,6 +176,7 @@ public sealed class WinScreenMPWrap : PigMenu
                 buttonManager.DrawOffset().set(CalnoLioBase.GameWidth / 2 + width, CalnoLioBase.GameHeight / 2 + height);
 
                 resetButtonList();
+                addButton(nextButton);
                 SetBackButton(nextButton);
                 SetFirstButton(nextButton);
                 break;
@@ -562,6 +563,7 @@ public sealed class WinScreenMPWrap : PigMenu
             happyCrown.pos.set(CalnoLioBase.GameWidth * 0.5f, CalnoLioBase.GameHeight * 0.5f + offScrnEndPosY + 25);
             happyCrown.pos.add(drawOfs);
             happyCrown.pos.add(crownDrawOfs);
+            happyCrown.Draw();
         }
 
         PigGameBase.fontDrawer.Clear();
