@@ -71,9 +71,9 @@ public sealed class YetiDean : PillBugBase
 				this.pos.lerp(PigGameObj.scrapVec1, YetiDean.jumpLerp);
 				if (this.pos.distance(PigGameObj.scrapVec1) < 2f || this.currentStateTime > 1000f)
 				{
-					// Snaps onto the boss's deanPos itself, not the offset target, so the next
-					// state starts exactly on the boss.
-					this.pos.@set(YetiDean.yetiBoss.deanPos);
+					// Snaps onto the offset landing target, so the next state starts exactly at
+					// the landing spot.
+					this.pos.@set(PigGameObj.scrapVec1);
 					this.SetState(YetiDean.STATE_OUTSIDE_STAND);
 				}
 				break;
