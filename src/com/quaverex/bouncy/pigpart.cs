@@ -239,9 +239,9 @@ using Rectangle = UnityEngine.Rect;
         protected void InitAnim(int newAnimIndex, bool newLooping, int rowEnd, int columnEnd, Point startFrame, int frames, SpriteAnimShared[] sharedAnims)
         {
             anims[newAnimIndex] = new SpriteAnim(sharedAnims[newAnimIndex], newAnimIndex, newLooping, spriteSheet, cellWidth, cellHeight, 0, rowEnd, columnEnd, startFrame, frames, animTimePerFrame);
-            // Always writes to the default shared table even when another table was passed, so a
-            // subclass's shared data also ends up stored at that index there.
-            spriteAnimShared[newAnimIndex] = anims[newAnimIndex].sharedData;
+            // Writes to the shared table that was passed, so a subclass's shared data stays in its
+            // own table.
+            sharedAnims[newAnimIndex] = anims[newAnimIndex].sharedData;
         }
     
         // getter and setter methods
