@@ -522,6 +522,15 @@ public sealed class DisguisePowerupObj : BallObj
 
       WatchBounds();
       break;
+
+      case STATE_SPIT:
+      if (currentStateTime > spitFlyFastTime)
+      {
+        SetState(STATE_IDLE);
+      }
+
+      WatchBounds();
+      break;
     }
 
     // Every state caps the speed at suckInSpeedMax.
