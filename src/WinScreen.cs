@@ -513,8 +513,7 @@ public sealed class WinScreen : PigMenu
 		}
 		PigGameBase.fontDrawer.Scale(1f);
 		float num6 = -175f;
-		// The pig and crown are drawn only from state 14 on. Their positions are set here, but the
-		// crown's own Draw call is not made.
+		// The pig and crown are drawn only from state 14 on.
 		if (this.currentState >= 14 && !this.singlePlayerFailure)
 		{
 			WinScreen.happyPig.pos.set(CalnoLioBase.GameWidth * 0.5f, CalnoLioBase.GameHeight * 0.5f + num6 + 50f);
@@ -523,6 +522,7 @@ public sealed class WinScreen : PigMenu
 			WinScreen.happyCrown.pos.set(CalnoLioBase.GameWidth * 0.5f, CalnoLioBase.GameHeight * 0.5f + num6 + 25f);
 			WinScreen.happyCrown.pos.add(this.drawOfs);
 			WinScreen.happyCrown.pos.add(this.crownDrawOfs);
+			WinScreen.happyCrown.Draw();
 		}
 		PigGameBase.fontDrawer.Clear();
 		if (this.singlePlayerFailure)
