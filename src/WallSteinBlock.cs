@@ -351,6 +351,7 @@ public sealed class WallSteinBlock : WallBreakableBlock
 				// contain them.
 				objList[i].hasBalls = false;
 				objList[i].ballType = 0;
+				objList[i].ballCountLaunch = ballsLaunchedMax;
 				objList[i].LoadLevelData(scanner, verbose);
 				// Shape 8 is the stein holding balls and 7 the empty one. The shape follows
 				// hasBalls.
