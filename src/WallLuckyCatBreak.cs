@@ -305,6 +305,7 @@ public sealed class WallLuckyCatBreak : WallBreakableBlock
                     // fields do not inherit values from the slot's previous use.
                     objList[i].hasBalls = false;
                     objList[i].ballType = 0;
+                    objList[i].ballCountLaunch = ballsLaunchedMax;
                     objList[i].LoadLevelData(scanner, verbose);
                     // The shape comes from hasBalls, not from the stored anim index.
                     int animToUse = ANIMS_NO_BALLS;
