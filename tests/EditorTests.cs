@@ -65,4 +65,41 @@ public class EditorTests
 			PigGameBase.levelFolderPath = folder;
 		}
 	}
+
+	[Fact]
+	public void APieceOfTrashPlacedInALevelDrawsWithItsShadow()
+	{
+		GameRun.Start();
+		// as the level loader or the editor places it (the pool of the editor or of the game)
+		WallBilgeTrash trash = WallBilgeTrash.LaunchObj(new Vec2(-6000f, -6000f), 0f, WallBilgeTrash.ANIMS_TRASH_1);
+		try
+		{
+			// the shadow is drawn with the trash's second sprite
+			trash.Draw();
+		}
+		finally
+		{
+			trash.SetDeleted();
+		}
+	}
+
+	[Fact]
+	public void RacewayTilesOfFourFramesAndOfOneFrameLoadOneAfterTheOther()
+	{
+		GameRun.Start();
+		WallRaceway.StaticLoad();
+		// shapes 0 and 6 run over four frames, the others hold one; a level lays them in any order
+		List<WallRaceway> tiles = new List<WallRaceway>();
+		try
+		{
+			foreach (int shape in new[] { 1, 0, 1 })
+				tiles.Add(WallRaceway.LaunchObj(new Vec2(-4000f + 64f * tiles.Count, -4000f), 0f, shape));
+			Assert.Equal(0, tiles[2].currentAnimation.CurrentFrame());
+		}
+		finally
+		{
+			foreach (WallRaceway tile in tiles)
+				tile.SetDeleted();
+		}
+	}
 }

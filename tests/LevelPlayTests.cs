@@ -1,4 +1,5 @@
 using System.IO;
+using UnityEngine;
 using Xunit;
 
 public class LevelPlayTests
@@ -25,5 +26,119 @@ public class LevelPlayTests
 		Assert.Contains("LevelComplete level_name=tennis_second", log);
 		string save = File.ReadAllText(Path.Combine(home, "Documents", "Pig Eat Ball", "PigGameData1"));
 		Assert.Contains("yellowBallCount=\"194\"", save);
+	}
+
+	[Fact]
+	public void AnUnlimitedButtonPromptOpensAgainAfterItsFirstShowing()
+	{
+		GameRun.Start();
+		// steps of 100 ms
+		FrameTime step = new FrameTime();
+		float now = UnityEngine.Time.time;
+		UnityEngine.Time.time = now + 0.1f;
+		step.Update();
+		UnityEngine.Time.time = now;
+		Player player = MidGame.staticMidGame.playerList[0];
+		WallButtonPrompts prompt = WallButtonPrompts.LaunchObj(new Vec2(-6000f, -6000f), WallButtonPrompts.PROMPT_SPIT);
+		try
+		{
+			for (int showing = 0; showing < 2; showing++)
+			{
+				// untouched for a second, then touched once: it opens, shows and closes again
+				for (int i = 0; i < 10; i++)
+					prompt.Update(step);
+				prompt.PlayerBumped(player);
+				Assert.Equal(WallButtonPrompts.STATE_BUMPED_PLAYER_INTRO, prompt.currentState);
+				for (int i = 0; i < 20; i++)
+					prompt.Update(step);
+				Assert.Equal(WallButtonPrompts.STATE_IDLE, prompt.currentState);
+			}
+		}
+		finally
+		{
+			prompt.SetDeleted();
+		}
+	}
+
+	[Fact]
+	public void ABallSpatIntoAStrawWithNoSuctionComesToItsOtherEnd()
+	{
+		GameRun.Start();
+		WallStrawBlock.StaticLoad();
+		bool editor = PigGameBase.editorActive;
+		PigGameBase.editorActive = false;
+		WallStrawBlock[] straws = new WallStrawBlock[3];
+		TennisBall ball = null;
+		// steps of 50 ms
+		FrameTime step = new FrameTime();
+		float now = Time.time;
+		Time.time = now + 0.05f;
+		step.Update();
+		Time.time = now;
+		try
+		{
+			for (int i = 0; i < 3; i++)
+				straws[i] = WallStrawBlock.LaunchObj(new Vec2(-3000f + 64f * i, -3000f), 0f, 0);
+			for (int i = 0; i < 3; i++)
+			{
+				straws[i].prevStraw = i > 0 ? straws[i - 1] : null;
+				straws[i].nextStraw = i < 2 ? straws[i + 1] : null;
+			}
+			foreach (WallStrawBlock straw in straws)
+				straw.FindEnds();
+			// spat by the player into the open left end of the first segment
+			ball = TennisBall.LaunchObj(-3040f, -3000f, 0f, 1f, 0f, true, 0, MidGame.staticMidGame.playerList[0]);
+			straws[0].BallBumped(ball);
+			Assert.Equal(1, straws[0].GetBallCount());
+
+			// one segment per 100 ms: the last one holds it within a second
+			for (int t = 0; t < 20 && straws[2].GetBallCount() == 0; t++)
+				foreach (WallStrawBlock straw in straws)
+					straw.Update(step);
+			Assert.Equal(1, straws[2].GetBallCount());
+		}
+		finally
+		{
+			foreach (WallStrawBlock straw in straws)
+				straw?.SetDeleted();
+			ball?.SetDeleted();
+			PigGameBase.editorActive = editor;
+		}
+	}
+
+	[Fact]
+	public void ASpitDisguisePickupGoesBackToIdleAfterItsFastFlight()
+	{
+		GameRun.Start();
+		DisguisePowerupObj pickup = new DisguisePowerupObj();
+		pickup.LoadContent();
+		// spat to the right, as a spitter launches it; while spat no pig can draw it in
+		pickup.Launch(600f, 600f, 1f, 0f, true, 5, false, null);
+		Assert.True(pickup.InSpitState());
+		Assert.Equal(0f, pickup.SuctionBallMag());
+		// past its 800 ms of fast flight: idle again, and a pig can draw it in
+		pickup.currentStateTime = 900f;
+		pickup.Update(new FrameTime());
+		Assert.False(pickup.InSpitState());
+		Assert.True(pickup.SuctionBallMag() > 0f);
+	}
+
+	[Fact]
+	public void APaddleWithNoWallAboveItPlaysWithoutAnException()
+	{
+		// the editor's new level (no walls) with a paddle right of its balls, set to go after the
+		// pig; Build opens it from the levels folder, Return play-tests it
+		GameRun.Start();
+		string home = GameRun.NewHome("paddle");
+		string level = MidGame.levelsBundle.LoadAsset<TextAsset>("starterLevel").text;
+		Directory.CreateDirectory(Path.Combine(home, "levels"));
+		File.WriteAllText(Path.Combine(home, "levels", "starterLevel.prd"), level.Replace("False\n3\n0\ngroundFarLayer",
+			"True\n110\n190\nWallPaddle_110\n110\n1152\n512\n0\n0\n0\n1152\n512\n0\n1\n1\n1\n1\n4\n4\n0\nTrue\nTrue\nFalse\nFalse\n3\n0\ngroundFarLayer"));
+
+		string log = GameRun.Host(home, "--frames 1000 --key 300:Return --key 360:LeftArrow --key 400:Return --key 700:Return");
+
+		Assert.Contains("PADDLE", File.ReadAllText(Path.Combine(home, "levels", "templevel.prd")));
+		Assert.Contains("level file name: templevel", log);
+		Assert.DoesNotContain("Exception:", log);
 	}
 }
