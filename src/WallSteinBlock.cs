@@ -351,6 +351,7 @@ public sealed class WallSteinBlock : WallBreakableBlock
 				// contain them.
 				objList[i].hasBalls = false;
 				objList[i].ballType = 0;
+				objList[i].ballCountLaunch = ballsLaunchedMax;
 				objList[i].LoadLevelData(scanner, verbose);
 				// Shape 8 is the stein holding balls and 7 the empty one. The shape follows
 				// hasBalls.
@@ -591,9 +592,9 @@ public sealed class WallSteinBlock : WallBreakableBlock
 
 	protected override bool Explode(DamageInfo damageInfo)
 	{
-		// The deleted check stops a second explosion on the same frame from respawning fx or
+		// The deleted and breaking checks stop a second explosion from respawning fx or
 		// balls.
-		if (!deleted)
+		if (!deleted && currentState != STATE_BREAKING)
 		{
 			onExplode();
 			SetState(STATE_BREAKING);
