@@ -76,9 +76,17 @@ public sealed class WallCollisionBlockAttach : WallCollisionBlock
             scale,
             color);
 
+        FindCollAtPos();
+    }
+
+    /// <summary>
+    /// Puts the collision rect and its extent points around pos, at the block's scale and angle.
+    /// </summary>
+    private void FindCollAtPos()
+    {
         collRect.FindCollRect(
-            spawnPos.x,
-            spawnPos.y,
+            pos.x,
+            pos.y,
             0.5f * scale.x * hitWidthHalf,
             0.5f * scale.y * hitHeightHalf);
 
@@ -148,19 +156,7 @@ public sealed class WallCollisionBlockAttach : WallCollisionBlock
         if ((ownerObj != null) && (followOwnerPos))
         {
             pos.set(ownerObj.pos);
-
-            collRect.FindCollRect(
-                pos.x,
-                pos.y,
-                0.5f * scale.x * hitWidthHalf,
-                0.5f * scale.y * hitHeightHalf);
-
-            CollHelp.GetRectPoints(
-                pos,
-                0.5f * scale.x * hitWidthHalf,
-                0.5f * scale.y * hitHeightHalf,
-                MathHelp.toRadians(angle),
-                collRect.extentPts);
+            FindCollAtPos();
         }
     }
 }
