@@ -39,6 +39,17 @@ public static class GameRun
 		return log;
 	}
 
+	/// <summary>A frame time whose step is the given seconds (the engine's clock moved on and back).</summary>
+	public static FrameTime Step(float seconds)
+	{
+		FrameTime step = new FrameTime();
+		float now = Time.time;
+		Time.time = now + seconds;
+		step.Update();
+		Time.time = now;
+		return step;
+	}
+
 	/// <summary>A fresh home folder (with Documents) for a host of its own.</summary>
 	public static string NewHome(string name)
 	{

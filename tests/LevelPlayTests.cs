@@ -33,11 +33,7 @@ public class LevelPlayTests
 	{
 		GameRun.Start();
 		// steps of 100 ms
-		FrameTime step = new FrameTime();
-		float now = UnityEngine.Time.time;
-		UnityEngine.Time.time = now + 0.1f;
-		step.Update();
-		UnityEngine.Time.time = now;
+		FrameTime step = GameRun.Step(0.1f);
 		Player player = MidGame.staticMidGame.playerList[0];
 		WallButtonPrompts prompt = WallButtonPrompts.LaunchObj(new Vec2(-6000f, -6000f), WallButtonPrompts.PROMPT_SPIT);
 		try
@@ -70,11 +66,7 @@ public class LevelPlayTests
 		WallStrawBlock[] straws = new WallStrawBlock[3];
 		TennisBall ball = null;
 		// steps of 50 ms
-		FrameTime step = new FrameTime();
-		float now = Time.time;
-		Time.time = now + 0.05f;
-		step.Update();
-		Time.time = now;
+		FrameTime step = GameRun.Step(0.05f);
 		try
 		{
 			for (int i = 0; i < 3; i++)

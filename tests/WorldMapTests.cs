@@ -35,11 +35,7 @@ public class WorldMapTests
 		CeilingMetal ceiling = new CeilingMetal();
 		ceiling.LoadContent();
 		// steps of 100 ms
-		FrameTime step = new FrameTime();
-		float now = UnityEngine.Time.time;
-		UnityEngine.Time.time = now + 0.1f;
-		step.Update();
-		UnityEngine.Time.time = now;
+		FrameTime step = GameRun.Step(0.1f);
 
 		// the ceiling's test sees only a player with collision on, which the editor (opened by
 		// another test, as the case may be) turns off
