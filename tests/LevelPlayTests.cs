@@ -61,8 +61,11 @@ public class LevelPlayTests
 	{
 		GameRun.Start();
 		WallStrawBlock.StaticLoad();
+		// played on the world map where the shared start stands, even after another test opened the editor
 		bool editor = PigGameBase.editorActive;
+		MidGame.MAP_STATUS map = MidGame.mapActive;
 		PigGameBase.editorActive = false;
+		MidGame.mapActive = MidGame.MAP_STATUS.WORLD;
 		WallStrawBlock[] straws = new WallStrawBlock[3];
 		TennisBall ball = null;
 		// steps of 50 ms
@@ -95,6 +98,7 @@ public class LevelPlayTests
 				straw?.SetDeleted();
 			ball?.SetDeleted();
 			PigGameBase.editorActive = editor;
+			MidGame.mapActive = map;
 		}
 	}
 
