@@ -271,7 +271,7 @@ public class BallGrabObj : BallObj
 		{
 			this.DamageWall(pigGameObj, collHit.normal);
 		}
-		float num = this.bounceEnergy;
+		float bounceFactor = this.bounceEnergy;
 		// The push moves the ball back by the gap between the hit point and the leading edge, so
 		// it ends touching the wall.
 		PigGameObj.pushVec.set(CollHelp.resultCollHit.pos);
@@ -280,13 +280,13 @@ public class BallGrabObj : BallObj
 		// Blocks of class 4 reflect at full strength and ignore bounceEnergy.
 		if (pigGameObj != null && pigGameObj.classType == 4)
 		{
-			num = 1f;
+			bounceFactor = 1f;
 			MathHelp.ReflectVector(this.vel, collHit.normal, this.vel, 1f, collHit.frictionBall);
-			this.vel.multiply(num);
+			this.vel.multiply(bounceFactor);
 			return;
 		}
 		MathHelp.ReflectVector(this.vel, collHit.normal, this.vel, collHit.bounceBallFactor, collHit.frictionBall);
-		this.vel.multiply(num);
+		this.vel.multiply(bounceFactor);
 	}
 	protected static float lastSpitterTime = 500f;
 	protected static float spitFlyFastTime = 800f;

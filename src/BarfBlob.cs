@@ -146,15 +146,15 @@ public sealed class BarfBlob : BallObj
 	/// </summary>
 	public static int ActiveCount(int attrType, int attrType2)
 	{
-		int num = 0;
+		int count = 0;
 		for (int i = 0; i < objList.Length; i++)
 		{
 			if (objList[i] != null && !objList[i].Deleted() && objList[i].currentLevel == MidGame.CurrentLevel() && (objList[i].specialAttribute == attrType || objList[i].specialAttribute == attrType2))
 			{
-				num++;
+				count++;
 			}
 		}
-		return num;
+		return count;
 	}
 
 	public static void StaticLoad()

@@ -194,8 +194,8 @@ public sealed class BarfFountainBlock : WallBlock
             }
             // The dot product of two unit vectors is the cosine of the angle between them, so a
             // value above 0.5 means the facing is within about 60 degrees of the fountain.
-            float num = Vec2.dot(PigGameObj.scrapVec1, PigGameObj.scrapVec2);
-            if ((double)num > 0.5)
+            float facingDot = Vec2.dot(PigGameObj.scrapVec1, PigGameObj.scrapVec2);
+            if ((double)facingDot > 0.5)
             {
                 // Inhaling while thirdBarfTimer is still running switches the spray to its reduced
                 // form until that timer next fires in Update.

@@ -303,28 +303,28 @@ public sealed class BatchQuad : Quad
 	static public void drawFont(tk2dFontData font, float x, float y, float angle, UnityEngine.Color color, float scaleX, float scaleY, string message, FontDrawer drawer){
 		staticFontObj.Add(drawer);
 		
-		solnoroTextMesh text;
+		solnoroTextMesh textMesh;
 		if( drawer.solnoroText.Count <= drawer.textIndex){
-			text = PoolsManager.SpawnFont ();
-			drawer.solnoroText.Add (text);
+			textMesh = PoolsManager.SpawnFont ();
+			drawer.solnoroText.Add (textMesh);
 		}else{
-			text = drawer.solnoroText[drawer.textIndex];
+			textMesh = drawer.solnoroText[drawer.textIndex];
 		}
 		
-		drawFont(font, x, y, angle, color, scaleX, scaleY, message, text);
+		drawFont(font, x, y, angle, color, scaleX, scaleY, message, textMesh);
 		drawer.textIndex++;
 	}
 
-	static public void drawFont(tk2dFontData font, float x, float y, float angle, UnityEngine.Color color, float scaleX, float scaleY, string message, solnoroTextMesh text){
-		if (text.font != font) {
-			text.font = font;
+	static public void drawFont(tk2dFontData font, float x, float y, float angle, UnityEngine.Color color, float scaleX, float scaleY, string message, solnoroTextMesh textMesh){
+		if (textMesh.font != font) {
+			textMesh.font = font;
 		}
 		
 		// The text is reassigned only when the message differs. maxChars is set to the message
 		// length first so the mesh can hold it. Commit still runs on every call.
-		if (string.Compare (text.text, message) != 0) {
-			text.maxChars = message.Length;
-			text.text = message;
+		if (string.Compare (textMesh.text, message) != 0) {
+			textMesh.maxChars = message.Length;
+			textMesh.text = message;
 			
 		}
 		UnityEngine.Vector3 position;
@@ -339,19 +339,19 @@ public sealed class BatchQuad : Quad
 		UnityEngine.Quaternion rot = UnityEngine.Quaternion.Euler(0f, 0f, 360f - angle);
 		UnityEngine.Vector3 scale = new UnityEngine.Vector3(scaleX, scaleY, 0f);
 		
-		if (text.color != color) {
-			text.color = color;
+		if (textMesh.color != color) {
+			textMesh.color = color;
 		}
 		
 		
-		text.Commit ();
+		textMesh.Commit ();
 		
 		Matrix4x4 matrix = Matrix4x4.TRS(position, rot, scale);
 		
 		if(isUI){
-			Graphics.DrawMesh(text.mesh, matrix, text.material, LayerUI, PigGameBase.staticGame.camUI2);
+			Graphics.DrawMesh(textMesh.mesh, matrix, textMesh.material, LayerUI, PigGameBase.staticGame.camUI2);
 		}else{
-			Graphics.DrawMesh(text.mesh, matrix, text.material, LayerDefault, PigGameBase.staticGame.cam2);
+			Graphics.DrawMesh(textMesh.mesh, matrix, textMesh.material, LayerDefault, PigGameBase.staticGame.cam2);
 		}
 		
 		drawIndex += 1;

@@ -149,12 +149,12 @@ public sealed class BeerBall : BallGrabObj
 
     public override void LoadContent()
     {
-        int num = 64;
-        InitAnim(0, true, num, num, new Point(25, 8), 1);
-        InitAnim(1, true, num, num, new Point(24, 8), 1);
-        InitAnim(2, true, num, num, new Point(26, 8), 1);
-        InitAnim(3, true, num, num, new Point(37, 17), 1);
-        InitAnim(4, true, num, num, new Point(37, 16), 1);
+        int gridEnd = 64;
+        InitAnim(0, true, gridEnd, gridEnd, new Point(25, 8), 1);
+        InitAnim(1, true, gridEnd, gridEnd, new Point(24, 8), 1);
+        InitAnim(2, true, gridEnd, gridEnd, new Point(26, 8), 1);
+        InitAnim(3, true, gridEnd, gridEnd, new Point(37, 17), 1);
+        InitAnim(4, true, gridEnd, gridEnd, new Point(37, 16), 1);
         PlayAnim(0, playSpeed);
         pos.x = 600f;
         pos.y = 600f;

@@ -41,9 +41,9 @@ public sealed class BeerTap : AnimSpriteObj
 			// active; otherwise at most one ball per tap.
 			if (!this.MyBeerActive() || this.continousSpawning)
 			{
-				float num = (!this.moveBeerToRight) ? -1f : 1f;
+				float dirX = (!this.moveBeerToRight) ? -1f : 1f;
 				// Direction is passed as a unit x of +1 or -1, chosen by moveBeerToRight.
-				this.myBeer = BeerBall.LaunchObj(this.pos.x, this.pos.y, 0f, num, 0f, false, 0x1d, this);
+				this.myBeer = BeerBall.LaunchObj(this.pos.x, this.pos.y, 0f, dirX, 0f, false, 0x1d, this);
 				// Tags the ball with this tap's idLevel so the eight-ball checks below can tell it
 				// still belongs to this tap.
 				this.myBeer.spitterIdLevel = this.idLevel;
@@ -113,10 +113,10 @@ public sealed class BeerTap : AnimSpriteObj
 	{
 		this.cellWidth = 32;
 		this.cellHeight = 32;
-		int num = 0;
-		this.anims[num] = new SpriteAnim(BeerTap.spriteAnimShared[num], num, true, BeerTap.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(448, 544), 1, this.animTimePerFrame);
-		num = 1;
-		this.anims[num] = new SpriteAnim(BeerTap.spriteAnimShared[num], num, true, BeerTap.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(480, 544), 1, this.animTimePerFrame);
+		int animIndex = 0;
+		this.anims[animIndex] = new SpriteAnim(BeerTap.spriteAnimShared[animIndex], animIndex, true, BeerTap.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(448, 544), 1, this.animTimePerFrame);
+		animIndex = 1;
+		this.anims[animIndex] = new SpriteAnim(BeerTap.spriteAnimShared[animIndex], animIndex, true, BeerTap.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(480, 544), 1, this.animTimePerFrame);
 		this.scale.set(2f);
 		this.origin.set(0.5f);
 		this.hitWidthHalf = 16f;
@@ -307,7 +307,7 @@ public sealed class BeerTap : AnimSpriteObj
 
 	public override void Update(FrameTime frameTime)
 	{
-		float num = frameTime.GetStep() * this.lm;
+		float step = frameTime.GetStep() * this.lm;
 		if (!PigGameBase.editorActive)
 		{
 			int currentState = this.currentState;
@@ -329,10 +329,10 @@ public sealed class BeerTap : AnimSpriteObj
 				this.SetState(1);
 			}
 		}
-		this.bobTime += num;
+		this.bobTime += step;
 		if (PigGameBase.staticGame.LevelGameplayRunning())
 		{
-			this.UpdateStates(num);
+			this.UpdateStates(step);
 		}
 		base.Update(frameTime);
 	}
@@ -366,14 +366,14 @@ public sealed class BeerTap : AnimSpriteObj
 	/// </summary>
 	public override string SaveEditorData(string saveStr, bool verbose)
 	{
-		int num = 0;
+		int nameIndex = 0;
 		saveStr = base.SaveEditorData(saveStr, verbose);
-		saveStr = PigGameObj.SaveVerbose(saveStr, BeerTap.editorNames[num], verbose);
+		saveStr = PigGameObj.SaveVerbose(saveStr, BeerTap.editorNames[nameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, this.continousSpawning);
-		num++;
-		saveStr = PigGameObj.SaveVerbose(saveStr, BeerTap.editorNames[num], verbose);
+		nameIndex++;
+		saveStr = PigGameObj.SaveVerbose(saveStr, BeerTap.editorNames[nameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, this.moveBeerToRight);
-		num++;
+		nameIndex++;
 		return saveStr;
 	}
 
@@ -396,12 +396,12 @@ public sealed class BeerTap : AnimSpriteObj
 
 	public override EditorButtonBase[] InfoBoxPopulateExtra(EditorButtonBase[] infoButtons, MenuBase pmenu)
 	{
-		int num = 0;
-		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateBool(infoButtons[PigGameObj.infoIndex], pmenu, BeerTap.editorNames[num], PigGameObj.infoIndex);
-		num++;
+		int nameIndex = 0;
+		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateBool(infoButtons[PigGameObj.infoIndex], pmenu, BeerTap.editorNames[nameIndex], PigGameObj.infoIndex);
+		nameIndex++;
 		PigGameObj.infoIndex++;
-		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateBool(infoButtons[PigGameObj.infoIndex], pmenu, BeerTap.editorNames[num], PigGameObj.infoIndex);
-		num++;
+		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateBool(infoButtons[PigGameObj.infoIndex], pmenu, BeerTap.editorNames[nameIndex], PigGameObj.infoIndex);
+		nameIndex++;
 		PigGameObj.infoIndex++;
 		return infoButtons;
 	}

@@ -101,7 +101,7 @@ public sealed class BigPlayerIcon : AnimSpriteObj
 
 	public override void Update(FrameTime frameTime)
 	{
-		float num = frameTime.GetStep() * this.lm;
+		float step = frameTime.GetStep() * this.lm;
 		// The box is rebuilt every frame because menus can move the icon by setting pos directly.
 		this.collRect.FindCollRect(this.pos.x, this.pos.y, this.hitWidthHalf, this.hitHeightHalf);
 		this.UpdateCollExtents();

@@ -46,8 +46,8 @@ public sealed class BirdChick : AnimSpriteObj
 	{
 		this.currentState = newState;
 		this.currentStateTime = 0f;
-		int num = this.currentState;
-		if (num == 0)
+		int state = this.currentState;
+		if (state == 0)
 		{
 			this.vel.setZero();
 			this.PlayAnim(BirdChick.ANIMS_IDLE, this.playSpeed);
@@ -56,8 +56,8 @@ public sealed class BirdChick : AnimSpriteObj
 
 	public override void LoadContent()
 	{
-		int num = 16;
-		this.InitAnim(BirdChick.ANIMS_IDLE, true, num, num, new Point(8, 7), 2);
+		int gridEnd = 16;
+		this.InitAnim(BirdChick.ANIMS_IDLE, true, gridEnd, gridEnd, new Point(8, 7), 2);
 		this.PlayAnim(BirdChick.ANIMS_IDLE, this.playSpeed);
 		this.pos.x = 600f;
 		this.pos.y = 600f;
@@ -123,12 +123,12 @@ public sealed class BirdChick : AnimSpriteObj
 
 	public override void Update(FrameTime frameTime)
 	{
-		float num = frameTime.GetStep() * this.lm;
-		this.currentStateTime += num;
+		float step = frameTime.GetStep() * this.lm;
+		this.currentStateTime += step;
 		// gravityY is negative, so subtracting it adds +0.002 per time unit, pulling the chick
 		// downward.
-		this.vel.y = this.vel.y - num * BirdChick.gravityY;
-		this.pos.add(num * this.vel.x, num * this.vel.y);
+		this.vel.y = this.vel.y - step * BirdChick.gravityY;
+		this.pos.add(step * this.vel.x, step * this.vel.y);
 		// Landing happens only while falling (vel.y > 0) below the ground line, so the upward
 		// launch from it is not caught again.
 		if (this.pos.y > this.origPos.y && this.vel.y > 0f)
@@ -137,21 +137,21 @@ public sealed class BirdChick : AnimSpriteObj
 			this.vel.y = this.bounceSpeed;
 			PigGameObj.PlaySound(44);
 		}
-		int num2 = this.currentState;
-		if (num2 == 0)
+		int state = this.currentState;
+		if (state == 0)
 		{
 			// Sideways speed builds by 0.0005 per time unit up to the 0.3 cap; 600 time units to
 			// reach it from rest.
 			if (this.vel.x < this.flySpeed && this.scale.x > 0f)
 			{
-				this.vel.x = this.vel.x + this.moveSideAcc * num;
+				this.vel.x = this.vel.x + this.moveSideAcc * step;
 			}
 			else if (this.vel.x > -this.flySpeed && this.scale.x < 0f)
 			{
-				this.vel.x = this.vel.x - this.moveSideAcc * num;
+				this.vel.x = this.vel.x - this.moveSideAcc * step;
 			}
-			float num3 = 100f;
-			if (this.pos.x < -num3 + MidGame.CurrentLevel().levelExtentsMin.x || this.pos.x > num3 + MidGame.CurrentLevel().levelExtentsMax.x || this.pos.y < -num3 + MidGame.CurrentLevel().levelExtentsMin.y || this.pos.y > num3 + MidGame.CurrentLevel().levelExtentsMax.y)
+			float offLevelMargin = 100f;
+			if (this.pos.x < -offLevelMargin + MidGame.CurrentLevel().levelExtentsMin.x || this.pos.x > offLevelMargin + MidGame.CurrentLevel().levelExtentsMax.x || this.pos.y < -offLevelMargin + MidGame.CurrentLevel().levelExtentsMin.y || this.pos.y > offLevelMargin + MidGame.CurrentLevel().levelExtentsMax.y)
 			{
 				this.SetDeleted();
 			}

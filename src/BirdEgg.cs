@@ -178,9 +178,9 @@ public sealed class BirdEgg : BallGrabObj
 
 	public override void LoadContent()
 	{
-		int num = 16;
-		this.InitAnim(0, true, num, num, new Point(4, 4), 1);
-		this.InitAnim(9, true, num, num, new Point(5, 4), 1);
+		int gridEnd = 16;
+		this.InitAnim(0, true, gridEnd, gridEnd, new Point(4, 4), 1);
+		this.InitAnim(9, true, gridEnd, gridEnd, new Point(5, 4), 1);
 		this.PlayAnim(0, this.playSpeed);
 		this.pos.x = 600f;
 		this.pos.y = 600f;
@@ -207,17 +207,17 @@ public sealed class BirdEgg : BallGrabObj
 
 	public void Launch(float spawnPosX, float spawnPosY)
 	{
-		float num = 15f;
+		float jitterRange = 15f;
 		// Spawn point is jittered by a random offset within the range 15 around the requested
 		// position.
-		this.pos.set(MathHelp.RandFloatRange(CalnoLioBase.Rand, num) + spawnPosX, MathHelp.RandFloatRange(CalnoLioBase.Rand, num) + spawnPosY);
+		this.pos.set(MathHelp.RandFloatRange(CalnoLioBase.Rand, jitterRange) + spawnPosX, MathHelp.RandFloatRange(CalnoLioBase.Rand, jitterRange) + spawnPosY);
 		this.Spawn();
 		this.kh.set(this.pos);
 		this.vel.set(0f);
-		float num2 = 30f;
+		float angleRange = 30f;
 		// Start angle is random in -15 to +15 degrees; angleOfs keeps it so a carried egg keeps
 		// its tilt relative to the pig.
-		this.angle = (float)CalnoLioBase.Rand.NextDouble() * num2 - num2 * 0.5f;
+		this.angle = (float)CalnoLioBase.Rand.NextDouble() * angleRange - angleRange * 0.5f;
 		this.angleOfs = this.angle;
 		this.scale.set(this.GetMyBallScale());
 		this.currentNest = null;
@@ -304,20 +304,20 @@ public sealed class BirdEgg : BallGrabObj
 
 	public override void Update(FrameTime frameTime)
 	{
-		float num = frameTime.GetStep() * this.lm;
-		this.currentStateTime += num;
+		float step = frameTime.GetStep() * this.lm;
+		this.currentStateTime += step;
 		this.kh.set(this.pos);
-		this.pos.add(num * this.vel.x, num * this.vel.y);
+		this.pos.add(step * this.vel.x, step * this.vel.y);
 		this.currSpeed = this.vel.length();
 		switch (this.currentState)
 		{
 			case 0:
-				this.angle += num * BirdEgg.spinSpeed;
+				this.angle += step * BirdEgg.spinSpeed;
 				// Only speed above flySpeed is decelerated, and it is capped at bigSpitSpeed, so a
 				// slow egg keeps its drift.
 				if (this.currSpeed > this.flySpeed)
 				{
-					this.currSpeed = MathHelp.Decel(this.currSpeed, num, this.kf);
+					this.currSpeed = MathHelp.Decel(this.currSpeed, step, this.kf);
 					if (this.currSpeed > BallObj.bigSpitSpeed)
 					{
 						this.currSpeed = BallObj.bigSpitSpeed;
@@ -325,10 +325,10 @@ public sealed class BirdEgg : BallGrabObj
 					this.vel.normalize();
 					this.vel.multiply(this.currSpeed);
 				}
-				float num2 = 100f;
+				float offLevelMargin = 100f;
 				// Eggs that leave the level by more than 100 units on any side are removed without
 				// breaking.
-				if (this.pos.x < -num2 + MidGame.CurrentLevel().levelExtentsMin.x || this.pos.x > num2 + MidGame.CurrentLevel().levelExtentsMax.x || this.pos.y < -num2 + MidGame.CurrentLevel().levelExtentsMin.y || this.pos.y > num2 + MidGame.CurrentLevel().levelExtentsMax.y)
+				if (this.pos.x < -offLevelMargin + MidGame.CurrentLevel().levelExtentsMin.x || this.pos.x > offLevelMargin + MidGame.CurrentLevel().levelExtentsMax.x || this.pos.y < -offLevelMargin + MidGame.CurrentLevel().levelExtentsMin.y || this.pos.y > offLevelMargin + MidGame.CurrentLevel().levelExtentsMax.y)
 				{
 					this.SetDeleted();
 				}
@@ -339,7 +339,7 @@ public sealed class BirdEgg : BallGrabObj
 					{
 						// An egg must overlap a wall for a full 1500 of stuck time before it
 						// breaks; leaving the wall resets the count.
-						this.stuckTimer.update(num);
+						this.stuckTimer.update(step);
 						if (this.stuckTimer.isReady())
 						{
 							this.stuckTimer.reset();
@@ -353,7 +353,7 @@ public sealed class BirdEgg : BallGrabObj
 				}
 				break;
 			case 1:
-				this.angle += num * BirdEgg.spinSpeed;
+				this.angle += step * BirdEgg.spinSpeed;
 				// After 500 the spitter is forgotten; after 800 the spat egg returns to the free
 				// state.
 				if (this.currentStateTime > BirdEgg.lastSpitterTime)
@@ -392,11 +392,11 @@ public sealed class BirdEgg : BallGrabObj
 				this.scale.set(this.scaleMod * this.GetMyBallScale() * 1f);
 				if (this.currentStateTime > BirdEgg.brokenTime)
 				{
-					float num3 = this.currentStateTime - BirdEgg.brokenTime;
+					float shrinkTime = this.currentStateTime - BirdEgg.brokenTime;
 					// Shrink factor runs from 1 down to 0; e.g. 400 into the shrink it is
 					// (800-400)/800 = 0.5.
-					float num4 = (BirdEgg.brokenTimeShrink - num3) / BirdEgg.brokenTimeShrink;
-					this.scale.set(this.scaleMod * this.GetMyBallScale() * num4);
+					float shrinkFactor = (BirdEgg.brokenTimeShrink - shrinkTime) / BirdEgg.brokenTimeShrink;
+					this.scale.set(this.scaleMod * this.GetMyBallScale() * shrinkFactor);
 					if (this.currentStateTime > BirdEgg.brokenTime + BirdEgg.brokenTimeShrink)
 					{
 						this.SetDeleted();

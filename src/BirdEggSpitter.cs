@@ -128,10 +128,10 @@ public sealed class BirdEggSpitter : AnimSpriteObj
 
 	public override void LoadContent()
 	{
-		int num = 4;
-		int num2 = 4;
-		this.InitAnim(0, true, num, num2, new Point(0, 0), 2);
-		this.InitAnim(1, false, num, num2, new Point(0, 0), 2);
+		int rowEnd = 4;
+		int columnEnd = 4;
+		this.InitAnim(0, true, rowEnd, columnEnd, new Point(0, 0), 2);
+		this.InitAnim(1, false, rowEnd, columnEnd, new Point(0, 0), 2);
 		this.scale.set(1.5f);
 		this.origin.set(0.5f);
 		this.hitWidthHalf = 64f;
@@ -249,15 +249,15 @@ public sealed class BirdEggSpitter : AnimSpriteObj
 
 	private int CountBirdEggs()
 	{
-		int num = 0;
+		int eggCount = 0;
 		for (int i = 0; i < BirdEgg.objList.Length; i++)
 		{
 			if (BirdEgg.objList[i] != null && !BirdEgg.objList[i].Deleted())
 			{
-				num++;
+				eggCount++;
 			}
 		}
-		return num;
+		return eggCount;
 	}
 
 	private void UpdateStates(float timestep)
@@ -342,12 +342,12 @@ public sealed class BirdEggSpitter : AnimSpriteObj
 
 	public override void Update(FrameTime frameTime)
 	{
-		float num = frameTime.GetStep() * this.lm;
+		float step = frameTime.GetStep() * this.lm;
 		// States advance only while level gameplay runs, so the bird is frozen in the editor and
 		// when play is paused.
 		if (PigGameBase.staticGame.LevelGameplayRunning())
 		{
-			this.UpdateStates(num);
+			this.UpdateStates(step);
 		}
 		base.Update(frameTime);
 	}

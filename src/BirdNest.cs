@@ -206,15 +206,15 @@ public sealed class BirdNest : AnimSpriteObj
 	{
 		int newRowEnd = 64;
 		int newColumnEnd = 64;
-		int num = 0;
-		InitAnim(num, true, newRowEnd, newColumnEnd, new Point(num, 7), 1);
-		num++;
-		InitAnim(num, true, newRowEnd, newColumnEnd, new Point(num, 7), 1);
-		num++;
-		InitAnim(num, true, newRowEnd, newColumnEnd, new Point(num, 7), 1);
-		num++;
-		InitAnim(num, true, newRowEnd, newColumnEnd, new Point(num, 7), 1);
-		num++;
+		int animIndex = 0;
+		InitAnim(animIndex, true, newRowEnd, newColumnEnd, new Point(animIndex, 7), 1);
+		animIndex++;
+		InitAnim(animIndex, true, newRowEnd, newColumnEnd, new Point(animIndex, 7), 1);
+		animIndex++;
+		InitAnim(animIndex, true, newRowEnd, newColumnEnd, new Point(animIndex, 7), 1);
+		animIndex++;
+		InitAnim(animIndex, true, newRowEnd, newColumnEnd, new Point(animIndex, 7), 1);
+		animIndex++;
 		// Anims 0 to 3 are the four nest colours, one frame each from row 7; 4 is the egg, 5 the
 		// bug nest.
 		InitAnim(4, true, newRowEnd, newColumnEnd, new Point(4, 4), 1);
@@ -377,7 +377,7 @@ public sealed class BirdNest : AnimSpriteObj
 
 	public override bool CollHitThisBall(BallObj ballObj)
 	{
-		bool flag = false;
+		bool eggAdded = false;
 		// Any empty egg slot is filled; with one slot a second egg is refused, and the method
 		// returns true either way.
 		for (int i = 0; i < eggPartHas.Length; i++)
@@ -385,14 +385,14 @@ public sealed class BirdNest : AnimSpriteObj
 			if (!eggPartHas[i])
 			{
 				eggPartHas[i] = true;
-				flag = true;
+				eggAdded = true;
 				PigGameObj.PlaySound(31);
 			}
 		}
-		if (flag)
+		if (eggAdded)
 		{
 			bool newBallImprisoned = true;
-			if (flag)
+			if (eggAdded)
 			{
 				// Each egg raises the collision box by 2 * scale, 6 units at scale 3, so the stack
 				// height matches.
@@ -439,7 +439,7 @@ public sealed class BirdNest : AnimSpriteObj
 			break;
 		case 2:
 		{
-			bool flag = false;
+			bool playerNear = false;
 			MidGame staticMidGame = MidGame.staticMidGame;
 			for (int i = 0; i < staticMidGame.playerList.Length; i++)
 			{
@@ -448,10 +448,10 @@ public sealed class BirdNest : AnimSpriteObj
 				// hatchTouchSize plus the nest half width.
 				if (player != null && !player.Deleted() && !player.TailHurtAngry() && CollHelp.CircleCircleHit(pos, hatchTouchSize, player.pos, hitWidthHalf, true))
 				{
-					flag = true;
+					playerNear = true;
 				}
 			}
-			if (!flag)
+			if (!playerNear)
 			{
 				// Without a player near, heat cools back toward zero and the shake clears when it
 				// runs out.
@@ -465,8 +465,8 @@ public sealed class BirdNest : AnimSpriteObj
 				break;
 			}
 			heatTimer += timestep;
-			// flag2 is computed but not read.
-			bool flag2 = !shakeTimer.isReady();
+			// wasShaking is computed but not read.
+			bool wasShaking = !shakeTimer.isReady();
 			shakeTimer.update(timestep);
 			if (shakeTimer.isReady())
 			{
@@ -597,10 +597,10 @@ public sealed class BirdNest : AnimSpriteObj
 		Scale(defaultScale);
 		DrawEasyViewSymbol();
 		oldPos.set(pos);
-		float num = 10f;
+		float eggHeight = 10f;
 		// Eggs are drawn from half an egg height above the nest, each next one a full 10 * scale
 		// higher.
-		pos.y -= scale.y * num * 0.5f;
+		pos.y -= scale.y * eggHeight * 0.5f;
 		if (!MidGame.staticMidGame.frameTime.Paused())
 		{
 			// Shake offset is skipped while paused so a frozen frame does not jitter.
@@ -618,7 +618,7 @@ public sealed class BirdNest : AnimSpriteObj
 				}
 				DrawSpriteAnimCameraShadow(currentAnim, 0, PigGameObj.shadowOfsHigh);
 				DrawSpriteAnimCamera(currentAnim, 0);
-				pos.y -= scale.y * num;
+				pos.y -= scale.y * eggHeight;
 			}
 		}
 		// Scale, position, angle and anim are put back because Draw runs the nest and eggs with
@@ -648,26 +648,26 @@ public sealed class BirdNest : AnimSpriteObj
 	{
 		if (gameObjList != null)
 		{
-			int num = -1;
-			float num2 = 1E+08f;
+			int closestIndex = -1;
+			float closestDistSq = 1E+08f;
 			for (int i = 0; i < gameObjList.Length; i++)
 			{
 				BirdNest birdNest = gameObjList[i];
 				if (birdNest != null && !birdNest.Deleted())
 				{
-					float num3 = testPos.distanceSquared(birdNest.pos);
+					float distSq = testPos.distanceSquared(birdNest.pos);
 					// Closest live nest of the requested type; 1E+08 is the starting squared
 					// distance, so farther nests are never returned.
-					if (num3 < num2 && birdNest.nestType == searchNestType)
+					if (distSq < closestDistSq && birdNest.nestType == searchNestType)
 					{
-						num2 = num3;
-						num = i;
+						closestDistSq = distSq;
+						closestIndex = i;
 					}
 				}
 			}
-			if (num > -1)
+			if (closestIndex > -1)
 			{
-				return gameObjList[num];
+				return gameObjList[closestIndex];
 			}
 		}
 		return null;
@@ -690,11 +690,11 @@ public sealed class BirdNest : AnimSpriteObj
 
 	public override string SaveEditorData(string saveStr, bool verbose)
 	{
-		int num = 0;
+		int nameIndex = 0;
 		saveStr = base.SaveEditorData(saveStr, verbose);
-		saveStr = PigGameObj.SaveVerbose(saveStr, editorNames[num], verbose);
+		saveStr = PigGameObj.SaveVerbose(saveStr, editorNames[nameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, nestType);
-		num++;
+		nameIndex++;
 		return saveStr;
 	}
 
@@ -707,9 +707,9 @@ public sealed class BirdNest : AnimSpriteObj
 
 	public override EditorButtonBase[] InfoBoxPopulateExtra(EditorButtonBase[] infoButtons, MenuBase pmenu)
 	{
-		int num = 0;
-		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateInt(infoButtons[PigGameObj.infoIndex], pmenu, editorNames[num], PigGameObj.infoIndex);
-		num++;
+		int nameIndex = 0;
+		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateInt(infoButtons[PigGameObj.infoIndex], pmenu, editorNames[nameIndex], PigGameObj.infoIndex);
+		nameIndex++;
 		PigGameObj.infoIndex++;
 		return infoButtons;
 	}

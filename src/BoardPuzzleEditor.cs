@@ -49,10 +49,10 @@ public sealed class BoardPuzzleEditor : AnimSpriteObj
 	public override int CycleAnim(int dir)
 	{
 		int animIndex = currentAnim.AnimIndex();
-		int num = 0;
+		int tries = 0;
 		bool newLooping = false;
 		// With a single anim the loop runs once and the index always ends as 0.
-		while (!newLooping && num < 1)
+		while (!newLooping && tries < 1)
 		{
 			animIndex += dir;
 			if (animIndex >= 1)
@@ -68,7 +68,7 @@ public sealed class BoardPuzzleEditor : AnimSpriteObj
 				newLooping = true;
 				PlayAnim(animIndex, currentAnim.GetPlaySpeed());
 			}
-			num++;
+			tries++;
 		}
 		spawnType = animIndex;
 		return animIndex;
@@ -82,10 +82,10 @@ public sealed class BoardPuzzleEditor : AnimSpriteObj
 
 	public override void LoadContent()
 	{
-		int num = 32;
+		int gridEnd = 32;
 		cellWidth = 32;
 		cellHeight = 32;
-		InitAnim(0, true, num, num, new Point(1, 25), 1);
+		InitAnim(0, true, gridEnd, gridEnd, new Point(1, 25), 1);
 		PlayAnim(0, playSpeed);
 		scale.set(defaultScale);
 		origin.set(0.5f);
@@ -179,7 +179,7 @@ public sealed class BoardPuzzleEditor : AnimSpriteObj
 		{
 			return;
 		}
-		int num = 0;
+		int completedCount = 0;
 		string appendExtra = string.Empty;
 		// Every finished piece is saved again on each call, keyed by level file name plus "_" and
 		// the piece index.
@@ -187,14 +187,14 @@ public sealed class BoardPuzzleEditor : AnimSpriteObj
 		{
 			if (completedCounts[i])
 			{
-				num++;
+				completedCount++;
 				appendExtra = "_" + i;
 				MidGame.playerProgress.ActivatedObjectSave(GetID(), MidGame.CurrentLevel().levelFileName + appendExtra);
 			}
 		}
 		// The quest finishes only when every piece is done; the player whose ball finished the
 		// last piece is credited.
-		if (num >= BoardPuzzleFloor.OBJS_NEEDED)
+		if (completedCount >= BoardPuzzleFloor.OBJS_NEEDED)
 		{
 			ownerNPC.SetPuzzleIsFinished();
 			ownerNPC.PlayerFinishedQuest(ballOwner);

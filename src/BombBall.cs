@@ -159,14 +159,14 @@ public sealed class BombBall : BallGrabObj
 
     public override void LoadContent()
     {
-        int num = 64;
-        InitAnim(0, true,  num, num, new Point(11, 16), 1);
-        InitAnim(1, true,  num, num, new Point(12, 16), 2);
-        InitAnim(2, true,  num, num, new Point(14, 16), 1);
-        InitAnim(3, true,  num, num, new Point(15, 16), 2);
-        InitAnim(4, true,  num, num, new Point(0, 21),  2);
-        InitAnim(6, true,  num, num, new Point(11, 33), 1);
-        InitAnim(7, true,  num, num, new Point(11, 33), 2);
+        int gridEnd = 64;
+        InitAnim(0, true,  gridEnd, gridEnd, new Point(11, 16), 1);
+        InitAnim(1, true,  gridEnd, gridEnd, new Point(12, 16), 2);
+        InitAnim(2, true,  gridEnd, gridEnd, new Point(14, 16), 1);
+        InitAnim(3, true,  gridEnd, gridEnd, new Point(15, 16), 2);
+        InitAnim(4, true,  gridEnd, gridEnd, new Point(0, 21),  2);
+        InitAnim(6, true,  gridEnd, gridEnd, new Point(11, 33), 1);
+        InitAnim(7, true,  gridEnd, gridEnd, new Point(11, 33), 2);
         PlayAnim(0, playSpeed);
         // The target marker plays as a separate animation so it can be drawn at the jump landing
         // point alongside the ball.
@@ -236,8 +236,8 @@ public sealed class BombBall : BallGrabObj
                         pos.set(eaterPlayer.pos);
                     }
                     kh.set(pos);
-                    float num   = -0.1f;
-                    vel.multiply(num);
+                    float backFactor   = -0.1f;
+                    vel.multiply(backFactor);
                 }
                 break;
             case 5:
@@ -324,12 +324,12 @@ public sealed class BombBall : BallGrabObj
 
     public override int GetBallCount()
     {
-        int num = 0;
+        int ballCount = 0;
         if (barfVersion)
         {
-            num += barfBallCount;
+            ballCount += barfBallCount;
         }
-        return num;
+        return ballCount;
     }
 
     /// <summary>
@@ -337,15 +337,15 @@ public sealed class BombBall : BallGrabObj
     /// </summary>
     public static int ActiveYellowBallCount()
     {
-        int num = 0;
+        int ballCount = 0;
         for (int i = 0; i < objList.Length; i++)
         {
             if (objList[i] != null && !objList[i].Deleted() && objList[i].currentLevel == MidGame.CurrentLevel())
             {
-                num += objList[i].GetBallCountForArrow();
+                ballCount += objList[i].GetBallCountForArrow();
             }
         }
-        return num;
+        return ballCount;
     }
 
     /// <summary>
@@ -353,15 +353,15 @@ public sealed class BombBall : BallGrabObj
     /// </summary>
     public static int ActiveBallCount()
     {
-        int num = 0;
+        int ballCount = 0;
         for (int i = 0; i < objList.Length; i++)
         {
             if (objList[i] != null && !objList[i].Deleted() && objList[i].currentLevel == MidGame.CurrentLevel() && objList[i].barfVersion)
             {
-                num += objList[i].barfBallCount;
+                ballCount += objList[i].barfBallCount;
             }
         }
-        return num;
+        return ballCount;
     }
 
     public override void WarpReset()
@@ -614,9 +614,9 @@ public sealed class BombBall : BallGrabObj
         scrapDrawVec1.set(lastSpitterObj.pos);
         scrapDrawVec1.subtract(pos);
         // This converts radians to degrees, only to convert back below.
-        float num           = MathHelp.VectorToAng(scrapDrawVec1) * 57.29578f;
+        float spitAngleDeg           = MathHelp.VectorToAng(scrapDrawVec1) * 57.29578f;
         scrapDrawVec1.set(2f, 0f);
-        MathHelp.RotateVector(scrapDrawVec1, MathHelp.toRadians(num));
+        MathHelp.RotateVector(scrapDrawVec1, MathHelp.toRadians(spitAngleDeg));
         scrapDrawVec1.add(pos);
         if (barfBallCount == 1)
         {
@@ -626,11 +626,11 @@ public sealed class BombBall : BallGrabObj
         {
             // Several balls fan out evenly around the spawn point. For example, 4 balls go out at
             // 0, 90, 180 and 270 degrees, each heading outward along its own offset.
-            float   num2    = 360f / barfBallCount;
+            float   angleStep    = 360f / barfBallCount;
             for (int i = 0; i < barfBallCount; i++)
             {
                 scrapVec1.set(2f, 0f);
-                MathHelp.RotateVector(scrapVec1, MathHelp.toRadians(num2 * i));
+                MathHelp.RotateVector(scrapVec1, MathHelp.toRadians(angleStep * i));
                 scrapVec2.set(scrapVec1);
                 scrapVec2.normalize();
                 scrapVec1.add(scrapDrawVec1);
@@ -646,8 +646,8 @@ public sealed class BombBall : BallGrabObj
         if (kl == 0f)
         {
             FxInfoPack.staticPack.Clear();
-            float num       = 30f;
-            scrapVec1.set(num, 0f);
+            float fuseTipDist       = 30f;
+            scrapVec1.set(fuseTipDist, 0f);
             MathHelp.RotateVector(scrapVec1, MathHelp.toRadians(angle));
             scrapVec1.add(pos);
             FxInfoPack.staticPack.startPos.set(scrapVec1);
@@ -672,12 +672,12 @@ public sealed class BombBall : BallGrabObj
 
     public override void JumpingState(FrameTime frameTime)
     {
-        float   num = frameTime.GetStep();
+        float   step = frameTime.GetStep();
         targetAnim.Update(frameTime);
         // Basic vertical integration: kk accelerates kj, and kj moves height kl. The fall sound
         // plays once, when the ball is clearly descending.
-        kj  += kk * num;
-        kl  += kj * num;
+        kj  += kk * step;
+        kl  += kj * step;
         if (kj < -0.05f && !fallDownSound)
         {
             fallDownSound = true;
@@ -767,8 +767,8 @@ public sealed class BombBall : BallGrabObj
                 // The blink anim speeds up as the fuse burns, from 0.25 to 2 over the timer delay.
                 // Halfway through a 3000 delay it plays at 1.125. This value is not clamped, so it
                 // can pass 1 while the fuse is paused.
-                float   num         = explodeStateTime / explodeTimer.Delay();
-                float   newPlaySpeed= MathHelp.Lerp(startBlinkPlaySpeed, endBlinkPlaySpeed, num);
+                float   fuseProgress         = explodeStateTime / explodeTimer.Delay();
+                float   newPlaySpeed= MathHelp.Lerp(startBlinkPlaySpeed, endBlinkPlaySpeed, fuseProgress);
                 SetPlaySpeed(newPlaySpeed);
             }
             // kh keeps the previous position for this frame's movement.
@@ -862,11 +862,11 @@ public sealed class BombBall : BallGrabObj
                     }
                     break;
                 case 10:
-                    float   num2    = 1000f;
+                    float   growTime    = 1000f;
                     // The bomb grows linearly over 1000. At 500 it is drawn at half size.
-                    float   num3    = currentStateTime / num2;
-                    scale.set(GetMyBallScale() * num3);
-                    if (currentStateTime > num2)
+                    float   growFraction    = currentStateTime / growTime;
+                    scale.set(GetMyBallScale() * growFraction);
+                    if (currentStateTime > growTime)
                     {
                         scale.set(GetMyBallScale());
                         SetState(0);
