@@ -72,8 +72,8 @@ public sealed class BoostTrail : FxDecalsGeneral
     public override void LoadContent()
     {
         CollOn(false);
-        int     num         = 4;
-        InitAnim(0, true, num, num, new Point(0, 0), 1);
+        int     gridEnd         = 4;
+        InitAnim(0, true, gridEnd, gridEnd, new Point(0, 0), 1);
         PlayAnim(0, playSpeed);
         pos.x   = 600f;
         pos.y   = 600f;
@@ -158,13 +158,13 @@ public sealed class BoostTrail : FxDecalsGeneral
 
     public override void Update(FrameTime frameTime)
     {
-        float   num = frameTime.GetStep() * lm;
-        currentStateTime    += num;
-        angle               += num * spinSpeed;
+        float   step = frameTime.GetStep() * lm;
+        currentStateTime    += step;
+        angle               += step * spinSpeed;
         oldPos.set(pos);
         if (currentState == STATE_IDLE)
         {
-            scale.add(scaleSpeed * num, scaleSpeed * num);
+            scale.add(scaleSpeed * step, scaleSpeed * step);
             // Alpha falls linearly from startAlpha to 0 across the lifetime. At half the lifetime
             // it is 0.25.
             Alpha(startAlpha * (lifetime - currentStateTime) / lifetime);

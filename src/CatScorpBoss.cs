@@ -139,11 +139,11 @@ public sealed class CatScorpBoss : CatScorpBase
 
 	public override void LoadContent()
 	{
-		int num = 32;
-		int num2 = 0;
-		cellWidth = num * 3;
-		cellHeight = num * 2;
-		anims[num2] = new SpriteAnim(spriteAnimShared[num2], num2, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(1104, 1344), 1, animTimePerFrame);
+		int cellUnit = 32;
+		int animIndex = 0;
+		cellWidth = cellUnit * 3;
+		cellHeight = cellUnit * 2;
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(1104, 1344), 1, animTimePerFrame);
 		PlayAnim(0, playSpeed);
 		scale.set(2f);
 		origin.set(0.5f, 0f);
@@ -231,13 +231,13 @@ public sealed class CatScorpBoss : CatScorpBase
 
 	public override void Update(FrameTime frameTime)
 	{
-		// num is the scaled timestep for this frame; lm multiplies the raw step.
-		float num = frameTime.GetStep() * lm;
+		// step is the scaled timestep for this frame; lm multiplies the raw step.
+		float step = frameTime.GetStep() * lm;
 		if (!PigGameBase.editorActive)
 		{
 			base.Update(frameTime);
 		}
-		currentStateTime += num;
+		currentStateTime += step;
 		if (PigGameBase.staticGame.LevelGameplayRunning())
 		{
 			if (!hadWallCollision)
@@ -255,7 +255,7 @@ public sealed class CatScorpBoss : CatScorpBase
 				oldVel.set(vel);
 			}
 		}
-		float num2 = vel.length();
+		float speed = vel.length();
 		if (!PigGameBase.editorActive)
 		{
 			switch (currentState)
@@ -266,83 +266,83 @@ public sealed class CatScorpBoss : CatScorpBase
 				break;
 			case 229:
 			{
-				num2 = MathHelp.Decel(num2, num, lu);
+				speed = MathHelp.Decel(speed, step, lu);
 				vel.normalize();
-				vel.multiply(num2);
-				int num3 = 4;
-				int num4 = 4;
+				vel.multiply(speed);
+				int bodyCount = 4;
+				int tailCount = 4;
 				// Layout is 1 head + 4 body + 2 attack + 4 tail = 11 entries; the two attack slots
 				// come last in the array even though they are launched after the tail.
-				bodySegments = new CatScorpBase[1 + num3 + 2 + num4];
+				bodySegments = new CatScorpBase[1 + bodyCount + 2 + tailCount];
 				bodySegmentsAttack = new CatScorpBase[2];
-				int num5 = 0;
-				bodySegments[num5] = CatScorpHead.LaunchObj(pos);
-				bodySegments[num5].bodySegmentLen = bodySegLen[num5];
+				int segIndex = 0;
+				bodySegments[segIndex] = CatScorpHead.LaunchObj(pos);
+				bodySegments[segIndex].bodySegmentLen = bodySegLen[segIndex];
 				// Segments start in a line to the left of the spawn point: segment i sits at -i *
 				// bodySegLen[i]. For example, body segment 2 starts 2 * 60 = 120 units left.
-				PigGameObj.scrapVec1.set(-num5 * bodySegLen[0], 0f);
+				PigGameObj.scrapVec1.set(-segIndex * bodySegLen[0], 0f);
 				PigGameObj.scrapVec1.add(pos);
-				bodySegments[num5].pos.set(PigGameObj.scrapVec1);
-				bodySegments[num5].collOn = false;
-				CatScorpHead catScorpHead = (CatScorpHead)bodySegments[num5];
+				bodySegments[segIndex].pos.set(PigGameObj.scrapVec1);
+				bodySegments[segIndex].collOn = false;
+				CatScorpHead catScorpHead = (CatScorpHead)bodySegments[segIndex];
 				catScorpHead.catScorpBoss = this;
-				num5++;
-				for (int i = 0; i < num3; i++)
+				segIndex++;
+				for (int i = 0; i < bodyCount; i++)
 				{
-					bodySegments[num5 + i] = CatScorpBody.LaunchObj(pos);
-					bodySegments[num5 + i].bodySegmentLen = bodySegLen[num5 + i];
-					PigGameObj.scrapVec1.set(-(num5 + i) * bodySegLen[num5 + i], 0f);
+					bodySegments[segIndex + i] = CatScorpBody.LaunchObj(pos);
+					bodySegments[segIndex + i].bodySegmentLen = bodySegLen[segIndex + i];
+					PigGameObj.scrapVec1.set(-(segIndex + i) * bodySegLen[segIndex + i], 0f);
 					PigGameObj.scrapVec1.add(pos);
-					bodySegments[num5 + i].pos.set(PigGameObj.scrapVec1);
+					bodySegments[segIndex + i].pos.set(PigGameObj.scrapVec1);
 					// Body segments use animation slots 0-3, tail segments use 4-7, and attack
 					// parts use 8-9.
-					bodySegments[num5 + i].PlayAnimSegment(i);
-					bodySegments[num5 + i].collOn = false;
+					bodySegments[segIndex + i].PlayAnimSegment(i);
+					bodySegments[segIndex + i].collOn = false;
 					// Staggering animation time by 200 per segment keeps neighbouring parts from
 					// moving in lockstep.
-					bodySegments[num5 + i].partLeft.animTimeX = i * 200;
-					bodySegments[num5 + i].partLeft.animTimeY = i * 200;
+					bodySegments[segIndex + i].partLeft.animTimeX = i * 200;
+					bodySegments[segIndex + i].partLeft.animTimeY = i * 200;
 				}
-				num5 += num3;
-				for (int j = 0; j < num4; j++)
+				segIndex += bodyCount;
+				for (int j = 0; j < tailCount; j++)
 				{
-					bodySegments[num5 + j] = CatScorpBody.LaunchObj(pos);
-					bodySegments[num5 + j].SetTail(j);
-					bodySegments[num5 + j].bodySegmentLen = bodySegLen[num5 + j];
-					PigGameObj.scrapVec1.set(-(num5 + j) * bodySegLen[num5 + j], 0f);
+					bodySegments[segIndex + j] = CatScorpBody.LaunchObj(pos);
+					bodySegments[segIndex + j].SetTail(j);
+					bodySegments[segIndex + j].bodySegmentLen = bodySegLen[segIndex + j];
+					PigGameObj.scrapVec1.set(-(segIndex + j) * bodySegLen[segIndex + j], 0f);
 					PigGameObj.scrapVec1.add(pos);
-					bodySegments[num5 + j].pos.set(PigGameObj.scrapVec1);
-					bodySegments[num5 + j].PlayAnimSegment(j + 4);
-					bodySegments[num5 + j].collOn = false;
-					bodySegments[num5 + j].partLeft.animTimeX = j * 200;
-					bodySegments[num5 + j].partLeft.animTimeY = j * 200;
+					bodySegments[segIndex + j].pos.set(PigGameObj.scrapVec1);
+					bodySegments[segIndex + j].PlayAnimSegment(j + 4);
+					bodySegments[segIndex + j].collOn = false;
+					bodySegments[segIndex + j].partLeft.animTimeX = j * 200;
+					bodySegments[segIndex + j].partLeft.animTimeY = j * 200;
 				}
-				num5 += num4;
-				int num6 = 2;
-				for (int k = 0; k < num6; k++)
+				segIndex += tailCount;
+				int attackCount = 2;
+				for (int k = 0; k < attackCount; k++)
 				{
 					CatScorpBodyAttack catScorpBodyAttack = CatScorpBodyAttack.LaunchObj(pos);
-					bodySegments[num5 + k] = catScorpBodyAttack;
-					bodySegments[num5 + k].SetTail(k + 2);
+					bodySegments[segIndex + k] = catScorpBodyAttack;
+					bodySegments[segIndex + k].SetTail(k + 2);
 					catScorpBodyAttack.SetCanAttack(canAttackSet: false);
 					// Attack parts copy the length and position of the two entries just before
 					// them (the last two tail slots), so each one overlaps the tail piece it
 					// belongs to.
-					bodySegments[num5 + k].bodySegmentLen = bodySegLen[num5 + k - num6];
-					PigGameObj.scrapVec1.set(-(num5 + k - num6) * bodySegLen[num5 + k - num6], 0f);
+					bodySegments[segIndex + k].bodySegmentLen = bodySegLen[segIndex + k - attackCount];
+					PigGameObj.scrapVec1.set(-(segIndex + k - attackCount) * bodySegLen[segIndex + k - attackCount], 0f);
 					PigGameObj.scrapVec1.add(pos);
-					bodySegments[num5 + k].pos.set(PigGameObj.scrapVec1);
-					bodySegments[num5 + k].PlayAnimSegment(k + 8);
-					bodySegments[num5 + k].collOn = false;
-					bodySegments[num5 + k].partLeft.animTimeX = k * 200;
-					bodySegments[num5 + k].partLeft.animTimeY = k * 200;
+					bodySegments[segIndex + k].pos.set(PigGameObj.scrapVec1);
+					bodySegments[segIndex + k].PlayAnimSegment(k + 8);
+					bodySegments[segIndex + k].collOn = false;
+					bodySegments[segIndex + k].partLeft.animTimeX = k * 200;
+					bodySegments[segIndex + k].partLeft.animTimeY = k * 200;
 					// ownerBodyPart is the segment two slots back, which is the tail segment this
 					// attack part is drawn with.
-					catScorpBodyAttack.ownerBodyPart = (CatScorpBody)bodySegments[num5 + k - 2];
+					catScorpBodyAttack.ownerBodyPart = (CatScorpBody)bodySegments[segIndex + k - 2];
 					// Attack parts are skipped in the main draw loop and drawn last in Draw, so
 					// they appear above the whole body.
-					bodySegments[num5 + k].doesRegularDraw = false;
-					bodySegmentsAttack[k] = bodySegments[num5 + k];
+					bodySegments[segIndex + k].doesRegularDraw = false;
+					bodySegmentsAttack[k] = bodySegments[segIndex + k];
 				}
 				// Links the chain: nextSegment points toward the head and prevSegment toward the
 				// tail. Every segment, including the last, gets headSegment set.
@@ -381,20 +381,20 @@ public sealed class CatScorpBoss : CatScorpBase
 		}
 		if (!drawComplete)
 		{
-			for (int num = bodySegments.Length - 1; num >= 0; num--)
+			for (int i = bodySegments.Length - 1; i >= 0; i--)
 			{
-				bodySegments[num].DrawPartShadow();
+				bodySegments[i].DrawPartShadow();
 			}
-			for (int num2 = bodySegments.Length - 1; num2 >= 0; num2--)
+			for (int i = bodySegments.Length - 1; i >= 0; i--)
 			{
-				if (bodySegments[num2].doesRegularDraw)
+				if (bodySegments[i].doesRegularDraw)
 				{
-					bodySegments[num2].DrawPart();
+					bodySegments[i].DrawPart();
 				}
 			}
-			for (int num3 = bodySegmentsAttack.Length - 1; num3 >= 0; num3--)
+			for (int i = bodySegmentsAttack.Length - 1; i >= 0; i--)
 			{
-				bodySegmentsAttack[num3].DrawPart();
+				bodySegmentsAttack[i].DrawPart();
 			}
 			drawComplete = true;
 		}

@@ -336,50 +336,50 @@ public sealed class CatScorpHead : CatScorpBase
 	/// </summary>
 	public override void LoadContent()
 	{
-		int num = 0;
+		int animIndex = 0;
 		cellWidth = 96;
 		cellHeight = 64;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(1104, 1344), 1, animTimePerFrame);
-		headAnimForward = anims[num];
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(1104, 1344), 1, animTimePerFrame);
+		headAnimForward = anims[animIndex];
 		headAnimForward.PlayAnim();
 		headAnimCurrent = headAnimForward;
-		num = 4;
+		animIndex = 4;
 		cellWidth = 80;
 		cellHeight = 48;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(1232, 1472), 1, animTimePerFrame);
-		earAnim = anims[num];
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(1232, 1472), 1, animTimePerFrame);
+		earAnim = anims[animIndex];
 		earAnim.PlayAnim();
 		partEarLeft.origin = new Vec2(0.2f, 0.2f);
 		partEarLeft.usesOrigin = true;
 		partEarRight.origin = new Vec2(0.2f, 0.2f);
 		partEarRight.usesOrigin = true;
-		num = 5;
+		animIndex = 5;
 		cellWidth = 32;
 		cellHeight = 32;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(1200, 1472), 1, animTimePerFrame);
-		eyeballAnim = anims[num];
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(1200, 1472), 1, animTimePerFrame);
+		eyeballAnim = anims[animIndex];
 		eyeballAnim.PlayAnim();
-		num = 6;
+		animIndex = 6;
 		cellWidth = 128;
 		cellHeight = 128;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(1072, 1408), 1, animTimePerFrame);
-		wingAnim = anims[num];
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(1072, 1408), 1, animTimePerFrame);
+		wingAnim = anims[animIndex];
 		wingAnim.PlayAnim();
 		partWingLeft.origin = new Vec2(0.2f, 0.2f);
 		partWingLeft.usesOrigin = true;
 		partWingRight.origin = new Vec2(0.2f, 0.2f);
 		partWingRight.usesOrigin = true;
-		num = 8;
+		animIndex = 8;
 		cellWidth = 96;
 		cellHeight = 64;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(1392, 1408), 1, animTimePerFrame);
-		headAnimAngry = anims[num];
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(1392, 1408), 1, animTimePerFrame);
+		headAnimAngry = anims[animIndex];
 		headAnimAngry.PlayAnim();
-		num = 7;
+		animIndex = 7;
 		cellWidth = 32;
 		cellHeight = 64;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(1360, 1440), 1, animTimePerFrame);
-		earAnimAngry = anims[num];
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(1360, 1440), 1, animTimePerFrame);
+		earAnimAngry = anims[animIndex];
 		earAnimAngry.PlayAnim();
 		headAnimCurrent = headAnimForward;
 		earAnimCurrent = earAnim;
@@ -504,8 +504,8 @@ public sealed class CatScorpHead : CatScorpBase
 			PigGameObj.scrapVec1.set(vel);
 			PigGameObj.scrapVec2.set(targetPlayer.pos);
 			PigGameObj.scrapVec2.subtract(pos);
-			float num = PigGameObj.scrapVec2.dot(PigGameObj.scrapVec1);
-			if (num < 0f)
+			float towardTargetDot = PigGameObj.scrapVec2.dot(PigGameObj.scrapVec1);
+			if (towardTargetDot < 0f)
 			{
 				currSpeed = MathHelp.Decel(currSpeed, timestep, lu);
 				vel.normalize();
@@ -561,28 +561,28 @@ public sealed class CatScorpHead : CatScorpBase
 
 	public override void Update(FrameTime frameTime)
 	{
-		float num = frameTime.GetStep() * lm;
+		float step = frameTime.GetStep() * lm;
 		if (!PigGameBase.editorActive)
 		{
-			attachWiggleAngleTime += num;
+			attachWiggleAngleTime += step;
 			base.Update(frameTime);
 			if (headAnimCurrent != null)
 			{
 				headAnimCurrent.Update(frameTime);
 			}
-			partHeadLeft.Update(num);
-			partHeadRight.Update(num);
-			partEarLeft.Update(num);
-			partEarRight.Update(num);
-			partEyeLeft.Update(num);
-			partEyeRight.Update(num);
-			UpdateWings(num);
+			partHeadLeft.Update(step);
+			partHeadRight.Update(step);
+			partEarLeft.Update(step);
+			partEarRight.Update(step);
+			partEyeLeft.Update(step);
+			partEyeRight.Update(step);
+			UpdateWings(step);
 		}
-		currentStateTime += num;
+		currentStateTime += step;
 		if (PigGameBase.staticGame.LevelGameplayRunning())
 		{
-			UpdateTarget(num);
-			UpdateMovingVolume(num);
+			UpdateTarget(step);
+			UpdateMovingVolume(step);
 			if (!hadWallCollision)
 			{
 				stuckInsideSameCount = 0;
@@ -599,8 +599,8 @@ public sealed class CatScorpHead : CatScorpBase
 			}
 			// Position is integrated after the target update, so velocity changes take effect in
 			// the same frame.
-			pos.add(num * vel.x, num * vel.y);
-			faceStateTime += num;
+			pos.add(step * vel.x, step * vel.y);
+			faceStateTime += step;
 			switch (faceState)
 			{
 			case 1:
@@ -612,7 +612,7 @@ public sealed class CatScorpHead : CatScorpBase
 				}
 				break;
 			}
-			float num2 = vel.length();
+			float speed = vel.length();
 			switch (currentState)
 			{
 			// State 229 lasts exactly one gameplay frame: it starts the flight loops, then
@@ -637,8 +637,8 @@ public sealed class CatScorpHead : CatScorpBase
 			{
 				// lt is the offset aim point from UpdateTarget, not the player's position, so the
 				// attack triggers within 256 of that point.
-				float num3 = Vec2.distance(lt, pos);
-				if (num3 < attackTargetRadius)
+				float targetDist = Vec2.distance(lt, pos);
+				if (targetDist < attackTargetRadius)
 				{
 					SetState(300);
 					SetFaceState(1);

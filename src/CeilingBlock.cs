@@ -34,28 +34,28 @@ public class CeilingBlock : AnimSpriteObj
 	/// </summary>
 	public override int CycleAnim(int dir)
 	{
-		int num = currentAnim.AnimIndex();
-		int num2 = 0;
-		bool flag = false;
-		while (!flag && num2 < animMax)
+		int animIndex = currentAnim.AnimIndex();
+		int tries = 0;
+		bool found = false;
+		while (!found && tries < animMax)
 		{
-			num += dir;
-			if (num >= animMax)
+			animIndex += dir;
+			if (animIndex >= animMax)
 			{
-				num = 0;
+				animIndex = 0;
 			}
-			else if (num < 0)
+			else if (animIndex < 0)
 			{
-				num = animMax - 1;
+				animIndex = animMax - 1;
 			}
-			if (anims[num] != null)
+			if (anims[animIndex] != null)
 			{
-				flag = true;
-				PlayAnim(num, currentAnim.GetPlaySpeed());
+				found = true;
+				PlayAnim(animIndex, currentAnim.GetPlaySpeed());
 			}
-			num2++;
+			tries++;
 		}
-		return num;
+		return animIndex;
 	}
 
 	public override bool PlayerBumped(Player bumpPlayer)

@@ -358,7 +358,7 @@ public sealed class CentiHead : CentiBase
 		CollHelp.finalCollHit.Reset();
 		PigGameObj.pushVec.set(0f);
 		this.normalVec.set(0f);
-		int num = 0;
+		int wallHitCount = 0;
 		for (int i = 0; i < wallListCurr; i++)
 		{
 			PigGameObj pigGameObj = wallList[i];
@@ -408,7 +408,7 @@ public sealed class CentiHead : CentiBase
 							// walls stays axis aligned.
 							MathHelp.VecToCardinal(this.normalVec);
 							PigGameObj.scrapVec1.add(pigGameObj.pos);
-							num++;
+							wallHitCount++;
 							PigGameObj.pushVec.add(PigGameObj.scrapVec1);
 							this.MakeFlash(5f, PigGameObj.scrapVec1);
 							PigGameObj.scrapVec1.set(this.vel);
@@ -420,7 +420,7 @@ public sealed class CentiHead : CentiBase
 							PigGameObj.scrapVec1.multiply(CentiHead.drivePastDist + CentiHead.drivePastDist * 3f * this.attackStage);
 							PigGameObj.scrapVec1.add(this.pos);
 							this.lt.set(PigGameObj.scrapVec1);
-							// Only the first intact wall hit is handled each call, so num is at
+							// Only the first intact wall hit is handled each call, so wallHitCount is at
 							// most 1 and the averaging below just applies that single push.
 							break;
 						}
@@ -428,10 +428,10 @@ public sealed class CentiHead : CentiBase
 				}
 			}
 		}
-		if (num > 0)
+		if (wallHitCount > 0)
 		{
-			PigGameObj.pushVec.multiply(1f / num);
-			this.normalVec.multiply(1f / num);
+			PigGameObj.pushVec.multiply(1f / wallHitCount);
+			this.normalVec.multiply(1f / wallHitCount);
 			this.pos.set(PigGameObj.pushVec);
 			if (!this.normalVec.isZero())
 			{
@@ -439,14 +439,14 @@ public sealed class CentiHead : CentiBase
 				this.normalVec.multiply(this.wallHitSpeedBounce + (float)CalnoLioBase.Rand.NextDouble() * this.wallHitSpeedBounce);
 				this.vel.add(this.normalVec);
 				this.PlaySoundInRange(443, this.soundMaxDist, this.soundFullVolume);
-				float num2 = 0f;
-				num2 = MidGame.ClosestCurrentPlayer(this.pos).getTargetingPos().distance(this.pos);
+				float playerDist = 0f;
+				playerDist = MidGame.ClosestCurrentPlayer(this.pos).getTargetingPos().distance(this.pos);
 				// The shake reaches twice maxShakeDist. Its strength falls from 19 at distance 0
 				// to 9 at the edge, for example 14 at 1600 when the limit is 3200.
-				if (num2 < 2f * this.maxShakeDist)
+				if (playerDist < 2f * this.maxShakeDist)
 				{
 					this.cameraShakeTimer.reset(250f);
-					float magnitude = 9f + 10f * (1f - num2 / (2f * this.maxShakeDist));
+					float magnitude = 9f + 10f * (1f - playerDist / (2f * this.maxShakeDist));
 					PigGameBase.camera2D.CameraShake(250f, magnitude);
 				}
 			}
@@ -507,8 +507,8 @@ public sealed class CentiHead : CentiBase
 	{
 		FxInfoPack.staticPack.Clear();
 		float angle = this.angle + 110f;
-		float num = -40f;
-		PigGameObj.scrapVec1.set(0.5f * (float)this.hitWidthHalf, num);
+		float smokeOfsY = -40f;
+		PigGameObj.scrapVec1.set(0.5f * (float)this.hitWidthHalf, smokeOfsY);
 		MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(angle));
 		FxInfoPack.staticPack.startPos.set(this.pos);
 		FxInfoPack.staticPack.startPos.add(PigGameObj.scrapVec1);
@@ -538,7 +538,7 @@ public sealed class CentiHead : CentiBase
 		angle = this.angle - 110f;
 		// The second puff mirrors the first: the opposite -110° angle and the negated offset put
 		// it on the other side of the head.
-		PigGameObj.scrapVec1.set(0.5f * (float)this.hitWidthHalf, -num);
+		PigGameObj.scrapVec1.set(0.5f * (float)this.hitWidthHalf, -smokeOfsY);
 		MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(angle));
 		FxInfoPack.staticPack.startPos.set(this.pos);
 		FxInfoPack.staticPack.startPos.add(PigGameObj.scrapVec1);
@@ -697,9 +697,9 @@ public sealed class CentiHead : CentiBase
 					this.vel.normalize();
 					this.vel.multiply(this.currSpeed);
 				}
-				float num = 45f;
+				float spreadAngle = 45f;
 				// Blobs fly out within ±22.5° of the heading.
-				this.barfBlobAngle = this.angle + (float)CalnoLioBase.Rand.NextDouble() * num - num * 0.5f;
+				this.barfBlobAngle = this.angle + (float)CalnoLioBase.Rand.NextDouble() * spreadAngle - spreadAngle * 0.5f;
 				this.lv.update(stepSec);
 				if (this.lv.isReady())
 				{
@@ -716,7 +716,7 @@ public sealed class CentiHead : CentiBase
 				if (this.barfBlobTimer.isReady())
 				{
 					this.barfBlobTimer.reset();
-					float num2 = 0.15f;
+					float pitchRange = 0.15f;
 					// Pitch targets alternate between 1 and a random step of up to ±0.075 around
 					// the current pitch, so the barf sound wobbles and keeps coming back to
 					// centre.
@@ -726,10 +726,10 @@ public sealed class CentiHead : CentiBase
 					}
 					else
 					{
-						this.barfingSoundPitchTarget = this.barfingSoundPitch + num2 * (float)CalnoLioBase.Rand.NextDouble() - num2 * 0.5f;
+						this.barfingSoundPitchTarget = this.barfingSoundPitch + pitchRange * (float)CalnoLioBase.Rand.NextDouble() - pitchRange * 0.5f;
 					}
 					this.barfingPitchMiddle = !this.barfingPitchMiddle;
-					bool flag = true;
+					bool spitBlob = true;
 					// For the first 800 ms every blob is spat. After that, each tick first uses up
 					// the queued spike transfers, then the regular ones, and skips a spit for each
 					// one used.
@@ -738,15 +738,15 @@ public sealed class CentiHead : CentiBase
 						if (this.ballCountTransferSpike > 0)
 						{
 							this.ballCountTransferSpike--;
-							flag = false;
+							spitBlob = false;
 						}
 						else if (this.ballCountTransferRegular > 0)
 						{
 							this.ballCountTransferRegular--;
-							flag = false;
+							spitBlob = false;
 						}
 					}
-					if (flag)
+					if (spitBlob)
 					{
 						this.SpitBarfBlob();
 					}
@@ -897,23 +897,23 @@ public sealed class CentiHead : CentiBase
 					this.vel.multiply(this.currSpeed);
 				}
 				this.cameraShakeTimer.update(stepSec);
-				float num3 = 0f;
+				float dist = 0f;
 				if (this.cameraShakeTimer.isReady())
 				{
-					num3 = MidGame.ClosestCurrentPlayer(this.pos).getTargetingPos().distance(this.pos);
-					if (num3 < this.maxShakeDist)
+					dist = MidGame.ClosestCurrentPlayer(this.pos).getTargetingPos().distance(this.pos);
+					if (dist < this.maxShakeDist)
 					{
 						// The interval shrinks with speed: at flySpeed the delay is 100 ms, and at
 						// half of it 50 ms. Above flySpeed the delay goes to zero or below.
 						this.cameraShakeTimer.reset(100f - 100f * (1f - this.currSpeed / this.flySpeed));
-						float magnitude2 = 5f + 12f * (1f - num3 / this.maxShakeDist);
+						float magnitude2 = 5f + 12f * (1f - dist / this.maxShakeDist);
 						PigGameBase.camera2D.CameraShake(130f, magnitude2);
 					}
 				}
-				num3 = this.lt.distance(this.pos);
+				dist = this.lt.distance(this.pos);
 				// The charge ends on reaching within 32 units of the target or after moveTime (6
 				// s), whichever comes first.
-				if (num3 < 32f || this.currentStateTime > this.moveTime)
+				if (dist < 32f || this.currentStateTime > this.moveTime)
 				{
 					this.SetState(STATE_LOCATE_PLAYER);
 				}

@@ -118,7 +118,7 @@ public sealed class ChargingBull : PillBugBase
 
 	public int currentChargeDist;
 
-	private Vec2[] prevPos = new Vec2[100];
+	private Vec2[] prevPos = new Vec2[MAX_CHARGE_DIST];
 
 	private Vec2 targetPos = new Vec2(0f);
 
@@ -194,48 +194,48 @@ public sealed class ChargingBull : PillBugBase
 			CollHelp.finalCollHit.Reset();
 			PigGameObj.pushVec.set(0f);
 			normalVec.set(0f);
-			int num = 0;
+			int contactCount = 0;
 			// The body probe sits 32 units along the world x axis and is not turned with the
 			// facing. The second probe below is turned with the facing and only checked while
 			// charging.
 			PigGameObj.scrapVec1.set(32f, 0f);
 			PigGameObj.scrapVec1.add(pos);
 			PigGameObj.scrapVec1.subtract(player.pos);
-			float num2 = hitWidthHalf + player.hitWidthHalf;
-			if (PigGameObj.scrapVec1.length() < num2 && !PigGameObj.scrapVec1.isZero())
+			float touchDist = hitWidthHalf + player.hitWidthHalf;
+			if (PigGameObj.scrapVec1.length() < touchDist && !PigGameObj.scrapVec1.isZero())
 			{
 				PigGameObj.scrapVec1.normalize();
-				PigGameObj.scrapVec1.multiply(num2);
+				PigGameObj.scrapVec1.multiply(touchDist);
 				normalVec.add(PigGameObj.scrapVec1);
 				PigGameObj.scrapVec1.add(player.pos);
-				num++;
+				contactCount++;
 				PigGameObj.pushVec.add(PigGameObj.scrapVec1);
 			}
-			if (currentState == 2)
+			if (currentState == STATE_CHARGING)
 			{
 				PigGameObj.scrapVec1.set(32f, 0f);
 				MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(angle));
 				PigGameObj.scrapVec1.add(pos);
 				PigGameObj.scrapVec1.subtract(player.pos);
-				num2 = hitWidthHalf + player.hitWidthHalf;
-				if (PigGameObj.scrapVec1.length() < num2 && !PigGameObj.scrapVec1.isZero())
+				touchDist = hitWidthHalf + player.hitWidthHalf;
+				if (PigGameObj.scrapVec1.length() < touchDist && !PigGameObj.scrapVec1.isZero())
 				{
 					PlayerBumped(player);
 					PigGameObj.scrapVec1.normalize();
-					PigGameObj.scrapVec1.multiply(num2);
+					PigGameObj.scrapVec1.multiply(touchDist);
 					normalVec.add(PigGameObj.scrapVec1);
 					PigGameObj.scrapVec1.add(player.pos);
-					num++;
+					contactCount++;
 					PigGameObj.pushVec.add(PigGameObj.scrapVec1);
 				}
 			}
-			if (num <= 0)
+			if (contactCount <= 0)
 			{
 				continue;
 			}
 			// Averages the one or two probe contacts so a player touching both gets a single push.
-			PigGameObj.pushVec.multiply(1f / (float)num);
-			normalVec.multiply(1f / (float)num);
+			PigGameObj.pushVec.multiply(1f / (float)contactCount);
+			normalVec.multiply(1f / (float)contactCount);
 			if (!normalVec.isZero())
 			{
 				normalVec.normalize();
@@ -250,7 +250,7 @@ public sealed class ChargingBull : PillBugBase
 					normalVec.normalize();
 					normalVec.multiply(wallHitSpeedBounce + (float)CalnoLioBase.Rand.NextDouble() * wallHitSpeedBounce);
 					vel.add(normalVec);
-					SetState(5);
+					SetState(STATE_HIT_PLAYER);
 				}
 				else
 				{
@@ -308,8 +308,8 @@ public sealed class ChargingBull : PillBugBase
 
 	public override void SetState(int newState)
 	{
-		int num = currentState;
-		if (num == 6)
+		int state = currentState;
+		if (state == STATE_HEAD_SHAKE)
 		{
 			headAngle = 0f;
 		}
@@ -317,7 +317,7 @@ public sealed class ChargingBull : PillBugBase
 		currentStateTime = 0f;
 		switch (newState)
 		{
-		case 0:
+		case STATE_IDLE:
 			drawAlways = false;
 			pos.set(originalPos);
 			angle = originalAngle;
@@ -331,7 +331,7 @@ public sealed class ChargingBull : PillBugBase
 			PlayBullAnims(ANIMS_BODY_IDLE, ANIMS_HEAD_IDLE, playSpeed, playSpeed);
 			ResetChargingPositions();
 			break;
-		case 8:
+		case STATE_TURN_TO_TARGET:
 			drawAlways = true;
 			targetPlayer = MidGame.ClosestCurrentPlayer(pos);
 			targetObj = targetPlayer;
@@ -340,16 +340,16 @@ public sealed class ChargingBull : PillBugBase
 			targetPos.add(pos);
 			PlayBullAnims(ANIMS_BODY_IDLE, ANIMS_HEAD_IDLE, playSpeed, playSpeed);
 			break;
-		case 1:
+		case STATE_PRE_CHARGING:
 			snortCount = 0;
 			snortDirtTimer.reset(500f);
 			PlayBullAnims(ANIMS_BODY_SNORT, ANIMS_HEAD_SNORT, 2f * playSpeed, 2f * playSpeed);
 			break;
-		case 2:
+		case STATE_CHARGING:
 			chargingTime = baseChargeTime;
 			PlayBullAnims(ANIMS_BODY_MOVING, ANIMS_HEAD_CHARGE, 20f * playSpeed, playSpeed);
 			break;
-		case 3:
+		case STATE_RETURNING:
 			// Entered with currentChargeDist pointing one past the newest recorded point.
 			// Decrementing first makes targetPos the last valid breadcrumb. ResetChargingPositions
 			// always leaves this at 1 or more, so the index never goes negative here.
@@ -360,21 +360,21 @@ public sealed class ChargingBull : PillBugBase
 			// updatePos then steers the angle toward each breadcrumb.
 			angle = 180f - angle;
 			countingTimeForAchiev = false;
-			float num2 = achievTimer.percentDone() * 60f;
-			Debug.Log("Time Chase: " + num2);
+			float chaseSeconds = achievTimer.percentDone() * 60f;
+			Debug.Log("Time Chase: " + chaseSeconds);
 			if (MidGame.staticMidGame.SinglePlayerNotEditor())
 			{
-				EventsManager.TriggerStatEvent(EventName.BullChase60Seconds, num2);
+				EventsManager.TriggerStatEvent(EventName.BullChase60Seconds, chaseSeconds);
 			}
 			PlayBullAnims(ANIMS_BODY_MOVING, ANIMS_HEAD_IDLE, 16f * playSpeed, playSpeed);
 			break;
-		case 6:
+		case STATE_HEAD_SHAKE:
 			PlayBullAnims(ANIMS_BODY_DIZZY, ANIMS_HEAD_DIZZY, playSpeed, playSpeed);
 			break;
-		case 9:
+		case STATE_RETURN_WAIT:
 			PlayBullAnims(ANIMS_BODY_IDLE, ANIMS_HEAD_IDLE, playSpeed, playSpeed);
 			break;
-		case 4:
+		case STATE_HIT_SOMETHING:
 			if (this.OnScreen() || MidGame.gameCampaign == MidGame.GAME_CAMPAIGN.MAIN)
 			{
 				PigGameBase.camera2D.CameraShake(500f, 10f);
@@ -387,14 +387,14 @@ public sealed class ChargingBull : PillBugBase
 			}
 			PlayBullAnims(ANIMS_BODY_DIZZY, ANIMS_HEAD_DIZZY, playSpeed, playSpeed);
 			break;
-		case 5:
+		case STATE_HIT_PLAYER:
 			if (this.OnScreen())
 			{
 				PigGameBase.camera2D.CameraShake(500f, 10f);
 			}
 			PlayBullAnims(ANIMS_BODY_DIZZY, ANIMS_HEAD_DIZZY, playSpeed, playSpeed);
 			break;
-		case 7:
+		case STATE_HOME_RESET:
 			ResetChargingPositions();
 			break;
 		}
@@ -448,44 +448,44 @@ public sealed class ChargingBull : PillBugBase
 		int x = 1696;
 		int y = 768;
 		int length = 1;
-		int num = ANIMS_BODY_IDLE;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(x, y), length, animTimePerFrame);
+		int animIndex = ANIMS_BODY_IDLE;
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(x, y), length, animTimePerFrame);
 		x += length * cellWidth;
-		num = ANIMS_BODY_MOVING;
+		animIndex = ANIMS_BODY_MOVING;
 		length = 3;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(x, y), length, animTimePerFrame);
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(x, y), length, animTimePerFrame);
 		x += length * cellWidth;
-		num = ANIMS_BODY_SNORT;
+		animIndex = ANIMS_BODY_SNORT;
 		length = 2;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(x, y), length, animTimePerFrame);
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(x, y), length, animTimePerFrame);
 		x += length * cellWidth;
-		num = ANIMS_BODY_DIZZY;
+		animIndex = ANIMS_BODY_DIZZY;
 		length = 1;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(x, y), length, animTimePerFrame);
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(x, y), length, animTimePerFrame);
 		cellWidth = 64;
 		cellHeight = 64;
 		x = 1632;
 		y = 800;
-		num = ANIMS_HEAD_IDLE;
+		animIndex = ANIMS_HEAD_IDLE;
 		length = 2;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(x, y), length, animTimePerFrame);
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(x, y), length, animTimePerFrame);
 		x += length * cellWidth;
-		num = ANIMS_HEAD_CHARGE;
+		animIndex = ANIMS_HEAD_CHARGE;
 		length = 1;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(x, y), length, animTimePerFrame);
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(x, y), length, animTimePerFrame);
 		x += length * cellWidth;
-		num = ANIMS_HEAD_SNORT;
+		animIndex = ANIMS_HEAD_SNORT;
 		length = 2;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(x, y), length, animTimePerFrame);
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(x, y), length, animTimePerFrame);
 		x += length * cellWidth;
-		num = ANIMS_HEAD_DIZZY;
+		animIndex = ANIMS_HEAD_DIZZY;
 		length = 1;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(x, y), length, animTimePerFrame);
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(x, y), length, animTimePerFrame);
 		x += length * cellWidth;
 		cellWidth = 32;
 		cellHeight = 32;
-		int num2 = 16;
-		InitAnim(ANIMS_DOTTED_LINE, newLooping: true, num2, num2, new Point(2, 14), 4);
+		int gridEnd = 16;
+		InitAnim(ANIMS_DOTTED_LINE, newLooping: true, gridEnd, gridEnd, new Point(2, 14), 4);
 		pullStringAnim = PlayAnimExternal(ANIMS_DOTTED_LINE, 1f);
 		PlayBullAnims(ANIMS_BODY_IDLE, ANIMS_HEAD_IDLE, playSpeed, playSpeed);
 		pos.x = 800f;
@@ -528,7 +528,7 @@ public sealed class ChargingBull : PillBugBase
 		}
 		lastChargedPos.set(0f);
 		whooshCount = 0;
-		SetState(0);
+		SetState(STATE_IDLE);
 		// SetState(0) has already snapped pos back to originalPos. This call then seeds breadcrumb
 		// 0 from that home position.
 		ResetChargingPositions();
@@ -581,7 +581,7 @@ public sealed class ChargingBull : PillBugBase
 
 	public override void BallHit(BallObj otherBallObj)
 	{
-		if (currentState == 2)
+		if (currentState == STATE_CHARGING)
 		{
 			base.BallHit(otherBallObj);
 		}
@@ -589,7 +589,7 @@ public sealed class ChargingBull : PillBugBase
 
 	public override bool PlayerBumped(Player bumpPlayer)
 	{
-		if (currentState == 2)
+		if (currentState == STATE_CHARGING)
 		{
 			PigGameObj.scrapVec1.set(bumpPlayer.pos);
 			PigGameObj.scrapVec1.subtract(pos);
@@ -599,7 +599,7 @@ public sealed class ChargingBull : PillBugBase
 			DamageInfo.staticDamage.attackDir.set(PigGameObj.scrapVec1);
 			DamageInfo.staticDamage.damageAmount = 1;
 			DamageInfo.staticDamage.damageType = 4;
-			SetState(5);
+			SetState(STATE_HIT_PLAYER);
 			bumpPlayer.DamageHit(DamageInfo.staticDamage);
 		}
 		return false;
@@ -611,9 +611,9 @@ public sealed class ChargingBull : PillBugBase
 		// Anything already stunned is not restarted, but the hit is still reported as handled.
 		if (damageInfo.damager != null && (damageInfo.damager.classFlags & 0x800) != 0 && damageInfo.damageAmount > 0)
 		{
-			if (currentState != 5 && currentState != 4)
+			if (currentState != STATE_HIT_PLAYER && currentState != STATE_HIT_SOMETHING)
 			{
-				SetState(4);
+				SetState(STATE_HIT_SOMETHING);
 			}
 			return true;
 		}
@@ -626,13 +626,13 @@ public sealed class ChargingBull : PillBugBase
 		{
 			PigGameObj.scrapVec1.set(ballObj.pos);
 			PigGameObj.scrapVec1.subtract(pos);
-			float num = PigGameObj.scrapVec1.length();
+			float ballDist = PigGameObj.scrapVec1.length();
 			PigGameObj.scrapVec1.normalize();
-			if (num < 64f)
+			if (ballDist < 64f)
 			{
 				// Dividing by 8 times the distance after normalizing makes the push stronger the
 				// closer the ball is. At 16 units the push magnitude is 1/128.
-				PigGameObj.scrapVec1.divide(8f * num);
+				PigGameObj.scrapVec1.divide(8f * ballDist);
 				ballObj.AddExternalVelocity(PigGameObj.scrapVec1);
 			}
 		}
@@ -643,22 +643,22 @@ public sealed class ChargingBull : PillBugBase
 	{
 		// Detection radius is 64 units for every 5 units of chargeDist. The default of 50 gives
 		// 640; the editor range of 1 to 100 gives 12.8 to 1280. EditorDraw shows the same circle.
-		float num = 64f * (testChargeDist / 5f);
-		PigGameBase.debugDraw.DrawCircle(pos, num, 1f, 0.3f, 0.3f);
+		float detectRadius = 64f * (testChargeDist / 5f);
+		PigGameBase.debugDraw.DrawCircle(pos, detectRadius, 1f, 0.3f, 0.3f);
 		Player player = MidGame.ClosestCurrentPlayer(pos);
 		if (player == null || isJumping())
 		{
 			return false;
 		}
-		if (Vec2.distance(player.getTargetingPos(), pos) < num)
+		if (Vec2.distance(player.getTargetingPos(), pos) < detectRadius)
 		{
 			Player player2 = MidGame.ClosestCurrentPlayer(pos);
-			float num2 = AngleToObj(player2.getTargetingPos());
+			float targetAngle = AngleToObj(player2.getTargetingPos());
 			targetPos.set(player2.getTargetingPos());
 			WhooshResetTest();
 			player2 = null;
 			PigGameObj.scrapVec1.set(16f, 0f);
-			MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(num2));
+			MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(targetAngle));
 			PigGameObj.lineStartPos.set(pos);
 			PigGameObj.lineStartPos.add(PigGameObj.scrapVec1);
 			PigGameObj.lineEndPos.set(targetPos);
@@ -702,7 +702,7 @@ public sealed class ChargingBull : PillBugBase
 		if (targetPos.equalTo(lastChargedPos))
 		{
 			whooshCount++;
-			if (whooshCount == 3)
+			if (whooshCount == WHOOSH_MAX)
 			{
 				return true;
 			}
@@ -751,8 +751,8 @@ public sealed class ChargingBull : PillBugBase
 				// stunning the bull.
 				if (brokeBlock)
 				{
-					float num = 0.65f;
-					currSpeed *= num;
+					float keepSpeedFactor = 0.65f;
+					currSpeed *= keepSpeedFactor;
 					brokeBlock = false;
 				}
 				else if (!isJumping())
@@ -769,11 +769,11 @@ public sealed class ChargingBull : PillBugBase
 	/// </summary>
 	private void WallHitStateCheck()
 	{
-		if (currentState == 2)
+		if (currentState == STATE_CHARGING)
 		{
-			SetState(4);
+			SetState(STATE_HIT_SOMETHING);
 		}
-		else if (currentState == 3)
+		else if (currentState == STATE_RETURNING)
 		{
 			SetToJumping();
 		}
@@ -930,9 +930,9 @@ public sealed class ChargingBull : PillBugBase
 	{
 		// Finds how far the aim line reaches before a wall. Draw uses this point as the end of the
 		// dotted aim line.
-		float num = 4092f;
+		float aimLineLength = 4092f;
 		PigGameObj.lineStartPos.set(pos);
-		PigGameObj.lineEndPos.set(num, 0f);
+		PigGameObj.lineEndPos.set(aimLineLength, 0f);
 		MathHelp.RotateVector(PigGameObj.lineEndPos, MathHelp.toRadians(angle));
 		PigGameObj.lineEndPos.add(pos);
 		LevelObj.MAXCOLLISIONDISTANCESQUARED = 67108864f;
@@ -964,7 +964,7 @@ public sealed class ChargingBull : PillBugBase
 	{
 		base.Update(frameTime);
 		headAnim.Update(frameTime);
-		float num = frameTime.GetStep() * lm;
+		float step = frameTime.GetStep() * lm;
 		if (!MidGame.staticMidGame.LevelGameplayRunning())
 		{
 			return;
@@ -980,14 +980,14 @@ public sealed class ChargingBull : PillBugBase
 		{
 			pushObj = null;
 		}
-		currentStateTime += num;
-		angryTimer.update(num);
-		chargeUpdateTimer.update(num);
-		targetTestTimer.update(num);
-		pillbugHitTimer.update(num);
+		currentStateTime += step;
+		angryTimer.update(step);
+		chargeUpdateTimer.update(step);
+		targetTestTimer.update(step);
+		pillbugHitTimer.update(step);
 		if (countingTimeForAchiev)
 		{
-			achievTimer.update(num);
+			achievTimer.update(step);
 		}
 		else
 		{
@@ -1011,24 +1011,24 @@ public sealed class ChargingBull : PillBugBase
 		}
 		switch (currentState)
 		{
-		case 0:
-			UpdateJump(num);
+		case STATE_IDLE:
+			UpdateJump(step);
 			if (MoveTest(chargeDist))
 			{
-				SetState(8);
+				SetState(STATE_TURN_TO_TARGET);
 				countingTimeForAchiev = true;
 			}
 			break;
-		case 8:
-			UpdateJump(num);
+		case STATE_TURN_TO_TARGET:
+			UpdateJump(step);
 			PreChargeAimTarget(currentStateTime / turnToTargetTime);
 			if (currentStateTime >= turnToTargetTime)
 			{
-				SetState(1);
+				SetState(STATE_PRE_CHARGING);
 			}
 			break;
-		case 1:
-			snortDirtTimer.update(num);
+		case STATE_PRE_CHARGING:
+			snortDirtTimer.update(step);
 			if (snortDirtTimer.isReady())
 			{
 				SpawnDirtChunksSnort();
@@ -1046,13 +1046,13 @@ public sealed class ChargingBull : PillBugBase
 			if (currentStateTime >= preChargingTime)
 			{
 				lastChargedPos.set(targetPos);
-				SetState(2);
+				SetState(STATE_CHARGING);
 			}
 			break;
-		case 2:
+		case STATE_CHARGING:
 		{
 			TestHitBreakable();
-			runningDirtTimer.update(num);
+			runningDirtTimer.update(step);
 			if (runningDirtTimer.isReady())
 			{
 				spawnDirtFlip *= -1f;
@@ -1064,28 +1064,28 @@ public sealed class ChargingBull : PillBugBase
 			}
 			PigGameObj.scrapVec1.set(chargeSpeed, 0f);
 			MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(angle));
-			pos.add(PigGameObj.scrapVec1.x * num, PigGameObj.scrapVec1.y * num);
+			pos.add(PigGameObj.scrapVec1.x * step, PigGameObj.scrapVec1.y * step);
 			// Sets how many breadcrumbs the charge should have laid by now. At chargeDistMod 50
 			// and baseChargeTime 20000 that is one point per 400 time units, so 10000 units into a
 			// charge gives index 25.
-			float num2 = (currentStateTime * chargeDistMod / baseChargeTime);
+			float crumbsDue = (currentStateTime * chargeDistMod / baseChargeTime);
 			// A point is recorded only when the straight line back to the previous point is clear
 			// or see-through. The return trip replays these points in reverse, so each leg it
 			// follows must have been passable.
-			if (num2 >= (float)currentChargeDist && TestToPrevPos())
+			if (crumbsDue >= (float)currentChargeDist && TestToPrevPos())
 			{
 				prevPos[currentChargeDist].set(pos);
 				currentChargeDist++;
 				// prevPos holds 100 entries, so the charge has to end when the index reaches 100.
 				// Writing past that would overrun the array.
-				if (currentChargeDist == 100)
+				if (currentChargeDist == MAX_CHARGE_DIST)
 				{
-					SetState(3);
+					SetState(STATE_RETURNING);
 				}
 			}
 			break;
 		}
-		case 3:
+		case STATE_RETURNING:
 			// Walks the recorded breadcrumbs backwards: it steps to the next older point once the
 			// time-based index drops to the current one or the bull is within 32 units of its
 			// target. When the index goes below zero the whole trail has been used up, and it
@@ -1098,38 +1098,38 @@ public sealed class ChargingBull : PillBugBase
 					if (!TestReturnHome())
 					{
 						targetPos.set(prevPos[currentChargeDist]);
-						updatePos(targetPos, num);
+						updatePos(targetPos, step);
 						TestHitBreakable();
 					}
 				}
 				else
 				{
-					SetState(7);
+					SetState(STATE_HOME_RESET);
 				}
 			}
 			else
 			{
-				updatePos(targetPos, num);
+				updatePos(targetPos, step);
 				TestHitBreakable();
 			}
 			break;
-		case 7:
-			SetState(0);
+		case STATE_HOME_RESET:
+			SetState(STATE_IDLE);
 			break;
-		case 4:
-			UpdateStunned(num);
+		case STATE_HIT_SOMETHING:
+			UpdateStunned(step);
 			if (currentStateTime >= hitDelayTime)
 			{
-				SetState(6);
+				SetState(STATE_HEAD_SHAKE);
 			}
 			break;
-		case 5:
+		case STATE_HIT_PLAYER:
 			if (currentStateTime >= hitDelayTime)
 			{
-				SetState(6);
+				SetState(STATE_HEAD_SHAKE);
 			}
 			break;
-		case 6:
+		case STATE_HEAD_SHAKE:
 		{
 			headAngle = 30f * Mathf.Sin(0.05f * currentStateTime);
 			if (currentStateTime >= headShakeTime)
@@ -1138,24 +1138,24 @@ public sealed class ChargingBull : PillBugBase
 				// chases again rather than heading home.
 				if (MoveTest(2f * chargeDist))
 				{
-					SetState(8);
+					SetState(STATE_TURN_TO_TARGET);
 					break;
 				}
-				SetState(9);
+				SetState(STATE_RETURN_WAIT);
 				break;
 			}
 			break;
 		}
-		case 9:
-			UpdateJump(num);
+		case STATE_RETURN_WAIT:
+			UpdateJump(step);
 			if (MoveTest(chargeDist))
 			{
-				SetState(8);
+				SetState(STATE_TURN_TO_TARGET);
 				break;
 			}
 			if (currentStateTime >= returnWaitTime)
 			{
-				SetState(3);
+				SetState(STATE_RETURNING);
 			}
 			break;
 		}
@@ -1214,7 +1214,7 @@ public sealed class ChargingBull : PillBugBase
 	private void SetToJumping()
 	{
 		// The bull only starts a new jump while returning and not already in the air.
-		if (currentState == 3 && !isJumping())
+		if (currentState == STATE_RETURNING && !isJumping())
 		{
 			currentlyJumping = true;
 			jumpSpeedZ = jumpSpeedZStart;
@@ -1227,9 +1227,9 @@ public sealed class ChargingBull : PillBugBase
 
 	private bool InAttackStates()
 	{
-		if (currentState != 8 && currentState != 2)
+		if (currentState != STATE_TURN_TO_TARGET && currentState != STATE_CHARGING)
 		{
-			return currentState == 1;
+			return currentState == STATE_PRE_CHARGING;
 		}
 		return true;
 	}
@@ -1257,7 +1257,7 @@ public sealed class ChargingBull : PillBugBase
 	/// </summary>
 	public override bool DamageWall(PigGameObj hitBlock)
 	{
-		if (currentState == 3)
+		if (currentState == STATE_RETURNING)
 		{
 			SetToJumping();
 			return false;
@@ -1269,19 +1269,19 @@ public sealed class ChargingBull : PillBugBase
 	{
 		bool result = true;
 		PigGameObj pigGameObj = null;
-		float num = 0f;
-		float num2 = PigGameObj.blockSizeDouble;
-		float num3 = 0.5f * PigGameObj.blockSizeDouble;
-		float num4 = 0.5f * PigGameObj.blockSizeDouble;
+		float probeStartX = 0f;
+		float probeEndX = PigGameObj.blockSizeDouble;
+		float probeStartSide = 0.5f * PigGameObj.blockSizeDouble;
+		float probeEndSide = 0.5f * PigGameObj.blockSizeDouble;
 		int mask = 136;
-		int flag = 810;
+		int classTypeIgnore2 = 810;
 		int ignoreFlag = -1;
 		bool checkBallDoors = false;
-		PigGameObj.scrapVec1.set(num, 0f - num3);
+		PigGameObj.scrapVec1.set(probeStartX, 0f - probeStartSide);
 		MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(angle));
 		PigGameObj.lineStartPos.set(pos);
 		PigGameObj.lineStartPos.add(PigGameObj.scrapVec1);
-		PigGameObj.scrapVec1.set(num2, 0f - num4);
+		PigGameObj.scrapVec1.set(probeEndX, 0f - probeEndSide);
 		MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(angle));
 		PigGameObj.lineEndPos.set(pos);
 		PigGameObj.lineEndPos.add(PigGameObj.scrapVec1);
@@ -1289,7 +1289,7 @@ public sealed class ChargingBull : PillBugBase
 		// The left probe passes null as the object to skip, while the right probe passes this. The
 		// two probes run 0.5 blocks to each side, out one block ahead. Any unbreakable hit makes
 		// the result false.
-		pigGameObj = MidGame.CurrentLevel().LineHitAllObjsSuper(PigGameObj.lineStartPos, PigGameObj.lineEndPos, collHitFlags, 0, mask, flag, ignoreFlag, -1, testPlayer: false, testBalls: checkBallDoors, testCeilings: false, null);
+		pigGameObj = MidGame.CurrentLevel().LineHitAllObjsSuper(PigGameObj.lineStartPos, PigGameObj.lineEndPos, collHitFlags, 0, mask, classTypeIgnore2, ignoreFlag, -1, testPlayer: false, testBalls: checkBallDoors, testCeilings: false, null);
 		LevelObj.MAXCOLLISIONDISTANCESQUARED = 65536f;
 		if (pigGameObj != null)
 		{
@@ -1304,16 +1304,16 @@ public sealed class ChargingBull : PillBugBase
 			}
 		}
 		pigGameObj = null;
-		PigGameObj.scrapVec1.set(num, num3);
+		PigGameObj.scrapVec1.set(probeStartX, probeStartSide);
 		MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(angle));
 		PigGameObj.lineStartPos.set(pos);
 		PigGameObj.lineStartPos.add(PigGameObj.scrapVec1);
-		PigGameObj.scrapVec1.set(num2, num4);
+		PigGameObj.scrapVec1.set(probeEndX, probeEndSide);
 		MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(angle));
 		PigGameObj.lineEndPos.set(pos);
 		PigGameObj.lineEndPos.add(PigGameObj.scrapVec1);
 		LevelObj.MAXCOLLISIONDISTANCESQUARED = 4194304f;
-		pigGameObj = MidGame.CurrentLevel().LineHitAllObjsSuper(PigGameObj.lineStartPos, PigGameObj.lineEndPos, collHitFlags, 0, mask, flag, ignoreFlag, -1, testPlayer: false, testBalls: checkBallDoors, testCeilings: false, this);
+		pigGameObj = MidGame.CurrentLevel().LineHitAllObjsSuper(PigGameObj.lineStartPos, PigGameObj.lineEndPos, collHitFlags, 0, mask, classTypeIgnore2, ignoreFlag, -1, testPlayer: false, testBalls: checkBallDoors, testCeilings: false, this);
 		LevelObj.MAXCOLLISIONDISTANCESQUARED = 65536f;
 		if (pigGameObj != null)
 		{
@@ -1364,15 +1364,15 @@ public sealed class ChargingBull : PillBugBase
 		{
 			// The sign of the cross product's z part picks the turn direction toward the target.
 			// lastLerpRes builds up the desired angle, and angle eases toward it by 10% each call.
-			float num = lastLerpRes - adjAngle * timestep;
-			angle = MathHelp.Lerp(angle, num, 0.1f);
-			lastLerpRes = num;
+			float lerpTarget = lastLerpRes - adjAngle * timestep;
+			angle = MathHelp.Lerp(angle, lerpTarget, 0.1f);
+			lastLerpRes = lerpTarget;
 		}
 		else if (PigGameObj.scrapVec3C.z < 0f)
 		{
-			float num2 = lastLerpRes + adjAngle * timestep;
-			angle = MathHelp.Lerp(angle, num2, 0.1f);
-			lastLerpRes = num2;
+			float lerpTarget = lastLerpRes + adjAngle * timestep;
+			angle = MathHelp.Lerp(angle, lerpTarget, 0.1f);
+			lastLerpRes = lerpTarget;
 		}
 		PigGameObj.scrapVec1.set(0.3f, 0f);
 		MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(angle));
@@ -1433,32 +1433,32 @@ public sealed class ChargingBull : PillBugBase
 		pullStringAnim.ClampFrameNum();
 		DottedLine.scrapV1.set(endPos);
 		DottedLine.scrapV1.subtract(startPos);
-		float num = DottedLine.scrapV1.length();
-		float num2 = MathHelp.VectorToAng(DottedLine.scrapV1);
+		float lineLength = DottedLine.scrapV1.length();
+		float lineAngle = MathHelp.VectorToAng(DottedLine.scrapV1);
 		if (!DottedLine.scrapV1.isZero())
 		{
 			pullStringPos.set(endPos);
-			float num3 = 32f;
-			int num4 = (int)(num / num3);
+			float dashSpacing = 32f;
+			int dashCount = (int)(lineLength / dashSpacing);
 			DottedLine.scrapV1.normalize();
-			DottedLine.scrapV1.multiply(num3);
+			DottedLine.scrapV1.multiply(dashSpacing);
 			pullStringPos.subtract(DottedLine.scrapV1);
-			num2 = MathHelp.toDegrees(MathHelp.VectorToAng(DottedLine.scrapV1));
+			lineAngle = MathHelp.toDegrees(MathHelp.VectorToAng(DottedLine.scrapV1));
 			float z = 0f;
-			float num5 = 0.9f;
-			if (currentState <= 1 || currentState == 8)
+			float dashAlpha = 0.9f;
+			if (currentState <= STATE_PRE_CHARGING || currentState == STATE_TURN_TO_TARGET)
 			{
 				z = 0.5f;
-				num5 = 0.5f;
+				dashAlpha = 0.5f;
 			}
 			// The first few dashes are skipped so the line starts clear of the bull's body. Dashes
 			// are placed every 32 units, working back from the end point.
-			for (int i = 3; i < num4 + 1; i++)
+			for (int i = 3; i < dashCount + 1; i++)
 			{
 				float y = 2f;
-				y = ((currentState <= 1 || currentState == 8) ? 2f : 3.5f);
+				y = ((currentState <= STATE_PRE_CHARGING || currentState == STATE_TURN_TO_TARGET) ? 2f : 3.5f);
 				PigGameObj.scrapDrawVec2.set(2f, y);
-				pullStringAnim.Draw(pullStringPos, num2, origin, PigGameObj.scrapDrawVec2, 1f, z, 0f, num5, 0);
+				pullStringAnim.Draw(pullStringPos, lineAngle, origin, PigGameObj.scrapDrawVec2, 1f, z, 0f, dashAlpha, 0);
 				pullStringPos.subtract(DottedLine.scrapV1);
 			}
 		}
@@ -1474,20 +1474,20 @@ public sealed class ChargingBull : PillBugBase
 			}
 			// The body is drawn set back 20% of 32 units. The head has a shadow pass half a unit
 			// width forward, then its main pass a full 32 forward. Both rise with the jump height.
-			float num = 32f;
+			float partOffset = 32f;
 			currentAnim.ClampFrameNum();
 			DrawSpriteAnimCameraShadow(currentAnim, 0, PigGameObj.shadowOfsHigh, cellWidth, cellHeight);
-			PigGameObj.scrapDrawVec3.set((0f - num) * 0.2f, 0f);
+			PigGameObj.scrapDrawVec3.set((0f - partOffset) * 0.2f, 0f);
 			MathHelp.RotateVector(PigGameObj.scrapDrawVec3, MathHelp.toRadians(angle));
 			PigGameObj.scrapDrawVec3.add(pos);
 			PigGameObj.PrepScrapDrawVecsCamera(PigGameObj.scrapDrawVec3, jumpPosZ, scale, jumpPosZ);
 			currentAnim.Draw(PigGameObj.scrapDrawVec1, angle, origin, PigGameObj.scrapDrawVec2, color, 0);
-			PigGameObj.scrapDrawVec3.set(0.5f * num, 0f);
+			PigGameObj.scrapDrawVec3.set(0.5f * partOffset, 0f);
 			MathHelp.RotateVector(PigGameObj.scrapDrawVec3, MathHelp.toRadians(angle));
 			PigGameObj.PrepScrapDrawVecsCamera(pos, jumpPosZ, scale, jumpPosZ);
 			PigGameObj.scrapDrawVec1.add(PigGameObj.scrapDrawVec3);
 			headAnim.Draw(PigGameObj.scrapDrawVec1, angle + headAngle, origin, PigGameObj.scrapDrawVec2, 0f, 0f, 0f, PigGameObj.shadowAlpha, 0);
-			PigGameObj.scrapDrawVec1.set(num, 0f);
+			PigGameObj.scrapDrawVec1.set(partOffset, 0f);
 			MathHelp.RotateVector(PigGameObj.scrapDrawVec1, MathHelp.toRadians(angle));
 			PigGameObj.scrapDrawVec1.add(pos);
 			PigGameObj.PrepScrapDrawVecsCamera(PigGameObj.scrapDrawVec1, jumpPosZ, scale, jumpPosZ);
@@ -1504,11 +1504,11 @@ public sealed class ChargingBull : PillBugBase
 
 	public override string SaveEditorData(string saveStr, bool verbose)
 	{
-		int num = 0;
+		int nameIndex = 0;
 		saveStr = base.SaveEditorData(saveStr, verbose);
-		saveStr = PigGameObj.SaveVerbose(saveStr, editorNames[num], verbose);
+		saveStr = PigGameObj.SaveVerbose(saveStr, editorNames[nameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, chargeDist);
-		num++;
+		nameIndex++;
 		return saveStr;
 	}
 
@@ -1523,9 +1523,9 @@ public sealed class ChargingBull : PillBugBase
 
 	public override EditorButtonBase[] InfoBoxPopulateExtra(EditorButtonBase[] infoButtons, MenuBase pmenu)
 	{
-		int num = 0;
-		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateInt(infoButtons[PigGameObj.infoIndex], pmenu, editorNames[num], PigGameObj.infoIndex);
-		num++;
+		int nameIndex = 0;
+		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateInt(infoButtons[PigGameObj.infoIndex], pmenu, editorNames[nameIndex], PigGameObj.infoIndex);
+		nameIndex++;
 		PigGameObj.infoIndex++;
 		return infoButtons;
 	}
@@ -1533,14 +1533,14 @@ public sealed class ChargingBull : PillBugBase
 	public override void InfoBoxUpdateExtra(EditorButtonBase[] infoButtons)
 	{
 		// Index 8 matches EDITOR_CHARGE_DIST and the case handled in InfoBoxEditValueExtra.
-		PigGameObj.UpdateEditorBox((EditorButtonInput)infoButtons[8], chargeDist);
+		PigGameObj.UpdateEditorBox((EditorButtonInput)infoButtons[EDITOR_CHARGE_DIST], chargeDist);
 	}
 
 	public override void InfoBoxEditValueExtra(int functionNumber, EditorButtonInput inputButton, PigGameObj gameplayRefObj)
 	{
 		switch (functionNumber)
 		{
-		case 8:
+		case EDITOR_CHARGE_DIST:
 			chargeDist = inputButton.GetInt();
 			// Keeps the charge distance between 1 and 100. This matches MAX_CHARGE_DIST and keeps
 			// the detection radius positive.

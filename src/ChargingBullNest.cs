@@ -172,14 +172,14 @@ public sealed class ChargingBullNest : AnimSpriteObj
 	{
 		int row = 64;
 		int column = 64;
-		int num = 0;
-		int column2 = 29;
-		int row2 = 11;
-		InitAnim(num, looping: true, row, column, new Point(column2, row2));
-		InitAnim(1 + num, looping: true, row, column, new Point(column2, row2));
-		InitAnim(2 + num, looping: true, row, column, new Point(column2, row2));
-		InitAnim(3 + num, looping: true, row, column, new Point(column2, row2));
-		InitAnim(5, looping: true, row, column, new Point(column2, row2));
+		int firstAnimIndex = 0;
+		int startColumn = 29;
+		int startRow = 11;
+		InitAnim(firstAnimIndex, looping: true, row, column, new Point(startColumn, startRow));
+		InitAnim(1 + firstAnimIndex, looping: true, row, column, new Point(startColumn, startRow));
+		InitAnim(2 + firstAnimIndex, looping: true, row, column, new Point(startColumn, startRow));
+		InitAnim(3 + firstAnimIndex, looping: true, row, column, new Point(startColumn, startRow));
+		InitAnim(5, looping: true, row, column, new Point(startColumn, startRow));
 		scale.set(defaultScale);
 		origin.set(0.5f);
 		base.hitWidthHalf = 4f;
@@ -373,8 +373,8 @@ public sealed class ChargingBullNest : AnimSpriteObj
 		// Position is saved and restored so the offsets below never persist into the stored
 		// position.
 		oldPos.set(base.pos);
-		float num = 10f;
-		base.pos.y -= scale.y * num * 0.5f;
+		float partHeight = 10f;
+		base.pos.y -= scale.y * partHeight * 0.5f;
 		if (!MidGame.staticMidGame.frameTime.Paused())
 		{
 			base.pos.add(shakePos);
@@ -408,24 +408,24 @@ public sealed class ChargingBullNest : AnimSpriteObj
 	{
 		if (gameObjList != null)
 		{
-			int num = -1;
-			float num2 = 1E+08f;
+			int closestIndex = -1;
+			float closestDistSq = 1E+08f;
 			for (int i = 0; i < gameObjList.Length; i++)
 			{
 				ChargingBullNest chargingBullNest = gameObjList[i];
 				if (chargingBullNest != null && !chargingBullNest.Deleted())
 				{
-					float num3 = testPos.distanceSquared(chargingBullNest.pos);
-					if (num3 < num2 && chargingBullNest.nestType == searchNestType)
+					float distSq = testPos.distanceSquared(chargingBullNest.pos);
+					if (distSq < closestDistSq && chargingBullNest.nestType == searchNestType)
 					{
-						num2 = num3;
-						num = i;
+						closestDistSq = distSq;
+						closestIndex = i;
 					}
 				}
 			}
-			if (num > -1)
+			if (closestIndex > -1)
 			{
-				return gameObjList[num];
+				return gameObjList[closestIndex];
 			}
 		}
 		return null;
@@ -448,12 +448,12 @@ public sealed class ChargingBullNest : AnimSpriteObj
 
 	public override string SaveEditorData(string saveStr, bool verbose)
 	{
-		int num = 0;
+		int nameIndex = 0;
 		saveStr = base.SaveEditorData(saveStr, verbose);
 		// Save order must match LoadLevelData: base data, verbose label, then the type.
-		saveStr = PigGameObj.SaveVerbose(saveStr, editorNames[num], verbose);
+		saveStr = PigGameObj.SaveVerbose(saveStr, editorNames[nameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, nestType);
-		num++;
+		nameIndex++;
 		return saveStr;
 	}
 
@@ -466,9 +466,9 @@ public sealed class ChargingBullNest : AnimSpriteObj
 
 	public override EditorButtonBase[] InfoBoxPopulateExtra(EditorButtonBase[] infoButtons, MenuBase pmenu)
 	{
-		int num = 0;
-		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateInt(infoButtons[PigGameObj.infoIndex], pmenu, editorNames[num], PigGameObj.infoIndex);
-		num++;
+		int nameIndex = 0;
+		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateInt(infoButtons[PigGameObj.infoIndex], pmenu, editorNames[nameIndex], PigGameObj.infoIndex);
+		nameIndex++;
 		PigGameObj.infoIndex++;
 		return infoButtons;
 	}

@@ -52,7 +52,7 @@ public sealed class CheatBauble : AnimSpriteObj
 	{
 		int row = 16;
 		int column = 16;
-		int num = 0;
+		int animIndex = 0;
 		InitAnim(0, looping: true, row, column, new Point(4, 4));
 		scale.set(3f);
 		origin.set(0.5f);
@@ -179,13 +179,13 @@ public sealed class CheatBauble : AnimSpriteObj
 
 	public override string SaveEditorData(string saveStr, bool verbose)
 	{
-		int num = 0;
+		int nameIndex = 0;
 		saveStr = base.SaveEditorData(saveStr, verbose);
 		// The flag is saved under the "UNUSED" label; LoadLevelData reads fields in this same
 		// order.
-		saveStr = PigGameObj.SaveVerbose(saveStr, editorNames[num], verbose);
+		saveStr = PigGameObj.SaveVerbose(saveStr, editorNames[nameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, giveDisguises);
-		num++;
+		nameIndex++;
 		return saveStr;
 	}
 
@@ -198,10 +198,10 @@ public sealed class CheatBauble : AnimSpriteObj
 
 	public override EditorButtonBase[] InfoBoxPopulateExtra(EditorButtonBase[] infoButtons, MenuBase pmenu)
 	{
-		int num = 0;
+		int nameIndex = 0;
 		// Adds one bool row and advances the shared info index so later rows don't overwrite it.
-		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateBool(infoButtons[PigGameObj.infoIndex], pmenu, editorNames[num], PigGameObj.infoIndex);
-		num++;
+		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateBool(infoButtons[PigGameObj.infoIndex], pmenu, editorNames[nameIndex], PigGameObj.infoIndex);
+		nameIndex++;
 		PigGameObj.infoIndex++;
 		return infoButtons;
 	}

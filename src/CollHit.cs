@@ -134,18 +134,18 @@ public sealed class CollHit
 	{
 		if (this.hit && this.combinedCount > 1)
 		{
-			float num = 1f / (float)this.combinedCount;
-			this.pos.multiply(num);
-			this.normal.multiply(num);
-			this.t *= num;
+			float invCount = 1f / (float)this.combinedCount;
+			this.pos.multiply(invCount);
+			this.normal.multiply(invCount);
+			this.t *= invCount;
 			// Integer counts truncate toward zero: 3 breakables over 2 merges gives 1.
-			this.breakableCount = (int)((float)this.breakableCount * num);
-			this.ballScreenCount = (int)((float)this.ballScreenCount * num);
-			this.bounceFactor *= num;
-			this.friction *= num;
-			this.bounceBallFactor *= num;
-			this.frictionBall *= num;
-			this.pushVec.multiply(num);
+			this.breakableCount = (int)((float)this.breakableCount * invCount);
+			this.ballScreenCount = (int)((float)this.ballScreenCount * invCount);
+			this.bounceFactor *= invCount;
+			this.friction *= invCount;
+			this.bounceBallFactor *= invCount;
+			this.frictionBall *= invCount;
+			this.pushVec.multiply(invCount);
 			this.combinedCount = 1;
 		}
 	}
