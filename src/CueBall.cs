@@ -93,9 +93,9 @@ public sealed class CueBall : BallGrabObj
 
 	public override void LoadContent()
 	{
-		int num = 16;
-		this.InitAnim(0, true, num, num, new Point(14, 12), 1);
-		this.InitAnim(2, true, num, num, new Point(14, 12), 1);
+		int gridEnd = 16;
+		this.InitAnim(0, true, gridEnd, gridEnd, new Point(14, 12), 1);
+		this.InitAnim(2, true, gridEnd, gridEnd, new Point(14, 12), 1);
 		this.PlayAnim(0, this.playSpeed);
 		this.pos.x = 600f;
 		this.pos.y = 600f;
@@ -241,19 +241,19 @@ public sealed class CueBall : BallGrabObj
 	public override void Update(FrameTime frameTime)
 	{
 		// lm scales the frame step, so spin, movement and timers all use the same scaled time.
-		float num = frameTime.GetStep() * this.lm;
-		this.currentStateTime += num;
-		this.angle += num * CueBall.spinSpeed;
+		float step = frameTime.GetStep() * this.lm;
+		this.currentStateTime += step;
+		this.angle += step * CueBall.spinSpeed;
 		if (MidGame.staticMidGame.LevelGameplayRunning())
 		{
 			this.kh.set(this.pos);
-			this.pos.add(num * this.vel.x, num * this.vel.y);
+			this.pos.add(step * this.vel.x, step * this.vel.y);
 			this.currSpeed = this.vel.length();
 			// The trail is only drawn while kl is 0. It is never drawn in state 5 or at the lowest
 			// particle option.
 			if (this.currSpeed > 0.01f && this.kl == 0f)
 			{
-				this.trailChunkTimer.update(num);
+				this.trailChunkTimer.update(step);
 				if (this.trailChunkTimer.isReady() && this.currentState != 5)
 				{
 					this.trailChunkTimer.reset();
@@ -282,7 +282,7 @@ public sealed class CueBall : BallGrabObj
 				// bigSpitSpeed. Speed at or below flySpeed is left unchanged.
 				if (this.currSpeed > this.flySpeed)
 				{
-					this.currSpeed = MathHelp.Decel(this.currSpeed, num, this.kf);
+					this.currSpeed = MathHelp.Decel(this.currSpeed, step, this.kf);
 					if (this.currSpeed > BallObj.bigSpitSpeed)
 					{
 						this.currSpeed = BallObj.bigSpitSpeed;
@@ -304,9 +304,9 @@ public sealed class CueBall : BallGrabObj
 				{
 					// Breakout ball: the green and blue channels pulse with a sine wave, and speed
 					// stays at spitSpeed, so it never returns to state 0.
-					float num2 = Mathf.Sin(this.currentStateTime * 0.005f);
-					this.color.g = num2;
-					this.color.b = num2;
+					float pulse = Mathf.Sin(this.currentStateTime * 0.005f);
+					this.color.g = pulse;
+					this.color.b = pulse;
 					this.vel.normalize();
 					this.vel.multiply(this.spitSpeed);
 					break;
@@ -333,7 +333,7 @@ public sealed class CueBall : BallGrabObj
 			// State 5 is excluded here, so a held ball never runs down its lifetime.
 			if (!this.deleted && this.currentState != 5)
 			{
-				this.lifeTime -= num;
+				this.lifeTime -= step;
 				if (this.lifeTime <= 0f)
 				{
 					this.SetDeletedVisual();

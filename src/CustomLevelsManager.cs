@@ -88,9 +88,9 @@ public sealed class CustomLevelsManager
 		return string.Equals(Path.GetFileNameWithoutExtension(a), Path.GetFileNameWithoutExtension(b), StringComparison.OrdinalIgnoreCase);
 	}
 
-	private static bool ParseDate(string text, out DateTime date)
+	private static bool ParseDate(string dateText, out DateTime date)
 	{
-		return DateTime.TryParseExact(text, dateFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out date);
+		return DateTime.TryParseExact(dateText, dateFormat, CultureInfo.InvariantCulture, DateTimeStyles.None, out date);
 	}
 
 	private void Reply(OnQueryResults callback, List<UGCItem> items)
@@ -317,7 +317,7 @@ public sealed class CustomLevelsManager
 		return item;
 	}
 
-	public void DownloadItem(UGCItem item, OnDownloadComplete callback, object param)
+	public void DownloadItem(UGCItem item, OnDownloadComplete callback, object userData)
 	{
 		UGCItem fetched = Fetch(item);
 		pending.Add(() => callback(fetched.downloaded, fetched));

@@ -182,8 +182,8 @@ public sealed class DartBall : BallGrabObj
 	public override void SetState(int newState)
 	{
 		this.oldState = this.currentState;
-		int num = this.currentState;
-		if (num == 5)
+		int leavingState = this.currentState;
+		if (leavingState == 5)
 		{
 			this.PlayAnim(0, this.playSpeed);
 		}
@@ -214,8 +214,8 @@ public sealed class DartBall : BallGrabObj
 						this.pos.set(this.eaterPlayer.pos);
 						this.kh.set(this.pos);
 					}
-					float num2 = -0.1f;
-					this.vel.multiply(num2);
+					float backFactor = -0.1f;
+					this.vel.multiply(backFactor);
 				}
 				break;
 			case 8:
@@ -397,8 +397,8 @@ public sealed class DartBall : BallGrabObj
 	private void MakeTrail()
 	{
 		FxInfoPack.staticPack.Clear();
-		float num = -30f;
-		PigGameObj.scrapVec1.set(num, 0f);
+		float trailOfsX = -30f;
+		PigGameObj.scrapVec1.set(trailOfsX, 0f);
 		MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(this.angle));
 		PigGameObj.scrapVec1.add(this.pos);
 		FxInfoPack.staticPack.startPos.set(PigGameObj.scrapVec1);
@@ -474,8 +474,8 @@ public sealed class DartBall : BallGrabObj
 	public override void Update(FrameTime frameTime)
 	{
 		// Every step is scaled by lm.
-		float num = frameTime.GetStep() * this.lm;
-		this.currentStateTime += num;
+		float step = frameTime.GetStep() * this.lm;
+		this.currentStateTime += step;
 		if (this.currentState == 1 || this.currentState == 8 || this.currentState == 29 || this.currentState == 30)
 		{
 			this.spinning = false;
@@ -484,11 +484,11 @@ public sealed class DartBall : BallGrabObj
 		{
 			if (this.spinningCounterClockwise)
 			{
-				this.angle += num * DartBall.spinSpeed;
+				this.angle += step * DartBall.spinSpeed;
 			}
 			else if (this.spinningClockwise)
 			{
-				this.angle -= num * DartBall.spinSpeed;
+				this.angle -= step * DartBall.spinSpeed;
 			}
 		}
 		else
@@ -500,7 +500,7 @@ public sealed class DartBall : BallGrabObj
 		{
 			// The old position is kept in kh before moving.
 			this.kh.set(this.pos);
-			this.pos.add(num * this.vel.x, num * this.vel.y);
+			this.pos.add(step * this.vel.x, step * this.vel.y);
 			this.currSpeed = this.vel.length();
 			switch (this.currentState)
 			{
@@ -509,7 +509,7 @@ public sealed class DartBall : BallGrabObj
 					// Darts at or below fly speed keep their speed.
 					if (this.currSpeed > this.flySpeed)
 					{
-						this.currSpeed = MathHelp.Decel(this.currSpeed, num, this.kf);
+						this.currSpeed = MathHelp.Decel(this.currSpeed, step, this.kf);
 						if (this.currSpeed > BallObj.bigSpitSpeed)
 						{
 							this.currSpeed = BallObj.bigSpitSpeed;
@@ -517,11 +517,11 @@ public sealed class DartBall : BallGrabObj
 						this.vel.normalize();
 						this.vel.multiply(this.currSpeed);
 					}
-					this.UpdateDieTimer(num);
+					this.UpdateDieTimer(step);
 					this.WatchBounds();
 					break;
 				case 1:
-					this.trailTimer.update(num);
+					this.trailTimer.update(step);
 					if (this.trailTimer.isReady())
 					{
 						this.trailTimer.reset();
@@ -552,7 +552,7 @@ public sealed class DartBall : BallGrabObj
 					}
 					break;
 				case 29:
-					this.UpdateDieTimer(num);
+					this.UpdateDieTimer(step);
 					if (this.currentStateTime > DartBall.shudderTime)
 					{
 						this.blinkOn = false;
@@ -678,8 +678,8 @@ public sealed class DartBall : BallGrabObj
 		{
 			PigGameObj.scrapVec2.normalize();
 		}
-		float num = Vec2.dot(PigGameObj.scrapVec1, PigGameObj.scrapVec2);
-		if (num > 0.8f)
+		float facingDot = Vec2.dot(PigGameObj.scrapVec1, PigGameObj.scrapVec2);
+		if (facingDot > 0.8f)
 		{
 			if (doDamage)
 			{

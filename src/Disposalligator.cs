@@ -29,8 +29,8 @@ public sealed class Disposalligator : PillBugBase
 	public override void SetState(int newState)
 	{
 		base.SetState(newState);
-		int num = this.currentState;
-		if (num != 0)
+		int state = this.currentState;
+		if (state != 0)
 		{
 			return;
 		}
@@ -94,15 +94,15 @@ public sealed class Disposalligator : PillBugBase
 	/// </summary>
 	public new static void StaticLoad()
 	{
-		bool flag = Disposalligator.spriteSheet == null;
-		if (flag)
+		bool sheetMissing = Disposalligator.spriteSheet == null;
+		if (sheetMissing)
 		{
 			Disposalligator.spriteSheet = new SpriteSheet("data/levelobjs.png");
 		}
 		// Both pools are built once, in the same block, so a non-null game pool implies the editor
 		// pool also exists.
-		bool flag2 = Disposalligator.objListGame == null;
-		if (flag2)
+		bool poolsMissing = Disposalligator.objListGame == null;
+		if (poolsMissing)
 		{
 			Disposalligator.objListGame = new Disposalligator[8];
 			for (int i = 0; i < Disposalligator.objListGame.Length; i++)
@@ -140,40 +140,40 @@ public sealed class Disposalligator : PillBugBase
 	/// </summary>
 	public override void LoadContent()
 	{
-		int num2 = 0;
+		int animIndex = 0;
 		this.cellWidth = 240;
 		this.cellHeight = 272;
-		this.anims[num2] = new SpriteAnim(Disposalligator.spriteAnimShared[num2], num2, true, Disposalligator.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(0, 1600), 1, this.animTimePerFrame);
+		this.anims[animIndex] = new SpriteAnim(Disposalligator.spriteAnimShared[animIndex], animIndex, true, Disposalligator.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(0, 1600), 1, this.animTimePerFrame);
 		this.headAnim = this.anims[0];
 		this.headAnim.PlayAnim(1f);
-		num2 = 4;
+		animIndex = 4;
 		this.cellWidth = 80;
 		this.cellHeight = 160;
-		this.anims[num2] = new SpriteAnim(Disposalligator.spriteAnimShared[num2], num2, true, Disposalligator.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(240, 1664), 1, this.animTimePerFrame);
+		this.anims[animIndex] = new SpriteAnim(Disposalligator.spriteAnimShared[animIndex], animIndex, true, Disposalligator.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(240, 1664), 1, this.animTimePerFrame);
 		this.bellyAnim = this.anims[4];
 		this.bellyAnim.PlayAnim(1f);
-		num2 = 1;
+		animIndex = 1;
 		this.cellWidth = 64;
 		this.cellHeight = 32;
-		this.anims[num2] = new SpriteAnim(Disposalligator.spriteAnimShared[num2], num2, true, Disposalligator.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(576, 1824), 1, this.animTimePerFrame);
+		this.anims[animIndex] = new SpriteAnim(Disposalligator.spriteAnimShared[animIndex], animIndex, true, Disposalligator.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(576, 1824), 1, this.animTimePerFrame);
 		this.eyeAnim = this.anims[1];
 		this.eyeAnim.PlayAnim(1f);
-		num2 = 5;
+		animIndex = 5;
 		this.cellWidth = 64;
 		this.cellHeight = 32;
-		this.anims[num2] = new SpriteAnim(Disposalligator.spriteAnimShared[num2], num2, true, Disposalligator.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(576, 1792), 1, this.animTimePerFrame);
+		this.anims[animIndex] = new SpriteAnim(Disposalligator.spriteAnimShared[animIndex], animIndex, true, Disposalligator.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(576, 1792), 1, this.animTimePerFrame);
 		this.eyeAnimGlow = this.anims[5];
 		this.eyeAnimGlow.PlayAnim(1f);
-		num2 = 2;
+		animIndex = 2;
 		this.cellWidth = 80;
 		this.cellHeight = 64;
-		this.anims[num2] = new SpriteAnim(Disposalligator.spriteAnimShared[num2], num2, true, Disposalligator.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(304, 1600), 1, this.animTimePerFrame);
+		this.anims[animIndex] = new SpriteAnim(Disposalligator.spriteAnimShared[animIndex], animIndex, true, Disposalligator.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(304, 1600), 1, this.animTimePerFrame);
 		this.frontLegAnim = this.anims[2];
 		this.frontLegAnim.PlayAnim(1f);
-		num2 = 3;
+		animIndex = 3;
 		this.cellWidth = 64;
 		this.cellHeight = 64;
-		this.anims[num2] = new SpriteAnim(Disposalligator.spriteAnimShared[num2], num2, true, Disposalligator.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(240, 1600), 1, this.animTimePerFrame);
+		this.anims[animIndex] = new SpriteAnim(Disposalligator.spriteAnimShared[animIndex], animIndex, true, Disposalligator.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(240, 1600), 1, this.animTimePerFrame);
 		this.backLegAnim = this.anims[3];
 		this.backLegAnim.PlayAnim(1f);
 		this.partFrontLegLeft.origin = new Vec2(0.1f, 0.1f);
@@ -219,8 +219,8 @@ public sealed class Disposalligator : PillBugBase
 		{
 			// A slot is reused only if it is deleted and the level accepts it; when all 8 slots
 			// are busy or refused, null is returned and callers must handle it.
-			bool flag = Disposalligator.objList[i].Deleted() && MidGame.CurrentLevel().GetNewPillBugObj(Disposalligator.objList[i]) >= 0;
-			if (flag)
+			bool slotFree = Disposalligator.objList[i].Deleted() && MidGame.CurrentLevel().GetNewPillBugObj(Disposalligator.objList[i]) >= 0;
+			if (slotFree)
 			{
 				Disposalligator.objList[i].Launch(newSpawnPos);
 				return Disposalligator.objList[i];
@@ -238,8 +238,8 @@ public sealed class Disposalligator : PillBugBase
 		Disposalligator.objList = Disposalligator.objListGame;
 		for (int i = 0; i < Disposalligator.objList.Length; i++)
 		{
-			bool flag = Disposalligator.objList[i].Deleted() && MidGame.CurrentLevel().GetNewPillBugObj(Disposalligator.objList[i]) >= 0;
-			if (flag)
+			bool slotFree = Disposalligator.objList[i].Deleted() && MidGame.CurrentLevel().GetNewPillBugObj(Disposalligator.objList[i]) >= 0;
+			if (slotFree)
 			{
 				Disposalligator.objList[i].LoadLevelData(scanner, verbose);
 				Disposalligator.objList[i].Launch(Disposalligator.objList[i].pos);
@@ -276,8 +276,8 @@ public sealed class Disposalligator : PillBugBase
 		this.SetForceDrawAlways();
 		// The wall block exists only outside the editor; Update dereferences myCollBlock only
 		// under the same not-editor condition, so the two checks must stay in step.
-		bool flag = !PigGameBase.editorActive;
-		if (flag)
+		bool notEditor = !PigGameBase.editorActive;
+		if (notEditor)
 		{
 			this.myCollBlock = WallCollisionBlockAttach.LaunchObj(this.pos, 0f);
 			this.myCollBlock.ownerObj = this;
@@ -301,11 +301,11 @@ public sealed class Disposalligator : PillBugBase
 	/// </summary>
 	public override bool DamageHit(DamageInfo damageInfo)
 	{
-		bool flag = damageInfo.HasDamage(32);
-		if (flag)
+		bool smashDamage = damageInfo.HasDamage(32);
+		if (smashDamage)
 		{
-			bool flag2 = this.currentState != 201;
-			if (flag2)
+			bool needsStateChange = this.currentState != 201;
+			if (needsStateChange)
 			{
 				this.SetState(201);
 			}
@@ -334,13 +334,13 @@ public sealed class Disposalligator : PillBugBase
 	public override void SetDeleted()
 	{
 		base.SetDeleted();
-		bool flag = this.loopSoundId != 0L;
-		if (flag)
+		bool soundPlaying = this.loopSoundId != 0L;
+		if (soundPlaying)
 		{
 			this.StopSound(this.loopSoundId);
 		}
-		bool flag2 = this.myCollBlock != null;
-		if (flag2)
+		bool hasCollBlock = this.myCollBlock != null;
+		if (hasCollBlock)
 		{
 			this.myCollBlock.SetDeleted();
 			this.myCollBlock = null;
@@ -350,15 +350,15 @@ public sealed class Disposalligator : PillBugBase
 
 	public void AttackPlayerDirect()
 	{
-		Player[] array = MidGame.staticMidGame.playerListAll;
-		int num = MidGame.staticMidGame.playerListAll.Length;
-		for (int i = 0; i < num; i++)
+		Player[] players = MidGame.staticMidGame.playerListAll;
+		int playerCount = MidGame.staticMidGame.playerListAll.Length;
+		for (int i = 0; i < playerCount; i++)
 		{
-			Player player = array[i];
+			Player player = players[i];
 			// Only players within 48 units of the center take 1 point of type 4 damage, aimed
 			// upward.
-			bool flag = player != null && player.CollOn() && !player.Deleted() && player.pos.distance(this.pos) < Disposalligator.attackTargetRadiusSmall;
-			if (flag)
+			bool inReach = player != null && player.CollOn() && !player.Deleted() && player.pos.distance(this.pos) < Disposalligator.attackTargetRadiusSmall;
+			if (inReach)
 			{
 				CollHelp.finalCollHit.Reset();
 				DamageInfo.staticDamage.Clear();
@@ -381,17 +381,17 @@ public sealed class Disposalligator : PillBugBase
 	/// </summary>
 	private void SmashUpdateAttack()
 	{
-		int num = 5;
-		float num2 = 48f;
-		float num3 = -2f * num2;
-		for (int i = 0; i < num; i++)
+		int sampleCount = 5;
+		float sampleStep = 48f;
+		float sampleOfsX = -2f * sampleStep;
+		for (int i = 0; i < sampleCount; i++)
 		{
 			PigGameObj.lineEndPos.set(this.pos);
-			PigGameObj.lineEndPos.x = PigGameObj.lineEndPos.x + num3;
+			PigGameObj.lineEndPos.x = PigGameObj.lineEndPos.x + sampleOfsX;
 			PigGameObj.lineStartPos.set(PigGameObj.lineEndPos);
 			PigGameObj pigGameObj = MidGame.CurrentLevel().LineHitWallObjs4(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 1, -1, -1, -1);
-			bool flag = pigGameObj != null;
-			if (flag)
+			bool wallFound = pigGameObj != null;
+			if (wallFound)
 			{
 				DamageInfo.staticDamage.Set(this, this);
 				DamageInfo.staticDamage.attackDir.set(0f, -1f);
@@ -400,11 +400,11 @@ public sealed class Disposalligator : PillBugBase
 				pigGameObj.DamageHit(DamageInfo.staticDamage);
 			}
 			PigGameObj.lineEndPos.set(this.pos);
-			PigGameObj.lineEndPos.x = PigGameObj.lineEndPos.x + num3;
+			PigGameObj.lineEndPos.x = PigGameObj.lineEndPos.x + sampleOfsX;
 			PigGameObj.lineStartPos.set(PigGameObj.lineEndPos);
 			pigGameObj = MidGame.CurrentLevel().LineHitWallObjs4(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 1, -1, -1, -1);
-			bool flag2 = pigGameObj != null;
-			if (flag2)
+			bool wallFoundAgain = pigGameObj != null;
+			if (wallFoundAgain)
 			{
 				DamageInfo.staticDamage.Set(this, this);
 				DamageInfo.staticDamage.attackDir.set(0f, -1f);
@@ -412,15 +412,15 @@ public sealed class Disposalligator : PillBugBase
 				DamageInfo.staticDamage.damageType = 32;
 				pigGameObj.DamageHit(DamageInfo.staticDamage);
 			}
-			num3 += num2;
+			sampleOfsX += sampleStep;
 		}
 	}
 
 	public float OpenMouthState()
 	{
-		bool flag = this.currentState != 53;
+		bool notStepping = this.currentState != 53;
 		float result;
-		if (flag)
+		if (notStepping)
 		{
 			result = 1f;
 		}
@@ -436,37 +436,37 @@ public sealed class Disposalligator : PillBugBase
 	public override void Update(FrameTime frameTime)
 	{
 		// Time step is scaled by lm, so all timers and movement below use the scaled step.
-		float num = frameTime.GetStep() * this.lm;
-		bool flag = !PigGameBase.editorActive;
-		if (flag)
+		float step = frameTime.GetStep() * this.lm;
+		bool notEditor = !PigGameBase.editorActive;
+		if (notEditor)
 		{
 			base.Update(frameTime);
-			bool flag2 = this.headAnim != null;
-			if (flag2)
+			bool hasHeadAnim = this.headAnim != null;
+			if (hasHeadAnim)
 			{
 				this.headAnim.Update(frameTime);
 			}
 		}
-		this.currentStateTime += num;
-		bool flag3 = PigGameBase.staticGame.LevelGameplayRunning();
-		if (flag3)
+		this.currentStateTime += step;
+		bool gameplayRunning = PigGameBase.staticGame.LevelGameplayRunning();
+		if (gameplayRunning)
 		{
-			this.pos.add(num * this.vel.x, num * this.vel.y);
+			this.pos.add(step * this.vel.x, step * this.vel.y);
 		}
 		this.currSpeed = this.vel.length();
-		this.partBellyLeft.Update(num);
-		this.partBellyRight.Update(num);
-		this.partBellyLeft2.Update(num);
-		this.partBellyRight2.Update(num);
+		this.partBellyLeft.Update(step);
+		this.partBellyRight.Update(step);
+		this.partBellyLeft2.Update(step);
+		this.partBellyRight2.Update(step);
 		this.frontLegAnim.Update(frameTime);
 		this.backLegAnim.Update(frameTime);
-		bool flag4 = !PigGameBase.editorActive && PigGameBase.staticGame.LevelGameplayRunning();
-		if (flag4)
+		bool playing = !PigGameBase.editorActive && PigGameBase.staticGame.LevelGameplayRunning();
+		if (playing)
 		{
-			bool flag5 = this.shakeSize > 0f;
-			if (flag5)
+			bool shaking = this.shakeSize > 0f;
+			if (shaking)
 			{
-				this.totalTime += num;
+				this.totalTime += step;
 				bool side = this.shakeSide;
 				if (side)
 				{
@@ -476,35 +476,35 @@ public sealed class Disposalligator : PillBugBase
 				{
 					this.lw.set(0f, this.shakeSize * Mathf.Sin(1.2f * this.totalTime));
 				}
-				this.shakeSize -= num * this.shakeSpeed;
+				this.shakeSize -= step * this.shakeSpeed;
 			}
-			int num2 = this.currentState;
-			switch (num2)
+			int state = this.currentState;
+			switch (state)
 			{
 			case 0:
 				this.glowAlpha = Mathf.Lerp(this.glowAlpha, 0f, 0.2f);
-				bool flag6 = !this.playerTriggeredMe;
-				if (flag6)
+				bool notTriggered = !this.playerTriggeredMe;
+				if (notTriggered)
 				{
-					bool flag7 = this.angle == 0f;
-					if (flag7)
+					bool facingRight = this.angle == 0f;
+					if (facingRight)
 					{
 						// The player must get more than wakeUpBlockCount double blocks ahead in
 						// the facing direction; with a count of 7 and 64-unit double blocks that
 						// is 448 units. Only angles 0 and 180 can wake it.
-						bool flag8 = this.targetPlayer.pos.x > this.pos.x + (float)Disposalligator.wakeUpBlockCount * PigGameObj.blockSizeDouble;
-						if (flag8)
+						bool playerAheadRight = this.targetPlayer.pos.x > this.pos.x + (float)Disposalligator.wakeUpBlockCount * PigGameObj.blockSizeDouble;
+						if (playerAheadRight)
 						{
 							this.playerTriggeredMe = true;
 						}
 					}
 					else
 					{
-						bool flag9 = this.angle == 180f;
-						if (flag9)
+						bool facingLeft = this.angle == 180f;
+						if (facingLeft)
 						{
-							bool flag10 = this.targetPlayer.pos.x < this.pos.x + -(float)Disposalligator.wakeUpBlockCount * PigGameObj.blockSizeDouble;
-							if (flag10)
+							bool playerAheadLeft = this.targetPlayer.pos.x < this.pos.x + -(float)Disposalligator.wakeUpBlockCount * PigGameObj.blockSizeDouble;
+							if (playerAheadLeft)
 							{
 								this.playerTriggeredMe = true;
 							}
@@ -514,22 +514,22 @@ public sealed class Disposalligator : PillBugBase
 				// Near a level edge (stopBlockCount double blocks away, 14 x 64 = 896 units if
 				// blockSizeDouble is 64) it turns around only after waiting more than waitSideTime
 				// in state 0.
-				bool flag11 = this.angle == 0f && this.pos.x + (float)Disposalligator.stopBlockCount * PigGameObj.blockSizeDouble > this.currentLevel.levelExtentsMax.x;
-				if (flag11)
+				bool nearRightEdge = this.angle == 0f && this.pos.x + (float)Disposalligator.stopBlockCount * PigGameObj.blockSizeDouble > this.currentLevel.levelExtentsMax.x;
+				if (nearRightEdge)
 				{
-					bool flag12 = this.currentStateTime > Disposalligator.waitSideTime;
-					if (flag12)
+					bool waitedRight = this.currentStateTime > Disposalligator.waitSideTime;
+					if (waitedRight)
 					{
 						this.angle = 180f;
 					}
 				}
 				else
 				{
-					bool flag13 = this.angle == 180f && this.pos.x - (float)Disposalligator.stopBlockCount * PigGameObj.blockSizeDouble < this.currentLevel.levelExtentsMin.x;
-					if (flag13)
+					bool nearLeftEdge = this.angle == 180f && this.pos.x - (float)Disposalligator.stopBlockCount * PigGameObj.blockSizeDouble < this.currentLevel.levelExtentsMin.x;
+					if (nearLeftEdge)
 					{
-						bool flag14 = this.currentStateTime > Disposalligator.waitSideTime;
-						if (flag14)
+						bool waitedLeft = this.currentStateTime > Disposalligator.waitSideTime;
+						if (waitedLeft)
 						{
 							this.angle = 0f;
 						}
@@ -538,22 +538,22 @@ public sealed class Disposalligator : PillBugBase
 					{
 						// Vertical headings reverse at the top and bottom extents in the same way,
 						// though no wake check exists for them.
-						bool flag15 = this.angle == 90f && this.pos.y + (float)Disposalligator.stopBlockCount * PigGameObj.blockSizeDouble > this.currentLevel.levelExtentsMax.y;
-						if (flag15)
+						bool nearBottomEdge = this.angle == 90f && this.pos.y + (float)Disposalligator.stopBlockCount * PigGameObj.blockSizeDouble > this.currentLevel.levelExtentsMax.y;
+						if (nearBottomEdge)
 						{
-							bool flag16 = this.currentStateTime > Disposalligator.waitSideTime;
-							if (flag16)
+							bool waitedBottom = this.currentStateTime > Disposalligator.waitSideTime;
+							if (waitedBottom)
 							{
 								this.angle = 270f;
 							}
 						}
 						else
 						{
-							bool flag17 = this.angle == 270f && this.pos.y - (float)Disposalligator.stopBlockCount * PigGameObj.blockSizeDouble < this.currentLevel.levelExtentsMin.y;
-							if (flag17)
+							bool nearTopEdge = this.angle == 270f && this.pos.y - (float)Disposalligator.stopBlockCount * PigGameObj.blockSizeDouble < this.currentLevel.levelExtentsMin.y;
+							if (nearTopEdge)
 							{
-								bool flag18 = this.currentStateTime > Disposalligator.waitSideTime;
-								if (flag18)
+								bool waitedTop = this.currentStateTime > Disposalligator.waitSideTime;
+								if (waitedTop)
 								{
 									this.angle = 90f;
 								}
@@ -564,8 +564,8 @@ public sealed class Disposalligator : PillBugBase
 								// time in state 0 exceeds movingTime; the edge-turn checks above
 								// take priority, so at an edge the step waits until the turn is
 								// done.
-								bool flag19 = this.playerTriggeredMe && this.currentStateTime > this.movingTime;
-								if (flag19)
+								bool startStep = this.playerTriggeredMe && this.currentStateTime > this.movingTime;
+								if (startStep)
 								{
 									// Step duration is one double block divided by flySpeed; for
 									// example, if blockSizeDouble is 64, 64 / 0.15 gives about 427
@@ -595,19 +595,19 @@ public sealed class Disposalligator : PillBugBase
 				// Eye glow ramps from 0 to 1 over the step; state 0 eases it back to 0 at 20% per
 				// frame.
 				this.glowAlpha = this.currentStateTime / this.movingTime;
-				bool flag22 = this.legAlt;
-				if (flag22)
+				bool useAltLeg = this.legAlt;
+				if (useAltLeg)
 				{
-					float num4 = this.currentStateTime / this.movingTime;
-					this.legAngle = Mathf.Lerp(this.legAngleStart, this.legAngleEnd, num4);
+					float stepProgress = this.currentStateTime / this.movingTime;
+					this.legAngle = Mathf.Lerp(this.legAngleStart, this.legAngleEnd, stepProgress);
 				}
 				else
 				{
-					float num5 = this.currentStateTime / this.movingTime;
-					this.legAngle = Mathf.Lerp(this.legAngleEnd, this.legAngleStart, num5);
+					float stepProgress = this.currentStateTime / this.movingTime;
+					this.legAngle = Mathf.Lerp(this.legAngleEnd, this.legAngleStart, stepProgress);
 				}
-				bool flag23 = this.currentStateTime > this.movingTime;
-				if (flag23)
+				bool stepDone = this.currentStateTime > this.movingTime;
+				if (stepDone)
 				{
 					// Snapping to lt keeps the body aligned to whole double-block steps.
 					this.pos.set(this.lt);
@@ -632,8 +632,8 @@ public sealed class Disposalligator : PillBugBase
 			}
 			// Speed is capped at suckInSpeedMax after the state logic, so a velocity set above is
 			// clamped before the next move.
-			bool flag24 = this.currSpeed > this.suckInSpeedMax;
-			if (flag24)
+			bool tooFast = this.currSpeed > this.suckInSpeedMax;
+			if (tooFast)
 			{
 				this.currSpeed = this.suckInSpeedMax;
 				this.vel.normalize();
@@ -684,8 +684,8 @@ public sealed class Disposalligator : PillBugBase
 
 	private void DrawAttach(BossPart drawPart, SpriteAnim drawSprite, bool usePartAngle)
 	{
-		bool flag = !drawPart.usesOrigin;
-		if (flag)
+		bool noPartOrigin = !drawPart.usesOrigin;
+		if (noPartOrigin)
 		{
 			drawSprite.Draw(Disposalligator.lastDrawPos, this.lastDrawAngle, this.origin, Disposalligator.lastDrawScale, this.color, 0);
 		}
@@ -697,8 +697,8 @@ public sealed class Disposalligator : PillBugBase
 
 	protected void DrawAttachShadow(BossPart drawPart, SpriteAnim drawSprite, bool usePartAngle)
 	{
-		bool flag = !drawPart.usesOrigin;
-		if (flag)
+		bool noPartOrigin = !drawPart.usesOrigin;
+		if (noPartOrigin)
 		{
 			PigGameObj.scrapVec1.set(Disposalligator.lastDrawPos);
 			PigGameObj.scrapVec1.add(PigGameObj.shadowOfsExtraHigh);
@@ -721,20 +721,20 @@ public sealed class Disposalligator : PillBugBase
 	{
 		PigGameObj.scrapDrawVec1.set(drawPart.posOffset.x, drawPart.posOffset.y);
 		PigGameObj.scrapDrawVec1.multiply(this.scale);
-		float num = this.angle + drawPart.angle;
-		bool flag = usePartAngle;
-		if (flag)
+		float drawAngle = this.angle + drawPart.angle;
+		bool partAngleOnly = usePartAngle;
+		if (partAngleOnly)
 		{
-			num = drawPart.angle;
+			drawAngle = drawPart.angle;
 		}
 		MathHelp.RotateVector(PigGameObj.scrapDrawVec1, MathHelp.toRadians(this.angle));
 		PigGameObj.scrapDrawVec1.add(this.pos);
-		bool flag2 = drawPart.animScaleX != 0f || drawPart.animScaleY != 0f;
-		if (flag2)
+		bool hasAnimScale = drawPart.animScaleX != 0f || drawPart.animScaleY != 0f;
+		if (hasAnimScale)
 		{
-			float num2 = drawPart.animScaleX * Mathf.Sin(drawPart.animTimeX * drawPart.animSpeedX) + Disposalligator.defaultScale;
-			float num3 = drawPart.animScaleY * Mathf.Sin(drawPart.animTimeY * drawPart.animSpeedY) + Disposalligator.defaultScale;
-			PigGameObj.scrapDrawVec2.set(num2, num3);
+			float scaleX = drawPart.animScaleX * Mathf.Sin(drawPart.animTimeX * drawPart.animSpeedX) + Disposalligator.defaultScale;
+			float scaleY = drawPart.animScaleY * Mathf.Sin(drawPart.animTimeY * drawPart.animSpeedY) + Disposalligator.defaultScale;
+			PigGameObj.scrapDrawVec2.set(scaleX, scaleY);
 		}
 		else
 		{
@@ -747,7 +747,7 @@ public sealed class Disposalligator : PillBugBase
 		PigGameObj.scrapDrawVec2.y *= drawPart.animFlipY;
 		Disposalligator.lastDrawPos.set(PigGameObj.scrapDrawVec1);
 		Disposalligator.lastDrawScale.set(PigGameObj.scrapDrawVec2);
-		this.lastDrawAngle = num;
+		this.lastDrawAngle = drawAngle;
 	}
 
 	/// <summary>
@@ -764,8 +764,8 @@ public sealed class Disposalligator : PillBugBase
 		Disposalligator.lastDrawPosRight.set(Disposalligator.lastDrawPos);
 		Disposalligator.lastDrawScaleRight.set(Disposalligator.lastDrawScale);
 		this.lastDrawAngleRight = this.lastDrawAngle;
-		bool flag = drawShadow;
-		if (flag)
+		bool withShadow = drawShadow;
+		if (withShadow)
 		{
 			Disposalligator.lastDrawPos.y += offsetY;
 			this.DrawAttachShadow(drawPartRight, drawSprite, false);
@@ -794,17 +794,17 @@ public sealed class Disposalligator : PillBugBase
 
 	public override void Draw()
 	{
-		bool flag = !this.forceDrawn;
-		if (!flag)
+		bool notForceDrawn = !this.forceDrawn;
+		if (!notForceDrawn)
 		{
-			bool flag2 = !this.drawComplete;
-			if (flag2)
+			bool notDrawnYet = !this.drawComplete;
+			if (notDrawnYet)
 			{
 				// Shake offset is added to pos only for drawing and removed afterwards, so it
 				// never moves the collision rect.
 				this.oldDrawPos.set(this.pos);
-				bool flag3 = this.shakeSize > 0f;
-				if (flag3)
+				bool shaking = this.shakeSize > 0f;
+				if (shaking)
 				{
 					this.pos.add(this.lw);
 				}

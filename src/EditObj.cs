@@ -16,9 +16,9 @@ public class EditObj : EditorBaseObj
 	public EditObj()
 	{
 		this.CollOn(true);
-		int num = this.idLevel;
+		int levelId = this.idLevel;
 		this.objName = this.ToString();
-		this.objName += num.ToString();
+		this.objName += levelId.ToString();
 		this.Deleted(false);
 	}
 
@@ -1558,11 +1558,11 @@ public class EditObj : EditorBaseObj
 	/// </summary>
 	public static PigGameObj SpawnByClassType(Vec2 pos, int newClass)
 	{
-		int num = newClass;
+		int classType = newClass;
 		PigGameObj result = null;
 		try
 		{
-			switch (num)
+			switch (classType)
 			{
 			case 1:
 			{
@@ -4660,21 +4660,21 @@ public class EditObj : EditorBaseObj
 	/// </summary>
 	public int RecurseFindAll()
 	{
-		int num = 0;
-		int num2 = 0;
+		int nextCount = 0;
+		int childCount = 0;
 		if (this.nextInLine != null)
 		{
-			num = this.nextInLine.RecurseFindAll();
+			nextCount = this.nextInLine.RecurseFindAll();
 		}
 		if (this.childInLine != null)
 		{
-			num2 = this.childInLine.RecurseFindAll();
+			childCount = this.childInLine.RecurseFindAll();
 		}
 		if (this.nextInLine == null && this.childInLine == null)
 		{
 			return 1;
 		}
-		return num2 + num + 1;
+		return childCount + nextCount + 1;
 	}
 
 	/// <summary>
@@ -4794,14 +4794,14 @@ public class EditObj : EditorBaseObj
 		this.Draw();
 	}
 
-	public bool SelectCycleVariableTest(int arg0)
+	public bool SelectCycleVariableTest(int dir)
 	{
-		return this.getIsSelected() && this.SmartCycle(arg0);
+		return this.getIsSelected() && this.SmartCycle(dir);
 	}
 
-	public bool SmartCycle(int arg0)
+	public bool SmartCycle(int dir)
 	{
-		return this.gameplayRefObj != null && this.gameplayRefObj.CycleVariables(arg0);
+		return this.gameplayRefObj != null && this.gameplayRefObj.CycleVariables(dir);
 	}
 
 	public override void EditorIncreaseSpawnCount()
@@ -4985,8 +4985,8 @@ public class EditObj : EditorBaseObj
 		{
 			if (this.gameplayRefObj != null)
 			{
-				float num = this.gridSize * 0.5f - 1f;
-				if (matchX >= this.pos.x - num && matchX < this.pos.x + num && matchY >= this.pos.y - num && matchY < this.pos.y + num)
+				float halfCell = this.gridSize * 0.5f - 1f;
+				if (matchX >= this.pos.x - halfCell && matchX < this.pos.x + halfCell && matchY >= this.pos.y - halfCell && matchY < this.pos.y + halfCell)
 				{
 					passObj = this;
 				}
@@ -5017,8 +5017,8 @@ public class EditObj : EditorBaseObj
 		{
 			if (this.gameplayRefObj != null && this.gameplayRefObj.canDeleteInEditor)
 			{
-				float num = this.gridSize * 0.5f - 1f;
-				if (matchX >= this.pos.x - num && matchX < this.pos.x + num && matchY >= this.pos.y - num && matchY < this.pos.y + num)
+				float halfCell = this.gridSize * 0.5f - 1f;
+				if (matchX >= this.pos.x - halfCell && matchX < this.pos.x + halfCell && matchY >= this.pos.y - halfCell && matchY < this.pos.y + halfCell)
 				{
 					passObj = this;
 				}
@@ -5048,8 +5048,8 @@ public class EditObj : EditorBaseObj
 		}
 		if (!this.IsHidden() && this.parentInLine.isSelected && this.gameplayRefObj != null)
 		{
-			float num = this.gridSize * 0.5f - 1f;
-			if (matchX >= this.pos.x - num && matchX < this.pos.x + num && matchY >= this.pos.y - num && matchY < this.pos.y + num)
+			float halfCell = this.gridSize * 0.5f - 1f;
+			if (matchX >= this.pos.x - halfCell && matchX < this.pos.x + halfCell && matchY >= this.pos.y - halfCell && matchY < this.pos.y + halfCell)
 			{
 				passObj = this;
 			}
@@ -5081,8 +5081,8 @@ public class EditObj : EditorBaseObj
 		}
 		if (!this.IsHidden() && this.gameplayRefObj != null)
 		{
-			float num = this.gridSize * 0.5f - 1f;
-			if (matchX >= this.pos.x - num && matchX < this.pos.x + num && matchY >= this.pos.y - num && matchY < this.pos.y + num)
+			float halfCell = this.gridSize * 0.5f - 1f;
+			if (matchX >= this.pos.x - halfCell && matchX < this.pos.x + halfCell && matchY >= this.pos.y - halfCell && matchY < this.pos.y + halfCell)
 			{
 				passObj = this;
 			}
@@ -5097,12 +5097,12 @@ public class EditObj : EditorBaseObj
 	/// </summary>
 	public void RecurseFindMatchClassOrName(int checkClass, string checkName)
 	{
-		int num = -1;
+		int nameCompare = -1;
 		if (checkName != string.Empty && this.editObjButton != null)
 		{
-			num = this.editObjButton.getName().CompareTo(checkName);
+			nameCompare = this.editObjButton.getName().CompareTo(checkName);
 		}
-		if (num == 0)
+		if (nameCompare == 0)
 		{
 			EditObj.scrapPassObj = this;
 		}
@@ -5163,20 +5163,20 @@ public class EditObj : EditorBaseObj
 
 	public bool RecurseCycleAnims(int dir)
 	{
-		bool flag = false;
+		bool cycled = false;
 		if (this.childInLine != null)
 		{
-			flag |= this.childInLine.RecurseCycleAnims(dir);
+			cycled |= this.childInLine.RecurseCycleAnims(dir);
 		}
 		if (this.nextInLine != null)
 		{
-			flag |= this.nextInLine.RecurseCycleAnims(dir);
+			cycled |= this.nextInLine.RecurseCycleAnims(dir);
 		}
 		if (this.isSelected)
 		{
-			flag = this.CycleAnimsEditor(dir);
+			cycled = this.CycleAnimsEditor(dir);
 		}
-		return flag;
+		return cycled;
 	}
 
 	/// <summary>
@@ -5460,7 +5460,7 @@ public class EditObj : EditorBaseObj
 	/// </summary>
 	public bool SelectScaleTest(Vec2 mouseDownHere, Vec2 oldPosVect, bool layerScale)
 	{
-		float num = 0.2f;
+		float scaleRate = 0.2f;
 		if (this.getIsSelected() || layerScale)
 		{
 			if (this.isLayerObj)
@@ -5474,11 +5474,11 @@ public class EditObj : EditorBaseObj
 			{
 				if (oldPosVect.x != 0f && mouseDownHere.x != 0f)
 				{
-					this.scale.x = this.scale.x + (mouseDownHere.x - oldPosVect.x) * num;
+					this.scale.x = this.scale.x + (mouseDownHere.x - oldPosVect.x) * scaleRate;
 				}
 				if (oldPosVect.y != 0f && mouseDownHere.y != 0f)
 				{
-					this.scale.y = this.scale.y + (mouseDownHere.y - oldPosVect.y) * num;
+					this.scale.y = this.scale.y + (mouseDownHere.y - oldPosVect.y) * scaleRate;
 				}
 				return true;
 			}
@@ -5514,20 +5514,20 @@ public class EditObj : EditorBaseObj
 		}
 		if (MidGame.snapToGrid)
 		{
-			int num = 45;
-			if (this.angle > (float)num && this.angle < (float)num * 3f)
+			int snapStep = 45;
+			if (this.angle > (float)snapStep && this.angle < (float)snapStep * 3f)
 			{
-				this.angle = (float)num * 2f;
+				this.angle = (float)snapStep * 2f;
 				return;
 			}
-			if (this.angle >= (float)num * 3f && this.angle < (float)num * 5f)
+			if (this.angle >= (float)snapStep * 3f && this.angle < (float)snapStep * 5f)
 			{
-				this.angle = (float)num * 4f;
+				this.angle = (float)snapStep * 4f;
 				return;
 			}
-			if (this.angle >= (float)num * 5f && this.angle < (float)num * 7f)
+			if (this.angle >= (float)snapStep * 5f && this.angle < (float)snapStep * 7f)
 			{
-				this.angle = (float)num * 6f;
+				this.angle = (float)snapStep * 6f;
 				return;
 			}
 			this.angle = 0f;
@@ -5540,7 +5540,7 @@ public class EditObj : EditorBaseObj
 	/// </summary>
 	public bool SelectRotateTest(float addAngle, bool layerRot)
 	{
-		float num = 0.02f;
+		float rotateRate = 0.02f;
 		if (this.getIsSelected() || layerRot)
 		{
 			if (this.isLayerObj)
@@ -5557,7 +5557,7 @@ public class EditObj : EditorBaseObj
 					float floatAngle = this.floatAngle;
 					if (MidGame.snapToGrid)
 					{
-						floatAngle = addAngle * num + floatAngle;
+						floatAngle = addAngle * rotateRate + floatAngle;
 					}
 					else
 					{
@@ -5578,7 +5578,7 @@ public class EditObj : EditorBaseObj
 	/// </summary>
 	public bool SelectColorTest(Vec2 mouseDownHere, Vec2 oldPosVect, int newColor, bool layerColor)
 	{
-		float num = 0.002f;
+		float colorRate = 0.002f;
 		if (this.gameplayRefObj != null && (this.getIsSelected() || layerColor))
 		{
 			if (this.isLayerObj)
@@ -5594,7 +5594,7 @@ public class EditObj : EditorBaseObj
 				{
 					if (newColor == this.COLOR_RED)
 					{
-						this.color.r = this.color.r + (mouseDownHere.x - oldPosVect.x) * num;
+						this.color.r = this.color.r + (mouseDownHere.x - oldPosVect.x) * colorRate;
 						if (this.color.r > 1f)
 						{
 							this.color.r = 1f;
@@ -5607,7 +5607,7 @@ public class EditObj : EditorBaseObj
 					}
 					else if (newColor == this.COLOR_GREEN)
 					{
-						this.color.g = this.color.g + (mouseDownHere.x - oldPosVect.x) * num;
+						this.color.g = this.color.g + (mouseDownHere.x - oldPosVect.x) * colorRate;
 						if (this.color.g > 1f)
 						{
 							this.color.g = 1f;
@@ -5620,7 +5620,7 @@ public class EditObj : EditorBaseObj
 					}
 					else if (newColor == this.COLOR_BLUE)
 					{
-						this.color.b = this.color.b + (mouseDownHere.x - oldPosVect.x) * num;
+						this.color.b = this.color.b + (mouseDownHere.x - oldPosVect.x) * colorRate;
 						if (this.color.b > 1f)
 						{
 							this.color.b = 1f;
@@ -5633,7 +5633,7 @@ public class EditObj : EditorBaseObj
 					}
 					else if (newColor == this.COLOR_ALPHA)
 					{
-						this.color.a = this.color.a + (mouseDownHere.x - oldPosVect.x) * num;
+						this.color.a = this.color.a + (mouseDownHere.x - oldPosVect.x) * colorRate;
 						if (this.color.a > 1f)
 						{
 							this.color.a = 1f;
@@ -5720,26 +5720,26 @@ public class EditObj : EditorBaseObj
 			editObj = null;
 			return;
 		}
-		float num = this.pos.x;
-		float num2 = this.pos.y;
+		float newX = this.pos.x;
+		float newY = this.pos.y;
 		editObj.posOffsetAmount.set(this.posOffsetAmount);
 		// Snapping here uses the grid of the object being placed, or the global grid if none is,
 		// not this item's own grid.
-		float num3 = MidGame.gridSize;
-		float num4 = 0f;
+		float snapSize = MidGame.gridSize;
+		float snapAdd = 0f;
 		if (MidGame.objToPlace != null)
 		{
-			num3 = MidGame.objToPlace.gridSize;
-			num4 = MidGame.objToPlace.gridSizeAdd;
+			snapSize = MidGame.objToPlace.gridSize;
+			snapAdd = MidGame.objToPlace.gridSizeAdd;
 		}
 		if (MidGame.snapToGrid)
 		{
-			num = PigGameObj.FloatSnapToGrid(this.pos.x, num3, num4);
-			num2 = PigGameObj.FloatSnapToGrid(this.pos.y, num3, num4);
+			newX = PigGameObj.FloatSnapToGrid(this.pos.x, snapSize, snapAdd);
+			newY = PigGameObj.FloatSnapToGrid(this.pos.y, snapSize, snapAdd);
 		}
-		num += editObj.posOffsetAmount.x;
-		num2 += editObj.posOffsetAmount.y;
-		editObj.Pos(num, num2);
+		newX += editObj.posOffsetAmount.x;
+		newY += editObj.posOffsetAmount.y;
+		editObj.Pos(newX, newY);
 		editObj.scale.set(this.scale.x, this.scale.y);
 		this.setIsSelected(false);
 		editObj.setIsSelected(true);
@@ -5899,43 +5899,43 @@ public class EditObj : EditorBaseObj
 	/// </summary>
 	public void SaveEditorDataObj(StreamWriter handle, bool verbose)
 	{
-		string text = string.Empty;
-		text = PigGameObj.SaveVerbose(text, "idLevel", verbose);
-		text = EditObj.saveValue(text, this.idLevel);
-		text = PigGameObj.SaveVerbose(text, "Gameplay sealed class type", verbose);
-		text = EditObj.saveValue(text, this.gameplayClassType);
-		text = PigGameObj.SaveVerbose(text, "ObjectName", verbose);
-		text = EditObj.saveValue(text, this.objName);
-		text = PigGameObj.SaveVerbose(text, "id", verbose);
-		text = EditObj.saveValue(text, this.id);
-		text = PigGameObj.SaveVerbose(text, "float Position(x,y)", verbose);
-		text = EditObj.saveValue(text, this.floatPos.x);
-		text = EditObj.saveValue(text, this.floatPos.y);
-		text = PigGameObj.SaveVerbose(text, "Offset Position(x,y)", verbose);
-		text = EditObj.saveValue(text, this.posOffsetAmount.x);
-		text = EditObj.saveValue(text, this.posOffsetAmount.y);
-		text = PigGameObj.SaveVerbose(text, "float Angle", verbose);
-		text = EditObj.saveValue(text, this.floatAngle);
-		text = this.gameplayRefObj.SaveEditorData(text, verbose);
-		text = PigGameObj.SaveVerbose(text, "Child", verbose);
+		string saveStr = string.Empty;
+		saveStr = PigGameObj.SaveVerbose(saveStr, "idLevel", verbose);
+		saveStr = EditObj.saveValue(saveStr, this.idLevel);
+		saveStr = PigGameObj.SaveVerbose(saveStr, "Gameplay sealed class type", verbose);
+		saveStr = EditObj.saveValue(saveStr, this.gameplayClassType);
+		saveStr = PigGameObj.SaveVerbose(saveStr, "ObjectName", verbose);
+		saveStr = EditObj.saveValue(saveStr, this.objName);
+		saveStr = PigGameObj.SaveVerbose(saveStr, "id", verbose);
+		saveStr = EditObj.saveValue(saveStr, this.id);
+		saveStr = PigGameObj.SaveVerbose(saveStr, "float Position(x,y)", verbose);
+		saveStr = EditObj.saveValue(saveStr, this.floatPos.x);
+		saveStr = EditObj.saveValue(saveStr, this.floatPos.y);
+		saveStr = PigGameObj.SaveVerbose(saveStr, "Offset Position(x,y)", verbose);
+		saveStr = EditObj.saveValue(saveStr, this.posOffsetAmount.x);
+		saveStr = EditObj.saveValue(saveStr, this.posOffsetAmount.y);
+		saveStr = PigGameObj.SaveVerbose(saveStr, "float Angle", verbose);
+		saveStr = EditObj.saveValue(saveStr, this.floatAngle);
+		saveStr = this.gameplayRefObj.SaveEditorData(saveStr, verbose);
+		saveStr = PigGameObj.SaveVerbose(saveStr, "Child", verbose);
 		if (this.childInLine != null)
 		{
-			text = EditObj.saveValue(text, true);
+			saveStr = EditObj.saveValue(saveStr, true);
 		}
 		else
 		{
-			text = EditObj.saveValue(text, false);
+			saveStr = EditObj.saveValue(saveStr, false);
 		}
-		text = PigGameObj.SaveVerbose(text, "Next", verbose);
+		saveStr = PigGameObj.SaveVerbose(saveStr, "Next", verbose);
 		if (this.nextInLine != null)
 		{
-			text = EditObj.saveValue(text, true);
+			saveStr = EditObj.saveValue(saveStr, true);
 		}
 		else
 		{
-			text = EditObj.saveValue(text, false);
+			saveStr = EditObj.saveValue(saveStr, false);
 		}
-		handle.Write(text);
+		handle.Write(saveStr);
 	}
 
 	/// <summary>
@@ -5999,8 +5999,8 @@ public class EditObj : EditorBaseObj
 				if (objCounts.ContainsKey(editObj.gameplayClassType))
 				{
 					Dictionary<int, int> dictionary = objCounts;
-					int num = editObj.gameplayClassType;
-					dictionary[num]++;
+					int classType = editObj.gameplayClassType;
+					dictionary[classType]++;
 				}
 				else
 				{
@@ -6033,10 +6033,10 @@ public class EditObj : EditorBaseObj
 		if (EditorLevelObj.fileVersionNum_ActiveLoad >= 3)
 		{
 			PigGameObj.LoadVerbose(scanner, verbose);
-			int num = PigGameObj.LoadInt(scanner);
-			if (this.idLevel < num)
+			int loadedId = PigGameObj.LoadInt(scanner);
+			if (this.idLevel < loadedId)
 			{
-				this.idLevel = num;
+				this.idLevel = loadedId;
 			}
 			if (PigGameObj.idLevelDuringLoad < this.idLevel)
 			{
@@ -6085,8 +6085,8 @@ public class EditObj : EditorBaseObj
 	public virtual void LoadEditorData(StringReader scanner, bool verbose)
 	{
 		EditObj editObj = this;
-		bool flag;
-		bool flag2;
+		bool hasChild;
+		bool hasNext;
 		do
 		{
 			EditObjList.lastLoadedObj = editObj;
@@ -6095,8 +6095,8 @@ public class EditObj : EditorBaseObj
 			editObj.SetClassType(editObj.gameplayClassType);
 			editObj.gameplayRefObj.LoadLevelData(scanner, verbose);
 			editObj.CopyFromGameObj(editObj.gameplayRefObj);
-			flag = editObj.LoadChildExists(scanner, verbose);
-			flag2 = editObj.LoadChildExists(scanner, verbose);
+			hasChild = editObj.LoadChildExists(scanner, verbose);
+			hasNext = editObj.LoadChildExists(scanner, verbose);
 			if (MidGame.superverboseLog)
 			{
 				Debug.Log(string.Concat(new object[]
@@ -6110,12 +6110,12 @@ public class EditObj : EditorBaseObj
 					"  sealed class type ",
 					editObj.gameplayClassType,
 					" child ",
-					flag,
+					hasChild,
 					" next ",
-					flag2
+					hasNext
 				}));
 			}
-			if (flag)
+			if (hasChild)
 			{
 				if (editObj is EditObjList)
 				{
@@ -6134,7 +6134,7 @@ public class EditObj : EditorBaseObj
 			{
 				editObj.editObjButton.setName(editObj.objName);
 			}
-			if (flag2)
+			if (hasNext)
 			{
 				if (this.isLayerObj)
 				{

@@ -36,10 +36,10 @@ public sealed class EditObjList : EditObj
 
 	public EditObjList()
 	{
-		int num = base.idLevel;
+		int levelId = base.idLevel;
 		// base.idLevel is already set by the time the base constructor has run, so the name
 		// carries this object's level id.
-		this.objName = "EditObjList__" + num.ToString();
+		this.objName = "EditObjList__" + levelId.ToString();
 		this.SetClassType(this.gameplayClassType);
 	}
 
@@ -430,7 +430,7 @@ public sealed class EditObjList : EditObj
 	/// </summary>
 	private void RecurseChangeTileSetInternal(EditObj editObj, int newClassType, bool floorType)
 	{
-		bool flag = true;
+		bool matched = true;
 		if (editObj.childInLine != null)
 		{
 			this.RecurseChangeTileSetInternal(editObj.childInLine, newClassType, floorType);
@@ -441,15 +441,15 @@ public sealed class EditObjList : EditObj
 		}
 		if (!editObj.isLayerObj && editObj.gameplayRefObj != null && editObj.gameplayClassType != newClassType)
 		{
-			bool flag2 = false;
+			bool inClassRange = false;
 			for (int i = 0; i < EditObjList.classRangeList.Length; i++)
 			{
 				if (EditObjList.classRangeList[i] != -1 && editObj.gameplayClassType == EditObjList.classRangeList[i])
 				{
-					flag2 |= flag;
+					inClassRange |= matched;
 				}
 			}
-			if (flag2)
+			if (inClassRange)
 			{
 				// Holds the old gameplay object, because SetClassType replaces gameplayRefObj. Its
 				// state is copied into the new one before it is marked deleted.

@@ -209,16 +209,16 @@ public class EditorBaseObj : PigGameObj
     /// </summary>
     public static int UpdateAll(FrameTime frameTime, GameObj[] objList)
     {
-        int num = -1;
+        int lastLiveIndex = -1;
         for (int i = 0; i < objList.Length; i++)
         {
             if (objList[i] != null && !objList[i].Deleted())
             {
-                num = i;
+                lastLiveIndex = i;
                 objList[i].Update(frameTime);
             }
         }
-        return num + 1;
+        return lastLiveIndex + 1;
     }
 
     public static void FinalLevelPrepAll(GameObj[] objList)
@@ -274,7 +274,7 @@ public class EditorBaseObj : PigGameObj
     public void LoadGameData(XmlNode gameData)
     {
         // The parsed id is not stored, but a missing or non-numeric "id" attribute still throws.
-        int num = int.Parse(gameData.Attributes["id"].Value);
+        int parsedId = int.Parse(gameData.Attributes["id"].Value);
     }
 
 

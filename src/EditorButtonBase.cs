@@ -306,8 +306,8 @@ public class EditorButtonBase : GenericButton
 			}
 			// Shifts the root's tree position so this entry lands at y 290; an entry drawn at 400
 			// moves the whole tree up by 110.
-			float num = this.DrawPos().y - 290f;
-			MidGame.editorLevelObj.objList.editObjButton.expanderTreePos.y = MidGame.editorLevelObj.objList.editObjButton.expanderTreePos.y - num;
+			float scrollShift = this.DrawPos().y - 290f;
+			MidGame.editorLevelObj.objList.editObjButton.expanderTreePos.y = MidGame.editorLevelObj.objList.editObjButton.expanderTreePos.y - scrollShift;
 		}
 	}
 
@@ -350,8 +350,8 @@ public class EditorButtonBase : GenericButton
 					this.workingObj.editObjButton.parentInLine.updateTree(frameTime, MidGame.editorLevelObj.objList.editObjButton.Expander.isToggledOn);
 				}
 				// Same recentring as ToggleOpenExpander: the selected entry is brought to y 290.
-				float num2 = this.workingObj.editObjButton.drawPos.y - 290f;
-				MidGame.editorLevelObj.objList.editObjButton.expanderTreePos.y = MidGame.editorLevelObj.objList.editObjButton.expanderTreePos.y - num2;
+				float scrollShift = this.workingObj.editObjButton.drawPos.y - 290f;
+				MidGame.editorLevelObj.objList.editObjButton.expanderTreePos.y = MidGame.editorLevelObj.objList.editObjButton.expanderTreePos.y - scrollShift;
 			}
 			else if (this.workingLayer != null)
 			{
@@ -361,8 +361,8 @@ public class EditorButtonBase : GenericButton
 					this.workingLayer.editObjButton.parentInLine.updateExpander(frameTime);
 					this.workingLayer.editObjButton.parentInLine.updateTree(frameTime, MidGame.editorLevelObj.objList.editObjButton.Expander.isToggledOn);
 				}
-				float num3 = this.workingLayer.editObjButton.drawPos.y - 290f;
-				MidGame.editorLevelObj.objList.editObjButton.expanderTreePos.y = MidGame.editorLevelObj.objList.editObjButton.expanderTreePos.y - num3;
+				float scrollShift = this.workingLayer.editObjButton.drawPos.y - 290f;
+				MidGame.editorLevelObj.objList.editObjButton.expanderTreePos.y = MidGame.editorLevelObj.objList.editObjButton.expanderTreePos.y - scrollShift;
 			}
 		}
 		if (this.active)
@@ -385,8 +385,8 @@ public class EditorButtonBase : GenericButton
 			{
 				this.fontDrawer.getHeight();
 			}
-			float num4 = this.kt;
-			float num5 = this.ku;
+			float textWidth = this.kt;
+			float textHeight = this.ku;
 			if (this.fullScreen)
 			{
 				this.backgroundBox.pos.set(0f);
@@ -400,14 +400,14 @@ public class EditorButtonBase : GenericButton
 				// Pulse stays within 0 to 0.15, so the highlighted box width scales between 1.05
 				// and 1.20 of the padded text width.
 				this.pulseScale = Mathf.Abs(Mathf.Cos(this.currentStateTime / 1000f) * 0.15f);
-				float num6 = 1.05f + this.pulseScale;
-				this.backgroundBox.setSize((num4 + (float)(this.paddingX * 2)) * num6, num5 + (float)(this.paddingY * 2));
+				float pulseFactor = 1.05f + this.pulseScale;
+				this.backgroundBox.setSize((textWidth + (float)(this.paddingX * 2)) * pulseFactor, textHeight + (float)(this.paddingY * 2));
 				// Centres the box on the text: with text width 100 and box width 120, x is
 				// drawPos.x minus 10.
-				this.backgroundBox.Pos(this.drawPos.x + (num4 - this.backgroundBox.getWidth()) * 0.5f, this.drawPos.y + (num5 - this.backgroundBox.getHeight()) * 0.5f);
+				this.backgroundBox.Pos(this.drawPos.x + (textWidth - this.backgroundBox.getWidth()) * 0.5f, this.drawPos.y + (textHeight - this.backgroundBox.getHeight()) * 0.5f);
 				this.backgroundBoxOff.SetColor(1f, 1f, 1f, 1f);
-				this.backgroundBoxOff.setSize(num4 + (float)(this.paddingX * 2), num5 + (float)(this.paddingY * 2));
-				this.backgroundBoxOff.Pos(this.drawPos.x + (num4 - this.backgroundBoxOff.getWidth()) * 0.5f, this.drawPos.y + (num5 - this.backgroundBoxOff.getHeight()) * 0.5f);
+				this.backgroundBoxOff.setSize(textWidth + (float)(this.paddingX * 2), textHeight + (float)(this.paddingY * 2));
+				this.backgroundBoxOff.Pos(this.drawPos.x + (textWidth - this.backgroundBoxOff.getWidth()) * 0.5f, this.drawPos.y + (textHeight - this.backgroundBoxOff.getHeight()) * 0.5f);
 			}
 			if (this.hasHotKey)
 			{
@@ -608,8 +608,8 @@ public class EditorButtonBase : GenericButton
 			}
 			if (this.isToggledOn)
 			{
-				float num = 0.6f;
-				this.backgroundBox.SetColor(num, num, num);
+				float shade = 0.6f;
+				this.backgroundBox.SetColor(shade, shade, shade);
 				this.backgroundBox.Draw();
 			}
 			else
@@ -618,14 +618,14 @@ public class EditorButtonBase : GenericButton
 			}
 			if (this.hasFocus)
 			{
-				float num2 = 1f;
-				float num3 = 6f;
+				float outlineShade = 1f;
+				float outlineLift = 6f;
 				// Draws the focus outline 6 units higher and then moves the box back, so its
 				// stored position is unchanged afterwards.
-				this.backgroundBoxOff.Pos(this.backgroundBoxOff.pos.x, this.backgroundBoxOff.pos.y - num3);
-				this.backgroundBoxOff.SetColor(num2, num2, num2);
+				this.backgroundBoxOff.Pos(this.backgroundBoxOff.pos.x, this.backgroundBoxOff.pos.y - outlineLift);
+				this.backgroundBoxOff.SetColor(outlineShade, outlineShade, outlineShade);
 				this.backgroundBoxOff.Draw();
-				this.backgroundBoxOff.Pos(this.backgroundBoxOff.pos.x, this.backgroundBoxOff.pos.y + num3);
+				this.backgroundBoxOff.Pos(this.backgroundBoxOff.pos.x, this.backgroundBoxOff.pos.y + outlineLift);
 			}
 		}
 	}
@@ -676,7 +676,7 @@ public class EditorButtonBase : GenericButton
 	{
 		// BatchQuad.isUI is a shared flag; it is set for this draw and restored at the end so
 		// other drawing is unaffected.
-		bool flag = BatchQuad.isUI;
+		bool wasUI = BatchQuad.isUI;
 		BatchQuad.isUI = this.isUISetting;
 		// UI entries outside the screen height are skipped; a closed parent also hides the entry.
 		if ((!this.isUISetting || (this.drawPos.y >= 0f && this.drawPos.y <= CalnoLioBase.GameHeight)) && this.active && (this.parentInLine == null || this.parentInLine.Expander == null || this.parentInLine.Expander.isToggledOn))
@@ -706,7 +706,7 @@ public class EditorButtonBase : GenericButton
 				this.hotKeyDrawer.drawString(this.DrawOffset().x + this.fontDrawer.getWidth(), this.DrawOffset().y - this.fontDrawer.getHeight() * 0.5f, 0.7f, 0.5f, 0.5f, 1f, 2f);
 			}
 		}
-		BatchQuad.isUI = flag;
+		BatchQuad.isUI = wasUI;
 	}
 
 	
@@ -895,9 +895,9 @@ public class EditorButtonBase : GenericButton
 			return;
 		}
 		// Shift adds to the selection; it is ignored during async loading.
-		bool flag = !CalnoLioBase.asyncLoading && Input.GetKey(KeyCode.LeftShift);
+		bool addToSelection = !CalnoLioBase.asyncLoading && Input.GetKey(KeyCode.LeftShift);
 		// Expander markers are recognised by their label and never change the selection.
-		if (!flag && this.isOutliner && this.name.CompareTo(EditorButtonBase.ExpanderClosed) != 0 && this.name.CompareTo(EditorButtonBase.ExpanderOpen) != 0)
+		if (!addToSelection && this.isOutliner && this.name.CompareTo(EditorButtonBase.ExpanderClosed) != 0 && this.name.CompareTo(EditorButtonBase.ExpanderOpen) != 0)
 		{
 			if (!this.parentObj.isLayerObj && !(this.parentObj is EditObjList))
 			{
@@ -1071,10 +1071,10 @@ public class EditorButtonBase : GenericButton
 	{
 		if (this.Expander != null && this.Expander.active)
 		{
-			bool flag = false;
-			bool flag2 = false;
-			bool flag3 = false;
-			float num = 0f;
+			bool bottomReached = false;
+			bool topReached = false;
+			bool collapsed = false;
+			float correction = 0f;
 			if (this.MouseInsideExpanderScrollWidth() || keyboardUsed)
 			{
 				if (!this.Expander.isToggledOn)
@@ -1092,39 +1092,39 @@ public class EditorButtonBase : GenericButton
 						{
 							if (this.childInLine.getLastButton().childInLine.getLastButton().drawPos.y <= this.drawPos.y + 40f)
 							{
-								flag = true;
-								num = this.drawPos.y + 40f - this.childInLine.getLastButton().childInLine.getLastButton().drawPos.y;
-								this.expanderTreePos.y = this.expanderTreePos.y + num;
+								bottomReached = true;
+								correction = this.drawPos.y + 40f - this.childInLine.getLastButton().childInLine.getLastButton().drawPos.y;
+								this.expanderTreePos.y = this.expanderTreePos.y + correction;
 							}
 						}
 						else if (this.childInLine.getLastButton().drawPos.y <= this.drawPos.y + 40f)
 						{
-							flag = true;
-							num = this.drawPos.y + 40f - this.childInLine.getLastButton().drawPos.y;
-							this.expanderTreePos.y = this.expanderTreePos.y + num;
+							bottomReached = true;
+							correction = this.drawPos.y + 40f - this.childInLine.getLastButton().drawPos.y;
+							this.expanderTreePos.y = this.expanderTreePos.y + correction;
 						}
 					}
 					else if (this.childInLine.getLastButton().drawPos.y <= this.drawPos.y + 40f)
 					{
-						flag = true;
-						num = this.drawPos.y + 40f - this.childInLine.getLastButton().drawPos.y;
-						this.expanderTreePos.y = this.expanderTreePos.y + num;
+						bottomReached = true;
+						correction = this.drawPos.y + 40f - this.childInLine.getLastButton().drawPos.y;
+						this.expanderTreePos.y = this.expanderTreePos.y + correction;
 					}
 				}
 				// When the first child sits 40 or more below the root, upward scrolling is
 				// blocked.
 				if (this.childInLine != null && this.childInLine.drawPos.y >= this.drawPos.y + 40f)
 				{
-					flag2 = true;
-					num = this.drawPos.y + 40f - this.childInLine.drawPos.y;
-					this.expanderTreePos.y = this.expanderTreePos.y + num;
+					topReached = true;
+					correction = this.drawPos.y + 40f - this.childInLine.drawPos.y;
+					this.expanderTreePos.y = this.expanderTreePos.y + correction;
 				}
 				if (!this.Expander.isToggledOn)
 				{
-					flag3 = true;
+					collapsed = true;
 				}
 				// The event is consumed even when scrolling is blocked, so nothing else scrolls.
-				if ((flag && arg0 > 0) || (flag2 && arg0 < 0) || flag3)
+				if ((bottomReached && arg0 > 0) || (topReached && arg0 < 0) || collapsed)
 				{
 					return true;
 				}
