@@ -58,8 +58,8 @@ public class BallGrabObj : BallObj
 				// kh is the start of the wall-test line in TestWalls, so it must match pos here or
 				// the first test would sweep from a stale point.
 				this.kh.set(this.pos);
-				float d = -0.1f;
-				this.vel.multiply(d);
+				float backFactor = -0.1f;
+				this.vel.multiply(backFactor);
 				return;
 			}
 			break;

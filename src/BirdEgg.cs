@@ -379,8 +379,8 @@ public sealed class BirdEgg : BallGrabObj
 				this.pos.set(this.eaterPlayer.pigHead.pos);
 				this.pos.add(PigGameObj.scrapVec1);
 				this.angle = this.eaterPlayer.angle + this.angleOfs;
-				PigGameObj pigGameObj2 = MidGame.CurrentLevel().LineHitWallObjs4(this.pos, this.pos, 1, 8, -1, -1);
-				if (pigGameObj2 != null)
+				PigGameObj hitWall = MidGame.CurrentLevel().LineHitWallObjs4(this.pos, this.pos, 1, 8, -1, -1);
+				if (hitWall != null)
 				{
 					// Carrying an egg into a wall releases it from the pig before breaking it.
 					this.eaterPlayer.DisconnectCapturedBall();

@@ -170,12 +170,12 @@ public sealed class BrambleBall : BallGrabObj
 	{
       	// Anims 0 and 1 come from the level sheet. Anim 2 is the jump-target marker and comes from
       	// the player sheet.
-      	int a = 32;
+      	int gridEnd = 32;
 
-        InitAnim( 0, true, a, a, new Point(9,0), 1 );
-       InitAnim( 1, true, a, a, new Point(9,1), 1 );
+        InitAnim( 0, true, gridEnd, gridEnd, new Point(9,0), 1 );
+       InitAnim( 1, true, gridEnd, gridEnd, new Point(9,1), 1 );
 
-       InitAnimPlayer( 2, true, a, a, new Point(0,21), 2 );
+       InitAnimPlayer( 2, true, gridEnd, gridEnd, new Point(0,21), 2 );
 
 
         PlayAnim( 0, playSpeed );

@@ -697,7 +697,7 @@ public sealed class BubbleGumBall : BallGrabObj
     
     override public void CapturedState(FrameTime frameTime)
     {
-        float reduceAmt2 = frameTime.GetStep();
+        float step = frameTime.GetStep();
         
         // After a burst the popped bubble stays held for burstTime (1200) so it can be tossed,
         // then detaches with the failsafe set so it gets deleted.
@@ -716,7 +716,7 @@ public sealed class BubbleGumBall : BallGrabObj
                 base.CapturedState(frameTime);
             }
         } else {
-            UpdateSpitScale(reduceAmt2);
+            UpdateSpitScale(step);
             base.CapturedState(frameTime);
         }
     }

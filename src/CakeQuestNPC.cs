@@ -628,9 +628,9 @@ public sealed class CakeQuestNPC : MapTouchObj
             else
                 cellHeight = ANIMS_QP;
 
-            int u = ANIMS_BODY + animOffset;
+            int animIndex = ANIMS_BODY + animOffset;
 
-            anims[u] = new SpriteAnim(spriteAnimShared[u], u, true, spriteSheet, cellWidth, cellHeight, 0, new Point(sheetX, sheetY), 1, animTimePerFrame);
+            anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, true, spriteSheet, cellWidth, cellHeight, 0, new Point(sheetX, sheetY), 1, animTimePerFrame);
 
             sheetX += cellWidth;
 
@@ -660,15 +660,15 @@ public sealed class CakeQuestNPC : MapTouchObj
 
             cellHeight = addX;
 
-            u = ANIMS_FRONT_ARM + animOffset;
-            anims[u] = new SpriteAnim(spriteAnimShared[u], u, true, spriteSheet, cellWidth, cellHeight, 0, new Point(sheetX, sheetY), 1, animTimePerFrame);
+            animIndex = ANIMS_FRONT_ARM + animOffset;
+            anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, true, spriteSheet, cellWidth, cellHeight, 0, new Point(sheetX, sheetY), 1, animTimePerFrame);
             sheetX += cellWidth;
 
-            u = ANIMS_BACK_ARM + animOffset;
-            anims[u] = new SpriteAnim(spriteAnimShared[u], u, true, spriteSheet, cellWidth, cellHeight, 0, new Point(sheetX, sheetY), 1, animTimePerFrame);
+            animIndex = ANIMS_BACK_ARM + animOffset;
+            anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, true, spriteSheet, cellWidth, cellHeight, 0, new Point(sheetX, sheetY), 1, animTimePerFrame);
             sheetX += cellWidth;
 
-            u = ANIMS_LEGS + animOffset;
+            animIndex = ANIMS_LEGS + animOffset;
 
             if (i == 16)
             {
@@ -692,10 +692,10 @@ public sealed class CakeQuestNPC : MapTouchObj
                 cellWidth = addX;
                 cellHeight = addX;
             }
-            anims[u] = new SpriteAnim(spriteAnimShared[u], u, true, spriteSheet, cellWidth, cellHeight, 0, new Point(sheetX, sheetY), 1, animTimePerFrame);
+            anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, true, spriteSheet, cellWidth, cellHeight, 0, new Point(sheetX, sheetY), 1, animTimePerFrame);
             sheetX += cellWidth;
 
-            u = ANIMS_HAPPY_FACE + animOffset;
+            animIndex = ANIMS_HAPPY_FACE + animOffset;
             cellWidth = addX;
             cellHeight = addX;
 
@@ -716,7 +716,7 @@ public sealed class CakeQuestNPC : MapTouchObj
                 sheetY = 1136;
                 cellHeight = 16;
             }
-            anims[u] = new SpriteAnim(spriteAnimShared[u], u, true, spriteSheet, cellWidth, cellHeight, 0, new Point(sheetX, sheetY), 1, animTimePerFrame);
+            anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, true, spriteSheet, cellWidth, cellHeight, 0, new Point(sheetX, sheetY), 1, animTimePerFrame);
 
             // Only these characters give the happy face its own cell. All the others step sheetX
             // only after the sad face, so the happy and sad faces share one cell there.
@@ -727,8 +727,8 @@ public sealed class CakeQuestNPC : MapTouchObj
 
             cellWidth = addX;
             cellHeight = addX;
-            u = ANIMS_SAD_FACE + animOffset;
-            anims[u] = new SpriteAnim(spriteAnimShared[u], u, true, spriteSheet, cellWidth, cellHeight, 0, new Point(sheetX, sheetY), 1, animTimePerFrame);
+            animIndex = ANIMS_SAD_FACE + animOffset;
+            anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, true, spriteSheet, cellWidth, cellHeight, 0, new Point(sheetX, sheetY), 1, animTimePerFrame);
             sheetX += cellWidth;
 
             animOffset += ANIMS_PARTS_COUNT;

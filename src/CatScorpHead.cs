@@ -242,13 +242,13 @@ public sealed class CatScorpHead : CatScorpBase
 	{
 		if (flySoundId != 0L)
 		{
-			float volume = GetVolumeFromCamera(500f, 150f);
-			MidGame.soundManager.setSoundVolume(519, flySoundId, volume);
+			float flyVolume = GetVolumeFromCamera(500f, 150f);
+			MidGame.soundManager.setSoundVolume(519, flySoundId, flyVolume);
 		}
 		if (buzzSoundId != 0L)
 		{
-			float volume2 = GetVolumeFromCamera(1000f, 200f);
-			MidGame.soundManager.setSoundVolume(520, buzzSoundId, volume2);
+			float buzzVolume = GetVolumeFromCamera(1000f, 200f);
+			MidGame.soundManager.setSoundVolume(520, buzzSoundId, buzzVolume);
 		}
 	}
 

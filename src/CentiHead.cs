@@ -337,19 +337,19 @@ public sealed class CentiHead : CentiBase
 	
 	private void SpitBall(int newSpitType)
 	{
-		float a = this.barfBlobAngle;
+		float spitAngle = this.barfBlobAngle;
 		PigGameObj.scrapVec1.set((float)(this.hitWidthHalf - 5), 0f);
-		MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(a));
+		MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(spitAngle));
 		PigGameObj.scrapVec1.add(this.pos);
 		PigGameObj.scrapVec2.set(1f, 0f);
-		MathHelp.RotateVector(PigGameObj.scrapVec2, MathHelp.toRadians(a));
+		MathHelp.RotateVector(PigGameObj.scrapVec2, MathHelp.toRadians(spitAngle));
 		if (newSpitType == 8)
 		{
-			SpikeBall spikeBall = SpikeBall.LaunchObj(PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, a, PigGameObj.scrapVec2.x, PigGameObj.scrapVec2.y, true, 8, this);
+			SpikeBall spikeBall = SpikeBall.LaunchObj(PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, spitAngle, PigGameObj.scrapVec2.x, PigGameObj.scrapVec2.y, true, 8, this);
 		}
 		else
 		{
-			TennisBall tennisBall = TennisBall.LaunchObj(PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, a, PigGameObj.scrapVec2.x, PigGameObj.scrapVec2.y, true, 1, this);
+			TennisBall tennisBall = TennisBall.LaunchObj(PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, spitAngle, PigGameObj.scrapVec2.x, PigGameObj.scrapVec2.y, true, 1, this);
 		}
 	}
 	
@@ -641,8 +641,8 @@ public sealed class CentiHead : CentiBase
 				float prepTime = 250f;
 				// Tints green-ish from 1 down to 0.7 over the 250 ms wind-up. The lerp parameter
 				// goes past 1 on the last frame, so the value is clamped by the lerp.
-				float f = Mathf.Lerp(1f, 0.7f, this.currentStateTime / prepTime);
-				this.SetColor(f, 1f, f, 1f);
+				float tint = Mathf.Lerp(1f, 0.7f, this.currentStateTime / prepTime);
+				this.SetColor(tint, 1f, tint, 1f);
 				this.currSpeed = MathHelp.Decel(this.currSpeed, stepSec, this.lu);
 				this.vel.normalize();
 				this.vel.multiply(this.currSpeed);
@@ -661,10 +661,10 @@ public sealed class CentiHead : CentiBase
 					this.lv.reset();
 					// Shake grows linearly with time in the 1250 ms pre-barf. At the end it
 					// reaches 2*shakeDist+shakeDistExtra.
-					float f2 = this.currentStateTime / prepTime;
-					float b = 0f;
-					b = 2f * PillBugBase.shakeDist + PillBugBase.shakeDistExtra;
-					MathHelp.RandVector2(this.lw, CalnoLioBase.Rand, f2 * b);
+					float prepProgress = this.currentStateTime / prepTime;
+					float shakeMax = 0f;
+					shakeMax = 2f * PillBugBase.shakeDist + PillBugBase.shakeDistExtra;
+					MathHelp.RandVector2(this.lw, CalnoLioBase.Rand, prepProgress * shakeMax);
 				}
 				this.currSpeed = MathHelp.Decel(this.currSpeed, stepSec, this.lu);
 				this.vel.normalize();
@@ -704,9 +704,9 @@ public sealed class CentiHead : CentiBase
 				if (this.lv.isReady())
 				{
 					this.lv.reset();
-					float f3 = 1f;
-					float b2 = PillBugBase.shakeDistExtra;
-					MathHelp.RandVector2(this.lw, CalnoLioBase.Rand, f3 * (PillBugBase.shakeDist + b2));
+					float shakeScale = 1f;
+					float shakeExtra = PillBugBase.shakeDistExtra;
+					MathHelp.RandVector2(this.lw, CalnoLioBase.Rand, shakeScale * (PillBugBase.shakeDist + shakeExtra));
 				}
 				// The target is eased in at 0.5 per frame instead of being set outright, which
 				// smooths the pitch jumps.
@@ -787,9 +787,9 @@ public sealed class CentiHead : CentiBase
 				MidGame.mouseDrawCursorReset = false;
 				// The camera pans from its saved position to the head over cameraStartPauseTime.
 				// The player camera is held by StartCameraWait until STATE_CAMERA_END releases it.
-				float f4 = this.currentStateTime / CentiHead.cameraStartPauseTime;
-				this.cameraPos.x = MathHelp.Lerp(this.cameraStartPos.x, this.pos.x, f4);
-				this.cameraPos.y = MathHelp.Lerp(this.cameraStartPos.y, this.pos.y, f4);
+				float panProgress = this.currentStateTime / CentiHead.cameraStartPauseTime;
+				this.cameraPos.x = MathHelp.Lerp(this.cameraStartPos.x, this.pos.x, panProgress);
+				this.cameraPos.y = MathHelp.Lerp(this.cameraStartPos.y, this.pos.y, panProgress);
 				PigGameBase.camera2D.FollowPos(this.cameraPos, MidGame.CurrentLevel().levelExtentsMin, MidGame.CurrentLevel().levelExtentsMax);
 				if (this.currentStateTime > CentiHead.cameraStartPauseTime)
 				{
@@ -818,9 +818,9 @@ public sealed class CentiHead : CentiBase
 					this.lv.reset();
 					// Rage shake starts at shakeDist and grows to 2*shakeDist+shakeDistExtra over
 					// the 3000 ms phase.
-					float f5 = this.currentStateTime / angryAllTime;
-					float b3 = PillBugBase.shakeDistExtra;
-					MathHelp.RandVector2(this.lw, CalnoLioBase.Rand, f5 * (PillBugBase.shakeDist + b3) + PillBugBase.shakeDist);
+					float rageProgress = this.currentStateTime / angryAllTime;
+					float rageShakeExtra = PillBugBase.shakeDistExtra;
+					MathHelp.RandVector2(this.lw, CalnoLioBase.Rand, rageProgress * (PillBugBase.shakeDist + rageShakeExtra) + PillBugBase.shakeDist);
 				}
 				this.angryFxSmokeTimer += stepSec;
 				if (this.angryFxSmokeTimer > this.angryFxSmokeTimeMax)
@@ -906,8 +906,8 @@ public sealed class CentiHead : CentiBase
 						// The interval shrinks with speed: at flySpeed the delay is 100 ms, and at
 						// half of it 50 ms. Above flySpeed the delay goes to zero or below.
 						this.cameraShakeTimer.reset(100f - 100f * (1f - this.currSpeed / this.flySpeed));
-						float magnitude2 = 5f + 12f * (1f - dist / this.maxShakeDist);
-						PigGameBase.camera2D.CameraShake(130f, magnitude2);
+						float shakeMagnitude = 5f + 12f * (1f - dist / this.maxShakeDist);
+						PigGameBase.camera2D.CameraShake(130f, shakeMagnitude);
 					}
 				}
 				dist = this.lt.distance(this.pos);

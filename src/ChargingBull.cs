@@ -652,11 +652,11 @@ public sealed class ChargingBull : PillBugBase
 		}
 		if (Vec2.distance(player.getTargetingPos(), pos) < detectRadius)
 		{
-			Player player2 = MidGame.ClosestCurrentPlayer(pos);
-			float targetAngle = AngleToObj(player2.getTargetingPos());
-			targetPos.set(player2.getTargetingPos());
+			Player closestPlayer = MidGame.ClosestCurrentPlayer(pos);
+			float targetAngle = AngleToObj(closestPlayer.getTargetingPos());
+			targetPos.set(closestPlayer.getTargetingPos());
 			WhooshResetTest();
-			player2 = null;
+			closestPlayer = null;
 			PigGameObj.scrapVec1.set(16f, 0f);
 			MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(targetAngle));
 			PigGameObj.lineStartPos.set(pos);
@@ -738,10 +738,10 @@ public sealed class ChargingBull : PillBugBase
 		{
 			if (CollHelp.resultCollHit.startInside)
 			{
-				PigGameObj pigGameObj2 = (PigGameObj)CollHelp.resultCollHit.gameObj;
-				if (pigGameObj2.classType == 8)
+				PigGameObj insideObj = (PigGameObj)CollHelp.resultCollHit.gameObj;
+				if (insideObj.classType == 8)
 				{
-					AddToIgnoreList(pigGameObj2);
+					AddToIgnoreList(insideObj);
 				}
 			}
 			else
@@ -1058,8 +1058,8 @@ public sealed class ChargingBull : PillBugBase
 				spawnDirtFlip *= -1f;
 				SpawnDirtChunksRunning(spawnDirtFlip);
 				runningDirtTimer.reset();
-				float volumeFromCamera2 = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
-				PigGameObj.PlaySound(stompSound1 ? 351 : 352, volumeFromCamera2);
+				float stompVolume = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
+				PigGameObj.PlaySound(stompSound1 ? 351 : 352, stompVolume);
 				stompSound1 = !stompSound1;
 			}
 			PigGameObj.scrapVec1.set(chargeSpeed, 0f);

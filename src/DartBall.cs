@@ -151,21 +151,21 @@ public sealed class DartBall : BallGrabObj
 
 	public override void LoadContent()
 	{
-		int w = 32;
+		int gridEnd = 32;
 		// Animations 0 and 8 share the same frame, and so do 9 and 10. Only the frame count
 		// differs between 9 and 10.
-		this.InitAnim(0, true, w, w, new Point(19, 14), 1);
-		this.InitAnim(3, true, w, w, new Point(20, 14), 1);
-		this.InitAnim(12, true, w, w, new Point(0, 21), 2);
-		this.InitAnim(13, true, w, w, new Point(0, 22), 1);
-		this.InitAnim(4, true, w, w, new Point(22, 14), 1);
-		this.InitAnim(5, true, w, w, new Point(23, 14), 1);
-		this.InitAnim(6, true, w, w, new Point(24, 14), 1);
-		this.InitAnim(7, true, w, w, new Point(25, 14), 1);
-		this.InitAnim(8, true, w, w, new Point(19, 14), 1);
-		this.InitAnim(9, true, w, w, new Point(20, 15), 2);
-		this.InitAnim(10, true, w, w, new Point(20, 15), 1);
-		this.InitAnim(11, true, w, w, new Point(19, 15), 1);
+		this.InitAnim(0, true, gridEnd, gridEnd, new Point(19, 14), 1);
+		this.InitAnim(3, true, gridEnd, gridEnd, new Point(20, 14), 1);
+		this.InitAnim(12, true, gridEnd, gridEnd, new Point(0, 21), 2);
+		this.InitAnim(13, true, gridEnd, gridEnd, new Point(0, 22), 1);
+		this.InitAnim(4, true, gridEnd, gridEnd, new Point(22, 14), 1);
+		this.InitAnim(5, true, gridEnd, gridEnd, new Point(23, 14), 1);
+		this.InitAnim(6, true, gridEnd, gridEnd, new Point(24, 14), 1);
+		this.InitAnim(7, true, gridEnd, gridEnd, new Point(25, 14), 1);
+		this.InitAnim(8, true, gridEnd, gridEnd, new Point(19, 14), 1);
+		this.InitAnim(9, true, gridEnd, gridEnd, new Point(20, 15), 2);
+		this.InitAnim(10, true, gridEnd, gridEnd, new Point(20, 15), 1);
+		this.InitAnim(11, true, gridEnd, gridEnd, new Point(19, 15), 1);
 		this.PlayAnim(0, this.playSpeed);
 		// targetAnim is drawn at the jump target while the dart is lobbed.
 		this.targetAnim = base.PlayAnimExternal(12, 1f);

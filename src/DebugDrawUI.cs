@@ -369,13 +369,13 @@ public sealed class DebugDrawUI
 			scrapDrawVec2.set(scrapDrawVec1);
 			DrawLineInternal(start, scrapDrawVec2, red, green, blue, screen);
 			float rad = 30f;
-			float angle2 = 30f;
+			float arrowHeadAngle = 30f;
 			scrapDrawVec1.set(rad, 0f);
-			MathHelp.RotateVector(scrapDrawVec1, (angle - 180f + angle2) * 0.017453292f);
+			MathHelp.RotateVector(scrapDrawVec1, (angle - 180f + arrowHeadAngle) * 0.017453292f);
 			scrapDrawVec1.add(scrapDrawVec2);
 			DrawLineInternal(scrapDrawVec1, scrapDrawVec2, red, green, blue, screen);
 			scrapDrawVec1.set(rad, 0f);
-			MathHelp.RotateVector(scrapDrawVec1, (angle - 180f - angle2) * 0.017453292f);
+			MathHelp.RotateVector(scrapDrawVec1, (angle - 180f - arrowHeadAngle) * 0.017453292f);
 			scrapDrawVec1.add(scrapDrawVec2);
 			DrawLineInternal(scrapDrawVec1, scrapDrawVec2, red, green, blue, screen);
 		}

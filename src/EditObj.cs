@@ -5230,16 +5230,16 @@ public class EditObj : EditorBaseObj
 			{
 				// Items in an unselected layer draw at alpha 0.3. The real alpha is put back
 				// afterwards so the faded value is never kept or saved.
-				float a = 0.3f;
-				float a2 = this.color.a;
+				float fadeAlpha = 0.3f;
+				float savedAlpha = this.color.a;
 				if (!this.parentInLine.getIsSelected())
 				{
-					this.color.a = a;
-					this.gameplayRefObj.color.a = a;
+					this.color.a = fadeAlpha;
+					this.gameplayRefObj.color.a = fadeAlpha;
 				}
 				this.gameplayRefObj.EditorDraw();
-				this.color.a = a2;
-				this.gameplayRefObj.color.a = a2;
+				this.color.a = savedAlpha;
+				this.gameplayRefObj.color.a = savedAlpha;
 			}
 			else
 			{

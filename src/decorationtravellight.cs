@@ -117,10 +117,10 @@ public sealed class DecorationTravelLight : PigGameObj
 
   public override void LoadContent()
   {
-    int c = 8;
+    int gridEnd = 8;
 
-    InitAnim(ANIMS_IDLE,true,c,c,new Point(7,7),1);
-    InitAnim(ANIMS_SCREEN,true,c,c,new Point(6,7),1);
+    InitAnim(ANIMS_IDLE,true,gridEnd,gridEnd,new Point(7,7),1);
+    InitAnim(ANIMS_SCREEN,true,gridEnd,gridEnd,new Point(6,7),1);
 
     // The screen animation plays first, but Launch stops the animation on a random frame, so a
     // placed light holds one frame.

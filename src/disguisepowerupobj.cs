@@ -172,14 +172,14 @@ public sealed class DisguisePowerupObj : BallObj
       ballStartX++;
     }
 
-    int c = ANIMS_SHINE;
-    int f = ballSizeX;
+    int animIndex = ANIMS_SHINE;
+    int cellUnit = ballSizeX;
     // cellWidth and cellHeight are set to the shine size only while the shine animation is
     // created, then set back to 32 at the end.
-    cellWidth = f*6;
-    cellHeight = f*2;
-    anims[c] = new SpriteAnim(spriteAnimShared[c],c,true,spriteSheet,cellWidth,cellHeight,0,new Point(0*f,30*f),1,animTimePerFrame);
-    shineAnim = anims[c];
+    cellWidth = cellUnit*6;
+    cellHeight = cellUnit*2;
+    anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex],animIndex,true,spriteSheet,cellWidth,cellHeight,0,new Point(0*cellUnit,30*cellUnit),1,animTimePerFrame);
+    shineAnim = anims[animIndex];
     shineAnim.PlayAnim(playSpeed);
 
     PlayAnim(0,playSpeed);
