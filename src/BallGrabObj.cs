@@ -76,7 +76,7 @@ public class BallGrabObj : BallObj
 	public override void SetDeleted()
 	{
 		base.SetDeleted();
-		this.SetState(100);
+		this.SetState(STATE_DELETED);
 	}
 	public override void CapturedState(FrameTime frameTime)
 	{

@@ -119,13 +119,13 @@ public sealed class BallSpitter : AnimSpriteObj
 		currentStateTime = 0f;
 		switch (currentState)
 		{
-		case 0:
+		case STATE_IDLE:
 			vel.setZero();
 			PlayAnim(0, playSpeed);
 			// Idle lasts 40% of a move phase; with base 1000 and no random add that is 400.
 			moveTime = 0.4f * (moveTimeBase + (float)CalnoLioBase.Rand.NextDouble() * moveTimeAdd);
 			break;
-		case 1:
+		case STATE_SHOOT:
 			vel.setZero();
 			PlayAnim(1, playSpeed);
 			// Shots are skipped once the level already holds its ball cap, but the state still
@@ -146,17 +146,17 @@ public sealed class BallSpitter : AnimSpriteObj
 				shootCount++;
 			}
 			break;
-		case 3:
+		case STATE_SHOOT_THINK:
 			vel.setZero();
 			PlayAnim(0, playSpeed);
 			// Short pause before deciding to shoot, 10% of a move phase (100 with default values).
 			moveTime = 0.1f * (moveTimeBase + (float)CalnoLioBase.Rand.NextDouble() * moveTimeAdd);
 			break;
-		case 4:
+		case STATE_SHOOT_FINISHED:
 			vel.setZero();
 			StopAnim();
 			break;
-		case 2:
+		case STATE_MOVE:
 		{
 			PlayAnim(0, playSpeed);
 			float type = (float)CalnoLioBase.Rand.NextDouble();
@@ -248,7 +248,7 @@ public sealed class BallSpitter : AnimSpriteObj
 		startingPos.set(pos);
 		shootCount = 0;
 		angle = 0f;
-		SetState(0);
+		SetState(STATE_IDLE);
 		PlayAnim(0, playSpeed);
 		// Staggers starting frames across spawned turrets so they don't animate in lockstep.
 		SetAnimFrame(nextAnimFrame);
@@ -339,26 +339,26 @@ public sealed class BallSpitter : AnimSpriteObj
 		currentStateTime += timeStep;
 		switch (currentState)
 		{
-		case 0:
+		case STATE_IDLE:
 			if (currentStateTime > moveTime)
 			{
-				SetState(2);
+				SetState(STATE_MOVE);
 			}
 			break;
-		case 3:
+		case STATE_SHOOT_THINK:
 			if (currentStateTime > moveTime)
 			{
 				if ((float)CalnoLioBase.Rand.NextDouble() <= shootProb)
 				{
-					SetState(1);
+					SetState(STATE_SHOOT);
 				}
 				else
 				{
-					SetState(0);
+					SetState(STATE_IDLE);
 				}
 			}
 			break;
-		case 2:
+		case STATE_MOVE:
 			// A move ends on leaving the range or on timeout; the spitter is then either retired
 			// or sent to think.
 			if (pos.y > startingPos.y + moveRange || pos.y < startingPos.y - moveRange || currentStateTime > moveTime)
@@ -366,15 +366,15 @@ public sealed class BallSpitter : AnimSpriteObj
 				// Multiplayer goal levels ignore the shot limit.
 				if (shootCount >= singlePlayerLimit && !MidGame.CurrentLevel().MultiplayerGoalType())
 				{
-					SetState(4);
+					SetState(STATE_SHOOT_FINISHED);
 				}
 				else
 				{
-					SetState(3);
+					SetState(STATE_SHOOT_THINK);
 				}
 			}
 			break;
-		case 4:
+		case STATE_SHOOT_FINISHED:
 			smokeTimer.update(timeStep);
 			// Emits one rising smoke puff every 100 time units for as long as the turret stays
 			// finished.
@@ -400,10 +400,10 @@ public sealed class BallSpitter : AnimSpriteObj
 				FxChunksGeneral.LaunchGroupSpread(1);
 			}
 			break;
-		case 1:
+		case STATE_SHOOT:
 			if (AnimDone())
 			{
-				SetState(0);
+				SetState(STATE_IDLE);
 			}
 			break;
 		}

@@ -104,7 +104,7 @@ public sealed class BarfBlob : BallObj
 		}
 		switch (currentState)
 		{
-		case 1:
+		case STATE_SPIT:
 			suctionBallMag = 0.1f;
 			break;
 		}
@@ -238,7 +238,7 @@ public sealed class BarfBlob : BallObj
 		if (newDirX == 0f && newDirY == 0f)
 		{
 			vel.set(0f);
-			SetState(0);
+			SetState(STATE_IDLE);
 		}
 		else
 		{
@@ -262,13 +262,13 @@ public sealed class BarfBlob : BallObj
 					newMaxSpeed = BallObj.bigSpitSpeed;
 				}
 				vel.multiply(newMaxSpeed);
-				SetState(1);
+				SetState(STATE_SPIT);
 			}
 			else
 			{
 				newMaxSpeed = BallObj.initialFlySpeed;
 				vel.multiply(newMaxSpeed);
-				SetState(0);
+				SetState(STATE_IDLE);
 			}
 		}
 		kh.set(pos);
@@ -356,7 +356,7 @@ public sealed class BarfBlob : BallObj
 	{
 		base.SetDeleted();
 		// Deleting always sets state 21, so Update's switch has no case for it.
-		SetState(21);
+		SetState(STATE_DELETED);
 	}
 
 	public override bool AcceptsCollisionChanges(BallObj otherBallObj)
@@ -370,7 +370,7 @@ public sealed class BarfBlob : BallObj
 
 	public override void SetStateHitHard()
 	{
-		SetState(20);
+		SetState(STATE_HIT_HARD);
 	}
 
 	public override void OutOfBounds()
@@ -478,7 +478,7 @@ public sealed class BarfBlob : BallObj
 		}
 		switch (currentState)
 		{
-		case 1:
+		case STATE_SPIT:
 			if (lastSpitterObj != null && currentStateTime > lastSpitterTime)
 			{
 				lastSpitterObj = null;
@@ -486,13 +486,13 @@ public sealed class BarfBlob : BallObj
 			}
 			if (currentStateTime > spitFlyFastTime)
 			{
-				SetState(0);
+				SetState(STATE_IDLE);
 			}
 			break;
-		case 0:
+		case STATE_IDLE:
 			IdleUpdate(twoTimeStep);
 			break;
-		case 20:
+		case STATE_HIT_HARD:
 			Explode(null);
 			return;
 		}

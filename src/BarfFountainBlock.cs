@@ -331,9 +331,9 @@ public sealed class BarfFountainBlock : WallBlock
         }
         switch (currentState)
         {
-            case 0:
+            case STATE_IDLE:
                 break;
-            case 1:
+            case STATE_HIT_UPDATING:
                 {
                     // Every 30 units the fountain jumps to a random offset within shakeRange of
                     // startPos and flips its tilt between plus and minus shakeAngRange degrees.
@@ -359,11 +359,11 @@ public sealed class BarfFountainBlock : WallBlock
                     // startPos with no tilt.
                     if (currentStateTime > 1000f)
                     {
-                        SetState(0);
+                        SetState(STATE_IDLE);
                     }
                     break;
                 }
-            case 2:
+            case STATE_THREE:
                 break;
         }
     }
@@ -378,14 +378,14 @@ public sealed class BarfFountainBlock : WallBlock
         currentStateTime = 0f;
         switch (currentState)
         {
-            case 0:
+            case STATE_IDLE:
                 angle = 0f;
                 pos.set(startPos);
                 break;
-            case 1:
+            case STATE_HIT_UPDATING:
                 angle = shakeAngRange;
                 break;
-            case 2:
+            case STATE_THREE:
                 break;
         }
     }

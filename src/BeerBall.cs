@@ -171,17 +171,17 @@ public sealed class BeerBall : BallGrabObj
         base.SetState(newState);
         switch (currentState)
         {
-            case 13:
+            case STATE_DYING:
                 CollOn(false);
                 break;
             case 0:
                 CollOn(true);
                 break;
-            case 11:
+            case STATE_SPAWNING:
                 scale.set(0f);
                 CollOn(false);
                 break;
-            case 12:
+            case STATE_ON_BAR:
                 vel.y = 0f;
                 break;
         }
@@ -294,16 +294,16 @@ public sealed class BeerBall : BallGrabObj
     /// </summary>
     public void HitBarTop(float barTopY)
     {
-        if (currentState != 13)
+        if (currentState != STATE_DYING)
         {
-            SetState(12);
+            SetState(STATE_ON_BAR);
             pos.y = barTopY - 17f;
         }
     }
 
     public override void HitWallBounce(CollHit collHit)
     {
-        if (currentState != 13)
+        if (currentState != STATE_DYING)
         {
             PigGameObj pigGameObj = (PigGameObj)collHit.gameObj;
             // Hitting a solid object faster than flySpeed shatters the mug. Gophers and objects
@@ -321,7 +321,7 @@ public sealed class BeerBall : BallGrabObj
 
     public void SetToDying()
     {
-        SetState(13);
+        SetState(STATE_DYING);
     }
 
     /// <summary>
@@ -506,7 +506,7 @@ public sealed class BeerBall : BallGrabObj
             switch (currentState)
             {
                 // The dying state deletes the mug on its first update.
-                case 13:
+                case STATE_DYING:
                     SetDeleted();
                     MakeFlash();
                     break;
@@ -544,7 +544,7 @@ public sealed class BeerBall : BallGrabObj
                     }
                     WatchBounds();
                     break;
-                case 11:
+                case STATE_SPAWNING:
                     // Grows linearly from 0 to full scale over waitTime. For example, after 1000
                     // of the 2000 units it is at half scale.
                     if (currentStateTime < waitTime)
@@ -557,7 +557,7 @@ public sealed class BeerBall : BallGrabObj
                         SetState(0);
                     }
                     break;
-                case 12:
+                case STATE_ON_BAR:
                     // On a bar, a stopped mug is nudged at a tenth of flySpeed in its last
                     // direction of travel. Its speed is then eased toward flySpeed at twice
                     // barMag.
@@ -620,7 +620,7 @@ public sealed class BeerBall : BallGrabObj
 
     public override void DrawShadow()
     {
-        if (currentState == 13)
+        if (currentState == STATE_DYING)
         {
             return;
         }
@@ -642,7 +642,7 @@ public sealed class BeerBall : BallGrabObj
 
     public override void Draw()
     {
-        if (currentState == 13)
+        if (currentState == STATE_DYING)
         {
             return;
         }

@@ -27,11 +27,11 @@ public sealed class BeerTap : AnimSpriteObj
 		this.currentStateTime = 0f;
 		switch (this.currentState)
 		{
-		case 1:
+		case STATE_IDLE:
 			this.beerFillTimer.reset();
 			this.PlayAnim(0, BeerTap.playSpeed);
 			break;
-		case 2:
+		case STATE_REFILLING:
 		{
 			this.beerFillTimer.reset();
 			float volumeFromCamera = this.GetVolumeFromCamera(this.soundMaxDist, this.soundFullVolume);
@@ -175,7 +175,7 @@ public sealed class BeerTap : AnimSpriteObj
 		this.myBeer = null;
 		this.pos.set(newPos.x, newPos.y);
 		// State 0 does its one-time setup on the first gameplay Update, not here.
-		this.SetState(0);
+		this.SetState(STATE_INIT);
 		this.hitTimer.reset();
 		this.angle = 0f;
 		this.collRect.FindCollRect(newPos.x, newPos.y, this.hitWidthHalf, this.hitHeightHalf);
@@ -263,7 +263,7 @@ public sealed class BeerTap : AnimSpriteObj
 		this.currentStateTime += timestep;
 		switch (this.currentState)
 		{
-		case 1:
+		case STATE_IDLE:
 			this.beerFillTimer.update(timestep);
 			// waitTime is 2000 and resets while a ball is still active, so the tap checks again
 			// every 2000 time units rather than every frame.
@@ -271,7 +271,7 @@ public sealed class BeerTap : AnimSpriteObj
 			{
 				if (!this.MyBeerActive())
 				{
-					this.SetState(2);
+					this.SetState(STATE_REFILLING);
 				}
 				else
 				{
@@ -279,7 +279,7 @@ public sealed class BeerTap : AnimSpriteObj
 				}
 			}
 			break;
-		case 2:
+		case STATE_REFILLING:
 			this.hitTimer.update(timestep);
 			if (this.hitTimer.isReady())
 			{
@@ -288,7 +288,7 @@ public sealed class BeerTap : AnimSpriteObj
 			}
 			if (this.myBeer == null || this.myBeer.Deleted())
 			{
-				this.SetState(1);
+				this.SetState(STATE_IDLE);
 			}
 			else if (this.myBeer != null && this.myBeer.currentState != 11)
 			{
@@ -299,7 +299,7 @@ public sealed class BeerTap : AnimSpriteObj
 				FxInfoPack.staticPack.startScale = 3f;
 				FxInfoPack.staticPack.endScale = 3f;
 				FlashObj.LaunchGroupSpread(1);
-				this.SetState(1);
+				this.SetState(STATE_IDLE);
 			}
 			break;
 		}
@@ -313,7 +313,7 @@ public sealed class BeerTap : AnimSpriteObj
 			int currentState = this.currentState;
 			// One-time setup outside the editor: places a floor tile under the tap and tells a
 			// WallBarTop found at the tap's own position that it sits beneath a tap.
-			if (currentState == 0)
+			if (currentState == STATE_INIT)
 			{
 				PigGameObj.scrapVec1.set(this.pos);
 				FloorTilesPoolTable.LaunchObjTop(PigGameObj.scrapVec1, 7);
@@ -326,7 +326,7 @@ public sealed class BeerTap : AnimSpriteObj
 					WallBarTop wallBarTop = (WallBarTop)pigGameObj;
 					wallBarTop.SetToUnderBeerTap();
 				}
-				this.SetState(1);
+				this.SetState(STATE_IDLE);
 			}
 		}
 		this.bobTime += step;

@@ -103,7 +103,7 @@ public sealed class BirdChick : AnimSpriteObj
 		this.collRect.FindCollRect(spawnPosX, spawnPosY, this.hitWidthHalf, this.hitHeightHalf);
 		this.UpdateCollExtents();
 		this.vel.set(0f, 0f);
-		this.SetState(0);
+		this.SetState(STATE_IDLE);
 		this.CollOn(false);
 	}
 

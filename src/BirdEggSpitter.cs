@@ -82,14 +82,14 @@ public sealed class BirdEggSpitter : AnimSpriteObj
 		this.drawOn = true;
 		switch (this.currentState)
 		{
-			case 0:
+			case STATE_IDLE:
 				this.drawOn = false;
 				this.vel.setZero();
 				this.PlayAnim(0, BirdEggSpitter.playSpeed);
 				// Idle wait is 0.4 of the base time, 800 while waitTimeAdd stays zero.
 				this.waitTime = 0.4f * (BirdEggSpitter.waitTimeBase + (float)CalnoLioBase.Rand.NextDouble() * BirdEggSpitter.waitTimeAdd);
 				break;
-			case 1:
+			case STATE_PRE_SHOOT:
 				this.laidEgg = false;
 				this.lastPart = null;
 				this.PlayAnim(0, BirdEggSpitter.playSpeed);
@@ -113,7 +113,7 @@ public sealed class BirdEggSpitter : AnimSpriteObj
 				// Random extra delay of up to 1200 added to the fixed 400 before the egg can drop.
 				this.preShootTimeExtraUse = (float)CalnoLioBase.Rand.NextDouble() * BirdEggSpitter.preShootTimeExtraBase;
 				break;
-			case 2:
+			case STATE_HIDDEN:
 				this.drawOn = false;
 				break;
 		}
@@ -192,7 +192,7 @@ public sealed class BirdEggSpitter : AnimSpriteObj
 		this.pos.set(newPos);
 		this.startingPos.set(this.pos);
 		this.angle = 0f;
-		this.SetState(2);
+		this.SetState(STATE_HIDDEN);
 		this.PlayAnim(0, BirdEggSpitter.playSpeed);
 		this.collRect.FindCollRect(newPos.x, newPos.y, this.hitWidthHalf, this.hitHeightHalf);
 		this.UpdateCollExtents();
@@ -265,14 +265,14 @@ public sealed class BirdEggSpitter : AnimSpriteObj
 		this.currentStateTime += timestep;
 		switch (this.currentState)
 		{
-			case 0:
+			case STATE_IDLE:
 				if (this.currentStateTime > this.waitTime)
 				{
 					// No new crossing starts while 4 or more eggs are live; the wait restarts and
 					// the count is checked again later.
 					if (this.CountBirdEggs() < 4)
 					{
-						this.SetState(1);
+						this.SetState(STATE_PRE_SHOOT);
 						PigGameObj.PlaySound(47);
 					}
 					else
@@ -281,7 +281,7 @@ public sealed class BirdEggSpitter : AnimSpriteObj
 					}
 				}
 				break;
-			case 1:
+			case STATE_PRE_SHOOT:
 				this.pos.x += this.vel.x * timestep;
 				this.pos.y += this.vel.y * timestep;
 				this.feathersTimer.update(timestep);
@@ -327,14 +327,14 @@ public sealed class BirdEggSpitter : AnimSpriteObj
 					// wait.
 					if (MidGame.CurrentLevel().PosOutsideLevel(this.pos))
 					{
-						this.SetState(0);
+						this.SetState(STATE_IDLE);
 					}
 				}
 				break;
-			case 2:
+			case STATE_HIDDEN:
 				if (this.currentStateTime > this.waitTime)
 				{
-					this.SetState(1);
+					this.SetState(STATE_PRE_SHOOT);
 				}
 				break;
 		}

@@ -126,7 +126,7 @@ public sealed class BirdNest : AnimSpriteObj
 		currentStateTime = 0f;
 		switch (currentState)
 		{
-		case 0:
+		case STATE_IDLE:
 			vel.setZero();
 			PlayIdleAnim();
 			// Idle wait is 0.4 * (500 + rand * 1000), so between 200 and 600 time units.
@@ -134,7 +134,7 @@ public sealed class BirdNest : AnimSpriteObj
 			break;
 		// Flash state: one big flash at the nest, then twelve spinning chunks spread across a 48
 		// by 48 area.
-		case 1:
+		case STATE_FLASH_TIME:
 			FxInfoPack.staticPack.Clear();
 			FxInfoPack.staticPack.startPos.set(pos);
 			FxInfoPack.staticPack.newIdleAnimIndex = 0;
@@ -167,7 +167,7 @@ public sealed class BirdNest : AnimSpriteObj
 			flashTimer.isReady();
 			break;
 		// Hatch state restarts heat and shake so a new egg always begins cold and still.
-		case 2:
+		case STATE_HATCH_EGG:
 			heatTimer = 0f;
 			shakeTimer.reset();
 			shakePos.set(0f);
@@ -286,7 +286,7 @@ public sealed class BirdNest : AnimSpriteObj
 		pos.set(newPos);
 		angle = 0f;
 		nestType = newNestType;
-		SetState(0);
+		SetState(STATE_IDLE);
 		// nextAnimFrame is shared by all nests and wraps at the frame count, so nests launched one
 		// after another start on staggered frames.
 		SetAnimFrame(nextAnimFrame);
@@ -365,14 +365,14 @@ public sealed class BirdNest : AnimSpriteObj
 
 	public bool EggNeedsHatching()
 	{
-		return currentState == 2;
+		return currentState == STATE_HATCH_EGG;
 	}
 
 	private void EggHatched()
 	{
 		CleanNest();
 		PigGameObj.PlaySound(40);
-		SetState(1);
+		SetState(STATE_FLASH_TIME);
 	}
 
 	public override bool CollHitThisBall(BallObj ballObj)
@@ -398,7 +398,7 @@ public sealed class BirdNest : AnimSpriteObj
 				// height matches.
 				heightPartExtra += heightPartIncrease * scale.x;
 				ballObj.BirdEggGoesOnNest(this, newBallImprisoned);
-				SetState(2);
+				SetState(STATE_HATCH_EGG);
 			}
 		}
 		return true;
@@ -434,10 +434,10 @@ public sealed class BirdNest : AnimSpriteObj
 		currentStateTime += timestep;
 		switch (currentState)
 		{
-		case 0:
+		case STATE_IDLE:
 			CapturedBallCheckCollByHole(BirdEgg.objList);
 			break;
-		case 2:
+		case STATE_HATCH_EGG:
 		{
 			bool playerNear = false;
 			MidGame staticMidGame = MidGame.staticMidGame;
@@ -484,7 +484,7 @@ public sealed class BirdNest : AnimSpriteObj
 			}
 			break;
 		}
-		case 1:
+		case STATE_FLASH_TIME:
 			flashTimer.update(timestep);
 			if (flashTimer.isReady())
 			{
@@ -501,7 +501,7 @@ public sealed class BirdNest : AnimSpriteObj
 			// is null if no player number equals nestType.
 			if (flashCount <= 0)
 			{
-				SetState(0);
+				SetState(STATE_IDLE);
 				Player player = null;
 				for (int j = 0; j < MidGame.staticMidGame.playerList.Length; j++)
 				{

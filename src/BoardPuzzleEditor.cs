@@ -143,7 +143,7 @@ public sealed class BoardPuzzleEditor : AnimSpriteObj
 			completedCounts[i] = false;
 		}
 		// Launch state builds the floor pieces on the first update while gameplay runs.
-		SetState(1);
+		SetState(STATE_LAUNCH);
 		PlayAnim(0, playSpeed);
 		SetAnimFrame(nextAnimFrame);
 		nextAnimFrame++;
@@ -206,7 +206,7 @@ public sealed class BoardPuzzleEditor : AnimSpriteObj
 		currentStateTime += timeStep;
 		switch (currentState)
 		{
-		case 1:
+		case STATE_LAUNCH:
 			if (MidGame.staticMidGame.LevelGameplayRunning())
 			{
 				// Flags are rebuilt from saved progress, so pieces finished earlier come back
@@ -247,7 +247,7 @@ public sealed class BoardPuzzleEditor : AnimSpriteObj
 					}
 				}
 				// Hide state does nothing, so the pieces are laid out only once per launch.
-				SetState(2);
+				SetState(STATE_HIDE);
 			}
 			break;
 		}

@@ -143,7 +143,7 @@ public sealed class BowlingBall : BallGrabObj
         // This switch acts on the state being left, before base.SetState changes it.
         switch (currentState)
         {
-            case 353:
+            case STATE_WARP_BACK:
                 // Leaving the warp-back state restores collision that was turned off on entry.
                 CollOn(newCollOn: true);
                 break;
@@ -657,7 +657,7 @@ public sealed class BowlingBall : BallGrabObj
             currSpeed = vel.length();
             switch (currentState)
             {
-                case 353:
+                case STATE_WARP_BACK:
                     {
                         CollOn(newCollOn: false);
                         vel.set(0f, 0f);

@@ -160,14 +160,14 @@ public class CatScorpBody : CatScorpBase {
 			}
 			// Entering the swing passes the state back along prevSegment links, so each following
 			// tail segment starts its swing in the same frame.
-			case 300: {
+			case STATE_TAIL_SWING: {
 				if (isStingerPart) {
 					collOffsetY = stingerCollOffsetY;
 				} else {
 					collOffsetY = 0f;
 				}
 				if (prevSegment != null) {
-					prevSegment.SetState(300);
+					prevSegment.SetState(STATE_TAIL_SWING);
 				}
 				break;
 			}
@@ -410,7 +410,7 @@ public class CatScorpBody : CatScorpBase {
 					SetState(0);
 					break;
 				}
-				case 300: {
+				case STATE_TAIL_SWING: {
 					if (isStingerPart) {
 						// The stinger is hit-active only in the away and return phases. The drag x
 						// ramps with elapsed time divided by the phase end, so each phase starts

@@ -194,7 +194,7 @@ public sealed class CatScorpHead : CatScorpBase
 		case 201:
 			flySpeed = flySpeedHitPlayer;
 			break;
-		case 301:
+		case STATE_MOVE_PLAYER:
 			// The target is chosen at launch and again whenever a chase starts. UpdateTarget reads
 			// targetPlayer every frame.
 			targetPlayer = MidGame.ClosestCurrentPlayer(pos);
@@ -206,7 +206,7 @@ public sealed class CatScorpHead : CatScorpBase
 			SetColor(1f, 1f, 1f, 1f);
 			ballCountTransfer = 0;
 			break;
-		case 300:
+		case STATE_TAIL_SWING:
 			PigGameObj.PlaySoundRand(517, 2);
 			flySpeed = flySpeedAttack;
 			if (prevSegment != null)
@@ -624,7 +624,7 @@ public sealed class CatScorpHead : CatScorpBase
 			case 0:
 				if (currentStateTime > idleTime)
 				{
-					SetState(301);
+					SetState(STATE_MOVE_PLAYER);
 				}
 				break;
 			case 201:
@@ -633,14 +633,14 @@ public sealed class CatScorpHead : CatScorpBase
 					SetState(0);
 				}
 				break;
-			case 301:
+			case STATE_MOVE_PLAYER:
 			{
 				// lt is the offset aim point from UpdateTarget, not the player's position, so the
 				// attack triggers within 256 of that point.
 				float targetDist = Vec2.distance(lt, pos);
 				if (targetDist < attackTargetRadius)
 				{
-					SetState(300);
+					SetState(STATE_TAIL_SWING);
 					SetFaceState(1);
 				}
 				else if (currentStateTime > moveTime)
@@ -649,7 +649,7 @@ public sealed class CatScorpHead : CatScorpBase
 				}
 				break;
 			}
-			case 300:
+			case STATE_TAIL_SWING:
 				if (currentStateTime > swingTotalTime)
 				{
 					SetState(0);

@@ -120,7 +120,7 @@ public sealed class ChargingBullNest : AnimSpriteObj
 		base.currentStateTime = 0f;
 		switch (this.currentState)
 		{
-		case 0:
+		case STATE_IDLE:
 			this.vel.setZero();
 			PlayIdleAnim();
 			// Wait time spans 0.4 * (500 + r * 1000); with r from 0 to 1 that is 200 to 600.
@@ -128,7 +128,7 @@ public sealed class ChargingBullNest : AnimSpriteObj
 			// Advances the shared random value so the next nest gets a different wait.
 			PillBugBase.IncRandFloat();
 			break;
-		case 1:
+		case STATE_FLASH_TIME:
 			this.flashPos.set(base.pos);
 			this.flashCount = ChargingBullNest.flashMax;
 			this.flashTimer.reset();
@@ -248,7 +248,7 @@ public sealed class ChargingBullNest : AnimSpriteObj
 		base.pos.set(newPos);
 		base.angle = 0f;
 		this.nestType = newNestType;
-		SetState(0);
+		SetState(STATE_IDLE);
 		// Staggers start frames across nests so they don't animate in lockstep; the counter wraps
 		// at the current anim's frame count.
 		SetAnimFrame(ChargingBullNest.nextAnimFrame);

@@ -79,7 +79,7 @@ public sealed class DartBall : BallGrabObj
 		}
 		else if (this.currentState == 1)
 		{
-			this.SetState(29);
+			this.SetState(STATE_STUCK);
 		}
 	}
 
@@ -100,7 +100,7 @@ public sealed class DartBall : BallGrabObj
 	/// </summary>
 	public override float SuctionBallMag()
 	{
-		if (this.currentState == 1 || this.currentState == 29 || this.currentState == 30)
+		if (this.currentState == 1 || this.currentState == STATE_STUCK || this.currentState == STATE_STUCK_ATTACHED)
 		{
 			return 0f;
 		}
@@ -222,7 +222,7 @@ public sealed class DartBall : BallGrabObj
 				this.PlayAnim(4, this.playSpeed);
 				this.targetAnim = base.PlayAnimExternal(13, 1f);
 				break;
-			case 29:
+			case STATE_STUCK:
 				PigGameObj.PlaySoundRand(255, 2);
 				// The stuck animation is used whether the dart was flying (animation 0) or landing
 				// from a lob (animations 4 to 7).
@@ -232,7 +232,7 @@ public sealed class DartBall : BallGrabObj
 				this.vel.set(0f);
 				this.suctionBallMag = 0f;
 				break;
-			case 30:
+			case STATE_STUCK_ATTACHED:
 				PigGameObj.PlaySoundRand(255, 2);
 				// A dart stuck in a player has collision off and follows attachInfo instead.
 				this.CollOn(false);
@@ -381,7 +381,7 @@ public sealed class DartBall : BallGrabObj
 
 	public override bool EndJumping()
 	{
-		this.SetState(29);
+		this.SetState(STATE_STUCK);
 		Explosion explosion = Explosion.LaunchObj(this, this.pos, 1f, 0);
 		if (explosion != null)
 		{
@@ -476,7 +476,7 @@ public sealed class DartBall : BallGrabObj
 		// Every step is scaled by lm.
 		float step = frameTime.GetStep() * this.lm;
 		this.currentStateTime += step;
-		if (this.currentState == 1 || this.currentState == 8 || this.currentState == 29 || this.currentState == 30)
+		if (this.currentState == 1 || this.currentState == 8 || this.currentState == STATE_STUCK || this.currentState == STATE_STUCK_ATTACHED)
 		{
 			this.spinning = false;
 		}
@@ -531,7 +531,7 @@ public sealed class DartBall : BallGrabObj
 					// becomes a free dart after spitTime.
 					if (this.vel.length() == 0f)
 					{
-						this.SetState(29);
+						this.SetState(STATE_STUCK);
 					}
 					if (this.currentStateTime > DartBall.spitTime)
 					{
@@ -551,7 +551,7 @@ public sealed class DartBall : BallGrabObj
 						this.angle = this.eaterPlayer.angle;
 					}
 					break;
-				case 29:
+				case STATE_STUCK:
 					this.UpdateDieTimer(step);
 					if (this.currentStateTime > DartBall.shudderTime)
 					{
@@ -572,7 +572,7 @@ public sealed class DartBall : BallGrabObj
 						this.vel.set(0f);
 					}
 					break;
-				case 30:
+				case STATE_STUCK_ATTACHED:
 					this.attachInfo.Update(frameTime);
 					this.pos.set(this.attachInfo.attachPosUse);
 					this.angle = this.attachInfo.attachAngleUse;
@@ -599,7 +599,7 @@ public sealed class DartBall : BallGrabObj
 		{
 			return this.eaterPlayer != checkPlayer && this.lastEaterPlayer != checkPlayer;
 		}
-		return this.currentState == 29 && this.currentStateTime < DartBall.stuckTime && this.eaterPlayer != checkPlayer && this.lastEaterPlayer != checkPlayer;
+		return this.currentState == STATE_STUCK && this.currentStateTime < DartBall.stuckTime && this.eaterPlayer != checkPlayer && this.lastEaterPlayer != checkPlayer;
 	}
 
 	/// <summary>
@@ -616,10 +616,10 @@ public sealed class DartBall : BallGrabObj
 				EventsManager.TriggerEvent(EventName.HitSelfWithDart);
 			}
 			player.OutsideDamage();
-			this.SetState(30);
+			this.SetState(STATE_STUCK_ATTACHED);
 			this.attachInfo.NewAttach(-1, player, this.pos, true, this.angle);
 		}
-		if (this.currentState == 29)
+		if (this.currentState == STATE_STUCK)
 		{
 			this.ThingBumpedUs();
 		}
@@ -628,7 +628,7 @@ public sealed class DartBall : BallGrabObj
 
 	public bool IsStuck()
 	{
-		return this.currentState == 29;
+		return this.currentState == STATE_STUCK;
 	}
 
 	/// <summary>
@@ -656,7 +656,7 @@ public sealed class DartBall : BallGrabObj
 
 	public override bool AcceptsCollisionChanges(BallObj otherBallObj)
 	{
-		if (this.currentState != 29 && this.currentState != 30)
+		if (this.currentState != STATE_STUCK && this.currentState != STATE_STUCK_ATTACHED)
 		{
 			return base.AcceptsCollisionChanges(otherBallObj);
 		}

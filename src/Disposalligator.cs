@@ -418,7 +418,7 @@ public sealed class Disposalligator : PillBugBase
 
 	public float OpenMouthState()
 	{
-		bool notStepping = this.currentState != 53;
+		bool notStepping = this.currentState != STATE_MOVING;
 		float result;
 		if (notStepping)
 		{
@@ -582,7 +582,7 @@ public sealed class Disposalligator : PillBugBase
 									// by snapping to lt, so rounding drift never builds up across
 									// steps.
 									this.lt.add(this.pos);
-									this.SetState(53);
+									this.SetState(STATE_MOVING);
 								}
 							}
 						}
@@ -590,7 +590,7 @@ public sealed class Disposalligator : PillBugBase
 				}
 				this.WatchBounds();
 				break;
-			case 53:
+			case STATE_MOVING:
 			{
 				// Eye glow ramps from 0 to 1 over the step; state 0 eases it back to 0 at 20% per
 				// frame.
@@ -849,7 +849,7 @@ public sealed class Disposalligator : PillBugBase
 	{
 		get
 		{
-			return this.currentState == 53;
+			return this.currentState == STATE_MOVING;
 		}
 	}
 

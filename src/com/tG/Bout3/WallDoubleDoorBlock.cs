@@ -50,13 +50,13 @@ namespace com.tG.Bout3
 			{
 				// State 2 keeps collision on while Update decides whether saved progress should
 				// remove the door.
-				case 2:
+				case STATE_INIT:
 				{
 					this.CollOn(true);
 					this.PlayAnim(8, this.playSpeed);
 					break;
 				}
-				case 1:
+				case STATE_OPEN:
 				{
 					// Collision is turned off as soon as opening starts, so objects can pass
 					// during the open animation.
@@ -107,7 +107,7 @@ namespace com.tG.Bout3
 		{
 			this.Spawn();
 			this.shapeType = newShapeType;
-			this.SetState(2);
+			this.SetState(STATE_INIT);
 			// The animation is built here because SetState(2) above plays anim 8 on the previous
 			// currentAnimation.
 			this.currentAnimation = WallDoubleDoorBlock.spriteAnimSet.NewAnimation(8, this.animTimePerFrame, this.playSpeed);
@@ -205,7 +205,7 @@ namespace com.tG.Bout3
 			// Damage flag 512 opens the door from any side and skips the facing test.
 			if (this.CanOpen(damageInfo.attackPos) || damageInfo.HasDamage(512))
 			{
-				this.SetState(1);
+				this.SetState(STATE_OPEN);
 				return true;
 			}
 			else
@@ -252,7 +252,7 @@ namespace com.tG.Bout3
 			this.currentStateTime += step;
 			switch (this.currentState)
 			{
-				case 0:
+				case STATE_CLOSED:
 				{
 					this.flashTimer.update(step);
 					if (this.flashTimer.isReady())
@@ -277,7 +277,7 @@ namespace com.tG.Bout3
 					}
 					break;
 				}
-				case 1:
+				case STATE_OPEN:
 				{
 					if (this.AnimDone())
 					{
@@ -291,7 +291,7 @@ namespace com.tG.Bout3
 					}
 					break;
 				}
-				case 2:
+				case STATE_INIT:
 				{
 					if (this.currentLevel.goalType == 17)
 					{
@@ -304,13 +304,13 @@ namespace com.tG.Bout3
 						}
 						else if (this.currentStateTime > 2000f || MidGame.staticMidGame.gameDataLoaded)
 						{
-							this.SetState(0);
+							this.SetState(STATE_CLOSED);
 						}
 						// Returning here skips any later per-state logic while the door is still
 						// waiting on saved progress.
 						return;
 					}
-					this.SetState(0);
+					this.SetState(STATE_CLOSED);
 					break;
 				}
 			}
