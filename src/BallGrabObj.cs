@@ -58,8 +58,8 @@ public class BallGrabObj : BallObj
 				// kh is the start of the wall-test line in TestWalls, so it must match pos here or
 				// the first test would sweep from a stale point.
 				this.kh.set(this.pos);
-				float d = -0.1f;
-				this.vel.multiply(d);
+				float backFactor = -0.1f;
+				this.vel.multiply(backFactor);
 				return;
 			}
 			break;
@@ -76,7 +76,7 @@ public class BallGrabObj : BallObj
 	public override void SetDeleted()
 	{
 		base.SetDeleted();
-		this.SetState(100);
+		this.SetState(STATE_DELETED);
 	}
 	public override void CapturedState(FrameTime frameTime)
 	{
@@ -271,7 +271,7 @@ public class BallGrabObj : BallObj
 		{
 			this.DamageWall(pigGameObj, collHit.normal);
 		}
-		float num = this.bounceEnergy;
+		float bounceFactor = this.bounceEnergy;
 		// The push moves the ball back by the gap between the hit point and the leading edge, so
 		// it ends touching the wall.
 		PigGameObj.pushVec.set(CollHelp.resultCollHit.pos);
@@ -280,13 +280,13 @@ public class BallGrabObj : BallObj
 		// Blocks of class 4 reflect at full strength and ignore bounceEnergy.
 		if (pigGameObj != null && pigGameObj.classType == 4)
 		{
-			num = 1f;
+			bounceFactor = 1f;
 			MathHelp.ReflectVector(this.vel, collHit.normal, this.vel, 1f, collHit.frictionBall);
-			this.vel.multiply(num);
+			this.vel.multiply(bounceFactor);
 			return;
 		}
 		MathHelp.ReflectVector(this.vel, collHit.normal, this.vel, collHit.bounceBallFactor, collHit.frictionBall);
-		this.vel.multiply(num);
+		this.vel.multiply(bounceFactor);
 	}
 	protected static float lastSpitterTime = 500f;
 	protected static float spitFlyFastTime = 800f;

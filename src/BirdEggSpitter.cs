@@ -82,14 +82,14 @@ public sealed class BirdEggSpitter : AnimSpriteObj
 		this.drawOn = true;
 		switch (this.currentState)
 		{
-			case 0:
+			case STATE_IDLE:
 				this.drawOn = false;
 				this.vel.setZero();
 				this.PlayAnim(0, BirdEggSpitter.playSpeed);
 				// Idle wait is 0.4 of the base time, 800 while waitTimeAdd stays zero.
 				this.waitTime = 0.4f * (BirdEggSpitter.waitTimeBase + (float)CalnoLioBase.Rand.NextDouble() * BirdEggSpitter.waitTimeAdd);
 				break;
-			case 1:
+			case STATE_PRE_SHOOT:
 				this.laidEgg = false;
 				this.lastPart = null;
 				this.PlayAnim(0, BirdEggSpitter.playSpeed);
@@ -113,7 +113,7 @@ public sealed class BirdEggSpitter : AnimSpriteObj
 				// Random extra delay of up to 1200 added to the fixed 400 before the egg can drop.
 				this.preShootTimeExtraUse = (float)CalnoLioBase.Rand.NextDouble() * BirdEggSpitter.preShootTimeExtraBase;
 				break;
-			case 2:
+			case STATE_HIDDEN:
 				this.drawOn = false;
 				break;
 		}
@@ -128,10 +128,10 @@ public sealed class BirdEggSpitter : AnimSpriteObj
 
 	public override void LoadContent()
 	{
-		int num = 4;
-		int num2 = 4;
-		this.InitAnim(0, true, num, num2, new Point(0, 0), 2);
-		this.InitAnim(1, false, num, num2, new Point(0, 0), 2);
+		int rowEnd = 4;
+		int columnEnd = 4;
+		this.InitAnim(0, true, rowEnd, columnEnd, new Point(0, 0), 2);
+		this.InitAnim(1, false, rowEnd, columnEnd, new Point(0, 0), 2);
 		this.scale.set(1.5f);
 		this.origin.set(0.5f);
 		this.hitWidthHalf = 64f;
@@ -192,7 +192,7 @@ public sealed class BirdEggSpitter : AnimSpriteObj
 		this.pos.set(newPos);
 		this.startingPos.set(this.pos);
 		this.angle = 0f;
-		this.SetState(2);
+		this.SetState(STATE_HIDDEN);
 		this.PlayAnim(0, BirdEggSpitter.playSpeed);
 		this.collRect.FindCollRect(newPos.x, newPos.y, this.hitWidthHalf, this.hitHeightHalf);
 		this.UpdateCollExtents();
@@ -249,15 +249,15 @@ public sealed class BirdEggSpitter : AnimSpriteObj
 
 	private int CountBirdEggs()
 	{
-		int num = 0;
+		int eggCount = 0;
 		for (int i = 0; i < BirdEgg.objList.Length; i++)
 		{
 			if (BirdEgg.objList[i] != null && !BirdEgg.objList[i].Deleted())
 			{
-				num++;
+				eggCount++;
 			}
 		}
-		return num;
+		return eggCount;
 	}
 
 	private void UpdateStates(float timestep)
@@ -265,14 +265,14 @@ public sealed class BirdEggSpitter : AnimSpriteObj
 		this.currentStateTime += timestep;
 		switch (this.currentState)
 		{
-			case 0:
+			case STATE_IDLE:
 				if (this.currentStateTime > this.waitTime)
 				{
 					// No new crossing starts while 4 or more eggs are live; the wait restarts and
 					// the count is checked again later.
 					if (this.CountBirdEggs() < 4)
 					{
-						this.SetState(1);
+						this.SetState(STATE_PRE_SHOOT);
 						PigGameObj.PlaySound(47);
 					}
 					else
@@ -281,7 +281,7 @@ public sealed class BirdEggSpitter : AnimSpriteObj
 					}
 				}
 				break;
-			case 1:
+			case STATE_PRE_SHOOT:
 				this.pos.x += this.vel.x * timestep;
 				this.pos.y += this.vel.y * timestep;
 				this.feathersTimer.update(timestep);
@@ -327,14 +327,14 @@ public sealed class BirdEggSpitter : AnimSpriteObj
 					// wait.
 					if (MidGame.CurrentLevel().PosOutsideLevel(this.pos))
 					{
-						this.SetState(0);
+						this.SetState(STATE_IDLE);
 					}
 				}
 				break;
-			case 2:
+			case STATE_HIDDEN:
 				if (this.currentStateTime > this.waitTime)
 				{
-					this.SetState(1);
+					this.SetState(STATE_PRE_SHOOT);
 				}
 				break;
 		}
@@ -342,12 +342,12 @@ public sealed class BirdEggSpitter : AnimSpriteObj
 
 	public override void Update(FrameTime frameTime)
 	{
-		float num = frameTime.GetStep() * this.lm;
+		float step = frameTime.GetStep() * this.lm;
 		// States advance only while level gameplay runs, so the bird is frozen in the editor and
 		// when play is paused.
 		if (PigGameBase.staticGame.LevelGameplayRunning())
 		{
-			this.UpdateStates(num);
+			this.UpdateStates(step);
 		}
 		base.Update(frameTime);
 	}

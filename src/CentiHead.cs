@@ -337,19 +337,19 @@ public sealed class CentiHead : CentiBase
 	
 	private void SpitBall(int newSpitType)
 	{
-		float a = this.barfBlobAngle;
+		float spitAngle = this.barfBlobAngle;
 		PigGameObj.scrapVec1.set((float)(this.hitWidthHalf - 5), 0f);
-		MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(a));
+		MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(spitAngle));
 		PigGameObj.scrapVec1.add(this.pos);
 		PigGameObj.scrapVec2.set(1f, 0f);
-		MathHelp.RotateVector(PigGameObj.scrapVec2, MathHelp.toRadians(a));
+		MathHelp.RotateVector(PigGameObj.scrapVec2, MathHelp.toRadians(spitAngle));
 		if (newSpitType == 8)
 		{
-			SpikeBall spikeBall = SpikeBall.LaunchObj(PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, a, PigGameObj.scrapVec2.x, PigGameObj.scrapVec2.y, true, 8, this);
+			SpikeBall spikeBall = SpikeBall.LaunchObj(PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, spitAngle, PigGameObj.scrapVec2.x, PigGameObj.scrapVec2.y, true, 8, this);
 		}
 		else
 		{
-			TennisBall tennisBall = TennisBall.LaunchObj(PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, a, PigGameObj.scrapVec2.x, PigGameObj.scrapVec2.y, true, 1, this);
+			TennisBall tennisBall = TennisBall.LaunchObj(PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, spitAngle, PigGameObj.scrapVec2.x, PigGameObj.scrapVec2.y, true, 1, this);
 		}
 	}
 	
@@ -358,7 +358,7 @@ public sealed class CentiHead : CentiBase
 		CollHelp.finalCollHit.Reset();
 		PigGameObj.pushVec.set(0f);
 		this.normalVec.set(0f);
-		int num = 0;
+		int wallHitCount = 0;
 		for (int i = 0; i < wallListCurr; i++)
 		{
 			PigGameObj pigGameObj = wallList[i];
@@ -408,7 +408,7 @@ public sealed class CentiHead : CentiBase
 							// walls stays axis aligned.
 							MathHelp.VecToCardinal(this.normalVec);
 							PigGameObj.scrapVec1.add(pigGameObj.pos);
-							num++;
+							wallHitCount++;
 							PigGameObj.pushVec.add(PigGameObj.scrapVec1);
 							this.MakeFlash(5f, PigGameObj.scrapVec1);
 							PigGameObj.scrapVec1.set(this.vel);
@@ -420,7 +420,7 @@ public sealed class CentiHead : CentiBase
 							PigGameObj.scrapVec1.multiply(CentiHead.drivePastDist + CentiHead.drivePastDist * 3f * this.attackStage);
 							PigGameObj.scrapVec1.add(this.pos);
 							this.lt.set(PigGameObj.scrapVec1);
-							// Only the first intact wall hit is handled each call, so num is at
+							// Only the first intact wall hit is handled each call, so wallHitCount is at
 							// most 1 and the averaging below just applies that single push.
 							break;
 						}
@@ -428,10 +428,10 @@ public sealed class CentiHead : CentiBase
 				}
 			}
 		}
-		if (num > 0)
+		if (wallHitCount > 0)
 		{
-			PigGameObj.pushVec.multiply(1f / num);
-			this.normalVec.multiply(1f / num);
+			PigGameObj.pushVec.multiply(1f / wallHitCount);
+			this.normalVec.multiply(1f / wallHitCount);
 			this.pos.set(PigGameObj.pushVec);
 			if (!this.normalVec.isZero())
 			{
@@ -439,14 +439,14 @@ public sealed class CentiHead : CentiBase
 				this.normalVec.multiply(this.wallHitSpeedBounce + (float)CalnoLioBase.Rand.NextDouble() * this.wallHitSpeedBounce);
 				this.vel.add(this.normalVec);
 				this.PlaySoundInRange(443, this.soundMaxDist, this.soundFullVolume);
-				float num2 = 0f;
-				num2 = MidGame.ClosestCurrentPlayer(this.pos).getTargetingPos().distance(this.pos);
+				float playerDist = 0f;
+				playerDist = MidGame.ClosestCurrentPlayer(this.pos).getTargetingPos().distance(this.pos);
 				// The shake reaches twice maxShakeDist. Its strength falls from 19 at distance 0
 				// to 9 at the edge, for example 14 at 1600 when the limit is 3200.
-				if (num2 < 2f * this.maxShakeDist)
+				if (playerDist < 2f * this.maxShakeDist)
 				{
 					this.cameraShakeTimer.reset(250f);
-					float magnitude = 9f + 10f * (1f - num2 / (2f * this.maxShakeDist));
+					float magnitude = 9f + 10f * (1f - playerDist / (2f * this.maxShakeDist));
 					PigGameBase.camera2D.CameraShake(250f, magnitude);
 				}
 			}
@@ -507,8 +507,8 @@ public sealed class CentiHead : CentiBase
 	{
 		FxInfoPack.staticPack.Clear();
 		float angle = this.angle + 110f;
-		float num = -40f;
-		PigGameObj.scrapVec1.set(0.5f * (float)this.hitWidthHalf, num);
+		float smokeOfsY = -40f;
+		PigGameObj.scrapVec1.set(0.5f * (float)this.hitWidthHalf, smokeOfsY);
 		MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(angle));
 		FxInfoPack.staticPack.startPos.set(this.pos);
 		FxInfoPack.staticPack.startPos.add(PigGameObj.scrapVec1);
@@ -538,7 +538,7 @@ public sealed class CentiHead : CentiBase
 		angle = this.angle - 110f;
 		// The second puff mirrors the first: the opposite -110° angle and the negated offset put
 		// it on the other side of the head.
-		PigGameObj.scrapVec1.set(0.5f * (float)this.hitWidthHalf, -num);
+		PigGameObj.scrapVec1.set(0.5f * (float)this.hitWidthHalf, -smokeOfsY);
 		MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(angle));
 		FxInfoPack.staticPack.startPos.set(this.pos);
 		FxInfoPack.staticPack.startPos.add(PigGameObj.scrapVec1);
@@ -641,8 +641,8 @@ public sealed class CentiHead : CentiBase
 				float prepTime = 250f;
 				// Tints green-ish from 1 down to 0.7 over the 250 ms wind-up. The lerp parameter
 				// goes past 1 on the last frame, so the value is clamped by the lerp.
-				float f = Mathf.Lerp(1f, 0.7f, this.currentStateTime / prepTime);
-				this.SetColor(f, 1f, f, 1f);
+				float tint = Mathf.Lerp(1f, 0.7f, this.currentStateTime / prepTime);
+				this.SetColor(tint, 1f, tint, 1f);
 				this.currSpeed = MathHelp.Decel(this.currSpeed, stepSec, this.lu);
 				this.vel.normalize();
 				this.vel.multiply(this.currSpeed);
@@ -661,10 +661,10 @@ public sealed class CentiHead : CentiBase
 					this.lv.reset();
 					// Shake grows linearly with time in the 1250 ms pre-barf. At the end it
 					// reaches 2*shakeDist+shakeDistExtra.
-					float f2 = this.currentStateTime / prepTime;
-					float b = 0f;
-					b = 2f * PillBugBase.shakeDist + PillBugBase.shakeDistExtra;
-					MathHelp.RandVector2(this.lw, CalnoLioBase.Rand, f2 * b);
+					float prepProgress = this.currentStateTime / prepTime;
+					float shakeMax = 0f;
+					shakeMax = 2f * PillBugBase.shakeDist + PillBugBase.shakeDistExtra;
+					MathHelp.RandVector2(this.lw, CalnoLioBase.Rand, prepProgress * shakeMax);
 				}
 				this.currSpeed = MathHelp.Decel(this.currSpeed, stepSec, this.lu);
 				this.vel.normalize();
@@ -697,16 +697,16 @@ public sealed class CentiHead : CentiBase
 					this.vel.normalize();
 					this.vel.multiply(this.currSpeed);
 				}
-				float num = 45f;
+				float spreadAngle = 45f;
 				// Blobs fly out within ±22.5° of the heading.
-				this.barfBlobAngle = this.angle + (float)CalnoLioBase.Rand.NextDouble() * num - num * 0.5f;
+				this.barfBlobAngle = this.angle + (float)CalnoLioBase.Rand.NextDouble() * spreadAngle - spreadAngle * 0.5f;
 				this.lv.update(stepSec);
 				if (this.lv.isReady())
 				{
 					this.lv.reset();
-					float f3 = 1f;
-					float b2 = PillBugBase.shakeDistExtra;
-					MathHelp.RandVector2(this.lw, CalnoLioBase.Rand, f3 * (PillBugBase.shakeDist + b2));
+					float shakeScale = 1f;
+					float shakeExtra = PillBugBase.shakeDistExtra;
+					MathHelp.RandVector2(this.lw, CalnoLioBase.Rand, shakeScale * (PillBugBase.shakeDist + shakeExtra));
 				}
 				// The target is eased in at 0.5 per frame instead of being set outright, which
 				// smooths the pitch jumps.
@@ -716,7 +716,7 @@ public sealed class CentiHead : CentiBase
 				if (this.barfBlobTimer.isReady())
 				{
 					this.barfBlobTimer.reset();
-					float num2 = 0.15f;
+					float pitchRange = 0.15f;
 					// Pitch targets alternate between 1 and a random step of up to ±0.075 around
 					// the current pitch, so the barf sound wobbles and keeps coming back to
 					// centre.
@@ -726,10 +726,10 @@ public sealed class CentiHead : CentiBase
 					}
 					else
 					{
-						this.barfingSoundPitchTarget = this.barfingSoundPitch + num2 * (float)CalnoLioBase.Rand.NextDouble() - num2 * 0.5f;
+						this.barfingSoundPitchTarget = this.barfingSoundPitch + pitchRange * (float)CalnoLioBase.Rand.NextDouble() - pitchRange * 0.5f;
 					}
 					this.barfingPitchMiddle = !this.barfingPitchMiddle;
-					bool flag = true;
+					bool spitBlob = true;
 					// For the first 800 ms every blob is spat. After that, each tick first uses up
 					// the queued spike transfers, then the regular ones, and skips a spit for each
 					// one used.
@@ -738,15 +738,15 @@ public sealed class CentiHead : CentiBase
 						if (this.ballCountTransferSpike > 0)
 						{
 							this.ballCountTransferSpike--;
-							flag = false;
+							spitBlob = false;
 						}
 						else if (this.ballCountTransferRegular > 0)
 						{
 							this.ballCountTransferRegular--;
-							flag = false;
+							spitBlob = false;
 						}
 					}
-					if (flag)
+					if (spitBlob)
 					{
 						this.SpitBarfBlob();
 					}
@@ -787,9 +787,9 @@ public sealed class CentiHead : CentiBase
 				MidGame.mouseDrawCursorReset = false;
 				// The camera pans from its saved position to the head over cameraStartPauseTime.
 				// The player camera is held by StartCameraWait until STATE_CAMERA_END releases it.
-				float f4 = this.currentStateTime / CentiHead.cameraStartPauseTime;
-				this.cameraPos.x = MathHelp.Lerp(this.cameraStartPos.x, this.pos.x, f4);
-				this.cameraPos.y = MathHelp.Lerp(this.cameraStartPos.y, this.pos.y, f4);
+				float panProgress = this.currentStateTime / CentiHead.cameraStartPauseTime;
+				this.cameraPos.x = MathHelp.Lerp(this.cameraStartPos.x, this.pos.x, panProgress);
+				this.cameraPos.y = MathHelp.Lerp(this.cameraStartPos.y, this.pos.y, panProgress);
 				PigGameBase.camera2D.FollowPos(this.cameraPos, MidGame.CurrentLevel().levelExtentsMin, MidGame.CurrentLevel().levelExtentsMax);
 				if (this.currentStateTime > CentiHead.cameraStartPauseTime)
 				{
@@ -818,9 +818,9 @@ public sealed class CentiHead : CentiBase
 					this.lv.reset();
 					// Rage shake starts at shakeDist and grows to 2*shakeDist+shakeDistExtra over
 					// the 3000 ms phase.
-					float f5 = this.currentStateTime / angryAllTime;
-					float b3 = PillBugBase.shakeDistExtra;
-					MathHelp.RandVector2(this.lw, CalnoLioBase.Rand, f5 * (PillBugBase.shakeDist + b3) + PillBugBase.shakeDist);
+					float rageProgress = this.currentStateTime / angryAllTime;
+					float rageShakeExtra = PillBugBase.shakeDistExtra;
+					MathHelp.RandVector2(this.lw, CalnoLioBase.Rand, rageProgress * (PillBugBase.shakeDist + rageShakeExtra) + PillBugBase.shakeDist);
 				}
 				this.angryFxSmokeTimer += stepSec;
 				if (this.angryFxSmokeTimer > this.angryFxSmokeTimeMax)
@@ -897,23 +897,23 @@ public sealed class CentiHead : CentiBase
 					this.vel.multiply(this.currSpeed);
 				}
 				this.cameraShakeTimer.update(stepSec);
-				float num3 = 0f;
+				float dist = 0f;
 				if (this.cameraShakeTimer.isReady())
 				{
-					num3 = MidGame.ClosestCurrentPlayer(this.pos).getTargetingPos().distance(this.pos);
-					if (num3 < this.maxShakeDist)
+					dist = MidGame.ClosestCurrentPlayer(this.pos).getTargetingPos().distance(this.pos);
+					if (dist < this.maxShakeDist)
 					{
 						// The interval shrinks with speed: at flySpeed the delay is 100 ms, and at
 						// half of it 50 ms. Above flySpeed the delay goes to zero or below.
 						this.cameraShakeTimer.reset(100f - 100f * (1f - this.currSpeed / this.flySpeed));
-						float magnitude2 = 5f + 12f * (1f - num3 / this.maxShakeDist);
-						PigGameBase.camera2D.CameraShake(130f, magnitude2);
+						float shakeMagnitude = 5f + 12f * (1f - dist / this.maxShakeDist);
+						PigGameBase.camera2D.CameraShake(130f, shakeMagnitude);
 					}
 				}
-				num3 = this.lt.distance(this.pos);
+				dist = this.lt.distance(this.pos);
 				// The charge ends on reaching within 32 units of the target or after moveTime (6
 				// s), whichever comes first.
-				if (num3 < 32f || this.currentStateTime > this.moveTime)
+				if (dist < 32f || this.currentStateTime > this.moveTime)
 				{
 					this.SetState(STATE_LOCATE_PLAYER);
 				}

@@ -79,7 +79,7 @@ public sealed class DartBall : BallGrabObj
 		}
 		else if (this.currentState == 1)
 		{
-			this.SetState(29);
+			this.SetState(STATE_STUCK);
 		}
 	}
 
@@ -100,7 +100,7 @@ public sealed class DartBall : BallGrabObj
 	/// </summary>
 	public override float SuctionBallMag()
 	{
-		if (this.currentState == 1 || this.currentState == 29 || this.currentState == 30)
+		if (this.currentState == 1 || this.currentState == STATE_STUCK || this.currentState == STATE_STUCK_ATTACHED)
 		{
 			return 0f;
 		}
@@ -151,21 +151,21 @@ public sealed class DartBall : BallGrabObj
 
 	public override void LoadContent()
 	{
-		int w = 32;
+		int gridEnd = 32;
 		// Animations 0 and 8 share the same frame, and so do 9 and 10. Only the frame count
 		// differs between 9 and 10.
-		this.InitAnim(0, true, w, w, new Point(19, 14), 1);
-		this.InitAnim(3, true, w, w, new Point(20, 14), 1);
-		this.InitAnim(12, true, w, w, new Point(0, 21), 2);
-		this.InitAnim(13, true, w, w, new Point(0, 22), 1);
-		this.InitAnim(4, true, w, w, new Point(22, 14), 1);
-		this.InitAnim(5, true, w, w, new Point(23, 14), 1);
-		this.InitAnim(6, true, w, w, new Point(24, 14), 1);
-		this.InitAnim(7, true, w, w, new Point(25, 14), 1);
-		this.InitAnim(8, true, w, w, new Point(19, 14), 1);
-		this.InitAnim(9, true, w, w, new Point(20, 15), 2);
-		this.InitAnim(10, true, w, w, new Point(20, 15), 1);
-		this.InitAnim(11, true, w, w, new Point(19, 15), 1);
+		this.InitAnim(0, true, gridEnd, gridEnd, new Point(19, 14), 1);
+		this.InitAnim(3, true, gridEnd, gridEnd, new Point(20, 14), 1);
+		this.InitAnim(12, true, gridEnd, gridEnd, new Point(0, 21), 2);
+		this.InitAnim(13, true, gridEnd, gridEnd, new Point(0, 22), 1);
+		this.InitAnim(4, true, gridEnd, gridEnd, new Point(22, 14), 1);
+		this.InitAnim(5, true, gridEnd, gridEnd, new Point(23, 14), 1);
+		this.InitAnim(6, true, gridEnd, gridEnd, new Point(24, 14), 1);
+		this.InitAnim(7, true, gridEnd, gridEnd, new Point(25, 14), 1);
+		this.InitAnim(8, true, gridEnd, gridEnd, new Point(19, 14), 1);
+		this.InitAnim(9, true, gridEnd, gridEnd, new Point(20, 15), 2);
+		this.InitAnim(10, true, gridEnd, gridEnd, new Point(20, 15), 1);
+		this.InitAnim(11, true, gridEnd, gridEnd, new Point(19, 15), 1);
 		this.PlayAnim(0, this.playSpeed);
 		// targetAnim is drawn at the jump target while the dart is lobbed.
 		this.targetAnim = base.PlayAnimExternal(12, 1f);
@@ -182,8 +182,8 @@ public sealed class DartBall : BallGrabObj
 	public override void SetState(int newState)
 	{
 		this.oldState = this.currentState;
-		int num = this.currentState;
-		if (num == 5)
+		int leavingState = this.currentState;
+		if (leavingState == 5)
 		{
 			this.PlayAnim(0, this.playSpeed);
 		}
@@ -214,15 +214,15 @@ public sealed class DartBall : BallGrabObj
 						this.pos.set(this.eaterPlayer.pos);
 						this.kh.set(this.pos);
 					}
-					float num2 = -0.1f;
-					this.vel.multiply(num2);
+					float backFactor = -0.1f;
+					this.vel.multiply(backFactor);
 				}
 				break;
 			case 8:
 				this.PlayAnim(4, this.playSpeed);
 				this.targetAnim = base.PlayAnimExternal(13, 1f);
 				break;
-			case 29:
+			case STATE_STUCK:
 				PigGameObj.PlaySoundRand(255, 2);
 				// The stuck animation is used whether the dart was flying (animation 0) or landing
 				// from a lob (animations 4 to 7).
@@ -232,7 +232,7 @@ public sealed class DartBall : BallGrabObj
 				this.vel.set(0f);
 				this.suctionBallMag = 0f;
 				break;
-			case 30:
+			case STATE_STUCK_ATTACHED:
 				PigGameObj.PlaySoundRand(255, 2);
 				// A dart stuck in a player has collision off and follows attachInfo instead.
 				this.CollOn(false);
@@ -381,7 +381,7 @@ public sealed class DartBall : BallGrabObj
 
 	public override bool EndJumping()
 	{
-		this.SetState(29);
+		this.SetState(STATE_STUCK);
 		Explosion explosion = Explosion.LaunchObj(this, this.pos, 1f, 0);
 		if (explosion != null)
 		{
@@ -397,8 +397,8 @@ public sealed class DartBall : BallGrabObj
 	private void MakeTrail()
 	{
 		FxInfoPack.staticPack.Clear();
-		float num = -30f;
-		PigGameObj.scrapVec1.set(num, 0f);
+		float trailOfsX = -30f;
+		PigGameObj.scrapVec1.set(trailOfsX, 0f);
 		MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(this.angle));
 		PigGameObj.scrapVec1.add(this.pos);
 		FxInfoPack.staticPack.startPos.set(PigGameObj.scrapVec1);
@@ -474,9 +474,9 @@ public sealed class DartBall : BallGrabObj
 	public override void Update(FrameTime frameTime)
 	{
 		// Every step is scaled by lm.
-		float num = frameTime.GetStep() * this.lm;
-		this.currentStateTime += num;
-		if (this.currentState == 1 || this.currentState == 8 || this.currentState == 29 || this.currentState == 30)
+		float step = frameTime.GetStep() * this.lm;
+		this.currentStateTime += step;
+		if (this.currentState == 1 || this.currentState == 8 || this.currentState == STATE_STUCK || this.currentState == STATE_STUCK_ATTACHED)
 		{
 			this.spinning = false;
 		}
@@ -484,11 +484,11 @@ public sealed class DartBall : BallGrabObj
 		{
 			if (this.spinningCounterClockwise)
 			{
-				this.angle += num * DartBall.spinSpeed;
+				this.angle += step * DartBall.spinSpeed;
 			}
 			else if (this.spinningClockwise)
 			{
-				this.angle -= num * DartBall.spinSpeed;
+				this.angle -= step * DartBall.spinSpeed;
 			}
 		}
 		else
@@ -500,7 +500,7 @@ public sealed class DartBall : BallGrabObj
 		{
 			// The old position is kept in kh before moving.
 			this.kh.set(this.pos);
-			this.pos.add(num * this.vel.x, num * this.vel.y);
+			this.pos.add(step * this.vel.x, step * this.vel.y);
 			this.currSpeed = this.vel.length();
 			switch (this.currentState)
 			{
@@ -509,7 +509,7 @@ public sealed class DartBall : BallGrabObj
 					// Darts at or below fly speed keep their speed.
 					if (this.currSpeed > this.flySpeed)
 					{
-						this.currSpeed = MathHelp.Decel(this.currSpeed, num, this.kf);
+						this.currSpeed = MathHelp.Decel(this.currSpeed, step, this.kf);
 						if (this.currSpeed > BallObj.bigSpitSpeed)
 						{
 							this.currSpeed = BallObj.bigSpitSpeed;
@@ -517,11 +517,11 @@ public sealed class DartBall : BallGrabObj
 						this.vel.normalize();
 						this.vel.multiply(this.currSpeed);
 					}
-					this.UpdateDieTimer(num);
+					this.UpdateDieTimer(step);
 					this.WatchBounds();
 					break;
 				case 1:
-					this.trailTimer.update(num);
+					this.trailTimer.update(step);
 					if (this.trailTimer.isReady())
 					{
 						this.trailTimer.reset();
@@ -531,7 +531,7 @@ public sealed class DartBall : BallGrabObj
 					// becomes a free dart after spitTime.
 					if (this.vel.length() == 0f)
 					{
-						this.SetState(29);
+						this.SetState(STATE_STUCK);
 					}
 					if (this.currentStateTime > DartBall.spitTime)
 					{
@@ -551,8 +551,8 @@ public sealed class DartBall : BallGrabObj
 						this.angle = this.eaterPlayer.angle;
 					}
 					break;
-				case 29:
-					this.UpdateDieTimer(num);
+				case STATE_STUCK:
+					this.UpdateDieTimer(step);
 					if (this.currentStateTime > DartBall.shudderTime)
 					{
 						this.blinkOn = false;
@@ -572,7 +572,7 @@ public sealed class DartBall : BallGrabObj
 						this.vel.set(0f);
 					}
 					break;
-				case 30:
+				case STATE_STUCK_ATTACHED:
 					this.attachInfo.Update(frameTime);
 					this.pos.set(this.attachInfo.attachPosUse);
 					this.angle = this.attachInfo.attachAngleUse;
@@ -599,7 +599,7 @@ public sealed class DartBall : BallGrabObj
 		{
 			return this.eaterPlayer != checkPlayer && this.lastEaterPlayer != checkPlayer;
 		}
-		return this.currentState == 29 && this.currentStateTime < DartBall.stuckTime && this.eaterPlayer != checkPlayer && this.lastEaterPlayer != checkPlayer;
+		return this.currentState == STATE_STUCK && this.currentStateTime < DartBall.stuckTime && this.eaterPlayer != checkPlayer && this.lastEaterPlayer != checkPlayer;
 	}
 
 	/// <summary>
@@ -616,10 +616,10 @@ public sealed class DartBall : BallGrabObj
 				EventsManager.TriggerEvent(EventName.HitSelfWithDart);
 			}
 			player.OutsideDamage();
-			this.SetState(30);
+			this.SetState(STATE_STUCK_ATTACHED);
 			this.attachInfo.NewAttach(-1, player, this.pos, true, this.angle);
 		}
-		if (this.currentState == 29)
+		if (this.currentState == STATE_STUCK)
 		{
 			this.ThingBumpedUs();
 		}
@@ -628,7 +628,7 @@ public sealed class DartBall : BallGrabObj
 
 	public bool IsStuck()
 	{
-		return this.currentState == 29;
+		return this.currentState == STATE_STUCK;
 	}
 
 	/// <summary>
@@ -656,7 +656,7 @@ public sealed class DartBall : BallGrabObj
 
 	public override bool AcceptsCollisionChanges(BallObj otherBallObj)
 	{
-		if (this.currentState != 29 && this.currentState != 30)
+		if (this.currentState != STATE_STUCK && this.currentState != STATE_STUCK_ATTACHED)
 		{
 			return base.AcceptsCollisionChanges(otherBallObj);
 		}
@@ -678,8 +678,8 @@ public sealed class DartBall : BallGrabObj
 		{
 			PigGameObj.scrapVec2.normalize();
 		}
-		float num = Vec2.dot(PigGameObj.scrapVec1, PigGameObj.scrapVec2);
-		if (num > 0.8f)
+		float facingDot = Vec2.dot(PigGameObj.scrapVec1, PigGameObj.scrapVec2);
+		if (facingDot > 0.8f)
 		{
 			if (doDamage)
 			{
