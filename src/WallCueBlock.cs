@@ -198,10 +198,10 @@ public sealed class WallCueBlock : WallBlock
 		WallCueBlock wallCueBlock = new WallCueBlock();
 		wallCueBlock.LoadContent();
 		LevelObj obj = MidGame.CurrentLevel();
-		int num = obj.GetNewWallObj(wallCueBlock);
+		int slotIndex = obj.GetNewWallObj(wallCueBlock);
 		// A negative slot index means the level has no room for the block, and the caller receives
 		// null.
-		if (num >= 0)
+		if (slotIndex >= 0)
 		{
 			wallCueBlock.Launch(spawnPos, newAngle);
 			return wallCueBlock;
@@ -214,8 +214,8 @@ public sealed class WallCueBlock : WallBlock
 		WallCueBlock wallCueBlock = new WallCueBlock();
 		wallCueBlock.LoadContent();
 		LevelObj obj = MidGame.CurrentLevel();
-		int num = obj.GetNewWallObj(wallCueBlock);
-		if (num >= 0)
+		int slotIndex = obj.GetNewWallObj(wallCueBlock);
+		if (slotIndex >= 0)
 		{
 			wallCueBlock.LoadLevelData(scanner, verbose);
 			// The block is launched with the position and angle that LoadLevelData just read, so
@@ -280,17 +280,17 @@ public sealed class WallCueBlock : WallBlock
 		PigGameObj hitObj = MidGame.CurrentLevel().LineHitAllObjsSuper(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 1, 0, -1, -1, -1, -1, testPlayer: false, testBalls: false, testCeilings: false, this);
 		// Reach defaults to the full editor length in 64-unit cells. It is shortened only when a
 		// wall hit is closer, so baseStickLength never exceeds stickLength.
-		float num2 = (float)stickLength * 64f;
+		float reach = (float)stickLength * 64f;
 		if (hitObj != null)
 		{
 			// The distance is measured from originalPos and not from the line start, so the
 			// shortened reach includes the 33-unit start offset.
-			num2 = Vec2.distance(CollHelp.finalCollHit.pos, originalPos);
+			reach = Vec2.distance(CollHelp.finalCollHit.pos, originalPos);
 		}
-		float num = (float)stickLength * 64f;
-		if (num2 < num)
+		float fullReach = (float)stickLength * 64f;
+		if (reach < fullReach)
 		{
-			baseStickLength = num2 / 64f;
+			baseStickLength = reach / 64f;
 		}
 		else
 		{
@@ -302,13 +302,13 @@ public sealed class WallCueBlock : WallBlock
 	{
 		// This is a cross-line 62 units wide, placed 46 units ahead of the tip offset and
 		// perpendicular to the poke direction.
-		float num = 46f;
-		float num2 = 31f;
-		PigGameObj.scrapVec1.set(cuePosYOfs + num, num2);
+		float lineAhead = 46f;
+		float lineHalfWidth = 31f;
+		PigGameObj.scrapVec1.set(cuePosYOfs + lineAhead, lineHalfWidth);
 		MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(pointAngle));
 		PigGameObj.lineStartPos.set(originalPos);
 		PigGameObj.lineStartPos.add(PigGameObj.scrapVec1);
-		PigGameObj.lineEndPos.set(cuePosYOfs + num, 0f - num2);
+		PigGameObj.lineEndPos.set(cuePosYOfs + lineAhead, 0f - lineHalfWidth);
 		MathHelp.RotateVector(PigGameObj.lineEndPos, MathHelp.toRadians(pointAngle));
 		PigGameObj.lineEndPos.add(originalPos);
 		PigGameBase.debugDraw.DrawLine(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 0.3f, 1f, 0.3f);
@@ -318,8 +318,8 @@ public sealed class WallCueBlock : WallBlock
 			// The push direction is chosen from the side of the block that the target is on, not
 			// from pointAngle. A result outside 0 to 3 leaves scrapVec1 holding the rotated line
 			// end.
-			int num3 = CoveredSideFind(pigGameObj.pos);
-			switch (num3)
+			int coveredSide = CoveredSideFind(pigGameObj.pos);
+			switch (coveredSide)
 			{
 			case 0:
 				PigGameObj.scrapVec1.set(0f, -1f);
@@ -425,15 +425,15 @@ public sealed class WallCueBlock : WallBlock
 		{
 			pushObj = null;
 		}
-		float num = frameTime.GetStep() * lm;
-		currentStateTime += num;
-		stickStateTime += num;
+		float step = frameTime.GetStep() * lm;
+		currentStateTime += step;
+		stickStateTime += step;
 		if (MidGame.staticMidGame.LevelGameplayRunning())
 		{
 			// Poke duration grows with reach: 200 * baseStickLength / 2 time units. A 10-cell
 			// stick takes 1000 and a 3-cell stick takes 300, so the tip speed is the same at any
 			// length.
-			float num2 = basePokeTime * baseStickLength / 2f;
+			float pokeTime = basePokeTime * baseStickLength / 2f;
 			switch (currentState)
 			{
 			case 3:
@@ -455,12 +455,12 @@ public sealed class WallCueBlock : WallBlock
 			case 1:
 				// DamageTest runs before the position advances, so any hit ends the poke at the
 				// current offset and retraction starts from there.
-				if (currentStateTime < num2 && !DamageTest())
+				if (currentStateTime < pokeTime && !DamageTest())
 				{
 					// Poke progress is linear in time: the tip reaches 64 * baseStickLength units
-					// when currentStateTime reaches num2. For example, with baseStickLength 10,
-					// num2 is 1000 and at time 500 the tip sits 320 units out.
-					cuePosYOfs = 64f * baseStickLength * currentStateTime / num2;
+					// when currentStateTime reaches pokeTime. For example, with baseStickLength 10,
+					// pokeTime is 1000 and at time 500 the tip sits 320 units out.
+					cuePosYOfs = 64f * baseStickLength * currentStateTime / pokeTime;
 					PigGameObj.scrapDrawVec1.set(cuePosYOfs / 2f, 0f);
 					MathHelp.RotateVector(PigGameObj.scrapDrawVec1, MathHelp.toRadians(pointAngle));
 					PigGameObj.scrapDrawVec1.add(originalPos);
@@ -477,7 +477,7 @@ public sealed class WallCueBlock : WallBlock
 					// Retraction uses the same rate per step as the poke, so going back takes
 					// about as long as going out. The offset can overshoot below zero by up to one
 					// step before the next frame switches to idle.
-					cuePosYOfs -= 64f * baseStickLength * num / num2;
+					cuePosYOfs -= 64f * baseStickLength * step / pokeTime;
 				}
 				else
 				{
@@ -491,19 +491,19 @@ public sealed class WallCueBlock : WallBlock
 			}
 			if (stickState == 1)
 			{
-				float num3 = 0f;
-				num3 = cuePosYOfs / 64f;
+				float tipCells = 0f;
+				tipCells = cuePosYOfs / 64f;
 				// Taking the absolute value keeps the stick width from going negative when the
 				// retraction overshoot leaves cuePosYOfs slightly below zero.
-				if (num3 < 0f)
+				if (tipCells < 0f)
 				{
 					// The sprite scale is 2 per 64 units of tip offset. For example, an offset of
 					// 320 gives an x scale of 10.
-					stickScale.set(-2f * num3, 2f);
+					stickScale.set(-2f * tipCells, 2f);
 				}
 				else
 				{
-					stickScale.set(2f * num3, 2f);
+					stickScale.set(2f * tipCells, 2f);
 				}
 			}
 			// The hit box half-width tracks the drawn stick: 16 per unit of x scale plus a fixed
@@ -528,29 +528,29 @@ public sealed class WallCueBlock : WallBlock
 		PigGameObj.scrapDrawVec1.add(originalPos);
 		PigGameObj.scrapDrawVec1.add(PigGameObj.shadowOfsExtraHigh);
 		pointAnim.Draw(1, PigGameObj.scrapDrawVec1, pointAngle, originStick, scale, 0f, 0f, 0f, PigGameObj.shadowAlpha);
-		float num = 1f;
+		float tint = 1f;
 		if (currentState == 0)
 		{
 			// In idle the tint cycles every 1700: over the first 200 the green and blue channels
 			// fade from 1 to 0, making the stick red, and over the next 1500 they ramp back to 1.
-			float num2 = currentStateTime % 1700f;
-			if (num2 <= 200f)
+			float cycleTime = currentStateTime % 1700f;
+			if (cycleTime <= 200f)
 			{
-				num = MathHelp.Lerp(num, 0f, num2 / 200f);
+				tint = MathHelp.Lerp(tint, 0f, cycleTime / 200f);
 			}
 			else
 			{
-				num = (num2 - 200f) / 1500f;
+				tint = (cycleTime - 200f) / 1500f;
 			}
 		}
 		PigGameObj.scrapDrawVec1.set(-32f, 0f);
 		MathHelp.RotateVector(PigGameObj.scrapDrawVec1, MathHelp.toRadians(pointAngle));
 		PigGameObj.scrapDrawVec1.add(originalPos);
-		stickAnim.Draw(0, PigGameObj.scrapDrawVec1, pointAngle, originStick, stickScale, 1f, num, num, Alpha());
+		stickAnim.Draw(0, PigGameObj.scrapDrawVec1, pointAngle, originStick, stickScale, 1f, tint, tint, Alpha());
 		PigGameObj.scrapDrawVec1.set(cuePosYOfs - 32f, 0f);
 		MathHelp.RotateVector(PigGameObj.scrapDrawVec1, MathHelp.toRadians(pointAngle));
 		PigGameObj.scrapDrawVec1.add(originalPos);
-		pointAnim.Draw(0, PigGameObj.scrapDrawVec1, pointAngle, originStick, scale, 1f, num, num, Alpha());
+		pointAnim.Draw(0, PigGameObj.scrapDrawVec1, pointAngle, originStick, scale, 1f, tint, tint, Alpha());
 	}
 
 	public override void EditorDraw()
@@ -562,15 +562,15 @@ public sealed class WallCueBlock : WallBlock
 
 	public override string SaveEditorData(string saveStr, bool verbose)
 	{
-		int num = 0;
+		int nameIndex = 0;
 		saveStr = base.SaveEditorData(saveStr, verbose);
 		// The field order here must match LoadLevelData: on/off time first, then stick length.
-		saveStr = PigGameObj.SaveVerbose(saveStr, editorNames[num], verbose);
+		saveStr = PigGameObj.SaveVerbose(saveStr, editorNames[nameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, onOffTime);
-		num++;
-		saveStr = PigGameObj.SaveVerbose(saveStr, editorNames[num], verbose);
+		nameIndex++;
+		saveStr = PigGameObj.SaveVerbose(saveStr, editorNames[nameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, stickLength);
-		num++;
+		nameIndex++;
 		return saveStr;
 	}
 
@@ -585,12 +585,12 @@ public sealed class WallCueBlock : WallBlock
 
 	public override EditorButtonBase[] InfoBoxPopulateExtra(EditorButtonBase[] infoButtons, MenuBase pmenu)
 	{
-		int num = 0;
-		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateFloat(infoButtons[PigGameObj.infoIndex], pmenu, editorNames[num], PigGameObj.infoIndex);
-		num++;
+		int nameIndex = 0;
+		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateFloat(infoButtons[PigGameObj.infoIndex], pmenu, editorNames[nameIndex], PigGameObj.infoIndex);
+		nameIndex++;
 		PigGameObj.infoIndex++;
-		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateInt(infoButtons[PigGameObj.infoIndex], pmenu, editorNames[num], PigGameObj.infoIndex);
-		num++;
+		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateInt(infoButtons[PigGameObj.infoIndex], pmenu, editorNames[nameIndex], PigGameObj.infoIndex);
+		nameIndex++;
 		PigGameObj.infoIndex++;
 		return infoButtons;
 	}

@@ -174,51 +174,51 @@ public sealed class WallPaddle : PillBugBase
 	/// </summary>
 	private void CheckWalls()
 	{
-		int num = 5;
-		int num2 = 64;
-		bool flag = false;
-		float num3 = this.startPos.x;
+		int testCollFlags = 5;
+		int ignoreCollFlags = 64;
+		bool foundCeiling = false;
+		float joystickX = this.startPos.x;
 		// Wall probes reach up to testYSize (2048) away, beyond the normal collision range (65536
 		// = 256 squared), so the limit is raised here and must be put back to 65536 at the end of
 		// this method.
 		LevelObj.MAXCOLLISIONDISTANCESQUARED = 4194304f;
 		PigGameObj.lineStartPos.set(this.startPos.x, this.startPos.y - this.hitHeightHalf - 1f);
 		PigGameObj.lineEndPos.set(PigGameObj.lineStartPos.x, PigGameObj.lineStartPos.y - WallPaddle.testYSize);
-		PigGameObj pigGameObj = this.currentLevel.LineHitWallObjs6(PigGameObj.lineStartPos, PigGameObj.lineEndPos, num, num2, 190, 7);
+		PigGameObj pigGameObj = this.currentLevel.LineHitWallObjs6(PigGameObj.lineStartPos, PigGameObj.lineEndPos, testCollFlags, ignoreCollFlags, 190, 7);
 		PigGameBase.debugDraw.DrawLine(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 1f, 1f, 0.95f);
 		if (pigGameObj != null)
 		{
-			num3 = PigGameObj.lineStartPos.x;
+			joystickX = PigGameObj.lineStartPos.x;
 			this.limitUpY = CollHelp.finalCollHit.pos.y;
-			flag = true;
+			foundCeiling = true;
 		}
 		PigGameObj.lineStartPos.set(this.startPos.x - this.hitWidthHalf + 1f, this.startPos.y - this.hitHeightHalf - 1f);
 		PigGameObj.lineEndPos.set(PigGameObj.lineStartPos.x, PigGameObj.lineStartPos.y - WallPaddle.testYSize);
-		pigGameObj = this.currentLevel.LineHitWallObjs6(PigGameObj.lineStartPos, PigGameObj.lineEndPos, num, num2, 190, 7);
+		pigGameObj = this.currentLevel.LineHitWallObjs6(PigGameObj.lineStartPos, PigGameObj.lineEndPos, testCollFlags, ignoreCollFlags, 190, 7);
 		PigGameBase.debugDraw.DrawLine(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 1f, 1f, 0f);
 		// Upward hits have smaller y, so a larger y means a closer ceiling; only the closest of
 		// the three rays is kept.
 		if (pigGameObj != null && this.limitUpY < CollHelp.finalCollHit.pos.y)
 		{
-			num3 = PigGameObj.lineStartPos.x;
+			joystickX = PigGameObj.lineStartPos.x;
 			this.limitUpY = CollHelp.finalCollHit.pos.y;
-			flag = true;
+			foundCeiling = true;
 		}
 		PigGameObj.lineStartPos.set(this.startPos.x + this.hitWidthHalf - 1f, this.startPos.y - this.hitHeightHalf - 1f);
 		PigGameObj.lineEndPos.set(PigGameObj.lineStartPos.x, PigGameObj.lineStartPos.y - WallPaddle.testYSize);
-		pigGameObj = this.currentLevel.LineHitWallObjs6(PigGameObj.lineStartPos, PigGameObj.lineEndPos, num, num2, 190, 7);
+		pigGameObj = this.currentLevel.LineHitWallObjs6(PigGameObj.lineStartPos, PigGameObj.lineEndPos, testCollFlags, ignoreCollFlags, 190, 7);
 		PigGameBase.debugDraw.DrawLine(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 1f, 1f, 0.5f);
 		if (pigGameObj != null && this.limitUpY < CollHelp.finalCollHit.pos.y)
 		{
-			num3 = PigGameObj.lineStartPos.x;
+			joystickX = PigGameObj.lineStartPos.x;
 			this.limitUpY = CollHelp.finalCollHit.pos.y;
-			flag = true;
+			foundCeiling = true;
 		}
 		// The joystick goes 42 units above the ceiling on the x of whichever ray set limitUpY, and
 		// only when a ceiling was found.
-		if (flag && !this.madePillbugs)
+		if (foundCeiling && !this.madePillbugs)
 		{
-			PigGameObj.scrapVec1.set(num3, this.limitUpY - 42f);
+			PigGameObj.scrapVec1.set(joystickX, this.limitUpY - 42f);
 			this.pillbugJoystick = PillBugJoystick.LaunchObj(PigGameObj.scrapVec1);
 			if (this.pillbugJoystick != null)
 			{
@@ -246,7 +246,7 @@ public sealed class WallPaddle : PillBugBase
 		this.madePillbugs = true;
 		PigGameObj.lineStartPos.set(this.startPos.x - this.hitWidthHalf + 1f, this.startPos.y + this.hitHeightHalf + 1f);
 		PigGameObj.lineEndPos.set(PigGameObj.lineStartPos.x, PigGameObj.lineStartPos.y + WallPaddle.testYSize);
-		pigGameObj = this.currentLevel.LineHitWallObjs6(PigGameObj.lineStartPos, PigGameObj.lineEndPos, num, num2, 190, 7);
+		pigGameObj = this.currentLevel.LineHitWallObjs6(PigGameObj.lineStartPos, PigGameObj.lineEndPos, testCollFlags, ignoreCollFlags, 190, 7);
 		PigGameBase.debugDraw.DrawLine(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 1f, 0f, 0f);
 		if (pigGameObj != null)
 		{
@@ -254,7 +254,7 @@ public sealed class WallPaddle : PillBugBase
 		}
 		PigGameObj.lineStartPos.set(this.startPos.x + this.hitWidthHalf - 1f, this.startPos.y + this.hitHeightHalf + 1f);
 		PigGameObj.lineEndPos.set(PigGameObj.lineStartPos.x, PigGameObj.lineStartPos.y + WallPaddle.testYSize);
-		pigGameObj = this.currentLevel.LineHitWallObjs6(PigGameObj.lineStartPos, PigGameObj.lineEndPos, num, num2, 190, 7);
+		pigGameObj = this.currentLevel.LineHitWallObjs6(PigGameObj.lineStartPos, PigGameObj.lineEndPos, testCollFlags, ignoreCollFlags, 190, 7);
 		PigGameBase.debugDraw.DrawLine(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 1f, 0f, 0.5f);
 		// Downward hits have larger y, so a smaller y is the closer floor.
 		if (pigGameObj != null && this.limitDownY > CollHelp.finalCollHit.pos.y)
@@ -263,7 +263,7 @@ public sealed class WallPaddle : PillBugBase
 		}
 		PigGameObj.lineStartPos.set(this.startPos.x, this.startPos.y + this.hitHeightHalf + 1f);
 		PigGameObj.lineEndPos.set(PigGameObj.lineStartPos.x, PigGameObj.lineStartPos.y + WallPaddle.testYSize);
-		pigGameObj = this.currentLevel.LineHitWallObjs6(PigGameObj.lineStartPos, PigGameObj.lineEndPos, num, num2, 190, 7);
+		pigGameObj = this.currentLevel.LineHitWallObjs6(PigGameObj.lineStartPos, PigGameObj.lineEndPos, testCollFlags, ignoreCollFlags, 190, 7);
 		PigGameBase.debugDraw.DrawLine(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 1f, 0f, 0.95f);
 		if (pigGameObj != null && this.limitDownY > CollHelp.finalCollHit.pos.y)
 		{
@@ -284,20 +284,20 @@ public sealed class WallPaddle : PillBugBase
 	/// </summary>
 	private void CheckWallsActive()
 	{
-		int num = 5;
-		float num2 = 16f;
+		int testCollFlags = 5;
+		float edgeGap = 16f;
 		LevelObj.MAXCOLLISIONDISTANCESQUARED = 4194304f;
-		PigGameObj.lineStartPos.set(this.pos.x - this.hitWidthHalf + 1f, this.pos.y - this.hitHeightHalf - num2);
-		PigGameObj.lineEndPos.set(this.pos.x + this.hitWidthHalf - 1f, this.pos.y - this.hitHeightHalf - num2);
-		PigGameObj pigGameObj = this.currentLevel.LineHitWallObjs4(PigGameObj.lineStartPos, PigGameObj.lineEndPos, num, 190, -1, -1);
+		PigGameObj.lineStartPos.set(this.pos.x - this.hitWidthHalf + 1f, this.pos.y - this.hitHeightHalf - edgeGap);
+		PigGameObj.lineEndPos.set(this.pos.x + this.hitWidthHalf - 1f, this.pos.y - this.hitHeightHalf - edgeGap);
+		PigGameObj pigGameObj = this.currentLevel.LineHitWallObjs4(PigGameObj.lineStartPos, PigGameObj.lineEndPos, testCollFlags, 190, -1, -1);
 		PigGameBase.debugDraw.DrawLine(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 1f, 1f, 0.95f);
 		if (pigGameObj != null)
 		{
 			this.DamageWall(pigGameObj);
 		}
-		PigGameObj.lineStartPos.set(this.pos.x - this.hitWidthHalf + 1f, this.pos.y + this.hitHeightHalf + num2);
-		PigGameObj.lineEndPos.set(this.pos.x + this.hitWidthHalf - 1f, this.pos.y + this.hitHeightHalf + num2);
-		pigGameObj = this.currentLevel.LineHitWallObjs4(PigGameObj.lineStartPos, PigGameObj.lineEndPos, num, 190, -1, -1);
+		PigGameObj.lineStartPos.set(this.pos.x - this.hitWidthHalf + 1f, this.pos.y + this.hitHeightHalf + edgeGap);
+		PigGameObj.lineEndPos.set(this.pos.x + this.hitWidthHalf - 1f, this.pos.y + this.hitHeightHalf + edgeGap);
+		pigGameObj = this.currentLevel.LineHitWallObjs4(PigGameObj.lineStartPos, PigGameObj.lineEndPos, testCollFlags, 190, -1, -1);
 		PigGameBase.debugDraw.DrawLine(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 1f, 1f, 0.95f);
 		if (pigGameObj != null)
 		{
@@ -368,44 +368,44 @@ public sealed class WallPaddle : PillBugBase
 	{
 		// Remembers whether the previous target was a player, so that a switch back to a ball
 		// restarts the attack cooldown.
-		bool flag = false;
+		bool wasFollowingPlayer = false;
 		if (this.followObj != null)
 		{
-			flag = this.followObj.isPlayer();
+			wasFollowingPlayer = this.followObj.isPlayer();
 		}
 		this.followObj = null;
 		LevelObj levelObj = MidGame.CurrentLevel();
-		float num = 2048f;
-		float num2 = num * num;
+		float maxDistance = 2048f;
+		float closestDistanceSq = maxDistance * maxDistance;
 		for (int i = 0; i < levelObj.ballListMovingCurr; i++)
 		{
 			BallObj ballObj = levelObj.ballListMoving[i];
 			if (ballObj != null && ballObj.CollOn() && ballObj.suckableBall && !ballObj.Deleted())
 			{
-				bool flag2 = false;
+				bool isCandidate = false;
 				// With onlyYummies, only balls with class flag 0x20000 count; otherwise every
 				// suckable ball except class type 816 counts.
 				if (this.onlyYummies)
 				{
 					if ((ballObj.classFlags & 0x20000) != 0)
 					{
-						flag2 = true;
+						isCandidate = true;
 					}
 				}
 				else if (ballObj.classType != 816)
 				{
-					flag2 = true;
+					isCandidate = true;
 				}
-				if (flag2)
+				if (isCandidate)
 				{
-					float num3 = Vec2.distanceSquared(this.pos, ballObj.pos);
-					if (num3 < num2 && this.testLOS(ballObj.pos))
+					float distanceSq = Vec2.distanceSquared(this.pos, ballObj.pos);
+					if (distanceSq < closestDistanceSq && this.testLOS(ballObj.pos))
 					{
-						if (flag)
+						if (wasFollowingPlayer)
 						{
 							this.attackPlayerTimer.reset();
 						}
-						num2 = num3;
+						closestDistanceSq = distanceSq;
 						this.followObj = ballObj;
 					}
 				}
@@ -418,10 +418,10 @@ public sealed class WallPaddle : PillBugBase
 			// The result is used without a null check, so at least one current player must exist
 			// here.
 			Player player = MidGame.ClosestCurrentPlayer(this.pos);
-			float num4 = 512f;
-			num4 *= num4;
-			float num5 = Vec2.distanceSquared(this.pos, player.pos);
-			if (num5 < num2 - num4 && this.testLOS(player.pos))
+			float playerMarginSq = 512f;
+			playerMarginSq *= playerMarginSq;
+			float playerDistanceSq = Vec2.distanceSquared(this.pos, player.pos);
+			if (playerDistanceSq < closestDistanceSq - playerMarginSq && this.testLOS(player.pos))
 			{
 				this.followObj = player;
 			}
@@ -440,12 +440,12 @@ public sealed class WallPaddle : PillBugBase
 	/// </summary>
 	public int MovingDirection()
 	{
-		float num = 0.01f;
-		if (this.speedY > num)
+		float deadZone = 0.01f;
+		if (this.speedY > deadZone)
 		{
 			return 1;
 		}
-		if (this.speedY < 0f - num)
+		if (this.speedY < 0f - deadZone)
 		{
 			return -1;
 		}
@@ -693,12 +693,12 @@ public sealed class WallPaddle : PillBugBase
 	/// </summary>
 	public override string SaveEditorData(string saveStr, bool verbose)
 	{
-		int num = 0;
+		int nameIndex = 0;
 		saveStr = base.SaveEditorData(saveStr, verbose);
-		saveStr = PigGameObj.SaveVerbose(saveStr, WallPaddle.editorNames[num], verbose);
+		saveStr = PigGameObj.SaveVerbose(saveStr, WallPaddle.editorNames[nameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, this.onlyYummies);
-		num++;
-		saveStr = PigGameObj.SaveVerbose(saveStr, WallPaddle.editorNames[num], verbose);
+		nameIndex++;
+		saveStr = PigGameObj.SaveVerbose(saveStr, WallPaddle.editorNames[nameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, this.canAttackPlayer);
 		return saveStr;
 	}
@@ -719,12 +719,12 @@ public sealed class WallPaddle : PillBugBase
 
 	public override EditorButtonBase[] InfoBoxPopulateExtra(EditorButtonBase[] infoButtons, MenuBase pmenu)
 	{
-		int num = 0;
-		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateBool(infoButtons[PigGameObj.infoIndex], pmenu, WallPaddle.editorNames[num], PigGameObj.infoIndex);
-		num++;
+		int nameIndex = 0;
+		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateBool(infoButtons[PigGameObj.infoIndex], pmenu, WallPaddle.editorNames[nameIndex], PigGameObj.infoIndex);
+		nameIndex++;
 		PigGameObj.infoIndex++;
-		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateBool(infoButtons[PigGameObj.infoIndex], pmenu, WallPaddle.editorNames[num], PigGameObj.infoIndex);
-		num++;
+		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateBool(infoButtons[PigGameObj.infoIndex], pmenu, WallPaddle.editorNames[nameIndex], PigGameObj.infoIndex);
+		nameIndex++;
 		PigGameObj.infoIndex++;
 		return infoButtons;
 	}

@@ -195,23 +195,23 @@ public sealed class WallPathNode : WallBlock
 	{
 		// Field order here must match LoadLevelData and the editorNames order, since the loader
 		// reads values back by position.
-		int num = 0;
+		int nameIndex = 0;
 		saveStr = base.SaveEditorData(saveStr, verbose);
-		saveStr = PigGameObj.SaveVerbose(saveStr, WallPathNode.editorNames[num], verbose);
+		saveStr = PigGameObj.SaveVerbose(saveStr, WallPathNode.editorNames[nameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, this.nextIdLink);
-		num++;
-		saveStr = PigGameObj.SaveVerbose(saveStr, WallPathNode.editorNames[num], verbose);
+		nameIndex++;
+		saveStr = PigGameObj.SaveVerbose(saveStr, WallPathNode.editorNames[nameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, this.movieIndex);
-		num++;
-		saveStr = PigGameObj.SaveVerbose(saveStr, WallPathNode.editorNames[num], verbose);
+		nameIndex++;
+		saveStr = PigGameObj.SaveVerbose(saveStr, WallPathNode.editorNames[nameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, this.flyTime);
-		num++;
-		saveStr = PigGameObj.SaveVerbose(saveStr, WallPathNode.editorNames[num], verbose);
+		nameIndex++;
+		saveStr = PigGameObj.SaveVerbose(saveStr, WallPathNode.editorNames[nameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, this.storyState);
-		num++;
-		saveStr = PigGameObj.SaveVerbose(saveStr, WallPathNode.editorNames[num], verbose);
+		nameIndex++;
+		saveStr = PigGameObj.SaveVerbose(saveStr, WallPathNode.editorNames[nameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, this.cameraZoom);
-		num++;
+		nameIndex++;
 		return saveStr;
 	}
 
@@ -242,21 +242,21 @@ public sealed class WallPathNode : WallBlock
 	{
 		// Adds five editor rows in editorNames order; the shared infoIndex is advanced after each,
 		// so these rows land on the indexes that InfoBoxUpdateExtra reads.
-		int num = 0;
-		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateObjLink(infoButtons[PigGameObj.infoIndex], pmenu, WallPathNode.editorNames[num], PigGameObj.infoIndex, this);
-		num++;
+		int nameIndex = 0;
+		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateObjLink(infoButtons[PigGameObj.infoIndex], pmenu, WallPathNode.editorNames[nameIndex], PigGameObj.infoIndex, this);
+		nameIndex++;
 		PigGameObj.infoIndex++;
-		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateInt(infoButtons[PigGameObj.infoIndex], pmenu, WallPathNode.editorNames[num], PigGameObj.infoIndex);
-		num++;
+		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateInt(infoButtons[PigGameObj.infoIndex], pmenu, WallPathNode.editorNames[nameIndex], PigGameObj.infoIndex);
+		nameIndex++;
 		PigGameObj.infoIndex++;
-		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateFloat(infoButtons[PigGameObj.infoIndex], pmenu, WallPathNode.editorNames[num], PigGameObj.infoIndex);
-		num++;
+		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateFloat(infoButtons[PigGameObj.infoIndex], pmenu, WallPathNode.editorNames[nameIndex], PigGameObj.infoIndex);
+		nameIndex++;
 		PigGameObj.infoIndex++;
-		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateInt(infoButtons[PigGameObj.infoIndex], pmenu, WallPathNode.editorNames[num], PigGameObj.infoIndex);
-		num++;
+		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateInt(infoButtons[PigGameObj.infoIndex], pmenu, WallPathNode.editorNames[nameIndex], PigGameObj.infoIndex);
+		nameIndex++;
 		PigGameObj.infoIndex++;
-		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateFloat(infoButtons[PigGameObj.infoIndex], pmenu, WallPathNode.editorNames[num], PigGameObj.infoIndex);
-		num++;
+		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateFloat(infoButtons[PigGameObj.infoIndex], pmenu, WallPathNode.editorNames[nameIndex], PigGameObj.infoIndex);
+		nameIndex++;
 		PigGameObj.infoIndex++;
 		return infoButtons;
 	}

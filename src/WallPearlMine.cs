@@ -33,44 +33,44 @@ public sealed class WallPearlMine : WallBlock
 			WallPearlMine.spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", 24, 32, 32);
 			// Frames are laid out left to right on one sheet row starting at column 46; each
 			// animation's start column moves on by the previous frame count, e.g. 46, 48, 49, 50.
-			int num = 64;
-			int num2 = 64;
-			int num3 = 46;
-			int num4 = 42;
+			int rowEnd = 64;
+			int columnEnd = 64;
+			int frameColumn = 46;
+			int frameRow = 42;
 			int numFrames = 2;
-			WallPearlMine.spriteAnimSet.InitAnimData(0, false, num, num2, 32, 32, new Point(num3, num4), numFrames);
-			num3 += numFrames;
+			WallPearlMine.spriteAnimSet.InitAnimData(0, false, rowEnd, columnEnd, 32, 32, new Point(frameColumn, frameRow), numFrames);
+			frameColumn += numFrames;
 			numFrames = 1;
-			WallPearlMine.spriteAnimSet.InitAnimData(1, true, num, num2, 32, 32, new Point(num3, num4), numFrames);
-			num3 += numFrames;
-			WallPearlMine.spriteAnimSet.InitAnimData(2, true, num, num2, 32, 32, new Point(num3, num4), numFrames);
-			num3 += numFrames;
-			WallPearlMine.spriteAnimSet.InitAnimData(4, true, num, num2, 32, 32, new Point(num3, num4), numFrames);
-			num3 += numFrames;
-			WallPearlMine.spriteAnimSet.InitAnimData(3, true, num, num2, 32, 32, new Point(num3, num4), numFrames);
-			num3 += numFrames;
+			WallPearlMine.spriteAnimSet.InitAnimData(1, true, rowEnd, columnEnd, 32, 32, new Point(frameColumn, frameRow), numFrames);
+			frameColumn += numFrames;
+			WallPearlMine.spriteAnimSet.InitAnimData(2, true, rowEnd, columnEnd, 32, 32, new Point(frameColumn, frameRow), numFrames);
+			frameColumn += numFrames;
+			WallPearlMine.spriteAnimSet.InitAnimData(4, true, rowEnd, columnEnd, 32, 32, new Point(frameColumn, frameRow), numFrames);
+			frameColumn += numFrames;
+			WallPearlMine.spriteAnimSet.InitAnimData(3, true, rowEnd, columnEnd, 32, 32, new Point(frameColumn, frameRow), numFrames);
+			frameColumn += numFrames;
 			numFrames = 2;
-			WallPearlMine.spriteAnimSet.InitAnimData(5, false, num, num2, 32, 32, new Point(num3, num4), numFrames);
-			num3 += numFrames;
+			WallPearlMine.spriteAnimSet.InitAnimData(5, false, rowEnd, columnEnd, 32, 32, new Point(frameColumn, frameRow), numFrames);
+			frameColumn += numFrames;
 			numFrames = 1;
-			WallPearlMine.spriteAnimSet.InitAnimData(9, true, num, num2, 32, 32, new Point(num3, num4), numFrames);
-			num3 += numFrames;
-			WallPearlMine.spriteAnimSet.InitAnimData(10, true, num, num2, 32, 32, new Point(num3, num4), numFrames);
-			num3 += numFrames;
-			WallPearlMine.spriteAnimSet.InitAnimData(11, true, num, num2, 32, 32, new Point(num3, num4), numFrames);
-			num3 += numFrames;
-			WallPearlMine.spriteAnimSet.InitAnimData(12, true, num, num2, 32, 32, new Point(num3, num4), numFrames);
-			num3 += numFrames;
-			WallPearlMine.spriteAnimSet.InitAnimData(13, true, num, num2, 32, 32, new Point(num3, num4), numFrames);
-			num3 += numFrames;
-			WallPearlMine.spriteAnimSet.InitAnimData(21, true, num, num2, 32, 32, new Point(num3, num4), numFrames);
-			num3 += numFrames;
-			WallPearlMine.spriteAnimSet.InitAnimData(20, true, num, num2, 32, 32, new Point(num3, num4), numFrames);
-			num3 += numFrames;
-			WallPearlMine.spriteAnimSet.InitAnimData(22, true, num, num2, 32, 32, new Point(num3, num4), numFrames);
-			num3 += numFrames;
-			WallPearlMine.spriteAnimSet.InitAnimData(23, true, num, num2, 32, 32, new Point(num3, num4), numFrames);
-			num3 += numFrames;
+			WallPearlMine.spriteAnimSet.InitAnimData(9, true, rowEnd, columnEnd, 32, 32, new Point(frameColumn, frameRow), numFrames);
+			frameColumn += numFrames;
+			WallPearlMine.spriteAnimSet.InitAnimData(10, true, rowEnd, columnEnd, 32, 32, new Point(frameColumn, frameRow), numFrames);
+			frameColumn += numFrames;
+			WallPearlMine.spriteAnimSet.InitAnimData(11, true, rowEnd, columnEnd, 32, 32, new Point(frameColumn, frameRow), numFrames);
+			frameColumn += numFrames;
+			WallPearlMine.spriteAnimSet.InitAnimData(12, true, rowEnd, columnEnd, 32, 32, new Point(frameColumn, frameRow), numFrames);
+			frameColumn += numFrames;
+			WallPearlMine.spriteAnimSet.InitAnimData(13, true, rowEnd, columnEnd, 32, 32, new Point(frameColumn, frameRow), numFrames);
+			frameColumn += numFrames;
+			WallPearlMine.spriteAnimSet.InitAnimData(21, true, rowEnd, columnEnd, 32, 32, new Point(frameColumn, frameRow), numFrames);
+			frameColumn += numFrames;
+			WallPearlMine.spriteAnimSet.InitAnimData(20, true, rowEnd, columnEnd, 32, 32, new Point(frameColumn, frameRow), numFrames);
+			frameColumn += numFrames;
+			WallPearlMine.spriteAnimSet.InitAnimData(22, true, rowEnd, columnEnd, 32, 32, new Point(frameColumn, frameRow), numFrames);
+			frameColumn += numFrames;
+			WallPearlMine.spriteAnimSet.InitAnimData(23, true, rowEnd, columnEnd, 32, 32, new Point(frameColumn, frameRow), numFrames);
+			frameColumn += numFrames;
 		}
 	}
 
@@ -164,30 +164,30 @@ public sealed class WallPearlMine : WallBlock
 
 	public override int CycleAnim(int dir)
 	{
-		int num = this.currentAnimation.AnimIndex();
+		int animIndex = this.currentAnimation.AnimIndex();
 		int i = 0;
-		bool flag = false;
+		bool found = false;
 		// Steps through animation indexes 0 to 13, wrapping both ways, and skips empty slots; it
 		// gives up after 14 tries.
-		while (!flag && i < 14)
+		while (!found && i < 14)
 		{
-			num += dir;
-			if (num >= 14)
+			animIndex += dir;
+			if (animIndex >= 14)
 			{
-				num = 0;
+				animIndex = 0;
 			}
-			else if (num < 0)
+			else if (animIndex < 0)
 			{
-				num = 13;
+				animIndex = 13;
 			}
-			if (WallPearlMine.spriteAnimSet.animations[num] != null)
+			if (WallPearlMine.spriteAnimSet.animations[animIndex] != null)
 			{
-				flag = true;
-				this.PlayAnim(num, this.currentAnimation.GetPlaySpeed());
+				found = true;
+				this.PlayAnim(animIndex, this.currentAnimation.GetPlaySpeed());
 			}
 			i++;
 		}
-		return num;
+		return animIndex;
 	}
 
 	public override void DrawUnder()

@@ -53,10 +53,10 @@ public sealed class WallPigStopBlock : WallBlock
 		{
 		case 0:
 		{
-			float num = this.darkColorMod;
-			this.Red(num);
-			this.Green(num);
-			this.Blue(num);
+			float colorMod = this.darkColorMod;
+			this.Red(colorMod);
+			this.Green(colorMod);
+			this.Blue(colorMod);
 			this.Scale(this.idleScale);
 			break;
 		}

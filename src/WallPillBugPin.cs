@@ -9,13 +9,13 @@ public sealed class WallPillBugPin : WallBlock
 {
 	public WallPillBugPin()
 	{
-		anims = new SpriteAnim[4];
-		int num = 4;
+		anims = new SpriteAnim[ANIMS_MAX];
+		int animCount = ANIMS_MAX;
 		// The shared animation data is static, so only the first instance allocates it; later
 		// instances reuse the same array.
 		if (WallPillBugPin.spriteAnimShared == null)
 		{
-			WallPillBugPin.spriteAnimShared = new SpriteAnimShared[num];
+			WallPillBugPin.spriteAnimShared = new SpriteAnimShared[animCount];
 		}
 		this.cellWidth = 32;
 		this.cellHeight = 32;
@@ -140,14 +140,14 @@ public sealed class WallPillBugPin : WallBlock
 	{
 		this.cellWidth = 32;
 		this.cellHeight = 32;
-		int num = 0;
-		this.anims[num] = new SpriteAnim(WallPillBugPin.spriteAnimShared[num], num, true, WallPillBugPin.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(15 * this.cellWidth, 29 * this.cellHeight), 1, base.animTimePerFrame);
-		num = 1;
-		this.anims[num] = new SpriteAnim(WallPillBugPin.spriteAnimShared[num], num, true, WallPillBugPin.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(15 * this.cellWidth, 29 * this.cellHeight), 2, base.animTimePerFrame);
-		num = 2;
-		this.anims[num] = new SpriteAnim(WallPillBugPin.spriteAnimShared[num], num, true, WallPillBugPin.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(17 * this.cellWidth, 29 * this.cellHeight), 2, base.animTimePerFrame);
-		num = 3;
-		this.anims[num] = new SpriteAnim(WallPillBugPin.spriteAnimShared[num], num, false, WallPillBugPin.floorSheet, this.cellWidth, this.cellHeight, 0, new Point(37 * this.cellWidth, 20 * this.cellHeight), 1, base.animTimePerFrame);
+		int animIndex = ANIMS_IDLE;
+		this.anims[animIndex] = new SpriteAnim(WallPillBugPin.spriteAnimShared[animIndex], animIndex, true, WallPillBugPin.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(15 * this.cellWidth, 29 * this.cellHeight), 1, base.animTimePerFrame);
+		animIndex = ANIMS_BLINK;
+		this.anims[animIndex] = new SpriteAnim(WallPillBugPin.spriteAnimShared[animIndex], animIndex, true, WallPillBugPin.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(15 * this.cellWidth, 29 * this.cellHeight), 2, base.animTimePerFrame);
+		animIndex = ANIMS_BUMP;
+		this.anims[animIndex] = new SpriteAnim(WallPillBugPin.spriteAnimShared[animIndex], animIndex, true, WallPillBugPin.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(17 * this.cellWidth, 29 * this.cellHeight), 2, base.animTimePerFrame);
+		animIndex = ANIMS_FLOOR;
+		this.anims[animIndex] = new SpriteAnim(WallPillBugPin.spriteAnimShared[animIndex], animIndex, false, WallPillBugPin.floorSheet, this.cellWidth, this.cellHeight, 0, new Point(37 * this.cellWidth, 20 * this.cellHeight), 1, base.animTimePerFrame);
 		this.pos.x = 600f;
 		this.pos.y = 600f;
 		this.Scale(PillBugOnFoot.defaultScale);
@@ -266,28 +266,28 @@ public sealed class WallPillBugPin : WallBlock
 	{
 		// All timers advance by the frame step times lm, so the durations here are in that same
 		// scaled time.
-		float num = frameTime.GetStep() * this.lm;
+		float step = frameTime.GetStep() * this.lm;
 		// The shake decays outside gameplay too, so a running shake still finishes while gameplay
 		// is paused.
 		if (this.shakeSize > 0f)
 		{
-			this.totalTime += num;
+			this.totalTime += step;
 			this.shakeAngle = 1f * this.shakeSize * Mathf.Sin(1.2f * this.totalTime);
 			// shakeSize falls by 0.025 per time unit, so a shake that starts at 20 lasts about 800
 			// units.
-			this.shakeSize -= num * this.shakeSpeed;
+			this.shakeSize -= step * this.shakeSpeed;
 		}
 		if (MidGame.staticMidGame.LevelGameplayRunning())
 		{
-			this.currentStateTime += num;
-			this.grabTimer.update(num);
-			this.bumpTimer.update(num);
-			int num2 = this.currentState;
-			if (num2 != 0)
+			this.currentStateTime += step;
+			this.grabTimer.update(step);
+			this.bumpTimer.update(step);
+			int state = this.currentState;
+			if (state != 0)
 			{
-				if (num2 != 1)
+				if (state != 1)
 				{
-					if (num2 == 2)
+					if (state == 2)
 					{
 						if (this.currentStateTime >= WallPillBugPin.blinkTime + this.blinkOffset)
 						{
@@ -304,7 +304,7 @@ public sealed class WallPillBugPin : WallBlock
 			{
 				// While the bug is not close enough yet, it is moved one step toward the pin each
 				// frame.
-				this.grabbedPbof.RunToPin(this.pos, num);
+				this.grabbedPbof.RunToPin(this.pos, step);
 			}
 			switch (this.currentState)
 			{
@@ -317,7 +317,7 @@ public sealed class WallPillBugPin : WallBlock
 			case 4:
 				// Knocked-over is handled in a single frame: it spawns its replacement and moves
 				// on to reset right away.
-				this.angle += num;
+				this.angle += step;
 				PigGameObj.PlaySoundRand(314, 3);
 				// One time in four the pin is replaced by a live bug thrown off by the knocker;
 				// otherwise it becomes a sliding bowling pin that keeps the hit velocity.

@@ -21,7 +21,7 @@ public sealed class WallPlayingCardBlock : WallBlock
 
 	public override void SetState(int newState)
 	{
-		int num = this.currentState;
+		int previousState = this.currentState;
 		this.currentState = newState;
 		this.currentStateTime = 0f;
 		switch (this.currentState)
@@ -203,40 +203,40 @@ public sealed class WallPlayingCardBlock : WallBlock
 		FxInfoPack.staticPack.startScale = 6f;
 		FxInfoPack.staticPack.endScale = 3f;
 		FxInfoPack.staticPack.lifetime = 1500f;
-		float num = 0.2f;
+		float dimChannel = 0.2f;
 		switch (playerType)
 		{
 		case 0:
 			FxInfoPack.staticPack.newRed = 1f;
-			FxInfoPack.staticPack.newBlue = num;
-			FxInfoPack.staticPack.newGreen = num;
+			FxInfoPack.staticPack.newBlue = dimChannel;
+			FxInfoPack.staticPack.newGreen = dimChannel;
 			break;
 		case 1:
 			FxInfoPack.staticPack.newRed = 1f;
-			FxInfoPack.staticPack.newBlue = num;
+			FxInfoPack.staticPack.newBlue = dimChannel;
 			FxInfoPack.staticPack.newGreen = 1f;
 			break;
 		case 2:
-			FxInfoPack.staticPack.newRed = num;
-			FxInfoPack.staticPack.newBlue = num;
+			FxInfoPack.staticPack.newRed = dimChannel;
+			FxInfoPack.staticPack.newBlue = dimChannel;
 			FxInfoPack.staticPack.newGreen = 1f;
 			break;
 		case 3:
-			FxInfoPack.staticPack.newRed = num;
+			FxInfoPack.staticPack.newRed = dimChannel;
 			FxInfoPack.staticPack.newBlue = 1f;
-			FxInfoPack.staticPack.newGreen = num;
+			FxInfoPack.staticPack.newGreen = dimChannel;
 			break;
 		}
 		WallPlayingCardBlock.scrapDir.set(PigGameObj.scrapVec2);
 		WallPlayingCardBlock.scrapDir.subtract(PigGameObj.scrapVec1);
-		float num2 = WallPlayingCardBlock.scrapDir.length();
+		float lineLength = WallPlayingCardBlock.scrapDir.length();
 		WallPlayingCardBlock.scrapDir.normalize();
-		int num3 = 30;
+		int sparkleCount = 30;
 		// The line is split into 30 equal steps, e.g. a 300 long line places one sparkle every 10
 		// units, growing and living longer toward the target.
-		float num4 = num2 / (float)num3;
-		WallPlayingCardBlock.scrapDir.multiply(num4);
-		for (int i = 0; i < num3; i++)
+		float stepLength = lineLength / (float)sparkleCount;
+		WallPlayingCardBlock.scrapDir.multiply(stepLength);
+		for (int i = 0; i < sparkleCount; i++)
 		{
 			FxInfoPack.staticPack.startScale = 3f + (float)i * 0.35f;
 			FxInfoPack.staticPack.endScale = 0f;
@@ -334,17 +334,17 @@ public sealed class WallPlayingCardBlock : WallBlock
 		// The base update runs before the state logic here, unlike WallPillBugPin, which calls it
 		// last.
 		base.Update(frameTime);
-		float num = frameTime.GetStep() * this.lm;
-		this.currentStateTime += num;
-		this.glowTime += num;
-		int num2 = this.currentState;
-		if (num2 != 0)
+		float step = frameTime.GetStep() * this.lm;
+		this.currentStateTime += step;
+		this.glowTime += step;
+		int state = this.currentState;
+		if (state != 0)
 		{
-			if (num2 != 1)
+			if (state != 1)
 			{
-				if (num2 != 2)
+				if (state != 2)
 				{
-					if (num2 == 3)
+					if (state == 3)
 					{
 						// Bumped lasts one frame: the transfer runs, then the stored player is
 						// cleared, whether or not a linked card exists.
@@ -357,14 +357,14 @@ public sealed class WallPlayingCardBlock : WallBlock
 			{
 				// scale.y follows 2 times cos at three cycles per 1000 units; a negative value
 				// shows the card back, so the card flips over three times during cooldown.
-				float num3 = 2f * Mathf.Sin(3f * (6.28318548f * this.currentStateTime / 1000f) + 1.57079637f);
-				this.scale.y = num3;
-				if (num3 > 0f && this.flipped)
+				float flipScale = 2f * Mathf.Sin(3f * (6.28318548f * this.currentStateTime / 1000f) + 1.57079637f);
+				this.scale.y = flipScale;
+				if (flipScale > 0f && this.flipped)
 				{
 					this.PlayAnim(this.shapeType, this.playSpeed);
 					this.flipped = false;
 				}
-				else if (num3 < 0f && !this.flipped)
+				else if (flipScale < 0f && !this.flipped)
 				{
 					this.PlayAnim(10, this.playSpeed);
 					this.flipped = true;
@@ -379,7 +379,7 @@ public sealed class WallPlayingCardBlock : WallBlock
 		}
 		else if (!this.beenUsed)
 		{
-			this.sparkTimer.update(num);
+			this.sparkTimer.update(step);
 			if (this.sparkTimer.isReady())
 			{
 				this.sparkTimer.reset();
@@ -407,15 +407,15 @@ public sealed class WallPlayingCardBlock : WallBlock
 	{
 		if (!this.beenUsed && !PigGameBase.editorActive)
 		{
-			float num = 0.5f;
+			float glowAmplitude = 0.5f;
 			// The glow swings from -0.5 to 0.5; the back card is drawn at 2.5 plus 0.6 times that,
 			// tinted more red as it grows.
-			float num2 = num * Mathf.Sin(this.glowTime * 0.03f);
-			float num3 = num2 * 0.6f;
+			float glow = glowAmplitude * Mathf.Sin(this.glowTime * 0.03f);
+			float scaleAdd = glow * 0.6f;
 			float y = this.scale.y;
-			this.Scale(WallPlayingCardBlock.beenUsedScale + num3, WallPlayingCardBlock.beenUsedScale + num3);
-			float num4 = 1f - num2;
-			this.SetColor(num4, 0.5f * num4, 0.5f * num4, 1f);
+			this.Scale(WallPlayingCardBlock.beenUsedScale + scaleAdd, WallPlayingCardBlock.beenUsedScale + scaleAdd);
+			float brightness = 1f - glow;
+			this.SetColor(brightness, 0.5f * brightness, 0.5f * brightness, 1f);
 			base.DrawSpriteAnimationCamera(0, this.backCardAnim);
 			this.SetColor(1f, 1f, 1f, 1f);
 			// Scale is put back to the default width with the current flip height so the face
@@ -445,15 +445,15 @@ public sealed class WallPlayingCardBlock : WallBlock
 
 	public override string SaveEditorData(string saveStr, bool verbose)
 	{
-		int num = 0;
+		int nameIndex = 0;
 		saveStr = base.SaveEditorData(saveStr, verbose);
 		// The save order (link id, then shape type) must match the load order in LoadLevelData.
-		saveStr = PigGameObj.SaveVerbose(saveStr, WallPlayingCardBlock.editorNames[num], verbose);
+		saveStr = PigGameObj.SaveVerbose(saveStr, WallPlayingCardBlock.editorNames[nameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, this.cardSwapIdLink);
-		num++;
-		saveStr = PigGameObj.SaveVerbose(saveStr, WallPlayingCardBlock.editorNames[num], verbose);
+		nameIndex++;
+		saveStr = PigGameObj.SaveVerbose(saveStr, WallPlayingCardBlock.editorNames[nameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, this.shapeType);
-		num++;
+		nameIndex++;
 		return saveStr;
 	}
 
@@ -468,12 +468,12 @@ public sealed class WallPlayingCardBlock : WallBlock
 
 	public override EditorButtonBase[] InfoBoxPopulateExtra(EditorButtonBase[] infoButtons, MenuBase pmenu)
 	{
-		int num = 0;
-		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateObjLink(infoButtons[PigGameObj.infoIndex], pmenu, WallPlayingCardBlock.editorNames[num], PigGameObj.infoIndex, this);
-		num++;
+		int nameIndex = 0;
+		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateObjLink(infoButtons[PigGameObj.infoIndex], pmenu, WallPlayingCardBlock.editorNames[nameIndex], PigGameObj.infoIndex, this);
+		nameIndex++;
 		PigGameObj.infoIndex++;
-		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateInt(infoButtons[PigGameObj.infoIndex], pmenu, WallPlayingCardBlock.editorNames[num], PigGameObj.infoIndex);
-		num++;
+		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateInt(infoButtons[PigGameObj.infoIndex], pmenu, WallPlayingCardBlock.editorNames[nameIndex], PigGameObj.infoIndex);
+		nameIndex++;
 		PigGameObj.infoIndex++;
 		return infoButtons;
 	}
@@ -485,44 +485,44 @@ public sealed class WallPlayingCardBlock : WallBlock
 		PigGameObj.UpdateEditorBox((EditorButtonInput)infoButtons[8], this.cardSwapIdLink);
 		PigGameObj.UpdateEditorBox((EditorButtonInput)infoButtons[9], this.shapeType);
 		EditorButtonInput editorButtonInput = (EditorButtonInput)infoButtons[9];
-		string text = string.Empty;
+		string typeName = string.Empty;
 		switch (this.shapeType)
 		{
 		case 0:
-			text = "King";
+			typeName = "King";
 			break;
 		case 1:
-			text = "Queen";
+			typeName = "Queen";
 			break;
 		case 2:
-			text = "Jack";
+			typeName = "Jack";
 			break;
 		case 3:
-			text = "Ace";
+			typeName = "Ace";
 			break;
 		case 4:
-			text = "Bow";
+			typeName = "Bow";
 			break;
 		case 5:
-			text = "Sparky";
+			typeName = "Sparky";
 			break;
 		case 6:
-			text = "Leif";
+			typeName = "Leif";
 			break;
 		case 7:
-			text = "Inja";
+			typeName = "Inja";
 			break;
 		case 8:
-			text = "Pool";
+			typeName = "Pool";
 			break;
 		case 9:
-			text = "Target";
+			typeName = "Target";
 			break;
 		default:
-			text = "No type";
+			typeName = "No type";
 			break;
 		}
-		editorButtonInput.AddToButtonName(" " + text);
+		editorButtonInput.AddToButtonName(" " + typeName);
 	}
 
 	public override void InfoBoxEditValueExtra(int functionNumber, EditorButtonInput inputButton, PigGameObj gameplayRefObj)

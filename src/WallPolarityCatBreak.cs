@@ -135,29 +135,29 @@ using System.IO;
         /// </summary>
         public override int CycleAnim(int dir)
         {
-            int num = this.currentAnimation.AnimIndex();
-            int num2 = 0;
-            bool flag = false;
-            while (!flag)
+            int animIndex = this.currentAnimation.AnimIndex();
+            int tries = 0;
+            bool found = false;
+            while (!found)
             {
-                num += dir;
-                if (num - dir == 8)
+                animIndex += dir;
+                if (animIndex - dir == 8)
                 {
-                    num = 7;
+                    animIndex = 7;
                 }
                 else
                 {
-                    num = 8;
+                    animIndex = 8;
                 }
-                if (WallPolarityCatBreak.spriteAnimSet.animations[num] != null)
+                if (WallPolarityCatBreak.spriteAnimSet.animations[animIndex] != null)
                 {
-                    flag = true;
-                    this.PlayAnim(num, this.currentAnimation.GetPlaySpeed());
+                    found = true;
+                    this.PlayAnim(animIndex, this.currentAnimation.GetPlaySpeed());
                 }
-                num2++;
+                tries++;
             }
-            this.shapeType = num;
-            return num;
+            this.shapeType = animIndex;
+            return animIndex;
         }
         /// <summary>
         /// The overlay index is the cat index moved up by 2. For example, 7 gives 9 (bad hot) and 8
@@ -167,10 +167,10 @@ using System.IO;
         private void PlayAnimCat(int newIndex, float playS)
         {
             this.PlayAnim(newIndex, this.playSpeed);
-            int num = newIndex - 7 + 9;
-            if (num > 0 && num < 24)
+            int hotIndex = newIndex - 7 + 9;
+            if (hotIndex > 0 && hotIndex < 24)
             {
-                this.hotAnim.Play(num, 1f);
+                this.hotAnim.Play(hotIndex, 1f);
             }
         }
         /// <summary>
@@ -332,11 +332,11 @@ using System.IO;
         protected override bool Explode(DamageInfo damageInfo)
         {
             PigGameObj pigGameObj = null;
-            bool flag = false;
+            bool fastChunks = false;
             if (damageInfo != null)
             {
                 pigGameObj = damageInfo.instigator;
-                flag = damageInfo.HasDamage(4);
+                fastChunks = damageInfo.HasDamage(4);
             }
             if (!this.deleted && !this.deadExploded)
             {
@@ -367,7 +367,7 @@ using System.IO;
                     FxInfoPack.staticPack.speedAddZ = 0.6f;
                     FxInfoPack.staticPack.speedMinZ = 0.6f;
                     FxInfoPack.staticPack.zPercentJump = 0.35f;
-                    if (flag && pigGameObj != null)
+                    if (fastChunks && pigGameObj != null)
                     {
                         FxInfoPack.staticPack.speedAdd = 0.8f;
                     }
@@ -555,11 +555,11 @@ using System.IO;
         private static string[] editorNames = new string[]{ "shapeType" };
         public override string SaveEditorData(string saveStr, bool verbose)
         {
-            int num = 0;
+            int nameIndex = 0;
             saveStr = base.SaveEditorData(saveStr, verbose);
-            saveStr = PigGameObj.SaveVerbose(saveStr, WallPolarityCatBreak.editorNames[num], verbose);
+            saveStr = PigGameObj.SaveVerbose(saveStr, WallPolarityCatBreak.editorNames[nameIndex], verbose);
             saveStr = EditObj.saveValue(saveStr, this.shapeType);
-            num++;
+            nameIndex++;
             return saveStr;
         }
         /// <summary>
@@ -577,9 +577,9 @@ using System.IO;
         }
         public override EditorButtonBase[] InfoBoxPopulateExtra(EditorButtonBase[] infoButtons, MenuBase pmenu)
         {
-            int num = 0;
-            infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateInt(infoButtons[PigGameObj.infoIndex], pmenu, WallPolarityCatBreak.editorNames[num], PigGameObj.infoIndex);
-            num++;
+            int nameIndex = 0;
+            infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateInt(infoButtons[PigGameObj.infoIndex], pmenu, WallPolarityCatBreak.editorNames[nameIndex], PigGameObj.infoIndex);
+            nameIndex++;
             PigGameObj.infoIndex++;
             return infoButtons;
         }
@@ -589,19 +589,19 @@ using System.IO;
             // expected to put it.
             PigGameObj.UpdateEditorBox((EditorButtonInput)infoButtons[8], this.shapeType);
             EditorButtonInput inputButton = (EditorButtonInput)infoButtons[8];
-            string text = string.Empty;
+            string catName = string.Empty;
             if (this.shapeType == 7)
             {
-                text = "Bad Cat";
+                catName = "Bad Cat";
             }
             else
             {
                 if (this.shapeType == 8)
                 {
-                    text = "Good Cat";
+                    catName = "Good Cat";
                 }
             }
-            inputButton.AddToButtonName(" " + text);
+            inputButton.AddToButtonName(" " + catName);
         }
         /// <summary>
         /// Clamps typed values to 7..8 and asks for the box to be redrawn so it shows the clamped

@@ -140,36 +140,36 @@ using System.IO;
             return null;
         }
         /// <summary>
-        /// Editor cycling wraps within 0..13, skipping empty slots. num2 stops it after 14 tries.
+        /// Editor cycling wraps within 0..13, skipping empty slots. tries stops it after 14 tries.
         /// Indices 20 and up are never reached, so under-graphics can't be picked as tiles.
         /// </summary>
         public override int CycleAnim(int dir)
         {
-            int num = this.currentAnimation.AnimIndex();
-            int num2 = 0;
-            bool flag = false;
-            while (!flag && num2 < 14)
+            int animIndex = this.currentAnimation.AnimIndex();
+            int tries = 0;
+            bool found = false;
+            while (!found && tries < 14)
             {
-                num += dir;
-                if (num >= 14)
+                animIndex += dir;
+                if (animIndex >= 14)
                 {
-                    num = 0;
+                    animIndex = 0;
                 }
                 else
                 {
-                    if (num < 0)
+                    if (animIndex < 0)
                     {
-                        num = 13;
+                        animIndex = 13;
                     }
                 }
-                if (WallPoolTable.spriteAnimSet.animations[num] != null)
+                if (WallPoolTable.spriteAnimSet.animations[animIndex] != null)
                 {
-                    flag = true;
-                    this.PlayAnim(num, this.currentAnimation.GetPlaySpeed());
+                    found = true;
+                    this.PlayAnim(animIndex, this.currentAnimation.GetPlaySpeed());
                 }
-                num2++;
+                tries++;
             }
-            return num;
+            return animIndex;
         }
         public override void DrawUnder()
         {

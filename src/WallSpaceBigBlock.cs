@@ -945,12 +945,12 @@ public sealed class WallSpaceBigBlock : WallBreakableBlock
 					}
 				case 30:
 					{
-						BombBall obj2 = BombBall.LaunchObj(spawnPos.x, spawnPos.y, thisAngle, scrapVec1.x, scrapVec1.y, startsMoving, 12, spitterObj);
-						if(obj2 != null)
+						BombBall bombBall = BombBall.LaunchObj(spawnPos.x, spawnPos.y, thisAngle, scrapVec1.x, scrapVec1.y, startsMoving, 12, spitterObj);
+						if(bombBall != null)
 						{
-							obj2.SetAsRespawning();
+							bombBall.SetAsRespawning();
 						}
-						objs[i] = obj2;
+						objs[i] = bombBall;
 						break;
 					}
 				case 13:
@@ -986,13 +986,13 @@ public sealed class WallSpaceBigBlock : WallBreakableBlock
 				case 18:
 				case 37:
 					{
-						SodaPopBall obj2 = SodaPopBall.LaunchObj(spawnPos.x, spawnPos.y, thisAngle, scrapVec1.x, scrapVec1.y, startsMoving, 18, spitterObj);
-						if(obj2 != null)
+						SodaPopBall sodaPopBall = SodaPopBall.LaunchObj(spawnPos.x, spawnPos.y, thisAngle, scrapVec1.x, scrapVec1.y, startsMoving, 18, spitterObj);
+						if(sodaPopBall != null)
 						{
-							objs[i] = obj2;
+							objs[i] = sodaPopBall;
 							if(respawnVersion)
 							{
-								obj2.SetRespawnVersion(scrapVec1);
+								sodaPopBall.SetRespawnVersion(scrapVec1);
 							}
 						}
 						break;
@@ -1015,13 +1015,13 @@ public sealed class WallSpaceBigBlock : WallBreakableBlock
 				case 41:
 				case 50:
 					{
-						ScrubSpongeBall obj2 = ScrubSpongeBall.LaunchObj(spawnPos.x, spawnPos.y, thisAngle, scrapVec1.x, scrapVec1.y, startsMoving, spitterObj);
-						if(obj2 != null)
+						ScrubSpongeBall spongeBall = ScrubSpongeBall.LaunchObj(spawnPos.x, spawnPos.y, thisAngle, scrapVec1.x, scrapVec1.y, startsMoving, spitterObj);
+						if(spongeBall != null)
 						{
-							objs[i] = obj2;
+							objs[i] = spongeBall;
 							if(respawnVersion)
 							{
-								obj2.SetRespawnVersion(scrapVec1);
+								spongeBall.SetRespawnVersion(scrapVec1);
 							}
 						}
 						break;
@@ -1120,12 +1120,12 @@ public sealed class WallSpaceBigBlock : WallBreakableBlock
 					}
 				case 11:
 					{
-						BombBall obj2 = BombBall.LaunchObj(spawnPos.x, spawnPos.y, thisAngle, scrapVec1.x, scrapVec1.y, startsMoving, 12, spitterObj);
-						if(obj2 != null)
+						BombBall bombBall = BombBall.LaunchObj(spawnPos.x, spawnPos.y, thisAngle, scrapVec1.x, scrapVec1.y, startsMoving, 12, spitterObj);
+						if(bombBall != null)
 						{
-							obj2.SetAsRespawning();
+							bombBall.SetAsRespawning();
 						}
-						objs[i] = obj2;
+						objs[i] = bombBall;
 						break;
 					}
 				case 4:
@@ -1160,13 +1160,13 @@ public sealed class WallSpaceBigBlock : WallBreakableBlock
 					}
 				case 10:
 					{
-						SodaPopBall obj2 = SodaPopBall.LaunchObj(spawnPos.x, spawnPos.y, thisAngle, scrapVec1.x, scrapVec1.y, startsMoving, 18, spitterObj);
-						if(obj2 != null)
+						SodaPopBall sodaPopBall = SodaPopBall.LaunchObj(spawnPos.x, spawnPos.y, thisAngle, scrapVec1.x, scrapVec1.y, startsMoving, 18, spitterObj);
+						if(sodaPopBall != null)
 						{
-							objs[i] = obj2;
+							objs[i] = sodaPopBall;
 							if(respawnVersion)
 							{
-								obj2.SetRespawnVersion(scrapVec1);
+								sodaPopBall.SetRespawnVersion(scrapVec1);
 							}
 						}
 						break;
@@ -1188,13 +1188,13 @@ public sealed class WallSpaceBigBlock : WallBreakableBlock
 					}
 				case 16:
 					{
-						ScrubSpongeBall obj2 = ScrubSpongeBall.LaunchObj(spawnPos.x, spawnPos.y, thisAngle, scrapVec1.x, scrapVec1.y, startsMoving, spitterObj);
-						if(obj2 != null)
+						ScrubSpongeBall spongeBall = ScrubSpongeBall.LaunchObj(spawnPos.x, spawnPos.y, thisAngle, scrapVec1.x, scrapVec1.y, startsMoving, spitterObj);
+						if(spongeBall != null)
 						{
-							objs[i] = obj2;
+							objs[i] = spongeBall;
 							if(respawnVersion)
 							{
-								obj2.SetRespawnVersion(scrapVec1);
+								spongeBall.SetRespawnVersion(scrapVec1);
 							}
 						}
 						break;

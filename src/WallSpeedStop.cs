@@ -25,50 +25,50 @@ public sealed class WallSpeedStop : WallBlock
 		if (WallSpeedStop.spriteAnimSet == null)
 		{
 			WallSpeedStop.spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", 24, 32, 32);
-			int num = 32;
+			int frameWidth = 32;
 			int cellWidth = 48;
 			int cellHeight = 32;
 			// Raised/lowered pairs sit in adjacent columns: column 32 + anim index, each 32 wide,
 			// all on the row at y = 21 * 32 / 2 = 336.
-			WallSpeedStop.spriteAnimSet.InitAnimData(0, true, new Point(32 * cellHeight, 21 * cellHeight / 2), 1, num, cellWidth);
-			WallSpeedStop.spriteAnimSet.InitAnimData(1, true, new Point(33 * cellHeight, 21 * cellHeight / 2), 1, num, cellWidth);
-			WallSpeedStop.spriteAnimSet.InitAnimData(2, true, new Point(34 * cellHeight, 21 * cellHeight / 2), 1, num, cellWidth);
-			WallSpeedStop.spriteAnimSet.InitAnimData(3, true, new Point(35 * cellHeight, 21 * cellHeight / 2), 1, num, cellWidth);
-			WallSpeedStop.spriteAnimSet.InitAnimData(4, true, new Point(36 * cellHeight, 21 * cellHeight / 2), 1, num, cellWidth);
-			WallSpeedStop.spriteAnimSet.InitAnimData(5, true, new Point(37 * cellHeight, 21 * cellHeight / 2), 1, num, cellWidth);
+			WallSpeedStop.spriteAnimSet.InitAnimData(0, true, new Point(32 * cellHeight, 21 * cellHeight / 2), 1, frameWidth, cellWidth);
+			WallSpeedStop.spriteAnimSet.InitAnimData(1, true, new Point(33 * cellHeight, 21 * cellHeight / 2), 1, frameWidth, cellWidth);
+			WallSpeedStop.spriteAnimSet.InitAnimData(2, true, new Point(34 * cellHeight, 21 * cellHeight / 2), 1, frameWidth, cellWidth);
+			WallSpeedStop.spriteAnimSet.InitAnimData(3, true, new Point(35 * cellHeight, 21 * cellHeight / 2), 1, frameWidth, cellWidth);
+			WallSpeedStop.spriteAnimSet.InitAnimData(4, true, new Point(36 * cellHeight, 21 * cellHeight / 2), 1, frameWidth, cellWidth);
+			WallSpeedStop.spriteAnimSet.InitAnimData(5, true, new Point(37 * cellHeight, 21 * cellHeight / 2), 1, frameWidth, cellWidth);
 		}
 	}
 
 	public override int CycleAnim(int dir)
 	{
-		int num = this.currentAnimation.AnimIndex();
-		int num2 = 0;
-		bool flag = false;
-		// Steps two animations at a time so it stays on the raised frame of each pair; num2 caps
+		int animIndex = this.currentAnimation.AnimIndex();
+		int stepCount = 0;
+		bool found = false;
+		// Steps two animations at a time so it stays on the raised frame of each pair; stepCount caps
 		// the search at ANIMS_MAX_SPEED / 2 = 3 tries.
-		while (!flag && num2 < WallSpeedStop.ANIMS_MAX_SPEED)
+		while (!found && stepCount < WallSpeedStop.ANIMS_MAX_SPEED)
 		{
-			num2 += 2;
-			num += dir * 2;
-			if (num >= WallSpeedStop.ANIMS_MAX_SPEED)
+			stepCount += 2;
+			animIndex += dir * 2;
+			if (animIndex >= WallSpeedStop.ANIMS_MAX_SPEED)
 			{
-				num = 0;
+				animIndex = WallSpeedStop.ANIMS_RAISED_1;
 			}
-			else if (num < 0)
+			else if (animIndex < 0)
 			{
 				// Wrapping below zero lands on 4, the last raised animation, so cycling backwards
 				// from 0 goes to stage 3.
-				num = 4;
+				animIndex = WallSpeedStop.ANIMS_RAISED_3;
 			}
-			if (WallSpeedStop.spriteAnimSet.animations[num] != null)
+			if (WallSpeedStop.spriteAnimSet.animations[animIndex] != null)
 			{
-				flag = true;
-				this.PlayAnim(num, this.currentAnimation.GetPlaySpeed());
+				found = true;
+				this.PlayAnim(animIndex, this.currentAnimation.GetPlaySpeed());
 			}
 		}
 		// Raised index to stage: 0 -> 1, 2 -> 2, 4 -> 3.
-		this.lowerAtStage = num / 2 + 1;
-		return num;
+		this.lowerAtStage = animIndex / 2 + 1;
+		return animIndex;
 	}
 
 	public override void LoadContent()
@@ -212,13 +212,13 @@ public sealed class WallSpeedStop : WallBlock
 			this.SetState(0);
 			return;
 		}
-		bool flag = false;
+		bool fastPlayerFound = false;
 		// One qualifying player is enough; the loop does not stop early.
 		foreach (Player player in MidGame.staticMidGame.playerListAll)
 		{
 			if (player != null && (object)player.currentLevel == (object)this.currentLevel && !player.Deleted() && player.IsBoosting() && player.boostStage >= this.lowerAtStage - 1)
 			{
-				flag = true;
+				fastPlayerFound = true;
 			}
 		}
 		// After SetLowered the wall stays down for at least loweredWaitTime before moving to the
@@ -230,7 +230,7 @@ public sealed class WallSpeedStop : WallBlock
 				this.SetState(1);
 			}
 		}
-		else if (flag)
+		else if (fastPlayerFound)
 		{
 			if (this.currentState != 1)
 			{
@@ -300,13 +300,13 @@ public sealed class WallSpeedStop : WallBlock
 
 	public override string SaveEditorData(string saveStr, bool verbose)
 	{
-		int num = 0;
+		int nameIndex = 0;
 		saveStr = base.SaveEditorData(saveStr, verbose);
-		saveStr = PigGameObj.SaveVerbose(saveStr, WallSpeedStop.editorNames[num], verbose);
+		saveStr = PigGameObj.SaveVerbose(saveStr, WallSpeedStop.editorNames[nameIndex], verbose);
 		// Writes a single value; LoadLevelData reads it back in the same order after the base
 		// fields.
 		saveStr = EditObj.saveValue(saveStr, this.lowerAtStage);
-		num++;
+		nameIndex++;
 		return saveStr;
 	}
 
@@ -321,9 +321,9 @@ public sealed class WallSpeedStop : WallBlock
 
 	public override EditorButtonBase[] InfoBoxPopulateExtra(EditorButtonBase[] infoButtons, MenuBase pmenu)
 	{
-		int num = 0;
-		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateInt(infoButtons[PigGameObj.infoIndex], pmenu, WallSpeedStop.editorNames[num], PigGameObj.infoIndex);
-		num++;
+		int nameIndex = 0;
+		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateInt(infoButtons[PigGameObj.infoIndex], pmenu, WallSpeedStop.editorNames[nameIndex], PigGameObj.infoIndex);
+		nameIndex++;
 		PigGameObj.infoIndex++;
 		return infoButtons;
 	}
@@ -345,7 +345,7 @@ public sealed class WallSpeedStop : WallBlock
 		// The animation is updated before clamping, so an out-of-range entry leaves the previous
 		// animation showing.
 		this.EditorColorUpdate();
-		int num = 3;
+		int maxStage = 3;
 		// Clamps to 1..3 and flags the info box to show the corrected value.
 		if (this.lowerAtStage < 1)
 		{
@@ -353,9 +353,9 @@ public sealed class WallSpeedStop : WallBlock
 			PigGameObj.updateInfoButton = true;
 			return;
 		}
-		if (this.lowerAtStage > num)
+		if (this.lowerAtStage > maxStage)
 		{
-			this.lowerAtStage = num;
+			this.lowerAtStage = maxStage;
 			PigGameObj.updateInfoButton = true;
 			return;
 		}

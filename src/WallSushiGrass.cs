@@ -98,14 +98,14 @@ public sealed class WallSushiGrass : WallBlock
     if (WallSushiGrass.spriteAnimSet != null)
       return;
     WallSushiGrass.spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", WallSushiGrass.ANIMS_MAX, 32, 32);
-    int num = 32;
-    int animFrameHeight = num;
-    WallSushiGrass.spriteAnimSet.InitAnimData(WallSushiGrass.ANIMS_IDLE, true, 16, 16, num, animFrameHeight, new Point(5, 2), 2);
+    int cellSize = 32;
+    int animFrameHeight = cellSize;
+    WallSushiGrass.spriteAnimSet.InitAnimData(WallSushiGrass.ANIMS_IDLE, true, 16, 16, cellSize, animFrameHeight, new Point(5, 2), 2);
     // The bounce frame is one and a half cells wide (48 px for a 32 px cell), presumably to fit
     // the stretched sprite.
-    int animFrameWidth = (int) ((double) num * 1.5);
-    int animFrameHeight1 = num;
-    WallSushiGrass.spriteAnimSet.InitAnimData(WallSushiGrass.ANIMS_BOUNCE, true, new Point(3 * num + num / 2, 2 * num), 1, animFrameWidth, animFrameHeight1);
+    int animFrameWidth = (int) ((double) cellSize * 1.5);
+    int bounceFrameHeight = cellSize;
+    WallSushiGrass.spriteAnimSet.InitAnimData(WallSushiGrass.ANIMS_BOUNCE, true, new Point(3 * cellSize + cellSize / 2, 2 * cellSize), 1, animFrameWidth, bounceFrameHeight);
   }
 
   public override void LoadContent()
@@ -186,9 +186,9 @@ public sealed class WallSushiGrass : WallBlock
 
   public override bool PlayerBumped(Player bumpPlayer)
   {
-    float num1 = Vec2.distance(bumpPlayer.pos, this.pos);
+    float playerDistance = Vec2.distance(bumpPlayer.pos, this.pos);
     // A bump counts only inside 1.8 times the player's half width. Either way it returns true.
-    if ((double) num1 < (double) bumpPlayer.hitWidthHalf * 1.79999995231628)
+    if ((double) playerDistance < (double) bumpPlayer.hitWidthHalf * 1.79999995231628)
     {
       MathHelp.AngToVector(MathHelp.toRadians(this.angle), PigGameObj.scrapVec1);
       // The facing vector snaps to the dominant axis; a tie between axes goes to the y branch.
@@ -203,10 +203,10 @@ public sealed class WallSushiGrass : WallBlock
         PigGameObj.scrapVec1.set(0.0f, 1f);
       else
         PigGameObj.scrapVec1.set(0.0f, -1f);
-      int num2 = 2;
+      int launchCells = 2;
       // The launch offset is two grid cells along the snapped axis, for example (0, 2 * gridSize)
       // when facing +y.
-      PigGameObj.scrapVec1.multiply((float) (num2 * this.gridSize));
+      PigGameObj.scrapVec1.multiply((float) (launchCells * this.gridSize));
       bumpPlayer.StartJumpSushiGrass(PigGameObj.scrapVec1, this.pos);
       // SetState(1) is skipped while already bounced, so repeated bumps do not restart the wiggle
       // timer.
@@ -233,8 +233,8 @@ public sealed class WallSushiGrass : WallBlock
         PigGameObj.scrapVec1.set(0.0f, 1f);
       else
         PigGameObj.scrapVec1.set(0.0f, -1f);
-      int num = 2;
-      PigGameObj.scrapVec1.multiply((float) (num * this.gridSize));
+      int launchCells = 2;
+      PigGameObj.scrapVec1.multiply((float) (launchCells * this.gridSize));
       bumpBall.StartJumpSushiGrass(PigGameObj.scrapVec1, this.pos);
       if (this.currentState != 1)
         this.SetState(1);
@@ -260,15 +260,15 @@ public sealed class WallSushiGrass : WallBlock
       case 0:
         // The idle bob is a sine of amplitude 4 along bobDir, with a period of about 2π / 0.01 ≈
         // 628 time units.
-        float num1 = 4f * Mathf.Sin(0.01f * this.currentStateTime);
-        this.bobAdd.set(this.bobDir.x * num1, this.bobDir.y * num1);
+        float bobOffset = 4f * Mathf.Sin(0.01f * this.currentStateTime);
+        this.bobAdd.set(this.bobDir.x * bobOffset, this.bobDir.y * bobOffset);
         this.pos.set(this.startPos.x + this.bobAdd.x, this.startPos.y + this.bobAdd.y);
         break;
       case 1:
         this.bounceReturnTime += step;
         // The bounce stretches only the y scale, by up to ±0.3 around the rest scale.
-        float num2 = this.wiggleScale * Mathf.Sin(0.3f * this.wiggleSpeed * this.currentStateTime);
-        this.Scale(this.startScaleMag, this.startScaleMag + num2);
+        float wiggle = this.wiggleScale * Mathf.Sin(0.3f * this.wiggleSpeed * this.currentStateTime);
+        this.Scale(this.startScaleMag, this.startScaleMag + wiggle);
         if ((double) this.currentStateTime > (double) WallSushiGrass.bounceAnimTime)
         {
           this.SetState(2);
@@ -279,9 +279,9 @@ public sealed class WallSushiGrass : WallBlock
         this.bounceReturnTime += step;
         // The wiggle amplitude fades linearly from 1 to 0 over bounceAnimTime: at 250 of 500 the
         // wiggle runs at half strength.
-        float num3 = (WallSushiGrass.bounceAnimTime - this.currentStateTime) / WallSushiGrass.bounceAnimTime;
-        float num4 = num3 * this.wiggleScale * Mathf.Sin(num3 * this.wiggleSpeed * this.currentStateTime);
-        this.Scale(this.startScaleMag, this.startScaleMag + num4);
+        float fade = (WallSushiGrass.bounceAnimTime - this.currentStateTime) / WallSushiGrass.bounceAnimTime;
+        float fadedWiggle = fade * this.wiggleScale * Mathf.Sin(fade * this.wiggleSpeed * this.currentStateTime);
+        this.Scale(this.startScaleMag, this.startScaleMag + fadedWiggle);
         if ((double) this.currentStateTime > (double) WallSushiGrass.bounceAnimTime)
         {
           this.SetState(0);

@@ -97,10 +97,10 @@ public sealed class WallSushiGrassCorner : WallBlock
     if (WallSushiGrassCorner.spriteAnimSet != null)
       return;
     WallSushiGrassCorner.spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", WallSushiGrassCorner.ANIMS_MAX, 32, 32);
-    int num = 32;
-    int animFrameHeight = num;
-    WallSushiGrassCorner.spriteAnimSet.InitAnimData(WallSushiGrassCorner.ANIMS_IDLE, true, num, animFrameHeight, new Point(15, 24), 1);
-    WallSushiGrassCorner.spriteAnimSet.InitAnimData(WallSushiGrassCorner.ANIMS_BOUNCE, true, new Point(480, 768), 1, num, num);
+    int cellSize = 32;
+    int animFrameHeight = cellSize;
+    WallSushiGrassCorner.spriteAnimSet.InitAnimData(WallSushiGrassCorner.ANIMS_IDLE, true, cellSize, animFrameHeight, new Point(15, 24), 1);
+    WallSushiGrassCorner.spriteAnimSet.InitAnimData(WallSushiGrassCorner.ANIMS_BOUNCE, true, new Point(480, 768), 1, cellSize, cellSize);
   }
 
   public override void LoadContent()
@@ -178,25 +178,25 @@ public sealed class WallSushiGrassCorner : WallBlock
 
   public override bool PlayerBumped(Player bumpPlayer)
   {
-    float num1 = Vec2.distance(bumpPlayer.pos, this.pos);
+    float playerDistance = Vec2.distance(bumpPlayer.pos, this.pos);
     // Launches only within 1.8 times the player's half width; the method returns true either way.
-    if ((double) num1 < (double) bumpPlayer.hitWidthHalf * 1.79999995231628)
+    if ((double) playerDistance < (double) bumpPlayer.hitWidthHalf * 1.79999995231628)
     {
       // The shifted angle picks a diagonal quadrant. For example, angle 0 gives 45, which falls in
       // the first band, so the launch is toward (1, 1). Angles are assumed to lie between 0 and
       // 360; anything above 225 ends up at (1, -1).
-      float num2 = this.angle + WallSushiGrassCorner.angleDiag;
-      if ((double) num2 <= (double) WallSushiGrassCorner.angleDiag)
+      float shiftedAngle = this.angle + WallSushiGrassCorner.angleDiag;
+      if ((double) shiftedAngle <= (double) WallSushiGrassCorner.angleDiag)
         PigGameObj.scrapVec1.set(1f, 1f);
-      else if ((double) num2 <= (double) WallSushiGrassCorner.angleDiag + 90.0)
+      else if ((double) shiftedAngle <= (double) WallSushiGrassCorner.angleDiag + 90.0)
         PigGameObj.scrapVec1.set(-1f, 1f);
-      else if ((double) num2 <= (double) WallSushiGrassCorner.angleDiag + 180.0)
+      else if ((double) shiftedAngle <= (double) WallSushiGrassCorner.angleDiag + 180.0)
         PigGameObj.scrapVec1.set(-1f, -1f);
       else
         PigGameObj.scrapVec1.set(1f, -1f);
-      int num3 = 2;
+      int launchCells = 2;
       // Each component becomes 2 * gridSize, so a diagonal launch covers two cells on each axis.
-      PigGameObj.scrapVec1.multiply((float) (num3 * this.gridSize));
+      PigGameObj.scrapVec1.multiply((float) (launchCells * this.gridSize));
       bumpPlayer.StartJumpSushiGrass(PigGameObj.scrapVec1, this.pos);
       // Repeated bumps while already bounced do not restart the wiggle.
       if (this.currentState != 1)
@@ -212,17 +212,17 @@ public sealed class WallSushiGrassCorner : WallBlock
     {
       // The same quadrant mapping as for players is used, so balls and players launch the same
       // way.
-      float num1 = this.angle + WallSushiGrassCorner.angleDiag;
-      if ((double) num1 <= (double) WallSushiGrassCorner.angleDiag)
+      float shiftedAngle = this.angle + WallSushiGrassCorner.angleDiag;
+      if ((double) shiftedAngle <= (double) WallSushiGrassCorner.angleDiag)
         PigGameObj.scrapVec1.set(1f, 1f);
-      else if ((double) num1 <= (double) WallSushiGrassCorner.angleDiag + 90.0)
+      else if ((double) shiftedAngle <= (double) WallSushiGrassCorner.angleDiag + 90.0)
         PigGameObj.scrapVec1.set(-1f, 1f);
-      else if ((double) num1 <= (double) WallSushiGrassCorner.angleDiag + 180.0)
+      else if ((double) shiftedAngle <= (double) WallSushiGrassCorner.angleDiag + 180.0)
         PigGameObj.scrapVec1.set(-1f, -1f);
       else
         PigGameObj.scrapVec1.set(1f, -1f);
-      int num2 = 2;
-      PigGameObj.scrapVec1.multiply((float) (num2 * this.gridSize));
+      int launchCells = 2;
+      PigGameObj.scrapVec1.multiply((float) (launchCells * this.gridSize));
       bumpBall.StartJumpSushiGrass(PigGameObj.scrapVec1, this.pos);
       if (this.currentState != 1)
         this.SetState(1);
@@ -248,15 +248,15 @@ public sealed class WallSushiGrassCorner : WallBlock
       case 0:
         // The bob swings from -5 to +1 along the diagonal (3·sin − 2), so the tile leans off
         // center toward one side.
-        float num1 = WallSushiGrassCorner.centerMoveRange * Mathf.Sin(0.01f * this.currentStateTime) - WallSushiGrassCorner.centerMoveOffset;
-        this.bobAdd.set(this.bobDir.x * num1, this.bobDir.y * num1);
+        float bobOffset = WallSushiGrassCorner.centerMoveRange * Mathf.Sin(0.01f * this.currentStateTime) - WallSushiGrassCorner.centerMoveOffset;
+        this.bobAdd.set(this.bobDir.x * bobOffset, this.bobDir.y * bobOffset);
         this.pos.set(this.startPos.x + this.bobAdd.x, this.startPos.y + this.bobAdd.y);
         break;
       case 1:
         this.bounceReturnTime += step;
         // Only the y scale wiggles in state 1, by ±0.35 around 2.3.
-        float num2 = this.wiggleScale * Mathf.Sin(0.3f * this.wiggleSpeed * this.currentStateTime);
-        this.Scale(this.startScaleMag, this.startScaleMag + num2);
+        float wiggle = this.wiggleScale * Mathf.Sin(0.3f * this.wiggleSpeed * this.currentStateTime);
+        this.Scale(this.startScaleMag, this.startScaleMag + wiggle);
         if ((double) this.currentStateTime > (double) WallSushiGrassCorner.bounceAnimTime)
         {
           this.SetState(2);
@@ -266,9 +266,9 @@ public sealed class WallSushiGrassCorner : WallBlock
       case 2:
         this.bounceReturnTime += step;
         // The fade factor drops from 1 to 0 over 500 units, so the wiggle settles into idle.
-        float num3 = (WallSushiGrassCorner.bounceAnimTime - this.currentStateTime) / WallSushiGrassCorner.bounceAnimTime;
-        float num4 = num3 * this.wiggleScale * Mathf.Sin(num3 * this.wiggleSpeed * this.currentStateTime);
-        this.Scale(this.startScaleMag, this.startScaleMag + num4);
+        float fade = (WallSushiGrassCorner.bounceAnimTime - this.currentStateTime) / WallSushiGrassCorner.bounceAnimTime;
+        float fadedWiggle = fade * this.wiggleScale * Mathf.Sin(fade * this.wiggleSpeed * this.currentStateTime);
+        this.Scale(this.startScaleMag, this.startScaleMag + fadedWiggle);
         if ((double) this.currentStateTime > (double) WallSushiGrassCorner.bounceAnimTime)
         {
           this.SetState(0);

@@ -40,13 +40,13 @@ public sealed class WallSyrupBlock : WallBlock
     if (WallSyrupBlock.spriteAnimSet != null)
       return;
     WallSyrupBlock.spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", 24, 64, 64);
-    int num = 64;
-    int animFrameHeight = num;
-    WallSyrupBlock.spriteAnimSet.InitAnimData(10, true, 8, 8, num, animFrameHeight, new Point(0, 5), 2);
-    // This assignment also changes num to 32, so the covered animation (index 7) uses 32 px
+    int frameSize = 64;
+    int animFrameHeight = frameSize;
+    WallSyrupBlock.spriteAnimSet.InitAnimData(10, true, 8, 8, frameSize, animFrameHeight, new Point(0, 5), 2);
+    // This assignment also changes frameSize to 32, so the covered animation (index 7) uses 32 px
     // frames, while the idle animation (index 10) above uses 64 px frames.
-    int animFrameHeight1 = num = 32;
-    WallSyrupBlock.spriteAnimSet.InitAnimData(7, true, num, animFrameHeight1, new Point(32, 288), 1);
+    int coveredFrameHeight = frameSize = 32;
+    WallSyrupBlock.spriteAnimSet.InitAnimData(7, true, frameSize, coveredFrameHeight, new Point(32, 288), 1);
   }
 
   public override void LoadContent()
@@ -128,13 +128,13 @@ public sealed class WallSyrupBlock : WallBlock
   /// </summary>
   public override bool CoveredSideCanHit(int hitSide)
   {
-    int num = 0;
+    int coveredCount = 0;
     for (int index = 0; index < this.coveredSideCount.Length; ++index)
     {
       if (this.coveredSideCount[index] > 0)
-        ++num;
+        ++coveredCount;
     }
-    return num <= 0;
+    return coveredCount <= 0;
   }
 
   public override void CoveredSideAdd(int newSide)
@@ -162,15 +162,15 @@ public sealed class WallSyrupBlock : WallBlock
     if (this.coveredSideCount[newSide] < 0)
       return;
     --this.coveredSideCount[newSide];
-    int num = 0;
+    int coveredCount = 0;
     for (int index = 0; index < this.coveredSideCount.Length; ++index)
     {
       if (this.coveredSideCount[index] > 0)
-        ++num;
+        ++coveredCount;
     }
     // Syrup comes back only once every side count is at or below 0, restoring the slick material
     // and a frozen idle frame.
-    if (num > 0)
+    if (coveredCount > 0)
       return;
     this.SetMaterialAttributes();
     this.PlayAnim(10, this.playSpeed);
@@ -184,27 +184,27 @@ public sealed class WallSyrupBlock : WallBlock
   /// </summary>
   private void UpdateYellowBall(FxChunksGeneral insideBall)
   {
-    float num1 = 15f;
-    float num2 = 0.1f;
-    if ((double) insideBall.pos.x < (double) this.pos.x - (double) this.hitWidthHalf + (double) num1)
+    float edgeMargin = 15f;
+    float nudge = 0.1f;
+    if ((double) insideBall.pos.x < (double) this.pos.x - (double) this.hitWidthHalf + (double) edgeMargin)
     {
       insideBall.vel.x *= -1f;
-      insideBall.pos.x += num2;
+      insideBall.pos.x += nudge;
     }
-    if ((double) insideBall.pos.x > (double) this.pos.x + (double) this.hitWidthHalf - (double) num1)
+    if ((double) insideBall.pos.x > (double) this.pos.x + (double) this.hitWidthHalf - (double) edgeMargin)
     {
       insideBall.vel.x *= -1f;
-      insideBall.pos.x -= num2;
+      insideBall.pos.x -= nudge;
     }
-    if ((double) insideBall.pos.y < (double) this.pos.y - (double) this.hitHeightHalf + (double) num1)
+    if ((double) insideBall.pos.y < (double) this.pos.y - (double) this.hitHeightHalf + (double) edgeMargin)
     {
       insideBall.vel.y *= -1f;
-      insideBall.pos.y += num2;
+      insideBall.pos.y += nudge;
     }
-    if ((double) insideBall.pos.y <= (double) this.pos.y + (double) this.hitHeightHalf - (double) num1)
+    if ((double) insideBall.pos.y <= (double) this.pos.y + (double) this.hitHeightHalf - (double) edgeMargin)
       return;
     insideBall.vel.y *= -1f;
-    insideBall.pos.y -= num2;
+    insideBall.pos.y -= nudge;
   }
 
   public static void SpawnSomeBalls(Vec2 spawnPos, PigGameObj spitterObj, int ballAttr, int explodeNum)
@@ -212,17 +212,17 @@ public sealed class WallSyrupBlock : WallBlock
     // Balls are spread evenly from a random start angle; for example, 4 balls sit 90 degrees
     // apart. An explodeNum of 0 gives no loop iterations, though the step division still produces
     // infinity.
-    float num1 = 6.28318548f * (float) CalnoLioBase.Rand.NextDouble();
-    float num2 = 6.28318548f / (float) explodeNum;
+    float launchAngle = 6.28318548f * (float) CalnoLioBase.Rand.NextDouble();
+    float angleStep = 6.28318548f / (float) explodeNum;
     float numMag = 1f;
     for (int index = 0; index < explodeNum; ++index)
     {
       PigGameObj.scrapVec1.set(1f, 0.0f);
-      MathHelp.RotateVector(PigGameObj.scrapVec1, num1);
-      PigGameObj.scrapVec2.set((Vec2) PigGameObj.scrapVec1);
+      MathHelp.RotateVector(PigGameObj.scrapVec1, launchAngle);
+      PigGameObj.scrapVec2.set(PigGameObj.scrapVec1);
       PigGameObj.scrapVec2.multiply(numMag);
       TennisBall.LaunchObj(spawnPos.x + PigGameObj.scrapVec2.x, spawnPos.y + PigGameObj.scrapVec2.y, 0.0f, PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, true, ballAttr, spitterObj);
-      num1 += num2;
+      launchAngle += angleStep;
     }
   }
 
