@@ -86,9 +86,9 @@ public sealed class WallTimedRaceNode : WallBlock
         if (WallTimedRaceNode.spriteAnimSet == null)
         {
             WallTimedRaceNode.spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", 24, 32, 32);
-            int num = 32;
+            int frameSize = 32;
 
-            WallTimedRaceNode.spriteAnimSet.InitAnimData(10, true, num, num, new Point(3, 18), 2);
+            WallTimedRaceNode.spriteAnimSet.InitAnimData(10, true, frameSize, frameSize, new Point(3, 18), 2);
         }
         if (WallTimedRaceNode.objListGame == null)
         {
@@ -350,12 +350,12 @@ public sealed class WallTimedRaceNode : WallBlock
         base.Update(frameTime);
         if (currentState != 10)
         {
-            float num = frameTime.GetStep() * lm;
-            currentStateTime += num;
+            float step = frameTime.GetStep() * lm;
+            currentStateTime += step;
             switch (currentState)
             {
                 case 0:
-                    totalTime += num;
+                    totalTime += step;
                     // While gameplay is paused the countdown is held at zero, so the node cannot
                     // expire. The visual pulse still advances.
                     if (!MidGame.staticMidGame.LevelGameplayRunning())
@@ -456,14 +456,14 @@ public sealed class WallTimedRaceNode : WallBlock
     /// </summary>
     public override string SaveEditorData(string saveStr, bool verbose)
     {
-        int num = 0;
+        int nameIndex = 0;
         saveStr = base.SaveEditorData(saveStr, verbose);
-        saveStr = PigGameObj.SaveVerbose(saveStr, WallTimedRaceNode.editorNames[num], verbose);
+        saveStr = PigGameObj.SaveVerbose(saveStr, WallTimedRaceNode.editorNames[nameIndex], verbose);
         saveStr = EditObj.saveValue(saveStr, nextIdLink);
-        num++;
-        saveStr = PigGameObj.SaveVerbose(saveStr, WallTimedRaceNode.editorNames[num], verbose);
+        nameIndex++;
+        saveStr = PigGameObj.SaveVerbose(saveStr, WallTimedRaceNode.editorNames[nameIndex], verbose);
         saveStr = EditObj.saveValue(saveStr, flyTimeSec);
-        num++;
+        nameIndex++;
         return saveStr;
     }
 
@@ -479,12 +479,12 @@ public sealed class WallTimedRaceNode : WallBlock
 
     public override EditorButtonBase[] InfoBoxPopulateExtra(EditorButtonBase[] infoButtons, MenuBase pmenu)
     {
-        int num = 0;
-        infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateObjLink(infoButtons[PigGameObj.infoIndex], pmenu, WallTimedRaceNode.editorNames[num], PigGameObj.infoIndex, this);
-        num++;
+        int nameIndex = 0;
+        infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateObjLink(infoButtons[PigGameObj.infoIndex], pmenu, WallTimedRaceNode.editorNames[nameIndex], PigGameObj.infoIndex, this);
+        nameIndex++;
         PigGameObj.infoIndex++;
-        infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateFloat(infoButtons[PigGameObj.infoIndex], pmenu, WallTimedRaceNode.editorNames[num], PigGameObj.infoIndex);
-        num++;
+        infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateFloat(infoButtons[PigGameObj.infoIndex], pmenu, WallTimedRaceNode.editorNames[nameIndex], PigGameObj.infoIndex);
+        nameIndex++;
         PigGameObj.infoIndex++;
         return infoButtons;
     }

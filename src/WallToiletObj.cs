@@ -31,10 +31,10 @@ public sealed class WallToiletObj : WallBreakableBlock
     public override int CycleAnim(int dir)
     {
         int i = playerNum;
-        int num = 0;
-        bool flag = false;
+        int tries = 0;
+        bool found = false;
         animUpMax = 4;
-        while (!flag && num < animUpMax)
+        while (!found && tries < animUpMax)
         {
             i += dir;
             if (i >= animUpMax)
@@ -47,43 +47,43 @@ public sealed class WallToiletObj : WallBreakableBlock
             }
             if (WallToiletObj.spriteAnimSet.animations[i] != null)
             {
-                flag = true;
+                found = true;
                 playerNum = i;
                 PlayAnim(playerNum, 1f);
                 PickRugAnim();
             }
-            num++;
+            tries++;
         }
         return i;
     }
 
     /// <summary>
     /// Animations 0 to 4 are 64x96 damage stages, and 5 to 9 are 48x48 rugs. They are read left to
-    /// right along one sheet row, so num4 keeps advancing across both loops.
+    /// right along one sheet row, so frameX keeps advancing across both loops.
     /// </summary>
     public static void StaticLoad()
     {
         if (WallToiletObj.spriteAnimSet == null)
         {
-            WallToiletObj.spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", 10, 64, 64);
-            int num = 64;
-            int num2 = 96;
-            int num3 = 0;
-            int num4 = 64;
-            int num5 = 672;
+            WallToiletObj.spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", WallToiletObj.ANIMS_MAX, 64, 64);
+            int frameWidth = 64;
+            int frameHeight = 96;
+            int animIndex = 0;
+            int frameX = 64;
+            int frameY = 672;
             for (int i = 0; i < 5; i++)
             {
-                WallToiletObj.spriteAnimSet.InitAnimData(num3, true, new Point(num4, num5), 1, num, num2);
-                num4 += num;
-                num3++;
+                WallToiletObj.spriteAnimSet.InitAnimData(animIndex, true, new Point(frameX, frameY), 1, frameWidth, frameHeight);
+                frameX += frameWidth;
+                animIndex++;
             }
-            num = 48;
-            num2 = 48;
+            frameWidth = 48;
+            frameHeight = 48;
             for (int i = 5; i < 10; i++)
             {
-                WallToiletObj.spriteAnimSet.InitAnimData(num3, true, new Point(num4, num5), 1, num, num2);
-                num4 += num;
-                num3++;
+                WallToiletObj.spriteAnimSet.InitAnimData(animIndex, true, new Point(frameX, frameY), 1, frameWidth, frameHeight);
+                frameX += frameWidth;
+                animIndex++;
             }
         }
         if (WallToiletObj.objListGame == null)
@@ -254,21 +254,21 @@ public sealed class WallToiletObj : WallBreakableBlock
                 this.invincibleTimer.reset();
                 // Moves one damage stage forward. Reaching stage 4 (ANIMS_STAGE5_DESTROYED) breaks
                 // the object for good, turns collision off, and launches a geyser.
-                int num = GetAnimIndex();
-                num++;
+                int stage = GetAnimIndex();
+                stage++;
                 // Each counted hit takes 5 off the alive time, and the total is clamped at zero.
                 aliveTime -= 5f;
                 if (this.aliveTime < 0f)
                 {
                     this.aliveTime = 0f;
                 }
-                if (num == 4)
+                if (stage == WallToiletObj.ANIMS_STAGE5_DESTROYED)
                 {
                     CollOn(false);
                     this.toiletIsBroken = true;
                     WallWaterGeyser.LaunchObj(pos, 0f);
                 }
-                PlayAnim(num, 1f);
+                PlayAnim(stage, 1f);
                 Explode(damageInfo);
             }
             return true;
@@ -404,11 +404,11 @@ public sealed class WallToiletObj : WallBreakableBlock
 
     public override string SaveEditorData(string saveStr, bool verbose)
     {
-        int num = 0;
+        int nameIndex = 0;
         saveStr = base.SaveEditorData(saveStr, verbose);
-        saveStr = PigGameObj.SaveVerbose(saveStr, WallToiletObj.editorNames[num], verbose);
+        saveStr = PigGameObj.SaveVerbose(saveStr, WallToiletObj.editorNames[nameIndex], verbose);
         saveStr = EditObj.saveValue(saveStr, playerNum);
-        num++;
+        nameIndex++;
         return saveStr;
     }
 
@@ -421,9 +421,9 @@ public sealed class WallToiletObj : WallBreakableBlock
 
     public override EditorButtonBase[] InfoBoxPopulateExtra(EditorButtonBase[] infoButtons, MenuBase pmenu)
     {
-        int num = 0;
-        infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateInt(infoButtons[PigGameObj.infoIndex], pmenu, WallToiletObj.editorNames[num], PigGameObj.infoIndex);
-        num++;
+        int nameIndex = 0;
+        infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateInt(infoButtons[PigGameObj.infoIndex], pmenu, WallToiletObj.editorNames[nameIndex], PigGameObj.infoIndex);
+        nameIndex++;
         PigGameObj.infoIndex++;
         return infoButtons;
     }

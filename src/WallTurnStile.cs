@@ -157,11 +157,11 @@ public sealed class WallTurnStile : WallBlock
 				MathHelp.RotateVector(PigGameObj.scrapVec2, MathHelp.toRadians(-this.angle));
 				// Cosine between the local x axis and the travel direction. Below 0.6 in magnitude
 				// the hit is side-on enough, about more than 53 degrees off that axis.
-				float num = Vec2.dot(PigGameObj.scrapVec1, PigGameObj.scrapVec2);
+				float axisCos = Vec2.dot(PigGameObj.scrapVec1, PigGameObj.scrapVec2);
 				// The sign of the z component of offset x (1,0,0) is -offset.y. Together with the
 				// side of x it chooses the spin direction.
 				PigGameObj.scrapVec3B = Vector3.Cross(PigGameObj.scrapVec3B, PigGameObj.scrapVec3A);
-				if (Mathf.Abs(num) < 0.6f)
+				if (Mathf.Abs(axisCos) < 0.6f)
 				{
 					if (x > 0f)
 					{
@@ -196,12 +196,12 @@ public sealed class WallTurnStile : WallBlock
 	public override void Update(FrameTime frameTime)
 	{
 		base.Update(frameTime);
-		float num = frameTime.GetStep() * this.lm;
-		this.angle += this.spinSpeed * num;
+		float step = frameTime.GetStep() * this.lm;
+		this.angle += this.spinSpeed * step;
 		// Speed eases toward zero at spinSpeedDecel per unit time. From 1, that takes about 167
 		// units, well before the 900-unit lockout ends.
-		this.spinSpeed = MathHelp.Decel(this.spinSpeed, num, WallTurnStile.spinSpeedDecel);
-		this.currentStateTime += num;
+		this.spinSpeed = MathHelp.Decel(this.spinSpeed, step, WallTurnStile.spinSpeedDecel);
+		this.currentStateTime += step;
 		switch (this.currentState)
 		{
 		case 0:

@@ -67,8 +67,8 @@ public sealed class WallTutorialMessage : WallBlock
 
 	public override void SetState(int newState)
 	{
-		int num = this.currentState;
-		switch (num)
+		int previousState = this.currentState;
+		switch (previousState)
 		{
 		// Leaving the outro clears the shared flag before the new state's setup can set it again.
 		case 4:
@@ -184,22 +184,22 @@ public sealed class WallTutorialMessage : WallBlock
 
 	public override int CycleAnim(int dir)
 	{
-		int num = this.messageIndex;
+		int nextIndex = this.messageIndex;
 		// With no messages the index is left unchanged rather than wrapped.
 		if (MenuTutorialMessage.allMessages.Length > 0)
 		{
-			num += dir;
-			if (num >= MenuTutorialMessage.allMessages.Length)
+			nextIndex += dir;
+			if (nextIndex >= MenuTutorialMessage.allMessages.Length)
 			{
-				num = 0;
+				nextIndex = 0;
 			}
-			else if (num < 0)
+			else if (nextIndex < 0)
 			{
-				num = MenuTutorialMessage.allMessages.Length - 1;
+				nextIndex = MenuTutorialMessage.allMessages.Length - 1;
 			}
 		}
-		this.messageIndex = num;
-		return num;
+		this.messageIndex = nextIndex;
+		return nextIndex;
 	}
 
 	public void Launch(Vec2 spawnPos, int newMessageIndex)
@@ -293,7 +293,7 @@ public sealed class WallTutorialMessage : WallBlock
 		base.Update(frameTime);
 		float lm = frameTime.GetStep() * this.lm;
 		this.currentStateTime += lm;
-		float num = 1f;
+		float wobbleSpeed = 1f;
 		this.playerBumpedReset.update(lm);
 		if (this.currentState >= 2 && this.currentState <= 4 && this.shrimpAllowed)
 		{
@@ -304,12 +304,12 @@ public sealed class WallTutorialMessage : WallBlock
 		case 2:
 			this.AdjustPosition(frameTime);
 			{
-				// Over 500 units the block shrinks from 1.5 to 1.2 and fades. At 250 units num2 is
+				// Over 500 units the block shrinks from 1.5 to 1.2 and fades. At 250 units introProgress is
 				// 0.5, giving scale 1.35 and alpha 0.5.
-				float num2 = this.currentStateTime / 500f;
-				float scale = num2 * (this.bumpPlayerScale - this.idleScale) + this.idleScale;
+				float introProgress = this.currentStateTime / 500f;
+				float scale = introProgress * (this.bumpPlayerScale - this.idleScale) + this.idleScale;
 				this.Scale(scale);
-				float alpha = 1f - num2;
+				float alpha = 1f - introProgress;
 				this.Alpha(alpha);
 				if (this.currentStateTime > 500f)
 				{
@@ -342,12 +342,12 @@ public sealed class WallTutorialMessage : WallBlock
 		case 4:
 			this.AdjustPosition(frameTime);
 			{
-				float num3 = this.currentStateTime / 500f;
+				float outroProgress = this.currentStateTime / 500f;
 				// Mirrors the intro. The block grows back to 1.5 and fades back in over 500 units.
-				float scale2 = (1f - num3) * (this.bumpPlayerScale - this.idleScale) + this.idleScale;
-				this.Scale(scale2);
-				float alpha2 = num3;
-				this.Alpha(alpha2);
+				float outroScale = (1f - outroProgress) * (this.bumpPlayerScale - this.idleScale) + this.idleScale;
+				this.Scale(outroScale);
+				float outroAlpha = outroProgress;
+				this.Alpha(outroAlpha);
 				if (this.currentStateTime > 500f)
 				{
 					this.SetState(0);
@@ -357,7 +357,7 @@ public sealed class WallTutorialMessage : WallBlock
 		}
 		// The wobble of the floating "?". It swings through ±20, and the same value also drives
 		// its tilt and scale.
-		this.xTextOfs = 20f * Mathf.Sin(this.currentStateTime * 0.005f * num + this.offsetTime);
+		this.xTextOfs = 20f * Mathf.Sin(this.currentStateTime * 0.005f * wobbleSpeed + this.offsetTime);
 		this.angle += lm * this.spinSpeed;
 	}
 
@@ -443,12 +443,12 @@ public sealed class WallTutorialMessage : WallBlock
 			PigGameObj.scrapDrawVec1.set(this.pos);
 			PigGameObj.scrapDrawVec1.x -= width * 0.5f;
 			PigGameObj.scrapDrawVec1.y -= this.yTextOfs;
-			float num = this.currentStateTime / 500f;
-			// The name label slides from above the block to the talk box position as num goes from
+			float slideIn = this.currentStateTime / 500f;
+			// The name label slides from above the block to the talk box position as slideIn goes from
 			// 0 to 1.
-			PigGameObj.scrapDrawVec1.x = MathHelp.Lerp(PigGameObj.scrapDrawVec1.x, MenuTutorialMessage.thisMenu.talkBox.DrawPos().x, num);
-			PigGameObj.scrapDrawVec1.y = MathHelp.Lerp(PigGameObj.scrapDrawVec1.y, MenuTutorialMessage.thisMenu.talkBox.DrawPos().y, num);
-			font.drawString(PigGameObj.scrapDrawVec1.x, PigGameObj.scrapDrawVec1.y, 1f, 1f, 1f, num, 2f, 5f);
+			PigGameObj.scrapDrawVec1.x = MathHelp.Lerp(PigGameObj.scrapDrawVec1.x, MenuTutorialMessage.thisMenu.talkBox.DrawPos().x, slideIn);
+			PigGameObj.scrapDrawVec1.y = MathHelp.Lerp(PigGameObj.scrapDrawVec1.y, MenuTutorialMessage.thisMenu.talkBox.DrawPos().y, slideIn);
+			font.drawString(PigGameObj.scrapDrawVec1.x, PigGameObj.scrapDrawVec1.y, 1f, 1f, 1f, slideIn, 2f, 5f);
 		}
 		else if (this.currentState == 3)
 		{
@@ -459,15 +459,15 @@ public sealed class WallTutorialMessage : WallBlock
 			font.Clear();
 			font.Append(MenuTutorialMessage.thisMenu.talkBox.getName());
 			font.SetColor(1f, 1f, 1f, 1f);
-			float num2 = font.letterWidth();
+			float nameLetterWidth = font.letterWidth();
 			PigGameObj.scrapDrawVec1.set(this.pos);
-			PigGameObj.scrapDrawVec1.x -= num2 * 0.5f;
+			PigGameObj.scrapDrawVec1.x -= nameLetterWidth * 0.5f;
 			PigGameObj.scrapDrawVec1.y -= this.yTextOfs;
 			// Reverse of the intro slide. The label travels from the talk box back to the block.
-			float num3 = 1f - this.currentStateTime / 500f;
-			PigGameObj.scrapDrawVec1.x = MathHelp.Lerp(PigGameObj.scrapDrawVec1.x, MenuTutorialMessage.thisMenu.talkBox.DrawPos().x, num3);
-			PigGameObj.scrapDrawVec1.y = MathHelp.Lerp(PigGameObj.scrapDrawVec1.y, MenuTutorialMessage.thisMenu.talkBox.DrawPos().y, num3);
-			font.drawString(PigGameObj.scrapDrawVec1.x, PigGameObj.scrapDrawVec1.y, 1f, 1f, 1f, num3, 2f, 5f);
+			float slideOut = 1f - this.currentStateTime / 500f;
+			PigGameObj.scrapDrawVec1.x = MathHelp.Lerp(PigGameObj.scrapDrawVec1.x, MenuTutorialMessage.thisMenu.talkBox.DrawPos().x, slideOut);
+			PigGameObj.scrapDrawVec1.y = MathHelp.Lerp(PigGameObj.scrapDrawVec1.y, MenuTutorialMessage.thisMenu.talkBox.DrawPos().y, slideOut);
+			font.drawString(PigGameObj.scrapDrawVec1.x, PigGameObj.scrapDrawVec1.y, 1f, 1f, 1f, slideOut, 2f, 5f);
 		}
 		if (this.currentState >= 2 && this.currentState <= 4 && this.shrimpAllowed)
 		{

@@ -112,19 +112,19 @@ public sealed class WallWaterGeyser : WallBlock
     /// </summary>
     public override void SetState(int newState)
     {
-        int num = this.currentState;
+        int previousState = this.currentState;
         this.currentState = newState;
         this.currentStateTime = 0f;
-        int num2 = this.currentState;
-        if (num2 != 0)
+        int state = this.currentState;
+        if (state != 0)
         {
-            if (num2 == 1)
+            if (state == 1)
             {
                 this.pos.set(this.startPos);
                 this.bounceReturnTime = 0f;
                 // Re-entering state 1 while already bounced resets the timer but stays silent, so
                 // repeated hits don't stack sounds.
-                if (num != 1)
+                if (previousState != 1)
                 {
                     float v = GetVolumeFromPos(MidGame.CurrentPlayer().pos, 600f, 200f);
                     if (MidGame.MultiplayerActive())
@@ -145,7 +145,7 @@ public sealed class WallWaterGeyser : WallBlock
                     this.IncCredit();
                 }
             }
-            else if (num2 == 2)
+            else if (state == 2)
             {
                 this.PlayAnim(WallWaterGeyser.ANIMS_IDLE, this.playSpeed);
             }
@@ -329,19 +329,19 @@ public sealed class WallWaterGeyser : WallBlock
     {
         // An underscore splits a line into two lines. The first goes at the offset, and the second
         // goes one offset further out in y.
-        string text = MenuCredits.creditLinesFullAlt[this.usingCreditIndex];
-        string text2 = string.Empty;
+        string firstLine = MenuCredits.creditLinesFullAlt[this.usingCreditIndex];
+        string secondLine = string.Empty;
         int length = MenuCredits.creditLinesFullAlt[this.usingCreditIndex].Length;
-        int num = text.IndexOf('_');
-        if (num > -1)
+        int splitIndex = firstLine.IndexOf('_');
+        if (splitIndex > -1)
         {
-            text = MenuCredits.creditLinesFullAlt[this.usingCreditIndex].Substring(0, num);
-            text2 = MenuCredits.creditLinesFullAlt[this.usingCreditIndex].Substring(num + 1, length - num - 1);
+            firstLine = MenuCredits.creditLinesFullAlt[this.usingCreditIndex].Substring(0, splitIndex);
+            secondLine = MenuCredits.creditLinesFullAlt[this.usingCreditIndex].Substring(splitIndex + 1, length - splitIndex - 1);
         }
         PigGameBase.fontDrawer.scale.set(0.9f);
         PigGameBase.fontDrawer.color = new UnityEngine.Color(255f, 255f, 255f, 255f);
         PigGameBase.fontDrawer.Clear();
-        PigGameBase.fontDrawer.Append(text);
+        PigGameBase.fontDrawer.Append(firstLine);
         if (this.textOffs[this.usingVecOffIndex].x < 0f)
         {
             PigGameObj.scrapDrawVec1.x = this.pos.x + this.textOffs[this.usingVecOffIndex].x - PigGameBase.fontDrawer.getWidth();
@@ -352,7 +352,7 @@ public sealed class WallWaterGeyser : WallBlock
         }
         // When text sits above the geyser, the first part moves up twice as far so the second part
         // can sit below it at the plain offset. For example, y -55 puts the parts at -110 and -55.
-        if (this.textOffs[this.usingVecOffIndex].y < 0f && num > -1)
+        if (this.textOffs[this.usingVecOffIndex].y < 0f && splitIndex > -1)
         {
             PigGameObj.scrapDrawVec1.y = this.pos.y + 2f * this.textOffs[this.usingVecOffIndex].y;
         }
@@ -361,10 +361,10 @@ public sealed class WallWaterGeyser : WallBlock
             PigGameObj.scrapDrawVec1.y = this.pos.y + this.textOffs[this.usingVecOffIndex].y;
         }
         PigGameBase.fontDrawer.drawString(PigGameObj.scrapDrawVec1.x, PigGameObj.scrapDrawVec1.y, 1f, 1f, 0.7f, PigGameButton.redBright_Red, PigGameButton.redBright_Green, PigGameButton.redBright_Blue, PigGameButton.solnoro_Red, PigGameButton.solnoro_Green, PigGameButton.solnoro_Blue, PigGameButton.redBright_Red, PigGameButton.redBright_Green, PigGameButton.redBright_Blue, 4f, 12f);
-        if (num > -1)
+        if (splitIndex > -1)
         {
             PigGameBase.fontDrawer.Clear();
-            PigGameBase.fontDrawer.Append(text2);
+            PigGameBase.fontDrawer.Append(secondLine);
             if (this.textOffs[this.usingVecOffIndex].y < 0f)
             {
                 PigGameObj.scrapDrawVec1.y = this.pos.y + this.textOffs[this.usingVecOffIndex].y;
@@ -383,9 +383,9 @@ public sealed class WallWaterGeyser : WallBlock
         if (MidGame.staticMidGame.LevelGameplayRunning())
         {
             // The step is scaled by lm, so all timers here run at that rate.
-            float num = frameTime.GetStep() * this.lm;
-            this.currentStateTime += num;
-            this.waterFxTimer.update(num);
+            float step = frameTime.GetStep() * this.lm;
+            this.currentStateTime += step;
+            this.waterFxTimer.update(step);
             if (this.waterFxTimer.isReady())
             {
                 this.waterFxTimer.reset();
@@ -395,20 +395,20 @@ public sealed class WallWaterGeyser : WallBlock
             // draws on the map inside the cake palace.
             if (!this.creditTimer.isReady() && MidGame.playerProgress.storyState == 110)
             {
-                this.creditTimer.update(num);
+                this.creditTimer.update(step);
                 if (MidGame.MapActive() && MidGame.insideCakePalace)
                 {
                     this.UpdateCredit();
                 }
             }
-            int num2 = this.currentState;
-            if (num2 != 0)
+            int state = this.currentState;
+            if (state != 0)
             {
-                if (num2 != 1)
+                if (state != 1)
                 {
-                    if (num2 == 2)
+                    if (state == 2)
                     {
-                        this.bounceReturnTime += num;
+                        this.bounceReturnTime += step;
                         if (this.currentStateTime > WallWaterGeyser.bounceAnimTime)
                         {
                             this.SetState(0);
@@ -417,7 +417,7 @@ public sealed class WallWaterGeyser : WallBlock
                 }
                 else
                 {
-                    this.bounceReturnTime += num;
+                    this.bounceReturnTime += step;
                     if (this.currentStateTime > WallWaterGeyser.bounceAnimTime)
                     {
                         this.SetState(2);

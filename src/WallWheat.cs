@@ -199,33 +199,33 @@ public sealed class WallWheat : WallBreakableBlock
 	{
 		if (spriteAnimSet == null)
 		{
-			spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", 6, 32, 32);
-			int num = 64;
-			int num2 = 32;
+			spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", ANIMS_MAX, 32, 32);
+			int gridEnd = 64;
+			int cellSize = 32;
 			int frameIndex = 51;
-			int num3 = 7;
-			int animIndex = 0;
+			int frameRow = 7;
+			int animIndex = ANIMS_WHEAT;
 			// The stalk and cut frames are 32x32 source cells at column 51 and 52 of row 7, drawn
 			// at 64 pixels.
-			spriteAnimSet.InitAnimData(animIndex, true, num, num, num2, num2, new Point(frameIndex, num3), 1);
+			spriteAnimSet.InitAnimData(animIndex, true, gridEnd, gridEnd, cellSize, cellSize, new Point(frameIndex, frameRow), 1);
 			frameIndex++;
-			animIndex = 1;
-			spriteAnimSet.InitAnimData(animIndex, true, num, num, num2, num2, new Point(frameIndex, num3), 1);
+			animIndex = ANIMS_CUT;
+			spriteAnimSet.InitAnimData(animIndex, true, gridEnd, gridEnd, cellSize, cellSize, new Point(frameIndex, frameRow), 1);
 			frameIndex++;
-			num = 4 * 32;
-			num2 = 16;
-			animIndex = 2;
+			gridEnd = 4 * 32;
+			cellSize = 16;
+			animIndex = ANIMS_GROWING;
 			// The growing animation does not loop and has 3 frames.
-			spriteAnimSet.InitAnimData(animIndex, false, num, num, num2, num2, new Point(107, 13), 3);
+			spriteAnimSet.InitAnimData(animIndex, false, gridEnd, gridEnd, cellSize, cellSize, new Point(107, 13), 3);
 			frameIndex++;
-			animIndex = 3;
+			animIndex = ANIMS_YELLOW_BALL;
 			// Ball icons use indices 3 to 5, so ballType + 3 picks the icon. Index 5 comes from
 			// column 30 and index 4 from column 31, which is why the two lines appear swapped.
-			spriteAnimSet.InitAnimData(animIndex, true, new Point(26 * num2, 2 * num2), 1, num2, num2);
-			animIndex = 5;
-			spriteAnimSet.InitAnimData(animIndex, true, new Point(30 * num2, 8 * num2), 1, num2, num2);
-			animIndex = 4;
-			spriteAnimSet.InitAnimData(animIndex, true, new Point(31 * num2, 8 * num2), 1, num2, num2);
+			spriteAnimSet.InitAnimData(animIndex, true, new Point(26 * cellSize, 2 * cellSize), 1, cellSize, cellSize);
+			animIndex = ANIMS_SPIKE_BALL;
+			spriteAnimSet.InitAnimData(animIndex, true, new Point(30 * cellSize, 8 * cellSize), 1, cellSize, cellSize);
+			animIndex = ANIMS_BARF_BALL;
+			spriteAnimSet.InitAnimData(animIndex, true, new Point(31 * cellSize, 8 * cellSize), 1, cellSize, cellSize);
 		}
 		if (objListGame == null)
 		{
@@ -302,15 +302,15 @@ public sealed class WallWheat : WallBreakableBlock
 		connectedFloorWheat = FloorTilesWheat.LaunchObj(spawnPos);
 		connectedFloorWheat.connectedWallWheat = this;
 		pos.set(spawnPos);
-		float num = 20f;
-		float num2 = 20f;
-		float num3 = 10f;
+		float xSpread = 20f;
+		float ySpread = 20f;
+		float growingYOfs = 10f;
 		for (int i = 0; i < wheatDrawOfs.Length; i++)
 		{
 			// Gives the stalk a random offset: x in [-10, 10) and y in [-16, 4) for piece 0, so it
 			// does not sit exactly on the cell.
-			wheatDrawOfs[i].set((float)CalnoLioBase.Rand.NextDouble() * num - num * 0.5f, (float)CalnoLioBase.Rand.NextDouble() * num2 - 20f * ((float)i + 0.8f));
-			growingDrawOfs[i].set((float)CalnoLioBase.Rand.NextDouble() * num - num * 0.5f, (float)CalnoLioBase.Rand.NextDouble() * num3 + num3);
+			wheatDrawOfs[i].set((float)CalnoLioBase.Rand.NextDouble() * xSpread - xSpread * 0.5f, (float)CalnoLioBase.Rand.NextDouble() * ySpread - 20f * ((float)i + 0.8f));
+			growingDrawOfs[i].set((float)CalnoLioBase.Rand.NextDouble() * xSpread - xSpread * 0.5f, (float)CalnoLioBase.Rand.NextDouble() * growingYOfs + growingYOfs);
 		}
 		currentAnimation = spriteAnimSet.NewAnimation(0, animTimePerFrame, playSpeed);
 		currentAnimation.CreateSprites(wheatDrawOfs.Length);
@@ -440,28 +440,28 @@ public sealed class WallWheat : WallBreakableBlock
 	/// </summary>
 	public static int ActiveYellowBallCount()
 	{
-		int num = 0;
+		int total = 0;
 		for (int i = 0; i < objList.Length; i++)
 		{
 			if (objList[i] != null && !objList[i].Deleted() && objList[i].currentLevel == MidGame.CurrentLevel())
 			{
-				num += objList[i].GetBallCountForArrow();
+				total += objList[i].GetBallCountForArrow();
 			}
 		}
-		return num;
+		return total;
 	}
 
 	public static int ActiveBallCount()
 	{
-		int num = 0;
+		int ballCount = 0;
 		for (int i = 0; i < objList.Length; i++)
 		{
 			if (objList[i] != null && !objList[i].Deleted() && objList[i].currentLevel == MidGame.CurrentLevel() && (objList[i].ballType == 0 || objList[i].ballType == 1))
 			{
-				num += objList[i].ballCountLaunch;
+				ballCount += objList[i].ballCountLaunch;
 			}
 		}
-		return num;
+		return ballCount;
 	}
 
 	public override int GetBallCount()
@@ -723,14 +723,14 @@ public sealed class WallWheat : WallBreakableBlock
 	{
 		base.Update(frameTime);
 		// All timers run in scaled time: the frame step multiplied by lm.
-		float num = frameTime.GetStep() * lm;
-		ghostTime += num;
+		float step = frameTime.GetStep() * lm;
+		ghostTime += step;
 		// ghostTime cycles from 0 to 30, which drives the pulse of the ghost ball icon.
 		if (ghostTime > ghostTimeMax)
 		{
 			ghostTime = 0f;
 		}
-		currentStateTime += num;
+		currentStateTime += step;
 		// States advance only while gameplay is running. Ghost time and state time still
 		// accumulate.
 		if (!PigGameBase.staticGame.LevelGameplayRunning())
@@ -756,8 +756,8 @@ public sealed class WallWheat : WallBreakableBlock
 			}
 			break;
 		case 4:
-			neighborBurnTimer.update(num);
-			fireTimer.update(num);
+			neighborBurnTimer.update(step);
+			fireTimer.update(step);
 			// Burning lasts 2000 ms. It spreads at the end, and every 1000 ms on the timer before
 			// that.
 			if (currentStateTime >= burningTime)
@@ -779,15 +779,15 @@ public sealed class WallWheat : WallBreakableBlock
 				CigarBall.SpawnSmoke(pos, 270f, true);
 			}
 			// The colour darkens linearly: after 1000 of 2000 ms it is 0.5.
-			float num2 = 1f - currentStateTime / burningTime;
-			color.r = num2;
-			color.g = num2;
-			color.b = num2;
+			float shade = 1f - currentStateTime / burningTime;
+			color.r = shade;
+			color.g = shade;
+			color.b = shade;
 			break;
 		}
 		// Each frame moves the drawn angle 25% of the way toward its target. It leans ±25° away
 		// from the bumper, and otherwise follows a ±12° sine sway.
-		float num3 = 0.25f;
+		float leanRate = 0.25f;
 		for (int i = 0; i < wheatDrawOfs.Length; i++)
 		{
 			wheatAngles[i] = swayAngleRange * UnityEngine.Mathf.Sin(swaySpeed * currentStateTime + (float)i);
@@ -798,16 +798,16 @@ public sealed class WallWheat : WallBreakableBlock
 				{
 					a = 0f - pushedAngle;
 				}
-				wheatAnglesTarget[i] = MathHelp.Lerp(wheatAnglesTarget[i], a, num3);
+				wheatAnglesTarget[i] = MathHelp.Lerp(wheatAnglesTarget[i], a, leanRate);
 			}
 			else
 			{
-				wheatAnglesTarget[i] = MathHelp.Lerp(wheatAnglesTarget[i], wheatAngles[i], num3);
+				wheatAnglesTarget[i] = MathHelp.Lerp(wheatAnglesTarget[i], wheatAngles[i], leanRate);
 			}
 		}
 		if (bumperObj != null)
 		{
-			bumperTimer -= num;
+			bumperTimer -= step;
 			if (bumperTimer <= 0f)
 			{
 				bumperTimer = 0f;
@@ -820,31 +820,31 @@ public sealed class WallWheat : WallBreakableBlock
 	{
 		// Cycles through ball icon indices 1 to 5, skipping empty slots, and gives up after 6
 		// tries. Index 1 or less means no balls. Otherwise ballType becomes index minus 3.
-		int num = ballAnim.AnimIndex();
+		int animIndex = ballAnim.AnimIndex();
 		if (ballCountLaunch < 1)
 		{
-			num = 0;
+			animIndex = 0;
 		}
-		int num2 = 0;
-		bool flag = false;
-		while (!flag && num2 < 6)
+		int tries = 0;
+		bool found = false;
+		while (!found && tries < 6)
 		{
-			num += dir;
-			if (num >= 6)
+			animIndex += dir;
+			if (animIndex >= 6)
 			{
-				num = 1;
+				animIndex = 1;
 			}
-			else if (num < 1)
+			else if (animIndex < 1)
 			{
-				num = 5;
+				animIndex = 5;
 			}
-			if (spriteAnimSet.animations[num] != null)
+			if (spriteAnimSet.animations[animIndex] != null)
 			{
-				flag = true;
+				found = true;
 			}
-			num2++;
+			tries++;
 		}
-		if (num <= 1)
+		if (animIndex <= 1)
 		{
 			hasBalls = false;
 			ballCountLaunch = 0;
@@ -853,8 +853,8 @@ public sealed class WallWheat : WallBreakableBlock
 		{
 			hasBalls = true;
 		}
-		ballType = num - 3;
-		return num;
+		ballType = animIndex - 3;
+		return animIndex;
 	}
 
 	public override void EditorDraw()
@@ -874,16 +874,16 @@ public sealed class WallWheat : WallBreakableBlock
 			ballAnim.Play(ballType + 3, playSpeed);
 			// While ghosting is on, stored balls are shown as a large, pulsing, tinted icon in
 			// place of the wheat.
-			float num = ghostTime / ghostTimeMax;
-			ballAnim.Draw(0, pos, 0f, origin, biggerScale, 2f * num, num, 3f * num, Alpha());
+			float pulse = ghostTime / ghostTimeMax;
+			ballAnim.Draw(0, pos, 0f, origin, biggerScale, 2f * pulse, pulse, 3f * pulse, Alpha());
 		}
 		else
 		{
 			// During the finish state alpha rises from 0 to 1 over growingTime.
-			float num2 = ((currentState != 3) ? Alpha() : (currentStateTime / growingTime));
+			float drawAlpha = ((currentState != 3) ? Alpha() : (currentStateTime / growingTime));
 			if (currentState == 1 || currentState == 5 || currentState == 2)
 			{
-				currentAnimation.Draw(0, pos, 0f, origin, scale, Red(), Green(), Blue(), num2);
+				currentAnimation.Draw(0, pos, 0f, origin, scale, Red(), Green(), Blue(), drawAlpha);
 			}
 			else
 			{
@@ -892,7 +892,7 @@ public sealed class WallWheat : WallBreakableBlock
 					PigGameObj.scrapDrawVec1.set(wheatDrawOfs[i]);
 					MathHelp.RotateVector(PigGameObj.scrapDrawVec1, MathHelp.toRadians(wheatAnglesTarget[i]));
 					PigGameObj.scrapDrawVec1.add(pos);
-					currentAnimation.Draw(i, PigGameObj.scrapDrawVec1, wheatAnglesTarget[i], origin, scale, Red(), Green(), Blue(), num2);
+					currentAnimation.Draw(i, PigGameObj.scrapDrawVec1, wheatAnglesTarget[i], origin, scale, Red(), Green(), Blue(), drawAlpha);
 				}
 			}
 			if (currentState == 2)
@@ -909,15 +909,15 @@ public sealed class WallWheat : WallBreakableBlock
 
 	public override string SaveEditorData(string saveStr, bool verbose)
 	{
-		int num = 0;
+		int nameIndex = 0;
 		saveStr = base.SaveEditorData(saveStr, verbose);
 		// The write order must match LoadLevelData: ball type first, then ball count.
-		saveStr = PigGameObj.SaveVerbose(saveStr, editorNames[num], verbose);
+		saveStr = PigGameObj.SaveVerbose(saveStr, editorNames[nameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, ballType);
-		num++;
-		saveStr = PigGameObj.SaveVerbose(saveStr, editorNames[num], verbose);
+		nameIndex++;
+		saveStr = PigGameObj.SaveVerbose(saveStr, editorNames[nameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, ballCountLaunch);
-		num++;
+		nameIndex++;
 		return saveStr;
 	}
 
@@ -934,12 +934,12 @@ public sealed class WallWheat : WallBreakableBlock
 
 	public override EditorButtonBase[] InfoBoxPopulateExtra(EditorButtonBase[] infoButtons, MenuBase pmenu)
 	{
-		int num = 0;
-		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateInt(infoButtons[PigGameObj.infoIndex], pmenu, editorNames[num], PigGameObj.infoIndex);
-		num++;
+		int nameIndex = 0;
+		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateInt(infoButtons[PigGameObj.infoIndex], pmenu, editorNames[nameIndex], PigGameObj.infoIndex);
+		nameIndex++;
 		PigGameObj.infoIndex++;
-		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateInt(infoButtons[PigGameObj.infoIndex], pmenu, editorNames[num], PigGameObj.infoIndex);
-		num++;
+		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateInt(infoButtons[PigGameObj.infoIndex], pmenu, editorNames[nameIndex], PigGameObj.infoIndex);
+		nameIndex++;
 		PigGameObj.infoIndex++;
 		return infoButtons;
 	}
@@ -966,7 +966,7 @@ public sealed class WallWheat : WallBreakableBlock
 		case 8:
 		{
 			ballType = inputButton.GetInt();
-			int num = 2;
+			int maxBallType = 2;
 			// Ball type is clamped to the range 0 to 2, and the button is flagged to refresh when
 			// the value was changed.
 			if (ballType < 0)
@@ -974,9 +974,9 @@ public sealed class WallWheat : WallBreakableBlock
 				ballType = 0;
 				PigGameObj.updateInfoButton = true;
 			}
-			else if (ballType > num)
+			else if (ballType > maxBallType)
 			{
-				ballType = num;
+				ballType = maxBallType;
 				PigGameObj.updateInfoButton = true;
 			}
 			break;

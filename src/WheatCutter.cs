@@ -109,15 +109,15 @@ public sealed class WheatCutter : BallObj
 
 	public override void LoadContent()
 	{
-		int num = 64;
-		InitAnim(WheatCutter.ANIMS_IDLE, true, num, num, new Point(54, 7), 1);
-		InitAnim(WheatCutter.ANIMS_CUTTER, true, num, num, new Point(55, 7), 1);
-		int num2 = WheatCutter.ANIMS_CHAIN;
+		int frameSize = 64;
+		InitAnim(WheatCutter.ANIMS_IDLE, true, frameSize, frameSize, new Point(54, 7), 1);
+		InitAnim(WheatCutter.ANIMS_CUTTER, true, frameSize, frameSize, new Point(55, 7), 1);
+		int chainAnimIndex = WheatCutter.ANIMS_CHAIN;
 		cellWidth = 16;
 		cellHeight = 16;
 		// The chain cell is 16 pixels and is left as the object's cell size after loading,
 		// replacing the 32 set in the constructor.
-		anims[num2] = new SpriteAnim(spriteAnimShared[num2], num2, true, WheatCutter.spriteSheet, cellWidth, cellHeight, 0, new Point(cellWidth * 105, cellHeight * 16), 1, this.animTimePerFrame);
+		anims[chainAnimIndex] = new SpriteAnim(spriteAnimShared[chainAnimIndex], chainAnimIndex, true, WheatCutter.spriteSheet, cellWidth, cellHeight, 0, new Point(cellWidth * 105, cellHeight * 16), 1, this.animTimePerFrame);
 		PlayAnim(WheatCutter.ANIMS_IDLE, playSpeed);
 		bladeAnim = PlayAnimExternal(WheatCutter.ANIMS_CUTTER, playSpeed);
 		pos.x = 600f;
@@ -193,7 +193,7 @@ public sealed class WheatCutter : BallObj
 	{
 		// Multiplier on the carried-over velocity; at 1 the points keep their full momentum with
 		// no damping.
-		float num = 1f;
+		float velocityKeep = 1f;
 		for (int i = 0; i < posChain.Length; i++)
 		{
 			// The current position is saved before it is moved, so that it becomes the old
@@ -201,7 +201,7 @@ public sealed class WheatCutter : BallObj
 			PigGameObj.scrapVec2.set(posChain[i]);
 			PigGameObj.scrapVec1.set(posChain[i]);
 			PigGameObj.scrapVec1.subtract(oldPosChain[i]);
-			PigGameObj.scrapVec1.multiply(num);
+			PigGameObj.scrapVec1.multiply(velocityKeep);
 			posChain[i].add(PigGameObj.scrapVec1);
 			oldPosChain[i].set(PigGameObj.scrapVec2);
 		}
@@ -218,15 +218,15 @@ public sealed class WheatCutter : BallObj
 			{
 				PigGameObj.scrapVec1.set(posChain[i]);
 				PigGameObj.scrapVec1.subtract(posChain[i + 1]);
-				float num = PigGameObj.scrapVec1.length();
+				float linkLength = PigGameObj.scrapVec1.length();
 				// Two coincident points give no direction to pull along, and the division below
 				// would then act on a zero vector, so the link is left as is.
-				if (num != 0f)
+				if (linkLength != 0f)
 				{
 					// A link stretched past twice its rest length is not relaxed but reset: the
 					// outer point is placed straight to the right at rest length and its old
 					// position is set equal, which removes its velocity.
-					if (num > restLenChain[i] * 2f)
+					if (linkLength > restLenChain[i] * 2f)
 					{
 						posChain[i + 1].set(restLenChain[i], 0f);
 						posChain[i + 1].add(posChain[i]);
@@ -237,9 +237,9 @@ public sealed class WheatCutter : BallObj
 						// Relative stretch of the link, e.g. a length of 160 against a rest length
 						// of 128 gives (160-128)/128 = 0.25; each end then moves by half of that
 						// share of the offset, so the two ends meet at rest length.
-						float num2 = (num - restLenChain[i]) / restLenChain[i];
+						float stretch = (linkLength - restLenChain[i]) / restLenChain[i];
 						PigGameObj.scrapVec2.set(PigGameObj.scrapVec1);
-						PigGameObj.scrapVec2.multiply(0.5f * num2);
+						PigGameObj.scrapVec2.multiply(0.5f * stretch);
 						posChain[i].subtract(PigGameObj.scrapVec2);
 						posChain[i + 1].add(PigGameObj.scrapVec2);
 					}
@@ -284,7 +284,7 @@ public sealed class WheatCutter : BallObj
 		{
 			return;
 		}
-		int num = 0;
+		int hitCount = 0;
 		PigGameObj.collVec4.set(kh);
 		UpdateIgnoreList();
 		// Toggling between 0 and 45 degrees each call means the two crossing probe lines below
@@ -306,7 +306,7 @@ public sealed class WheatCutter : BallObj
 		PigGameBase.debugDraw.DrawLine(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 0.5f, 0.5f, 1f);
 		if (MidGame.CurrentLevel().LineHitWallObjsClassFlag(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 64, 124) != null)
 		{
-			num++;
+			hitCount++;
 			if (CollHelp.finalCollHit.startInside)
 			{
 				TestWallsStartInside();
@@ -325,7 +325,7 @@ public sealed class WheatCutter : BallObj
 		PigGameBase.debugDraw.DrawLine(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 0.5f, 0.5f, 1f);
 		if (MidGame.CurrentLevel().LineHitWallObjsClassFlag(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 64, 124) != null)
 		{
-			num++;
+			hitCount++;
 			if (CollHelp.finalCollHit.startInside)
 			{
 				TestWallsStartInside();
@@ -421,12 +421,12 @@ public sealed class WheatCutter : BallObj
 	public override void Update(FrameTime frameTime)
 	{
 		base.Update(frameTime);
-		float num = frameTime.GetStep() * lm;
+		float step = frameTime.GetStep() * lm;
 		currSpeed = 0f;
 		if (MidGame.staticMidGame.LevelGameplayRunning())
 		{
 			currSpeed = vel.length();
-			currentStateTime += num;
+			currentStateTime += step;
 			// The saved position and velocity are only refreshed when the previous frame had no
 			// wall contact, so a snap-back always returns to a point outside walls.
 			if (!hadWallCollision)
@@ -443,7 +443,7 @@ public sealed class WheatCutter : BallObj
 			}
 			hadWallCollision = false;
 			hadPlayerCollision = false;
-			pos.add(num * vel.x, num * vel.y);
+			pos.add(step * vel.x, step * vel.y);
 		}
 		switch (currentState)
 		{
@@ -455,7 +455,7 @@ public sealed class WheatCutter : BallObj
 					// or below it the speed is left alone.
 					if (currSpeed > this.flySpeed)
 					{
-						currSpeed = MathHelp.Decel(currSpeed, num, decelMag);
+						currSpeed = MathHelp.Decel(currSpeed, step, decelMag);
 						if (currSpeed > BallObj.bigSpitSpeed)
 						{
 							currSpeed = BallObj.bigSpitSpeed;
