@@ -280,33 +280,33 @@ public sealed class WinScreen : PigMenu
 			this.clamHead.pos.set((float)CalnoLioBase.GameWidth * 1.3f, (float)CalnoLioBase.GameHeight * 0.5f - 100f);
 			// Cells in the sprite sheet are 32 pixels square. For example, wrapFrame starts at
 			// cell (3, 7), which is 96 by 224, and spans 11 by 3 cells, which is 352 by 96.
-			int num = 32;
-			WinScreen.wrapFrame = PigMenu.HudSpriteSetup("data/playeranims.png", 3 * num, 7 * num, 11 * num, 3 * num, 2f);
-			WinScreen.yellowBallIcon = PigMenu.HudSpriteSetup("data/playeranims.png", 0 * num, 3 * num, 1 * num, 1 * num, 2f);
-			WinScreen.smallPearlIcon = PigMenu.HudSpriteSetup("data/playeranims.png", 7 * num, 4 * num, 1 * num, 1 * num, 2f);
+			int cellSize = 32;
+			WinScreen.wrapFrame = PigMenu.HudSpriteSetup("data/playeranims.png", 3 * cellSize, 7 * cellSize, 11 * cellSize, 3 * cellSize, 2f);
+			WinScreen.yellowBallIcon = PigMenu.HudSpriteSetup("data/playeranims.png", 0 * cellSize, 3 * cellSize, 1 * cellSize, 1 * cellSize, 2f);
+			WinScreen.smallPearlIcon = PigMenu.HudSpriteSetup("data/playeranims.png", 7 * cellSize, 4 * cellSize, 1 * cellSize, 1 * cellSize, 2f);
 			EndPigHead.StaticLoad();
 			WinScreen.happyPig = EndPigHead.LaunchObj(0f, 0f, false);
 			BigPlayerIcon.StaticLoad();
 			WinScreen.winnerIcon = BigPlayerIcon.LaunchObj(0f, 0f);
 			EndCrown.StaticLoad();
 			WinScreen.happyCrown = EndCrown.LaunchObj(0f, 0f, false);
-			int num2 = 0;
-			this.pigSymbols[num2] = new SpriteObj("data/playeranims.png", "pigSymbols1");
-			this.pigSymbols[num2].Scale(2f);
-			this.pigSymbols[num2].origin.set(0.5f);
-			num2++;
-			this.pigSymbols[num2] = new SpriteObj("data/playeranims.png", "pigSymbols2");
-			this.pigSymbols[num2].Scale(2f);
-			this.pigSymbols[num2].origin.set(0.5f);
-			num2++;
-			this.pigSymbols[num2] = new SpriteObj("data/playeranims.png", "pigSymbols3");
-			this.pigSymbols[num2].Scale(2f);
-			this.pigSymbols[num2].origin.set(0.5f);
-			num2++;
-			this.pigSymbols[num2] = new SpriteObj("data/playeranims.png", "pigSymbols4");
-			this.pigSymbols[num2].Scale(2f);
-			this.pigSymbols[num2].origin.set(0.5f);
-			num2++;
+			int symbolIndex = 0;
+			this.pigSymbols[symbolIndex] = new SpriteObj("data/playeranims.png", "pigSymbols1");
+			this.pigSymbols[symbolIndex].Scale(2f);
+			this.pigSymbols[symbolIndex].origin.set(0.5f);
+			symbolIndex++;
+			this.pigSymbols[symbolIndex] = new SpriteObj("data/playeranims.png", "pigSymbols2");
+			this.pigSymbols[symbolIndex].Scale(2f);
+			this.pigSymbols[symbolIndex].origin.set(0.5f);
+			symbolIndex++;
+			this.pigSymbols[symbolIndex] = new SpriteObj("data/playeranims.png", "pigSymbols3");
+			this.pigSymbols[symbolIndex].Scale(2f);
+			this.pigSymbols[symbolIndex].origin.set(0.5f);
+			symbolIndex++;
+			this.pigSymbols[symbolIndex] = new SpriteObj("data/playeranims.png", "pigSymbols4");
+			this.pigSymbols[symbolIndex].Scale(2f);
+			this.pigSymbols[symbolIndex].origin.set(0.5f);
+			symbolIndex++;
 		}
 		this.SnapToFirstButton();
 	}
@@ -422,10 +422,10 @@ public sealed class WinScreen : PigMenu
 		// 2 skip this block.
 		if (this.currentState > 2)
 		{
-			float num2 = 100f;
+			float rowSpacing = 100f;
 			// Rows are 100 apart. The 4th row sits 270 below centre and each higher place moves up
 			// one row, so 1st ends at -30.
-			float num3 = num2 * 4f - 130f;
+			float num3 = rowSpacing * 4f - 130f;
 			float num4 = -100f;
 			if (MidGame.CurrentLevel().MultiplayerActive())
 			{
@@ -437,7 +437,7 @@ public sealed class WinScreen : PigMenu
 				this.DrawWinnerNumber(this.playerWinIndex4th, 3);
 				this.DrawPearlCount(this.playerWinIndex4th);
 			}
-			num3 -= num2;
+			num3 -= rowSpacing;
 			this.DrawWinnerNumber(this.playerWinIndex3rd, 2);
 			this.DrawPigSymbol((float)CalnoLioBase.GameWidth * 0.5f + num4 + this.drawOfs.x, (float)CalnoLioBase.GameHeight * 0.5f + this.drawOfs.y + num3, this.playerWinIndex3rd);
 			if (MidGame.CurrentLevel().MultiplayerActive())
@@ -448,7 +448,7 @@ public sealed class WinScreen : PigMenu
 			{
 				this.DrawBallAward(this.playerWinIndex3rd, MidGame.GetCurrentGameMode().winBallAmount3rd);
 			}
-			num3 -= num2;
+			num3 -= rowSpacing;
 			this.DrawWinnerNumber(this.playerWinIndex2nd, 1);
 			this.DrawPigSymbol((float)CalnoLioBase.GameWidth * 0.5f + num4 + this.drawOfs.x, (float)CalnoLioBase.GameHeight * 0.5f + this.drawOfs.y + num3, this.playerWinIndex2nd);
 			if (MidGame.CurrentLevel().MultiplayerActive())
@@ -459,7 +459,7 @@ public sealed class WinScreen : PigMenu
 			{
 				this.DrawBallAward(this.playerWinIndex2nd, MidGame.GetCurrentGameMode().winBallAmount2nd);
 			}
-			num3 -= num2;
+			num3 -= rowSpacing;
 			this.DrawWinnerNumber(this.playerWinIndex1st, 0);
 			this.DrawPigSymbol((float)CalnoLioBase.GameWidth * 0.5f + num4 + this.drawOfs.x, (float)CalnoLioBase.GameHeight * 0.5f + this.drawOfs.y + num3, this.playerWinIndex1st);
 			if (MidGame.CurrentLevel().MultiplayerActive())
@@ -470,7 +470,7 @@ public sealed class WinScreen : PigMenu
 			{
 				this.DrawBallAward(this.playerWinIndex1st, MidGame.GetCurrentGameMode().winBallAmount1st);
 			}
-			num3 -= num2;
+			num3 -= rowSpacing;
 			// Best time is cut to whole units. A value of 0 or less means no best time yet, and
 			// nothing is drawn.
 			int num5 = (int)MidGame.staticMidGame.GetCurrentBestTime(0);
@@ -512,14 +512,14 @@ public sealed class WinScreen : PigMenu
 			}
 		}
 		PigGameBase.fontDrawer.Scale(1f);
-		float num6 = -175f;
+		float headlineY = -175f;
 		// The pig and crown are drawn only from state 14 on.
 		if (this.currentState >= 14 && !this.singlePlayerFailure)
 		{
-			WinScreen.happyPig.pos.set(CalnoLioBase.GameWidth * 0.5f, CalnoLioBase.GameHeight * 0.5f + num6 + 50f);
+			WinScreen.happyPig.pos.set(CalnoLioBase.GameWidth * 0.5f, CalnoLioBase.GameHeight * 0.5f + headlineY + 50f);
 			WinScreen.happyPig.pos.add(this.drawOfs);
 			WinScreen.happyPig.Draw();
-			WinScreen.happyCrown.pos.set(CalnoLioBase.GameWidth * 0.5f, CalnoLioBase.GameHeight * 0.5f + num6 + 25f);
+			WinScreen.happyCrown.pos.set(CalnoLioBase.GameWidth * 0.5f, CalnoLioBase.GameHeight * 0.5f + headlineY + 25f);
 			WinScreen.happyCrown.pos.add(this.drawOfs);
 			WinScreen.happyCrown.pos.add(this.crownDrawOfs);
 			WinScreen.happyCrown.Draw();
@@ -549,24 +549,24 @@ public sealed class WinScreen : PigMenu
 				PigGameBase.fontDrawer.AppendLocal("Level Failed.");
 			}
 			PigGameBase.fontDrawer.SetColor(1f, 1f, 1f, 1f);
-			PigGameObj.scrapDrawVec1.set((float)CalnoLioBase.GameWidth * 0.5f, (float)CalnoLioBase.GameHeight * 0.5f + num6 - 0.25f * (float)PigGameBase.fontDrawer.getHeight());
+			PigGameObj.scrapDrawVec1.set((float)CalnoLioBase.GameWidth * 0.5f, (float)CalnoLioBase.GameHeight * 0.5f + headlineY - 0.25f * (float)PigGameBase.fontDrawer.getHeight());
 			PigGameObj.scrapDrawVec1.add(this.drawOfs);
 			PigGameObj.scrapDrawVec1.y -= 90f;
 			PigGameObj.scrapDrawVec1.x -= 200f;
 			PigGameBase.fontDrawer.drawString(PigGameObj.scrapDrawVec1.x, PigGameObj.scrapDrawVec1.y);
 			float dy = 0f;
 			float dx = -100f;
-			int num7 = 0;
+			int playerIndex = 0;
 			// A tiny non-zero alpha lets the alpha > 0 check in DrawBallFailResults pass, while
 			// the symbol itself stays nearly invisible.
-			this.pigSymbols[num7].Alpha(0.0001f);
-			this.pigSymbols[num7].Scale(2f);
-			this.DrawPigSymbol((float)CalnoLioBase.GameWidth * 0.5f + dx + this.drawOfs.x, (float)CalnoLioBase.GameHeight * 0.5f + this.drawOfs.y + dy, num7);
-			this.DrawBallFailResults(num7, MidGame.staticMidGame.playerList[num7].BallCountPlusCheckpoints(), MidGame.GetCurrentGameMode().levelGoal);
+			this.pigSymbols[playerIndex].Alpha(0.0001f);
+			this.pigSymbols[playerIndex].Scale(2f);
+			this.DrawPigSymbol((float)CalnoLioBase.GameWidth * 0.5f + dx + this.drawOfs.x, (float)CalnoLioBase.GameHeight * 0.5f + this.drawOfs.y + dy, playerIndex);
+			this.DrawBallFailResults(playerIndex, MidGame.staticMidGame.playerList[playerIndex].BallCountPlusCheckpoints(), MidGame.GetCurrentGameMode().levelGoal);
 		}
 		else if (MidGame.gameCampaign == MidGame.GAME_CAMPAIGN.CAMPAIGN)
 		{
-			PigGameObj.scrapDrawVec1.set(CalnoLioBase.GameWidth * 0.5f, CalnoLioBase.GameHeight * 0.5f + num6 - 0.25f * (float)PigGameBase.fontDrawer.getHeight());
+			PigGameObj.scrapDrawVec1.set(CalnoLioBase.GameWidth * 0.5f, CalnoLioBase.GameHeight * 0.5f + headlineY - 0.25f * (float)PigGameBase.fontDrawer.getHeight());
 			PigGameObj.scrapDrawVec1.add(this.drawOfs);
 			PigGameObj.scrapDrawVec1.y -= 130f;
 			PigGameObj.scrapDrawVec1.x -= 200f;
@@ -577,7 +577,7 @@ public sealed class WinScreen : PigMenu
 		}
 		else
 		{
-			PigGameObj.scrapDrawVec1.set(CalnoLioBase.GameWidth * 0.5f, CalnoLioBase.GameHeight * 0.5f + num6 - 0.25f * (float)PigGameBase.fontDrawer.getHeight());
+			PigGameObj.scrapDrawVec1.set(CalnoLioBase.GameWidth * 0.5f, CalnoLioBase.GameHeight * 0.5f + headlineY - 0.25f * (float)PigGameBase.fontDrawer.getHeight());
 			PigGameObj.scrapDrawVec1.add(this.drawOfs);
 			PigGameObj.scrapDrawVec1.y -= 110f;
 			PigGameObj.scrapDrawVec1.x -= 200f;
@@ -600,11 +600,11 @@ public sealed class WinScreen : PigMenu
 		}
 		if (!this.singlePlayerFailure)
 		{
-			WinScreen.winnerIcon.pos.set(CalnoLioBase.GameWidth * 0.5f + 110f, CalnoLioBase.GameHeight * 0.5f - 60f + num6);
+			WinScreen.winnerIcon.pos.set(CalnoLioBase.GameWidth * 0.5f + 110f, CalnoLioBase.GameHeight * 0.5f - 60f + headlineY);
 		}
 		else
 		{
-			WinScreen.winnerIcon.pos.set(CalnoLioBase.GameWidth * 0.5f + 110f, CalnoLioBase.GameHeight * 0.5f + 30f + num6);
+			WinScreen.winnerIcon.pos.set(CalnoLioBase.GameWidth * 0.5f + 110f, CalnoLioBase.GameHeight * 0.5f + 30f + headlineY);
 		}
 		WinScreen.winnerIcon.pos.add(this.drawOfs);
 		if (MidGame.gameCampaign == MidGame.GAME_CAMPAIGN.MULTIPLAYER)
@@ -811,8 +811,8 @@ public sealed class WinScreen : PigMenu
 					MidGame.staticMidGame.setCurrentMenu(null);
 					// The final wrap screen takes the first four entries from
 					// FindAllWinnersByPoints, so that array needs at least four elements.
-					int[] array = MidGame.GetPlayerProgressMP().FindAllWinnersByPoints();
-					MidGame.staticMidGame.winScreenMPWrap.StartWin(array[0], array[1], array[2], array[3]);
+					int[] winnerIndices = MidGame.GetPlayerProgressMP().FindAllWinnersByPoints();
+					MidGame.staticMidGame.winScreenMPWrap.StartWin(winnerIndices[0], winnerIndices[1], winnerIndices[2], winnerIndices[3]);
 				}
 				break;
 			case 19:
@@ -835,12 +835,12 @@ public sealed class WinScreen : PigMenu
 
 	public override void callFunction(ButtonActioner actioner)
 	{
-		int num = (actioner as GenericButtonActioner).functionIndex;
+		int functionIndex = (actioner as GenericButtonActioner).functionIndex;
 		// Buttons do nothing until the reveal is done and state 16 is reached. Presses during the
 		// animation are dropped.
-		if (this.currentState == 16)
+		if (this.currentState == WinScreen.STATE_SHOW_IDLE)
 		{
-			switch (num)
+			switch (functionIndex)
 			{
 			case 3:
 				MidGame.staticMidGame.StartNextLevelFromNode();
@@ -850,11 +850,11 @@ public sealed class WinScreen : PigMenu
 				// other Done goes to LevelBeat through state 17.
 				if (MidGame.CurrentLevel().MultiplayerActive() && MidGame.staticMidGame.CurrentLevelNodeLastLevel() && MidGame.currentTouchLevelNode != null)
 				{
-					this.SetState(18);
+					this.SetState(WinScreen.STATE_MP_START_WRAP);
 				}
 				else
 				{
-					this.SetState(17);
+					this.SetState(WinScreen.STATE_RESUME_WAIT);
 				}
 				break;
 			case 5:

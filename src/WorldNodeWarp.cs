@@ -193,8 +193,8 @@ public sealed class WorldNodeWarp : WallBlock
 		playerInTile++;
 		if (startupTimer.isReady())
 		{
-			int num = 0;
-			int num2 = connectId1;
+			int nodeIndex = 0;
+			int connectId = connectId1;
 			// With no linked level object, the map named in levelName1 is loaded and cached, and
 			// later bumps reuse it.
 			if (connectLevelObj == null)
@@ -205,13 +205,13 @@ public sealed class WorldNodeWarp : WallBlock
 			}
 			MidGame.staticMidGame.BeginFirstWorldMapFile(connectLevelObj, null);
 			PigGameObj.PlaySound(225);
-			lastLevelNodeIndex = num;
+			lastLevelNodeIndex = nodeIndex;
 			lastActiveLevel = connectLevelObj;
 			// Zero or a negative id (the default is -1) skips placing the player at a connect
 			// object.
-			if (num2 > 0)
+			if (connectId > 0)
 			{
-				MidGame.staticMidGame.mapPlayerNew.UpdateFromWorldTransfer(num2, false);
+				MidGame.staticMidGame.mapPlayerNew.UpdateFromWorldTransfer(connectId, false);
 			}
 		}
 		return true;
@@ -220,10 +220,10 @@ public sealed class WorldNodeWarp : WallBlock
 	public override void Update(FrameTime frameTime)
 	{
 		base.Update(frameTime);
-		float num = frameTime.GetStep();
-		num *= lm;
-		currentStateTime += num;
-		startupTimer.update(num);
+		float step = frameTime.GetStep();
+		step *= lm;
+		currentStateTime += step;
+		startupTimer.update(step);
 		// While the player stays on the node the timer keeps resetting, so the warp cannot fire
 		// again until the player has left and the delay has run out.
 		if (startupTimer.isReady() && playerInTile > 0)
@@ -245,17 +245,17 @@ public sealed class WorldNodeWarp : WallBlock
 
 	public override string SaveEditorData(string saveStr, bool verbose)
 	{
-		int num = 0;
+		int nameIndex = 0;
 		saveStr = base.SaveEditorData(saveStr, verbose);
-		saveStr = SaveVerbose(saveStr, editorNames[num], verbose);
+		saveStr = SaveVerbose(saveStr, editorNames[nameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, levelName1);
-		num++;
-		saveStr = SaveVerbose(saveStr, editorNames[num], verbose);
+		nameIndex++;
+		saveStr = SaveVerbose(saveStr, editorNames[nameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, nameTag);
-		num++;
-		saveStr = SaveVerbose(saveStr, editorNames[num], verbose);
+		nameIndex++;
+		saveStr = SaveVerbose(saveStr, editorNames[nameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, connectId1);
-		num++;
+		nameIndex++;
 		return saveStr;
 	}
 
@@ -272,17 +272,17 @@ public sealed class WorldNodeWarp : WallBlock
 
 	public override EditorButtonBase[] InfoBoxPopulateExtra(EditorButtonBase[] infoButtons, MenuBase pmenu)
 	{
-		int num = 0;
+		int nameIndex = 0;
 		// infoIndex carries on from the base class, so these three entries land after the base
 		// entries in slots 8, 9 and 10.
-		infoButtons[infoIndex] = InternalInfoBoxPopulateText(infoButtons[infoIndex], pmenu, editorNames[num], infoIndex);
-		num++;
+		infoButtons[infoIndex] = InternalInfoBoxPopulateText(infoButtons[infoIndex], pmenu, editorNames[nameIndex], infoIndex);
+		nameIndex++;
 		infoIndex++;
-		infoButtons[infoIndex] = InternalInfoBoxPopulateText(infoButtons[infoIndex], pmenu, editorNames[num], infoIndex);
-		num++;
+		infoButtons[infoIndex] = InternalInfoBoxPopulateText(infoButtons[infoIndex], pmenu, editorNames[nameIndex], infoIndex);
+		nameIndex++;
 		infoIndex++;
-		infoButtons[infoIndex] = InternalInfoBoxPopulateInt(infoButtons[infoIndex], pmenu, editorNames[num], infoIndex);
-		num++;
+		infoButtons[infoIndex] = InternalInfoBoxPopulateInt(infoButtons[infoIndex], pmenu, editorNames[nameIndex], infoIndex);
+		nameIndex++;
 		infoIndex++;
 		return infoButtons;
 	}

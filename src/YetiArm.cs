@@ -44,10 +44,10 @@ public sealed class YetiArm : YetiArmBase
 	public YetiArm()
 	{
 		classType = 862;
-		anims = new SpriteAnim[3];
+		anims = new SpriteAnim[ANIMS_MAX];
 		// This reassigns the shared static array on every construction, so only the last
 		// instance's array remains for the sprite animations.
-		spriteAnimShared = new SpriteAnimShared[3];
+		spriteAnimShared = new SpriteAnimShared[ANIMS_MAX];
 		cellWidth = 32;
 		cellHeight = 32;
 		hitWidthHalf = hitSize;
@@ -146,25 +146,25 @@ public sealed class YetiArm : YetiArmBase
 	public override void LoadContent()
 	{
 		scale.set(defaultScale);
-		int num = 0;
+		int animIndex = ANIMS_FUR1;
 		cellWidth = 64;
 		cellHeight = 96;
 		// The hole sprite sits one 64-wide fur cell further along, at 1696, and is 96 by 96.
-		int num2 = 1568;
-		int num3 = 400;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(num2, num3), 1, animTimePerFrame);
-		segmentAnim = anims[0];
+		int frameX = 1568;
+		int frameY = 400;
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(frameX, frameY), 1, animTimePerFrame);
+		segmentAnim = anims[ANIMS_FUR1];
 		segmentAnim.PlayAnim(1f);
-		num2 += cellWidth;
-		num = 1;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(num2, num3), 1, animTimePerFrame);
+		frameX += cellWidth;
+		animIndex = ANIMS_FUR2;
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(frameX, frameY), 1, animTimePerFrame);
 		cellWidth = 96;
 		cellHeight = 96;
-		num = 2;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(1696, 400), 1, animTimePerFrame);
-		holeAnim = anims[2];
+		animIndex = ANIMS_HOLE1;
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(1696, 400), 1, animTimePerFrame);
+		holeAnim = anims[ANIMS_HOLE1];
 		holeAnim.PlayAnim(1f);
-		holeAnimUnder = anims[0];
+		holeAnimUnder = anims[ANIMS_FUR1];
 		holeAnimUnder.PlayAnim(1f);
 		PlayAnim(0, playSpeed);
 		origin.set(0.5f, 0.5f);
@@ -254,9 +254,9 @@ public sealed class YetiArm : YetiArmBase
 		movePathTime -= timestep;
 		if (movePathIndex > 0)
 		{
-			float num = movePathTime / movePathTimeMax;
+			float pathFraction = movePathTime / movePathTimeMax;
 			// kh holds the position from before this step, so vel is this frame's displacement.
-			pos.lerp(handOwner.movePathPoints[movePathIndex - 1], handOwner.movePathPoints[movePathIndex], num);
+			pos.lerp(handOwner.movePathPoints[movePathIndex - 1], handOwner.movePathPoints[movePathIndex], pathFraction);
 			vel.set(pos);
 			vel.subtract(kh);
 		}
@@ -292,8 +292,8 @@ public sealed class YetiArm : YetiArmBase
 		{
 			return;
 		}
-		float num = frameTime.GetStep();
-		currentStateTime += num;
+		float step = frameTime.GetStep();
+		currentStateTime += step;
 		// Keeps the pre-move position so each state can work out its displacement.
 		kh.set(pos);
 		switch (currentState)
@@ -315,7 +315,7 @@ public sealed class YetiArm : YetiArmBase
 				SetDeleted();
 				break;
 			}
-			DoDyingExplosions(num);
+			DoDyingExplosions(step);
 			// Hands dying to the previous segment halfway, at 200 of 400, so explosions ripple
 			// along the arm.
 			if (currentStateTime > dyingTimeTrigger && prevSegment != null)
@@ -332,11 +332,11 @@ public sealed class YetiArm : YetiArmBase
 			{
 				break;
 			}
-			movePathTime += num;
-			float num2 = movePathTime / movePathTimeMax;
+			movePathTime += step;
+			float pathFraction = movePathTime / movePathTimeMax;
 			if (movePathIndex > 0)
 			{
-				pos.lerp(handOwner.movePathPoints[movePathIndex - 1], handOwner.movePathPoints[movePathIndex], num2);
+				pos.lerp(handOwner.movePathPoints[movePathIndex - 1], handOwner.movePathPoints[movePathIndex], pathFraction);
 				vel.set(pos);
 				vel.subtract(kh);
 				if (!vel.isZero())
@@ -354,11 +354,11 @@ public sealed class YetiArm : YetiArmBase
 			}
 			break;
 		case 301:
-			ReturnUpdate(num);
+			ReturnUpdate(step);
 			// Outside sandwich mode the arm returns at double speed by stepping twice.
 			if (!handOwner.GetSandwichMode())
 			{
-				ReturnUpdate(num);
+				ReturnUpdate(step);
 			}
 			break;
 		}

@@ -223,10 +223,10 @@ public class YetiArmBase : PillBugBase
 	{
 		PigGameObj.scrapDrawVec1.set(drawPart.posOffset.x, drawPart.posOffset.y);
 		PigGameObj.scrapDrawVec1.multiply(scale);
-		float num = angle + drawPart.angle;
+		float drawAngle = angle + drawPart.angle;
 		if (usePartAngle)
 		{
-			num = drawPart.angle;
+			drawAngle = drawPart.angle;
 		}
 		// The offset is rotated by the object angle alone; the part angle only affects the
 		// sprite's own rotation.
@@ -236,9 +236,9 @@ public class YetiArmBase : PillBugBase
 		{
 			// Pulses the scale around defaultScale: an amplitude of 0.5 gives values between 2.5
 			// and 3.5.
-			float num2 = drawPart.animScaleX * Mathf.Sin(drawPart.animTimeX * drawPart.animSpeedX) + defaultScale;
-			float num3 = drawPart.animScaleY * Mathf.Sin(drawPart.animTimeY * drawPart.animSpeedY) + defaultScale;
-			PigGameObj.scrapDrawVec2.set(num2, num3);
+			float scaleX = drawPart.animScaleX * Mathf.Sin(drawPart.animTimeX * drawPart.animSpeedX) + defaultScale;
+			float scaleY = drawPart.animScaleY * Mathf.Sin(drawPart.animTimeY * drawPart.animSpeedY) + defaultScale;
+			PigGameObj.scrapDrawVec2.set(scaleX, scaleY);
 		}
 		else
 		{
@@ -249,7 +249,7 @@ public class YetiArmBase : PillBugBase
 		PigGameObj.scrapDrawVec2.y *= drawPart.animFlipY;
 		lastDrawPos.set(PigGameObj.scrapDrawVec1);
 		lastDrawScale.set(PigGameObj.scrapDrawVec2);
-		lastDrawAngle = num;
+		lastDrawAngle = drawAngle;
 	}
 
 	private void DrawAttach(BossPart drawPart, SpriteAnim drawSprite, bool usePartAngle)
