@@ -31,12 +31,12 @@ public sealed class YetiBoss : PillBugBase
 	{
 		this.skullStateTime = 0f;
 		this.skullState = newSkullState;
-		int num = this.skullState;
-		if (num == 2)
+		int state = this.skullState;
+		if (state == YetiBoss.SKULL_STATE_UP)
 		{
 			this.skullScale.set(1f * YetiBoss.defaultScale, YetiBoss.defaultScale);
 		}
-		else if (num == 0)
+		else if (state == YetiBoss.SKULL_STATE_DOWN)
 		{
 			this.skullScale.set(-1f * YetiBoss.defaultScale, YetiBoss.defaultScale);
 		}
@@ -47,28 +47,28 @@ public sealed class YetiBoss : PillBugBase
 		this.skullStateTime += timestep;
 		switch (this.skullState)
 		{
-		case 1:
+		case YetiBoss.SKULL_STATE_MOVE_UP:
 		{
 			// The skull x scale goes from -defaultScale to +defaultScale over skullMoveTime. The
 			// sign flip mirrors the skull, and the draw code uses that sign to choose between the
 			// up and down sprites.
-			float num = Mathf.Lerp(-1f, 1f, this.skullStateTime / this.skullMoveTime);
-			this.skullScale.set(num * YetiBoss.defaultScale, YetiBoss.defaultScale);
+			float scaleXSign = Mathf.Lerp(-1f, 1f, this.skullStateTime / this.skullMoveTime);
+			this.skullScale.set(scaleXSign * YetiBoss.defaultScale, YetiBoss.defaultScale);
 			// The lerp overshoots slightly on the last frame. SetSkullState then snaps the scale
 			// exactly to the end value.
 			if (this.skullStateTime > this.skullMoveTime)
 			{
-				this.SetSkullState(2);
+				this.SetSkullState(YetiBoss.SKULL_STATE_UP);
 			}
 			break;
 		}
-		case 3:
+		case YetiBoss.SKULL_STATE_MOVE_DOWN:
 		{
-			float num = Mathf.Lerp(1f, -1f, this.skullStateTime / this.skullMoveTime);
-			this.skullScale.set(num * YetiBoss.defaultScale, YetiBoss.defaultScale);
+			float scaleXSign = Mathf.Lerp(1f, -1f, this.skullStateTime / this.skullMoveTime);
+			this.skullScale.set(scaleXSign * YetiBoss.defaultScale, YetiBoss.defaultScale);
 			if (this.skullStateTime > this.skullMoveTime)
 			{
-				this.SetSkullState(0);
+				this.SetSkullState(YetiBoss.SKULL_STATE_DOWN);
 			}
 			break;
 		}
@@ -189,80 +189,80 @@ public sealed class YetiBoss : PillBugBase
 
 	public override void LoadContent()
 	{
-		int num = 0;
+		int animIndex = YetiBoss.ANIMS_HEAD_IDLE;
 		this.cellWidth = 224;
 		this.cellHeight = 128;
 		// cellWidth and cellHeight are changed before each group because SpriteAnim takes its
 		// frame size from them. Order matters: each anim uses the size set most recently before
 		// it.
-		this.anims[num] = new SpriteAnim(YetiBoss.spriteAnimShared[num], num, true, YetiBoss.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1264, 256), 1, this.animTimePerFrame);
-		num = 15;
+		this.anims[animIndex] = new SpriteAnim(YetiBoss.spriteAnimShared[animIndex], animIndex, true, YetiBoss.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1264, 256), 1, this.animTimePerFrame);
+		animIndex = YetiBoss.ANIMS_HEAD_IDLE_BACK;
 		this.cellWidth = 224;
 		this.cellHeight = 128;
-		this.anims[num] = new SpriteAnim(YetiBoss.spriteAnimShared[num], num, true, YetiBoss.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1264, 704), 1, this.animTimePerFrame);
+		this.anims[animIndex] = new SpriteAnim(YetiBoss.spriteAnimShared[animIndex], animIndex, true, YetiBoss.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1264, 704), 1, this.animTimePerFrame);
 		this.cellWidth = 80;
 		this.cellHeight = 64;
-		num = 14;
-		this.anims[num] = new SpriteAnim(YetiBoss.spriteAnimShared[num], num, true, YetiBoss.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1280, 160), 1, this.animTimePerFrame);
-		num = 13;
-		this.anims[num] = new SpriteAnim(YetiBoss.spriteAnimShared[num], num, true, YetiBoss.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1360, 160), 1, this.animTimePerFrame);
+		animIndex = YetiBoss.ANIMS_SKULL_UP;
+		this.anims[animIndex] = new SpriteAnim(YetiBoss.spriteAnimShared[animIndex], animIndex, true, YetiBoss.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1280, 160), 1, this.animTimePerFrame);
+		animIndex = YetiBoss.ANIMS_SKULL_DOWN;
+		this.anims[animIndex] = new SpriteAnim(YetiBoss.spriteAnimShared[animIndex], animIndex, true, YetiBoss.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1360, 160), 1, this.animTimePerFrame);
 		this.cellWidth = 176;
 		this.cellHeight = 208;
-		num = 10;
-		this.anims[num] = new SpriteAnim(YetiBoss.spriteAnimShared[num], num, true, YetiBoss.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1088, 256), 1, this.animTimePerFrame);
+		animIndex = YetiBoss.ANIMS_SHOULDERS;
+		this.anims[animIndex] = new SpriteAnim(YetiBoss.spriteAnimShared[animIndex], animIndex, true, YetiBoss.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1088, 256), 1, this.animTimePerFrame);
 		this.cellWidth = 32;
 		this.cellHeight = 32;
-		num = 11;
-		this.anims[num] = new SpriteAnim(YetiBoss.spriteAnimShared[num], num, true, YetiBoss.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1664, 0), 1, this.animTimePerFrame);
+		animIndex = YetiBoss.ANIMS_EYEBALL;
+		this.anims[animIndex] = new SpriteAnim(YetiBoss.spriteAnimShared[animIndex], animIndex, true, YetiBoss.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1664, 0), 1, this.animTimePerFrame);
 		this.cellWidth = 32;
 		this.cellHeight = 48;
-		num = 12;
-		this.anims[num] = new SpriteAnim(YetiBoss.spriteAnimShared[num], num, true, YetiBoss.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1696, 0), 1, this.animTimePerFrame);
+		animIndex = YetiBoss.ANIMS_EYEBALL_BACK;
+		this.anims[animIndex] = new SpriteAnim(YetiBoss.spriteAnimShared[animIndex], animIndex, true, YetiBoss.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1696, 0), 1, this.animTimePerFrame);
 		this.cellWidth = 144;
 		this.cellHeight = 96;
-		int num2 = 1024;
+		int frameX = 1024;
 		int y = 496;
-		num = 3;
-		this.anims[num] = new SpriteAnim(YetiBoss.spriteAnimShared[num], num, true, YetiBoss.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(num2, y), 1, this.animTimePerFrame);
+		animIndex = YetiBoss.ANIMS_FACE_IDLE;
+		this.anims[animIndex] = new SpriteAnim(YetiBoss.spriteAnimShared[animIndex], animIndex, true, YetiBoss.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(frameX, y), 1, this.animTimePerFrame);
 		// The face frames 3 to 9 sit side by side in one row. Each one starts a cell width (144)
 		// after the previous one, beginning at x 1024.
-		num2 += this.cellWidth;
-		num = 4;
-		this.anims[num] = new SpriteAnim(YetiBoss.spriteAnimShared[num], num, true, YetiBoss.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(num2, y), 1, this.animTimePerFrame);
-		num2 += this.cellWidth;
-		num = 5;
-		this.anims[num] = new SpriteAnim(YetiBoss.spriteAnimShared[num], num, true, YetiBoss.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(num2, y), 1, this.animTimePerFrame);
-		num2 += this.cellWidth;
-		num = 6;
-		this.anims[num] = new SpriteAnim(YetiBoss.spriteAnimShared[num], num, true, YetiBoss.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(num2, y), 1, this.animTimePerFrame);
-		num2 += this.cellWidth;
-		num = 7;
-		this.anims[num] = new SpriteAnim(YetiBoss.spriteAnimShared[num], num, true, YetiBoss.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(num2, y), 1, this.animTimePerFrame);
-		num2 += this.cellWidth;
-		num = 8;
-		this.anims[num] = new SpriteAnim(YetiBoss.spriteAnimShared[num], num, true, YetiBoss.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(num2, y), 1, this.animTimePerFrame);
-		num2 += this.cellWidth;
-		num = 9;
-		this.anims[num] = new SpriteAnim(YetiBoss.spriteAnimShared[num], num, true, YetiBoss.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(num2, y), 1, this.animTimePerFrame);
-		this.headAnim = this.anims[0];
+		frameX += this.cellWidth;
+		animIndex = YetiBoss.ANIMS_FACE_SQUIRM;
+		this.anims[animIndex] = new SpriteAnim(YetiBoss.spriteAnimShared[animIndex], animIndex, true, YetiBoss.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(frameX, y), 1, this.animTimePerFrame);
+		frameX += this.cellWidth;
+		animIndex = YetiBoss.ANIMS_FACE_ANGRY;
+		this.anims[animIndex] = new SpriteAnim(YetiBoss.spriteAnimShared[animIndex], animIndex, true, YetiBoss.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(frameX, y), 1, this.animTimePerFrame);
+		frameX += this.cellWidth;
+		animIndex = YetiBoss.ANIMS_FACE_CORKED;
+		this.anims[animIndex] = new SpriteAnim(YetiBoss.spriteAnimShared[animIndex], animIndex, true, YetiBoss.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(frameX, y), 1, this.animTimePerFrame);
+		frameX += this.cellWidth;
+		animIndex = YetiBoss.ANIMS_FACE_CORKED_PRE_BARF;
+		this.anims[animIndex] = new SpriteAnim(YetiBoss.spriteAnimShared[animIndex], animIndex, true, YetiBoss.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(frameX, y), 1, this.animTimePerFrame);
+		frameX += this.cellWidth;
+		animIndex = YetiBoss.ANIMS_FACE_PRE_BARF;
+		this.anims[animIndex] = new SpriteAnim(YetiBoss.spriteAnimShared[animIndex], animIndex, true, YetiBoss.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(frameX, y), 1, this.animTimePerFrame);
+		frameX += this.cellWidth;
+		animIndex = YetiBoss.ANIMS_FACE_BARFING;
+		this.anims[animIndex] = new SpriteAnim(YetiBoss.spriteAnimShared[animIndex], animIndex, true, YetiBoss.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(frameX, y), 1, this.animTimePerFrame);
+		this.headAnim = this.anims[YetiBoss.ANIMS_HEAD_IDLE];
 		this.headAnim.PlayAnim(1f);
-		this.headAnimBack = this.anims[15];
+		this.headAnimBack = this.anims[YetiBoss.ANIMS_HEAD_IDLE_BACK];
 		this.headAnimBack.PlayAnim(1f);
-		this.skullAnimUp = this.anims[14];
+		this.skullAnimUp = this.anims[YetiBoss.ANIMS_SKULL_UP];
 		this.skullAnimUp.PlayAnim(1f);
-		this.skullAnimDown = this.anims[13];
+		this.skullAnimDown = this.anims[YetiBoss.ANIMS_SKULL_DOWN];
 		this.skullAnimDown.PlayAnim(1f);
-		this.shouldersAnim = this.anims[10];
+		this.shouldersAnim = this.anims[YetiBoss.ANIMS_SHOULDERS];
 		this.shouldersAnim.PlayAnim(1f);
-		this.faceAnim = this.anims[3];
+		this.faceAnim = this.anims[YetiBoss.ANIMS_FACE_IDLE];
 		this.faceAnim.PlayAnim(1f);
-		this.leftEyeAnim = this.anims[11];
+		this.leftEyeAnim = this.anims[YetiBoss.ANIMS_EYEBALL];
 		this.leftEyeAnim.PlayAnim(1f);
-		this.rightEyeAnim = this.anims[11];
+		this.rightEyeAnim = this.anims[YetiBoss.ANIMS_EYEBALL];
 		this.rightEyeAnim.PlayAnim(1f);
-		this.eyeBallBackAnim = this.anims[12];
+		this.eyeBallBackAnim = this.anims[YetiBoss.ANIMS_EYEBALL_BACK];
 		this.eyeBallBackAnim.PlayAnim(1f);
-		base.PlayAnim(0, this.playSpeed);
+		base.PlayAnim(YetiBoss.ANIMS_HEAD_IDLE, this.playSpeed);
 	}
 
 	/// <summary>
@@ -558,10 +558,10 @@ public sealed class YetiBoss : PillBugBase
 	{
 		// Stage n uses the first hand of pair n-1. Stage 1 uses index 0 and stage 3 uses index 4.
 		// Out-of-range stages fall back to hand 0.
-		int num = (this.attackStage - 1) * 2;
-		if (num >= 0 && num < this.armsList.Length)
+		int armIndex = (this.attackStage - 1) * 2;
+		if (armIndex >= 0 && armIndex < this.armsList.Length)
 		{
-			return this.armsList[num];
+			return this.armsList[armIndex];
 		}
 		return this.armsList[0];
 	}
@@ -632,31 +632,31 @@ public sealed class YetiBoss : PillBugBase
 					otherBallObj.StartJumpToTarget(this.myYetiDean);
 					return;
 				}
-				bool flag = this.AcceptsCollisionChanges(otherBallObj);
-				bool flag2 = otherBallObj.AcceptsCollisionChanges(this);
+				bool bossAccepts = this.AcceptsCollisionChanges(otherBallObj);
+				bool ballAccepts = otherBallObj.AcceptsCollisionChanges(this);
 				PigGameObj.scrapVec1.set(otherBallObj.pos);
 				PigGameObj.scrapVec2.set(otherBallObj.vel);
-				if (flag2)
+				if (ballAccepts)
 				{
 					otherBallObj.pos.set(CollHelp.resultCollHit.pos);
 					otherBallObj.pos.add(CollHelp.resultCollHit.normal);
 				}
 				this.pushVec.set(CollHelp.resultCollHit.normal);
 				this.pushVec.multiply(otherBallObj.hitWidthHalf);
-				if (flag2)
+				if (ballAccepts)
 				{
 					otherBallObj.pos.add(this.pushVec);
 				}
 				// Each side keeps 70% of its own velocity. The bomb's velocity becomes -0.3 times
 				// itself plus 0.7 times the boss velocity, before the outward throw is added.
-				float num = 0.7f;
+				float velocityKeep = 0.7f;
 				PigGameObj.scrapVec1.set(this.vel);
-				PigGameObj.scrapVec1.multiply(num);
+				PigGameObj.scrapVec1.multiply(velocityKeep);
 				PigGameObj.scrapVec2.set(otherBallObj.vel);
-				PigGameObj.scrapVec2.multiply(num);
-				if (flag2)
+				PigGameObj.scrapVec2.multiply(velocityKeep);
+				if (ballAccepts)
 				{
-					otherBallObj.vel.multiply(num - 1f);
+					otherBallObj.vel.multiply(velocityKeep - 1f);
 					otherBallObj.vel.add(PigGameObj.scrapVec1);
 					PigGameObj.scrapVec1.set(otherBallObj.pos);
 					PigGameObj.scrapVec1.subtract(this.pos);
@@ -672,11 +672,11 @@ public sealed class YetiBoss : PillBugBase
 						otherBallObj.SetStateHitHard();
 					}
 				}
-				if (flag)
+				if (bossAccepts)
 				{
 					this.BallHit(otherBallObj);
 				}
-				if (flag2)
+				if (ballAccepts)
 				{
 					otherBallObj.BallHit(this);
 				}
@@ -754,7 +754,7 @@ public sealed class YetiBoss : PillBugBase
 		CollHelp.finalCollHit.Reset();
 		this.pushVec.set(0f);
 		this.normalVec.set(0f);
-		int num = 0;
+		int pushCount = 0;
 		for (int i = 0; i < wallListCurr; i++)
 		{
 			PigGameObj pigGameObj = wallList[i];
@@ -762,8 +762,8 @@ public sealed class YetiBoss : PillBugBase
 			{
 				PigGameObj.scrapVec1.set(this.pos);
 				PigGameObj.scrapVec1.subtract(pigGameObj.pos);
-				float num2 = this.hitWidthHalf + pigGameObj.hitWidthHalf;
-				if (PigGameObj.scrapVec1.length() < num2 && !PigGameObj.scrapVec1.isZero())
+				float pushDistance = this.hitWidthHalf + pigGameObj.hitWidthHalf;
+				if (PigGameObj.scrapVec1.length() < pushDistance && !PigGameObj.scrapVec1.isZero())
 				{
 					PigGameObj.scrapVec1.normalize();
 					// Random jitter of up to 0.2 is added so blocks stacked exactly in line still
@@ -773,11 +773,11 @@ public sealed class YetiBoss : PillBugBase
 					if (!PigGameObj.scrapVec1.isZero())
 					{
 						PigGameObj.scrapVec1.normalize();
-						PigGameObj.scrapVec1.multiply(num2);
+						PigGameObj.scrapVec1.multiply(pushDistance);
 						YetiBoss.HitWallReaction(pigGameObj);
 						this.normalVec.add(PigGameObj.scrapVec1);
 						PigGameObj.scrapVec1.add(pigGameObj.pos);
-						num++;
+						pushCount++;
 						this.pushVec.add(PigGameObj.scrapVec1);
 					}
 				}
@@ -793,27 +793,27 @@ public sealed class YetiBoss : PillBugBase
 
 	public void ShoveBombs()
 	{
-		float num = 0f;
-		float num2 = 256f;
+		float bombDistance = 0f;
+		float probeYOfs = 256f;
 		PigGameObj.scrapVec1.set(this.pos);
-		PigGameObj.scrapVec1.y = PigGameObj.scrapVec1.y + num2;
-		PigGameObj[] array = MidGame.CurrentLevel().CircleHitBalls(PigGameObj.scrapVec1, 256f, -1, -1, 809);
+		PigGameObj.scrapVec1.y = PigGameObj.scrapVec1.y + probeYOfs;
+		PigGameObj[] bombs = MidGame.CurrentLevel().CircleHitBalls(PigGameObj.scrapVec1, 256f, -1, -1, 809);
 		int i = 0;
-		while (i < array.Length && array[i] != null)
+		while (i < bombs.Length && bombs[i] != null)
 		{
-			this.workingBomb = (BombBall)array[i];
+			this.workingBomb = (BombBall)bombs[i];
 			// Bombs last thrown by class 810 are left alone, so the ones meant to hit the boss are
 			// not shoved away.
 			if (this.workingBomb.lastSpitterObj == null || this.workingBomb.lastSpitterObj.classType != 810)
 			{
-				PigGameObj.scrapVec1.set(array[i].pos);
+				PigGameObj.scrapVec1.set(bombs[i].pos);
 				PigGameObj.scrapVec1.subtract(this.pos);
-				num = PigGameObj.scrapVec1.length();
+				bombDistance = PigGameObj.scrapVec1.length();
 				PigGameObj.scrapVec1.normalize();
 				// The push is 32 divided by the distance. A bomb at 64 units gets 0.5 and one at
 				// 256 units gets 0.125, so close bombs are pushed harder. A bomb exactly at pos
 				// makes this divide by zero.
-				PigGameObj.scrapVec1.multiply(32f / num);
+				PigGameObj.scrapVec1.multiply(32f / bombDistance);
 				this.workingBomb.AddExternalVelocity(PigGameObj.scrapVec1);
 			}
 			i++;
@@ -824,14 +824,14 @@ public sealed class YetiBoss : PillBugBase
 	{
 		PigGameObj.scrapVec2.set(this.lt);
 		this.targetPlayer = MidGame.ClosestCurrentPlayer(this.pos);
-		float num = 0.015f;
+		float chaseRate = 0.015f;
 		// lt and targetPos2 chase the closest player at 1.5% and 1.15% per frame, so they trail
 		// the player at slightly different speeds.
-		this.lt.set(MathHelp.Lerp(this.lt.x, this.targetPlayer.getTargetingPos().x, num), MathHelp.Lerp(this.lt.y, this.targetPlayer.getTargetingPos().y, num));
+		this.lt.set(MathHelp.Lerp(this.lt.x, this.targetPlayer.getTargetingPos().x, chaseRate), MathHelp.Lerp(this.lt.y, this.targetPlayer.getTargetingPos().y, chaseRate));
 		PigGameObj.scrapVec1.set(this.lt);
 		PigGameObj.scrapVec1.subtract(this.pos);
-		num = 0.0115f;
-		this.targetPos2.set(MathHelp.Lerp(this.targetPos2.x, this.targetPlayer.getTargetingPos().x, num), MathHelp.Lerp(this.targetPos2.y, this.targetPlayer.getTargetingPos().y, num));
+		chaseRate = 0.0115f;
+		this.targetPos2.set(MathHelp.Lerp(this.targetPos2.x, this.targetPlayer.getTargetingPos().x, chaseRate), MathHelp.Lerp(this.targetPos2.y, this.targetPlayer.getTargetingPos().y, chaseRate));
 		PigGameObj.scrapVec1.set(this.targetPos2);
 		PigGameObj.scrapVec1.subtract(this.pos);
 	}
@@ -865,26 +865,26 @@ public sealed class YetiBoss : PillBugBase
 				CollHelp.finalCollHit.Reset();
 				this.pushVec.set(0f);
 				this.normalVec.set(0f);
-				int num = 0;
+				int pushCount = 0;
 				if (CollHelp.PointRectHit(player.pos, this.collRect.extentPts))
 				{
 					PigGameObj.scrapVec1.set(this.pos);
 					PigGameObj.scrapVec1.subtract(player.pos);
-					float num2 = this.hitWidthHalf + player.hitWidthHalf;
+					float pushDistance = this.hitWidthHalf + player.hitWidthHalf;
 					if (!PigGameObj.scrapVec1.isZero())
 					{
 						PigGameObj.scrapVec1.normalize();
-						PigGameObj.scrapVec1.multiply(num2);
+						PigGameObj.scrapVec1.multiply(pushDistance);
 						this.normalVec.add(PigGameObj.scrapVec1);
 						PigGameObj.scrapVec1.add(player.pos);
-						num++;
+						pushCount++;
 						this.pushVec.add(PigGameObj.scrapVec1);
 					}
 				}
-				if (num > 0)
+				if (pushCount > 0)
 				{
-					this.pushVec.multiply(1f / (float)num);
-					this.normalVec.multiply(1f / (float)num);
+					this.pushVec.multiply(1f / (float)pushCount);
+					this.normalVec.multiply(1f / (float)pushCount);
 					if (!this.normalVec.isZero())
 					{
 						this.normalVec.normalize();
@@ -913,8 +913,8 @@ public sealed class YetiBoss : PillBugBase
 			// long as they are within 2000 units and no movie is playing.
 			if (player.activeInLevel && !player.Deleted() && !MidGame.movieActive && player.CapturedBall())
 			{
-				float num = Vec2.distance(player.pos, this.pos);
-				if (num < 2000f)
+				float playerDistance = Vec2.distance(player.pos, this.pos);
+				if (playerDistance < 2000f)
 				{
 					PigGameObj.scrapVec1.set(player.pos);
 					PigGameObj.scrapVec1.add(this.pos);
@@ -929,21 +929,21 @@ public sealed class YetiBoss : PillBugBase
 	{
 		// lm scales this object's timestep. The same scaled step drives every timer and animation
 		// below.
-		float num = frameTime.GetStep() * this.lm;
+		float step = frameTime.GetStep() * this.lm;
 		if (!PigGameBase.editorActive)
 		{
 			base.Update(frameTime);
-			this.UpdateSkullState(num);
+			this.UpdateSkullState(step);
 			if (this.leftEyeAnim != null)
 			{
 				this.leftEyeAnim.Update(frameTime);
 				this.rightEyeAnim.Update(frameTime);
 			}
-			this.BodyAnims(num);
-			this.hitCooldown.update(num);
+			this.BodyAnims(step);
+			this.hitCooldown.update(step);
 			if (this.shakeSize > 0f)
 			{
-				this.totalTime += num;
+				this.totalTime += step;
 				if (this.shakeSide)
 				{
 					this.shakePos.set(this.shakeSize * Mathf.Sin(1.2f * this.totalTime), 0f);
@@ -954,22 +954,22 @@ public sealed class YetiBoss : PillBugBase
 				}
 				// The shake oscillates with sin(1.2 · t) and shrinks by 0.06 per time unit.
 				// Starting at 24, it dies out after 400 units.
-				this.shakeSize -= num * this.shakeSpeed;
+				this.shakeSize -= step * this.shakeSpeed;
 			}
 		}
-		this.currentStateTime += num;
+		this.currentStateTime += step;
 		if (PigGameBase.staticGame.LevelGameplayRunning())
 		{
-			this.partSkullLeft.Update(num);
-			this.partSkullRight.Update(num);
-			this.partHeadLeft.Update(num);
-			this.partHeadRight.Update(num);
-			this.partFaceLeft.Update(num);
-			this.partFaceRight.Update(num);
-			this.partShoulderLeft.Update(num);
-			this.partShoulderRight.Update(num);
-			this.partEyeballLeft.Update(num);
-			this.partEyeballRight.Update(num);
+			this.partSkullLeft.Update(step);
+			this.partSkullRight.Update(step);
+			this.partHeadLeft.Update(step);
+			this.partHeadRight.Update(step);
+			this.partFaceLeft.Update(step);
+			this.partFaceRight.Update(step);
+			this.partShoulderLeft.Update(step);
+			this.partShoulderRight.Update(step);
+			this.partEyeballLeft.Update(step);
+			this.partEyeballRight.Update(step);
 			if (!this.hitCooldown.isReady() && this.canDrawRed)
 			{
 				this.redColor = 0.2f;
@@ -1005,24 +1005,24 @@ public sealed class YetiBoss : PillBugBase
 			{
 				this.eyeTargetObj = this;
 			}
-			float num3 = this.vel.length();
+			float speed = this.vel.length();
 			switch (this.currentState)
 			{
 			case 0:
 				this.FocusOnBoss();
-				if (num3 > this.flySpeed)
+				if (speed > this.flySpeed)
 				{
-					num3 = MathHelp.Decel(num3, num, this.decelMag);
+					speed = MathHelp.Decel(speed, step, this.decelMag);
 					this.vel.normalize();
-					this.vel.multiply(num3);
+					this.vel.multiply(speed);
 				}
 				if (this.bombShoveTimer.isReady())
 				{
 					this.ShoveBombs();
 				}
 				this.WatchBounds();
-				this.angryTimer.update(num);
-				this.bombShoveTimer.update(num);
+				this.angryTimer.update(step);
+				this.bombShoveTimer.update(step);
 				this.UpdateTarget();
 				break;
 			case 229:
@@ -1037,9 +1037,9 @@ public sealed class YetiBoss : PillBugBase
 					this.targetPlayer = MidGame.ClosestCurrentPlayer(this.pos);
 					this.lt.set(this.targetPlayer.getTargetingPos());
 					this.targetPos2.set(this.targetPlayer.getTargetingPos());
-					num3 = MathHelp.Decel(num3, num, this.decelMag);
+					speed = MathHelp.Decel(speed, step, this.decelMag);
 					this.vel.normalize();
-					this.vel.multiply(num3);
+					this.vel.multiply(speed);
 				}
 				else
 				{
@@ -1054,16 +1054,16 @@ public sealed class YetiBoss : PillBugBase
 				this.FloorTestAll((float)PigGameObj.blockSizeDouble * 3f + 1f, 0.91f * this.hitWidthHalf);
 				this.FloorTestAll((float)PigGameObj.blockSizeDouble * 4f + 1f, 0.81f * this.hitWidthHalf);
 				{
-					float num4 = this.currentStateTime / YetiBoss.introMoveTime;
-					if (num4 > 1f)
+					float introProgress = this.currentStateTime / YetiBoss.introMoveTime;
+					if (introProgress > 1f)
 					{
-						num4 = 1f;
+						introProgress = 1f;
 					}
 					// The y position goes from lastSpawnPos.y - 600 to lastSpawnPos.y over 3000
 					// time units. This relies on lastSpawnPos being taken before FinalLevelPrep
 					// raised pos.
-					this.pos.y = this.lastSpawnPos.y + (1f - num4) * YetiBoss.preIntroYOffset;
-					if (num4 >= 1f)
+					this.pos.y = this.lastSpawnPos.y + (1f - introProgress) * YetiBoss.preIntroYOffset;
+					if (introProgress >= 1f)
 					{
 						this.myYetiDean.StartJumpToBoss();
 						this.SetState(316);
@@ -1086,11 +1086,11 @@ public sealed class YetiBoss : PillBugBase
 					}
 					for (int j = 0; j < 2; j++)
 					{
-						int num5 = j + 2 * (this.attackStage - 1);
-						if (this.armsList[num5] != null)
+						int armIndex = j + 2 * (this.attackStage - 1);
+						if (this.armsList[armIndex] != null)
 						{
-							this.armsList[num5].SetBreakOut();
-							this.myUnderParts.AddNewHand(this.armsList[num5].pos);
+							this.armsList[armIndex].SetBreakOut();
+							this.myUnderParts.AddNewHand(this.armsList[armIndex].pos);
 						}
 					}
 					this.SetState(335);
@@ -1131,9 +1131,9 @@ public sealed class YetiBoss : PillBugBase
 			case 318:
 				MidGame.mouseDrawCursorReset = false;
 				{
-					float num6 = this.currentStateTime / YetiBoss.cameraStartPauseTime;
-					this.cameraPos.x = MathHelp.Lerp(this.cameraStartPos.x, this.pos.x, num6);
-					this.cameraPos.y = MathHelp.Lerp(this.cameraStartPos.y, this.pos.y + YetiBoss.cameraYOfs, num6);
+					float cameraProgress = this.currentStateTime / YetiBoss.cameraStartPauseTime;
+					this.cameraPos.x = MathHelp.Lerp(this.cameraStartPos.x, this.pos.x, cameraProgress);
+					this.cameraPos.y = MathHelp.Lerp(this.cameraStartPos.y, this.pos.y + YetiBoss.cameraYOfs, cameraProgress);
 					PigGameBase.camera2D.FollowPos(this.cameraPos, MidGame.CurrentLevel().levelExtentsMin, MidGame.CurrentLevel().levelExtentsMax);
 				}
 				if (this.currentStateTime > YetiBoss.cameraStartPauseTime)
@@ -1180,7 +1180,7 @@ public sealed class YetiBoss : PillBugBase
 				break;
 			case 243:
 				MidGame.staticMidGame.SetPlayerInvincibility(700f);
-				this.dyingTimer.update(num);
+				this.dyingTimer.update(step);
 				if (this.dyingTimer.isReady())
 				{
 					this.dyingTimer.reset();
@@ -1195,17 +1195,17 @@ public sealed class YetiBoss : PillBugBase
 					}
 					else
 					{
-						bool flag = false;
+						bool armFound = false;
 						for (int k = 0; k < this.armsList.Length; k++)
 						{
 							if (this.armsList[k] != null && !this.armsList[k].Deleted())
 							{
 								this.armsList[k].BossTriggerMeDead();
-								flag = true;
+								armFound = true;
 								break;
 							}
 						}
-						if (!flag)
+						if (!armFound)
 						{
 							this.allArmsDead = true;
 							if (this.myYetiDean.IsDeadOnGround())
@@ -1229,11 +1229,11 @@ public sealed class YetiBoss : PillBugBase
 				this.myUnderParts.Scale(this.scale);
 			}
 			// suckInSpeedMax caps the speed in every state, after the per-state logic has run.
-			if (num3 > this.suckInSpeedMax)
+			if (speed > this.suckInSpeedMax)
 			{
-				num3 = this.suckInSpeedMax;
+				speed = this.suckInSpeedMax;
 				this.vel.normalize();
-				this.vel.multiply(num3);
+				this.vel.multiply(speed);
 			}
 		}
 		this.collRect.FindCollRect(this.pos.x, this.pos.y, this.hitWidthHalf, this.hitHeightHalf);
@@ -1323,10 +1323,10 @@ public sealed class YetiBoss : PillBugBase
 	{
 		PigGameObj.scrapDrawVec1.set(drawPart.posOffset.x, drawPart.posOffset.y);
 		PigGameObj.scrapDrawVec1.multiply(this.scale);
-		float num = this.angle + drawPart.angle;
+		float drawAngle = this.angle + drawPart.angle;
 		if (usePartAngle)
 		{
-			num = drawPart.angle;
+			drawAngle = drawPart.angle;
 		}
 		MathHelp.RotateVector(PigGameObj.scrapDrawVec1, MathHelp.toRadians(this.angle));
 		PigGameObj.scrapDrawVec1.add(this.pos);
@@ -1349,7 +1349,7 @@ public sealed class YetiBoss : PillBugBase
 		PigGameObj.scrapDrawVec2.y *= drawPart.animFlipY;
 		YetiBoss.lastDrawPos.set(PigGameObj.scrapDrawVec1);
 		YetiBoss.lastDrawScale.set(PigGameObj.scrapDrawVec2);
-		this.lastDrawAngle = num;
+		this.lastDrawAngle = drawAngle;
 	}
 
 	private void DrawAttach(BossPart drawPart, SpriteAnim drawSprite, bool usePartAngle)
@@ -1419,25 +1419,25 @@ public sealed class YetiBoss : PillBugBase
 		{
 			// Draw moves pos, alpha and colour for this frame only. Everything is saved here and
 			// restored at the end, so Update sees the true values.
-			float num = this.angle;
+			float savedAngle = this.angle;
 			this.oldPos.set(this.pos);
-			float num2 = this.Green();
-			float num3 = this.Blue();
-			float num4 = this.Alpha();
+			float savedGreen = this.Green();
+			float savedBlue = this.Blue();
+			float savedAlpha = this.Alpha();
 			this.pos.add(this.sunkOfCur);
 			this.Alpha(this.sinkingAlpha);
 			this.DrawAttachPair(this.partShoulderRight, this.partShoulderLeft, this.shouldersAnim, false);
 			this.DrawAttachPair(this.partHeadRight, this.partHeadLeft, this.headAnimBack, true);
-			bool flag = false;
-			if (this.skullState == 2)
+			bool skullDrawn = false;
+			if (this.skullState == YetiBoss.SKULL_STATE_UP)
 			{
 				this.DrawSkull();
-				flag = true;
+				skullDrawn = true;
 			}
-			bool flag2 = false;
+			bool deanDrawn = false;
 			// When the skull is down, or far enough through moving down, the skull is drawn over
 			// the head. Otherwise the head covers it and YetiDean may be drawn inside, first.
-			if (this.skullState == 0 || (this.skullState == 3 && this.skullScale.x <= 0f))
+			if (this.skullState == YetiBoss.SKULL_STATE_DOWN || (this.skullState == YetiBoss.SKULL_STATE_MOVE_DOWN && this.skullScale.x <= 0f))
 			{
 				this.DrawAttachPair(this.partHeadRight, this.partHeadLeft, this.headAnim, true);
 				this.DrawAttachPair(this.partEyeballBackRight, this.partEyeballBackLeft, this.eyeBallBackAnim, false);
@@ -1448,20 +1448,20 @@ public sealed class YetiBoss : PillBugBase
 				if (this.myYetiDean.DrawInsideBrains())
 				{
 					this.myYetiDean.ForceDraw();
-					flag2 = true;
+					deanDrawn = true;
 				}
 				this.DrawAttachPair(this.partHeadRight, this.partHeadLeft, this.headAnim, true);
 				this.DrawAttachPair(this.partEyeballBackRight, this.partEyeballBackLeft, this.eyeBallBackAnim, false);
-				if (!flag)
+				if (!skullDrawn)
 				{
 					this.DrawSkull();
-					flag = true;
+					skullDrawn = true;
 				}
 			}
 			if (this.eyeTargetObj != null)
 			{
-				float num5 = 9f;
-				float num6 = 0.6f;
+				float pupilTravel = 9f;
+				float pupilYSquash = 0.6f;
 				// The socket position is eyeballOffset scaled by defaultScale plus pos. Negating
 				// (socket minus target) gives a direction toward the eye target, which is then
 				// scaled to the 9-unit pupil travel.
@@ -1471,10 +1471,10 @@ public sealed class YetiBoss : PillBugBase
 				PigGameObj.scrapVec1.subtract(this.eyeTargetObj.pos);
 				PigGameObj.scrapVec1.negate();
 				PigGameObj.scrapVec1.normalize();
-				PigGameObj.scrapVec1.multiply(num5);
+				PigGameObj.scrapVec1.multiply(pupilTravel);
 				// Squashing y by 0.6 keeps the pupils moving less vertically than horizontally.
 				// The pupil sits up to 9 units from its socket along x, and up to 5.4 along y.
-				PigGameObj.scrapVec1.y *= num6;
+				PigGameObj.scrapVec1.y *= pupilYSquash;
 				this.partEyeballRight.posOffset.set(PigGameObj.scrapVec1);
 				this.partEyeballRight.posOffset.add(this.eyeballOffset);
 				// The offset is rotated by -angle here, and DrawAttachPrep rotates it back by
@@ -1489,20 +1489,20 @@ public sealed class YetiBoss : PillBugBase
 				// The left eye mirrors eyeballOffset across x, so both pupils aim from their own
 				// socket rather than from one shared point.
 				PigGameObj.scrapVec1.normalize();
-				PigGameObj.scrapVec1.multiply(num5);
-				PigGameObj.scrapVec1.y *= num6;
+				PigGameObj.scrapVec1.multiply(pupilTravel);
+				PigGameObj.scrapVec1.y *= pupilYSquash;
 				this.partEyeballLeft.posOffset.set(PigGameObj.scrapVec1);
 				this.partEyeballLeft.posOffset.add(-this.eyeballOffset.x, this.eyeballOffset.y);
 				MathHelp.RotateVector(this.partEyeballLeft.posOffset, 0.017453292f * -this.angle);
 				this.DrawAttachPair(this.partEyeballRight, this.partEyeballLeft, this.rightEyeAnim, false);
 				this.DrawAttachPair(this.partFaceRight, this.partFaceLeft, this.faceAnim, false);
 			}
-			// YetiDean is drawn at most once per frame. flag2 records whether it was already drawn
+			// YetiDean is drawn at most once per frame. deanDrawn records whether it was already drawn
 			// inside the head.
-			if (!flag2 && this.myYetiDean != null)
+			if (!deanDrawn && this.myYetiDean != null)
 			{
 				this.myYetiDean.ForceDraw();
-				flag2 = true;
+				deanDrawn = true;
 			}
 			if (this.shakeSize > 0f)
 			{
@@ -1515,11 +1515,11 @@ public sealed class YetiBoss : PillBugBase
 				this.Green(this.redColor);
 				this.Blue(this.redColor);
 			}
-			this.Green(num2);
-			this.Blue(num3);
-			this.Alpha(num4);
+			this.Green(savedGreen);
+			this.Blue(savedBlue);
+			this.Alpha(savedAlpha);
 			this.pos.set(this.oldPos);
-			this.angle = num;
+			this.angle = savedAngle;
 			// drawComplete stops a second Draw call in the same frame from drawing the boss twice.
 			this.drawComplete = true;
 		}

@@ -29,7 +29,7 @@ public sealed class YetiDean : PillBugBase
 	{
 		// Scaled step is computed before the editor check so the state timer below advances even
 		// while the editor is active.
-		float num = frameTime.GetStep() * this.lm;
+		float step = frameTime.GetStep() * this.lm;
 		if (!PigGameBase.editorActive)
 		{
 			base.Update(frameTime);
@@ -39,7 +39,7 @@ public sealed class YetiDean : PillBugBase
 				this.headAnimCurrent.Update(frameTime);
 			}
 		}
-		this.currentStateTime += num;
+		this.currentStateTime += step;
 		if (PigGameBase.staticGame.LevelGameplayRunning())
 		{
 			switch (this.currentState)
@@ -245,7 +245,7 @@ public sealed class YetiDean : PillBugBase
 				PigGameBase.camera2D.FollowPos(this.cameraPos, MidGame.CurrentLevel().levelExtentsMin, MidGame.CurrentLevel().levelExtentsMax);
 				// The timer is in the same units as the scaled step, so a full 2000 ms timer lasts
 				// about two seconds at lm of 1.
-				this.cameraWaitTimer -= num;
+				this.cameraWaitTimer -= step;
 				if (this.cameraWaitTimer <= 0f)
 				{
 					this.cameraWait = false;
@@ -622,23 +622,23 @@ public sealed class YetiDean : PillBugBase
 	private void UpdateWallAttack()
 	{
 		PigGameObj pigGameObj = null;
-		float num = PigGameObj.blockSizeDouble;
-		float num2 = PigGameObj.blockSizeDouble;
-		float num3 = PigGameObj.blockSizeDouble;
-		float num4 = PigGameObj.blockSizeDouble;
-		int num5 = 136;
-		PigGameObj.scrapVec1.@set(num, -num3);
+		float startOfsX = PigGameObj.blockSizeDouble;
+		float endOfsX = PigGameObj.blockSizeDouble;
+		float startOfsY = PigGameObj.blockSizeDouble;
+		float endOfsY = PigGameObj.blockSizeDouble;
+		int ignoredClassType = 136;
+		PigGameObj.scrapVec1.@set(startOfsX, -startOfsY);
 		MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(this.angle));
 		PigGameObj.lineStartPos.@set(this.pos);
 		PigGameObj.lineStartPos.@add(PigGameObj.scrapVec1);
-		PigGameObj.scrapVec1.@set(-num2, num4);
+		PigGameObj.scrapVec1.@set(-endOfsX, endOfsY);
 		MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(this.angle));
 		PigGameObj.lineEndPos.@set(this.pos);
 		PigGameObj.lineEndPos.@add(PigGameObj.scrapVec1);
 		// The level's max collision distance is raised only for this test and then restored to
 		// 65536 (256 squared); 262144 is 512 squared.
 		LevelObj.MAXCOLLISIONDISTANCESQUARED = 262144f;
-		pigGameObj = MidGame.CurrentLevel().LineHitAllObjsSuper(PigGameObj.lineStartPos, PigGameObj.lineEndPos, this.collHitFlags, 0, num5, -1, -1, -1, false, false, false, this);
+		pigGameObj = MidGame.CurrentLevel().LineHitAllObjsSuper(PigGameObj.lineStartPos, PigGameObj.lineEndPos, this.collHitFlags, 0, ignoredClassType, -1, -1, -1, false, false, false, this);
 		LevelObj.MAXCOLLISIONDISTANCESQUARED = 65536f;
 		if (pigGameObj != null)
 		{
@@ -648,17 +648,17 @@ public sealed class YetiDean : PillBugBase
 			this.DamageWall(pigGameObj);
 		}
 		pigGameObj = null;
-		PigGameObj.scrapVec1.@set(-num, num3);
+		PigGameObj.scrapVec1.@set(-startOfsX, startOfsY);
 		MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(this.angle));
 		PigGameObj.lineStartPos.@set(this.pos);
 		PigGameObj.lineStartPos.@add(PigGameObj.scrapVec1);
-		PigGameObj.scrapVec1.@set(num2, -num4);
+		PigGameObj.scrapVec1.@set(endOfsX, -endOfsY);
 		MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(this.angle));
 		PigGameObj.lineEndPos.@set(this.pos);
 		PigGameObj.lineEndPos.@add(PigGameObj.scrapVec1);
 		// 4194304 is 2048 squared, a longer reach than the first line.
 		LevelObj.MAXCOLLISIONDISTANCESQUARED = 4.194304E+06f;
-		pigGameObj = MidGame.CurrentLevel().LineHitAllObjsSuper(PigGameObj.lineStartPos, PigGameObj.lineEndPos, this.collHitFlags, 0, num5, -1, -1, -1, false, false, false, this);
+		pigGameObj = MidGame.CurrentLevel().LineHitAllObjsSuper(PigGameObj.lineStartPos, PigGameObj.lineEndPos, this.collHitFlags, 0, ignoredClassType, -1, -1, -1, false, false, false, this);
 		LevelObj.MAXCOLLISIONDISTANCESQUARED = 65536f;
 		if (pigGameObj != null)
 		{
