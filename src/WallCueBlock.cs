@@ -197,8 +197,8 @@ public sealed class WallCueBlock : WallBlock
 	{
 		WallCueBlock wallCueBlock = new WallCueBlock();
 		wallCueBlock.LoadContent();
-		LevelObj obj = MidGame.CurrentLevel();
-		int slotIndex = obj.GetNewWallObj(wallCueBlock);
+		LevelObj level = MidGame.CurrentLevel();
+		int slotIndex = level.GetNewWallObj(wallCueBlock);
 		// A negative slot index means the level has no room for the block, and the caller receives
 		// null.
 		if (slotIndex >= 0)
@@ -213,8 +213,8 @@ public sealed class WallCueBlock : WallBlock
 	{
 		WallCueBlock wallCueBlock = new WallCueBlock();
 		wallCueBlock.LoadContent();
-		LevelObj obj = MidGame.CurrentLevel();
-		int slotIndex = obj.GetNewWallObj(wallCueBlock);
+		LevelObj level = MidGame.CurrentLevel();
+		int slotIndex = level.GetNewWallObj(wallCueBlock);
 		if (slotIndex >= 0)
 		{
 			wallCueBlock.LoadLevelData(scanner, verbose);

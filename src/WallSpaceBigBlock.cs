@@ -1033,11 +1033,11 @@ public sealed class WallSpaceBigBlock : WallBreakableBlock
 					}
 				case 9:
 					{
-						EightBall temp = EightBall.LaunchObj(spawnPos.x, spawnPos.y, thisAngle, scrapVec1.x, scrapVec1.y, startsMoving, 9, spitterObj);
-						objs[i] = temp;
-						if(temp != null)
+						EightBall eightBall = EightBall.LaunchObj(spawnPos.x, spawnPos.y, thisAngle, scrapVec1.x, scrapVec1.y, startsMoving, 9, spitterObj);
+						objs[i] = eightBall;
+						if(eightBall != null)
 						{
-							temp.PlayAnim(spawnAnims, temp.playSpeed);
+							eightBall.PlayAnim(spawnAnims, eightBall.playSpeed);
 						}
 						break;
 					}
@@ -1501,7 +1501,7 @@ public sealed class WallSpaceBigBlock : WallBreakableBlock
 		if(!PigGameBase.editorActive)
 		{
 			// Shows how much size is still missing, fading in between 750 and 500 distance. For
-			// example, at a distance of 625 temp is 0.5, so the digit scale is 0.55 × 0.5 = 0.275.
+			// example, at a distance of 625 farFraction is 0.5, so the digit scale is 0.55 × 0.5 = 0.275.
 			int diff = breakSize-playr.getSizeTrue();
 			if(diff > 0)
 			{
@@ -1510,18 +1510,18 @@ public sealed class WallSpaceBigBlock : WallBreakableBlock
 				float dist = playr.pos.distance(pos);
 				if(dist < maxDist)
 				{
-					float temp = (dist - minDist)/(maxDist - minDist);
-					if(temp < 0)
+					float farFraction = (dist - minDist)/(maxDist - minDist);
+					if(farFraction < 0)
 					{
-						temp = 0;
+						farFraction = 0;
 					}
 					if(breakSize <= midSize)
 					{
 						// Small and medium blocks use digit sprites. With breakSize 10 and player
 						// size 7, diff is 3, which selects animation 17, the "3" digit.
 						numAnim.Play(ANIMS_NUM_1+diff-1, playSpeed);
-                        float scaleTemp = 0.55f*(1-temp);
-						scrapVec1.set(scale.x*scaleTemp, scale.y*scaleTemp);
+                        float digitScale = 0.55f*(1-farFraction);
+						scrapVec1.set(scale.x*digitScale, scale.y*digitScale);
                         numAnim.Draw(0, pos, angle, origin, scrapVec1, color);
 					}
 					else
@@ -1537,7 +1537,7 @@ public sealed class WallSpaceBigBlock : WallBreakableBlock
 						PigGameBase.fontDrawer.Clear();
 						PigGameBase.fontDrawer.AppendLocal(""+ diff);
 						PigGameBase.fontDrawer.angle = 0;
-						PigGameBase.fontDrawer.Scale(1f-temp);
+						PigGameBase.fontDrawer.Scale(1f-farFraction);
 						PigGameBase.fontDrawer.drawString(scrapDrawVec1.x, scrapDrawVec1.y, PigGameButton.solnoro_Red, PigGameButton.solnoro_Green, PigGameButton.solnoro_Blue, 2, 5);
 						// Restores the shared font scale so later text is not drawn at the fade
 						// scale.

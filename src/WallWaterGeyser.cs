@@ -126,16 +126,16 @@ public sealed class WallWaterGeyser : WallBlock
                 // repeated hits don't stack sounds.
                 if (previousState != 1)
                 {
-                    float v = GetVolumeFromPos(MidGame.CurrentPlayer().pos, 600f, 200f);
+                    float volume = GetVolumeFromPos(MidGame.CurrentPlayer().pos, 600f, 200f);
                     if (MidGame.MultiplayerActive())
                     {
                         // In multiplayer, distance to one player says little about what others
                         // hear, so volume is fixed at full.
-                        v = 1f;
+                        volume = 1f;
                     }
                     if (this.OnScreen())
                     {
-                        PigGameObj.PlaySound(238, v);
+                        PigGameObj.PlaySound(238, volume);
                     }
                 }
                 // Every entry to state 1 in this story state advances the credits, including
@@ -263,8 +263,8 @@ public sealed class WallWaterGeyser : WallBlock
             PigGameObj.scrapVec1.multiply(0.7f);
             if (bumpPlayer.StartJumpWaterGeyser(PigGameObj.scrapVec1, bumpPlayer.pos) && this.OnScreen())
             {
-                float v = GetVolumeFromPos(MidGame.CurrentPlayer().pos, 1000f, 50f);
-                PigGameObj.PlaySoundRand(331, 2, v);
+                float volume = GetVolumeFromPos(MidGame.CurrentPlayer().pos, 1000f, 50f);
+                PigGameObj.PlaySoundRand(331, 2, volume);
             }
             if (this.currentState != 1)
             {
@@ -283,8 +283,8 @@ public sealed class WallWaterGeyser : WallBlock
             {
                 if (this.OnScreen())
                 {
-                    float v = GetVolumeFromPos(MidGame.CurrentPlayer().pos, 1000f, 50f);
-                    PigGameObj.PlaySoundRand(331, 2, v);
+                    float volume = GetVolumeFromPos(MidGame.CurrentPlayer().pos, 1000f, 50f);
+                    PigGameObj.PlaySoundRand(331, 2, volume);
                 }
                 if (this.currentState != 1)
                 {

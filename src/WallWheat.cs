@@ -683,13 +683,13 @@ public sealed class WallWheat : WallBreakableBlock
 		// the edge, and finds adjacent wheat.
 		for (int i = 0; i < 4; i++)
 		{
-			float a = (float)i * 90f;
+			float sideAngle = (float)i * 90f;
 			PigGameObj.scrapVec1.set(hitWidthHalf + 1f, 0f);
-			MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(a));
+			MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(sideAngle));
 			PigGameObj.lineStartPos.set(pos);
 			PigGameObj.lineStartPos.add(PigGameObj.scrapVec1);
 			PigGameObj.scrapVec1.set(hitWidthHalf + 31f, 0f);
-			MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(a));
+			MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(sideAngle));
 			PigGameObj.lineEndPos.set(pos);
 			PigGameObj.lineEndPos.add(PigGameObj.scrapVec1);
 			PigGameObj pigGameObj = MidGame.CurrentLevel().LineHitWallObjs4(PigGameObj.lineStartPos, PigGameObj.lineEndPos, testFlags, -1, -1, 124);
@@ -793,12 +793,12 @@ public sealed class WallWheat : WallBreakableBlock
 			wheatAngles[i] = swayAngleRange * UnityEngine.Mathf.Sin(swaySpeed * currentStateTime + (float)i);
 			if (bumperObj != null)
 			{
-				float a = pushedAngle;
+				float leanAngle = pushedAngle;
 				if (bumperObj.pos.x > pos.x)
 				{
-					a = 0f - pushedAngle;
+					leanAngle = 0f - pushedAngle;
 				}
-				wheatAnglesTarget[i] = MathHelp.Lerp(wheatAnglesTarget[i], a, leanRate);
+				wheatAnglesTarget[i] = MathHelp.Lerp(wheatAnglesTarget[i], leanAngle, leanRate);
 			}
 			else
 			{

@@ -647,10 +647,10 @@ public sealed class WinScreen : PigMenu
 	{
 		// Alpha goes from 0.3 to 1 over revealSymbolTime. Past that time the fraction goes above
 		// 1, and Lerp may push alpha above 1 for the last frame.
-		float a = MathHelp.Lerp(0.3f, 1f, this.currentStateTime / this.revealSymbolTime);
-		this.pigSymbols[index].Alpha(a);
-		float s = MathHelp.Lerp(this.symbolScaleStart, this.getScaleEnd(actualWinPlace), this.currentStateTime / this.revealSymbolTime);
-		this.pigSymbols[index].Scale(s);
+		float symbolAlpha = MathHelp.Lerp(0.3f, 1f, this.currentStateTime / this.revealSymbolTime);
+		this.pigSymbols[index].Alpha(symbolAlpha);
+		float symbolScale = MathHelp.Lerp(this.symbolScaleStart, this.getScaleEnd(actualWinPlace), this.currentStateTime / this.revealSymbolTime);
+		this.pigSymbols[index].Scale(symbolScale);
 	}
 
 	/// <summary>

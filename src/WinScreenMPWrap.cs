@@ -417,12 +417,12 @@ public sealed class WinScreenMPWrap : PigMenu
             // The radius vector is rebuilt from scratch for each pearl because RotateVector
             // changes the shared scratch vector in place.
             scrapVec1.set(bigPearlRadius, 0.0f);
-            Vec2 v = scrapVec1;
-            MathHelp.RotateVector(v, MathHelp.toRadians(degreeOffset));
+            Vec2 pearlPos = scrapVec1;
+            MathHelp.RotateVector(pearlPos, MathHelp.toRadians(degreeOffset));
             // The swirl is centred on the screen and follows the panel's vertical slide, but not
             // drawOfs.x.
-            v.add(CalnoLioBase.GameWidth * 0.5f, (CalnoLioBase.GameHeight * 0.5f) + drawOfs.y);
-            bigPearlIcon.Pos(v);
+            pearlPos.add(CalnoLioBase.GameWidth * 0.5f, (CalnoLioBase.GameHeight * 0.5f) + drawOfs.y);
+            bigPearlIcon.Pos(pearlPos);
             bigPearlIcon.Draw();
 
             // Every pearl sparkles in the same frame the timer fires. The reset waits until after
@@ -695,11 +695,11 @@ public sealed class WinScreenMPWrap : PigMenu
         // Alpha and scale share one 0..1 progress, currentStateTime / revealSymbolTime. At 500 of
         // 1000 the symbol is at alpha 0.65 and halfway from scale 8 to its end scale. Past 1000
         // the lerp input goes above 1, so SymbolUpdate snaps the final scale.
-        float a = MathHelp.Lerp(0.3f, 1.0f, currentStateTime / revealSymbolTime);
-        pigSymbols[index].Alpha(a);
+        float symbolAlpha = MathHelp.Lerp(0.3f, 1.0f, currentStateTime / revealSymbolTime);
+        pigSymbols[index].Alpha(symbolAlpha);
 
-        float s = MathHelp.Lerp(symbolScaleStart, getScaleEnd(actualWinPlace), currentStateTime / revealSymbolTime);
-        pigSymbols[index].Scale(s);
+        float symbolScale = MathHelp.Lerp(symbolScaleStart, getScaleEnd(actualWinPlace), currentStateTime / revealSymbolTime);
+        pigSymbols[index].Scale(symbolScale);
     }
 
     /// <summary>

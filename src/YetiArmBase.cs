@@ -297,17 +297,17 @@ public class YetiArmBase : PillBugBase
 		PigGameObj.scrapDrawVec2.set(scale);
 		PigGameObj.scrapDrawVec2.y *= drawPart.animFlipX;
 		PigGameObj.scrapDrawVec2.y *= drawPart.animFlipY;
-		float a = 0f;
+		float drawAngle = 0f;
 		// When one angle is above 270 and the other below 90, 360 is added before averaging, so
 		// that 350 and 10 give 360 rather than 180.
 		if (nextS.angle > 270f && angle < 90f || angle > 270f && nextS.angle < 90f)
 		{
-			a = (nextS.angle + (360f + angle)) * 0.5f;
+			drawAngle = (nextS.angle + (360f + angle)) * 0.5f;
 		}
 		else
 		{
-			a = (nextS.angle + angle) * 0.5f;
+			drawAngle = (nextS.angle + angle) * 0.5f;
 		}
-		drawSprite.Draw(PigGameObj.scrapDrawVec1, a, origin, PigGameObj.scrapDrawVec2, darkness * Red(), darkness * Green(), darkness * Blue(), Alpha(), 0);
+		drawSprite.Draw(PigGameObj.scrapDrawVec1, drawAngle, origin, PigGameObj.scrapDrawVec2, darkness * Red(), darkness * Green(), darkness * Blue(), Alpha(), 0);
 	}
 }
