@@ -168,7 +168,7 @@ public sealed class WallButtonPrompts : WallBlock
             case (STATE_BUMPED_PLAYER_OUTRO):
                 // Each finished showing uses up one of the limited displays; prompts opened from
                 // their own checks in Update already counted it when opening.
-                if(displayCount > 0 && messageIndex != (int)PROMPT_BARF_WHEN_STUCK && messageIndex != (int)PROMPT_CONTEXT_SPIT)
+                if(displayCount > 0 && messageIndex != PROMPT_BARF_WHEN_STUCK && messageIndex != PROMPT_CONTEXT_SPIT)
                 {
                     displayCount--;
                 }
@@ -229,44 +229,44 @@ public sealed class WallButtonPrompts : WallBlock
             int findLinesOverride = 64;
             int x = 23 * 32;
             int y = 50 * 32;
-            spriteAnimSet.InitAnimData((int)PROMPT_MOVE_CONTROLS, true, new Point(x, y), 2, findColumnsOverride, findLinesOverride);
+            spriteAnimSet.InitAnimData(PROMPT_MOVE_CONTROLS, true, new Point(x, y), 2, findColumnsOverride, findLinesOverride);
             // Frames sit side by side, so the next strip starts two frame widths on (2 frames per
             // animation).
             x += findColumnsOverride * 2;
 
             
             findColumnsOverride = 64;
-            spriteAnimSet.InitAnimData((int)PROMPT_DPAD_CONTROLS, true, new Point(x, y), 2, findColumnsOverride, findLinesOverride);
+            spriteAnimSet.InitAnimData(PROMPT_DPAD_CONTROLS, true, new Point(x, y), 2, findColumnsOverride, findLinesOverride);
             x += findColumnsOverride * 2;
 
             findColumnsOverride = ANIMS_MAX;
-            spriteAnimSet.InitAnimData((int)PROMPT_HOLD_BREATH, true, new Point(x, y), 2, findColumnsOverride, findLinesOverride);
+            spriteAnimSet.InitAnimData(PROMPT_HOLD_BREATH, true, new Point(x, y), 2, findColumnsOverride, findLinesOverride);
             x += findColumnsOverride * 2;
 
-            spriteAnimSet.InitAnimData((int)PROMPT_BOOST, true, new Point(x, y), 2, findColumnsOverride, findLinesOverride);
-            spriteAnimSet.InitAnimData((int)PROMPT_CONTEXT_BOOST, true, new Point(x, y), 2, findColumnsOverride, findLinesOverride);
+            spriteAnimSet.InitAnimData(PROMPT_BOOST, true, new Point(x, y), 2, findColumnsOverride, findLinesOverride);
+            spriteAnimSet.InitAnimData(PROMPT_CONTEXT_BOOST, true, new Point(x, y), 2, findColumnsOverride, findLinesOverride);
             x += findColumnsOverride * 2;
 
             findColumnsOverride = 32;
             findLinesOverride = 32;
-            spriteAnimSet.InitAnimData((int)PROMPT_ZOOM, true, new Point(x, y), 2, findColumnsOverride, findLinesOverride);
+            spriteAnimSet.InitAnimData(PROMPT_ZOOM, true, new Point(x, y), 2, findColumnsOverride, findLinesOverride);
 
             x += findColumnsOverride * 2;
 
             findColumnsOverride = ANIMS_MAX;
             findLinesOverride = 32;
-            spriteAnimSet.InitAnimData((int)PROMPT_BARF_WHEN_STUCK, true, new Point(x, y), 2, findColumnsOverride, findLinesOverride);
-            spriteAnimSet.InitAnimData((int)PROMPT_SPIT, true, new Point(x, y), 2, findColumnsOverride, findLinesOverride);
-            spriteAnimSet.InitAnimData((int)PROMPT_CONTEXT_SPIT, true, new Point(x, y), 2, findColumnsOverride, findLinesOverride);
+            spriteAnimSet.InitAnimData(PROMPT_BARF_WHEN_STUCK, true, new Point(x, y), 2, findColumnsOverride, findLinesOverride);
+            spriteAnimSet.InitAnimData(PROMPT_SPIT, true, new Point(x, y), 2, findColumnsOverride, findLinesOverride);
+            spriteAnimSet.InitAnimData(PROMPT_CONTEXT_SPIT, true, new Point(x, y), 2, findColumnsOverride, findLinesOverride);
 
             findColumnsOverride = 32;
             findLinesOverride = 32;
-            spriteAnimSet.InitAnimData((int)PROMPT_PEARL_MENU, true, new Point(41 * 32, 50 * 32), 2, findColumnsOverride, findLinesOverride);
+            spriteAnimSet.InitAnimData(PROMPT_PEARL_MENU, true, new Point(41 * 32, 50 * 32), 2, findColumnsOverride, findLinesOverride);
             
             findColumnsOverride = 128;
             findLinesOverride = 64;
             // This one has 3 frames and the same art for every controller block.
-            spriteAnimSet.InitAnimData((int)PROMPT_GET_STUCK_HERE, true, new Point(960, 672), 3, findColumnsOverride, findLinesOverride);
+            spriteAnimSet.InitAnimData(PROMPT_GET_STUCK_HERE, true, new Point(960, 672), 3, findColumnsOverride, findLinesOverride);
 
             //xbox controller prompts
             findColumnsOverride = 64;
@@ -457,8 +457,8 @@ public sealed class WallButtonPrompts : WallBlock
 
         // Contextual prompts get a limited showing count, fewer on the world map; all others stay
         // unlimited (-1).
-        if(messageIndex == (int)PROMPT_CONTEXT_SPIT || messageIndex == (int)PROMPT_CONTEXT_BOOST || 
-            messageIndex == (int)PROMPT_BARF_WHEN_STUCK || messageIndex == (int)PROMPT_PEARL_MENU)
+        if(messageIndex == PROMPT_CONTEXT_SPIT || messageIndex == PROMPT_CONTEXT_BOOST || 
+            messageIndex == PROMPT_BARF_WHEN_STUCK || messageIndex == PROMPT_PEARL_MENU)
         {
             if(MidGame.mapActive == MidGame.MAP_STATUS.WORLD)
             {
@@ -550,8 +550,8 @@ public sealed class WallButtonPrompts : WallBlock
     public override bool PlayerBumped( Player bumpPlayer )
     {
         // These prompts ignore touch; they open from their own checks in Update.
-        if(messageIndex == (int)PROMPT_BARF_WHEN_STUCK || messageIndex == (int)PROMPT_GET_STUCK_HERE || 
-            messageIndex == (int)PROMPT_CONTEXT_SPIT || messageIndex == (int)PROMPT_CONTEXT_BOOST)
+        if(messageIndex == PROMPT_BARF_WHEN_STUCK || messageIndex == PROMPT_GET_STUCK_HERE || 
+            messageIndex == PROMPT_CONTEXT_SPIT || messageIndex == PROMPT_CONTEXT_BOOST)
         {
             return true;
         }
@@ -620,7 +620,7 @@ public sealed class WallButtonPrompts : WallBlock
         switch(currentState)
         {
             case(STATE_IDLE):
-                if(messageIndex == (int)PROMPT_GET_STUCK_HERE)
+                if(messageIndex == PROMPT_GET_STUCK_HERE)
                 {
                     Player closePlayer = MidGame.ClosestCurrentPlayer(pos);
 
@@ -634,7 +634,7 @@ public sealed class WallButtonPrompts : WallBlock
                 }
                 else if(displayCount == -1 || displayCount > 0)
                 {
-                    if(messageIndex == (int)PROMPT_BARF_WHEN_STUCK)
+                    if(messageIndex == PROMPT_BARF_WHEN_STUCK)
                     {
                         Player stuckPlayer = MidGame.ClosestCurrentPlayer(pos);
 
@@ -646,7 +646,7 @@ public sealed class WallButtonPrompts : WallBlock
                         }
                     }
 
-                    if(messageIndex == (int)PROMPT_CONTEXT_SPIT)
+                    if(messageIndex == PROMPT_CONTEXT_SPIT)
                     {
                         Player capturePlayer = MidGame.CurrentPlayer();
 
@@ -680,7 +680,7 @@ public sealed class WallButtonPrompts : WallBlock
 
             case (STATE_BUMPED_PLAYER):
 
-                if(messageIndex == (int)PROMPT_GET_STUCK_HERE)
+                if(messageIndex == PROMPT_GET_STUCK_HERE)
                 {
                     Player closePlayer = MidGame.ClosestCurrentPlayer(pos);
 
@@ -693,7 +693,7 @@ public sealed class WallButtonPrompts : WallBlock
                 }
                 else
                 {
-                    if(messageIndex == (int)PROMPT_BARF_WHEN_STUCK && playerBumpedReset.isReady())
+                    if(messageIndex == PROMPT_BARF_WHEN_STUCK && playerBumpedReset.isReady())
                     {
                         Player stuckPlayer = MidGame.ClosestCurrentPlayer(pos);
 
@@ -703,7 +703,7 @@ public sealed class WallButtonPrompts : WallBlock
                         }
                     }
 
-                    if(messageIndex == (int)PROMPT_CONTEXT_SPIT && playerBumpedReset.isReady())
+                    if(messageIndex == PROMPT_CONTEXT_SPIT && playerBumpedReset.isReady())
                     {
                         Player capturePlayer = MidGame.CurrentPlayer();
 

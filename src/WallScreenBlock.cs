@@ -50,7 +50,7 @@ public sealed class WallScreenBlock : WallBlock
 			int cellHeight= 32;
 			// Anim indices 0, 1, 6, 7, 9 and 10 are registered; Launch uses the level's shape type
 			// as the anim index, so it must be one of these.
-			spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", 24, (int)cellWidth, (int)cellHeight);
+			spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", 24, cellWidth, cellHeight);
 			
 			spriteAnimSet.InitAnimData(ANIMS_MIDDLE, true, 
 			                           64,64,
