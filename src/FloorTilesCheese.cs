@@ -40,14 +40,14 @@ public sealed class FloorTilesCheese : FloorTiles
 	{
 		if (spriteAnimSet == null)
 		{
-			int num = 32;
-			int num2 = 32;
-			spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", 1, num, num2);
-			int num3 = 32;
-			int idNum = 0;
-			num = num3;
-			num2 = num3;
-			spriteAnimSet.InitAnimData(idNum, true, new Point(18 * num3, num3), 1, num, num2);
+			int frameWidth = 32;
+			int frameHeight = 32;
+			spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", ANIMS_MAX, frameWidth, frameHeight);
+			int cellSize = 32;
+			int idNum = ANIMS_CHEESE;
+			frameWidth = cellSize;
+			frameHeight = cellSize;
+			spriteAnimSet.InitAnimData(idNum, true, new Point(18 * cellSize, cellSize), 1, frameWidth, frameHeight);
 		}
 	}
 
@@ -124,8 +124,8 @@ public sealed class FloorTilesCheese : FloorTiles
 
 	public override void Update(FrameTime frameTime)
 	{
-		float num = frameTime.GetStep() * lm;
-		currentStateTime += num;
+		float step = frameTime.GetStep() * lm;
+		currentStateTime += step;
 		if (!PigGameBase.editorActive)
 		{
 			switch (currentState)

@@ -93,8 +93,8 @@ public sealed class GameModeEditor : AnimSpriteObj
 	public override void LoadContent()
 	{
 		GameModeEditor.StaticLoad();
-		int num = EDITOR_TIME_LIMIT;
-		this.InitAnim(0, true, num, num, new Point(3, 6), 1);
+		int rowAndColumnEnd = EDITOR_TIME_LIMIT;
+		this.InitAnim(0, true, rowAndColumnEnd, rowAndColumnEnd, new Point(3, 6), 1);
 		this.scale.set(2f);
 		this.origin.set(0.5f);
 		this.hitWidthHalf = 16f;
@@ -197,7 +197,7 @@ public sealed class GameModeEditor : AnimSpriteObj
 	/// </summary>
 	public override void Update(FrameTime frameTime)
 	{
-		float num = frameTime.GetStep() * this.lm;
+		float step = frameTime.GetStep() * this.lm;
 		if (GameModeEditor.lastGameModeEditor == null)
 		{
 			GameModeEditor.lastGameModeEditor = this;

@@ -9,19 +9,19 @@ public sealed class GameModeEightBall : GameMode
     public GameModeEightBall(int _levelGoal) : base(_levelGoal)
     {
         this.goalType = 8;
-        int num = 0;
-        // Slot 0 and slot 1 of newTargetTimeStart are filled in order. The num counter only tracks
+        int slot = 0;
+        // Slot 0 and slot 1 of newTargetTimeStart are filled in order. The slot counter only tracks
         // which slot comes next.
-        this.newTargetTimeStart[num] = 5000f;
-        num++;
-        this.newTargetTimeStart[num] = 100f;
-        num++;
+        this.newTargetTimeStart[slot] = 5000f;
+        slot++;
+        this.newTargetTimeStart[slot] = 100f;
+        slot++;
         // The counter is reset so that newBoostTimeStart also fills from slot 0.
-        num = 0;
-        this.newBoostTimeStart[num] = 10000f;
-        num++;
-        this.newBoostTimeStart[num] = 100f;
-        num++;
+        slot = 0;
+        this.newBoostTimeStart[slot] = 10000f;
+        slot++;
+        this.newBoostTimeStart[slot] = 100f;
+        slot++;
         this.spitReminder = true;
     }
 
@@ -43,15 +43,15 @@ public sealed class GameModeEightBall : GameMode
     {
         MidGame staticMidGame = MidGame.staticMidGame;
         Player[] playerList = staticMidGame.playerList;
-        int num = 0;
+        int leaderHoleCount = 0;
         for (int i = 0; i < playerList.Length; i++)
         {
             Player player = playerList[i];
             if (player != null && player.CollOn() && !player.Deleted())
             {
-                if (player.holeCount > num)
+                if (player.holeCount > leaderHoleCount)
                 {
-                    num = player.holeCount;
+                    leaderHoleCount = player.holeCount;
                 }
                 // The first live player found at or past the goal ends the level immediately.
                 // SortMostHoles then decides the ranking and playerWinIndex, so array order does
@@ -67,7 +67,7 @@ public sealed class GameModeEightBall : GameMode
         }
         // This is reached only when no one has hit the goal. With no live players the leader count
         // stays 0, so the countdown equals levelGoal.
-        this.countdownValue = this.levelGoal - num;
+        this.countdownValue = this.levelGoal - leaderHoleCount;
     }
 
     public override void assembleBeginningMessage(FontDrawer drawer)

@@ -75,8 +75,8 @@ public sealed class GameModeIceCream : GameMode
         {
             return;
         }
-        float num = frameTime.GetStep();
-        this.shootTimer.update(num);
+        float step = frameTime.GetStep();
+        this.shootTimer.update(step);
         if (this.shootTimer.isReady())
         {
             // The fire interval shortens as the round goes on. It is 350 ms up to 40% done, 200 ms
@@ -102,9 +102,9 @@ public sealed class GameModeIceCream : GameMode
             // Shots are launched only while playTimer.GetTime() is over 3000.
             if (this.playTimer.GetTime() > 3000f)
             {
-                bool flag = true;
+                bool useRandomPos = true;
                 MidGame staticMidGame = MidGame.staticMidGame;
-                if (flag)
+                if (useRandomPos)
                 {
                     MidGame.CurrentLevel().GetRandomPosInLevel(PigGameObj.scrapVec1);
                 }
@@ -120,7 +120,7 @@ public sealed class GameModeIceCream : GameMode
         }
         // playTimer advances after the shoot check, so that check sees the previous frame's
         // progress.
-        this.playTimer.update(num);
+        this.playTimer.update(step);
         IceCreamObj.RunCollision();
     }
 

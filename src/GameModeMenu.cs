@@ -55,11 +55,11 @@ public sealed class GameModeMenu : GameMode
                         ballObj.vel.add(this.scrapVec1);
                         if (!ballObj.vel.isZero())
                         {
-                            float num = ballObj.vel.length2();
+                            float speedSquared = ballObj.vel.length2();
                             // After the pull is added, speed is clamped to the ball's
                             // suckInSpeedMax. This keeps repeated per-frame pulls from building up
                             // without limit.
-                            if (num > ballObj.suckInSpeedMaxSquared)
+                            if (speedSquared > ballObj.suckInSpeedMaxSquared)
                             {
                                 ballObj.vel.normalize();
                                 ballObj.vel.multiply(ballObj.suckInSpeedMax);

@@ -8,16 +8,16 @@ public sealed class GameModePearlTie : GameMode
     public GameModePearlTie(int _levelGoal) : base(_levelGoal)
     {
         this.goalType = 24;
-        int num = 0;
-        this.newTargetTimeStart[num] = 5000f;
-        num++;
-        this.newTargetTimeStart[num] = 100f;
-        num++;
-        num = 0;
-        this.newBoostTimeStart[num] = 10000f;
-        num++;
-        this.newBoostTimeStart[num] = 100f;
-        num++;
+        int slot = 0;
+        this.newTargetTimeStart[slot] = 5000f;
+        slot++;
+        this.newTargetTimeStart[slot] = 100f;
+        slot++;
+        slot = 0;
+        this.newBoostTimeStart[slot] = 10000f;
+        slot++;
+        this.newBoostTimeStart[slot] = 100f;
+        slot++;
     }
 
     public override HudSprite getBeginGameIcon()

@@ -11,27 +11,27 @@ public sealed class GameModeRace : GameMode
         this.goalType = 12;
         this.iconRotates = false;
         this.intermediatePerpendicularMag = 0f;
-        int num = 0;
-        this.newTargetTimeStart[num] = 5000f;
-        num++;
-        this.newTargetTimeStart[num] = 100f;
-        num++;
-        num = 0;
+        int slot = 0;
+        this.newTargetTimeStart[slot] = 5000f;
+        slot++;
+        this.newTargetTimeStart[slot] = 100f;
+        slot++;
+        slot = 0;
         // Revenge checks are zero in both slots, and the boost chance runs from 0 to 1.
-        this.newRevengeCheck[num] = 0f;
-        num++;
-        this.newRevengeCheck[num] = 0f;
-        num++;
-        num = 0;
-        this.newBoostChanceStart[num] = 0f;
-        num++;
-        this.newBoostChanceStart[num] = 1f;
-        num++;
-        num = 0;
-        this.newBoostTimeStart[num] = 2500f;
-        num++;
-        this.newBoostTimeStart[num] = 100f;
-        num++;
+        this.newRevengeCheck[slot] = 0f;
+        slot++;
+        this.newRevengeCheck[slot] = 0f;
+        slot++;
+        slot = 0;
+        this.newBoostChanceStart[slot] = 0f;
+        slot++;
+        this.newBoostChanceStart[slot] = 1f;
+        slot++;
+        slot = 0;
+        this.newBoostTimeStart[slot] = 2500f;
+        slot++;
+        this.newBoostTimeStart[slot] = 100f;
+        slot++;
     }
 
     public override HudSprite getBeginGameIcon()
@@ -48,15 +48,15 @@ public sealed class GameModeRace : GameMode
     {
         MidGame staticMidGame = MidGame.staticMidGame;
         Player[] playerList = staticMidGame.playerList;
-        int num = 0;
+        int leaderRaceCount = 0;
         for (int i = 0; i < playerList.Length; i++)
         {
             Player player = playerList[i];
             if (player != null && player.CollOn() && !player.Deleted())
             {
-                if (player.raceCount > num)
+                if (player.raceCount > leaderRaceCount)
                 {
-                    num = player.raceCount;
+                    leaderRaceCount = player.raceCount;
                 }
                 // Unlike the eight-ball mode, the countdown is left as-is when the goal is
                 // reached.
@@ -68,7 +68,7 @@ public sealed class GameModeRace : GameMode
                 }
             }
         }
-        this.countdownValue = this.levelGoal - num;
+        this.countdownValue = this.levelGoal - leaderRaceCount;
     }
 
     public override void assembleBeginningMessage(FontDrawer drawer)

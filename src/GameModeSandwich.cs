@@ -10,11 +10,11 @@ public sealed class GameModeSandwich : GameMode
         this.scoreName = "Sammich Parts";
         this.goalType = 13;
         this.iconRotates = false;
-        int num = 0;
-        this.newTargetTimeStart[num] = 5000f;
-        num++;
-        this.newTargetTimeStart[num] = 100f;
-        num++;
+        int slot = 0;
+        this.newTargetTimeStart[slot] = 5000f;
+        slot++;
+        this.newTargetTimeStart[slot] = 100f;
+        slot++;
         this.spitReminder = true;
     }
 
@@ -32,15 +32,15 @@ public sealed class GameModeSandwich : GameMode
     {
         MidGame staticMidGame = MidGame.staticMidGame;
         Player[] playerList = staticMidGame.playerList;
-        int num = 0;
+        int leaderSandwichCount = 0;
         for (int i = 0; i < playerList.Length; i++)
         {
             Player player = playerList[i];
             if (player != null && player.CollOn() && !player.Deleted())
             {
-                if (player.sandwichFullCount > num)
+                if (player.sandwichFullCount > leaderSandwichCount)
                 {
-                    num = player.sandwichFullCount;
+                    leaderSandwichCount = player.sandwichFullCount;
                 }
                 if (player.sandwichFullCount >= this.levelGoal)
                 {
@@ -51,7 +51,7 @@ public sealed class GameModeSandwich : GameMode
                 }
             }
         }
-        this.countdownValue = this.levelGoal - num;
+        this.countdownValue = this.levelGoal - leaderSandwichCount;
     }
 
     public override void assembleBeginningMessage(FontDrawer drawer)

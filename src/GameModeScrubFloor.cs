@@ -19,26 +19,26 @@ public sealed class GameModeScrubFloor : GameMode
         this.goalType = 25;
         this.iconRotates = false;
         this.scoreName = "Scrubs";
-        int num = 0;
-        this.newTargetTimeStart[num] = 3000f;
-        num++;
-        this.newTargetTimeStart[num] = 100f;
-        num++;
-        num = 0;
-        this.newRevengeCheck[num] = 0.001f;
-        num++;
-        this.newRevengeCheck[num] = 0.05f;
-        num++;
-        num = 0;
-        this.newBoostChanceStart[num] = 0f;
-        num++;
-        this.newBoostChanceStart[num] = 1f;
-        num++;
-        num = 0;
-        this.newBoostTimeStart[num] = 2500f;
-        num++;
-        this.newBoostTimeStart[num] = 1500f;
-        num++;
+        int slot = 0;
+        this.newTargetTimeStart[slot] = 3000f;
+        slot++;
+        this.newTargetTimeStart[slot] = 100f;
+        slot++;
+        slot = 0;
+        this.newRevengeCheck[slot] = 0.001f;
+        slot++;
+        this.newRevengeCheck[slot] = 0.05f;
+        slot++;
+        slot = 0;
+        this.newBoostChanceStart[slot] = 0f;
+        slot++;
+        this.newBoostChanceStart[slot] = 1f;
+        slot++;
+        slot = 0;
+        this.newBoostTimeStart[slot] = 2500f;
+        slot++;
+        this.newBoostTimeStart[slot] = 1500f;
+        slot++;
         this.intermediatePerpendicularAddMag = 0.5f;
     }
 
@@ -56,16 +56,16 @@ public sealed class GameModeScrubFloor : GameMode
 
     private int CountLiveBlocks()
     {
-        int num = 0;
+        int liveCount = 0;
         LevelObj levelObj = MidGame.CurrentLevel();
         for (int i = 0; i < FloorTilesBarf.objList.Length; i++)
         {
             if (FloorTilesBarf.objList[i] != null && !FloorTilesBarf.objList[i].Deleted() && FloorTilesBarf.objList[i].currentLevel == levelObj)
             {
-                num++;
+                liveCount++;
             }
         }
-        return num;
+        return liveCount;
     }
 
     public override void FinalLevelPrep()
@@ -118,15 +118,15 @@ public sealed class GameModeScrubFloor : GameMode
         // 0. This check assumes all four firstBlocks slots are non-null.
         if (this.numSpawns == 4)
         {
-            int num = 0;
+            int deletedCount = 0;
             for (int i = 0; i < 4; i++)
             {
                 if (this.firstBlocks[i].Deleted())
                 {
-                    num++;
+                    deletedCount++;
                 }
             }
-            if (num == 4)
+            if (deletedCount == 4)
             {
                 this.numSpawns = 0;
             }
@@ -182,14 +182,14 @@ public sealed class GameModeScrubFloor : GameMode
             PigGameObj.scrapVec2.subtract(thisPlayer.pos);
             if (!PigGameObj.scrapVec2.isZero())
             {
-                float num = PigGameObj.scrapVec2.length2();
-                if (num < GameModeScrubFloor.closeBoxDistSquared)
+                float distSquared = PigGameObj.scrapVec2.length2();
+                if (distSquared < GameModeScrubFloor.closeBoxDistSquared)
                 {
                     PigGameObj.scrapVec2.normalize();
-                    float num2 = PigGameObj.scrapVec2.dot(PigGameObj.scrapVec1);
+                    float facingDot = PigGameObj.scrapVec2.dot(PigGameObj.scrapVec1);
                     // A boost starts only when the player is within 150 units of the target and
                     // facing it to within about 8 degrees (dot product over 0.99).
-                    if (num2 > 0.99f)
+                    if (facingDot > 0.99f)
                     {
                         thisPlayer.newBoostTimer = thisPlayer.newBoostTime;
                         thisPlayer.StartBoost();

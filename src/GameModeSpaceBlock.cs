@@ -47,28 +47,28 @@ public sealed class GameModeSpaceBlock : GameMode
 		this.goalType = 5;
 		this.iconRotates = false;
 		this.scoreName = "Breaks";
-		int num = 0;
+		int slot = 0;
 		// Index 0 and index 1 of each tuning array are the two ends of the AI range the base class
 		// reads.
-		this.newTargetTimeStart[num] = 3000f;
-		num++;
-		this.newTargetTimeStart[num] = 100f;
-		num++;
-		num = 0;
-		this.newRevengeCheck[num] = 0.001f;
-		num++;
-		this.newRevengeCheck[num] = 0.05f;
-		num++;
-		num = 0;
-		this.newBoostChanceStart[num] = 0f;
-		num++;
-		this.newBoostChanceStart[num] = 1f;
-		num++;
-		num = 0;
-		this.newBoostTimeStart[num] = 2500f;
-		num++;
-		this.newBoostTimeStart[num] = 1500f;
-		num++;
+		this.newTargetTimeStart[slot] = 3000f;
+		slot++;
+		this.newTargetTimeStart[slot] = 100f;
+		slot++;
+		slot = 0;
+		this.newRevengeCheck[slot] = 0.001f;
+		slot++;
+		this.newRevengeCheck[slot] = 0.05f;
+		slot++;
+		slot = 0;
+		this.newBoostChanceStart[slot] = 0f;
+		slot++;
+		this.newBoostChanceStart[slot] = 1f;
+		slot++;
+		slot = 0;
+		this.newBoostTimeStart[slot] = 2500f;
+		slot++;
+		this.newBoostTimeStart[slot] = 1500f;
+		slot++;
 		this.intermediatePerpendicularAddMag = 0.5f;
 	}
 
@@ -249,15 +249,15 @@ public sealed class GameModeSpaceBlock : GameMode
 	{
 		if (this.numSpawns == 4)
 		{
-			int num = 0;
+			int deletedCount = 0;
 			for (int i = 0; i < 4; i++)
 			{
 				if (this.firstBlocks[i].Deleted())
 				{
-					num++;
+					deletedCount++;
 				}
 			}
-			if (num == 4)
+			if (deletedCount == 4)
 			{
 				this.numSpawns = 0;
 			}
@@ -351,12 +351,12 @@ public sealed class GameModeSpaceBlock : GameMode
 			PigGameObj.scrapVec2.subtract(thisPlayer.pos);
 			if (!PigGameObj.scrapVec2.isZero())
 			{
-				float num = PigGameObj.scrapVec2.length2();
+				float distSquared = PigGameObj.scrapVec2.length2();
 				PigGameObj.scrapVec2.normalize();
-				float num2 = PigGameObj.scrapVec2.dot(PigGameObj.scrapVec1);
+				float facingDot = PigGameObj.scrapVec2.dot(PigGameObj.scrapVec1);
 				// Boosts only when facing within about 8 degrees of the target; the distance in
-				// num is worked out but not used in the decision.
-				if (num2 > 0.99f)
+				// distSquared is worked out but not used in the decision.
+				if (facingDot > 0.99f)
 				{
 					thisPlayer.newBoostTimer = thisPlayer.newBoostTime;
 					thisPlayer.StartBoost();

@@ -42,10 +42,10 @@ public sealed class GameModeSpitOut : GameMode
 	public override void testWinConditions()
 	{
 		MidGame midGame = MidGame.staticMidGame;
-		Player[] array = midGame.playerList;
-		for (int i = 0; i < array.Length; i++)
+		Player[] playerList = midGame.playerList;
+		for (int i = 0; i < playerList.Length; i++)
 		{
-			Player player = array[i];
+			Player player = playerList[i];
 			// The first player whose win timer completes ends the check, so players earlier in the
 			// list win ties.
 			if (player != null && player.CollOn() && !player.Deleted() && player.ballCount <= 0 && player.UpdateWinTimer(midGame.frameTime))
@@ -74,10 +74,10 @@ public sealed class GameModeSpitOut : GameMode
 	public override void Draw()
 	{
 		MidGame midGame = MidGame.staticMidGame;
-		Player[] array = midGame.playerList;
-		for (int i = 0; i < array.Length; i++)
+		Player[] playerList = midGame.playerList;
+		for (int i = 0; i < playerList.Length; i++)
 		{
-			Player player = array[i];
+			Player player = playerList[i];
 			if (player != null && player.CollOn() && !player.Deleted() && player.ballCount <= 0)
 			{
 				player.DrawWinTimer();

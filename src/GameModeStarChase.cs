@@ -14,26 +14,26 @@ public sealed class GameModeStarChase : GameMode
 		this.goalType = 4;
 		this.iconRotates = false;
 		this.scoreName = "Stars";
-		int num = 0;
-		this.newTargetTimeStart[num] = 5000f;
-		num++;
-		this.newTargetTimeStart[num] = 100f;
-		num++;
-		num = 0;
-		this.newRevengeCheck[num] = 0.001f;
-		num++;
-		this.newRevengeCheck[num] = 0.05f;
-		num++;
-		num = 0;
-		this.newBoostChanceStart[num] = 0f;
-		num++;
-		this.newBoostChanceStart[num] = 2f;
-		num++;
-		num = 0;
-		this.newBoostTimeStart[num] = 2500f;
-		num++;
-		this.newBoostTimeStart[num] = 1500f;
-		num++;
+		int slot = 0;
+		this.newTargetTimeStart[slot] = 5000f;
+		slot++;
+		this.newTargetTimeStart[slot] = 100f;
+		slot++;
+		slot = 0;
+		this.newRevengeCheck[slot] = 0.001f;
+		slot++;
+		this.newRevengeCheck[slot] = 0.05f;
+		slot++;
+		slot = 0;
+		this.newBoostChanceStart[slot] = 0f;
+		slot++;
+		this.newBoostChanceStart[slot] = 2f;
+		slot++;
+		slot = 0;
+		this.newBoostTimeStart[slot] = 2500f;
+		slot++;
+		this.newBoostTimeStart[slot] = 1500f;
+		slot++;
 		this.intermediatePerpendicularMag = 0.01f;
 	}
 
@@ -101,17 +101,17 @@ public sealed class GameModeStarChase : GameMode
 	public void TestAchievementVsPillBugs()
 	{
 		MidGame midGame = MidGame.staticMidGame;
-		Player[] array = midGame.playerList;
-		bool flag = true;
-		for (int i = 0; i < array.Length; i++)
+		Player[] playerList = midGame.playerList;
+		bool noCpuHasStars = true;
+		for (int i = 0; i < playerList.Length; i++)
 		{
-			Player player = array[i];
+			Player player = playerList[i];
 			if (player != null && player.cpuControlled && player.starCount > 0)
 			{
-				flag = false;
+				noCpuHasStars = false;
 			}
 		}
-		if (flag)
+		if (noCpuHasStars)
 		{
 			EventsManager.TriggerEvent(EventName.NoCPUStars);
 		}
@@ -120,18 +120,18 @@ public sealed class GameModeStarChase : GameMode
 	public override void testWinConditions()
 	{
 		MidGame midGame = MidGame.staticMidGame;
-		Player[] array = midGame.playerList;
-		int num = 0;
-		for (int i = 0; i < array.Length; i++)
+		Player[] playerList = midGame.playerList;
+		int leaderStarCount = 0;
+		for (int i = 0; i < playerList.Length; i++)
 		{
-			Player player = array[i];
+			Player player = playerList[i];
 			if (player != null && player.CollOn() && !player.Deleted())
 			{
 				// The highest count is tracked so the HUD shows how many stars the leader still
 				// needs, for example goal 10 with leader at 7 gives 3.
-				if (player.starCount > num)
+				if (player.starCount > leaderStarCount)
 				{
-					num = player.starCount;
+					leaderStarCount = player.starCount;
 				}
 				if (player.starCount >= this.levelGoal)
 				{
@@ -142,7 +142,7 @@ public sealed class GameModeStarChase : GameMode
 				}
 			}
 		}
-		this.countdownValue = this.levelGoal - num;
+		this.countdownValue = this.levelGoal - leaderStarCount;
 	}
 
 	public override int getPlayerScore(Player player)

@@ -7,26 +7,26 @@ public sealed class GameModeTailRam : GameMode
 	{
 		this.goalType = 2;
 		this.iconRotates = false;
-		int num = 0;
-		this.newTargetTimeStart[num] = 5000f;
-		num++;
-		this.newTargetTimeStart[num] = 100f;
-		num++;
-		num = 0;
-		this.newRevengeCheck[num] = 0.1f;
-		num++;
-		this.newRevengeCheck[num] = 0.5f;
-		num++;
-		num = 0;
-		this.newBoostChanceStart[num] = 0f;
-		num++;
-		this.newBoostChanceStart[num] = 2f;
-		num++;
-		num = 0;
-		this.newBoostTimeStart[num] = 2500f;
-		num++;
-		this.newBoostTimeStart[num] = 1500f;
-		num++;
+		int slot = 0;
+		this.newTargetTimeStart[slot] = 5000f;
+		slot++;
+		this.newTargetTimeStart[slot] = 100f;
+		slot++;
+		slot = 0;
+		this.newRevengeCheck[slot] = 0.1f;
+		slot++;
+		this.newRevengeCheck[slot] = 0.5f;
+		slot++;
+		slot = 0;
+		this.newBoostChanceStart[slot] = 0f;
+		slot++;
+		this.newBoostChanceStart[slot] = 2f;
+		slot++;
+		slot = 0;
+		this.newBoostTimeStart[slot] = 2500f;
+		slot++;
+		this.newBoostTimeStart[slot] = 1500f;
+		slot++;
 	}
 
 	public override HudSprite getBeginGameIcon()
@@ -42,16 +42,16 @@ public sealed class GameModeTailRam : GameMode
 	public override void testWinConditions()
 	{
 		MidGame midGame = MidGame.staticMidGame;
-		Player[] array = midGame.playerList;
-		int num = 0;
-		for (int i = 0; i < array.Length; i++)
+		Player[] playerList = midGame.playerList;
+		int leaderHitCount = 0;
+		for (int i = 0; i < playerList.Length; i++)
 		{
-			Player player = array[i];
+			Player player = playerList[i];
 			if (player != null && player.CollOn() && !player.Deleted())
 			{
-				if (player.buttHurtCount > num)
+				if (player.buttHurtCount > leaderHitCount)
 				{
-					num = player.buttHurtCount;
+					leaderHitCount = player.buttHurtCount;
 				}
 				if (player.buttHurtCount >= this.levelGoal)
 				{
@@ -61,7 +61,7 @@ public sealed class GameModeTailRam : GameMode
 				}
 			}
 		}
-		this.countdownValue = this.levelGoal - num;
+		this.countdownValue = this.levelGoal - leaderHitCount;
 	}
 
 	public override void assembleBeginningMessage(FontDrawer drawer)

@@ -11,21 +11,21 @@ public sealed class GameModeTimed : GameMode
 		this.goalModeEatBalls = true;
 		this.goalType = 3;
 		this.timedLevel = true;
-		int num = 0;
-		this.newAttackTime[num] = 100f;
-		num++;
-		this.newAttackTime[num] = 100f;
-		num++;
-		num = 0;
-		this.newAttackRangeTest[num] = 100f;
-		num++;
-		this.newAttackRangeTest[num] = 100f;
-		num++;
-		num = 0;
-		this.newRevengeCheck[num] = 0.001f;
-		num++;
-		this.newRevengeCheck[num] = 0.005f;
-		num++;
+		int slot = 0;
+		this.newAttackTime[slot] = 100f;
+		slot++;
+		this.newAttackTime[slot] = 100f;
+		slot++;
+		slot = 0;
+		this.newAttackRangeTest[slot] = 100f;
+		slot++;
+		this.newAttackRangeTest[slot] = 100f;
+		slot++;
+		slot = 0;
+		this.newRevengeCheck[slot] = 0.001f;
+		slot++;
+		this.newRevengeCheck[slot] = 0.005f;
+		slot++;
 		this.canBoostOnStuck = false;
 		this.levelGoalOriginal = this.levelGoal;
 	}
@@ -38,15 +38,15 @@ public sealed class GameModeTimed : GameMode
 	public override void testWinConditions()
 	{
 		MidGame midGame = MidGame.staticMidGame;
-		Player[] array = midGame.playerList;
+		Player[] playerList = midGame.playerList;
 		this.countdownValue = this.getLevelGoalHud();
 		// Ends on the first active player found; if no player is active the level never ends.
 		if (this.totalPlayTime > (float)this.levelGoal)
 		{
-			int num = 0;
-			while (num < array.Length)
+			int i = 0;
+			while (i < playerList.Length)
 			{
-				Player player = array[num];
+				Player player = playerList[i];
 				if (player != null && player.CollOn() && !player.Deleted())
 				{
 					this.SortMostYellowBalls(1000);
@@ -54,7 +54,7 @@ public sealed class GameModeTimed : GameMode
 					this.countdownValue = 0;
 					break;
 				}
-				num++;
+				i++;
 			}
 		}
 	}

@@ -33,21 +33,21 @@ public sealed class GameModeTimedAllBalls : GameMode
 			this.needsReminder = true;
 		}
 		this.timedLevel = true;
-		int num = 0;
-		this.newAttackTime[num] = 100f;
-		num++;
-		this.newAttackTime[num] = 100f;
-		num++;
-		num = 0;
-		this.newAttackRangeTest[num] = 100f;
-		num++;
-		this.newAttackRangeTest[num] = 100f;
-		num++;
-		num = 0;
-		this.newRevengeCheck[num] = 0.001f;
-		num++;
-		this.newRevengeCheck[num] = 0.005f;
-		num++;
+		int slot = 0;
+		this.newAttackTime[slot] = 100f;
+		slot++;
+		this.newAttackTime[slot] = 100f;
+		slot++;
+		slot = 0;
+		this.newAttackRangeTest[slot] = 100f;
+		slot++;
+		this.newAttackRangeTest[slot] = 100f;
+		slot++;
+		slot = 0;
+		this.newRevengeCheck[slot] = 0.001f;
+		slot++;
+		this.newRevengeCheck[slot] = 0.005f;
+		slot++;
 		this.canBoostOnStuck = false;
 		this.levelGoalOriginal = this.levelGoal;
 	}
@@ -97,20 +97,20 @@ public sealed class GameModeTimedAllBalls : GameMode
 	public override void testWinConditions()
 	{
 		MidGame midGame = MidGame.staticMidGame;
-		Player[] array = midGame.playerList;
-		int num = this.ballsLeft;
+		Player[] playerList = midGame.playerList;
+		int ballsRemaining = this.ballsLeft;
 		this.countdownValue = this.getLevelGoalHud();
-		if (this.totalPlayTime > this.playTimeFinishedMS || num == 0)
+		if (this.totalPlayTime > this.playTimeFinishedMS || ballsRemaining == 0)
 		{
 			int i = 0;
-			while (i < array.Length)
+			while (i < playerList.Length)
 			{
-				Player player = array[i];
+				Player player = playerList[i];
 				if (player != null && player.CollOn() && !player.Deleted())
 				{
 					// If time ran out with balls still left, all winner slots are cleared so
 					// nobody wins.
-					if (num > 0)
+					if (ballsRemaining > 0)
 					{
 						for (int j = 0; j < this.playerWinIndex.Length; j++)
 						{
@@ -162,8 +162,8 @@ public sealed class GameModeTimedAllBalls : GameMode
 
 	public override float getPlayerScoreLerp(Player player)
 	{
-		int num = player.BallCount() - player.ballNoGrowCount;
-		return this.getPlayerScoreLerpBalls(num, player, this.levelGoalBallMax);
+		int realBallCount = player.BallCount() - player.ballNoGrowCount;
+		return this.getPlayerScoreLerpBalls(realBallCount, player, this.levelGoalBallMax);
 	}
 
 	public override void CountdownMaxWrap()

@@ -30,7 +30,7 @@ public sealed class GameModeWorldMap : GameMode
 
 	public override float getPlayerScoreLerp(Player player)
 	{
-		int num = player.BallCount() - player.ballNoGrowCount;
-		return this.getPlayerScoreLerpBalls(num, player, this.levelGoalBallMax);
+		int realBallCount = player.BallCount() - player.ballNoGrowCount;
+		return this.getPlayerScoreLerpBalls(realBallCount, player, this.levelGoalBallMax);
 	}
 }
