@@ -80,103 +80,103 @@ public sealed class GoalIntroAnims : PigGameObj
 	{
 		cellWidth = 80;
 		cellHeight = 48;
-		int arg = 1952;
-		int num2 = 1776;
+		int sheetX = 1952;
+		int sheetY = 1776;
 		int newAnimIndex = ANIM_BACK;
-		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(arg, num2), 1, animTimePerFrame);
+		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(sheetX, sheetY), 1, animTimePerFrame);
 		cellWidth = 288;
 		cellHeight = 192;
-		arg = 1760;
-		num2 = 1856;
+		sheetX = 1760;
+		sheetY = 1856;
 		newAnimIndex = ANIM_FRAME;
-		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(arg, num2), 1, animTimePerFrame);
+		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(sheetX, sheetY), 1, animTimePerFrame);
 		cellWidth = 80;
 		cellHeight = 48;
-		arg = 0;
-		num2 = 0;
+		sheetX = 0;
+		sheetY = 0;
 		newAnimIndex = 0;
 		// Clips are stacked one 48-pixel row apart in the sheet, starting at row 0. For example,
 		// index 4 starts at y = 48 and index 5 at y = 96.
-		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(arg, num2), 7, animTimePerFrame);
-		num2 += cellHeight;
+		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(sheetX, sheetY), 7, animTimePerFrame);
+		sheetY += cellHeight;
 		newAnimIndex = 4;
-		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(arg, num2), 8, animTimePerFrame);
-		num2 += cellHeight;
+		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(sheetX, sheetY), 8, animTimePerFrame);
+		sheetY += cellHeight;
 		newAnimIndex = 5;
-		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(arg, num2), 7, animTimePerFrame);
-		num2 += cellHeight;
+		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(sheetX, sheetY), 7, animTimePerFrame);
+		sheetY += cellHeight;
 		newAnimIndex = 7;
-		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(arg, num2), 9, animTimePerFrame);
-		// Index 22 reuses index 7's row because num2 is not advanced between them.
+		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(sheetX, sheetY), 9, animTimePerFrame);
+		// Index 22 reuses index 7's row because sheetY is not advanced between them.
 		newAnimIndex = 22;
-		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(arg, num2), 9, animTimePerFrame);
-		num2 += cellHeight;
+		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(sheetX, sheetY), 9, animTimePerFrame);
+		sheetY += cellHeight;
 		newAnimIndex = 8;
-		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(arg, num2), 10, animTimePerFrame);
-		num2 += cellHeight;
+		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(sheetX, sheetY), 10, animTimePerFrame);
+		sheetY += cellHeight;
 		newAnimIndex = 10;
-		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(arg, num2), 10, animTimePerFrame);
-		num2 += cellHeight;
+		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(sheetX, sheetY), 10, animTimePerFrame);
+		sheetY += cellHeight;
 		newAnimIndex = 11;
-		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(arg, num2), 9, animTimePerFrame);
-		num2 += cellHeight;
+		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(sheetX, sheetY), 9, animTimePerFrame);
+		sheetY += cellHeight;
 		newAnimIndex = 12;
-		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(arg, num2), 9, animTimePerFrame);
-		num2 += cellHeight;
+		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(sheetX, sheetY), 9, animTimePerFrame);
+		sheetY += cellHeight;
 		newAnimIndex = 13;
-		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(arg, num2), 11, animTimePerFrame);
-		// Index 14 shares index 13's row, again because num2 is not advanced.
+		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(sheetX, sheetY), 11, animTimePerFrame);
+		// Index 14 shares index 13's row, again because sheetY is not advanced.
 		newAnimIndex = 14;
-		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(arg, num2), 11, animTimePerFrame);
-		num2 += cellHeight;
+		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(sheetX, sheetY), 11, animTimePerFrame);
+		sheetY += cellHeight;
 		newAnimIndex = 15;
-		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(arg, num2), 12, animTimePerFrame);
-		num2 += cellHeight;
+		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(sheetX, sheetY), 12, animTimePerFrame);
+		sheetY += cellHeight;
 		newAnimIndex = 16;
-		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(arg, num2), 10, animTimePerFrame);
-		num2 += cellHeight;
+		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(sheetX, sheetY), 10, animTimePerFrame);
+		sheetY += cellHeight;
 		newAnimIndex = 19;
-		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(arg, num2), 10, animTimePerFrame);
-		num2 += cellHeight;
+		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(sheetX, sheetY), 10, animTimePerFrame);
+		sheetY += cellHeight;
 		newAnimIndex = 23;
-		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(arg, num2), 7, animTimePerFrame);
-		num2 += cellHeight;
+		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(sheetX, sheetY), 7, animTimePerFrame);
+		sheetY += cellHeight;
 		newAnimIndex = 24;
-		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(arg, num2), 7, animTimePerFrame);
-		num2 += cellHeight;
+		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(sheetX, sheetY), 7, animTimePerFrame);
+		sheetY += cellHeight;
 		newAnimIndex = 25;
-		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(arg, num2), 11, animTimePerFrame);
-		num2 += cellHeight;
+		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(sheetX, sheetY), 11, animTimePerFrame);
+		sheetY += cellHeight;
 		newAnimIndex = 26;
-		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(arg, num2), 9, animTimePerFrame);
-		num2 += cellHeight;
+		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(sheetX, sheetY), 9, animTimePerFrame);
+		sheetY += cellHeight;
 		newAnimIndex = 27;
-		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(arg, num2), 11, animTimePerFrame);
-		num2 += cellHeight;
+		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(sheetX, sheetY), 11, animTimePerFrame);
+		sheetY += cellHeight;
 		newAnimIndex = 28;
-		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(arg, num2), 4, animTimePerFrame);
-		num2 += cellHeight;
+		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(sheetX, sheetY), 4, animTimePerFrame);
+		sheetY += cellHeight;
 		newAnimIndex = ANIM_FIGHT_BUGS;
-		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(arg, num2), 10, animTimePerFrame);
-		num2 += cellHeight;
+		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(sheetX, sheetY), 10, animTimePerFrame);
+		sheetY += cellHeight;
 		newAnimIndex = ANIM_STATIC;
-		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(arg, num2), 2, animTimePerFrame);
-		num2 += cellHeight;
+		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(sheetX, sheetY), 2, animTimePerFrame);
+		sheetY += cellHeight;
 		newAnimIndex = ANIM_TURN_OFF;
 		// This is the only non-looping clip, so the switch-off effect plays through once.
-		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: false, spriteSheet, cellWidth, cellHeight, 0, new Point(arg, num2), 6, animTimePerFrame);
+		anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping: false, spriteSheet, cellWidth, cellHeight, 0, new Point(sheetX, sheetY), 6, animTimePerFrame);
 		// Any index below ANIM_BACK that was not given its own clip gets the 7-frame row 0, so
 		// PlayAnim on any goal index has an anim to play.
 		cellWidth = 80;
 		cellHeight = 48;
-		arg = 0;
-		num2 = 0;
+		sheetX = 0;
+		sheetY = 0;
 		newAnimIndex = 0;
 		for (int i = 0; i < ANIM_BACK; i++)
 		{
 			if (anims[i] == null)
 			{
-				anims[i] = new SpriteAnim(spriteAnimShared[i], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(arg, num2), 7, animTimePerFrame);
+				anims[i] = new SpriteAnim(spriteAnimShared[i], newAnimIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(sheetX, sheetY), 7, animTimePerFrame);
 			}
 		}
 		// Back and frame run as external anims alongside the current clip, so Draw can layer all
@@ -240,8 +240,8 @@ public sealed class GoalIntroAnims : PigGameObj
 	public override void Update(FrameTime frameTime)
 	{
 		base.Update(frameTime);
-		float num = frameTime.GetStep() * lm;
-		currentStateTime += num;
+		float step = frameTime.GetStep() * lm;
+		currentStateTime += step;
 	}
 
 	public override void Draw()

@@ -258,24 +258,24 @@ public sealed class GravityWell : WallBlock
 		calcVec.set(sourcePos);
 		calcVec.subtract(targetPos);
 		MathHelp.RotateVector(calcVec, MathHelp.toRadians(offsetAngle));
-		float num = calcVec.length();
-		if (num < maxDist)
+		float dist = calcVec.length();
+		if (dist < maxDist)
 		{
-			float num2 = calcVec.length() / maxDist;
+			float distFraction = calcVec.length() / maxDist;
 			// Prevents division by zero when the target sits exactly on the centre.
-			if (num2 == 0f)
+			if (distFraction == 0f)
 			{
-				num2 = 0.0001f;
+				distFraction = 0.0001f;
 			}
 			calcVec.normalize();
-			float num3 = forceMultiplier;
-			num3 /= num2 * num2;
-			num3 *= adjustMod;
-			if (num3 > maxForce)
+			float force = forceMultiplier;
+			force /= distFraction * distFraction;
+			force *= adjustMod;
+			if (force > maxForce)
 			{
-				num3 = maxForce;
+				force = maxForce;
 			}
-			calcVec.multiply(num3);
+			calcVec.multiply(force);
 			addVector.add(calcVec);
 			return true;
 		}
@@ -284,21 +284,21 @@ public sealed class GravityWell : WallBlock
 
 	private void UpdatePulling(FrameTime frameTime)
 	{
-		float num = frameTime.GetStep() * lm;
+		float step = frameTime.GetStep() * lm;
 		MidGame staticMidGame = MidGame.staticMidGame;
 		Player[] playerList = staticMidGame.playerList;
-		fxTimer.update(num);
+		fxTimer.update(step);
 		// Strength ramps from 0 to 0.05 while expanding and back down to 0 while collapsing.
 		// Pulling uses the full value of 1, which is 20 times the expand peak.
-		float num2 = 1f;
-		float num3 = 0.05f;
-		if (currentState == 4)
+		float strength = 1f;
+		float expandPeakStrength = 0.05f;
+		if (currentState == STATE_COLLAPSING)
 		{
-			num2 = num3 * (1f - currentStateTime / collapseTime);
+			strength = expandPeakStrength * (1f - currentStateTime / collapseTime);
 		}
-		else if (currentState == 3)
+		else if (currentState == STATE_EXPANDING)
 		{
-			num2 = num3 * (currentStateTime / expandTime);
+			strength = expandPeakStrength * (currentStateTime / expandTime);
 		}
 		for (int i = 0; i < playerList.Length; i++)
 		{
@@ -312,7 +312,7 @@ public sealed class GravityWell : WallBlock
 			// The force is built in a zeroed scratch vector so it can be scaled by playerPullMod
 			// before it is applied.
 			PigGameObj.scrapVec1.set(0f);
-			if (ApplySwirlForce(pos, player.pos, PigGameObj.scrapVec1, num * num2, maxForceDist, offsetAngleGravWell))
+			if (ApplySwirlForce(pos, player.pos, PigGameObj.scrapVec1, step * strength, maxForceDist, offsetAngleGravWell))
 			{
 				PigGameObj.scrapVec1.multiply(playerPullMod);
 				player.AddExternalVelocity(PigGameObj.scrapVec1);
@@ -341,12 +341,12 @@ public sealed class GravityWell : WallBlock
 			{
 				continue;
 			}
-			float num4 = ballMassMod * ballObj.suctionBallMag;
-			if (num4 > 0f)
+			float ballForceMod = ballMassMod * ballObj.suctionBallMag;
+			if (ballForceMod > 0f)
 			{
 				// Balls are pushed through their velocity directly, scaled by their own suction
 				// magnitude. A zero or negative magnitude is skipped.
-				ApplySwirlForce(pos, ballObj.pos, ballObj.vel, num4 * num * num2, maxForceDist, offsetAngleGravWell);
+				ApplySwirlForce(pos, ballObj.pos, ballObj.vel, ballForceMod * step * strength, maxForceDist, offsetAngleGravWell);
 			}
 		}
 		// The timer is reset only after all players have been checked, so every player in range
@@ -435,42 +435,42 @@ public sealed class GravityWell : WallBlock
 		{
 			return;
 		}
-		float num = angle;
-		num %= 360f;
-		float num2 = 1f;
-		if (currentState == 4)
+		float ringRotation = angle;
+		ringRotation %= 360f;
+		float strength = 1f;
+		if (currentState == STATE_COLLAPSING)
 		{
-			num2 = 1f - currentStateTime / collapseTime;
+			strength = 1f - currentStateTime / collapseTime;
 		}
-		else if (currentState == 3)
+		else if (currentState == STATE_EXPANDING)
 		{
-			num2 = currentStateTime / expandTime;
+			strength = currentStateTime / expandTime;
 		}
 		// Each of the 6 rings is drawn smaller and darker, and rotated faster as strength rises.
 		// Alpha is scaled by strength, so the rings fade in and out with expand and collapse.
-		int num3 = 6;
-		float num4 = 1f;
-		float num5 = num4;
+		int ringCount = 6;
+		float fullShade = 1f;
+		float ringShade = fullShade;
 		// The square root makes the size grow faster early in the expansion than a linear ramp
 		// would.
-		scale.set(Mathf.Sqrt(num2) * (float)num3);
-		currentAnimation.Draw(0, pos, num, origin, scale, num4, num4, num4, num2 * 0.6f);
-		for (int i = 0; i < num3; i++)
+		scale.set(Mathf.Sqrt(strength) * (float)ringCount);
+		currentAnimation.Draw(0, pos, ringRotation, origin, scale, fullShade, fullShade, fullShade, strength * 0.6f);
+		for (int i = 0; i < ringCount; i++)
 		{
-			scale.set(Mathf.Sqrt(num2) * 1.1f * (float)(num3 - i));
-			float num6 = num4 - num5 + 0.4f;
-			if (num6 > 1f)
+			scale.set(Mathf.Sqrt(strength) * 1.1f * (float)(ringCount - i));
+			float ringAlpha = fullShade - ringShade + 0.4f;
+			if (ringAlpha > 1f)
 			{
-				num6 = 1f;
+				ringAlpha = 1f;
 			}
-			num6 = num2 * num6;
-			float num7 = num5;
-			currentAnimation.Draw(i + 1, pos, num, origin, scale, num7, num7, num7, num6);
-			num *= 1f + 3f * num2;
-			num5 -= (float)(num3 - i) * 0.05f;
-			if (num5 < 0f)
+			ringAlpha = strength * ringAlpha;
+			float shade = ringShade;
+			currentAnimation.Draw(i + 1, pos, ringRotation, origin, scale, shade, shade, shade, ringAlpha);
+			ringRotation *= 1f + 3f * strength;
+			ringShade -= (float)(ringCount - i) * 0.05f;
+			if (ringShade < 0f)
 			{
-				num5 = 0f;
+				ringShade = 0f;
 			}
 		}
 	}
@@ -483,20 +483,20 @@ public sealed class GravityWell : WallBlock
 
 	public override string SaveEditorData(string saveStr, bool verbose)
 	{
-		int num = 0;
+		int nameIndex = 0;
 		saveStr = base.SaveEditorData(saveStr, verbose);
-		saveStr = SaveVerbose(saveStr, editorNames[num], verbose);
+		saveStr = SaveVerbose(saveStr, editorNames[nameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, onTime);
-		num++;
-		saveStr = SaveVerbose(saveStr, editorNames[num], verbose);
+		nameIndex++;
+		saveStr = SaveVerbose(saveStr, editorNames[nameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, firstOffsetTime);
-		num++;
-		saveStr = SaveVerbose(saveStr, editorNames[num], verbose);
+		nameIndex++;
+		saveStr = SaveVerbose(saveStr, editorNames[nameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, startsOn);
-		num++;
-		saveStr = SaveVerbose(saveStr, editorNames[num], verbose);
+		nameIndex++;
+		saveStr = SaveVerbose(saveStr, editorNames[nameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, offTime);
-		num++;
+		nameIndex++;
 		return saveStr;
 	}
 
@@ -515,18 +515,18 @@ public sealed class GravityWell : WallBlock
 
 	public override EditorButtonBase[] InfoBoxPopulateExtra(EditorButtonBase[] infoButtons, MenuBase pmenu)
 	{
-		int num = 0;
-		infoButtons[infoIndex] = InternalInfoBoxPopulateFloat(infoButtons[infoIndex], pmenu, editorNames[num], infoIndex);
-		num++;
+		int nameIndex = 0;
+		infoButtons[infoIndex] = InternalInfoBoxPopulateFloat(infoButtons[infoIndex], pmenu, editorNames[nameIndex], infoIndex);
+		nameIndex++;
 		infoIndex++;
-		infoButtons[infoIndex] = InternalInfoBoxPopulateFloat(infoButtons[infoIndex], pmenu, editorNames[num], infoIndex);
-		num++;
+		infoButtons[infoIndex] = InternalInfoBoxPopulateFloat(infoButtons[infoIndex], pmenu, editorNames[nameIndex], infoIndex);
+		nameIndex++;
 		infoIndex++;
-		infoButtons[infoIndex] = InternalInfoBoxPopulateBool(infoButtons[infoIndex], pmenu, editorNames[num], infoIndex);
-		num++;
+		infoButtons[infoIndex] = InternalInfoBoxPopulateBool(infoButtons[infoIndex], pmenu, editorNames[nameIndex], infoIndex);
+		nameIndex++;
 		infoIndex++;
-		infoButtons[infoIndex] = InternalInfoBoxPopulateFloat(infoButtons[infoIndex], pmenu, editorNames[num], infoIndex);
-		num++;
+		infoButtons[infoIndex] = InternalInfoBoxPopulateFloat(infoButtons[infoIndex], pmenu, editorNames[nameIndex], infoIndex);
+		nameIndex++;
 		infoIndex++;
 		return infoButtons;
 	}

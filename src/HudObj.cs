@@ -211,45 +211,45 @@ public sealed class HudObj : SpriteGameObj
 			}
 			// Sheet cell size in pixels; sprite origins are given as cell index times this, e.g. 7
 			// * 32 = 224 for the crown's x.
-			int num = 32;
-			int num2 = 32;
-			int num3 = 48;
-			HudObj.hudSmallWinCrown = HudObj.HudSpriteSetup("data/playeranims.png", 7 * num, 4 * num, num, num, 2f);
-			HudObj.hudFrame = HudObj.HudSpriteSetup("data/playeranims.png", 2 * num, 5 * num, 2 * num, num, 2f);
-			HudObj.playerScoreBack = HudObj.HudSpriteSetup("data/playeranims.png", 0 * num, 5 * num, 2 * num, num, 2f);
+			int cellSize = 32;
+			int defaultCellHeight = 32;
+			int tallCellHeight = 48;
+			HudObj.hudSmallWinCrown = HudObj.HudSpriteSetup("data/playeranims.png", 7 * cellSize, 4 * cellSize, cellSize, cellSize, 2f);
+			HudObj.hudFrame = HudObj.HudSpriteSetup("data/playeranims.png", 2 * cellSize, 5 * cellSize, 2 * cellSize, cellSize, 2f);
+			HudObj.playerScoreBack = HudObj.HudSpriteSetup("data/playeranims.png", 0 * cellSize, 5 * cellSize, 2 * cellSize, cellSize, 2f);
 			// Left-centred origin so the score back extends rightwards from the given x.
 			HudObj.playerScoreBack.origin.set(0f, 0.5f);
 			for (int i = 0; i < HudObj.miniPlayerIconBack.Length; i++)
 			{
-				HudObj.miniPlayerIconBack[i] = HudObj.HudSpriteSetup("data/playeranims.png", (4 + i) * num, 5 * num, num, num, 2f);
+				HudObj.miniPlayerIconBack[i] = HudObj.HudSpriteSetup("data/playeranims.png", (4 + i) * cellSize, 5 * cellSize, cellSize, cellSize, 2f);
 			}
-			HudObj.miniBugIconBack = HudObj.HudSpriteSetup("data/playeranims.png", 31 * num, 2 * num, num, num, 2f);
-			HudObj.hudTennisBall = HudObj.HudSpriteSetup("data/playeranims.png", 0, 6 * num, num, num, 2f);
-			HudObj.hudBarfBall = HudObj.HudSpriteSetup("data/playeranims.png", 2 * num, 6 * num, num, num, 2f);
-			HudObj.hudPigTail = HudObj.HudSpriteSetup("data/playeranims.png", num, 6 * num, num, num, 2f);
-			HudObj.hudStar = HudObj.HudSpriteSetup("data/playeranims.png", 3 * num, 6 * num, num, num, 2f);
-			HudObj.hudClock = HudObj.HudSpriteSetup("data/playeranims.png", 4 * num, 6 * num, num, num, 2f);
-			HudObj.hudSpaceBlock = HudObj.HudSpriteSetup("data/levelobjs.png", 8 * num, 10 * num, num, num, 2f);
-			HudObj.hudAsteroid = HudObj.HudSpriteSetup("data/playeranims.png", 9 * num, 6 * num, num, num, 2f);
-			HudObj.hudIceCream = HudObj.HudSpriteSetup("data/playeranims.png", 10 * num, 6 * num, num, num, 2f);
-			HudObj.hudEightBall = HudObj.HudSpriteSetup("data/playeranims.png", 9 * num, 12 * num, num, num, 2f);
-			HudObj.hudSpitOut = HudObj.HudSpriteSetup("data/playeranims.png", 2 * num, 12 * num, num, num, 2f);
-			HudObj.hudCircleGood = HudObj.HudSpriteSetup("data/playeranims.png", 3 * num, 12 * num, num, num, 2f);
-			HudObj.hudCircleDamage = HudObj.HudSpriteSetup("data/playeranims.png", 4 * num, 11 * num, num, num, 2f);
-			HudObj.hudRace = HudObj.HudSpriteSetup("data/playeranims.png", 14 * num, 8 * num, num, num, 2f);
-			HudObj.hudSandwich = HudObj.HudSpriteSetup("data/playeranims.png", 15 * num, 8 * num, num, num, 2f);
-			HudObj.hudBirdEgg = HudObj.HudSpriteSetup("data/playeranims.png", 14 * num, 9 * num, num, num, 2f);
-			HudObj.hudHeart = HudObj.HudSpriteSetup("data/playeranims.png", 8 * num, 5 * num, num, num, 2f);
-			HudObj.hudDartboard = HudObj.HudSpriteSetup("data/playeranims.png", 9 * num, 5 * num, num, num, 2f);
-			HudObj.hudLuckyCat = HudObj.HudSpriteSetup("data/levelobjs.png", 22 * num, 8 * num, num, num3, 2f);
-			HudObj.hudPolarityCat = HudObj.HudSpriteSetup("data/levelobjs.png", 15 * num, 10 * num, num, num3, 2f);
+			HudObj.miniBugIconBack = HudObj.HudSpriteSetup("data/playeranims.png", 31 * cellSize, 2 * cellSize, cellSize, cellSize, 2f);
+			HudObj.hudTennisBall = HudObj.HudSpriteSetup("data/playeranims.png", 0, 6 * cellSize, cellSize, cellSize, 2f);
+			HudObj.hudBarfBall = HudObj.HudSpriteSetup("data/playeranims.png", 2 * cellSize, 6 * cellSize, cellSize, cellSize, 2f);
+			HudObj.hudPigTail = HudObj.HudSpriteSetup("data/playeranims.png", cellSize, 6 * cellSize, cellSize, cellSize, 2f);
+			HudObj.hudStar = HudObj.HudSpriteSetup("data/playeranims.png", 3 * cellSize, 6 * cellSize, cellSize, cellSize, 2f);
+			HudObj.hudClock = HudObj.HudSpriteSetup("data/playeranims.png", 4 * cellSize, 6 * cellSize, cellSize, cellSize, 2f);
+			HudObj.hudSpaceBlock = HudObj.HudSpriteSetup("data/levelobjs.png", 8 * cellSize, 10 * cellSize, cellSize, cellSize, 2f);
+			HudObj.hudAsteroid = HudObj.HudSpriteSetup("data/playeranims.png", 9 * cellSize, 6 * cellSize, cellSize, cellSize, 2f);
+			HudObj.hudIceCream = HudObj.HudSpriteSetup("data/playeranims.png", 10 * cellSize, 6 * cellSize, cellSize, cellSize, 2f);
+			HudObj.hudEightBall = HudObj.HudSpriteSetup("data/playeranims.png", 9 * cellSize, 12 * cellSize, cellSize, cellSize, 2f);
+			HudObj.hudSpitOut = HudObj.HudSpriteSetup("data/playeranims.png", 2 * cellSize, 12 * cellSize, cellSize, cellSize, 2f);
+			HudObj.hudCircleGood = HudObj.HudSpriteSetup("data/playeranims.png", 3 * cellSize, 12 * cellSize, cellSize, cellSize, 2f);
+			HudObj.hudCircleDamage = HudObj.HudSpriteSetup("data/playeranims.png", 4 * cellSize, 11 * cellSize, cellSize, cellSize, 2f);
+			HudObj.hudRace = HudObj.HudSpriteSetup("data/playeranims.png", 14 * cellSize, 8 * cellSize, cellSize, cellSize, 2f);
+			HudObj.hudSandwich = HudObj.HudSpriteSetup("data/playeranims.png", 15 * cellSize, 8 * cellSize, cellSize, cellSize, 2f);
+			HudObj.hudBirdEgg = HudObj.HudSpriteSetup("data/playeranims.png", 14 * cellSize, 9 * cellSize, cellSize, cellSize, 2f);
+			HudObj.hudHeart = HudObj.HudSpriteSetup("data/playeranims.png", 8 * cellSize, 5 * cellSize, cellSize, cellSize, 2f);
+			HudObj.hudDartboard = HudObj.HudSpriteSetup("data/playeranims.png", 9 * cellSize, 5 * cellSize, cellSize, cellSize, 2f);
+			HudObj.hudLuckyCat = HudObj.HudSpriteSetup("data/levelobjs.png", 22 * cellSize, 8 * cellSize, cellSize, tallCellHeight, 2f);
+			HudObj.hudPolarityCat = HudObj.HudSpriteSetup("data/levelobjs.png", 15 * cellSize, 10 * cellSize, cellSize, tallCellHeight, 2f);
 			HudObj.hudBeerStein = HudObj.HudSpriteSetup("data/levelobjs.png", 880, 448, 48, 64, 2f);
-			HudObj.hudTiePearl = HudObj.HudSpriteSetup("data/playeranims.png", num, 2 * num, num, num, 2f);
-			HudObj.hudScrubFloor = HudObj.HudSpriteSetup("data/playeranims.png", 16 * num, 8 * num, num, num, 2f);
-			HudObj.hudCleanTrash = HudObj.HudSpriteSetup("data/playeranims.png", 17 * num, 8 * num, num, num, 2f);
-			HudObj.hudToilet = HudObj.HudSpriteSetup("data/playeranims.png", 18 * num, 8 * num, num, num, 2f);
-			HudObj.hudSnake = HudObj.HudSpriteSetup("data/playeranims.png", 19 * num, 8 * num, num, num, 2f);
-			HudObj.touchPadLines = HudObj.HudSpriteSetup("data/playeranims.png", 6 * num, 14 * num, num, num, 2f);
+			HudObj.hudTiePearl = HudObj.HudSpriteSetup("data/playeranims.png", cellSize, 2 * cellSize, cellSize, cellSize, 2f);
+			HudObj.hudScrubFloor = HudObj.HudSpriteSetup("data/playeranims.png", 16 * cellSize, 8 * cellSize, cellSize, cellSize, 2f);
+			HudObj.hudCleanTrash = HudObj.HudSpriteSetup("data/playeranims.png", 17 * cellSize, 8 * cellSize, cellSize, cellSize, 2f);
+			HudObj.hudToilet = HudObj.HudSpriteSetup("data/playeranims.png", 18 * cellSize, 8 * cellSize, cellSize, cellSize, 2f);
+			HudObj.hudSnake = HudObj.HudSpriteSetup("data/playeranims.png", 19 * cellSize, 8 * cellSize, cellSize, cellSize, 2f);
+			HudObj.touchPadLines = HudObj.HudSpriteSetup("data/playeranims.png", 6 * cellSize, 14 * cellSize, cellSize, cellSize, 2f);
 			// Stretched 60 times along x so one cell spans the screen as a divider; drawn again at
 			// 90 degrees for the vertical line.
 			HudObj.touchPadLines.Scale(60f, 2f);
@@ -434,7 +434,7 @@ public sealed class HudObj : SpriteGameObj
 		GameMode gameMode = MidGame.CurrentLevel().getGameMode();
 		// True when this level already has a medal; LevelNodeMedalWon returns a negative value
 		// otherwise.
-		bool flag = MidGame.staticMidGame.LevelNodeMedalWon(MidGame.CurrentLevel().levelFileName) >= 0;
+		bool levelHasMedal = MidGame.staticMidGame.LevelNodeMedalWon(MidGame.CurrentLevel().levelFileName) >= 0;
 		if (MidGame.easyModeSet)
 		{
 			PigGameObj.scrapDrawVec1.set(CalnoLioBase.GameWidth * 0.85f, 50f);
@@ -444,10 +444,10 @@ public sealed class HudObj : SpriteGameObj
 			fontDrawer.AppendLocal("WIN_SCREEN_EASY_MODE_BUTTON");
 			fontDrawer.drawString(PigGameObj.scrapDrawVec1.x - fontDrawer.getWidth() * 0.5f, PigGameObj.scrapDrawVec1.y - fontDrawer.getHeight() * 0.5f, PigGameButton.solnoro_Red, PigGameButton.solnoro_Green, PigGameButton.solnoro_Blue, PigGameButton.redMid_Red, PigGameButton.redMid_Green, PigGameButton.redMid_Blue, PigGameButton.redMid_Red, PigGameButton.redMid_Green, PigGameButton.redMid_Blue, PigGameButton.solnoro_Red, PigGameButton.solnoro_Green, PigGameButton.solnoro_Blue, 2f, 2f);
 		}
-		float num = CalnoLioBase.GameWidth * 0.5f - HudObj.playerPosStartX;
+		float slotX = CalnoLioBase.GameWidth * 0.5f - HudObj.playerPosStartX;
 		HudObj.hudFrame.pos.set(CalnoLioBase.GameWidth * 0.5f, this.pos.y);
 		HudObj.hudFrame.Draw();
-		if (!MidGame.MultiplayerActive() && flag)
+		if (!MidGame.MultiplayerActive() && levelHasMedal)
 		{
 			// Second frame segment one frame-width to the right holds the medal timer; the
 			// position is then restored for the player layout below.
@@ -461,8 +461,8 @@ public sealed class HudObj : SpriteGameObj
 		beginGameIcon.pos.set(CalnoLioBase.GameWidth * 0.5f - 32f, this.pos.y);
 		beginGameIcon.Scale(2f);
 		beginGameIcon.Draw();
-		float num2 = 46f;
-		float num3 = 18f;
+		float goalTextOfsX = 46f;
+		float goalTextOfsY = 18f;
 		// While a countdown is in its visible range, the goal count is drawn again behind the
 		// normal one with a jittered scale between large + 0.3 and large + 0.8 and a reddish tint.
 		if (gameMode.countdownValue > 0 && gameMode.countdownValue <= gameMode.countdownShowMax)
@@ -472,7 +472,7 @@ public sealed class HudObj : SpriteGameObj
 			PigGameBase.fontDrawer.scale.set(HudObj.HUD_FONT_SCALE_LARGE + (float)CalnoLioBase.Rand.NextDouble() * 0.5f + 0.3f);
 			PigGameBase.fontDrawer.color = new Color(1f, 0.3f, 0.3f, 0.8f);
 			PigGameObj.scrapDrawVec1.set(PigGameBase.fontDrawer.getWidth(), PigGameBase.fontDrawer.getHeight());
-			PigGameBase.fontDrawer.drawString(beginGameIcon.pos.x + num2 + HudObj.fontOfsX - PigGameObj.scrapDrawVec1.x * 0.5f, beginGameIcon.pos.y + HudObj.fontOfsY + num3 - PigGameObj.scrapDrawVec1.y * 0.5f);
+			PigGameBase.fontDrawer.drawString(beginGameIcon.pos.x + goalTextOfsX + HudObj.fontOfsX - PigGameObj.scrapDrawVec1.x * 0.5f, beginGameIcon.pos.y + HudObj.fontOfsY + goalTextOfsY - PigGameObj.scrapDrawVec1.y * 0.5f);
 		}
 		PigGameBase.fontDrawer.scale.set(HudObj.HUD_FONT_SCALE_LARGE);
 		PigGameBase.fontDrawer.color = new Color(255f, 255f, 255f, 255f);
@@ -486,31 +486,31 @@ public sealed class HudObj : SpriteGameObj
 			PigGameBase.fontDrawer.Append("\"");
 			PigGameObj.scrapDrawVec1.x += 5f;
 		}
-		PigGameBase.fontDrawer.drawString(beginGameIcon.pos.x + num2 + HudObj.fontOfsX - PigGameObj.scrapDrawVec1.x * 0.5f, beginGameIcon.pos.y + HudObj.fontOfsY + num3 - PigGameObj.scrapDrawVec1.y * 0.5f);
-		if (!MidGame.MultiplayerActive() && flag)
+		PigGameBase.fontDrawer.drawString(beginGameIcon.pos.x + goalTextOfsX + HudObj.fontOfsX - PigGameObj.scrapDrawVec1.x * 0.5f, beginGameIcon.pos.y + HudObj.fontOfsY + goalTextOfsY - PigGameObj.scrapDrawVec1.y * 0.5f);
+		if (!MidGame.MultiplayerActive() && levelHasMedal)
 		{
-			float num4 = 0.7f;
+			float timerShade = 0.7f;
 			PigGameBase.fontDrawer.Clear();
 			// totalPlayTime is divided by 1000 before comparing with the medal limits; e.g. 12345
 			// becomes 12.35 shown as "12.35\"". Gold tints yellowish, silver grey, slower reddish.
-			float num5 = (float)gameMode.totalPlayTime / 1000f;
-			if (num5 <= gameMode.goldLimit)
+			float playSeconds = (float)gameMode.totalPlayTime / 1000f;
+			if (playSeconds <= gameMode.goldLimit)
 			{
-				PigGameBase.fontDrawer.color = new Color(num4 + 0.2f, num4 + 0.2f, num4, 1f);
+				PigGameBase.fontDrawer.color = new Color(timerShade + 0.2f, timerShade + 0.2f, timerShade, 1f);
 			}
-			else if (num5 <= gameMode.silverLimit)
+			else if (playSeconds <= gameMode.silverLimit)
 			{
-				PigGameBase.fontDrawer.color = new Color(num4, num4, num4, 1f);
+				PigGameBase.fontDrawer.color = new Color(timerShade, timerShade, timerShade, 1f);
 			}
 			else
 			{
-				PigGameBase.fontDrawer.color = new Color(num4, num4 - 0.2f, num4 - 0.2f, 1f);
+				PigGameBase.fontDrawer.color = new Color(timerShade, timerShade - 0.2f, timerShade - 0.2f, 1f);
 			}
-			PigGameBase.fontDrawer.Append(num5.ToString("0.00"));
+			PigGameBase.fontDrawer.Append(playSeconds.ToString("0.00"));
 			PigGameBase.fontDrawer.Append("\"");
 			PigGameBase.fontDrawer.scale.set(0.8f);
 			PigGameObj.scrapDrawVec1.set(0f, PigGameBase.fontDrawer.getHeight());
-			PigGameBase.fontDrawer.drawString(beginGameIcon.pos.x + num2 + HudObj.fontOfsX - PigGameObj.scrapDrawVec1.x * 0.5f + 76f, beginGameIcon.pos.y + HudObj.fontOfsY + num3 - PigGameObj.scrapDrawVec1.y * 0.5f);
+			PigGameBase.fontDrawer.drawString(beginGameIcon.pos.x + goalTextOfsX + HudObj.fontOfsX - PigGameObj.scrapDrawVec1.x * 0.5f + 76f, beginGameIcon.pos.y + HudObj.fontOfsY + goalTextOfsY - PigGameObj.scrapDrawVec1.y * 0.5f);
 		}
 		if (!MidGame.releaseBuild && !MidGame.captureVideoSpecial)
 		{
@@ -523,37 +523,37 @@ public sealed class HudObj : SpriteGameObj
 		PigGameBase.fontDrawer.color = new Color(255f, 255f, 200f, 255f);
 		PigGameBase.fontDrawer.scale.set(HudObj.HUD_FONT_SCALE_SMALL);
 		// These adjustments are overwritten a few lines below.
-		num += 100f;
-		num -= HudObj.playerPosAddX;
-		num -= HudObj.playerPosAddX;
+		slotX += 100f;
+		slotX -= HudObj.playerPosAddX;
+		slotX -= HudObj.playerPosAddX;
 		Player[] playerList = MidGame.staticMidGame.playerList;
-		// Slot spacing scaled by the frame: with scale 2, num6 = 128 and num7 = 64, so slots start
+		// Slot spacing scaled by the frame: with scale 2, slotSpacing = 128 and frameHalfWidth = 64, so slots start
 		// 192 left of the frame centre, or 320 left with more than two players.
-		float num6 = 64f * HudObj.hudFrame.scale.x;
-		float num7 = 32f * HudObj.hudFrame.scale.x;
-		num = HudObj.hudFrame.pos.x - num7 - num6;
+		float slotSpacing = 64f * HudObj.hudFrame.scale.x;
+		float frameHalfWidth = 32f * HudObj.hudFrame.scale.x;
+		slotX = HudObj.hudFrame.pos.x - frameHalfWidth - slotSpacing;
 		if (MidGame.staticMidGame.activePlayerCount > 2)
 		{
-			num = HudObj.hudFrame.pos.x - num7 - 2f * num6;
+			slotX = HudObj.hudFrame.pos.x - frameHalfWidth - 2f * slotSpacing;
 		}
-		int num8 = 0;
+		int drawnSlotCount = 0;
 		float newScale = 2f;
 		for (int i = 0; i < playerList.Length; i++)
 		{
 			if (playerList[i].activeInLevel)
 			{
-				this.DrawCompletePlayerScore(num, this.pos.y, playerList, i, newScale, true);
-				num8++;
-				num += num6;
+				this.DrawCompletePlayerScore(slotX, this.pos.y, playerList, i, newScale, true);
+				drawnSlotCount++;
+				slotX += slotSpacing;
 				// An extra gap after the second slot, or after the first when only two are active,
 				// leaves room for the centre frame; outside multiplayer the gap is doubled to
 				// clear the medal timer frame.
-				if (num8 == 2 || (num8 == 1 && MidGame.staticMidGame.activePlayerCount == 2))
+				if (drawnSlotCount == 2 || (drawnSlotCount == 1 && MidGame.staticMidGame.activePlayerCount == 2))
 				{
-					num += num6;
+					slotX += slotSpacing;
 					if (!MidGame.MultiplayerActive())
 					{
-						num += num6;
+						slotX += slotSpacing;
 					}
 				}
 			}
@@ -571,23 +571,23 @@ public sealed class HudObj : SpriteGameObj
 		// 20, and only during the slide in, hold and slide out states.
 		if (MidGame.staticMidGame.LevelGameplayRunning() && gameMode.goalType != 17 && gameMode.goalType != 20 && MidGame.gameCampaign == MidGame.GAME_CAMPAIGN.STORY && MidGame.launchLevelType != MidGame.LAUNCH_TYPE.EDITOR_ACTION && MidGame.launchLevelType != MidGame.LAUNCH_TYPE.EDITOR_WORLD_MAP && (this.currentState == 2 || this.currentState == 3 || this.currentState == 4))
 		{
-			float num9 = 1f;
+			float bannerSlide = 1f;
 			switch (this.currentState)
 			{
 			case 2:
-				// num9 goes from 1 to 0 while sliding in and from 0 back up while sliding out,
+				// bannerSlide goes from 1 to 0 while sliding in and from 0 back up while sliding out,
 				// moving the banner between 0.1 and -0.1 of the screen height. Both phases divide
 				// by startInTime.
-				num9 = 1f - this.currentStateTime / HudObj.startInTime;
+				bannerSlide = 1f - this.currentStateTime / HudObj.startInTime;
 				break;
 			case 3:
-				num9 = 0f;
+				bannerSlide = 0f;
 				break;
 			case 4:
-				num9 = this.currentStateTime / HudObj.startInTime;
+				bannerSlide = this.currentStateTime / HudObj.startInTime;
 				break;
 			}
-			PigGameObj.scrapDrawVec1.set(CalnoLioBase.GameWidth * 0.5f, CalnoLioBase.GameHeight * (0.1f - 0.2f * num9));
+			PigGameObj.scrapDrawVec1.set(CalnoLioBase.GameWidth * 0.5f, CalnoLioBase.GameHeight * (0.1f - 0.2f * bannerSlide));
 			FontDrawer fontDrawer2 = MidGame.staticMidGame.getFont(3);
 			float newScale2 = 1.4f;
 			fontDrawer2.Scale(newScale2);

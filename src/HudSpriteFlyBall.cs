@@ -55,7 +55,7 @@ public sealed class HudSpriteFlyBall : HudSprite
 	private void UpdateFly(FrameTime frameTime)
 	{
 		// Scaled by game speed, so the whole flight shortens as difficulty rises.
-		float num = frameTime.GetStep() * MidGame.DIFFICULTY_SPEED;
+		float step = frameTime.GetStep() * MidGame.DIFFICULTY_SPEED;
 		PigGameObj.scrapVec1.set(this.flyTargetPos);
 		PigGameObj.scrapVec1.subtract(this.pos);
 		// At the target the direction cannot be normalized, so the ball just stops moving.
@@ -63,8 +63,8 @@ public sealed class HudSpriteFlyBall : HudSprite
 		{
 			PigGameObj.scrapVec1.normalize();
 			PigGameObj.scrapVec1.multiply(this.flyAcc);
-			this.flyVel.x += PigGameObj.scrapVec1.x * num;
-			this.flyVel.y += PigGameObj.scrapVec1.y * num;
+			this.flyVel.x += PigGameObj.scrapVec1.x * step;
+			this.flyVel.y += PigGameObj.scrapVec1.y * step;
 			// Caps speed at flyLaunchSpeed; with flyAcc 0.002 and a step of 16, one frame adds
 			// about 0.032, so the cap is reached after roughly 30 frames of steady pull.
 			if (this.flyVel.length() > this.flyLaunchSpeed)
@@ -72,8 +72,8 @@ public sealed class HudSpriteFlyBall : HudSprite
 				this.flyVel.normalize();
 				this.flyVel.multiply(this.flyLaunchSpeed);
 			}
-			this.pos.x += this.flyVel.x * num;
-			this.pos.y += this.flyVel.y * num;
+			this.pos.x += this.flyVel.x * step;
+			this.pos.y += this.flyVel.y * step;
 		}
 	}
 
@@ -137,12 +137,12 @@ public sealed class HudSpriteFlyBall : HudSprite
 
 	public override void Update(FrameTime frameTime)
 	{
-		float num = frameTime.GetStep() * MidGame.DIFFICULTY_SPEED;
-		this.currentStateTime += num;
-		int num2 = this.currentState;
-		if (num2 != 1)
+		float step = frameTime.GetStep() * MidGame.DIFFICULTY_SPEED;
+		this.currentStateTime += step;
+		int state = this.currentState;
+		if (state != STATES_FLY)
 		{
-			if (num2 == 2)
+			if (state == STATES_FLY_FAST)
 			{
 				this.UpdateFlyFast(frameTime);
 				// The burst fires once; SetState(0) right after makes IsActive false, so it cannot
@@ -167,7 +167,7 @@ public sealed class HudSpriteFlyBall : HudSprite
 			this.UpdateFly(frameTime);
 			// Trail sparkles every 30 time units while steering, at 0.2 strength so they stay
 			// smaller than the final burst.
-			this.sparkleTimer.update(num);
+			this.sparkleTimer.update(step);
 			if (this.sparkleTimer.isReady())
 			{
 				this.sparkleTimer.reset();

@@ -44,11 +44,11 @@ public sealed class IceCreamObj : FxObj
 		MathHelp.RandVector2(PigGameObj.scrapVec1, CalnoLioBase.Rand, mag);
 		this.pos.set(PigGameObj.scrapVec1.x + this.destination.x, PigGameObj.scrapVec1.y + this.destination.y);
 		this.vel.set(PigGameObj.scrapVec1);
-		float num = this.vel.length();
+		float offsetLength = this.vel.length();
 		this.vel.normalize();
 		// Speed is distance over flyTime, so the scoop reaches the landing spot as state 2 ends;
 		// for an offset of 200 and flyTime 1000 this is 0.2 per time unit.
-		this.vel.multiply(-num / IceCreamObj.flyTime);
+		this.vel.multiply(-offsetLength / IceCreamObj.flyTime);
 		this.angle = MathHelp.toDegrees(MathHelp.VectorToAng(this.vel));
 		this.angleOfs = this.angle;
 		this.SetState(1);
@@ -81,14 +81,14 @@ public sealed class IceCreamObj : FxObj
 		{
 			IceCreamObj.objList = IceCreamObj.objListGame;
 		}
-		for (int num = 0; num < IceCreamObj.objList.Length; num++)
+		for (int i = 0; i < IceCreamObj.objList.Length; i++)
 		{
 			// A slot is used only if it is free and a spark slot can be registered for it; when
 			// all 60 are busy this returns null.
-			if (IceCreamObj.objList[num].Deleted() && MidGame.fxSparkLists.NewFxSparkEmpty(IceCreamObj.objList[num]))
+			if (IceCreamObj.objList[i].Deleted() && MidGame.fxSparkLists.NewFxSparkEmpty(IceCreamObj.objList[i]))
 			{
-				IceCreamObj.objList[num].Launch(spawnPos);
-				return IceCreamObj.objList[num];
+				IceCreamObj.objList[i].Launch(spawnPos);
+				return IceCreamObj.objList[i];
 			}
 		}
 		return null;

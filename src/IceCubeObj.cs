@@ -871,9 +871,9 @@ public sealed class IceCubeObj : BallObj {
 	void SetupDetails(EditorButtonBase[] infoButtons, int ballNum, int _BALL_TYPE) {
 		EditorButtonInput infoButtonInput = (EditorButtonInput)infoButtons[_BALL_TYPE];
 
-		string str = BallSpawner.GetBallString(ballNum);
+		string ballName = BallSpawner.GetBallString(ballNum);
 
-		infoButtonInput.AddToButtonName(" " + str);
+		infoButtonInput.AddToButtonName(" " + ballName);
 	}
 
 	public override void InfoBoxUpdateExtra(EditorButtonBase[] infoButtons) {

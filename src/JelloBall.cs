@@ -109,9 +109,9 @@ public sealed class JelloBall : BallObj
 	
 	public override void LoadContent()
 	{
-		int num;
-		num = 16;
-		InitAnim(0, true, num, num, new Point(13, 10), 1);
+		int rowAndColumnEnd;
+		rowAndColumnEnd = 16;
+		InitAnim(0, true, rowAndColumnEnd, rowAndColumnEnd, new Point(13, 10), 1);
 		PlayAnim(0, playSpeed);
 		pos.x = 600f;
 		pos.y = 600f;
@@ -137,26 +137,26 @@ public sealed class JelloBall : BallObj
 		{
 			objList = objListGame;
 		}
-		bool flag;
-		flag = false;
-		float num;
-		num = 0f;
-		int num2;
-		num2 = -1;
+		bool foundFreeSlot;
+		foundFreeSlot = false;
+		float oldestStateTime;
+		oldestStateTime = 0f;
+		int oldestIndex;
+		oldestIndex = -1;
 		// Scans the whole pool, tracking the entry with the largest currentStateTime so that if no
 		// deleted slot is free, the longest-lived ball is recycled.
 		for (int i = 0; i < objList.Length; i++)
 		{
-			if (objList[i].currentStateTime > num)
+			if (objList[i].currentStateTime > oldestStateTime)
 			{
-				num = objList[i].currentStateTime;
-				num2 = i;
+				oldestStateTime = objList[i].currentStateTime;
+				oldestIndex = i;
 			}
 			if (objList[i].Deleted())
 			{
-				flag = true;
+				foundFreeSlot = true;
 				// A deleted slot is only used if the level accepts it; a rejected free slot still
-				// sets flag, so no live ball is recycled after it.
+				// sets foundFreeSlot, so no live ball is recycled after it.
 				if (MidGame.CurrentLevel().GetNewBallObj(objList[i]) >= 0)
 				{
 					objList[i].Launch(spawnPosX, spawnPosY, newAngle, newDirX, newDirY, spit, newSpecialAttr, newSpitterObj);
@@ -166,14 +166,14 @@ public sealed class JelloBall : BallObj
 		}
 		// Reached only when every slot is live: the oldest ball flashes and is deleted so it can
 		// be relaunched at the new position.
-		if (!flag && num2 > -1)
+		if (!foundFreeSlot && oldestIndex > -1)
 		{
-			objList[num2].MakeFlash();
-			objList[num2].SetDeleted();
-			if (MidGame.CurrentLevel().GetNewBallObj(objList[num2]) >= 0)
+			objList[oldestIndex].MakeFlash();
+			objList[oldestIndex].SetDeleted();
+			if (MidGame.CurrentLevel().GetNewBallObj(objList[oldestIndex]) >= 0)
 			{
-				objList[num2].Launch(spawnPosX, spawnPosY, newAngle, newDirX, newDirY, spit, newSpecialAttr, newSpitterObj);
-				return objList[num2];
+				objList[oldestIndex].Launch(spawnPosX, spawnPosY, newAngle, newDirX, newDirY, spit, newSpecialAttr, newSpitterObj);
+				return objList[oldestIndex];
 			}
 		}
 		// Null means the level refused the ball or the pool had no usable slot; callers must
