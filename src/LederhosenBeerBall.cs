@@ -146,19 +146,19 @@ public sealed class LederhosenBeerBall : BallGrabObj {
 	}
 
 	public override void LoadContent() {
-		int num = 0;
+		int animIndex = ANIMS_CLOSED;
 		cellWidth = 80;
 		cellHeight = 112;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(1120, 880), 1, animTimePerFrame);
-		num = 1;
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(1120, 880), 1, animTimePerFrame);
+		animIndex = ANIMS_OPEN;
 		cellWidth = 80;
 		cellHeight = 112;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(1200, 880), 1, animTimePerFrame);
-		num = 2;
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(1200, 880), 1, animTimePerFrame);
+		animIndex = ANIMS_OPEN_FULL;
 		cellWidth = 80;
 		cellHeight = 112;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(1360, 880), 1, animTimePerFrame);
-		PlayAnim(0, playSpeed);
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(1360, 880), 1, animTimePerFrame);
+		PlayAnim(ANIMS_CLOSED, playSpeed);
 		pos.x = 600f;
 		pos.y = 600f;
 		scale.set(GetMyBallScale());
@@ -175,7 +175,7 @@ public sealed class LederhosenBeerBall : BallGrabObj {
 				loopSoundId = 0L;
 			}
 			break;
-		case 0:
+		case STATE_FIRST_SEEK:
 			CollOn(newCollOn: true);
 			// When the mug cannot be spat forward, it restarts at the eater's position with its
 			// velocity reversed and cut to a tenth; FindTarget then replaces that velocity anyway
@@ -183,12 +183,12 @@ public sealed class LederhosenBeerBall : BallGrabObj {
 			if (!canSpitForward) {
 				pos.set(eaterPlayer.pos);
 				kh.set(pos);
-				float num = -0.1f;
-				vel.multiply(num);
+				float reverseFactor = -0.1f;
+				vel.multiply(reverseFactor);
 			}
 			FindTarget();
 			break;
-		case 11:
+		case STATE_SPAWNING:
 			scale.set(0f);
 			CollOn(newCollOn: false);
 			break;
@@ -496,22 +496,22 @@ public sealed class LederhosenBeerBall : BallGrabObj {
 				vel.add(PigGameObj.scrapVec1);
 			}
 			if (seekTargetObj == bossThrower) {
-				float num = Vec2.distance(seekTargetPos, pos);
-				if (num < hitTapDist) {
+				float distToBoss = Vec2.distance(seekTargetPos, pos);
+				if (distToBoss < hitTapDist) {
 					BeerHitBoss();
 				}
 			}
 			else if (seekTargetObj.classType == 109) {
 				LederhosenBeerTap lederhosenBeerTap2 = (LederhosenBeerTap)(object)seekTargetObj;
 				lederhosenBeerTap2.GetBeerTargetPos();
-				float num2 = Vec2.distance(seekTargetPos, pos);
-				if (num2 < hitTapDist) {
+				float distToTap = Vec2.distance(seekTargetPos, pos);
+				if (distToTap < hitTapDist) {
 					// If the tap will not take this mug, it heads back to the boss instead of
 					// circling the tap.
 					if (lederhosenBeerTap2.NewBeerToFill(this)) {
 						pos.set(seekTargetPos);
 						SetState(5);
-						PlayAnim(1, playSpeed);
+						PlayAnim(ANIMS_OPEN, playSpeed);
 					}
 					else {
 						seekTargetObj = bossThrower;
@@ -544,11 +544,11 @@ public sealed class LederhosenBeerBall : BallGrabObj {
 				LederhosenBeerTap lederhosenBeerTap = LederhosenBeerTap.objList[beerTapCheckIndex];
 				lederhosenBeerTap.GetBeerTargetPos();
 				tempSeekTargetPos.set(PigGameObj.scrapVec1);
-				float num = Vec2.distance(tempSeekTargetPos, pos);
-				if (num < hitTapDist && lederhosenBeerTap.NewBeerToFill(this)) {
+				float distToTap = Vec2.distance(tempSeekTargetPos, pos);
+				if (distToTap < hitTapDist && lederhosenBeerTap.NewBeerToFill(this)) {
 					pos.set(tempSeekTargetPos);
 					SetState(5);
-					PlayAnim(1, playSpeed);
+					PlayAnim(ANIMS_OPEN, playSpeed);
 					seekTargetObj = lederhosenBeerTap;
 					break;
 				}
@@ -578,16 +578,16 @@ public sealed class LederhosenBeerBall : BallGrabObj {
 	}
 
 	public override void Update(FrameTime frameTime) {
-		float num = frameTime.GetStep() * lm;
+		float step = frameTime.GetStep() * lm;
 		angle = 0f;
 		if (MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == 21) {
 			kh.set(pos);
-			pos.add(num * vel.x, num * vel.y);
-			currentStateTime += num;
+			pos.add(step * vel.x, step * vel.y);
+			currentStateTime += step;
 			currSpeed = vel.length();
 			// The trail is laid only when kl is zero and never while parked at a tap.
 			if (currSpeed > 0.01f && kl == 0f) {
-				trailChunkTimer.update(num);
+				trailChunkTimer.update(step);
 				if (trailChunkTimer.isReady() && currentState != 5) {
 					trailChunkTimer.reset();
 					if (MidGame.particleOption > MidGame.PARTICLE_OPTION_SOME) {
@@ -609,7 +609,7 @@ public sealed class LederhosenBeerBall : BallGrabObj {
 			}
 			switch (currentState) {
 			case 5:
-				UpdateFoam(num);
+				UpdateFoam(step);
 				vel.set(0f);
 				// A tap deleted while filling sends the mug back to the boss, so it never stays
 				// parked with no owner.
@@ -619,7 +619,7 @@ public sealed class LederhosenBeerBall : BallGrabObj {
 				}
 				break;
 			case 0:
-				UpdateSeeking(num);
+				UpdateSeeking(step);
 				// A first seek that lasts longer than firstSeekTime (8000) gives up and returns to
 				// the boss.
 				if (currentStateTime > firstSeekTime) {
@@ -627,7 +627,7 @@ public sealed class LederhosenBeerBall : BallGrabObj {
 					SetState(10);
 				}
 				if (currSpeed > flySpeed) {
-					currSpeed = MathHelp.Decel(currSpeed, num, kf);
+					currSpeed = MathHelp.Decel(currSpeed, step, kf);
 					// Extra speed decays toward flySpeed and is also capped at bigSpitSpeed.
 					if (currSpeed > BallObj.bigSpitSpeed) {
 						currSpeed = BallObj.bigSpitSpeed;
@@ -637,17 +637,17 @@ public sealed class LederhosenBeerBall : BallGrabObj {
 				}
 				WatchBounds();
 				if (beerIsFull) {
-					UpdateFoam(num);
+					UpdateFoam(step);
 				}
 				CheckAllTaps();
 				break;
 			case 10:
-				UpdateSeeking(num);
+				UpdateSeeking(step);
 				if (deleted) {
 					break;
 				}
 				if (currSpeed > flySpeed) {
-					currSpeed = MathHelp.Decel(currSpeed, num, kf);
+					currSpeed = MathHelp.Decel(currSpeed, step, kf);
 					if (currSpeed > BallObj.bigSpitSpeed) {
 						currSpeed = BallObj.bigSpitSpeed;
 					}
@@ -656,7 +656,7 @@ public sealed class LederhosenBeerBall : BallGrabObj {
 				}
 				WatchBounds();
 				if (beerIsFull) {
-					UpdateFoam(num);
+					UpdateFoam(step);
 				}
 				// After explodeTime (10000) spent returning, the mug bursts if testLOS against the
 				// boss fails; otherwise collision is switched off and it is pulled 5% of the
@@ -688,7 +688,7 @@ public sealed class LederhosenBeerBall : BallGrabObj {
 			// beerBallLifetime is 0, so this timeout only runs if the lifetime is set above zero;
 			// a mug parked at a tap does not age.
 			if (!deleted && currentState != 5 && lifeTime > 0f) {
-				lifeTime -= num;
+				lifeTime -= step;
 				if (lifeTime <= 0f) {
 					SetDeleted();
 					MakeFlash();

@@ -49,7 +49,7 @@ public sealed class LederhosenBoss : PillBugBase
             // Leaving the angry state (214) restores the calm face and stops its pulsing.
             case 214:
                 this.facePart.PlayAnim(LederhosenBossPart.ANIMS_FACE_REGULAR);
-                this.facePart.pulseState = 0;
+                this.facePart.pulseState = LederhosenBossPart.PULSE_STATE_OFF;
                 this.UpdateFacingDir();
                 break;
         }
@@ -73,7 +73,7 @@ public sealed class LederhosenBoss : PillBugBase
                 this.frontBeerPart.angle = 0f;
                 this.frontBeerPart.showFoam = false;
                 this.facePart.PlayAnim(LederhosenBossPart.ANIMS_FACE_REGULAR);
-                this.facePart.pulseState = 0;
+                this.facePart.pulseState = LederhosenBossPart.PULSE_STATE_OFF;
                 this.backArmsPart.PlayAnim(LederhosenBossPart.ANIMS_BACK_ARMS_THROW);
                 this.legsPart.PlayAnim(LederhosenBossPart.ANIMS_STANDING_LEGS);
                 this.UpdateFacingDir();
@@ -125,7 +125,7 @@ public sealed class LederhosenBoss : PillBugBase
             case 219:
                 this.UpdateTapTarget();
                 this.frontArmsPart.PlayAnim(LederhosenBossPart.ANIMS_FRONT_ARMS);
-                this.frontBeerPart.PlayAnim((!this.beerWasFull) ? LederhosenBossPart.ANIMS_BEER_OPEN : 15);
+                this.frontBeerPart.PlayAnim((!this.beerWasFull) ? LederhosenBossPart.ANIMS_BEER_OPEN : LederhosenBossPart.ANIMS_BEER_OPEN_FULL);
                 this.frontBeerPart.drawOn = true;
                 this.frontBeerPart.CollOn(true);
                 this.frontBeerPart.facingDirX = 1;
@@ -165,18 +165,18 @@ public sealed class LederhosenBoss : PillBugBase
                 // The throw starts 150 units to the boss's left with direction -1. Both are
                 // mirrored when scale.x is negative. Example: pos.x 500 with scale.x < 0 gives a
                 // spawn x of 650 and direction +1.
-                float num = -150f;
-                float num2 = -1f;
+                float tossOfsX = -150f;
+                float tossDirX = -1f;
                 PigGameObj.scrapVec2.set(this.pos);
                 // The facing has to be settled here, because the mirroring below reads scale.x.
                 this.UpdateFacingDir();
                 if (this.scale.x < 0f)
                 {
-                    num = -num;
-                    num2 = -num2;
+                    tossOfsX = -tossOfsX;
+                    tossDirX = -tossDirX;
                 }
-                PigGameObj.scrapVec2.add(num, 0f);
-                PigGameObj.scrapVec1.set(num2, 0f);
+                PigGameObj.scrapVec2.add(tossOfsX, 0f);
+                PigGameObj.scrapVec1.set(tossDirX, 0f);
                 bool shortToss = false;
                 // The reference is kept so that RecapturedBeer only reacts to this mug and
                 // UpdateFacingDir can turn toward it.
@@ -195,28 +195,28 @@ public sealed class LederhosenBoss : PillBugBase
             // player instead of using seekTargetObj. Unlike 212, it also fires a short toss.
             case 218:
                 this.beerWasFull = false;
-                float num3 = -150f;
-                float num4 = -1f;
+                float angryTossOfsX = -150f;
+                float angryTossDirX = -1f;
                 PigGameObj.scrapVec2.set(this.pos);
-                int num5 = 1;
+                int facingDir = 1;
                 // UpdateFacingDir's convention is kept here: a target to the right gives -1, which
                 // is a negative x scale.
                 if (MidGame.ClosestCurrentPlayer(this.pos).pos.x > this.pos.x)
                 {
-                    num5 = -1;
+                    facingDir = -1;
                 }
-                this.Scale(((float)num5) * LederhosenBoss.defaultScale, LederhosenBoss.defaultScale);
+                this.Scale(((float)facingDir) * LederhosenBoss.defaultScale, LederhosenBoss.defaultScale);
                 for (int i = 0; i < this.partList.Length; i++)
                 {
-                    this.partList[i].UpdateFacingDir(num5);
+                    this.partList[i].UpdateFacingDir(facingDir);
                 }
                 if (this.scale.x < 0f)
                 {
-                    num3 = -num3;
-                    num4 = -num4;
+                    angryTossOfsX = -angryTossOfsX;
+                    angryTossDirX = -angryTossDirX;
                 }
-                PigGameObj.scrapVec2.add(num3, 0f);
-                PigGameObj.scrapVec1.set(num4, 0f);
+                PigGameObj.scrapVec2.add(angryTossOfsX, 0f);
+                PigGameObj.scrapVec1.set(angryTossDirX, 0f);
                 bool shortToss2 = true;
                 this.thrownBeerRight = LederhosenBeerBall.LaunchObj(PigGameObj.scrapVec2.x, PigGameObj.scrapVec2.y, 0f, PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, true, shortToss2, this);
                 this.frontArmsPart.PlayAnim(LederhosenBossPart.ANIMS_FRONT_ARMS_THROW);
@@ -281,11 +281,11 @@ public sealed class LederhosenBoss : PillBugBase
     public override void LoadContent()
     {
         int tileWidth = 32;
-        int num = 0;
+        int animIndex = LederhosenBoss.ANIMS_BODY;
         base.cellWidth = tileWidth * 2;
         base.cellHeight = tileWidth * 3;
-        this.anims[num] = new SpriteAnim(LederhosenBoss.spriteAnimShared[num], num, true, LederhosenBoss.spriteSheet, base.cellWidth, base.cellHeight, LederhosenBoss.ANIMS_BODY, new Point(tileWidth * 33, tileWidth * 26), 1, base.animTimePerFrame);
-        this.PlayAnim(0, this.playSpeed);
+        this.anims[animIndex] = new SpriteAnim(LederhosenBoss.spriteAnimShared[animIndex], animIndex, true, LederhosenBoss.spriteSheet, base.cellWidth, base.cellHeight, LederhosenBoss.ANIMS_BODY, new Point(tileWidth * 33, tileWidth * 26), 1, base.animTimePerFrame);
+        this.PlayAnim(LederhosenBoss.ANIMS_BODY, this.playSpeed);
         this.scale.set(LederhosenBoss.defaultScale);
         this.origin.set(0.5f);
     }
@@ -391,7 +391,7 @@ public sealed class LederhosenBoss : PillBugBase
     private void ShowRegularFace()
     {
         this.facePart.PlayAnim(LederhosenBossPart.ANIMS_FACE_REGULAR);
-        this.facePart.pulseState = 0;
+        this.facePart.pulseState = LederhosenBossPart.PULSE_STATE_OFF;
     }
 
     public override bool EatenByPig(Player newEaterPlayer)
@@ -507,9 +507,9 @@ public sealed class LederhosenBoss : PillBugBase
                 {
                     PigGameObj.scrapVec1.set(this.pos);
                     PigGameObj.scrapVec1.subtract(pigGameObj.pos);
-                    float num = this.hitWidthHalf + pigGameObj.hitWidthHalf;
+                    float contactDist = this.hitWidthHalf + pigGameObj.hitWidthHalf;
                     // Zero-length offsets are skipped because they cannot be normalized.
-                    if (PigGameObj.scrapVec1.length() < num && !PigGameObj.scrapVec1.isZero())
+                    if (PigGameObj.scrapVec1.length() < contactDist && !PigGameObj.scrapVec1.isZero())
                     {
                         PigGameObj.scrapVec1.normalize();
                         // A random tilt of up to 0.2 is added before rescaling. This keeps the
@@ -520,7 +520,7 @@ public sealed class LederhosenBoss : PillBugBase
                         if (!PigGameObj.scrapVec1.isZero())
                         {
                             PigGameObj.scrapVec1.normalize();
-                            PigGameObj.scrapVec1.multiply(num);
+                            PigGameObj.scrapVec1.multiply(contactDist);
                             this.FlashEffects(pigGameObj.pos);
                             this.DamageWall(pigGameObj);
                             // A block that DamageWall broke adds no push, so the boss moves
@@ -671,12 +671,12 @@ public sealed class LederhosenBoss : PillBugBase
             if (MidGame.particleOption > MidGame.PARTICLE_OPTION_LEAST)
             {
                 FxInfoPack.staticPack.Clear();
-                float num = 30f;
+                float smokeRaiseY = 30f;
                 PigGameObj.scrapVec1.set(this.hitWidthHalf, 0f);
                 MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(this.angle));
                 FxInfoPack.staticPack.startPos.set(this.pos);
                 FxInfoPack.staticPack.startPos.add(PigGameObj.scrapVec1);
-                FxInfoPack.staticPack.startPos.y -= num;
+                FxInfoPack.staticPack.startPos.y -= smokeRaiseY;
                 FxInfoPack.staticPack.velLaunchAngle = this.angle;
                 FxInfoPack.staticPack.spawnRangeX = 16f;
                 FxInfoPack.staticPack.spawnRangeY = 16f;
@@ -704,7 +704,7 @@ public sealed class LederhosenBoss : PillBugBase
                 MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(this.angle + 180f));
                 FxInfoPack.staticPack.startPos.set(this.pos);
                 FxInfoPack.staticPack.startPos.add(PigGameObj.scrapVec1);
-                FxInfoPack.staticPack.startPos.y -= num;
+                FxInfoPack.staticPack.startPos.y -= smokeRaiseY;
                 FxInfoPack.staticPack.velLaunchAngle = this.angle + 180f;
                 if (MidGame.particleOption > MidGame.PARTICLE_OPTION_SOME)
                 {
@@ -754,16 +754,16 @@ public sealed class LederhosenBoss : PillBugBase
     /// </summary>
     private int ActiveTapsInLevel()
     {
-        int num = 0;
+        int activeTapCount = 0;
         for (int i = 0; i < LederhosenBeerTap.objList.Length; i++)
         {
             LederhosenBeerTap lederhosenBeerTap = LederhosenBeerTap.objList[i];
             if (!lederhosenBeerTap.Deleted() && lederhosenBeerTap.currentLevel == this.currentLevel && !lederhosenBeerTap.IsBrokenTap())
             {
-                num++;
+                activeTapCount++;
             }
         }
-        return num;
+        return activeTapCount;
     }
 
     /// <summary>
@@ -772,8 +772,8 @@ public sealed class LederhosenBoss : PillBugBase
     /// </summary>
     public override void Update(FrameTime frameTime)
     {
-        float num = frameTime.GetStep() * this.lm;
-        float num2 = this.vel.length();
+        float step = frameTime.GetStep() * this.lm;
+        float speed = this.vel.length();
         if (!PigGameBase.editorActive)
         {
             // First gameplay frame after Launch: spawn all eight parts, filling partList exactly.
@@ -781,51 +781,51 @@ public sealed class LederhosenBoss : PillBugBase
             // every slot.
             if (this.currentState == 229)
             {
-                int num3 = 0;
+                int partIndex = 0;
                 this.hatPart = LederhosenBossPart.LaunchObj(this.pos, new Vec2(-18f, -84f), this);
                 this.hatPart.pulseTimeOffset = 50f;
                 this.hatPart.pulseY = 1f;
-                this.partList[num3++] = this.hatPart;
+                this.partList[partIndex++] = this.hatPart;
                 this.antennaPart = LederhosenBossPart.LaunchObj(this.pos, new Vec2(-30f, -58f), this);
                 this.antennaPart.PlayAnim(LederhosenBossPart.ANIMS_ANTENNA);
-                this.antennaPart.pulseState = 0;
-                this.partList[num3++] = this.antennaPart;
+                this.antennaPart.pulseState = LederhosenBossPart.PULSE_STATE_OFF;
+                this.partList[partIndex++] = this.antennaPart;
                 this.backArmsPart = LederhosenBossPart.LaunchObj(this.pos, new Vec2(-64f, 8f), this);
                 this.backArmsPart.PlayAnim(LederhosenBossPart.ANIMS_BACK_ARMS);
-                this.partList[num3++] = this.backArmsPart;
+                this.partList[partIndex++] = this.backArmsPart;
                 this.frontArmsPart = LederhosenBossPart.LaunchObj(this.pos, new Vec2(24f, 16f), this);
                 this.frontArmsPart.PlayAnim(LederhosenBossPart.ANIMS_FRONT_ARMS);
-                this.partList[num3++] = this.frontArmsPart;
+                this.partList[partIndex++] = this.frontArmsPart;
                 this.facePart = LederhosenBossPart.LaunchObj(this.pos, new Vec2(-14f, -42f), this);
                 this.facePart.PlayAnim(LederhosenBossPart.ANIMS_FACE_REGULAR);
-                this.facePart.pulseState = 0;
-                this.partList[num3++] = this.facePart;
+                this.facePart.pulseState = LederhosenBossPart.PULSE_STATE_OFF;
+                this.partList[partIndex++] = this.facePart;
                 this.legsPart = LederhosenBossPart.LaunchObj(this.pos, new Vec2(-26f, 92f), this);
                 this.legsPart.PlayAnim(LederhosenBossPart.ANIMS_STANDING_LEGS);
-                this.legsPart.pulseState = 0;
+                this.legsPart.pulseState = LederhosenBossPart.PULSE_STATE_OFF;
                 this.legsPart.useBigShadow = true;
-                this.partList[num3++] = this.legsPart;
-                float num4 = 200f;
-                float num5 = 4f;
+                this.partList[partIndex++] = this.legsPart;
+                float beerPulseTimeOffset = 200f;
+                float beerShadowOfsY = 4f;
                 this.backBeerPart = LederhosenBossPart.LaunchObj(this.pos, new Vec2(-120f, 0f), this);
                 this.backBeerPart.startingScale = 2f;
                 this.backBeerPart.Scale(this.backBeerPart.startingScale);
                 this.backBeerPart.PlayAnim(LederhosenBossPart.ANIMS_BEER_CLOSED);
-                this.backBeerPart.pulseTimeOffset = num4;
+                this.backBeerPart.pulseTimeOffset = beerPulseTimeOffset;
                 this.backBeerPart.useBigShadow = true;
-                this.backBeerPart.shadowOfsBeer.y -= num5;
+                this.backBeerPart.shadowOfsBeer.y -= beerShadowOfsY;
                 this.backBeerPart.CollOn(true);
-                this.partList[num3++] = this.backBeerPart;
+                this.partList[partIndex++] = this.backBeerPart;
                 this.frontBeerPart = LederhosenBossPart.LaunchObj(this.pos, this.frontBeerOffsetRegular, this);
                 this.frontBeerPart.startingScale = 2f;
                 // The front mug takes the back mug's starting scale. Both are 2.
                 this.frontBeerPart.Scale(this.backBeerPart.startingScale);
                 this.frontBeerPart.PlayAnim(LederhosenBossPart.ANIMS_BEER_CLOSED);
-                this.frontBeerPart.pulseTimeOffset = num4;
+                this.frontBeerPart.pulseTimeOffset = beerPulseTimeOffset;
                 this.frontBeerPart.useBigShadow = true;
-                this.frontBeerPart.shadowOfsBeer.y += num5;
+                this.frontBeerPart.shadowOfsBeer.y += beerShadowOfsY;
                 this.frontBeerPart.CollOn(true);
-                this.partList[num3++] = this.frontBeerPart;
+                this.partList[partIndex++] = this.frontBeerPart;
                 this.SetState(0);
                 this.UpdateTapTarget();
             }
@@ -838,24 +838,24 @@ public sealed class LederhosenBoss : PillBugBase
             }
             if (PigGameBase.staticGame.LevelGameplayRunning())
             {
-                this.currentStateTime += num;
+                this.currentStateTime += step;
                 switch (this.currentState)
                 {
                     // The state times below are in the same units as the step, for example 1000
                     // for a one-second beat.
                     case 0:
                         this.UpdateFacingDir();
-                        float num6 = 1000f;
-                        if (this.currentStateTime > num6 && this.thrownBeerRight == null)
+                        float idleTime = 1000f;
+                        if (this.currentStateTime > idleTime && this.thrownBeerRight == null)
                         {
                             this.SetState(220);
                         }
                         break;
                     case 220:
-                        float num7 = 1000f;
+                        float windUpTime = 1000f;
                         // After the 1000 ms wind-up it throws toward a tap when one exists, and
                         // otherwise throws angrily at the player.
-                        if (this.currentStateTime > num7)
+                        if (this.currentStateTime > windUpTime)
                         {
                             if (this.ActiveTapsInLevel() > 0)
                             {
@@ -868,15 +868,15 @@ public sealed class LederhosenBoss : PillBugBase
                         }
                         break;
                     case 212:
-                        float num8 = 1000f;
-                        if (this.currentStateTime > num8)
+                        float throwTime = 1000f;
+                        if (this.currentStateTime > throwTime)
                         {
                             this.SetState(210);
                         }
                         break;
                     case 218:
-                        float num9 = 1000f;
-                        if (this.currentStateTime > num9)
+                        float angryThrowTime = 1000f;
+                        if (this.currentStateTime > angryThrowTime)
                         {
                             this.SetState(210);
                         }
@@ -885,65 +885,65 @@ public sealed class LederhosenBoss : PillBugBase
                         this.UpdateFacingDir();
                         // Waits up to 10000 ms for the mug to return. RecapturedBeer and
                         // PlayerWasHit usually leave this state sooner.
-                        float num10 = 10000f;
-                        if (this.currentStateTime > num10)
+                        float returnWaitTime = 10000f;
+                        if (this.currentStateTime > returnWaitTime)
                         {
                             this.SetState(0);
                         }
                         break;
                     case 216:
-                        float num11 = 300f;
-                        if (this.currentStateTime > num11)
+                        float catchTime = 300f;
+                        if (this.currentStateTime > catchTime)
                         {
                             this.SetState(215);
                         }
                         break;
                     case 219:
-                        float num12 = 300f;
-                        if (this.currentStateTime > num12)
+                        float emptyCatchTime = 300f;
+                        if (this.currentStateTime > emptyCatchTime)
                         {
                             this.SetState(0);
                         }
                         break;
                     case 221:
-                        float num13 = 1500f;
-                        if (this.currentStateTime > num13)
+                        float hiccupTime = 1500f;
+                        if (this.currentStateTime > hiccupTime)
                         {
                             this.SetState(0);
                         }
                         break;
                     case 215:
-                        float num14 = 1500f;
-                        float num15 = 300f;
+                        float preDrinkTime = 1500f;
+                        float emptyMugAngerTime = 300f;
                         // An empty mug turns the boss angry after 300 ms. A full one is drunk
                         // after 1500 ms.
-                        if (this.currentStateTime > num15 && !this.beerWasFull)
+                        if (this.currentStateTime > emptyMugAngerTime && !this.beerWasFull)
                         {
                             this.SetState(214);
                         }
-                        if (this.currentStateTime > num14)
+                        if (this.currentStateTime > preDrinkTime)
                         {
                             this.SetState(217);
                         }
                         break;
                     case 214:
-                        this.UpdateAngrySmoke(num);
-                        float num16 = 1500f;
-                        if (this.currentStateTime > num16)
+                        this.UpdateAngrySmoke(step);
+                        float angryTime = 1500f;
+                        if (this.currentStateTime > angryTime)
                         {
                             this.SetState(218);
                         }
                         break;
                     case 217:
-                        float num17 = 4000f;
+                        float drinkTime = 4000f;
                         // Hiccups and burp bubbles run only during the first 3000 ms of the 4000
                         // ms drink.
-                        if (this.currentStateTime < num17 - 1000f)
+                        if (this.currentStateTime < drinkTime - 1000f)
                         {
                             this.UpdateHiccupSound();
-                            base.UpdateBurpBubbles(num, -40f);
+                            base.UpdateBurpBubbles(step, -40f);
                         }
-                        if (this.currentStateTime > num17)
+                        if (this.currentStateTime > drinkTime)
                         {
                             this.SetState(0);
                         }
@@ -955,11 +955,11 @@ public sealed class LederhosenBoss : PillBugBase
                         break;
                 }
                 // Limits the speed to suckInSpeedMax while keeping the direction.
-                if (num2 > this.suckInSpeedMax)
+                if (speed > this.suckInSpeedMax)
                 {
-                    num2 = this.suckInSpeedMax;
+                    speed = this.suckInSpeedMax;
                     this.vel.normalize();
-                    this.vel.multiply(num2);
+                    this.vel.multiply(speed);
                 }
             }
         }
@@ -1034,9 +1034,9 @@ public sealed class LederhosenBoss : PillBugBase
         PigGameObj.scrapDrawVec1.add(this.pos);
         if (scaleShakeOfsX != 0f || scaleShakeOfsY != 0f)
         {
-            float num = scaleShakeOfsX * Mathf.Sin(animTime * animSpeed) + 2f;
-            float num2 = scaleShakeOfsY * Mathf.Sin(animTime * animSpeed) + 2f;
-            PigGameObj.scrapDrawVec2.set(num, num2);
+            float shakeScaleX = scaleShakeOfsX * Mathf.Sin(animTime * animSpeed) + 2f;
+            float shakeScaleY = scaleShakeOfsY * Mathf.Sin(animTime * animSpeed) + 2f;
+            PigGameObj.scrapDrawVec2.set(shakeScaleX, shakeScaleY);
         }
         else
         {

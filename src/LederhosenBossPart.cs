@@ -186,87 +186,87 @@ public sealed class LederhosenBossPart : PillBugBase
 	/// </summary>
 	public override void LoadContent()
 	{
-		int num = 32;
-		int num2 = 0;
-		this.cellWidth = num * 2;
-		this.cellHeight = num;
-		this.anims[num2] = new SpriteAnim(LederhosenBossPart.spriteAnimShared[num2], num2, true, LederhosenBossPart.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(992, 864), 1, this.animTimePerFrame);
-		num2 = 1;
-		this.cellWidth = num;
-		this.cellHeight = num;
-		this.anims[num2] = new SpriteAnim(LederhosenBossPart.spriteAnimShared[num2], num2, true, LederhosenBossPart.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(896, 928), 1, this.animTimePerFrame);
-		num2 = 2;
-		this.cellWidth = num;
-		this.cellHeight = num * 2;
-		this.anims[num2] = new SpriteAnim(LederhosenBossPart.spriteAnimShared[num2], num2, true, LederhosenBossPart.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(928, 928), 1, this.animTimePerFrame);
-		num2 = 3;
-		this.cellWidth = num;
-		this.cellHeight = num * 2;
-		this.anims[num2] = new SpriteAnim(LederhosenBossPart.spriteAnimShared[num2], num2, true, LederhosenBossPart.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(960, 928), 1, this.animTimePerFrame);
-		num2 = 6;
-		this.cellWidth = num * 2;
-		this.cellHeight = num * 2;
-		this.anims[num2] = new SpriteAnim(LederhosenBossPart.spriteAnimShared[num2], num2, true, LederhosenBossPart.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(992, 928), 1, this.animTimePerFrame);
-		num2 = 5;
-		this.cellWidth = num * 2;
-		this.cellHeight = num * 2;
-		this.anims[num2] = new SpriteAnim(LederhosenBossPart.spriteAnimShared[num2], num2, true, LederhosenBossPart.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1056, 928), 1, this.animTimePerFrame);
-		num2 = 4;
-		this.cellWidth = num * 2;
-		this.cellHeight = num * 2;
-		this.anims[num2] = new SpriteAnim(LederhosenBossPart.spriteAnimShared[num2], num2, true, LederhosenBossPart.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1312, 816), 1, this.animTimePerFrame);
-		num2 = 7;
+		int tileSize = 32;
+		int animIndex = LederhosenBossPart.ANIMS_HAT;
+		this.cellWidth = tileSize * 2;
+		this.cellHeight = tileSize;
+		this.anims[animIndex] = new SpriteAnim(LederhosenBossPart.spriteAnimShared[animIndex], animIndex, true, LederhosenBossPart.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(992, 864), 1, this.animTimePerFrame);
+		animIndex = LederhosenBossPart.ANIMS_ANTENNA;
+		this.cellWidth = tileSize;
+		this.cellHeight = tileSize;
+		this.anims[animIndex] = new SpriteAnim(LederhosenBossPart.spriteAnimShared[animIndex], animIndex, true, LederhosenBossPart.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(896, 928), 1, this.animTimePerFrame);
+		animIndex = LederhosenBossPart.ANIMS_BACK_ARMS;
+		this.cellWidth = tileSize;
+		this.cellHeight = tileSize * 2;
+		this.anims[animIndex] = new SpriteAnim(LederhosenBossPart.spriteAnimShared[animIndex], animIndex, true, LederhosenBossPart.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(928, 928), 1, this.animTimePerFrame);
+		animIndex = LederhosenBossPart.ANIMS_BACK_ARMS_THROW;
+		this.cellWidth = tileSize;
+		this.cellHeight = tileSize * 2;
+		this.anims[animIndex] = new SpriteAnim(LederhosenBossPart.spriteAnimShared[animIndex], animIndex, true, LederhosenBossPart.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(960, 928), 1, this.animTimePerFrame);
+		animIndex = LederhosenBossPart.ANIMS_FRONT_ARMS_DRINK;
+		this.cellWidth = tileSize * 2;
+		this.cellHeight = tileSize * 2;
+		this.anims[animIndex] = new SpriteAnim(LederhosenBossPart.spriteAnimShared[animIndex], animIndex, true, LederhosenBossPart.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(992, 928), 1, this.animTimePerFrame);
+		animIndex = LederhosenBossPart.ANIMS_FRONT_ARMS_THROW;
+		this.cellWidth = tileSize * 2;
+		this.cellHeight = tileSize * 2;
+		this.anims[animIndex] = new SpriteAnim(LederhosenBossPart.spriteAnimShared[animIndex], animIndex, true, LederhosenBossPart.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1056, 928), 1, this.animTimePerFrame);
+		animIndex = LederhosenBossPart.ANIMS_FRONT_ARMS;
+		this.cellWidth = tileSize * 2;
+		this.cellHeight = tileSize * 2;
+		this.anims[animIndex] = new SpriteAnim(LederhosenBossPart.spriteAnimShared[animIndex], animIndex, true, LederhosenBossPart.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1312, 816), 1, this.animTimePerFrame);
+		animIndex = LederhosenBossPart.ANIMS_FACE_REGULAR;
 		this.cellWidth = 48;
-		this.cellHeight = num;
-		this.anims[num2] = new SpriteAnim(LederhosenBossPart.spriteAnimShared[num2], num2, true, LederhosenBossPart.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1568, 832), 1, this.animTimePerFrame);
-		num2 = 8;
+		this.cellHeight = tileSize;
+		this.anims[animIndex] = new SpriteAnim(LederhosenBossPart.spriteAnimShared[animIndex], animIndex, true, LederhosenBossPart.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1568, 832), 1, this.animTimePerFrame);
+		animIndex = LederhosenBossPart.ANIMS_FACE_DRUNK;
 		this.cellWidth = 48;
-		this.cellHeight = num;
-		this.anims[num2] = new SpriteAnim(LederhosenBossPart.spriteAnimShared[num2], num2, true, LederhosenBossPart.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(896, 896), 1, this.animTimePerFrame);
-		num2 = 9;
+		this.cellHeight = tileSize;
+		this.anims[animIndex] = new SpriteAnim(LederhosenBossPart.spriteAnimShared[animIndex], animIndex, true, LederhosenBossPart.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(896, 896), 1, this.animTimePerFrame);
+		animIndex = LederhosenBossPart.ANIMS_FACE_ANGRY;
 		this.cellWidth = 48;
-		this.cellHeight = num;
-		this.anims[num2] = new SpriteAnim(LederhosenBossPart.spriteAnimShared[num2], num2, true, LederhosenBossPart.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(944, 896), 1, this.animTimePerFrame);
-		num2 = 10;
+		this.cellHeight = tileSize;
+		this.anims[animIndex] = new SpriteAnim(LederhosenBossPart.spriteAnimShared[animIndex], animIndex, true, LederhosenBossPart.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(944, 896), 1, this.animTimePerFrame);
+		animIndex = LederhosenBossPart.ANIMS_FACE_THROW;
 		this.cellWidth = 48;
-		this.cellHeight = num;
-		this.anims[num2] = new SpriteAnim(LederhosenBossPart.spriteAnimShared[num2], num2, true, LederhosenBossPart.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(992, 896), 1, this.animTimePerFrame);
-		num2 = 11;
-		this.cellWidth = num * 2;
-		this.cellHeight = num * 2;
-		this.anims[num2] = new SpriteAnim(LederhosenBossPart.spriteAnimShared[num2], num2, true, LederhosenBossPart.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1120, 816), 2, this.animTimePerFrame);
-		num2 = 12;
-		this.cellWidth = num * 2;
-		this.cellHeight = num * 2;
-		this.anims[num2] = new SpriteAnim(LederhosenBossPart.spriteAnimShared[num2], num2, true, LederhosenBossPart.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1248, 816), 1, this.animTimePerFrame);
-		num2 = 13;
+		this.cellHeight = tileSize;
+		this.anims[animIndex] = new SpriteAnim(LederhosenBossPart.spriteAnimShared[animIndex], animIndex, true, LederhosenBossPart.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(992, 896), 1, this.animTimePerFrame);
+		animIndex = LederhosenBossPart.ANIMS_RUNNING_LEGS;
+		this.cellWidth = tileSize * 2;
+		this.cellHeight = tileSize * 2;
+		this.anims[animIndex] = new SpriteAnim(LederhosenBossPart.spriteAnimShared[animIndex], animIndex, true, LederhosenBossPart.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1120, 816), 2, this.animTimePerFrame);
+		animIndex = LederhosenBossPart.ANIMS_STANDING_LEGS;
+		this.cellWidth = tileSize * 2;
+		this.cellHeight = tileSize * 2;
+		this.anims[animIndex] = new SpriteAnim(LederhosenBossPart.spriteAnimShared[animIndex], animIndex, true, LederhosenBossPart.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1248, 816), 1, this.animTimePerFrame);
+		animIndex = LederhosenBossPart.ANIMS_BEER_CLOSED;
 		this.cellWidth = 80;
 		this.cellHeight = 112;
-		this.anims[num2] = new SpriteAnim(LederhosenBossPart.spriteAnimShared[num2], num2, true, LederhosenBossPart.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1120, 880), 1, this.animTimePerFrame);
-		num2 = 14;
+		this.anims[animIndex] = new SpriteAnim(LederhosenBossPart.spriteAnimShared[animIndex], animIndex, true, LederhosenBossPart.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1120, 880), 1, this.animTimePerFrame);
+		animIndex = LederhosenBossPart.ANIMS_BEER_OPEN;
 		this.cellWidth = 80;
 		this.cellHeight = 112;
-		this.anims[num2] = new SpriteAnim(LederhosenBossPart.spriteAnimShared[num2], num2, true, LederhosenBossPart.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1200, 880), 1, this.animTimePerFrame);
-		num2 = 16;
+		this.anims[animIndex] = new SpriteAnim(LederhosenBossPart.spriteAnimShared[animIndex], animIndex, true, LederhosenBossPart.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1200, 880), 1, this.animTimePerFrame);
+		animIndex = LederhosenBossPart.ANIMS_BEER_DRINK;
 		this.cellWidth = 80;
 		this.cellHeight = 112;
-		this.anims[num2] = new SpriteAnim(LederhosenBossPart.spriteAnimShared[num2], num2, true, LederhosenBossPart.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1280, 880), 1, this.animTimePerFrame);
-		num2 = 15;
+		this.anims[animIndex] = new SpriteAnim(LederhosenBossPart.spriteAnimShared[animIndex], animIndex, true, LederhosenBossPart.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1280, 880), 1, this.animTimePerFrame);
+		animIndex = LederhosenBossPart.ANIMS_BEER_OPEN_FULL;
 		this.cellWidth = 80;
 		this.cellHeight = 112;
-		this.anims[num2] = new SpriteAnim(LederhosenBossPart.spriteAnimShared[num2], num2, true, LederhosenBossPart.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1360, 880), 1, this.animTimePerFrame);
-		num2 = 17;
-		this.cellWidth = num * 3;
-		this.cellHeight = num;
-		this.anims[num2] = new SpriteAnim(LederhosenBossPart.spriteAnimShared[num2], num2, true, LederhosenBossPart.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1376, 832), 1, this.animTimePerFrame);
+		this.anims[animIndex] = new SpriteAnim(LederhosenBossPart.spriteAnimShared[animIndex], animIndex, true, LederhosenBossPart.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1360, 880), 1, this.animTimePerFrame);
+		animIndex = LederhosenBossPart.ANIMS_BIG_SHADOW;
+		this.cellWidth = tileSize * 3;
+		this.cellHeight = tileSize;
+		this.anims[animIndex] = new SpriteAnim(LederhosenBossPart.spriteAnimShared[animIndex], animIndex, true, LederhosenBossPart.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1376, 832), 1, this.animTimePerFrame);
 		// The shadow is started as a separate anim so that it can be drawn under whatever current
 		// anim the part is playing.
-		this.shadowAnim = this.PlayAnimExternal(17, 1f);
-		num2 = 18;
+		this.shadowAnim = this.PlayAnimExternal(LederhosenBossPart.ANIMS_BIG_SHADOW, 1f);
+		animIndex = LederhosenBossPart.ANIMS_FACE_LAUGH;
 		this.cellWidth = 48;
-		this.cellHeight = num;
-		this.anims[num2] = new SpriteAnim(LederhosenBossPart.spriteAnimShared[num2], num2, true, LederhosenBossPart.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1472, 832), 2, this.animTimePerFrame);
-		this.PlayAnim(0, this.playSpeed);
+		this.cellHeight = tileSize;
+		this.anims[animIndex] = new SpriteAnim(LederhosenBossPart.spriteAnimShared[animIndex], animIndex, true, LederhosenBossPart.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1472, 832), 2, this.animTimePerFrame);
+		this.PlayAnim(LederhosenBossPart.ANIMS_HAT, this.playSpeed);
 		// Parts take the boss's default scale. UpdateFacingDir and the pulse code scale around
 		// startingScale.
 		this.startingScale = LederhosenBoss.defaultScale;
@@ -386,8 +386,8 @@ public sealed class LederhosenBossPart : PillBugBase
 		{
 			this.currentAnim.Update(frameTime);
 		}
-		float num = frameTime.GetStep() * this.lm;
-		this.currentStateTime += num;
+		float step = frameTime.GetStep() * this.lm;
+		this.currentStateTime += step;
 		if (this.useBigShadow)
 		{
 			this.shadowAnim.Update(frameTime);
@@ -395,20 +395,20 @@ public sealed class LederhosenBossPart : PillBugBase
 		// Position is rebuilt from the parent every frame. With startingScale 2 the offset factor
 		// is 1, so attachOfs (10, 5) under parentDir -1 gives parent + (-10, 5).
 		this.pos.set(this.parentObj.pos);
-		float num2 = this.startingScale / 2f;
-		this.pos.add(num2 * (float)this.parentDir * this.attachOfs.x, num2 * this.attachOfs.y);
+		float ofsScale = this.startingScale / 2f;
+		this.pos.add(ofsScale * (float)this.parentDir * this.attachOfs.x, ofsScale * this.attachOfs.y);
 		// Each frame closes half of the remaining gap to targetOfs. A gap of 8 becomes 4, then 2,
 		// and so on, so the move eases out rather than snapping.
 		this.attachOfs.lerp(this.targetOfs, 0.5f);
 		if (this.showFoam)
 		{
-			this.UpdateFoam(num);
+			this.UpdateFoam(step);
 		}
 		switch (this.pulseState)
 		{
 		// The Y bob is pulseY * sin. With pulseY 4, the part moves ±4 around the attach point.
 		// pulseTimeOffset lets parts bob out of phase.
-		case 1:
+		case LederhosenBossPart.PULSE_STATE_POS_Y:
 		{
 			float x = this.pulseY * Mathf.Sin((this.currentStateTime + this.pulseTimeOffset) * LederhosenBossPart.pulseSpeed);
 			PigGameObj.scrapVec1.set(0f, x);
@@ -417,24 +417,24 @@ public sealed class LederhosenBossPart : PillBugBase
 		}
 		// The scale pulses ±0.2 around startingScale, so 2 swings between 1.8 and 2.2. The facing
 		// sign is kept on X so the part stays mirrored.
-		case 2:
+		case LederhosenBossPart.PULSE_STATE_SCALE:
 		{
-			float num3 = LederhosenBossPart.pulseScale * Mathf.Sin((this.currentStateTime + this.pulseTimeOffset) * LederhosenBossPart.pulseSpeed) + this.startingScale;
-			this.Scale((float)this.facingDirX * (float)this.parentDir * num3, num3);
+			float pulsedScale = LederhosenBossPart.pulseScale * Mathf.Sin((this.currentStateTime + this.pulseTimeOffset) * LederhosenBossPart.pulseSpeed) + this.startingScale;
+			this.Scale((float)this.facingDirX * (float)this.parentDir * pulsedScale, pulsedScale);
 			break;
 		}
 		// Same as the scale pulse, but the sin speed is 0.03, six times faster than 0.005, which
 		// makes it shake.
-		case 3:
+		case LederhosenBossPart.PULSE_STATE_VIBRATE:
 		{
-			float num4 = LederhosenBossPart.pulseScale * Mathf.Sin((this.currentStateTime + this.pulseTimeOffset) * LederhosenBossPart.pulseSpeedVibrate) + this.startingScale;
-			this.Scale((float)this.facingDirX * (float)this.parentDir * num4, num4);
+			float pulsedScale = LederhosenBossPart.pulseScale * Mathf.Sin((this.currentStateTime + this.pulseTimeOffset) * LederhosenBossPart.pulseSpeedVibrate) + this.startingScale;
+			this.Scale((float)this.facingDirX * (float)this.parentDir * pulsedScale, pulsedScale);
 			break;
 		}
-		case 4:
+		case LederhosenBossPart.PULSE_STATE_VIBRATE_SLOW:
 		{
-			float num5 = LederhosenBossPart.pulseScale * Mathf.Sin((this.currentStateTime + this.pulseTimeOffset) * LederhosenBossPart.pulseSpeedVibrateSlow) + this.startingScale;
-			this.Scale((float)this.facingDirX * (float)this.parentDir * num5, num5);
+			float pulsedScale = LederhosenBossPart.pulseScale * Mathf.Sin((this.currentStateTime + this.pulseTimeOffset) * LederhosenBossPart.pulseSpeedVibrateSlow) + this.startingScale;
+			this.Scale((float)this.facingDirX * (float)this.parentDir * pulsedScale, pulsedScale);
 			break;
 		}
 		}
@@ -461,8 +461,8 @@ public sealed class LederhosenBossPart : PillBugBase
 		{
 			// The shadow keeps the part's X but hangs from the parent's Y. At scale 2 it sits 120
 			// below the parent, so the part's bobbing does not move it.
-			float num = this.startingScale / 2f;
-			PigGameObj.scrapDrawVec1.set(this.pos.x, this.parentObj.pos.y + num * this.shadowOfsBeer.y);
+			float ofsScale = this.startingScale / 2f;
+			PigGameObj.scrapDrawVec1.set(this.pos.x, this.parentObj.pos.y + ofsScale * this.shadowOfsBeer.y);
 			this.shadowAnim.Draw(PigGameObj.scrapDrawVec1, 0f, this.origin, this.scale, this.Red(), this.Green(), this.Blue(), 0.8f, 0);
 		}
 		// The frame is clamped first, because the current anim may have been switched to one with
