@@ -124,20 +124,20 @@ public class LevelBack : QuadGameObj
 		FxInfoPack.staticPack.Clear();
 		FxInfoPack.staticPack.fxType = 2;
 		FxInfoPack.staticPack.startPos.set(CalnoLioBase.GameWidth * (float)CalnoLioBase.Rand.NextDouble() / PigGameBase.camera2D.zoom, CalnoLioBase.GameHeight * (float)CalnoLioBase.Rand.NextDouble() / PigGameBase.camera2D.zoom);
-		// One random value drives both size and speed. With num 0 the star is at scale 0.25 and
-		// minimum speed 0.051; with num 1 it is at scale 5.25 and speed 0.001, so big stars drift
+		// One random value drives both size and speed. With starSize 0 the star is at scale 0.25 and
+		// minimum speed 0.051; with starSize 1 it is at scale 5.25 and speed 0.001, so big stars drift
 		// slowest.
-		float num = (float)CalnoLioBase.Rand.NextDouble();
+		float starSize = (float)CalnoLioBase.Rand.NextDouble();
 		FxInfoPack.staticPack.speedAdd = 0.001f;
-		FxInfoPack.staticPack.speedMin = 0.001f + (1f - num) * 0.05f;
+		FxInfoPack.staticPack.speedMin = 0.001f + (1f - starSize) * 0.05f;
 		FxInfoPack.staticPack.velLaunchAngle = 180f;
 		FxInfoPack.staticPack.spinSpeedAdd = 0.004f;
 		FxInfoPack.staticPack.launchAngleRange = 4f;
 		FxInfoPack.staticPack.newIdleAnimIndex = 22;
 		FxInfoPack.staticPack.newLoopingAnim = true;
 		this.StarFxColorsSet();
-		FxInfoPack.staticPack.startScale = 5f * num + 0.25f;
-		FxInfoPack.staticPack.endScale = 5f * num + 0.25f;
+		FxInfoPack.staticPack.startScale = 5f * starSize + 0.25f;
+		FxInfoPack.staticPack.endScale = 5f * starSize + 0.25f;
 		FxInfoPack.staticPack.playSpeed = 0.3f;
 		FxInfoPack.staticPack.lifetime = 8000f;
 		FxChunksGeneral.LaunchGroupSpread(1);
@@ -148,7 +148,7 @@ public class LevelBack : QuadGameObj
 		FxInfoPack.staticPack.Clear();
 		FxInfoPack.staticPack.fxType = 2;
 		FxInfoPack.staticPack.startPos.set(CalnoLioBase.GameWidth * (float)CalnoLioBase.Rand.NextDouble() / PigGameBase.camera2D.zoom, CalnoLioBase.GameHeight * (float)CalnoLioBase.Rand.NextDouble() / PigGameBase.camera2D.zoom);
-		float num = (float)CalnoLioBase.Rand.NextDouble();
+		float unusedRandom = (float)CalnoLioBase.Rand.NextDouble();
 		FxInfoPack.staticPack.velLaunchAngle = 180f;
 		FxInfoPack.staticPack.newIdleAnimIndex = FxBigStarParticles.ANIMS_BIG_STAR;
 		FxInfoPack.staticPack.newLoopingAnim = true;
@@ -163,20 +163,20 @@ public class LevelBack : QuadGameObj
 	public override void Update(FrameTime frameTime)
 	{
 		base.Update(frameTime);
-		float num = frameTime.GetStep() * this.lm;
-		this.totalTime += num;
+		float step = frameTime.GetStep() * this.lm;
+		this.totalTime += step;
 		// The angle rocks back and forth within ±5 rather than spinning all the way round.
 		this.angle = this.spinSpeed * Mathf.Sin(9E-05f * this.totalTime);
-		this.scrollX += this.scrollSpeedX * num;
-		this.scrollY += this.scrollSpeedY * num;
-		this.currentStateTime += num;
-		this.starTimer.update(num);
+		this.scrollX += this.scrollSpeedX * step;
+		this.scrollY += this.scrollSpeedY * step;
+		this.currentStateTime += step;
+		this.starTimer.update(step);
 		if (this.starTimer.isReady())
 		{
 			this.starTimer.reset();
 			this.MakeStarFx();
 		}
-		this.bigStarTimer.update(num);
+		this.bigStarTimer.update(step);
 		if (this.bigStarTimer.isReady())
 		{
 			this.bigStarTimer.reset();
@@ -187,7 +187,7 @@ public class LevelBack : QuadGameObj
 		case 4:
 			// At 0.001 per time unit, a full fade from 0 to 1 takes 1000 units. Alpha is clamped
 			// when it crosses the limit so that it never overshoots.
-			this.Alpha(this.blendSpeed * num + this.color.a);
+			this.Alpha(this.blendSpeed * step + this.color.a);
 			if (this.color.a >= 1f)
 			{
 				this.color.a = 1f;
@@ -196,7 +196,7 @@ public class LevelBack : QuadGameObj
 			}
 			break;
 		case 1:
-			this.Alpha(-this.blendSpeed * num + this.color.a);
+			this.Alpha(-this.blendSpeed * step + this.color.a);
 			if (this.color.a <= 0f)
 			{
 				this.color.a = 0f;
@@ -241,15 +241,15 @@ public class LevelBack : QuadGameObj
 		}
 		// The second pass is a faint copy, at 0.15 alpha, 10% larger and flipped through negative
 		// scale. It scrolls backward at half speed for a parallax effect.
-		float num = 1.1f;
-		float a = 0.15f;
-		float num2 = 0.5f;
+		float copyScale = 1.1f;
+		float copyAlpha = 0.15f;
+		float copyScrollFactor = 0.5f;
 		if (BatchQuad.isUI)
 		{
-			BatchQuad.draw(this.spriteSheet.texture, this.pos.x, this.pos.y, this.spriteSheet.spriteDefinitions[this.dictStartIndex], 0f, this.origin.x, this.origin.y, new Color(this.Red(), this.Green(), this.Blue(), a), -this.scale.x * num, -this.scale.y * num, 0, -this.scrollX * num2, -this.scrollY * num2, this.dictStartIndex, this);
+			BatchQuad.draw(this.spriteSheet.texture, this.pos.x, this.pos.y, this.spriteSheet.spriteDefinitions[this.dictStartIndex], 0f, this.origin.x, this.origin.y, new Color(this.Red(), this.Green(), this.Blue(), copyAlpha), -this.scale.x * copyScale, -this.scale.y * copyScale, 0, -this.scrollX * copyScrollFactor, -this.scrollY * copyScrollFactor, this.dictStartIndex, this);
 			return;
 		}
 		PigGameObj.PrepScrapDrawVecsCameraPosInverseNoRes(this.pos);
-		BatchQuad.draw(this.spriteSheet.texture, PigGameObj.scrapDrawVecCam.x, PigGameObj.scrapDrawVecCam.y, this.spriteSheet.spriteDefinitions[this.dictStartIndex], 0f, this.origin.x, this.origin.y, new Color(this.Red(), this.Green(), this.Blue(), a), -this.scale.x * num / PigGameBase.camera2D.Zoom(), -this.scale.y * num / PigGameBase.camera2D.Zoom(), 0, -this.scrollX * num2, -this.scrollY * num2, this.dictStartIndex, this);
+		BatchQuad.draw(this.spriteSheet.texture, PigGameObj.scrapDrawVecCam.x, PigGameObj.scrapDrawVecCam.y, this.spriteSheet.spriteDefinitions[this.dictStartIndex], 0f, this.origin.x, this.origin.y, new Color(this.Red(), this.Green(), this.Blue(), copyAlpha), -this.scale.x * copyScale / PigGameBase.camera2D.Zoom(), -this.scale.y * copyScale / PigGameBase.camera2D.Zoom(), 0, -this.scrollX * copyScrollFactor, -this.scrollY * copyScrollFactor, this.dictStartIndex, this);
 	}
 }

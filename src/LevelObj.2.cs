@@ -470,9 +470,9 @@ public partial class LevelObj : PigGameObj
 		{
 			// Sized so that every wall and every other object can fit at once: 3600 + 1100 = 4700
 			// slots. The active list uses the same size.
-			int num = wallList.Length + otherList.Length;
-			envCollList = new PigGameObj[num];
-			envCollActiveList = new PigGameObj[num];
+			int envCollSize = wallList.Length + otherList.Length;
+			envCollList = new PigGameObj[envCollSize];
+			envCollActiveList = new PigGameObj[envCollSize];
 		}
 		if (menuSpecialDrawList == null)
 		{
@@ -618,10 +618,10 @@ public partial class LevelObj : PigGameObj
 		{
 			// Cuts the name at the first dot, so "a.b.lev" becomes "a". A name that starts with a
 			// dot, or has no dot, is kept whole.
-			int num = newLevelFileName.IndexOf('.');
-			if (num > 0)
+			int dotIndex = newLevelFileName.IndexOf('.');
+			if (dotIndex > 0)
 			{
-				levelFileName = newLevelFileName.Substring(0, num);
+				levelFileName = newLevelFileName.Substring(0, dotIndex);
 			}
 			else
 			{
@@ -657,15 +657,15 @@ public partial class LevelObj : PigGameObj
 	/// </summary>
 	public int ActivePlayerCountPreLoad()
 	{
-		int num = 0;
+		int startCount = 0;
 		for (int i = 0; i < playerStarts.Length; i++)
 		{
 			if (playerStarts[i])
 			{
-				num++;
+				startCount++;
 			}
 		}
-		return num;
+		return startCount;
 	}
 
 	/// <summary>
@@ -680,8 +680,8 @@ public partial class LevelObj : PigGameObj
 			MidGame.staticMidGame.mapPlayerNew.activeInLevel = false;
 		}
 		activePlayerNonCPU = 1;
-		int num = 3;
-		bool flag = false;
+		int nextControlType = 3;
+		bool controlTypesGiven = false;
 		if (MidGame.gameCampaign == MidGame.GAME_CAMPAIGN.MULTIPLAYER)
 		{
 			MidGame.staticMidGame.ResetRemapPigControllers();
@@ -699,13 +699,13 @@ public partial class LevelObj : PigGameObj
 		// starts are kept. Any later start is cleared and its player is deactivated.
 		if (MidGame.easyModeSet && MidGame.gameCampaign == MidGame.GAME_CAMPAIGN.STORY && MultiplayerGoalType())
 		{
-			int num2 = 0;
+			int keptStartCount = 0;
 			for (int j = 0; j < MidGame.staticMidGame.playerList.Length; j++)
 			{
 				if (playerStarts[j])
 				{
-					num2++;
-					if (num2 > 2)
+					keptStartCount++;
+					if (keptStartCount > 2)
 					{
 						playerStarts[j] = false;
 						MidGame.staticMidGame.playerList[j].ActiveInLevel(value: false);
@@ -722,43 +722,43 @@ public partial class LevelObj : PigGameObj
 			}
 			MidGame.staticMidGame.activePlayerCount++;
 			Player player = MidGame.staticMidGame.playerList[k];
-			int num3 = MidGame.staticMidGame.pigControllerRemap[k];
+			int padInputReal = MidGame.staticMidGame.pigControllerRemap[k];
 			// A remap of -1 or lower means the player has no remapped controller, so the player's
 			// own index is used instead.
-			if (num3 <= -1)
+			if (padInputReal <= -1)
 			{
-				num3 = k;
+				padInputReal = k;
 			}
-			player.SetPlayerNum(k, k, num3, 0f);
+			player.SetPlayerNum(k, k, padInputReal, 0f);
 			player.ActiveInLevel(value: true);
 			player.FinalLevelPrep();
 			if (MidGame.gameCampaign == MidGame.GAME_CAMPAIGN.MULTIPLAYER && !controllersConfigured)
 			{
-				flag = true;
+				controlTypesGiven = true;
 				// A player with control setting 12 and one of these control types gets a new,
 				// distinct control type. The search starts at 3 and moves up past every value that
 				// any player already holds.
 				if (MidGame.controlSettingPlayer[k] == 12 && (MidGame.controlTypePlayer[k] == 11 || MidGame.controlTypePlayer[k] == 0 || MidGame.controlTypePlayer[k] == 2 || MidGame.controlTypePlayer[k] == 1))
 				{
-					bool flag2 = true;
-					// Rescans until a full pass finds no clash. Raising num can make it equal a
+					bool clashFound = true;
+					// Rescans until a full pass finds no clash. Raising nextControlType can make it equal a
 					// value that an earlier slot held, so a single pass is not enough.
-					while (flag2)
+					while (clashFound)
 					{
-						flag2 = false;
+						clashFound = false;
 						for (int l = 0; l < MidGame.controlTypePlayer.Length; l++)
 						{
-							if (MidGame.controlTypePlayer[l] == num)
+							if (MidGame.controlTypePlayer[l] == nextControlType)
 							{
-								num++;
-								flag2 = true;
+								nextControlType++;
+								clashFound = true;
 							}
 						}
 					}
-					MidGame.controlTypePlayer[k] = num;
+					MidGame.controlTypePlayer[k] = nextControlType;
 					// Moves past the value just given out, so the next player in this pass gets a
 					// different one.
-					num++;
+					nextControlType++;
 					MidGame.UpdateControlType(k);
 				}
 			}
@@ -794,38 +794,38 @@ public partial class LevelObj : PigGameObj
 		{
 			AddSinglePlayerCoop2();
 			activePlayerNonCPU = 2;
-			int num4 = 0;
+			int playerCount = 0;
 			for (int m = 0; m < MidGame.staticMidGame.playerList.Length; m++)
 			{
 				if (MidGame.staticMidGame.playerList[m] != null)
 				{
-					if (num4 >= activePlayerNonCPU)
+					if (playerCount >= activePlayerNonCPU)
 					{
 						MidGame.staticMidGame.playerList[m].SetCPUControlled(newCPU: true);
 					}
-					num4++;
+					playerCount++;
 				}
 			}
 		}
 		else if (MidGame.gameCampaign == MidGame.GAME_CAMPAIGN.STORY)
 		{
 			activePlayerNonCPU = 1;
-			int num5 = 0;
+			int playerCount = 0;
 			for (int n = 0; n < MidGame.staticMidGame.playerList.Length; n++)
 			{
 				if (MidGame.staticMidGame.playerList[n] != null)
 				{
-					if (num5 >= activePlayerNonCPU)
+					if (playerCount >= activePlayerNonCPU)
 					{
 						MidGame.staticMidGame.playerList[n].SetCPUControlled(newCPU: true);
 					}
-					num5++;
+					playerCount++;
 				}
 			}
 		}
 		// Set only after the loop, so every player in this pass gets its control type before
 		// configuration is marked done.
-		if (flag)
+		if (controlTypesGiven)
 		{
 			controllersConfigured = true;
 		}
@@ -848,8 +848,8 @@ public partial class LevelObj : PigGameObj
 		{
 			return;
 		}
-		int num = passedPowerup;
-		if (num != -1)
+		int powerupType = passedPowerup;
+		if (powerupType != -1)
 		{
 			// The use is counted once per call, however many human players get a powerup.
 			MidGame.playerProgress.PowerupCountUse(passedPowerup);
@@ -857,16 +857,16 @@ public partial class LevelObj : PigGameObj
 		}
 		for (int i = 0; i < MidGame.staticMidGame.playerList.Length; i++)
 		{
-			if (MidGame.staticMidGame.playerList[i] != null && MidGame.staticMidGame.playerList[i].activeInLevel && !MidGame.staticMidGame.playerList[i].cpuControlled && num != -1)
+			if (MidGame.staticMidGame.playerList[i] != null && MidGame.staticMidGame.playerList[i].activeInLevel && !MidGame.staticMidGame.playerList[i].cpuControlled && powerupType != -1)
 			{
 				// Each active human player gets a copy spawned 16 units right of and below their
 				// position. UsedAntenna runs once for each such player.
 				PigGameObj.scrapDrawVec2.set(MidGame.staticMidGame.playerList[i].pos);
 				PigGameObj.scrapDrawVec2.x += 16f;
 				PigGameObj.scrapDrawVec2.y += 16f;
-				PowerupSpawner.SpawnPowerupInLevel(num, PigGameObj.scrapDrawVec2, 0f, startsMoving: false);
-				UsedPowerup = num;
-				if (num == 6)
+				PowerupSpawner.SpawnPowerupInLevel(powerupType, PigGameObj.scrapDrawVec2, 0f, startsMoving: false);
+				UsedPowerup = powerupType;
+				if (powerupType == 6)
 				{
 					MidGame.CurrentLevel().gameMode.UsedAntenna();
 				}
@@ -882,18 +882,18 @@ public partial class LevelObj : PigGameObj
 	{
 		if (MidGame.gameCampaign == MidGame.GAME_CAMPAIGN.STORY && activePlayerNonCPU == 1)
 		{
-			int num = 1;
-			int num2 = 0;
-			if (playerStarts[num2])
+			int coopPlayerIndex = 1;
+			int firstStartIndex = 0;
+			if (playerStarts[firstStartIndex])
 			{
-				Player player = MidGame.staticMidGame.playerList[num];
+				Player player = MidGame.staticMidGame.playerList[coopPlayerIndex];
 				Player player2 = MidGame.staticMidGame.playerList[0];
-				int num3 = MidGame.staticMidGame.pigControllerRemap[num];
-				if (num3 <= -1)
+				int padInputReal = MidGame.staticMidGame.pigControllerRemap[coopPlayerIndex];
+				if (padInputReal <= -1)
 				{
-					num3 = num;
+					padInputReal = coopPlayerIndex;
 				}
-				player.SetPlayerNum(num, num, num3, 0f);
+				player.SetPlayerNum(coopPlayerIndex, coopPlayerIndex, padInputReal, 0f);
 				player.ActiveInLevel(value: true);
 				player.FinalLevelPrep();
 				player.Pos(player2.pos.x - 1f, player2.pos.y - 1f);
@@ -912,11 +912,11 @@ public partial class LevelObj : PigGameObj
 	{
 		if (MidGame.gameCampaign == MidGame.GAME_CAMPAIGN.STORY && activePlayerNonCPU == 2)
 		{
-			int num = 1;
-			int num2 = 0;
-			if (playerStarts[num2])
+			int coopPlayerIndex = 1;
+			int firstStartIndex = 0;
+			if (playerStarts[firstStartIndex])
 			{
-				MidGame.staticMidGame.playerList[num].ActiveInLevel(value: false);
+				MidGame.staticMidGame.playerList[coopPlayerIndex].ActiveInLevel(value: false);
 			}
 			activePlayerNonCPU = 1;
 		}
@@ -931,10 +931,10 @@ public partial class LevelObj : PigGameObj
 	{
 		wallListCurr = 0;
 		WallBlock wallBlock = null;
-		float num2 = 999999f;
-		float num4 = -999999f;
-		float num6 = 999999f;
-		float num8 = -999999f;
+		float minY = 999999f;
+		float maxY = -999999f;
+		float minX = 999999f;
+		float maxX = -999999f;
 		// Finds the Y and X bounds of the packed walls and sets wallListCurr to the number of
 		// walls before the first null. Each bound is rounded to a whole number as it is stored.
 		for (int i = 0; i < wallList.Length; i++)
@@ -942,21 +942,21 @@ public partial class LevelObj : PigGameObj
 			wallBlock = wallList[i];
 			if (wallBlock != null)
 			{
-				if (wallBlock.pos.y < num2)
+				if (wallBlock.pos.y < minY)
 				{
-					num2 = Mathf.RoundToInt(wallBlock.pos.y);
+					minY = Mathf.RoundToInt(wallBlock.pos.y);
 				}
-				if (wallBlock.pos.y > num4)
+				if (wallBlock.pos.y > maxY)
 				{
-					num4 = Mathf.RoundToInt(wallBlock.pos.y);
+					maxY = Mathf.RoundToInt(wallBlock.pos.y);
 				}
-				if (wallBlock.pos.x > num8)
+				if (wallBlock.pos.x > maxX)
 				{
-					num8 = Mathf.RoundToInt(wallBlock.pos.x);
+					maxX = Mathf.RoundToInt(wallBlock.pos.x);
 				}
-				if (wallBlock.pos.x < num6)
+				if (wallBlock.pos.x < minX)
 				{
-					num6 = Mathf.RoundToInt(wallBlock.pos.x);
+					minX = Mathf.RoundToInt(wallBlock.pos.x);
 				}
 				wallListCurr++;
 				continue;
@@ -965,55 +965,55 @@ public partial class LevelObj : PigGameObj
 		}
 		// Row 0 of the matrix begins at this Y, so a row index maps back to blockYStart + index *
 		// gridSize.
-		blockYStart = num2;
+		blockYStart = minY;
 		// With walls from Y 0 to 320 and a gridSize of 32, this is 10, so the matrix gets 12 rows.
-		float num9 = (num4 - num2) / (float)gridSize;
-		float num10 = (num8 - num6) / (float)gridSize;
-		int num11 = Mathf.Abs((int)num9) + 2;
+		float ySpanCells = (maxY - minY) / (float)gridSize;
+		float xSpanCells = (maxX - minX) / (float)gridSize;
+		int rowCount = Mathf.Abs((int)ySpanCells) + 2;
 		// Each row gets room for the level's width in cells plus 2, and then 100 more slots.
-		int num12 = Mathf.Abs((int)num10) + 2 + 100;
+		int rowCapacity = Mathf.Abs((int)xSpanCells) + 2 + 100;
 		// The matrix is only replaced when it has too few rows. A larger matrix from an earlier
 		// level is kept, and its spare rows are not touched here.
-		if (wallSortedMatrix == null || wallSortedMatrix.Length < num11)
+		if (wallSortedMatrix == null || wallSortedMatrix.Length < rowCount)
 		{
-			wallSortedMatrix = new WallBlock[num11][];
+			wallSortedMatrix = new WallBlock[rowCount][];
 		}
-		int num13 = 0;
-		while (num2 <= num4)
+		int row = 0;
+		while (minY <= maxY)
 		{
-			WallBlock[] array;
-			if (wallSortedMatrix[num13] == null)
+			WallBlock[] rowWalls;
+			if (wallSortedMatrix[row] == null)
 			{
-				wallSortedMatrix[num13] = new WallBlock[num12];
-				array = wallSortedMatrix[num13];
+				wallSortedMatrix[row] = new WallBlock[rowCapacity];
+				rowWalls = wallSortedMatrix[row];
 			}
 			else
 			{
-				int num14 = wallSortedMatrix[num13].Length;
-				array = wallSortedMatrix[num13];
-				for (int j = 0; j < num14; j++)
+				int rowLength = wallSortedMatrix[row].Length;
+				rowWalls = wallSortedMatrix[row];
+				for (int j = 0; j < rowLength; j++)
 				{
-					array[j] = null;
+					rowWalls[j] = null;
 				}
 			}
-			int num15 = 0;
+			int rowFill = 0;
 			for (int i = 0; i < wallListCurr; i++)
 			{
 				wallBlock = wallList[i];
 				// A wall goes in the row whose band holds the top of where it is drawn, which is
 				// pos.y plus drawOffsetY. It does not go by pos.y alone.
-				if (num2 >= wallBlock.pos.y + wallBlock.drawOffsetY && num2 < wallBlock.pos.y + wallBlock.drawOffsetY + (float)gridSize)
+				if (minY >= wallBlock.pos.y + wallBlock.drawOffsetY && minY < wallBlock.pos.y + wallBlock.drawOffsetY + (float)gridSize)
 				{
 					// Walls past the row's capacity are dropped without notice.
-					if (num13 < wallSortedMatrix.Length && num15 < array.Length)
+					if (row < wallSortedMatrix.Length && rowFill < rowWalls.Length)
 					{
-						array[num15] = wallBlock;
-						num15++;
+						rowWalls[rowFill] = wallBlock;
+						rowFill++;
 					}
 				}
 			}
-			num2 += gridSize;
-			num13++;
+			minY += gridSize;
+			row++;
 		}
 	}
 
@@ -1129,8 +1129,8 @@ public partial class LevelObj : PigGameObj
 			checkList[i] = null;
 		}
 		PigGameObj pigGameObj = null;
-		int num = 0;
-		int num2 = 10;
+		int foundCount = 0;
+		int maxFound = 10;
 		do
 		{
 			pigGameObj = PigGameObj.FindObjByPos(floorList, checkPos, checkList);
@@ -1145,7 +1145,7 @@ public partial class LevelObj : PigGameObj
 				floorTilesShadows.UnlockHide();
 			}
 		}
-		while (pigGameObj != null && ++num < num2);
+		while (pigGameObj != null && ++foundCount < maxFound);
 	}
 
 	/// <summary>
@@ -1159,8 +1159,8 @@ public partial class LevelObj : PigGameObj
 			checkList[i] = null;
 		}
 		PigGameObj pigGameObj = null;
-		int num = 0;
-		int num2 = 10;
+		int foundCount = 0;
+		int maxFound = 10;
 		do
 		{
 			pigGameObj = PigGameObj.FindObjByPos(floorList, checkPos, checkList);
@@ -1175,7 +1175,7 @@ public partial class LevelObj : PigGameObj
 				floorTilesShadows.TriggerActivate();
 			}
 		}
-		while (pigGameObj != null && ++num < num2);
+		while (pigGameObj != null && ++foundCount < maxFound);
 	}
 
 	/// <summary>
@@ -1185,8 +1185,8 @@ public partial class LevelObj : PigGameObj
 	public int AddShadowToListByPos(Vec2 checkPos, PigGameObj[] checkList, int checkListCurr)
 	{
 		PigGameObj pigGameObj = null;
-		int num = 0;
-		int num2 = 5;
+		int foundCount = 0;
+		int maxFound = 5;
 		List<PigGameObj> list = new List<PigGameObj>(checkList);
 		do
 		{
@@ -1198,10 +1198,10 @@ public partial class LevelObj : PigGameObj
 			if (pigGameObj != null && pigGameObj.classType == 25)
 			{
 				checkList[checkListCurr++] = pigGameObj;
-				num++;
+				foundCount++;
 			}
 		}
-		while (pigGameObj != null && num < num2);
+		while (pigGameObj != null && foundCount < maxFound);
 		return checkListCurr;
 	}
 
@@ -1225,18 +1225,18 @@ public partial class LevelObj : PigGameObj
 	public int AddObjToListByPos(Vec2 checkPos, PigGameObj[] checkList, int checkListCurr, int excludeClass)
 	{
 		PigGameObj pigGameObj = null;
-		int num = 0;
-		int num2 = 5;
+		int foundCount = 0;
+		int maxFound = 5;
 		do
 		{
 			pigGameObj = PigGameObj.FindObjByPos(ballList, checkPos, checkList);
 			if (pigGameObj != null && pigGameObj.classType != excludeClass)
 			{
 				checkList[checkListCurr++] = pigGameObj;
-				num++;
+				foundCount++;
 			}
 		}
-		while (pigGameObj != null && num < num2);
+		while (pigGameObj != null && foundCount < maxFound);
 		pigGameObj = PigGameObj.FindObjByPos(floorList, checkPos, checkList);
 		if (pigGameObj != null && pigGameObj.classType != excludeClass)
 		{
@@ -1282,44 +1282,44 @@ public partial class LevelObj : PigGameObj
 				checkList[checkListCurr++] = pigGameObj;
 			}
 		}
-		num = 0;
+		foundCount = 0;
 		do
 		{
 			pigGameObj = PigGameObj.FindObjByPos(otherList, checkPos, checkList);
 			if (pigGameObj != null && pigGameObj.classType != excludeClass)
 			{
 				checkList[checkListCurr++] = pigGameObj;
-				num++;
+				foundCount++;
 			}
 		}
-		while (pigGameObj != null && num < num2);
+		while (pigGameObj != null && foundCount < maxFound);
 		pigGameObj = PigGameObj.FindObjByPos(backList, checkPos, checkList);
 		if (pigGameObj != null && pigGameObj.classType != excludeClass)
 		{
 			checkList[checkListCurr++] = pigGameObj;
 		}
-		num = 0;
+		foundCount = 0;
 		do
 		{
 			pigGameObj = PigGameObj.FindObjByPos(floorList, checkPos, checkList);
 			if (pigGameObj != null && pigGameObj.classType != excludeClass)
 			{
 				checkList[checkListCurr++] = pigGameObj;
-				num++;
+				foundCount++;
 			}
 		}
-		while (pigGameObj != null && num < num2);
-		num = 0;
+		while (pigGameObj != null && foundCount < maxFound);
+		foundCount = 0;
 		do
 		{
 			pigGameObj = PigGameObj.FindObjByPos(floorDynamicList, checkPos, checkList);
 			if (pigGameObj != null && pigGameObj.classType != excludeClass)
 			{
 				checkList[checkListCurr++] = pigGameObj;
-				num++;
+				foundCount++;
 			}
 		}
-		while (pigGameObj != null && num < num2);
+		while (pigGameObj != null && foundCount < maxFound);
 		return checkListCurr;
 	}
 }
