@@ -6,13 +6,13 @@ public partial class LevelObj : PigGameObj
 	public void GetRandomPosInLevel(Vec2 workVec)
 	{
 		System.Random rand = CalnoLioBase.Rand;
-		int num = 2;
+		int edgeMarginBlocks = 2;
 		// Picks a point on the 64-unit block grid, keeping a margin of two blocks from every edge.
 		// Example: a 20-block-wide layout gives x in [2, 18) blocks, i.e. 128 to 1152 units past
 		// levelExtentsMin.x. Assumes the layout is wider and taller than four blocks, otherwise
 		// the range collapses or flips.
-		workVec.x = ((float)rand.NextDouble() * (float)(layoutBlockWidth - 2 * num) + (float)num) * 64f + levelExtentsMin.x;
-		workVec.y = ((float)rand.NextDouble() * (float)(layoutBlockHeight - 2 * num) + (float)num) * 64f + levelExtentsMin.y;
+		workVec.x = ((float)rand.NextDouble() * (float)(layoutBlockWidth - 2 * edgeMarginBlocks) + (float)edgeMarginBlocks) * 64f + levelExtentsMin.x;
+		workVec.y = ((float)rand.NextDouble() * (float)(layoutBlockHeight - 2 * edgeMarginBlocks) + (float)edgeMarginBlocks) * 64f + levelExtentsMin.y;
 	}
 
 	public override void onPause()
@@ -421,9 +421,9 @@ public partial class LevelObj : PigGameObj
 		closeObj2 = null;
 		if (ballList != null)
 		{
-			int num = -1;
+			int closestIndex = -1;
 			// Squared-distance cap: anything 10000 units or more away is never returned.
-			float num2 = 1E+08f;
+			float closestDistSquared = 1E+08f;
 			for (int i = 0; i < ballList.Length; i++)
 			{
 				if (ballList[i] == null || ballList[i].Deleted())
@@ -436,7 +436,7 @@ public partial class LevelObj : PigGameObj
 					// this filter only works when matching balls come first in the list.
 					break;
 				}
-				float num3 = testPos.distanceSquared(ballList[i].pos);
+				float distSquared = testPos.distanceSquared(ballList[i].pos);
 				if (ballList[i].IsTennisBarfBall())
 				{
 					if (canBeBarf)
@@ -445,24 +445,24 @@ public partial class LevelObj : PigGameObj
 						// 0.0001 so they almost always win; without it, by 5000 so they almost
 						// always lose. Example: a barf ball 1000 units away (1e6 squared) scores
 						// 100 against a normal ball at 20 units (400).
-						num3 *= 0.0001f;
+						distSquared *= 0.0001f;
 					}
 					else
 					{
-						num3 *= 5000f;
+						distSquared *= 5000f;
 					}
 				}
-				if (num3 < num2)
+				if (distSquared < closestDistSquared)
 				{
-					num2 = num3;
-					num = i;
+					closestDistSquared = distSquared;
+					closestIndex = i;
 					closeObj2 = closeObj1;
-					closeObj1 = ballList[num];
+					closeObj1 = ballList[closestIndex];
 				}
 			}
-			if (num > -1)
+			if (closestIndex > -1)
 			{
-				return ballList[num];
+				return ballList[closestIndex];
 			}
 		}
 		return null;
@@ -472,29 +472,29 @@ public partial class LevelObj : PigGameObj
 	{
 		closeObj1 = null;
 		closeObj2 = null;
-		Player[] array = MidGame.staticMidGame.playerList;
-		if (array != null)
+		Player[] playerList = MidGame.staticMidGame.playerList;
+		if (playerList != null)
 		{
-			int num = -1;
-			float num2 = 1E+08f;
-			for (int i = 0; i < array.Length; i++)
+			int closestIndex = -1;
+			float closestDistSquared = 1E+08f;
+			for (int i = 0; i < playerList.Length; i++)
 			{
-				if (array[i] == null || !array[i].activeInLevel || array[i].Deleted())
+				if (playerList[i] == null || !playerList[i].activeInLevel || playerList[i].Deleted())
 				{
 					continue;
 				}
-				float num3 = testPos.distanceSquared(array[i].pos);
-				if (num3 < num2)
+				float distSquared = testPos.distanceSquared(playerList[i].pos);
+				if (distSquared < closestDistSquared)
 				{
-					num2 = num3;
-					num = i;
+					closestDistSquared = distSquared;
+					closestIndex = i;
 					closeObj2 = closeObj1;
-					closeObj1 = array[num];
+					closeObj1 = playerList[closestIndex];
 				}
 			}
-			if (num > -1)
+			if (closestIndex > -1)
 			{
-				return array[num];
+				return playerList[closestIndex];
 			}
 		}
 		return null;
@@ -504,8 +504,8 @@ public partial class LevelObj : PigGameObj
 	{
 		if (ballList != null)
 		{
-			int num = -1;
-			float num2 = 0f;
+			int furthestIndex = -1;
+			float furthestDistSquared = 0f;
 			for (int i = 0; i < ballList.Length; i++)
 			{
 				if (ballList[i] == null || ballList[i].Deleted() || ballList[i].currentLevel != this)
@@ -516,27 +516,27 @@ public partial class LevelObj : PigGameObj
 				{
 					break;
 				}
-				float num3 = testPos.distanceSquared(ballList[i].pos);
+				float distSquared = testPos.distanceSquared(ballList[i].pos);
 				if (ballList[i].IsTennisBarfBall() && canBeBarf)
 				{
 					// Barf balls count ten times their squared distance when allowed. Every other
 					// ball, including barf balls when canBeBarf is false, is scaled by 0.2.
 					// Example: a normal ball at 100 units scores 2000.
-					num3 *= 10f;
+					distSquared *= 10f;
 				}
 				else
 				{
-					num3 *= 0.2f;
+					distSquared *= 0.2f;
 				}
-				if (num3 > num2)
+				if (distSquared > furthestDistSquared)
 				{
-					num2 = num3;
-					num = i;
+					furthestDistSquared = distSquared;
+					furthestIndex = i;
 				}
 			}
-			if (num > -1)
+			if (furthestIndex > -1)
 			{
-				return ballList[num];
+				return ballList[furthestIndex];
 			}
 		}
 		return null;
@@ -549,8 +549,8 @@ public partial class LevelObj : PigGameObj
 		PigGameObj result = null;
 		if (gameObjList != null)
 		{
-			int num = -1;
-			float num2 = 1E+08f;
+			int closestIndex = -1;
+			float closestDistSquared = 1E+08f;
 			for (int i = 0; i < gameObjList.Length; i++)
 			{
 				result = gameObjList[i];
@@ -558,18 +558,18 @@ public partial class LevelObj : PigGameObj
 				{
 					continue;
 				}
-				float num3 = testPos.distanceSquared(result.pos);
-				if (num3 < num2)
+				float distSquared = testPos.distanceSquared(result.pos);
+				if (distSquared < closestDistSquared)
 				{
-					num2 = num3;
-					num = i;
+					closestDistSquared = distSquared;
+					closestIndex = i;
 					closeObj2 = closeObj1;
 					closeObj1 = result;
 				}
 			}
-			if (num > -1)
+			if (closestIndex > -1)
 			{
-				return gameObjList[num];
+				return gameObjList[closestIndex];
 			}
 		}
 		return null;
@@ -581,26 +581,26 @@ public partial class LevelObj : PigGameObj
 		closeObj2 = null;
 		if (gameObjList != null)
 		{
-			int num = -1;
-			float num2 = 1E+08f;
+			int closestIndex = -1;
+			float closestDistSquared = 1E+08f;
 			for (int i = 0; i < gameObjList.Length; i++)
 			{
 				if (gameObjList[i] == null || gameObjList[i].Deleted() || gameObjList[i].currentLevel != currentLevelObj || gameObjList[i].currentAnim.AnimIndex() != thisAnimIndex)
 				{
 					continue;
 				}
-				float num3 = testPos.distanceSquared(gameObjList[i].pos);
-				if (num3 < num2)
+				float distSquared = testPos.distanceSquared(gameObjList[i].pos);
+				if (distSquared < closestDistSquared)
 				{
-					num2 = num3;
-					num = i;
+					closestDistSquared = distSquared;
+					closestIndex = i;
 					closeObj2 = closeObj1;
-					closeObj1 = gameObjList[num];
+					closeObj1 = gameObjList[closestIndex];
 				}
 			}
-			if (num > -1)
+			if (closestIndex > -1)
 			{
-				return gameObjList[num];
+				return gameObjList[closestIndex];
 			}
 		}
 		return null;
@@ -610,25 +610,25 @@ public partial class LevelObj : PigGameObj
 	{
 		if (gameObjList != null)
 		{
-			int num = -1;
+			int furthestIndex = -1;
 			// Starts at 0, so an object exactly at testPos is never returned.
-			float num2 = 0f;
+			float furthestDistSquared = 0f;
 			for (int i = 0; i < gameObjList.Length; i++)
 			{
 				if (gameObjList[i] == null || gameObjList[i].Deleted() || gameObjList[i].currentLevel != currentLevelObj)
 				{
 					continue;
 				}
-				float num3 = testPos.distanceSquared(gameObjList[i].pos);
-				if (num3 > num2)
+				float distSquared = testPos.distanceSquared(gameObjList[i].pos);
+				if (distSquared > furthestDistSquared)
 				{
-					num2 = num3;
-					num = i;
+					furthestDistSquared = distSquared;
+					furthestIndex = i;
 				}
 			}
-			if (num > -1)
+			if (furthestIndex > -1)
 			{
-				return gameObjList[num];
+				return gameObjList[furthestIndex];
 			}
 		}
 		return null;
@@ -636,7 +636,7 @@ public partial class LevelObj : PigGameObj
 
 	public int CountBalls(bool barf)
 	{
-		int num = 0;
+		int ballCount = 0;
 		if (ballList != null)
 		{
 			for (int i = 0; i < ballList.Length; i++)
@@ -646,13 +646,13 @@ public partial class LevelObj : PigGameObj
 					if (ballList[i].IsTennisBarfBall() && barf)
 					{
 						// When barf is true, each barf ball counts twice.
-						num++;
+						ballCount++;
 					}
-					num++;
+					ballCount++;
 				}
 			}
 		}
-		return num;
+		return ballCount;
 	}
 
 	private void RunCollisionPostLoad()
@@ -660,7 +660,7 @@ public partial class LevelObj : PigGameObj
 		for (int i = 0; i < UnlockTubeDoor.objList.Length; i++)
 		{
 			UnlockTubeDoor unlockTubeDoor = UnlockTubeDoor.objList[i];
-			float num = 4096f;
+			float nearDistSquared = 4096f;
 			// Only doors of classType 69 take part. Walls with flag 8 within 64 units of the door
 			// (4096 squared) are switched to dynamic rendering.
 			if (unlockTubeDoor == null || unlockTubeDoor.classType != 69)
@@ -673,7 +673,7 @@ public partial class LevelObj : PigGameObj
 				if (pigGameObj != null && (pigGameObj.classFlags & 8) != 0)
 				{
 					WallBlock wallBlock = (WallBlock)pigGameObj;
-					if (unlockTubeDoor.pos.distanceSquared(wallBlock.pos) <= num)
+					if (unlockTubeDoor.pos.distanceSquared(wallBlock.pos) <= nearDistSquared)
 					{
 						wallBlock.useStaticRendering = false;
 					}
@@ -784,59 +784,59 @@ public partial class LevelObj : PigGameObj
 					}
 				}
 			}
-			for (int num = 0; num < ceilingListCurr; num++)
+			for (int ceilingIndex = 0; ceilingIndex < ceilingListCurr; ceilingIndex++)
 			{
-				pigGameObj = ceilingList[num];
+				pigGameObj = ceilingList[ceilingIndex];
 				if (pigGameObj == null || !pigGameObj.CollOn() || pigGameObj.Deleted())
 				{
 					continue;
 				}
-				for (int num2 = 0; num2 < midGame.playerListAll.Length; num2++)
+				for (int playerIndex = 0; playerIndex < midGame.playerListAll.Length; playerIndex++)
 				{
-					player = midGame.playerListAll[num2];
+					player = midGame.playerListAll[playerIndex];
 					if (player != null && player.CollOn() && !player.IsGhosting() && !player.Deleted())
 					{
 						player.OtherTestHit(pigGameObj);
 					}
 				}
 			}
-			for (int num3 = 0; num3 < midGame.playerListAll.Length; num3++)
+			for (int playerIndex = 0; playerIndex < midGame.playerListAll.Length; playerIndex++)
 			{
-				player = midGame.playerListAll[num3];
+				player = midGame.playerListAll[playerIndex];
 				if (player != null && player.CollOn() && !player.Deleted())
 				{
 					player.TestAgainstWalls();
 					player.TestWallEnd();
 				}
 			}
-			bool flag = true;
+			bool ballBallCollisionOn = true;
 			// Ball-to-ball collision stays off for the first 500 units of play time, except on
 			// world maps.
 			if (gameMode.totalPlayTime < 500f && gameMode.goalType != GOAL_WORLD_MAP && gameMode.goalType != GOAL_MP_WORLD_MAP)
 			{
-				flag = false;
+				ballBallCollisionOn = false;
 			}
 			BallObj ballObj2 = null;
-			for (int num4 = 0; num4 < ballListCurr; num4++)
+			for (int ballIndex = 0; ballIndex < ballListCurr; ballIndex++)
 			{
-				ballObj = ballList[num4];
+				ballObj = ballList[ballIndex];
 				if (ballObj == null || !ballObj.CollOn() || ballObj.Deleted())
 				{
 					continue;
 				}
-				for (int num5 = 0; num5 < midGame.playerListAll.Length; num5++)
+				for (int playerIndex = 0; playerIndex < midGame.playerListAll.Length; playerIndex++)
 				{
-					player = midGame.playerListAll[num5];
+					player = midGame.playerListAll[playerIndex];
 					if (player != null && player.CollOn() && !player.Deleted())
 					{
 						player.BallTest(ballObj);
 					}
 				}
-				if (flag)
+				if (ballBallCollisionOn)
 				{
-					for (int num6 = 0; num6 < ballListMovingCurr; num6++)
+					for (int movingIndex = 0; movingIndex < ballListMovingCurr; movingIndex++)
 					{
-						ballObj2 = ballListMoving[num6];
+						ballObj2 = ballListMoving[movingIndex];
 						if (ballObj2 != null && ballObj != ballObj2 && ballObj2.CollOn() && !ballObj2.Deleted())
 						{
 							if (!ballObj.isJumping() && !ballObj2.isJumping())
@@ -846,9 +846,9 @@ public partial class LevelObj : PigGameObj
 						}
 					}
 				}
-				for (int num7 = 0; num7 < hitBallListCurr; num7++)
+				for (int hitIndex = 0; hitIndex < hitBallListCurr; hitIndex++)
 				{
-					pigGameObj2 = hitBallList[num7];
+					pigGameObj2 = hitBallList[hitIndex];
 					// Only balls that are not in the moving list (movingListIndex == -1) bump hit
 					// objects.
 					if (pigGameObj2 != null && pigGameObj2.CollOn() && !pigGameObj2.Deleted() && ballObj.movingListIndex == -1 && ballObj.OtherRectBallCollision(pigGameObj2))
@@ -859,33 +859,33 @@ public partial class LevelObj : PigGameObj
 			}
 			PillBugBase pillBugBase = null;
 			PillBugBase pillBugBase2 = null;
-			for (int num8 = 0; num8 < pillBugListCurr; num8++)
+			for (int bugIndex = 0; bugIndex < pillBugListCurr; bugIndex++)
 			{
-				pillBugBase = (PillBugBase)pillBugList[num8];
+				pillBugBase = (PillBugBase)pillBugList[bugIndex];
 				if (pillBugBase == null || !pillBugBase.CollOn() || pillBugBase.Deleted())
 				{
 					continue;
 				}
-				for (int num9 = 0; num9 < ballListCurr; num9++)
+				for (int ballIndex = 0; ballIndex < ballListCurr; ballIndex++)
 				{
-					ballObj = ballList[num9];
+					ballObj = ballList[ballIndex];
 					if (ballObj != null && ballObj.CollOn() && !ballObj.Deleted())
 					{
 						pillBugBase.BallTest(ballObj);
 					}
 				}
-				for (int num10 = 0; num10 < ballListBarfCurr; num10++)
+				for (int barfIndex = 0; barfIndex < ballListBarfCurr; barfIndex++)
 				{
-					ballObj = BarfBlob.objList[num10];
+					ballObj = BarfBlob.objList[barfIndex];
 					if (ballObj != null && ballObj.CollOn() && !ballObj.Deleted())
 					{
 						pillBugBase.BallTest(ballObj);
 					}
 				}
-				for (int num11 = 0; num11 < pillBugListCurr; num11++)
+				for (int otherBugIndex = 0; otherBugIndex < pillBugListCurr; otherBugIndex++)
 				{
-					pillBugBase2 = (PillBugBase)pillBugList[num11];
-					if (num11 != num8 && pillBugBase2 != null && pillBugBase2.CollOn() && !pillBugBase2.Deleted())
+					pillBugBase2 = (PillBugBase)pillBugList[otherBugIndex];
+					if (otherBugIndex != bugIndex && pillBugBase2 != null && pillBugBase2.CollOn() && !pillBugBase2.Deleted())
 					{
 						pillBugBase.OtherPillbugTest(pillBugBase2);
 					}
@@ -895,32 +895,32 @@ public partial class LevelObj : PigGameObj
 				pillBugBase.WallTestAll(envCollActiveList, envCollActiveListCurr);
 				pillBugBase.PlayerTestAll(MidGame.staticMidGame.playerListAll, MidGame.staticMidGame.playerListAll.Length);
 			}
-			for (int num12 = 0; num12 < BarfBlob.objList.Length; num12++)
+			for (int barfIndex = 0; barfIndex < BarfBlob.objList.Length; barfIndex++)
 			{
-				ballObj = BarfBlob.objList[num12];
+				ballObj = BarfBlob.objList[barfIndex];
 				if (ballObj == null || !ballObj.CollOn() || ballObj.Deleted())
 				{
 					continue;
 				}
-				for (int num13 = 0; num13 < midGame.playerListAll.Length; num13++)
+				for (int playerIndex = 0; playerIndex < midGame.playerListAll.Length; playerIndex++)
 				{
-					player = midGame.playerListAll[num13];
+					player = midGame.playerListAll[playerIndex];
 					if (player != null && player.CollOn() && !player.Deleted())
 					{
 						player.TestSimpleHitBallExternal(ballObj);
 					}
 				}
-				for (int num14 = 0; num14 < ballListCurr; num14++)
+				for (int ballIndex = 0; ballIndex < ballListCurr; ballIndex++)
 				{
-					ballObj2 = ballList[num14];
+					ballObj2 = ballList[ballIndex];
 					if (ballObj2 != null && ballObj2.CollOn() && !ballObj2.Deleted() && !ballObj.isJumping() && !ballObj2.isJumping())
 					{
 						ballObj2.OtherBallTest(ballObj);
 					}
 				}
-				for (int num15 = 0; num15 < hitBallListCurr; num15++)
+				for (int hitIndex = 0; hitIndex < hitBallListCurr; hitIndex++)
 				{
-					pigGameObj2 = hitBallList[num15];
+					pigGameObj2 = hitBallList[hitIndex];
 					if (pigGameObj2 != null && pigGameObj2.CollOn() && !pigGameObj2.Deleted() && ballObj.movingListIndex == -1 && ballObj.OtherRectBallCollision(pigGameObj2))
 					{
 						pigGameObj2.BallBumped(ballObj);
@@ -932,17 +932,17 @@ public partial class LevelObj : PigGameObj
 		// checks list the same goals, only in a different order.
 		if (!levelGoalReached && !inIntro || gameMode.goalType == GOAL_WORLD_MAP || gameMode.goalType == GOAL_MENU)
 		{
-			for (int num16 = 0; num16 < ballListMovingCurr; num16++)
+			for (int movingIndex = 0; movingIndex < ballListMovingCurr; movingIndex++)
 			{
-				ballObj = ballListMoving[num16];
+				ballObj = ballListMoving[movingIndex];
 				if (ballObj != null && !ballObj.Deleted())
 				{
 					ballObj.TestWalls();
 				}
 			}
-			for (int num17 = 0; num17 < ballListBarfCurr; num17++)
+			for (int barfIndex = 0; barfIndex < ballListBarfCurr; barfIndex++)
 			{
-				ballObj = BarfBlob.objList[num17];
+				ballObj = BarfBlob.objList[barfIndex];
 				if (ballObj != null && !ballObj.Deleted())
 				{
 					ballObj.TestWalls();
@@ -965,8 +965,8 @@ public partial class LevelObj : PigGameObj
 		player.testAirSuck = testAir;
 		// Ghosting players collide only with objects carrying flag 2048. Normal players collide
 		// with anything in the low three bits (mask 7).
-		int num = 2048;
-		int num2 = 7;
+		int ghostCollMask = 2048;
+		int collMask = 7;
 		for (int i = 0; i < envCollActiveListCurr; i++)
 		{
 			pigGameObj = envCollActiveList[i];
@@ -978,7 +978,7 @@ public partial class LevelObj : PigGameObj
 			}
 			if (player.IsGhosting())
 			{
-				if ((num & pigGameObj.collFlags) != 0 && CollHelp.LineRectHitInternal(linePos1, linePos2, pigGameObj.collRect.extentPts))
+				if ((ghostCollMask & pigGameObj.collFlags) != 0 && CollHelp.LineRectHitInternal(linePos1, linePos2, pigGameObj.collRect.extentPts))
 				{
 					if (testAir)
 					{
@@ -1011,18 +1011,18 @@ public partial class LevelObj : PigGameObj
 			}
 			else
 			{
-				if ((num2 & pigGameObj.collFlags) == 0 || !CollHelp.LineRectHitInternal(linePos1, linePos2, pigGameObj.collRect.extentPts))
+				if ((collMask & pigGameObj.collFlags) == 0 || !CollHelp.LineRectHitInternal(linePos1, linePos2, pigGameObj.collRect.extentPts))
 				{
 					continue;
 				}
 				if (testAir)
 				{
-					bool flag = pigGameObj.AirSuckBumped(player);
-					if (!flag && CollHelp.resultCollHit.t < CollHelp.finalCollHit.t)
+					bool airSuckBumped = pigGameObj.AirSuckBumped(player);
+					if (!airSuckBumped && CollHelp.resultCollHit.t < CollHelp.finalCollHit.t)
 					{
 						CollHelp.finalCollHit.Copy(CollHelp.resultCollHit, pigGameObj);
 					}
-					if (flag)
+					if (airSuckBumped)
 					{
 						CollHelp.finalCollHit.ballScreenCount++;
 					}
@@ -1048,45 +1048,45 @@ public partial class LevelObj : PigGameObj
 
 	public int PlayerHitWallObjsList(Player player, float testSize, PigGameObj[] objList)
 	{
-		int num = 3;
+		int collMask = 3;
 		// The distance limit is widened for this query and then set to 65536 rather than to its
 		// earlier value.
 		MAXCOLLISIONDISTANCESQUARED = MAXCOLLISIONDISTANCESQUARED_MEGA;
 		CollHelp.finalCollHit.Reset();
-		int num2 = 0;
+		int hitCount = 0;
 		for (int i = 0; i < objList.Length; i++)
 		{
 			objList[i] = null;
 		}
 		// Stops once objList is full, so the count returned is at most objList.Length.
-		for (int j = 0; j < envCollActiveListCurr && num2 < objList.Length; j++)
+		for (int j = 0; j < envCollActiveListCurr && hitCount < objList.Length; j++)
 		{
 			PigGameObj pigGameObj = envCollActiveList[j];
-			if (!pigGameObj.Deleted() && (num & pigGameObj.collFlags) != 0)
+			if (!pigGameObj.Deleted() && (collMask & pigGameObj.collFlags) != 0)
 			{
-				bool flag = false;
+				bool touching = false;
 				// A non-square hit box uses the rotated rectangle test; a square one uses the
 				// simpler circle-square test.
 				if (pigGameObj.hitWidthHalf != pigGameObj.hitHeightHalf)
 				{
 					if (CollHelp.RectCircleHit(pigGameObj.pos, pigGameObj.hitWidthHalf, pigGameObj.hitHeightHalf, MathHelp.toRadians(pigGameObj.angle), player.pos, testSize, false))
 					{
-						flag = true;
+						touching = true;
 					}
 				}
 				else if (CollHelp.CircleSquareHit(player.pos, testSize, pigGameObj.pos, pigGameObj.hitWidthHalf, true))
 				{
-					flag = true;
+					touching = true;
 				}
-				if (flag && !pigGameObj.PlayerBumped(player))
+				if (touching && !pigGameObj.PlayerBumped(player))
 				{
-					objList[num2] = pigGameObj;
-					num2++;
+					objList[hitCount] = pigGameObj;
+					hitCount++;
 				}
 			}
 		}
 		MAXCOLLISIONDISTANCESQUARED = 65536f;
-		return num2;
+		return hitCount;
 	}
 
 	public bool PlayerLineHitCeilingObjs(Player player, Vec2 linePos1, Vec2 linePos2, bool testBump)
@@ -1098,10 +1098,10 @@ public partial class LevelObj : PigGameObj
 			pigGameObj = ceilingList[i];
 			if (pigGameObj != null && (!useMaxDistanceCheck || player.pos.distanceSquared(pigGameObj.pos) < MAXCOLLISIONDISTANCESQUARED) && pigGameObj.CollOn() && !pigGameObj.Deleted())
 			{
-				int num = 2048;
+				int ghostCollMask = 2048;
 				if (player.IsGhosting())
 				{
-					if ((num & pigGameObj.collFlags) != 0 && CollHelp.LineRectHitInternal(linePos1, linePos2, pigGameObj.collRect.extentPts) && (!testBump || !pigGameObj.PlayerBumped(player)) && CollHelp.resultCollHit.t < CollHelp.finalCollHit.t)
+					if ((ghostCollMask & pigGameObj.collFlags) != 0 && CollHelp.LineRectHitInternal(linePos1, linePos2, pigGameObj.collRect.extentPts) && (!testBump || !pigGameObj.PlayerBumped(player)) && CollHelp.resultCollHit.t < CollHelp.finalCollHit.t)
 					{
 						CollHelp.finalCollHit.Copy(CollHelp.resultCollHit, pigGameObj);
 					}
@@ -1121,13 +1121,13 @@ public partial class LevelObj : PigGameObj
 		PigGameObj pigGameObj = null;
 		CollHelp.finalCollHit.Reset();
 		// Balls collide with flag mask 5.
-		int num = 5;
+		int collMask = 5;
 		for (int i = 0; i < envCollActiveListCurr; i++)
 		{
 			pigGameObj = envCollActiveList[i];
 			// Uses <= on t, so among hits at equal distance the later object in the list wins.
 			// Objects that handle the bump themselves, or that the ball handles, are left out.
-			if ((!useMaxDistanceCheck || ballObj.pos.distanceSquared(pigGameObj.pos) < MAXCOLLISIONDISTANCESQUARED) && (num & pigGameObj.collFlags) != 0 && CollHelp.LineRectHitInternal(linePos1, linePos2, pigGameObj.collRect.extentPts) && !pigGameObj.BallBumpedDetail(CollHelp.resultCollHit, ballObj) && !ballObj.ObjBumped(pigGameObj) && CollHelp.resultCollHit.t <= CollHelp.finalCollHit.t)
+			if ((!useMaxDistanceCheck || ballObj.pos.distanceSquared(pigGameObj.pos) < MAXCOLLISIONDISTANCESQUARED) && (collMask & pigGameObj.collFlags) != 0 && CollHelp.LineRectHitInternal(linePos1, linePos2, pigGameObj.collRect.extentPts) && !pigGameObj.BallBumpedDetail(CollHelp.resultCollHit, ballObj) && !ballObj.ObjBumped(pigGameObj) && CollHelp.resultCollHit.t <= CollHelp.finalCollHit.t)
 			{
 				CollHelp.finalCollHit.Copy(CollHelp.resultCollHit, pigGameObj);
 				if (pigGameObj.breakable)
