@@ -122,18 +122,18 @@ public sealed class GravityWell : WallBlock
 		PlayAnim(ANIMS_IDLE, 1f);
 		switch (currentState)
 		{
-		case 3:
+		case STATE_EXPANDING:
 			if (this.OnScreen())
 			{
-				float soundVolume = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
-				PlaySound(1, soundVolume);
+				float expandSoundVolume = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
+				PlaySound(1, expandSoundVolume);
 			}
 			break;
-		case 4:
+		case STATE_COLLAPSING:
 			if (this.OnScreen())
 			{
-				float soundVolume2 = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
-				PlaySound(2, soundVolume2);
+				float collapseSoundVolume = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
+				PlaySound(2, collapseSoundVolume);
 			}
 			break;
 		}

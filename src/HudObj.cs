@@ -588,14 +588,14 @@ public sealed class HudObj : SpriteGameObj
 				break;
 			}
 			PigGameObj.scrapDrawVec1.set(CalnoLioBase.GameWidth * 0.5f, CalnoLioBase.GameHeight * (0.1f - 0.2f * bannerSlide));
-			FontDrawer fontDrawer2 = MidGame.staticMidGame.getFont(3);
-			float newScale2 = 1.4f;
-			fontDrawer2.Scale(newScale2);
-			fontDrawer2.Clear();
-			fontDrawer2.Append("'");
-			fontDrawer2.AppendLocal(MidGame.currentLevelTitle);
-			fontDrawer2.Append("'");
-			fontDrawer2.drawString(PigGameObj.scrapDrawVec1.x - fontDrawer2.getWidth() * 0.5f, PigGameObj.scrapDrawVec1.y - fontDrawer2.getHeight() * 0.5f, PigGameButton.solnoro_Red, PigGameButton.solnoro_Green, PigGameButton.solnoro_Blue, PigGameButton.redMid_Red, PigGameButton.redMid_Green, PigGameButton.redMid_Blue, PigGameButton.redMid_Red, PigGameButton.redMid_Green, PigGameButton.redMid_Blue, PigGameButton.solnoro_Red, PigGameButton.solnoro_Green, PigGameButton.solnoro_Blue, 4f, 12f);
+			FontDrawer titleFontDrawer = MidGame.staticMidGame.getFont(3);
+			float titleScale = 1.4f;
+			titleFontDrawer.Scale(titleScale);
+			titleFontDrawer.Clear();
+			titleFontDrawer.Append("'");
+			titleFontDrawer.AppendLocal(MidGame.currentLevelTitle);
+			titleFontDrawer.Append("'");
+			titleFontDrawer.drawString(PigGameObj.scrapDrawVec1.x - titleFontDrawer.getWidth() * 0.5f, PigGameObj.scrapDrawVec1.y - titleFontDrawer.getHeight() * 0.5f, PigGameButton.solnoro_Red, PigGameButton.solnoro_Green, PigGameButton.solnoro_Blue, PigGameButton.redMid_Red, PigGameButton.redMid_Green, PigGameButton.redMid_Blue, PigGameButton.redMid_Red, PigGameButton.redMid_Green, PigGameButton.redMid_Blue, PigGameButton.solnoro_Red, PigGameButton.solnoro_Green, PigGameButton.solnoro_Blue, 4f, 12f);
 		}
 		this.buttonInGamePause.Draw();
 		BatchQuad.isUI = isUI;

@@ -110,7 +110,7 @@ public sealed class IceCreamObj : FxObj
 	{
 		switch (newState)
 		{
-		case 1:
+		case IceCreamObj.STATE_WARMING_UP:
 		{
 			// The FX pack is filled before FxAirTarget.Launch to mark the landing spot; its
 			// lifetime covers warm-up plus 1000 of flight.
@@ -130,7 +130,7 @@ public sealed class IceCreamObj : FxObj
 			this.Scale(IceCreamObj.startAddScale + IceCreamObj.baseScale);
 			break;
 		}
-		case 2:
+		case IceCreamObj.STATE_ON:
 			this.PlayAnim(IceCreamObj.ANIMS_IDLE, 0f);
 			// The shared timer throttles the sound across all scoops, and its interval gets
 			// shorter as the mode speeds up: 800, 600 or 400.
@@ -153,24 +153,24 @@ public sealed class IceCreamObj : FxObj
 				PigGameObj.PlaySoundRand(26, 2);
 			}
 			break;
-		case 3:
+		case IceCreamObj.STATE_EAT_WAIT:
 			this.PlayAnim(IceCreamObj.ANIMS_SPLAT, 0f);
 			if (IceCreamObj.soundSplatTimer.isReady())
 			{
-				float time2 = 700f;
+				float splatSoundDelay = 700f;
 				int speedState = GameModeIceCream.speedState;
 				if (speedState != GameModeIceCream.STATE_SPEED_FAST)
 				{
 					if (speedState == GameModeIceCream.STATE_SPEED_FASTEST)
 					{
-						time2 = 300f;
+						splatSoundDelay = 300f;
 					}
 				}
 				else
 				{
-					time2 = 500f;
+					splatSoundDelay = 500f;
 				}
-				IceCreamObj.soundSplatTimer.reset(time2);
+				IceCreamObj.soundSplatTimer.reset(splatSoundDelay);
 				PigGameObj.PlaySoundRand(28, 2);
 			}
 			break;
@@ -282,13 +282,13 @@ public sealed class IceCreamObj : FxObj
 		this.currentStateTime += add;
 		switch (this.currentState)
 		{
-		case 1:
+		case IceCreamObj.STATE_WARMING_UP:
 			if (this.currentStateTime > IceCreamObj.warmUpTime)
 			{
-				this.SetState(2);
+				this.SetState(IceCreamObj.STATE_ON);
 			}
 			break;
-		case 2:
+		case IceCreamObj.STATE_ON:
 		{
 			this.jiggleTimer.update(add);
 			if (this.jiggleTimer.isReady())
@@ -307,22 +307,22 @@ public sealed class IceCreamObj : FxObj
 			{
 				// Forces full color, since the last frame's fraction can be just below or above 1.
 				this.color.g = (this.color.b = (this.color.a = (this.color.r = 1f)));
-				this.SetState(3);
+				this.SetState(IceCreamObj.STATE_EAT_WAIT);
 			}
 			break;
 		}
-		case 3:
+		case IceCreamObj.STATE_EAT_WAIT:
 			if (this.currentStateTime > IceCreamObj.eatWaitTime)
 			{
 				this.SetDeleted();
 			}
 			break;
-		case 4:
+		case IceCreamObj.STATE_BEING_EATEN:
 		{
-			float val2 = this.currentStateTime / IceCreamObj.eatTime;
+			float eatProgress = this.currentStateTime / IceCreamObj.eatTime;
 			// Shrinks from scale 3 toward 0 over eatTime and sits 20 times the scale ahead of the
 			// pig's head, along the pig's angle.
-			this.Scale((1f - val2) * IceCreamObj.eatScale);
+			this.Scale((1f - eatProgress) * IceCreamObj.eatScale);
 			PigGameObj.scrapVec1.set(this.scale.x * 20f, 0f);
 			MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(this.eaterPlayer.angle));
 			this.pos.set(this.eaterPlayer.pigHead.pos);

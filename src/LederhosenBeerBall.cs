@@ -474,7 +474,7 @@ public sealed class LederhosenBeerBall : BallGrabObj {
 			if (seekTargetObj.classType == 109) {
 				// GetBeerTargetPos writes its result into the shared PigGameObj.scrapVec1, so the
 				// copy must be made at once, before scrapVec1 is reused as scratch below.
-				LederhosenBeerTap lederhosenBeerTap = (LederhosenBeerTap)(object)seekTargetObj;
+				LederhosenBeerTap lederhosenBeerTap = (LederhosenBeerTap)seekTargetObj;
 				lederhosenBeerTap.GetBeerTargetPos();
 				seekTargetPos.set(PigGameObj.scrapVec1);
 			}
@@ -502,13 +502,13 @@ public sealed class LederhosenBeerBall : BallGrabObj {
 				}
 			}
 			else if (seekTargetObj.classType == 109) {
-				LederhosenBeerTap lederhosenBeerTap2 = (LederhosenBeerTap)(object)seekTargetObj;
-				lederhosenBeerTap2.GetBeerTargetPos();
+				LederhosenBeerTap targetTap = (LederhosenBeerTap)seekTargetObj;
+				targetTap.GetBeerTargetPos();
 				float distToTap = Vec2.distance(seekTargetPos, pos);
 				if (distToTap < hitTapDist) {
 					// If the tap will not take this mug, it heads back to the boss instead of
 					// circling the tap.
-					if (lederhosenBeerTap2.NewBeerToFill(this)) {
+					if (targetTap.NewBeerToFill(this)) {
 						pos.set(seekTargetPos);
 						SetState(5);
 						PlayAnim(ANIMS_OPEN, playSpeed);

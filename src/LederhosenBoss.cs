@@ -217,8 +217,8 @@ public sealed class LederhosenBoss : PillBugBase
                 }
                 PigGameObj.scrapVec2.add(angryTossOfsX, 0f);
                 PigGameObj.scrapVec1.set(angryTossDirX, 0f);
-                bool shortToss2 = true;
-                this.thrownBeerRight = LederhosenBeerBall.LaunchObj(PigGameObj.scrapVec2.x, PigGameObj.scrapVec2.y, 0f, PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, true, shortToss2, this);
+                bool angryShortToss = true;
+                this.thrownBeerRight = LederhosenBeerBall.LaunchObj(PigGameObj.scrapVec2.x, PigGameObj.scrapVec2.y, 0f, PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, true, angryShortToss, this);
                 this.frontArmsPart.PlayAnim(LederhosenBossPart.ANIMS_FRONT_ARMS_THROW);
                 this.legsPart.PlayAnim(LederhosenBossPart.ANIMS_STANDING_LEGS);
                 this.ShowAngryFace();

@@ -887,7 +887,7 @@ public partial class LevelObj : PigGameObj
 			if (playerStarts[firstStartIndex])
 			{
 				Player player = MidGame.staticMidGame.playerList[coopPlayerIndex];
-				Player player2 = MidGame.staticMidGame.playerList[0];
+				Player firstPlayer = MidGame.staticMidGame.playerList[0];
 				int padInputReal = MidGame.staticMidGame.pigControllerRemap[coopPlayerIndex];
 				if (padInputReal <= -1)
 				{
@@ -896,7 +896,7 @@ public partial class LevelObj : PigGameObj
 				player.SetPlayerNum(coopPlayerIndex, coopPlayerIndex, padInputReal, 0f);
 				player.ActiveInLevel(value: true);
 				player.FinalLevelPrep();
-				player.Pos(player2.pos.x - 1f, player2.pos.y - 1f);
+				player.Pos(firstPlayer.pos.x - 1f, firstPlayer.pos.y - 1f);
 				player.SetCPUControlled(newCPU: false);
 				activePlayerNonCPU = 2;
 				MidGame.staticMidGame.activePlayerCount = 2;

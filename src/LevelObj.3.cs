@@ -715,20 +715,20 @@ public partial class LevelObj : PigGameObj
 	{
 		MidGame midGame = MidGame.staticMidGame;
 		Player player = null;
-		Player player2 = null;
+		Player otherPlayer = null;
 		BallObj ballObj = null;
 		PigGameObj pigGameObj = null;
-		PigGameObj pigGameObj2 = null;
-		PigGameObj pigGameObj3 = null;
+		PigGameObj otherObj = null;
+		PigGameObj envObj = null;
 		// Rebuilds the compacted list of live, collidable environment objects each frame. The line
 		// tests below read only this list, so it must be built first.
 		envCollActiveListCurr = 0;
 		for (int i = 0; i < envCollListCurr; i++)
 		{
-			pigGameObj3 = envCollList[i];
-			if (pigGameObj3 != null && pigGameObj3.CollOn() && !pigGameObj3.Deleted())
+			envObj = envCollList[i];
+			if (envObj != null && envObj.CollOn() && !envObj.Deleted())
 			{
-				envCollActiveList[envCollActiveListCurr] = pigGameObj3;
+				envCollActiveList[envCollActiveListCurr] = envObj;
 				envCollActiveListCurr++;
 			}
 		}
@@ -741,8 +741,8 @@ public partial class LevelObj : PigGameObj
 		{
 			for (int j = 0; j < midGame.playerListAll.Length; j++)
 			{
-				player2 = midGame.playerListAll[j];
-				if (player2 == null || !player2.CollOn() || player2.Deleted())
+				otherPlayer = midGame.playerListAll[j];
+				if (otherPlayer == null || !otherPlayer.CollOn() || otherPlayer.Deleted())
 				{
 					continue;
 				}
@@ -753,7 +753,7 @@ public partial class LevelObj : PigGameObj
 					player = midGame.playerListAll[k];
 					if (player != null && player.CollOn() && !player.Deleted())
 					{
-						player.TestPigHit(player2);
+						player.TestPigHit(otherPlayer);
 					}
 				}
 			}
@@ -770,8 +770,8 @@ public partial class LevelObj : PigGameObj
 			}
 			for (int m = 0; m < otherListCurr; m++)
 			{
-				pigGameObj2 = otherList[m];
-				if (pigGameObj2 == null || !pigGameObj2.CollOn() || pigGameObj2.Deleted())
+				otherObj = otherList[m];
+				if (otherObj == null || !otherObj.CollOn() || otherObj.Deleted())
 				{
 					continue;
 				}
@@ -780,7 +780,7 @@ public partial class LevelObj : PigGameObj
 					player = midGame.playerListAll[n];
 					if (player != null && player.CollOn() && !player.Deleted())
 					{
-						player.OtherTestHit(pigGameObj2);
+						player.OtherTestHit(otherObj);
 					}
 				}
 			}
@@ -816,7 +816,7 @@ public partial class LevelObj : PigGameObj
 			{
 				ballBallCollisionOn = false;
 			}
-			BallObj ballObj2 = null;
+			BallObj otherBall = null;
 			for (int ballIndex = 0; ballIndex < ballListCurr; ballIndex++)
 			{
 				ballObj = ballList[ballIndex];
@@ -836,29 +836,29 @@ public partial class LevelObj : PigGameObj
 				{
 					for (int movingIndex = 0; movingIndex < ballListMovingCurr; movingIndex++)
 					{
-						ballObj2 = ballListMoving[movingIndex];
-						if (ballObj2 != null && ballObj != ballObj2 && ballObj2.CollOn() && !ballObj2.Deleted())
+						otherBall = ballListMoving[movingIndex];
+						if (otherBall != null && ballObj != otherBall && otherBall.CollOn() && !otherBall.Deleted())
 						{
-							if (!ballObj.isJumping() && !ballObj2.isJumping())
+							if (!ballObj.isJumping() && !otherBall.isJumping())
 							{
-								ballObj2.OtherBallTest(ballObj);
+								otherBall.OtherBallTest(ballObj);
 							}
 						}
 					}
 				}
 				for (int hitIndex = 0; hitIndex < hitBallListCurr; hitIndex++)
 				{
-					pigGameObj2 = hitBallList[hitIndex];
+					otherObj = hitBallList[hitIndex];
 					// Only balls that are not in the moving list (movingListIndex == -1) bump hit
 					// objects.
-					if (pigGameObj2 != null && pigGameObj2.CollOn() && !pigGameObj2.Deleted() && ballObj.movingListIndex == -1 && ballObj.OtherRectBallCollision(pigGameObj2))
+					if (otherObj != null && otherObj.CollOn() && !otherObj.Deleted() && ballObj.movingListIndex == -1 && ballObj.OtherRectBallCollision(otherObj))
 					{
-						pigGameObj2.BallBumped(ballObj);
+						otherObj.BallBumped(ballObj);
 					}
 				}
 			}
 			PillBugBase pillBugBase = null;
-			PillBugBase pillBugBase2 = null;
+			PillBugBase otherBug = null;
 			for (int bugIndex = 0; bugIndex < pillBugListCurr; bugIndex++)
 			{
 				pillBugBase = (PillBugBase)pillBugList[bugIndex];
@@ -884,10 +884,10 @@ public partial class LevelObj : PigGameObj
 				}
 				for (int otherBugIndex = 0; otherBugIndex < pillBugListCurr; otherBugIndex++)
 				{
-					pillBugBase2 = (PillBugBase)pillBugList[otherBugIndex];
-					if (otherBugIndex != bugIndex && pillBugBase2 != null && pillBugBase2.CollOn() && !pillBugBase2.Deleted())
+					otherBug = (PillBugBase)pillBugList[otherBugIndex];
+					if (otherBugIndex != bugIndex && otherBug != null && otherBug.CollOn() && !otherBug.Deleted())
 					{
-						pillBugBase.OtherPillbugTest(pillBugBase2);
+						pillBugBase.OtherPillbugTest(otherBug);
 					}
 				}
 				// Pill bugs test against the compacted active list built at the top of this
@@ -912,18 +912,18 @@ public partial class LevelObj : PigGameObj
 				}
 				for (int ballIndex = 0; ballIndex < ballListCurr; ballIndex++)
 				{
-					ballObj2 = ballList[ballIndex];
-					if (ballObj2 != null && ballObj2.CollOn() && !ballObj2.Deleted() && !ballObj.isJumping() && !ballObj2.isJumping())
+					otherBall = ballList[ballIndex];
+					if (otherBall != null && otherBall.CollOn() && !otherBall.Deleted() && !ballObj.isJumping() && !otherBall.isJumping())
 					{
-						ballObj2.OtherBallTest(ballObj);
+						otherBall.OtherBallTest(ballObj);
 					}
 				}
 				for (int hitIndex = 0; hitIndex < hitBallListCurr; hitIndex++)
 				{
-					pigGameObj2 = hitBallList[hitIndex];
-					if (pigGameObj2 != null && pigGameObj2.CollOn() && !pigGameObj2.Deleted() && ballObj.movingListIndex == -1 && ballObj.OtherRectBallCollision(pigGameObj2))
+					otherObj = hitBallList[hitIndex];
+					if (otherObj != null && otherObj.CollOn() && !otherObj.Deleted() && ballObj.movingListIndex == -1 && ballObj.OtherRectBallCollision(otherObj))
 					{
-						pigGameObj2.BallBumped(ballObj);
+						otherObj.BallBumped(ballObj);
 					}
 				}
 			}
