@@ -300,9 +300,9 @@ public sealed class IceCreamObj : FxObj
 			this.pos.add(add * this.vel.x, add * this.vel.y);
 			// The fraction goes from 0 to 1 over flyTime: scale drops from 8 to 2 while color and
 			// alpha rise from 0 to 1.
-			float val = this.currentStateTime / IceCreamObj.flyTime;
-			this.Scale(IceCreamObj.startAddScale * (1f - val) + IceCreamObj.baseScale);
-			this.color.g = (this.color.b = (this.color.a = (this.color.r = val)));
+			float flyProgress = this.currentStateTime / IceCreamObj.flyTime;
+			this.Scale(IceCreamObj.startAddScale * (1f - flyProgress) + IceCreamObj.baseScale);
+			this.color.g = (this.color.b = (this.color.a = (this.color.r = flyProgress)));
 			if (this.currentStateTime > IceCreamObj.flyTime)
 			{
 				// Forces full color, since the last frame's fraction can be just below or above 1.

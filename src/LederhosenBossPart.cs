@@ -410,8 +410,8 @@ public sealed class LederhosenBossPart : PillBugBase
 		// pulseTimeOffset lets parts bob out of phase.
 		case LederhosenBossPart.PULSE_STATE_POS_Y:
 		{
-			float x = this.pulseY * Mathf.Sin((this.currentStateTime + this.pulseTimeOffset) * LederhosenBossPart.pulseSpeed);
-			PigGameObj.scrapVec1.set(0f, x);
+			float bobY = this.pulseY * Mathf.Sin((this.currentStateTime + this.pulseTimeOffset) * LederhosenBossPart.pulseSpeed);
+			PigGameObj.scrapVec1.set(0f, bobY);
 			this.pos.add(PigGameObj.scrapVec1);
 			break;
 		}

@@ -546,25 +546,25 @@ public partial class LevelObj : PigGameObj
 	{
 		closeObj1 = null;
 		closeObj2 = null;
-		PigGameObj result = null;
+		PigGameObj candidate = null;
 		if (gameObjList != null)
 		{
 			int closestIndex = -1;
 			float closestDistSquared = 1E+08f;
 			for (int i = 0; i < gameObjList.Length; i++)
 			{
-				result = gameObjList[i];
-				if (result == null || result.Deleted() || result.currentLevel != currentLevelObj)
+				candidate = gameObjList[i];
+				if (candidate == null || candidate.Deleted() || candidate.currentLevel != currentLevelObj)
 				{
 					continue;
 				}
-				float distSquared = testPos.distanceSquared(result.pos);
+				float distSquared = testPos.distanceSquared(candidate.pos);
 				if (distSquared < closestDistSquared)
 				{
 					closestDistSquared = distSquared;
 					closestIndex = i;
 					closeObj2 = closeObj1;
-					closeObj1 = result;
+					closeObj1 = candidate;
 				}
 			}
 			if (closestIndex > -1)
