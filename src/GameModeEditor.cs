@@ -94,7 +94,7 @@ public sealed class GameModeEditor : AnimSpriteObj
 	{
 		GameModeEditor.StaticLoad();
 		int rowAndColumnEnd = EDITOR_TIME_LIMIT;
-		this.InitAnim(0, true, rowAndColumnEnd, rowAndColumnEnd, new Point(3, 6), 1);
+		this.InitAnim(ANIMS_IDLE, true, rowAndColumnEnd, rowAndColumnEnd, new Point(3, 6), 1);
 		this.scale.set(2f);
 		this.origin.set(0.5f);
 		this.hitWidthHalf = 16f;

@@ -158,7 +158,7 @@ public sealed class HudSpriteFlyBall : HudSprite
 						HudSpriteFlyBall.LaunchSparkles2(20, this.pos, 1f, 1f, true);
 						HudSpriteFlyBall.LaunchSparkles2(20, this.pos, -1f, 1f, true);
 					}
-					this.SetState(0);
+					this.SetState(STATES_INIT);
 				}
 			}
 		}

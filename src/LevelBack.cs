@@ -184,7 +184,7 @@ public class LevelBack : QuadGameObj
 		}
 		switch (this.currentState)
 		{
-		case 4:
+		case STATE_BLEND_IN:
 			// At 0.001 per time unit, a full fade from 0 to 1 takes 1000 units. Alpha is clamped
 			// when it crosses the limit so that it never overshoots.
 			this.Alpha(this.blendSpeed * step + this.color.a);
@@ -192,28 +192,28 @@ public class LevelBack : QuadGameObj
 			{
 				this.color.a = 1f;
 				this.Alpha(this.color.a);
-				this.SetState(2);
+				this.SetState(STATE_BLEND_IDLE);
 			}
 			break;
-		case 1:
+		case STATE_BLEND_OUT:
 			this.Alpha(-this.blendSpeed * step + this.color.a);
 			if (this.color.a <= 0f)
 			{
 				this.color.a = 0f;
 				this.Alpha(this.color.a);
-				this.SetState(3);
+				this.SetState(STATE_BLEND_IDLE_OFF);
 			}
 			break;
-		case 3:
+		case STATE_BLEND_IDLE_OFF:
 			if (this.currentStateTime > this.blendIdleTime)
 			{
-				this.SetState(4);
+				this.SetState(STATE_BLEND_IN);
 			}
 			break;
-		case 2:
+		case STATE_BLEND_IDLE:
 			if (this.currentStateTime > this.blendIdleTime)
 			{
-				this.SetState(1);
+				this.SetState(STATE_BLEND_OUT);
 			}
 			break;
 		}

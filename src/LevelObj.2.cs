@@ -681,7 +681,7 @@ public partial class LevelObj : PigGameObj
 		}
 		activePlayerNonCPU = 1;
 		int nextControlType = 3;
-		bool controlTypesGiven = false;
+		bool configuredThisPass = false;
 		if (MidGame.gameCampaign == MidGame.GAME_CAMPAIGN.MULTIPLAYER)
 		{
 			MidGame.staticMidGame.ResetRemapPigControllers();
@@ -734,7 +734,7 @@ public partial class LevelObj : PigGameObj
 			player.FinalLevelPrep();
 			if (MidGame.gameCampaign == MidGame.GAME_CAMPAIGN.MULTIPLAYER && !controllersConfigured)
 			{
-				controlTypesGiven = true;
+				configuredThisPass = true;
 				// A player with control setting 12 and one of these control types gets a new,
 				// distinct control type. The search starts at 3 and moves up past every value that
 				// any player already holds.
@@ -825,7 +825,7 @@ public partial class LevelObj : PigGameObj
 		}
 		// Set only after the loop, so every player in this pass gets its control type before
 		// configuration is marked done.
-		if (controlTypesGiven)
+		if (configuredThisPass)
 		{
 			controllersConfigured = true;
 		}
