@@ -490,17 +490,17 @@ public partial class Player : AnimSpriteObj
     /// Two objects hit on opposite sides wedge the pig when the gap between them is narrower than
     /// its body; it then counts as stuck and turns along the gap.
     /// </summary>
-    private void CheckStuckBetweenObjs(PigGameObj obj1, PigGameObj obj2)
+    private void CheckStuckBetweenObjs(PigGameObj sideObj, PigGameObj oppositeObj)
     {
-        if (obj1 == null || obj2 == null || obj1 == obj2 || obj1.Deleted() || obj2.Deleted())
+        if (sideObj == null || oppositeObj == null || sideObj == oppositeObj || sideObj.Deleted() || oppositeObj.Deleted())
         {
             return;
         }
-        float gap = obj1.pos.distance(obj2.pos) - obj1.hitWidthHalf - obj2.hitWidthHalf;
+        float gap = sideObj.pos.distance(oppositeObj.pos) - sideObj.hitWidthHalf - oppositeObj.hitWidthHalf;
         if (gap < 2f * hitWidthHalf)
         {
             stuckBetweenWalls++;
-            CorrectStuckAngle(obj1, obj2);
+            CorrectStuckAngle(sideObj, oppositeObj);
         }
     }
 

@@ -149,13 +149,13 @@ public sealed class PlayerProgressAllMP
 			this.GetPearls(i);
 		}
 		int result = -1;
-		int num = 0;
+		int mostPearls = 0;
 		for (int i = 0; i < this.pearlCounts.Length; i++)
 		{
-			if (this.pearlCounts[i] > num)
+			if (this.pearlCounts[i] > mostPearls)
 			{
 				result = i;
-				num = this.pearlCounts[i];
+				mostPearls = this.pearlCounts[i];
 			}
 		}
 		return result;

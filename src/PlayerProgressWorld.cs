@@ -149,16 +149,16 @@ public sealed class PlayerProgressWorld
 	public PlayerProgressLevel FindNextClamNeeded()
 	{
 		PlayerProgressLevel result = null;
-		int num = this.levels.Length;
+		int lowestClamNum = this.levels.Length;
 		for (int i = 0; i < this.levels.Length; i++)
 		{
 			if (this.levels[i] != null && !this.levels[i].pearlsWon)
 			{
 				if (this.levels[i].clamIdLevel > -1)
 				{
-					if (this.levels[i].clamNum < num)
+					if (this.levels[i].clamNum < lowestClamNum)
 					{
-						num = this.levels[i].clamNum;
+						lowestClamNum = this.levels[i].clamNum;
 						result = this.levels[i];
 					}
 				}
@@ -234,23 +234,23 @@ public sealed class PlayerProgressWorld
 	/// </summary>
 	public int PearlMaxCheck()
 	{
-		int num = 0;
-		int num2 = 0;
+		int highestClamNum = 0;
+		int clamType1Count = 0;
 		for (int i = 0; i < this.levels.Length; i++)
 		{
 			if (this.levels[i] != null)
 			{
 				if (this.levels[i].clamType == 1)
 				{
-					num2++;
+					clamType1Count++;
 				}
-				if (this.levels[i].clamNum > num)
+				if (this.levels[i].clamNum > highestClamNum)
 				{
-					num = this.levels[i].clamNum;
+					highestClamNum = this.levels[i].clamNum;
 				}
 			}
 		}
-		return num + 1 - num2;
+		return highestClamNum + 1 - clamType1Count;
 	}
 
 	public int PearlCountMapLevel(string currentLevelName)
@@ -326,7 +326,7 @@ public sealed class PlayerProgressWorld
 	/// </summary>
 	public int PearlCountWorld()
 	{
-		int num = 0;
+		int wonPearlCount = 0;
 		for (int i = 0; i < this.levels.Length; i++)
 		{
 			if (this.levels[i] != null)
@@ -334,19 +334,19 @@ public sealed class PlayerProgressWorld
 				this.levels[i].tempCounted = false;
 			}
 		}
-		int num2 = 0;
+		int wonClamId = 0;
 		for (int j = 0; j < this.levels.Length; j++)
 		{
 			if (this.levels[j] != null && !this.levels[j].tempCounted && this.levels[j].pearlsWon)
 			{
-				num++;
-				num2 = this.levels[j].clamIdLevel;
+				wonPearlCount++;
+				wonClamId = this.levels[j].clamIdLevel;
 				this.levels[j].tempCounted = true;
 				for (int k = 0; k < this.levels.Length; k++)
 				{
 					if (this.levels[k] != null)
 					{
-						if (this.levels[k].clamIdLevel == num2)
+						if (this.levels[k].clamIdLevel == wonClamId)
 						{
 							this.levels[k].tempCounted = true;
 						}
@@ -354,7 +354,7 @@ public sealed class PlayerProgressWorld
 				}
 			}
 		}
-		this.pearlCount = num;
+		this.pearlCount = wonPearlCount;
 		// A debug count of 0 or more replaces the real count, both in the field and in the
 		// returned value.
 		if (this.pearlCountDebug > -1)
@@ -440,8 +440,8 @@ public sealed class PlayerProgressWorld
 			writer.WriteStartElement("levelsPlayed");
 			writer.WriteAttributeString("furthestLevelIndex", this.furthestLevelIndex.ToString());
 			// Pending pearls are saved as part of pearlCount, so a reload treats them as earned.
-			int num = this.pearlCountPendingDuringSave + this.pearlCount;
-			writer.WriteAttributeString("pearlCount", num.ToString());
+			int savedPearlCount = this.pearlCountPendingDuringSave + this.pearlCount;
+			writer.WriteAttributeString("pearlCount", savedPearlCount.ToString());
 			writer.WriteAttributeString("gotBossIcon", this.gotBossIcon.ToString());
 			for (int i = 0; i < this.levels.Length; i++)
 			{

@@ -61,14 +61,14 @@ public sealed class ReportLevelAvg
 		// Not a true mean: each run is blended half-and-half with the stored value, so recent runs
 		// weigh more. Runs of 40 then 60 seconds give 40, then (60 + 40) * 0.5 = 50; a third run
 		// of 20 gives 35.
-		float num = this.workCurrentTimePlayedSeconds + this.avgSecondsPlayed;
+		float newAvgSeconds = this.workCurrentTimePlayedSeconds + this.avgSecondsPlayed;
 		// On the first play the stored average is still 0, so the halving is skipped and the first
 		// run's seconds are taken as they are.
 		if (this.totalTimesPlayed > 1)
 		{
-			num *= 0.5f;
+			newAvgSeconds *= 0.5f;
 		}
-		this.avgSecondsPlayed = num;
+		this.avgSecondsPlayed = newAvgSeconds;
 		this.goalType = MidGame.GetCurrentGameMode().goalType;
 		// The goal name is obtained by having the game mode write its opening message into the
 		// shared font drawer and reading it back, so this overwrites whatever that drawer held.
@@ -78,32 +78,32 @@ public sealed class ReportLevelAvg
 		this.pearlWon = MidGame.staticMidGame.CurrentLevelNodeAllPearlsWon();
 		// playerWinIndex must hold at least four entries in placing order, slot 0 being first
 		// place; -1 means no player took that placing, and any other value must be 0..3.
-		int num2 = -1;
-		int num3 = 0;
-		num2 = playerWinIndex[num3];
-		if (num2 > -1)
+		int playerIndex = -1;
+		int placing = 0;
+		playerIndex = playerWinIndex[placing];
+		if (playerIndex > -1)
 		{
-			this.placed1st[num2]++;
+			this.placed1st[playerIndex]++;
 		}
-		num3++;
-		num2 = playerWinIndex[num3];
-		if (num2 > -1)
+		placing++;
+		playerIndex = playerWinIndex[placing];
+		if (playerIndex > -1)
 		{
-			this.placed2nd[num2]++;
+			this.placed2nd[playerIndex]++;
 		}
-		num3++;
-		num2 = playerWinIndex[num3];
-		if (num2 > -1)
+		placing++;
+		playerIndex = playerWinIndex[placing];
+		if (playerIndex > -1)
 		{
-			this.placed3rd[num2]++;
+			this.placed3rd[playerIndex]++;
 		}
-		num3++;
-		num2 = playerWinIndex[num3];
-		if (num2 > -1)
+		placing++;
+		playerIndex = playerWinIndex[placing];
+		if (playerIndex > -1)
 		{
-			this.placed4th[num2]++;
+			this.placed4th[playerIndex]++;
 		}
-		num3++;
+		placing++;
 	}
 
 	/// <summary>
@@ -114,7 +114,7 @@ public sealed class ReportLevelAvg
 	{
 		try
 		{
-			int num = 0;
+			int playerIndex = 0;
 			writer.WriteAttributeString("goalType", this.goalType.ToString());
 			writer.WriteAttributeString("goalName", this.goalName);
 			Debug.Log ("reportGameplay Level SaveGameData goalName: " + goalName + ", levelIndex " + levelIndex + ", totalTimesPlayed " + 
@@ -127,51 +127,51 @@ public sealed class ReportLevelAvg
 			// Each array becomes a child element with attributes n0..n3; LoadGameData reads the
 			// same names back, so names and order here must stay matched with it.
 			writer.WriteStartElement("timesPlayerHitOtherTail");
-			num = 0;
-			while (num < this.timesPlayerHitOtherTail.Length)
+			playerIndex = 0;
+			while (playerIndex < this.timesPlayerHitOtherTail.Length)
 			{
-				writer.WriteAttributeString("n" + num, this.timesPlayerHitOtherTail[num].ToString());
-				num++;
+				writer.WriteAttributeString("n" + playerIndex, this.timesPlayerHitOtherTail[playerIndex].ToString());
+				playerIndex++;
 			}
 			writer.WriteEndElement();
 			writer.WriteStartElement("timesPlayerTailHitInTail");
-			num = 0;
-			while (num < this.timesPlayerTailHitInTail.Length)
+			playerIndex = 0;
+			while (playerIndex < this.timesPlayerTailHitInTail.Length)
 			{
-				writer.WriteAttributeString("n" + num, this.timesPlayerTailHitInTail[num].ToString());
-				num++;
+				writer.WriteAttributeString("n" + playerIndex, this.timesPlayerTailHitInTail[playerIndex].ToString());
+				playerIndex++;
 			}
 			writer.WriteEndElement();
 			writer.WriteStartElement("placed1st");
-			num = 0;
-			while (num < this.placed1st.Length)
+			playerIndex = 0;
+			while (playerIndex < this.placed1st.Length)
 			{
-				writer.WriteAttributeString("n" + num, this.placed1st[num].ToString());
-				num++;
+				writer.WriteAttributeString("n" + playerIndex, this.placed1st[playerIndex].ToString());
+				playerIndex++;
 			}
 			writer.WriteEndElement();
 			writer.WriteStartElement("placed2nd");
-			num = 0;
-			while (num < this.placed2nd.Length)
+			playerIndex = 0;
+			while (playerIndex < this.placed2nd.Length)
 			{
-				writer.WriteAttributeString("n" + num, this.placed2nd[num].ToString());
-				num++;
+				writer.WriteAttributeString("n" + playerIndex, this.placed2nd[playerIndex].ToString());
+				playerIndex++;
 			}
 			writer.WriteEndElement();
 			writer.WriteStartElement("placed3rd");
-			num = 0;
-			while (num < this.placed3rd.Length)
+			playerIndex = 0;
+			while (playerIndex < this.placed3rd.Length)
 			{
-				writer.WriteAttributeString("n" + num, this.placed3rd[num].ToString());
-				num++;
+				writer.WriteAttributeString("n" + playerIndex, this.placed3rd[playerIndex].ToString());
+				playerIndex++;
 			}
 			writer.WriteEndElement();
 			writer.WriteStartElement("placed4th");
-			num = 0;
-			while (num < this.placed4th.Length)
+			playerIndex = 0;
+			while (playerIndex < this.placed4th.Length)
 			{
-				writer.WriteAttributeString("n" + num, this.placed4th[num].ToString());
-				num++;
+				writer.WriteAttributeString("n" + playerIndex, this.placed4th[playerIndex].ToString());
+				playerIndex++;
 			}
 			writer.WriteEndElement();
 		}
@@ -324,11 +324,11 @@ public sealed class ReportLevelSingle
 		this.difficultyActual = MidGame.staticMidGame.difficulty;
 		// Copies the whole placing list; playerWinIndex must be at least as long as winners
 		// (four).
-		int num = 0;
-		while (num < this.winners.Length)
+		int placing = 0;
+		while (placing < this.winners.Length)
 		{
-			this.winners[num] = playerWinIndex[num];
-			num++;
+			this.winners[placing] = playerWinIndex[placing];
+			placing++;
 		}
 	}
 
@@ -342,7 +342,7 @@ public sealed class ReportLevelSingle
 		{
 			this.levelCount = newLevelCount;
 			this.worldIndex = newWorldIndex;
-			int num = 0;
+			int slot = 0;
 			writer.WriteAttributeString("levelCount", this.levelCount.ToString());
 			// levelNodeIndex is never set anywhere in this class except by LoadGameData, so a
 			// freshly recorded report writes -1.
@@ -366,27 +366,27 @@ public sealed class ReportLevelSingle
 			writer.WriteAttributeString("mouseDragUseTimeMS", this.mouseDragUseTimeMS.ToString());
 			writer.WriteAttributeString("mousePushUseTimeMS", this.mousePushUseTimeMS.ToString());
 			writer.WriteStartElement("timesPlayerHitOtherTail");
-			num = 0;
-			while (num < this.timesPlayerHitOtherTail.Length)
+			slot = 0;
+			while (slot < this.timesPlayerHitOtherTail.Length)
 			{
-				writer.WriteAttributeString("n" + num, this.timesPlayerHitOtherTail[num].ToString());
-				num++;
+				writer.WriteAttributeString("n" + slot, this.timesPlayerHitOtherTail[slot].ToString());
+				slot++;
 			}
 			writer.WriteEndElement();
 			writer.WriteStartElement("timesPlayerTailHitInTail");
-			num = 0;
-			while (num < this.timesPlayerTailHitInTail.Length)
+			slot = 0;
+			while (slot < this.timesPlayerTailHitInTail.Length)
 			{
-				writer.WriteAttributeString("n" + num, this.timesPlayerTailHitInTail[num].ToString());
-				num++;
+				writer.WriteAttributeString("n" + slot, this.timesPlayerTailHitInTail[slot].ToString());
+				slot++;
 			}
 			writer.WriteEndElement();
 			writer.WriteStartElement("winners");
-			num = 0;
-			while (num < this.winners.Length)
+			slot = 0;
+			while (slot < this.winners.Length)
 			{
-				writer.WriteAttributeString("n" + num, this.winners[num].ToString());
-				num++;
+				writer.WriteAttributeString("n" + slot, this.winners[slot].ToString());
+				slot++;
 			}
 			writer.WriteEndElement();
 		}
@@ -457,11 +457,11 @@ public sealed class ReportWorld
 	/// </summary>
 	public ReportWorld()
 	{
-		int num = 0;
-		while (num < this.levels.Length)
+		int levelSlot = 0;
+		while (levelSlot < this.levels.Length)
 		{
-			this.levels[num] = new ReportLevelAvg();
-			num++;
+			this.levels[levelSlot] = new ReportLevelAvg();
+			levelSlot++;
 		}
 	}
 
@@ -484,37 +484,37 @@ public sealed class ReportWorld
 	{
 		try
 		{
-			int num = 0;
+			int playerIndex = 0;
 			writer.WriteStartElement("placed1st");
-			num = 0;
-			while (num < this.placed1st.Length)
+			playerIndex = 0;
+			while (playerIndex < this.placed1st.Length)
 			{
-				writer.WriteAttributeString("n" + num, this.placed1st[num].ToString());
-				num++;
+				writer.WriteAttributeString("n" + playerIndex, this.placed1st[playerIndex].ToString());
+				playerIndex++;
 			}
 			writer.WriteEndElement();
 			writer.WriteStartElement("placed2nd");
-			num = 0;
-			while (num < this.placed2nd.Length)
+			playerIndex = 0;
+			while (playerIndex < this.placed2nd.Length)
 			{
-				writer.WriteAttributeString("n" + num, this.placed2nd[num].ToString());
-				num++;
+				writer.WriteAttributeString("n" + playerIndex, this.placed2nd[playerIndex].ToString());
+				playerIndex++;
 			}
 			writer.WriteEndElement();
 			writer.WriteStartElement("placed3rd");
-			num = 0;
-			while (num < this.placed3rd.Length)
+			playerIndex = 0;
+			while (playerIndex < this.placed3rd.Length)
 			{
-				writer.WriteAttributeString("n" + num, this.placed3rd[num].ToString());
-				num++;
+				writer.WriteAttributeString("n" + playerIndex, this.placed3rd[playerIndex].ToString());
+				playerIndex++;
 			}
 			writer.WriteEndElement();
 			writer.WriteStartElement("placed4th");
-			num = 0;
-			while (num < this.placed4th.Length)
+			playerIndex = 0;
+			while (playerIndex < this.placed4th.Length)
 			{
-				writer.WriteAttributeString("n" + num, this.placed4th[num].ToString());
-				num++;
+				writer.WriteAttributeString("n" + playerIndex, this.placed4th[playerIndex].ToString());
+				playerIndex++;
 			}
 			writer.WriteEndElement();
 		}

@@ -34,39 +34,39 @@ public sealed class RoosterBoss1 : RoosterBossStageManager
 	/// </summary>
 	public static void StaticLoad()
 	{
-		int num = 0;
+		int slot = 0;
 		if (RoosterBoss1.objListGame == null)
 		{
-			RoosterBoss1.objListGame = new RoosterBoss1[12];
-			num = 0;
-			while (num < RoosterBoss1.objListGame.Length)
+			RoosterBoss1.objListGame = new RoosterBoss1[RoosterBoss1.objMax];
+			slot = 0;
+			while (slot < RoosterBoss1.objListGame.Length)
 			{
-				RoosterBoss1.objListGame[num] = new RoosterBoss1();
-				RoosterBoss1.objListGame[num].LoadContent();
-				num++;
+				RoosterBoss1.objListGame[slot] = new RoosterBoss1();
+				RoosterBoss1.objListGame[slot].LoadContent();
+				slot++;
 			}
-			RoosterBoss1.objListEditor = new RoosterBoss1[12];
-			num = 0;
-			while (num < RoosterBoss1.objListEditor.Length)
+			RoosterBoss1.objListEditor = new RoosterBoss1[RoosterBoss1.objMax];
+			slot = 0;
+			while (slot < RoosterBoss1.objListEditor.Length)
 			{
-				RoosterBoss1.objListEditor[num] = new RoosterBoss1();
-				RoosterBoss1.objListEditor[num].LoadContent();
-				num++;
+				RoosterBoss1.objListEditor[slot] = new RoosterBoss1();
+				RoosterBoss1.objListEditor[slot].LoadContent();
+				slot++;
 			}
 		}
 		RoosterBoss1.objList = RoosterBoss1.objListGame;
-	  	int num2 = 0;
-	  	while (num2 < RoosterBoss1.objList.Length)
+	  	int gameSlot = 0;
+	  	while (gameSlot < RoosterBoss1.objList.Length)
 	  	{
-	  		RoosterBoss1.objList[num2].SetDeleted();
-	  		num2++;
+	  		RoosterBoss1.objList[gameSlot].SetDeleted();
+	  		gameSlot++;
 	  	}
 	  	RoosterBoss1.objList = RoosterBoss1.objListEditor;
-	  	int num3 = 0;
-	  	while (num3 < RoosterBoss1.objList.Length)
+	  	int editorSlot = 0;
+	  	while (editorSlot < RoosterBoss1.objList.Length)
 	  	{
-	  		RoosterBoss1.objList[num3].SetDeleted();
-	  		num3++;
+	  		RoosterBoss1.objList[editorSlot].SetDeleted();
+	  		editorSlot++;
 	  	}
 	}
 
@@ -77,7 +77,7 @@ public sealed class RoosterBoss1 : RoosterBossStageManager
 	/// </summary>
 	public static RoosterBoss1 LaunchObj(Vec2 newSpawnPos)
 	{
-		int num = 0;
+		int slot = 0;
 		if (PigGameBase.editorActive)
 		{
 			RoosterBoss1.objList = RoosterBoss1.objListEditor;
@@ -86,15 +86,15 @@ public sealed class RoosterBoss1 : RoosterBossStageManager
 		{
 			RoosterBoss1.objList = RoosterBoss1.objListGame;
 		}
-		num = 0;
-		while (num < RoosterBoss1.objList.Length)
+		slot = 0;
+		while (slot < RoosterBoss1.objList.Length)
 		{
-			if (RoosterBoss1.objList[num].Deleted() && MidGame.CurrentLevel().GetNewPillBugObj(RoosterBoss1.objList[num]) >= 0)
+			if (RoosterBoss1.objList[slot].Deleted() && MidGame.CurrentLevel().GetNewPillBugObj(RoosterBoss1.objList[slot]) >= 0)
 			{
-				RoosterBoss1.objList[num].Launch(newSpawnPos);
-				return RoosterBoss1.objList[num];
+				RoosterBoss1.objList[slot].Launch(newSpawnPos);
+				return RoosterBoss1.objList[slot];
 			}
-			num++;
+			slot++;
 		}
 		return null;
 	}
@@ -105,18 +105,18 @@ public sealed class RoosterBoss1 : RoosterBossStageManager
 	/// </summary>
 	public static RoosterBoss1 LaunchObj(StringReader scanner, bool verbose)
 	{
-		int num = 0;
+		int slot = 0;
 		RoosterBoss1.objList = RoosterBoss1.objListGame;
-		num = 0;
-		while (num < RoosterBoss1.objList.Length)
+		slot = 0;
+		while (slot < RoosterBoss1.objList.Length)
 		{
-			if (RoosterBoss1.objList[num].Deleted() && MidGame.CurrentLevel().GetNewPillBugObj(RoosterBoss1.objList[num]) >= 0)
+			if (RoosterBoss1.objList[slot].Deleted() && MidGame.CurrentLevel().GetNewPillBugObj(RoosterBoss1.objList[slot]) >= 0)
 			{
-				RoosterBoss1.objList[num].LoadLevelData(scanner, verbose);
-				RoosterBoss1.objList[num].Launch(RoosterBoss1.objList[num].pos);
-				return RoosterBoss1.objList[num];
+				RoosterBoss1.objList[slot].LoadLevelData(scanner, verbose);
+				RoosterBoss1.objList[slot].Launch(RoosterBoss1.objList[slot].pos);
+				return RoosterBoss1.objList[slot];
 			}
-			num++;
+			slot++;
 		}
 		return null;
 	}
@@ -135,7 +135,7 @@ public sealed class RoosterBoss1 : RoosterBossStageManager
 		this.lastDirection = 0;
 		// State 229 is a one-frame setup state: the next gameplay update sets the head's shooting
 		// values and moves on.
-		this.SetState(229);
+		this.SetState(STATE_SETUP_WAIT);
 		this.CollOn(false);
 		this.vel.set(0f);
 		this.SetForceDrawAlways();
@@ -159,14 +159,14 @@ public sealed class RoosterBoss1 : RoosterBossStageManager
 	public override void Update(FrameTime frameTime)
 	{
 		base.Update(frameTime);
-		float num = frameTime.GetStep() * lm;
+		float step = frameTime.GetStep() * lm;
 		if (PigGameBase.staticGame.LevelGameplayRunning())
 		{
 			switch (this.currentState)
 			{
 			// The head's shooting values are set here rather than in Launch, and only while level
 			// gameplay is running, so a paused level waits in state 229.
-			case 229:
+			case STATE_SETUP_WAIT:
 				this.myHead.alternateShooting = true;
 				this.myHead.eyeballShootSubMax = 3;
 				this.myHead.regularShotCountDoSuper = 1000;
@@ -179,7 +179,7 @@ public sealed class RoosterBoss1 : RoosterBossStageManager
 			case 0:
 				this.FindPlayerTarget();
 				this.FindBallTarget();
-				this.UpdateTarget(num);
+				this.UpdateTarget(step);
 				break;
 			}
 		}

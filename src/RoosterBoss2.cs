@@ -33,39 +33,39 @@ public sealed class RoosterBoss2 : RoosterBossStageManager
 	/// </summary>
 	public static void StaticLoad()
 	{
-		int num = 0;
+		int slot = 0;
 		if (RoosterBoss2.objListGame == null)
 		{
-			RoosterBoss2.objListGame = new RoosterBoss2[6];
-			num = 0;
-			while (num < RoosterBoss2.objListGame.Length)
+			RoosterBoss2.objListGame = new RoosterBoss2[RoosterBoss2.objMax];
+			slot = 0;
+			while (slot < RoosterBoss2.objListGame.Length)
 			{
-				RoosterBoss2.objListGame[num] = new RoosterBoss2();
-				RoosterBoss2.objListGame[num].LoadContent();
-				num++;
+				RoosterBoss2.objListGame[slot] = new RoosterBoss2();
+				RoosterBoss2.objListGame[slot].LoadContent();
+				slot++;
 			}
-			RoosterBoss2.objListEditor = new RoosterBoss2[6];
-			num = 0;
-			while (num < RoosterBoss2.objListEditor.Length)
+			RoosterBoss2.objListEditor = new RoosterBoss2[RoosterBoss2.objMax];
+			slot = 0;
+			while (slot < RoosterBoss2.objListEditor.Length)
 			{
-				RoosterBoss2.objListEditor[num] = new RoosterBoss2();
-				RoosterBoss2.objListEditor[num].LoadContent();
-				num++;
+				RoosterBoss2.objListEditor[slot] = new RoosterBoss2();
+				RoosterBoss2.objListEditor[slot].LoadContent();
+				slot++;
 			}
 		}
 		RoosterBoss2.objList = RoosterBoss2.objListGame;
-	  	int num2 = 0;
-	  	while (num2 < RoosterBoss2.objList.Length)
+	  	int gameSlot = 0;
+	  	while (gameSlot < RoosterBoss2.objList.Length)
 	  	{
-	  		RoosterBoss2.objList[num2].SetDeleted();
-	  		num2++;
+	  		RoosterBoss2.objList[gameSlot].SetDeleted();
+	  		gameSlot++;
 	  	}
 	  	RoosterBoss2.objList = RoosterBoss2.objListEditor;
-	  	int num3 = 0;
-	  	while (num3 < RoosterBoss2.objList.Length)
+	  	int editorSlot = 0;
+	  	while (editorSlot < RoosterBoss2.objList.Length)
 	  	{
-	  		RoosterBoss2.objList[num3].SetDeleted();
-	  		num3++;
+	  		RoosterBoss2.objList[editorSlot].SetDeleted();
+	  		editorSlot++;
 	  	}
 	}
 
@@ -75,7 +75,7 @@ public sealed class RoosterBoss2 : RoosterBossStageManager
 	/// </summary>
 	public static RoosterBoss2 LaunchObj(Vec2 newSpawnPos)
 	{
-		int num = 0;
+		int slot = 0;
 		if (PigGameBase.editorActive)
 		{
 			RoosterBoss2.objList = RoosterBoss2.objListEditor;
@@ -84,15 +84,15 @@ public sealed class RoosterBoss2 : RoosterBossStageManager
 		{
 			RoosterBoss2.objList = RoosterBoss2.objListGame;
 		}
-		num = 0;
-		while (num < RoosterBoss2.objList.Length)
+		slot = 0;
+		while (slot < RoosterBoss2.objList.Length)
 		{
-			if (RoosterBoss2.objList[num].Deleted() && MidGame.CurrentLevel().GetNewPillBugObj(RoosterBoss2.objList[num]) >= 0)
+			if (RoosterBoss2.objList[slot].Deleted() && MidGame.CurrentLevel().GetNewPillBugObj(RoosterBoss2.objList[slot]) >= 0)
 			{
-				RoosterBoss2.objList[num].Launch(newSpawnPos);
-				return RoosterBoss2.objList[num];
+				RoosterBoss2.objList[slot].Launch(newSpawnPos);
+				return RoosterBoss2.objList[slot];
 			}
-			num++;
+			slot++;
 		}
 		return null;
 	}
@@ -103,18 +103,18 @@ public sealed class RoosterBoss2 : RoosterBossStageManager
 	/// </summary>
 	public static RoosterBoss2 LaunchObj(StringReader scanner, bool verbose)
 	{
-		int num = 0;
+		int slot = 0;
 		RoosterBoss2.objList = RoosterBoss2.objListGame;
-		num = 0;
-		while (num < RoosterBoss2.objList.Length)
+		slot = 0;
+		while (slot < RoosterBoss2.objList.Length)
 		{
-			if (RoosterBoss2.objList[num].Deleted() && MidGame.CurrentLevel().GetNewPillBugObj(RoosterBoss2.objList[num]) >= 0)
+			if (RoosterBoss2.objList[slot].Deleted() && MidGame.CurrentLevel().GetNewPillBugObj(RoosterBoss2.objList[slot]) >= 0)
 			{
-				RoosterBoss2.objList[num].LoadLevelData(scanner, verbose);
-				RoosterBoss2.objList[num].Launch(RoosterBoss2.objList[num].pos);
-				return RoosterBoss2.objList[num];
+				RoosterBoss2.objList[slot].LoadLevelData(scanner, verbose);
+				RoosterBoss2.objList[slot].Launch(RoosterBoss2.objList[slot].pos);
+				return RoosterBoss2.objList[slot];
 			}
-			num++;
+			slot++;
 		}
 		return null;
 	}
@@ -131,7 +131,7 @@ public sealed class RoosterBoss2 : RoosterBossStageManager
 		this.pos.set(newPos);
 		this.startPos.set(this.pos);
 		this.lastDirection = 0;
-		this.SetState(229);
+		this.SetState(STATE_SETUP_WAIT);
 		// The camera position is captured at launch so the camera-start state can move away from
 		// it and back.
 		MidGame.CurrentPlayer().StartCameraWait();
@@ -157,10 +157,10 @@ public sealed class RoosterBoss2 : RoosterBossStageManager
 	public override void Update(FrameTime frameTime)
 	{
 		base.Update(frameTime);
-		float num = frameTime.GetStep() * lm;
+		float step = frameTime.GetStep() * lm;
 		// Runs the setup once: the state leaves 229 at the end of the block, and a paused level
 		// keeps waiting in 229.
-		if (PigGameBase.staticGame.LevelGameplayRunning() && this.currentState == 229)
+		if (PigGameBase.staticGame.LevelGameplayRunning() && this.currentState == STATE_SETUP_WAIT)
 		{
 			this.myHead.alternateShooting = false;
 			this.myHead.eyeballShootSubMax = 4;

@@ -33,39 +33,39 @@ public sealed class RoosterBoss3 : RoosterBossStageManager
 	/// </summary>
 	public static void StaticLoad()
 	{
-		int num = 0;
+		int slot = 0;
 		if (RoosterBoss3.objListGame == null)
 		{
-			RoosterBoss3.objListGame = new RoosterBoss3[6];
-			num = 0;
-			while (num < RoosterBoss3.objListGame.Length)
+			RoosterBoss3.objListGame = new RoosterBoss3[RoosterBoss3.objMax];
+			slot = 0;
+			while (slot < RoosterBoss3.objListGame.Length)
 			{
-				RoosterBoss3.objListGame[num] = new RoosterBoss3();
-				RoosterBoss3.objListGame[num].LoadContent();
-				num++;
+				RoosterBoss3.objListGame[slot] = new RoosterBoss3();
+				RoosterBoss3.objListGame[slot].LoadContent();
+				slot++;
 			}
-			RoosterBoss3.objListEditor = new RoosterBoss3[6];
-			num = 0;
-			while (num < RoosterBoss3.objListEditor.Length)
+			RoosterBoss3.objListEditor = new RoosterBoss3[RoosterBoss3.objMax];
+			slot = 0;
+			while (slot < RoosterBoss3.objListEditor.Length)
 			{
-				RoosterBoss3.objListEditor[num] = new RoosterBoss3();
-				RoosterBoss3.objListEditor[num].LoadContent();
-				num++;
+				RoosterBoss3.objListEditor[slot] = new RoosterBoss3();
+				RoosterBoss3.objListEditor[slot].LoadContent();
+				slot++;
 			}
 		}
 		RoosterBoss3.objList = RoosterBoss3.objListGame;
-	  	int num2 = 0;
-	  	while (num2 < RoosterBoss3.objList.Length)
+	  	int gameSlot = 0;
+	  	while (gameSlot < RoosterBoss3.objList.Length)
 	  	{
-	  		RoosterBoss3.objList[num2].SetDeleted();
-	  		num2++;
+	  		RoosterBoss3.objList[gameSlot].SetDeleted();
+	  		gameSlot++;
 	  	}
 	  	RoosterBoss3.objList = RoosterBoss3.objListEditor;
-	  	int num3 = 0;
-	  	while (num3 < RoosterBoss3.objList.Length)
+	  	int editorSlot = 0;
+	  	while (editorSlot < RoosterBoss3.objList.Length)
 	  	{
-	  		RoosterBoss3.objList[num3].SetDeleted();
-	  		num3++;
+	  		RoosterBoss3.objList[editorSlot].SetDeleted();
+	  		editorSlot++;
 	  	}
 	}
 
@@ -75,7 +75,7 @@ public sealed class RoosterBoss3 : RoosterBossStageManager
 	/// </summary>
 	public static RoosterBoss3 LaunchObj(Vec2 newSpawnPos)
 	{
-		int num = 0;
+		int slot = 0;
 		if (PigGameBase.editorActive)
 		{
 			RoosterBoss3.objList = RoosterBoss3.objListEditor;
@@ -84,15 +84,15 @@ public sealed class RoosterBoss3 : RoosterBossStageManager
 		{
 			RoosterBoss3.objList = RoosterBoss3.objListGame;
 		}
-		num = 0;
-		while (num < RoosterBoss3.objList.Length)
+		slot = 0;
+		while (slot < RoosterBoss3.objList.Length)
 		{
-			if (RoosterBoss3.objList[num].Deleted() && MidGame.CurrentLevel().GetNewPillBugObj(RoosterBoss3.objList[num]) >= 0)
+			if (RoosterBoss3.objList[slot].Deleted() && MidGame.CurrentLevel().GetNewPillBugObj(RoosterBoss3.objList[slot]) >= 0)
 			{
-				RoosterBoss3.objList[num].Launch(newSpawnPos);
-				return RoosterBoss3.objList[num];
+				RoosterBoss3.objList[slot].Launch(newSpawnPos);
+				return RoosterBoss3.objList[slot];
 			}
-			num++;
+			slot++;
 		}
 		return null;
 	}
@@ -103,18 +103,18 @@ public sealed class RoosterBoss3 : RoosterBossStageManager
 	/// </summary>
 	public static RoosterBoss3 LaunchObj(StringReader scanner, bool verbose)
 	{
-		int num = 0;
+		int slot = 0;
 		RoosterBoss3.objList = RoosterBoss3.objListGame;
-		num = 0;
-		while (num < RoosterBoss3.objList.Length)
+		slot = 0;
+		while (slot < RoosterBoss3.objList.Length)
 		{
-			if (RoosterBoss3.objList[num].Deleted() && MidGame.CurrentLevel().GetNewPillBugObj(RoosterBoss3.objList[num]) >= 0)
+			if (RoosterBoss3.objList[slot].Deleted() && MidGame.CurrentLevel().GetNewPillBugObj(RoosterBoss3.objList[slot]) >= 0)
 			{
-				RoosterBoss3.objList[num].LoadLevelData(scanner, verbose);
-				RoosterBoss3.objList[num].Launch(RoosterBoss3.objList[num].pos);
-				return RoosterBoss3.objList[num];
+				RoosterBoss3.objList[slot].LoadLevelData(scanner, verbose);
+				RoosterBoss3.objList[slot].Launch(RoosterBoss3.objList[slot].pos);
+				return RoosterBoss3.objList[slot];
 			}
-			num++;
+			slot++;
 		}
 		return null;
 	}
@@ -131,7 +131,7 @@ public sealed class RoosterBoss3 : RoosterBossStageManager
 		this.pos.set(newPos);
 		this.startPos.set(this.pos);
 		this.lastDirection = 0;
-		this.SetState(229);
+		this.SetState(STATE_SETUP_WAIT);
 		// The camera position is captured at launch so the camera-start state has a point to
 		// return to.
 		MidGame.CurrentPlayer().StartCameraWait();
@@ -157,10 +157,10 @@ public sealed class RoosterBoss3 : RoosterBossStageManager
 	public override void Update(FrameTime frameTime)
 	{
 		base.Update(frameTime);
-		float num = frameTime.GetStep() * lm;
+		float step = frameTime.GetStep() * lm;
 		// Runs the setup once per launch; the state leaves 229 at the end, and a paused level
 		// keeps waiting in 229.
-		if (PigGameBase.staticGame.LevelGameplayRunning() && this.currentState == 229)
+		if (PigGameBase.staticGame.LevelGameplayRunning() && this.currentState == STATE_SETUP_WAIT)
 		{
 			this.myHead.alternateShooting = false;
 			this.myHead.eyeballShootTimerSub.Delay(500f);

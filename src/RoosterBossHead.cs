@@ -328,7 +328,7 @@ public sealed class RoosterBossHead : RoosterBossBase {
         squishScale.set(defaultScaleX, defaultScaleX);
         CollOn(true);
         vel.set(0f);
-        SetState(229);
+        SetState(STATE_SETUP_WAIT);
         // Face is set after SetState so the eyes are bound to stage parts before the first update.
         SetFaceState(FACE_STATE_IDLE);
         kh.set(pos);
@@ -379,7 +379,7 @@ public sealed class RoosterBossHead : RoosterBossBase {
             DamageInfo.staticDamage.damageAmount = 1;
             DamageInfo.staticDamage.damageType = 32;
             otherBallObj.DamageHit(DamageInfo.staticDamage);
-            int num = 6;
+            int jumpSpaceCount = 6;
             // The ball is knocked out along the head's facing (boss angle plus head angle), placed
             // 50 units ahead with up to 16 units of random jitter.
             MathHelp.AngToVector(0.017453292f * (roosterBoss.angle + angle), PigGameObj.scrapVec1);
@@ -389,7 +389,7 @@ public sealed class RoosterBossHead : RoosterBossBase {
             MathHelp.RandVector2(PigGameObj.scrapDrawVec1, CalnoLioBase.Rand, 16f);
             PigGameObj.scrapVec2.add(PigGameObj.scrapDrawVec1);
             otherBallObj.Pos(PigGameObj.scrapVec2);
-            otherBallObj.StartJumpBlocks(PigGameObj.scrapVec2, PigGameObj.scrapVec1, num);
+            otherBallObj.StartJumpBlocks(PigGameObj.scrapVec2, PigGameObj.scrapVec1, jumpSpaceCount);
         }
     }
 
@@ -477,18 +477,18 @@ public sealed class RoosterBossHead : RoosterBossBase {
 
     private void UpdateWallAttack() {
         PigGameObj pigGameObj = null;
-        float num = PigGameObj.blockSizeDouble;
-        float num2 = PigGameObj.blockSizeDouble;
-        float num3 = PigGameObj.blockSizeDouble;
-        float num4 = PigGameObj.blockSizeDouble;
+        float startOffsetX = PigGameObj.blockSizeDouble;
+        float endOffsetX = PigGameObj.blockSizeDouble;
+        float startOffsetY = PigGameObj.blockSizeDouble;
+        float endOffsetY = PigGameObj.blockSizeDouble;
         // Both sweeps share these flags; the offsets are all blockSizeDouble, so each line runs
         // corner to corner of a square two blocks out from the head.
         int collCheckFlags = 128 + 8;
-        PigGameObj.scrapVec1.set(num, -num3);
+        PigGameObj.scrapVec1.set(startOffsetX, -startOffsetY);
         MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(angle));
         PigGameObj.lineStartPos.set(pos);
         PigGameObj.lineStartPos.add(PigGameObj.scrapVec1);
-        PigGameObj.scrapVec1.set(-num2, num4);
+        PigGameObj.scrapVec1.set(-endOffsetX, endOffsetY);
         MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(angle));
         PigGameObj.lineEndPos.set(pos);
         PigGameObj.lineEndPos.add(PigGameObj.scrapVec1);
@@ -508,11 +508,11 @@ public sealed class RoosterBossHead : RoosterBossBase {
         }
 
         pigGameObj = null;
-        PigGameObj.scrapVec1.set(-num, num3);
+        PigGameObj.scrapVec1.set(-startOffsetX, startOffsetY);
         MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(angle));
         PigGameObj.lineStartPos.set(pos);
         PigGameObj.lineStartPos.add(PigGameObj.scrapVec1);
-        PigGameObj.scrapVec1.set(num2, -num4);
+        PigGameObj.scrapVec1.set(endOffsetX, -endOffsetY);
         MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(angle));
         PigGameObj.lineEndPos.set(pos);
         PigGameObj.lineEndPos.add(PigGameObj.scrapVec1);
@@ -531,7 +531,7 @@ public sealed class RoosterBossHead : RoosterBossBase {
 
     public override void Update(FrameTime frameTime) {
         // lm scales the frame step, so every timer below runs at that rate.
-        float num = frameTime.GetStep() * lm;
+        float step = frameTime.GetStep() * lm;
         if (!PigGameBase.editorActive) {
             base.Update(frameTime);
             UpdateSquish(frameTime);
@@ -539,17 +539,17 @@ public sealed class RoosterBossHead : RoosterBossBase {
                 headAnimCurrent.Update(frameTime);
             }
 
-            partHead.Update(num);
-            partNeck.Update(num);
+            partHead.Update(step);
+            partNeck.Update(step);
         }
 
         // State time advances even in the editor, but face logic only runs while gameplay is live
         // and no movie plays.
-        currentStateTime += num;
+        currentStateTime += step;
         if (PigGameBase.staticGame.LevelGameplayRunning()) {
             if (!MidGame.movieActive) {
-                float num2 = faceStateTime;
-                faceStateTime += num;
+                float prevFaceStateTime = faceStateTime;
+                faceStateTime += step;
                 switch (faceState) {
                     case FACE_STATE_IDLE:
                         targetPlayer = roosterBoss.GetTargetPlayer();
@@ -570,7 +570,7 @@ public sealed class RoosterBossHead : RoosterBossBase {
                         // snapped exactly there when the hold time runs out, so a short hold can
                         // switch states before the neck reaches it.
                         if (bodySegmentLen > bodySegLenPullBack) {
-                            bodySegmentLen -= num * headMoveBackSpeed;
+                            bodySegmentLen -= step * headMoveBackSpeed;
                         }
 
                         if (faceStateTime > pullbackHoldTime) {
@@ -585,7 +585,7 @@ public sealed class RoosterBossHead : RoosterBossBase {
                         // about 209 ms. The peck flash is placed 100 units ahead along the
                         // combined boss and head angle.
                         if (bodySegmentLen < bodySegLenPeckHit) {
-                            bodySegmentLen += num * headMoveSpeed;
+                            bodySegmentLen += step * headMoveSpeed;
                         } else {
                             bodySegmentLen = bodySegLenPeckHit;
                             SetFaceState(FACE_STATE_PECK_HIT);
@@ -604,18 +604,18 @@ public sealed class RoosterBossHead : RoosterBossBase {
 
                         break;
                     case FACE_STATE_PECK_RETURN:
-                        float num3 = 1f;
+                        float returnSpeedScale = 1f;
                         // In later attack stages the head returns three times faster and waits a
                         // third as long: 500 / 3, about 167 ms.
                         if (pBManager.AttackStage() > 1) {
-                            num3 = 3f;
+                            returnSpeedScale = 3f;
                         }
 
                         // The idle hold is only checked once the neck is fully back, so the return
                         // always finishes its retraction before idling.
                         if (bodySegmentLen > bodySegLenIdle) {
-                            bodySegmentLen -= num * headMoveBackSpeed * num3;
-                        } else if (faceStateTime > pullbackHoldTime / num3) {
+                            bodySegmentLen -= step * headMoveBackSpeed * returnSpeedScale;
+                        } else if (faceStateTime > pullbackHoldTime / returnSpeedScale) {
                             PigGameObj.PlaySound(596);
                             bodySegmentLen = bodySegLenIdle;
                             SetFaceState(FACE_STATE_IDLE);
@@ -623,14 +623,14 @@ public sealed class RoosterBossHead : RoosterBossBase {
 
                         break;
                     case FACE_STATE_ANGRY:
-                        lv.update(num);
+                        lv.update(step);
                         if (lv.isReady()) {
                             lv.reset();
-                            float num4 = 2000f;
+                            float angryShakeRampTime = 2000f;
                             // Shake radius grows linearly with time spent angry: after 2000 ms the
                             // extra shake adds the full shakeDistExtra.
-                            float num5 = PillBugBase.shakeDistExtra * (faceStateTime / num4);
-                            MathHelp.RandVector2(lw, CalnoLioBase.Rand, PillBugBase.shakeDist + num5);
+                            float extraShake = PillBugBase.shakeDistExtra * (faceStateTime / angryShakeRampTime);
+                            MathHelp.RandVector2(lw, CalnoLioBase.Rand, PillBugBase.shakeDist + extraShake);
                         }
 
                         break;
@@ -644,10 +644,10 @@ public sealed class RoosterBossHead : RoosterBossBase {
 
                         break;
                     case FACE_STATE_SUPER_SHOT:
-                        // num2 holds faceStateTime from before this frame, so the flash fires
+                        // prevFaceStateTime holds faceStateTime from before this frame, so the flash fires
                         // exactly once, on the frame that crosses laserFlashWaitTime. The flash
                         // lasts until the shot: 220 - 70 = 150 ms here.
-                        if (num2 < laserFlashWaitTime && faceStateTime >= laserFlashWaitTime) {
+                        if (prevFaceStateTime < laserFlashWaitTime && faceStateTime >= laserFlashWaitTime) {
                             for (int i = 0; i < eyeBallParts.Length; i++) {
                                 PigGameObj.scrapVec1.set(eyeBallParts[i].lastDrawPos);
                                 if (!alternateShooting || (shootLeft && i == 0) || (!shootLeft && i == 1)) {
@@ -659,7 +659,7 @@ public sealed class RoosterBossHead : RoosterBossBase {
                         // Eyes hold still during the first 70 ms flash, then spin in opposite
                         // directions, mirrored left and right.
                         if (faceStateTime >= laserFlashWaitTime) {
-                            superShotAngle += num * superShotSpin;
+                            superShotAngle += step * superShotSpin;
                             eyeBallParts[0].angle = superShotAngle;
                             eyeBallParts[1].angle = -superShotAngle;
                         }
@@ -681,7 +681,7 @@ public sealed class RoosterBossHead : RoosterBossBase {
                     case FACE_STATE_TRACK_PLAYER_LASERS:
                         // Same single-frame flash as the super shot, but here the eyes turn toward
                         // the closest player every frame instead of spinning.
-                        if (num2 < laserFlashWaitTime && faceStateTime >= laserFlashWaitTime) {
+                        if (prevFaceStateTime < laserFlashWaitTime && faceStateTime >= laserFlashWaitTime) {
                             for (int i = 0; i < eyeBallParts.Length; i++) {
                                 PigGameObj.scrapVec1.set(eyeBallParts[i].lastDrawPos);
                                 if (!alternateShooting || (shootLeft && i == 0) || (!shootLeft && i == 1)) {
@@ -692,18 +692,18 @@ public sealed class RoosterBossHead : RoosterBossBase {
 
                         // superShotAngle keeps advancing although the tracked angles below replace
                         // it, so a later super shot does not restart from the tracked pose.
-                        superShotAngle += num * superShotSpin;
+                        superShotAngle += step * superShotSpin;
                         Player player = MidGame.ClosestCurrentPlayer(eyeBallParts[0].lastDrawPos);
                         PigGameObj.scrapVec1.set(player.pos);
                         PigGameObj.scrapVec1.subtract(eyeBallParts[0].lastDrawPos);
-                        float num6 = MathHelp.VectorToAng(PigGameObj.scrapVec1);
+                        float eyeAimAngle = MathHelp.VectorToAng(PigGameObj.scrapVec1);
                         // Subtracting the head angle turns the world aim into an angle relative to
                         // the head, since CheckEyeballShoot adds angle back when it fires.
-                        eyeBallParts[0].angle = MathHelp.toDegrees(num6) - angle;
+                        eyeBallParts[0].angle = MathHelp.toDegrees(eyeAimAngle) - angle;
                         PigGameObj.scrapVec1.set(player.pos);
                         PigGameObj.scrapVec1.subtract(eyeBallParts[1].lastDrawPos);
-                        num6 = MathHelp.VectorToAng(PigGameObj.scrapVec1);
-                        eyeBallParts[1].angle = MathHelp.toDegrees(num6) - angle;
+                        eyeAimAngle = MathHelp.VectorToAng(PigGameObj.scrapVec1);
+                        eyeBallParts[1].angle = MathHelp.toDegrees(eyeAimAngle) - angle;
                         if (faceStateTime >= laserShootWaitTimeSuper) {
                             alternateShooting = false;
                             CheckEyeballShoot();
@@ -716,7 +716,7 @@ public sealed class RoosterBossHead : RoosterBossBase {
 
                         break;
                     case FACE_STATE_DO_LASERS_WAIT:
-                        eyeballShootTimerSub.update(num);
+                        eyeballShootTimerSub.update(step);
                         if (eyeballShootTimerSub.isReady()) {
                             SetFaceState(FACE_STATE_DO_LASERS);
                         }
@@ -725,7 +725,7 @@ public sealed class RoosterBossHead : RoosterBossBase {
                     case FACE_STATE_DO_LASERS:
                         // Regular volley: flash once at 70 ms, fire at 800 ms, so the flash lasts
                         // 730 ms.
-                        if (num2 < laserFlashWaitTime && faceStateTime >= laserFlashWaitTime) {
+                        if (prevFaceStateTime < laserFlashWaitTime && faceStateTime >= laserFlashWaitTime) {
                             for (int i = 0; i < eyeBallParts.Length; i++) {
                                 PigGameObj.scrapVec1.set(eyeBallParts[i].lastDrawPos);
                                 if (!alternateShooting || (shootLeft && i == 0) || (!shootLeft && i == 1)) {
@@ -751,25 +751,25 @@ public sealed class RoosterBossHead : RoosterBossBase {
 
                         break;
                     case FACE_STATE_PRE_DYING:
-                        float num7 = 1500f;
+                        float dyingGrowTime = 1500f;
                         // Scale grows from default to dyingScale over 1500 ms. Lerp clamps the t
                         // value, so it holds at 3.5 afterwards.
-                        float num8 = Mathf.Lerp(defaultScaleX, dyingScale, faceStateTime / num7);
-                        scale.set(num8);
-                        squishScale.set(num8, num8);
-                        lv.update(num);
+                        float dyingGrowScale = Mathf.Lerp(defaultScaleX, dyingScale, faceStateTime / dyingGrowTime);
+                        scale.set(dyingGrowScale);
+                        squishScale.set(dyingGrowScale, dyingGrowScale);
+                        lv.update(step);
                         if (lv.isReady()) {
                             lv.reset();
                             // This ramp uses currentStateTime, not faceStateTime, so it depends on
                             // how long the body state has run, which SetState resets.
-                            float num9 = currentStateTime / num7;
-                            float num10 = PillBugBase.shakeDistExtra * (faceStateTime / num7);
-                            MathHelp.RandVector2(lw, CalnoLioBase.Rand, num9 * (PillBugBase.shakeDist + num10));
+                            float shakeRamp = currentStateTime / dyingGrowTime;
+                            float extraShake = PillBugBase.shakeDistExtra * (faceStateTime / dyingGrowTime);
+                            MathHelp.RandVector2(lw, CalnoLioBase.Rand, shakeRamp * (PillBugBase.shakeDist + extraShake));
                         }
 
                         break;
                     case FACE_STATE_DYING:
-                        lv.update(num);
+                        lv.update(step);
                         if (lv.isReady()) {
                             lv.reset();
                             MathHelp.RandVector2(lw, CalnoLioBase.Rand, 1f);
@@ -781,7 +781,7 @@ public sealed class RoosterBossHead : RoosterBossBase {
 
             switch (currentState) {
                 // State 229 is set by Launch and only lasts one gameplay frame before moving to 0.
-                case 229:
+                case STATE_SETUP_WAIT:
                     SetState(0);
                     break;
                 case 0:
@@ -806,13 +806,13 @@ public sealed class RoosterBossHead : RoosterBossBase {
         }
 
         PigGameBase.debugDraw.DrawCircle(pos, hitWidthHalf, 1f, 1f, 0f);
-        int num = 4;
+        int neckSegmentCount = 4;
         // Four neck segments, each a quarter of bodySegmentLen apart. At the idle length of 128
         // the step is 8, giving offsets -32, -24, -16 and -8. The far segment is drawn first so
         // nearer ones overlap it.
-        float num2 = 0.25f * bodySegmentLen / num;
-        for (int i = num - 1; i >= 0; i--) {
-            partNeck.posOffset.x = -num2 * i - num2;
+        float neckSegmentSpacing = 0.25f * bodySegmentLen / neckSegmentCount;
+        for (int i = neckSegmentCount - 1; i >= 0; i--) {
+            partNeck.posOffset.x = -neckSegmentSpacing * i - neckSegmentSpacing;
             // The segment angle fans from -50 to 10 degrees in 20 degree steps and bends more as
             // the neck stretches: +12.8 degrees at idle, +40 at full peck.
             partNeck.angle = i * 20f - 50f + bodySegmentLen * 0.1f;

@@ -117,7 +117,7 @@ public class RoosterBossStageManager : RoosterBossBase
         this.health = 9;
         this.subHealth = 3;
         this.pBManager = newBoss;
-        this.SetState(229);
+        this.SetState(STATE_SETUP_WAIT);
         this.CollOn(false);
         this.vel.set(0f);
         this.SetForceDrawAlways();
@@ -130,8 +130,8 @@ public class RoosterBossStageManager : RoosterBossBase
         // Eggs are spread evenly around the boss, 50 degrees off its facing, and 250 units out.
         // With layEggMax 2 they land at angle+50 and angle+230. With layEggMax 4 they land at
         // angle+50, +140, +230 and +320.
-        float num = 360f / (float)this.layEggMax;
-        float joinDispPos = (float)this.layEggCount * num + 50f;
+        float eggAngleStep = 360f / (float)this.layEggMax;
+        float joinDispPos = (float)this.layEggCount * eggAngleStep + 50f;
         PigGameObj.scrapDrawVec2.set(250f, 0f);
         MathHelp.RotateVector(PigGameObj.scrapDrawVec2, 0.017453292f * (this.angle + joinDispPos));
         // scrapDrawVec1 is copied before the position is added, so it holds only the outward unit
@@ -193,15 +193,15 @@ public class RoosterBossStageManager : RoosterBossBase
         Player player = MidGame.ClosestCurrentPlayer(this.pos);
         if (player != null)
         {
-            float num = player.pos.distance(this.pos);
+            float playerDist = player.pos.distance(this.pos);
             // Targets use a wider release radius than acquire radius, so a target near the edge
             // does not flicker. Players are picked up at 550 and dropped past 700; balls are
             // picked up at 700 and dropped past 850.
-            if (num <= RoosterBossStageManager.attackTargetRadiusPlayer)
+            if (playerDist <= RoosterBossStageManager.attackTargetRadiusPlayer)
             {
                 // A ball that is already targeted and closer than the player takes priority. The
                 // player target is cleared so UpdateTarget follows the ball.
-                if (this.targetBall != null && this.targetBall.pos.distance(this.pos) < num)
+                if (this.targetBall != null && this.targetBall.pos.distance(this.pos) < playerDist)
                 {
                     this.targetPlayer = null;
                 }
@@ -233,8 +233,8 @@ public class RoosterBossStageManager : RoosterBossBase
         BallObj ballObj2 = null;
         if (ballList != null)
         {
-            int num = -1;
-            float num2 = 100000000f;
+            int closestIndex = -1;
+            float closestDistSq = 100000000f;
             for (int i = 0; i < ballList.Length; i++)
             {
                 // The value 52 is the same one LaunchEgg passes when spawning eggs, so objects
@@ -244,19 +244,19 @@ public class RoosterBossStageManager : RoosterBossBase
                 {
                     // Squared distance is enough to rank candidates and avoids a square root. The
                     // start value 1e8 means anything within 10000 units can win.
-                    float num3 = testPos.distanceSquared(ballList[i].pos);
-                    if (num3 < num2)
+                    float distSq = testPos.distanceSquared(ballList[i].pos);
+                    if (distSq < closestDistSq)
                     {
-                        num2 = num3;
-                        num = i;
+                        closestDistSq = distSq;
+                        closestIndex = i;
                         ballObj2 = ballObj;
-                        ballObj = ballList[num];
+                        ballObj = ballList[closestIndex];
                     }
                 }
             }
-            if (num > -1)
+            if (closestIndex > -1)
             {
-                return ballList[num];
+                return ballList[closestIndex];
             }
         }
         return null;
@@ -338,41 +338,41 @@ public class RoosterBossStageManager : RoosterBossBase
         this.CollOn(false);
         switch (this.currentState)
         {
-            case 229:
+            case STATE_SETUP_WAIT:
             {
                 this.bombThrowCount = 0;
                 this.bombWaitTimer.reset();
-                int num = RoosterBossStageManager.ANIMS_BODY_MAX;
-                this.bodySegments = new RoosterBossBase[num];
-                int num2 = 0;
-                this.bodySegments[num2] = RoosterBossHead.LaunchObj(this.pos);
-                this.bodySegments[num2].bodySegmentLen = this.bodySegLen[num2];
+                int segmentCount = RoosterBossStageManager.ANIMS_BODY_MAX;
+                this.bodySegments = new RoosterBossBase[segmentCount];
+                int segmentIndex = PART_HEAD;
+                this.bodySegments[segmentIndex] = RoosterBossHead.LaunchObj(this.pos);
+                this.bodySegments[segmentIndex].bodySegmentLen = this.bodySegLen[segmentIndex];
                 // Each segment starts at -index * its own length along x. Head: -0*128 = 0. Body:
                 // -1*0 = 0. Tail: -2*-164 = +328, ahead of the manager position.
-                PigGameObj.scrapVec1.set((float)(-(float)num2 * this.bodySegLen[num2]), 0f);
+                PigGameObj.scrapVec1.set((float)(-(float)segmentIndex * this.bodySegLen[segmentIndex]), 0f);
                 PigGameObj.scrapVec1.add(this.pos);
-                this.bodySegments[num2].pos.set(PigGameObj.scrapVec1);
-                this.bodySegments[num2].collOn = true;
-                this.bodySegments[num2].roosterBoss = this;
-                this.myHead = (RoosterBossHead)this.bodySegments[num2];
-                num2 = 1;
-                this.bodySegments[num2] = RoosterBossBody.LaunchObj(this.pos);
-                this.bodySegments[num2].bodySegmentLen = this.bodySegLen[num2];
-                PigGameObj.scrapVec1.set((float)(-(float)num2 * this.bodySegLen[num2]), 0f);
+                this.bodySegments[segmentIndex].pos.set(PigGameObj.scrapVec1);
+                this.bodySegments[segmentIndex].collOn = true;
+                this.bodySegments[segmentIndex].roosterBoss = this;
+                this.myHead = (RoosterBossHead)this.bodySegments[segmentIndex];
+                segmentIndex = PART_BODY;
+                this.bodySegments[segmentIndex] = RoosterBossBody.LaunchObj(this.pos);
+                this.bodySegments[segmentIndex].bodySegmentLen = this.bodySegLen[segmentIndex];
+                PigGameObj.scrapVec1.set((float)(-(float)segmentIndex * this.bodySegLen[segmentIndex]), 0f);
                 PigGameObj.scrapVec1.add(this.pos);
-                this.bodySegments[num2].pos.set(PigGameObj.scrapVec1);
-                this.bodySegments[num2].collOn = true;
-                this.bodySegments[num2].roosterBoss = this;
-                this.myBody = (RoosterBossBody)this.bodySegments[num2];
-                num2 = 2;
-                this.bodySegments[num2] = RoosterBossTail.LaunchObj(this.pos);
-                this.bodySegments[num2].bodySegmentLen = this.bodySegLen[num2];
-                PigGameObj.scrapVec1.set((float)(-(float)num2 * this.bodySegLen[num2]), 0f);
+                this.bodySegments[segmentIndex].pos.set(PigGameObj.scrapVec1);
+                this.bodySegments[segmentIndex].collOn = true;
+                this.bodySegments[segmentIndex].roosterBoss = this;
+                this.myBody = (RoosterBossBody)this.bodySegments[segmentIndex];
+                segmentIndex = PART_TAIL;
+                this.bodySegments[segmentIndex] = RoosterBossTail.LaunchObj(this.pos);
+                this.bodySegments[segmentIndex].bodySegmentLen = this.bodySegLen[segmentIndex];
+                PigGameObj.scrapVec1.set((float)(-(float)segmentIndex * this.bodySegLen[segmentIndex]), 0f);
                 PigGameObj.scrapVec1.add(this.pos);
-                this.bodySegments[num2].pos.set(PigGameObj.scrapVec1);
-                this.bodySegments[num2].collOn = true;
-                this.bodySegments[num2].roosterBoss = this;
-                this.myTail = (RoosterBossTail)this.bodySegments[num2];
+                this.bodySegments[segmentIndex].pos.set(PigGameObj.scrapVec1);
+                this.bodySegments[segmentIndex].collOn = true;
+                this.bodySegments[segmentIndex].roosterBoss = this;
+                this.myTail = (RoosterBossTail)this.bodySegments[segmentIndex];
                 // The head must be index 0 because every segment's headSegment is cast from slot
                 // 0. The three slots must also all be filled before linking, since a null would
                 // throw here.
@@ -394,12 +394,12 @@ public class RoosterBossStageManager : RoosterBossBase
                 this.headSegment = (RoosterBossHead)this.bodySegments[0];
                 break;
             }
-            case 241:
+            case STATE_ATTACK_STAGE_CHANGE_PRE:
                 this.headSegment.SetFaceAngry();
                 this.targetPlayer = null;
                 this.targetBall = null;
                 break;
-            case 305:
+            case STATE_RETURN_START:
                 // Each entry flips the direction. Only the head and body follow this state; the
                 // tail is left alone.
                 this.isReturning = !this.isReturning;
@@ -426,15 +426,15 @@ public class RoosterBossStageManager : RoosterBossBase
                 this.myHead.SetFaceIdle();
                 this.flySpeed = RoosterBossStageManager.flySpeedMove;
                 break;
-            case 307:
+            case STATE_DO_BOMBS:
                 this.bombTimer.reset();
                 this.bombThrowCount++;
                 break;
-            case 410:
+            case STATE_PRE_DYING:
                 this.myHead.SetFacePreDying();
                 PigGameBase.camera2D.CameraShake(250f, 20f);
                 break;
-            case 243:
+            case STATE_DYING:
                 this.myHead.SetFaceDying();
                 ExplosionBig.LaunchObj(this, this.pos);
                 PigGameBase.camera2D.CameraShake(250f, 20f);
@@ -453,14 +453,14 @@ public class RoosterBossStageManager : RoosterBossBase
             Player player = MidGame.staticMidGame.playerList[i];
             if (player.activeInLevel && !player.Deleted())
             {
-                float num = Vec2.distance(player.pos, this.headSegment.pos);
-                if (num < 800f)
+                float headDist = Vec2.distance(player.pos, this.headSegment.pos);
+                if (headDist < 800f)
                 {
                     PigGameObj.scrapVec1.set(player.pos);
                     PigGameObj.scrapVec1.lerp(this.headSegment.pos, 0.9f);
                     PigGameBase.camera2D.FollowPos(PigGameObj.scrapVec1, currentLevel.levelExtentsMin, currentLevel.levelExtentsMax, 0.020000001f);
                 }
-                if (num < 2200f)
+                if (headDist < 2200f)
                 {
                     PigGameObj.scrapVec1.set(player.pos);
                     PigGameObj.scrapVec1.add(this.headSegment.pos);
@@ -527,7 +527,7 @@ public class RoosterBossStageManager : RoosterBossBase
         // the 410 pre-dying pause that StartDying uses.
         if (this.health == 1)
         {
-            this.SetState(243);
+            this.SetState(STATE_DYING);
             return;
         }
         // A hit that is not the last one in its phase returns to state 0. State 0 also resets the
@@ -562,28 +562,28 @@ public class RoosterBossStageManager : RoosterBossBase
             // reach 407 or the player stays waiting.
             MidGame.CurrentPlayer().StartCameraWait();
             this.cameraStartPos.set(PigGameBase.camera2D.pos);
-            this.SetState(406);
+            this.SetState(STATE_CAMERA_START);
         }
     }
 
     public bool MovingCamera()
     {
         // These are the cut-in states in which this object drives the camera.
-        return this.currentState == 406 || this.currentState == 241 || this.currentState == 242 || this.currentState == 407;
+        return this.currentState == STATE_CAMERA_START || this.currentState == STATE_ATTACK_STAGE_CHANGE_PRE || this.currentState == STATE_ATTACK_STAGE_CHANGE || this.currentState == STATE_CAMERA_END;
     }
 
     public override void Update(FrameTime frameTime)
     {
         base.Update(frameTime);
         // The step is scaled by lm before every timer and state clock in this update uses it.
-        float num = frameTime.GetStep() * this.lm;
+        float step = frameTime.GetStep() * this.lm;
         this.oldTime = this.currentStateTime;
-        this.currentStateTime += num;
+        this.currentStateTime += step;
         if (PigGameBase.staticGame.LevelGameplayRunning())
         {
             if (this.flashCount > 0)
             {
-                this.flashTimer.update(num);
+                this.flashTimer.update(step);
                 if (this.flashTimer.isReady())
                 {
                     if (this.OnScreen() || MidGame.gameCampaign == MidGame.GAME_CAMPAIGN.MULTIPLAYER)
@@ -615,8 +615,8 @@ public class RoosterBossStageManager : RoosterBossBase
                     this.flashCount--;
                 }
             }
-            this.attachWiggleAngleTime += num;
-            float num2 = this.vel.length();
+            this.attachWiggleAngleTime += step;
+            float speed = this.vel.length();
             // stuckInsideSameCount is cleared on any frame without a wall hit. The last good
             // position and velocity are only saved while it is 0.
             if (this.hadWallCollision)
@@ -639,7 +639,7 @@ public class RoosterBossStageManager : RoosterBossBase
                 // before throwing can start again. No timers advance while bombing itself.
                 if (this.bombThrowCount >= this.bombThrowMax)
                 {
-                    this.bombWaitTimer.update(num);
+                    this.bombWaitTimer.update(step);
                     if (this.bombWaitTimer.isReady())
                     {
                         this.bombThrowCount = 0;
@@ -648,7 +648,7 @@ public class RoosterBossStageManager : RoosterBossBase
                 }
                 else
                 {
-                    this.bombTimer.update(num);
+                    this.bombTimer.update(step);
                 }
             }
             this.FocusOnBoss();
@@ -656,7 +656,7 @@ public class RoosterBossStageManager : RoosterBossBase
             {
                 // The head's weapon setup happens on the first update rather than in SetState. The
                 // head launched in SetState(229) already exists by then.
-                case 229:
+                case STATE_SETUP_WAIT:
                     this.myHead.alternateShooting = true;
                     this.myHead.eyeballShootSubMax = 3;
                     this.myHead.regularShotCountDoSuper = 1000;
@@ -674,63 +674,63 @@ public class RoosterBossStageManager : RoosterBossBase
                     {
                         this.FindPlayerTarget();
                         this.FindBallTarget();
-                        this.UpdateTarget(num);
+                        this.UpdateTarget(step);
                     }
                     if (this.attackStage > 0)
                     {
-                        this.layEggStateStartTimer.update(num);
+                        this.layEggStateStartTimer.update(step);
                         if (this.layEggStateStartTimer.isReady())
                         {
                             // Egg laying is postponed by a full 10000 ms timer restart in two
                             // cases: 500 or more wall brambles already exist in this level, or 6
                             // or more bramble balls do. This caps how many the fight can build up.
-                            int num3 = 0;
-                            int num4 = 500;
+                            int brambleCount = 0;
+                            int brambleMax = 500;
                             foreach (WallBrambles wallBrambles in WallBrambles.objList)
                             {
                                 if (wallBrambles != null && !wallBrambles.Deleted() && wallBrambles.currentLevel == this.currentLevel)
                                 {
-                                    num3++;
-                                    if (num3 >= num4)
+                                    brambleCount++;
+                                    if (brambleCount >= brambleMax)
                                     {
                                         break;
                                     }
                                 }
                             }
-                            if (num3 >= num4)
+                            if (brambleCount >= brambleMax)
                             {
                                 this.layEggStateStartTimer.reset();
                             }
                             else
                             {
-                                int num5 = 0;
-                                int num6 = 6;
+                                int brambleBallCount = 0;
+                                int brambleBallMax = 6;
                                 foreach (BrambleBall brambleBall in BrambleBall.objList)
                                 {
                                     if (brambleBall != null && !brambleBall.Deleted() && brambleBall.currentLevel == this.currentLevel)
                                     {
-                                        num5++;
-                                        if (num5 >= num6)
+                                        brambleBallCount++;
+                                        if (brambleBallCount >= brambleBallMax)
                                         {
                                             break;
                                         }
                                     }
                                 }
-                                if (num5 >= num6)
+                                if (brambleBallCount >= brambleBallMax)
                                 {
                                     this.layEggStateStartTimer.reset();
                                 }
                                 else if (this.headSegment.SetFaceLayEgg())
                                 {
                                     this.layEggStateStartTimer.reset();
-                                    this.SetState(411);
+                                    this.SetState(STATE_LAY_EGG);
                                 }
                             }
                         }
                     }
                     break;
-                case 411:
-                    this.layEggTimer.update(num);
+                case STATE_LAY_EGG:
+                    this.layEggTimer.update(step);
                     if (this.layEggTimer.isReady())
                     {
                         this.layEggTimer.reset();
@@ -746,7 +746,7 @@ public class RoosterBossStageManager : RoosterBossBase
                         }
                     }
                     break;
-                case 306:
+                case STATE_PICK_MOVE:
                     if (this.shootsBombs && this.bombTimer.isReady())
                     {
                         this.SetState(STATE_DO_BOMBS);
@@ -760,7 +760,7 @@ public class RoosterBossStageManager : RoosterBossBase
                         this.SetState(STATE_MOVE_DOWN);
                     }
                     break;
-                case 305:
+                case STATE_RETURN_START:
                     if (this.currentStateTime < this.moveTimeReturn)
                     {
                         // Over moveTimeReturn ms the boss eases linearly from where 305 began back
@@ -782,7 +782,7 @@ public class RoosterBossStageManager : RoosterBossBase
                         }
                     }
                     break;
-                case 406:
+                case STATE_CAMERA_START:
 					MidGame.mouseDrawCursorReset = false;
                     // The camera pans from its position at the final hit of the phase to the boss
                     // over cameraStartPauseTime, 800 ms.
@@ -791,11 +791,11 @@ public class RoosterBossStageManager : RoosterBossBase
                     PigGameBase.camera2D.FollowPos(this.cameraPos, MidGame.CurrentLevel().levelExtentsMin, MidGame.CurrentLevel().levelExtentsMax);
                     if (this.currentStateTime > RoosterBossStageManager.cameraStartPauseTime)
                     {
-                        this.SetState(241);
+                        this.SetState(STATE_ATTACK_STAGE_CHANGE_PRE);
                     }
                     break;
-                case 241:
-                    this.lv.update(num);
+                case STATE_ATTACK_STAGE_CHANGE_PRE:
+                    this.lv.update(step);
                     if (this.lv.isReady())
                     {
                         this.lv.reset();
@@ -804,33 +804,33 @@ public class RoosterBossStageManager : RoosterBossBase
                     // Stage 241 shakes at half shakeDist for 1000 ms before the longer build-up.
                     if (this.currentStateTime > 1000f)
                     {
-                        this.SetState(242);
+                        this.SetState(STATE_ATTACK_STAGE_CHANGE);
                     }
                     break;
-                case 242:
+                case STATE_ATTACK_STAGE_CHANGE:
                     PigGameObj.scrapVec1.set(0f, 300f);
                     PigGameObj.scrapVec1.add(this.pos);
                     // The look point drifts toward 300 below the boss, at a rate scaled by the
                     // frame step.
-                    this.lt.lerp(this.lt, PigGameObj.scrapVec1, 0.001f * num);
-                    this.UpdateTarget(num);
-                    float num7 = 3000f;
-                    this.lv.update(num);
+                    this.lt.lerp(this.lt, PigGameObj.scrapVec1, 0.001f * step);
+                    this.UpdateTarget(step);
+                    float stageChangeShakeTime = 3000f;
+                    this.lv.update(step);
                     if (this.lv.isReady())
                     {
                         this.lv.reset();
                         // Shake grows linearly over 3000 ms. It starts at shakeDist and reaches
                         // 2*shakeDist + shakeDistExtra at the end.
-                        float num8 = this.currentStateTime / num7;
-                        float num9 = PillBugBase.shakeDistExtra;
-                        MathHelp.RandVector2(this.lw, CalnoLioBase.Rand, num8 * (PillBugBase.shakeDist + num9) + PillBugBase.shakeDist);
+                        float shakeRamp = this.currentStateTime / stageChangeShakeTime;
+                        float extraShake = PillBugBase.shakeDistExtra;
+                        MathHelp.RandVector2(this.lw, CalnoLioBase.Rand, shakeRamp * (PillBugBase.shakeDist + extraShake) + PillBugBase.shakeDist);
                     }
-                    if (this.currentStateTime > num7)
+                    if (this.currentStateTime > stageChangeShakeTime)
                     {
-                        this.SetState(407);
+                        this.SetState(STATE_CAMERA_END);
                     }
                     break;
-                case 407:
+                case STATE_CAMERA_END:
 					MidGame.mouseDrawCursorReset = false;
                     if (this.currentStateTime > RoosterBossStageManager.cameraEndPauseTime)
                     {
@@ -845,17 +845,17 @@ public class RoosterBossStageManager : RoosterBossBase
                         if (this.headSegment.SetFaceLayEgg())
                         {
                             this.layEggStateStartTimer.reset();
-                            this.SetState(411);
+                            this.SetState(STATE_LAY_EGG);
                         }
                     }
                     break;
-                case 201:
+                case STATE_PLAYER_HIT:
                     if (this.currentStateTime > 4000f)
                     {
                         this.SetState(0);
                     }
                     break;
-                case 251:
+                case STATE_DELETED:
                     if (this.currentStateTime > 1000f)
                     {
                         // The manager is deleted along with this object. Returning avoids touching
@@ -865,20 +865,20 @@ public class RoosterBossStageManager : RoosterBossBase
                         return;
                     }
                     break;
-                case 410:
+                case STATE_PRE_DYING:
                     if (this.currentStateTime > RoosterBossStageManager.preDyingTime)
                     {
-                        this.SetState(243);
+                        this.SetState(STATE_DYING);
                     }
                     break;
-                case 243:
-                    this.DoDyingExplosions(num);
+                case STATE_DYING:
+                    this.DoDyingExplosions(step);
                     // The death runs in timed stages: 410 pre-dying for 1500 ms, 243 explosions
                     // for 5000 ms, then BossIsDead, then 251 for 1000 ms before removal.
                     if (this.currentStateTime > RoosterBossStageManager.dyingTime)
                     {
                         MidGame.staticMidGame.BossIsDead();
-                        this.SetState(251);
+                        this.SetState(STATE_DELETED);
                     }
                     break;
             }
@@ -889,9 +889,9 @@ public class RoosterBossStageManager : RoosterBossBase
     {
         // This guard stops repeated hits from restarting the death sequence or stacking barf
         // decals.
-        if (this.currentState != 410 && this.currentState != 243 && !this.deleted)
+        if (this.currentState != STATE_PRE_DYING && this.currentState != STATE_DYING && !this.deleted)
         {
-            this.SetState(410);
+            this.SetState(STATE_PRE_DYING);
             this.MakeBarfDecalBig();
         }
     }
@@ -900,7 +900,7 @@ public class RoosterBossStageManager : RoosterBossBase
     {
         // drawComplete keeps the boss from being drawn twice when more than one manager calls this
         // in a frame.
-        if (!this.drawComplete && this.currentState != 251)
+        if (!this.drawComplete && this.currentState != STATE_DELETED)
         {
             // Shadows are drawn first, tail to head, so every body part sits over every shadow.
             // The head is drawn last so it stays on top.
