@@ -52,7 +52,7 @@ public sealed class SalsaShot : BallObj
 		}
 		if (SalsaShot.objList == null)
 		{
-			SalsaShot.objList = new SalsaShot[50];
+			SalsaShot.objList = new SalsaShot[SalsaShot.objMax];
 			for (int i = 0; i < SalsaShot.objList.Length; i++)
 			{
 				SalsaShot.objList[i] = new SalsaShot();
@@ -128,10 +128,10 @@ public sealed class SalsaShot : BallObj
 	public override void SetState(int newState)
 	{
 		this.oldState = this.currentState;
-		int num = this.currentState;
+		int leavingState = this.currentState;
 		// Leaving the captured state restores the idle animation before the base class applies the
 		// new state.
-		if (num == 5)
+		if (leavingState == 5)
 		{
 			this.PlayAnim(0, this.playSpeed);
 		}
@@ -155,8 +155,8 @@ public sealed class SalsaShot : BallObj
 			{
 				this.pos.set(this.eaterPlayer.pos);
 				this.kh.set(this.pos);
-				float num2 = -0.1f;
-				this.vel.multiply(num2);
+				float spitBackScale = -0.1f;
+				this.vel.multiply(spitBackScale);
 				return;
 			}
 			return;
@@ -285,8 +285,8 @@ public sealed class SalsaShot : BallObj
 		{
 			FxInfoPack.staticPack.Clear();
 			// The trail spawns 30 units behind the ball along its facing angle.
-			float num = -30f;
-			PigGameObj.scrapVec1.set(num, 0f);
+			float trailOffsetX = -30f;
+			PigGameObj.scrapVec1.set(trailOffsetX, 0f);
 			MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(this.angle));
 			PigGameObj.scrapVec1.add(this.pos);
 			FxInfoPack.staticPack.startPos.set(PigGameObj.scrapVec1);
@@ -358,23 +358,23 @@ public sealed class SalsaShot : BallObj
 	public override void Update(FrameTime frameTime)
 	{
 		// Step is scaled by lm, so all motion and timers below use the scaled step.
-		float num = frameTime.GetStep() * this.lm;
-		this.currentStateTime += num;
+		float step = frameTime.GetStep() * this.lm;
+		this.currentStateTime += step;
 		if (MidGame.staticMidGame.LevelGameplayRunning())
 		{
 			// The previous position is stored before moving, for swept collision.
 			this.kh.set(this.pos);
-			this.pos.add(num * this.vel.x, num * this.vel.y);
+			this.pos.add(step * this.vel.x, step * this.vel.y);
 			this.currSpeed = this.vel.length();
-			int num2 = this.currentState;
-			switch (num2)
+			int state = this.currentState;
+			switch (state)
 			{
 			case 0:
 				// Above cruise speed the ball decelerates and is never allowed to exceed
 				// bigSpitSpeed.
 				if (this.currSpeed > this.flySpeed)
 				{
-					this.currSpeed = MathHelp.Decel(this.currSpeed, num, this.decelMag);
+					this.currSpeed = MathHelp.Decel(this.currSpeed, step, this.decelMag);
 					if (this.currSpeed > BallObj.bigSpitSpeed)
 					{
 						this.currSpeed = BallObj.bigSpitSpeed;
@@ -382,11 +382,11 @@ public sealed class SalsaShot : BallObj
 					this.vel.normalize();
 					this.vel.multiply(this.currSpeed);
 				}
-				this.UpdateDieTimer(num);
+				this.UpdateDieTimer(step);
 				this.WatchBounds();
 				break;
 			case 1:
-				this.trailTimer.update(num);
+				this.trailTimer.update(step);
 				if (this.trailTimer.isReady())
 				{
 					this.trailTimer.reset();
@@ -408,7 +408,7 @@ public sealed class SalsaShot : BallObj
 			default:
 				// State 29 is set by Explode; the object returns to the pool on the following
 				// update.
-				if (num2 == 29)
+				if (state == SalsaShot.STATE_DELETED)
 				{
 					this.SetDeleted();
 				}
@@ -460,7 +460,7 @@ public sealed class SalsaShot : BallObj
 			}
 		}
 		// After the effects, explosion defers deletion to the next update through state 29.
-		this.SetState(29);
+		this.SetState(SalsaShot.STATE_DELETED);
 		return true;
 	}
 
@@ -489,10 +489,10 @@ public sealed class SalsaShot : BallObj
 		{
 			PigGameObj.scrapVec2.normalize();
 		}
-		float num = Vec2.dot(PigGameObj.scrapVec1, PigGameObj.scrapVec2);
+		float facingDot = Vec2.dot(PigGameObj.scrapVec1, PigGameObj.scrapVec2);
 		// Hits only count when the target lies within roughly 37 degrees of the facing direction
 		// (dot above 0.8).
-		if (num > 0.8f)
+		if (facingDot > 0.8f)
 		{
 			DamageInfo.staticDamage.Clear();
 			DamageInfo.staticDamage.instigator = this.lastSpitterObj;

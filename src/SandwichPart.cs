@@ -197,10 +197,10 @@ public sealed class SandwichPart : BallGrabObj
 		MathHelp.RandVector2(PigGameObj.scrapVec1, CalnoLioBase.Rand, amt);
 		this.kh.set(this.pos);
 		this.vel.set(0f);
-		float num = 30f;
+		float tiltRange = 30f;
 		// The part spawns with a random tilt in the range -15 to 15 degrees, which is also kept as
 		// angleOfs.
-		this.angle = (float)CalnoLioBase.Rand.NextDouble() * num - num * 0.5f;
+		this.angle = (float)CalnoLioBase.Rand.NextDouble() * tiltRange - tiltRange * 0.5f;
 		this.angleOfs = this.angle;
 		this.partType = newPartType;
 		this.SetState(0);
@@ -298,10 +298,10 @@ public sealed class SandwichPart : BallGrabObj
 		this.kh.set(this.pos);
 		this.pos.add(step * this.vel.x, step * this.vel.y);
 		this.currSpeed = this.vel.length();
-		int num = this.currentState;
-		if (num != 0)
+		int state = this.currentState;
+		if (state != 0)
 		{
-			if (num == 1)
+			if (state == 1)
 			{
 				// Once lastSpitterTime passes, the spitter can collide with the part again.
 				if (this.currentStateTime > BallGrabObj.lastSpitterTime)
@@ -385,15 +385,15 @@ public sealed class SandwichPart : BallGrabObj
 	{
 		if (gameObjList != null)
 		{
-			int num = -1;
-			float num2 = 1E+08f;
+			int closestIndex = -1;
+			float closestDistSq = 1E+08f;
 			for (int i = 0; i < gameObjList.Length; i++)
 			{
 				SandwichPart sandwichPart = gameObjList[i];
 				if (sandwichPart != null && !sandwichPart.Deleted())
 				{
-					float num3 = testPos.distanceSquared(sandwichPart.pos);
-					if (num3 < num2)
+					float distSq = testPos.distanceSquared(sandwichPart.pos);
+					if (distSq < closestDistSq)
 					{
 						// The closest part wins only if some slot of searchPartType still needs
 						// it; nearer but unneeded parts are skipped. With no match the result is
@@ -402,16 +402,16 @@ public sealed class SandwichPart : BallGrabObj
 						{
 							if (SandwichPart.NeedsPart(sandwichPart.partType, j, searchPartType))
 							{
-								num2 = num3;
-								num = i;
+								closestDistSq = distSq;
+								closestIndex = i;
 							}
 						}
 					}
 				}
 			}
-			if (num > -1)
+			if (closestIndex > -1)
 			{
-				return gameObjList[num];
+				return gameObjList[closestIndex];
 			}
 		}
 		return null;

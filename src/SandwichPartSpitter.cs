@@ -317,12 +317,12 @@ public sealed class SandwichPartSpitter : AnimSpriteObj
 
 	public override string SaveEditorData(string saveStr, bool verbose)
 	{
-		int num = 0;
+		int editorNameIndex = 0;
 		saveStr = base.SaveEditorData(saveStr, verbose);
 		// The save order must match LoadLevelData: base data, verbose tag, then partType.
-		saveStr = PigGameObj.SaveVerbose(saveStr, SandwichPartSpitter.editorNames[num], verbose);
+		saveStr = PigGameObj.SaveVerbose(saveStr, SandwichPartSpitter.editorNames[editorNameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, this.partType);
-		num++;
+		editorNameIndex++;
 		return saveStr;
 	}
 

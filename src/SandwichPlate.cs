@@ -25,10 +25,10 @@ public sealed class SandwichPlate : AnimSpriteObj
 		this.currentStateTime = 0f;
 		switch (this.currentState)
 		{
-		case 0:
+		case SandwichPlate.STATE_SETUP:
 			this.PlayIdleAnim();
 			break;
-		case 1:
+		case SandwichPlate.STATE_IDLE:
 			this.vel.setZero();
 			this.PlayIdleAnim();
 			// randNextFloat steps through 0, 0.1, 0.2 and so on up to 0.9, so the wait is 0.4 *
@@ -36,13 +36,13 @@ public sealed class SandwichPlate : AnimSpriteObj
 			this.waitTime = 0.4f * (SandwichPlate.waitTimeBase + SandwichPlate.randNextFloat * SandwichPlate.waitTimeAdd);
 			SandwichPlate.IncRandFloat();
 			break;
-		case 2:
+		case SandwichPlate.STATE_FLASH_TIME:
 			this.myYetiHand.SetSandwichTarget(this.pos);
 			this.flashPos.set(this.pos);
 			this.flashCount = SandwichPlate.flashMax;
 			this.flashTimer.reset();
 			break;
-		case 3:
+		case SandwichPlate.STATE_GET_BALL:
 			break;
 		}
 	}
@@ -91,16 +91,16 @@ public sealed class SandwichPlate : AnimSpriteObj
 	{
 		int rowEnd = 64;
 		int columnEnd = 64;
-		int num = 0;
+		int redAnim = SandwichPlate.ANIMS_IDLE_RED;
 		// Plate colours are taken from cells 7 to 10 of row 4. Ingredient layers 4 to 8 are taken
 		// from row 5, and the top bread shares cell (4,5) with the bottom bread.
-		this.InitAnim(num, true, rowEnd, columnEnd, new Point(7 + num, 4), 1);
-		int num2 = num + 1;
-		this.InitAnim(num2, true, rowEnd, columnEnd, new Point(7 + num2, 4), 1);
-		int num3 = num2 + 1;
-		this.InitAnim(num3, true, rowEnd, columnEnd, new Point(7 + num3, 4), 1);
-		int num4 = num3 + 1;
-		this.InitAnim(num4, true, rowEnd, columnEnd, new Point(7 + num4, 4), 1);
+		this.InitAnim(redAnim, true, rowEnd, columnEnd, new Point(7 + redAnim, 4), 1);
+		int yellowAnim = redAnim + 1;
+		this.InitAnim(yellowAnim, true, rowEnd, columnEnd, new Point(7 + yellowAnim, 4), 1);
+		int greenAnim = yellowAnim + 1;
+		this.InitAnim(greenAnim, true, rowEnd, columnEnd, new Point(7 + greenAnim, 4), 1);
+		int blueAnim = greenAnim + 1;
+		this.InitAnim(blueAnim, true, rowEnd, columnEnd, new Point(7 + blueAnim, 4), 1);
 		this.InitAnim(SandwichPlate.ANIMS_BREAD, true, rowEnd, columnEnd, new Point(4, 5), 1);
 		this.InitAnim(SandwichPlate.ANIMS_LETTUCE, true, rowEnd, columnEnd, new Point(5, 5), 1);
 		this.InitAnim(SandwichPlate.ANIMS_CHEESE, true, rowEnd, columnEnd, new Point(6, 5), 1);
@@ -163,7 +163,7 @@ public sealed class SandwichPlate : AnimSpriteObj
 		this.pos.set(newPos);
 		this.angle = 0f;
 		this.plateType = newPlateType;
-		this.SetState(0);
+		this.SetState(SandwichPlate.STATE_SETUP);
 		// Each launch offsets the start frame by one so that plates don't animate in step; the
 		// counter wraps at the frame count.
 		this.SetAnimFrame(SandwichPlate.nextAnimFrame);
@@ -255,44 +255,44 @@ public sealed class SandwichPlate : AnimSpriteObj
 
 	public override bool CollHitThisBall(BallObj ballObj)
 	{
-		bool flag = false;
-		int num = ballObj.partType;
+		bool partAdded = false;
+		int partType = ballObj.partType;
 		// A second bread becomes the top bread, so the same bread part can fill both slots.
-		if (num == SandwichPart.PART_BREAD && this.sandwichPartHas[num])
+		if (partType == SandwichPart.PART_BREAD && this.sandwichPartHas[partType])
 		{
-			num = SandwichPart.PART_BREAD_TOP;
+			partType = SandwichPart.PART_BREAD_TOP;
 		}
-		if (this.NeedsThisPart(num))
+		if (this.NeedsThisPart(partType))
 		{
-			this.sandwichPartHas[num] = true;
-			flag = true;
+			this.sandwichPartHas[partType] = true;
+			partAdded = true;
 			PigGameObj.PlaySound(31);
 		}
 		else
 		{
 			return false;
 		}
-		bool flag2 = true;
+		bool plateFull = true;
 		for (int i = 0; i < this.sandwichPartHas.Length; i++)
 		{
 			if (!this.sandwichPartHas[i])
 			{
-				flag2 = false;
+				plateFull = false;
 			}
 		}
-		if (flag2)
+		if (plateFull)
 		{
-			this.SetState(2);
+			this.SetState(SandwichPlate.STATE_FLASH_TIME);
 		}
-		if (flag)
+		if (partAdded)
 		{
 			// Each part raises the hit box by 5 * 3 = 15 units, which Update uses to extend the
 			// box upward.
 			this.heightPartExtra += SandwichPlate.heightPartIncrease * this.scale.x;
 			// The ball's part type is rewritten so that a bread turned into top bread shows as the
 			// top layer.
-			ballObj.partType = num;
-			ballObj.SandwichPartGoesOnPlate(this, flag2);
+			ballObj.partType = partType;
+			ballObj.SandwichPartGoesOnPlate(this, plateFull);
 		}
 		return true;
 	}
@@ -302,31 +302,31 @@ public sealed class SandwichPlate : AnimSpriteObj
 		this.currentStateTime += timeStep;
 		switch (this.currentState)
 		{
-		case 0:
+		case SandwichPlate.STATE_SETUP:
 		{
 			// The setup state runs once. It spawns the hand 128 units beyond the nearer side edge
 			// of the level and then moves straight to idle.
 			PigGameObj.scrapVec1.set(this.pos);
-			float num = 128f;
-			float num2 = this.pos.x - this.currentLevel.levelExtentsMin.x;
-			float num3 = this.currentLevel.levelExtentsMax.x - this.pos.x;
-			if (num2 < num3)
+			float handSpawnMargin = 128f;
+			float distToLeft = this.pos.x - this.currentLevel.levelExtentsMin.x;
+			float distToRight = this.currentLevel.levelExtentsMax.x - this.pos.x;
+			if (distToLeft < distToRight)
 			{
-				PigGameObj.scrapVec1.x = this.currentLevel.levelExtentsMin.x - num;
+				PigGameObj.scrapVec1.x = this.currentLevel.levelExtentsMin.x - handSpawnMargin;
 			}
 			else
 			{
-				PigGameObj.scrapVec1.x = this.currentLevel.levelExtentsMax.x + num;
+				PigGameObj.scrapVec1.x = this.currentLevel.levelExtentsMax.x + handSpawnMargin;
 			}
 			this.myYetiHand = YetiHand.LaunchObj(PigGameObj.scrapVec1);
 			this.myYetiHand.SetSandwichMode();
-			this.SetState(1);
+			this.SetState(SandwichPlate.STATE_IDLE);
 			break;
 		}
-		case 1:
+		case SandwichPlate.STATE_IDLE:
 			this.CapturedBallCheckCollByHole(SandwichPart.objList);
 			break;
-		case 2:
+		case SandwichPlate.STATE_FLASH_TIME:
 			this.flashTimer.update(timeStep);
 			if (this.flashTimer.isReady())
 			{
@@ -356,13 +356,13 @@ public sealed class SandwichPlate : AnimSpriteObj
 			if (this.myYetiHand.IsReturning())
 			{
 				this.CleanPlate();
-				this.SetState(1);
+				this.SetState(SandwichPlate.STATE_IDLE);
 			}
 			break;
-		case 3:
+		case SandwichPlate.STATE_GET_BALL:
 			if (this.AnimDone())
 			{
-				this.SetState(1);
+				this.SetState(SandwichPlate.STATE_IDLE);
 			}
 			break;
 		}
@@ -388,16 +388,16 @@ public sealed class SandwichPlate : AnimSpriteObj
 		// Drawing changes pos and currentAnim, so both are restored afterwards to keep collision
 		// and the idle animation unaffected.
 		this.oldPos.set(this.pos);
-		float num = 10f;
+		float layerStep = 10f;
 		// Layers stack upward in 10 * 3 = 30 unit steps, starting half a step above the plate.
-		this.pos.y = this.pos.y - this.scale.y * num * 0.5f;
+		this.pos.y = this.pos.y - this.scale.y * layerStep * 0.5f;
 		for (int i = 0; i < this.sandwichPartHas.Length; i++)
 		{
 			if (this.sandwichPartHas[i])
 			{
-				this.PlayAnim(4 + i, SandwichPlate.playSpeed);
+				this.PlayAnim(SandwichPlate.ANIMS_SANDWICH_START + i, SandwichPlate.playSpeed);
 				this.DrawSpriteAnimCamera(this.currentAnim, 0);
-				this.pos.y = this.pos.y - this.scale.y * num;
+				this.pos.y = this.pos.y - this.scale.y * layerStep;
 			}
 		}
 		this.pos.set(this.oldPos);
@@ -498,24 +498,24 @@ public sealed class SandwichPlate : AnimSpriteObj
 	{
 		if (gameObjList != null)
 		{
-			int num = -1;
-			float num2 = 1E+08f;
+			int closestIndex = -1;
+			float closestDistSq = 1E+08f;
 			for (int i = 0; i < gameObjList.Length; i++)
 			{
 				SandwichPlate sandwichPlate = gameObjList[i];
 				if (sandwichPlate != null && !sandwichPlate.Deleted())
 				{
-					float num3 = testPos.distanceSquared(sandwichPlate.pos);
-					if (num3 < num2 && sandwichPlate.plateType == searchPlateType)
+					float distSq = testPos.distanceSquared(sandwichPlate.pos);
+					if (distSq < closestDistSq && sandwichPlate.plateType == searchPlateType)
 					{
-						num2 = num3;
-						num = i;
+						closestDistSq = distSq;
+						closestIndex = i;
 					}
 				}
 			}
-			if (num > -1)
+			if (closestIndex > -1)
 			{
-				return gameObjList[num];
+				return gameObjList[closestIndex];
 			}
 		}
 		return null;
@@ -538,11 +538,11 @@ public sealed class SandwichPlate : AnimSpriteObj
 
 	public override string SaveEditorData(string saveStr, bool verbose)
 	{
-		int num = 0;
+		int editorNameIndex = 0;
 		saveStr = base.SaveEditorData(saveStr, verbose);
-		saveStr = PigGameObj.SaveVerbose(saveStr, SandwichPlate.editorNames[num], verbose);
+		saveStr = PigGameObj.SaveVerbose(saveStr, SandwichPlate.editorNames[editorNameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, this.plateType);
-		num++;
+		editorNameIndex++;
 		return saveStr;
 	}
 

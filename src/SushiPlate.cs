@@ -634,14 +634,14 @@ public sealed class SushiPlate : AnimSpriteObj
 					{
 						// Next(3) gives 0 to 2, picking one of three food chunk animations that
 						// follow the base index.
-						int num = CalnoLioBase.Rand.Next(3);
-						FxInfoPack.staticPack.newIdleAnimIndex = PigGameBase.ANIM_INDEX_ITEM_BIG_ITEM_FOOD_00000 + num;
+						int foodChunkOffset = CalnoLioBase.Rand.Next(3);
+						FxInfoPack.staticPack.newIdleAnimIndex = PigGameBase.ANIM_INDEX_ITEM_BIG_ITEM_FOOD_00000 + foodChunkOffset;
 					}
 					else
 					{
 		
-						 int num = CalnoLioBase.Rand.Next(3);
-						 FxInfoPack.staticPack.newIdleAnimIndex = PigGameBase.ANIM_INDEX_ITEM_BIG_ITEM_FOOD_00000 + num;
+						 int foodChunkOffset = CalnoLioBase.Rand.Next(3);
+						 FxInfoPack.staticPack.newIdleAnimIndex = PigGameBase.ANIM_INDEX_ITEM_BIG_ITEM_FOOD_00000 + foodChunkOffset;
 					}
 				
 				}
