@@ -53,37 +53,37 @@ public sealed class FloorTilesUnlockTube : FloorTiles {
 	}
 	public static void StaticLoad() {
 		if(FloorTilesUnlockTube.spriteAnimSet == null) {
-			int value = 32;
-			int value4 = 32;
-			FloorTilesUnlockTube.spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", 10, value, value4);
-			int value5 = 32;
-			int num = 27;
-			int num2 = 3;
-			FloorTilesUnlockTube.spriteAnimSet.InitAnimData(0, true, value5, value5, new Point(num, num2), 1);
-			num++;
-			FloorTilesUnlockTube.spriteAnimSet.InitAnimData(1, true, value5, value5, new Point(num, num2), 1);
-			num++;
-			FloorTilesUnlockTube.spriteAnimSet.InitAnimData(2, true, value5, value5, new Point(num, num2), 1);
-			num++;
-			FloorTilesUnlockTube.spriteAnimSet.InitAnimData(3, true, value5, value5, new Point(num, num2), 1);
-			num++;
-			num = 31;
-			num2 = 2;
-			FloorTilesUnlockTube.spriteAnimSet.InitAnimData(4, true, value5, value5, new Point(num, num2), 1);
-			num++;
-			num = 27;
-			num2 = 1;
-			FloorTilesUnlockTube.spriteAnimSet.InitAnimData(5, true, value5, value5, new Point(num, num2), 1);
-			num++;
-			FloorTilesUnlockTube.spriteAnimSet.InitAnimData(6, true, value5, value5, new Point(num, num2), 1);
-			num++;
-			FloorTilesUnlockTube.spriteAnimSet.InitAnimData(7, true, value5, value5, new Point(num, num2), 1);
-			num++;
-			num++;
-			FloorTilesUnlockTube.spriteAnimSet.InitAnimData(8, true, value5, value5, new Point(num, num2), 1);
-			num = 29;
-			num2 = 6;
-			FloorTilesUnlockTube.spriteAnimSet.InitAnimData(9, true, value5, value5, new Point(num, num2), 1);
+			int frameWidth = 32;
+			int frameHeight = 32;
+			FloorTilesUnlockTube.spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", 10, frameWidth, frameHeight);
+			int frameSize = 32;
+			int sheetColumn = 27;
+			int sheetRow = 3;
+			FloorTilesUnlockTube.spriteAnimSet.InitAnimData(0, true, frameSize, frameSize, new Point(sheetColumn, sheetRow), 1);
+			sheetColumn++;
+			FloorTilesUnlockTube.spriteAnimSet.InitAnimData(1, true, frameSize, frameSize, new Point(sheetColumn, sheetRow), 1);
+			sheetColumn++;
+			FloorTilesUnlockTube.spriteAnimSet.InitAnimData(2, true, frameSize, frameSize, new Point(sheetColumn, sheetRow), 1);
+			sheetColumn++;
+			FloorTilesUnlockTube.spriteAnimSet.InitAnimData(3, true, frameSize, frameSize, new Point(sheetColumn, sheetRow), 1);
+			sheetColumn++;
+			sheetColumn = 31;
+			sheetRow = 2;
+			FloorTilesUnlockTube.spriteAnimSet.InitAnimData(4, true, frameSize, frameSize, new Point(sheetColumn, sheetRow), 1);
+			sheetColumn++;
+			sheetColumn = 27;
+			sheetRow = 1;
+			FloorTilesUnlockTube.spriteAnimSet.InitAnimData(5, true, frameSize, frameSize, new Point(sheetColumn, sheetRow), 1);
+			sheetColumn++;
+			FloorTilesUnlockTube.spriteAnimSet.InitAnimData(6, true, frameSize, frameSize, new Point(sheetColumn, sheetRow), 1);
+			sheetColumn++;
+			FloorTilesUnlockTube.spriteAnimSet.InitAnimData(7, true, frameSize, frameSize, new Point(sheetColumn, sheetRow), 1);
+			sheetColumn++;
+			sheetColumn++;
+			FloorTilesUnlockTube.spriteAnimSet.InitAnimData(8, true, frameSize, frameSize, new Point(sheetColumn, sheetRow), 1);
+			sheetColumn = 29;
+			sheetRow = 6;
+			FloorTilesUnlockTube.spriteAnimSet.InitAnimData(9, true, frameSize, frameSize, new Point(sheetColumn, sheetRow), 1);
 		}
 		if(FloorTilesUnlockTube.objListGame == null) {
 			FloorTilesUnlockTube.objListGame = new FloorTilesUnlockTube[FloorTilesUnlockTube.objMax];
@@ -166,11 +166,11 @@ public sealed class FloorTilesUnlockTube : FloorTiles {
 		}
 	}
 	public static void TriggerNeighborHere(Vec2 thisPos, Vec2 extendTestPos, int newExtendDir, bool newFakeUnlock) {
-		float num = 1f;
+		float matchTolerance = 1f;
 		LevelObj levelObj = MidGame.CurrentLevel();
 		for(int i = 0; i < FloorTilesUnlockTube.objListGame.Length; i++) {
 			FloorTilesUnlockTube floorTilesUnlockTube = FloorTilesUnlockTube.objListGame[i];
-			if(floorTilesUnlockTube != null && !floorTilesUnlockTube.Deleted() && floorTilesUnlockTube.currentLevel == levelObj && floorTilesUnlockTube.finalPos.x > extendTestPos.x - num && floorTilesUnlockTube.finalPos.x < extendTestPos.x + num && floorTilesUnlockTube.finalPos.y > extendTestPos.y - num && floorTilesUnlockTube.finalPos.y < extendTestPos.y + num) {
+			if(floorTilesUnlockTube != null && !floorTilesUnlockTube.Deleted() && floorTilesUnlockTube.currentLevel == levelObj && floorTilesUnlockTube.finalPos.x > extendTestPos.x - matchTolerance && floorTilesUnlockTube.finalPos.x < extendTestPos.x + matchTolerance && floorTilesUnlockTube.finalPos.y > extendTestPos.y - matchTolerance && floorTilesUnlockTube.finalPos.y < extendTestPos.y + matchTolerance) {
 				floorTilesUnlockTube.fakeUnlock = newFakeUnlock;
 				floorTilesUnlockTube.TriggerActivate(newExtendDir, thisPos);
 				break;
@@ -178,50 +178,50 @@ public sealed class FloorTilesUnlockTube : FloorTiles {
 		}
 	}
 	private static void TriggerNeighbors(Vec2 checkPos, bool newFakeUnlock) {
-		float num = 64f;
-		FloorTilesUnlockTube.scrapVecLocal2.@set(checkPos.x + num, checkPos.y);
+		float neighborDist = 64f;
+		FloorTilesUnlockTube.scrapVecLocal2.@set(checkPos.x + neighborDist, checkPos.y);
 		FloorTilesUnlockTube.TriggerNeighborHere(checkPos, FloorTilesUnlockTube.scrapVecLocal2, 1, newFakeUnlock);
-		FloorTilesUnlockTube.scrapVecLocal2.@set(checkPos.x - num, checkPos.y);
+		FloorTilesUnlockTube.scrapVecLocal2.@set(checkPos.x - neighborDist, checkPos.y);
 		FloorTilesUnlockTube.TriggerNeighborHere(checkPos, FloorTilesUnlockTube.scrapVecLocal2, 2, newFakeUnlock);
-		FloorTilesUnlockTube.scrapVecLocal2.@set(checkPos.x, checkPos.y - num);
+		FloorTilesUnlockTube.scrapVecLocal2.@set(checkPos.x, checkPos.y - neighborDist);
 		FloorTilesUnlockTube.TriggerNeighborHere(checkPos, FloorTilesUnlockTube.scrapVecLocal2, 3, newFakeUnlock);
-		FloorTilesUnlockTube.scrapVecLocal2.@set(checkPos.x, checkPos.y + num);
+		FloorTilesUnlockTube.scrapVecLocal2.@set(checkPos.x, checkPos.y + neighborDist);
 		FloorTilesUnlockTube.TriggerNeighborHere(checkPos, FloorTilesUnlockTube.scrapVecLocal2, 4, newFakeUnlock);
 	}
 	public override void Update(FrameTime frameTime) {
 		base.Update(frameTime);
 		if(MidGame.staticMidGame.LevelGameplayRunning()) {
-			float num = frameTime.GetStep() * this.lm;
-			this.currentStateTime += num;
+			float step = frameTime.GetStep() * this.lm;
+			this.currentStateTime += step;
 			switch(this.currentState) {
 				case 0:
 					break;
 				case 1:
 				{
-					float num2 = this.currentStateTime / WallUnlockTube.unfoldTime;
+					float unfoldFraction = this.currentStateTime / WallUnlockTube.unfoldTime;
 					if(UnlockBaseObj.fakeUnlockBeforeLevel) {
-						num2 = 1f;
+						unfoldFraction = 1f;
 					}
 					switch(this.extendDirection) {
 						case 1:
-							this.Scale(FloorTilesUnlockTube.finalScale * num2, FloorTilesUnlockTube.finalScale);
+							this.Scale(FloorTilesUnlockTube.finalScale * unfoldFraction, FloorTilesUnlockTube.finalScale);
 							break;
 						case 2:
-							this.Scale(FloorTilesUnlockTube.finalScale * num2, FloorTilesUnlockTube.finalScale);
+							this.Scale(FloorTilesUnlockTube.finalScale * unfoldFraction, FloorTilesUnlockTube.finalScale);
 							break;
 						case 3:
-							this.Scale(FloorTilesUnlockTube.finalScale, FloorTilesUnlockTube.finalScale * num2);
+							this.Scale(FloorTilesUnlockTube.finalScale, FloorTilesUnlockTube.finalScale * unfoldFraction);
 							break;
 						case 4:
-							this.Scale(FloorTilesUnlockTube.finalScale, FloorTilesUnlockTube.finalScale * num2);
+							this.Scale(FloorTilesUnlockTube.finalScale, FloorTilesUnlockTube.finalScale * unfoldFraction);
 							break;
 						case 0:
-							this.Scale(FloorTilesUnlockTube.finalScale * num2);
+							this.Scale(FloorTilesUnlockTube.finalScale * unfoldFraction);
 							break;
 					}
 					if(this.extendDirection != 0) {
-						this.pos.x = MathHelp.Lerp(this.pos.x, this.finalPos.x, num2);
-						this.pos.y = MathHelp.Lerp(this.pos.y, this.finalPos.y, num2);
+						this.pos.x = MathHelp.Lerp(this.pos.x, this.finalPos.x, unfoldFraction);
+						this.pos.y = MathHelp.Lerp(this.pos.y, this.finalPos.y, unfoldFraction);
 					}
 					if(this.currentStateTime >= WallUnlockTube.unfoldTime || UnlockBaseObj.fakeUnlockBeforeLevel) {
 						this.SetState(2);
@@ -256,12 +256,12 @@ public sealed class FloorTilesWheat : FloorTiles {
 	public static void StaticLoad() {
 		if(FloorTilesWheat.spriteAnimSet == null) {
 			int spriteWidth = 64;
-			int num = 32;
-			FloorTilesWheat.spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", 1, num, num);
-			int num2 = 53;
-			int num3 = 7;
-			FloorTilesWheat.spriteAnimSet.InitAnimData(0, true, spriteWidth, spriteWidth, num, num, new Point(num2, num3), 1);
-			num2++;
+			int frameSize = 32;
+			FloorTilesWheat.spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", 1, frameSize, frameSize);
+			int sheetColumn = 53;
+			int sheetRow = 7;
+			FloorTilesWheat.spriteAnimSet.InitAnimData(0, true, spriteWidth, spriteWidth, frameSize, frameSize, new Point(sheetColumn, sheetRow), 1);
+			sheetColumn++;
 		}
 	}
 	public override void LoadContent() {
@@ -308,9 +308,9 @@ public sealed class FloorTilesWheat : FloorTiles {
 	}
 	public override void Draw() {
 		if(this.currentAnimation != null) {
-			float num = 0.7f;
+			float shade = 0.7f;
 			PigGameObj.scrapDrawVec2.@set(this.scale.x + 1.2f);
-			this.currentAnimation.Draw(0, this.pos, this.angle, this.origin, PigGameObj.scrapDrawVec2, num * this.Red(), num * this.Green(), num * this.Blue(), 0.8f * this.Alpha());
+			this.currentAnimation.Draw(0, this.pos, this.angle, this.origin, PigGameObj.scrapDrawVec2, shade * this.Red(), shade * this.Green(), shade * this.Blue(), 0.8f * this.Alpha());
 		}
 	}
 	public override void DrawFirst(solnoroMesh sprite) {
@@ -370,25 +370,25 @@ public sealed class FxAirSuck : ChunksObj {
 		return result;
 	}
 	private static FxAirSuck LaunchInternal() {
-		float num = MathHelp.toRadians(FxInfoPack.staticPack.launchAngleRange * 0.5f);
-		float num2 = MathHelp.toRadians(FxInfoPack.staticPack.launchAngleRange);
-		float num3 = MathHelp.toRadians(FxInfoPack.staticPack.velLaunchAngle);
+		float halfAngleRange = MathHelp.toRadians(FxInfoPack.staticPack.launchAngleRange * 0.5f);
+		float angleRange = MathHelp.toRadians(FxInfoPack.staticPack.launchAngleRange);
+		float launchAngle = MathHelp.toRadians(FxInfoPack.staticPack.velLaunchAngle);
 		for(int i = 0; i < FxAirSuck.fxList.Length; i++) {
 			if(FxAirSuck.fxList[i].IsDead() || FxAirSuck.fxList[i].Deleted()) {
 				Random rand = CalnoLioBase.Rand;
 				float newSpeed = FxInfoPack.staticPack.speedMin + FxInfoPack.staticPack.speedAdd * (float)rand.NextDouble();
-				float num4 = FxInfoPack.staticPack.spinSpeedMin + FxInfoPack.staticPack.spinSpeedAdd * (float)rand.NextDouble();
+				float spinSpeed = FxInfoPack.staticPack.spinSpeedMin + FxInfoPack.staticPack.spinSpeedAdd * (float)rand.NextDouble();
 				if(rand.NextDouble() > 0.5) {
-					num4 *= -1f;
+					spinSpeed *= -1f;
 				}
-				float newAngle = num3 + num2 * (float)rand.NextDouble() - num;
+				float newAngle = launchAngle + angleRange * (float)rand.NextDouble() - halfAngleRange;
 				FxInfoPack.staticPack.workLaunchVec.@set(1f, 0f);
 				MathHelp.RotateVector(FxInfoPack.staticPack.workLaunchVec, newAngle);
 				FxInfoPack.staticPack.workLaunchVec.multiply(newSpeed);
 				FxInfoPack.staticPack.workLaunchVec2.@set(FxInfoPack.staticPack.startPos);
 				FxInfoPack.staticPack.workLaunchVec2.x += (float)rand.NextDouble() * FxInfoPack.staticPack.spawnRangeX - 0.5f * FxInfoPack.staticPack.spawnRangeX;
 				FxInfoPack.staticPack.workLaunchVec2.y += (float)rand.NextDouble() * FxInfoPack.staticPack.spawnRangeY - 0.5f * FxInfoPack.staticPack.spawnRangeY;
-				FxAirSuck.fxList[i].LaunchInternal(FxInfoPack.staticPack.newOwner, FxInfoPack.staticPack.workLaunchVec2, FxInfoPack.staticPack.workLaunchVec, Vec2.ZERO, FxInfoPack.staticPack.startScale, 0f, num4, FxInfoPack.staticPack.newAlpha, 0f, FxInfoPack.staticPack.endScale, FxInfoPack.staticPack.lifetime, true, FxInfoPack.staticPack.fxType == 1, FxInfoPack.staticPack.decelSpeedSpin);
+				FxAirSuck.fxList[i].LaunchInternal(FxInfoPack.staticPack.newOwner, FxInfoPack.staticPack.workLaunchVec2, FxInfoPack.staticPack.workLaunchVec, Vec2.ZERO, FxInfoPack.staticPack.startScale, 0f, spinSpeed, FxInfoPack.staticPack.newAlpha, 0f, FxInfoPack.staticPack.endScale, FxInfoPack.staticPack.lifetime, true, FxInfoPack.staticPack.fxType == 1, FxInfoPack.staticPack.decelSpeedSpin);
 				FxAirSuck.fxList[i].SetColor(FxInfoPack.staticPack.newRed, FxInfoPack.staticPack.newGreen, FxInfoPack.staticPack.newBlue, FxInfoPack.staticPack.newAlpha);
 				if(FxInfoPack.staticPack.newOwner != null) {
 					FxAirSuck.fxList[i].attachValid = true;
@@ -406,8 +406,8 @@ public sealed class FxAirSuck : ChunksObj {
 	}
 	public override void Update(FrameTime frameTime) {
 		base.Update(frameTime);
-		float num = frameTime.GetStep() * this.lm;
-		this.fadeTime += num;
+		float step = frameTime.GetStep() * this.lm;
+		this.fadeTime += step;
 		this.Alpha(0.5f * UnityEngine.Mathf.Sin(0.005f * this.fadeTime));
 	}
 	public override void AttachUpdate(FrameTime frameTime) {
@@ -447,11 +447,11 @@ public sealed class FxAirTarget : ChunksObj {
 	public static void PreLoad() {
 		if(FxAirTarget.spriteAnimSet == null) {
 			FxAirTarget.spriteAnimSet = new SpriteAnimationSet("data/playeranims.png", 4, 32, 32);
-			int value = 32;
-			FxAirTarget.spriteAnimSet.InitAnimData(0, true, value, value, new Point(0, 12), 2);
-			FxAirTarget.spriteAnimSet.InitAnimData(1, true, value, value, new Point(12, 14), 2);
-			FxAirTarget.spriteAnimSet.InitAnimData(2, true, value, value, new Point(3, 21), 2);
-			FxAirTarget.spriteAnimSet.InitAnimData(3, true, value, value, new Point(5, 21), 1);
+			int frameSize = 32;
+			FxAirTarget.spriteAnimSet.InitAnimData(0, true, frameSize, frameSize, new Point(0, 12), 2);
+			FxAirTarget.spriteAnimSet.InitAnimData(1, true, frameSize, frameSize, new Point(12, 14), 2);
+			FxAirTarget.spriteAnimSet.InitAnimData(2, true, frameSize, frameSize, new Point(3, 21), 2);
+			FxAirTarget.spriteAnimSet.InitAnimData(3, true, frameSize, frameSize, new Point(5, 21), 1);
 		}
 		if(FxAirTarget.fxList == null) {
 			FxAirTarget.fxList = new FxAirTarget[FxAirTarget.fxMax];
@@ -469,35 +469,35 @@ public sealed class FxAirTarget : ChunksObj {
 		SetState(0);
 	}
 	public static FxAirTarget Launch() {
-		float num = MathHelp.toRadians(FxInfoPack.staticPack.launchAngleRange * 0.5f);
-		float num2 = MathHelp.toRadians(FxInfoPack.staticPack.launchAngleRange);
-		float num3 = MathHelp.toRadians(FxInfoPack.staticPack.velLaunchAngle);
+		float halfAngleRange = MathHelp.toRadians(FxInfoPack.staticPack.launchAngleRange * 0.5f);
+		float angleRange = MathHelp.toRadians(FxInfoPack.staticPack.launchAngleRange);
+		float launchAngle = MathHelp.toRadians(FxInfoPack.staticPack.velLaunchAngle);
 		for(int i = 0; i < FxAirTarget.fxList.Length; i++) {
 			if(FxAirTarget.fxList[i].IsDead() || FxAirTarget.fxList[i].Deleted()) {
 				Random rand = CalnoLioBase.Rand;
 				float newSpeed = FxInfoPack.staticPack.speedMin + FxInfoPack.staticPack.speedAdd * (float)rand.NextDouble();
-				float num4 = FxInfoPack.staticPack.spinSpeedMin + FxInfoPack.staticPack.spinSpeedAdd * (float)rand.NextDouble();
+				float spinSpeed = FxInfoPack.staticPack.spinSpeedMin + FxInfoPack.staticPack.spinSpeedAdd * (float)rand.NextDouble();
 				if(rand.NextDouble() > 0.5) {
-					num4 *= -1f;
+					spinSpeed *= -1f;
 				}
-				float newAngle = num3 + num2 * (float)rand.NextDouble() - num;
+				float newAngle = launchAngle + angleRange * (float)rand.NextDouble() - halfAngleRange;
 				FxInfoPack.staticPack.workLaunchVec.@set(1f, 0f);
 				MathHelp.RotateVector(FxInfoPack.staticPack.workLaunchVec, newAngle);
 				FxInfoPack.staticPack.workLaunchVec.multiply(newSpeed);
-				bool flag;
+				bool sparkSlotTaken;
 				if(FxInfoPack.staticPack.fxType == 0) {
-					flag = MidGame.fxSparkLists.NewFxSparkAdditive(FxAirTarget.fxList[i]);
+					sparkSlotTaken = MidGame.fxSparkLists.NewFxSparkAdditive(FxAirTarget.fxList[i]);
 				} else if(FxInfoPack.staticPack.fxType == 3) {
-					flag = MidGame.fxSparkLists.NewFxSparkFloorDecal(FxAirTarget.fxList[i]);
+					sparkSlotTaken = MidGame.fxSparkLists.NewFxSparkFloorDecal(FxAirTarget.fxList[i]);
 				} else if(FxInfoPack.staticPack.fxType == 4) {
-					flag = MidGame.fxSparkLists.NewFxSparkWallDecal(FxAirTarget.fxList[i]);
+					sparkSlotTaken = MidGame.fxSparkLists.NewFxSparkWallDecal(FxAirTarget.fxList[i]);
 				} else if(FxInfoPack.staticPack.fxType == 6) {
-					flag = MidGame.fxSparkLists.NewFxSparkOverWallDecal(FxAirTarget.fxList[i]);
+					sparkSlotTaken = MidGame.fxSparkLists.NewFxSparkOverWallDecal(FxAirTarget.fxList[i]);
 				} else {
-					flag = MidGame.fxSparkLists.NewFxSparkBackground(FxAirTarget.fxList[i]);
+					sparkSlotTaken = MidGame.fxSparkLists.NewFxSparkBackground(FxAirTarget.fxList[i]);
 				}
-				if(flag) {
-					FxAirTarget.fxList[i].LaunchInternal(FxInfoPack.staticPack.newOwner, FxInfoPack.staticPack.startPos, FxInfoPack.staticPack.workLaunchVec, Vec2.ZERO, FxInfoPack.staticPack.startScale, 0f, num4, FxInfoPack.staticPack.newAlpha, 0f, FxInfoPack.staticPack.endScale, FxInfoPack.staticPack.lifetime, true, FxInfoPack.staticPack.fxType == 1, FxInfoPack.staticPack.decelSpeedSpin);
+				if(sparkSlotTaken) {
+					FxAirTarget.fxList[i].LaunchInternal(FxInfoPack.staticPack.newOwner, FxInfoPack.staticPack.startPos, FxInfoPack.staticPack.workLaunchVec, Vec2.ZERO, FxInfoPack.staticPack.startScale, 0f, spinSpeed, FxInfoPack.staticPack.newAlpha, 0f, FxInfoPack.staticPack.endScale, FxInfoPack.staticPack.lifetime, true, FxInfoPack.staticPack.fxType == 1, FxInfoPack.staticPack.decelSpeedSpin);
 					FxAirTarget.fxList[i].SetColor(FxInfoPack.staticPack.newRed, FxInfoPack.staticPack.newGreen, FxInfoPack.staticPack.newBlue, FxInfoPack.staticPack.newAlpha);
 					if(FxInfoPack.staticPack.newOwner != null) {
 						FxAirTarget.fxList[i].attachValid = true;
@@ -545,7 +545,7 @@ public sealed class FxAttachParticles : FxChunksGeneral {
 		}
 	}
 	public override void IdleUpdate(FrameTime frameTime) {
-		float num = frameTime.GetStep() * this.lm;
+		float step = frameTime.GetStep() * this.lm;
 		base.IdleUpdate(frameTime);
 		if(this.attachInfo.attachObj != null) {
 			this.pos.@set(this.attachInfo.attachOffset);
@@ -590,13 +590,13 @@ public sealed class FxAttractParticles : ChunksObj {
 	public static void PreLoad() {
 		if(FxAttractParticles.spriteAnimSet == null) {
 			FxAttractParticles.spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", 6, 16, 16);
-			int value = 128;
-			FxAttractParticles.spriteAnimSet.InitAnimData(FxAttractParticles.ANIMS_BALL_IDLE, true, value, value, 16, 16, new Point(27, 3), 1);
-			FxAttractParticles.spriteAnimSet.InitAnimData(FxAttractParticles.ANIMS_SPARK_IDLE, true, value, value, 16, 16, new Point(28, 16), 2);
-			FxAttractParticles.spriteAnimSet.InitAnimData(FxAttractParticles.ANIMS_PINK_POP, true, value, value, 16, 16, new Point(35, 41), 6);
-			FxAttractParticles.spriteAnimSet.InitAnimData(FxAttractParticles.ANIMS_TIMED_RACE_FX, true, value, value, 16, 16, new Point(10, 36), 2);
-			FxAttractParticles.spriteAnimSet.InitAnimData(FxAttractParticles.ANIMS_BARF_CHUNKS, true, value, value, 16, 16, new Point(58, 16), 3);
-			FxAttractParticles.spriteAnimSet.InitAnimData(FxAttractParticles.ANIMS_PUSH_WAVE, true, value, value, 16, 16, new Point(28, 45), 6);
+			int gridEnd = 128;
+			FxAttractParticles.spriteAnimSet.InitAnimData(FxAttractParticles.ANIMS_BALL_IDLE, true, gridEnd, gridEnd, 16, 16, new Point(27, 3), 1);
+			FxAttractParticles.spriteAnimSet.InitAnimData(FxAttractParticles.ANIMS_SPARK_IDLE, true, gridEnd, gridEnd, 16, 16, new Point(28, 16), 2);
+			FxAttractParticles.spriteAnimSet.InitAnimData(FxAttractParticles.ANIMS_PINK_POP, true, gridEnd, gridEnd, 16, 16, new Point(35, 41), 6);
+			FxAttractParticles.spriteAnimSet.InitAnimData(FxAttractParticles.ANIMS_TIMED_RACE_FX, true, gridEnd, gridEnd, 16, 16, new Point(10, 36), 2);
+			FxAttractParticles.spriteAnimSet.InitAnimData(FxAttractParticles.ANIMS_BARF_CHUNKS, true, gridEnd, gridEnd, 16, 16, new Point(58, 16), 3);
+			FxAttractParticles.spriteAnimSet.InitAnimData(FxAttractParticles.ANIMS_PUSH_WAVE, true, gridEnd, gridEnd, 16, 16, new Point(28, 45), 6);
 		}
 		if(FxAttractParticles.fxList == null) {
 			FxAttractParticles.fxList = new FxAttractParticles[FxAttractParticles.fxMax];
@@ -618,26 +618,26 @@ public sealed class FxAttractParticles : ChunksObj {
 		return result;
 	}
 	private static FxAttractParticles LaunchInternal() {
-		float num = MathHelp.toRadians(FxInfoPack.staticPack.launchAngleRange * 0.5f);
-		float num2 = MathHelp.toRadians(FxInfoPack.staticPack.launchAngleRange);
-		float num3 = MathHelp.toRadians(FxInfoPack.staticPack.velLaunchAngle);
+		float halfAngleRange = MathHelp.toRadians(FxInfoPack.staticPack.launchAngleRange * 0.5f);
+		float angleRange = MathHelp.toRadians(FxInfoPack.staticPack.launchAngleRange);
+		float launchAngle = MathHelp.toRadians(FxInfoPack.staticPack.velLaunchAngle);
 		for(int i = 0; i < FxAttractParticles.fxList.Length; i++) {
 			if(FxAttractParticles.fxList[i].IsDead() || FxAttractParticles.fxList[i].Deleted()) {
 				Random rand = CalnoLioBase.Rand;
 				float newSpeed = FxInfoPack.staticPack.speedMin + FxInfoPack.staticPack.speedAdd * (float)rand.NextDouble();
-				float num4 = FxInfoPack.staticPack.spinSpeedMin + FxInfoPack.staticPack.spinSpeedAdd * (float)rand.NextDouble();
+				float spinSpeed = FxInfoPack.staticPack.spinSpeedMin + FxInfoPack.staticPack.spinSpeedAdd * (float)rand.NextDouble();
 				if(rand.NextDouble() > 0.5) {
-					num4 *= -1f;
+					spinSpeed *= -1f;
 				}
-				float num5 = num3 + num2 * (float)rand.NextDouble() - num;
+				float newAngle = launchAngle + angleRange * (float)rand.NextDouble() - halfAngleRange;
 				FxInfoPack.staticPack.workLaunchVec.@set(1f, 0f);
-				MathHelp.RotateVector(FxInfoPack.staticPack.workLaunchVec, num5);
+				MathHelp.RotateVector(FxInfoPack.staticPack.workLaunchVec, newAngle);
 				FxInfoPack.staticPack.workLaunchVec.multiply(newSpeed);
 				if(MidGame.fxSparkLists.NewFxSparkAdditive(FxAttractParticles.fxList[i])) {
 					FxInfoPack.staticPack.workLaunchVec2.@set(FxInfoPack.staticPack.startPos);
 					FxInfoPack.staticPack.workLaunchVec2.x += (float)rand.NextDouble() * FxInfoPack.staticPack.spawnRangeX - 0.5f * FxInfoPack.staticPack.spawnRangeX;
 					FxInfoPack.staticPack.workLaunchVec2.y += (float)rand.NextDouble() * FxInfoPack.staticPack.spawnRangeY - 0.5f * FxInfoPack.staticPack.spawnRangeY;
-					FxAttractParticles.fxList[i].LaunchInternal(FxInfoPack.staticPack.newOwner, FxInfoPack.staticPack.workLaunchVec2, FxInfoPack.staticPack.workLaunchVec, Vec2.ZERO, FxInfoPack.staticPack.startScale, num5, num4, FxInfoPack.staticPack.newAlpha, 0f, FxInfoPack.staticPack.endScale, FxInfoPack.staticPack.lifetime, true, FxInfoPack.staticPack.fxType == 1, FxInfoPack.staticPack.decelSpeedSpin);
+					FxAttractParticles.fxList[i].LaunchInternal(FxInfoPack.staticPack.newOwner, FxInfoPack.staticPack.workLaunchVec2, FxInfoPack.staticPack.workLaunchVec, Vec2.ZERO, FxInfoPack.staticPack.startScale, newAngle, spinSpeed, FxInfoPack.staticPack.newAlpha, 0f, FxInfoPack.staticPack.endScale, FxInfoPack.staticPack.lifetime, true, FxInfoPack.staticPack.fxType == 1, FxInfoPack.staticPack.decelSpeedSpin);
 					FxAttractParticles.fxList[i].SetColor(FxInfoPack.staticPack.newRed, FxInfoPack.staticPack.newGreen, FxInfoPack.staticPack.newBlue, FxInfoPack.staticPack.newAlpha);
 					FxAttractParticles.fxList[i].suckInSpeedMax = newSpeed;
 					FxAttractParticles.fxList[i].suckInSpeedMaxSquared = FxAttractParticles.fxList[i].suckInSpeedMax * FxAttractParticles.fxList[i].suckInSpeedMax;
@@ -668,15 +668,15 @@ public sealed class FxAttractParticles : ChunksObj {
 			PigGameObj.scrapVec1.@set(this.attachInfo.attachObj.pos);
 			PigGameObj.scrapVec1.subtract(this.pos);
 			if(!PigGameObj.scrapVec1.isZero()) {
-				float num = PigGameObj.scrapVec1.length2();
-				if(num < 100f) {
+				float ownerDistSq = PigGameObj.scrapVec1.length2();
+				if(ownerDistSq < 100f) {
 					this.currentStateTime = this.lifeTime;
 				}
 				PigGameObj.scrapVec1.normalize();
 				PigGameObj.scrapVec1.multiply(this.accMag);
 				this.acc.@set(PigGameObj.scrapVec1);
 				if(!this.vel.isZero()) {
-					float num2 = this.vel.length2();
+					float speedSq = this.vel.length2();
 				}
 			}
 		}

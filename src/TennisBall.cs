@@ -103,8 +103,8 @@ public sealed class TennisBall : BallObj
 	{
 		// The state being left is read before base.SetState changes currentState. Leaving state 8
 		// restores the spin, and entering state 8 stops it.
-		int num = currentState;
-		switch (num)
+		int leavingState = currentState;
+		switch (leavingState)
 		{
 		case 8:
 			spinSpeed = spinSpeedStart;
@@ -198,7 +198,7 @@ public sealed class TennisBall : BallObj
 
 	public static int ActiveCount(int attrType, int attrType2)
 	{
-		int num = 0;
+		int activeCount = 0;
 		// With both pools preallocated to 200 balls, entries are never null in practice, but the
 		// null check keeps the count safe if this runs before StaticLoad.
 		for (int i = 0; i < objList.Length; i++)
@@ -209,10 +209,10 @@ public sealed class TennisBall : BallObj
 			}
 			if (objList[i].specialAttribute == attrType || objList[i].specialAttribute == attrType2)
 			{
-				num++;
+				activeCount++;
 			}
 		}
-		return num;
+		return activeCount;
 	}
 
 	public static void StaticLoad()
@@ -255,11 +255,11 @@ public sealed class TennisBall : BallObj
 	{
 		// The first two arguments of InitAnim are rowEnd and columnEnd, so 64 sets the sheet
 		// limits, not the 32-pixel cell size.
-		int num = 64;
-		InitAnim(0, true, num, num, new Point(0, 3), 1);
-		InitAnim(1, true, num, num, new Point(4, 12), 4);
-		InitAnim(2, true, num, num, new Point(4, 34), 1);
-		InitAnim(3, true, num, num, new Point(0, 34), 4);
+		int gridEnd = 64;
+		InitAnim(0, true, gridEnd, gridEnd, new Point(0, 3), 1);
+		InitAnim(1, true, gridEnd, gridEnd, new Point(4, 12), 4);
+		InitAnim(2, true, gridEnd, gridEnd, new Point(4, 34), 1);
+		InitAnim(3, true, gridEnd, gridEnd, new Point(0, 34), 4);
 		PlayAnim(0, playSpeed);
 		pos.x = 600f;
 		pos.y = 600f;
@@ -518,13 +518,13 @@ public sealed class TennisBall : BallObj
 	public override void Update(FrameTime frameTime)
 	{
 		float step = frameTime.GetStep();
-		float num = step * lm;
-		angle += num * spinSpeed;
+		float scaledStep = step * lm;
+		angle += scaledStep * spinSpeed;
 		if (MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == 21)
 		{
 			currSpeed = 0f;
 			currSpeed = vel.length();
-			currentStateTime += num;
+			currentStateTime += scaledStep;
 			// The stuck counter and the saved safe position and velocity only move forward on
 			// frames that had no wall hit. This must run before hadWallCollision is cleared.
 			if (!hadWallCollision)
@@ -541,10 +541,10 @@ public sealed class TennisBall : BallObj
 			}
 			hadWallCollision = false;
 			hadPlayerCollision = false;
-			pos.add(num * vel.x, num * vel.y);
+			pos.add(scaledStep * vel.x, scaledStep * vel.y);
 			if (currSpeed > 0.01f && kl == 0f)
 			{
-				trailChunkTimer.update(num);
+				trailChunkTimer.update(scaledStep);
 				if (trailChunkTimer.isReady())
 				{
 					trailChunkTimer.reset();
@@ -594,7 +594,7 @@ public sealed class TennisBall : BallObj
 			}
 			if (MidGame.staticMidGame.LevelGameplayRunning() && specialAttribute == 1)
 			{
-				barfChunkTimer.update(num);
+				barfChunkTimer.update(scaledStep);
 				if (barfChunkTimer.isReady())
 				{
 					barfChunkTimer.reset();
@@ -618,10 +618,10 @@ public sealed class TennisBall : BallObj
 			}
 			break;
 		case 0:
-			IdleUpdate(num);
+			IdleUpdate(scaledStep);
 			break;
 		case 19:
-			IdleUpdate(num);
+			IdleUpdate(scaledStep);
 			if (currentStateTime > convertedTime)
 			{
 				SetState(0);
@@ -630,7 +630,7 @@ public sealed class TennisBall : BallObj
 		case 20:
 			if (currSpeed > flySpeed)
 			{
-				currSpeed = MathHelp.Decel(currSpeed, num, decelSlowMag);
+				currSpeed = MathHelp.Decel(currSpeed, scaledStep, decelSlowMag);
 				if (currSpeed > BallObj.bigSpitSpeed)
 				{
 					currSpeed = BallObj.bigSpitSpeed;
@@ -652,7 +652,7 @@ public sealed class TennisBall : BallObj
 		// running.
 		if (specialAttribute == 4)
 		{
-			smokeTimer.update(num);
+			smokeTimer.update(scaledStep);
 			if (smokeTimer.isReady())
 			{
 				smokeTimer.reset();
@@ -674,7 +674,7 @@ public sealed class TennisBall : BallObj
 		}
 		else if (specialAttribute != 0 && MidGame.staticMidGame.LevelGameplayRunning())
 		{
-			barfTimer -= num;
+			barfTimer -= scaledStep;
 			if (barfTimer <= 0f)
 			{
 				SetClean();

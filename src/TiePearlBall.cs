@@ -87,8 +87,8 @@ public sealed class TiePearlBall : BallGrabObj
 	{
 		this.cellWidth = 48;
 		this.cellHeight = 48;
-		int num2 = 0;
-		this.anims[num2] = new SpriteAnim(TiePearlBall.spriteAnimShared[num2], num2, true, TiePearlBall.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(512, 208), 1, this.animTimePerFrame);
+		int animIndex = 0;
+		this.anims[animIndex] = new SpriteAnim(TiePearlBall.spriteAnimShared[animIndex], animIndex, true, TiePearlBall.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(512, 208), 1, this.animTimePerFrame);
 		this.PlayAnim(0, this.playSpeed);
 		this.pos.x = 600f;
 		this.pos.y = 600f;
@@ -282,16 +282,16 @@ public sealed class TiePearlBall : BallGrabObj
 
 	public override void Update(FrameTime frameTime)
 	{
-		float num = (float)frameTime.GetStep() * this.lm;
-		this.currentStateTime += num;
+		float step = (float)frameTime.GetStep() * this.lm;
+		this.currentStateTime += step;
 		if (MidGame.staticMidGame.LevelGameplayRunning())
 		{
 			// The previous position is stored before moving, because TestWalls casts its rays from
 			// kh to the new position.
 			this.kh.set(this.pos);
-			this.pos.add(num * this.vel.x, num * this.vel.y);
-			int num2 = this.currentState;
-			if (num2 == 0)
+			this.pos.add(step * this.vel.x, step * this.vel.y);
+			int state = this.currentState;
+			if (state == 0)
 			{
 				for (int i = 0; i < MidGame.staticMidGame.playerList.Length; i++)
 				{
@@ -303,7 +303,7 @@ public sealed class TiePearlBall : BallGrabObj
 					{
 						this.playerUseVel[i].set(MidGame.staticMidGame.playerList[i].GetVelocity());
 						float radians = MathHelp.VectorToAng(this.playerUseVel[i]);
-						float num3 = this.playerUseVel[i].length();
+						float playerSpeed = this.playerUseVel[i].length();
 						TiePearlBall.scrapVec1.set(MidGame.staticMidGame.playerList[i].pos);
 						TiePearlBall.scrapVec1.subtract(this.pos);
 						float radians2 = MathHelp.VectorToAng(TiePearlBall.scrapVec1);
@@ -341,8 +341,8 @@ public sealed class TiePearlBall : BallGrabObj
 							// speed × cos is the outward part of their velocity. Negating it and
 							// scaling by step/1000 turns it into a pull back toward the ball. For
 							// example, speed 0.3, cos 1 and step 16 give a pull of 0.0048.
-							TiePearlBall.scrapVec1.multiply(num3 * num4);
-							TiePearlBall.scrapVec1.multiply(-num / 1000f);
+							TiePearlBall.scrapVec1.multiply(playerSpeed * num4);
+							TiePearlBall.scrapVec1.multiply(-step / 1000f);
 							if (this.playerDist[i] > TENSION_LENGTH)
 							{
 								num4 = 0.5f * (this.playerDist[i] - TENSION_LENGTH) + TENSION_LENGTH;
@@ -375,7 +375,7 @@ public sealed class TiePearlBall : BallGrabObj
 				// bigSpitSpeed.
 				if (this.currSpeed > this.flySpeed)
 				{
-					this.currSpeed = MathHelp.Decel(this.currSpeed, num, this.kf);
+					this.currSpeed = MathHelp.Decel(this.currSpeed, step, this.kf);
 					if (this.currSpeed > BallObj.bigSpitSpeed)
 					{
 						this.currSpeed = BallObj.bigSpitSpeed;
@@ -385,7 +385,7 @@ public sealed class TiePearlBall : BallGrabObj
 				}
 				else
 				{
-					this.currSpeed = MathHelp.Decel(this.currSpeed, num, this.kf * 0.1f);
+					this.currSpeed = MathHelp.Decel(this.currSpeed, step, this.kf * 0.1f);
 					if (this.currSpeed > BallObj.bigSpitSpeed)
 					{
 						this.currSpeed = BallObj.bigSpitSpeed;
@@ -479,11 +479,11 @@ public sealed class TiePearlBall : BallGrabObj
 			}
 			else
 			{
-				float num = Vec2.dot(CollHelp.resultCollHit.normal, player.externalVel);
+				float normalDot = Vec2.dot(CollHelp.resultCollHit.normal, player.externalVel);
 				// The velocity is reflected unless it already points mostly away along the normal
 				// (dot of 0.7 or more). This stops a player who is leaving from being turned back
 				// in.
-				if (num < 0.7f)
+				if (normalDot < 0.7f)
 				{
 					MathHelp.ReflectVector(player.externalVel, CollHelp.resultCollHit.normal, player.externalVel);
 				}
