@@ -178,17 +178,17 @@ public sealed class UnlockTubeDoor : UnlockBaseObj
 			MidGame.playerProgress.ActivatedObjectSave(GetID(), MidGame.CurrentLevel().levelFileName);
 			pos.set(origPos);
 			ClearThrusts();
-			float num = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
-			float num2 = 0.4f;
+			float openVolume = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
+			float minOpenVolume = 0.4f;
 			// Keeps the opening sound at 0.4 volume or more even when the camera is far away.
-			if (num < num2)
+			if (openVolume < minOpenVolume)
 			{
-				num = num2;
+				openVolume = minOpenVolume;
 			}
 			// Fake unlocks open silently.
 			if (!fakeUnlockBeforeLevel && !fakeUnlock)
 			{
-				PlaySound(274, num);
+				PlaySound(274, openVolume);
 			}
 			break;
 		}
@@ -270,23 +270,23 @@ public sealed class UnlockTubeDoor : UnlockBaseObj
 
 	public override void LoadContent()
 	{
-		int num = 32;
-		int num2 = 0;
-		cellWidth = num * 3;
-		cellHeight = num * 4;
-		anims[num2] = new SpriteAnim(spriteAnimShared[num2], num2, newLooping: false, spriteSheet, cellWidth, cellHeight, 0, new Point(38 * num, 18 * num), 1, animTimePerFrame);
-		num2 = 1;
-		anims[num2] = new SpriteAnim(spriteAnimShared[num2], num2, newLooping: false, spriteSheet, cellWidth, cellHeight, 0, new Point(38 * num, 18 * num), 1, animTimePerFrame);
-		num2 = 4;
-		anims[num2] = new SpriteAnim(spriteAnimShared[num2], num2, newLooping: false, spriteSheet, cellWidth, cellHeight, 0, new Point(38 * num, 18 * num), 6, animTimePerFrame);
-		num2 = 2;
-		cellWidth = num * 4;
-		cellHeight = num * 3;
-		anims[num2] = new SpriteAnim(spriteAnimShared[num2], num2, newLooping: false, spriteSheet, cellWidth, cellHeight, 0, new Point(38 * num, 15 * num), 1, animTimePerFrame);
-		num2 = 3;
-		anims[num2] = new SpriteAnim(spriteAnimShared[num2], num2, newLooping: false, spriteSheet, cellWidth, cellHeight, 0, new Point(38 * num, 15 * num), 1, animTimePerFrame);
-		num2 = 5;
-		anims[num2] = new SpriteAnim(spriteAnimShared[num2], num2, newLooping: false, spriteSheet, cellWidth, cellHeight, 0, new Point(38 * num, 15 * num), 6, animTimePerFrame);
+		int cellSize = 32;
+		int animIndex = ANIMS_GO_RIGHT;
+		cellWidth = cellSize * 3;
+		cellHeight = cellSize * 4;
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, newLooping: false, spriteSheet, cellWidth, cellHeight, 0, new Point(38 * cellSize, 18 * cellSize), 1, animTimePerFrame);
+		animIndex = ANIMS_GO_LEFT;
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, newLooping: false, spriteSheet, cellWidth, cellHeight, 0, new Point(38 * cellSize, 18 * cellSize), 1, animTimePerFrame);
+		animIndex = ANIMS_OPEN_LEFTRIGHT;
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, newLooping: false, spriteSheet, cellWidth, cellHeight, 0, new Point(38 * cellSize, 18 * cellSize), 6, animTimePerFrame);
+		animIndex = ANIMS_GO_DOWN;
+		cellWidth = cellSize * 4;
+		cellHeight = cellSize * 3;
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, newLooping: false, spriteSheet, cellWidth, cellHeight, 0, new Point(38 * cellSize, 15 * cellSize), 1, animTimePerFrame);
+		animIndex = ANIMS_GO_UP;
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, newLooping: false, spriteSheet, cellWidth, cellHeight, 0, new Point(38 * cellSize, 15 * cellSize), 1, animTimePerFrame);
+		animIndex = ANIMS_OPEN_UPDOWN;
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, newLooping: false, spriteSheet, cellWidth, cellHeight, 0, new Point(38 * cellSize, 15 * cellSize), 6, animTimePerFrame);
 		PlayAnim(0, playSpeed);
 		pos.x = 800f;
 		pos.y = 800f;
@@ -355,14 +355,14 @@ public sealed class UnlockTubeDoor : UnlockBaseObj
 	{
 		if (!editorActive)
 		{
-			float num = 64f;
+			float thrustOffset = 64f;
 			// The two thrusters sit 64 along and 64 to either side of the door, rotated by
 			// thrustAngle.
-			scrapVec1.set(num, 0f - num);
+			scrapVec1.set(thrustOffset, 0f - thrustOffset);
 			MathHelp.RotateVector(scrapVec1, MathHelp.toRadians(thrustAngle));
 			scrapVec1.add(pos);
 			thrust1 = UnlockDoorThrust.LaunchObj(scrapVec1);
-			scrapVec1.set(num, num);
+			scrapVec1.set(thrustOffset, thrustOffset);
 			MathHelp.RotateVector(scrapVec1, MathHelp.toRadians(thrustAngle));
 			scrapVec1.add(pos);
 			thrust2 = UnlockDoorThrust.LaunchObj(scrapVec1);
@@ -374,14 +374,14 @@ public sealed class UnlockTubeDoor : UnlockBaseObj
 		// thrust2 is only ever set along with thrust1, so checking thrust1 covers both.
 		if (thrust1 != null)
 		{
-			float num = 64f;
-			scrapVec1.set(num, 0f - num);
+			float thrustOffset = 64f;
+			scrapVec1.set(thrustOffset, 0f - thrustOffset);
 			MathHelp.RotateVector(scrapVec1, MathHelp.toRadians(thrustAngle));
 			scrapVec1.add(pos);
 			thrust1.pos.set(scrapVec1);
 			thrust1.angle = thrustAngle;
 			thrust1.Update(frameTime);
-			scrapVec1.set(num, num);
+			scrapVec1.set(thrustOffset, thrustOffset);
 			MathHelp.RotateVector(scrapVec1, MathHelp.toRadians(thrustAngle));
 			scrapVec1.add(pos);
 			thrust2.pos.set(scrapVec1);
@@ -504,17 +504,17 @@ public sealed class UnlockTubeDoor : UnlockBaseObj
 	private void StartOpening(bool deleteBlocksOnly)
 	{
 		PlayAnim();
-		float num = 64f;
-		int num2 = 4;
+		float cellSize = 64f;
+		int gridCells = 4;
 		scrapVec1.set(pos);
 		// Integer division centres the grid: for 4 cells (4-1)/2 is 1, so the sweep starts one
 		// 64-unit cell up-left and covers offsets -64 to +128, not a symmetric square.
-		scrapVec1.subtract((num2 - 1) / 2 * num, (num2 - 1) / 2 * num);
+		scrapVec1.subtract((gridCells - 1) / 2 * cellSize, (gridCells - 1) / 2 * cellSize);
 		float x = scrapVec1.x;
-		for (int i = 0; i < num2; i++)
+		for (int i = 0; i < gridCells; i++)
 		{
 			scrapVec1.x = x;
-			for (int j = 0; j < num2; j++)
+			for (int j = 0; j < gridCells; j++)
 			{
 				if (!deleteBlocksOnly)
 				{
@@ -526,58 +526,58 @@ public sealed class UnlockTubeDoor : UnlockBaseObj
 				{
 					pigGameObj.SetDeleted();
 				}
-				scrapVec1.add(num, 0f);
+				scrapVec1.add(cellSize, 0f);
 			}
-			scrapVec1.add(0f, num);
+			scrapVec1.add(0f, cellSize);
 		}
 		// The 5x5 pass spans offsets -128 to +128 and only triggers wall and floor tiles; decor is
 		// removed only by the 4x4 pass above.
-		num2 = 5;
+		gridCells = 5;
 		scrapVec1.set(pos);
-		scrapVec1.subtract((num2 - 1) / 2 * num, (num2 - 1) / 2 * num);
+		scrapVec1.subtract((gridCells - 1) / 2 * cellSize, (gridCells - 1) / 2 * cellSize);
 		x = scrapVec1.x;
-		for (int k = 0; k < num2; k++)
+		for (int k = 0; k < gridCells; k++)
 		{
 			scrapVec1.x = x;
-			for (int l = 0; l < num2; l++)
+			for (int l = 0; l < gridCells; l++)
 			{
 				if (!deleteBlocksOnly)
 				{
 					WallUnlockTube.TriggerNeighborHere(scrapVec1, scrapVec1, 0, fakeUnlock);
 					FloorTilesUnlockTube.TriggerNeighborHere(scrapVec1, scrapVec1, 0, fakeUnlock);
 				}
-				scrapVec1.add(num, 0f);
+				scrapVec1.add(cellSize, 0f);
 			}
-			scrapVec1.add(0f, num);
+			scrapVec1.add(0f, cellSize);
 		}
 		scrapVec1.set(pos);
 		// Removes the wall object at the door centre and at one double block along the thrust
 		// direction, hiding the three shadow cells next to each one first.
-		PigGameObj pigGameObj2 = MidGame.CurrentLevel().LineHitWallObjs4(scrapVec1, scrapVec1, 1, 68);
-		if (pigGameObj2 != null && !pigGameObj2.Deleted())
+		PigGameObj wallObj = MidGame.CurrentLevel().LineHitWallObjs4(scrapVec1, scrapVec1, 1, 68);
+		if (wallObj != null && !wallObj.Deleted())
 		{
 			LevelObj levelObj = MidGame.CurrentLevel();
-			float num3 = 64f;
+			float shadowCellSize = 64f;
 			scrapVecLocal1.set(scrapVec1);
-			scrapVecLocal1.x += num3;
+			scrapVecLocal1.x += shadowCellSize;
 			levelObj.HideLevelShadows(scrapVecLocal1, shadowList, shadowListCurr);
-			scrapVecLocal1.y += num3;
+			scrapVecLocal1.y += shadowCellSize;
 			// When floor is drawn under walls, the shadow row is one cell lower.
 			if (levelObj.drawFloorUnderWalls)
 			{
-				scrapVecLocal1.y += num3;
+				scrapVecLocal1.y += shadowCellSize;
 			}
 			levelObj.HideLevelShadows(scrapVecLocal1, shadowList, shadowListCurr);
 			scrapVecLocal1.set(scrapVec1);
-			scrapVecLocal1.y += num3;
+			scrapVecLocal1.y += shadowCellSize;
 			if (levelObj.drawFloorUnderWalls)
 			{
-				scrapVecLocal1.y += num3;
+				scrapVecLocal1.y += shadowCellSize;
 			}
 			levelObj.HideLevelShadows(scrapVecLocal1, shadowList, shadowListCurr);
-			pigGameObj2.SetDeleted();
+			wallObj.SetDeleted();
 			FxInfoPack.staticPack.Clear();
-			FxInfoPack.staticPack.startPos.set(pigGameObj2.pos);
+			FxInfoPack.staticPack.startPos.set(wallObj.pos);
 			FxInfoPack.staticPack.newIdleAnimIndex = 0;
 			FxInfoPack.staticPack.newLoopingAnim = false;
 			FxInfoPack.staticPack.startScale = 3f;
@@ -587,30 +587,30 @@ public sealed class UnlockTubeDoor : UnlockBaseObj
 		scrapVec1.set(0f, 0f - blockSizeDouble);
 		MathHelp.RotateVector(scrapVec1, (float)Math.PI / 180f * thrustAngle);
 		scrapVec1.add(pos);
-		pigGameObj2 = MidGame.CurrentLevel().LineHitWallObjs4(scrapVec1, scrapVec1, 1, 68);
-		if (pigGameObj2 != null && !pigGameObj2.Deleted())
+		wallObj = MidGame.CurrentLevel().LineHitWallObjs4(scrapVec1, scrapVec1, 1, 68);
+		if (wallObj != null && !wallObj.Deleted())
 		{
-			LevelObj levelObj2 = MidGame.CurrentLevel();
-			float num4 = 64f;
+			LevelObj levelObj = MidGame.CurrentLevel();
+			float shadowCellSize = 64f;
 			scrapVecLocal1.set(scrapVec1);
-			scrapVecLocal1.x += num4;
-			levelObj2.HideLevelShadows(scrapVecLocal1, shadowList, shadowListCurr);
-			scrapVecLocal1.y += num4;
-			if (levelObj2.drawFloorUnderWalls)
+			scrapVecLocal1.x += shadowCellSize;
+			levelObj.HideLevelShadows(scrapVecLocal1, shadowList, shadowListCurr);
+			scrapVecLocal1.y += shadowCellSize;
+			if (levelObj.drawFloorUnderWalls)
 			{
-				scrapVecLocal1.y += num4;
+				scrapVecLocal1.y += shadowCellSize;
 			}
-			levelObj2.HideLevelShadows(scrapVecLocal1, shadowList, shadowListCurr);
+			levelObj.HideLevelShadows(scrapVecLocal1, shadowList, shadowListCurr);
 			scrapVecLocal1.set(scrapVec1);
-			scrapVecLocal1.y += num4;
-			if (levelObj2.drawFloorUnderWalls)
+			scrapVecLocal1.y += shadowCellSize;
+			if (levelObj.drawFloorUnderWalls)
 			{
-				scrapVecLocal1.y += num4;
+				scrapVecLocal1.y += shadowCellSize;
 			}
-			levelObj2.HideLevelShadows(scrapVecLocal1, shadowList, shadowListCurr);
-			pigGameObj2.SetDeleted();
+			levelObj.HideLevelShadows(scrapVecLocal1, shadowList, shadowListCurr);
+			wallObj.SetDeleted();
 			FxInfoPack.staticPack.Clear();
-			FxInfoPack.staticPack.startPos.set(pigGameObj2.pos);
+			FxInfoPack.staticPack.startPos.set(wallObj.pos);
 			FxInfoPack.staticPack.newIdleAnimIndex = 0;
 			FxInfoPack.staticPack.newLoopingAnim = false;
 			FxInfoPack.staticPack.startScale = 3f;
@@ -655,13 +655,13 @@ public sealed class UnlockTubeDoor : UnlockBaseObj
 	public override void Update(FrameTime frameTime)
 	{
 		base.Update(frameTime);
-		float num = frameTime.GetStepPlayer() * lm;
+		float step = frameTime.GetStepPlayer() * lm;
 		if (!MidGame.staticMidGame.LevelGameplayRunning())
 		{
 			return;
 		}
-		currentStateTime += num;
-		startupTimer.update(num);
+		currentStateTime += step;
+		startupTimer.update(step);
 		if (startupTimer.isReady())
 		{
 			startupTimer.reset();
@@ -687,17 +687,17 @@ public sealed class UnlockTubeDoor : UnlockBaseObj
 				{
 					if (unlockType == 3)
 					{
-						bool flag = true;
+						bool allWorldsGold = true;
 						for (int i = 0; i < allGoldPearlWorldCheck.Length; i++)
 						{
-							int num2 = allGoldPearlWorldCheck[i];
-							int num3 = MidGame.pearlWorldCounts[num2] + 1;
-							if (MidGame.playerProgress.PearlCountWorld(num2) < num3 || !MidGame.playerProgress.pearlWorlds[num2].AllLevelsGoldCheck(testGold: false, num3))
+							int worldIndex = allGoldPearlWorldCheck[i];
+							int pearlsNeeded = MidGame.pearlWorldCounts[worldIndex] + 1;
+							if (MidGame.playerProgress.PearlCountWorld(worldIndex) < pearlsNeeded || !MidGame.playerProgress.pearlWorlds[worldIndex].AllLevelsGoldCheck(testGold: false, pearlsNeeded))
 							{
-								flag = false;
+								allWorldsGold = false;
 							}
 						}
-						if (flag)
+						if (allWorldsGold)
 						{
 							BeginUnlocking();
 							break;
@@ -705,8 +705,8 @@ public sealed class UnlockTubeDoor : UnlockBaseObj
 					}
 					else if (unlockType == 2)
 					{
-						int num4 = MidGame.pearlWorldCounts[MidGame.worldIndexMap];
-						if (MidGame.playerProgress.PearlCountWorld() >= num4 && MidGame.playerProgress.pearlWorlds[MidGame.worldIndexMap].AllLevelsGoldCheck(testGold: false, num4))
+						int pearlsNeeded = MidGame.pearlWorldCounts[MidGame.worldIndexMap];
+						if (MidGame.playerProgress.PearlCountWorld() >= pearlsNeeded && MidGame.playerProgress.pearlWorlds[MidGame.worldIndexMap].AllLevelsGoldCheck(testGold: false, pearlsNeeded))
 						{
 							BeginUnlocking();
 							break;
@@ -778,9 +778,9 @@ public sealed class UnlockTubeDoor : UnlockBaseObj
 			{
 				// Without the intro the jet still flies in over cameraStartPauseTime, but the
 				// camera is not moved.
-				float num6 = currentStateTime / cameraStartPauseTime;
-				pos.x = MathHelp.Lerp(startJetPos.x, origPos.x, num6);
-				pos.y = MathHelp.Lerp(startJetPos.y, origPos.y, num6);
+				float jetFlyInFraction = currentStateTime / cameraStartPauseTime;
+				pos.x = MathHelp.Lerp(startJetPos.x, origPos.x, jetFlyInFraction);
+				pos.y = MathHelp.Lerp(startJetPos.y, origPos.y, jetFlyInFraction);
 				if (!(currentStateTime > cameraStartPauseTime))
 				{
 					break;
@@ -796,12 +796,12 @@ public sealed class UnlockTubeDoor : UnlockBaseObj
 				}
 				break;
 			}
-			float num5 = currentStateTime / cameraStartPauseTime;
-			cameraPos.x = MathHelp.Lerp(cameraStartPos.x, origPos.x, num5);
-			cameraPos.y = MathHelp.Lerp(cameraStartPos.y, origPos.y, num5);
+			float cameraFlyInFraction = currentStateTime / cameraStartPauseTime;
+			cameraPos.x = MathHelp.Lerp(cameraStartPos.x, origPos.x, cameraFlyInFraction);
+			cameraPos.y = MathHelp.Lerp(cameraStartPos.y, origPos.y, cameraFlyInFraction);
 			PigGameBase.camera2D.FollowPos(cameraPos, MidGame.CurrentLevel().levelExtentsMin, MidGame.CurrentLevel().levelExtentsMax);
-			pos.x = MathHelp.Lerp(startJetPos.x, origPos.x, num5);
-			pos.y = MathHelp.Lerp(startJetPos.y, origPos.y, num5);
+			pos.x = MathHelp.Lerp(startJetPos.x, origPos.x, cameraFlyInFraction);
+			pos.y = MathHelp.Lerp(startJetPos.y, origPos.y, cameraFlyInFraction);
 			if (!(currentStateTime > cameraStartPauseTime))
 			{
 				break;
@@ -837,16 +837,16 @@ public sealed class UnlockTubeDoor : UnlockBaseObj
 				SetState(5);
 				break;
 			}
-			float num7 = currentStateTime / cameraFollowToEndTime;
+			float followFraction = currentStateTime / cameraFollowToEndTime;
 			if (contactPointObj != null)
 			{
-				cameraPos.x = MathHelp.Lerp(cameraStartPos.x, contactPointObj.pos.x, num7);
-				cameraPos.y = MathHelp.Lerp(cameraStartPos.y, contactPointObj.pos.y, num7);
+				cameraPos.x = MathHelp.Lerp(cameraStartPos.x, contactPointObj.pos.x, followFraction);
+				cameraPos.y = MathHelp.Lerp(cameraStartPos.y, contactPointObj.pos.y, followFraction);
 			}
 			else
 			{
-				cameraPos.x = MathHelp.Lerp(cameraStartPos.x, pos.x, num7);
-				cameraPos.y = MathHelp.Lerp(cameraStartPos.y, pos.y, num7);
+				cameraPos.x = MathHelp.Lerp(cameraStartPos.x, pos.x, followFraction);
+				cameraPos.y = MathHelp.Lerp(cameraStartPos.y, pos.y, followFraction);
 			}
 			PigGameBase.camera2D.FollowPos(cameraPos, MidGame.CurrentLevel().levelExtentsMin, MidGame.CurrentLevel().levelExtentsMax);
 			// A single door ends its camera follow after the short time; a chained door waits the
@@ -958,32 +958,32 @@ public sealed class UnlockTubeDoor : UnlockBaseObj
 	/// </summary>
 	public override string SaveEditorData(string saveStr, bool verbose)
 	{
-		int num = 0;
+		int editorNameIndex = 0;
 		saveStr = base.SaveEditorData(saveStr, verbose);
-		saveStr = SaveVerbose(saveStr, editorNames[num], verbose);
+		saveStr = SaveVerbose(saveStr, editorNames[editorNameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, unlockType);
-		num++;
-		saveStr = SaveVerbose(saveStr, editorNames[num], verbose);
+		editorNameIndex++;
+		saveStr = SaveVerbose(saveStr, editorNames[editorNameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, hiddenOnStart);
-		num++;
-		saveStr = SaveVerbose(saveStr, editorNames[num], verbose);
+		editorNameIndex++;
+		saveStr = SaveVerbose(saveStr, editorNames[editorNameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, pearlsBallsNeeded);
-		num++;
-		saveStr = SaveVerbose(saveStr, editorNames[num], verbose);
+		editorNameIndex++;
+		saveStr = SaveVerbose(saveStr, editorNames[editorNameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, worldPearlsNeeded);
-		num++;
-		saveStr = SaveVerbose(saveStr, editorNames[num], verbose);
+		editorNameIndex++;
+		saveStr = SaveVerbose(saveStr, editorNames[editorNameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, contactPointObjLink);
-		num++;
-		saveStr = SaveVerbose(saveStr, editorNames[num], verbose);
+		editorNameIndex++;
+		saveStr = SaveVerbose(saveStr, editorNames[editorNameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, cameraIntro);
-		num++;
-		saveStr = SaveVerbose(saveStr, editorNames[num], verbose);
+		editorNameIndex++;
+		saveStr = SaveVerbose(saveStr, editorNames[editorNameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, shipType);
-		num++;
-		saveStr = SaveVerbose(saveStr, editorNames[num], verbose);
+		editorNameIndex++;
+		saveStr = SaveVerbose(saveStr, editorNames[editorNameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, bossIconNeeded);
-		num++;
+		editorNameIndex++;
 		return saveStr;
 	}
 
@@ -1026,30 +1026,30 @@ public sealed class UnlockTubeDoor : UnlockBaseObj
 
 	public override EditorButtonBase[] InfoBoxPopulateExtra(EditorButtonBase[] infoButtons, MenuBase pmenu)
 	{
-		int num = 0;
-		infoButtons[infoIndex] = InternalInfoBoxPopulateInt(infoButtons[infoIndex], pmenu, editorNames[num], infoIndex);
-		num++;
+		int editorNameIndex = 0;
+		infoButtons[infoIndex] = InternalInfoBoxPopulateInt(infoButtons[infoIndex], pmenu, editorNames[editorNameIndex], infoIndex);
+		editorNameIndex++;
 		infoIndex++;
-		infoButtons[infoIndex] = InternalInfoBoxPopulateBool(infoButtons[infoIndex], pmenu, editorNames[num], infoIndex);
-		num++;
+		infoButtons[infoIndex] = InternalInfoBoxPopulateBool(infoButtons[infoIndex], pmenu, editorNames[editorNameIndex], infoIndex);
+		editorNameIndex++;
 		infoIndex++;
-		infoButtons[infoIndex] = InternalInfoBoxPopulateInt(infoButtons[infoIndex], pmenu, editorNames[num], infoIndex);
-		num++;
+		infoButtons[infoIndex] = InternalInfoBoxPopulateInt(infoButtons[infoIndex], pmenu, editorNames[editorNameIndex], infoIndex);
+		editorNameIndex++;
 		infoIndex++;
-		infoButtons[infoIndex] = InternalInfoBoxPopulateInt(infoButtons[infoIndex], pmenu, editorNames[num], infoIndex);
-		num++;
+		infoButtons[infoIndex] = InternalInfoBoxPopulateInt(infoButtons[infoIndex], pmenu, editorNames[editorNameIndex], infoIndex);
+		editorNameIndex++;
 		infoIndex++;
-		infoButtons[infoIndex] = InternalInfoBoxPopulateObjLink(infoButtons[infoIndex], pmenu, editorNames[num], infoIndex, this);
-		num++;
+		infoButtons[infoIndex] = InternalInfoBoxPopulateObjLink(infoButtons[infoIndex], pmenu, editorNames[editorNameIndex], infoIndex, this);
+		editorNameIndex++;
 		infoIndex++;
-		infoButtons[infoIndex] = InternalInfoBoxPopulateBool(infoButtons[infoIndex], pmenu, editorNames[num], infoIndex);
-		num++;
+		infoButtons[infoIndex] = InternalInfoBoxPopulateBool(infoButtons[infoIndex], pmenu, editorNames[editorNameIndex], infoIndex);
+		editorNameIndex++;
 		infoIndex++;
-		infoButtons[infoIndex] = InternalInfoBoxPopulateInt(infoButtons[infoIndex], pmenu, editorNames[num], infoIndex);
-		num++;
+		infoButtons[infoIndex] = InternalInfoBoxPopulateInt(infoButtons[infoIndex], pmenu, editorNames[editorNameIndex], infoIndex);
+		editorNameIndex++;
 		infoIndex++;
-		infoButtons[infoIndex] = InternalInfoBoxPopulateInt(infoButtons[infoIndex], pmenu, editorNames[num], infoIndex);
-		num++;
+		infoButtons[infoIndex] = InternalInfoBoxPopulateInt(infoButtons[infoIndex], pmenu, editorNames[editorNameIndex], infoIndex);
+		editorNameIndex++;
 		infoIndex++;
 		return infoButtons;
 	}
@@ -1099,14 +1099,14 @@ public sealed class UnlockTubeDoor : UnlockBaseObj
 
 	public static void SetupDetailsBossIcon(EditorButtonInput exButton, int bossIcon)
 	{
-		string str = "(" + bossIcon + ")" + GetBossWorldName(bossIcon);
-		exButton.AddToButtonName(" " + str);
+		string bossLabel = "(" + bossIcon + ")" + GetBossWorldName(bossIcon);
+		exButton.AddToButtonName(" " + bossLabel);
 	}
 
 	public static void SetupDetailsUnlockType(EditorButtonInput exButton, int passedType)
 	{
-		string str = "(" + GetUnlockName(passedType) + ")";
-		exButton.AddToButtonName(" " + str);
+		string unlockLabel = "(" + GetUnlockName(passedType) + ")";
+		exButton.AddToButtonName(" " + unlockLabel);
 	}
 
 	public override void InfoBoxUpdateExtra(EditorButtonBase[] infoButtons)

@@ -23,23 +23,23 @@ public sealed class WallBallTree : WallBreakableBlock
 		if (WallBallTree.spriteAnimSet == null)
 		{
 			WallBallTree.spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", WallBallTree.ANIMS_MAX, 48, 48);
-			int num = 48;
-			int num2 = num;
-			WallBallTree.spriteAnimSet.InitAnimData(WallBallTree.ANIMS_LEAVES_FULL, true, new Point(1792, 368), 1, num, num2);
-			WallBallTree.spriteAnimSet.InitAnimData(WallBallTree.ANIMS_LEAVES_MID, true, new Point(1840, 368), 1, num, num2);
-			WallBallTree.spriteAnimSet.InitAnimData(WallBallTree.ANIMS_LEAVES_SPARSE, true, new Point(1888, 368), 1, num, num2);
-			WallBallTree.spriteAnimSet.InitAnimData(WallBallTree.ANIMS_TREE, true, new Point(1936, 368), 1, num, num2);
+			int frameWidth = 48;
+			int frameHeight = frameWidth;
+			WallBallTree.spriteAnimSet.InitAnimData(WallBallTree.ANIMS_LEAVES_FULL, true, new Point(1792, 368), 1, frameWidth, frameHeight);
+			WallBallTree.spriteAnimSet.InitAnimData(WallBallTree.ANIMS_LEAVES_MID, true, new Point(1840, 368), 1, frameWidth, frameHeight);
+			WallBallTree.spriteAnimSet.InitAnimData(WallBallTree.ANIMS_LEAVES_SPARSE, true, new Point(1888, 368), 1, frameWidth, frameHeight);
+			WallBallTree.spriteAnimSet.InitAnimData(WallBallTree.ANIMS_TREE, true, new Point(1936, 368), 1, frameWidth, frameHeight);
 		}
 		if (WallBallTree.objListGame == null)
 		{
 			// Separate pools of 1800 keep game and editor trees apart.
-			WallBallTree.objListGame = new WallBallTree[1800];
+			WallBallTree.objListGame = new WallBallTree[WallBallTree.objMax];
 			for (int i = 0; i < WallBallTree.objListGame.Length; i++)
 			{
 				WallBallTree.objListGame[i] = new WallBallTree();
 				WallBallTree.objListGame[i].LoadContent();
 			}
-			WallBallTree.objListEditor = new WallBallTree[1800];
+			WallBallTree.objListEditor = new WallBallTree[WallBallTree.objMax];
 			for (int j = 0; j < WallBallTree.objListEditor.Length; j++)
 			{
 				WallBallTree.objListEditor[j] = new WallBallTree();
@@ -82,20 +82,20 @@ public sealed class WallBallTree : WallBreakableBlock
 
 	public override int GetBallCount()
 	{
-		int num = 0;
+		int groupsLeft = 0;
 		for (int i = 0; i < 3; i++)
 		{
 			if (this.ballTypes[i] == 0 || this.ballTypes[i] == 1)
 			{
 				if (!this.ballDropped[i])
 				{
-					num++;
+					groupsLeft++;
 				}
 			}
 		}
 		// Each undropped group holds two balls. For example, two remaining groups of type 0 or 1
 		// give 4.
-		return num * 2;
+		return groupsLeft * WallBallTree.BALLS_PER_GROUP;
 	}
 
 	public override int GetBallCountForArrow()
@@ -110,20 +110,20 @@ public sealed class WallBallTree : WallBreakableBlock
 
 	public static int ActiveYellowBallCount()
 	{
-		int num = 0;
+		int treesWithBalls = 0;
 		for (int i = 0; i < WallBallTree.objList.Length; i++)
 		{
 			if (WallBallTree.objList[i] != null && !WallBallTree.objList[i].Deleted() && WallBallTree.objList[i].currentLevel == MidGame.CurrentLevel())
 			{
-				num += WallBallTree.objList[i].GetBallCountForArrow();
+				treesWithBalls += WallBallTree.objList[i].GetBallCountForArrow();
 			}
 		}
-		return num;
+		return treesWithBalls;
 	}
 
 	public static int ActiveBallCount()
 	{
-		int num = 0;
+		int groupsLeft = 0;
 		for (int i = 0; i < WallBallTree.objList.Length; i++)
 		{
 			if (WallBallTree.objList[i] != null && !WallBallTree.objList[i].Deleted() && WallBallTree.objList[i].currentLevel == MidGame.CurrentLevel())
@@ -134,14 +134,14 @@ public sealed class WallBallTree : WallBreakableBlock
 					{
 						if (!WallBallTree.objList[i].ballDropped[j])
 						{
-							num++;
+							groupsLeft++;
 						}
 					}
 				}
 			}
 		}
 		// Same rule as GetBallCount, summed over the live trees of the current level.
-		return num * 2;
+		return groupsLeft * WallBallTree.BALLS_PER_GROUP;
 	}
 
 	public override void LoadContent()
@@ -315,45 +315,45 @@ public sealed class WallBallTree : WallBreakableBlock
 		// Looks up at most four wall objects within radius 16 of the test point, using collision
 		// flags 132 and the ball type of group passedCount shifted by EDITOBJ_MATCH_OFFSET. The
 		// result decides whether that landing spot is usable.
-		PigGameObj[] array = MidGame.CurrentLevel().CircleHitWallObjsReturnGivenNumber(posToTest, 16f, 132, this.ballTypes[passedCount] + EDITOBJ_MATCH_OFFSET, -1, -1, -1, 4);
-		int num = 0;
+		PigGameObj[] nearbyObjs = MidGame.CurrentLevel().CircleHitWallObjsReturnGivenNumber(posToTest, 16f, WallBallTree.BALL_COLL_FLAGS, this.ballTypes[passedCount] + EDITOBJ_MATCH_OFFSET, -1, -1, -1, WallBallTree.BLOCKS_HIT_CHECK);
+		int nearbyCount = 0;
 		// The scan assumes the found objects are packed at the front of the array.
-		for (int i = 0; i < 4; i++)
+		for (int i = 0; i < WallBallTree.BLOCKS_HIT_CHECK; i++)
 		{
-			if (array[i] != null)
+			if (nearbyObjs[i] != null)
 			{
-				if (array[i].pos.x == posToTest.x && array[i].pos.y == posToTest.y)
+				if (nearbyObjs[i].pos.x == posToTest.x && nearbyObjs[i].pos.y == posToTest.y)
 				{
 					// An object sitting exactly on the test point forces the count past the
 					// tolerance of 2. The increment just below makes it 3, so the spot counts as
 					// blocked.
-					num = 2;
+					nearbyCount = WallBallTree.MAX_TOLERABLE;
 				}
-				num++;
+				nearbyCount++;
 			}
 			else
 			{
 				// Setting i to 4 ends the scan at the first empty slot.
-				i = 4;
+				i = WallBallTree.BLOCKS_HIT_CHECK;
 			}
 		}
 		// With more than two nearby objects the spot is crowded. noneHit is cleared so the caller
 		// moves the balls to an alternate target.
-		if (num > 2)
+		if (nearbyCount > WallBallTree.MAX_TOLERABLE)
 		{
 			this.noneHit = false;
 			return null;
 		}
-		float num2 = 0f;
-		float num3 = 0f;
-		for (int j = 0; j < num; j++)
+		float sumX = 0f;
+		float sumY = 0f;
+		for (int j = 0; j < nearbyCount; j++)
 		{
-			num2 += array[j].pos.x;
-			num3 += array[j].pos.y;
+			sumX += nearbyObjs[j].pos.x;
+			sumY += nearbyObjs[j].pos.y;
 		}
 		// Zero sums mean nothing was found nearby, so noneHit is set. This branch is also taken if
 		// the found positions happen to sum to exactly zero.
-		if (num2 == 0f && num3 == 0f)
+		if (sumX == 0f && sumY == 0f)
 		{
 			this.noneHit = true;
 			return null;
@@ -361,9 +361,9 @@ public sealed class WallBallTree : WallBreakableBlock
 		// The return value is the average position of the nearby objects. For example, hits at
 		// (100,0) and (140,0) give (120,0). It is written into the shared scrap vector, so the
 		// caller must use it before that vector is reused.
-		num2 /= (float)num;
-		num3 /= (float)num;
-		PigGameObj.scrapDrawVec1.set(num2, num3);
+		sumX /= (float)nearbyCount;
+		sumY /= (float)nearbyCount;
+		PigGameObj.scrapDrawVec1.set(sumX, sumY);
 		return PigGameObj.scrapDrawVec1;
 	}
 
@@ -371,42 +371,42 @@ public sealed class WallBallTree : WallBreakableBlock
 	{
 		// Tries the drop offsets of the following groups in turn, wrapping past 2. For passedCount
 		// 2 the order is 0, 1, 2. The plus side is tried first, then the minus side.
-		int num = passedCount + 1;
+		int offsetIndex = passedCount + 1;
 		for (int i = 0; i < 3; i++)
 		{
-			bool flag = true;
-			bool flag2 = true;
-			if (num >= 3)
+			bool plusSideFree = true;
+			bool minusSideFree = true;
+			if (offsetIndex >= 3)
 			{
-				num = 0;
+				offsetIndex = 0;
 			}
-			PigGameObj.scrapDrawVec1.set(this.pos.x + this.ballDropOffset[num].x, this.pos.y + this.ballDropOffset[num].y);
+			PigGameObj.scrapDrawVec1.set(this.pos.x + this.ballDropOffset[offsetIndex].x, this.pos.y + this.ballDropOffset[offsetIndex].y);
 			// The ball type used for the test comes from hitCount, not from passedCount.
 			if (this.CheckHitPos(PigGameObj.scrapDrawVec1, this.hitCount) == null && !this.noneHit)
 			{
 				this.noneHit = true;
-				flag = false;
-				PigGameObj.scrapDrawVec1.set(this.pos.x - this.ballDropOffset[num].x, this.pos.y - this.ballDropOffset[num].y);
+				plusSideFree = false;
+				PigGameObj.scrapDrawVec1.set(this.pos.x - this.ballDropOffset[offsetIndex].x, this.pos.y - this.ballDropOffset[offsetIndex].y);
 				if (this.CheckHitPos(PigGameObj.scrapDrawVec1, this.hitCount) == null && !this.noneHit)
 				{
 					this.noneHit = true;
-					flag2 = false;
+					minusSideFree = false;
 				}
 			}
-			if (flag)
+			if (plusSideFree)
 			{
 				// zeroOrOne is added to both coordinates, so the second alternate target sits one
 				// unit away from the first even when both pick the same offset. If all three
 				// offsets fail, altTarget keeps its -1 marker.
-				this.altTarget[zeroOrOne].set(this.pos.x + this.ballDropOffset[num].x + (float)zeroOrOne, this.pos.y + this.ballDropOffset[num].y + (float)zeroOrOne);
+				this.altTarget[zeroOrOne].set(this.pos.x + this.ballDropOffset[offsetIndex].x + (float)zeroOrOne, this.pos.y + this.ballDropOffset[offsetIndex].y + (float)zeroOrOne);
 				return;
 			}
-			if (flag2)
+			if (minusSideFree)
 			{
-				this.altTarget[zeroOrOne].set(this.pos.x - this.ballDropOffset[num].x + (float)zeroOrOne, this.pos.y - this.ballDropOffset[num].y + (float)zeroOrOne);
+				this.altTarget[zeroOrOne].set(this.pos.x - this.ballDropOffset[offsetIndex].x + (float)zeroOrOne, this.pos.y - this.ballDropOffset[offsetIndex].y + (float)zeroOrOne);
 				return;
 			}
-			num++;
+			offsetIndex++;
 		}
 	}
 
@@ -504,10 +504,10 @@ public sealed class WallBallTree : WallBreakableBlock
 		base.SetState(newState);
 		this.currentState = newState;
 		this.currentStateTime = 0f;
-		int num = this.currentState;
-		if (num != 0)
+		int state = this.currentState;
+		if (state != WallBallTree.STATE_IDLE)
 		{
-			if (num == 1)
+			if (state == WallBallTree.STATE_SHAKING)
 			{
 				// At most one group drops per entry into the shaking state.
 				if (this.dropCount < this.hitCount)
@@ -532,17 +532,17 @@ public sealed class WallBallTree : WallBreakableBlock
 	{
 		base.Update(frameTime);
 		float step = frameTime.GetStep();
-		float num = step * this.lm;
+		float scaledStep = step * this.lm;
 		if (MidGame.staticMidGame.LevelGameplayRunning())
 		{
-			this.currentStateTime += num;
+			this.currentStateTime += scaledStep;
 			this.extraSparseAnim.Update(frameTime);
-			this.bumpTimer.update(num);
-			this.leafDropTimer.update(num);
+			this.bumpTimer.update(scaledStep);
+			this.leafDropTimer.update(scaledStep);
 			this.leafAnim.Update(frameTime);
 			if (this.shakeSize > 0f)
 			{
-				this.totalTime += num;
+				this.totalTime += scaledStep;
 				if (this.shakeSide)
 				{
 					this.shakePos.set(this.shakeSize * Mathf.Sin(1.2f * this.totalTime), 0f);
@@ -553,14 +553,14 @@ public sealed class WallBallTree : WallBreakableBlock
 				}
 				// The amplitude shrinks by 0.006 per scaled time unit. A bump of 13 dies out after
 				// about 2167 units.
-				this.shakeSize -= num * this.shakeSpeed;
+				this.shakeSize -= scaledStep * this.shakeSpeed;
 			}
 			switch (this.currentState)
 			{
 			case 0:
 				break;
 			case 1:
-				this.updateBallPosZ(num);
+				this.updateBallPosZ(scaledStep);
 				if (this.leafDropTimer.isReady() && this.hitCount < 3)
 				{
 					this.leafDropTimer.reset();
@@ -574,7 +574,7 @@ public sealed class WallBallTree : WallBreakableBlock
 				}
 				if (this.currentStateTime >= this.bumpTime)
 				{
-					this.SetState(0);
+					this.SetState(WallBallTree.STATE_IDLE);
 					return;
 				}
 				break;
@@ -619,8 +619,8 @@ public sealed class WallBallTree : WallBreakableBlock
 	{
 		if (MidGame.particleOption > MidGame.PARTICLE_OPTION_SOME)
 		{
-			int num = 3;
-			for (int i = 0; i < num; i++)
+			int leafCount = 3;
+			for (int i = 0; i < leafCount; i++)
 			{
 				FxInfoPack.staticPack.Clear();
 				switch (i)
@@ -742,14 +742,14 @@ public sealed class WallBallTree : WallBreakableBlock
 	public override string SaveEditorData(string saveStr, bool verbose)
 	{
 		saveStr = base.SaveEditorData(saveStr, verbose);
-		int num = 0;
+		int editorNameIndex = 0;
 		for (int i = 0; i < 3; i++)
 		{
 			// Writes a label and a value per group. LoadLevelData reads the three in the same
 			// order, so both must change together.
-			saveStr = PigGameObj.SaveVerbose(saveStr, WallBallTree.editorNames[num], verbose);
+			saveStr = PigGameObj.SaveVerbose(saveStr, WallBallTree.editorNames[editorNameIndex], verbose);
 			saveStr = EditObj.saveValue(saveStr, this.ballTypes[i]);
-			num++;
+			editorNameIndex++;
 		}
 		return saveStr;
 	}
@@ -766,16 +766,16 @@ public sealed class WallBallTree : WallBreakableBlock
 
 	public override EditorButtonBase[] InfoBoxPopulateExtra(EditorButtonBase[] infoButtons, MenuBase pmenu)
 	{
-		int num = 0;
+		int editorNameIndex = 0;
 		// Adds three rows named after editorNames and advances the shared infoIndex by three.
-		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateInt(infoButtons[PigGameObj.infoIndex], pmenu, WallBallTree.editorNames[num], PigGameObj.infoIndex);
-		num++;
+		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateInt(infoButtons[PigGameObj.infoIndex], pmenu, WallBallTree.editorNames[editorNameIndex], PigGameObj.infoIndex);
+		editorNameIndex++;
 		PigGameObj.infoIndex++;
-		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateInt(infoButtons[PigGameObj.infoIndex], pmenu, WallBallTree.editorNames[num], PigGameObj.infoIndex);
-		num++;
+		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateInt(infoButtons[PigGameObj.infoIndex], pmenu, WallBallTree.editorNames[editorNameIndex], PigGameObj.infoIndex);
+		editorNameIndex++;
 		PigGameObj.infoIndex++;
-		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateInt(infoButtons[PigGameObj.infoIndex], pmenu, WallBallTree.editorNames[num], PigGameObj.infoIndex);
-		num++;
+		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateInt(infoButtons[PigGameObj.infoIndex], pmenu, WallBallTree.editorNames[editorNameIndex], PigGameObj.infoIndex);
+		editorNameIndex++;
 		PigGameObj.infoIndex++;
 		return infoButtons;
 	}
@@ -805,16 +805,16 @@ public sealed class WallBallTree : WallBreakableBlock
 	public override void InfoBoxEditValueExtra(int functionNumber, EditorButtonInput inputButton, PigGameObj gameplayRefObj)
 	{
 		// Entered types are clamped to -1..32, and the box is refreshed when a clamp happens.
-		int num = 32;
+		int maxBallType = 32;
 		int i = inputButton.GetInt();
 		if (i < -1)
 		{
 			i = -1;
 			PigGameObj.updateInfoButton = true;
 		}
-		else if (i > num)
+		else if (i > maxBallType)
 		{
-			i = num;
+			i = maxBallType;
 			PigGameObj.updateInfoButton = true;
 		}
 		for (int j = 0; j < 3; j++)

@@ -128,23 +128,23 @@ public sealed class WallBrambles : WallBreakableBlock
         if (spriteAnimSet == null)
         {
             spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", 2, 32, 32);
-            int num = 64;
-            int num2 = 1;
-            int num3 = 12;
-            spriteAnimSet.InitAnimData(0, true, num, num, 32, 32, new Point(num2, num3), 3);
-            num2++;
+            int gridEnd = 64;
+            int sheetColumn = 1;
+            int sheetRow = 12;
+            spriteAnimSet.InitAnimData(0, true, gridEnd, gridEnd, 32, 32, new Point(sheetColumn, sheetRow), 3);
+            sheetColumn++;
         }
         if (objListGame == null)
         {
             // Game and editor keep separate pools of objMax vines so editing never uses objects
             // from the running game.
-            objListGame = new WallBrambles[1800];
+            objListGame = new WallBrambles[objMax];
             for (int i = 0; i < objListGame.Length; i++)
             {
                 objListGame[i] = new WallBrambles();
                 objListGame[i].LoadContent();
             }
-            objListEditor = new WallBrambles[1800];
+            objListEditor = new WallBrambles[objMax];
             for (int j = 0; j < objListEditor.Length; j++)
             {
                 objListEditor[j] = new WallBrambles();
@@ -152,20 +152,20 @@ public sealed class WallBrambles : WallBreakableBlock
             }
         }
         objList = objListGame;
-        int num4 = 0;
-        while (num4 < objList.Length)
+        int gameSlot = 0;
+        while (gameSlot < objList.Length)
         {
-            objList[num4].SetDeleted();
-            num4++;
+            objList[gameSlot].SetDeleted();
+            gameSlot++;
         }
         // objList is left pointing at the editor pool here; LaunchObj reselects the pool before
         // each spawn.
         objList = objListEditor;
-        int num5 = 0;
-        while (num5 < objList.Length)
+        int editorSlot = 0;
+        while (editorSlot < objList.Length)
         {
-            objList[num5].SetDeleted();
-            num5++;
+            objList[editorSlot].SetDeleted();
+            editorSlot++;
         }
     }
 
@@ -202,14 +202,14 @@ public sealed class WallBrambles : WallBreakableBlock
         this.vineAnimBack.SetupSprite(0, false, this.origin, 0, this.pos, this.angle, this.scale, this.color);
         // State 3 holds off the idle setup until the first Update, where frames and timers are
         // randomised so neighbouring vines don't animate in step.
-        this.SetState(3);
+        this.SetState(STATE_INIT);
         this.scale.set(2f);
         this.growIndexMine = 0;
-        float num = 20f;
-        float num2 = 20f;
+        float drawOfsRangeX = 20f;
+        float drawOfsRangeY = 20f;
         for (int i = 0; i < this.wheatDrawOfs.Length; i++)
         {
-            this.wheatDrawOfs[i].set((float)CalnoLioBase.Rand.NextDouble() * num - num * 0.5f, (float)CalnoLioBase.Rand.NextDouble() * num2 - 0.5f * num2);
+            this.wheatDrawOfs[i].set((float)CalnoLioBase.Rand.NextDouble() * drawOfsRangeX - drawOfsRangeX * 0.5f, (float)CalnoLioBase.Rand.NextDouble() * drawOfsRangeY - 0.5f * drawOfsRangeY);
         }
         this.neighborBurnTimer.reset();
         this.fireTimer.reset();
@@ -229,13 +229,13 @@ public sealed class WallBrambles : WallBreakableBlock
         }
         // The previous index picks the flip: 0 keeps the plain scale, 1 flips y, 2 flips x, 3
         // flips both, so adjacent vines look different.
-        int num3 = this.growIndexNew - 1;
-        if (num3 < 0)
+        int flipIndex = this.growIndexNew - 1;
+        if (flipIndex < 0)
         {
-            num3 = 3;
+            flipIndex = 3;
         }
         this.Scale(this.defaultScale);
-        switch (num3)
+        switch (flipIndex)
         {
             case 1:
                 this.Scale(this.defaultScale, -this.defaultScale);
@@ -471,17 +471,17 @@ public sealed class WallBrambles : WallBreakableBlock
             FxInfoPack.staticPack.endScale = 4f;
             FlashObj.LaunchGroupSpread(1);
             PigGameObj.PlaySoundRand(123, 3);
-            bool flag = false;
+            bool anyVineLeft = false;
             // Only the current pool is scanned; the event fires when no other vine in it is left,
             // in single-player outside the editor.
             for (int i = 0; i < WallBrambles.objList.Length; i++)
             {
                 if (WallBrambles.objList[i] != null && !WallBrambles.objList[i].Deleted())
                 {
-                    flag = true;
+                    anyVineLeft = true;
                 }
             }
-            if (!flag && MidGame.staticMidGame.SinglePlayerNotEditor())
+            if (!anyVineLeft && MidGame.staticMidGame.SinglePlayerNotEditor())
             {
                 EventsManager.TriggerEvent(EventName.BrokeLastBramble);
             }
@@ -503,16 +503,16 @@ public sealed class WallBrambles : WallBreakableBlock
     {
         for (int i = 0; i < 4; i++)
         {
-            float num = (float)i * 90f;
+            float probeAngle = (float)i * 90f;
             // Each probe starts just outside this vine's hit box and reaches 30 units further, so
             // it only finds the block touching this side, turned through 0, 90, 180 and 270
             // degrees.
             PigGameObj.scrapVec1.set(this.hitWidthHalf + 1f, 0f);
-            MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(num));
+            MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(probeAngle));
             PigGameObj.lineStartPos.set(this.pos);
             PigGameObj.lineStartPos.add(PigGameObj.scrapVec1);
             PigGameObj.scrapVec1.set(this.hitWidthHalf + 31f, 0f);
-            MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(num));
+            MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(probeAngle));
             PigGameObj.lineEndPos.set(this.pos);
             PigGameObj.lineEndPos.add(PigGameObj.scrapVec1);
             PigGameObj pigGameObj = MidGame.CurrentLevel().LineHitWallObjs4(PigGameObj.lineStartPos, PigGameObj.lineEndPos, this.testFlags, -1, -1, 126);
@@ -585,32 +585,32 @@ public sealed class WallBrambles : WallBreakableBlock
         if (MidGame.particleOption > MidGame.PARTICLE_OPTION_LEAST)
         {
             // Next(4) gives 0 to 3, so one of four flame colours is picked.
-            int num = CalnoLioBase.Rand.Next(4);
-            if (num == 0)
+            int flameColour = CalnoLioBase.Rand.Next(4);
+            if (flameColour == 0)
             {
                 FxInfoPack.staticPack.newRed = 1f;
                 FxInfoPack.staticPack.newGreen = 0f;
                 FxInfoPack.staticPack.newBlue = 0f;
             }
-            else if (num == 1)
+            else if (flameColour == 1)
             {
                 FxInfoPack.staticPack.newRed = 1f;
                 FxInfoPack.staticPack.newGreen = 0.5f;
                 FxInfoPack.staticPack.newBlue = 0f;
             }
-            else if (num == 2)
+            else if (flameColour == 2)
             {
                 FxInfoPack.staticPack.newRed = 1f;
                 FxInfoPack.staticPack.newGreen = 1f;
                 FxInfoPack.staticPack.newBlue = 0f;
             }
-            else if (num == 3)
+            else if (flameColour == 3)
             {
                 FxInfoPack.staticPack.newRed = 1f;
                 FxInfoPack.staticPack.newGreen = 0.26953125f;
                 FxInfoPack.staticPack.newBlue = 0f;
             }
-            else if (num == 4)
+            else if (flameColour == 4)
             {
                 FxInfoPack.staticPack.newRed = 0.52734375f;
                 FxInfoPack.staticPack.newGreen = 0.8046875f;
@@ -632,22 +632,22 @@ public sealed class WallBrambles : WallBreakableBlock
     public override void Update(FrameTime frameTime)
     {
         base.Update(frameTime);
-        float num = frameTime.GetStep() * this.lm;
+        float step = frameTime.GetStep() * this.lm;
         if (PigGameBase.staticGame.LevelGameplayRunning())
         {
-            this.currentStateTime += num;
+            this.currentStateTime += step;
             switch (this.currentState)
             {
-                case 3:
+                case STATE_INIT:
                     this.RandomizeAnimFrame();
                     this.RandomizeAnimTimer();
-                    this.SetState(0);
+                    this.SetState(STATE_IDLE);
                     // Offsets each vine's first grow check by a quarter of growTime per grow
                     // index, so a vine with index 2 waits 2000 - 1000 = 1000 ms before its first
                     // try, spreading growth over the four slots.
                     this.currentStateTime = WallBrambles.growTime * (float)this.growIndexNew * 0.25f;
                     break;
-                case 0:
+                case STATE_IDLE:
                     {
                         // Growth is tried only while no child is still sliding out; a growing
                         // child clears currentChild when it arrives or burns, which lets the
@@ -701,7 +701,7 @@ public sealed class WallBrambles : WallBreakableBlock
                                             PigGameObj.scrapVec1.add(this.growVector);
                                             wallBrambles.targetGrowPos.set(PigGameObj.scrapVec1);
                                             wallBrambles.targetGrowPosStart.set(this.pos);
-                                            wallBrambles.SetState(1);
+                                            wallBrambles.SetState(STATE_GROWING);
                                             this.currentChild = wallBrambles;
                                             wallBrambles.currentParent = this;
                                             // The child remembers the direction it came from,
@@ -719,7 +719,7 @@ public sealed class WallBrambles : WallBreakableBlock
                         }
                         break;
                     }
-                case 1:
+                case STATE_GROWING:
                     {
                         // t runs from 0 to 1 over growTime; it can pass 1 by one frame's step
                         // before the arrival check below snaps pos to the target.
@@ -740,38 +740,38 @@ public sealed class WallBrambles : WallBreakableBlock
                             // there the child is removed instead of overlapping it.
                             PigGameObj.lineStartPos.set(this.pos.x + 1f, this.pos.y + 1f);
                             PigGameObj.lineEndPos.set(this.pos);
-                            PigGameObj pigGameObj2 = MidGame.CurrentLevel().LineHitWallObjs2(PigGameObj.lineStartPos, PigGameObj.lineEndPos, this.testFlags, this);
-                            if (pigGameObj2 != null && !pigGameObj2.Deleted())
+                            PigGameObj overlapObj = MidGame.CurrentLevel().LineHitWallObjs2(PigGameObj.lineStartPos, PigGameObj.lineEndPos, this.testFlags, this);
+                            if (overlapObj != null && !overlapObj.Deleted())
                             {
                                 this.SetDeleted();
                             }
                             else
                             {
-                                this.SetState(0);
-                                BallObj[] array = MidGame.CurrentLevel().ballList;
-                                int num2 = MidGame.CurrentLevel().ballListCurr;
-                                int num3 = 0;
+                                this.SetState(STATE_IDLE);
+                                BallObj[] ballList = MidGame.CurrentLevel().ballList;
+                                int ballCount = MidGame.CurrentLevel().ballListCurr;
+                                int ballIndex = 0;
                                 // A vine that settles onto a burning ball (class 826) catches fire
                                 // at once, since the ball's bump may not fire inside an object
                                 // that just arrived.
-                                while (num3 < num2)
+                                while (ballIndex < ballCount)
                                 {
-                                    if (array[num3] != null && !array[num3].Deleted() && array[num3].classType == 826)
+                                    if (ballList[ballIndex] != null && !ballList[ballIndex].Deleted() && ballList[ballIndex].classType == 826)
                                     {
-                                        if (CollHelp.PointRectHit(array[num3].pos, this.collRect.extentPts))
+                                        if (CollHelp.PointRectHit(ballList[ballIndex].pos, this.collRect.extentPts))
                                         {
                                             this.StartBurning();
                                         }
                                     }
-                                    num3++;
+                                    ballIndex++;
                                 }
                             }
                         }
                         break;
                     }
-                case 2:
-                    this.neighborBurnTimer.update(num);
-                    this.fireTimer.update(num);
+                case STATE_BURNING:
+                    this.neighborBurnTimer.update(step);
+                    this.fireTimer.update(step);
                     // Burning timeline with burningTime 2000: 0..2000 fades the colour to black,
                     // 2000..10000 fades alpha from 4 to 0 (visible from 8000), and past 10000 it
                     // lights neighbours once more and is deleted.
@@ -795,10 +795,10 @@ public sealed class WallBrambles : WallBreakableBlock
                     }
                     else
                     {
-                        float num4 = 1f - this.currentStateTime / this.burningTime;
-                        this.color.r = num4;
-                        this.color.g = num4;
-                        this.color.b = num4;
+                        float burnShade = 1f - this.currentStateTime / this.burningTime;
+                        this.color.r = burnShade;
+                        this.color.g = burnShade;
+                        this.color.b = burnShade;
                     }
                     // Neighbours are lit every 1000 ms for as long as this vine burns, not just
                     // once.
@@ -891,29 +891,29 @@ public class WallBreakableBlock : WallBlock
 
     protected virtual void UpdateYellowBall(FxChunksGeneral insideBall)
     {
-        float num = 15f;
-        float num2 = 0.1f;
+        float edgeMargin = 15f;
+        float pushBack = 0.1f;
         // An inner ball within 15 units of an edge has that velocity part reversed and is pushed
         // 0.1 back inside, keeping it bouncing in the block.
-        if (insideBall.pos.x < this.pos.x - this.hitWidthHalf + num)
+        if (insideBall.pos.x < this.pos.x - this.hitWidthHalf + edgeMargin)
         {
             insideBall.vel.x *= -1f;
-            insideBall.pos.x += num2;
+            insideBall.pos.x += pushBack;
         }
-        if (insideBall.pos.x > this.pos.x + this.hitWidthHalf - num)
+        if (insideBall.pos.x > this.pos.x + this.hitWidthHalf - edgeMargin)
         {
             insideBall.vel.x *= -1f;
-            insideBall.pos.x -= num2;
+            insideBall.pos.x -= pushBack;
         }
-        if (insideBall.pos.y < this.pos.y - this.hitHeightHalf + num)
+        if (insideBall.pos.y < this.pos.y - this.hitHeightHalf + edgeMargin)
         {
             insideBall.vel.y *= -1f;
-            insideBall.pos.y += num2;
+            insideBall.pos.y += pushBack;
         }
-        if (insideBall.pos.y > this.pos.y + this.hitHeightHalf - num)
+        if (insideBall.pos.y > this.pos.y + this.hitHeightHalf - edgeMargin)
         {
             insideBall.vel.y *= -1f;
-            insideBall.pos.y -= num2;
+            insideBall.pos.y -= pushBack;
         }
     }
 
@@ -942,13 +942,13 @@ public class WallBreakableBlock : WallBlock
                 if (this.Explode(null))
                 {
                     bumpPlayer.CrashedBlock(this.goodCrash, this);
-                    int num = MidGame.CurrentLevel().gameMode.breakCount;
+                    int breakCount = MidGame.CurrentLevel().gameMode.breakCount;
                     // In the space block mode the first four broken blocks are stored in order;
                     // later breaks are not stored.
-                    if (MidGame.CurrentLevel().gameMode is GameModeSpaceBlock && num < 4)
+                    if (MidGame.CurrentLevel().gameMode is GameModeSpaceBlock && breakCount < 4)
                     {
                         GameModeSpaceBlock gameModeSpaceBlock = (GameModeSpaceBlock)MidGame.CurrentLevel().gameMode;
-                        gameModeSpaceBlock.firstBlocks[num] = this;
+                        gameModeSpaceBlock.firstBlocks[breakCount] = this;
                         MidGame.CurrentLevel().gameMode.breakCount++;
                     }
                 }
