@@ -66,17 +66,17 @@ public sealed class WallBreakHayBlock : WallBreakableBlock
 		}
 		if (objListGame == null)
 		{
-			objListGame = new WallBreakHayBlock[1800];
+			objListGame = new WallBreakHayBlock[objMax];
 			for (int i = 0; i < objListGame.Length; i++)
 			{
 				objListGame[i] = new WallBreakHayBlock();
 				objListGame[i].LoadContent();
 			}
-			objListEditor = new WallBreakHayBlock[1800];
-			for (int num = 0; num < objListEditor.Length; num++)
+			objListEditor = new WallBreakHayBlock[objMax];
+			for (int j = 0; j < objListEditor.Length; j++)
 			{
-				objListEditor[num] = new WallBreakHayBlock();
-				objListEditor[num].LoadContent();
+				objListEditor[j] = new WallBreakHayBlock();
+				objListEditor[j].LoadContent();
 			}
 		}
 		// Both pools are marked deleted on every call, so a level load starts with every block
@@ -223,11 +223,11 @@ public sealed class WallBreakHayBlock : WallBreakableBlock
 	protected override bool Explode(DamageInfo damageInfo)
 	{
 		PigGameObj pigGameObj = null;
-		bool flag = false;
+		bool pillbugDamage = false;
 		if (damageInfo != null)
 		{
 			pigGameObj = damageInfo.instigator;
-			flag = damageInfo.HasDamage(4);
+			pillbugDamage = damageInfo.HasDamage(4);
 		}
 		// Guard so a block already deleted bursts only once and returns false.
 		if (!deleted)
@@ -326,11 +326,11 @@ public sealed class WallBreakHayBlock : WallBreakableBlock
 	{
 		if (currentAnimation.AnimIndex() + arg0 >= ANIMS_MAX)
 		{
-			int num;
-			for (num = currentAnimation.AnimIndex() + arg0; num >= ANIMS_MAX; num -= ANIMS_MAX)
+			int wrappedAnim;
+			for (wrappedAnim = currentAnimation.AnimIndex() + arg0; wrappedAnim >= ANIMS_MAX; wrappedAnim -= ANIMS_MAX)
 			{
 			}
-			PlayAnim(num, playSpeed);
+			PlayAnim(wrappedAnim, playSpeed);
 		}
 		else if (currentAnimation.AnimIndex() + arg0 < ANIMS_MAX)
 		{
@@ -362,24 +362,24 @@ public sealed class WallBreakHayBlock : WallBreakableBlock
 	/// </summary>
 	public override int CycleAnim(int dir)
 	{
-		int num = currentAnimation.AnimIndex();
+		int animIndex = currentAnimation.AnimIndex();
 		for (int i = 0; i < animUpMax; i++)
 		{
-			num += dir;
-			if (num >= animUpMax)
+			animIndex += dir;
+			if (animIndex >= animUpMax)
 			{
-				num = 0;
+				animIndex = 0;
 			}
-			else if (num < 0)
+			else if (animIndex < 0)
 			{
-				num = animUpMax - 1;
+				animIndex = animUpMax - 1;
 			}
-			if (spriteAnimSet.animations[num] != null)
+			if (spriteAnimSet.animations[animIndex] != null)
 			{
-				PlayAnim(num, currentAnimation.GetPlaySpeed());
+				PlayAnim(animIndex, currentAnimation.GetPlaySpeed());
 				break;
 			}
 		}
-		return num;
+		return animIndex;
 	}
 }

@@ -157,21 +157,21 @@ public sealed class WallButaneTorch : WallBlock
 		if (spriteAnimSet == null)
 		{
 			spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", 24, 32, 32);
-			int num = 48;
-			int width = num;
-			int height = num;
+			int bodyFrameSize = 48;
+			int width = bodyFrameSize;
+			int height = bodyFrameSize;
 			int x = 432;
 			int y = 2000;
 			spriteAnimSet.InitAnimData(10, loop: true, new Point(x, y), 4, width, height);
-			x += 4 * num;
+			x += 4 * bodyFrameSize;
 			spriteAnimSet.InitAnimData(ANIMS_BARFY, loop: true, new Point(x, y), 4, width, height);
-			x += 4 * num;
+			x += 4 * bodyFrameSize;
 			spriteAnimSet.InitAnimData(ANIMS_DESTROYED, loop: true, new Point(x, y), 4, width, height);
-			int num2 = 32;
-			int num3 = 16;
-			width = num2;
-			height = num3;
-			spriteAnimSet.InitAnimData(ANIMS_FLAME, loop: true, new Point(13 * num2, 21 * num3), 1, width, height);
+			int flameFrameWidth = 32;
+			int flameFrameHeight = 16;
+			width = flameFrameWidth;
+			height = flameFrameHeight;
+			spriteAnimSet.InitAnimData(ANIMS_FLAME, loop: true, new Point(13 * flameFrameWidth, 21 * flameFrameHeight), 1, width, height);
 		}
 	}
 
@@ -281,7 +281,7 @@ public sealed class WallButaneTorch : WallBlock
 
 	private void DamageTest(bool deliverDamage)
 	{
-		float num = hitWidthHalf * 2f * floatTorchLength + 10f;
+		float flameReach = hitWidthHalf * 2f * floatTorchLength + 10f;
 		testThisFrame = true;
 		if (!testThisFrame)
 		{
@@ -289,17 +289,17 @@ public sealed class WallButaneTorch : WallBlock
 		}
 		// The on-screen test box is the full flame reach plus a 10-unit margin; at length 2 with
 		// hitWidthHalf 32 that is 32*2*2+10 = 138.
-		if (!OnScreen(num, num))
+		if (!OnScreen(flameReach, flameReach))
 		{
 			return;
 		}
-		float num2 = 15f;
-		PigGameObj.scrapVec1.set(num2, 0f);
+		float nozzleOffset = 15f;
+		PigGameObj.scrapVec1.set(nozzleOffset, 0f);
 		MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(topPartAngle));
 		PigGameObj.lineStartPos.set(pos);
 		PigGameObj.lineStartPos.y += torchPosYOfs;
 		PigGameObj.lineStartPos.add(PigGameObj.scrapVec1);
-		PigGameObj.lineEndPos.set(num, 0f);
+		PigGameObj.lineEndPos.set(flameReach, 0f);
 		MathHelp.RotateVector(PigGameObj.lineEndPos, MathHelp.toRadians(topPartAngle));
 		PigGameObj.lineEndPos.add(pos);
 		PigGameObj.lineEndPos.y += torchPosYOfs;
@@ -326,9 +326,9 @@ public sealed class WallButaneTorch : WallBlock
 			{
 				DamageInfo.staticDamage.Clear();
 				DamageInfo.staticDamage.instigator = this;
-				// scrapVec1 was built with length num2 (15), so dividing by 15 makes it a unit
+				// scrapVec1 was built with length nozzleOffset (15), so dividing by 15 makes it a unit
 				// vector in the flame direction for the attack direction.
-				PigGameObj.scrapVec1.multiply(1f / num2);
+				PigGameObj.scrapVec1.multiply(1f / nozzleOffset);
 				DamageInfo.staticDamage.attackDir.set(PigGameObj.scrapVec1);
 				DamageInfo.staticDamage.damageAmount = 1;
 				DamageInfo.staticDamage.damageType = 8;
@@ -345,11 +345,11 @@ public sealed class WallButaneTorch : WallBlock
 			// A blocking hit closer than the current flame reach shortens the flame: a hit 96
 			// units away gives useTorchLength 1.5, and for original length 3 resets
 			// changeSizeTimer to 1000, half of changeSizeTimeMax, so it grows back from there.
-			float num3 = Vec2.distance(CollHelp.finalCollHit.pos, pos);
-			float num4 = floatTorchLength * 64f;
-			if (num3 < num4)
+			float hitDist = Vec2.distance(CollHelp.finalCollHit.pos, pos);
+			float maxReach = floatTorchLength * 64f;
+			if (hitDist < maxReach)
 			{
-				useTorchLength = num3 / 64f;
+				useTorchLength = hitDist / 64f;
 				changeSizeTimer = useTorchLength / originalTorchLength * changeSizeTimeMax;
 			}
 		}
@@ -446,10 +446,10 @@ public sealed class WallButaneTorch : WallBlock
 	public override void Update(FrameTime frameTime)
 	{
 		base.Update(frameTime);
-		float num = frameTime.GetStep() * lm;
+		float step = frameTime.GetStep() * lm;
 		if (MidGame.staticMidGame.LevelGameplayRunning())
 		{
-			UpdateBarfy(num);
+			UpdateBarfy(step);
 			switch (currentState)
 			{
 			case 0:
@@ -476,8 +476,8 @@ public sealed class WallButaneTorch : WallBlock
 				}
 				break;
 			}
-			currentStateTime += num;
-			torchStateTime += num;
+			currentStateTime += step;
+			torchStateTime += step;
 			switch (torchState)
 			{
 			// Off waits offTime, then stays off while the octopus is submerged.
@@ -500,8 +500,8 @@ public sealed class WallButaneTorch : WallBlock
 				{
 					floatTorchLength = originalTorchLength;
 					DamageTest(deliverDamage: false);
-					float num2 = 0.25f;
-					torchScale.set(useTorchLength * 2f + (float)CalnoLioBase.Rand.NextDouble() * num2, 1f + (float)CalnoLioBase.Rand.NextDouble() * num2);
+					float scaleJitter = 0.25f;
+					torchScale.set(useTorchLength * 2f + (float)CalnoLioBase.Rand.NextDouble() * scaleJitter, 1f + (float)CalnoLioBase.Rand.NextDouble() * scaleJitter);
 				}
 				if (torchStateTime > startupTime)
 				{
@@ -511,15 +511,15 @@ public sealed class WallButaneTorch : WallBlock
 			case 3:
 				if (!isBarfy)
 				{
-					UpdateTorchLen(num);
+					UpdateTorchLen(step);
 					DamageTest(deliverDamage: true);
-					float num3 = 0.3f;
-					float num4 = 0.45f;
-					torchScale.set(useTorchLength * 2f + (float)CalnoLioBase.Rand.NextDouble() * num3, 2f + (float)CalnoLioBase.Rand.NextDouble() * num4);
+					float lengthJitter = 0.3f;
+					float thicknessJitter = 0.45f;
+					torchScale.set(useTorchLength * 2f + (float)CalnoLioBase.Rand.NextDouble() * lengthJitter, 2f + (float)CalnoLioBase.Rand.NextDouble() * thicknessJitter);
 				}
 				else
 				{
-					barfTimer.update(num);
+					barfTimer.update(step);
 					if (barfTimer.isReady())
 					{
 						barfTimer.reset();
@@ -532,7 +532,7 @@ public sealed class WallButaneTorch : WallBlock
 				}
 				break;
 			case 4:
-				smokeTimer.update(num);
+				smokeTimer.update(step);
 				if (smokeTimer.isReady())
 				{
 					smokeTimer.reset();
@@ -543,11 +543,11 @@ public sealed class WallButaneTorch : WallBlock
 		}
 		else if (torchState == 2 || torchState == 3)
 		{
-			UpdateTorchLen(num);
+			UpdateTorchLen(step);
 			DamageTest(deliverDamage: false);
-			float num5 = 0.3f;
-			float num6 = 0.45f;
-			torchScale.set(useTorchLength * 2f + (float)CalnoLioBase.Rand.NextDouble() * num5, 2f + (float)CalnoLioBase.Rand.NextDouble() * num6);
+			float lengthJitter = 0.3f;
+			float thicknessJitter = 0.45f;
+			torchScale.set(useTorchLength * 2f + (float)CalnoLioBase.Rand.NextDouble() * lengthJitter, 2f + (float)CalnoLioBase.Rand.NextDouble() * thicknessJitter);
 		}
 		// The next frame starts from the grown length, so a shortened flame only stays short while
 		// DamageTest keeps finding the blocker.
@@ -617,15 +617,15 @@ public sealed class WallButaneTorch : WallBlock
 		PigGameObj.scrapDrawVec2.set(torchScale);
 		PigGameObj.scrapDrawVec2.y += 0.2f;
 		// The flame is dimmer during warm-up and flickers by up to 0.3 alpha every frame.
-		float num = ((torchState != 3) ? torchAlphaWaitOn : 1f);
-		num -= (float)CalnoLioBase.Rand.NextDouble() * 0.3f;
-		flameAnim.Draw(0, PigGameObj.scrapDrawVec1, topPartAngle, originFlame, PigGameObj.scrapDrawVec2, 1f, 1f, 1f, num);
+		float flameAlpha = ((torchState != 3) ? torchAlphaWaitOn : 1f);
+		flameAlpha -= (float)CalnoLioBase.Rand.NextDouble() * 0.3f;
+		flameAnim.Draw(0, PigGameObj.scrapDrawVec1, topPartAngle, originFlame, PigGameObj.scrapDrawVec2, 1f, 1f, 1f, flameAlpha);
 		// The second, taller flame layer is drawn only while fully on and on screen.
 		if (OnScreen() && torchState == 3)
 		{
 			PigGameObj.scrapDrawVec2.x += 0.05f;
 			PigGameObj.scrapDrawVec2.y *= 1.2f + (float)CalnoLioBase.Rand.NextDouble() * 0.3f;
-			flameAnim.Draw(1, PigGameObj.scrapDrawVec1, topPartAngle, originFlame, PigGameObj.scrapDrawVec2, 1f, 1f, 1f, num * 0.7f);
+			flameAnim.Draw(1, PigGameObj.scrapDrawVec1, topPartAngle, originFlame, PigGameObj.scrapDrawVec2, 1f, 1f, 1f, flameAlpha * 0.7f);
 		}
 	}
 
@@ -638,20 +638,20 @@ public sealed class WallButaneTorch : WallBlock
 
 	public override string SaveEditorData(string saveStr, bool verbose)
 	{
-		int num = 0;
+		int editorNameIndex = 0;
 		saveStr = base.SaveEditorData(saveStr, verbose);
 		// Field order here must match LoadLevelData and the editorNames order.
-		saveStr = PigGameObj.SaveVerbose(saveStr, editorNames[num], verbose);
+		saveStr = PigGameObj.SaveVerbose(saveStr, editorNames[editorNameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, onTime);
-		saveStr = PigGameObj.SaveVerbose(saveStr, editorNames[++num], verbose);
+		saveStr = PigGameObj.SaveVerbose(saveStr, editorNames[++editorNameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, firstOffsetTime);
-		saveStr = PigGameObj.SaveVerbose(saveStr, editorNames[++num], verbose);
+		saveStr = PigGameObj.SaveVerbose(saveStr, editorNames[++editorNameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, startsOn);
-		saveStr = PigGameObj.SaveVerbose(saveStr, editorNames[++num], verbose);
+		saveStr = PigGameObj.SaveVerbose(saveStr, editorNames[++editorNameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, torchLength);
-		saveStr = PigGameObj.SaveVerbose(saveStr, editorNames[++num], verbose);
+		saveStr = PigGameObj.SaveVerbose(saveStr, editorNames[++editorNameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, offTime);
-		num++;
+		editorNameIndex++;
 		return saveStr;
 	}
 
@@ -681,21 +681,21 @@ public sealed class WallButaneTorch : WallBlock
 
 	public override EditorButtonBase[] InfoBoxPopulateExtra(EditorButtonBase[] infoButtons, MenuBase pmenu)
 	{
-		int num = 0;
-		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateFloat(infoButtons[PigGameObj.infoIndex], pmenu, editorNames[num], PigGameObj.infoIndex);
-		num++;
+		int editorNameIndex = 0;
+		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateFloat(infoButtons[PigGameObj.infoIndex], pmenu, editorNames[editorNameIndex], PigGameObj.infoIndex);
+		editorNameIndex++;
 		PigGameObj.infoIndex++;
-		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateFloat(infoButtons[PigGameObj.infoIndex], pmenu, editorNames[num], PigGameObj.infoIndex);
-		num++;
+		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateFloat(infoButtons[PigGameObj.infoIndex], pmenu, editorNames[editorNameIndex], PigGameObj.infoIndex);
+		editorNameIndex++;
 		PigGameObj.infoIndex++;
-		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateBool(infoButtons[PigGameObj.infoIndex], pmenu, editorNames[num], PigGameObj.infoIndex);
-		num++;
+		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateBool(infoButtons[PigGameObj.infoIndex], pmenu, editorNames[editorNameIndex], PigGameObj.infoIndex);
+		editorNameIndex++;
 		PigGameObj.infoIndex++;
-		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateInt(infoButtons[PigGameObj.infoIndex], pmenu, editorNames[num], PigGameObj.infoIndex);
-		num++;
+		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateInt(infoButtons[PigGameObj.infoIndex], pmenu, editorNames[editorNameIndex], PigGameObj.infoIndex);
+		editorNameIndex++;
 		PigGameObj.infoIndex++;
-		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateFloat(infoButtons[PigGameObj.infoIndex], pmenu, editorNames[num], PigGameObj.infoIndex);
-		num++;
+		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateFloat(infoButtons[PigGameObj.infoIndex], pmenu, editorNames[editorNameIndex], PigGameObj.infoIndex);
+		editorNameIndex++;
 		PigGameObj.infoIndex++;
 		return infoButtons;
 	}
