@@ -401,13 +401,13 @@ public partial class Player : AnimSpriteObj
 		// capturedBallSlowMod. For example, with flyspeed 400 and mod 0.5, the cap is 50.
 		if(!ignoreCaptured && this.CapturedBall())
 		{
-			float test1 = 0.25f;
-			float test2 = this.getGeneralFlyspeed() * this.ballCapturedObj.capturedBallSlowMod * test1;
+			float capFraction = 0.25f;
+			float capturedSpeedCap = this.getGeneralFlyspeed() * this.ballCapturedObj.capturedBallSlowMod * capFraction;
 			
-			if(this.externalVel.length() > test2)
+			if(this.externalVel.length() > capturedSpeedCap)
 			{
 				this.externalVel.normalize();
-				this.externalVel.multiply(test2);
+				this.externalVel.multiply(capturedSpeedCap);
 			}
 		}
 		else

@@ -497,31 +497,31 @@ public sealed class PlayerProgressWorld
 		this.furthestLevelIndex = int.Parse(xmlNode.Attributes["furthestLevelIndex"].Value);
 		for (int i = 0; i < this.furthestLevelIndex; i++)
 		{
-			XmlNode xmlNode2 = xmlNode["levels_" + i];
+			XmlNode levelNode = xmlNode["levels_" + i];
 			if (this.levels[i] == null)
 			{
 				this.levels[i] = new PlayerProgressLevel();
 			}
-			this.levels[i].LoadGameData(xmlNode2);
+			this.levels[i].LoadGameData(levelNode);
 		}
-		XmlNode xmlNode3 = gameData["disguisesSeen"];
+		XmlNode disguisesNode = gameData["disguisesSeen"];
 		for (int i = 0; i < this.disguiseList.Length; i++)
 		{
-			XmlNode gameData2 = xmlNode3["disguiseList_" + i];
+			XmlNode disguiseNode = disguisesNode["disguiseList_" + i];
 			// The struct is changed in place through the array element, so the loaded values stay
 			// in the list.
-			this.disguiseList[i].LoadGameData(gameData2);
+			this.disguiseList[i].LoadGameData(disguiseNode);
 		}
 		XmlElement xmlElement = gameData["worldNodesInfo"];
 		this.furthestWorldNodeIndex = int.Parse(xmlElement.Attributes["furthestWorldNodeIndex"].Value);
 		for (int i = 0; i < this.furthestWorldNodeIndex; i++)
 		{
-			XmlElement xmlElement2 = xmlElement["worldNodes_" + i];
+			XmlElement worldNodeElement = xmlElement["worldNodes_" + i];
 			if (this.worldNodes[i] == null)
 			{
 				this.worldNodes[i] = new PlayerProgressWorldNode();
 			}
-			this.worldNodes[i].LoadGameData(xmlElement2);
+			this.worldNodes[i].LoadGameData(worldNodeElement);
 		}
 	}
 

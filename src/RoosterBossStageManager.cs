@@ -229,8 +229,8 @@ public class RoosterBossStageManager : RoosterBossBase
     public BallObj GetBallClosest(Vec2 testPos)
     {
         BallObj[] ballList = MidGame.CurrentLevel().ballList;
-        BallObj ballObj = null;
-        BallObj ballObj2 = null;
+        BallObj closestBall = null;
+        BallObj prevClosestBall = null;
         if (ballList != null)
         {
             int closestIndex = -1;
@@ -249,8 +249,8 @@ public class RoosterBossStageManager : RoosterBossBase
                     {
                         closestDistSq = distSq;
                         closestIndex = i;
-                        ballObj2 = ballObj;
-                        ballObj = ballList[closestIndex];
+                        prevClosestBall = closestBall;
+                        closestBall = ballList[closestIndex];
                     }
                 }
             }

@@ -684,10 +684,10 @@ public sealed class ShrimpNPC : MapTouchObj
     public override void Copy(PigGameObj src)
     {
         base.Copy(src);
-        ShrimpNPC src1 = (ShrimpNPC)src;
+        ShrimpNPC shrimpNPC = (ShrimpNPC)src;
 
 
-        talkingGroup = src1.talkingGroup;
-        talkingIndex = src1.talkingIndex;
+        talkingGroup = shrimpNPC.talkingGroup;
+        talkingIndex = shrimpNPC.talkingIndex;
     }
 }

@@ -474,18 +474,18 @@ public sealed class SrirachaBottle : WallBlockMovable
 			for (int j = -2; j < 3; j++)
 			{
 				PigGameBase.debugDraw.DrawLine(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 0.5f, 0.5f, 1f);
-				PigGameObj pigGameObj2 = MidGame.CurrentLevel().LineHitAllObjsSuper(PigGameObj.lineStartPos, PigGameObj.lineEndPos, testFlags, 0, 17, -1, -1, -1, true, true, false, null);
-				if (pigGameObj2 != null)
+				PigGameObj pigGameObj = MidGame.CurrentLevel().LineHitAllObjsSuper(PigGameObj.lineStartPos, PigGameObj.lineEndPos, testFlags, 0, 17, -1, -1, -1, true, true, false, null);
+				if (pigGameObj != null)
 				{
 					if (this.currentState != 0)
 					{
 						bool handled = false;
-						if (pigGameObj2.isPillBug() && pigGameObj2.classType != 803 && pigGameObj2.classType != 822)
+						if (pigGameObj.isPillBug() && pigGameObj.classType != 803 && pigGameObj.classType != 822)
 						{
-							handled = this.TestPillBugs((PillBugBase)pigGameObj2);
+							handled = this.TestPillBugs((PillBugBase)pigGameObj);
 						}
 						// Objects with class flag 4 do not stop the bottle.
-						if (!handled && (pigGameObj2.classFlags & 4) == 0)
+						if (!handled && (pigGameObj.classFlags & 4) == 0)
 						{
 							PigGameObj.pushVec.set(CollHelp.resultCollHit.pos);
 							PigGameObj.pushVec.subtract(PigGameObj.lineEndPos);
@@ -493,10 +493,10 @@ public sealed class SrirachaBottle : WallBlockMovable
 							this.pos.add(PigGameObj.pushVec);
 						}
 					}
-					if (pigGameObj2.classType == 95)
+					if (pigGameObj.classType == 95)
 					{
-						SrirachaBottle srirachaBottle2 = (SrirachaBottle)pigGameObj2;
-						srirachaBottle2.BottleBumped(this, PigGameObj.lineStartPos);
+						SrirachaBottle srirachaBottle = (SrirachaBottle)pigGameObj;
+						srirachaBottle.BottleBumped(this, PigGameObj.lineStartPos);
 					}
 					hitSomething = true;
 				}

@@ -32,12 +32,12 @@ public sealed class WallBilgeTrash : WallBreakableBlock
 		if (spriteAnimSet == null)
 		{
 			spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png",ANIMS_MAX,32,32);
-			int ofs1 = 32;
-			int ofs2 = 32;
+			int gridUnitX = 32;
+			int gridUnitY = 32;
 			int baseCellWidth = 32;
 			int baseCellHeight = 32;
-			spriteAnimSet.InitAnimData(ANIMS_TRASH_1,true,new Point(61*ofs1,40*ofs2),1,baseCellWidth,baseCellHeight);
-			spriteAnimSet.InitAnimData(ANIMS_TRASH_2,true,new Point(62*ofs1,40*ofs2),1,baseCellWidth,baseCellHeight);
+			spriteAnimSet.InitAnimData(ANIMS_TRASH_1,true,new Point(61*gridUnitX,40*gridUnitY),1,baseCellWidth,baseCellHeight);
+			spriteAnimSet.InitAnimData(ANIMS_TRASH_2,true,new Point(62*gridUnitX,40*gridUnitY),1,baseCellWidth,baseCellHeight);
 		}
 		if (objListGame == null)
 		{

@@ -928,11 +928,11 @@ public sealed class WallBubbleBlock : WallBreakableBlock
     {
         base.Copy(src);
         // src must be a WallBubbleBlock, or this cast throws.
-        WallBubbleBlock src2 = (WallBubbleBlock)src;
-        hasBalls = src2.hasBalls;
-        ballType = src2.ballType;
-        ballCountLaunch = src2.ballCountLaunch;
-        disguiseType = src2.disguiseType;
-        powerupType = src2.powerupType;
+        WallBubbleBlock wallBubbleBlock = (WallBubbleBlock)src;
+        hasBalls = wallBubbleBlock.hasBalls;
+        ballType = wallBubbleBlock.ballType;
+        ballCountLaunch = wallBubbleBlock.ballCountLaunch;
+        disguiseType = wallBubbleBlock.disguiseType;
+        powerupType = wallBubbleBlock.powerupType;
     }
 }

@@ -108,21 +108,21 @@ public sealed class WorldArrow : SpriteObj {
                 // Warps are only considered when no clam on the current level matched.
                 if (mapClam == null) {
                     InterLevelWarp interLevelWarp1 = null;
-                    InterLevelWarp interLevelWarp2 = null;
-                    LevelObj levelObj2 = MidGame.CurrentLevel();
-                    for (int i = 0;i < levelObj2.envCollListCurr;i++) {
-                        if (levelObj2.envCollList[i] != null && levelObj2.envCollList[i].classType == 151) {
-                            InterLevelWarp interLevelWarp3 = (InterLevelWarp)levelObj2.envCollList[i];
+                    InterLevelWarp areaZeroWarp = null;
+                    LevelObj activeLevel = MidGame.CurrentLevel();
+                    for (int i = 0;i < activeLevel.envCollListCurr;i++) {
+                        if (activeLevel.envCollList[i] != null && activeLevel.envCollList[i].classType == 151) {
+                            InterLevelWarp warp = (InterLevelWarp)activeLevel.envCollList[i];
                             // nextAreaType -1 marks a warp with no destination area. Such warps,
                             // and warps from other levels, are never targets.
-                            if (interLevelWarp3.nextAreaType > -1 && interLevelWarp3.currentLevel == levelObj) {
-                                if (nextClamNeeded != null && interLevelWarp3.nextAreaType == nextClamNeeded.areaType) {
-                                    interLevelWarp1 = interLevelWarp3;
+                            if (warp.nextAreaType > -1 && warp.currentLevel == levelObj) {
+                                if (nextClamNeeded != null && warp.nextAreaType == nextClamNeeded.areaType) {
+                                    interLevelWarp1 = warp;
                                 }
                                 // A warp leading to area 0 is kept as the last-resort target for
                                 // when nothing else is chosen below.
-                                if (interLevelWarp3.nextAreaType == 0) {
-                                    interLevelWarp2 = interLevelWarp3;
+                                if (warp.nextAreaType == 0) {
+                                    areaZeroWarp = warp;
                                 }
                             }
                         }
@@ -135,28 +135,28 @@ public sealed class WorldArrow : SpriteObj {
                         int bestStartPearls = 0;
                         InterLevelWarp bestInterLevel = null;
                         int startPearls = -1;
-                        for (int i = 0;i < levelObj2.envCollListCurr;i++) {
-                            if (levelObj2.envCollList[i] != null && levelObj2.envCollList[i].classType == 151) {
-                                InterLevelWarp interLevelWarp3 = (InterLevelWarp)levelObj2.envCollList[i];
-                                if (interLevelWarp3.nextAreaType > -1 && interLevelWarp3.currentLevel == levelObj) {
+                        for (int i = 0;i < activeLevel.envCollListCurr;i++) {
+                            if (activeLevel.envCollList[i] != null && activeLevel.envCollList[i].classType == 151) {
+                                InterLevelWarp warp = (InterLevelWarp)activeLevel.envCollList[i];
+                                if (warp.nextAreaType > -1 && warp.currentLevel == levelObj) {
                                     // This is overwritten on every valid warp, so it ends as the
                                     // last valid warp in the list. It serves as the second
                                     // fallback when no threshold is met.
-                                    interLevelWarp1 = interLevelWarp3;
+                                    interLevelWarp1 = warp;
                                     // This is reset for each warp, so a warp whose area type is
                                     // not 0 to 3, or whose threshold is not yet reached, stays at
                                     // -1 and is skipped.
                                     startPearls = -1;
-                                    if (interLevelWarp3.nextAreaType == 0 && pearlCountWorld >= MidGame.startingPearlsMainHub[MidGame.worldIndexMap]) {
+                                    if (warp.nextAreaType == 0 && pearlCountWorld >= MidGame.startingPearlsMainHub[MidGame.worldIndexMap]) {
                                         startPearls = MidGame.startingPearlsMainHub[MidGame.worldIndexMap];
                                     }
-                                    if (interLevelWarp3.nextAreaType == 1 && pearlCountWorld >= MidGame.startingPearlsAlphaModule[MidGame.worldIndexMap]) {
+                                    if (warp.nextAreaType == 1 && pearlCountWorld >= MidGame.startingPearlsAlphaModule[MidGame.worldIndexMap]) {
                                         startPearls = MidGame.startingPearlsAlphaModule[MidGame.worldIndexMap];
                                     }
-                                    if (interLevelWarp3.nextAreaType == 2 && pearlCountWorld >= MidGame.startingPearlsBetaModule[MidGame.worldIndexMap]) {
+                                    if (warp.nextAreaType == 2 && pearlCountWorld >= MidGame.startingPearlsBetaModule[MidGame.worldIndexMap]) {
                                         startPearls = MidGame.startingPearlsBetaModule[MidGame.worldIndexMap];
                                     }
-                                    if (interLevelWarp3.nextAreaType == 3 && pearlCountWorld >= MidGame.startingPearlsGammaModule[MidGame.worldIndexMap]) {
+                                    if (warp.nextAreaType == 3 && pearlCountWorld >= MidGame.startingPearlsGammaModule[MidGame.worldIndexMap]) {
                                         startPearls = MidGame.startingPearlsGammaModule[MidGame.worldIndexMap];
                                     }
                                     // The >= lets a threshold of 0 qualify, because the best
@@ -166,7 +166,7 @@ public sealed class WorldArrow : SpriteObj {
                                     // 15 pearls, the warp needing 10 is picked.
                                     if (startPearls > -1 && startPearls >= bestStartPearls) {
                                         bestStartPearls = startPearls;
-                                        bestInterLevel = interLevelWarp3;
+                                        bestInterLevel = warp;
                                     }
                                 }
                             }
@@ -177,8 +177,8 @@ public sealed class WorldArrow : SpriteObj {
                         } else if (interLevelWarp1 != null) {
                             mapWarp = interLevelWarp1;
                             mapObj = interLevelWarp1;
-                        } else if (interLevelWarp2 != null) {
-                            mapObj = interLevelWarp2;
+                        } else if (areaZeroWarp != null) {
+                            mapObj = areaZeroWarp;
                         }
                     }
                 }
