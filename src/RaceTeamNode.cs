@@ -218,20 +218,20 @@ public sealed class RaceTeamNode : AnimSpriteObj
             }
 
             objListEditor = new RaceTeamNode[objMax];
-            for (int i2 = 0; i2 < objListEditor.Length; i2++) {
-                objListEditor[i2] = new RaceTeamNode();
-                objListEditor[i2].LoadContent();
-                objListEditor[i2].internalIndex = i2;
+            for (int i = 0; i < objListEditor.Length; i++) {
+                objListEditor[i] = new RaceTeamNode();
+                objListEditor[i].LoadContent();
+                objListEditor[i].internalIndex = i;
             }
         }
         objList = objListGame;
-        for (int i3 = 0; i3 < objList.Length; i3++) {
-            objList[i3].SetDeleted();
+        for (int i = 0; i < objList.Length; i++) {
+            objList[i].SetDeleted();
         }
 
         objList = objListEditor;
-        for (int i4 = 0; i4 < objList.Length; i4++) {
-            objList[i4].SetDeleted();
+        for (int i = 0; i < objList.Length; i++) {
+            objList[i].SetDeleted();
         }
     }
     private void InitAnim(int newAnimIndex, bool newLooping, int rowEnd, int columnEnd, Point startFrame, int frames) {

@@ -672,7 +672,7 @@ public sealed class ShrimpNPC : MapTouchObj
                 talkingGroup = inputButton.GetInt();
                 break;
             case EDITOR_TALK_INDEX:
-                talkingIndex = (int)inputButton.GetInt();
+                talkingIndex = inputButton.GetInt();
                 break;
         }
     }

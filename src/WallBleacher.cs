@@ -75,7 +75,7 @@ public sealed class WallBleacher : WallBlock
 
 	public override void SetState(int newState)
 	{
-		currentState = (int)newState;
+		currentState = newState;
 		currentStateTime = 0f;
 		CollOn(true);
 
