@@ -1444,11 +1444,11 @@ public sealed class ChargingBull : PillBugBase
 			DottedLine.scrapV1.multiply(dashSpacing);
 			pullStringPos.subtract(DottedLine.scrapV1);
 			lineAngle = MathHelp.toDegrees(MathHelp.VectorToAng(DottedLine.scrapV1));
-			float z = 0f;
+			float green = 0f;
 			float dashAlpha = 0.9f;
 			if (currentState <= STATE_PRE_CHARGING || currentState == STATE_TURN_TO_TARGET)
 			{
-				z = 0.5f;
+				green = 0.5f;
 				dashAlpha = 0.5f;
 			}
 			// The first few dashes are skipped so the line starts clear of the bull's body. Dashes
@@ -1458,7 +1458,7 @@ public sealed class ChargingBull : PillBugBase
 				float y = 2f;
 				y = ((currentState <= STATE_PRE_CHARGING || currentState == STATE_TURN_TO_TARGET) ? 2f : 3.5f);
 				PigGameObj.scrapDrawVec2.set(2f, y);
-				pullStringAnim.Draw(pullStringPos, lineAngle, origin, PigGameObj.scrapDrawVec2, 1f, z, 0f, dashAlpha, 0);
+				pullStringAnim.Draw(pullStringPos, lineAngle, origin, PigGameObj.scrapDrawVec2, 1f, green, 0f, dashAlpha, 0);
 				pullStringPos.subtract(DottedLine.scrapV1);
 			}
 		}

@@ -107,13 +107,13 @@ public sealed class SandwichPart : BallGrabObj
 
 	public override void LoadContent()
 	{
-		int pictureCellSize = 16;
-		int pictureCellSize2 = 16;
-		this.InitAnim(SandwichPart.ANIMS_BREAD, true, pictureCellSize, pictureCellSize2, new Point(4, 5), 1);
-		this.InitAnim(SandwichPart.ANIMS_LETTUCE, true, pictureCellSize, pictureCellSize2, new Point(5, 5), 1);
-		this.InitAnim(SandwichPart.ANIMS_CHEESE, true, pictureCellSize, pictureCellSize2, new Point(6, 5), 1);
-		this.InitAnim(SandwichPart.ANIMS_MEAT, true, pictureCellSize, pictureCellSize2, new Point(7, 5), 1);
-		this.InitAnim(SandwichPart.ANIMS_BREAD_TOP, true, pictureCellSize, pictureCellSize2, new Point(4, 5), 1);
+		int rowEnd = 16;
+		int columnEnd = 16;
+		this.InitAnim(SandwichPart.ANIMS_BREAD, true, rowEnd, columnEnd, new Point(4, 5), 1);
+		this.InitAnim(SandwichPart.ANIMS_LETTUCE, true, rowEnd, columnEnd, new Point(5, 5), 1);
+		this.InitAnim(SandwichPart.ANIMS_CHEESE, true, rowEnd, columnEnd, new Point(6, 5), 1);
+		this.InitAnim(SandwichPart.ANIMS_MEAT, true, rowEnd, columnEnd, new Point(7, 5), 1);
+		this.InitAnim(SandwichPart.ANIMS_BREAD_TOP, true, rowEnd, columnEnd, new Point(4, 5), 1);
 		this.PlayAnim(SandwichPart.ANIMS_BREAD, 0f);
 		this.pos.x = 600f;
 		this.pos.y = 600f;

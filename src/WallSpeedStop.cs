@@ -26,16 +26,16 @@ public sealed class WallSpeedStop : WallBlock
 		{
 			WallSpeedStop.spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", 24, 32, 32);
 			int frameWidth = 32;
-			int cellWidth = 48;
-			int cellHeight = 32;
+			int frameHeight = 48;
+			int columnWidth = 32;
 			// Raised/lowered pairs sit in adjacent columns: column 32 + anim index, each 32 wide,
 			// all on the row at y = 21 * 32 / 2 = 336.
-			WallSpeedStop.spriteAnimSet.InitAnimData(0, true, new Point(32 * cellHeight, 21 * cellHeight / 2), 1, frameWidth, cellWidth);
-			WallSpeedStop.spriteAnimSet.InitAnimData(1, true, new Point(33 * cellHeight, 21 * cellHeight / 2), 1, frameWidth, cellWidth);
-			WallSpeedStop.spriteAnimSet.InitAnimData(2, true, new Point(34 * cellHeight, 21 * cellHeight / 2), 1, frameWidth, cellWidth);
-			WallSpeedStop.spriteAnimSet.InitAnimData(3, true, new Point(35 * cellHeight, 21 * cellHeight / 2), 1, frameWidth, cellWidth);
-			WallSpeedStop.spriteAnimSet.InitAnimData(4, true, new Point(36 * cellHeight, 21 * cellHeight / 2), 1, frameWidth, cellWidth);
-			WallSpeedStop.spriteAnimSet.InitAnimData(5, true, new Point(37 * cellHeight, 21 * cellHeight / 2), 1, frameWidth, cellWidth);
+			WallSpeedStop.spriteAnimSet.InitAnimData(0, true, new Point(32 * columnWidth, 21 * columnWidth / 2), 1, frameWidth, frameHeight);
+			WallSpeedStop.spriteAnimSet.InitAnimData(1, true, new Point(33 * columnWidth, 21 * columnWidth / 2), 1, frameWidth, frameHeight);
+			WallSpeedStop.spriteAnimSet.InitAnimData(2, true, new Point(34 * columnWidth, 21 * columnWidth / 2), 1, frameWidth, frameHeight);
+			WallSpeedStop.spriteAnimSet.InitAnimData(3, true, new Point(35 * columnWidth, 21 * columnWidth / 2), 1, frameWidth, frameHeight);
+			WallSpeedStop.spriteAnimSet.InitAnimData(4, true, new Point(36 * columnWidth, 21 * columnWidth / 2), 1, frameWidth, frameHeight);
+			WallSpeedStop.spriteAnimSet.InitAnimData(5, true, new Point(37 * columnWidth, 21 * columnWidth / 2), 1, frameWidth, frameHeight);
 		}
 	}
 
