@@ -379,12 +379,12 @@ public class EditorButtonInput : EditorButtonBase
     protected bool BlockExtraDecimals()
     {
         //This block prevents the addition of extra decimal points.
-        string str = editText;
+        string currentText = editText;
 
         int cnt = 0;
-        for (int i = 0; i < str.Length; i++)
+        for (int i = 0; i < currentText.Length; i++)
         {
-            if (str[i] == '.')
+            if (currentText[i] == '.')
             {
                 cnt++;
             }
@@ -399,14 +399,14 @@ public class EditorButtonInput : EditorButtonBase
 
     /// <summary>
     /// Toggles a leading minus: "-5" becomes "5" and "5" becomes "-5". Empty text would fail when
-    /// str[0] is read.
+    /// currentText[0] is read.
     /// </summary>
     private bool HandleNegative()
     {
-        string str = editText;
+        string currentText = editText;
         bool invert = false;
         
-        if (str[0] == '-')
+        if (currentText[0] == '-')
         {
             invert = true;            
         }

@@ -198,22 +198,22 @@ public sealed class EditorButtonObjNew : EditorButtonBase
 	{
 		if (this.hasFocus || (!this.hasFocus && !this.textOnlyFocus))
 		{
-			float num = this.drawPos.x + (float)this.hotSpot.width * 0.5f;
-			float num2 = this.drawPos.y + (float)this.hotSpot.height * 0.5f;
+			float labelX = this.drawPos.x + (float)this.hotSpot.width * 0.5f;
+			float labelY = this.drawPos.y + (float)this.hotSpot.height * 0.5f;
 			this.fontDrawer.Scale(0.75f, 0.75f);
-			float num3 = (float)this.fontDrawer.getWidth() * 0.5f;
-			float num4 = (float)this.fontDrawer.getHeight() * 0.5f;
+			float halfTextWidth = (float)this.fontDrawer.getWidth() * 0.5f;
+			float halfTextHeight = (float)this.fontDrawer.getHeight() * 0.5f;
 			if (this.inUse)
 			{
-				num2 -= 110f;
+				labelY -= 110f;
 			}
 			else if (this.hasFocus)
 			{
-				num2 -= 75f;
+				labelY -= 75f;
 			}
 			if (this.inUse || this.hasFocus)
 			{
-				this.fontDrawer.drawString(num + this.textOffset.x - num3, num2 + this.textOffset.y - num4, 1f, 1f, 1f, 2f, 0f);
+				this.fontDrawer.drawString(labelX + this.textOffset.x - halfTextWidth, labelY + this.textOffset.y - halfTextHeight, 1f, 1f, 1f, 2f, 0f);
 			}
 		}
 	}

@@ -135,8 +135,8 @@ public class EditorButtonSimple : EditorButtonBase
 		// used.
 		float a = this.useTextWidth;
 		float b = this.useTextHeight;
-		float num = (a + (float)this.paddingX * 2f) * (this.scaleBase + this.pulseScale);
-		float num2 = b + (float)this.paddingY * 2f;
+		float paddedWidth = (a + (float)this.paddingX * 2f) * (this.scaleBase + this.pulseScale);
+		float paddedHeight = b + (float)this.paddingY * 2f;
 		this.backgroundBox.setSize(a, b);
 		this.backgroundBox.Pos(this.drawPos.x - a * 0.5f, this.drawPos.y - b * 0.5f);
 		this.backgroundBoxOff.setSize(a, b);
@@ -204,31 +204,31 @@ public class EditorButtonSimple : EditorButtonBase
 	{
 		if (this.hasFocus || (!this.hasFocus && !this.textOnlyFocus))
 		{
-			float num = (float)this.fontDrawer.getWidth() * 0.5f;
-			float num2 = (float)this.fontDrawer.getHeight() * 0.5f;
+			float halfTextWidth = (float)this.fontDrawer.getWidth() * 0.5f;
+			float halfTextHeight = (float)this.fontDrawer.getHeight() * 0.5f;
 			if (this.greyedOut)
 			{
 				this.fontDrawer.SetColor(0.5f, 0.5f, 0.5f, 0.5f);
-				this.fontDrawer.drawString(this.drawPos.x + this.textOffset.x - num, this.drawPos.y + this.textOffset.y - num2);
+				this.fontDrawer.drawString(this.drawPos.x + this.textOffset.x - halfTextWidth, this.drawPos.y + this.textOffset.y - halfTextHeight);
 			}
 			else if (this.hasFocus || this.isToggledOn)
 			{
 				this.fontDrawer.SetColor(1f, 1f, 1f, 1f);
 				if (this.parentObj != null && this.parentObj.isHidden)
 				{
-					this.fontDrawer.drawStringBig(this.drawPos.x + this.textOffset.x - num, this.drawPos.y + this.textOffset.y - num2, 0.4f, 0.4f, 1f, 0f, 0f);
+					this.fontDrawer.drawStringBig(this.drawPos.x + this.textOffset.x - halfTextWidth, this.drawPos.y + this.textOffset.y - halfTextHeight, 0.4f, 0.4f, 1f, 0f, 0f);
 				}
 				else if (this.parentObj != null && this.parentObj.childrenHidden)
 				{
-					this.fontDrawer.drawStringBig(this.drawPos.x + this.textOffset.x - num, this.drawPos.y + this.textOffset.y - num2, 0.4f, 1f, 0.4f, 0f, 0f);
+					this.fontDrawer.drawStringBig(this.drawPos.x + this.textOffset.x - halfTextWidth, this.drawPos.y + this.textOffset.y - halfTextHeight, 0.4f, 1f, 0.4f, 0f, 0f);
 				}
 				else if (this.outlinedShadowName)
 				{
-					this.fontDrawer.drawStringBig(this.drawPos.x + this.textOffset.x - num, this.drawPos.y + this.textOffset.y - num2, 1f, 1f, 1f, 2f, 2f);
+					this.fontDrawer.drawStringBig(this.drawPos.x + this.textOffset.x - halfTextWidth, this.drawPos.y + this.textOffset.y - halfTextHeight, 1f, 1f, 1f, 2f, 2f);
 				}
 				else
 				{
-					this.fontDrawer.drawString(this.drawPos.x + this.textOffset.x - num, this.drawPos.y + this.textOffset.y - num2, 1f, 1f, 1f, 2f, 0f);
+					this.fontDrawer.drawString(this.drawPos.x + this.textOffset.x - halfTextWidth, this.drawPos.y + this.textOffset.y - halfTextHeight, 1f, 1f, 1f, 2f, 0f);
 				}
 			}
 			else if (this.parentInLine == null || this.parentInLine.Expander == null || this.parentInLine.Expander.isToggledOn)
@@ -236,16 +236,16 @@ public class EditorButtonSimple : EditorButtonBase
 				if (this.parentObj != null && this.parentObj.isHidden)
 				{
 					this.fontDrawer.SetColor(0.4f, 0.4f, 1f, 1f);
-					this.fontDrawer.drawString(this.drawPos.x + this.textOffset.x - num, this.drawPos.y + this.textOffset.y - num2);
+					this.fontDrawer.drawString(this.drawPos.x + this.textOffset.x - halfTextWidth, this.drawPos.y + this.textOffset.y - halfTextHeight);
 				}
 				else if (this.parentObj != null && this.parentObj.childrenHidden)
 				{
 					this.fontDrawer.SetColor(0.4f, 1f, 0.4f, 1f);
-					this.fontDrawer.drawString(this.drawPos.x + this.textOffset.x - num, this.drawPos.y + this.textOffset.y - num2);
+					this.fontDrawer.drawString(this.drawPos.x + this.textOffset.x - halfTextWidth, this.drawPos.y + this.textOffset.y - halfTextHeight);
 				}
 				else
 				{
-					this.fontDrawer.drawString(this.drawPos.x + this.textOffset.x - num, this.drawPos.y + this.textOffset.y - num2, 1f, 1f, 1f, 1f, 0f);
+					this.fontDrawer.drawString(this.drawPos.x + this.textOffset.x - halfTextWidth, this.drawPos.y + this.textOffset.y - halfTextHeight, 1f, 1f, 1f, 1f, 0f);
 				}
 			}
 		}

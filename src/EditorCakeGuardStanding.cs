@@ -112,8 +112,8 @@ public sealed class EditorCakeGuardStanding : AnimSpriteObj
 		{
 			if (EditorCakeGuardStanding.objList[i].Deleted())
 			{
-				int num = MidGame.CurrentLevel().GetNewOtherObj(EditorCakeGuardStanding.objList[i]);
-				if (num >= 0)
+				int otherSlot = MidGame.CurrentLevel().GetNewOtherObj(EditorCakeGuardStanding.objList[i]);
+				if (otherSlot >= 0)
 				{
 					EditorCakeGuardStanding.objList[i].Launch(newPos, newAngle);
 					return EditorCakeGuardStanding.objList[i];
@@ -229,23 +229,23 @@ public sealed class EditorCakeGuardStanding : AnimSpriteObj
 	/// </summary>
 	public override string SaveEditorData(string saveStr, bool verbose)
 	{
-		int num = 0;
+		int nameIndex = 0;
 		saveStr = base.SaveEditorData(saveStr, verbose);
-		saveStr = PigGameObj.SaveVerbose(saveStr, EditorCakeGuardStanding.editorNames[num], verbose);
+		saveStr = PigGameObj.SaveVerbose(saveStr, EditorCakeGuardStanding.editorNames[nameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, this.talkIndex);
-		num++;
-		saveStr = PigGameObj.SaveVerbose(saveStr, EditorCakeGuardStanding.editorNames[num], verbose);
+		nameIndex++;
+		saveStr = PigGameObj.SaveVerbose(saveStr, EditorCakeGuardStanding.editorNames[nameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, this.pearlsRequired);
-		num++;
-		saveStr = PigGameObj.SaveVerbose(saveStr, EditorCakeGuardStanding.editorNames[num], verbose);
+		nameIndex++;
+		saveStr = PigGameObj.SaveVerbose(saveStr, EditorCakeGuardStanding.editorNames[nameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, this.talkGroup);
-		num++;
-		saveStr = PigGameObj.SaveVerbose(saveStr, EditorCakeGuardStanding.editorNames[num], verbose);
+		nameIndex++;
+		saveStr = PigGameObj.SaveVerbose(saveStr, EditorCakeGuardStanding.editorNames[nameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, this.unlockObjLink);
-		num++;
-		saveStr = PigGameObj.SaveVerbose(saveStr, EditorCakeGuardStanding.editorNames[num], verbose);
+		nameIndex++;
+		saveStr = PigGameObj.SaveVerbose(saveStr, EditorCakeGuardStanding.editorNames[nameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, this.souvenirOverride);
-		num++;
+		nameIndex++;
 		return saveStr;
 	}
 
@@ -284,21 +284,21 @@ public sealed class EditorCakeGuardStanding : AnimSpriteObj
 	/// </summary>
 	public override EditorButtonBase[] InfoBoxPopulateExtra(EditorButtonBase[] infoButtons, MenuBase pmenu)
 	{
-		int num = 0;
-		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateInt(infoButtons[PigGameObj.infoIndex], pmenu, EditorCakeGuardStanding.editorNames[num], PigGameObj.infoIndex);
-		num++;
+		int nameIndex = 0;
+		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateInt(infoButtons[PigGameObj.infoIndex], pmenu, EditorCakeGuardStanding.editorNames[nameIndex], PigGameObj.infoIndex);
+		nameIndex++;
 		PigGameObj.infoIndex++;
-		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateInt(infoButtons[PigGameObj.infoIndex], pmenu, EditorCakeGuardStanding.editorNames[num], PigGameObj.infoIndex);
-		num++;
+		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateInt(infoButtons[PigGameObj.infoIndex], pmenu, EditorCakeGuardStanding.editorNames[nameIndex], PigGameObj.infoIndex);
+		nameIndex++;
 		PigGameObj.infoIndex++;
-		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateInt(infoButtons[PigGameObj.infoIndex], pmenu, EditorCakeGuardStanding.editorNames[num], PigGameObj.infoIndex);
-		num++;
+		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateInt(infoButtons[PigGameObj.infoIndex], pmenu, EditorCakeGuardStanding.editorNames[nameIndex], PigGameObj.infoIndex);
+		nameIndex++;
 		PigGameObj.infoIndex++;
-		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateObjLink(infoButtons[PigGameObj.infoIndex], pmenu, EditorCakeGuardStanding.editorNames[num], PigGameObj.infoIndex, this);
-		num++;
+		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateObjLink(infoButtons[PigGameObj.infoIndex], pmenu, EditorCakeGuardStanding.editorNames[nameIndex], PigGameObj.infoIndex, this);
+		nameIndex++;
 		PigGameObj.infoIndex++;
-		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateBool(infoButtons[PigGameObj.infoIndex], pmenu, EditorCakeGuardStanding.editorNames[num], PigGameObj.infoIndex);
-		num++;
+		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateBool(infoButtons[PigGameObj.infoIndex], pmenu, EditorCakeGuardStanding.editorNames[nameIndex], PigGameObj.infoIndex);
+		nameIndex++;
 		PigGameObj.infoIndex++;
 		return infoButtons;
 	}

@@ -5,8 +5,8 @@ public sealed class EditorLayerObj : EditObj
 {
 	public EditorLayerObj()
 	{
-		int num = this.idLevel;
-		this.objName = "EditorLayer__" + num.ToString();
+		int levelId = this.idLevel;
+		this.objName = "EditorLayer__" + levelId.ToString();
 		this.SetClassType(this.gameplayClassType);
 		this.isLayerObj = true;
 	}
@@ -22,8 +22,8 @@ public sealed class EditorLayerObj : EditObj
 		EditObj result = null;
 		while (editObj != null && result == null)
 		{
-			float num = (float)this.gridSize * 0.5f - 1f;
-			if (matchX >= editObj.pos.x - num && matchX < editObj.pos.x + num && matchY >= editObj.pos.y - num && matchY < editObj.pos.y + num && editObj != ignoreObj)
+			float halfCell = (float)this.gridSize * 0.5f - 1f;
+			if (matchX >= editObj.pos.x - halfCell && matchX < editObj.pos.x + halfCell && matchY >= editObj.pos.y - halfCell && matchY < editObj.pos.y + halfCell && editObj != ignoreObj)
 			{
 				result = editObj;
 			}

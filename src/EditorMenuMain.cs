@@ -425,8 +425,8 @@ public sealed class EditorMenuMain : EditorMenuBase
 
 	public override void callFunction(ButtonActioner actioner)
 	{
-		int num = ((GenericButtonActioner)actioner).functionIndex;
-		switch (num)
+		int functionIndex = ((GenericButtonActioner)actioner).functionIndex;
+		switch (functionIndex)
 		{
 		case 3:
 			MidGame.staticMidGame.ReadyToExitEditor();
@@ -499,15 +499,15 @@ public sealed class EditorMenuMain : EditorMenuBase
 			}
 			break;
 		}
-		// Ids above 20 come from the file-list entries, so num - 20 indexes loadButtons; for
+		// Ids above 20 come from the file-list entries, so functionIndex - 20 indexes loadButtons; for
 		// example id 23 maps to loadButtons[3]. An entry with an empty name is ignored. Id 20
 		// itself is handled by the switch.
-		if (num > 20 && !FileBoxInputButton.loadButtons[num - 20].getName().Equals(string.Empty))
+		if (functionIndex > 20 && !FileBoxInputButton.loadButtons[functionIndex - 20].getName().Equals(string.Empty))
 		{
 			// The chosen name is copied before the list is emptied, because FileBoxEmpty may clear
 			// the entry names.
-			FileBoxInputButton.editText = FileBoxInputButton.loadButtons[num - 20].getName();
-			FileBoxInputButton.loadButtons[num - 20].ToggleSet(value: false);
+			FileBoxInputButton.editText = FileBoxInputButton.loadButtons[functionIndex - 20].getName();
+			FileBoxInputButton.loadButtons[functionIndex - 20].ToggleSet(value: false);
 			FileBoxInputButton.FileBoxEmpty();
 			FileBoxInputButton.ToggleSet(value: false);
 			loadInputButton.editText = FileBoxInputButton.editText;
@@ -535,10 +535,10 @@ public sealed class EditorMenuMain : EditorMenuBase
 		{
 			return false;
 		}
-		bool num = base.keyDown(keycode);
+		bool handled = base.keyDown(keycode);
 		// Tab only opens or closes the selected object's expander when the base menu did not use
 		// the key.
-		if (!num && keycode == KeyCode.Tab)
+		if (!handled && keycode == KeyCode.Tab)
 		{
 			EditorLayerObj selectedLayerWithSelectedObj = MidGame.editorLevelObj.objList.getSelectedLayerWithSelectedObj();
 			if (selectedLayerWithSelectedObj != null && selectedLayerWithSelectedObj.editObjButton.Expander != null)
@@ -546,6 +546,6 @@ public sealed class EditorMenuMain : EditorMenuBase
 				selectedLayerWithSelectedObj.editObjButton.ToggleOpenExpander();
 			}
 		}
-		return num;
+		return handled;
 	}
 }

@@ -74,8 +74,8 @@ public sealed class EditorMenuToolsSimple : EditorMenuBase
 	  
       // Fixed size, 100 by 80, shared by the four tool buttons. The option buttons are forced to
       // 200 by 50 later, in ConnectButtons.
-      float num1 = 100f;
-      float num2 = 80f;
+      float buttonWidth = 100f;
+      float buttonHeight = 80f;
 	  
       // The first argument to GenericButtonActioner is the case index that callFunction switches
       // on: 0 exit, 1 recenter, 2 eraser, 3 picker, 4 options, 5 goal, 6 timer, 7 players.
@@ -85,7 +85,7 @@ public sealed class EditorMenuToolsSimple : EditorMenuBase
       this.exitButton.buttonGraphic.Scale(1.5f, 1.5f);
       this.exitButton.SetTextOffset(0.0f, 50f);
       this.exitButton.SetGraphicsOffset(0.0f, -20f);
-      this.exitButton.SetForceSize(num1, num2);
+      this.exitButton.SetForceSize(buttonWidth, buttonHeight);
       this.exitButton.textOnlyFocus = true;
 	  
       this.homeButton = new EditorButtonSimple(PigGameBase.mainSpriteImage, (PigMenu) this, "To Center", new FontDrawer(MidGame.talkFont), (ButtonActioner) new GenericButtonActioner(1, 0), 0, KeyCode.Space, -1);
@@ -94,7 +94,7 @@ public sealed class EditorMenuToolsSimple : EditorMenuBase
       this.homeButton.buttonGraphic.Scale(1.5f, 1.5f);
       this.homeButton.SetTextOffset(0.0f, 50f);
       this.homeButton.SetGraphicsOffset(0.0f, -20f);
-      this.homeButton.SetForceSize(num1, num2);
+      this.homeButton.SetForceSize(buttonWidth, buttonHeight);
       this.homeButton.textOnlyFocus = true;
 	  
       this.eraserButton = new EditorButtonSimple(PigGameBase.mainSpriteImage, (PigMenu) this, "Eraser", new FontDrawer(MidGame.talkFont), (ButtonActioner) new GenericButtonActioner(2, 0), 0, KeyCode.None, -1);
@@ -103,7 +103,7 @@ public sealed class EditorMenuToolsSimple : EditorMenuBase
       this.eraserButton.buttonGraphic.Scale(1.5f, 1.5f);
       this.eraserButton.SetTextOffset(0.0f, 50f);
       this.eraserButton.SetGraphicsOffset(0.0f, -20f);
-      this.eraserButton.SetForceSize(num1, num2);
+      this.eraserButton.SetForceSize(buttonWidth, buttonHeight);
       this.eraserButton.textOnlyFocus = true;
 	  
       this.dropperButton = new EditorButtonSimple(PigGameBase.mainSpriteImage, (PigMenu) this, "Picker", new FontDrawer(MidGame.talkFont), (ButtonActioner) new GenericButtonActioner(3, 0), 0, KeyCode.None, -1);
@@ -112,7 +112,7 @@ public sealed class EditorMenuToolsSimple : EditorMenuBase
       this.dropperButton.buttonGraphic.Scale(1.5f, 1.5f);
       this.dropperButton.SetTextOffset(0.0f, 50f);
       this.dropperButton.SetGraphicsOffset(0.0f, -20f);
-      this.dropperButton.SetForceSize(num1, num2);			
+      this.dropperButton.SetForceSize(buttonWidth, buttonHeight);			
       this.dropperButton.textOnlyFocus = true;
 	  
       this.gmOptionsButton = new EditorButtonSimple(PigGameBase.mainSpriteImage, (PigMenu) this, "GAMEMODE", new FontDrawer(PigGameBase.spriteFont), (ButtonActioner) new GenericButtonActioner(4, 0), 0, KeyCode.None, -1);
@@ -166,40 +166,40 @@ public sealed class EditorMenuToolsSimple : EditorMenuBase
 	  
       // Worked example with a height of 1080: exit sits at y 980. Home is at 980 - 30 - 170 = 780,
       // eraser at 610, picker at 440 and the GAMEMODE button at 270.
-      float num1 = CalnoLioBase.GameWidth - 150f;
-      float num2 = CalnoLioBase.GameHeight - 100f;
-      float num3 = -170f;
+      float columnX = CalnoLioBase.GameWidth - 150f;
+      float rowY = CalnoLioBase.GameHeight - 100f;
+      float rowStep = -170f;
 	  
-      this.exitButton.DrawOffset(num1, num2);
+      this.exitButton.DrawOffset(columnX, rowY);
 	  
-      num2 -= 30f;
-      num2 += num3;
+      rowY -= 30f;
+      rowY += rowStep;
 	  
-      this.menuPos[2].set(num1, num2);
+      this.menuPos[2].set(columnX, rowY);
       this.homeButton.DrawOffset(this.menuPos[2]);
-      num2 += num3;
+      rowY += rowStep;
 	  
-      this.menuPos[1].set(num1, num2);
+      this.menuPos[1].set(columnX, rowY);
       this.eraserButton.DrawOffset(this.menuPos[1]);
-      num2 += num3;
+      rowY += rowStep;
 	  
-      this.menuPos[0].set(num1, num2);
+      this.menuPos[0].set(columnX, rowY);
       this.dropperButton.DrawOffset(this.menuPos[0]);
-      num2 += num3;
+      rowY += rowStep;
 	  
-      this.gmOptionsButton.DrawOffset(num1, num2);
+      this.gmOptionsButton.DrawOffset(columnX, rowY);
 	  
       // This steps back down by one row, so the first option button lines up with the GAMEMODE
       // button (y 270 in the example). Each further option goes 170 lower, and all of them are
       // shifted 600 to the right.
-      num2 -= num3;
+      rowY -= rowStep;
 	  
       for (int index = 0; index < this.gmOptionsButtonList.Length; ++index)
       {
         if (this.gmOptionsButtonList[index] != null)
         {
-          this.gmOptionsButtonList[index].DrawOffset(num1 + 600f, num2);
-          num2 -= num3;
+          this.gmOptionsButtonList[index].DrawOffset(columnX + 600f, rowY);
+          rowY -= rowStep;
         }
       }
       this.ToggleSideOptions();
@@ -326,9 +326,9 @@ public sealed class EditorMenuToolsSimple : EditorMenuBase
           case 1:
           // currentGoal runs from 1 to 6, so the time is 30, 60 and so on up to 180. For example,
           // currentGoal 4 gives 120.
-          int num1 = 30 * this.currentGoal;
-          this.goalOptionsButton.SetToolButtonName("Time", num1.ToString());
-          GameModeEditor.lastGameModeEditor.timeLimit = num1;
+          int timeGoal = 30 * this.currentGoal;
+          this.goalOptionsButton.SetToolButtonName("Time", timeGoal.ToString());
+          GameModeEditor.lastGameModeEditor.timeLimit = timeGoal;
           break;
           case 2:
           this.goalOptionsButton.SetToolButtonName("Hearts", this.currentGoal.ToString());
@@ -343,14 +343,14 @@ public sealed class EditorMenuToolsSimple : EditorMenuBase
           case 0:
           // Five balls per step: currentGoal 3 gives 15. The star goal below uses three per step,
           // so 3 gives 9. Every mode stores its goal in timeLimit.
-          int num2 = 5 * this.currentGoal;
-          this.goalOptionsButton.SetToolButtonName("Balls", num2.ToString());
-          GameModeEditor.lastGameModeEditor.timeLimit = num2;
+          int ballGoal = 5 * this.currentGoal;
+          this.goalOptionsButton.SetToolButtonName("Balls", ballGoal.ToString());
+          GameModeEditor.lastGameModeEditor.timeLimit = ballGoal;
           break;
           case 1:
-          int num3 = 3 * this.currentGoal;
-          this.goalOptionsButton.SetToolButtonName("Stars", num3.ToString());
-          GameModeEditor.lastGameModeEditor.timeLimit = num3;
+          int starGoal = 3 * this.currentGoal;
+          this.goalOptionsButton.SetToolButtonName("Stars", starGoal.ToString());
+          GameModeEditor.lastGameModeEditor.timeLimit = starGoal;
           break;
           case 2:
           this.goalOptionsButton.SetToolButtonName("Blocks", "all");
@@ -389,17 +389,17 @@ public sealed class EditorMenuToolsSimple : EditorMenuBase
         // Back counts only when the escape key agrees with the active input: escape held on mouse
         // and keyboard, or not held on a pad. Escape pressed while using a pad switches input to
         // mouse and keyboard instead of backing out.
-        bool flag = false;
+        bool backAccepted = false;
         if (!MidGame.MainPlayerUsingPadInput() && UnityEngine.Input.GetKey(KeyCode.Escape))
-          flag = true;
+          backAccepted = true;
         else if (MidGame.MainPlayerUsingPadInput() && !UnityEngine.Input.GetKey(KeyCode.Escape))
-          flag = true;
+          backAccepted = true;
         else if (MidGame.MainPlayerUsingPadInput() && UnityEngine.Input.GetKey(KeyCode.Escape))
         {
           MidGame.staticMidGame.SwapToMouseKeyboard(0);
         }
 		
-        if (flag)
+        if (backAccepted)
         {
           // Back is ignored while the main editor menu has a submenu open. With the main menu
           // idle, back exits the editor through function 0. Otherwise the main menu's own state is
@@ -838,16 +838,16 @@ public sealed class EditorMenuToolsSimple : EditorMenuBase
     {
       if (keycode == KeyCode.Return || keycode == KeyCode.Space)
         return false;
-      bool flag = base.keyDown(keycode);
+      bool handled = base.keyDown(keycode);
       // Tab goes to the layer expander only when the base menu did not handle it and the selected
       // layer actually has an expander.
-      if (!flag && keycode == KeyCode.Tab)
+      if (!handled && keycode == KeyCode.Tab)
       {
         EditorLayerObj layerWithSelectedObj = MidGame.editorLevelObj.objList.getSelectedLayerWithSelectedObj();
         if (layerWithSelectedObj != null && layerWithSelectedObj.editObjButton.Expander != null)
           layerWithSelectedObj.editObjButton.ToggleOpenExpander();
       }
-      return flag;
+      return handled;
     }
     public const int EXIT_BUTTON = 0;
     public const int HOME_BUTTON = 1;

@@ -80,7 +80,7 @@ public sealed class EditorObjPalette
     /// </summary>
     public bool PutInUse(int gameclassType)
     {
-        bool flag = false;
+        bool anyInUse = false;
         for (int index = 0; index < this.objList.Length; ++index)
         {
             if (this.objList[index] != null)
@@ -89,11 +89,11 @@ public sealed class EditorObjPalette
                 if (this.objList[index].objToPlace.gameplayClassType == gameclassType)
                 {
                     this.objList[index].SetInUse(true);
-                    flag = true;
+                    anyInUse = true;
                 }
             }
         }
-        return flag;
+        return anyInUse;
     }
 
     public void Draw()

@@ -353,38 +353,38 @@ public sealed class EditorToolMenu : EditorMenuBase {
     }
     this.gameclassButton[0].childInLine = this.gameclassButton[1];
     this.gameclassButton[1].parentInLine = this.gameclassButton[0];
-    // numArray[g] holds the last button appended under group header g, or -1 if none has been yet.
+    // lastInGroup[g] holds the last button appended under group header g, or -1 if none has been yet.
     // This lets each class join the end of its group's chain. It has 12 slots, so
     // GetWorldTypeByClass must return 0..11.
-    int[] numArray = new int[12];
+    int[] lastInGroup = new int[12];
     for (int index = 0; index < 12; ++index)
-      numArray[index] = -1;
+      lastInGroup[index] = -1;
     // Headers 2..11 are chained as siblings under the root. Classes after them are appended under
     // the header given by their world type. A class with world type 0 joins the root chain after
-    // the last header, because numArray[0] already holds 11 by then.
-    for (int index1 = 2; index1 < 221; ++index1)
+    // the last header, because lastInGroup[0] already holds 11 by then.
+    for (int buttonIndex = 2; buttonIndex < 221; ++buttonIndex)
     {
-      if (index1 > 11)
+      if (buttonIndex > 11)
       {
-        int worldTypeByClass = EditObj.GetWorldTypeByClass(index1 - 11);
-        if (numArray[worldTypeByClass] == -1)
+        int worldTypeByClass = EditObj.GetWorldTypeByClass(buttonIndex - 11);
+        if (lastInGroup[worldTypeByClass] == -1)
         {
-          this.gameclassButton[worldTypeByClass].childInLine = this.gameclassButton[index1];
+          this.gameclassButton[worldTypeByClass].childInLine = this.gameclassButton[buttonIndex];
         }
         else
         {
-          this.gameclassButton[index1].prevInLine = this.gameclassButton[numArray[worldTypeByClass]];
-          this.gameclassButton[numArray[worldTypeByClass]].nextInLine = this.gameclassButton[index1];
+          this.gameclassButton[buttonIndex].prevInLine = this.gameclassButton[lastInGroup[worldTypeByClass]];
+          this.gameclassButton[lastInGroup[worldTypeByClass]].nextInLine = this.gameclassButton[buttonIndex];
         }
-        this.gameclassButton[index1].parentInLine = this.gameclassButton[worldTypeByClass];
-        numArray[worldTypeByClass] = index1;
+        this.gameclassButton[buttonIndex].parentInLine = this.gameclassButton[worldTypeByClass];
+        lastInGroup[worldTypeByClass] = buttonIndex;
       }
       else
       {
-        this.gameclassButton[index1].prevInLine = this.gameclassButton[index1 - 1];
-        this.gameclassButton[index1 - 1].nextInLine = this.gameclassButton[index1];
-        this.gameclassButton[index1].parentInLine = this.gameclassButton[0];
-        numArray[0] = index1;
+        this.gameclassButton[buttonIndex].prevInLine = this.gameclassButton[buttonIndex - 1];
+        this.gameclassButton[buttonIndex - 1].nextInLine = this.gameclassButton[buttonIndex];
+        this.gameclassButton[buttonIndex].parentInLine = this.gameclassButton[0];
+        lastInGroup[0] = buttonIndex;
       }
     }
     this.tileInfoList[0] = new EditorButtonBase(PigGameBase.mainSpriteImage, this, "Obj Limits: ", new FontDrawer(MidGame.spriteFontEditor), (ButtonActioner) new GenericButtonActioner(600), 0, KeyCode.None);
@@ -492,10 +492,10 @@ public sealed class EditorToolMenu : EditorMenuBase {
   /// </summary>
   public void InfoBoxDefault()
   {
-    bool flag = false;
+    bool wasToggledOn = false;
     if (this.infoButton[0] != null)
     {
-      flag = this.infoButton[0].isToggledOn;
+      wasToggledOn = this.infoButton[0].isToggledOn;
       this.infoButton[0].Expander.getParentMenu().removeButton(this.infoButton[0].Expander);
     }
     for (int index = 0; index < this.infoButton.Length; ++index)
@@ -508,12 +508,12 @@ public sealed class EditorToolMenu : EditorMenuBase {
     this.infoButton[0].active = true;
     this.infoButton[0].toggleAvailable = true;
     this.infoButton[0].isNewButton = true;
-    int index1 = 1;
-    if (this.infoButton[index1] == null)
-      this.infoButton[index1] = new EditorButtonBase(PigGameBase.mainSpriteImage, this, "Info", new FontDrawer(MidGame.spriteFontEditor), (ButtonActioner) new GenericButtonActioner(500 + index1), 0, KeyCode.None);
-    this.infoButton[index1].active = true;
-    this.infoButton[index1].toggleAvailable = true;
-    this.infoButton[index1].isNewButton = true;
+    int infoSlot = 1;
+    if (this.infoButton[infoSlot] == null)
+      this.infoButton[infoSlot] = new EditorButtonBase(PigGameBase.mainSpriteImage, this, "Info", new FontDrawer(MidGame.spriteFontEditor), (ButtonActioner) new GenericButtonActioner(EditorToolMenu.CTRL_INFO_BUTTON + infoSlot), 0, KeyCode.None);
+    this.infoButton[infoSlot].active = true;
+    this.infoButton[infoSlot].toggleAvailable = true;
+    this.infoButton[infoSlot].isNewButton = true;
     this.infoButton[0].childInLine = this.infoButton[1];
     this.infoButton[1].parentInLine = this.infoButton[0];
     this.addButtonToStart((ButtonBase) this.infoButton[0]);
@@ -521,7 +521,7 @@ public sealed class EditorToolMenu : EditorMenuBase {
     // The expander must be re-created after the buttons are re-added. The saved toggle state is
     // restored last so that re-creating the expander does not close an open panel.
     this.infoButton[0].InitExpander(1500f, 75f);
-    this.infoButton[0].isToggledOn = flag;
+    this.infoButton[0].isToggledOn = wasToggledOn;
   }
 
   /// <summary>
@@ -563,7 +563,7 @@ public sealed class EditorToolMenu : EditorMenuBase {
     }
     this.SetBackButton(MidGame.staticMidGame.toolButtonTracker[0].toolButton);
     this.SetFirstButton(MidGame.staticMidGame.toolButtonTracker[0].toolButton);
-    int num = 75;
+    int buttonStep = 75;
     // Each row steps 75 px per button. From its fifth button on, it adds a growing 25 px extra per
     // button. Row 1: tools 0..3 sit at 275, 350, 425, 500, then tool 4 at 600, 5 at 700, 6 at 800.
     // Rows 2 and 3 follow the same pattern, with tool 11 and tool 20 at 600.
@@ -571,19 +571,19 @@ public sealed class EditorToolMenu : EditorMenuBase {
     {
       if (index < 7)
       {
-        MidGame.staticMidGame.toolButtonTracker[index].toolButton.DrawOffset((float) (275 + index * num + (index - 4 + 1) * (25 * (index / 4))), y2);
+        MidGame.staticMidGame.toolButtonTracker[index].toolButton.DrawOffset((float) (275 + index * buttonStep + (index - 4 + 1) * (25 * (index / 4))), y2);
         if (MidGame.staticMidGame.toolButtonTracker[index].toolButton.hasHotKey)
           MidGame.staticMidGame.toolButtonTracker[index].toolButton.hotKeyDrawer.pos.set(MidGame.staticMidGame.toolButtonTracker[index].toolButton.DrawOffset().x + 10f, 75f);
       }
       else if (index < 16)
       {
-        MidGame.staticMidGame.toolButtonTracker[index].toolButton.DrawOffset((float) (275 + (index - 7) * num + (index - 11 + 1) * (25 * (index / 11))), y1);
+        MidGame.staticMidGame.toolButtonTracker[index].toolButton.DrawOffset((float) (275 + (index - 7) * buttonStep + (index - 11 + 1) * (25 * (index / 11))), y1);
         if (MidGame.staticMidGame.toolButtonTracker[index].toolButton.hasHotKey)
           MidGame.staticMidGame.toolButtonTracker[index].toolButton.hotKeyDrawer.pos.set(MidGame.staticMidGame.toolButtonTracker[index].toolButton.DrawOffset().x + 10f, 25f);
       }
       else if (index < 21)
       {
-        MidGame.staticMidGame.toolButtonTracker[index].toolButton.DrawOffset((float) (275 + (index - 16) * num + (index - 20 + 1) * (25 * (index / 20))), y3);
+        MidGame.staticMidGame.toolButtonTracker[index].toolButton.DrawOffset((float) (275 + (index - 16) * buttonStep + (index - 20 + 1) * (25 * (index / 20))), y3);
         if (MidGame.staticMidGame.toolButtonTracker[index].toolButton.hasHotKey)
           MidGame.staticMidGame.toolButtonTracker[index].toolButton.hotKeyDrawer.pos.set(MidGame.staticMidGame.toolButtonTracker[index].toolButton.DrawOffset().x + 10f, 125f);
       }
@@ -1243,9 +1243,9 @@ public sealed class EditorToolMenu : EditorMenuBase {
     MidGame.launchLevelType = MidGame.LAUNCH_TYPE.GAME;
     MidGame.staticMidGame.ExitCurrentSession();
     // The map check reads editorLevelObj, so it is taken before DeleteGameDataEditor runs.
-    bool flag = MidGame.editorLevelObj.IsMapLevelEditor();
+    bool isMapLevel = MidGame.editorLevelObj.IsMapLevelEditor();
     MidGame.staticMidGame.DeleteGameDataEditor();
-    if (!flag)
+    if (!isMapLevel)
     {
       MidGame.launchLevelType = MidGame.LAUNCH_TYPE.EDITOR_ACTION;
       MenuFront.StartGame(1, false, false, new MidGame.OnFinishBeginningLoad(EditorToolMenu.FinishUpdatePlayRequired));
@@ -2000,13 +2000,13 @@ public sealed class EditorToolMenu : EditorMenuBase {
 
   private void UpdateMPSettingsName()
   {
-    MidGame.editorTestMultiPlayers = MidGame.staticMidGame.toolButtonTracker[22].toolButton.isToggledOn;
-    string str = EditorToolMenu.toolNames[22];
-    if (MidGame.staticMidGame.toolButtonTracker[22].toolButton.isToggledOn)
-      str += this.MPSettingsNames[0];
+    MidGame.editorTestMultiPlayers = MidGame.staticMidGame.toolButtonTracker[EditorToolMenu.CTRL_MP_SETTINGS_BUTTON].toolButton.isToggledOn;
+    string buttonName = EditorToolMenu.toolNames[EditorToolMenu.CTRL_MP_SETTINGS_BUTTON];
+    if (MidGame.staticMidGame.toolButtonTracker[EditorToolMenu.CTRL_MP_SETTINGS_BUTTON].toolButton.isToggledOn)
+      buttonName += this.MPSettingsNames[0];
     else
-      str += this.MPSettingsNames[1];
-    MidGame.staticMidGame.toolButtonTracker[22].toolButton.setName(str);
+      buttonName += this.MPSettingsNames[1];
+    MidGame.staticMidGame.toolButtonTracker[EditorToolMenu.CTRL_MP_SETTINGS_BUTTON].toolButton.setName(buttonName);
   }
 
   /// <summary>
@@ -2030,14 +2030,14 @@ public sealed class EditorToolMenu : EditorMenuBase {
     int functionIndex = ((GenericButtonActioner) actioner).functionIndex;
     // Whether this is the Parent tool is recorded now. It is toggled once more at the very end,
     // after the generic toggle handling.
-    bool flag = functionIndex == 18;
+    bool isParentTool = functionIndex == EditorToolMenu.CTRL_PARENT_BUTTON;
     if (functionIndex < MidGame.staticMidGame.toolButtonTracker.Length && MidGame.staticMidGame.toolButtonTracker[functionIndex].toolButton.helpMessage != null)
       MidGame.staticMidGame.editorMenuMain.NewHelpMessage(MidGame.staticMidGame.toolButtonTracker[functionIndex].toolButton.helpMessage, MidGame.staticMidGame.toolButtonTracker[functionIndex].toolButton.helpMessageAlt);
     // An exclusive tool first turns off all 25 tools and remembers their previous state. Then only
     // the chosen one is turned back on.
     if (functionIndex < MidGame.staticMidGame.toolButtonTracker.Length && MidGame.staticMidGame.toolButtonTracker[functionIndex].toolButton.exclusiveToggle)
     {
-      for (int index = 0; index < 25; ++index)
+      for (int index = 0; index < EditorToolMenu.CTRL_BUTTON_MAX; ++index)
       {
         if (MidGame.staticMidGame.toolButtonTracker[index] != null)
         {
@@ -2046,7 +2046,7 @@ public sealed class EditorToolMenu : EditorMenuBase {
         }
       }
     }
-    if (functionIndex >= 0 && functionIndex < 25)
+    if (functionIndex >= 0 && functionIndex < EditorToolMenu.CTRL_BUTTON_MAX)
     {
       if (MidGame.staticMidGame.toolButtonTracker[functionIndex].toolButton.exclusiveToggle)
         MidGame.staticMidGame.toolButtonTracker[functionIndex].toolButton.ToggleSet(true);
@@ -2136,38 +2136,38 @@ public sealed class EditorToolMenu : EditorMenuBase {
     {
       // Class number is the index minus 37. For example, 48 picks class 11. Every other class and
       // header button from index 6 up is turned off, and the list closes.
-      int index1 = functionIndex - 37;
-      if (index1 >= 0)
-        MidGame.editorLevelObj.SetCurrentGameplayClass(index1);
-      for (int index2 = 6; index2 < this.gameclassButton.Length; ++index2)
+      int gameplayClass = functionIndex - 37;
+      if (gameplayClass >= 0)
+        MidGame.editorLevelObj.SetCurrentGameplayClass(gameplayClass);
+      for (int buttonIndex = 6; buttonIndex < this.gameclassButton.Length; ++buttonIndex)
       {
-        if (index1 + 11 != index2)
-          this.gameclassButton[index2].ToggleSet(false);
+        if (gameplayClass + 11 != buttonIndex)
+          this.gameclassButton[buttonIndex].ToggleSet(false);
       }
       this.gameclassButton[0].ToggleSet(false);
     }
     // Info indexes map directly to infoButton slots. For example, 503 is slot 3. A slot that does
     // not hold an EditorButtonInput is ignored. Edits go to every selected object.
-    if (functionIndex > 500 && functionIndex < 570)
+    if (functionIndex > EditorToolMenu.CTRL_INFO_BUTTON && functionIndex < EditorToolMenu.CTRL_INFO_BUTTON_FILE)
     {
-      int index1 = functionIndex - 500;
-      if (this.infoButton[index1] is EditorButtonLoadInfo && this.infoButton[index1].isToggledOn)
+      int infoSlot = functionIndex - EditorToolMenu.CTRL_INFO_BUTTON;
+      if (this.infoButton[infoSlot] is EditorButtonLoadInfo && this.infoButton[infoSlot].isToggledOn)
       {
-        this.infoFileList = (EditorButtonLoadInfo) this.infoButton[index1];
-        this.infoFileList.infoButtonFunctionNumber = index1;
+        this.infoFileList = (EditorButtonLoadInfo) this.infoButton[infoSlot];
+        this.infoFileList.infoButtonFunctionNumber = infoSlot;
       }
-      EditorButtonInput selectedButton = this.infoButton[index1] as EditorButtonInput;
+      EditorButtonInput selectedButton = this.infoButton[infoSlot] as EditorButtonInput;
       if (selectedButton != null)
       {
         this.ResetInfoButtons(selectedButton);
-        MidGame.editorLevelObj.objList.RecurseInfoBoxEditValue(index1, selectedButton);
+        MidGame.editorLevelObj.objList.RecurseInfoBoxEditValue(infoSlot, selectedButton);
       }
     }
     // File list rows 571..599 map to loadButtons[0..28] of the last opened file box. An empty row
     // is ignored.
-    if (functionIndex > 570 && functionIndex < 600)
+    if (functionIndex > EditorToolMenu.CTRL_INFO_BUTTON_FILE && functionIndex < EditorToolMenu.CTRL_TILE_INFO)
     {
-      int index = functionIndex - 570;
+      int index = functionIndex - EditorToolMenu.CTRL_INFO_BUTTON_FILE;
       if (!this.infoFileList.loadButtons[index].getName().Equals(string.Empty))
       {
         this.infoFileList.editText = this.infoFileList.loadButtons[index].getName();
@@ -2191,20 +2191,20 @@ public sealed class EditorToolMenu : EditorMenuBase {
       this.playRequiredState = 4;
     }
     // Any index above 600 closes the object limits list, including skins, play and Basic.
-    if (functionIndex > 600)
+    if (functionIndex > EditorToolMenu.CTRL_TILE_INFO)
       this.tileInfoList[0].ToggleSet(false);
     // Skin button i (701 + i − 1) applies skinWallsType[i−1] to walls and skinFloorsType[i−1] to
     // floors. classRangeList is switched before each pass so each pass uses its own type set.
-    if (functionIndex > 700 && functionIndex < 700 + EditorToolMenu.SKINS_LIST && functionIndex - 700 - 1 < EditorToolMenu.skinWallsType.Length)
+    if (functionIndex > EditorToolMenu.CTRL_SKINS && functionIndex < EditorToolMenu.CTRL_SKINS + EditorToolMenu.SKINS_LIST && functionIndex - EditorToolMenu.CTRL_SKINS - 1 < EditorToolMenu.skinWallsType.Length)
     {
       EditObjList.classRangeList = EditorToolMenu.skinWallsType;
-      MidGame.editorLevelObj.objList.RecurseChangeTileSet(MidGame.editorLevelObj.objList, EditorToolMenu.skinWallsType[functionIndex - 700 - 1], false);
+      MidGame.editorLevelObj.objList.RecurseChangeTileSet(MidGame.editorLevelObj.objList, EditorToolMenu.skinWallsType[functionIndex - EditorToolMenu.CTRL_SKINS - 1], false);
       EditObjList.classRangeList = EditorToolMenu.skinFloorsType;
-      MidGame.editorLevelObj.objList.RecurseChangeTileSet(MidGame.editorLevelObj.objList, EditorToolMenu.skinFloorsType[functionIndex - 700 - 1], true);
+      MidGame.editorLevelObj.objList.RecurseChangeTileSet(MidGame.editorLevelObj.objList, EditorToolMenu.skinFloorsType[functionIndex - EditorToolMenu.CTRL_SKINS - 1], true);
     }
-    if (!flag)
+    if (!isParentTool)
       return;
-    MidGame.staticMidGame.toolButtonTracker[18].toolButton.ToggleThis();
+    MidGame.staticMidGame.toolButtonTracker[EditorToolMenu.CTRL_PARENT_BUTTON].toolButton.ToggleThis();
   }
 
   /// <summary>
@@ -2285,8 +2285,8 @@ public sealed class EditorToolMenu : EditorMenuBase {
       this.infoButtonSelectedUpdate(MidGame.editorLevelObj.objList.RecurseSelectCount());
       return true;
     }
-    bool flag = base.touchUp(screenX, screenY, pointer, button);
-    return flag;
+    bool handled = base.touchUp(screenX, screenY, pointer, button);
+    return handled;
   }
 
   /// <summary>
