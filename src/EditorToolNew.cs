@@ -44,8 +44,8 @@ public sealed class EditorToolNew : EditorToolBase
 				// The lockedDirection values are set in touchDragged: 3 is +x, 2 is -x, 1 is +y
 				// and 0 is -y. The numbering differs from dirMoving and from the side numbers used
 				// by getNeighbor.
-				int num = this.lockedDirection;
-				if (num == 2)
+				int direction = this.lockedDirection;
+				if (direction == 2)
 				{
 					PigGameBase.debugDraw.DrawLine(new Vec2(PigGameObj.scrapDrawVec1.x, this.lastScreen.y - 2f), new Vec2(PigGameObj.scrapDrawVec1.x - 1000f, this.lastScreen.y - 2f), 1f, 0f, 0f);
 					PigGameBase.debugDraw.DrawLine(new Vec2(PigGameObj.scrapDrawVec1.x, this.lastScreen.y - 1f), new Vec2(PigGameObj.scrapDrawVec1.x - 1000f, this.lastScreen.y - 1f), 1f, 0f, 0f);
@@ -54,7 +54,7 @@ public sealed class EditorToolNew : EditorToolBase
 					PigGameBase.debugDraw.DrawLine(new Vec2(PigGameObj.scrapDrawVec1.x, this.lastScreen.y + 2f), new Vec2(PigGameObj.scrapDrawVec1.x - 1000f, this.lastScreen.y + 2f), 1f, 0f, 0f);
 					return;
 				}
-				if (num == 1)
+				if (direction == 1)
 				{
 					PigGameBase.debugDraw.DrawLine(new Vec2(this.lastScreen.x - 2f, PigGameObj.scrapDrawVec1.y), new Vec2(this.lastScreen.x - 2f, PigGameObj.scrapDrawVec1.y + 1000f), 1f, 0f, 0f);
 					PigGameBase.debugDraw.DrawLine(new Vec2(this.lastScreen.x - 1f, PigGameObj.scrapDrawVec1.y), new Vec2(this.lastScreen.x - 1f, PigGameObj.scrapDrawVec1.y + 1000f), 1f, 0f, 0f);
@@ -63,7 +63,7 @@ public sealed class EditorToolNew : EditorToolBase
 					PigGameBase.debugDraw.DrawLine(new Vec2(this.lastScreen.x + 2f, PigGameObj.scrapDrawVec1.y), new Vec2(this.lastScreen.x + 2f, PigGameObj.scrapDrawVec1.y + 1000f), 1f, 0f, 0f);
 					return;
 				}
-				if (num == 3)
+				if (direction == 3)
 				{
 					PigGameBase.debugDraw.DrawLine(new Vec2(PigGameObj.scrapDrawVec1.x, this.lastScreen.y - 2f), new Vec2(PigGameObj.scrapDrawVec1.x + 1000f, this.lastScreen.y - 2f), 1f, 0f, 0f);
 					PigGameBase.debugDraw.DrawLine(new Vec2(PigGameObj.scrapDrawVec1.x, this.lastScreen.y - 1f), new Vec2(PigGameObj.scrapDrawVec1.x + 1000f, this.lastScreen.y - 1f), 1f, 0f, 0f);
@@ -72,7 +72,7 @@ public sealed class EditorToolNew : EditorToolBase
 					PigGameBase.debugDraw.DrawLine(new Vec2(PigGameObj.scrapDrawVec1.x, this.lastScreen.y + 2f), new Vec2(PigGameObj.scrapDrawVec1.x + 1000f, this.lastScreen.y + 2f), 1f, 0f, 0f);
 					return;
 				}
-				if (num == 0)
+				if (direction == 0)
 				{
 					PigGameBase.debugDraw.DrawLine(new Vec2(this.lastScreen.x - 2f, PigGameObj.scrapDrawVec1.y), new Vec2(this.lastScreen.x - 2f, PigGameObj.scrapDrawVec1.y - 1000f), 1f, 0f, 0f);
 					PigGameBase.debugDraw.DrawLine(new Vec2(this.lastScreen.x - 1f, PigGameObj.scrapDrawVec1.y), new Vec2(this.lastScreen.x - 1f, PigGameObj.scrapDrawVec1.y - 1000f), 1f, 0f, 0f);
@@ -228,8 +228,8 @@ public sealed class EditorToolNew : EditorToolBase
 			return false;
 		}
 		this.lastButton = button;
-		bool flag = false;
-		// Drops an object that touchDown picked up. flag records that the grab is resolved, so the
+		bool grabResolved = false;
+		// Drops an object that touchDown picked up. grabResolved records that the grab is resolved, so the
 		// grab state is cleared at the end.
 		if (MidGame.objToPlaceGrabbed != null && button == 0)
 		{
@@ -239,11 +239,11 @@ public sealed class EditorToolNew : EditorToolBase
 			float y = (float)((int)PigGameObj.scrapDrawVec1.y);
 			PigGameObj.scrapDrawVec1.set((float)screenX, (float)screenY);
 			PigGameObj.PrepScrapDrawVecsCameraPosInverse2(PigGameObj.scrapDrawVec1);
-			// A drop outside the level leaves the grab in place; flag is set but the method
+			// A drop outside the level leaves the grab in place; grabResolved is set but the method
 			// returns before it is used.
 			if (!EditorToolNew.InsideLevelExtentsFinal())
 			{
-				flag = true;
+				grabResolved = true;
 				return false;
 			}
 			screenX = (int)PigGameObj.scrapDrawVec1.x;
@@ -271,9 +271,9 @@ public sealed class EditorToolNew : EditorToolBase
 				MidGame.editorLevelObj.layerArray[(int)MidGame.objToPlace.gameplayRefObj.layerType].setIsSelected(true);
 				isSelected = true;
 			}
-			bool flag2 = true;
-			float x2 = PigGameObj.scrapDrawVec1.x;
-			float y2 = PigGameObj.scrapDrawVec1.y;
+			bool placeGrabbed = true;
+			float worldX = PigGameObj.scrapDrawVec1.x;
+			float worldY = PigGameObj.scrapDrawVec1.y;
 			// An occupant that can be deleted is sent into the fall effect and removed. If the
 			// occupant cannot be deleted, the grabbed object is dropped when it can be deleted and
 			// is kept grabbed when it cannot, through the return of false.
@@ -286,8 +286,8 @@ public sealed class EditorToolNew : EditorToolBase
 						return false;
 					}
 					MidGame.staticMidGame.DropObjToPlaceGrabbed();
-					flag2 = false;
-					flag = true;
+					placeGrabbed = false;
+					grabResolved = true;
 				}
 				else
 				{
@@ -295,7 +295,7 @@ public sealed class EditorToolNew : EditorToolBase
 					this.DeleteObject(toThis);
 				}
 			}
-			if (flag2)
+			if (placeGrabbed)
 			{
 				// Objects flagged this way may not sit on a solid, unbreakable wall in layer 1.
 				// They fall instead of being placed, and the grab is still cleared.
@@ -306,13 +306,13 @@ public sealed class EditorToolNew : EditorToolBase
 					if (editObj != null && !editObj.gameplayRefObj.breakable && editObj.gameplayRefObj.wallBlockType)
 					{
 						MidGame.staticMidGame.CreateEditorObjToFall(MidGame.objToPlace);
-						flag = true;
+						grabResolved = true;
 						return true;
 					}
 				}
 				// Places at the unsnapped world point; ApplyToObjectsWorldSpace does its own
 				// snapping.
-				this.ApplyToObjectsWorldSpace((int)x2, (int)y2, pointer, button);
+				this.ApplyToObjectsWorldSpace((int)worldX, (int)worldY, pointer, button);
 				if (this.lastObj != null)
 				{
 					// The placed copy takes the grabbed object's id and name, so moving an object
@@ -320,7 +320,7 @@ public sealed class EditorToolNew : EditorToolBase
 					this.lastObj.idLevel = MidGame.objToPlaceGrabbed.idLevel;
 					this.lastObj.objName = MidGame.objToPlaceGrabbed.objName;
 				}
-				flag = true;
+				grabResolved = true;
 			}
 		}
 		if (this.lastObj != null)
@@ -343,14 +343,14 @@ public sealed class EditorToolNew : EditorToolBase
 			else if (MidGame.editorLevelObj.currentGameplayClass == 186)
 			{
 				EditorToolNew.workingObj2 = EditorToolNew.getNeighbor(this.lastObj, this.lastObj.pos, 0);
-				bool flag3 = EditorToolNew.workingObj2 != null && EditorToolNew.workingObj2.gameplayRefObj.classType == 186;
+				bool sameOnLeft = EditorToolNew.workingObj2 != null && EditorToolNew.workingObj2.gameplayRefObj.classType == 186;
 				EditorToolNew.workingObj2 = EditorToolNew.getNeighbor(this.lastObj, this.lastObj.pos, 2);
-				bool flag4 = EditorToolNew.workingObj2 != null && EditorToolNew.workingObj2.gameplayRefObj.classType == 186;
-				if (flag3 && !flag4)
+				bool sameOnRight = EditorToolNew.workingObj2 != null && EditorToolNew.workingObj2.gameplayRefObj.classType == 186;
+				if (sameOnLeft && !sameOnRight)
 				{
 					this.lastObj.gameplayRefObj.PlayAnim(3, 0.1f);
 				}
-				else if (flag4 && !flag3)
+				else if (sameOnRight && !sameOnLeft)
 				{
 					this.lastObj.gameplayRefObj.PlayAnim(3, 0.1f);
 					if (this.lastObj.scale.x >= 0f)
@@ -362,9 +362,9 @@ public sealed class EditorToolNew : EditorToolBase
 		}
 		// Clears the grab and restores the brush. The tool swap is skipped in the full editor when
 		// the object came from the dropper.
-		if (flag)
+		if (grabResolved)
 		{
-			flag = false;
+			grabResolved = false;
 			MidGame.staticMidGame.ClearObjToPlaceGrabbed();
 			MidGame.staticMidGame.ResetObjToPlace();
 			if (MidGame.staticMidGame.editorActiveSimple || !MidGame.editorUsedDropper)
@@ -461,30 +461,30 @@ public sealed class EditorToolNew : EditorToolBase
 				MidGame.editorLevelObj.UnselectAllLayers();
 				MidGame.editorLevelObj.layerArray[(int)MidGame.objToPlace.gameplayRefObj.layerType].setIsSelected(true);
 			}
-			bool flag = false;
+			bool cellOccupied = false;
 			// Objects that allow single placement are found across all layers, topmost first.
 			// Other objects are found only in the brush object's layer.
 			editObj = MidGame.editorLevelObj.objList.RecurseFindMatchPosTopLayer(null, x, y);
 			if (editObj != null && editObj.gameplayRefObj.editorSinglePlacement)
 			{
-				flag = true;
+				cellOccupied = true;
 			}
 			else
 			{
 				editObj = editorLayerObj.FindMatchInLayer(x, y);
 				if (editObj != null)
 				{
-					flag = true;
+					cellOccupied = true;
 				}
 			}
 			// While a menu object is hovered, a left press goes to it, unless the press lands on
 			// that same object.
-			if (EditorSceneMenu.staticThis.hoverObj != null && button == 0 && (!flag || editObj != EditorSceneMenu.staticThis.hoverObj))
+			if (EditorSceneMenu.staticThis.hoverObj != null && button == 0 && (!cellOccupied || editObj != EditorSceneMenu.staticThis.hoverObj))
 			{
 				return true;
 			}
-			int num = (int)PigGameObj.scrapDrawVec1.x;
-			int num2 = (int)PigGameObj.scrapDrawVec1.y;
+			int worldX = (int)PigGameObj.scrapDrawVec1.x;
+			int worldY = (int)PigGameObj.scrapDrawVec1.y;
 			EditorSceneMenu.staticThis.ClearHoverObj();
 			// A press while something is already grabbed does nothing; the grab is settled in
 			// touchUp.
@@ -494,16 +494,16 @@ public sealed class EditorToolNew : EditorToolBase
 			}
 			// Clicking a cell holding an object with single placement, or one with higher
 			// editorPriority than the brush, picks that object up instead of painting over it.
-			if (flag && (MidGame.objToPlace.gameplayRefObj.editorSinglePlacement || editObj.gameplayRefObj.editorSinglePlacement || editObj.gameplayRefObj.editorPriority > MidGame.objToPlace.gameplayRefObj.editorPriority))
+			if (cellOccupied && (MidGame.objToPlace.gameplayRefObj.editorSinglePlacement || editObj.gameplayRefObj.editorSinglePlacement || editObj.gameplayRefObj.editorPriority > MidGame.objToPlace.gameplayRefObj.editorPriority))
 			{
-				if (flag && editObj != null)
+				if (cellOccupied && editObj != null)
 				{
 					MidGame.staticMidGame.GetNewObjToPlaceGrabbed(editObj);
 					this.DeleteObject(editObj);
 					return true;
 				}
 				EditorToolNew.workingObj = null;
-				this.ApplyToObjectsWorldSpace(num, num2, pointer, button);
+				this.ApplyToObjectsWorldSpace(worldX, worldY, pointer, button);
 				if (this.lastObj != null)
 				{
 					MidGame.staticMidGame.GetNewObjToPlaceGrabbed(this.lastObj);
@@ -513,7 +513,7 @@ public sealed class EditorToolNew : EditorToolBase
 			else if (MidGame.objToPlace.gameplayRefObj.editorSinglePlacement)
 			{
 				EditorToolNew.workingObj = null;
-				this.ApplyToObjectsWorldSpace(num, num2, pointer, button);
+				this.ApplyToObjectsWorldSpace(worldX, worldY, pointer, button);
 				if (this.lastObj != null)
 				{
 					MidGame.staticMidGame.GetNewObjToPlaceGrabbed(this.lastObj);
@@ -522,13 +522,13 @@ public sealed class EditorToolNew : EditorToolBase
 			}
 			else
 			{
-				this.ApplyToObjectsWorldSpace(num, num2, pointer, button);
+				this.ApplyToObjectsWorldSpace(worldX, worldY, pointer, button);
 				// In the simple editor, placement plays a click pitched randomly between 0.6 and
 				// 0.8, at most once per newPlaceSoundTimer period.
 				if (MidGame.staticMidGame.editorActiveSimple && MidGame.staticMidGame.editorActiveSimple && this.newPlaceSoundTimer.isReady())
 				{
-					long num3 = PigGameObj.PlaySoundLevelEditor(390);
-					MidGame.soundManager.setSoundPitch(390, num3, 0.2f * (float)CalnoLioBase.Rand.NextDouble() + 0.6f);
+					long soundId = PigGameObj.PlaySoundLevelEditor(390);
+					MidGame.soundManager.setSoundPitch(390, soundId, 0.2f * (float)CalnoLioBase.Rand.NextDouble() + 0.6f);
 					this.newPlaceSoundTimer.reset();
 				}
 			}
@@ -537,15 +537,15 @@ public sealed class EditorToolNew : EditorToolBase
 		{
 			PigGameObj.scrapDrawVec1.set((float)screenX, (float)screenY);
 			PigGameObj.PrepScrapDrawVecsCameraPosInverse2(PigGameObj.scrapDrawVec1);
-			int x2 = (int)PigGameObj.scrapDrawVec1.x;
-			int y2 = (int)PigGameObj.scrapDrawVec1.y;
+			int worldX = (int)PigGameObj.scrapDrawVec1.x;
+			int worldY = (int)PigGameObj.scrapDrawVec1.y;
 			// The eraser is bound to the layer of the topmost object under the press. The rest of
 			// the drag erases only in that layer.
 			this.workingLayerEraser = null;
-			EditObj editObj2 = MidGame.editorLevelObj.objList.RecurseFindMatchPosTopLayer(null, x2, y2);
-			if (editObj2 != null)
+			EditObj topObj = MidGame.editorLevelObj.objList.RecurseFindMatchPosTopLayer(null, worldX, worldY);
+			if (topObj != null)
 			{
-				this.workingLayerEraser = MidGame.editorLevelObj.layerArray[(int)editObj2.gameplayRefObj.layerType];
+				this.workingLayerEraser = MidGame.editorLevelObj.layerArray[(int)topObj.gameplayRefObj.layerType];
 			}
 			// In the simple editor, erasing starts only over an object. The full editor always
 			// tries.
@@ -594,21 +594,21 @@ public sealed class EditorToolNew : EditorToolBase
 		PigGameObj.PrepScrapDrawVecsCameraPosInverse2(PigGameObj.scrapDrawVec1);
 		float gridSize = MidGame.gridSize;
 		// lastOccupied holds the cell under the cursor, snapped to the global grid with no offset.
-		// flag becomes true only when that cell changes, so holding still in one cell does not
+		// cellChanged becomes true only when that cell changes, so holding still in one cell does not
 		// repaint. lastOccupied2 keeps the previous cell.
 		this.lastOccupied2.set(this.lastOccupied);
 		float x = PigGameObj.FloatSnapToGrid(PigGameObj.scrapDrawVec1.x, gridSize, 0f);
 		float y = PigGameObj.FloatSnapToGrid(PigGameObj.scrapDrawVec1.y, gridSize, 0f);
-		bool flag = false;
+		bool cellChanged = false;
 		if (this.lastOccupied.x != x)
 		{
 			this.lastOccupied.x = x;
-			flag = true;
+			cellChanged = true;
 		}
 		if (this.lastOccupied.y != y)
 		{
 			this.lastOccupied.y = y;
-			flag = true;
+			cellChanged = true;
 		}
 		// The cell is updated before this bounds check, so re-entering the level from outside
 		// counts as a new cell.
@@ -627,14 +627,14 @@ public sealed class EditorToolNew : EditorToolBase
 		{
 			if (!this.locked)
 			{
-				float num = PigGameObj.scrapDrawVec1.x - this.lastScreen.x;
-				float num2 = PigGameObj.scrapDrawVec1.y - this.lastScreen.y;
-				float num3 = 60f;
-				if (Mathf.Abs(num) > num3 || Mathf.Abs(num2) > num3)
+				float dx = PigGameObj.scrapDrawVec1.x - this.lastScreen.x;
+				float dy = PigGameObj.scrapDrawVec1.y - this.lastScreen.y;
+				float lockDistance = 60f;
+				if (Mathf.Abs(dx) > lockDistance || Mathf.Abs(dy) > lockDistance)
 				{
-					if (Mathf.Abs(num) > Mathf.Abs(num2))
+					if (Mathf.Abs(dx) > Mathf.Abs(dy))
 					{
-						if (num > 0f)
+						if (dx > 0f)
 						{
 							this.lockedDirection = 3;
 							this.locked = true;
@@ -645,9 +645,9 @@ public sealed class EditorToolNew : EditorToolBase
 							this.locked = true;
 						}
 					}
-					else if (num2 != 0f)
+					else if (dy != 0f)
 					{
-						if (num2 > 0f)
+						if (dy > 0f)
 						{
 							this.lockedDirection = 1;
 							this.locked = true;
@@ -683,7 +683,7 @@ public sealed class EditorToolNew : EditorToolBase
 		{
 			this.lastButton = 1;
 		}
-		if (this.lastButton == 0 && flag)
+		if (this.lastButton == 0 && cellChanged)
 		{
 			EditObj editObj = null;
 			// Single-placement brushes are never painted by dragging.
@@ -697,14 +697,14 @@ public sealed class EditorToolNew : EditorToolBase
 				MidGame.staticMidGame.DropperPickNewObj();
 				return true;
 			}
-			int x2 = screenX;
-			int y2 = screenY;
-			PigGameObj.scrapDrawVec1.set((float)x2, (float)y2);
+			int worldX = screenX;
+			int worldY = screenY;
+			PigGameObj.scrapDrawVec1.set((float)worldX, (float)worldY);
 			PigGameObj.PrepScrapDrawVecsCameraPosInverse2(PigGameObj.scrapDrawVec1);
-			x2 = (int)PigGameObj.scrapDrawVec1.x;
-			y2 = (int)PigGameObj.scrapDrawVec1.y;
-			float x3 = (float)x2;
-			float y3 = (float)y2;
+			worldX = (int)PigGameObj.scrapDrawVec1.x;
+			worldY = (int)PigGameObj.scrapDrawVec1.y;
+			float snappedX = (float)worldX;
+			float snappedY = (float)worldY;
 			gridSize = MidGame.gridSize;
 			float gridSizeAdd = 0f;
 			if (MidGame.objToPlace != null)
@@ -714,8 +714,8 @@ public sealed class EditorToolNew : EditorToolBase
 			}
 			if (MidGame.snapToGrid)
 			{
-				x3 = PigGameObj.FloatSnapToGrid((float)x2, gridSize, gridSizeAdd);
-				y3 = PigGameObj.FloatSnapToGrid((float)y2, gridSize, gridSizeAdd);
+				snappedX = PigGameObj.FloatSnapToGrid((float)worldX, gridSize, gridSizeAdd);
+				snappedY = PigGameObj.FloatSnapToGrid((float)worldY, gridSize, gridSizeAdd);
 			}
 			EditorLayerObj editorLayerObj = MidGame.editorLevelObj.layerArray[(int)MidGame.objToPlace.gameplayRefObj.layerType];
 			if (editorLayerObj != null)
@@ -723,7 +723,7 @@ public sealed class EditorToolNew : EditorToolBase
 				MidGame.editorLevelObj.UnselectAllLayers();
 				MidGame.editorLevelObj.layerArray[(int)MidGame.objToPlace.gameplayRefObj.layerType].setIsSelected(true);
 			}
-			editObj = editorLayerObj.FindMatchInLayer(x3, y3);
+			editObj = editorLayerObj.FindMatchInLayer(snappedX, snappedY);
 			// Dragging over an object that allows single placement re-joins its neighbours and
 			// breaks the chain, without painting over it.
 			if (editObj != null && editObj.gameplayRefObj.editorSinglePlacement)
@@ -746,24 +746,24 @@ public sealed class EditorToolNew : EditorToolBase
 			// (class or frame), pitched randomly between 0.8 and 1.0.
 			if (MidGame.staticMidGame.editorActiveSimple && (editObj == null || editObj.gameplayClassType != MidGame.objToPlace.gameplayClassType || editObj.GetCurrentAnimIndexEditor() != MidGame.objToPlace.GetCurrentAnimIndexEditor()) && this.newPlaceSoundTimer.isReady())
 			{
-				long num = PigGameObj.PlaySoundLevelEditor(390);
-				MidGame.soundManager.setSoundPitch(390, num, 0.2f * (float)CalnoLioBase.Rand.NextDouble() + 0.8f);
+				long soundId = PigGameObj.PlaySoundLevelEditor(390);
+				MidGame.soundManager.setSoundPitch(390, soundId, 0.2f * (float)CalnoLioBase.Rand.NextDouble() + 0.8f);
 				this.newPlaceSoundTimer.reset();
 			}
 		}
-		else if (this.lastButton == 1 && flag)
+		else if (this.lastButton == 1 && cellChanged)
 		{
 			PigGameObj.scrapDrawVec1.set((float)screenX, (float)screenY);
 			PigGameObj.PrepScrapDrawVecsCameraPosInverse2(PigGameObj.scrapDrawVec1);
-			int x4 = (int)PigGameObj.scrapDrawVec1.x;
-			int y4 = (int)PigGameObj.scrapDrawVec1.y;
+			int worldX = (int)PigGameObj.scrapDrawVec1.x;
+			int worldY = (int)PigGameObj.scrapDrawVec1.y;
 			// A drag that starts over empty space binds the eraser to the first layer it touches.
 			if (this.workingLayerEraser == null)
 			{
-				EditObj editObj2 = MidGame.editorLevelObj.objList.RecurseFindMatchPosTopLayer(null, x4, y4);
-				if (editObj2 != null)
+				EditObj topObj = MidGame.editorLevelObj.objList.RecurseFindMatchPosTopLayer(null, worldX, worldY);
+				if (topObj != null)
 				{
-					this.workingLayerEraser = MidGame.editorLevelObj.layerArray[(int)editObj2.gameplayRefObj.layerType];
+					this.workingLayerEraser = MidGame.editorLevelObj.layerArray[(int)topObj.gameplayRefObj.layerType];
 				}
 			}
 			if (this.workingLayerEraser != null || !MidGame.staticMidGame.editorActiveSimple)
@@ -798,28 +798,28 @@ public sealed class EditorToolNew : EditorToolBase
 		this.connectReruns++;
 		PigGameObj.scrapDrawVec1.set((float)screenX, (float)screenY);
 		PigGameObj.PrepScrapDrawVecsCameraPosInverse2(PigGameObj.scrapDrawVec1);
-		float num = (float)((int)PigGameObj.scrapDrawVec1.x);
-		float num2 = (float)((int)PigGameObj.scrapDrawVec1.y);
-		float num3 = MidGame.gridSize;
+		float cursorX = (float)((int)PigGameObj.scrapDrawVec1.x);
+		float cursorY = (float)((int)PigGameObj.scrapDrawVec1.y);
+		float gridSize = MidGame.gridSize;
 		if (MidGame.snapToGrid && MidGame.editorLevelObj.objList.getSelectedLayer() != null)
 		{
 			// Snaps in the selected layer's local space and shifts back, so cells line up with an
 			// offset layer rather than with world zero.
-			num = PigGameObj.FloatSnapToGrid(num - MidGame.editorLevelObj.objList.getSelectedLayer().pos.x, num3, 0f) + MidGame.editorLevelObj.objList.getSelectedLayer().pos.x;
-			num2 = PigGameObj.FloatSnapToGrid(num2 - MidGame.editorLevelObj.objList.getSelectedLayer().pos.y, num3, 0f) + MidGame.editorLevelObj.objList.getSelectedLayer().pos.y;
+			cursorX = PigGameObj.FloatSnapToGrid(cursorX - MidGame.editorLevelObj.objList.getSelectedLayer().pos.x, gridSize, 0f) + MidGame.editorLevelObj.objList.getSelectedLayer().pos.x;
+			cursorY = PigGameObj.FloatSnapToGrid(cursorY - MidGame.editorLevelObj.objList.getSelectedLayer().pos.y, gridSize, 0f) + MidGame.editorLevelObj.objList.getSelectedLayer().pos.y;
 		}
-		this.lastObjPosDiff.set(num, num2);
+		this.lastObjPosDiff.set(cursorX, cursorY);
 		if (this.lastObj != null)
 		{
 			this.lastObjPosDiff.subtract(this.lastObj.pos);
-			bool flag = false;
+			bool stepped = false;
 			// A difference beyond 32, half a 64-unit cell, means the cursor is in another cell.
 			// The x axis is checked first, so a diagonal move steps horizontally before
 			// vertically.
 			if (this.lastObjPosDiff.x > 32f || this.lastObjPosDiff.x < -32f)
 			{
-				// A locked drag steps only in its own direction. A move against the lock sets no
-				// flag, and the chain stops.
+				// A locked drag steps only in its own direction. A move against the lock leaves
+				// stepped false, and the chain stops.
 				if (this.lastObjPosDiff.x > 32f && (!this.locked || (this.locked && this.lockedDirection == 3)))
 				{
 					PigGameObj.scrapDrawVec1.set(this.lastObj.pos.x + 64f, this.lastObj.pos.y);
@@ -828,7 +828,7 @@ public sealed class EditorToolNew : EditorToolBase
 					// -y.
 					this.dirMoving = 2;
 					this.ApplyToObjectsWorldSpace((int)PigGameObj.scrapDrawVec1.x, (int)PigGameObj.scrapDrawVec1.y, pointer, 0);
-					flag = true;
+					stepped = true;
 				}
 				else if (this.lastObjPosDiff.x < -32f && (!this.locked || (this.locked && this.lockedDirection == 2)))
 				{
@@ -836,7 +836,7 @@ public sealed class EditorToolNew : EditorToolBase
 					this.connectCall = true;
 					this.dirMoving = 0;
 					this.ApplyToObjectsWorldSpace((int)PigGameObj.scrapDrawVec1.x, (int)PigGameObj.scrapDrawVec1.y, pointer, 0);
-					flag = true;
+					stepped = true;
 				}
 			}
 			else if (this.lastObjPosDiff.y > 32f || this.lastObjPosDiff.y < -32f)
@@ -847,7 +847,7 @@ public sealed class EditorToolNew : EditorToolBase
 					this.connectCall = true;
 					this.dirMoving = 1;
 					this.ApplyToObjectsWorldSpace((int)PigGameObj.scrapDrawVec1.x, (int)PigGameObj.scrapDrawVec1.y, pointer, 0);
-					flag = true;
+					stepped = true;
 				}
 				else if (this.lastObjPosDiff.y < -32f && (!this.locked || (this.locked && this.lockedDirection == 0)))
 				{
@@ -855,7 +855,7 @@ public sealed class EditorToolNew : EditorToolBase
 					this.connectCall = true;
 					this.dirMoving = 3;
 					this.ApplyToObjectsWorldSpace((int)PigGameObj.scrapDrawVec1.x, (int)PigGameObj.scrapDrawVec1.y, pointer, 0);
-					flag = true;
+					stepped = true;
 				}
 			}
 			else
@@ -863,16 +863,16 @@ public sealed class EditorToolNew : EditorToolBase
 				// The cursor is still within the last tile's cell, so the tile is re-placed in
 				// place. This lets ApplyToObjectsWorldSpace replace it with a different frame.
 				this.connectCall = true;
-				PigGameObj.scrapDrawVec1.set(num, num2);
+				PigGameObj.scrapDrawVec1.set(cursorX, cursorY);
 				this.ApplyToObjectsWorldSpace((int)PigGameObj.scrapDrawVec1.x, (int)PigGameObj.scrapDrawVec1.y, pointer, 0);
 			}
-			if (flag)
+			if (stepped)
 			{
 				if (this.connectReruns >= 30)
 				{
 					this.connectReruns = 0;
 					this.connectCall = true;
-					PigGameObj.scrapDrawVec1.set(num, num2);
+					PigGameObj.scrapDrawVec1.set(cursorX, cursorY);
 					this.ApplyToObjectsWorldSpace((int)PigGameObj.scrapDrawVec1.x, (int)PigGameObj.scrapDrawVec1.y, pointer, 0);
 					return;
 				}
@@ -881,8 +881,8 @@ public sealed class EditorToolNew : EditorToolBase
 				editorLayerObj = MidGame.editorLevelObj.objList.getSelectedLayer();
 				if (editorLayerObj != null)
 				{
-					editObj = editorLayerObj.FindMatchInLayer(num, num2);
-					int num4 = 0;
+					editObj = editorLayerObj.FindMatchInLayer(cursorX, cursorY);
+					int stepCount = 0;
 					// When the next cell along the path is already filled, it steps through it
 					// again, at most 10 times, until the cursor is reached or the cell is free.
 					// This carries the chain through existing tiles.
@@ -890,10 +890,10 @@ public sealed class EditorToolNew : EditorToolBase
 					{
 					case 0:
 						editObj = editorLayerObj.FindMatchInLayer(this.lastObj.pos.x - 64f, this.lastObj.pos.y);
-						while (editObj != null && editObj.pos.x >= num)
+						while (editObj != null && editObj.pos.x >= cursorX)
 						{
-							num4++;
-							if (num4 >= 10)
+							stepCount++;
+							if (stepCount >= 10)
 							{
 								break;
 							}
@@ -905,10 +905,10 @@ public sealed class EditorToolNew : EditorToolBase
 						break;
 					case 1:
 						editObj = editorLayerObj.FindMatchInLayer(this.lastObj.pos.x, this.lastObj.pos.y + 64f);
-						while (editObj != null && editObj.pos.y <= num2)
+						while (editObj != null && editObj.pos.y <= cursorY)
 						{
-							num4++;
-							if (num4 >= 10)
+							stepCount++;
+							if (stepCount >= 10)
 							{
 								break;
 							}
@@ -920,10 +920,10 @@ public sealed class EditorToolNew : EditorToolBase
 						break;
 					case 2:
 						editObj = editorLayerObj.FindMatchInLayer(this.lastObj.pos.x + 64f, this.lastObj.pos.y);
-						while (editObj != null && editObj.pos.x <= num)
+						while (editObj != null && editObj.pos.x <= cursorX)
 						{
-							num4++;
-							if (num4 >= 10)
+							stepCount++;
+							if (stepCount >= 10)
 							{
 								break;
 							}
@@ -935,10 +935,10 @@ public sealed class EditorToolNew : EditorToolBase
 						break;
 					case 3:
 						editObj = editorLayerObj.FindMatchInLayer(this.lastObj.pos.x, this.lastObj.pos.y - 64f);
-						while (editObj != null && editObj.pos.y >= num2)
+						while (editObj != null && editObj.pos.y >= cursorY)
 						{
-							num4++;
-							if (num4 >= 10)
+							stepCount++;
+							if (stepCount >= 10)
 							{
 								break;
 							}
@@ -955,7 +955,7 @@ public sealed class EditorToolNew : EditorToolBase
 				editObj = null;
 				if (editorLayerObj != null)
 				{
-					editObj = editorLayerObj.FindMatchInLayer(num, num2);
+					editObj = editorLayerObj.FindMatchInLayer(cursorX, cursorY);
 				}
 				// Recurses only while the cursor's cell is still empty. Reaching it ends the
 				// chain.
@@ -1038,51 +1038,51 @@ public sealed class EditorToolNew : EditorToolBase
 		if (this.repeatTimer <= 0f || this.connectCall)
 		{
 			MidGame.editorLevelObj.DetectLayer(MidGame.objToPlace.gameplayRefObj.layerType);
-			float num = (float)screenX;
-			float num2 = (float)screenY;
-			float num3 = (float)screenX;
-			float num4 = (float)screenY;
+			float cellX = (float)screenX;
+			float cellY = (float)screenY;
+			float clampedX = (float)screenX;
+			float clampedY = (float)screenY;
 			// Clamps the point to the locked ray. With lock 3 (+x), y stays on the anchor row and
 			// x never goes below the anchor, so backtracking paints nothing behind the anchor.
 			if (this.locked)
 			{
 				if (this.lockedDirection == 3)
 				{
-					if (num < this.lastScreen.x)
+					if (cellX < this.lastScreen.x)
 					{
-						num = this.lastScreen.x;
+						cellX = this.lastScreen.x;
 					}
-					num2 = this.lastScreen.y;
+					cellY = this.lastScreen.y;
 				}
 				else if (this.lockedDirection == 2)
 				{
-					if (num > this.lastScreen.x)
+					if (cellX > this.lastScreen.x)
 					{
-						num = this.lastScreen.x;
+						cellX = this.lastScreen.x;
 					}
-					num2 = this.lastScreen.y;
+					cellY = this.lastScreen.y;
 				}
 				else if (this.lockedDirection == 1)
 				{
-					if (num2 < this.lastScreen.y)
+					if (cellY < this.lastScreen.y)
 					{
-						num2 = this.lastScreen.y;
+						cellY = this.lastScreen.y;
 					}
-					num = this.lastScreen.x;
+					cellX = this.lastScreen.x;
 				}
 				else if (this.lockedDirection == 0)
 				{
-					if (num2 > this.lastScreen.y)
+					if (cellY > this.lastScreen.y)
 					{
-						num2 = this.lastScreen.y;
+						cellY = this.lastScreen.y;
 					}
-					num = this.lastScreen.x;
+					cellX = this.lastScreen.x;
 				}
 			}
-			// num3 and num4 keep the clamped but unsnapped point; the offset-aware snap further
+			// clampedX and clampedY keep the clamped but unsnapped point; the offset-aware snap further
 			// down uses them.
-			num3 = num;
-			num4 = num2;
+			clampedX = cellX;
+			clampedY = cellY;
 			float gridSize = MidGame.gridSize;
 			float gridSizeAdd = 0f;
 			if (MidGame.objToPlace != null)
@@ -1092,18 +1092,18 @@ public sealed class EditorToolNew : EditorToolBase
 			}
 			if (MidGame.snapToGrid && MidGame.editorLevelObj.objList.getSelectedLayer() != null)
 			{
-				num = PigGameObj.FloatSnapToGrid(num3 - MidGame.editorLevelObj.objList.getSelectedLayer().pos.x, gridSize, 0f) + MidGame.editorLevelObj.objList.getSelectedLayer().pos.x;
-				num2 = PigGameObj.FloatSnapToGrid(num4 - MidGame.editorLevelObj.objList.getSelectedLayer().pos.y, gridSize, 0f) + MidGame.editorLevelObj.objList.getSelectedLayer().pos.y;
+				cellX = PigGameObj.FloatSnapToGrid(clampedX - MidGame.editorLevelObj.objList.getSelectedLayer().pos.x, gridSize, 0f) + MidGame.editorLevelObj.objList.getSelectedLayer().pos.x;
+				cellY = PigGameObj.FloatSnapToGrid(clampedY - MidGame.editorLevelObj.objList.getSelectedLayer().pos.y, gridSize, 0f) + MidGame.editorLevelObj.objList.getSelectedLayer().pos.y;
 			}
 			EditObj editObj = null;
 			EditorLayerObj editorLayerObj = null;
 			editorLayerObj = MidGame.editorLevelObj.objList.getSelectedLayer();
 			if (editorLayerObj != null)
 			{
-				editObj = editorLayerObj.FindMatchInLayer(num, num2);
+				editObj = editorLayerObj.FindMatchInLayer(cellX, cellY);
 			}
-			bool flag = false;
-			bool flag2 = false;
+			bool smartJoin = false;
+			bool canPlace = false;
 			// Deciding what to do with an existing occupant. Objects that allow single placement
 			// are never replaced here.
 			if (editObj != null && !editObj.gameplayRefObj.editorSinglePlacement)
@@ -1116,7 +1116,7 @@ public sealed class EditorToolNew : EditorToolBase
 					// with the correct frame.
 					if (this.connectCall && EditorToolNew.DoesSmartNew(MidGame.editorLevelObj.currentGameplayClass))
 					{
-						flag = true;
+						smartJoin = true;
 						EditorToolNew.workingObj2 = null;
 						if (this.dirMoving == 1 || this.dirMoving == 3)
 						{
@@ -1156,7 +1156,7 @@ public sealed class EditorToolNew : EditorToolBase
 									this.lastObjSuper = null;
 								}
 								editObj.DeleteFromTree();
-								flag2 = true;
+								canPlace = true;
 							}
 						}
 						else if (this.dirMoving == 0 || this.dirMoving == 2)
@@ -1195,11 +1195,11 @@ public sealed class EditorToolNew : EditorToolBase
 								}
 								editObj.DeleteFromTree();
 								editObj = null;
-								flag2 = true;
+								canPlace = true;
 							}
 						}
 					}
-					else if (this.lastObj == null || (this.lastObj != null && (this.lastObj.pos.x - num >= 32f || this.lastObj.pos.x - num <= -32f || this.lastObj.pos.y - num2 >= 32f || this.lastObj.pos.y - num2 <= -32f)))
+					else if (this.lastObj == null || (this.lastObj != null && (this.lastObj.pos.x - cellX >= 32f || this.lastObj.pos.x - cellX <= -32f || this.lastObj.pos.y - cellY >= 32f || this.lastObj.pos.y - cellY <= -32f)))
 					{
 						if (this.lastObj == editObj)
 						{
@@ -1211,12 +1211,12 @@ public sealed class EditorToolNew : EditorToolBase
 						}
 						editObj.DeleteFromTree();
 						editObj = null;
-						flag2 = true;
+						canPlace = true;
 					}
 				}
 				else if (editObj.gameplayClassType != MidGame.editorLevelObj.currentGameplayClass || MidGame.objToPlace != null)
 				{
-					if (!flag2 && (this.lastObj == null || (this.lastObj != null && (this.lastObj.pos.x - num >= 32f || this.lastObj.pos.x - num <= -32f || this.lastObj.pos.y - num2 >= 32f || this.lastObj.pos.y - num2 <= -32f))))
+					if (!canPlace && (this.lastObj == null || (this.lastObj != null && (this.lastObj.pos.x - cellX >= 32f || this.lastObj.pos.x - cellX <= -32f || this.lastObj.pos.y - cellY >= 32f || this.lastObj.pos.y - cellY <= -32f))))
 					{
 						if (this.lastObj == editObj)
 						{
@@ -1228,22 +1228,22 @@ public sealed class EditorToolNew : EditorToolBase
 						}
 						editObj.DeleteFromTree();
 						editObj = null;
-						flag2 = true;
+						canPlace = true;
 					}
 				}
 			}
 			else
 			{
-				flag2 = true;
+				canPlace = true;
 			}
 			this.connectCall = false;
-			// num5 records a turn at the chain end: num6 (1) for a horizontal tile turning
-			// vertical, num7 (2) for a vertical one turning horizontal. After placement the tiles
+			// turnKind records a turn at the chain end: turnToVertical (1) for a horizontal tile turning
+			// vertical, turnToHorizontal (2) for a vertical one turning horizontal. After placement the tiles
 			// beside lastObjSuper are then re-framed.
-			int num5 = -1;
-			int num6 = 1;
-			int num7 = 2;
-			if (flag2)
+			int turnKind = -1;
+			int turnToVertical = 1;
+			int turnToHorizontal = 2;
+			if (canPlace)
 			{
 				this.workingLayer = MidGame.editorLevelObj.objList.getSelectedLayer();
 				EditorToolNew.workingObj = MidGame.editorLevelObj.objList.getSelectedObj(this.workingLayer);
@@ -1270,22 +1270,22 @@ public sealed class EditorToolNew : EditorToolBase
 						}
 						else
 						{
-							int num8 = 0;
-							bool flag3 = EditorToolNew.DoesSmartNew(MidGame.editorLevelObj.currentGameplayClass);
-							bool flag4 = MidGame.editorLevelObj.currentGameplayClass == 9;
-							bool flag5 = MidGame.editorLevelObj.currentGameplayClass == 186;
+							int stepDirection = 0;
+							bool isSmartNew = EditorToolNew.DoesSmartNew(MidGame.editorLevelObj.currentGameplayClass);
+							bool isConveyor = MidGame.editorLevelObj.currentGameplayClass == 9;
+							bool isBarTop = MidGame.editorLevelObj.currentGameplayClass == 186;
 							// Smart walls, class 9 and class 186 join to the previous tile. The
 							// step direction comes from the sign of the position difference; a
 							// horizontal difference wins.
-							if (this.lastObj != null && (flag3 || flag4 || flag5))
+							if (this.lastObj != null && (isSmartNew || isConveyor || isBarTop))
 							{
-								this.lastObjPosDiff.set(num, num2);
+								this.lastObjPosDiff.set(cellX, cellY);
 								this.lastObjPosDiff.subtract(this.lastObj.pos);
 								if (this.lastObjPosDiff.x != 0f)
 								{
 									if (this.lastObjPosDiff.x > 0f)
 									{
-										num8 = 3;
+										stepDirection = 3;
 										// Holding shift while the chain steps locks the drag to
 										// that direction, even before the 60-unit threshold in
 										// touchDragged.
@@ -1294,7 +1294,7 @@ public sealed class EditorToolNew : EditorToolBase
 											this.lockedDirection = 3;
 											this.locked = true;
 										}
-										if (flag3)
+										if (isSmartNew)
 										{
 											// With no earlier tile in the chain, the previous tile
 											// is re-framed as open toward the new one, where 1111
@@ -1305,7 +1305,7 @@ public sealed class EditorToolNew : EditorToolBase
 											}
 											else if (this.lastObj.recordAnimIndex == 5)
 											{
-												num5 = num7;
+												turnKind = turnToHorizontal;
 												if (this.lastObj.pos.y > this.lastObjSuper.pos.y)
 												{
 													this.lastObj.recordAnimIndex = 3;
@@ -1319,13 +1319,13 @@ public sealed class EditorToolNew : EditorToolBase
 									}
 									else
 									{
-										num8 = 2;
+										stepDirection = 2;
 										if (!this.locked && MidGame.shiftDown)
 										{
 											this.lockedDirection = 2;
 											this.locked = true;
 										}
-										if (flag3)
+										if (isSmartNew)
 										{
 											if (this.lastObjSuper == null)
 											{
@@ -1333,7 +1333,7 @@ public sealed class EditorToolNew : EditorToolBase
 											}
 											else if (this.lastObj.recordAnimIndex == 5)
 											{
-												num5 = num7;
+												turnKind = turnToHorizontal;
 												if (this.lastObj.pos.y > this.lastObjSuper.pos.y)
 												{
 													this.lastObj.recordAnimIndex = 4;
@@ -1348,13 +1348,13 @@ public sealed class EditorToolNew : EditorToolBase
 								}
 								else if (this.lastObjPosDiff.y > 0f)
 								{
-									num8 = 1;
+									stepDirection = 1;
 									if (!this.locked && MidGame.shiftDown)
 									{
 										this.lockedDirection = 1;
 										this.locked = true;
 									}
-									if (flag3)
+									if (isSmartNew)
 									{
 										if (this.lastObjSuper == null)
 										{
@@ -1362,7 +1362,7 @@ public sealed class EditorToolNew : EditorToolBase
 										}
 										else if (this.lastObj.recordAnimIndex == 0)
 										{
-											num5 = num6;
+											turnKind = turnToVertical;
 											if (this.lastObj.pos.x > this.lastObjSuper.pos.x)
 											{
 												this.lastObj.recordAnimIndex = 1;
@@ -1376,13 +1376,13 @@ public sealed class EditorToolNew : EditorToolBase
 								}
 								else
 								{
-									num8 = 0;
+									stepDirection = 0;
 									if (!this.locked && MidGame.shiftDown)
 									{
 										this.lockedDirection = 0;
 										this.locked = true;
 									}
-									if (flag3)
+									if (isSmartNew)
 									{
 										if (this.lastObjSuper == null)
 										{
@@ -1390,7 +1390,7 @@ public sealed class EditorToolNew : EditorToolBase
 										}
 										else if (this.lastObj.recordAnimIndex == 0)
 										{
-											num5 = num6;
+											turnKind = turnToVertical;
 											if (this.lastObj.pos.x > this.lastObjSuper.pos.x)
 											{
 												this.lastObj.recordAnimIndex = 4;
@@ -1406,47 +1406,47 @@ public sealed class EditorToolNew : EditorToolBase
 								// Later passes correct the frame against their neighbours.
 								if (EditorToolNew.DoesSmartNew(MidGame.editorLevelObj.currentGameplayClass))
 								{
-									if (num8 == 0)
+									if (stepDirection == 0)
 									{
 										EditorToolNew.workingObj.recordAnimIndex = 5;
 									}
-									if (num8 == 1)
+									if (stepDirection == 1)
 									{
 										EditorToolNew.workingObj.recordAnimIndex = 5;
 									}
-									if (num8 == 2)
+									if (stepDirection == 2)
 									{
 										EditorToolNew.workingObj.recordAnimIndex = 0;
 									}
-									if (num8 == 3)
+									if (stepDirection == 3)
 									{
 										EditorToolNew.workingObj.recordAnimIndex = 0;
 									}
 								}
 								else if (MidGame.editorLevelObj.currentGameplayClass == 9 && this.lastObj != null)
 								{
-									if (num8 == 0)
+									if (stepDirection == 0)
 									{
 										this.lastObj.angle = 270f;
 										this.lastObj.gameplayRefObj.angle = this.lastObj.angle;
 										EditorToolNew.workingObj.angle = 270f;
 										EditorToolNew.workingObj.gameplayRefObj.angle = EditorToolNew.workingObj.angle;
 									}
-									if (num8 == 1)
+									if (stepDirection == 1)
 									{
 										this.lastObj.angle = 90f;
 										this.lastObj.gameplayRefObj.angle = this.lastObj.angle;
 										EditorToolNew.workingObj.angle = 90f;
 										EditorToolNew.workingObj.gameplayRefObj.angle = EditorToolNew.workingObj.angle;
 									}
-									if (num8 == 2)
+									if (stepDirection == 2)
 									{
 										this.lastObj.angle = 180f;
 										this.lastObj.gameplayRefObj.angle = this.lastObj.angle;
 										EditorToolNew.workingObj.angle = 180f;
 										EditorToolNew.workingObj.gameplayRefObj.angle = EditorToolNew.workingObj.angle;
 									}
-									if (num8 == 3)
+									if (stepDirection == 3)
 									{
 										this.lastObj.angle = 0f;
 										this.lastObj.gameplayRefObj.angle = this.lastObj.angle;
@@ -1454,7 +1454,7 @@ public sealed class EditorToolNew : EditorToolBase
 										EditorToolNew.workingObj.gameplayRefObj.angle = EditorToolNew.workingObj.angle;
 									}
 								}
-								if (flag3)
+								if (isSmartNew)
 								{
 									if (this.lastObjSuper != null)
 									{
@@ -1466,7 +1466,7 @@ public sealed class EditorToolNew : EditorToolBase
 									}
 									EditorToolNew.workingObj.gameplayRefObj.PlayAnim(EditorToolNew.workingObj.recordAnimIndex, 0.1f);
 								}
-								if (flag3)
+								if (isSmartNew)
 								{
 									// The brush's frame follows the last placed tile, so the
 									// preview matches.
@@ -1506,25 +1506,25 @@ public sealed class EditorToolNew : EditorToolBase
 							EditorToolNew.workingObj.posOffsetAmount.set(EditorToolNew.workingObj.parentInLine.pos);
 							if (MidGame.snapToGrid)
 							{
-								float x = num3 - EditorToolNew.workingObj.posOffsetAmount.x;
-								float y = num4 - EditorToolNew.workingObj.posOffsetAmount.y;
-								num = PigGameObj.FloatSnapToGrid(x, gridSize, gridSizeAdd);
-								num2 = PigGameObj.FloatSnapToGrid(y, gridSize, gridSizeAdd);
+								float x = clampedX - EditorToolNew.workingObj.posOffsetAmount.x;
+								float y = clampedY - EditorToolNew.workingObj.posOffsetAmount.y;
+								cellX = PigGameObj.FloatSnapToGrid(x, gridSize, gridSizeAdd);
+								cellY = PigGameObj.FloatSnapToGrid(y, gridSize, gridSizeAdd);
 							}
 							else
 							{
-								num = this.lastScreen.x - EditorToolNew.workingObj.posOffsetAmount.x;
-								num2 = this.lastScreen.y - EditorToolNew.workingObj.posOffsetAmount.y;
+								cellX = this.lastScreen.x - EditorToolNew.workingObj.posOffsetAmount.x;
+								cellY = this.lastScreen.y - EditorToolNew.workingObj.posOffsetAmount.y;
 							}
-							EditorToolNew.workingObj.Pos(num + EditorToolNew.workingObj.posOffsetAmount.x, num2 + EditorToolNew.workingObj.posOffsetAmount.y);
-							EditorToolNew.workingObj.floatPos.set(num, num2);
-							if (!flag3)
+							EditorToolNew.workingObj.Pos(cellX + EditorToolNew.workingObj.posOffsetAmount.x, cellY + EditorToolNew.workingObj.posOffsetAmount.y);
+							EditorToolNew.workingObj.floatPos.set(cellX, cellY);
+							if (!isSmartNew)
 							{
 								// Class 186 copies the brush and then takes its end frame. It
 								// shows frame 0 when it joins a 186 before it, and end frame 3
 								// when it stands alone. The previous tile is mirrored when its
 								// only neighbour is on the right.
-								if (flag5)
+								if (isBarTop)
 								{
 									EditorToolNew.workingObj.scale.set(MidGame.objToPlace.scale);
 									EditorToolNew.workingObj.color = MidGame.objToPlace.color;
@@ -1533,14 +1533,14 @@ public sealed class EditorToolNew : EditorToolBase
 									if (this.lastObjSuper != null && this.lastObjSuper.gameplayRefObj.classType == 186)
 									{
 										EditorToolNew.workingObj2 = EditorToolNew.getNeighbor(this.lastObjSuper, this.lastObjSuper.pos, 0);
-										bool flag6 = EditorToolNew.workingObj2 != null && EditorToolNew.workingObj2.gameplayRefObj.classType == 186;
+										bool sameOnLeft = EditorToolNew.workingObj2 != null && EditorToolNew.workingObj2.gameplayRefObj.classType == 186;
 										EditorToolNew.workingObj2 = EditorToolNew.getNeighbor(this.lastObjSuper, this.lastObjSuper.pos, 2);
-										bool flag7 = EditorToolNew.workingObj2 != null && EditorToolNew.workingObj2.gameplayRefObj.classType == 186;
-										if (flag6 && !flag7)
+										bool sameOnRight = EditorToolNew.workingObj2 != null && EditorToolNew.workingObj2.gameplayRefObj.classType == 186;
+										if (sameOnLeft && !sameOnRight)
 										{
 											this.lastObjSuper.gameplayRefObj.PlayAnim(3, 0.1f);
 										}
-										else if (flag7 && !flag6)
+										else if (sameOnRight && !sameOnLeft)
 										{
 											this.lastObjSuper.gameplayRefObj.PlayAnim(3, 0.1f);
 											if (this.lastObjSuper.scale.x >= 0f)
@@ -1563,7 +1563,7 @@ public sealed class EditorToolNew : EditorToolBase
 									EditorToolNew.workingObj.color = MidGame.objToPlace.color;
 									// Class 9 keeps the angle chosen by drag direction instead of
 									// the brush's angle.
-									if (!flag4)
+									if (!isConveyor)
 									{
 										EditorToolNew.workingObj.angle = MidGame.objToPlace.angle;
 									}
@@ -1612,9 +1612,9 @@ public sealed class EditorToolNew : EditorToolBase
 			this.repeatTimer = 20f;
 			// After a turn, the two tiles on either side of lastObjSuper across the new direction
 			// are re-framed, so the corner's side neighbours show the change.
-			if (this.lastObjSuper != null && num5 != -1)
+			if (this.lastObjSuper != null && turnKind != -1)
 			{
-				if (num5 == num6)
+				if (turnKind == turnToVertical)
 				{
 					EditorToolNew.workingObj2 = EditorToolNew.getNeighbor(this.lastObjSuper, this.lastObjSuper.pos, 0);
 					if (EditorToolNew.workingObj2 != null)
@@ -1627,7 +1627,7 @@ public sealed class EditorToolNew : EditorToolBase
 						this.extendedCleanUp(this.sideTracker(EditorToolNew.getNeighbor(EditorToolNew.workingObj2, EditorToolNew.workingObj2.pos, 0)), this.sideTracker(EditorToolNew.getNeighbor(EditorToolNew.workingObj2, EditorToolNew.workingObj2.pos, 1)), this.sideTracker(EditorToolNew.getNeighbor(EditorToolNew.workingObj2, EditorToolNew.workingObj2.pos, 2)), this.sideTracker(EditorToolNew.getNeighbor(EditorToolNew.workingObj2, EditorToolNew.workingObj2.pos, 3)), EditorToolNew.workingObj2);
 					}
 				}
-				else if (num5 == num7)
+				else if (turnKind == turnToHorizontal)
 				{
 					EditorToolNew.workingObj2 = EditorToolNew.getNeighbor(this.lastObjSuper, this.lastObjSuper.pos, 1);
 					if (EditorToolNew.workingObj2 != null)
@@ -1641,7 +1641,7 @@ public sealed class EditorToolNew : EditorToolBase
 					}
 				}
 			}
-			num5 = -1;
+			turnKind = -1;
 			// Re-frames all four neighbours of the newest tile and refreshes tennis, farm-grass
 			// and screen tiles around it. The third argument, 1, keeps the newest tile counted as
 			// a neighbour.
@@ -1671,7 +1671,7 @@ public sealed class EditorToolNew : EditorToolBase
 				this.FloorMatchFarmGrassCleanup(this.lastObj, 1);
 				this.ScreenMatchCleanup(this.lastObj, 1);
 			}
-			flag = false;
+			smartJoin = false;
 		}
 	}
 
@@ -1717,10 +1717,10 @@ public sealed class EditorToolNew : EditorToolBase
 			}
 			else
 			{
-				EditObj editObj2 = MidGame.editorLevelObj.objList.RecurseFindMatchPos(null, x, y);
-				if (editObj2 != null)
+				EditObj matchingObj = MidGame.editorLevelObj.objList.RecurseFindMatchPos(null, x, y);
+				if (matchingObj != null)
 				{
-					this.DeleteObject(editObj2);
+					this.DeleteObject(matchingObj);
 					result = true;
 				}
 			}
@@ -1766,16 +1766,16 @@ public sealed class EditorToolNew : EditorToolBase
 	public static void FixTheXs(EditObj objDeleted)
 	{
 		EditObj editObj = null;
-		bool flag = false;
+		bool cleared = false;
 		for (EditorLayerObj editorLayerObj = (EditorLayerObj)MidGame.editorLevelObj.objList.childInLine; editorLayerObj != null; editorLayerObj = (EditorLayerObj)editorLayerObj.nextInLine)
 		{
 			if (editorLayerObj != objDeleted.parentInLine)
 			{
 				editObj = editorLayerObj.FindMatchInLayer(objDeleted.pos.x, objDeleted.pos.y);
-				if (editObj != null && !EditorToolNew.IsConflicted(objDeleted) && !EditorToolNew.IsConflicted(editObj) && !flag)
+				if (editObj != null && !EditorToolNew.IsConflicted(objDeleted) && !EditorToolNew.IsConflicted(editObj) && !cleared)
 				{
 					editObj.isOnTopOfObject = false;
-					flag = true;
+					cleared = true;
 				}
 			}
 		}
@@ -1810,7 +1810,7 @@ public sealed class EditorToolNew : EditorToolBase
 	/// </summary>
 	public static void ScreenMatch(EditObj screenObj)
 	{
-		int num = 0;
+		int neighborCount = 0;
 		EditorToolNew.trueNeighbors[0] = false;
 		EditorToolNew.trueNeighbors[1] = false;
 		EditorToolNew.trueNeighbors[2] = false;
@@ -1820,12 +1820,12 @@ public sealed class EditorToolNew : EditorToolBase
 			EditorToolNew.workingObj = EditorToolNew.getNeighbor(screenObj, screenObj.pos, i);
 			if (EditorToolNew.workingObj != null && EditorToolNew.workingObj.gameplayRefObj != null && screenObj.gameplayRefObj != null && EditorToolNew.workingObj.gameplayClassType == screenObj.gameplayClassType)
 			{
-				num++;
+				neighborCount++;
 				EditorToolNew.trueNeighbors[i] = true;
 				EditorToolNew.ScreenMatchNeighbors(EditorToolNew.workingObj, screenObj, i);
 			}
 		}
-		if (num == 0 && screenObj.gameplayRefObj != null)
+		if (neighborCount == 0 && screenObj.gameplayRefObj != null)
 		{
 			if (screenObj.gameplayClassType == 3)
 			{
@@ -2353,11 +2353,11 @@ public sealed class EditorToolNew : EditorToolBase
 	/// </summary>
 	public static void FloorMatch(EditObj floorObj)
 	{
-		int num = 0;
-		int num2 = 1;
+		int fossilSet = 0;
+		int glassSet = 1;
 		int num3 = 0;
 		int num4 = 1;
-		int num5 = -1;
+		int tubeSet = -1;
 		if (floorObj.gameplayClassType == 21)
 		{
 			if (floorObj.gameplayRefObj != null)
@@ -2366,17 +2366,17 @@ public sealed class EditorToolNew : EditorToolBase
 				// set, 5 or above gives the patterned glass set.
 				if (MidGame.objToPlace.GetCurrentAnimIndexEditor() < 5)
 				{
-					num5 = 0;
+					tubeSet = 0;
 				}
 				else
 				{
-					num5 = 1;
+					tubeSet = 1;
 				}
-				if (num5 == num)
+				if (tubeSet == fossilSet)
 				{
 					EditorToolNew.FloorMatchTubeFossil(floorObj);
 				}
-				else if (num5 == num2)
+				else if (tubeSet == glassSet)
 				{
 					EditorToolNew.FloorMatchTubeGlass(floorObj);
 				}
@@ -2410,7 +2410,7 @@ public sealed class EditorToolNew : EditorToolBase
 				return;
 			}
 		}
-		int num6 = 0;
+		int neighborCount = 0;
 		EditorToolNew.trueNeighbors[0] = false;
 		EditorToolNew.trueNeighbors[1] = false;
 		EditorToolNew.trueNeighbors[2] = false;
@@ -2420,7 +2420,7 @@ public sealed class EditorToolNew : EditorToolBase
 			EditorToolNew.workingObj = EditorToolNew.getNeighbor(floorObj, floorObj.pos, i);
 			if (EditorToolNew.workingObj != null && EditorToolNew.workingObj.gameplayRefObj != null && floorObj.gameplayRefObj != null && EditorToolNew.IsObjSmartFloor(EditorToolNew.workingObj) && EditorToolNew.workingObj.gameplayClassType == floorObj.gameplayClassType)
 			{
-				num6++;
+				neighborCount++;
 				EditorToolNew.trueNeighbors[i] = true;
 				if (EditorToolNew.workingObj.gameplayClassType == 20)
 				{
@@ -2450,7 +2450,7 @@ public sealed class EditorToolNew : EditorToolBase
 				}
 			}
 		}
-		if (num6 == 0 && floorObj.gameplayRefObj != null)
+		if (neighborCount == 0 && floorObj.gameplayRefObj != null)
 		{
 			if (floorObj.gameplayClassType == 20 && floorObj.pos.x >= 0f && floorObj.pos.y >= 0f)
 			{
@@ -2493,19 +2493,19 @@ public sealed class EditorToolNew : EditorToolBase
 	/// </summary>
 	public static void FloorMatchBilgeYard(EditObj floorObj)
 	{
-		int num = 0;
-		int num2 = 1;
-		int num3 = 2;
-		int num4 = 0;
+		int turnedSet = 0;
+		int unturnedSet = 1;
+		int fadedSet = 2;
+		int frameSet = 0;
 		if (MidGame.objToPlace.GetCurrentAnimIndexEditor() > 1 && MidGame.objToPlace.GetCurrentAnimIndexEditor() < 5)
 		{
-			num4 = 1;
+			frameSet = 1;
 		}
 		else if (MidGame.objToPlace.GetCurrentAnimIndexEditor() >= 5)
 		{
-			num4 = 2;
+			frameSet = 2;
 		}
-		if (num4 == num)
+		if (frameSet == turnedSet)
 		{
 			switch (CalnoLioBase.Rand.Next(2))
 			{
@@ -2518,12 +2518,12 @@ public sealed class EditorToolNew : EditorToolBase
 				floorObj.gameplayRefObj.PlayAnim(floorObj.recordAnimIndex, 0.1f);
 				break;
 			}
-			int num5 = CalnoLioBase.Rand.Next(4);
-			floorObj.angle = (float)(num5 * 90);
+			int quarterTurns = CalnoLioBase.Rand.Next(4);
+			floorObj.angle = (float)(quarterTurns * 90);
 			floorObj.gameplayRefObj.angle = floorObj.angle;
 			return;
 		}
-		else if (num4 == num2)
+		else if (frameSet == unturnedSet)
 		{
 			switch (CalnoLioBase.Rand.Next(3))
 			{
@@ -2544,7 +2544,7 @@ public sealed class EditorToolNew : EditorToolBase
 			floorObj.gameplayRefObj.angle = floorObj.angle;
 			return;
 		}
-		else if (num4 == num3)
+		else if (frameSet == fadedSet)
 		{
 			switch (CalnoLioBase.Rand.Next(2))
 			{
@@ -2557,8 +2557,8 @@ public sealed class EditorToolNew : EditorToolBase
 				floorObj.gameplayRefObj.PlayAnim(floorObj.recordAnimIndex, 0.1f);
 				break;
 			}
-			int num6 = CalnoLioBase.Rand.Next(4);
-			floorObj.angle = (float)(num6 * 90);
+			int quarterTurns = CalnoLioBase.Rand.Next(4);
+			floorObj.angle = (float)(quarterTurns * 90);
 			floorObj.gameplayRefObj.angle = floorObj.angle;
 			floorObj.color.a = 0.7f;
 			floorObj.gameplayRefObj.color.a = floorObj.color.a;
@@ -2585,8 +2585,8 @@ public sealed class EditorToolNew : EditorToolBase
 			floorObj.gameplayRefObj.PlayAnim(floorObj.recordAnimIndex, 0.1f);
 			break;
 		}
-		int num = CalnoLioBase.Rand.Next(4);
-		floorObj.angle = (float)(num * 90);
+		int quarterTurns = CalnoLioBase.Rand.Next(4);
+		floorObj.angle = (float)(quarterTurns * 90);
 		floorObj.gameplayRefObj.angle = floorObj.angle;
 	}
 
@@ -2703,11 +2703,11 @@ public sealed class EditorToolNew : EditorToolBase
 	/// </summary>
 	public static void FloorMatchTubeGlass(EditObj floorObj)
 	{
-		int num = (int)(floorObj.pos.x / 64f) % 21;
-		int num2 = (int)(floorObj.pos.y / 64f) % 21;
-		int num3 = (int)(floorObj.pos.x / 64f) % 3;
-		int num4 = (int)(floorObj.pos.y / 64f) % 3;
-		switch (num3 + num4)
+		int accentX = (int)(floorObj.pos.x / 64f) % 21;
+		int accentY = (int)(floorObj.pos.y / 64f) % 21;
+		int patternX = (int)(floorObj.pos.x / 64f) % 3;
+		int patternY = (int)(floorObj.pos.y / 64f) % 3;
+		switch (patternX + patternY)
 		{
 		case 0:
 		case 3:
@@ -2728,7 +2728,7 @@ public sealed class EditorToolNew : EditorToolBase
 			floorObj.gameplayRefObj.PlayAnim(floorObj.recordAnimIndex, 0.1f);
 			break;
 		}
-		switch (num + num2)
+		switch (accentX + accentY)
 		{
 		case 7:
 		case 28:
@@ -2776,8 +2776,8 @@ public sealed class EditorToolNew : EditorToolBase
 			floorObj.gameplayRefObj.PlayAnim(floorObj.recordAnimIndex, 0.1f);
 			break;
 		}
-		int num = CalnoLioBase.Rand.Next(4);
-		floorObj.angle = (float)(num * 90);
+		int quarterTurns = CalnoLioBase.Rand.Next(4);
+		floorObj.angle = (float)(quarterTurns * 90);
 		floorObj.gameplayRefObj.angle = floorObj.angle;
 	}
 
@@ -2787,9 +2787,9 @@ public sealed class EditorToolNew : EditorToolBase
 	/// </summary>
 	public static void FloorMatchTubeFossil(EditObj floorObj)
 	{
-		int num = CalnoLioBase.Rand.Next(11);
-		int num2 = CalnoLioBase.Rand.Next(4);
-		switch (num)
+		int frameRoll = CalnoLioBase.Rand.Next(11);
+		int quarterTurns = CalnoLioBase.Rand.Next(4);
+		switch (frameRoll)
 		{
 		case 0:
 			floorObj.recordAnimIndex = 0;
@@ -2812,9 +2812,9 @@ public sealed class EditorToolNew : EditorToolBase
 			floorObj.gameplayRefObj.PlayAnim(floorObj.recordAnimIndex, 0.1f);
 			break;
 		}
-		if (num < 4)
+		if (frameRoll < 4)
 		{
-			floorObj.angle = (float)(num2 * 90);
+			floorObj.angle = (float)(quarterTurns * 90);
 			floorObj.gameplayRefObj.angle = floorObj.angle;
 		}
 	}
@@ -2824,11 +2824,11 @@ public sealed class EditorToolNew : EditorToolBase
 	/// </summary>
 	public static void FloorMatchBarn(EditObj floorObj, bool useAlt)
 	{
-		int num = CalnoLioBase.Rand.Next(4);
-		int num2 = CalnoLioBase.Rand.Next(4);
+		int frameRoll = CalnoLioBase.Rand.Next(4);
+		int discardedRoll = CalnoLioBase.Rand.Next(4);
 		if (useAlt)
 		{
-			switch (num)
+			switch (frameRoll)
 			{
 			case 0:
 				floorObj.recordAnimIndex = 3;
@@ -2850,7 +2850,7 @@ public sealed class EditorToolNew : EditorToolBase
 		}
 		else
 		{
-			switch (num)
+			switch (frameRoll)
 			{
 			case 0:
 				floorObj.recordAnimIndex = 0;
@@ -2999,11 +2999,11 @@ public sealed class EditorToolNew : EditorToolBase
 	/// </summary>
 	public static void FloorHardMatchCake(EditObj floorObj)
 	{
-		int num = (int)(floorObj.pos.x / 64f) % 3;
-		int num2 = (int)(floorObj.pos.y / 64f) % 3;
-		if (num2 == 0)
+		int patternX = (int)(floorObj.pos.x / 64f) % 3;
+		int patternY = (int)(floorObj.pos.y / 64f) % 3;
+		if (patternY == 0)
 		{
-			switch (num)
+			switch (patternX)
 			{
 			case 0:
 				floorObj.recordAnimIndex = 0;
@@ -3021,9 +3021,9 @@ public sealed class EditorToolNew : EditorToolBase
 				return;
 			}
 		}
-		else if (num2 == 1)
+		else if (patternY == 1)
 		{
-			switch (num)
+			switch (patternX)
 			{
 			case 0:
 				floorObj.recordAnimIndex = 2;
@@ -3043,7 +3043,7 @@ public sealed class EditorToolNew : EditorToolBase
 		}
 		else
 		{
-			switch (num)
+			switch (patternX)
 			{
 			case 0:
 				floorObj.recordAnimIndex = 1;
@@ -3867,7 +3867,7 @@ public sealed class EditorToolNew : EditorToolBase
 	/// </summary>
 	public int ShadowMatchPlacement(bool[] neighbors)
 	{
-		int num = 0;
+		int shadowFrame = 0;
 		int num2 = 0;
 		int num3 = 1;
 		int num4 = 2;
@@ -3888,40 +3888,40 @@ public sealed class EditorToolNew : EditorToolBase
 				{
 					if (neighbors[3])
 					{
-						num = num2;
+						shadowFrame = num2;
 					}
 					else
 					{
-						num = num2;
+						shadowFrame = num2;
 					}
 				}
 				else if (neighbors[3])
 				{
-					num = num13;
+					shadowFrame = num13;
 				}
 				else
 				{
-					num = num3;
+					shadowFrame = num3;
 				}
 			}
 			else if (neighbors[2])
 			{
 				if (neighbors[3])
 				{
-					num = num12;
+					shadowFrame = num12;
 				}
 				else
 				{
-					num = num12;
+					shadowFrame = num12;
 				}
 			}
 			else if (neighbors[3])
 			{
-				num = num5;
+				shadowFrame = num5;
 			}
 			else
 			{
-				num = num4;
+				shadowFrame = num4;
 			}
 		}
 		else if (neighbors[1])
@@ -3930,42 +3930,42 @@ public sealed class EditorToolNew : EditorToolBase
 			{
 				if (neighbors[3])
 				{
-					num = num2;
+					shadowFrame = num2;
 				}
 				else
 				{
-					num = num9;
+					shadowFrame = num9;
 				}
 			}
 			else if (neighbors[3])
 			{
-				num = num13;
+				shadowFrame = num13;
 			}
 			else
 			{
-				num = num6;
+				shadowFrame = num6;
 			}
 		}
 		else if (neighbors[2])
 		{
 			if (neighbors[3])
 			{
-				num = num11;
+				shadowFrame = num11;
 			}
 			else
 			{
-				num = num10;
+				shadowFrame = num10;
 			}
 		}
 		else if (neighbors[3])
 		{
-			num = num8;
+			shadowFrame = num8;
 		}
 		else
 		{
-			num = num7;
+			shadowFrame = num7;
 		}
-		return num;
+		return shadowFrame;
 	}
 
 	/// <summary>
@@ -4137,10 +4137,10 @@ public sealed class EditorToolNew : EditorToolBase
 	{
 		if (neighborObj != null && EditorToolNew.DoesSmartNew(neighborObj.gameplayClassType))
 		{
-			int num = this.correctEditObjAnims(this.sideTracker(neighborObj), SIDE_ON_DELETED);
-			if (num != -1)
+			int newFrame = this.correctEditObjAnims(this.sideTracker(neighborObj), SIDE_ON_DELETED);
+			if (newFrame != -1)
 			{
-				neighborObj.recordAnimIndex = num;
+				neighborObj.recordAnimIndex = newFrame;
 				neighborObj.gameplayRefObj.PlayAnim(neighborObj.recordAnimIndex, 0.1f);
 			}
 		}
@@ -4153,31 +4153,31 @@ public sealed class EditorToolNew : EditorToolBase
 	/// </summary>
 	public int sideTracker(EditObj objToTrack)
 	{
-		int num = 0;
-		int num2 = 1000;
-		int num3 = 100;
-		int num4 = 10;
-		int num5 = 1;
+		int sideCode = 0;
+		int leftDigit = 1000;
+		int bottomDigit = 100;
+		int rightDigit = 10;
+		int topDigit = 1;
 		if (objToTrack != null && objToTrack.gameplayRefObj != null && EditorToolNew.DoesSmartNew(objToTrack.gameplayClassType))
 		{
 			if (objToTrack.gameplayRefObj.GetAnimIndex() == 2 || objToTrack.gameplayRefObj.GetAnimIndex() == 9 || objToTrack.gameplayRefObj.GetAnimIndex() == 3 || objToTrack.gameplayRefObj.GetAnimIndex() == 0)
 			{
-				num += num2;
+				sideCode += leftDigit;
 			}
 			if (objToTrack.gameplayRefObj.GetAnimIndex() == 3 || objToTrack.gameplayRefObj.GetAnimIndex() == 13 || objToTrack.gameplayRefObj.GetAnimIndex() == 4 || objToTrack.gameplayRefObj.GetAnimIndex() == 5)
 			{
-				num += num3;
+				sideCode += bottomDigit;
 			}
 			if (objToTrack.gameplayRefObj.GetAnimIndex() == 1 || objToTrack.gameplayRefObj.GetAnimIndex() == 11 || objToTrack.gameplayRefObj.GetAnimIndex() == 4 || objToTrack.gameplayRefObj.GetAnimIndex() == 0)
 			{
-				num += num4;
+				sideCode += rightDigit;
 			}
 			if (objToTrack.gameplayRefObj.GetAnimIndex() == 2 || objToTrack.gameplayRefObj.GetAnimIndex() == 12 || objToTrack.gameplayRefObj.GetAnimIndex() == 1 || objToTrack.gameplayRefObj.GetAnimIndex() == 5)
 			{
-				num += num5;
+				sideCode += topDigit;
 			}
 		}
-		return num;
+		return sideCode;
 	}
 
 	/// <summary>
@@ -4186,43 +4186,43 @@ public sealed class EditorToolNew : EditorToolBase
 	/// </summary>
 	public bool checkSideTracker(int sideTracker, int SIDE_TO_CHECK)
 	{
-		bool flag = false;
-		bool flag2 = false;
-		bool flag3 = false;
-		bool flag4 = false;
+		bool linksLeft = false;
+		bool linksBottom = false;
+		bool linksRight = false;
+		bool linksTop = false;
 		if (sideTracker >= 1000)
 		{
 			sideTracker -= 1000;
-			flag = true;
+			linksLeft = true;
 		}
 		if (sideTracker >= 100)
 		{
 			sideTracker -= 100;
-			flag2 = true;
+			linksBottom = true;
 		}
 		if (sideTracker >= 10)
 		{
 			sideTracker -= 10;
-			flag3 = true;
+			linksRight = true;
 		}
 		if (sideTracker >= 1)
 		{
 			sideTracker--;
-			flag4 = true;
+			linksTop = true;
 		}
 		if (SIDE_TO_CHECK == 0)
 		{
-			return flag;
+			return linksLeft;
 		}
 		if (SIDE_TO_CHECK == 1)
 		{
-			return flag2;
+			return linksBottom;
 		}
 		if (SIDE_TO_CHECK == 2)
 		{
-			return flag3;
+			return linksRight;
 		}
-		return SIDE_TO_CHECK == 3 && flag4;
+		return SIDE_TO_CHECK == 3 && linksTop;
 	}
 
 	/// <summary>
@@ -4232,22 +4232,22 @@ public sealed class EditorToolNew : EditorToolBase
 	/// </summary>
 	public int correctEditObjAnims(int sideTracker, int SIDE_ON_DELETED)
 	{
-		bool flag = this.checkSideTracker(sideTracker, 0);
-		bool flag2 = this.checkSideTracker(sideTracker, 1);
-		bool flag3 = this.checkSideTracker(sideTracker, 2);
-		bool flag4 = this.checkSideTracker(sideTracker, 3);
+		bool linksLeft = this.checkSideTracker(sideTracker, 0);
+		bool linksBottom = this.checkSideTracker(sideTracker, 1);
+		bool linksRight = this.checkSideTracker(sideTracker, 2);
+		bool linksTop = this.checkSideTracker(sideTracker, 3);
 		int result = -1;
-		if (flag && SIDE_ON_DELETED == 0)
+		if (linksLeft && SIDE_ON_DELETED == 0)
 		{
-			if (flag2)
+			if (linksBottom)
 			{
 				result = 13;
 			}
-			else if (flag3)
+			else if (linksRight)
 			{
 				result = 11;
 			}
-			else if (flag4)
+			else if (linksTop)
 			{
 				result = 12;
 			}
@@ -4256,17 +4256,17 @@ public sealed class EditorToolNew : EditorToolBase
 				result = 10;
 			}
 		}
-		else if (flag2 && SIDE_ON_DELETED == 1)
+		else if (linksBottom && SIDE_ON_DELETED == 1)
 		{
-			if (flag)
+			if (linksLeft)
 			{
 				result = 9;
 			}
-			else if (flag3)
+			else if (linksRight)
 			{
 				result = 11;
 			}
-			else if (flag4)
+			else if (linksTop)
 			{
 				result = 12;
 			}
@@ -4275,17 +4275,17 @@ public sealed class EditorToolNew : EditorToolBase
 				result = 10;
 			}
 		}
-		else if (flag3 && SIDE_ON_DELETED == 2)
+		else if (linksRight && SIDE_ON_DELETED == 2)
 		{
-			if (flag)
+			if (linksLeft)
 			{
 				result = 9;
 			}
-			else if (flag2)
+			else if (linksBottom)
 			{
 				result = 13;
 			}
-			else if (flag4)
+			else if (linksTop)
 			{
 				result = 12;
 			}
@@ -4294,17 +4294,17 @@ public sealed class EditorToolNew : EditorToolBase
 				result = 10;
 			}
 		}
-		else if (flag4 && SIDE_ON_DELETED == 3)
+		else if (linksTop && SIDE_ON_DELETED == 3)
 		{
-			if (flag)
+			if (linksLeft)
 			{
 				result = 9;
 			}
-			else if (flag2)
+			else if (linksBottom)
 			{
 				result = 13;
 			}
-			else if (flag3)
+			else if (linksRight)
 			{
 				result = 11;
 			}
@@ -4325,211 +4325,211 @@ public sealed class EditorToolNew : EditorToolBase
 	{
 		if (EditorToolNew.DoesSmartNew(objToFix.gameplayClassType))
 		{
-			bool flag = this.checkSideTracker(leftTracker, 0);
-			bool flag2 = this.checkSideTracker(bottomTracker, 1);
-			bool flag3 = this.checkSideTracker(rightTracker, 2);
-			bool flag4 = this.checkSideTracker(topTracker, 3);
-			int num = this.sideTracker(objToFix);
-			bool flag5 = this.checkSideTracker(num, 0);
-			bool flag6 = this.checkSideTracker(num, 1);
-			bool flag7 = this.checkSideTracker(num, 2);
-			bool flag8 = this.checkSideTracker(num, 3);
-			bool flag9 = false;
-			bool flag10 = false;
-			bool flag11 = false;
-			bool flag12 = false;
-			if (flag7 && !flag)
+			bool leftLinked = this.checkSideTracker(leftTracker, 0);
+			bool bottomLinked = this.checkSideTracker(bottomTracker, 1);
+			bool rightLinked = this.checkSideTracker(rightTracker, 2);
+			bool topLinked = this.checkSideTracker(topTracker, 3);
+			int ownCode = this.sideTracker(objToFix);
+			bool ownLeft = this.checkSideTracker(ownCode, 0);
+			bool ownBottom = this.checkSideTracker(ownCode, 1);
+			bool ownRight = this.checkSideTracker(ownCode, 2);
+			bool ownTop = this.checkSideTracker(ownCode, 3);
+			bool rightUnmatched = false;
+			bool topUnmatched = false;
+			bool leftUnmatched = false;
+			bool bottomUnmatched = false;
+			if (ownRight && !leftLinked)
 			{
-				flag9 = true;
+				rightUnmatched = true;
 			}
-			if (flag8 && !flag2)
+			if (ownTop && !bottomLinked)
 			{
-				flag10 = true;
+				topUnmatched = true;
 			}
-			if (flag5 && !flag3)
+			if (ownLeft && !rightLinked)
 			{
-				flag11 = true;
+				leftUnmatched = true;
 			}
-			if (flag6 && !flag4)
+			if (ownBottom && !topLinked)
 			{
-				flag12 = true;
+				bottomUnmatched = true;
 			}
-			int num2 = -1;
-			if (flag9)
+			int newFrame = -1;
+			if (rightUnmatched)
 			{
-				if (flag8)
+				if (ownTop)
 				{
-					if (flag10)
+					if (topUnmatched)
 					{
-						num2 = 10;
+						newFrame = 10;
 					}
 					else
 					{
-						num2 = 12;
+						newFrame = 12;
 					}
 				}
-				else if (flag5)
+				else if (ownLeft)
 				{
-					if (flag11)
+					if (leftUnmatched)
 					{
-						num2 = 10;
+						newFrame = 10;
 					}
 					else
 					{
-						num2 = 9;
+						newFrame = 9;
 					}
 				}
-				else if (flag6)
+				else if (ownBottom)
 				{
-					if (flag12)
+					if (bottomUnmatched)
 					{
-						num2 = 10;
+						newFrame = 10;
 					}
 					else
 					{
-						num2 = 13;
+						newFrame = 13;
 					}
 				}
 				else
 				{
-					num2 = 10;
+					newFrame = 10;
 				}
 			}
-			else if (flag10)
+			else if (topUnmatched)
 			{
-				if (flag7)
+				if (ownRight)
 				{
-					num2 = 11;
+					newFrame = 11;
 				}
-				else if (flag5)
+				else if (ownLeft)
 				{
-					if (flag11)
+					if (leftUnmatched)
 					{
-						num2 = 10;
+						newFrame = 10;
 					}
 					else
 					{
-						num2 = 9;
+						newFrame = 9;
 					}
 				}
-				else if (flag6)
+				else if (ownBottom)
 				{
-					if (flag12)
+					if (bottomUnmatched)
 					{
-						num2 = 10;
+						newFrame = 10;
 					}
 					else
 					{
-						num2 = 13;
+						newFrame = 13;
 					}
 				}
 				else
 				{
-					num2 = 10;
+					newFrame = 10;
 				}
 			}
-			else if (flag11)
+			else if (leftUnmatched)
 			{
-				if (flag7)
+				if (ownRight)
 				{
-					num2 = 11;
+					newFrame = 11;
 				}
-				else if (flag8)
+				else if (ownTop)
 				{
-					num2 = 12;
+					newFrame = 12;
 				}
-				else if (flag6)
+				else if (ownBottom)
 				{
-					if (flag12)
+					if (bottomUnmatched)
 					{
-						num2 = 10;
+						newFrame = 10;
 					}
 					else
 					{
-						num2 = 13;
+						newFrame = 13;
 					}
 				}
 				else
 				{
-					num2 = 10;
+					newFrame = 10;
 				}
 			}
-			else if (flag12)
+			else if (bottomUnmatched)
 			{
-				if (flag7)
+				if (ownRight)
 				{
-					num2 = 11;
+					newFrame = 11;
 				}
-				else if (flag8)
+				else if (ownTop)
 				{
-					num2 = 12;
+					newFrame = 12;
 				}
-				else if (flag5)
+				else if (ownLeft)
 				{
-					num2 = 9;
+					newFrame = 9;
 				}
 				else
 				{
-					num2 = 10;
+					newFrame = 10;
 				}
 			}
 			// A tile with no links takes the first matching pair of neighbours as a straight or
 			// corner piece, or a single end frame. With no neighbours its frame stays as it was.
-			if (num == 0)
+			if (ownCode == 0)
 			{
-				if (flag)
+				if (leftLinked)
 				{
-					if (flag2)
+					if (bottomLinked)
 					{
-						num2 = 1;
+						newFrame = 1;
 					}
-					else if (flag3)
+					else if (rightLinked)
 					{
-						num2 = 0;
+						newFrame = 0;
 					}
-					else if (flag4)
+					else if (topLinked)
 					{
-						num2 = 4;
+						newFrame = 4;
 					}
 					else
 					{
-						num2 = 11;
+						newFrame = 11;
 					}
 				}
-				else if (flag2)
+				else if (bottomLinked)
 				{
-					if (flag3)
+					if (rightLinked)
 					{
-						num2 = 2;
+						newFrame = 2;
 					}
-					else if (flag4)
+					else if (topLinked)
 					{
-						num2 = 5;
+						newFrame = 5;
 					}
 					else
 					{
-						num2 = 12;
+						newFrame = 12;
 					}
 				}
-				else if (flag3)
+				else if (rightLinked)
 				{
-					if (flag4)
+					if (topLinked)
 					{
-						num2 = 3;
+						newFrame = 3;
 					}
 					else
 					{
-						num2 = 9;
+						newFrame = 9;
 					}
 				}
-				else if (flag4)
+				else if (topLinked)
 				{
-					num2 = 13;
+					newFrame = 13;
 				}
 			}
-			if (num2 != -1)
+			if (newFrame != -1)
 			{
-				objToFix.recordAnimIndex = num2;
+				objToFix.recordAnimIndex = newFrame;
 				if (objToFix.gameplayRefObj != null)
 				{
 					objToFix.gameplayRefObj.PlayAnim(objToFix.recordAnimIndex, 0.1f);
