@@ -195,8 +195,8 @@ public sealed class EditorToolNewFlood : EditorToolBase
 				blockCount = 0;
 				blockMax = 100;
 				ResetPourFull();
-				float num = (int)PigGameObj.scrapDrawVec1.x;
-				float num2 = (int)PigGameObj.scrapDrawVec1.y;
+				float pourX = (int)PigGameObj.scrapDrawVec1.x;
+				float pourY = (int)PigGameObj.scrapDrawVec1.y;
 				if (MidGame.snapToGrid)
 				{
 					float size = MidGame.gridSize;
@@ -206,42 +206,42 @@ public sealed class EditorToolNewFlood : EditorToolBase
 						size = MidGame.objToPlace.gridSize;
 						gridSizeAdd_ = MidGame.objToPlace.gridSizeAdd;
 					}
-					num = PigGameObj.FloatSnapToGrid(screenX, size, gridSizeAdd_);
-					num2 = PigGameObj.FloatSnapToGrid(screenY, size, gridSizeAdd_);
+					pourX = PigGameObj.FloatSnapToGrid(screenX, size, gridSizeAdd_);
+					pourY = PigGameObj.FloatSnapToGrid(screenY, size, gridSizeAdd_);
 				}
-				lastPourPos.set(num, num2);
+				lastPourPos.set(pourX, pourY);
 				// Start offset that centres the patch. For width 5 it is -(4/2) = -2 blocks, so
 				// columns run from -2 to +2. Integer division keeps this exact because the width
 				// is odd.
-				float num3 = (float)(-((blockCountWidth - 1) / 2)) * PigGameObj.blockSizeDouble;
-				float num4 = (float)(-((blockCountWidth - 1) / 2)) * PigGameObj.blockSizeDouble;
+				float offsetX = (float)(-((blockCountWidth - 1) / 2)) * PigGameObj.blockSizeDouble;
+				float offsetY = (float)(-((blockCountWidth - 1) / 2)) * PigGameObj.blockSizeDouble;
 				for (int i = 0; i < blockCountWidth; i++)
 				{
 					// Reset the x offset for each row; the y offset keeps its value and advances
 					// once per row.
-					num3 = (float)(-((blockCountWidth - 1) / 2)) * PigGameObj.blockSizeDouble;
+					offsetX = (float)(-((blockCountWidth - 1) / 2)) * PigGameObj.blockSizeDouble;
 					for (int j = 0; j < blockCountWidth; j++)
 					{
 						PigGameObj.scrapDrawVec1.set(screenX, screenY);
 						// The conversion is redone for each cell because scrapDrawVec1 is shared
 						// and gets overwritten, and the offset is added after it.
 						PigGameObj.PrepScrapDrawVecsCameraPosInverse2(PigGameObj.scrapDrawVec1);
-						PigGameObj.scrapDrawVec1.x += num3;
-						PigGameObj.scrapDrawVec1.y += num4;
+						PigGameObj.scrapDrawVec1.x += offsetX;
+						PigGameObj.scrapDrawVec1.y += offsetY;
 						// In simple mode, cells at or beyond the far level extents are skipped.
 						// Cells below one block from the origin are always skipped.
-						bool flag = PigGameObj.scrapDrawVec1.x >= EditorLevelObj.levelExtentsMaxFinal.x || PigGameObj.scrapDrawVec1.y >= EditorLevelObj.levelExtentsMaxFinal.y;
+						bool beyondExtents = PigGameObj.scrapDrawVec1.x >= EditorLevelObj.levelExtentsMaxFinal.x || PigGameObj.scrapDrawVec1.y >= EditorLevelObj.levelExtentsMaxFinal.y;
 						if (!MidGame.staticMidGame.editorActiveSimple)
 						{
-							flag = false;
+							beyondExtents = false;
 						}
-						if (PigGameObj.scrapDrawVec1.x >= (float)PigGameObj.blockSizeDouble && PigGameObj.scrapDrawVec1.y >= (float)PigGameObj.blockSizeDouble && !flag)
+						if (PigGameObj.scrapDrawVec1.x >= (float)PigGameObj.blockSizeDouble && PigGameObj.scrapDrawVec1.y >= (float)PigGameObj.blockSizeDouble && !beyondExtents)
 						{
 							ApplyToObjectsWorldSpace((int)PigGameObj.scrapDrawVec1.x, (int)PigGameObj.scrapDrawVec1.y, button);
 						}
-						num3 += PigGameObj.blockSizeDouble;
+						offsetX += PigGameObj.blockSizeDouble;
 					}
-					num4 += PigGameObj.blockSizeDouble;
+					offsetY += PigGameObj.blockSizeDouble;
 				}
 			}
 			else
@@ -295,18 +295,18 @@ public sealed class EditorToolNewFlood : EditorToolBase
 		float gridSizeAdd_ = MidGame.gridSize;
 		// The previous cell is kept before lastOccupied is updated.
 		lastOccupied2.set(lastOccupied);
-		float num = PigGameObj.FloatSnapToGrid(PigGameObj.scrapDrawVec1.x, gridSizeAdd_);
-		float num2 = PigGameObj.FloatSnapToGrid(PigGameObj.scrapDrawVec1.y, gridSizeAdd_);
-		bool flag = false;
-		if (lastOccupied.x != num)
+		float cellX = PigGameObj.FloatSnapToGrid(PigGameObj.scrapDrawVec1.x, gridSizeAdd_);
+		float cellY = PigGameObj.FloatSnapToGrid(PigGameObj.scrapDrawVec1.y, gridSizeAdd_);
+		bool cellChanged = false;
+		if (lastOccupied.x != cellX)
 		{
-			lastOccupied.x = num;
-			flag = true;
+			lastOccupied.x = cellX;
+			cellChanged = true;
 		}
-		if (lastOccupied.y != num2)
+		if (lastOccupied.y != cellY)
 		{
-			lastOccupied.y = num2;
-			flag = true;
+			lastOccupied.y = cellY;
+			cellChanged = true;
 		}
 		if (EditorMenuToolsSimple.eraserButtonActive)
 		{
@@ -330,44 +330,44 @@ public sealed class EditorToolNewFlood : EditorToolBase
 			{
 				blockCount = 0;
 				blockMax = 100;
-				float num3 = (int)PigGameObj.scrapDrawVec1.x;
-				float num4 = (int)PigGameObj.scrapDrawVec1.y;
+				float pourX = (int)PigGameObj.scrapDrawVec1.x;
+				float pourY = (int)PigGameObj.scrapDrawVec1.y;
 				if (MidGame.snapToGrid)
 				{
 					gridSizeAdd_ = MidGame.gridSize;
-					float num5 = 0f;
+					float snapOffset = 0f;
 					if (MidGame.objToPlace != null)
 					{
 						gridSizeAdd_ = MidGame.objToPlace.gridSize;
-						num5 = MidGame.objToPlace.gridSizeAdd;
+						snapOffset = MidGame.objToPlace.gridSizeAdd;
 					}
-					num3 = PigGameObj.FloatSnapToGrid(num3, gridSizeAdd_, num5);
-					num4 = PigGameObj.FloatSnapToGrid(num4, gridSizeAdd_, num5);
+					pourX = PigGameObj.FloatSnapToGrid(pourX, gridSizeAdd_, snapOffset);
+					pourY = PigGameObj.FloatSnapToGrid(pourY, gridSizeAdd_, snapOffset);
 				}
-				lastPourPos.set(num3, num4);
-				float num6 = (float)(-((blockCountWidth - 1) / 2)) * PigGameObj.blockSizeDouble;
-				float num7 = (float)(-((blockCountWidth - 1) / 2)) * PigGameObj.blockSizeDouble;
+				lastPourPos.set(pourX, pourY);
+				float offsetX = (float)(-((blockCountWidth - 1) / 2)) * PigGameObj.blockSizeDouble;
+				float offsetY = (float)(-((blockCountWidth - 1) / 2)) * PigGameObj.blockSizeDouble;
 				for (int i = 0; i < blockCountWidth; i++)
 				{
-					num6 = (float)(-((blockCountWidth - 1) / 2)) * PigGameObj.blockSizeDouble;
+					offsetX = (float)(-((blockCountWidth - 1) / 2)) * PigGameObj.blockSizeDouble;
 					for (int j = 0; j < blockCountWidth; j++)
 					{
 						PigGameObj.scrapDrawVec1.set(screenX, screenY);
 						PigGameObj.PrepScrapDrawVecsCameraPosInverse2(PigGameObj.scrapDrawVec1);
-						PigGameObj.scrapDrawVec1.x += num6;
-						PigGameObj.scrapDrawVec1.y += num7;
-						bool flag2 = PigGameObj.scrapDrawVec1.x >= EditorLevelObj.levelExtentsMaxFinal.x || PigGameObj.scrapDrawVec1.y >= EditorLevelObj.levelExtentsMaxFinal.y;
+						PigGameObj.scrapDrawVec1.x += offsetX;
+						PigGameObj.scrapDrawVec1.y += offsetY;
+						bool beyondExtents = PigGameObj.scrapDrawVec1.x >= EditorLevelObj.levelExtentsMaxFinal.x || PigGameObj.scrapDrawVec1.y >= EditorLevelObj.levelExtentsMaxFinal.y;
 						if (!MidGame.staticMidGame.editorActiveSimple)
 						{
-							flag2 = false;
+							beyondExtents = false;
 						}
-						if (PigGameObj.scrapDrawVec1.x >= (float)PigGameObj.blockSizeDouble && PigGameObj.scrapDrawVec1.y >= (float)PigGameObj.blockSizeDouble && !flag2)
+						if (PigGameObj.scrapDrawVec1.x >= (float)PigGameObj.blockSizeDouble && PigGameObj.scrapDrawVec1.y >= (float)PigGameObj.blockSizeDouble && !beyondExtents)
 						{
 							ApplyToObjectsWorldSpace((int)PigGameObj.scrapDrawVec1.x, (int)PigGameObj.scrapDrawVec1.y, 0);
 						}
-						num6 += PigGameObj.blockSizeDouble;
+						offsetX += PigGameObj.blockSizeDouble;
 					}
-					num7 += PigGameObj.blockSizeDouble;
+					offsetY += PigGameObj.blockSizeDouble;
 				}
 			}
 		}
@@ -376,7 +376,7 @@ public sealed class EditorToolNewFlood : EditorToolBase
 		{
 			return false;
 		}
-		if (lastButton == 1 && flag)
+		if (lastButton == 1 && cellChanged)
 		{
 			PigGameObj.scrapDrawVec1.set(screenX, screenY);
 			PigGameObj.PrepScrapDrawVecsCameraPosInverse2(PigGameObj.scrapDrawVec1);
@@ -466,12 +466,12 @@ public sealed class EditorToolNewFlood : EditorToolBase
 	/// </summary>
 	public bool ApplyToObjectsWorldSpace(int screenX, int screenY, int button)
 	{
-		float num = screenX;
-		float num2 = screenY;
-		float f = screenX;
-		float f2 = screenY;
-		f = num;
-		f2 = num2;
+		float cellX = screenX;
+		float cellY = screenY;
+		float pointX = screenX;
+		float pointY = screenY;
+		pointX = cellX;
+		pointY = cellY;
 		EditObj editObj = null;
 		EditObj editObj2 = null;
 		EditorLayerObj editorLayerObj = null;
@@ -486,25 +486,25 @@ public sealed class EditorToolNewFlood : EditorToolBase
 		{
 			// Snapping is done relative to the selected layer's origin so that offset layers keep
 			// their own grid.
-			num = PigGameObj.FloatSnapToGrid(f - MidGame.editorLevelObj.objList.getSelectedLayer().pos.x, size) + MidGame.editorLevelObj.objList.getSelectedLayer().pos.x;
-			num2 = PigGameObj.FloatSnapToGrid(f2 - MidGame.editorLevelObj.objList.getSelectedLayer().pos.y, size) + MidGame.editorLevelObj.objList.getSelectedLayer().pos.y;
+			cellX = PigGameObj.FloatSnapToGrid(pointX - MidGame.editorLevelObj.objList.getSelectedLayer().pos.x, size) + MidGame.editorLevelObj.objList.getSelectedLayer().pos.x;
+			cellY = PigGameObj.FloatSnapToGrid(pointY - MidGame.editorLevelObj.objList.getSelectedLayer().pos.y, size) + MidGame.editorLevelObj.objList.getSelectedLayer().pos.y;
 		}
 		editorLayerObj = MidGame.editorLevelObj.layerArray[(int)MidGame.objToPlace.gameplayRefObj.layerType];
-		editObj = editorLayerObj.FindMatchInLayer(num, num2);
-		bool flag = false;
+		editObj = editorLayerObj.FindMatchInLayer(cellX, cellY);
+		bool canPlace = false;
 		if (editObj != null)
 		{
 			if (editObj.gameplayClassType != MidGame.editorLevelObj.currentGameplayClass || (MidGame.objToPlace != null && editObj.GetCurrentAnimIndexEditor() != MidGame.objToPlace.GetCurrentAnimIndexEditor()))
 			{
 				editObj.DeleteFromTree();
-				flag = true;
+				canPlace = true;
 			}
 		}
 		else
 		{
-			flag = true;
+			canPlace = true;
 		}
-		if (flag)
+		if (canPlace)
 		{
 			lastObj = workingObj;
 			workingLayer = MidGame.editorLevelObj.objList.getSelectedLayer();
@@ -537,18 +537,18 @@ public sealed class EditorToolNewFlood : EditorToolBase
 					workingObj.posOffsetAmount.set(workingObj.parentInLine.pos);
 					if (MidGame.snapToGrid)
 					{
-						float x_ = f - workingObj.posOffsetAmount.x;
-						float y_ = f2 - workingObj.posOffsetAmount.y;
-						num = PigGameObj.FloatSnapToGrid(x_, size, gridSizeAdd_);
-						num2 = PigGameObj.FloatSnapToGrid(y_, size, gridSizeAdd_);
+						float x_ = pointX - workingObj.posOffsetAmount.x;
+						float y_ = pointY - workingObj.posOffsetAmount.y;
+						cellX = PigGameObj.FloatSnapToGrid(x_, size, gridSizeAdd_);
+						cellY = PigGameObj.FloatSnapToGrid(y_, size, gridSizeAdd_);
 					}
 					else
 					{
-						num = f - workingObj.posOffsetAmount.x;
-						num2 = f2 - workingObj.posOffsetAmount.y;
+						cellX = pointX - workingObj.posOffsetAmount.x;
+						cellY = pointY - workingObj.posOffsetAmount.y;
 					}
-					workingObj.Pos(num + workingObj.posOffsetAmount.x, num2 + workingObj.posOffsetAmount.y);
-					workingObj.floatPos.set(num, num2);
+					workingObj.Pos(cellX + workingObj.posOffsetAmount.x, cellY + workingObj.posOffsetAmount.y);
+					workingObj.floatPos.set(cellX, cellY);
 					workingObj.scale.set(MidGame.objToPlace.scale);
 					workingObj.color = MidGame.objToPlace.color;
 					workingObj.angle = MidGame.objToPlace.angle;
@@ -604,9 +604,9 @@ public sealed class EditorToolNewFlood : EditorToolBase
 	/// Scroll down grows the patch by 2 and wraps from 9 to 3; scroll up shrinks it and wraps from
 	/// 3 to 9. A value of 0 changes nothing.
 	/// </summary>
-	public bool scrolled(int arg0, bool keyboardUsed)
+	public bool scrolled(int scrollDelta, bool keyboardUsed)
 	{
-		if (arg0 < 0)
+		if (scrollDelta < 0)
 		{
 			blockCountWidth += 2;
 			if (blockCountWidth > blockCountWidthMax)
@@ -614,7 +614,7 @@ public sealed class EditorToolNewFlood : EditorToolBase
 				blockCountWidth = blockCountWidthStart;
 			}
 		}
-		else if (arg0 > 0)
+		else if (scrollDelta > 0)
 		{
 			blockCountWidth -= 2;
 			if (blockCountWidth < blockCountWidthStart)

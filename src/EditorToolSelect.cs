@@ -29,34 +29,34 @@ public sealed class EditorToolSelect : EditorToolBase
 	{
 		if (draggingSelectionActive)
 		{
-			float num;
-			float num2;
+			float minX;
+			float maxX;
 			if (upVect.x >= downVect.x)
 			{
-				num = downVect.x;
-				num2 = upVect.x;
+				minX = downVect.x;
+				maxX = upVect.x;
 			}
 			else
 			{
-				num = upVect.x;
-				num2 = downVect.x;
+				minX = upVect.x;
+				maxX = downVect.x;
 			}
-			float num3;
-			float num4;
+			float minY;
+			float maxY;
 			if (upVect.y >= downVect.y)
 			{
-				num3 = downVect.y;
-				num4 = upVect.y;
+				minY = downVect.y;
+				maxY = upVect.y;
 			}
 			else
 			{
-				num3 = upVect.y;
-				num4 = downVect.y;
+				minY = upVect.y;
+				maxY = downVect.y;
 			}
-			passVect[0].set(num2, num3);
-			passVect[1].set(num2, num4);
-			passVect[2].set(num, num4);
-			passVect[3].set(num, num3);
+			passVect[0].set(maxX, minY);
+			passVect[1].set(maxX, maxY);
+			passVect[2].set(minX, maxY);
+			passVect[3].set(minX, minY);
 		}
 		// Shift is passed to RecurseSelect as its select flag.
 		bool select_ = Input.GetKey(KeyCode.LeftShift) || Input.GetKey(KeyCode.RightShift);
