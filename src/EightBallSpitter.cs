@@ -537,21 +537,21 @@ public sealed class EightBallSpitter : AnimSpriteObj
 
 	public override void LoadContent()
 	{
-		int num = 32;
-		int num2 = 32;
-		int num3 = 4;
+		int frameWidth = 32;
+		int frameHeight = 32;
+		int column = 4;
 		// Three single-frame idle facings come from consecutive columns 4, 5 and 6 of row 12.
-		InitAnim(0, false, num, num2, new Point(num3, 12), 1);
-		num3++;
-		InitAnim(1, false, num, num2, new Point(num3, 12), 1);
-		num3++;
-		InitAnim(2, false, num, num2, new Point(num3, 12), 1);
-		num3++;
+		InitAnim(0, false, frameWidth, frameHeight, new Point(column, 12), 1);
+		column++;
+		InitAnim(1, false, frameWidth, frameHeight, new Point(column, 12), 1);
+		column++;
+		InitAnim(2, false, frameWidth, frameHeight, new Point(column, 12), 1);
+		column++;
 		// The jet animation uses 16-wide cells. The cell size is set only for that InitAnim call
 		// and then put back to 32×32 for the body.
 		cellWidth = 16;
 		cellHeight = 32;
-		InitAnim(3, true, 2 * num, num2, new Point(14, 12), 4);
+		InitAnim(3, true, 2 * frameWidth, frameHeight, new Point(14, 12), 4);
 		jetAnim = PlayAnimExternal(3, 1f);
 		cellWidth = 32;
 		cellHeight = 32;
@@ -625,28 +625,28 @@ public sealed class EightBallSpitter : AnimSpriteObj
 		pos.set(newPos.x, newPos.y);
 		startingPos.set(pos);
 		SetState(0);
-		int num = 10;
+		int triesLeft = 10;
 		// Brings the placed angle into the 0 to 360 range. For example, -90 becomes 270 and 450
 		// becomes 90.
-		while (angle > 360f && num > 0)
+		while (angle > 360f && triesLeft > 0)
 		{
 			angle -= 360f;
-			num--;
+			triesLeft--;
 		}
-		num = 10;
+		triesLeft = 10;
 		while (angle < 0f)
 		{
 			angle += 360f;
-			num--;
+			triesLeft--;
 		}
 		// Truncation picks the facing, so only exact multiples of 90 (or values just above them)
 		// select the up or side sprites; every other angle shows the down sprite.
-		int num2 = (int)angle;
+		int facingAngle = (int)angle;
 		spitAngle = angle;
 		// The direction is kept in spitAngle and the draw angle is zeroed, so the facing sprites
 		// alone show orientation.
 		angle = 0f;
-		switch (num2)
+		switch (facingAngle)
 		{
 		case 90:
 			PlayAnim(2, playSpeed);
@@ -770,28 +770,28 @@ public sealed class EightBallSpitter : AnimSpriteObj
 
 	public static int ActiveYellowBallCount()
 	{
-		int num = 0;
+		int ballCount = 0;
 		for (int i = 0; i < objList.Length; i++)
 		{
 			if (objList[i] != null && !objList[i].Deleted() && objList[i].currentLevel == MidGame.CurrentLevel())
 			{
-				num += objList[i].GetBallCountForArrow();
+				ballCount += objList[i].GetBallCountForArrow();
 			}
 		}
-		return num;
+		return ballCount;
 	}
 
 	public static int ActiveBallCount()
 	{
-		int num = 0;
+		int ballCount = 0;
 		for (int i = 0; i < objList.Length; i++)
 		{
 			if (objList[i] != null && !objList[i].Deleted() && objList[i].currentLevel == MidGame.CurrentLevel() && objList[i].specialClassTypeSpit == 800)
 			{
-				num++;
+				ballCount++;
 			}
 		}
-		return num;
+		return ballCount;
 	}
 
 	/// <summary>
@@ -857,15 +857,15 @@ public sealed class EightBallSpitter : AnimSpriteObj
 	public override void Update(FrameTime frameTime)
 	{
 		// One step, scaled by lm, drives both the bobbing and the state timers.
-		float num = frameTime.GetStep() * lm;
-		bobTime += num;
+		float step = frameTime.GetStep() * lm;
+		bobTime += step;
 		// Bobbing of ±5 with a period of about 2π / 0.003 ≈ 2094 time units. The bob also
 		// continues while gameplay is paused.
 		bobY = bobYMax * Mathf.Sin(bobTimeMod * bobTime);
 		jetAnim.Update(frameTime);
 		if (PigGameBase.staticGame.LevelGameplayRunning())
 		{
-			UpdateStates(num);
+			UpdateStates(step);
 		}
 		base.Update(frameTime);
 	}
@@ -880,48 +880,48 @@ public sealed class EightBallSpitter : AnimSpriteObj
 		pos.y -= bobY;
 		currentAnim.ClampFrameNum();
 		jetAnim.ClampFrameNum();
-		int num = 18;
-		int num2 = 6;
-		float num3 = 0.8f;
+		int jetOffsetX = 18;
+		int jetOffsetY = 6;
+		float jetDim = 0.8f;
 		switch (currentAnim.AnimIndex())
 		{
 		case 0:
 			PigGameObj.scrapDrawVec1.set(pos);
-			PigGameObj.scrapDrawVec1.x -= num;
-			PigGameObj.scrapDrawVec1.y -= num2;
+			PigGameObj.scrapDrawVec1.x -= jetOffsetX;
+			PigGameObj.scrapDrawVec1.y -= jetOffsetY;
 			jetAnim.Draw(PigGameObj.scrapDrawVec1, 0f, origin, scale, 1f, 1f, 1f, 1f, 0);
 			PigGameObj.scrapDrawVec1.set(pos);
-			PigGameObj.scrapDrawVec1.x += num;
-			PigGameObj.scrapDrawVec1.y -= num2;
+			PigGameObj.scrapDrawVec1.x += jetOffsetX;
+			PigGameObj.scrapDrawVec1.y -= jetOffsetY;
 			jetAnim.Draw(PigGameObj.scrapDrawVec1, 0f, origin, scale, 1f, 1f, 1f, 1f, 0);
 			DrawSpriteAnimCamera(currentAnim, 0);
 			break;
 		case 1:
-			num2 = 10;
+			jetOffsetY = 10;
 			DrawSpriteAnimCamera(currentAnim, 0);
 			PigGameObj.scrapDrawVec1.set(pos);
-			PigGameObj.scrapDrawVec1.x -= num;
-			PigGameObj.scrapDrawVec1.y += num2;
+			PigGameObj.scrapDrawVec1.x -= jetOffsetX;
+			PigGameObj.scrapDrawVec1.y += jetOffsetY;
 			jetAnim.Draw(PigGameObj.scrapDrawVec1, 0f, origin, scale, 1f, 1f, 1f, 1f, 0);
 			PigGameObj.scrapDrawVec1.set(pos);
-			PigGameObj.scrapDrawVec1.x += num;
-			PigGameObj.scrapDrawVec1.y += num2;
+			PigGameObj.scrapDrawVec1.x += jetOffsetX;
+			PigGameObj.scrapDrawVec1.y += jetOffsetY;
 			jetAnim.Draw(PigGameObj.scrapDrawVec1, 0f, origin, scale, 1f, 1f, 1f, 1f, 0);
 			break;
 		case 2:
-			num = 10;
-			num2 = 16;
+			jetOffsetX = 10;
+			jetOffsetY = 16;
 			// The side jet offset is mirrored with the sprite when it faces 90.
-			num = (flipHoriz ? (-num) : num);
+			jetOffsetX = (flipHoriz ? (-jetOffsetX) : jetOffsetX);
 			PigGameObj.scrapDrawVec1.set(pos);
-			PigGameObj.scrapDrawVec1.x -= num;
-			PigGameObj.scrapDrawVec1.y -= num2;
+			PigGameObj.scrapDrawVec1.x -= jetOffsetX;
+			PigGameObj.scrapDrawVec1.y -= jetOffsetY;
 			// This jet is drawn dimmed to 0.8 and before the body, so it sits behind it.
-			jetAnim.Draw(PigGameObj.scrapDrawVec1, 0f, origin, scale, num3, num3, num3, 1f, 0);
+			jetAnim.Draw(PigGameObj.scrapDrawVec1, 0f, origin, scale, jetDim, jetDim, jetDim, 1f, 0);
 			DrawSpriteAnimCamera(currentAnim, 0);
 			PigGameObj.scrapDrawVec1.set(pos);
-			PigGameObj.scrapDrawVec1.x -= num;
-			PigGameObj.scrapDrawVec1.y += num2;
+			PigGameObj.scrapDrawVec1.x -= jetOffsetX;
+			PigGameObj.scrapDrawVec1.y += jetOffsetY;
 			jetAnim.Draw(PigGameObj.scrapDrawVec1, 0f, origin, scale, 1f, 1f, 1f, 1f, 0);
 			break;
 		}
@@ -939,15 +939,15 @@ public sealed class EightBallSpitter : AnimSpriteObj
 
 	public override string SaveEditorData(string saveStr, bool verbose)
 	{
-		int num = 0;
+		int nameIndex = 0;
 		saveStr = base.SaveEditorData(saveStr, verbose);
 		// The write order here must match LoadLevelData: spawnsNewBalls first, then breakoutBall.
-		saveStr = SaveVerbose(saveStr, editorNames[num], verbose);
+		saveStr = SaveVerbose(saveStr, editorNames[nameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, spawnsNewBalls);
-		num++;
-		saveStr = SaveVerbose(saveStr, editorNames[num], verbose);
+		nameIndex++;
+		saveStr = SaveVerbose(saveStr, editorNames[nameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, breakoutBall);
-		num++;
+		nameIndex++;
 		return saveStr;
 	}
 
@@ -970,12 +970,12 @@ public sealed class EightBallSpitter : AnimSpriteObj
 
 	public override EditorButtonBase[] InfoBoxPopulateExtra(EditorButtonBase[] infoButtons, MenuBase pmenu)
 	{
-		int num = 0;
-		infoButtons[infoIndex] = InternalInfoBoxPopulateBool(infoButtons[infoIndex], pmenu, editorNames[num], infoIndex);
-		num++;
+		int nameIndex = 0;
+		infoButtons[infoIndex] = InternalInfoBoxPopulateBool(infoButtons[infoIndex], pmenu, editorNames[nameIndex], infoIndex);
+		nameIndex++;
 		infoIndex++;
-		infoButtons[infoIndex] = InternalInfoBoxPopulateBool(infoButtons[infoIndex], pmenu, editorNames[num], infoIndex);
-		num++;
+		infoButtons[infoIndex] = InternalInfoBoxPopulateBool(infoButtons[infoIndex], pmenu, editorNames[nameIndex], infoIndex);
+		nameIndex++;
 		infoIndex++;
 		return infoButtons;
 	}

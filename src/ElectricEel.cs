@@ -95,7 +95,7 @@ public sealed class ElectricEel : PillBugBase
 
 	public void SetSubStateMove(int newState)
 	{
-		int num = subStateMoveDir;
+		int prevMoveDir = subStateMoveDir;
 		subStateMoveTimer = 0f;
 		subStateMoveDir = newState;
 		switch (subStateMoveDir)
@@ -262,12 +262,12 @@ public sealed class ElectricEel : PillBugBase
 				}
 				StartSquishInY(0.5f, 0.5f);
 				flySpeed = flySpeedRegular;
-				float num = 0.25f;
-				kj = num;
+				float hopSpeed = 0.25f;
+				kj = hopSpeed;
 				// The vertical speed starts at 0.25 and drops by 0.002 per ms (0.25 / (0.5 *
 				// 250)), so it reaches zero halfway through the 250 ms dash and the hop peaks
 				// there. The height gained is 0.25*125 - 0.5*0.002*125² ≈ 15.6.
-				kk = (0f - num) / (0.5f * chaseTime);
+				kk = (0f - hopSpeed) / (0.5f * chaseTime);
 				// The hop starts from the roof height when standing on a wall top, otherwise from
 				// the floor.
 				if (onTopWall)
@@ -379,28 +379,28 @@ public sealed class ElectricEel : PillBugBase
 		{
 			pathTargetPos[i] = new Vec2(0f);
 		}
-		int num = 1;
+		int animIndex = 1;
 		cellWidth = 48;
 		cellHeight = 64;
 		int cellx = 288;
 		int celly = 800;
-		num = 0;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(cellx, celly), 1, animTimePerFrame);
+		animIndex = 0;
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(cellx, celly), 1, animTimePerFrame);
 		cellx += cellWidth;
-		num = 1;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(cellx, celly), 1, animTimePerFrame);
+		animIndex = 1;
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(cellx, celly), 1, animTimePerFrame);
 		cellx += cellWidth;
-		num = 2;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(cellx, celly), 1, animTimePerFrame);
+		animIndex = 2;
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(cellx, celly), 1, animTimePerFrame);
 		cellx += cellWidth;
-		num = 3;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(cellx, celly), 2, animTimePerFrame);
+		animIndex = 3;
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(cellx, celly), 2, animTimePerFrame);
 		cellx += cellWidth;
 		// The shock animation sits on a different sheet row from the other four.
 		cellx = 256;
 		celly = 864;
-		num = 4;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(cellx, celly), 2, animTimePerFrame);
+		animIndex = 4;
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(cellx, celly), 2, animTimePerFrame);
 		cellx += cellWidth;
 		PlayAnim(0, playSpeed);
 		pos.x = 600f;
@@ -493,27 +493,27 @@ public sealed class ElectricEel : PillBugBase
 				CollHelp.finalCollHit.Reset();
 				PigGameObj.pushVec.@set(0f);
 				normalVec.@set(0f);
-				int num = 0;
+				int hitCount = 0;
 				PigGameObj.scrapVec1.@set(pos);
 				PigGameObj.scrapVec1.subtract(player.pos);
-				float num2 = hitWidthHalf + player.hitWidthHalf;
+				float pushDistance = hitWidthHalf + player.hitWidthHalf;
 				// Players exactly on the eel's centre are skipped because there is no direction to
 				// push them.
-				if (PigGameObj.scrapVec1.length() < num2 && !PigGameObj.scrapVec1.isZero())
+				if (PigGameObj.scrapVec1.length() < pushDistance && !PigGameObj.scrapVec1.isZero())
 				{
 					PigGameObj.scrapVec1.normalize();
-					PigGameObj.scrapVec1.multiply(num2);
+					PigGameObj.scrapVec1.multiply(pushDistance);
 					normalVec.@add(PigGameObj.scrapVec1);
 					PigGameObj.scrapVec1.@add(player.pos);
-					num++;
+					hitCount++;
 					PigGameObj.pushVec.@add(PigGameObj.scrapVec1);
 				}
-				if (num <= 0)
+				if (hitCount <= 0)
 				{
 					continue;
 				}
-				PigGameObj.pushVec.multiply(1f / (float)num);
-				normalVec.multiply(1f / (float)num);
+				PigGameObj.pushVec.multiply(1f / (float)hitCount);
+				normalVec.multiply(1f / (float)hitCount);
 				if (!normalVec.isZero())
 				{
 					normalVec.normalize();
@@ -756,19 +756,19 @@ public sealed class ElectricEel : PillBugBase
 
 	private PigGameObj OnTopWallTestAll()
 	{
-		bool flag = false;
+		bool hitWall = false;
 		PigGameObj.lineStartPos.@set(pos);
 		PigGameObj.lineEndPos.@set(pos);
 		PigGameObj pigGameObj = MidGame.CurrentLevel().LineHitWallObjs6(PigGameObj.lineStartPos, PigGameObj.lineEndPos, collHitFlags, collIgnoreFlags | 8);
 		PigGameBase.debugDraw.DrawLine(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 1f, 0.3f, 0.3f);
 		if (pigGameObj != null)
 		{
-			flag = true;
+			hitWall = true;
 		}
 		if (onTopWall)
 		{
 			kl = roofZHeightTopWall;
-			if (!flag)
+			if (!hitWall)
 			{
 				onTopWall = false;
 				// When the eel walks off a wall top, it drops toward a point ten times its last
@@ -780,7 +780,7 @@ public sealed class ElectricEel : PillBugBase
 				SetState(231);
 			}
 		}
-		else if (flag)
+		else if (hitWall)
 		{
 			onTopWall = true;
 		}
@@ -829,7 +829,7 @@ public sealed class ElectricEel : PillBugBase
 	private void DoWallJump(Vec2 nextJumpDir)
 	{
 		PigGameObj.scrapVec1.@set(nextJumpDir);
-		float num = 2f;
+		float jumpCells = 2f;
 		if (UnityEngine.Mathf.Abs(PigGameObj.scrapVec1.x) > UnityEngine.Mathf.Abs(PigGameObj.scrapVec1.y))
 		{
 			if (PigGameObj.scrapVec1.x > 0f)
@@ -851,7 +851,7 @@ public sealed class ElectricEel : PillBugBase
 		}
 		// The jump covers two grid cells along the dominant axis only. When |x| equals |y| the
 		// vertical axis is used.
-		PigGameObj.scrapVec1.multiply(num * gridSize);
+		PigGameObj.scrapVec1.multiply(jumpCells * gridSize);
 		StartJumpSushiGrass(PigGameObj.scrapVec1, pos);
 	}
 
@@ -891,7 +891,7 @@ public sealed class ElectricEel : PillBugBase
 	private void PickIntermediateTarget(bool canFlip)
 	{
 		forwardTestVec.@set(2f * hitWidthHalf, 0f);
-		float num = 0f;
+		float probeAngle = 0f;
 		for (int i = 0; i < pathObstacles.Length; i++)
 		{
 			PigGameObj.lineStartPos.@set(pos);
@@ -899,72 +899,72 @@ public sealed class ElectricEel : PillBugBase
 			// There are eight probes, 45° apart starting at 0°, each 48 long (2 * hitWidthHalf).
 			// The results are stored by index, so pathTargetPos and pathObstacles must stay the
 			// same length.
-			MathHelp.RotateVector(PigGameObj.lineEndPos, 0.017453292f * num);
+			MathHelp.RotateVector(PigGameObj.lineEndPos, 0.017453292f * probeAngle);
 			PigGameObj.lineEndPos.@add(PigGameObj.lineStartPos);
 			pathTargetPos[i].@set(PigGameObj.lineEndPos);
 			PigGameObj pigGameObj = null;
-			float num2 = UnityEngine.Mathf.DeltaAngle(num, aimAngle);
+			float angleFromAim = UnityEngine.Mathf.DeltaAngle(probeAngle, aimAngle);
 			pigGameObj = MidGame.CurrentLevel().LineHitWallObjs6(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 1, collIgnoreFlags);
 			PigGameBase.debugDraw.DrawLine(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 1f, 0.3f, 1f);
 			// A probe exactly opposite the current aim is marked with this eel itself when
 			// flipping is not allowed. The later non-null check then treats it as blocked and
 			// triggers a wall jump.
-			pathObstacles[i] = ((num2 != 180f || canFlip) ? pigGameObj : this);
-			num += 45f;
+			pathObstacles[i] = ((angleFromAim != 180f || canFlip) ? pigGameObj : this);
+			probeAngle += 45f;
 		}
-		int num3 = -1;
-		float num4 = 999999f;
+		int bestProbe = -1;
+		float bestDistance = 999999f;
 		for (int j = 0; j < pathObstacles.Length; j++)
 		{
 			// The probe end closest to lt wins. On a tie the lower index, and so the smaller
 			// angle, is kept.
-			float num5 = pathTargetPos[j].distance(lt);
-			if (num5 < num4)
+			float probeDistance = pathTargetPos[j].distance(lt);
+			if (probeDistance < bestDistance)
 			{
-				num4 = num5;
-				num3 = j;
+				bestDistance = probeDistance;
+				bestProbe = j;
 			}
 		}
-		if (num3 > -1)
+		if (bestProbe > -1)
 		{
 			// The 1-unit dead zone stops tiny float differences from turning a straight move into
 			// a diagonal.
-			if (pathTargetPos[num3].x > pos.x + 1f && pathTargetPos[num3].y > pos.y + 1f)
+			if (pathTargetPos[bestProbe].x > pos.x + 1f && pathTargetPos[bestProbe].y > pos.y + 1f)
 			{
 				SetSubStateMove(245);
 			}
-			else if (pathTargetPos[num3].x < pos.x - 1f && pathTargetPos[num3].y > pos.y + 1f)
+			else if (pathTargetPos[bestProbe].x < pos.x - 1f && pathTargetPos[bestProbe].y > pos.y + 1f)
 			{
 				SetSubStateMove(246);
 			}
-			else if (pathTargetPos[num3].x > pos.x + 1f && pathTargetPos[num3].y < pos.y - 1f)
+			else if (pathTargetPos[bestProbe].x > pos.x + 1f && pathTargetPos[bestProbe].y < pos.y - 1f)
 			{
 				SetSubStateMove(244);
 			}
-			else if (pathTargetPos[num3].x < pos.x - 1f && pathTargetPos[num3].y < pos.y - 1f)
+			else if (pathTargetPos[bestProbe].x < pos.x - 1f && pathTargetPos[bestProbe].y < pos.y - 1f)
 			{
 				SetSubStateMove(247);
 			}
-			else if (pathTargetPos[num3].x > pos.x + 1f)
+			else if (pathTargetPos[bestProbe].x > pos.x + 1f)
 			{
 				SetSubStateMove(206);
 			}
-			else if (pathTargetPos[num3].x < pos.x - 1f)
+			else if (pathTargetPos[bestProbe].x < pos.x - 1f)
 			{
 				SetSubStateMove(205);
 			}
-			else if (pathTargetPos[num3].y > pos.y + 1f)
+			else if (pathTargetPos[bestProbe].y > pos.y + 1f)
 			{
 				SetSubStateMove(204);
 			}
-			else if (pathTargetPos[num3].y < pos.y - 1f)
+			else if (pathTargetPos[bestProbe].y < pos.y - 1f)
 			{
 				SetSubStateMove(203);
 			}
 			// A chosen direction that is blocked is jumped over instead of walked.
-			if (pathObstacles[num3] != null)
+			if (pathObstacles[bestProbe] != null)
 			{
-				PigGameObj.scrapVec1.@set(pathTargetPos[num3]);
+				PigGameObj.scrapVec1.@set(pathTargetPos[bestProbe]);
 				PigGameObj.scrapVec1.subtract(pos);
 				DoWallJump(PigGameObj.scrapVec1);
 			}
@@ -974,7 +974,7 @@ public sealed class ElectricEel : PillBugBase
 	public override void Update(FrameTime frameTime)
 	{
 		// The step is the frame time scaled by lm. Every timer below uses this scaled step.
-		float num = frameTime.GetStep() * lm;
+		float step = frameTime.GetStep() * lm;
 		// This is the state time before this frame's step. It is read below to detect the frame
 		// that crosses the shock moment.
 		float a = currentStateTime;
@@ -984,7 +984,7 @@ public sealed class ElectricEel : PillBugBase
 		}
 		if (PigGameBase.staticGame.LevelGameplayRunning())
 		{
-			currentStateTime += num;
+			currentStateTime += step;
 			// A frame with no wall hit clears the stuck count. A frame with one just clears the
 			// flag for the next frame.
 			if (!hadWallCollision)
@@ -1003,7 +1003,7 @@ public sealed class ElectricEel : PillBugBase
 				kh.@set(pos);
 				oldVel.@set(vel);
 			}
-			pos.@add(num * vel.x, num * vel.y);
+			pos.@add(step * vel.x, step * vel.y);
 		}
 		for (int i = 0; i < pathTargetPos.Length; i++)
 		{
@@ -1017,15 +1017,15 @@ public sealed class ElectricEel : PillBugBase
 			}
 		}
 		PigGameBase.debugDraw.DrawPoint(savedTargetPos, 7f, 1f, 1f, 0f);
-		subStateMoveTimer += num;
-		pillbugHitTimer.update(num);
+		subStateMoveTimer += step;
+		pillbugHitTimer.update(step);
 		if (!PigGameBase.editorActive)
 		{
 			UpdateSquish(frameTime);
 			// The bob freezes while slimed.
 			if (currentState != 230)
 			{
-				bobTime += num;
+				bobTime += step;
 				bobY = UnityEngine.Mathf.Sin(bobTimeMod * bobTime);
 				// The arm bob runs 1500 ms behind the body, which is 9 radians at 0.006 per ms.
 				bobArmY = UnityEngine.Mathf.Sin(bobTimeMod * (bobTime + 1500f));
@@ -1101,23 +1101,23 @@ public sealed class ElectricEel : PillBugBase
 					lt.@set(player.getTargetingPos());
 				}
 				PigGameObj pigGameObj = MidGame.CurrentLevel().CircleHitClosestWallObjs(pos, 99999f, collHitFlags, -1, -1, 158);
-				int num2 = 0;
+				int wraps = 0;
 				// Wrapping is capped at 10 turns, so a huge angle is left only partly wrapped and
 				// falls into whichever sector it lands in.
 				if (angle < 0f)
 				{
-					while (angle < 0f && num2 < 10)
+					while (angle < 0f && wraps < 10)
 					{
 						angle += 360f;
-						num2++;
+						wraps++;
 					}
 				}
 				else if (angle > 360f)
 				{
-					while (angle > 360f && num2 < 10)
+					while (angle > 360f && wraps < 10)
 					{
 						angle -= 360f;
-						num2++;
+						wraps++;
 					}
 				}
 				// Each 45° sector maps to one of the eight move directions. Angles increase toward
@@ -1172,8 +1172,8 @@ public sealed class ElectricEel : PillBugBase
 				{
 					// Speed is updated before height, so this frame's height already uses the new
 					// speed.
-					kj += kk * num;
-					kl += kj * num;
+					kj += kk * step;
+					kl += kj * step;
 					// Height never drops below the surface the eel stands on.
 					if (onTopWall)
 					{
@@ -1213,7 +1213,7 @@ public sealed class ElectricEel : PillBugBase
 				}
 				break;
 			case 279:
-				shockFxTimer.update(num);
+				shockFxTimer.update(step);
 				if (shockFxTimer.isReady())
 				{
 					shockFxTimer.reset();
@@ -1258,10 +1258,10 @@ public sealed class ElectricEel : PillBugBase
 				break;
 			case 231:
 			{
-				float num3 = 10f;
+				float dropDelay = 10f;
 				kl = roofZHeightTopWall;
 				vel.@set(0f);
-				if (currentStateTime > num3)
+				if (currentStateTime > dropDelay)
 				{
 					SetState(232);
 				}
@@ -1269,11 +1269,11 @@ public sealed class ElectricEel : PillBugBase
 			}
 			case 232:
 			{
-				float num4 = 700f;
+				float fallTime = 700f;
 				// The fall lowers the eel from roof height to the floor over 700 ms. Mathf.Lerp
 				// clamps, so the height stays at 0 once time passes 700.
-				kl = UnityEngine.Mathf.Lerp(roofZHeightTopWall, 0f, currentStateTime / num4);
-				if (currentStateTime > num4)
+				kl = UnityEngine.Mathf.Lerp(roofZHeightTopWall, 0f, currentStateTime / fallTime);
+				if (currentStateTime > fallTime)
 				{
 					kl = 0f;
 					FallingLandCheck(highFallCheck: false);
@@ -1282,7 +1282,7 @@ public sealed class ElectricEel : PillBugBase
 			}
 			case 230:
 				vel.@set(0f);
-				shakeTimer.update(num);
+				shakeTimer.update(step);
 				if (shakeTimer.isReady())
 				{
 					shakeTimer.reset();
@@ -1303,7 +1303,7 @@ public sealed class ElectricEel : PillBugBase
 				}
 				else
 				{
-					cleaningFxTimer.update(num);
+					cleaningFxTimer.update(step);
 					if (cleaningFxTimer.isReady())
 					{
 						cleaningFxTimer.reset();

@@ -55,8 +55,8 @@ public sealed class EndCrown : AnimSpriteObj
 	{
 		currentState = newState;
 		currentStateTime = 0f;
-		int num = currentState;
-		if (num != 0)
+		int state = currentState;
+		if (state != 0)
 		{
 			return;
 		}
@@ -169,8 +169,8 @@ public sealed class EndCrown : AnimSpriteObj
 	private void UpdateStates(float timeStep)
 	{
 		currentStateTime += timeStep;
-		int num = currentState;
-		if (num != 0)
+		int state = currentState;
+		if (state != 0)
 		{
 			return;
 		}

@@ -56,8 +56,8 @@ public sealed class EndPigHead : AnimSpriteObj
 	{
 		currentState = newState;
 		currentStateTime = 0f;
-		int num = currentState;
-		if (num != 0)
+		int state = currentState;
+		if (state != 0)
 		{
 			return;
 		}
@@ -170,8 +170,8 @@ public sealed class EndPigHead : AnimSpriteObj
 	private void UpdateStates(float timeStep)
 	{
 		currentStateTime += timeStep;
-		int num = currentState;
-		if (num != 0)
+		int state = currentState;
+		if (state != 0)
 		{
 			return;
 		}

@@ -59,9 +59,9 @@ public sealed class ExitSessionScreen : MenuObj
 	{
 		if (exitFrame == null)
 		{
-			int num = 32;
+			int cellSize = 32;
 			// Frame region in 32 px cells: x 96, y 224, 352 wide, 96 high.
-			exitFrame = MenuObj.HudSpriteSetup("data/playeranims.png", 3 * num, 7 * num, 11 * num, 3 * num, 2f);
+			exitFrame = MenuObj.HudSpriteSetup("data/playeranims.png", 3 * cellSize, 7 * cellSize, 11 * cellSize, 3 * cellSize, 2f);
 			OuyaButtonArt.StaticLoad();
 			buttonO = OuyaButtonArt.LaunchObj(0f, 0f, 0);
 			buttonA = OuyaButtonArt.LaunchObj(0f, 0f, 3);
@@ -70,7 +70,7 @@ public sealed class ExitSessionScreen : MenuObj
 
 	private void InternalDraw()
 	{
-		float num = CalnoLioBase.GameWidth * 0.5f - playerPosStartX;
+		float playerOffsetX = CalnoLioBase.GameWidth * 0.5f - playerPosStartX;
 		exitFrame.pos.set(CalnoLioBase.GameWidth * 0.5f, CalnoLioBase.GameHeight * 0.5f);
 		exitFrame.pos.add(drawOfs);
 		// A large half-transparent black copy is drawn first as a backdrop, then the frame at
@@ -89,9 +89,9 @@ public sealed class ExitSessionScreen : MenuObj
 		PigGameObj.scrapDrawVec1.y -= 80.0f;
 		PigGameBase.fontDrawer.drawString(PigGameObj.scrapDrawVec1.x, PigGameObj.scrapDrawVec1.y);
 		PigGameBase.fontDrawer.scale.set(HudObj.HUD_FONT_SCALE_SMALL);
-		float num2 = 100f;
-		float num3 = 32f;
-		buttonO.pos.set(CalnoLioBase.GameWidth * 0.5f - num2, CalnoLioBase.GameHeight * 0.5f + num3 - 10);
+		float buttonOffsetX = 100f;
+		float rowHeight = 32f;
+		buttonO.pos.set(CalnoLioBase.GameWidth * 0.5f - buttonOffsetX, CalnoLioBase.GameHeight * 0.5f + rowHeight - 10);
 		buttonO.pos.add(drawOfs);
 		buttonO.Draw();
 		PigGameBase.fontDrawer.Clear();
@@ -99,7 +99,7 @@ public sealed class ExitSessionScreen : MenuObj
 		PigGameObj.scrapDrawVec1.set(buttonO.pos);
 		PigGameObj.scrapDrawVec1.add(drawOfs);
 		PigGameBase.fontDrawer.drawString(PigGameObj.scrapDrawVec1.x, PigGameObj.scrapDrawVec1.y);
-		buttonA.pos.set(CalnoLioBase.GameWidth * 0.5f - num2, CalnoLioBase.GameHeight * 0.5f + 2.0f * num3);
+		buttonA.pos.set(CalnoLioBase.GameWidth * 0.5f - buttonOffsetX, CalnoLioBase.GameHeight * 0.5f + 2.0f * rowHeight);
 		buttonA.pos.add(drawOfs);
 		buttonA.Draw();
 		PigGameBase.fontDrawer.Clear();
@@ -133,8 +133,8 @@ public sealed class ExitSessionScreen : MenuObj
 		// Nothing runs until LoadContent has created the frame and buttons.
 		if (exitFrame != null)
 		{
-			float num = frameTime.GetStep() * lm;
-			currentStateTime += num;
+			float step = frameTime.GetStep() * lm;
+			currentStateTime += step;
 			switch (currentState)
 			{
 			case 0:
@@ -144,7 +144,7 @@ public sealed class ExitSessionScreen : MenuObj
 				}
 				break;
 			case 1:
-				drawOfs.y += num * drawOfsSpeed;
+				drawOfs.y += step * drawOfsSpeed;
 				// Slide-in ends once the offset reaches 0, clamped so the panel stops exactly in
 				// place.
 				if (drawOfs.y > 0.0f)
