@@ -107,7 +107,7 @@ public sealed class Explosion : FxObj
 	{
 		if (newObj != null && !newObj.Deleted())
 		{
-			int num = -1;
+			int freeSlot = -1;
 			for (int i = 0; i < this.ignoreList.Length; i++)
 			{
 				if (this.ignoreList[i] == newObj)
@@ -116,12 +116,12 @@ public sealed class Explosion : FxObj
 				}
 				if (this.ignoreList[i] == null)
 				{
-					num = i;
+					freeSlot = i;
 				}
 			}
-			if (num > -1)
+			if (freeSlot > -1)
 			{
-				this.ignoreList[num] = newObj;
+				this.ignoreList[freeSlot] = newObj;
 			}
 		}
 	}
@@ -232,17 +232,17 @@ public sealed class Explosion : FxObj
 						Explosion.CollisionAgainstObj(explosion2, player);
 					}
 				}
-				for (int num = 0; num < levelObj.ballListCurr; num++)
+				for (int ballIndex = 0; ballIndex < levelObj.ballListCurr; ballIndex++)
 				{
-					BallObj ballObj = levelObj.ballList[num];
+					BallObj ballObj = levelObj.ballList[ballIndex];
 					if (ballObj != null && ballObj.CollOn() && !ballObj.Deleted())
 					{
 						Explosion.CollisionAgainstObj(explosion2, ballObj);
 					}
 				}
-				for (int num2 = 0; num2 < levelObj.pillBugListCurr; num2++)
+				for (int bugIndex = 0; bugIndex < levelObj.pillBugListCurr; bugIndex++)
 				{
-					PillBugBase pillBugBase = (PillBugBase)levelObj.pillBugList[num2];
+					PillBugBase pillBugBase = (PillBugBase)levelObj.pillBugList[bugIndex];
 					if (pillBugBase != null && pillBugBase.CollOn() && !pillBugBase.Deleted())
 					{
 						Explosion.CollisionAgainstObj(explosion2, pillBugBase);
@@ -263,8 +263,8 @@ public sealed class Explosion : FxObj
 		this.Scale(Explosion.baseScale);
 		this.pos.set(spawnPos);
 		this.fxType = newFxType;
-		int num = this.fxType;
-		if (num == 0 || num == 1 || num == 2)
+		int type = this.fxType;
+		if (type == 0 || type == 1 || type == 2)
 		{
 			FxInfoPack.staticPack.Clear();
 			FxInfoPack.staticPack.startPos.set(this.pos);
@@ -356,8 +356,8 @@ public sealed class Explosion : FxObj
 	{
 		this.currentState = newState;
 		this.currentStateTime = 0f;
-		int num = this.currentState;
-		if (num != 0)
+		int state = this.currentState;
+		if (state != Explosion.STATE_ON)
 		{
 		}
 		else
@@ -372,13 +372,13 @@ public sealed class Explosion : FxObj
 			return;
 		}
 		Explosion.spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", Explosion.ANIMS_MAX, 32, 32);
-		int num = 16;
-		Explosion.spriteAnimSet.InitAnimData(Explosion.ANIMS_IDLE, true, num, num, 32, 32, new Point(0, 6), 6);
+		int gridCells = 16;
+		Explosion.spriteAnimSet.InitAnimData(Explosion.ANIMS_IDLE, true, gridCells, gridCells, 32, 32, new Point(0, 6), 6);
 		if (Explosion.objList == null)
 		{
 			// A fixed pool of 300 explosions is built once and reused; launches take a deleted
 			// slot instead of allocating.
-			Explosion.objList = new Explosion[300];
+			Explosion.objList = new Explosion[Explosion.objMax];
 			for (int i = 0; i < Explosion.objList.Length; i++)
 			{
 				Explosion.objList[i] = new Explosion();
@@ -427,11 +427,11 @@ public sealed class Explosion : FxObj
 			return;
 		}
 		float step = frameTime.GetStep();
-		float num = step * this.lm;
-		this.currentStateTime += num;
-		this.soundTimer.update(num);
-		int num2 = this.currentState;
-		if (num2 != 0)
+		float scaledStep = step * this.lm;
+		this.currentStateTime += scaledStep;
+		this.soundTimer.update(scaledStep);
+		int state = this.currentState;
+		if (state != Explosion.STATE_ON)
 		{
 		}
 		else
@@ -443,27 +443,27 @@ public sealed class Explosion : FxObj
 			}
 			// Scale grows linearly from baseScale to baseScale + addScale over explodeTime.
 			// Halfway through a 400 unit life with addScale 2, that is 2 + 2 * 0.5 = 3.
-			float num3 = this.currentStateTime / this.explodeTime;
+			float scaleProgress = this.currentStateTime / this.explodeTime;
 			if (!this.doesScaleLerp)
 			{
-				num3 = 1f;
+				scaleProgress = 1f;
 			}
-			this.Scale(this.addScale * num3 + Explosion.baseScale);
-			this.attackTimer.update(num);
+			this.Scale(this.addScale * scaleProgress + Explosion.baseScale);
+			this.attackTimer.update(scaledStep);
 			// Every 15 units, types above 0 get a 50% chance of a burst matched to their type.
 			if (this.attackTimer.isReady() && this.fxType > 0)
 			{
 				this.attackTimer.reset();
 				if (UnityEngine.Random.Range(0, 2) == 0)
 				{
-					int num4 = this.fxType;
-					if (num4 != 1)
+					int type = this.fxType;
+					if (type != Explosion.FX_TYPE_RED_FLASH)
 					{
-						if (num4 != 2)
+						if (type != Explosion.FX_TYPE_WHITE_SPLASH)
 						{
-							if (num4 != 3)
+							if (type != Explosion.FX_TYPE_BARF)
 							{
-								if (num4 == 5)
+								if (type == Explosion.FX_TYPE_BARF_BOMB)
 								{
 									FxInfoPack.staticPack.Clear();
 									MathHelp.RandVector2(PigGameObj.scrapVec1, CalnoLioBase.Rand, 32f * this.scale.x);

@@ -11,7 +11,7 @@ public sealed class ExplosionBig : FxObj
 	{
 		if (ExplosionBig.objList == null)
 		{
-			ExplosionBig.objList = new ExplosionBig[20];
+			ExplosionBig.objList = new ExplosionBig[ExplosionBig.objMax];
 			for (int i = 0; i < ExplosionBig.objList.Length; i++)
 			{
 				ExplosionBig.objList[i] = new ExplosionBig();
@@ -82,10 +82,10 @@ public sealed class ExplosionBig : FxObj
 	{
 		base.Update(frameTime);
 		float step = frameTime.GetStep();
-		float num = this.currentStateTime;
+		float prevStateTime = this.currentStateTime;
 		this.currentStateTime += step;
-		int num2 = this.currentState;
-		if (num2 != 0)
+		int state = this.currentState;
+		if (state != ExplosionBig.STATE_ON)
 		{
 		}
 		else
@@ -103,8 +103,8 @@ public sealed class ExplosionBig : FxObj
 				// The angle between flashes is 360 / flashCount degrees, in radians. A random
 				// offset within one gap turns the whole ring so repeated explosions look
 				// different.
-				float num3 = 0.017453292f * (360f / ExplosionBig.creationInfo[this.timeIndex].flashCount);
-				MathHelp.RotateVector(PigGameObj.scrapVec1, (float)CalnoLioBase.Rand.NextDouble() * num3);
+				float flashGap = 0.017453292f * (360f / ExplosionBig.creationInfo[this.timeIndex].flashCount);
+				MathHelp.RotateVector(PigGameObj.scrapVec1, (float)CalnoLioBase.Rand.NextDouble() * flashGap);
 				for (int i = 0; i < ExplosionBig.creationInfo[this.timeIndex].flashCount; i++)
 				{
 					FxInfoPack.staticPack.Clear();
@@ -122,7 +122,7 @@ public sealed class ExplosionBig : FxObj
 					FxInfoPack.staticPack.startScale = 5f + (float)CalnoLioBase.Rand.Next(1);
 					FxInfoPack.staticPack.endScale = 5f + (float)CalnoLioBase.Rand.Next(1);
 					FlashObj.LaunchGroupSpread(1);
-					MathHelp.RotateVector(PigGameObj.scrapVec1, num3);
+					MathHelp.RotateVector(PigGameObj.scrapVec1, flashGap);
 				}
 				// The explosion deletes itself after the last stage, at 300 units.
 				this.timeIndex++;

@@ -33,8 +33,8 @@ public sealed class FinalWinScreen : MenuObj
 	{
 		if (FinalWinScreen.wrapFrame == null)
 		{
-			int num = 32;
-			FinalWinScreen.wrapFrame = MenuObj.HudSpriteSetup("data/playeranims.png", 3 * num, 7 * num, 11 * num, 3 * num, 2f);
+			int cellSize = 32;
+			FinalWinScreen.wrapFrame = MenuObj.HudSpriteSetup("data/playeranims.png", 3 * cellSize, 7 * cellSize, 11 * cellSize, 3 * cellSize, 2f);
 			EndPigHead.StaticLoad();
 			FinalWinScreen.happyPig = EndPigHead.LaunchObj(0f, 0f, false);
 			BigPlayerIcon.StaticLoad();
@@ -56,20 +56,20 @@ public sealed class FinalWinScreen : MenuObj
 
 		// Three crowns are drawn in a triangle: two lower ones 20 units to each side, then one at
 		// the centre offset.
-		if (this.currentState >= 2)
+		if (this.currentState >= FinalWinScreen.STATE_SHOW)
 		{
 			FinalWinScreen.happyCrown.pos.set((float)CalnoLioBase.GameWidth * 0.5f, (float)CalnoLioBase.GameHeight * 0.5f);
 			FinalWinScreen.happyCrown.pos.add(this.drawOfs);
 			FinalWinScreen.happyCrown.pos.add(this.crownDrawOfs);
-			float num2 = 20f;
-			float num3 = 20f;
-			FinalWinScreen.happyCrown.pos.x -= num2;
-			FinalWinScreen.happyCrown.pos.y += num3;
+			float crownSpreadX = 20f;
+			float crownDropY = 20f;
+			FinalWinScreen.happyCrown.pos.x -= crownSpreadX;
+			FinalWinScreen.happyCrown.pos.y += crownDropY;
 			FinalWinScreen.happyCrown.Draw();
-			FinalWinScreen.happyCrown.pos.x += 2f * num2;
+			FinalWinScreen.happyCrown.pos.x += 2f * crownSpreadX;
 			FinalWinScreen.happyCrown.Draw();
-			FinalWinScreen.happyCrown.pos.x -= num2;
-			FinalWinScreen.happyCrown.pos.y -= num3;
+			FinalWinScreen.happyCrown.pos.x -= crownSpreadX;
+			FinalWinScreen.happyCrown.pos.y -= crownDropY;
 			FinalWinScreen.happyCrown.Draw();
 		}
 		FinalWinScreen.happyPig.pos.set((float)CalnoLioBase.GameWidth * 0.5f, (float)CalnoLioBase.GameHeight * 0.5f + 25f);
@@ -82,11 +82,11 @@ public sealed class FinalWinScreen : MenuObj
 		PigGameObj.scrapDrawVec1.y -= 80f;
 		PigGameObj.scrapDrawVec1.x -= 100f;
 		PigGameBase.fontDrawer.drawString(PigGameObj.scrapDrawVec1.x, PigGameObj.scrapDrawVec1.y);
-		if (this.currentState == 3)
+		if (this.currentState == FinalWinScreen.STATE_SHOW_IDLE)
 		{
-			float num2 = 100f;
-			float num3 = 64f;
-			MenuObj.buttonO.pos.set((float)CalnoLioBase.GameWidth * 0.5f - num2, (float)CalnoLioBase.GameHeight * 0.5f + num3);
+			float buttonOffsetX = 100f;
+			float buttonOffsetY = 64f;
+			MenuObj.buttonO.pos.set((float)CalnoLioBase.GameWidth * 0.5f - buttonOffsetX, (float)CalnoLioBase.GameHeight * 0.5f + buttonOffsetY);
 			MenuObj.buttonO.pos.add(this.drawOfs);
 			PigGameBase.fontDrawer.Clear();
 			PigGameBase.fontDrawer.AppendLocal("  GAME OVER");
@@ -114,42 +114,42 @@ public sealed class FinalWinScreen : MenuObj
 		// there.
 		if (FinalWinScreen.wrapFrame != null)
 		{
-			float num = frameTime.GetStep() * this.lm;
-			this.currentStateTime += num;
-			int num2 = this.currentState;
-			if (num2 != 0)
+			float step = frameTime.GetStep() * this.lm;
+			this.currentStateTime += step;
+			int state = this.currentState;
+			if (state != FinalWinScreen.STATE_OFF)
 			{
-				if (num2 != 1)
+				if (state != FinalWinScreen.STATE_START)
 				{
-					if (num2 != 2)
+					if (state != FinalWinScreen.STATE_SHOW)
 					{
-						if (num2 != 3)
+						if (state != FinalWinScreen.STATE_SHOW_IDLE)
 						{
-							if (num2 == 4)
+							if (state == FinalWinScreen.STATE_RESUME_WAIT)
 							{
 								// Leaves only after the button is let go, so the press that closes
 								// this screen cannot also act on the next one.
 								if (!MidGame.staticMidGame.ButtonOPressed())
 								{
-									this.SetState(0);
+									this.SetState(FinalWinScreen.STATE_OFF);
 									MidGame.SetReadyToExitCurrentSession(true);
 								}
 							}
 						}
 						else if (MidGame.staticMidGame.ButtonOPressed())
 						{
-							this.SetState(4);
+							this.SetState(FinalWinScreen.STATE_RESUME_WAIT);
 						}
 					}
 					else
 					{
 						// The crown drops from -50 to 0 at 0.03 per unit, which takes about 1667
 						// units.
-						this.crownDrawOfs.y = this.crownDrawOfs.y + num * this.crownOfsSpeed;
+						this.crownDrawOfs.y = this.crownDrawOfs.y + step * this.crownOfsSpeed;
 						if (this.crownDrawOfs.y > 0f)
 						{
 							this.crownDrawOfs.y = 0f;
-							this.SetState(3);
+							this.SetState(FinalWinScreen.STATE_SHOW_IDLE);
 						}
 					}
 				}
@@ -157,12 +157,12 @@ public sealed class FinalWinScreen : MenuObj
 				{
 					// The panel slides down at 1 per unit. Once it arrives it is clamped to 0 and
 					// the crown drop begins.
-					this.drawOfs.y = this.drawOfs.y + num * this.drawOfsSpeed;
+					this.drawOfs.y = this.drawOfs.y + step * this.drawOfsSpeed;
 					if (this.drawOfs.y > 0f)
 					{
 						this.drawOfs.y = 0f;
 						this.crownDrawOfs.y = -50f;
-						this.SetState(2);
+						this.SetState(FinalWinScreen.STATE_SHOW);
 					}
 				}
 			}

@@ -119,15 +119,15 @@ public sealed class FloorTilesBarf : WallBlock
 		if (spriteAnimSet == null)
 		{
 			spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", 3, 32, 32);
-			int num = 8 * 8;
-			int num2 = 5 * 8 + 1;
-			int num3 = 1 * 8 + 1;
-			spriteAnimSet.InitAnimData(0, true, num, num, 32, 32, new Point(num2, num3), 1);
-			num2++;
-			spriteAnimSet.InitAnimData(1, true, num, num, 32, 32, new Point(num2, num3), 1);
-			num2++;
-			spriteAnimSet.InitAnimData(2, true, num, num, 32, 32, new Point(num2, num3), 1);
-			num2++;
+			int gridCells = 8 * 8;
+			int column = 5 * 8 + 1;
+			int row = 1 * 8 + 1;
+			spriteAnimSet.InitAnimData(0, true, gridCells, gridCells, 32, 32, new Point(column, row), 1);
+			column++;
+			spriteAnimSet.InitAnimData(1, true, gridCells, gridCells, 32, 32, new Point(column, row), 1);
+			column++;
+			spriteAnimSet.InitAnimData(2, true, gridCells, gridCells, 32, 32, new Point(column, row), 1);
+			column++;
 		}
 		// Pools are built once; later calls only mark every slot deleted so a level reload reuses
 		// them.
@@ -232,15 +232,15 @@ public sealed class FloorTilesBarf : WallBlock
 
 	public override void Update(FrameTime frameTime)
 	{
-		float num = frameTime.GetStep() * lm;
-		currentStateTime += num;
+		float step = frameTime.GetStep() * lm;
+		currentStateTime += step;
 		switch (currentState)
 		{
 		case 0:
 		{
 			// Idle scale pulses between 2.3 and 2.7 around 2.5.
-			float num2 = 0.2f * Mathf.Sin(currentStateTime * 0.002f) + 2.5f;
-			scale.set(num2, num2);
+			float pulseScale = 0.2f * Mathf.Sin(currentStateTime * 0.002f) + 2.5f;
+			scale.set(pulseScale, pulseScale);
 			break;
 		}
 		case 1:

@@ -28,26 +28,26 @@ public sealed class FloorTilesBarn : FloorTiles
 	{
 		if (spriteAnimSet == null)
 		{
-			int num = 32;
-			int num2 = 32;
-			spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", 6, num, num2);
-			int num3 = 8 * 8;
+			int frameWidth = 32;
+			int frameHeight = 32;
+			spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", 6, frameWidth, frameHeight);
+			int gridCells = 8 * 8;
 			// Frames sit side by side in one row of the sheet, stepping one cell right per
 			// animation.
-			int num4 = 6 * 8 + 1;
-			int num5 = 1 * 8 + 1;
-			spriteAnimSet.InitAnimData(0, true, num3, num3, num, num2, new Point(num4, num5), 1);
-			num4++;
-			spriteAnimSet.InitAnimData(1, true, num3, num3, num, num2, new Point(num4, num5), 1);
-			num4++;
-			spriteAnimSet.InitAnimData(2, true, num3, num3, num, num2, new Point(num4, num5), 1);
-			num4++;
-			spriteAnimSet.InitAnimData(3, true, num3, num3, num, num2, new Point(num4, num5), 1);
-			num4++;
-			spriteAnimSet.InitAnimData(4, true, num3, num3, num, num2, new Point(num4, num5), 1);
-			num4++;
-			spriteAnimSet.InitAnimData(5, true, num3, num3, num, num2, new Point(num4, num5), 1);
-			num4++;
+			int column = 6 * 8 + 1;
+			int row = 1 * 8 + 1;
+			spriteAnimSet.InitAnimData(0, true, gridCells, gridCells, frameWidth, frameHeight, new Point(column, row), 1);
+			column++;
+			spriteAnimSet.InitAnimData(1, true, gridCells, gridCells, frameWidth, frameHeight, new Point(column, row), 1);
+			column++;
+			spriteAnimSet.InitAnimData(2, true, gridCells, gridCells, frameWidth, frameHeight, new Point(column, row), 1);
+			column++;
+			spriteAnimSet.InitAnimData(3, true, gridCells, gridCells, frameWidth, frameHeight, new Point(column, row), 1);
+			column++;
+			spriteAnimSet.InitAnimData(4, true, gridCells, gridCells, frameWidth, frameHeight, new Point(column, row), 1);
+			column++;
+			spriteAnimSet.InitAnimData(5, true, gridCells, gridCells, frameWidth, frameHeight, new Point(column, row), 1);
+			column++;
 		}
 	}
 
