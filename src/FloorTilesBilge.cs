@@ -26,30 +26,30 @@ public sealed class FloorTilesBilge : FloorTiles
 	{
 		if (spriteAnimSet == null)
 		{
-			int num = 32;
-			int num2 = 32;
-			spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", 7, num, num2);
-			int num3 = 8 * 8;
-			int num4 = 8 * 8;
-			int num5 = 7 * 8 + 1;
-			int num6 = 5 * 8 + 1;
-			int num7 = 1;
-			spriteAnimSet.InitAnimData(0, true, num3, num4, num, num2, new Point(num5, num6), num7);
+			int frameWidth = 32;
+			int frameHeight = 32;
+			spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", 7, frameWidth, frameHeight);
+			int gridCellsX = 8 * 8;
+			int gridCellsY = 8 * 8;
+			int column = 7 * 8 + 1;
+			int row = 5 * 8 + 1;
+			int frameCount = 1;
+			spriteAnimSet.InitAnimData(0, true, gridCellsX, gridCellsY, frameWidth, frameHeight, new Point(column, row), frameCount);
 			// Advancing by the frame count keeps consecutive animations from overlapping if one
 			// grows beyond one frame.
-			num5 = num5 + num7;
-			spriteAnimSet.InitAnimData(1, true, num3, num4, num, num2, new Point(num5, num6), num7);
-			num5 = num5 + num7;
-			spriteAnimSet.InitAnimData(2, true, num3, num4, num, num2, new Point(num5, num6), num7);
-			num5 = num5 + num7;
-			spriteAnimSet.InitAnimData(3, true, num3, num4, num, num2, new Point(num5, num6), num7);
-			num5 = num5 + num7;
-			spriteAnimSet.InitAnimData(4, true, num3, num4, num, num2, new Point(num5, num6), num7);
-			num5 = num5 + num7;
-			spriteAnimSet.InitAnimData(5, true, num3, num4, num, num2, new Point(num5, num6), num7);
-			num5 = num5 + num7;
-			spriteAnimSet.InitAnimData(6, true, num3, num4, num, num2, new Point(num5, num6), num7);
-			num5 = num5 + num7;
+			column = column + frameCount;
+			spriteAnimSet.InitAnimData(1, true, gridCellsX, gridCellsY, frameWidth, frameHeight, new Point(column, row), frameCount);
+			column = column + frameCount;
+			spriteAnimSet.InitAnimData(2, true, gridCellsX, gridCellsY, frameWidth, frameHeight, new Point(column, row), frameCount);
+			column = column + frameCount;
+			spriteAnimSet.InitAnimData(3, true, gridCellsX, gridCellsY, frameWidth, frameHeight, new Point(column, row), frameCount);
+			column = column + frameCount;
+			spriteAnimSet.InitAnimData(4, true, gridCellsX, gridCellsY, frameWidth, frameHeight, new Point(column, row), frameCount);
+			column = column + frameCount;
+			spriteAnimSet.InitAnimData(5, true, gridCellsX, gridCellsY, frameWidth, frameHeight, new Point(column, row), frameCount);
+			column = column + frameCount;
+			spriteAnimSet.InitAnimData(6, true, gridCellsX, gridCellsY, frameWidth, frameHeight, new Point(column, row), frameCount);
+			column = column + frameCount;
 		}
 	}
 

@@ -27,20 +27,20 @@ public sealed class FloorTilesBowling : FloorTiles
 		if (spriteAnimSet == null)
 		{
 			spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", 4, 32, 32);
-			int num = 8 * 8;
-			int num2 = 4 * 8 + 4;
-			int num3 = 2 * 8 + 5;
-			int num4 = 1;
-			spriteAnimSet.InitAnimData(0, true, num, num, 32, 32, new Point(num2, num3), num4);
-			num2 += num4;
-			spriteAnimSet.InitAnimData(1, true, num, num, 32, 32, new Point(num2, num3), num4);
+			int gridCells = 8 * 8;
+			int column = 4 * 8 + 4;
+			int row = 2 * 8 + 5;
+			int frameCount = 1;
+			spriteAnimSet.InitAnimData(0, true, gridCells, gridCells, 32, 32, new Point(column, row), frameCount);
+			column += frameCount;
+			spriteAnimSet.InitAnimData(1, true, gridCells, gridCells, 32, 32, new Point(column, row), frameCount);
 			// Steps back one column and up one row, so frames 2 and 3 sit directly above frames 0
 			// and 1.
-			num2--;
-			num3--;
-			spriteAnimSet.InitAnimData(2, true, num, num, 32, 32, new Point(num2, num3), num4);
-			num2 += num4;
-			spriteAnimSet.InitAnimData(3, true, num, num, 32, 32, new Point(num2, num3), num4);
+			column--;
+			row--;
+			spriteAnimSet.InitAnimData(2, true, gridCells, gridCells, 32, 32, new Point(column, row), frameCount);
+			column += frameCount;
+			spriteAnimSet.InitAnimData(3, true, gridCells, gridCells, 32, 32, new Point(column, row), frameCount);
 		}
 	}
 

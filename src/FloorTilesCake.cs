@@ -25,52 +25,52 @@ public sealed class FloorTilesCake : FloorTiles
 	{
 		if (spriteAnimSet == null)
 		{
-			int num = 32;
-			int num2 = 32;
-			spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", 14, num, num2);
-			int num3 = 8 * 8;
-			int num4 = 2 * 8 + 2;
-			int num5 = 1;
-			spriteAnimSet.InitAnimData(0, true, num3, num3, num, num2, new Point(num4, num5), 1);
-			num4++;
-			spriteAnimSet.InitAnimData(1, true, num3, num3, num, num2, new Point(num4, num5), 1);
-			num4++;
-			spriteAnimSet.InitAnimData(2, true, num3, num3, num, num2, new Point(num4, num5), 1);
-			num4++;
-			spriteAnimSet.InitAnimData(3, true, num3, num3, num, num2, new Point(num4, num5), 1);
-			num4++;
-			spriteAnimSet.InitAnimData(4, true, num3, num3, num, num2, new Point(num4, num5), 1);
-			num4++;
+			int frameWidth = 32;
+			int frameHeight = 32;
+			spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", 14, frameWidth, frameHeight);
+			int gridCells = 8 * 8;
+			int column = 2 * 8 + 2;
+			int firstRow = 1;
+			spriteAnimSet.InitAnimData(0, true, gridCells, gridCells, frameWidth, frameHeight, new Point(column, firstRow), 1);
+			column++;
+			spriteAnimSet.InitAnimData(1, true, gridCells, gridCells, frameWidth, frameHeight, new Point(column, firstRow), 1);
+			column++;
+			spriteAnimSet.InitAnimData(2, true, gridCells, gridCells, frameWidth, frameHeight, new Point(column, firstRow), 1);
+			column++;
+			spriteAnimSet.InitAnimData(3, true, gridCells, gridCells, frameWidth, frameHeight, new Point(column, firstRow), 1);
+			column++;
+			spriteAnimSet.InitAnimData(4, true, gridCells, gridCells, frameWidth, frameHeight, new Point(column, firstRow), 1);
+			column++;
 			// Jumps to a new row here; the earlier increment is overwritten.
-			num4 = 2 * 8;
-			int num6 = 3;
-			spriteAnimSet.InitAnimData(5, true, num3, num3, num, num2, new Point(num4, num6), 1);
-			num4++;
-			spriteAnimSet.InitAnimData(6, true, num3, num3, num, num2, new Point(num4, num6), 1);
-			num4++;
-			num4 = 0 * 8;
-			num6 = 4 * 8 + 2;
-			spriteAnimSet.InitAnimData(7, true, num3, num3, num, num2, new Point(num4, num6), 1);
-			num4++;
-			spriteAnimSet.InitAnimData(8, true, num3, num3, num, num2, new Point(num4, num6), 1);
-			num4++;
-			spriteAnimSet.InitAnimData(9, true, num3, num3, num, num2, new Point(num4, num6), 1);
-			num4++;
-			// num7 is 32, so frame 10 is one 64 by 64 cell, and the width and height stay 64 for
+			column = 2 * 8;
+			int row = 3;
+			spriteAnimSet.InitAnimData(5, true, gridCells, gridCells, frameWidth, frameHeight, new Point(column, row), 1);
+			column++;
+			spriteAnimSet.InitAnimData(6, true, gridCells, gridCells, frameWidth, frameHeight, new Point(column, row), 1);
+			column++;
+			column = 0 * 8;
+			row = 4 * 8 + 2;
+			spriteAnimSet.InitAnimData(7, true, gridCells, gridCells, frameWidth, frameHeight, new Point(column, row), 1);
+			column++;
+			spriteAnimSet.InitAnimData(8, true, gridCells, gridCells, frameWidth, frameHeight, new Point(column, row), 1);
+			column++;
+			spriteAnimSet.InitAnimData(9, true, gridCells, gridCells, frameWidth, frameHeight, new Point(column, row), 1);
+			column++;
+			// cellSize is 32, so frame 10 is one 64 by 64 cell, and the width and height stay 64 for
 			// frames 11 to 13 that follow.
-			int num7 = 1 * 8 * 4;
+			int cellSize = 1 * 8 * 4;
 			int idNum = 10;
-			num = num7 * 2;
-			num2 = num7 * 2;
-			spriteAnimSet.InitAnimData(idNum, true, new Point(3 * num7, 34 * num7), 1, num, num2);
-			num4 = 0 * 8;
-			num6 = 4 * 8 + 3;
-			spriteAnimSet.InitAnimData(11, true, num3, num3, num, num2, new Point(num4, num6), 1);
-			num4++;
-			spriteAnimSet.InitAnimData(12, true, num3, num3, num, num2, new Point(num4, num6), 1);
-			num4++;
-			spriteAnimSet.InitAnimData(13, true, num3, num3, num, num2, new Point(num4, num6), 1);
-			num4++;
+			frameWidth = cellSize * 2;
+			frameHeight = cellSize * 2;
+			spriteAnimSet.InitAnimData(idNum, true, new Point(3 * cellSize, 34 * cellSize), 1, frameWidth, frameHeight);
+			column = 0 * 8;
+			row = 4 * 8 + 3;
+			spriteAnimSet.InitAnimData(11, true, gridCells, gridCells, frameWidth, frameHeight, new Point(column, row), 1);
+			column++;
+			spriteAnimSet.InitAnimData(12, true, gridCells, gridCells, frameWidth, frameHeight, new Point(column, row), 1);
+			column++;
+			spriteAnimSet.InitAnimData(13, true, gridCells, gridCells, frameWidth, frameHeight, new Point(column, row), 1);
+			column++;
 		}
 	}
 
