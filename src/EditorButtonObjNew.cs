@@ -158,15 +158,15 @@ public sealed class EditorButtonObjNew : EditorButtonBase
 		}
 		// The placed object's sprite is drawn at 2x normally and 3x when focused or in use, to
 		// enlarge the hovered or chosen entry.
-		float operand = 2f;
-		float operand2 = 3f;
+		float normalScale = 2f;
+		float focusScale = 3f;
 		if (this.inUse || this.hasFocus)
 		{
-			this.objToPlace.gameplayRefObj.Scale(operand2);
+			this.objToPlace.gameplayRefObj.Scale(focusScale);
 		}
 		else
 		{
-			this.objToPlace.gameplayRefObj.Scale(operand);
+			this.objToPlace.gameplayRefObj.Scale(normalScale);
 		}
 		// The object is shared with the palette entry, so its scale and position are overwritten
 		// on every draw.
@@ -174,10 +174,10 @@ public sealed class EditorButtonObjNew : EditorButtonBase
 		this.objToPlace.gameplayRefObj.EditorObjListDraw();
 		if (this.buttonGraphic != null)
 		{
-			float operand3 = (float)((!this.hasFocus) ? 0 : -7);
-			float operand4 = (float)((!this.hasFocus) ? 0.5f : 1);
+			float liftY = (float)((!this.hasFocus) ? 0 : -7);
+			float graphicScale = (float)((!this.hasFocus) ? 0.5f : 1);
 			PigGameObj.scrapDrawVec1.set(this.drawPos);
-			PigGameObj.scrapDrawVec1.add(0f, operand3);
+			PigGameObj.scrapDrawVec1.add(0f, liftY);
 			if (this.buttonGraphic != null)
 			{
 				if (this.hasFocus || (!this.hasFocus && !this.textOnlyFocus))

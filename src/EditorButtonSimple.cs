@@ -133,14 +133,14 @@ public class EditorButtonSimple : EditorButtonBase
 		this.hotSpot.setPos((int)this.drawPos.x, (int)this.drawPos.y);
 		// Forced sizes from SetForceSize take priority here; zero means the measured text size is
 		// used.
-		float a = this.useTextWidth;
-		float b = this.useTextHeight;
-		float paddedWidth = (a + (float)this.paddingX * 2f) * (this.scaleBase + this.pulseScale);
-		float paddedHeight = b + (float)this.paddingY * 2f;
-		this.backgroundBox.setSize(a, b);
-		this.backgroundBox.Pos(this.drawPos.x - a * 0.5f, this.drawPos.y - b * 0.5f);
-		this.backgroundBoxOff.setSize(a, b);
-		this.backgroundBoxOff.Pos(this.drawPos.x - a * 0.5f, this.drawPos.y - b * 0.5f);
+		float boxWidth = this.useTextWidth;
+		float boxHeight = this.useTextHeight;
+		float paddedWidth = (boxWidth + (float)this.paddingX * 2f) * (this.scaleBase + this.pulseScale);
+		float paddedHeight = boxHeight + (float)this.paddingY * 2f;
+		this.backgroundBox.setSize(boxWidth, boxHeight);
+		this.backgroundBox.Pos(this.drawPos.x - boxWidth * 0.5f, this.drawPos.y - boxHeight * 0.5f);
+		this.backgroundBoxOff.setSize(boxWidth, boxHeight);
+		this.backgroundBoxOff.Pos(this.drawPos.x - boxWidth * 0.5f, this.drawPos.y - boxHeight * 0.5f);
 		// The focused and unfocused backgrounds are sized the same, but the hot spot follows
 		// whichever one is drawn so border differences are matched.
 		if (this.hasFocus)
@@ -180,10 +180,10 @@ public class EditorButtonSimple : EditorButtonBase
 		}
 		if (this.buttonGraphic != null)
 		{
-			float operand = (float)((!this.hasFocus) ? 0 : -7);
-			float operand2 = (float)((!this.hasFocus) ? 0.5f : 1);
+			float liftY = (float)((!this.hasFocus) ? 0 : -7);
+			float graphicScale = (float)((!this.hasFocus) ? 0.5f : 1);
 			PigGameObj.scrapDrawVec1.set(this.drawPos);
-			PigGameObj.scrapDrawVec1.add(0f, operand);
+			PigGameObj.scrapDrawVec1.add(0f, liftY);
 			if (this.buttonGraphic != null)
 			{
 				if (this.hasFocus || (!this.hasFocus && !this.textOnlyFocus))

@@ -160,16 +160,16 @@ public sealed class EditorObjToPlace : EditObj
                 nullcounter++;
                 return;
             }
-            // h1 is half the column height and h2 the full height, at 64 pixels per variant. With
-            // 4 variants, h1 is 128 and h2 is 256.
-            float h1 = 64.0f * (gameplayRefObj.animEditorCycleMax / 2.0f);
-            float h2 = 64.0f * gameplayRefObj.animEditorCycleMax;
+            // halfColumnHeight is half the column height and columnHeight the full height, at 64
+            // pixels per variant. With 4 variants, they are 128 and 256.
+            float halfColumnHeight = 64.0f * (gameplayRefObj.animEditorCycleMax / 2.0f);
+            float columnHeight = 64.0f * gameplayRefObj.animEditorCycleMax;
             gameplayRefObj.currentAnimation.Update(MidGame.staticMidGame.frameTime);
             PigGameObj.scrapDrawVec1.set(pos);
             PigGameObj.scrapDrawVec1.x -= 128.0f;
-            // Works out to pos.y - 64 * (index - nullcounter) + h1. With 4 variants, index 0 is at
+            // Works out to pos.y - 64 * (index - nullcounter) + halfColumnHeight. With 4 variants, index 0 is at
             // pos.y + 128 and each later index is 64 pixels lower.
-            PigGameObj.scrapDrawVec1.y -= 64.0f * index - h2 - 64.0f * nullcounter + h1;
+            PigGameObj.scrapDrawVec1.y -= 64.0f * index - columnHeight - 64.0f * nullcounter + halfColumnHeight;
             float colMod = 0.85f;
             // Draw's first argument is the sprite slot, not the animation, so the row's variant is
             // played for this draw and the animation is then put back with its frame and timing.
@@ -196,8 +196,8 @@ public sealed class EditorObjToPlace : EditObj
         else if (gameplayRefObj != null &&
                 gameplayRefObj.anims != null)
         {
-            float h1 = 64.0f * (gameplayRefObj.animEditorCycleMax / 2.0f);
-            float h2 = 64.0f * gameplayRefObj.animEditorCycleMax;
+            float halfColumnHeight = 64.0f * (gameplayRefObj.animEditorCycleMax / 2.0f);
+            float columnHeight = 64.0f * gameplayRefObj.animEditorCycleMax;
             // Empty slots are not drawn and bump nullcounter instead, which moves each later tile
             // up by 64 pixels.
             SpriteAnim tempAnim = gameplayRefObj.anims[index];
@@ -207,7 +207,7 @@ public sealed class EditorObjToPlace : EditObj
                 tempAnim.ClampFrameNum();
                 PigGameObj.scrapDrawVec1.set(pos);
                 PigGameObj.scrapDrawVec1.x -= 128.0f;
-                PigGameObj.scrapDrawVec1.y -= 64.0f * index - h2 - 64.0f * nullcounter + h1;
+                PigGameObj.scrapDrawVec1.y -= 64.0f * index - columnHeight - 64.0f * nullcounter + halfColumnHeight;
                 float colMod = 0.85f;
                 tempAnim.Draw(PigGameObj.scrapDrawVec1,
                     angle, origin, scale, colMod * Red(), colMod * Green(), colMod * Blue(), Alpha(), 0);

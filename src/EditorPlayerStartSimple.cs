@@ -61,12 +61,12 @@ public sealed class EditorPlayerStartSimple:AnimSpriteObj
     public override void LoadContent()
     {
         int breakPixel = 32;
-        int temp1 = 0;
+        int animIndex = 0;
         // Cells are 64 by 64 here, which is twice the 32 pixel step used to place the frame.
         cellWidth = breakPixel * 2;
         cellHeight = breakPixel * 2;
 
-        anims[temp1] = new SpriteAnim(spriteAnimShared[temp1], temp1,
+        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex,
             true, spriteSheet,
             cellWidth, cellHeight, 0,
             new Point(5 * breakPixel,40 * breakPixel),

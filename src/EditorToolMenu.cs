@@ -2250,10 +2250,10 @@ public sealed class EditorToolMenu : EditorMenuBase {
   /// </summary>
   public EditObj ObjLinkPosCheck(EditorLayerObj useLayer)
   {
-    Vec2 vec2 = new Vec2(InputUpdater.getX(), MidGame.GetInputY());
-    PigGameObj.PrepScrapDrawVecsCameraPosInverse2(vec2);
-    vec2.set(PigGameObj.scrapDrawVec1);
-    EditObj editObj = useLayer.FindMatchInLayer(vec2.x, vec2.y);
+    Vec2 cursorPos = new Vec2(InputUpdater.getX(), MidGame.GetInputY());
+    PigGameObj.PrepScrapDrawVecsCameraPosInverse2(cursorPos);
+    cursorPos.set(PigGameObj.scrapDrawVec1);
+    EditObj editObj = useLayer.FindMatchInLayer(cursorPos.x, cursorPos.y);
     if (editObj != null)
       return editObj;
     return (EditObj) null;

@@ -2878,28 +2878,28 @@ public sealed class EditorToolNew : EditorToolBase
 	/// </summary>
 	public static void FloorMatchKitchen(EditObj neighborObj, EditObj floorObj, int NEIGHBORS_SIDE)
 	{
-		int animIndex = neighborObj.gameplayRefObj.GetAnimIndex();
-		int animIndex2 = floorObj.gameplayRefObj.GetAnimIndex();
-		if (animIndex2 == 11 || animIndex2 == 10)
+		int neighborFrame = neighborObj.gameplayRefObj.GetAnimIndex();
+		int ownFrame = floorObj.gameplayRefObj.GetAnimIndex();
+		if (ownFrame == 11 || ownFrame == 10)
 		{
-			if (animIndex == 11)
+			if (neighborFrame == 11)
 			{
 				floorObj.recordAnimIndex = 10;
 			}
-			if (animIndex == 10)
+			if (neighborFrame == 10)
 			{
 				floorObj.recordAnimIndex = 11;
 			}
 			floorObj.gameplayRefObj.PlayAnim(floorObj.recordAnimIndex, 0.1f);
 			return;
 		}
-		if (animIndex2 == 13 || animIndex2 == 12)
+		if (ownFrame == 13 || ownFrame == 12)
 		{
-			if (animIndex == 13)
+			if (neighborFrame == 13)
 			{
 				floorObj.recordAnimIndex = 12;
 			}
-			if (animIndex == 12)
+			if (neighborFrame == 12)
 			{
 				floorObj.recordAnimIndex = 13;
 			}

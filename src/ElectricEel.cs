@@ -977,7 +977,7 @@ public sealed class ElectricEel : PillBugBase
 		float step = frameTime.GetStep() * lm;
 		// This is the state time before this frame's step. It is read below to detect the frame
 		// that crosses the shock moment.
-		float a = currentStateTime;
+		float prevStateTime = currentStateTime;
 		if (!PigGameBase.editorActive)
 		{
 			base.Update(frameTime);
@@ -1218,12 +1218,12 @@ public sealed class ElectricEel : PillBugBase
 				{
 					shockFxTimer.reset();
 					FxInfoPack.staticPack.Clear();
-					float f = (float)CalnoLioBase.Rand.NextDouble() * 360f;
+					float shockFxAngle = (float)CalnoLioBase.Rand.NextDouble() * 360f;
 					PigGameObj.scrapVec1.@set(32f, 0f);
-					MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(f));
+					MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(shockFxAngle));
 					FxInfoPack.staticPack.startPos.@set(pos);
 					FxInfoPack.staticPack.startPos.@add(PigGameObj.scrapVec1);
-					FxInfoPack.staticPack.velLaunchAngle = f;
+					FxInfoPack.staticPack.velLaunchAngle = shockFxAngle;
 					FxInfoPack.staticPack.decelSpeed = 0.001f;
 					FxInfoPack.staticPack.speedAdd = 0.02f;
 					FxInfoPack.staticPack.speedMin = 0.3f;
@@ -1240,7 +1240,7 @@ public sealed class ElectricEel : PillBugBase
 				// This is a crossing test, not a range test. The explosion fires only on the
 				// single frame the state time passes 250 ms. Collision then stays off until the
 				// state is left.
-				if (a <= electricAttackTime && currentStateTime > electricAttackTime)
+				if (prevStateTime <= electricAttackTime && currentStateTime > electricAttackTime)
 				{
 					Explosion.LaunchObj(this, pos, 5f, 0);
 					CollOn(false);
