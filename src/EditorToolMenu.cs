@@ -272,11 +272,11 @@ public sealed class EditorToolMenu : EditorMenuBase {
     MidGame.staticMidGame.toolButtonTracker[19].toolButton.exclusiveToggle = false;
     // The camera tool binds LeftControl, which matches the CTRL + mouse help text. It is never
     // added to the menu in ConnectButtons, so it has no visible button.
-    EditorButtonBase editorButtonBase1 = new EditorButtonBase(PigGameBase.mainSpriteImage, this, toolNames[20], new FontDrawer(MidGame.spriteFontEditor), (ButtonActioner) new GenericButtonActioner(20), 0, KeyCode.LeftControl, 20);
-    MidGame.staticMidGame.toolButtonTracker[20].toolButton = editorButtonBase1;
-    editorButtonBase1.toggleAvailable = true;
-    editorButtonBase1.exclusiveToggle = false;
-    editorButtonBase1.drawsNameOnCursor = false;
+    EditorButtonBase cameraToolButton = new EditorButtonBase(PigGameBase.mainSpriteImage, this, toolNames[20], new FontDrawer(MidGame.spriteFontEditor), (ButtonActioner) new GenericButtonActioner(20), 0, KeyCode.LeftControl, 20);
+    MidGame.staticMidGame.toolButtonTracker[20].toolButton = cameraToolButton;
+    cameraToolButton.toggleAvailable = true;
+    cameraToolButton.exclusiveToggle = false;
+    cameraToolButton.drawsNameOnCursor = false;
     MidGame.staticMidGame.toolButtonTracker[20].toolButton.helpMessage = "Hold CTRL + Left Mouse to move the camera. CTRL + Right Mouse to zoom.";
     MidGame.staticMidGame.toolButtonTracker[20].toolButton.exclusiveToggle = false;
     MidGame.staticMidGame.toolButtonTracker[21].toolButton = new EditorButtonBase(PigGameBase.mainSpriteImage, this, toolNames[21], new FontDrawer(MidGame.spriteFontEditor), (ButtonActioner) new GenericButtonActioner(21), 0, KeyCode.O, 21);

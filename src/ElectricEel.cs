@@ -591,12 +591,12 @@ public sealed class ElectricEel : PillBugBase
 				{
 					if (CollHelp.resultCollHit.startInside)
 					{
-						PigGameObj pigGameObj2 = (PigGameObj)CollHelp.resultCollHit.gameObj;
-						if (pigGameObj2.classType == 8)
+						PigGameObj startInsideObj = (PigGameObj)CollHelp.resultCollHit.gameObj;
+						if (startInsideObj.classType == 8)
 						{
 							// Starting inside an object of class 8 makes it ignored instead of
 							// being bounced off.
-							AddToIgnoreList(pigGameObj2);
+							AddToIgnoreList(startInsideObj);
 							return;
 						}
 					}

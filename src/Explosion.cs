@@ -45,7 +45,7 @@ public sealed class Explosion : FxObj
 		}
 		// Confetti only affects pill bugs, and barf types affect every object they reach. The
 		// other types deal damage of type 32.
-		if (this.fxType == 4)
+		if (this.fxType == Explosion.FX_TYPE_CONFETTI)
 		{
 			if (gettingHit.isPillBug())
 			{
@@ -65,12 +65,12 @@ public sealed class Explosion : FxObj
 				gettingHit.PartiedOn(PigGameObj.scrapVec1, PigGameObj.scrapVec2, this, onHitPlayer);
 			}
 		}
-		else if (this.fxType == 3 || this.fxType == 5)
+		else if (this.fxType == Explosion.FX_TYPE_BARF || this.fxType == Explosion.FX_TYPE_BARF_BOMB)
 		{
-			Player onHitPlayer2 = null;
+			Player onHitPlayer = null;
 			if (this.instigator != null && this.instigator.isPlayer())
 			{
-				onHitPlayer2 = (Player)this.instigator;
+				onHitPlayer = (Player)this.instigator;
 			}
 			PigGameObj.scrapVec1.set(DamageInfo.staticDamage.attackDir);
 			PigGameObj.scrapVec1.normalize();
@@ -78,7 +78,7 @@ public sealed class Explosion : FxObj
 			PigGameObj.scrapVec2.set(PigGameObj.scrapVec1);
 			PigGameObj.scrapVec2.multiply(32f);
 			PigGameObj.scrapVec2.add(gettingHit.pos);
-			gettingHit.BarfedOn(PigGameObj.scrapVec1, PigGameObj.scrapVec2, this, onHitPlayer2);
+			gettingHit.BarfedOn(PigGameObj.scrapVec1, PigGameObj.scrapVec2, this, onHitPlayer);
 		}
 		else
 		{
@@ -196,24 +196,24 @@ public sealed class Explosion : FxObj
 		}
 		for (int j = 0; j < Explosion.explCurrent; j++)
 		{
-			Explosion explosion2 = Explosion.objList[j];
-			if (explosion2 != null && !explosion2.Deleted())
+			Explosion activeExplosion = Explosion.objList[j];
+			if (activeExplosion != null && !activeExplosion.Deleted())
 			{
 				LevelObj levelObj = MidGame.CurrentLevel();
 				for (int k = 0; k < levelObj.floorTopGameplayListCurr; k++)
 				{
-					PigGameObj pigGameObj = levelObj.floorTopGameplayList[k];
-					if (pigGameObj != null && pigGameObj.CollOn() && !pigGameObj.Deleted())
+					PigGameObj floorObj = levelObj.floorTopGameplayList[k];
+					if (floorObj != null && floorObj.CollOn() && !floorObj.Deleted())
 					{
-						Explosion.CollisionAgainstObj(explosion2, pigGameObj);
+						Explosion.CollisionAgainstObj(activeExplosion, floorObj);
 					}
 				}
 				for (int l = 0; l < levelObj.otherListCurr; l++)
 				{
-					PigGameObj pigGameObj2 = levelObj.otherList[l];
-					if (pigGameObj2 != null && pigGameObj2.CollOn() && !pigGameObj2.Deleted())
+					PigGameObj otherObj = levelObj.otherList[l];
+					if (otherObj != null && otherObj.CollOn() && !otherObj.Deleted())
 					{
-						Explosion.CollisionAgainstObj(explosion2, pigGameObj2);
+						Explosion.CollisionAgainstObj(activeExplosion, otherObj);
 					}
 				}
 				for (int m = 0; m < levelObj.wallListCurr; m++)
@@ -221,7 +221,7 @@ public sealed class Explosion : FxObj
 					WallBlock wallBlock = levelObj.wallList[m];
 					if (wallBlock != null && wallBlock.CollOn() && !wallBlock.Deleted())
 					{
-						Explosion.CollisionAgainstObj(explosion2, wallBlock);
+						Explosion.CollisionAgainstObj(activeExplosion, wallBlock);
 					}
 				}
 				for (int n = 0; n < MidGame.staticMidGame.playerListAll.Length; n++)
@@ -229,7 +229,7 @@ public sealed class Explosion : FxObj
 					Player player = MidGame.staticMidGame.playerListAll[n];
 					if (player != null && player.CollOn() && player.activeInLevel && !player.Deleted())
 					{
-						Explosion.CollisionAgainstObj(explosion2, player);
+						Explosion.CollisionAgainstObj(activeExplosion, player);
 					}
 				}
 				for (int ballIndex = 0; ballIndex < levelObj.ballListCurr; ballIndex++)
@@ -237,7 +237,7 @@ public sealed class Explosion : FxObj
 					BallObj ballObj = levelObj.ballList[ballIndex];
 					if (ballObj != null && ballObj.CollOn() && !ballObj.Deleted())
 					{
-						Explosion.CollisionAgainstObj(explosion2, ballObj);
+						Explosion.CollisionAgainstObj(activeExplosion, ballObj);
 					}
 				}
 				for (int bugIndex = 0; bugIndex < levelObj.pillBugListCurr; bugIndex++)
@@ -245,7 +245,7 @@ public sealed class Explosion : FxObj
 					PillBugBase pillBugBase = (PillBugBase)levelObj.pillBugList[bugIndex];
 					if (pillBugBase != null && pillBugBase.CollOn() && !pillBugBase.Deleted())
 					{
-						Explosion.CollisionAgainstObj(explosion2, pillBugBase);
+						Explosion.CollisionAgainstObj(activeExplosion, pillBugBase);
 					}
 				}
 			}
