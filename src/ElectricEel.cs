@@ -579,13 +579,13 @@ public sealed class ElectricEel : PillBugBase
 			PigGameObj.lineEndPos.@set(blockSize, 0f);
 			MathHelp.RotateVector(PigGameObj.lineEndPos, 0.017453292f * aimAngle);
 			PigGameObj.lineEndPos.@add(pos);
-			PigGameObj pigGameObj = MidGame.CurrentLevel().LineHitWallObjs6(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 1, collIgnoreFlags);
+			PigGameObj wallHit = MidGame.CurrentLevel().LineHitWallObjs6(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 1, collIgnoreFlags);
 			PigGameBase.debugDraw.DrawLine(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 1f, 0.3f, 0.3f);
-			if (pigGameObj != null)
+			if (wallHit != null)
 			{
-				if ((pigGameObj.collFlags & 8) != 0)
+				if ((wallHit.collFlags & 8) != 0)
 				{
-					HitWallReaction(pigGameObj);
+					HitWallReaction(wallHit);
 				}
 				else
 				{
@@ -600,7 +600,7 @@ public sealed class ElectricEel : PillBugBase
 							return;
 						}
 					}
-					HitWallReaction(pigGameObj);
+					HitWallReaction(wallHit);
 					HitWallBounce(CollHelp.finalCollHit);
 					return;
 				}
@@ -620,10 +620,10 @@ public sealed class ElectricEel : PillBugBase
 	{
 		if (CollHelp.resultCollHit.startInside && hitBlock.classType != 78)
 		{
-			PigGameObj pigGameObj = (PigGameObj)CollHelp.resultCollHit.gameObj;
-			if (pigGameObj.classType == 8)
+			PigGameObj startInsideObj = (PigGameObj)CollHelp.resultCollHit.gameObj;
+			if (startInsideObj.classType == 8)
 			{
-				AddToIgnoreList(pigGameObj);
+				AddToIgnoreList(startInsideObj);
 			}
 			return;
 		}
@@ -735,13 +735,13 @@ public sealed class ElectricEel : PillBugBase
 	private void FallingLandCheck(bool highFallCheck)
 	{
 		CollOn(true);
-		PigGameObj pigGameObj = OnTopWallTestAll();
-		if (pigGameObj != null)
+		PigGameObj wallBelow = OnTopWallTestAll();
+		if (wallBelow != null)
 		{
 			// Landing on a wall top snaps the eel to that wall's position.
-			pos.@set(pigGameObj.pos);
+			pos.@set(wallBelow.pos);
 		}
-		DoWallFlyingHitDamage(pigGameObj);
+		DoWallFlyingHitDamage(wallBelow);
 		if (onTopWall)
 		{
 			vel.@set(0f);
@@ -759,9 +759,9 @@ public sealed class ElectricEel : PillBugBase
 		bool hitWall = false;
 		PigGameObj.lineStartPos.@set(pos);
 		PigGameObj.lineEndPos.@set(pos);
-		PigGameObj pigGameObj = MidGame.CurrentLevel().LineHitWallObjs6(PigGameObj.lineStartPos, PigGameObj.lineEndPos, collHitFlags, collIgnoreFlags | 8);
+		PigGameObj wallBelow = MidGame.CurrentLevel().LineHitWallObjs6(PigGameObj.lineStartPos, PigGameObj.lineEndPos, collHitFlags, collIgnoreFlags | 8);
 		PigGameBase.debugDraw.DrawLine(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 1f, 0.3f, 0.3f);
-		if (pigGameObj != null)
+		if (wallBelow != null)
 		{
 			hitWall = true;
 		}
@@ -784,7 +784,7 @@ public sealed class ElectricEel : PillBugBase
 		{
 			onTopWall = true;
 		}
-		return pigGameObj;
+		return wallBelow;
 	}
 
 	public override bool EndJumping()
@@ -902,14 +902,14 @@ public sealed class ElectricEel : PillBugBase
 			MathHelp.RotateVector(PigGameObj.lineEndPos, 0.017453292f * probeAngle);
 			PigGameObj.lineEndPos.@add(PigGameObj.lineStartPos);
 			pathTargetPos[i].@set(PigGameObj.lineEndPos);
-			PigGameObj pigGameObj = null;
+			PigGameObj obstacle = null;
 			float angleFromAim = UnityEngine.Mathf.DeltaAngle(probeAngle, aimAngle);
-			pigGameObj = MidGame.CurrentLevel().LineHitWallObjs6(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 1, collIgnoreFlags);
+			obstacle = MidGame.CurrentLevel().LineHitWallObjs6(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 1, collIgnoreFlags);
 			PigGameBase.debugDraw.DrawLine(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 1f, 0.3f, 1f);
 			// A probe exactly opposite the current aim is marked with this eel itself when
 			// flipping is not allowed. The later non-null check then treats it as blocked and
 			// triggers a wall jump.
-			pathObstacles[i] = ((angleFromAim != 180f || canFlip) ? pigGameObj : this);
+			pathObstacles[i] = ((angleFromAim != 180f || canFlip) ? obstacle : this);
 			probeAngle += 45f;
 		}
 		int bestProbe = -1;
@@ -1100,7 +1100,7 @@ public sealed class ElectricEel : PillBugBase
 				{
 					lt.@set(player.getTargetingPos());
 				}
-				PigGameObj pigGameObj = MidGame.CurrentLevel().CircleHitClosestWallObjs(pos, 99999f, collHitFlags, -1, -1, 158);
+				PigGameObj closestWall = MidGame.CurrentLevel().CircleHitClosestWallObjs(pos, 99999f, collHitFlags, -1, -1, 158);
 				int wraps = 0;
 				// Wrapping is capped at 10 turns, so a huge angle is left only partly wrapped and
 				// falls into whichever sector it lands in.
