@@ -45,7 +45,7 @@ public sealed class Explosion : FxObj
 		}
 		// Confetti only affects pill bugs, and barf types affect every object they reach. The
 		// other types deal damage of type 32.
-		if (this.fxType == 4)
+		if (this.fxType == Explosion.FX_TYPE_CONFETTI)
 		{
 			if (gettingHit.isPillBug())
 			{
@@ -65,12 +65,12 @@ public sealed class Explosion : FxObj
 				gettingHit.PartiedOn(PigGameObj.scrapVec1, PigGameObj.scrapVec2, this, onHitPlayer);
 			}
 		}
-		else if (this.fxType == 3 || this.fxType == 5)
+		else if (this.fxType == Explosion.FX_TYPE_BARF || this.fxType == Explosion.FX_TYPE_BARF_BOMB)
 		{
-			Player onHitPlayer2 = null;
+			Player onHitPlayer = null;
 			if (this.instigator != null && this.instigator.isPlayer())
 			{
-				onHitPlayer2 = (Player)this.instigator;
+				onHitPlayer = (Player)this.instigator;
 			}
 			PigGameObj.scrapVec1.set(DamageInfo.staticDamage.attackDir);
 			PigGameObj.scrapVec1.normalize();
@@ -78,7 +78,7 @@ public sealed class Explosion : FxObj
 			PigGameObj.scrapVec2.set(PigGameObj.scrapVec1);
 			PigGameObj.scrapVec2.multiply(32f);
 			PigGameObj.scrapVec2.add(gettingHit.pos);
-			gettingHit.BarfedOn(PigGameObj.scrapVec1, PigGameObj.scrapVec2, this, onHitPlayer2);
+			gettingHit.BarfedOn(PigGameObj.scrapVec1, PigGameObj.scrapVec2, this, onHitPlayer);
 		}
 		else
 		{
@@ -107,7 +107,7 @@ public sealed class Explosion : FxObj
 	{
 		if (newObj != null && !newObj.Deleted())
 		{
-			int num = -1;
+			int freeSlot = -1;
 			for (int i = 0; i < this.ignoreList.Length; i++)
 			{
 				if (this.ignoreList[i] == newObj)
@@ -116,12 +116,12 @@ public sealed class Explosion : FxObj
 				}
 				if (this.ignoreList[i] == null)
 				{
-					num = i;
+					freeSlot = i;
 				}
 			}
-			if (num > -1)
+			if (freeSlot > -1)
 			{
-				this.ignoreList[num] = newObj;
+				this.ignoreList[freeSlot] = newObj;
 			}
 		}
 	}
@@ -196,24 +196,24 @@ public sealed class Explosion : FxObj
 		}
 		for (int j = 0; j < Explosion.explCurrent; j++)
 		{
-			Explosion explosion2 = Explosion.objList[j];
-			if (explosion2 != null && !explosion2.Deleted())
+			Explosion activeExplosion = Explosion.objList[j];
+			if (activeExplosion != null && !activeExplosion.Deleted())
 			{
 				LevelObj levelObj = MidGame.CurrentLevel();
 				for (int k = 0; k < levelObj.floorTopGameplayListCurr; k++)
 				{
-					PigGameObj pigGameObj = levelObj.floorTopGameplayList[k];
-					if (pigGameObj != null && pigGameObj.CollOn() && !pigGameObj.Deleted())
+					PigGameObj floorObj = levelObj.floorTopGameplayList[k];
+					if (floorObj != null && floorObj.CollOn() && !floorObj.Deleted())
 					{
-						Explosion.CollisionAgainstObj(explosion2, pigGameObj);
+						Explosion.CollisionAgainstObj(activeExplosion, floorObj);
 					}
 				}
 				for (int l = 0; l < levelObj.otherListCurr; l++)
 				{
-					PigGameObj pigGameObj2 = levelObj.otherList[l];
-					if (pigGameObj2 != null && pigGameObj2.CollOn() && !pigGameObj2.Deleted())
+					PigGameObj otherObj = levelObj.otherList[l];
+					if (otherObj != null && otherObj.CollOn() && !otherObj.Deleted())
 					{
-						Explosion.CollisionAgainstObj(explosion2, pigGameObj2);
+						Explosion.CollisionAgainstObj(activeExplosion, otherObj);
 					}
 				}
 				for (int m = 0; m < levelObj.wallListCurr; m++)
@@ -221,7 +221,7 @@ public sealed class Explosion : FxObj
 					WallBlock wallBlock = levelObj.wallList[m];
 					if (wallBlock != null && wallBlock.CollOn() && !wallBlock.Deleted())
 					{
-						Explosion.CollisionAgainstObj(explosion2, wallBlock);
+						Explosion.CollisionAgainstObj(activeExplosion, wallBlock);
 					}
 				}
 				for (int n = 0; n < MidGame.staticMidGame.playerListAll.Length; n++)
@@ -229,23 +229,23 @@ public sealed class Explosion : FxObj
 					Player player = MidGame.staticMidGame.playerListAll[n];
 					if (player != null && player.CollOn() && player.activeInLevel && !player.Deleted())
 					{
-						Explosion.CollisionAgainstObj(explosion2, player);
+						Explosion.CollisionAgainstObj(activeExplosion, player);
 					}
 				}
-				for (int num = 0; num < levelObj.ballListCurr; num++)
+				for (int ballIndex = 0; ballIndex < levelObj.ballListCurr; ballIndex++)
 				{
-					BallObj ballObj = levelObj.ballList[num];
+					BallObj ballObj = levelObj.ballList[ballIndex];
 					if (ballObj != null && ballObj.CollOn() && !ballObj.Deleted())
 					{
-						Explosion.CollisionAgainstObj(explosion2, ballObj);
+						Explosion.CollisionAgainstObj(activeExplosion, ballObj);
 					}
 				}
-				for (int num2 = 0; num2 < levelObj.pillBugListCurr; num2++)
+				for (int bugIndex = 0; bugIndex < levelObj.pillBugListCurr; bugIndex++)
 				{
-					PillBugBase pillBugBase = (PillBugBase)levelObj.pillBugList[num2];
+					PillBugBase pillBugBase = (PillBugBase)levelObj.pillBugList[bugIndex];
 					if (pillBugBase != null && pillBugBase.CollOn() && !pillBugBase.Deleted())
 					{
-						Explosion.CollisionAgainstObj(explosion2, pillBugBase);
+						Explosion.CollisionAgainstObj(activeExplosion, pillBugBase);
 					}
 				}
 			}
@@ -263,8 +263,8 @@ public sealed class Explosion : FxObj
 		this.Scale(Explosion.baseScale);
 		this.pos.set(spawnPos);
 		this.fxType = newFxType;
-		int num = this.fxType;
-		if (num == 0 || num == 1 || num == 2)
+		int type = this.fxType;
+		if (type == 0 || type == 1 || type == 2)
 		{
 			FxInfoPack.staticPack.Clear();
 			FxInfoPack.staticPack.startPos.set(this.pos);
@@ -356,8 +356,8 @@ public sealed class Explosion : FxObj
 	{
 		this.currentState = newState;
 		this.currentStateTime = 0f;
-		int num = this.currentState;
-		if (num != 0)
+		int state = this.currentState;
+		if (state != Explosion.STATE_ON)
 		{
 		}
 		else
@@ -372,13 +372,13 @@ public sealed class Explosion : FxObj
 			return;
 		}
 		Explosion.spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", Explosion.ANIMS_MAX, 32, 32);
-		int num = 16;
-		Explosion.spriteAnimSet.InitAnimData(Explosion.ANIMS_IDLE, true, num, num, 32, 32, new Point(0, 6), 6);
+		int gridCells = 16;
+		Explosion.spriteAnimSet.InitAnimData(Explosion.ANIMS_IDLE, true, gridCells, gridCells, 32, 32, new Point(0, 6), 6);
 		if (Explosion.objList == null)
 		{
 			// A fixed pool of 300 explosions is built once and reused; launches take a deleted
 			// slot instead of allocating.
-			Explosion.objList = new Explosion[300];
+			Explosion.objList = new Explosion[Explosion.objMax];
 			for (int i = 0; i < Explosion.objList.Length; i++)
 			{
 				Explosion.objList[i] = new Explosion();
@@ -427,11 +427,11 @@ public sealed class Explosion : FxObj
 			return;
 		}
 		float step = frameTime.GetStep();
-		float num = step * this.lm;
-		this.currentStateTime += num;
-		this.soundTimer.update(num);
-		int num2 = this.currentState;
-		if (num2 != 0)
+		float scaledStep = step * this.lm;
+		this.currentStateTime += scaledStep;
+		this.soundTimer.update(scaledStep);
+		int state = this.currentState;
+		if (state != Explosion.STATE_ON)
 		{
 		}
 		else
@@ -443,27 +443,27 @@ public sealed class Explosion : FxObj
 			}
 			// Scale grows linearly from baseScale to baseScale + addScale over explodeTime.
 			// Halfway through a 400 unit life with addScale 2, that is 2 + 2 * 0.5 = 3.
-			float num3 = this.currentStateTime / this.explodeTime;
+			float scaleProgress = this.currentStateTime / this.explodeTime;
 			if (!this.doesScaleLerp)
 			{
-				num3 = 1f;
+				scaleProgress = 1f;
 			}
-			this.Scale(this.addScale * num3 + Explosion.baseScale);
-			this.attackTimer.update(num);
+			this.Scale(this.addScale * scaleProgress + Explosion.baseScale);
+			this.attackTimer.update(scaledStep);
 			// Every 15 units, types above 0 get a 50% chance of a burst matched to their type.
 			if (this.attackTimer.isReady() && this.fxType > 0)
 			{
 				this.attackTimer.reset();
 				if (UnityEngine.Random.Range(0, 2) == 0)
 				{
-					int num4 = this.fxType;
-					if (num4 != 1)
+					int type = this.fxType;
+					if (type != Explosion.FX_TYPE_RED_FLASH)
 					{
-						if (num4 != 2)
+						if (type != Explosion.FX_TYPE_WHITE_SPLASH)
 						{
-							if (num4 != 3)
+							if (type != Explosion.FX_TYPE_BARF)
 							{
-								if (num4 == 5)
+								if (type == Explosion.FX_TYPE_BARF_BOMB)
 								{
 									FxInfoPack.staticPack.Clear();
 									MathHelp.RandVector2(PigGameObj.scrapVec1, CalnoLioBase.Rand, 32f * this.scale.x);
