@@ -1,5 +1,5 @@
 // Ids of the player's mood shown by its confetti (Player.confettiStateFX), under the names
-// Player.9.cs sets them by.
+// Player.FrameUpdate.cs sets them by.
 public static class FxOrbCounter
 {
 	public const int PLAYER_STATE_IDLE = 0;

@@ -1,4 +1,4 @@
-// Sound ids under the names Player.9.cs plays them by; each is the id MidGame registers the sound
+// Sound ids under the names Player.FrameUpdate.cs plays them by; each is the id MidGame registers the sound
 // under with soundManager.addSound (the same ids Player's other parts play by number).
 public static class Game
 {

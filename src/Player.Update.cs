@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// The pieces of the per-frame update (Player.9.cs) and of the computer control that the other
+// The pieces of the per-frame update (Player.FrameUpdate.cs) and of the computer control that the other
 // parts of Player call.
 public partial class Player : AnimSpriteObj
 {

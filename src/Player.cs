@@ -160,7 +160,7 @@ public partial class Player : AnimSpriteObj
     public const int STATE_INIT = 24;
     // the kicked (flying face first) state of a pill bug, which the bugs test under this name
     public const int Cling = PillBugBase.STATE_FLYING_FACE_FORWARD;
-    // Player.9.cs's names for the same states and substates
+    // Player.FrameUpdate.cs's names for the same states and substates
     public const int STATE_NORMAL = STATE_IDLE;
     public const int STATE_NONE = (int)PLAYERSUBSTATE.SUB_STATE_NORMAL;
     public const int STATE_BARF_STUCK = STATE_STUCK_BARFING;
@@ -204,7 +204,7 @@ public partial class Player : AnimSpriteObj
     {
         SPIKEY = 0
     }
-    // Player.3.cs names the same states; the ones nothing else sets get their own values
+    // Player.Setup.cs names the same states; the ones nothing else sets get their own values
     public enum PLAYER_STATE
     {
         FLOATING = STATE_IDLE,

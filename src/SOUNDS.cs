@@ -1,4 +1,4 @@
-// Player sound ids under the names Player.2.cs plays them by; each is the id MidGame registers
+// Player sound ids under the names Player.States.cs plays them by; each is the id MidGame registers
 // the sound under with soundManager.addSound.
 public enum SOUNDS
 {
