@@ -518,16 +518,16 @@ public partial class LevelObj : PigGameObj
 	
 	private void DrawWallUnder()
 	{
-		WallBlock[] array = null;
+		WallBlock[] wallRow = null;
 		WallBlock wallBlock = null;
 		for (int i = 0; i < this.wallSortedMatrix.Length; i++)
 		{
-			array = this.wallSortedMatrix[i];
-			if (array != null)
+			wallRow = this.wallSortedMatrix[i];
+			if (wallRow != null)
 			{
-				for (int j = 0; j < array.Length; j++)
+				for (int j = 0; j < wallRow.Length; j++)
 				{
-					wallBlock = array[j];
+					wallBlock = wallRow[j];
 					if (wallBlock != null && !wallBlock.Deleted())
 					{
 						if (wallBlock.useStaticRendering)

@@ -355,33 +355,33 @@ public partial class LevelObj : PigGameObj
             PigGameObj.DrawAll(BarfBlob.objList, ballListBarfCurr);
             PigGameObj.DrawAll(ballList, ballListCurr);
         }
-        WallBlock[] array = null;
+        WallBlock[] wallRow = null;
         WallBlock wallBlock = null;
-        // Row painter's pass. num is the bottom y of the current wall row and grows by gridSize
-        // each row. Players and pill bugs whose pos.y plus drawOffsetY is above num are drawn
+        // Row painter's pass. rowBottomY is the bottom y of the current wall row and grows by gridSize
+        // each row. Players and pill bugs whose pos.y plus drawOffsetY is above rowBottomY are drawn
         // before that row's walls, so walls further down cover them. drawComplete keeps an object
         // from being drawn again in a later row.
-        float num = blockYStart;
-        // After this loop, num is one row past the last wall row, so the jumping pass below uses a
+        float rowBottomY = blockYStart;
+        // After this loop, rowBottomY is one row past the last wall row, so the jumping pass below uses a
         // cutoff beyond every row.
         for (int i = 0; i < wallSortedMatrix.Length; i++)
         {
-            array = wallSortedMatrix[i];
+            wallRow = wallSortedMatrix[i];
             if (!ghostingOn)
             {
                 if (MidGame.MapActive())
                 {
-                    Player player3 = MidGame.CurrentPlayer();
-                    DrawPlayer(player3, num, isJumping: false);
+                    Player mapPlayer = MidGame.CurrentPlayer();
+                    DrawPlayer(mapPlayer, rowBottomY, isJumping: false);
                 }
                 else
                 {
                     for (int j = 0; j < MidGame.staticMidGame.playerList.Length; j++)
                     {
-                        Player player4 = MidGame.staticMidGame.playerList[j];
-                        if (player4 != null)
+                        Player rowPlayer = MidGame.staticMidGame.playerList[j];
+                        if (rowPlayer != null)
                         {
-                            DrawPlayer(player4, num, isJumping: false);
+                            DrawPlayer(rowPlayer, rowBottomY, isJumping: false);
                         }
                     }
                 }
@@ -389,23 +389,23 @@ public partial class LevelObj : PigGameObj
             for (int k = 0; k < pillBugListCurr; k++)
             {
                 PigGameObj pigGameObj = pillBugList[k];
-                if (pigGameObj != null && !pigGameObj.drawComplete && !pigGameObj.Deleted() && pigGameObj.pos.y + (float)pigGameObj.drawOffsetY < num && (pigGameObj.drawAlways || DrawUtil.IsVisible(pigGameObj.pos.x, pigGameObj.pos.y, pigGameObj.cellWidth, pigGameObj.cellHeight)))
+                if (pigGameObj != null && !pigGameObj.drawComplete && !pigGameObj.Deleted() && pigGameObj.pos.y + (float)pigGameObj.drawOffsetY < rowBottomY && (pigGameObj.drawAlways || DrawUtil.IsVisible(pigGameObj.pos.x, pigGameObj.pos.y, pigGameObj.cellWidth, pigGameObj.cellHeight)))
                 {
                     pigGameObj.Draw();
                 }
             }
-            if (array != null)
+            if (wallRow != null)
             {
-                for (int l = 0; l < array.Length; l++)
+                for (int l = 0; l < wallRow.Length; l++)
                 {
-                    wallBlock = array[l];
+                    wallBlock = wallRow[l];
                     if (wallBlock != null && !wallBlock.Deleted() && wallBlock.drawOn && DrawUtil.IsVisible(wallBlock.pos.x, wallBlock.pos.y, wallBlock.cellWidth, wallBlock.cellHeight))
                     {
                         wallBlock.Draw();
                     }
                 }
             }
-            num += (float)gridSize;
+            rowBottomY += (float)gridSize;
         }
         // Commit runs after the wall rows, so wall quads added during the first frame's wall pass
         // are included in the cache.
@@ -440,32 +440,32 @@ public partial class LevelObj : PigGameObj
             }
             if (MidGame.MapActive())
             {
-                Player player5 = MidGame.CurrentPlayer();
-                DrawPlayer(player5, num, isJumping: true);
+                Player jumpingMapPlayer = MidGame.CurrentPlayer();
+                DrawPlayer(jumpingMapPlayer, rowBottomY, isJumping: true);
             }
             else
             {
                 for (int n = 0; n < MidGame.staticMidGame.playerList.Length; n++)
                 {
-                    Player player6 = MidGame.staticMidGame.playerList[n];
-                    if (player6 != null)
+                    Player jumpingPlayer = MidGame.staticMidGame.playerList[n];
+                    if (jumpingPlayer != null)
                     {
-                        DrawPlayer(player6, num, isJumping: true);
+                        DrawPlayer(jumpingPlayer, rowBottomY, isJumping: true);
                     }
                 }
             }
-            for (int num2 = 0; num2 < ballListMovingCurr; num2++)
+            for (int movingIndex = 0; movingIndex < ballListMovingCurr; movingIndex++)
             {
-                BallObj ballObj = ballListMoving[num2];
+                BallObj ballObj = ballListMoving[movingIndex];
                 if (ballObj != null && !ballObj.Deleted() && ballObj.drawOn && ballObj.NeedsJumpingDraw())
                 {
                     ballObj.DrawShadow();
                     ballObj.Draw();
                 }
             }
-            for (int num3 = 0; num3 < BarfBlob.objList.Length; num3++)
+            for (int barfIndex = 0; barfIndex < BarfBlob.objList.Length; barfIndex++)
             {
-                BallObj ballObj2 = BarfBlob.objList[num3];
+                BallObj ballObj2 = BarfBlob.objList[barfIndex];
                 if (ballObj2 != null && !ballObj2.Deleted() && ballObj2.drawOn && ballObj2.NeedsJumpingDraw())
                 {
                     ballObj2.Draw();
@@ -475,21 +475,21 @@ public partial class LevelObj : PigGameObj
         MidGame.staticMidGame.DrawCreepyOverlay();
         if (ghostingOn)
         {
-            Player player7;
+            Player ghostPlayer;
             if (MidGame.MapActive())
             {
-                player7 = MidGame.CurrentPlayer();
+                ghostPlayer = MidGame.CurrentPlayer();
             }
             else
             {
                 // Without the map, the overlay is centred on player slot 0, so that slot must hold
                 // a player while ghosting, even if a different player set the flag.
-                player7 = MidGame.staticMidGame.playerList[0];
+                ghostPlayer = MidGame.staticMidGame.playerList[0];
             }
-            DrawGhostOverlay(player7.pos);
-            for (int num4 = 0; num4 < WallGhostBlock.objList.Length; num4++)
+            DrawGhostOverlay(ghostPlayer.pos);
+            for (int ghostBlockIndex = 0; ghostBlockIndex < WallGhostBlock.objList.Length; ghostBlockIndex++)
             {
-                WallGhostBlock wallGhostBlock = WallGhostBlock.objList[num4];
+                WallGhostBlock wallGhostBlock = WallGhostBlock.objList[ghostBlockIndex];
                 // Unlike the other lists, entries in WallGhostBlock.objList are used without a
                 // null check, so every slot must be filled.
                 if (wallGhostBlock.CollOn() && wallGhostBlock.currentLevel == this && !wallGhostBlock.Deleted() && DrawUtil.IsVisible(wallGhostBlock.pos.x, wallGhostBlock.pos.y, wallGhostBlock.cellWidth, wallGhostBlock.cellHeight))
@@ -501,24 +501,24 @@ public partial class LevelObj : PigGameObj
             {
                 // drawComplete is cleared so players marked as drawn earlier in the frame can be
                 // drawn again above the overlay.
-                player7.drawComplete = false;
-                player7.Draw();
+                ghostPlayer.drawComplete = false;
+                ghostPlayer.Draw();
             }
             else
             {
-                for (int num5 = 0; num5 < MidGame.staticMidGame.playerList.Length; num5++)
+                for (int playerIndex = 0; playerIndex < MidGame.staticMidGame.playerList.Length; playerIndex++)
                 {
-                    player7 = MidGame.staticMidGame.playerList[num5];
-                    if (player7 != null && player7.activeInLevel && !player7.Deleted())
+                    ghostPlayer = MidGame.staticMidGame.playerList[playerIndex];
+                    if (ghostPlayer != null && ghostPlayer.activeInLevel && !ghostPlayer.Deleted())
                     {
-                        player7.drawComplete = false;
-                        player7.Draw();
+                        ghostPlayer.drawComplete = false;
+                        ghostPlayer.Draw();
                     }
                 }
             }
-            for (int num6 = 0; num6 < PillBugGhost.objList.Length; num6++)
+            for (int ghostBugIndex = 0; ghostBugIndex < PillBugGhost.objList.Length; ghostBugIndex++)
             {
-                PillBugGhost pillBugGhost = PillBugGhost.objList[num6];
+                PillBugGhost pillBugGhost = PillBugGhost.objList[ghostBugIndex];
                 if (pillBugGhost != null && !pillBugGhost.Deleted() && pillBugGhost.currentLevel == this)
                 {
                     pillBugGhost.DrawGhostWorld();

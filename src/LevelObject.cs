@@ -24,7 +24,7 @@ public partial class LevelObj : PigGameObj
 		// Decides whether the loaded object may widen the level extents. Cases that set it false
 		// (game mode, outside-level block, collision blocks, level data) never move the extents,
 		// even though they are still passed to FinishObjAdd.
-		bool flag = true;
+		bool mayExpandExtents = true;
 		if (MidGame.superverboseLog)
 		{
 			Debug.Log("LevelObj::LoadClassType, newClass " + newClass);
@@ -40,12 +40,12 @@ public partial class LevelObj : PigGameObj
 			// are never reached with a null wall.
 			if (wallMetal == null)
 			{
-				int num = 0;
-				num = 1 / num;
+				int divisor = 0;
+				divisor = 1 / divisor;
 			}
 			// Set when a light decoration was placed on this wall. Only walls that got no light
 			// advance the shared tile-decoration counter below.
-			bool flag2 = false;
+			bool lightPlaced = false;
 			// Animation indices 0 and 6 may each get a pulse light and a travel light. The two
 			// rolls are independent, so one wall can end up with both.
 			if (wallMetal.currentAnimation.AnimIndex() == 0 || wallMetal.currentAnimation.AnimIndex() == 6)
@@ -55,12 +55,12 @@ public partial class LevelObj : PigGameObj
 				if (CalnoLioBase.Rand.Next(DecorationPulseLight.makeLightChance) == 0)
 				{
 					DecorationPulseLight.LaunchObj(wallMetal.pos);
-					flag2 = true;
+					lightPlaced = true;
 				}
 				if (CalnoLioBase.Rand.Next(DecorationTravelLight.makeLightChance) == 0)
 				{
 					DecorationTravelLight.LaunchObj(wallMetal.pos, wallMetal);
-					flag2 = true;
+					lightPlaced = true;
 				}
 			}
 			// Indices 10 and 5 may only get a pulse light, never a travel light.
@@ -69,7 +69,7 @@ public partial class LevelObj : PigGameObj
 				if (CalnoLioBase.Rand.Next(DecorationPulseLight.makeLightChance) == 0)
 				{
 					DecorationPulseLight.LaunchObj(wallMetal.pos);
-					flag2 = true;
+					lightPlaced = true;
 				}
 			}
 			// The decoration counter is static and shared with the sushi boat, pool table and
@@ -77,7 +77,7 @@ public partial class LevelObj : PigGameObj
 			// placement among all of them triggers the decoration. For example, with a chance of
 			// 4, the 4th, 8th and 12th eligible placements each get one. It is not reset in this
 			// method, so a count left over from earlier loads carries forward.
-			if (!flag2)
+			if (!lightPlaced)
 			{
 				DecorationTileSpace.makeDecorCount++;
 				if (DecorationTileSpace.makeDecorCount >= DecorationTileSpace.makeDecorChance)
@@ -171,7 +171,7 @@ public partial class LevelObj : PigGameObj
 		{
 			// Game mode objects are settings rather than placed things, so their position must not
 			// grow the level extents.
-			flag = false;
+			mayExpandExtents = false;
 			GameModeEditor gameModeEditor = GameModeEditor.LaunchObj(scanner, verbose);
 			// The new game mode is applied as soon as it is read, so objects loaded after it see
 			// the new mode.
@@ -321,7 +321,7 @@ public partial class LevelObj : PigGameObj
 			WallOutsideLevelBlock pigGameObj17 = WallOutsideLevelBlock.LaunchObj(scanner, verbose);
 			// Outside-level blocks sit beyond the playable area, so they must not enlarge the
 			// extents.
-			flag = false;
+			mayExpandExtents = false;
 			pigGameObj = pigGameObj17;
 			break;
 		}
@@ -953,12 +953,12 @@ public partial class LevelObj : PigGameObj
 		{
 			WallSquashBlock wallSquashBlock = WallSquashBlock.LaunchObj(scanner, verbose);
 			pigGameObj = wallSquashBlock;
-			// NextDouble gives a value in [0, 1), so num2 lies in [0, 9). Leaves are added when
+			// NextDouble gives a value in [0, 1), so leavesRoll lies in [0, 9). Leaves are added when
 			// the roll is at least the space decoration chance. For example, a chance of 6 gives
 			// leaves on about a third of squash blocks, and a chance of 9 or more never does. This
 			// roll does not touch the counter.
-			float num2 = (float)CalnoLioBase.Rand.NextDouble() * 9f;
-			if (num2 >= DecorationTileSpace.makeDecorChance)
+			float leavesRoll = (float)CalnoLioBase.Rand.NextDouble() * 9f;
+			if (leavesRoll >= DecorationTileSpace.makeDecorChance)
 			{
 				DecorationSquashLeaves.LaunchObj(wallSquashBlock.pos, wallSquashBlock);
 			}
@@ -1388,7 +1388,7 @@ public partial class LevelObj : PigGameObj
 		{
 			WallCollisionBlock pigGameObj182 = WallCollisionBlock.LaunchObj(scanner, verbose);
 			// Collision blocks are invisible helpers, so they must not change the level extents.
-			flag = false;
+			mayExpandExtents = false;
 			pigGameObj = pigGameObj182;
 			break;
 		}
@@ -1501,7 +1501,7 @@ public partial class LevelObj : PigGameObj
 			WallCollisionBlockAttach pigGameObj199 = WallCollisionBlockAttach.LaunchObj(scanner, verbose);
 			// Attached collision blocks are kept out of the extents, the same as plain collision
 			// blocks.
-			flag = false;
+			mayExpandExtents = false;
 			pigGameObj = pigGameObj199;
 			break;
 		}
@@ -1539,7 +1539,7 @@ public partial class LevelObj : PigGameObj
 		{
 			// Level data is not a placed object. It is read into the existing loadDataObj, which
 			// is then registered, and it never moves the extents.
-			flag = false;
+			mayExpandExtents = false;
 			// Unknown class numbers also reach this branch, so their text is read as level data.
 			LevelObj.loadDataObj.LoadLevelData(scanner, verbose);
 			pigGameObj = LevelObj.loadDataObj;
@@ -1565,7 +1565,7 @@ public partial class LevelObj : PigGameObj
 			// Extents grow only from objects that are still alive and belong to this level.
 			// Objects that deleted themselves during load, or that were placed into another level,
 			// are left out. The second null test repeats the outer check.
-			if (flag && pigGameObj != null && !pigGameObj.Deleted() && pigGameObj.currentLevel == this)
+			if (mayExpandExtents && pigGameObj != null && !pigGameObj.Deleted() && pigGameObj.currentLevel == this)
 			{
 				this.ExpandExtents(pigGameObj.pos.x, pigGameObj.pos.y);
 				return;

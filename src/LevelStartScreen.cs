@@ -1057,14 +1057,14 @@ public sealed class LevelStartScreen : PigMenuScrollBar
                     {
                         levelStartFont.Clear();
                         lastScaleFont.Clear();
-                        float num = MidGame.staticMidGame.GetCurrentBestTime(0);
+                        float bestTime = MidGame.staticMidGame.GetCurrentBestTime(0);
                         // The best time shows only when one exists (greater than 0) and never in
                         // multiplayer.
-                        if (num > 0f && MidGame.gameCampaign != MidGame.GAME_CAMPAIGN.MULTIPLAYER)
+                        if (bestTime > 0f && MidGame.gameCampaign != MidGame.GAME_CAMPAIGN.MULTIPLAYER)
                         {
                             PigGameBase.fontDrawer.scale.set(HudObj.HUD_FONT_SCALE_LARGE);
                             PigGameBase.fontDrawer.Clear();
-                            PigGameBase.fontDrawer.AppendFormatLocal("LEVEL_START_BEST_TIME", num);
+                            PigGameBase.fontDrawer.AppendFormatLocal("LEVEL_START_BEST_TIME", bestTime);
                             PigGameBase.fontDrawer.SetColor(blueColor.r, blueColor.g, blueColor.b);
                             // The tilt swings ±0.3 radians with a period of about 2π/0.007 ≈ 898
                             // step units. The same value times 50 gives a ±15 sideways sway before

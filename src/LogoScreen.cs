@@ -148,8 +148,8 @@ public sealed class LogoScreen : MenuObj
 		// LogoScreen instances.
 		if (LogoScreen.backYellow == null)
 		{
-			int num = 32;
-			LogoScreen.backYellow = MenuObj.HudSpriteSetup("data/pigeatball_yellow_block.png", 0, 0, num, num, 2f);
+			int blockSize = 32;
+			LogoScreen.backYellow = MenuObj.HudSpriteSetup("data/pigeatball_yellow_block.png", 0, 0, blockSize, blockSize, 2f);
 		}
 		// logoFrame doubles as the loaded flag: Update does nothing until it is set, and the
 		// sub-screens are built only on first load.
@@ -176,7 +176,7 @@ public sealed class LogoScreen : MenuObj
 	// Token: 0x06000496 RID: 1174 RVA: 0x000307C8 File Offset: 0x0002EBC8
 	public static void DrawYellowBack()
 	{
-		float num = (float)CalnoLioBase.GameWidth * 0.5f;
+		float halfWidth = (float)CalnoLioBase.GameWidth * 0.5f;
 		LogoScreen.backYellow.pos.@set((float)CalnoLioBase.GameWidth * 0.5f, (float)CalnoLioBase.GameHeight * 0.5f);
 		LogoScreen.backYellow.scale.@set(60f, 40f);
 		LogoScreen.backYellow.Draw();
@@ -188,37 +188,37 @@ public sealed class LogoScreen : MenuObj
 		LogoScreen.DrawYellowBack();
 		this.logoFrame.pos.@set((float)CalnoLioBase.GameWidth * 0.5f, (float)CalnoLioBase.GameHeight * 0.5f);
 		this.logoFrame.Draw();
-		float num = 0f;
+		float howtoAlpha = 0f;
 		switch (this.howtoState)
 		{
 		case 0:
-			num = 0f;
+			howtoAlpha = 0f;
 			break;
 		case 1:
 			// Fade-in alpha rises from 0 to 1 as the timer counts down; with 250 left, alpha is
 			// (1000-250)/1000 = 0.75.
-			num = (LogoScreen.howtoTimeChange - this.howtoTimer) / LogoScreen.howtoTimeChange;
+			howtoAlpha = (LogoScreen.howtoTimeChange - this.howtoTimer) / LogoScreen.howtoTimeChange;
 			break;
 		case 2:
-			num = 1f;
+			howtoAlpha = 1f;
 			break;
 		case 3:
 			// Fade-out alpha falls with the timer, so 250 left gives 0.25.
-			num = this.howtoTimer / LogoScreen.howtoTimeChange;
+			howtoAlpha = this.howtoTimer / LogoScreen.howtoTimeChange;
 			break;
 		}
 		// At alpha 0 the overlay draw is skipped entirely.
-		if (num > 0f)
+		if (howtoAlpha > 0f)
 		{
-			this.howtoFrame.Alpha(num);
+			this.howtoFrame.Alpha(howtoAlpha);
 			this.howtoFrame.pos.@set((float)CalnoLioBase.GameWidth * 0.5f, (float)CalnoLioBase.GameHeight * 0.5f);
 			this.howtoFrame.Draw();
 		}
 		float x = -200f;
-		float num2 = 350f;
+		float buttonDropY = 350f;
 		// x is negative, so subtracting it places the button 200 right of centre, and 350 below
 		// centre.
-		MenuObj.buttonO.pos.@set((float)CalnoLioBase.GameWidth * 0.5f - x, (float)CalnoLioBase.GameHeight * 0.5f + num2);
+		MenuObj.buttonO.pos.@set((float)CalnoLioBase.GameWidth * 0.5f - x, (float)CalnoLioBase.GameHeight * 0.5f + buttonDropY);
 		MenuObj.buttonO.pos.@add(this.drawOfs);
 		MenuObj.buttonO.Draw();
 		PigGameBase.fontDrawer.Clear();
@@ -265,8 +265,8 @@ public sealed class LogoScreen : MenuObj
 	{
 		if (this.logoFrame != null)
 		{
-			float num = frameTime.GetStep() * this.lm;
-			this.currentStateTime += num;
+			float step = frameTime.GetStep() * this.lm;
+			this.currentStateTime += step;
 			switch (this.currentState)
 			{
 			case 1:
@@ -276,7 +276,7 @@ public sealed class LogoScreen : MenuObj
 				this.SetState(3);
 				break;
 			case 3:
-				this.UpdateHowTo(num);
+				this.UpdateHowTo(step);
 				// O and A are checked independently, so both can act in the same frame.
 				if (MidGame.staticMidGame.ButtonOPressed())
 				{

@@ -310,8 +310,8 @@ public sealed class MapCakeGuard : MapGameObj
 	{
 		base.Update(frameTime);
 		// Time is scaled by lm so all state timers share one unit.
-		float num = frameTime.GetStep() * this.lm;
-		this.currentStateTime += num;
+		float step = frameTime.GetStep() * this.lm;
+		this.currentStateTime += step;
 		if (this.guardPearl != null)
 		{
 			// The pearl mirrors the guard's state each frame and is positioned from the guard's
@@ -325,7 +325,7 @@ public sealed class MapCakeGuard : MapGameObj
 		case 0:
 			// While asleep a puff effect fires every 1000 (sleepTimer), drifting at angle 270
 			// within +/-20.
-			this.sleepTimer.update(num);
+			this.sleepTimer.update(step);
 			if (this.sleepTimer.isReady())
 			{
 				this.sleepTimer.reset();
@@ -348,9 +348,9 @@ public sealed class MapCakeGuard : MapGameObj
 		{
 			// Over wakeUpTime (1000) the bob strength and shadow lift ramp linearly, e.g. at 500
 			// bob is 0.5 and lift 5.
-			float num2 = this.currentStateTime / MapCakeGuard.wakeUpTime;
-			this.bobYMod = num2;
-			this.mapShadowYOfsUse = num2 * MapCakeGuard.mapShadowYOfs;
+			float wakeProgress = this.currentStateTime / MapCakeGuard.wakeUpTime;
+			this.bobYMod = wakeProgress;
+			this.mapShadowYOfsUse = wakeProgress * MapCakeGuard.mapShadowYOfs;
 			if (this.currentStateTime >= MapCakeGuard.wakeUpTime)
 			{
 				this.SetState(2);

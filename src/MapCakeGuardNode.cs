@@ -336,8 +336,8 @@ public sealed class MapCakeGuardNode : MapGameObj
 	public override void Update(FrameTime frameTime)
 	{
 		base.Update(frameTime);
-		float num = frameTime.GetStep() * this.lm;
-		this.currentStateTime += num;
+		float step = frameTime.GetStep() * this.lm;
+		this.currentStateTime += step;
 		if (this.guardPearl != null)
 		{
 			// The pearl mirrors the node's state each frame and follows its position plus
@@ -347,12 +347,12 @@ public sealed class MapCakeGuardNode : MapGameObj
 			this.guardPearl.pos.@add(this.pos);
 		}
 		// The throat timer runs in every state so its cooldown elapses while idle too.
-		this.clearedThroatTimer.update(num);
+		this.clearedThroatTimer.update(step);
 		switch (this.currentState)
 		{
 		case 0:
 			// Asleep, a puff fires every 1000, drifting at angle 270 within +/-20.
-			this.sleepTimer.update(num);
+			this.sleepTimer.update(step);
 			if (this.sleepTimer.isReady())
 			{
 				this.sleepTimer.reset();
@@ -374,9 +374,9 @@ public sealed class MapCakeGuardNode : MapGameObj
 		case 1:
 		{
 			// Bob and shadow lift ramp over wakeUpTime; at 250 they are 0.25 and 2.5.
-			float num2 = this.currentStateTime / MapCakeGuardNode.wakeUpTime;
-			this.bobYMod = num2;
-			this.mapShadowYOfsUse = num2 * MapCakeGuardNode.mapShadowYOfs;
+			float wakeProgress = this.currentStateTime / MapCakeGuardNode.wakeUpTime;
+			this.bobYMod = wakeProgress;
+			this.mapShadowYOfsUse = wakeProgress * MapCakeGuardNode.mapShadowYOfs;
 			if (this.currentStateTime >= MapCakeGuardNode.wakeUpTime)
 			{
 				this.SetState(2);

@@ -386,9 +386,9 @@ public sealed class MapClam : MapGameObj
 			{
 				// bobYMod and the shadow offset ramp from 0 to 1 across wakeUpTime (1000), so the
 				// clam rises into its bob smoothly.
-				float num = this.currentStateTime / MapClam.wakeUpTime;
-				this.bobYMod = num;
-				this.mapShadowYOfsUse = num * MapClam.mapShadowYOfs;
+				float wakeProgress = this.currentStateTime / MapClam.wakeUpTime;
+				this.bobYMod = wakeProgress;
+				this.mapShadowYOfsUse = wakeProgress * MapClam.mapShadowYOfs;
 				if (this.currentStateTime >= MapClam.wakeUpTime)
 				{
 					this.SetState(2);
@@ -406,19 +406,19 @@ public sealed class MapClam : MapGameObj
 			{
 				// Mouth full: barf offset and stretch ramp in over 400, hold until 800, and then
 				// the clam spits.
-				float num2 = 400f;
-				float num3 = 800f;
-				if (this.currentStateTime < num2)
+				float fillTime = 400f;
+				float spitTime = 800f;
+				if (this.currentStateTime < fillTime)
 				{
-					float num4 = this.currentStateTime / num2;
-					this.barfOfs.set(num4 * MapClam.mouthFullOfs, -num4 * MapClam.mouthFullOfs);
-					this.scale.set(Mathf.Lerp(MapClam.defaultScale, MapClam.mouthFullScaleX, num4), Mathf.Lerp(MapClam.defaultScale, MapClam.mouthFullScaleY, num4));
+					float fillProgress = this.currentStateTime / fillTime;
+					this.barfOfs.set(fillProgress * MapClam.mouthFullOfs, -fillProgress * MapClam.mouthFullOfs);
+					this.scale.set(Mathf.Lerp(MapClam.defaultScale, MapClam.mouthFullScaleX, fillProgress), Mathf.Lerp(MapClam.defaultScale, MapClam.mouthFullScaleY, fillProgress));
 				}
 				else
 				{
 					this.scale.set(MapClam.mouthFullScaleX, MapClam.mouthFullScaleY);
 				}
-				if (this.currentStateTime > num3)
+				if (this.currentStateTime > spitTime)
 				{
 					this.SetState(8);
 				}
@@ -428,20 +428,20 @@ public sealed class MapClam : MapGameObj
 			{
 				// Spit: the offset and scale ease back over 200, and the clam moves to just-played
 				// after 1000.
-				float num5 = 200f;
-				float num6 = 1000f;
-				if (this.currentStateTime < num5)
+				float easeTime = 200f;
+				float doneTime = 1000f;
+				if (this.currentStateTime < easeTime)
 				{
-					float num7 = this.currentStateTime / num5;
-					this.barfOfs.set((num7 - 1f) * MapClam.mouthFullOfs, -(num7 - 1f) * MapClam.mouthFullOfs);
-					this.scale.set(Mathf.Lerp(MapClam.mouthFullScaleX, MapClam.defaultScale, num7), Mathf.Lerp(MapClam.mouthFullScaleY, MapClam.defaultScale, num7));
+					float easeProgress = this.currentStateTime / easeTime;
+					this.barfOfs.set((easeProgress - 1f) * MapClam.mouthFullOfs, -(easeProgress - 1f) * MapClam.mouthFullOfs);
+					this.scale.set(Mathf.Lerp(MapClam.mouthFullScaleX, MapClam.defaultScale, easeProgress), Mathf.Lerp(MapClam.mouthFullScaleY, MapClam.defaultScale, easeProgress));
 				}
 				else
 				{
 					this.barfOfs.set(0f, 0f);
 					this.scale.set(MapClam.defaultScale);
 				}
-				if (this.currentStateTime > num6)
+				if (this.currentStateTime > doneTime)
 				{
 					this.SetState(9);
 				}
@@ -479,8 +479,8 @@ public sealed class MapClam : MapGameObj
 			{
 				// Fades from 0.8 to 0 over powerOffStartTime, reusing the same duration as the
 				// fade-in.
-				float num8 = this.currentStateTime / MapClam.powerOffStartTime;
-				float targetValue = Mathf.Lerp(this.powerTargetDark, 0f, num8);
+				float fadeProgress = this.currentStateTime / MapClam.powerOffStartTime;
+				float targetValue = Mathf.Lerp(this.powerTargetDark, 0f, fadeProgress);
 				this.SetFullScreenDark(targetValue);
 				if (this.currentStateTime > MapClam.powerOffStartTime)
 				{

@@ -100,20 +100,20 @@ public sealed class MapHudObj : SpriteGameObj
                 MapHudObj.HUD_FONT_SCALE_SMALL *= 2f;
                 MapHudObj.HUD_FONT_SCALE_LARGE *= 2f;
             }
-            int num = 32;
-            this.pearlFlyBall = new HudSpriteFlyBall("data/playeranims.png", num, 2 * num, num, num, 7);
+            int cellSize = 32;
+            this.pearlFlyBall = new HudSpriteFlyBall("data/playeranims.png", cellSize, 2 * cellSize, cellSize, cellSize, 7);
             this.pearlFlyBall.LoadContent();
-            this.yellowFlyBall = new HudSpriteFlyBall("data/playeranims.png", 0 * num, 3 * num, num, num, 8);
+            this.yellowFlyBall = new HudSpriteFlyBall("data/playeranims.png", 0 * cellSize, 3 * cellSize, cellSize, cellSize, 8);
             this.yellowFlyBall.LoadContent();
-            this.powerupFlyBall = new HudSpriteFlyBall("data/playeranims.png", 0 * num, 3 * num, num, num, 7);
+            this.powerupFlyBall = new HudSpriteFlyBall("data/playeranims.png", 0 * cellSize, 3 * cellSize, cellSize, cellSize, 7);
             this.powerupFlyBall.LoadContent();
-            MapHudObj.hudFrame = this.HudSpriteSetup("data/playeranims.png", 12 * num, 15 * num, 5 * num, num, 2f);
+            MapHudObj.hudFrame = this.HudSpriteSetup("data/playeranims.png", 12 * cellSize, 15 * cellSize, 5 * cellSize, cellSize, 2f);
             this.buttonInGamePause = new ButtonInGamePause(null, new GenericButtonActioner(0, 0), 0);
             this.buttonInGamePause.LoadContent();
             this.buttonInGamePause.DrawOffset(1500f, 40f);
             // The HUD sits 15% across the screen; with a game width of 1920 that is x = 288.
-            float num2 = CalnoLioBase.GameWidth * 0.15f;
-            this.pos.set(num2, MapHudObj.hudPosY);
+            float hudX = CalnoLioBase.GameWidth * 0.15f;
+            this.pos.set(hudX, MapHudObj.hudPosY);
             MapHudObj.clamTalkMenuStart = new MenuClamTalkStart();
             MapHudObj.clamTalkMenuStart.LoadContent();
             MapHudObj.guardTalkMenuStart = new MenuGuardTalkStart();
@@ -125,39 +125,39 @@ public sealed class MapHudObj : SpriteGameObj
             MapHudObj.ashleyTalkMenuStart = new MenuAshleyTalkStart(6, 24, 236);
             MapHudObj.ashleyTalkMenuStart.LoadContent();
             int b = 0;
-            this.pearlSprite = this.HudSpriteSetup("data/playeranims.png", num, 2 * num, num, num, 2f);
-            this.powerupHudSprites[b] = this.HudSpriteSetup("data/playeranims.png", num * 0, num * 16, num, num, 1f);
+            this.pearlSprite = this.HudSpriteSetup("data/playeranims.png", cellSize, 2 * cellSize, cellSize, cellSize, 2f);
+            this.powerupHudSprites[b] = this.HudSpriteSetup("data/playeranims.png", cellSize * 0, cellSize * 16, cellSize, cellSize, 1f);
             b += 1;
-            this.powerupHudSprites[b] = this.HudSpriteSetup("data/playeranims.png", num, num * 16, num, num, 1f);
+            this.powerupHudSprites[b] = this.HudSpriteSetup("data/playeranims.png", cellSize, cellSize * 16, cellSize, cellSize, 1f);
             b += 1;
-            this.powerupHudSprites[b] = this.HudSpriteSetup("data/playeranims.png", num * 2, num * 16, num, num, 1f);
+            this.powerupHudSprites[b] = this.HudSpriteSetup("data/playeranims.png", cellSize * 2, cellSize * 16, cellSize, cellSize, 1f);
             b += 1;
-            this.powerupHudSprites[b] = this.HudSpriteSetup("data/playeranims.png", num * 5, num * 16, num, num, 1f);
+            this.powerupHudSprites[b] = this.HudSpriteSetup("data/playeranims.png", cellSize * 5, cellSize * 16, cellSize, cellSize, 1f);
             b += 1;
-            this.powerupHudSprites[b] = this.HudSpriteSetup("data/playeranims.png", num * 8, num * 5, num, num, 1f);
+            this.powerupHudSprites[b] = this.HudSpriteSetup("data/playeranims.png", cellSize * 8, cellSize * 5, cellSize, cellSize, 1f);
             b += 1;
-            this.powerupHudSprites[b] = this.HudSpriteSetup("data/playeranims.png", num * 4, num * 16, num, num, 1f);
+            this.powerupHudSprites[b] = this.HudSpriteSetup("data/playeranims.png", cellSize * 4, cellSize * 16, cellSize, cellSize, 1f);
             b += 1;
-            this.powerupHudSprites[b] = this.HudSpriteSetup("data/playeranims.png", num * 6, num * 16, num, num, 1f);
+            this.powerupHudSprites[b] = this.HudSpriteSetup("data/playeranims.png", cellSize * 6, cellSize * 16, cellSize, cellSize, 1f);
             b += 1;
             // Boss icons use 48-pixel cells on row 896, one column per icon in the order they are
             // assigned below.
-            num = 48;
-            int num3 = 0;
+            cellSize = 48;
+            int bossColumn = 0;
             b = 1;
-            this.bossPearls[b] = this.HudSpriteSetup("data/playeranims.png", num3 * num, 896, num, num, 1f);
-            num3++;
+            this.bossPearls[b] = this.HudSpriteSetup("data/playeranims.png", bossColumn * cellSize, 896, cellSize, cellSize, 1f);
+            bossColumn++;
             b = 4;
-            this.bossPearls[b] = this.HudSpriteSetup("data/playeranims.png", num3 * num, 896, num, num, 1f);
-            num3++;
+            this.bossPearls[b] = this.HudSpriteSetup("data/playeranims.png", bossColumn * cellSize, 896, cellSize, cellSize, 1f);
+            bossColumn++;
             b = 5;
-            this.bossPearls[b] = this.HudSpriteSetup("data/playeranims.png", num3 * num, 896, num, num, 1f);
-            num3++;
+            this.bossPearls[b] = this.HudSpriteSetup("data/playeranims.png", bossColumn * cellSize, 896, cellSize, cellSize, 1f);
+            bossColumn++;
             b = 7;
-            this.bossPearls[b] = this.HudSpriteSetup("data/playeranims.png", num3 * num, 896, num, num, 1f);
-            num3++;
+            this.bossPearls[b] = this.HudSpriteSetup("data/playeranims.png", bossColumn * cellSize, 896, cellSize, cellSize, 1f);
+            bossColumn++;
             b = 8;
-            this.bossPearls[b] = this.HudSpriteSetup("data/playeranims.png", num3 * num, 896, num, num, 1f);
+            this.bossPearls[b] = this.HudSpriteSetup("data/playeranims.png", bossColumn * cellSize, 896, cellSize, cellSize, 1f);
         }
         // Outside the guard, so the pause button is disabled on desktop every time LoadContent
         // runs.
@@ -254,8 +254,8 @@ public sealed class MapHudObj : SpriteGameObj
         // These are 0-255 values given to a 0-1 Color, so each channel saturates to full white.
         MidGame.fontDrawerTalk.color = new Color(255f, 255f, 255f, 255f);
         SpriteGameObj.scrapDrawVec1.set(this.pos);
-        float num = this.pos.x;
-        float num2 = (float)this.pearlSprite.cellWidth * 2f;
+        float rowX = this.pos.x;
+        float pearlWidth = (float)this.pearlSprite.cellWidth * 2f;
         // Inside a tube station the row shows collected boss icons packed left to right, each 96
         // pixels wide (48 × 2), instead of the pearl count.
         if (MidGame.insideTubeStation)
@@ -264,10 +264,10 @@ public sealed class MapHudObj : SpriteGameObj
             {
                 if (this.bossPearls[i] != null && MidGame.playerProgress.pearlWorlds[i].GotBossIcon())
                 {
-                    this.bossPearls[i].pos.x = num;
+                    this.bossPearls[i].pos.x = rowX;
                     this.bossPearls[i].pos.y = this.pos.y;
                     this.bossPearls[i].Draw();
-                    num += (float)this.bossPearls[i].cellWidth * 2f;
+                    rowX += (float)this.bossPearls[i].cellWidth * 2f;
                 }
             }
         }
@@ -293,25 +293,25 @@ public sealed class MapHudObj : SpriteGameObj
             this.pearlSprite.pos.set(this.pos);
             this.pearlSprite.pos.x -= 64f;
             this.pearlSprite.Draw();
-            num += num2;
+            rowX += pearlWidth;
         }
         // Writes the static field from the running x, although the powerup row below is laid out
         // from screen centre instead.
-        MapHudObj.powerupNumX = num;
+        MapHudObj.powerupNumX = rowX;
         SpriteGameObj.scrapDrawVec1.set(CalnoLioBase.GameWidth * 0.5f, MapHudObj.hudPosY);
-        float num3 = 0f;
+        float powerupOffsetX = 0f;
         // Only powerups the player holds are drawn, and they pack left with 145-pixel steps, so a
         // slot's screen position depends on the counts of earlier slots.
         for (int j = 0; j < this.powerupHudSprites.Length; j++)
         {
             if (MidGame.playerProgress.PowerupCountGet(j) > 0)
             {
-                this.powerupHudSprites[j].pos.set(SpriteGameObj.scrapDrawVec1.x + num3 - 36f, SpriteGameObj.scrapDrawVec1.y);
+                this.powerupHudSprites[j].pos.set(SpriteGameObj.scrapDrawVec1.x + powerupOffsetX - 36f, SpriteGameObj.scrapDrawVec1.y);
                 this.powerupHudSprites[j].Draw();
                 MidGame.fontDrawerTalk.Clear();
                 MidGame.fontDrawerTalk.Append(MidGame.playerProgress.PowerupCountGet(j));
-                MidGame.fontDrawerTalk.drawString(SpriteGameObj.scrapDrawVec1.x + num3, SpriteGameObj.scrapDrawVec1.y + MapHudObj.fontOfsY);
-                num3 += MapHudObj.powerupNumAddX;
+                MidGame.fontDrawerTalk.drawString(SpriteGameObj.scrapDrawVec1.x + powerupOffsetX, SpriteGameObj.scrapDrawVec1.y + MapHudObj.fontOfsY);
+                powerupOffsetX += MapHudObj.powerupNumAddX;
             }
         }
         if (this.pearlFlyBall.IsActive())

@@ -78,37 +78,37 @@ public sealed class MapMedalObj : AnimSpriteObj
 
     public override void LoadContent()
     {
-        int num = MapMedalObj.ANIMS_MEDAL_BRONZE;
+        int animIndex = MapMedalObj.ANIMS_MEDAL_BRONZE;
         this.cellWidth = 32;
         this.cellHeight = 48;
         int startRow = 160;
-        this.anims[num] = new SpriteAnim(MapMedalObj.spriteAnimShared[num], num, true, MapMedalObj.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(576, startRow), 4, this.animTimePerFrame);
-        MapMedalObj.spriteAnimShared[num] = this.anims[num].sharedData;
-        num = MapMedalObj.ANIMS_MEDAL_SILVER;
-        this.anims[num] = new SpriteAnim(MapMedalObj.spriteAnimShared[num], num, true, MapMedalObj.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(544, startRow), 4, this.animTimePerFrame);
-        MapMedalObj.spriteAnimShared[num] = this.anims[num].sharedData;
-        num = MapMedalObj.ANIMS_MEDAL_GOLD;
-        this.anims[num] = new SpriteAnim(MapMedalObj.spriteAnimShared[num], num, true, MapMedalObj.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(512, startRow), 4, this.animTimePerFrame);
-        MapMedalObj.spriteAnimShared[num] = this.anims[num].sharedData;
-        num = MapMedalObj.ANIMS_MEDAL_FRAME;
-        this.anims[num] = new SpriteAnim(MapMedalObj.spriteAnimShared[num], num, true, MapMedalObj.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(608, startRow), 1, this.animTimePerFrame);
-        MapMedalObj.spriteAnimShared[num] = this.anims[num].sharedData;
-        num = MapMedalObj.ANIMS_SHIMMER;
+        this.anims[animIndex] = new SpriteAnim(MapMedalObj.spriteAnimShared[animIndex], animIndex, true, MapMedalObj.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(576, startRow), 4, this.animTimePerFrame);
+        MapMedalObj.spriteAnimShared[animIndex] = this.anims[animIndex].sharedData;
+        animIndex = MapMedalObj.ANIMS_MEDAL_SILVER;
+        this.anims[animIndex] = new SpriteAnim(MapMedalObj.spriteAnimShared[animIndex], animIndex, true, MapMedalObj.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(544, startRow), 4, this.animTimePerFrame);
+        MapMedalObj.spriteAnimShared[animIndex] = this.anims[animIndex].sharedData;
+        animIndex = MapMedalObj.ANIMS_MEDAL_GOLD;
+        this.anims[animIndex] = new SpriteAnim(MapMedalObj.spriteAnimShared[animIndex], animIndex, true, MapMedalObj.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(512, startRow), 4, this.animTimePerFrame);
+        MapMedalObj.spriteAnimShared[animIndex] = this.anims[animIndex].sharedData;
+        animIndex = MapMedalObj.ANIMS_MEDAL_FRAME;
+        this.anims[animIndex] = new SpriteAnim(MapMedalObj.spriteAnimShared[animIndex], animIndex, true, MapMedalObj.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(608, startRow), 1, this.animTimePerFrame);
+        MapMedalObj.spriteAnimShared[animIndex] = this.anims[animIndex].sharedData;
+        animIndex = MapMedalObj.ANIMS_SHIMMER;
         // The shimmer uses 32x32 cells and the pearl 48x48; cell sizes must be set before each
         // SpriteAnim is built, since they are read at construction.
         this.cellWidth = 32;
         this.cellHeight = 32;
-        this.anims[num] = new SpriteAnim(MapMedalObj.spriteAnimShared[num], num, false, MapMedalObj.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(224, 448), 4, this.animTimePerFrame);
-        MapMedalObj.spriteAnimShared[num] = this.anims[num].sharedData;
-        num = MapMedalObj.ANIMS_PEARL;
+        this.anims[animIndex] = new SpriteAnim(MapMedalObj.spriteAnimShared[animIndex], animIndex, false, MapMedalObj.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(224, 448), 4, this.animTimePerFrame);
+        MapMedalObj.spriteAnimShared[animIndex] = this.anims[animIndex].sharedData;
+        animIndex = MapMedalObj.ANIMS_PEARL;
         this.cellWidth = 48;
         this.cellHeight = 48;
         startRow = 208;
-        this.anims[num] = new SpriteAnim(MapMedalObj.spriteAnimShared[num], num, true, MapMedalObj.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(512, startRow), 1, this.animTimePerFrame);
-        MapMedalObj.spriteAnimShared[num] = this.anims[num].sharedData;
-        num = MapMedalObj.ANIMS_PEARL_FRAME;
-        this.anims[num] = new SpriteAnim(MapMedalObj.spriteAnimShared[num], num, true, MapMedalObj.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(560, startRow), 1, this.animTimePerFrame);
-        MapMedalObj.spriteAnimShared[num] = this.anims[num].sharedData;
+        this.anims[animIndex] = new SpriteAnim(MapMedalObj.spriteAnimShared[animIndex], animIndex, true, MapMedalObj.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(512, startRow), 1, this.animTimePerFrame);
+        MapMedalObj.spriteAnimShared[animIndex] = this.anims[animIndex].sharedData;
+        animIndex = MapMedalObj.ANIMS_PEARL_FRAME;
+        this.anims[animIndex] = new SpriteAnim(MapMedalObj.spriteAnimShared[animIndex], animIndex, true, MapMedalObj.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(560, startRow), 1, this.animTimePerFrame);
+        MapMedalObj.spriteAnimShared[animIndex] = this.anims[animIndex].sharedData;
         // The instance stays on ANIMS_MEDAL_FRAME; the Draw methods pick their own anims by index.
         this.PlayAnim(MapMedalObj.ANIMS_MEDAL_FRAME, this.playSpeed);
         this.pos.x = 800f;
@@ -143,9 +143,9 @@ public sealed class MapMedalObj : AnimSpriteObj
     public override void Update(FrameTime frameTime)
     {
         base.Update(frameTime);
-        float num = frameTime.GetStep() * this.lm;
+        float step = frameTime.GetStep() * this.lm;
         this.anims[MapMedalObj.ANIMS_SHIMMER].Update(frameTime);
-        this.shineTimer.update(num);
+        this.shineTimer.update(step);
     }
 
     public void DrawMedal()

@@ -115,8 +115,8 @@ public sealed class MapNoteBatHome : MapGameObj
     public override void Update(FrameTime frameTime)
     {
         base.Update(frameTime);
-        float num = frameTime.GetStep() * this.lm;
-        this.currentStateTime += num;
+        float step = frameTime.GetStep() * this.lm;
+        this.currentStateTime += step;
     }
 
     public override void Draw()
