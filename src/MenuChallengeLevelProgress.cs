@@ -485,10 +485,10 @@ public sealed class MenuChallengeLevelProgress : ScrollUnityPigMenu
 
 	public void LoadChallengeData()
 	{
-		string text = MidGame.UpdateSavePath(saveChallengeFileName);
-		Debug.Log("LoadChallengeData " + text);
+		string savePath = MidGame.UpdateSavePath(saveChallengeFileName);
+		Debug.Log("LoadChallengeData " + savePath);
 		MidGame.playerProgress = new PlayerProgress();
-		PigEatBallGame.Storage.Load(-1, text, OnChallengeDataLoaded);
+		PigEatBallGame.Storage.Load(-1, savePath, OnChallengeDataLoaded);
 	}
 
 	private void OnChallengeDataLoaded(byte[] bytes, object param)

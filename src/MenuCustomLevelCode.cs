@@ -210,9 +210,9 @@ public sealed class MenuCustomLevelCode : ScrollUnityPigMenu
 		// ResetButtons reads both to decide whether to show the "none" text.
 		this.ResetButtons();
 		this.isPaging = false;
-		float num = 0f;
-		float num2 = 50f;
-		float num3 = 5f;
+		float startupDelay = 0f;
+		float delayGap = 50f;
+		float gapShrink = 5f;
 		// Staggers the startup animation: delays of 0, 50, 95, 135, 170... because each gap
 		// shrinks by 5. After ten buttons the gap reaches zero and then goes negative, so later
 		// delays decrease again.
@@ -223,9 +223,9 @@ public sealed class MenuCustomLevelCode : ScrollUnityPigMenu
 				PigGameButton pigGameButton = (PigGameButton)this.buttonList[j];
 				if (!pigGameButton.hasDoneStartup)
 				{
-					pigGameButton.DoStartup(num);
-					num += num2;
-					num2 -= num3;
+					pigGameButton.DoStartup(startupDelay);
+					startupDelay += delayGap;
+					delayGap -= gapShrink;
 				}
 			}
 		}
@@ -248,7 +248,7 @@ public sealed class MenuCustomLevelCode : ScrollUnityPigMenu
 	{
 		this.buttonList.Clear();
 		this.buttonManager.reset();
-		int num = 0;
+		int shownCount = 0;
 		// Clear the expanded selection before slots move back to their plain 128-unit spacing;
 		// otherwise one card keeps its selected look at the wrong place.
 		if (this.lastSelected != -1)
@@ -279,7 +279,7 @@ public sealed class MenuCustomLevelCode : ScrollUnityPigMenu
 			}
 			this.levelButtons[i].GetComponent<Selectable>().navigation = navigation;
 			(this.levelButtons[i].transform as RectTransform).anchoredPosition = new Vector2(0f, (float)(-64 - i * 128));
-			num++;
+			shownCount++;
 		}
 		// Pooled buttons beyond the current count are hidden rather than destroyed so the next
 		// query can reuse them.
@@ -332,21 +332,21 @@ public sealed class MenuCustomLevelCode : ScrollUnityPigMenu
 		// The selected card gets 64 extra units above and below it, taking 256 in place of 128.
 		// For example, with i = 1: card 0 sits at -64, card 1 at -256, card 2 at -448. The content
 		// grows by one slot of 128 to fit.
-		float num = -64f;
+		float cardY = -64f;
 		for (int j = 0; j < this.levelButtonCount; j++)
 		{
 			if (j == i)
 			{
-				num -= 64f;
+				cardY -= 64f;
 			}
-			(this.levelButtons[j].transform as RectTransform).anchoredPosition = new Vector2(0f, num);
+			(this.levelButtons[j].transform as RectTransform).anchoredPosition = new Vector2(0f, cardY);
 			if (j == i)
 			{
-				num -= 192f;
+				cardY -= 192f;
 			}
 			else
 			{
-				num -= 128f;
+				cardY -= 128f;
 			}
 		}
 		this.scrollRect.content.SetSizeWithCurrentAnchors(RectTransform.Axis.Vertical, (float)(128 * (this.levelButtonCount + 1)));

@@ -321,9 +321,9 @@ public sealed class MenuCustomLevels : ScrollUnityPigMenu
 
         // Staggered start-up for new buttons: delays 0, 50, 95, 135... each gap 5 smaller than the
         // last.
-        float num = 0f;
-        float num2 = 50f;
-        float num3 = 5f;
+        float startupDelay = 0f;
+        float delayGap = 50f;
+        float gapShrink = 5f;
         for (int j = 0; j < buttonList.Count; j++)
         {
             if (buttonList[j] != null)
@@ -331,9 +331,9 @@ public sealed class MenuCustomLevels : ScrollUnityPigMenu
                 PigGameButton pigGameButton = (PigGameButton)buttonList[j];
                 if (!pigGameButton.hasDoneStartup)
                 {
-                    pigGameButton.DoStartup(num);
-                    num += num2;
-                    num2 -= num3;
+                    pigGameButton.DoStartup(startupDelay);
+                    startupDelay += delayGap;
+                    delayGap -= gapShrink;
                 }
             }
         }

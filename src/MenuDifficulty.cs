@@ -75,25 +75,25 @@ public sealed class MenuDifficulty : PigMenu
 	public override void callFunction(ButtonActioner actioner)
 	{
 		int functionIndex = ((GenericButtonActioner)actioner).functionIndex;
-		bool flag = false;
+		bool skillChosen = false;
 		// Cases 1 to 3 match the EASY, NORMAL and HARD button ids and map to skill levels 0 to 2.
 		// Any other id leaves the menu where it is.
 		switch (functionIndex)
 		{
 		case 1:
 			MidGame.staticMidGame.SkillLevel(0);
-			flag = true;
+			skillChosen = true;
 			break;
 		case 2:
 			MidGame.staticMidGame.SkillLevel(1);
-			flag = true;
+			skillChosen = true;
 			break;
 		case 3:
 			MidGame.staticMidGame.SkillLevel(2);
-			flag = true;
+			skillChosen = true;
 			break;
 		}
-		if (flag)
+		if (skillChosen)
 		{
 			setSubMenu(this.pickPigsMenu);
 		}

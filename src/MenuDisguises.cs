@@ -104,13 +104,13 @@ public sealed class MenuDisguises : PigMenuScrollBar
 		buttonArt.LoadContent();
 		// Icon scale shared by the icon set and every disguise button, so both draw at the same
 		// size.
-		float num = 4f;
-		buttonArt.Scale(num);
+		float iconScale = 4f;
+		buttonArt.Scale(iconScale);
 		for (int i = 0; i < PigDisguise.DisguiseInfo.Length && i < disguiseButtons.Length; i++)
 		{
 			disguiseButtons[i] = new PigGameButton(this, PigDisguise.DisguiseInfo[i].getName(), new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(i, 0), 0);
 			disguiseButtons[i].buttonAnim = buttonArt.anims[i];
-			disguiseButtons[i].buttonAnimScale = num;
+			disguiseButtons[i].buttonAnimScale = iconScale;
 			displayOrder[i] = i;
 		}
 		quitButton = new PigGameButton(this, MenuOptions.backStr, new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(81, 0), 0);
@@ -140,8 +140,8 @@ public sealed class MenuDisguises : PigMenuScrollBar
 		topFrame.setHeight(340f);
 		topFrame.setWidth(1024f);
 		topFrame.Pos((float)(CalnoLioBase.GameWidth / 2) - topFrame.getWidth() * 0.5f, (float)(CalnoLioBase.GameHeight / 2) - 250f - topFrame.getHeight() * 0.5f);
-		float num2 = 1f;
-		topFrame.SetColor(num2, num2, num2);
+		float frameShade = 1f;
+		topFrame.SetColor(frameShade, frameShade, frameShade);
 		sliderBack = PigGameButton.getBackgroundObjectOff(PigGameButton.defaultBackTexture, Color.white);
 		sliderBack.setHeight(sliderBotY - sliderTopY);
 		sliderBack.setWidth(0f);
@@ -155,10 +155,10 @@ public sealed class MenuDisguises : PigMenuScrollBar
 		if (upDir)
 		{
 			upButton.SetOnSelectTimer();
-			int num = 0;
+			int stepsTaken = 0;
 			// Number of positions the scroll can stop at, which bounds the search so it ends even
 			// if no row passes the ownership check.
-			int num2 = buttonScrollEndIndex - buttonScrollViewSize + 1;
+			int stopCount = buttonScrollEndIndex - buttonScrollViewSize + 1;
 			while (true)
 			{
 				buttonScrollCurrentIndex -= 1f;
@@ -168,10 +168,10 @@ public sealed class MenuDisguises : PigMenuScrollBar
 					// view.
 					buttonScrollCurrentIndex = buttonScrollEndIndex - buttonScrollViewSize + 1;
 				}
-				num++;
+				stepsTaken++;
 				// Stops on the first row whose index is owned. The row index is checked as a
 				// disguise index; this lines up because owned disguises fill the first rows.
-				if (num >= num2 || MidGame.playerProgress.DisguiseAcquiredCheck((int)buttonScrollCurrentIndex))
+				if (stepsTaken >= stopCount || MidGame.playerProgress.DisguiseAcquiredCheck((int)buttonScrollCurrentIndex))
 				{
 					break;
 				}
@@ -180,8 +180,8 @@ public sealed class MenuDisguises : PigMenuScrollBar
 		else
 		{
 			downButton.SetOnSelectTimer();
-			int num3 = 0;
-			int num4 = buttonScrollEndIndex - buttonScrollViewSize + 1;
+			int stepsTaken = 0;
+			int stopCount = buttonScrollEndIndex - buttonScrollViewSize + 1;
 			while (true)
 			{
 				buttonScrollCurrentIndex += 1f;
@@ -189,8 +189,8 @@ public sealed class MenuDisguises : PigMenuScrollBar
 				{
 					buttonScrollCurrentIndex = buttonScrollStartIndex;
 				}
-				num3++;
-				if (num3 >= num4 || MidGame.playerProgress.DisguiseAcquiredCheck((int)buttonScrollCurrentIndex))
+				stepsTaken++;
+				if (stepsTaken >= stopCount || MidGame.playerProgress.DisguiseAcquiredCheck((int)buttonScrollCurrentIndex))
 				{
 					break;
 				}
@@ -211,49 +211,49 @@ public sealed class MenuDisguises : PigMenuScrollBar
 		Player player = MidGame.CurrentPlayer();
 		// Steps from the player's current disguise to the next owned one, wrapping from the last
 		// slot to 0. After a full lap with nothing owned it stops on the starting disguise.
-		int num = player.disguiseType;
-		int num2 = 0;
-		int num3 = disguiseButtons.Length;
+		int disguiseIndex = player.disguiseType;
+		int stepsTaken = 0;
+		int slotCount = disguiseButtons.Length;
 		while (true)
 		{
-			num++;
-			if (num >= disguiseButtons.Length)
+			disguiseIndex++;
+			if (disguiseIndex >= disguiseButtons.Length)
 			{
-				num = 0;
+				disguiseIndex = 0;
 			}
-			num2++;
+			stepsTaken++;
 			// The lap counter stops the loop when no other disguise is owned.
 			// UpdateDisguiseByIndex then ignores the index if it is not owned.
-			if (num2 >= num3 || MidGame.playerProgress.DisguiseAcquiredCheck(num))
+			if (stepsTaken >= slotCount || MidGame.playerProgress.DisguiseAcquiredCheck(disguiseIndex))
 			{
 				break;
 			}
 		}
-		UpdateDisguiseByIndex(num);
+		UpdateDisguiseByIndex(disguiseIndex);
 	}
 
 	public void GoToPrevDisguiseExternal()
 	{
 		Player player = MidGame.CurrentPlayer();
-		int num = player.disguiseType;
-		int num2 = 0;
-		int num3 = disguiseButtons.Length;
+		int disguiseIndex = player.disguiseType;
+		int stepsTaken = 0;
+		int slotCount = disguiseButtons.Length;
 		while (true)
 		{
 			// Same as GoToNextDisguiseExternal, but steps backwards and wraps from 0 to the last
 			// slot.
-			num--;
-			if (num < 0)
+			disguiseIndex--;
+			if (disguiseIndex < 0)
 			{
-				num = disguiseButtons.Length - 1;
+				disguiseIndex = disguiseButtons.Length - 1;
 			}
-			num2++;
-			if (num2 >= num3 || MidGame.playerProgress.DisguiseAcquiredCheck(num))
+			stepsTaken++;
+			if (stepsTaken >= slotCount || MidGame.playerProgress.DisguiseAcquiredCheck(disguiseIndex))
 			{
 				break;
 			}
 		}
-		UpdateDisguiseByIndex(num);
+		UpdateDisguiseByIndex(disguiseIndex);
 	}
 
 	private void ResetButtons()
@@ -262,40 +262,40 @@ public sealed class MenuDisguises : PigMenuScrollBar
 		buttonScrollList.Clear();
 		buttonManager.reset();
 		float w = 580f;
-		int num = 0;
-		PigGameButton pigGameButton = null;
-		PigGameButton pigGameButton2 = null;
+		int buttonCount = 0;
+		PigGameButton firstRowButton = null;
+		PigGameButton lastRowButton = null;
 		countMax = disguiseButtons.Length;
 		countActive = 0;
-		int num2 = 0;
+		int row = 0;
 		// The first pass adds owned disguises and the second pass adds the rest, so owned ones are
 		// always listed first. displayOrder records the row each one lands on.
 		for (int i = 0; i < disguiseButtons.Length; i++)
 		{
 			if (MidGame.playerProgress.DisguiseAcquiredCheck(i))
 			{
-				if (pigGameButton == null)
+				if (firstRowButton == null)
 				{
-					pigGameButton = disguiseButtons[i];
+					firstRowButton = disguiseButtons[i];
 				}
 				addButtonScroll(disguiseButtons[i]);
 				disguiseButtons[i].setName(PigDisguise.DisguiseInfo[i].getName());
 				disguiseButtons[i].SetForceSize(w, 1f);
 				disguiseButtons[i].greyedOut = false;
 				countActive++;
-				displayOrder[i] = num2;
-				num2++;
-				pigGameButton2 = disguiseButtons[i];
-				num++;
+				displayOrder[i] = row;
+				row++;
+				lastRowButton = disguiseButtons[i];
+				buttonCount++;
 			}
 		}
 		for (int j = 0; j < disguiseButtons.Length; j++)
 		{
 			if (!MidGame.playerProgress.DisguiseAcquiredCheck(j))
 			{
-				if (pigGameButton == null)
+				if (firstRowButton == null)
 				{
-					pigGameButton = disguiseButtons[j];
+					firstRowButton = disguiseButtons[j];
 				}
 				addButtonScroll(disguiseButtons[j]);
 				disguiseButtons[j].SetForceSize(w, 1f);
@@ -303,33 +303,33 @@ public sealed class MenuDisguises : PigMenuScrollBar
 				// unnamed.
 				disguiseButtons[j].greyedOut = true;
 				disguiseButtons[j].setName("???");
-				displayOrder[j] = num2;
-				num2++;
-				pigGameButton2 = disguiseButtons[j];
-				num++;
+				displayOrder[j] = row;
+				row++;
+				lastRowButton = disguiseButtons[j];
+				buttonCount++;
 			}
 		}
 		buttonScrollStartIndex = 0;
-		buttonScrollEndIndex = num - 1;
+		buttonScrollEndIndex = buttonCount - 1;
 		buttonScrollCurrentIndex = 0f;
 		LinkAllButtonsVertically();
 		addButton(quitButton);
 		SetBackButton(quitButton);
 		// Pressing down on the last row moves to the quit button, and pressing up on quit moves
 		// back to that row.
-		if (pigGameButton2 != null)
+		if (lastRowButton != null)
 		{
-			pigGameButton2.setNextButton(0, quitButton);
-			quitButton.setNextButton(3, pigGameButton2);
+			lastRowButton.setNextButton(0, quitButton);
+			quitButton.setNextButton(3, lastRowButton);
 		}
-		if (pigGameButton != null)
+		if (firstRowButton != null)
 		{
 			// Pressing up on the first row goes nowhere, so up-navigation does not wrap.
-			pigGameButton.setNextButton(3, null);
+			firstRowButton.setNextButton(3, null);
 		}
 		// The scroll arrows and slider are added only when there are more rows than the view can
 		// show. Otherwise they are switched off.
-		if (num > buttonScrollViewSize)
+		if (buttonCount > buttonScrollViewSize)
 		{
 			scrollBarActive = true;
 			addButton(upButton);
@@ -370,26 +370,26 @@ public sealed class MenuDisguises : PigMenuScrollBar
 	public override void MenuDraw()
 	{
 		base.MenuDraw();
-		float num = 270f;
+		float previewLift = 270f;
 		PigGameBase.fontDrawer.scale.set(1f);
 		PigGameBase.fontDrawer.color = new Color(255f, 255f, 255f, 255f);
 		Player player = MidGame.CurrentPlayer();
 		topFrame.Draw();
-		float num2 = 150f;
+		float textY = 150f;
 		PigGameBase.fontDrawer.Clear();
 		PigGameBase.fontDrawer.AppendLocal(PigDisguise.DisguiseInfo[player.disguiseType].getName());
-		PigGameBase.fontDrawer.drawString((float)(CalnoLioBase.GameWidth / 2) - PigGameBase.fontDrawer.getWidth() * 0.5f, num2, 1f, 1f, 1f, PigGameButton.redBright_Red, PigGameButton.redBright_Green, PigGameButton.redBright_Blue, PigGameButton.solnoro_Red, PigGameButton.solnoro_Green, PigGameButton.solnoro_Blue, PigGameButton.redBright_Red, PigGameButton.redBright_Green, PigGameButton.redBright_Blue, 3f, 12f);
-		num2 -= 50f;
+		PigGameBase.fontDrawer.drawString((float)(CalnoLioBase.GameWidth / 2) - PigGameBase.fontDrawer.getWidth() * 0.5f, textY, 1f, 1f, 1f, PigGameButton.redBright_Red, PigGameButton.redBright_Green, PigGameButton.redBright_Blue, PigGameButton.solnoro_Red, PigGameButton.solnoro_Green, PigGameButton.solnoro_Blue, PigGameButton.redBright_Red, PigGameButton.redBright_Green, PigGameButton.redBright_Blue, 3f, 12f);
+		textY -= 50f;
 		PigGameBase.fontDrawer.Clear();
 		PigGameBase.fontDrawer.scale.set(0.8f);
 		PigGameBase.fontDrawer.Append(countActive);
 		PigGameBase.fontDrawer.Append(" / ");
 		PigGameBase.fontDrawer.Append(countMax);
-		PigGameBase.fontDrawer.drawString((float)CalnoLioBase.GameWidth * 0.5f - PigGameBase.fontDrawer.getWidth() * 0.5f + 350f, num2, PigGameButton.redBright_Red, PigGameButton.redBright_Green, PigGameButton.redBright_Blue, 1f, 1f, 1f, PigGameButton.solnoro_Red, PigGameButton.solnoro_Green, PigGameButton.solnoro_Blue, PigGameButton.redBright_Red, PigGameButton.redBright_Green, PigGameButton.redBright_Blue, 3f, 12f);
+		PigGameBase.fontDrawer.drawString((float)CalnoLioBase.GameWidth * 0.5f - PigGameBase.fontDrawer.getWidth() * 0.5f + 350f, textY, PigGameButton.redBright_Red, PigGameButton.redBright_Green, PigGameButton.redBright_Blue, 1f, 1f, 1f, PigGameButton.solnoro_Red, PigGameButton.solnoro_Green, PigGameButton.solnoro_Blue, PigGameButton.redBright_Red, PigGameButton.redBright_Green, PigGameButton.redBright_Blue, 3f, 12f);
 		PigGameBase.fontDrawer.Clear();
 		PigGameBase.fontDrawer.AppendLocal(swapStr);
-		PigGameBase.fontDrawer.drawString((float)(CalnoLioBase.GameWidth / 2) - PigGameBase.fontDrawer.getWidth() * 0.5f - 400f, num2, PigGameButton.redBright_Red, PigGameButton.redBright_Green, PigGameButton.redBright_Blue, 1f, 1f, 1f, PigGameButton.solnoro_Red, PigGameButton.solnoro_Green, PigGameButton.solnoro_Blue, PigGameButton.redBright_Red, PigGameButton.redBright_Green, PigGameButton.redBright_Blue, 3f, 12f);
-		fontVec1.set((float)(CalnoLioBase.GameWidth / 2) - 400f, (float)(CalnoLioBase.GameHeight / 2) - num + 60f);
+		PigGameBase.fontDrawer.drawString((float)(CalnoLioBase.GameWidth / 2) - PigGameBase.fontDrawer.getWidth() * 0.5f - 400f, textY, PigGameButton.redBright_Red, PigGameButton.redBright_Green, PigGameButton.redBright_Blue, 1f, 1f, 1f, PigGameButton.solnoro_Red, PigGameButton.solnoro_Green, PigGameButton.solnoro_Blue, PigGameButton.redBright_Red, PigGameButton.redBright_Green, PigGameButton.redBright_Blue, 3f, 12f);
+		fontVec1.set((float)(CalnoLioBase.GameWidth / 2) - 400f, (float)(CalnoLioBase.GameHeight / 2) - previewLift + 60f);
 		fontDrawer2.scale.set(1f);
 		fontDrawer2.color = MenuGetNewDisguise.proColor;
 		fontDrawer2.Clear();
@@ -408,7 +408,7 @@ public sealed class MenuDisguises : PigMenuScrollBar
 		// The live player is moved to a fixed screen spot, drawn with angle 0 as the preview, then
 		// put back. The saved position and angle must be restored, or the real game state would
 		// change.
-		PigGameObj.scrapDrawVec1.set(CalnoLioBase.GameWidth / 2, (float)(CalnoLioBase.GameHeight / 2) - num);
+		PigGameObj.scrapDrawVec1.set(CalnoLioBase.GameWidth / 2, (float)(CalnoLioBase.GameHeight / 2) - previewLift);
 		// Kept so the swap flash in UpdateDisguiseByIndex appears on the preview pig.
 		pigScreenPosX = PigGameObj.scrapDrawVec1.x;
 		pigScreenPosY = PigGameObj.scrapDrawVec1.y;
@@ -475,11 +475,11 @@ public sealed class MenuDisguises : PigMenuScrollBar
 		{
 			// Checked before the swap, because after the swap the player's disguise already
 			// matches. The sound and flash play only on an actual change.
-			bool flag = functionNumber != MidGame.CurrentPlayer().disguiseType;
+			bool isNewDisguise = functionNumber != MidGame.CurrentPlayer().disguiseType;
 			if (MidGame.AssignNewDisguise(functionNumber, playerNum, -1))
 			{
 				MidGame.CurrentPlayer().pigDisguise.SpecialCleanup();
-				if (flag)
+				if (isNewDisguise)
 				{
 					PigGameObj.PlaySound(253);
 					PigGameObj.scrapVec1.set(pigScreenPosX, pigScreenPosY);

@@ -34,8 +34,8 @@ public sealed class MenuEditInGame : PigMenu
 	public override void SetState(int newState)
 	{
 		base.SetState(newState);
-		int num = currentState;
-		if (num == 252)
+		int state = currentState;
+		if (state == 252)
 		{
 			centerBox = PigGameExpandBack.BOX_TYPE.NONE;
 		}

@@ -191,9 +191,9 @@ public sealed class MenuFeaturedLevels : UnityPigMenu
 		// The cast requires every actioner routed here to be a GenericButtonActioner. lastFunction
 		// is stored before the switch so that Retry and GetLastMenu can act on the most recent
 		// button.
-		int num = ((GenericButtonActioner)actioner).functionIndex;
-		lastFunction = num;
-		switch (num) {
+		int functionIndex = ((GenericButtonActioner)actioner).functionIndex;
+		lastFunction = functionIndex;
+		switch (functionIndex) {
 			case QUICK_PLAY: {
 				UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject(null);
 				uiObj.SetActive(false);

@@ -275,12 +275,12 @@ public sealed class MenuFront : PigMenu
 		buttonManager.setSpacing(0f, PigMenu.buttonSpacing);
 		// These are shared by the icon buttons below: a Y offset of -60 for the graphic and a
 		// scale of 2. The fig graphic sits a further 16 lower, at -76.
-		float num = -60f;
-		float num2 = 2f;
+		float iconYOffset = -60f;
+		float iconScale = 2f;
 		setButtonManager(buttonManager);
 		// Each GenericButtonActioner index matches one of the *_BUTTON constants above, and
 		// callFunction switches on it. For example, 9 is ADVENTURE_BUTTON.
-		adventureButton = new PigGameButtonFront("Adventure", this, "Button_Filter_Adventure", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(9));
+		adventureButton = new PigGameButtonFront("Adventure", this, "Button_Filter_Adventure", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(ADVENTURE_BUTTON));
 		adventureButton.buttonOffsets[PigGameButtonFront.BOFFSET_NAME].set(0f, -50f);
 		adventureButton.buttonOffsets[PigGameButtonFront.BOFFSET_NAME2].set(0f, -50f);
 		adventureButton.buttonOffsets[PigGameButtonFront.BOFFSET_SHINE].set(0f, -100f);
@@ -289,7 +289,7 @@ public sealed class MenuFront : PigMenu
 		soloSprite = new MenuSpriteWorldSelect("data/menuart.png", "soloButton");
 		adventureButton.buttonGraphic = soloSprite;
 		adventureButton.SetGraphicOnly();
-		mpDemoButton = new PigGameButtonFront("Party", this, "Button_Filter_Party", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(12));
+		mpDemoButton = new PigGameButtonFront("Party", this, "Button_Filter_Party", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(MP_BUTTON));
 		mpActioner = new GoToMenuActioner(mpExplainerMenu);
 		mpActioner.setMenu(this);
 		mpDemoButton.buttonOffsets[PigGameButtonFront.BOFFSET_NAME].set(0f, -50f);
@@ -300,7 +300,7 @@ public sealed class MenuFront : PigMenu
 		mpDemoSprite = new MenuSpriteWorldSelect("data/menuart.png", "partyButton");
 		mpDemoButton.buttonGraphic = mpDemoSprite;
 		mpDemoButton.SetGraphicOnly();
-		levelEditorButton = new PigGameButtonFront("Build", this, "BUILD_TEXT", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(5));
+		levelEditorButton = new PigGameButtonFront("Build", this, "BUILD_TEXT", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(LEVEL_EDITOR_BUTTON));
 		levelEditorButton.buttonOffsets[PigGameButtonFront.BOFFSET_NAME].set(0f, -35f);
 		levelEditorButton.buttonOffsets[PigGameButtonFront.BOFFSET_NAME2].set(0f, -35f);
 		levelEditorButton.buttonOffsets[PigGameButtonFront.BOFFSET_SHINE].set(0f, -100f);
@@ -312,60 +312,60 @@ public sealed class MenuFront : PigMenu
 		optionsButton = new PigGameButton(this, "MENU_FRONT_OPTIONS", new FontDrawer(PigGameBase.spriteFont), new GoToMenuActioner(optionsMenu));
 		optionsSpriteArt = new SpriteObj("data/playeranims.png", "optionsButtonFront");
 		optionsButton.buttonGraphic = optionsSpriteArt;
-		optionsButton.buttonGraphicYOffset = num;
-		optionsButton.buttonGraphic.Scale(num2);
+		optionsButton.buttonGraphicYOffset = iconYOffset;
+		optionsButton.buttonGraphic.Scale(iconScale);
 		optionsButton.graphicAdditive = false;
 		addButton(optionsButton);
-		customLevelsButton = new PigGameButton(this, "MENU_FRONT_USER_LEVELS", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(11));
+		customLevelsButton = new PigGameButton(this, "MENU_FRONT_USER_LEVELS", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(CUSTOM_BUTTON));
 		customLevelsSpriteArt = new SpriteObj("data/playeranims.png", "customLevelsButtonFront");
 		customLevelsButton.buttonGraphic = customLevelsSpriteArt;
-		customLevelsButton.buttonGraphicYOffset = num;
-		customLevelsButton.buttonGraphic.Scale(num2);
+		customLevelsButton.buttonGraphicYOffset = iconYOffset;
+		customLevelsButton.buttonGraphic.Scale(iconScale);
 		customLevelsButton.graphicAdditive = false;
 		addButton(customLevelsButton);
-		challengeLevelButton = new PigGameButton(this, "MAGFest Single", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(10));
+		challengeLevelButton = new PigGameButton(this, "MAGFest Single", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(MAGFEST_SPECIAL_LEVEL));
 		addButton(challengeLevelButton);
-		demoButton = new PigGameButton(this, "MENU_FRONT_DEMO", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(2));
+		demoButton = new PigGameButton(this, "MENU_FRONT_DEMO", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(DEMO_BUTTON));
 		addButton(demoButton);
-		quitButton = new PigGameButton(this, "MENU_FRONT_EXIT_GAME", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(6));
+		quitButton = new PigGameButton(this, "MENU_FRONT_EXIT_GAME", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(QUIT_BUTTON));
 		exitSpriteArt = new SpriteObj("data/playeranims.png", "quitButtonFront");
 		quitButton.buttonGraphic = exitSpriteArt;
-		quitButton.buttonGraphicYOffset = num;
-		quitButton.buttonGraphic.Scale(num2);
+		quitButton.buttonGraphicYOffset = iconYOffset;
+		quitButton.buttonGraphic.Scale(iconScale);
 		quitButton.graphicAdditive = false;
 		addButton(quitButton);
 		// The two file-input buttons are built but never added to the button list here. MenuUpdate
 		// uses them only as keyboard focus targets.
-		levelFileButton = new EditorButtonInput(PigGameBase.mainSpriteImage, this, "MENU_FRONT_TEST_LEVEL", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(7));
+		levelFileButton = new EditorButtonInput(PigGameBase.mainSpriteImage, this, "MENU_FRONT_TEST_LEVEL", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(LEVEL_BUTTON));
 		levelFileButton.fileExt = PigGameBase.levelFileExt;
-		levelMapFileButton = new EditorButtonInput(PigGameBase.mainSpriteImage, this, "MENU_FRONT_TEST_WORLD", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(8));
+		levelMapFileButton = new EditorButtonInput(PigGameBase.mainSpriteImage, this, "MENU_FRONT_TEST_WORLD", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(LEVEL_MAP_BUTTON));
 		levelMapFileButton.fileExt = PigGameBase.levelFileExt;
-		emailButton = new PigGameButton(this, "MENU_FRONT_EMAIL_LIST", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(13));
+		emailButton = new PigGameButton(this, "MENU_FRONT_EMAIL_LIST", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(EMAIL_BUTTON));
 		emailSpriteArt = new SpriteObj("data/menuart.png", "emailButton");
 		emailButton.buttonGraphic = emailSpriteArt;
-		emailButton.buttonGraphicYOffset = num;
-		emailButton.buttonGraphic.Scale(num2);
+		emailButton.buttonGraphicYOffset = iconYOffset;
+		emailButton.buttonGraphic.Scale(iconScale);
 		emailButton.graphicAdditive = false;
 		addButton(emailButton);
 		wishlistButton = new PigGameButton(this, "FULL_GAME_3", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(14));
 		steamSpriteArt = new SpriteObj("data/menuart.png", "steamButton");
 		wishlistButton.buttonGraphic = steamSpriteArt;
-		wishlistButton.buttonGraphicYOffset = num;
-		wishlistButton.buttonGraphic.Scale(num2);
+		wishlistButton.buttonGraphicYOffset = iconYOffset;
+		wishlistButton.buttonGraphic.Scale(iconScale);
 		wishlistButton.graphicAdditive = false;
 		addButton(wishlistButton);
-		figButton = new PigGameButton(this, "MENU_FRONT_FIG_CAMPAIGN", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(15));
+		figButton = new PigGameButton(this, "MENU_FRONT_FIG_CAMPAIGN", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(FIG_BUTTON));
 		figSpriteArt = new SpriteObj("data/menuart.png", "figButton");
 		figButton.buttonGraphic = figSpriteArt;
-		figButton.buttonGraphicYOffset = num - 16f;
-		figButton.buttonGraphic.Scale(num2);
+		figButton.buttonGraphicYOffset = iconYOffset - 16f;
+		figButton.buttonGraphic.Scale(iconScale);
 		figButton.graphicAdditive = false;
 		addButton(figButton);
-		discordButton = new PigGameButton(this, "Discord", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(16));
+		discordButton = new PigGameButton(this, "Discord", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(DISCORD_BUTTON));
 		discordSpriteArt = new SpriteObj("data/playeranims.png", "discordButton");
 		discordButton.buttonGraphic = discordSpriteArt;
-		discordButton.buttonGraphicYOffset = num;
-		discordButton.buttonGraphic.Scale(num2);
+		discordButton.buttonGraphicYOffset = iconYOffset;
+		discordButton.buttonGraphic.Scale(iconScale);
 		discordButton.graphicAdditive = false;
 		addButton(discordButton);
 		// This vertical linking is only the initial order. ConnectButtons rebuilds the list and
@@ -430,12 +430,12 @@ public sealed class MenuFront : PigMenu
 			mpDemoButton.setNextButton(3, quitButton);
 			adventureButton.setNextButton(3, quitButton);
 			quitButton.setNextButton(0, adventureButton);
-			float num = (float)CalnoLioBase.GameWidth * 0.15f;
+			float sideX = (float)CalnoLioBase.GameWidth * 0.15f;
 			// This places the row 10% of screen height above centre, then 100 lower. At a height
 			// of 1080: -108 + 100 = -8.
-			float num2 = (0f - (float)CalnoLioBase.GameHeight) * 0.1f + 100f;
-			adventureButton.DrawOffset(0f - num, num2);
-			mpDemoButton.DrawOffset(num, num2);
+			float rowY = (0f - (float)CalnoLioBase.GameHeight) * 0.1f + 100f;
+			adventureButton.DrawOffset(0f - sideX, rowY);
+			mpDemoButton.DrawOffset(sideX, rowY);
 			float y = (float)CalnoLioBase.GameHeight * 0.2f;
 			optionsButton.DrawOffset(0f, y);
 			quitButton.DrawOffset(0.5f * (float)CalnoLioBase.GameWidth - 150f, y);
@@ -444,18 +444,18 @@ public sealed class MenuFront : PigMenu
 		}
 		else if (showGdcDemo)
 		{
-			(adventureButton.getButtonActioner() as GenericButtonActioner).functionIndex = 2;
+			(adventureButton.getButtonActioner() as GenericButtonActioner).functionIndex = DEMO_BUTTON;
 			addButton(adventureButton);
 			addButton(mpDemoButton);
 			ConnectTwoButtons(adventureButton, mpDemoButton, 2, 1);
-			float num3 = (float)CalnoLioBase.GameWidth * 0.15f;
-			float num4 = 0f;
-			adventureButton.DrawOffset(0f - num3, num4);
-			mpDemoButton.DrawOffset(num3, num4);
+			float sideX = (float)CalnoLioBase.GameWidth * 0.15f;
+			float rowY = 0f;
+			adventureButton.DrawOffset(0f - sideX, rowY);
+			mpDemoButton.DrawOffset(sideX, rowY);
 			SetFirstButton(adventureButton);
 			SnapToFirstButton();
-			bool flag = true;
-			if (flag)
+			bool twoLinkButtons = true;
+			if (twoLinkButtons)
 			{
 				if (PigEatBallGame.staticThis.gameSettings.showMailingList)
 				{
@@ -467,10 +467,10 @@ public sealed class MenuFront : PigMenu
 					wishlistButton.setNextButton(3, mpDemoButton);
 					wishlistButton.setNextButton(1, emailButton);
 					emailButton.setNextButton(2, wishlistButton);
-					num3 = (float)CalnoLioBase.GameWidth * 0.15f;
-					float y2 = (float)CalnoLioBase.GameHeight * 0.3f;
-					emailButton.DrawOffset(0f - num3, y2);
-					wishlistButton.DrawOffset(num3, y2);
+					sideX = (float)CalnoLioBase.GameWidth * 0.15f;
+					float linkRowY = (float)CalnoLioBase.GameHeight * 0.3f;
+					emailButton.DrawOffset(0f - sideX, linkRowY);
+					wishlistButton.DrawOffset(sideX, linkRowY);
 				}
 			}
 			else if (PigEatBallGame.staticThis.gameSettings.showMailingList)
@@ -484,17 +484,17 @@ public sealed class MenuFront : PigMenu
 				mpDemoButton.setNextButton(0, figButton);
 				figButton.setNextButton(3, mpDemoButton);
 				addButtonHorizontalChain(wishlistButton, emailButton, figButton);
-				num3 = (float)CalnoLioBase.GameWidth * 0.25f;
-				float y3 = (float)CalnoLioBase.GameHeight * 0.3f;
-				emailButton.DrawOffset(0f - num3, y3);
-				wishlistButton.DrawOffset(0f, y3);
-				figButton.DrawOffset(num3, y3);
+				sideX = (float)CalnoLioBase.GameWidth * 0.25f;
+				float linkRowY = (float)CalnoLioBase.GameHeight * 0.3f;
+				emailButton.DrawOffset(0f - sideX, linkRowY);
+				wishlistButton.DrawOffset(0f, linkRowY);
+				figButton.DrawOffset(sideX, linkRowY);
 			}
 			if (!showGdcDemo)
 			{
 				quitButton.setName("MENU_FRONT_EXIT_GAME");
 				addButton(quitButton);
-				if (flag)
+				if (twoLinkButtons)
 				{
 					wishlistButton.setNextButton(0, quitButton);
 					quitButton.setNextButton(3, wishlistButton);
@@ -509,7 +509,7 @@ public sealed class MenuFront : PigMenu
 		}
 		else
 		{
-			(adventureButton.getButtonActioner() as GenericButtonActioner).functionIndex = 9;
+			(adventureButton.getButtonActioner() as GenericButtonActioner).functionIndex = ADVENTURE_BUTTON;
 			addButton(levelEditorButton);
 			addButton(adventureButton);
 			addButton(mpDemoButton);
@@ -545,17 +545,17 @@ public sealed class MenuFront : PigMenu
 			quitButton.setNextButton(3, discordButton);
 			// The columns are spaced a quarter of the screen width apart. At a width of 1920 that
 			// is 480, so the side columns sit at -480 and +480 from centre.
-			float num5 = (float)CalnoLioBase.GameWidth * 0.25f;
-			float num6 = (0f - (float)CalnoLioBase.GameHeight) * 0.1f + 100f;
-			adventureButton.DrawOffset(0f, num6);
-			levelEditorButton.DrawOffset(0f - num5, num6);
-			mpDemoButton.DrawOffset(num5, num6);
-			float num7 = (float)CalnoLioBase.GameHeight * 0.3f;
-			quitButton.DrawOffset(num5 + 200f, num7 + 160f);
-			discordButton.DrawOffset(num5, num7);
-			optionsButton.DrawOffset(0f, num7);
-			customLevelsButton.DrawOffset(0f - num5, num7);
-			challengeLevelButton.DrawOffset(400f, num7);
+			float sideX = (float)CalnoLioBase.GameWidth * 0.25f;
+			float rowY = (0f - (float)CalnoLioBase.GameHeight) * 0.1f + 100f;
+			adventureButton.DrawOffset(0f, rowY);
+			levelEditorButton.DrawOffset(0f - sideX, rowY);
+			mpDemoButton.DrawOffset(sideX, rowY);
+			float bottomRowY = (float)CalnoLioBase.GameHeight * 0.3f;
+			quitButton.DrawOffset(sideX + 200f, bottomRowY + 160f);
+			discordButton.DrawOffset(sideX, bottomRowY);
+			optionsButton.DrawOffset(0f, bottomRowY);
+			customLevelsButton.DrawOffset(0f - sideX, bottomRowY);
+			challengeLevelButton.DrawOffset(400f, bottomRowY);
 			if (MidGame.magFestDemo)
 			{
 				SetFirstButton(mpDemoButton);
@@ -653,7 +653,7 @@ public sealed class MenuFront : PigMenu
 		}
 		// During the fade state, time accumulates until screenFadeTime. Then the solo start menu
 		// opens. The early return skips normal menu input for the whole fade.
-		if (currentState == 102)
+		if (currentState == STATE_SCREEN_FADE)
 		{
 			float step = frameTime.GetStep();
 			currentStateTime += step;
@@ -702,7 +702,7 @@ public sealed class MenuFront : PigMenu
 		PigGameObj.scrapDrawVec1.y += 40f;
 		// The fade darkens linearly. For example, 250 ms into a 500 ms fade draws black at alpha
 		// 0.5.
-		if (currentState == 102)
+		if (currentState == STATE_SCREEN_FADE)
 		{
 			backSprite.SetColor(0f, 0f, 0f, currentStateTime / screenFadeTime);
 			backSprite.Draw();
@@ -730,59 +730,59 @@ public sealed class MenuFront : PigMenu
 		{
 			// This maps the selected button's function index to a hint line, 0 through 5 in both
 			// demo text arrays. Indices not listed, including 7 and 8, fall back to line 0.
-			int num = 0;
+			int hintLine = 0;
 			if (currentButton != null)
 			{
 				// The cast assumes every button in the list uses a GenericButtonActioner.
 				switch (((GenericButtonActioner)currentButton.getButtonActioner()).functionIndex)
 				{
-				case 7:
+				case LEVEL_BUTTON:
 					break;
-				case 8:
+				case LEVEL_MAP_BUTTON:
 					break;
-				case 9:
-					num = 0;
+				case ADVENTURE_BUTTON:
+					hintLine = 0;
 					break;
-				case 12:
-					num = 1;
+				case MP_BUTTON:
+					hintLine = 1;
 					break;
-				case 13:
-					num = 2;
+				case EMAIL_BUTTON:
+					hintLine = 2;
 					break;
 				case 14:
-					num = 3;
+					hintLine = 3;
 					break;
-				case 15:
-					num = 4;
+				case FIG_BUTTON:
+					hintLine = 4;
 					break;
-				case 6:
-					num = 5;
+				case QUIT_BUTTON:
+					hintLine = 5;
 					break;
 				}
 			}
 			float scaleX = 0.8f;
-			float num2 = CalnoLioBase.GameHeight - 200;
-			PigGameObj.scrapDrawVec1.set(CalnoLioBase.GameWidth / 2, num2);
+			float hintY = CalnoLioBase.GameHeight - 200;
+			PigGameObj.scrapDrawVec1.set(CalnoLioBase.GameWidth / 2, hintY);
 			font.SetColor(1f, 0.5f, 0.6f, 0.8f);
 			font.Clear();
 			font.Scale(scaleX);
-			font.AppendLocal(demoText1[num]);
+			font.AppendLocal(demoText1[hintLine]);
 			font.drawString(PigGameObj.scrapDrawVec1.x - font.getWidth() * 0.5f, PigGameObj.scrapDrawVec1.y - font.getHeight() * 0.5f, 1f, 1f, 1f, PigGameButton.redBright_Red, PigGameButton.redBright_Green, PigGameButton.redBright_Blue, PigGameButton.redBright_Red, PigGameButton.redBright_Green, PigGameButton.redBright_Blue, PigGameButton.solnoro_Red, PigGameButton.solnoro_Green, PigGameButton.solnoro_Blue, 3f, 8f);
-			PigGameObj.scrapDrawVec1.set(CalnoLioBase.GameWidth / 2, num2 + 50f);
+			PigGameObj.scrapDrawVec1.set(CalnoLioBase.GameWidth / 2, hintY + 50f);
 			font.SetColor(1f, 0.5f, 0.6f, 0.8f);
 			font.Clear();
 			font.Scale(scaleX);
-			font.AppendLocal(demoText2[num]);
+			font.AppendLocal(demoText2[hintLine]);
 			font.drawString(PigGameObj.scrapDrawVec1.x - font.getWidth() * 0.5f, PigGameObj.scrapDrawVec1.y - font.getHeight() * 0.5f, 1f, 0.8f, 0.8f, PigGameButton.redBright_Red, PigGameButton.redBright_Green, PigGameButton.redBright_Blue, PigGameButton.redBright_Red, PigGameButton.redBright_Green, PigGameButton.redBright_Blue, PigGameButton.solnoro_Red, PigGameButton.solnoro_Green, PigGameButton.solnoro_Blue, 3f, 8f);
 		}
 		else
 		{
-			float scaleX2 = 0.8f;
-			float num3 = CalnoLioBase.GameHeight - 180;
-			PigGameObj.scrapDrawVec1.set(CalnoLioBase.GameWidth / 2, num3);
+			float scaleX = 0.8f;
+			float releaseDateY = CalnoLioBase.GameHeight - 180;
+			PigGameObj.scrapDrawVec1.set(CalnoLioBase.GameWidth / 2, releaseDateY);
 			font.SetColor(1f, 0.5f, 0.6f, 0.8f);
 			font.Clear();
-			font.Scale(scaleX2);
+			font.Scale(scaleX);
 			font.AppendLocal(releaseDateText);
 			font.drawString(PigGameObj.scrapDrawVec1.x - font.getWidth() * 0.5f, PigGameObj.scrapDrawVec1.y - font.getHeight() * 0.5f, 1f, 1f, 1f, PigGameButton.redBright_Red, PigGameButton.redBright_Green, PigGameButton.redBright_Blue, PigGameButton.redBright_Red, PigGameButton.redBright_Green, PigGameButton.redBright_Blue, PigGameButton.solnoro_Red, PigGameButton.solnoro_Green, PigGameButton.solnoro_Blue, 3f, 8f);
 		}
@@ -845,7 +845,7 @@ public sealed class MenuFront : PigMenu
 		MidGame.staticMidGame.publishTest = false;
 		switch (functionIndex)
 		{
-		case 9:
+		case ADVENTURE_BUTTON:
 		{
 			if (MidGame.staticMidGame.ShowControllerSelect(forceShow: false))
 			{
@@ -853,7 +853,7 @@ public sealed class MenuFront : PigMenu
 				// new solo start. Otherwise the adventure slot menu opens.
 				if (!PlayerProgress.previewDatas[0].loadValid && !PlayerProgress.previewDatas[1].loadValid && !PlayerProgress.previewDatas[2].loadValid)
 				{
-					SetState(102);
+					SetState(STATE_SCREEN_FADE);
 					EventsManager.TriggerGenericEvent(EventName.Gameplay_MenuOpened, new Dictionary<string, object>
 					{
 						{ "mode", "Adventure" }
@@ -866,7 +866,7 @@ public sealed class MenuFront : PigMenu
 			}
 			break;
 		}
-		case 2:
+		case DEMO_BUTTON:
 			MidGame.testLoadUsed = false;
 			MidGame.launchLevelType = MidGame.LAUNCH_TYPE.GAME;
 			StartGame(1, startDemo: true, confirmMapLoads: true, null);
@@ -875,12 +875,12 @@ public sealed class MenuFront : PigMenu
 				{ "mode", "Demo" }
 			});
 			break;
-		case 3:
+		case MULTI_BUTTON:
 			MidGame.testLoadUsed = false;
 			MidGame.launchLevelType = MidGame.LAUNCH_TYPE.GAME;
 			StartGame(1, startDemo: true, confirmMapLoads: true, null);
 			break;
-		case 12:
+		case MP_BUTTON:
 			MidGame.gameCampaign = MidGame.GAME_CAMPAIGN.MULTIPLAYER;
 			MidGame.staticMidGame.ShowControllerSelect(forceShow: false);
 			// In the release demo, party mode skips the explainer and starts world 0's playlist
@@ -898,7 +898,7 @@ public sealed class MenuFront : PigMenu
 				{ "mode", "Party" }
 			});
 			break;
-		case 5:
+		case LEVEL_EDITOR_BUTTON:
 			// The editor opens only when the main player's control type is below 3. Other control
 			// types get a warning popup instead.
 			if (MidGame.controlTypePlayer[MidGame.controlTypeMainPlayer] < 3)
@@ -914,19 +914,19 @@ public sealed class MenuFront : PigMenu
 				MidGame.staticMidGame.ShowPopup("Menu_Text_EditorWarning", "Button_Back", null);
 			}
 			break;
-		case 11:
+		case CUSTOM_BUTTON:
 			setSubMenuDoShutdown(menuFeaturedLevels);
 			EventsManager.TriggerGenericEvent(EventName.Gameplay_MenuOpened, new Dictionary<string, object>
 			{
 				{ "mode", "Custom" }
 			});
 			break;
-		case 7:
+		case LEVEL_BUTTON:
 			// The level is loaded in the callback, after the beginning load finishes, rather than
 			// here.
 			StartGame(1, startDemo: false, confirmMapLoads: false, FinishLevelButton);
 			break;
-		case 8:
+		case LEVEL_MAP_BUTTON:
 		{
 			MidGame.staticMidGame.FullStartReset();
 			string fileName3 = levelMapFileButton.GetFileName();
@@ -935,14 +935,14 @@ public sealed class MenuFront : PigMenu
 			StartGame(1, startDemo: false, confirmMapLoads: false, null);
 			break;
 		}
-		case 10:
+		case MAGFEST_SPECIAL_LEVEL:
 			MidGame.staticMidGame.FullStartReset();
 			StartGame(1, startDemo: false, confirmMapLoads: false, FinishMagfestSpecialLevel);
 			break;
-		case 16:
+		case DISCORD_BUTTON:
 			Process.Start("https://chat.example/invite");
 			break;
-		case 13:
+		case EMAIL_BUTTON:
 			Process.Start("https://mail.example/signup");
 			EventsManager.TriggerGenericEvent(EventName.Gameplay_OpenMarketingUrl, new Dictionary<string, object>
 			{
@@ -956,14 +956,14 @@ public sealed class MenuFront : PigMenu
 				{ "button", "wishlist" }
 			});
 			break;
-		case 15:
+		case FIG_BUTTON:
 			Process.Start("https://crowdfund.example/campaigns/game");
 			EventsManager.TriggerGenericEvent(EventName.Gameplay_OpenMarketingUrl, new Dictionary<string, object>
 			{
 				{ "button", "fig" }
 			});
 			break;
-		case 6:
+		case QUIT_BUTTON:
 			// Quit is ignored within focusWaitFrames of typing into a focused field, so a key
 			// meant for the field does not exit the game.
 			if (focusWait <= 0)
@@ -989,8 +989,8 @@ public sealed class MenuFront : PigMenu
 
 	private void FinishMagfestSpecialLevel()
 	{
-		string text = "magfest_level";
-		MidGame.staticMidGame.gameplayLevel = MidGame.staticMidGame.StartTestLevelFromFile(MidGame.staticMidGame.gameplayLevel, text, "MAGFest Especial");
+		string levelFile = "magfest_level";
+		MidGame.staticMidGame.gameplayLevel = MidGame.staticMidGame.StartTestLevelFromFile(MidGame.staticMidGame.gameplayLevel, levelFile, "MAGFest Especial");
 		MidGame.testLoadUsed = true;
 		if (MidGame.staticMidGame.gameplayLevel != null)
 		{
