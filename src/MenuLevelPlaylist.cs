@@ -80,7 +80,7 @@ public sealed class MenuLevelPlaylist : ScrollUnityPigMenu
 	{
 		this.buttonList.Clear();
 		this.buttonManager.reset();
-		int num = 0;
+		int shownCount = 0;
 		if (this.lastSelected != -1)
 		{
 			this.levelButtons[this.lastSelected].SetSelected(false);
@@ -145,7 +145,7 @@ public sealed class MenuLevelPlaylist : ScrollUnityPigMenu
 			this.deleteButtons[i].GetComponent<Selectable>().navigation = navigation;
 			(this.levelButtons[i].transform as RectTransform).anchoredPosition = new Vector2(-80f, (float)(-64 - i * 128));
 			(this.deleteButtons[i].transform as RectTransform).anchoredPosition = new Vector2(425f, (float)(-64 - i * 128));
-			num++;
+			shownCount++;
 		}
 		for (int j = this.levelButtonCount; j < this.levelButtons.Count; j++)
 		{
@@ -394,9 +394,9 @@ public sealed class MenuLevelPlaylist : ScrollUnityPigMenu
 			this.isPaging = false;
 			// Buttons not yet started get staggered start delays that shrink by 5 each time: 0,
 			// 50, 95, 135 and so on.
-			float num = 0f;
-			float num2 = 50f;
-			float num3 = 5f;
+			float startupDelay = 0f;
+			float delayGap = 50f;
+			float gapShrink = 5f;
 			for (int i = 0; i < this.buttonList.Count; i++)
 			{
 				if (this.buttonList[i] != null)
@@ -404,9 +404,9 @@ public sealed class MenuLevelPlaylist : ScrollUnityPigMenu
 					PigGameButton pigGameButton = (PigGameButton)this.buttonList[i];
 					if (!pigGameButton.hasDoneStartup)
 					{
-						pigGameButton.DoStartup(num);
-						num += num2;
-						num2 -= num3;
+						pigGameButton.DoStartup(startupDelay);
+						startupDelay += delayGap;
+						delayGap -= gapShrink;
 					}
 				}
 			}
@@ -457,9 +457,9 @@ public sealed class MenuLevelPlaylist : ScrollUnityPigMenu
 		}
 		this.ResetButtons();
 		this.isPaging = false;
-		float num = 0f;
-		float num2 = 50f;
-		float num3 = 5f;
+		float startupDelay = 0f;
+		float delayGap = 50f;
+		float gapShrink = 5f;
 		for (int j = 0; j < this.buttonList.Count; j++)
 		{
 			if (this.buttonList[j] != null)
@@ -467,9 +467,9 @@ public sealed class MenuLevelPlaylist : ScrollUnityPigMenu
 				PigGameButton pigGameButton = (PigGameButton)this.buttonList[j];
 				if (!pigGameButton.hasDoneStartup)
 				{
-					pigGameButton.DoStartup(num);
-					num += num2;
-					num2 -= num3;
+					pigGameButton.DoStartup(startupDelay);
+					startupDelay += delayGap;
+					delayGap -= gapShrink;
 				}
 			}
 		}
@@ -615,15 +615,15 @@ public sealed class MenuLevelPlaylist : ScrollUnityPigMenu
 			return;
 		}
 		// A count of zero or less starts no query, so the list stays as it is.
-		int num = int.Parse(data.Attributes["playlistItemsLength"].Value);
-		if (num > 0)
+		int itemCount = int.Parse(data.Attributes["playlistItemsLength"].Value);
+		if (itemCount > 0)
 		{
-			ulong[] array = new ulong[num];
-			for (int i = 0; i < array.Length; i++)
+			ulong[] itemIds = new ulong[itemCount];
+			for (int i = 0; i < itemIds.Length; i++)
 			{
-				array[i] = ulong.Parse(data.Attributes["playlistItems" + i].Value);
+				itemIds[i] = ulong.Parse(data.Attributes["playlistItems" + i].Value);
 			}
-			this.StartQueryOld(array);
+			this.StartQueryOld(itemIds);
 		}
 	}
 

@@ -763,8 +763,8 @@ public sealed class MenuLoadLevel : ScrollUnityPigMenu
         for (int i = 0; i < buttonList.Count; i++)
         {
             ButtonBase button = buttonList[i];
-            bool flag = button.keyDown(keycode);
-            if (flag)
+            bool handled = button.keyDown(keycode);
+            if (handled)
             {
                 return true;
             }
@@ -778,8 +778,8 @@ public sealed class MenuLoadLevel : ScrollUnityPigMenu
         for (int i = 0; i < buttonList.Count; i++)
         {
             ButtonBase button = buttonList[i];
-            bool flag = button.keyTyped(character);
-            if (flag)
+            bool handled = button.keyTyped(character);
+            if (handled)
             {
                 return true;
             }

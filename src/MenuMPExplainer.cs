@@ -116,7 +116,7 @@ public sealed class MenuMPExplainer : PigMenu
 
     public override bool LeftStickRight()
     {
-        bool flag = base.LeftStickRight();
+        bool handled = base.LeftStickRight();
 
         // Stick input cycles the page index with wrap-around. With one graphic, the index always
         // stays at 0.
@@ -127,12 +127,12 @@ public sealed class MenuMPExplainer : PigMenu
             this.pageIndex = 0;
         }
 
-        return flag;
+        return handled;
     }
 
     public override bool LeftStickLeft()
     {
-        bool flag = base.LeftStickLeft();
+        bool handled = base.LeftStickLeft();
 
         this.pageIndex--;
 
@@ -141,7 +141,7 @@ public sealed class MenuMPExplainer : PigMenu
             this.pageIndex = this.pageGraphics.Length - 1;
         }
 
-        return flag;
+        return handled;
     }
 
     public override void callFunction(ButtonActioner actioner)

@@ -67,10 +67,10 @@ public sealed class MenuMPWorldSelect : PigMenu
         worldNamesMP[0] = MidGame.worldNamesMixUp;
         for (int i = 1; i < MidGame.getWorldNames().Length; i++)
         {
-            int num = MenuSoloStart.ConvertWorldIndexBasic(i);
-            if (num < worldNamesMP.Length && num > 0)
+            int basicIndex = MenuSoloStart.ConvertWorldIndexBasic(i);
+            if (basicIndex < worldNamesMP.Length && basicIndex > 0)
             {
-                worldNamesMP[num] = MidGame.getWorldNames(i);
+                worldNamesMP[basicIndex] = MidGame.getWorldNames(i);
             }
         }
         // Written after the loop, so it overwrites whatever a converted index 7 put in this slot.
@@ -168,36 +168,36 @@ public sealed class MenuMPWorldSelect : PigMenu
         {
             newWorldIndex = 9;
         }
-        int num = newWorldIndex;
+        int graphicIndex = newWorldIndex;
         switch (newWorldIndex)
         {
             case 1:
-                num = 1;
+                graphicIndex = 1;
                 break;
             case 4:
-                num = 2;
+                graphicIndex = 2;
                 break;
             case 5:
-                num = 3;
+                graphicIndex = 3;
                 break;
             case 7:
                 dScale = 1.8f;
-                num = 4;
+                graphicIndex = 4;
                 break;
             case 8:
-                num = 5;
+                graphicIndex = 5;
                 dScale = 2.2f;
                 break;
             case 9:
-                num = 6;
+                graphicIndex = 6;
                 break;
             default:
-                num = 9;
+                graphicIndex = 9;
                 break;
         }
-        worldGraphics[num].Scale(dScale);
+        worldGraphics[graphicIndex].Scale(dScale);
         // Subtracting half the width and height centres the sprite on drawPosAt.
-        worldGraphics[num].drawAt(drawPosAt.x - 0.5f * (float)worldGraphics[num].getWidth(), drawPosAt.y - 0.5f * (float)worldGraphics[num].getHeight());
+        worldGraphics[graphicIndex].drawAt(drawPosAt.x - 0.5f * (float)worldGraphics[graphicIndex].getWidth(), drawPosAt.y - 0.5f * (float)worldGraphics[graphicIndex].getHeight());
     }
 
     public override void MenuDraw()
@@ -230,14 +230,14 @@ public sealed class MenuMPWorldSelect : PigMenu
     /// </summary>
     public override void MenuUpdate(FrameTime frameTime)
     {
-        float num = 360f / (float)worldButtons.Length;
-        float num2 = 0f;
+        float angleStep = 360f / (float)worldButtons.Length;
+        float buttonAngle = 0f;
         for (int i = 0; i < worldButtons.Length; i++)
         {
             PigGameObj.scrapVec1.set(200f, 0f);
-            MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(num2));
+            MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(buttonAngle));
             worldButtons[i].DrawOffset((float)CalnoLioBase.GameWidth * 0.5f + PigGameObj.scrapVec1.x, (float)CalnoLioBase.GameHeight * 0.5f + PigGameObj.scrapVec1.y);
-            num2 -= num;
+            buttonAngle -= angleStep;
         }
         this.backButton.DrawOffset((float)CalnoLioBase.GameWidth * 0.2f, (float)CalnoLioBase.GameHeight * 0.75f);
         base.MenuUpdate(frameTime);

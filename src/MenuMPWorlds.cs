@@ -97,26 +97,26 @@ public sealed class MenuMPWorlds : ScrollUnityPigMenu
 		{
 			// Button k sits at y = -64 - 128k, so the third button (k = 2) is at -320.
 			// ResetButtons repeats this layout, and the content height is 128 per world.
-			UnitySolnoroButton component = (UnityEngine.Object.Instantiate<GameObject>(GLTexture.AssetBundle.LoadAsset<GameObject>("WorldButton")) as GameObject).GetComponent<UnitySolnoroButton>();
-			component.transform.SetParent(this.scrollRect.content, false);
-			(component.transform as RectTransform).anchoredPosition = new Vector2(0f, (float)(-64 - k * 128));
+			UnitySolnoroButton worldButton = (UnityEngine.Object.Instantiate<GameObject>(GLTexture.AssetBundle.LoadAsset<GameObject>("WorldButton")) as GameObject).GetComponent<UnitySolnoroButton>();
+			worldButton.transform.SetParent(this.scrollRect.content, false);
+			(worldButton.transform as RectTransform).anchoredPosition = new Vector2(0f, (float)(-64 - k * 128));
 			// Only the custom entry goes without a number. The others read "1. ", "2. " and so on,
 			// matching the world order in the file.
 			if (k == this.worlds.Count - 1)
 			{
-				component.setName(this.worlds[k].name);
+				worldButton.setName(this.worlds[k].name);
 			}
 			else
 			{
-				component.setNameAppend(k + 1 + ". ", new string[]
+				worldButton.setNameAppend(k + 1 + ". ", new string[]
 				{
 					this.worlds[k].name
 				});
 			}
 			// The function index equals the world index, so callFunction indexes worlds directly.
 			// Indices at or above 81 would clash with the back button.
-			component.Init(new GenericButtonActioner(k, 0), this);
-			this.levelButtons.Add(component.GetComponent<UnityPigGameButtonScroll>());
+			worldButton.Init(new GenericButtonActioner(k, 0), this);
+			this.levelButtons.Add(worldButton.GetComponent<UnityPigGameButtonScroll>());
 			this.levelButtons[k].Init(this, k, 64);
 		}
 		this.backSprite.SetColor(0f, 0f, 0f, 0.7f);
@@ -131,7 +131,7 @@ public sealed class MenuMPWorlds : ScrollUnityPigMenu
 	{
 		this.buttonList.Clear();
 		this.buttonManager.reset();
-		int num = 0;
+		int shownCount = 0;
 		// The -1 sentinel means no button is highlighted. It is reset so a reopened menu starts
 		// clean.
 		if (this.lastSelected != -1)
@@ -162,7 +162,7 @@ public sealed class MenuMPWorlds : ScrollUnityPigMenu
 			}
 			this.levelButtons[i].GetComponent<Selectable>().navigation = navigation;
 			(this.levelButtons[i].transform as RectTransform).anchoredPosition = new Vector2(0f, (float)(-64 - i * 128));
-			num++;
+			shownCount++;
 		}
 		// Sized from worlds, not from buttons. The two counts are equal because LoadContent makes
 		// one button per world.

@@ -19,10 +19,10 @@ public sealed class MenuNewGameAdventure : PigMenu
         this.doesTransition = true;
         this.centerBox = PigGameExpandBack.BOX_TYPE.YELLOW;
         this.centerBoxAutoPos = false;
-        int num = 32;
+        int cellSize = 32;
         // Source rectangle is cell (26, 14) on a 32-pixel grid, so x = 832 and y = 448, with a
         // 48x48 size.
-        MenuNewGameAdventure.trashSprite = new SpriteObj(GLTexture.GetSpriteCollection("data/levelobjs.png"), new Rectangle(26 * num, 14 * num, 48, 48));
+        MenuNewGameAdventure.trashSprite = new SpriteObj(GLTexture.GetSpriteCollection("data/levelobjs.png"), new Rectangle(26 * cellSize, 14 * cellSize, 48, 48));
         MenuNewGameAdventure.trashSprite.origin.set(0.25f);
         MenuNewGameAdventure.trashSprite.scale.set(1.8f);
         MenuNewGameAdventure.trashSprite.SetColor(1f, 1f, 1f, 1f);
@@ -53,28 +53,28 @@ public sealed class MenuNewGameAdventure : PigMenu
         this.buttonManager.DrawOffset().set((float)(CalnoLioBase.GameWidth / 2), (float)(CalnoLioBase.GameHeight / 2 - 200));
         this.setButtonManager(this.buttonManager);
         // Action indices are shared across both button arrays. File buttons get 0..2 and delete
-        // buttons continue at 3..5, which is why num keeps counting after the first three.
+        // buttons continue at 3..5, which is why actionIndex keeps counting after the first three.
         // callFunction decodes exactly these ranges.
-        int num = 0;
-        this.newGameButtons[num] = new PigGameButtonGameFile(this, MenuNewGameAdventure.emptySlotStr, new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(num, 0), 0);
-        num++;
-        this.newGameButtons[num] = new PigGameButtonGameFile(this, MenuNewGameAdventure.emptySlotStr, new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(num, 0), 0);
-        num++;
-        this.newGameButtons[num] = new PigGameButtonGameFile(this, MenuNewGameAdventure.emptySlotStr, new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(num, 0), 0);
-        num++;
-        int num2 = 0;
-        this.delGameButtons[num2] = new PigGameButton(this, MenuNewGameAdventure.deleteGameStr, new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(num, 0), 0);
-        num++;
-        num2++;
-        this.delGameButtons[num2] = new PigGameButton(this, MenuNewGameAdventure.deleteGameStr, new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(num, 0), 0);
-        num++;
-        num2++;
-        this.delGameButtons[num2] = new PigGameButton(this, MenuNewGameAdventure.deleteGameStr, new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(num, 0), 0);
-        num++;
-        num2++;
+        int actionIndex = 0;
+        this.newGameButtons[actionIndex] = new PigGameButtonGameFile(this, MenuNewGameAdventure.emptySlotStr, new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(actionIndex, 0), 0);
+        actionIndex++;
+        this.newGameButtons[actionIndex] = new PigGameButtonGameFile(this, MenuNewGameAdventure.emptySlotStr, new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(actionIndex, 0), 0);
+        actionIndex++;
+        this.newGameButtons[actionIndex] = new PigGameButtonGameFile(this, MenuNewGameAdventure.emptySlotStr, new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(actionIndex, 0), 0);
+        actionIndex++;
+        int slot = 0;
+        this.delGameButtons[slot] = new PigGameButton(this, MenuNewGameAdventure.deleteGameStr, new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(actionIndex, 0), 0);
+        actionIndex++;
+        slot++;
+        this.delGameButtons[slot] = new PigGameButton(this, MenuNewGameAdventure.deleteGameStr, new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(actionIndex, 0), 0);
+        actionIndex++;
+        slot++;
+        this.delGameButtons[slot] = new PigGameButton(this, MenuNewGameAdventure.deleteGameStr, new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(actionIndex, 0), 0);
+        actionIndex++;
+        slot++;
         // 6 and 7 match DELETE_YES_BUTTON and DELETE_NO_BUTTON in callFunction.
-        this.deleteYesGameButton = new PigGameButton(this, MenuNewGameAdventure.deleteYesGameStr, new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(6, 0), 0);
-        this.deleteNoGameButton = new PigGameButton(this, MenuNewGameAdventure.deleteNoGameStr, new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(7, 0), 0);
+        this.deleteYesGameButton = new PigGameButton(this, MenuNewGameAdventure.deleteYesGameStr, new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(MenuNewGameAdventure.DELETE_YES_BUTTON, 0), 0);
+        this.deleteNoGameButton = new PigGameButton(this, MenuNewGameAdventure.deleteNoGameStr, new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(MenuNewGameAdventure.DELETE_NO_BUTTON, 0), 0);
         this.backButton = new PigGameButton(this, "Back_Button", new FontDrawer(PigGameBase.spriteFont), new GoToMenuActioner(this.parentMenu), 0);
         // Clears the per-slot preview cache. These arrays are static, so values from an earlier
         // load would otherwise survive until FinishConnectButtons refills them.
@@ -159,43 +159,43 @@ public sealed class MenuNewGameAdventure : PigMenu
     {
         this.deleteStateTimer = 0f;
         this.deleteState = newState;
-        bool flag = this.deleteState == 0;
+        bool fileButtonsActive = this.deleteState == MenuNewGameAdventure.STATE_DELETE_OFF;
         switch (this.deleteState)
         {
-            case 0:
-                this.deleteYesGameButton.active = !flag;
-                this.deleteNoGameButton.active = !flag;
+            case MenuNewGameAdventure.STATE_DELETE_OFF:
+                this.deleteYesGameButton.active = !fileButtonsActive;
+                this.deleteNoGameButton.active = !fileButtonsActive;
                 for (int i = 0; i < 3; i++)
                 {
-                    this.newGameButtons[i].active = flag;
-                    this.delGameButtons[i].active = flag;
+                    this.newGameButtons[i].active = fileButtonsActive;
+                    this.delGameButtons[i].active = fileButtonsActive;
                 }
-                this.backButton.active = flag;
+                this.backButton.active = fileButtonsActive;
                 this.setCurrentButton(this.newGameButtons[0]);
                 break;
-            case 1:
-                this.deleteYesGameButton.active = !flag;
-                this.deleteNoGameButton.active = !flag;
+            case MenuNewGameAdventure.STATE_DELETE_CHOOSING:
+                this.deleteYesGameButton.active = !fileButtonsActive;
+                this.deleteNoGameButton.active = !fileButtonsActive;
                 for (int i = 0; i < 3; i++)
                 {
-                    this.newGameButtons[i].active = flag;
-                    this.delGameButtons[i].active = flag;
+                    this.newGameButtons[i].active = fileButtonsActive;
+                    this.delGameButtons[i].active = fileButtonsActive;
                 }
-                this.backButton.active = flag;
+                this.backButton.active = fileButtonsActive;
                 this.setCurrentButton(this.deleteNoGameButton);
                 break;
             // While the deletion is pending, every button is disabled so no other input can land
             // during the delay.
-            case 2:
-                bool flag2 = false;
-                this.deleteYesGameButton.active = flag2;
-                this.deleteNoGameButton.active = flag2;
+            case MenuNewGameAdventure.STATE_DELETE_CHOICE_MADE:
+                bool buttonsActive = false;
+                this.deleteYesGameButton.active = buttonsActive;
+                this.deleteNoGameButton.active = buttonsActive;
                 for (int i = 0; i < 3; i++)
                 {
-                    this.newGameButtons[i].active = flag2;
-                    this.delGameButtons[i].active = flag2;
+                    this.newGameButtons[i].active = buttonsActive;
+                    this.delGameButtons[i].active = buttonsActive;
                 }
-                this.backButton.active = flag2;
+                this.backButton.active = buttonsActive;
                 break;
         }
         // Empty slots never show a delete button, whatever state was set above.
@@ -255,10 +255,10 @@ public sealed class MenuNewGameAdventure : PigMenu
         if (PlayerProgress.previewDatas[i].loadValid)
         {
             UnityEngine.Debug.Log("previewDatas.loadValid");
-            string text = I2.Loc.ScriptLocalization.Get("MENU_NEW_GAME_FILE_NAME");
+            string slotName = I2.Loc.ScriptLocalization.Get("MENU_NEW_GAME_FILE_NAME");
             // Slots are shown 1-based: slot index 0 becomes the localized prefix followed by "1".
-            text += i + 1;
-            this.newGameButtons[i].setName(text);
+            slotName += i + 1;
+            this.newGameButtons[i].setName(slotName);
             MenuNewGameAdventure.gameSaveTimeStr[i] = this.GetGameSaveTimeStr(i);
             MenuNewGameAdventure.gameTimePlayed[i] = PlayerProgress.previewDatas[i].playTimeMinutes;
             MenuNewGameAdventure.currWorld[i] = PlayerProgress.previewDatas[i].currentWorldIndex;
@@ -318,7 +318,7 @@ public sealed class MenuNewGameAdventure : PigMenu
         // The timer keeps running in every state but only matters in state 2, where it delays the
         // actual deletion by more than 1000 time units.
         this.deleteStateTimer += frameTime.GetStep();
-        if (this.deleteState == 2 && this.deleteStateTimer > 1000f)
+        if (this.deleteState == MenuNewGameAdventure.STATE_DELETE_CHOICE_MADE && this.deleteStateTimer > 1000f)
         {
             UnityEngine.Debug.Log("STATE_DELETE_CHOICE_MADE");
             // Erases the chosen slot's save data, then mirrors the empty state into the cached
@@ -334,7 +334,7 @@ public sealed class MenuNewGameAdventure : PigMenu
             this.newGameButtons[MenuNewGameAdventure.gameFileIndex].SetPearl(false);
             this.delGameButtons[MenuNewGameAdventure.gameFileIndex].active = false;
             MenuNewGameAdventure.newGameSelected[MenuNewGameAdventure.gameFileIndex] = true;
-            this.SetDeleteChoosingState(0);
+            this.SetDeleteChoosingState(MenuNewGameAdventure.STATE_DELETE_OFF);
         }
         else
         {
@@ -392,22 +392,22 @@ public sealed class MenuNewGameAdventure : PigMenu
         // while a delete confirmation is showing.
         if (this.previewsLoaded.Count >= 3)
         {
-            float num = 64f;
+            float artOffsetX = 64f;
             fontDrawer.Scale(1f);
             for (int i = 0; i < 3; i++)
             {
-                if (this.deleteState == 0)
+                if (this.deleteState == MenuNewGameAdventure.STATE_DELETE_OFF)
                 {
                     // An empty worldName marks an empty slot. Every slot with a name was set by a
                     // valid preview, so currWorldArt is non-null here.
                     if (MenuNewGameAdventure.worldName[i] != string.Empty)
                     {
-                        PigGameObj.scrapDrawVec1.set(0.12 * (double)CalnoLioBase.GameWidth + (double)num, (double)this.newGameButtons[i].DrawPos().y + 0.25 * (double)this.newGameButtons[i].getHeight());
+                        PigGameObj.scrapDrawVec1.set(0.12 * (double)CalnoLioBase.GameWidth + (double)artOffsetX, (double)this.newGameButtons[i].DrawPos().y + 0.25 * (double)this.newGameButtons[i].getHeight());
                         MenuNewGameAdventure.currWorldArt[i].pos.set(PigGameObj.scrapDrawVec1);
                         MenuNewGameAdventure.currWorldArt[i].Draw();
                         fontDrawer.Clear();
                         fontDrawer.AppendLocal(MenuNewGameAdventure.worldName[i]);
-                        PigGameObj.scrapDrawVec1.add(num * 3f, 0f);
+                        PigGameObj.scrapDrawVec1.add(artOffsetX * 3f, 0f);
                         PigGameObj.scrapDrawVec1.subtract(0.5f * fontDrawer.getWidth(), 0.5f * fontDrawer.getHeight());
                         fontDrawer.drawString(PigGameObj.scrapDrawVec1.x, PigGameObj.scrapDrawVec1.y, 1f, 1f, 1f, PigGameButton.redBright_Red, PigGameButton.redBright_Green, PigGameButton.redBright_Blue, PigGameButton.redBright_Red, PigGameButton.redBright_Green, PigGameButton.redBright_Blue, PigGameButton.solnoro_Red, PigGameButton.solnoro_Green, PigGameButton.solnoro_Blue, 2f, 8f);
                         fontDrawer.Clear();
@@ -493,17 +493,17 @@ public sealed class MenuNewGameAdventure : PigMenu
         else if (functionIndex >= 3 && functionIndex < 6)
         {
             MenuNewGameAdventure.gameFileIndex = functionIndex - 3;
-            this.SetDeleteChoosingState(1);
+            this.SetDeleteChoosingState(MenuNewGameAdventure.STATE_DELETE_CHOOSING);
         }
         else
         {
             switch (functionIndex)
             {
-                case 6:
-                    this.SetDeleteChoosingState(2);
+                case MenuNewGameAdventure.DELETE_YES_BUTTON:
+                    this.SetDeleteChoosingState(MenuNewGameAdventure.STATE_DELETE_CHOICE_MADE);
                     break;
-                case 7:
-                    this.SetDeleteChoosingState(0);
+                case MenuNewGameAdventure.DELETE_NO_BUTTON:
+                    this.SetDeleteChoosingState(MenuNewGameAdventure.STATE_DELETE_OFF);
                     break;
             }
         }

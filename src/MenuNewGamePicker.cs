@@ -25,13 +25,13 @@ public sealed class MenuNewGamePicker : PigMenu
         this.buttonManager.setSpacing(0f, PigMenu.buttonSpacing + 10f);
         this.buttonManager.DrawOffset().set((float)(CalnoLioBase.GameWidth / 2), (float)(CalnoLioBase.GameHeight / 2 - 200));
         this.setButtonManager(this.buttonManager);
-        int num = 0;
-        this.newGameButtons[num] = new PigGameButtonGameFile(this, this.emptySlotStr, new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(num, 0), 0);
-        num++;
-        this.newGameButtons[num] = new PigGameButtonGameFile(this, this.emptySlotStr, new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(num, 0), 0);
-        num++;
-        this.newGameButtons[num] = new PigGameButtonGameFile(this, this.emptySlotStr, new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(num, 0), 0);
-        num++;
+        int slot = 0;
+        this.newGameButtons[slot] = new PigGameButtonGameFile(this, this.emptySlotStr, new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(slot, 0), 0);
+        slot++;
+        this.newGameButtons[slot] = new PigGameButtonGameFile(this, this.emptySlotStr, new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(slot, 0), 0);
+        slot++;
+        this.newGameButtons[slot] = new PigGameButtonGameFile(this, this.emptySlotStr, new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(slot, 0), 0);
+        slot++;
         this.backButton = new PigGameButton(this, "Back_Button", new FontDrawer(PigGameBase.spriteFont), new GoToMenuActioner(this.parentMenu), 0);
         // This first ConnectButtons runs on a fresh button list. resetMenu clears the list before
         // calling it again.

@@ -187,7 +187,7 @@ public sealed class MenuNewGameStart : PigMenu {
 		if (PlayerProgress.previewDatas [MenuNewGamePicker.gameFileIndex].loadValid) {
 			startGameButton.setName (loadGameStr);
 			gameInfoStr = "MENU_NEW_GAME_INFO";
-			string str = MenuTransitionName.GetWorldName (PlayerProgress.previewDatas [MenuNewGamePicker.gameFileIndex].currentWorldIndex, "");
+			string worldName = MenuTransitionName.GetWorldName (PlayerProgress.previewDatas [MenuNewGamePicker.gameFileIndex].currentWorldIndex, "");
 			deleteGameButton.active = true;
 
 			// With a valid save the fade to dark runs; for a new game the flag is false and the

@@ -257,8 +257,8 @@ public sealed class MenuNewLevel : PigMenu
 				quitButton.Draw();
 
 				MidGame.fontDrawerTalk.Clear();
-				string str = "MENU_NEW_LEVEL_CREATE_REPLACE";
-				MidGame.fontDrawerTalk.AppendLocal(str);
+				string createReplaceKey = "MENU_NEW_LEVEL_CREATE_REPLACE";
+				MidGame.fontDrawerTalk.AppendLocal(createReplaceKey);
 				MidGame.fontDrawerTalk.drawString(loadInputButton.DrawPos().x, loadInputButton.DrawPos().y - 100,
 					PigGameButton.solnoro_Red, PigGameButton.solnoro_Green, PigGameButton.solnoro_Blue,
 					PigGameButton.redBright_Red, PigGameButton.redBright_Green, PigGameButton.redBright_Blue,
@@ -322,8 +322,8 @@ public sealed class MenuNewLevel : PigMenu
 				cancelOverwriteButton.Draw();
 
 				MidGame.fontDrawerTalk.Clear();
-				string str2 = "MENU_NEW_LEVEL_CREATE_REPLACE";
-				MidGame.fontDrawerTalk.AppendLocal(str2);
+				string overwriteReplaceKey = "MENU_NEW_LEVEL_CREATE_REPLACE";
+				MidGame.fontDrawerTalk.AppendLocal(overwriteReplaceKey);
 				MidGame.fontDrawerTalk.drawString(loadInputButton.DrawPos().x - 100, loadInputButton.DrawPos().y - 180,
 					PigGameButton.solnoro_Red, PigGameButton.solnoro_Green, PigGameButton.solnoro_Blue,
 					PigGameButton.redBright_Red, PigGameButton.redBright_Green, PigGameButton.redBright_Blue,
