@@ -119,77 +119,77 @@ public sealed class MenuOptionsAudio : PigMenu
 			{
 				// The level is read fresh from MidGame rather than cached, so changes made
 				// elsewhere are respected.
-				int num = MidGame.staticMidGame.GetShowSFXVol();
-				num--;
+				int volume = MidGame.staticMidGame.GetShowSFXVol();
+				volume--;
 				// Going down from 0 wraps to 10, so there are 11 levels in all.
-				if (num < 0)
+				if (volume < 0)
 				{
-					num = 10;
+					volume = 10;
 				}
 				// The value is stored first and the label is then built from the same local level.
-				MidGame.staticMidGame.SetSFXVolumeFromMenu(num);
-				SFXVolumeButton.setNameAppend(sfxStr, " " + num * 10 + "%");
+				MidGame.staticMidGame.SetSFXVolumeFromMenu(volume);
+				SFXVolumeButton.setNameAppend(sfxStr, " " + volume * 10 + "%");
 				break;
 			}
 			case SFX_BUTTON:
 			{
-				int num2 = MidGame.staticMidGame.GetShowSFXVol();
-				num2++;
+				int volume = MidGame.staticMidGame.GetShowSFXVol();
+				volume++;
 				// Going up from 10 wraps to 0: one press past 100% mutes the sound.
-				if (num2 > 10)
+				if (volume > 10)
 				{
-					num2 = 0;
+					volume = 0;
 				}
-				MidGame.staticMidGame.SetSFXVolumeFromMenu(num2);
-				SFXVolumeButton.setNameAppend(sfxStr, " " + num2 * 10 + "%");
+				MidGame.staticMidGame.SetSFXVolumeFromMenu(volume);
+				SFXVolumeButton.setNameAppend(sfxStr, " " + volume * 10 + "%");
 				break;
 			}
 			case BARF_SFX_BUTTON_LEFT:
 			{
-				int num3 = MidGame.staticMidGame.GetShowBarfSFXVol();
-				num3--;
-				if (num3 < 0)
+				int volume = MidGame.staticMidGame.GetShowBarfSFXVol();
+				volume--;
+				if (volume < 0)
 				{
-					num3 = 10;
+					volume = 10;
 				}
-				MidGame.staticMidGame.SetBarfSFXVolumeFromMenu(num3);
-				BarfSFXVolumeButton.setNameAppend(barfSfxStr, " " + num3 * 10 + "%");
+				MidGame.staticMidGame.SetBarfSFXVolumeFromMenu(volume);
+				BarfSFXVolumeButton.setNameAppend(barfSfxStr, " " + volume * 10 + "%");
 				break;
 			}
 			case BARF_SFX_BUTTON:
 			{
-				int num4 = MidGame.staticMidGame.GetShowBarfSFXVol();
-				num4++;
-				if (num4 > 10)
+				int volume = MidGame.staticMidGame.GetShowBarfSFXVol();
+				volume++;
+				if (volume > 10)
 				{
-					num4 = 0;
+					volume = 0;
 				}
-				MidGame.staticMidGame.SetBarfSFXVolumeFromMenu(num4);
-				BarfSFXVolumeButton.setNameAppend(barfSfxStr, " " + num4 * 10 + "%");
+				MidGame.staticMidGame.SetBarfSFXVolumeFromMenu(volume);
+				BarfSFXVolumeButton.setNameAppend(barfSfxStr, " " + volume * 10 + "%");
 				break;
 			}
 			case MUSIC_BUTTON_LEFT:
 			{
-				int num5 = MidGame.staticMidGame.GetShowMusicVol();
-				num5--;
-				if (num5 < 0)
+				int volume = MidGame.staticMidGame.GetShowMusicVol();
+				volume--;
+				if (volume < 0)
 				{
-					num5 = 10;
+					volume = 10;
 				}
-				MidGame.staticMidGame.SetMusicVolumeFromMenu(num5);
-				musicVolumeButton.setNameAppend(musicStr, " " + num5 * 10 + "%");
+				MidGame.staticMidGame.SetMusicVolumeFromMenu(volume);
+				musicVolumeButton.setNameAppend(musicStr, " " + volume * 10 + "%");
 				break;
 			}
 			case MUSIC_BUTTON:
 			{
-				int num6 = MidGame.staticMidGame.GetShowMusicVol();
-				num6++;
-				if (num6 > 10)
+				int volume = MidGame.staticMidGame.GetShowMusicVol();
+				volume++;
+				if (volume > 10)
 				{
-					num6 = 0;
+					volume = 0;
 				}
-				MidGame.staticMidGame.SetMusicVolumeFromMenu(num6);
-				musicVolumeButton.setNameAppend(musicStr, " " + num6 * 10 + "%");
+				MidGame.staticMidGame.SetMusicVolumeFromMenu(volume);
+				musicVolumeButton.setNameAppend(musicStr, " " + volume * 10 + "%");
 				break;
 			}
 		}

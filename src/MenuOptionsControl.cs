@@ -332,11 +332,11 @@ public sealed class MenuOptionsControl : PigMenu
         // The value is first truncated to one decimal place to drop float drift, then stepped up
         // by 0.1. For example 0.47 becomes 0.4, then 0.5. Anything above 1.05 wraps to 0.1, so the
         // range is 0.1 to 1.0.
-        float num1 = 0.1f;
+        float stepUp = 0.1f;
         MidGame.mouseSensitivity *= 10f;
-        int num2 = (int) MidGame.mouseSensitivity;
-        MidGame.mouseSensitivity = (float) num2 / 10f;
-        MidGame.mouseSensitivity += num1;
+        int tenthsUp = (int) MidGame.mouseSensitivity;
+        MidGame.mouseSensitivity = (float) tenthsUp / 10f;
+        MidGame.mouseSensitivity += stepUp;
         if ((double) MidGame.mouseSensitivity > 1.04999995231628)
           MidGame.mouseSensitivity = 0.1f;
         this.mouseSensitiveButton.setNameAppend(MenuOptionsControl.mouseSensitivityStr, " " + MidGame.mouseSensitivity.ToString());
@@ -372,11 +372,11 @@ public sealed class MenuOptionsControl : PigMenu
       case 25:
         // Mirrors case 4 in the other direction: truncate to tenths, subtract 0.1, and wrap to 1.0
         // below 0.1. For example 0.1 becomes 0.0, which wraps to 1.0.
-        float num3 = 0.1f;
+        float stepDown = 0.1f;
         MidGame.mouseSensitivity *= 10f;
-        int num4 = (int) MidGame.mouseSensitivity;
-        MidGame.mouseSensitivity = (float) num4 / 10f;
-        MidGame.mouseSensitivity -= num3;
+        int tenthsDown = (int) MidGame.mouseSensitivity;
+        MidGame.mouseSensitivity = (float) tenthsDown / 10f;
+        MidGame.mouseSensitivity -= stepDown;
         if ((double) MidGame.mouseSensitivity < 0.100000001490116)
           MidGame.mouseSensitivity = 1f;
         this.mouseSensitiveButton.setNameAppend(MenuOptionsControl.mouseSensitivityStr, " " + MidGame.mouseSensitivity.ToString());

@@ -112,28 +112,28 @@ public sealed class MenuOptionsControlRemapKeyboard : PigMenu
 	{
 		for (int i = 0; i < remapButton.Length; i++)
 		{
-			string text = string.Empty;
+			string bindings = string.Empty;
 			// Lists every keyboard and then mouse binding of the action, joined with ", ", so one
 			// label shows all bindings across both devices.
 			IEnumerable<ActionElementMap> enumerable = ReInput.players.GetPlayer(0).controllers.maps.ButtonMapsWithAction(ControllerType.Keyboard, actionStrs[i], true);
 			foreach (ActionElementMap item in enumerable)
 			{
-				if (text.Length > 0)
+				if (bindings.Length > 0)
 				{
-					text += ", ";
+					bindings += ", ";
 				}
-				text += item.elementIdentifierName;
+				bindings += item.elementIdentifierName;
 			}
 			enumerable = ReInput.players.GetPlayer(0).controllers.maps.ButtonMapsWithAction(ControllerType.Mouse, actionStrs[i], true);
 			foreach (ActionElementMap item2 in enumerable)
 			{
-				if (text.Length > 0)
+				if (bindings.Length > 0)
 				{
-					text += ", ";
+					bindings += ", ";
 				}
-				text += item2.elementIdentifierName;
+				bindings += item2.elementIdentifierName;
 			}
-			remapButton[i].setNameAppend(remapStrs[i], new string[1] { ": " + text });
+			remapButton[i].setNameAppend(remapStrs[i], new string[1] { ": " + bindings });
 		}
 	}
 
@@ -192,13 +192,13 @@ public sealed class MenuOptionsControlRemapKeyboard : PigMenu
 					// actions, so a key never triggers two of them. Bindings to other actions
 					// stay.
 					controllerMap.GetButtonMapMatches((ActionElementMap x) => x.elementIdentifierId == poll.elementIdentifierId && actionStrs.Contains(ReInput.mapping.GetAction(x.actionId).name), existingMaps);
-					for (int num = 0; num < existingMaps.Count; num++)
+					for (int mapIndex = 0; mapIndex < existingMaps.Count; mapIndex++)
 					{
 						// Deletes the conflicts but not the entry about to be replaced; deleting
 						// it would leave nothing to replace.
-						if (firstButtonMapWithAction == null || existingMaps[num].id != firstButtonMapWithAction.id)
+						if (firstButtonMapWithAction == null || existingMaps[mapIndex].id != firstButtonMapWithAction.id)
 						{
-							existingMaps[num].controllerMap.DeleteElementMap(existingMaps[num].id);
+							existingMaps[mapIndex].controllerMap.DeleteElementMap(existingMaps[mapIndex].id);
 						}
 					}
 					if (firstButtonMapWithAction != null)

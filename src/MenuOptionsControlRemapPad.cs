@@ -169,11 +169,11 @@ public sealed class MenuOptionsControlRemapPad : PigMenu
 			// is mirrored in the stored map.
 			controllerMap.GetButtonMapMatches((ActionElementMap x) => x.elementIdentifierId == controllerPollingInfo.elementIdentifierId && actionStrs.Contains(ReInput.mapping.GetAction(x.actionId).name), existingMaps);
 			UnityEngine.Debug.Log("elementIdentifierId: " + controllerPollingInfo.elementIdentifierId + " elementIndex: " + controllerPollingInfo.elementIndex);
-			for (int num = 0; num < existingMaps.Count; num++)
+			for (int mapIndex = 0; mapIndex < existingMaps.Count; mapIndex++)
 			{
-				if (firstButtonMapWithAction == null || existingMaps[num].id != firstButtonMapWithAction.id)
+				if (firstButtonMapWithAction == null || existingMaps[mapIndex].id != firstButtonMapWithAction.id)
 				{
-					existingMaps[num].controllerMap.DeleteElementMap(existingMaps[num].id);
+					existingMaps[mapIndex].controllerMap.DeleteElementMap(existingMaps[mapIndex].id);
 					MidGame.controllerMaps[playerIndex].RemoveJoystickMap(joystick.hardwareTypeGuid, controllerPollingInfo.elementIdentifierId);
 				}
 			}

@@ -132,13 +132,13 @@ public sealed class MenuOptionsDebug : PigMenu
             });
             return;
         }
-        int num = MidGame.playerProgress.PearlCountMapLevel(MidGame.CurrentLevel().levelFileName);
-        num--;
-        if (num < 0)
+        int pearlCount = MidGame.playerProgress.PearlCountMapLevel(MidGame.CurrentLevel().levelFileName);
+        pearlCount--;
+        if (pearlCount < 0)
         {
-            num = 0;
+            pearlCount = 0;
         }
-        MidGame.playerProgress.SetPearlCountMapLevel(num, MidGame.CurrentLevel().levelFileName);
+        MidGame.playerProgress.SetPearlCountMapLevel(pearlCount, MidGame.CurrentLevel().levelFileName);
         this.UpdatePearlButtons();
     }
 
@@ -157,13 +157,13 @@ public sealed class MenuOptionsDebug : PigMenu
             });
             return;
         }
-        int num = MidGame.playerProgress.PearlCountMapLevel(MidGame.CurrentLevel().levelFileName);
-        num++;
-        if (num > PlayerProgress.maxPearls)
+        int pearlCount = MidGame.playerProgress.PearlCountMapLevel(MidGame.CurrentLevel().levelFileName);
+        pearlCount++;
+        if (pearlCount > PlayerProgress.maxPearls)
         {
-            num = PlayerProgress.maxPearls;
+            pearlCount = PlayerProgress.maxPearls;
         }
-        MidGame.playerProgress.SetPearlCountMapLevel(num, MidGame.CurrentLevel().levelFileName);
+        MidGame.playerProgress.SetPearlCountMapLevel(pearlCount, MidGame.CurrentLevel().levelFileName);
         this.UpdatePearlButtons();
     }
 
@@ -198,14 +198,14 @@ public sealed class MenuOptionsDebug : PigMenu
     /// </summary>
     private void DecrementWPearlCount()
     {
-        int num = MidGame.playerProgress.PearlCountWorld();
-        num--;
-        if (num < 0)
+        int pearlCount = MidGame.playerProgress.PearlCountWorld();
+        pearlCount--;
+        if (pearlCount < 0)
         {
-            num = 0;
+            pearlCount = 0;
         }
-        MidGame.playerProgress.SetPearlCount(num);
-        MidGame.playerProgress.SetPearlCountWorldDebug(num);
+        MidGame.playerProgress.SetPearlCount(pearlCount);
+        MidGame.playerProgress.SetPearlCountWorldDebug(pearlCount);
         this.UpdatePearlButtons();
     }
 
@@ -214,14 +214,14 @@ public sealed class MenuOptionsDebug : PigMenu
     /// </summary>
     private void IncrementWPearlCount()
     {
-        int num = MidGame.playerProgress.PearlCountWorld();
-        num++;
-        if (num > PlayerProgress.maxPearls)
+        int pearlCount = MidGame.playerProgress.PearlCountWorld();
+        pearlCount++;
+        if (pearlCount > PlayerProgress.maxPearls)
         {
-            num = PlayerProgress.maxPearls;
+            pearlCount = PlayerProgress.maxPearls;
         }
-        MidGame.playerProgress.SetPearlCount(num);
-        MidGame.playerProgress.SetPearlCountWorldDebug(num);
+        MidGame.playerProgress.SetPearlCount(pearlCount);
+        MidGame.playerProgress.SetPearlCountWorldDebug(pearlCount);
         this.UpdatePearlButtons();
     }
 

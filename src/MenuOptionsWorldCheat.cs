@@ -228,9 +228,9 @@ public sealed class MenuOptionsWorldCheat : PigMenu
             MenuFront.StartGame(1, true, true, null);
             
             EventName eventName = EventName.AnalyticsEvent;
-            Dictionary<string, object> param = new Dictionary<string, object>();
-            param.Add("mode", "Demo");
-            EventsManager.TriggerGenericEvent(eventName, param);
+            Dictionary<string, object> eventData = new Dictionary<string, object>();
+            eventData.Add("mode", "Demo");
+            EventsManager.TriggerGenericEvent(eventName, eventData);
         }
     }
 }

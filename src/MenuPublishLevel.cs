@@ -352,8 +352,8 @@ public sealed class MenuPublishLevelPre : PigMenu
         quitButton.Draw();
 
         MidGame.fontDrawerTalk.Clear();
-        string str = "Before you can publish your level, \n you must first beat it yourself.";
-        MidGame.fontDrawerTalk.AppendLocal(str);
+        string notBeatenMessage = "Before you can publish your level, \n you must first beat it yourself.";
+        MidGame.fontDrawerTalk.AppendLocal(notBeatenMessage);
         MidGame.fontDrawerTalk.drawString(CalnoLioBase.GameWidth * 0.2f, 200f, PigGameButton.solnoro_Red, PigGameButton.solnoro_Green, PigGameButton.solnoro_Blue, PigGameButton.redBright_Red, PigGameButton.redBright_Green, PigGameButton.redBright_Blue, 1.0f, 1.0f, 1.0f, PigGameButton.redBright_Red, PigGameButton.redBright_Green, PigGameButton.redBright_Blue, 3.0f, 12.0f);
     }
 

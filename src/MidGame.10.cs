@@ -103,14 +103,14 @@ public sealed partial class MidGame : PigGameBase
     {
         if (editorActive)
         {
-            bool flag = EditorKeyUp(keycode);
+            bool handled = EditorKeyUp(keycode);
             // Releasing either dropper key ends dropper mode, so the next dropper pick plays its
             // sound again.
             if (keycode == (KeyCode)CAMERA_ZOOM_OUT2_SOUND || keycode == (KeyCode)CAMERA_ZOOM_OUT1_SOUND)
             {
                 editorDropperModeStarted = false;
             }
-            if (!flag)
+            if (!handled)
             {
                 if (focusButtonFromMenus != null && focusButtonFromMenus.isToggledOn && keycode == KeyCode.BackQuote)
                 {
@@ -118,7 +118,7 @@ public sealed partial class MidGame : PigGameBase
                     return true;
                 }
             }
-            return flag;
+            return handled;
         }
         return false;
     }
@@ -139,8 +139,8 @@ public sealed partial class MidGame : PigGameBase
             // Refreshes the selected-object count before the release is handled so that the info
             // button reflects the selection the press produced.
             editorToolMenu.infoButtonSelectedUpdate(editorLevelObj.objList.RecurseSelectCount());
-            bool flag = EditorTouchUp(screenX, screenY, pointer, button);
-            return flag;
+            bool handled = EditorTouchUp(screenX, screenY, pointer, button);
+            return handled;
         }
         if (base.touchUp(screenX, screenY, pointer, button))
         {
@@ -161,10 +161,10 @@ public sealed partial class MidGame : PigGameBase
         }
         if (editorActive)
         {
-            bool flag = EditorTouchDown(screenX, screenY, pointer, button);
+            bool handled = EditorTouchDown(screenX, screenY, pointer, button);
             // While an expander is open, a press outside its scroll area is swallowed so that it
             // does not reach the level.
-            if (!flag)
+            if (!handled)
             {
                 if (focusButtonFromMenus != null)
                 {
@@ -175,7 +175,7 @@ public sealed partial class MidGame : PigGameBase
                     }
                 }
             }
-            return flag;
+            return handled;
         }
         if (base.touchDown(screenX, screenY, pointer, button))
         {
@@ -401,25 +401,25 @@ public sealed partial class MidGame : PigGameBase
     /// </summary>
     public void DropperPickNewObj()
     {
-        int num = (int)InputUpdater.getX();
-        int num2 = (int)GetInputY();
-        PigGameObj.scrapDrawVec1.set(num, num2);
+        int cursorX = (int)InputUpdater.getX();
+        int cursorY = (int)GetInputY();
+        PigGameObj.scrapDrawVec1.set(cursorX, cursorY);
         PigGameObj.PrepScrapDrawVecsCameraPosInverse2(PigGameObj.scrapDrawVec1);
-        num = (int)PigGameObj.scrapDrawVec1.x;
-        num2 = (int)PigGameObj.scrapDrawVec1.y;
-        float num3 = num;
-        float num4 = num2;
-        float num5 = gridSize;
-        float num6 = 0f;
+        cursorX = (int)PigGameObj.scrapDrawVec1.x;
+        cursorY = (int)PigGameObj.scrapDrawVec1.y;
+        float pickX = cursorX;
+        float pickY = cursorY;
+        float snapGrid = gridSize;
+        float snapGridAdd = 0f;
         if (objToPlace != null)
         {
-            num5 = objToPlace.gridSize;
-            num6 = objToPlace.gridSizeAdd;
+            snapGrid = objToPlace.gridSize;
+            snapGridAdd = objToPlace.gridSizeAdd;
         }
         if (snapToGrid)
         {
-            num3 = PigGameObj.FloatSnapToGrid(num, num5, num6);
-            num4 = PigGameObj.FloatSnapToGrid(num2, num5, num6);
+            pickX = PigGameObj.FloatSnapToGrid(cursorX, snapGrid, snapGridAdd);
+            pickY = PigGameObj.FloatSnapToGrid(cursorY, snapGrid, snapGridAdd);
         }
         EditObj matchingObj = null;
         if (staticMidGame.editorActiveSimple)
@@ -428,7 +428,7 @@ public sealed partial class MidGame : PigGameBase
             {
                 if (editorLevelObj.layerArray[i] != null)
                 {
-                    matchingObj = editorLevelObj.layerArray[i].RecurseFindMatchPosAny(null, num3, num4);
+                    matchingObj = editorLevelObj.layerArray[i].RecurseFindMatchPosAny(null, pickX, pickY);
                 }
             }
         }
@@ -440,7 +440,7 @@ public sealed partial class MidGame : PigGameBase
             {
                 if (editorLevelObj.layerArray[j] != null)
                 {
-                    matchingObj = editorLevelObj.layerArray[j].RecurseFindMatchPos(null, num3, num4);
+                    matchingObj = editorLevelObj.layerArray[j].RecurseFindMatchPos(null, pickX, pickY);
                 }
             }
             if (matchingObj == null)
@@ -449,7 +449,7 @@ public sealed partial class MidGame : PigGameBase
                 {
                     if (editorLevelObj.layerArray[k] != null)
                     {
-                        matchingObj = editorLevelObj.layerArray[k].RecurseFindMatchPosAny(null, num3, num4);
+                        matchingObj = editorLevelObj.layerArray[k].RecurseFindMatchPosAny(null, pickX, pickY);
                     }
                 }
             }
@@ -465,14 +465,14 @@ public sealed partial class MidGame : PigGameBase
             return;
         }
         int currentAnimIndexEditor = matchingObj.GetCurrentAnimIndexEditor();
-        int num7 = -1;
+        int placeAnimIndex = -1;
         if (objToPlace != null)
         {
-            num7 = objToPlace.GetCurrentAnimIndexEditor();
+            placeAnimIndex = objToPlace.GetCurrentAnimIndexEditor();
         }
         // The suck sound plays only when the pick changes class or animation, or when dropper mode
         // begins.
-        if (objToPlace == null || objToPlace.gameplayClassType != matchingObj.gameplayClassType || !editorDropperModeStarted || currentAnimIndexEditor != num7)
+        if (objToPlace == null || objToPlace.gameplayClassType != matchingObj.gameplayClassType || !editorDropperModeStarted || currentAnimIndexEditor != placeAnimIndex)
         {
             if (staticMidGame.editorActiveSimple)
             {
@@ -494,23 +494,23 @@ public sealed partial class MidGame : PigGameBase
         // While a dropper key is held, every key press picks the object under the cursor.
         // Otherwise, if no expander has focus, the key goes to each editor menu except the current
         // one, stopping at the first that consumes it.
-        bool flag = false;
+        bool handled = false;
         if (Input.GetKey((KeyCode)CAMERA_ZOOM_OUT2_SOUND) || Input.GetKey((KeyCode)CAMERA_ZOOM_OUT1_SOUND))
         {
             DropperPickNewObj();
-            flag = true;
+            handled = true;
         }
         else if (focusButtonFromMenus == null)
         {
-            for (int i = 0; i < editorMenus.Length && !flag; i++)
+            for (int i = 0; i < editorMenus.Length && !handled; i++)
             {
                 if (editorMenus[i] != currentMenu && editorMenus[i] != null)
                 {
-                    flag = (flag || editorMenus[i].keyDown(keycode));
+                    handled = (handled || editorMenus[i].keyDown(keycode));
                 }
             }
         }
-        if (!flag)
+        if (!handled)
         {
             if (focusButtonFromMenus == null)
             {
@@ -520,7 +520,7 @@ public sealed partial class MidGame : PigGameBase
                 }
             }
         }
-        return flag;
+        return handled;
     }
 
     /// <summary>
@@ -560,15 +560,15 @@ public sealed partial class MidGame : PigGameBase
 
     public bool EditorKeyUp(KeyCode keycode)
     {
-        bool flag = false;
-        for (int i = 0; i < editorMenus.Length && !flag; i++)
+        bool handled = false;
+        for (int i = 0; i < editorMenus.Length && !handled; i++)
         {
             if (editorMenus[i] != null)
             {
-                flag = (flag || editorMenus[i].keyUp(keycode));
+                handled = (handled || editorMenus[i].keyUp(keycode));
             }
         }
-        return flag;
+        return handled;
     }
 
     public void LayerWarningMessageAdd(string objName)
@@ -663,32 +663,32 @@ public sealed partial class MidGame : PigGameBase
         return result;
     }
 
-    public bool EditorTouchDown(int arg0, int arg1, int arg2, int arg3)
+    public bool EditorTouchDown(int screenX, int screenY, int pointer, int button)
     {
         // While any of the modifier keys is held, presses go to the tool in slot
         // GLASS_BREAK4_SOUND; without them, only button 2 reaches the tool menu. Always reports
         // unhandled.
         if (Input.GetKey((KeyCode)BALLERINA_SOUND) || Input.GetKey((KeyCode)PINATA_NEIGH_SOUND) || Input.GetKey((KeyCode)CAMERA_ZOOM_OUT2_SOUND) || Input.GetKey((KeyCode)CAMERA_ZOOM_OUT1_SOUND))
         {
-            toolButtonTracker[GLASS_BREAK4_SOUND].touchDown(arg0, arg1, arg2, arg3);
+            toolButtonTracker[GLASS_BREAK4_SOUND].touchDown(screenX, screenY, pointer, button);
         }
-        else if (arg3 == 2)
+        else if (button == 2)
         {
-            editorToolMenu.touchDown(arg0, arg1, arg2, arg3);
+            editorToolMenu.touchDown(screenX, screenY, pointer, button);
         }
         return false;
     }
 
-    public bool EditorTouchDragged(int arg0, int arg1, int arg2)
+    public bool EditorTouchDragged(int screenX, int screenY, int pointer)
     {
         if (Input.GetKey((KeyCode)BALLERINA_SOUND) || Input.GetKey((KeyCode)PINATA_NEIGH_SOUND) || Input.GetKey((KeyCode)CAMERA_ZOOM_OUT2_SOUND) || Input.GetKey((KeyCode)CAMERA_ZOOM_OUT1_SOUND))
         {
-            toolButtonTracker[GLASS_BREAK4_SOUND].touchDragged(arg0, arg1, arg2);
+            toolButtonTracker[GLASS_BREAK4_SOUND].touchDragged(screenX, screenY, pointer);
         }
         return false;
     }
 
-    public bool EditorTouchUp(int arg0, int arg1, int arg2, int arg3)
+    public bool EditorTouchUp(int screenX, int screenY, int pointer, int button)
     {
         return false;
     }
@@ -1012,26 +1012,26 @@ public sealed partial class MidGame : PigGameBase
 
     public void StartNextLevelFromNodeUnbeaten()
     {
-        bool flag = true;
-        int num = 0;
-        int num2 = 0;
-        if (flag)
+        bool startAfterLast = true;
+        int nodeToOpen = 0;
+        int searchStart = 0;
+        if (startAfterLast)
         {
-            num2 = currentTouchLevelNode.lastLevelNodeIndex + 1;
-            num = num2;
+            searchStart = currentTouchLevelNode.lastLevelNodeIndex + 1;
+            nodeToOpen = searchStart;
         }
-        for (int i = num2; i < currentTouchLevelNode.levelNodeTitles.Length; i++)
+        for (int i = searchStart; i < currentTouchLevelNode.levelNodeTitles.Length; i++)
         {
             // Skips empty title slots and picks the first later level with no medal. If none
-            // qualifies, num stays at lastLevelNodeIndex + 1, so the next slot is opened even if
+            // qualifies, nodeToOpen stays at lastLevelNodeIndex + 1, so the next slot is opened even if
             // it is already beaten.
             if (currentTouchLevelNode.levelNodeTitles[i] != string.Empty && staticMidGame.LevelNodeMedalWon(currentTouchLevelNode.levelNodeNames[i]) < 0)
             {
-                num = i;
+                nodeToOpen = i;
                 break;
             }
         }
-        mapPlayerNew.ActivateTrailNode(num);
+        mapPlayerNew.ActivateTrailNode(nodeToOpen);
     }
 
     public void LevelNodeAddedToProgress()
@@ -1051,13 +1051,13 @@ public sealed partial class MidGame : PigGameBase
     {
         if (currentMapNew != null)
         {
-            bool flag = false;
+            bool alreadyRegistered = false;
             PlayerProgressLevel playerProgressLevel = playerProgress.pearlWorlds[worldIndexMap].FindLevel(currentMapNew.levelFileName);
             if (playerProgressLevel != null)
             {
-                flag = true;
+                alreadyRegistered = true;
             }
-            if (!flag)
+            if (!alreadyRegistered)
             {
                 playerProgress.pearlWorlds[worldIndexMap].AddLevel(currentMapNew.levelFileName, currentMapNew.gameMode.areaType, -1, 0, 0);
                 for (int i = 0; i < MapTouchLevelNode.objList.Length; i++)
