@@ -901,35 +901,35 @@ public sealed partial class MidGame : PigGameBase
 
     public void InitDefaultCameras()
     {
-        GameObject gameObject = PigEatBallGame.mainBundle.LoadAsset<GameObject>("CameraWorld");
-        GameObject gameObject2 = UnityEngine.Object.Instantiate<GameObject>(gameObject);
+        GameObject cameraPrefab = PigEatBallGame.mainBundle.LoadAsset<GameObject>("CameraWorld");
+        GameObject cameraObject = UnityEngine.Object.Instantiate<GameObject>(cameraPrefab);
         // Cameras start centred on the game area, pulled back to z -1000 so the 2D scene lies in
         // front of them.
-        gameObject2.transform.position = new Vector3((float)MidGame.GameWidth / 2f, (float)MidGame.GameHeight / 2f, -1000f);
-        this.cam = gameObject2.GetComponent<tk2dCamera>();
-        this.cam2 = gameObject2.GetComponent<Camera>();
-        gameObject2 = UnityEngine.Object.Instantiate<GameObject>(gameObject);
-        gameObject2.transform.position = new Vector3((float)MidGame.GameWidth / 2f, (float)MidGame.GameHeight / 2f, -1000f);
+        cameraObject.transform.position = new Vector3((float)MidGame.GameWidth / 2f, (float)MidGame.GameHeight / 2f, -1000f);
+        this.cam = cameraObject.GetComponent<tk2dCamera>();
+        this.cam2 = cameraObject.GetComponent<Camera>();
+        cameraObject = UnityEngine.Object.Instantiate<GameObject>(cameraPrefab);
+        cameraObject.transform.position = new Vector3((float)MidGame.GameWidth / 2f, (float)MidGame.GameHeight / 2f, -1000f);
         // The co-op cameras start inactive and split the screen in halves: player 0 left, player 1
         // right.
-        gameObject2.SetActive(false);
-        gameObject2.name = "Coop Camera 0";
-        this.CoopCameras[0] = gameObject2.GetComponent<tk2dCamera>();
+        cameraObject.SetActive(false);
+        cameraObject.name = "Coop Camera 0";
+        this.CoopCameras[0] = cameraObject.GetComponent<tk2dCamera>();
         this.CoopCameras[0].CameraSettings.rect = new Rect(0f, 0f, 0.5f, 1f);
-        gameObject2 = UnityEngine.Object.Instantiate<GameObject>(gameObject);
-        gameObject2.transform.position = new Vector3((float)MidGame.GameWidth / 2f, (float)MidGame.GameHeight / 2f, -1000f);
-        gameObject2.SetActive(false);
-        gameObject2.name = "Coop Camera 1";
-        this.CoopCameras[1] = gameObject2.GetComponent<tk2dCamera>();
+        cameraObject = UnityEngine.Object.Instantiate<GameObject>(cameraPrefab);
+        cameraObject.transform.position = new Vector3((float)MidGame.GameWidth / 2f, (float)MidGame.GameHeight / 2f, -1000f);
+        cameraObject.SetActive(false);
+        cameraObject.name = "Coop Camera 1";
+        this.CoopCameras[1] = cameraObject.GetComponent<tk2dCamera>();
         this.CoopCameras[1].CameraSettings.rect = new Rect(0.5f, 0f, 0.5f, 1f);
         // Size of one screen pixel in world units, read from the main camera, so the main camera
         // must exist here.
         this.worldPixelUnit = Camera.main.ScreenToWorldPoint(new Vector3(1f, 1f, 0f)) - Camera.main.ScreenToWorldPoint(new Vector3(0f, 0f, 0f));
-        gameObject = PigEatBallGame.mainBundle.LoadAsset<GameObject>("CameraUI");
-        gameObject2 = UnityEngine.Object.Instantiate<GameObject>(gameObject);
-        gameObject2.transform.position = this.GetPixelPerfectPos(new Vec2(0f, 0f), -1000f);
-        this.camUI = gameObject2.GetComponent<tk2dCamera>();
-        this.camUI2 = gameObject2.GetComponent<Camera>();
+        cameraPrefab = PigEatBallGame.mainBundle.LoadAsset<GameObject>("CameraUI");
+        cameraObject = UnityEngine.Object.Instantiate<GameObject>(cameraPrefab);
+        cameraObject.transform.position = this.GetPixelPerfectPos(new Vec2(0f, 0f), -1000f);
+        this.camUI = cameraObject.GetComponent<tk2dCamera>();
+        this.camUI2 = cameraObject.GetComponent<Camera>();
         // The UI camera's negative vertical screen offset is the letterbox bar height; it is
         // rounded up so no gap is left.
         MidGame.letterboxYHalf = (int)Math.Ceiling((double)(this.camUI.ScreenOffset.y * -1f));

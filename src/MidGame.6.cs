@@ -105,10 +105,10 @@ public sealed partial class MidGame : PigGameBase
 
 	public void DeleteGameDataEditor()
 	{
-		string str = UpdateSavePath (saveGameFileNameEditor);
+		string savePath = UpdateSavePath (saveGameFileNameEditor);
 
-		Debug.Log("DeleteGameData" + str);
-		PigEatBallGame.Storage.Delete (-1, str, null);
+		Debug.Log("DeleteGameData" + savePath);
+		PigEatBallGame.Storage.Delete (-1, savePath, null);
 	}
 
 	public void DeleteGameData()
@@ -122,22 +122,22 @@ public sealed partial class MidGame : PigGameBase
 	/// </summary>
 	public void DeleteGameData(int dataToReset)
 	{
-		string str;
+		string saveFile;
 		int container = -1;
 
 		if(launchLevelType == LAUNCH_TYPE.NONE)
 		{
-			str = saveGameFileNames[dataToReset];
+			saveFile = saveGameFileNames[dataToReset];
 			container = 0;
 		}
 		else
 		{
-			str = saveGameFileNameEditor;
+			saveFile = saveGameFileNameEditor;
 		}
 
-		str = UpdateSavePath (str);
-		Debug.Log("DeleteGameData" + str);
-		PigEatBallGame.Storage.Delete (container, str, null);
+		saveFile = UpdateSavePath (saveFile);
+		Debug.Log("DeleteGameData" + saveFile);
+		PigEatBallGame.Storage.Delete (container, saveFile, null);
 
 		// Only campaign slots have a preview, so the preview is marked invalid here to keep the
 		// slot menu from showing deleted data.

@@ -218,11 +218,11 @@ public sealed partial class MidGame : PigGameBase
         }
     }
 
-    private void PreRunBeginMainGame(object param)
+    private void PreRunBeginMainGame(object packedArgs)
     {
         this.StopControllerVibration();
         this.NewMapPlayerIfNeeded();
-        object[] args = (object[])param;
+        object[] args = (object[])packedArgs;
         bool loadMap = (bool)args[0];
         bool startDemo = (bool)args[1];
         string levelName = (string)args[2];

@@ -250,11 +250,11 @@ public sealed partial class MidGame : PigGameBase
 		}
 		if (mapActive == MidGame.MAP_STATUS.WORLD)
 		{
-			int index2 = 0;
+			int mapPlayerIndex = 0;
 			if (mapPlayerNew != null)
 			{
 				// On the world map only player 0's map avatar is driven.
-				controlTypePlayer[index2] = UpdateControlsPlayer(index2, ReInput.players.GetPlayer(index2), mapPlayerNew, controlTypePlayer[index2]);
+				controlTypePlayer[mapPlayerIndex] = UpdateControlsPlayer(mapPlayerIndex, ReInput.players.GetPlayer(mapPlayerIndex), mapPlayerNew, controlTypePlayer[mapPlayerIndex]);
 			}
 		}
 		else

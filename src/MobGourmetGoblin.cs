@@ -213,22 +213,22 @@ public sealed class MobGourmetGoblin : WallBlock
 		if (spriteAnimSet == null)
 		{
 			spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", 10, 64, 48);
-			int num = 64;
-			int num2 = 48;
-			spriteAnimSet.InitAnimData(0, true, new Point(1440, 864), 1, num, num2);
-			spriteAnimSet.InitAnimData(1, true, new Point(1504, 864), 1, num, num2);
-			spriteAnimSet.InitAnimData(2, true, new Point(1568, 864), 1, num, num2);
-			spriteAnimSet.InitAnimData(3, true, new Point(1632, 864), 2, num, num2);
-			spriteAnimSet.InitAnimData(4, true, new Point(1568, 864), 1, num, num2);
+			int frameWidth = 64;
+			int frameHeight = 48;
+			spriteAnimSet.InitAnimData(0, true, new Point(1440, 864), 1, frameWidth, frameHeight);
+			spriteAnimSet.InitAnimData(1, true, new Point(1504, 864), 1, frameWidth, frameHeight);
+			spriteAnimSet.InitAnimData(2, true, new Point(1568, 864), 1, frameWidth, frameHeight);
+			spriteAnimSet.InitAnimData(3, true, new Point(1632, 864), 2, frameWidth, frameHeight);
+			spriteAnimSet.InitAnimData(4, true, new Point(1568, 864), 1, frameWidth, frameHeight);
 			// The flying frames are 80 wide. The tail and hand frames are 16 by 32.
-			num = 80;
-			spriteAnimSet.InitAnimData(5, true, new Point(1760, 864), 2, num, num2);
-			num = 16;
-			num2 = 32;
-			spriteAnimSet.InitAnimData(6, true, new Point(1920, 864), 1, num, num2);
-			spriteAnimSet.InitAnimData(7, true, new Point(1936, 864), 2, num, num2);
-			spriteAnimSet.InitAnimData(8, true, new Point(1968, 864), 1, num, num2);
-			spriteAnimSet.InitAnimData(9, true, new Point(1984, 864), 1, num, num2);
+			frameWidth = 80;
+			spriteAnimSet.InitAnimData(5, true, new Point(1760, 864), 2, frameWidth, frameHeight);
+			frameWidth = 16;
+			frameHeight = 32;
+			spriteAnimSet.InitAnimData(6, true, new Point(1920, 864), 1, frameWidth, frameHeight);
+			spriteAnimSet.InitAnimData(7, true, new Point(1936, 864), 2, frameWidth, frameHeight);
+			spriteAnimSet.InitAnimData(8, true, new Point(1968, 864), 1, frameWidth, frameHeight);
+			spriteAnimSet.InitAnimData(9, true, new Point(1984, 864), 1, frameWidth, frameHeight);
 		}
 		if (objListGame == null)
 		{
@@ -296,8 +296,8 @@ public sealed class MobGourmetGoblin : WallBlock
 				MidGame.soundManager.setSoundVolume(47, loopSoundId, 0f);
 				// The pitch is random in [0.9, 1.2) so that several goblins do not sound
 				// identical.
-				float num = 0.9f + (float)CalnoLioBase.Rand.NextDouble() * 0.3f;
-				MidGame.soundManager.setSoundPitch(47, loopSoundId, num);
+				float pitch = 0.9f + (float)CalnoLioBase.Rand.NextDouble() * 0.3f;
+				MidGame.soundManager.setSoundPitch(47, loopSoundId, pitch);
 			}
 		}
 	}
@@ -315,8 +315,8 @@ public sealed class MobGourmetGoblin : WallBlock
 			{
 				loopSoundId = PigGameObj.PlaySoundLooped(328);
 				MidGame.soundManager.setSoundVolume(328, loopSoundId, 0f);
-				float num = 0.9f + (float)CalnoLioBase.Rand.NextDouble() * 0.3f;
-				MidGame.soundManager.setSoundPitch(328, loopSoundId, num);
+				float pitch = 0.9f + (float)CalnoLioBase.Rand.NextDouble() * 0.3f;
+				MidGame.soundManager.setSoundPitch(328, loopSoundId, pitch);
 			}
 		}
 	}
@@ -431,8 +431,8 @@ public sealed class MobGourmetGoblin : WallBlock
 	{
 		// The previous state is read before it is overwritten. Leaving state 3 is what ends the
 		// licking loop, since the lick and fly sounds share loopSoundId.
-		int num = currentState;
-		if (num == 3)
+		int oldState = currentState;
+		if (oldState == 3)
 		{
 			StopLoopedSound();
 		}
@@ -473,14 +473,14 @@ public sealed class MobGourmetGoblin : WallBlock
 
 	public override void Update(FrameTime frameTime)
 	{
-		float num = frameTime.GetStep() * lm;
+		float step = frameTime.GetStep() * lm;
 		if (MidGame.staticMidGame.LevelGameplayRunning())
 		{
-			hitTimer.update(num);
-			eatingTimer.update(num);
-			currentStateTime += num;
-			tailAng = findTailAng(num);
-			forkAng = findForkAng(num);
+			hitTimer.update(step);
+			eatingTimer.update(step);
+			currentStateTime += step;
+			tailAng = findTailAng(step);
+			forkAng = findForkAng(step);
 			knifeAng = findKnifeAng(forkAng);
 			switch (currentState)
 			{
@@ -514,7 +514,7 @@ public sealed class MobGourmetGoblin : WallBlock
 					{
 						eatingTimer.reset();
 					}
-					rotateAng -= num * 0.72f;
+					rotateAng -= step * 0.72f;
 					if (currentStateTime >= eattingTime)
 					{
 						StopLoopedSound();
@@ -530,7 +530,7 @@ public sealed class MobGourmetGoblin : WallBlock
 				UpdateFlySound();
 				// The goblin rises 0.4 units per time unit. It is removed once it is above y =
 				// -48.
-				posYOffset = (float)((double)posYOffset - (double)num * 0.4);
+				posYOffset = (float)((double)posYOffset - (double)step * 0.4);
 				pos.y = yOrigin + posYOffset;
 				if (pos.y <= -48f)
 				{

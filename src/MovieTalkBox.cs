@@ -88,25 +88,25 @@ public sealed class MovieTalkBox : AnimSpriteObj
   public override void LoadContent()
   {
     int index;
-    int num = 32;
+    int cellSize = 32;
     index = MovieTalkBox.ANIMS_BOX;
     // Cells are measured in 32-pixel units: the box is 15x4 units (480x128), each pointer 2x4
     // units (64x128).
-    this.cellWidth = num * 15;
-    this.cellHeight = num * 4;
+    this.cellWidth = cellSize * 15;
+    this.cellHeight = cellSize * 4;
     // cellWidth and cellHeight are overwritten per anim, so after LoadContent they hold the last
     // anim's size (64x128), not the box's.
-    this.anims[index] = new SpriteAnim(MovieTalkBox.spriteAnimShared[index], index, true, MovieTalkBox.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(0 * num, 43 * num), 1, this.animTimePerFrame);
+    this.anims[index] = new SpriteAnim(MovieTalkBox.spriteAnimShared[index], index, true, MovieTalkBox.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(0 * cellSize, 43 * cellSize), 1, this.animTimePerFrame);
     index = MovieTalkBox.ANIMS_TALK_KING;
-    this.cellWidth = num * 2;
-    this.cellHeight = num * 4;
-    this.anims[index] = new SpriteAnim(MovieTalkBox.spriteAnimShared[index], index, true, MovieTalkBox.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(9 * num, 38 * num), 1, this.animTimePerFrame);
+    this.cellWidth = cellSize * 2;
+    this.cellHeight = cellSize * 4;
+    this.anims[index] = new SpriteAnim(MovieTalkBox.spriteAnimShared[index], index, true, MovieTalkBox.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(9 * cellSize, 38 * cellSize), 1, this.animTimePerFrame);
     this.pointerLeftAnim = this.anims[index];
     this.pointerLeftAnim.PlayAnim(this.playSpeed);
     index = MovieTalkBox.ANIMS_TALK_BOW;
-    this.cellWidth = num * 2;
-    this.cellHeight = num * 4;
-    this.anims[index] = new SpriteAnim(MovieTalkBox.spriteAnimShared[index], index, true, MovieTalkBox.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(11 * num, 38 * num), 1, this.animTimePerFrame);
+    this.cellWidth = cellSize * 2;
+    this.cellHeight = cellSize * 4;
+    this.anims[index] = new SpriteAnim(MovieTalkBox.spriteAnimShared[index], index, true, MovieTalkBox.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(11 * cellSize, 38 * cellSize), 1, this.animTimePerFrame);
     this.pointerRightAnim = this.anims[index];
     this.pointerRightAnim.PlayAnim(this.playSpeed);
     // Default spot until Launch or SetPos moves the bubble.

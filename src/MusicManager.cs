@@ -440,12 +440,12 @@ public sealed class MusicManager : MonoBehaviour
           MusicManager.playingMusic.Stop();
         MusicManager.playingMusic.clip = MusicManager.nextMusic;
         MusicManager.nextMusic = (AudioClip) null;
-        bool flag = false;
+        bool loops = false;
         // Menu, world and boss tracks loop; action and pearl tracks play once, so action music
         // moves to the next track when one ends.
         if (MusicManager.musicType == MusicManager.MUSIC_TYPE.MENU || MusicManager.musicType == MusicManager.MUSIC_TYPE.WORLD || MusicManager.musicType == MusicManager.MUSIC_TYPE.BOSS)
-          flag = true;
-        MusicManager.playingMusic.loop = flag;
+          loops = true;
+        MusicManager.playingMusic.loop = loops;
         MusicManager.playingMusic.volume = MidGame.musicVolume;
         // Every new track becomes the fallback for StartLastMusic.
         MusicManager.lastMusic = MusicManager.playingMusic.clip;

@@ -190,14 +190,14 @@ public sealed class NachoBoss : PillBugBase
 
 	public override void LoadContent()
 	{
-		int num = 0;
+		int animIndex = 0;
 		cellWidth = 73;
 		cellHeight = 96;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, true, spriteSheet, cellWidth, cellHeight, 0, new Point(1015, 1248), 1, animTimePerFrame);
-		num = 1;
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, true, spriteSheet, cellWidth, cellHeight, 0, new Point(1015, 1248), 1, animTimePerFrame);
+		animIndex = 1;
 		cellWidth = 128;
 		cellHeight = 64;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, true, spriteSheet, cellWidth, cellHeight, 0, new Point(1024, 1184), 1, animTimePerFrame);
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, true, spriteSheet, cellWidth, cellHeight, 0, new Point(1024, 1184), 1, animTimePerFrame);
 		cheeseAnim = PlayAnimExternal(1, 1f);
 		PlayAnim(0, playSpeed);
 		origin.set(0.5f, 0f);
@@ -355,13 +355,13 @@ public sealed class NachoBoss : PillBugBase
 
 	public override void Update(FrameTime frameTime)
 	{
-		float num = frameTime.GetStep() * lm;
+		float step = frameTime.GetStep() * lm;
 		if (!PigGameBase.editorActive)
 		{
 			base.Update(frameTime);
 		}
-		currentStateTime += num;
-		cheeseAnimTime += num;
+		currentStateTime += step;
+		cheeseAnimTime += step;
 		if (!PigGameBase.editorActive)
 		{
 			if (!hadWallCollision)
@@ -389,10 +389,10 @@ public sealed class NachoBoss : PillBugBase
 				}
 			}
 		}
-		float num2 = vel.length();
+		float speed = vel.length();
 		if (PigGameBase.staticGame.LevelGameplayRunning())
 		{
-			stainTimer.update(num);
+			stainTimer.update(step);
 			if (stainTimer.isReady())
 			{
 				stainTimer.reset();
@@ -407,10 +407,10 @@ public sealed class NachoBoss : PillBugBase
 					FxInfoPack.staticPack.lifetime = 20000f;
 					FxInfoPack.staticPack.startScale = 4f;
 					FxInfoPack.staticPack.endScale = 4f;
-					float num3 = 0.5f;
-					FxInfoPack.staticPack.newRed = num3;
-					FxInfoPack.staticPack.newGreen = num3;
-					FxInfoPack.staticPack.newBlue = num3;
+					float stainShade = 0.5f;
+					FxInfoPack.staticPack.newRed = stainShade;
+					FxInfoPack.staticPack.newGreen = stainShade;
+					FxInfoPack.staticPack.newBlue = stainShade;
 					FxInfoPack.staticPack.newAlpha = 0.4f;
 					FxInfoPack.staticPack.endAlpha = 0f;
 					FxChunksGeneralHuge.LaunchGroupSpread(1);
@@ -425,24 +425,24 @@ public sealed class NachoBoss : PillBugBase
 				SetDeleted();
 				break;
 			case 243:
-				explodeDying.update(num);
+				explodeDying.update(step);
 				if (explodeDying.isReady())
 				{
 					explodeDying.reset();
-					bool flag = false;
+					bool chipDropped = false;
 					if (chipObjs != null)
 					{
-						for (int num4 = chipObjs.Length - 1; !flag && num4 >= 0; num4--)
+						for (int chipIndex = chipObjs.Length - 1; !chipDropped && chipIndex >= 0; chipIndex--)
 						{
-							if (!flag && chipObjs[num4] != null && !chipObjs[num4].Deleted())
+							if (!chipDropped && chipObjs[chipIndex] != null && !chipObjs[chipIndex].Deleted())
 							{
-								chipObjs[num4].StartDying();
-								chipObjs[num4] = null;
-								flag = true;
+								chipObjs[chipIndex].StartDying();
+								chipObjs[chipIndex] = null;
+								chipDropped = true;
 							}
 						}
 					}
-					if (!flag && currentStateTime < dyingTime - explodeDying.Delay())
+					if (!chipDropped && currentStateTime < dyingTime - explodeDying.Delay())
 					{
 						currentStateTime = dyingTime - explodeDying.Delay();
 					}
@@ -462,29 +462,29 @@ public sealed class NachoBoss : PillBugBase
 						bossHearts[i] = NachoBossHeart.LaunchObj(this);
 						bossHearts[i].SetBossOffset(heartOffsets[i].x, heartOffsets[i].y);
 					}
-					float num5 = 1.2f;
+					float chipSpread = 1.2f;
 					chipObjs = new NachoChipBase[chipOfs.Length];
 					upperCorner.set(chipOfs[0]);
-					float num6 = Mathf.Abs(upperCorner.y);
-					float num7 = Mathf.Abs(upperCorner.x);
-					float num8 = num5 * scale.x * upperCorner.length();
+					float cornerY = Mathf.Abs(upperCorner.y);
+					float cornerX = Mathf.Abs(upperCorner.x);
+					float cornerDist = chipSpread * scale.x * upperCorner.length();
 					for (int j = 0; j < chipOfs.Length; j++)
 					{
-						float num9 = chipOfs[j].y;
-						float num10 = chipOfs[j].x;
-						float num11 = Mathf.Abs(num9) / num6;
-						float num12 = Mathf.Abs(num10) / num7;
-						float num13 = (1f - num11) * num6;
-						if (num10 < 0f)
+						float ofsY = chipOfs[j].y;
+						float ofsX = chipOfs[j].x;
+						float fracY = Mathf.Abs(ofsY) / cornerY;
+						float fracX = Mathf.Abs(ofsX) / cornerX;
+						float shiftX = (1f - fracY) * cornerY;
+						if (ofsX < 0f)
 						{
-							num13 *= -1f;
+							shiftX *= -1f;
 						}
-						float num14 = (1f - num12) * num7;
-						if (num9 < 0f)
+						float shiftY = (1f - fracX) * cornerX;
+						if (ofsY < 0f)
 						{
-							num14 *= -1f;
+							shiftY *= -1f;
 						}
-						chipOfs[j].add(num13 * (num12 - 0.2f), 0.2f * num14 * (num11 - 0.15f));
+						chipOfs[j].add(shiftX * (fracX - 0.2f), 0.2f * shiftY * (fracY - 0.15f));
 					}
 					chipAnchorObjs = new AnchorObj[chipOfs.Length];
 					for (int k = 0; k < chipOfs.Length; k++)
@@ -492,25 +492,25 @@ public sealed class NachoBoss : PillBugBase
 						scrapVec1.set(chipOfs[k]);
 						MathHelp.RandVector2(scrapVec2, CalnoLioBase.Rand, 3f);
 						scrapVec1.add(scrapVec2);
-						scrapVec1.multiply(num5 * scale.x);
-						float num15 = scrapVec1.length();
+						scrapVec1.multiply(chipSpread * scale.x);
+						float anchorDist = scrapVec1.length();
 						chipAnchorObjs[k] = AnchorObj.LaunchObj(scrapVec1, this);
-						int num16 = CalnoLioBase.Rand.Next(3);
-						if (num15 > num8 * 0.7f)
+						int chipType = CalnoLioBase.Rand.Next(3);
+						if (anchorDist > cornerDist * 0.7f)
 						{
-							num16 = 3 + CalnoLioBase.Rand.Next(2);
+							chipType = 3 + CalnoLioBase.Rand.Next(2);
 						}
-						chipObjs[k] = NachoChipBase.LaunchObj(scrapVec1, chipAnchorObjs[k], this, num16);
+						chipObjs[k] = NachoChipBase.LaunchObj(scrapVec1, chipAnchorObjs[k], this, chipType);
 					}
-					float num17 = 90f;
-					float num18 = 0f;
+					float pepperAngleStep = 90f;
+					float pepperAngle = 0f;
 					for (int l = 0; l < 4; l++)
 					{
 						MathHelp.RandVector2(scrapVec2, CalnoLioBase.Rand, 40f);
-						scrapVec2.add(num5 * scale.x * 130f, 0f);
-						MathHelp.RotateVector(scrapVec2, 0.017453292f * num18);
+						scrapVec2.add(chipSpread * scale.x * 130f, 0f);
+						MathHelp.RotateVector(scrapVec2, 0.017453292f * pepperAngle);
 						scrapVec2.y *= 0.5f;
-						num18 += num17;
+						pepperAngle += pepperAngleStep;
 						scrapVec1.set(scrapVec2);
 						scrapVec1.add(pos);
 						WasabiBall wasabiBall = WasabiBall.LaunchObj(scrapVec1.x, scrapVec1.y, 0f, 1f, 0f, false, 13, null);
@@ -521,9 +521,9 @@ public sealed class NachoBoss : PillBugBase
 							peppers[l] = wasabiBall;
 						}
 					}
-					num2 = MathHelp.Decel(num2, num, lu);
+					speed = MathHelp.Decel(speed, step, lu);
 					vel.normalize();
-					vel.multiply(num2);
+					vel.multiply(speed);
 					chead = NachoHead.LaunchObj(pos);
 					chead.pos.set(pos);
 					chead.ownerBoss = this;
@@ -554,11 +554,11 @@ public sealed class NachoBoss : PillBugBase
 		{
 			if (chipObjs != null)
 			{
-				for (int num = chipObjs.Length - 1; num >= 0; num--)
+				for (int chipIndex = chipObjs.Length - 1; chipIndex >= 0; chipIndex--)
 				{
-					if (chipObjs[num] != null && !chipObjs[num].Deleted())
+					if (chipObjs[chipIndex] != null && !chipObjs[chipIndex].Deleted())
 					{
-						chipObjs[num].ForceDraw();
+						chipObjs[chipIndex].ForceDraw();
 					}
 				}
 			}

@@ -81,16 +81,16 @@ public sealed class NachoBossHeart : PillBugBase
 		cellWidth = 64;
 		cellHeight = 64;
 		int framesInFile = 1;
-		int num = 0;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, true, spriteSheet, cellWidth, cellHeight, 0, new Point(1152, 1184), framesInFile, animTimePerFrame);
+		int animIndex = 0;
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, true, spriteSheet, cellWidth, cellHeight, 0, new Point(1152, 1184), framesInFile, animTimePerFrame);
 		cellWidth = 48;
 		cellHeight = 64;
-		num = 1;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, true, spriteSheet, cellWidth, cellHeight, 0, new Point(1216, 1184), framesInFile, animTimePerFrame);
+		animIndex = 1;
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, true, spriteSheet, cellWidth, cellHeight, 0, new Point(1216, 1184), framesInFile, animTimePerFrame);
 		cellWidth = 48;
 		cellHeight = 64;
-		num = 2;
-		anims[num] = new SpriteAnim(spriteAnimShared[num], num, true, spriteSheet, cellWidth, cellHeight, 0, new Point(1264, 1184), framesInFile, animTimePerFrame);
+		animIndex = 2;
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, true, spriteSheet, cellWidth, cellHeight, 0, new Point(1264, 1184), framesInFile, animTimePerFrame);
 		leftAnim = PlayAnimExternal(1, playSpeed);
 		middleAnim = PlayAnimExternal(0, playSpeed);
 		rightAnim = PlayAnimExternal(2, playSpeed);
@@ -164,8 +164,8 @@ public sealed class NachoBossHeart : PillBugBase
 
 	public override void Update(FrameTime frameTime)
 	{
-		float num = frameTime.GetStep() * lm;
-		currentStateTime += num;
+		float step = frameTime.GetStep() * lm;
+		currentStateTime += step;
 		if (MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == 21)
 		{
 			Scale(defaultScale);
@@ -181,12 +181,12 @@ public sealed class NachoBossHeart : PillBugBase
 			{
 			case 214:
 				Scale(hurtScale);
-				shakeTimer.update(num);
+				shakeTimer.update(step);
 				if (shakeTimer.isReady())
 				{
-					float num2 = 1f - currentStateTime / hurtTime;
+					float shakeFade = 1f - currentStateTime / hurtTime;
 					shakeTimer.reset();
-					MathHelp.RandVector2(shakePos, CalnoLioBase.Rand, num2 * shakeDist);
+					MathHelp.RandVector2(shakePos, CalnoLioBase.Rand, shakeFade * shakeDist);
 				}
 				if (currentStateTime > hurtTime)
 				{
@@ -196,7 +196,7 @@ public sealed class NachoBossHeart : PillBugBase
 				break;
 			case 243:
 				Scale(hurtScale);
-				explosionTimer.update(num);
+				explosionTimer.update(step);
 				if (explosionTimer.isReady())
 				{
 					explosionTimer.reset();
@@ -223,32 +223,32 @@ public sealed class NachoBossHeart : PillBugBase
 	{
 		if (!drawComplete)
 		{
-			int num = 0;
-			float num2 = 0.006f;
-			float num3 = 0.2f;
-			float num4 = num3 * Mathf.Sin(num2 * currentStateTime);
-			scrapDrawVec2.set(scale.x + num4, scale.x - num4);
-			scrapDrawVec1.set(attachOffsets[num]);
+			int partIndex = 0;
+			float pulseRate = 0.006f;
+			float pulseAmount = 0.2f;
+			float pulse = pulseAmount * Mathf.Sin(pulseRate * currentStateTime);
+			scrapDrawVec2.set(scale.x + pulse, scale.x - pulse);
+			scrapDrawVec1.set(attachOffsets[partIndex]);
 			scrapDrawVec1.add(pos);
 			if (!MidGame.staticMidGame.frameTime.Paused())
 			{
 				scrapDrawVec1.add(shakePos);
 			}
 			rightAnim.Draw(scrapDrawVec1, angle, origin, scrapDrawVec2, color);
-			num++;
-			num4 = num3 * Mathf.Sin(num2 * currentStateTime + 500f);
-			scrapDrawVec2.set(scale.x + num4, scale.x - num4);
-			scrapDrawVec1.set(attachOffsets[num]);
+			partIndex++;
+			pulse = pulseAmount * Mathf.Sin(pulseRate * currentStateTime + 500f);
+			scrapDrawVec2.set(scale.x + pulse, scale.x - pulse);
+			scrapDrawVec1.set(attachOffsets[partIndex]);
 			scrapDrawVec1.add(pos);
 			if (!MidGame.staticMidGame.frameTime.Paused())
 			{
 				scrapDrawVec1.add(shakePos);
 			}
 			middleAnim.Draw(scrapDrawVec1, angle, origin, scrapDrawVec2, color);
-			num++;
-			num4 = num3 * Mathf.Sin(num2 * currentStateTime + 100f);
-			scrapDrawVec2.set(scale.x + num4, scale.x - num4);
-			scrapDrawVec1.set(attachOffsets[num]);
+			partIndex++;
+			pulse = pulseAmount * Mathf.Sin(pulseRate * currentStateTime + 100f);
+			scrapDrawVec2.set(scale.x + pulse, scale.x - pulse);
+			scrapDrawVec1.set(attachOffsets[partIndex]);
 			scrapDrawVec1.add(pos);
 			if (!MidGame.staticMidGame.frameTime.Paused())
 			{
