@@ -204,62 +204,62 @@ public partial class LevelObj : PigGameObj
 		}
 		case 14:
 		{
-			WallCake pigGameObj2 = WallCake.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj2;
+			WallCake wallCake = WallCake.LaunchObj(scanner, verbose);
+			pigGameObj = wallCake;
 			break;
 		}
 		case 15:
 		{
-			WallMetalSmall pigGameObj3 = WallMetalSmall.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj3;
+			WallMetalSmall wallMetalSmall = WallMetalSmall.LaunchObj(scanner, verbose);
+			pigGameObj = wallMetalSmall;
 			break;
 		}
 		case 16:
 		{
-			WallTubeStation pigGameObj4 = WallTubeStation.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj4;
+			WallTubeStation wallTubeStation = WallTubeStation.LaunchObj(scanner, verbose);
+			pigGameObj = wallTubeStation;
 			break;
 		}
 		case 17:
 		{
-			WallPigStopBlock pigGameObj5 = WallPigStopBlock.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj5;
+			WallPigStopBlock wallPigStopBlock = WallPigStopBlock.LaunchObj(scanner, verbose);
+			pigGameObj = wallPigStopBlock;
 			break;
 		}
 		case 18:
 		{
-			WallFogBlock pigGameObj6 = WallFogBlock.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj6;
+			WallFogBlock wallFogBlock = WallFogBlock.LaunchObj(scanner, verbose);
+			pigGameObj = wallFogBlock;
 			break;
 		}
 		case 19:
 		{
-			CheckpointInLevel pigGameObj7 = CheckpointInLevel.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj7;
+			CheckpointInLevel checkpointInLevel = CheckpointInLevel.LaunchObj(scanner, verbose);
+			pigGameObj = checkpointInLevel;
 			break;
 		}
 		case 20:
 		{
-			FloorTilesCake pigGameObj8 = FloorTilesCake.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj8;
+			FloorTilesCake floorTilesCake = FloorTilesCake.LaunchObj(scanner, verbose);
+			pigGameObj = floorTilesCake;
 			break;
 		}
 		case 21:
 		{
-			FloorTilesTubeStation pigGameObj9 = FloorTilesTubeStation.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj9;
+			FloorTilesTubeStation floorTilesTubeStation = FloorTilesTubeStation.LaunchObj(scanner, verbose);
+			pigGameObj = floorTilesTubeStation;
 			break;
 		}
 		case 22:
 		{
-			FloorTilesTennis pigGameObj10 = FloorTilesTennis.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj10;
+			FloorTilesTennis floorTilesTennis = FloorTilesTennis.LaunchObj(scanner, verbose);
+			pigGameObj = floorTilesTennis;
 			break;
 		}
 		case 23:
 		{
-			WallBigDoorCake pigGameObj11 = WallBigDoorCake.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj11;
+			WallBigDoorCake wallBigDoorCake = WallBigDoorCake.LaunchObj(scanner, verbose);
+			pigGameObj = wallBigDoorCake;
 			break;
 		}
 		case 24:
@@ -277,8 +277,8 @@ public partial class LevelObj : PigGameObj
 		}
 		case 25:
 		{
-			FloorTilesShadows pigGameObj12 = FloorTilesShadows.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj12;
+			FloorTilesShadows floorTilesShadows = FloorTilesShadows.LaunchObj(scanner, verbose);
+			pigGameObj = floorTilesShadows;
 			break;
 		}
 		case 26:
@@ -294,77 +294,77 @@ public partial class LevelObj : PigGameObj
 		}
 		case 27:
 		{
-			DecorationTileCake pigGameObj13 = DecorationTileCake.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj13;
+			DecorationTileCake decorationTileCake = DecorationTileCake.LaunchObj(scanner, verbose);
+			pigGameObj = decorationTileCake;
 			break;
 		}
 		case 28:
 		{
-			DecorationTileSpace pigGameObj14 = DecorationTileSpace.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj14;
+			DecorationTileSpace decorationTileSpace = DecorationTileSpace.LaunchObj(scanner, verbose);
+			pigGameObj = decorationTileSpace;
 			break;
 		}
 		case 29:
 		{
-			DecorationTileTubeStation pigGameObj15 = DecorationTileTubeStation.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj15;
+			DecorationTileTubeStation decorationTileTubeStation = DecorationTileTubeStation.LaunchObj(scanner, verbose);
+			pigGameObj = decorationTileTubeStation;
 			break;
 		}
 		case 30:
 		{
-			CakeKingLounging pigGameObj16 = CakeKingLounging.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj16;
+			CakeKingLounging cakeKingLounging = CakeKingLounging.LaunchObj(scanner, verbose);
+			pigGameObj = cakeKingLounging;
 			break;
 		}
 		case 31:
 		{
-			WallOutsideLevelBlock pigGameObj17 = WallOutsideLevelBlock.LaunchObj(scanner, verbose);
+			WallOutsideLevelBlock wallOutsideLevelBlock = WallOutsideLevelBlock.LaunchObj(scanner, verbose);
 			// Outside-level blocks sit beyond the playable area, so they must not enlarge the
 			// extents.
 			mayExpandExtents = false;
-			pigGameObj = pigGameObj17;
+			pigGameObj = wallOutsideLevelBlock;
 			break;
 		}
 		case 32:
 		{
-			AshleyFloating pigGameObj18 = AshleyFloating.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj18;
+			AshleyFloating ashleyFloating = AshleyFloating.LaunchObj(scanner, verbose);
+			pigGameObj = ashleyFloating;
 			break;
 		}
 		case 33:
 		{
-			WorldNodeWarp pigGameObj19 = WorldNodeWarp.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj19;
+			WorldNodeWarp worldNodeWarp = WorldNodeWarp.LaunchObj(scanner, verbose);
+			pigGameObj = worldNodeWarp;
 			break;
 		}
 		case 34:
 		{
-			PowerupSpawner pigGameObj20 = PowerupSpawner.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj20;
+			PowerupSpawner powerupSpawner = PowerupSpawner.LaunchObj(scanner, verbose);
+			pigGameObj = powerupSpawner;
 			break;
 		}
 		case 35:
 		{
-			PillBugMegaWheel pigGameObj21 = PillBugMegaWheel.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj21;
+			PillBugMegaWheel pillBugMegaWheel = PillBugMegaWheel.LaunchObj(scanner, verbose);
+			pigGameObj = pillBugMegaWheel;
 			break;
 		}
 		case 36:
 		{
-			WallTutorialMessage pigGameObj22 = WallTutorialMessage.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj22;
+			WallTutorialMessage wallTutorialMessage = WallTutorialMessage.LaunchObj(scanner, verbose);
+			pigGameObj = wallTutorialMessage;
 			break;
 		}
 		case 37:
 		{
-			PillBugDriller pigGameObj23 = PillBugDriller.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj23;
+			PillBugDriller pillBugDriller = PillBugDriller.LaunchObj(scanner, verbose);
+			pigGameObj = pillBugDriller;
 			break;
 		}
 		case 38:
 		{
-			WallSushi pigGameObj24 = WallSushi.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj24;
+			WallSushi wallSushi = WallSushi.LaunchObj(scanner, verbose);
+			pigGameObj = wallSushi;
 			break;
 		}
 		case 39:
@@ -383,74 +383,74 @@ public partial class LevelObj : PigGameObj
 		}
 		case 40:
 		{
-			DecorationTileSushiBoat pigGameObj25 = DecorationTileSushiBoat.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj25;
+			DecorationTileSushiBoat decorationTileSushiBoat = DecorationTileSushiBoat.LaunchObj(scanner, verbose);
+			pigGameObj = decorationTileSushiBoat;
 			break;
 		}
 		case 41:
 		{
-			FloorTilesSushi pigGameObj26 = FloorTilesSushi.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj26;
+			FloorTilesSushi floorTilesSushi = FloorTilesSushi.LaunchObj(scanner, verbose);
+			pigGameObj = floorTilesSushi;
 			break;
 		}
 		case 42:
 		{
-			WallSushiGrass pigGameObj27 = WallSushiGrass.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj27;
+			WallSushiGrass wallSushiGrass = WallSushiGrass.LaunchObj(scanner, verbose);
+			pigGameObj = wallSushiGrass;
 			break;
 		}
 		case 43:
 		{
-			BallSpitter pigGameObj28 = BallSpitter.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj28;
+			BallSpitter ballSpitter = BallSpitter.LaunchObj(scanner, verbose);
+			pigGameObj = ballSpitter;
 			break;
 		}
 		case 44:
 		{
-			EightBallSpitter pigGameObj29 = EightBallSpitter.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj29;
+			EightBallSpitter eightBallSpitter = EightBallSpitter.LaunchObj(scanner, verbose);
+			pigGameObj = eightBallSpitter;
 			break;
 		}
 		case 45:
 		{
-			EightBallHole pigGameObj30 = EightBallHole.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj30;
+			EightBallHole eightBallHole = EightBallHole.LaunchObj(scanner, verbose);
+			pigGameObj = eightBallHole;
 			break;
 		}
 		case 46:
 		{
-			SandwichPartSpitter pigGameObj31 = SandwichPartSpitter.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj31;
+			SandwichPartSpitter sandwichPartSpitter = SandwichPartSpitter.LaunchObj(scanner, verbose);
+			pigGameObj = sandwichPartSpitter;
 			break;
 		}
 		case 47:
 		{
-			SandwichPlate pigGameObj32 = SandwichPlate.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj32;
+			SandwichPlate sandwichPlate = SandwichPlate.LaunchObj(scanner, verbose);
+			pigGameObj = sandwichPlate;
 			break;
 		}
 		case 48:
 		{
-			BirdEggSpitter pigGameObj33 = BirdEggSpitter.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj33;
+			BirdEggSpitter birdEggSpitter = BirdEggSpitter.LaunchObj(scanner, verbose);
+			pigGameObj = birdEggSpitter;
 			break;
 		}
 		case 49:
 		{
-			BirdNest pigGameObj34 = BirdNest.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj34;
+			BirdNest birdNest = BirdNest.LaunchObj(scanner, verbose);
+			pigGameObj = birdNest;
 			break;
 		}
 		case 50:
 		{
-			WallLuckyCatBreak pigGameObj35 = WallLuckyCatBreak.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj35;
+			WallLuckyCatBreak wallLuckyCatBreak = WallLuckyCatBreak.LaunchObj(scanner, verbose);
+			pigGameObj = wallLuckyCatBreak;
 			break;
 		}
 		case 51:
 		{
-			DecorationSushiLight pigGameObj36 = DecorationSushiLight.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj36;
+			DecorationSushiLight decorationSushiLight = DecorationSushiLight.LaunchObj(scanner, verbose);
+			pigGameObj = decorationSushiLight;
 			break;
 		}
 		case 52:
@@ -483,116 +483,116 @@ public partial class LevelObj : PigGameObj
 		}
 		case 54:
 		{
-			DecorationBeer pigGameObj37 = DecorationBeer.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj37;
+			DecorationBeer decorationBeer = DecorationBeer.LaunchObj(scanner, verbose);
+			pigGameObj = decorationBeer;
 			break;
 		}
 		case 55:
 		{
-			DeanNPC pigGameObj38 = DeanNPC.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj38;
+			DeanNPC deanNPC = DeanNPC.LaunchObj(scanner, verbose);
+			pigGameObj = deanNPC;
 			break;
 		}
 		case 56:
 		{
-			PillBugStandingOnly pigGameObj39 = PillBugStandingOnly.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj39;
+			PillBugStandingOnly pillBugStandingOnly = PillBugStandingOnly.LaunchObj(scanner, verbose);
+			pigGameObj = pillBugStandingOnly;
 			break;
 		}
 		case 57:
 		{
-			WallButaneTorch pigGameObj40 = WallButaneTorch.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj40;
+			WallButaneTorch wallButaneTorch = WallButaneTorch.LaunchObj(scanner, verbose);
+			pigGameObj = wallButaneTorch;
 			break;
 		}
 		case 58:
 		{
-			WallPolarityCatBreak pigGameObj41 = WallPolarityCatBreak.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj41;
+			WallPolarityCatBreak wallPolarityCatBreak = WallPolarityCatBreak.LaunchObj(scanner, verbose);
+			pigGameObj = wallPolarityCatBreak;
 			break;
 		}
 		case 59:
 		{
-			PillBugSushiChef pigGameObj42 = PillBugSushiChef.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj42;
+			PillBugSushiChef pillBugSushiChef = PillBugSushiChef.LaunchObj(scanner, verbose);
+			pigGameObj = pillBugSushiChef;
 			break;
 		}
 		case 60:
 		{
-			WallWasabiBlock pigGameObj43 = WallWasabiBlock.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj43;
+			WallWasabiBlock wallWasabiBlock = WallWasabiBlock.LaunchObj(scanner, verbose);
+			pigGameObj = wallWasabiBlock;
 			break;
 		}
 		case 61:
 		{
-			WallPlayingCardBlock pigGameObj44 = WallPlayingCardBlock.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj44;
+			WallPlayingCardBlock wallPlayingCardBlock = WallPlayingCardBlock.LaunchObj(scanner, verbose);
+			pigGameObj = wallPlayingCardBlock;
 			break;
 		}
 		case 62:
 		{
-			WallCueBlock pigGameObj45 = WallCueBlock.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj45;
+			WallCueBlock wallCueBlock = WallCueBlock.LaunchObj(scanner, verbose);
+			pigGameObj = wallCueBlock;
 			break;
 		}
 		case 63:
 		{
-			TrashCanBlock pigGameObj46 = TrashCanBlock.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj46;
+			TrashCanBlock trashCanBlock = TrashCanBlock.LaunchObj(scanner, verbose);
+			pigGameObj = trashCanBlock;
 			break;
 		}
 		case 64:
 		{
-			WallSteinBlock pigGameObj47 = WallSteinBlock.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj47;
+			WallSteinBlock wallSteinBlock = WallSteinBlock.LaunchObj(scanner, verbose);
+			pigGameObj = wallSteinBlock;
 			break;
 		}
 		case 65:
 		{
-			PillBugDartThrower pigGameObj48 = PillBugDartThrower.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj48;
+			PillBugDartThrower pillBugDartThrower = PillBugDartThrower.LaunchObj(scanner, verbose);
+			pigGameObj = pillBugDartThrower;
 			break;
 		}
 		case 66:
 		{
-			DisguiseSpawner pigGameObj49 = DisguiseSpawner.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj49;
+			DisguiseSpawner disguiseSpawner = DisguiseSpawner.LaunchObj(scanner, verbose);
+			pigGameObj = disguiseSpawner;
 			break;
 		}
 		case 67:
 		{
-			WallDartBoard pigGameObj50 = WallDartBoard.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj50;
+			WallDartBoard wallDartBoard = WallDartBoard.LaunchObj(scanner, verbose);
+			pigGameObj = wallDartBoard;
 			break;
 		}
 		case 68:
 		{
-			WallUnlockTube pigGameObj51 = WallUnlockTube.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj51;
+			WallUnlockTube wallUnlockTube = WallUnlockTube.LaunchObj(scanner, verbose);
+			pigGameObj = wallUnlockTube;
 			break;
 		}
 		case 69:
 		{
-			UnlockTubeDoor pigGameObj52 = UnlockTubeDoor.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj52;
+			UnlockTubeDoor unlockTubeDoor = UnlockTubeDoor.LaunchObj(scanner, verbose);
+			pigGameObj = unlockTubeDoor;
 			break;
 		}
 		case 70:
 		{
-			FloorTilesUnlockTube pigGameObj53 = FloorTilesUnlockTube.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj53;
+			FloorTilesUnlockTube floorTilesUnlockTube = FloorTilesUnlockTube.LaunchObj(scanner, verbose);
+			pigGameObj = floorTilesUnlockTube;
 			break;
 		}
 		case 71:
 		{
-			UnlockMoverGroup pigGameObj54 = UnlockMoverGroup.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj54;
+			UnlockMoverGroup unlockMoverGroup = UnlockMoverGroup.LaunchObj(scanner, verbose);
+			pigGameObj = unlockMoverGroup;
 			break;
 		}
 		case 72:
 		{
-			UnlockMoverDoor pigGameObj55 = UnlockMoverDoor.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj55;
+			UnlockMoverDoor unlockMoverDoor = UnlockMoverDoor.LaunchObj(scanner, verbose);
+			pigGameObj = unlockMoverDoor;
 			break;
 		}
 		case 73:
@@ -606,248 +606,248 @@ public partial class LevelObj : PigGameObj
 		}
 		case 74:
 		{
-			WallFan pigGameObj56 = WallFan.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj56;
+			WallFan wallFan = WallFan.LaunchObj(scanner, verbose);
+			pigGameObj = wallFan;
 			break;
 		}
 		case 75:
 		{
-			WallKitchen pigGameObj57 = WallKitchen.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj57;
+			WallKitchen wallKitchen = WallKitchen.LaunchObj(scanner, verbose);
+			pigGameObj = wallKitchen;
 			break;
 		}
 		case 76:
 		{
-			FloorTilesKitchen pigGameObj58 = FloorTilesKitchen.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj58;
+			FloorTilesKitchen floorTilesKitchen = FloorTilesKitchen.LaunchObj(scanner, verbose);
+			pigGameObj = floorTilesKitchen;
 			break;
 		}
 		case 77:
 		{
-			WallFryingPan pigGameObj59 = WallFryingPan.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj59;
+			WallFryingPan wallFryingPan = WallFryingPan.LaunchObj(scanner, verbose);
+			pigGameObj = wallFryingPan;
 			break;
 		}
 		case 78:
 		{
-			WallJello pigGameObj60 = WallJello.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj60;
+			WallJello wallJello = WallJello.LaunchObj(scanner, verbose);
+			pigGameObj = wallJello;
 			break;
 		}
 		case 79:
 		{
-			PillBugVacuum pigGameObj61 = PillBugVacuum.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj61;
+			PillBugVacuum pillBugVacuum = PillBugVacuum.LaunchObj(scanner, verbose);
+			pigGameObj = pillBugVacuum;
 			break;
 		}
 		case 80:
 		{
-			DecorationBig pigGameObj62 = DecorationBig.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj62;
+			DecorationBig decorationBig = DecorationBig.LaunchObj(scanner, verbose);
+			pigGameObj = decorationBig;
 			break;
 		}
 		case 81:
 		{
-			PillBugPieThrower pigGameObj63 = PillBugPieThrower.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj63;
+			PillBugPieThrower pillBugPieThrower = PillBugPieThrower.LaunchObj(scanner, verbose);
+			pigGameObj = pillBugPieThrower;
 			break;
 		}
 		case 82:
 		{
-			PillBugOnFoot pigGameObj64 = PillBugOnFoot.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj64;
+			PillBugOnFoot pillBugOnFoot = PillBugOnFoot.LaunchObj(scanner, verbose);
+			pigGameObj = pillBugOnFoot;
 			break;
 		}
 		case 83:
 		{
-			OctopusBoss pigGameObj65 = OctopusBoss.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj65;
+			OctopusBoss octopusBoss = OctopusBoss.LaunchObj(scanner, verbose);
+			pigGameObj = octopusBoss;
 			break;
 		}
 		case 84:
 		{
-			OctopusBossArm pigGameObj66 = OctopusBossArm.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj66;
+			OctopusBossArm octopusBossArm = OctopusBossArm.LaunchObj(scanner, verbose);
+			pigGameObj = octopusBossArm;
 			break;
 		}
 		case 85:
 		{
-			WallDoubleDoorBlock pigGameObj67 = WallDoubleDoorBlock.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj67;
+			WallDoubleDoorBlock wallDoubleDoorBlock = WallDoubleDoorBlock.LaunchObj(scanner, verbose);
+			pigGameObj = wallDoubleDoorBlock;
 			break;
 		}
 		case 86:
 		{
-			BarfFountainBlock pigGameObj68 = BarfFountainBlock.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj68;
+			BarfFountainBlock barfFountainBlock = BarfFountainBlock.LaunchObj(scanner, verbose);
+			pigGameObj = barfFountainBlock;
 			break;
 		}
 		case 87:
 		{
-			ShrimpNPC pigGameObj69 = ShrimpNPC.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj69;
+			ShrimpNPC shrimpNPC = ShrimpNPC.LaunchObj(scanner, verbose);
+			pigGameObj = shrimpNPC;
 			break;
 		}
 		case 88:
 		{
-			WorldBillboard pigGameObj70 = WorldBillboard.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj70;
+			WorldBillboard worldBillboard = WorldBillboard.LaunchObj(scanner, verbose);
+			pigGameObj = worldBillboard;
 			break;
 		}
 		case 89:
 		{
-			WallSpaceBigBlock pigGameObj71 = WallSpaceBigBlock.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj71;
+			WallSpaceBigBlock wallSpaceBigBlock = WallSpaceBigBlock.LaunchObj(scanner, verbose);
+			pigGameObj = wallSpaceBigBlock;
 			break;
 		}
 		case 90:
 		{
-			WallSpeedStop pigGameObj72 = WallSpeedStop.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj72;
+			WallSpeedStop wallSpeedStop = WallSpeedStop.LaunchObj(scanner, verbose);
+			pigGameObj = wallSpeedStop;
 			break;
 		}
 		case 91:
 		{
-			MobPinataObj pigGameObj73 = MobPinataObj.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj73;
+			MobPinataObj mobPinataObj = MobPinataObj.LaunchObj(scanner, verbose);
+			pigGameObj = mobPinataObj;
 			break;
 		}
 		case 92:
 		{
-			TempuraShrimp pigGameObj74 = TempuraShrimp.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj74;
+			TempuraShrimp tempuraShrimp = TempuraShrimp.LaunchObj(scanner, verbose);
+			pigGameObj = tempuraShrimp;
 			break;
 		}
 		case 93:
 		{
-			WallOilPuddle pigGameObj75 = WallOilPuddle.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj75;
+			WallOilPuddle wallOilPuddle = WallOilPuddle.LaunchObj(scanner, verbose);
+			pigGameObj = wallOilPuddle;
 			break;
 		}
 		case 94:
 		{
-			PillBugBallerina pigGameObj76 = PillBugBallerina.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj76;
+			PillBugBallerina pillBugBallerina = PillBugBallerina.LaunchObj(scanner, verbose);
+			pigGameObj = pillBugBallerina;
 			break;
 		}
 		case 95:
 		{
-			SrirachaBottle pigGameObj77 = SrirachaBottle.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj77;
+			SrirachaBottle srirachaBottle = SrirachaBottle.LaunchObj(scanner, verbose);
+			pigGameObj = srirachaBottle;
 			break;
 		}
 		case 96:
 		{
-			WallBarfGoblin pigGameObj78 = WallBarfGoblin.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj78;
+			WallBarfGoblin wallBarfGoblin = WallBarfGoblin.LaunchObj(scanner, verbose);
+			pigGameObj = wallBarfGoblin;
 			break;
 		}
 		case 97:
 		{
-			CakeQuestNPC pigGameObj79 = CakeQuestNPC.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj79;
+			CakeQuestNPC cakeQuestNPC = CakeQuestNPC.LaunchObj(scanner, verbose);
+			pigGameObj = cakeQuestNPC;
 			break;
 		}
 		case 98:
 		{
-			CakeQuestObjSpawner pigGameObj80 = CakeQuestObjSpawner.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj80;
+			CakeQuestObjSpawner cakeQuestObjSpawner = CakeQuestObjSpawner.LaunchObj(scanner, verbose);
+			pigGameObj = cakeQuestObjSpawner;
 			break;
 		}
 		case 99:
 		{
-			PillBugCoffee pigGameObj81 = PillBugCoffee.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj81;
+			PillBugCoffee pillBugCoffee = PillBugCoffee.LaunchObj(scanner, verbose);
+			pigGameObj = pillBugCoffee;
 			break;
 		}
 		case 100:
 		{
-			IceCubeObj pigGameObj82 = IceCubeObj.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj82;
+			IceCubeObj iceCubeObj = IceCubeObj.LaunchObj(scanner, verbose);
+			pigGameObj = iceCubeObj;
 			break;
 		}
 		case 101:
 		{
-			WallAsteroidTrigger pigGameObj83 = WallAsteroidTrigger.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj83;
+			WallAsteroidTrigger wallAsteroidTrigger = WallAsteroidTrigger.LaunchObj(scanner, verbose);
+			pigGameObj = wallAsteroidTrigger;
 			break;
 		}
 		case 102:
 		{
-			GravityWell pigGameObj84 = GravityWell.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj84;
+			GravityWell gravityWell = GravityWell.LaunchObj(scanner, verbose);
+			pigGameObj = gravityWell;
 			break;
 		}
 		case 103:
 		{
-			BeerTap pigGameObj85 = BeerTap.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj85;
+			BeerTap beerTap = BeerTap.LaunchObj(scanner, verbose);
+			pigGameObj = beerTap;
 			break;
 		}
 		case 104:
 		{
-			PillBugBully pigGameObj86 = PillBugBully.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj86;
+			PillBugBully pillBugBully = PillBugBully.LaunchObj(scanner, verbose);
+			pigGameObj = pillBugBully;
 			break;
 		}
 		case 105:
 		{
-			WallBowlingPin pigGameObj87 = WallBowlingPin.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj87;
+			WallBowlingPin wallBowlingPin = WallBowlingPin.LaunchObj(scanner, verbose);
+			pigGameObj = wallBowlingPin;
 			break;
 		}
 		case 106:
 		{
-			TiePearlBall pigGameObj88 = TiePearlBall.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj88;
+			TiePearlBall tiePearlBall = TiePearlBall.LaunchObj(scanner, verbose);
+			pigGameObj = tiePearlBall;
 			break;
 		}
 		case 107:
 		{
-			TiePearlGoal pigGameObj89 = TiePearlGoal.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj89;
+			TiePearlGoal tiePearlGoal = TiePearlGoal.LaunchObj(scanner, verbose);
+			pigGameObj = tiePearlGoal;
 			break;
 		}
 		case 108:
 		{
-			LederhosenBoss pigGameObj90 = LederhosenBoss.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj90;
+			LederhosenBoss lederhosenBoss = LederhosenBoss.LaunchObj(scanner, verbose);
+			pigGameObj = lederhosenBoss;
 			break;
 		}
 		case 109:
 		{
-			LederhosenBeerTap pigGameObj91 = LederhosenBeerTap.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj91;
+			LederhosenBeerTap lederhosenBeerTap = LederhosenBeerTap.LaunchObj(scanner, verbose);
+			pigGameObj = lederhosenBeerTap;
 			break;
 		}
 		case 110:
 		{
-			PillBugCigar pigGameObj92 = PillBugCigar.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj92;
+			PillBugCigar pillBugCigar = PillBugCigar.LaunchObj(scanner, verbose);
+			pigGameObj = pillBugCigar;
 			break;
 		}
 		case 111:
 		{
-			PillBugJones pigGameObj93 = PillBugJones.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj93;
+			PillBugJones pillBugJones = PillBugJones.LaunchObj(scanner, verbose);
+			pigGameObj = pillBugJones;
 			break;
 		}
 		case 112:
 		{
-			WallStrawBlock pigGameObj94 = WallStrawBlock.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj94;
+			WallStrawBlock wallStrawBlock = WallStrawBlock.LaunchObj(scanner, verbose);
+			pigGameObj = wallStrawBlock;
 			break;
 		}
 		case 113:
 		{
-			WallStrawSubBlock pigGameObj95 = WallStrawSubBlock.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj95;
+			WallStrawSubBlock wallStrawSubBlock = WallStrawSubBlock.LaunchObj(scanner, verbose);
+			pigGameObj = wallStrawSubBlock;
 			break;
 		}
 		case 114:
 		{
-			FloorTilesBarf pigGameObj96 = FloorTilesBarf.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj96;
+			FloorTilesBarf floorTilesBarf = FloorTilesBarf.LaunchObj(scanner, verbose);
+			pigGameObj = floorTilesBarf;
 			break;
 		}
 		case 115:
@@ -861,92 +861,92 @@ public partial class LevelObj : PigGameObj
 		}
 		case 116:
 		{
-			WallFruitBlock pigGameObj97 = WallFruitBlock.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj97;
+			WallFruitBlock wallFruitBlock = WallFruitBlock.LaunchObj(scanner, verbose);
+			pigGameObj = wallFruitBlock;
 			break;
 		}
 		case 117:
 		{
-			PillBugGlutton pigGameObj98 = PillBugGlutton.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj98;
+			PillBugGlutton pillBugGlutton = PillBugGlutton.LaunchObj(scanner, verbose);
+			pigGameObj = pillBugGlutton;
 			break;
 		}
 		case 118:
 		{
-			MobGourmetGoblin pigGameObj99 = MobGourmetGoblin.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj99;
+			MobGourmetGoblin mobGourmetGoblin = MobGourmetGoblin.LaunchObj(scanner, verbose);
+			pigGameObj = mobGourmetGoblin;
 			break;
 		}
 		case 119:
 		{
-			WallBreakHayBlock pigGameObj100 = WallBreakHayBlock.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj100;
+			WallBreakHayBlock wallBreakHayBlock = WallBreakHayBlock.LaunchObj(scanner, verbose);
+			pigGameObj = wallBreakHayBlock;
 			break;
 		}
 		case 120:
 		{
-			WallBarn pigGameObj101 = WallBarn.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj101;
+			WallBarn wallBarn = WallBarn.LaunchObj(scanner, verbose);
+			pigGameObj = wallBarn;
 			break;
 		}
 		case 121:
 		{
-			FloorTilesFarmGrass pigGameObj102 = FloorTilesFarmGrass.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj102;
+			FloorTilesFarmGrass floorTilesFarmGrass = FloorTilesFarmGrass.LaunchObj(scanner, verbose);
+			pigGameObj = floorTilesFarmGrass;
 			break;
 		}
 		case 122:
 		{
-			FloorTilesFarm pigGameObj103 = FloorTilesFarm.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj103;
+			FloorTilesFarm floorTilesFarm = FloorTilesFarm.LaunchObj(scanner, verbose);
+			pigGameObj = floorTilesFarm;
 			break;
 		}
 		case 123:
 		{
-			WallSpikeConverter pigGameObj104 = WallSpikeConverter.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj104;
+			WallSpikeConverter wallSpikeConverter = WallSpikeConverter.LaunchObj(scanner, verbose);
+			pigGameObj = wallSpikeConverter;
 			break;
 		}
 		case 124:
 		{
-			WallWheat pigGameObj105 = WallWheat.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj105;
+			WallWheat wallWheat = WallWheat.LaunchObj(scanner, verbose);
+			pigGameObj = wallWheat;
 			break;
 		}
 		case 125:
 		{
-			WheatCutter pigGameObj106 = WheatCutter.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj106;
+			WheatCutter wheatCutter = WheatCutter.LaunchObj(scanner, verbose);
+			pigGameObj = wheatCutter;
 			break;
 		}
 		case 126:
 		{
-			WallBrambles pigGameObj107 = WallBrambles.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj107;
+			WallBrambles wallBrambles = WallBrambles.LaunchObj(scanner, verbose);
+			pigGameObj = wallBrambles;
 			break;
 		}
 		case 127:
 		{
-			WallAsteroidCrosshairs pigGameObj108 = WallAsteroidCrosshairs.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj108;
+			WallAsteroidCrosshairs wallAsteroidCrosshairs = WallAsteroidCrosshairs.LaunchObj(scanner, verbose);
+			pigGameObj = wallAsteroidCrosshairs;
 			break;
 		}
 		case 128:
 		{
-			FloorGopherHole pigGameObj109 = FloorGopherHole.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj109;
+			FloorGopherHole floorGopherHole = FloorGopherHole.LaunchObj(scanner, verbose);
+			pigGameObj = floorGopherHole;
 			break;
 		}
 		case 129:
 		{
-			MobGopherObj pigGameObj110 = MobGopherObj.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj110;
+			MobGopherObj mobGopherObj = MobGopherObj.LaunchObj(scanner, verbose);
+			pigGameObj = mobGopherObj;
 			break;
 		}
 		case 130:
 		{
-			WallGhostBlock pigGameObj111 = WallGhostBlock.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj111;
+			WallGhostBlock wallGhostBlock = WallGhostBlock.LaunchObj(scanner, verbose);
+			pigGameObj = wallGhostBlock;
 			break;
 		}
 		case 131:
@@ -966,573 +966,573 @@ public partial class LevelObj : PigGameObj
 		}
 		case 132:
 		{
-			WallSquashSource pigGameObj112 = WallSquashSource.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj112;
+			WallSquashSource wallSquashSource = WallSquashSource.LaunchObj(scanner, verbose);
+			pigGameObj = wallSquashSource;
 			break;
 		}
 		case 133:
 		{
-			DecorationSquashLeaves pigGameObj113 = DecorationSquashLeaves.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj113;
+			DecorationSquashLeaves decorationSquashLeaves = DecorationSquashLeaves.LaunchObj(scanner, verbose);
+			pigGameObj = decorationSquashLeaves;
 			break;
 		}
 		case 134:
 		{
-			FloorTilesBarn pigGameObj114 = FloorTilesBarn.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj114;
+			FloorTilesBarn floorTilesBarn = FloorTilesBarn.LaunchObj(scanner, verbose);
+			pigGameObj = floorTilesBarn;
 			break;
 		}
 		case 135:
 		{
-			WallFenceBlock pigGameObj115 = WallFenceBlock.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj115;
+			WallFenceBlock wallFenceBlock = WallFenceBlock.LaunchObj(scanner, verbose);
+			pigGameObj = wallFenceBlock;
 			break;
 		}
 		case 136:
 		{
-			ChargingBull pigGameObj116 = ChargingBull.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj116;
+			ChargingBull chargingBull = ChargingBull.LaunchObj(scanner, verbose);
+			pigGameObj = chargingBull;
 			break;
 		}
 		case 137:
 		{
-			MobSpaceGoat pigGameObj117 = MobSpaceGoat.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj117;
+			MobSpaceGoat mobSpaceGoat = MobSpaceGoat.LaunchObj(scanner, verbose);
+			pigGameObj = mobSpaceGoat;
 			break;
 		}
 		case 138:
 		{
-			ChargingBullNest pigGameObj118 = ChargingBullNest.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj118;
+			ChargingBullNest chargingBullNest = ChargingBullNest.LaunchObj(scanner, verbose);
+			pigGameObj = chargingBullNest;
 			break;
 		}
 		case 139:
 		{
-			PillBugTractor pigGameObj119 = PillBugTractor.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj119;
+			PillBugTractor pillBugTractor = PillBugTractor.LaunchObj(scanner, verbose);
+			pigGameObj = pillBugTractor;
 			break;
 		}
 		case 140:
 		{
-			WallTurnBlocks pigGameObj120 = WallTurnBlocks.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj120;
+			WallTurnBlocks wallTurnBlocks = WallTurnBlocks.LaunchObj(scanner, verbose);
+			pigGameObj = wallTurnBlocks;
 			break;
 		}
 		case 141:
 		{
-			WallBallTree pigGameObj121 = WallBallTree.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj121;
+			WallBallTree wallBallTree = WallBallTree.LaunchObj(scanner, verbose);
+			pigGameObj = wallBallTree;
 			break;
 		}
 		case 142:
 		{
-			BalloonBall pigGameObj122 = BalloonBall.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj122;
+			BalloonBall balloonBall = BalloonBall.LaunchObj(scanner, verbose);
+			pigGameObj = balloonBall;
 			break;
 		}
 		case 143:
 		{
-			PillBugGhost pigGameObj123 = PillBugGhost.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj123;
+			PillBugGhost pillBugGhost = PillBugGhost.LaunchObj(scanner, verbose);
+			pigGameObj = pillBugGhost;
 			break;
 		}
 		case 144:
 		{
-			TrashSpitter pigGameObj124 = TrashSpitter.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj124;
+			TrashSpitter trashSpitter = TrashSpitter.LaunchObj(scanner, verbose);
+			pigGameObj = trashSpitter;
 			break;
 		}
 		case 145:
 		{
-			WallKitchenTile pigGameObj125 = WallKitchenTile.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj125;
+			WallKitchenTile wallKitchenTile = WallKitchenTile.LaunchObj(scanner, verbose);
+			pigGameObj = wallKitchenTile;
 			break;
 		}
 		case 146:
 		{
-			WallOneWaySpike pigGameObj126 = WallOneWaySpike.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj126;
+			WallOneWaySpike wallOneWaySpike = WallOneWaySpike.LaunchObj(scanner, verbose);
+			pigGameObj = wallOneWaySpike;
 			break;
 		}
 		case 147:
 		{
-			WallToiletObj pigGameObj127 = WallToiletObj.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj127;
+			WallToiletObj wallToiletObj = WallToiletObj.LaunchObj(scanner, verbose);
+			pigGameObj = wallToiletObj;
 			break;
 		}
 		case 148:
 		{
-			WallBallFlinger pigGameObj128 = WallBallFlinger.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj128;
+			WallBallFlinger wallBallFlinger = WallBallFlinger.LaunchObj(scanner, verbose);
+			pigGameObj = wallBallFlinger;
 			break;
 		}
 		case 149:
 		{
-			WallRaceway pigGameObj129 = WallRaceway.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj129;
+			WallRaceway wallRaceway = WallRaceway.LaunchObj(scanner, verbose);
+			pigGameObj = wallRaceway;
 			break;
 		}
 		case 150:
 		{
-			FloorTilesRaceway pigGameObj130 = FloorTilesRaceway.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj130;
+			FloorTilesRaceway floorTilesRaceway = FloorTilesRaceway.LaunchObj(scanner, verbose);
+			pigGameObj = floorTilesRaceway;
 			break;
 		}
 		case 151:
 		{
-			InterLevelWarp pigGameObj131 = InterLevelWarp.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj131;
+			InterLevelWarp interLevelWarp = InterLevelWarp.LaunchObj(scanner, verbose);
+			pigGameObj = interLevelWarp;
 			break;
 		}
 		case 152:
 		{
-			WallSuctionMagnifier pigGameObj132 = WallSuctionMagnifier.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj132;
+			WallSuctionMagnifier wallSuctionMagnifier = WallSuctionMagnifier.LaunchObj(scanner, verbose);
+			pigGameObj = wallSuctionMagnifier;
 			break;
 		}
 		case 153:
 		{
-			WallButtonPrompts pigGameObj133 = WallButtonPrompts.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj133;
+			WallButtonPrompts wallButtonPrompts = WallButtonPrompts.LaunchObj(scanner, verbose);
+			pigGameObj = wallButtonPrompts;
 			break;
 		}
 		case 154:
 		{
-			WallInfoSign pigGameObj134 = WallInfoSign.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj134;
+			WallInfoSign wallInfoSign = WallInfoSign.LaunchObj(scanner, verbose);
+			pigGameObj = wallInfoSign;
 			break;
 		}
 		case 155:
 		{
-			CeilingMetal pigGameObj135 = CeilingMetal.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj135;
+			CeilingMetal ceilingMetal = CeilingMetal.LaunchObj(scanner, verbose);
+			pigGameObj = ceilingMetal;
 			break;
 		}
 		case 156:
 		{
-			PillBugTennis pigGameObj136 = PillBugTennis.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj136;
+			PillBugTennis pillBugTennis = PillBugTennis.LaunchObj(scanner, verbose);
+			pigGameObj = pillBugTennis;
 			break;
 		}
 		case 157:
 		{
-			WallBleacher pigGameObj137 = WallBleacher.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj137;
+			WallBleacher wallBleacher = WallBleacher.LaunchObj(scanner, verbose);
+			pigGameObj = wallBleacher;
 			break;
 		}
 		case 158:
 		{
-			ShowerFountainBlock pigGameObj138 = ShowerFountainBlock.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj138;
+			ShowerFountainBlock showerFountainBlock = ShowerFountainBlock.LaunchObj(scanner, verbose);
+			pigGameObj = showerFountainBlock;
 			break;
 		}
 		case 159:
 		{
-			CentiBoss pigGameObj139 = CentiBoss.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj139;
+			CentiBoss centiBoss = CentiBoss.LaunchObj(scanner, verbose);
+			pigGameObj = centiBoss;
 			break;
 		}
 		case 160:
 		{
-			CentiWorm pigGameObj140 = CentiWorm.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj140;
+			CentiWorm centiWorm = CentiWorm.LaunchObj(scanner, verbose);
+			pigGameObj = centiWorm;
 			break;
 		}
 		case 161:
 		{
-			PillBugPCGhost pigGameObj141 = PillBugPCGhost.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj141;
+			PillBugPCGhost pillBugPCGhost = PillBugPCGhost.LaunchObj(scanner, verbose);
+			pigGameObj = pillBugPCGhost;
 			break;
 		}
 		case 162:
 		{
-			CatScorpBoss pigGameObj142 = CatScorpBoss.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj142;
+			CatScorpBoss catScorpBoss = CatScorpBoss.LaunchObj(scanner, verbose);
+			pigGameObj = catScorpBoss;
 			break;
 		}
 		case 163:
 		{
-			WallBubbleBlock pigGameObj143 = WallBubbleBlock.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj143;
+			WallBubbleBlock wallBubbleBlock = WallBubbleBlock.LaunchObj(scanner, verbose);
+			pigGameObj = wallBubbleBlock;
 			break;
 		}
 		case 164:
 		{
-			WallWaterGeyser pigGameObj144 = WallWaterGeyser.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj144;
+			WallWaterGeyser wallWaterGeyser = WallWaterGeyser.LaunchObj(scanner, verbose);
+			pigGameObj = wallWaterGeyser;
 			break;
 		}
 		case 165:
 		{
-			WallPathNode pigGameObj145 = WallPathNode.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj145;
+			WallPathNode wallPathNode = WallPathNode.LaunchObj(scanner, verbose);
+			pigGameObj = wallPathNode;
 			break;
 		}
 		case 166:
 		{
-			SushiPlate pigGameObj146 = SushiPlate.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj146;
+			SushiPlate sushiPlate = SushiPlate.LaunchObj(scanner, verbose);
+			pigGameObj = sushiPlate;
 			break;
 		}
 		case 167:
 		{
-			SushiPlateSpitter pigGameObj147 = SushiPlateSpitter.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj147;
+			SushiPlateSpitter sushiPlateSpitter = SushiPlateSpitter.LaunchObj(scanner, verbose);
+			pigGameObj = sushiPlateSpitter;
 			break;
 		}
 		case 168:
 		{
-			PillBugDemonMask pigGameObj148 = PillBugDemonMask.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj148;
+			PillBugDemonMask pillBugDemonMask = PillBugDemonMask.LaunchObj(scanner, verbose);
+			pigGameObj = pillBugDemonMask;
 			break;
 		}
 		case 169:
 		{
-			PillBugSushiPrepper pigGameObj149 = PillBugSushiPrepper.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj149;
+			PillBugSushiPrepper pillBugSushiPrepper = PillBugSushiPrepper.LaunchObj(scanner, verbose);
+			pigGameObj = pillBugSushiPrepper;
 			break;
 		}
 		case 170:
 		{
-			WallSushiGrassCorner pigGameObj150 = WallSushiGrassCorner.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj150;
+			WallSushiGrassCorner wallSushiGrassCorner = WallSushiGrassCorner.LaunchObj(scanner, verbose);
+			pigGameObj = wallSushiGrassCorner;
 			break;
 		}
 		case 171:
 		{
-			FloorColorChange pigGameObj151 = FloorColorChange.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj151;
+			FloorColorChange floorColorChange = FloorColorChange.LaunchObj(scanner, verbose);
+			pigGameObj = floorColorChange;
 			break;
 		}
 		case 172:
 		{
-			WallColorDoor pigGameObj152 = WallColorDoor.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj152;
+			WallColorDoor wallColorDoor = WallColorDoor.LaunchObj(scanner, verbose);
+			pigGameObj = wallColorDoor;
 			break;
 		}
 		case 173:
 		{
-			ElectricEel pigGameObj153 = ElectricEel.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj153;
+			ElectricEel electricEel = ElectricEel.LaunchObj(scanner, verbose);
+			pigGameObj = electricEel;
 			break;
 		}
 		case 174:
 		{
-			PillBugDiner pigGameObj154 = PillBugDiner.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj154;
+			PillBugDiner pillBugDiner = PillBugDiner.LaunchObj(scanner, verbose);
+			pigGameObj = pillBugDiner;
 			break;
 		}
 		case 175:
 		{
-			WallPearlMine pigGameObj155 = WallPearlMine.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj155;
+			WallPearlMine wallPearlMine = WallPearlMine.LaunchObj(scanner, verbose);
+			pigGameObj = wallPearlMine;
 			break;
 		}
 		case 176:
 		{
-			WallBilgeYard pigGameObj156 = WallBilgeYard.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj156;
+			WallBilgeYard wallBilgeYard = WallBilgeYard.LaunchObj(scanner, verbose);
+			pigGameObj = wallBilgeYard;
 			break;
 		}
 		case 177:
 		{
-			FloorTilesPearl pigGameObj157 = FloorTilesPearl.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj157;
+			FloorTilesPearl floorTilesPearl = FloorTilesPearl.LaunchObj(scanner, verbose);
+			pigGameObj = floorTilesPearl;
 			break;
 		}
 		case 178:
 		{
-			FloorTilesBilge pigGameObj158 = FloorTilesBilge.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj158;
+			FloorTilesBilge floorTilesBilge = FloorTilesBilge.LaunchObj(scanner, verbose);
+			pigGameObj = floorTilesBilge;
 			break;
 		}
 		case 179:
 		{
-			WallBilgeTrash pigGameObj159 = WallBilgeTrash.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj159;
+			WallBilgeTrash wallBilgeTrash = WallBilgeTrash.LaunchObj(scanner, verbose);
+			pigGameObj = wallBilgeTrash;
 			break;
 		}
 		case 180:
 		{
-			WallTimedRaceNode pigGameObj160 = WallTimedRaceNode.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj160;
+			WallTimedRaceNode wallTimedRaceNode = WallTimedRaceNode.LaunchObj(scanner, verbose);
+			pigGameObj = wallTimedRaceNode;
 			break;
 		}
 		case 181:
 		{
-			BoardPuzzleEditor pigGameObj161 = BoardPuzzleEditor.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj161;
+			BoardPuzzleEditor boardPuzzleEditor = BoardPuzzleEditor.LaunchObj(scanner, verbose);
+			pigGameObj = boardPuzzleEditor;
 			break;
 		}
 		case 182:
 		{
-			BoardPuzzlePieceSpawner pigGameObj162 = BoardPuzzlePieceSpawner.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj162;
+			BoardPuzzlePieceSpawner boardPuzzlePieceSpawner = BoardPuzzlePieceSpawner.LaunchObj(scanner, verbose);
+			pigGameObj = boardPuzzlePieceSpawner;
 			break;
 		}
 		case 183:
 		{
-			WallPillBugPin pigGameObj163 = WallPillBugPin.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj163;
+			WallPillBugPin wallPillBugPin = WallPillBugPin.LaunchObj(scanner, verbose);
+			pigGameObj = wallPillBugPin;
 			break;
 		}
 		case 184:
 		{
-			NachoBoss pigGameObj164 = NachoBoss.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj164;
+			NachoBoss nachoBoss = NachoBoss.LaunchObj(scanner, verbose);
+			pigGameObj = nachoBoss;
 			break;
 		}
 		case 185:
 		{
-			FloorTilesBowling pigGameObj165 = FloorTilesBowling.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj165;
+			FloorTilesBowling floorTilesBowling = FloorTilesBowling.LaunchObj(scanner, verbose);
+			pigGameObj = floorTilesBowling;
 			break;
 		}
 		case 186:
 		{
-			WallBarTop pigGameObj166 = WallBarTop.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj166;
+			WallBarTop wallBarTop = WallBarTop.LaunchObj(scanner, verbose);
+			pigGameObj = wallBarTop;
 			break;
 		}
 		case 187:
 		{
-			WallConveyorTurn pigGameObj167 = WallConveyorTurn.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj167;
+			WallConveyorTurn wallConveyorTurn = WallConveyorTurn.LaunchObj(scanner, verbose);
+			pigGameObj = wallConveyorTurn;
 			break;
 		}
 		case 188:
 		{
-			PigBossManager pigGameObj168 = PigBossManager.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj168;
+			PigBossManager pigBossManager = PigBossManager.LaunchObj(scanner, verbose);
+			pigGameObj = pigBossManager;
 			break;
 		}
 		case 190:
 		{
-			WallPaddle pigGameObj169 = WallPaddle.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj169;
+			WallPaddle wallPaddle = WallPaddle.LaunchObj(scanner, verbose);
+			pigGameObj = wallPaddle;
 			break;
 		}
 		case 192:
 		{
-			WallZapGate pigGameObj170 = WallZapGate.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj170;
+			WallZapGate wallZapGate = WallZapGate.LaunchObj(scanner, verbose);
+			pigGameObj = wallZapGate;
 			break;
 		}
 		case 193:
 		{
-			PigBossFoodSpitter pigGameObj171 = PigBossFoodSpitter.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj171;
+			PigBossFoodSpitter pigBossFoodSpitter = PigBossFoodSpitter.LaunchObj(scanner, verbose);
+			pigGameObj = pigBossFoodSpitter;
 			break;
 		}
 		case 194:
 		{
-			NPCPowerupRespawner pigGameObj172 = NPCPowerupRespawner.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj172;
+			NPCPowerupRespawner nPCPowerupRespawner = NPCPowerupRespawner.LaunchObj(scanner, verbose);
+			pigGameObj = nPCPowerupRespawner;
 			break;
 		}
 		case 195:
 		{
-			WallHiddenNote pigGameObj173 = WallHiddenNote.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj173;
+			WallHiddenNote wallHiddenNote = WallHiddenNote.LaunchObj(scanner, verbose);
+			pigGameObj = wallHiddenNote;
 			break;
 		}
 		case 196:
 		{
-			CoinSpawner pigGameObj174 = CoinSpawner.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj174;
+			CoinSpawner coinSpawner = CoinSpawner.LaunchObj(scanner, verbose);
+			pigGameObj = coinSpawner;
 			break;
 		}
 		case 197:
 		{
-			WallJukeBox pigGameObj175 = WallJukeBox.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj175;
+			WallJukeBox wallJukeBox = WallJukeBox.LaunchObj(scanner, verbose);
+			pigGameObj = wallJukeBox;
 			break;
 		}
 		case 198:
 		{
-			PillBugDancer pigGameObj176 = PillBugDancer.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj176;
+			PillBugDancer pillBugDancer = PillBugDancer.LaunchObj(scanner, verbose);
+			pigGameObj = pillBugDancer;
 			break;
 		}
 		case 199:
 		{
-			Disposalligator pigGameObj177 = Disposalligator.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj177;
+			Disposalligator disposalligator = Disposalligator.LaunchObj(scanner, verbose);
+			pigGameObj = disposalligator;
 			break;
 		}
 		case 200:
 		{
-			RoosterBossManager pigGameObj178 = RoosterBossManager.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj178;
+			RoosterBossManager roosterBossManager = RoosterBossManager.LaunchObj(scanner, verbose);
+			pigGameObj = roosterBossManager;
 			break;
 		}
 		case 201:
 		{
-			YetiHand pigGameObj179 = YetiHand.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj179;
+			YetiHand yetiHand = YetiHand.LaunchObj(scanner, verbose);
+			pigGameObj = yetiHand;
 			break;
 		}
 		case 202:
 		{
-			YetiBoss pigGameObj180 = YetiBoss.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj180;
+			YetiBoss yetiBoss = YetiBoss.LaunchObj(scanner, verbose);
+			pigGameObj = yetiBoss;
 			break;
 		}
 		case 203:
 		{
-			FloorTilesDynamicDraw pigGameObj181 = FloorTilesDynamicDraw.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj181;
+			FloorTilesDynamicDraw floorTilesDynamicDraw = FloorTilesDynamicDraw.LaunchObj(scanner, verbose);
+			pigGameObj = floorTilesDynamicDraw;
 			break;
 		}
 		case 204:
 		{
-			WallCollisionBlock pigGameObj182 = WallCollisionBlock.LaunchObj(scanner, verbose);
+			WallCollisionBlock wallCollisionBlock = WallCollisionBlock.LaunchObj(scanner, verbose);
 			// Collision blocks are invisible helpers, so they must not change the level extents.
 			mayExpandExtents = false;
-			pigGameObj = pigGameObj182;
+			pigGameObj = wallCollisionBlock;
 			break;
 		}
 		case 205:
 		{
-			WallLibrary pigGameObj183 = WallLibrary.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj183;
+			WallLibrary wallLibrary = WallLibrary.LaunchObj(scanner, verbose);
+			pigGameObj = wallLibrary;
 			// Library walls share the space decoration counter. Their variant argument is
 			// GOAL_MENU rather than a literal number.
 			DecorationTileSpace.makeDecorCount++;
 			if (DecorationTileSpace.makeDecorCount >= DecorationTileSpace.makeDecorChance)
 			{
 				DecorationTileSpace.makeDecorCount = 0;
-				DecorationTileSpace.LaunchObj(pigGameObj183.pos, GOAL_MENU, true);
+				DecorationTileSpace.LaunchObj(wallLibrary.pos, GOAL_MENU, true);
 			}
 			break;
 		}
 		case 206:
 		{
-			ParticleMakerBlock pigGameObj184 = ParticleMakerBlock.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj184;
+			ParticleMakerBlock particleMakerBlock = ParticleMakerBlock.LaunchObj(scanner, verbose);
+			pigGameObj = particleMakerBlock;
 			break;
 		}
 		case 207:
 		{
-			SnakeHead pigGameObj185 = SnakeHead.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj185;
+			SnakeHead snakeHead = SnakeHead.LaunchObj(scanner, verbose);
+			pigGameObj = snakeHead;
 			break;
 		}
 		case 208:
 		{
-			CakeNPCMini pigGameObj186 = CakeNPCMini.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj186;
+			CakeNPCMini cakeNPCMini = CakeNPCMini.LaunchObj(scanner, verbose);
+			pigGameObj = cakeNPCMini;
 			break;
 		}
 		case 209:
 		{
-			FloorTilesCheese pigGameObj187 = FloorTilesCheese.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj187;
+			FloorTilesCheese floorTilesCheese = FloorTilesCheese.LaunchObj(scanner, verbose);
+			pigGameObj = floorTilesCheese;
 			break;
 		}
 		case 830:
 		{
-			CentiHead pigGameObj188 = CentiHead.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj188;
+			CentiHead centiHead = CentiHead.LaunchObj(scanner, verbose);
+			pigGameObj = centiHead;
 			break;
 		}
 		case 831:
 		{
-			CentiNeck pigGameObj189 = CentiNeck.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj189;
+			CentiNeck centiNeck = CentiNeck.LaunchObj(scanner, verbose);
+			pigGameObj = centiNeck;
 			break;
 		}
 		case 832:
 		{
-			CentiSegment pigGameObj190 = CentiSegment.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj190;
+			CentiSegment centiSegment = CentiSegment.LaunchObj(scanner, verbose);
+			pigGameObj = centiSegment;
 			break;
 		}
 		case 833:
 		{
-			CentiTail pigGameObj191 = CentiTail.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj191;
+			CentiTail centiTail = CentiTail.LaunchObj(scanner, verbose);
+			pigGameObj = centiTail;
 			break;
 		}
 		case 834:
 		{
-			CatScorpHead pigGameObj192 = CatScorpHead.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj192;
+			CatScorpHead catScorpHead = CatScorpHead.LaunchObj(scanner, verbose);
+			pigGameObj = catScorpHead;
 			break;
 		}
 		case 835:
 		{
-			CatScorpBody pigGameObj193 = CatScorpBody.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj193;
+			CatScorpBody catScorpBody = CatScorpBody.LaunchObj(scanner, verbose);
+			pigGameObj = catScorpBody;
 			break;
 		}
 		case 836:
 		{
-			ButtonPromptAlways pigGameObj194 = ButtonPromptAlways.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj194;
+			ButtonPromptAlways buttonPromptAlways = ButtonPromptAlways.LaunchObj(scanner, verbose);
+			pigGameObj = buttonPromptAlways;
 			break;
 		}
 		case 842:
 		{
-			NachoHead pigGameObj195 = NachoHead.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj195;
+			NachoHead nachoHead = NachoHead.LaunchObj(scanner, verbose);
+			pigGameObj = nachoHead;
 			break;
 		}
 		case 850:
 		{
-			PigBossHead pigGameObj196 = PigBossHead.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj196;
+			PigBossHead pigBossHead = PigBossHead.LaunchObj(scanner, verbose);
+			pigGameObj = pigBossHead;
 			break;
 		}
 		case 851:
 		{
-			PigBossBody pigGameObj197 = PigBossBody.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj197;
+			PigBossBody pigBossBody = PigBossBody.LaunchObj(scanner, verbose);
+			pigGameObj = pigBossBody;
 			break;
 		}
 		case 855:
 		{
-			YetiBossUnder pigGameObj198 = YetiBossUnder.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj198;
+			YetiBossUnder yetiBossUnder = YetiBossUnder.LaunchObj(scanner, verbose);
+			pigGameObj = yetiBossUnder;
 			break;
 		}
 		case 856:
 		{
-			WallCollisionBlockAttach pigGameObj199 = WallCollisionBlockAttach.LaunchObj(scanner, verbose);
+			WallCollisionBlockAttach wallCollisionBlockAttach = WallCollisionBlockAttach.LaunchObj(scanner, verbose);
 			// Attached collision blocks are kept out of the extents, the same as plain collision
 			// blocks.
 			mayExpandExtents = false;
-			pigGameObj = pigGameObj199;
+			pigGameObj = wallCollisionBlockAttach;
 			break;
 		}
 		case 858:
 		{
-			RoosterBossHead pigGameObj200 = RoosterBossHead.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj200;
+			RoosterBossHead roosterBossHead = RoosterBossHead.LaunchObj(scanner, verbose);
+			pigGameObj = roosterBossHead;
 			break;
 		}
 		case 859:
 		{
-			RoosterBossBody pigGameObj201 = RoosterBossBody.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj201;
+			RoosterBossBody roosterBossBody = RoosterBossBody.LaunchObj(scanner, verbose);
+			pigGameObj = roosterBossBody;
 			break;
 		}
 		case 860:
 		{
-			RoosterBossTail pigGameObj202 = RoosterBossTail.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj202;
+			RoosterBossTail roosterBossTail = RoosterBossTail.LaunchObj(scanner, verbose);
+			pigGameObj = roosterBossTail;
 			break;
 		}
 		case 862:
 		{
-			YetiArm pigGameObj203 = YetiArm.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj203;
+			YetiArm yetiArm = YetiArm.LaunchObj(scanner, verbose);
+			pigGameObj = yetiArm;
 			break;
 		}
 		case 863:
 		{
-			YetiDean pigGameObj204 = YetiDean.LaunchObj(scanner, verbose);
-			pigGameObj = pigGameObj204;
+			YetiDean yetiDean = YetiDean.LaunchObj(scanner, verbose);
+			pigGameObj = yetiDean;
 			break;
 		}
 		default:
