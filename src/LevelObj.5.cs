@@ -466,10 +466,10 @@ public partial class LevelObj : PigGameObj
 		{
 			for (int i = 0; i < MidGame.staticMidGame.playerList.Length; i++)
 			{
-				Player player2 = MidGame.staticMidGame.playerList[i];
-				if (!player2.Deleted() && player2.activeInLevel && player2.jumpPosZ <= 0f)
+				Player player = MidGame.staticMidGame.playerList[i];
+				if (!player.Deleted() && player.activeInLevel && player.jumpPosZ <= 0f)
 				{
-					player2.DrawShadow();
+					player.DrawShadow();
 				}
 			}
 		}

@@ -64,8 +64,8 @@ public partial class LevelObj : PigGameObj
             // everyone drawn here.
             for (int i = 0; i < MidGame.staticMidGame.playerList.Length; i++)
             {
-                Player player2 = MidGame.staticMidGame.playerList[i];
-                if (player2 != null && player2.activeInLevel && !player2.Deleted() && player2.currentLevel == this && player2.IsGhosting())
+                Player player = MidGame.staticMidGame.playerList[i];
+                if (player != null && player.activeInLevel && !player.Deleted() && player.currentLevel == this && player.IsGhosting())
                 {
                     ghostingOn = true;
                     break;
@@ -432,10 +432,10 @@ public partial class LevelObj : PigGameObj
         {
             for (int m = 0; m < pillBugListCurr; m++)
             {
-                PigGameObj pigGameObj2 = pillBugList[m];
-                if (pigGameObj2 != null)
+                PigGameObj pigGameObj = pillBugList[m];
+                if (pigGameObj != null)
                 {
-                    pigGameObj2.DrawJumpingCheck();
+                    pigGameObj.DrawJumpingCheck();
                 }
             }
             if (MidGame.MapActive())
@@ -465,10 +465,10 @@ public partial class LevelObj : PigGameObj
             }
             for (int barfIndex = 0; barfIndex < BarfBlob.objList.Length; barfIndex++)
             {
-                BallObj ballObj2 = BarfBlob.objList[barfIndex];
-                if (ballObj2 != null && !ballObj2.Deleted() && ballObj2.drawOn && ballObj2.NeedsJumpingDraw())
+                BallObj ballObj = BarfBlob.objList[barfIndex];
+                if (ballObj != null && !ballObj.Deleted() && ballObj.drawOn && ballObj.NeedsJumpingDraw())
                 {
-                    ballObj2.Draw();
+                    ballObj.Draw();
                 }
             }
         }
@@ -595,10 +595,10 @@ public partial class LevelObj : PigGameObj
         {
             for (int i = 0; i < MidGame.staticMidGame.playerList.Length; i++)
             {
-                Player player2 = MidGame.staticMidGame.playerList[i];
-                if (player2 != null && player2.activeInLevel)
+                Player player = MidGame.staticMidGame.playerList[i];
+                if (player != null && player.activeInLevel)
                 {
-                    player2.PostDraw();
+                    player.PostDraw();
                 }
             }
         }

@@ -147,7 +147,7 @@ public sealed class MenuCalibrateSingle : PigMenu
 					ReInput.controllers.Joysticks[j].SetVibration(1, vibrateTest);
 				}
 			}
-			bool anythingPressed2 = false;
+			bool anyPadHeld = false;
 			for (int i = 0; i < ReInput.controllers.joystickCount; i++)
 			{
 				// When several pads hold button 0, the highest index wins, and the hold time grows
@@ -157,12 +157,12 @@ public sealed class MenuCalibrateSingle : PigMenu
 					playerIndexCalibrated = i;
 					holdTimer += step;
 					playerButton.setName(calibrateGoingStr);
-					anythingPressed2 = true;
+					anyPadHeld = true;
 				}
 			}
 			// Releasing every pad restarts the hold from zero; holding need not be on the same pad
 			// throughout.
-			if (!anythingPressed2)
+			if (!anyPadHeld)
 			{
 				holdTimer = 0f;
 				playerButton.setName(calibrateButtonUpStr);

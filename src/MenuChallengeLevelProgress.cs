@@ -241,15 +241,15 @@ public sealed class MenuChallengeLevelProgress : ScrollUnityPigMenu
 		{
 			playButton.gameObject.SetActive(true);
 			resetButton.gameObject.SetActive(true);
-			Navigation nav3 = new Navigation
+			Navigation nav = new Navigation
 			{
 				mode = Navigation.Mode.Explicit,
 				selectOnLeft = playButton.button,
 				selectOnUp = levelButtons[levelButtonCount - 1].GetComponent<Selectable>(),
 				selectOnDown = levelButtons[0].GetComponent<Selectable>()
 			};
-			backButton.button.navigation = nav3;
-			nav3 = new Navigation
+			backButton.button.navigation = nav;
+			nav = new Navigation
 			{
 				mode = Navigation.Mode.Explicit,
 				selectOnLeft = resetButton.button,
@@ -257,34 +257,34 @@ public sealed class MenuChallengeLevelProgress : ScrollUnityPigMenu
 				selectOnUp = levelButtons[levelButtonCount - 1].GetComponent<Selectable>(),
 				selectOnDown = levelButtons[0].GetComponent<Selectable>()
 			};
-			playButton.button.navigation = nav3;
-			nav3 = new Navigation
+			playButton.button.navigation = nav;
+			nav = new Navigation
 			{
 				mode = Navigation.Mode.Explicit,
 				selectOnRight = playButton.button,
 				selectOnUp = levelButtons[levelButtonCount - 1].GetComponent<Selectable>(),
 				selectOnDown = levelButtons[0].GetComponent<Selectable>()
 			};
-			resetButton.button.navigation = nav3;
+			resetButton.button.navigation = nav;
 		}
 		else
 		{
 			playButton.gameObject.SetActive(false);
 			resetButton.gameObject.SetActive(false);
-			Navigation nav2 = new Navigation
+			Navigation nav = new Navigation
 			{
 				mode = Navigation.Mode.Explicit,
 				selectOnLeft = resetButton.button,
 				selectOnUp = retryButton.button
 			};
-			backButton.button.navigation = nav2;
-			nav2 = new Navigation
+			backButton.button.navigation = nav;
+			nav = new Navigation
 			{
 				mode = Navigation.Mode.Explicit,
 				selectOnRight = backButton.button,
 				selectOnUp = retryButton.button
 			};
-			resetButton.button.navigation = nav2;
+			resetButton.button.navigation = nav;
 		}
 	}
 

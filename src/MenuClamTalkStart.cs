@@ -657,9 +657,9 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
                 }
                 else if (charState == 0 || charState == 2)
                 {
-                    MapTouchObj mto2 = MidGame.staticMidGame.mapPlayerNew.lastTouchObj;
-                    bool pearlFound2 = MidGame.staticMidGame.LevelNodePearlWon(mto2.levelNodeNames[0]);
-                    if (pearlFound2)
+                    MapTouchObj backTouchObj = MidGame.staticMidGame.mapPlayerNew.lastTouchObj;
+                    bool backPearlFound = MidGame.staticMidGame.LevelNodePearlWon(backTouchObj.levelNodeNames[0]);
+                    if (backPearlFound)
                     {
                         SetCharState(4);
                     }

@@ -511,8 +511,8 @@ public sealed class MenuDisguises : PigMenuScrollBar
 		}
 		else
 		{
-			Player player2 = MidGame.CurrentPlayer();
-			player2.UpdatePartsInMenu();
+			Player player = MidGame.CurrentPlayer();
+			player.UpdatePartsInMenu();
 			MidGame.staticMidGame.setCurrentMenu(null);
 			MidGame.staticMidGame.SetPause(false);
 		}

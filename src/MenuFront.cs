@@ -929,8 +929,8 @@ public sealed class MenuFront : PigMenu
 		case LEVEL_MAP_BUTTON:
 		{
 			MidGame.staticMidGame.FullStartReset();
-			string fileName3 = levelMapFileButton.GetFileName();
-			MidGame.staticMidGame.StartTestMapLevelFromFile(fileName3);
+			string mapFileName = levelMapFileButton.GetFileName();
+			MidGame.staticMidGame.StartTestMapLevelFromFile(mapFileName);
 			MidGame.testLoadUsed = true;
 			StartGame(1, startDemo: false, confirmMapLoads: false, null);
 			break;

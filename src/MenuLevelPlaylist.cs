@@ -184,11 +184,11 @@ public sealed class MenuLevelPlaylist : ScrollUnityPigMenu
 			return;
 		}
 		this.playButton.gameObject.SetActive(false);
-		Navigation navigation2 = default(Navigation);
-		navigation2.mode = Navigation.Mode.Explicit;
-		navigation2.selectOnLeft = this.clearButton.button;
-		navigation2.selectOnUp = this.clearButton.button;
-		this.backButton.button.navigation = navigation2;
+		Navigation backNavigation = default(Navigation);
+		backNavigation.mode = Navigation.Mode.Explicit;
+		backNavigation.selectOnLeft = this.clearButton.button;
+		backNavigation.selectOnUp = this.clearButton.button;
+		this.backButton.button.navigation = backNavigation;
 	}
 
 	public override void resetMenu()

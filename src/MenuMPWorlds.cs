@@ -70,11 +70,11 @@ public sealed class MenuMPWorlds : ScrollUnityPigMenu
 			mpWorld.name = xmlNode.Attributes["name"].Value;
 			for (int j = 0; j < xmlNode.ChildNodes.Count; j++)
 			{
-				XmlNode xmlNode2 = xmlNode.ChildNodes[j];
-				UGCItem level = SolnoroLevelSearch.Instance.GetLevel(xmlNode2.Attributes["file"].Value);
+				XmlNode levelNode = xmlNode.ChildNodes[j];
+				UGCItem level = SolnoroLevelSearch.Instance.GetLevel(levelNode.Attributes["file"].Value);
 				// The title becomes a localisation key, e.g. file "arena2" gives
 				// "MP_LEVEL_TITLE_arena2".
-				level.title = "MP_LEVEL_TITLE_" + xmlNode2.Attributes["file"].Value;
+				level.title = "MP_LEVEL_TITLE_" + levelNode.Attributes["file"].Value;
 				mpWorld.levels.Add(level);
 			}
 			this.worlds.Add(mpWorld);
@@ -170,11 +170,11 @@ public sealed class MenuMPWorlds : ScrollUnityPigMenu
 		this.solnoroScrollRect.UpdateContent(true);
 		if (this.levelButtons.Count > 0)
 		{
-			Navigation navigation2 = default(Navigation);
-			navigation2.mode = Navigation.Mode.Explicit;
-			navigation2.selectOnUp = this.levelButtons[this.levelButtons.Count - 1].GetComponent<Selectable>();
-			navigation2.selectOnDown = this.levelButtons[0].GetComponent<Selectable>();
-			this.backButton.button.navigation = navigation2;
+			Navigation backNavigation = default(Navigation);
+			backNavigation.mode = Navigation.Mode.Explicit;
+			backNavigation.selectOnUp = this.levelButtons[this.levelButtons.Count - 1].GetComponent<Selectable>();
+			backNavigation.selectOnDown = this.levelButtons[0].GetComponent<Selectable>();
+			this.backButton.button.navigation = backNavigation;
 		}
 	}
 

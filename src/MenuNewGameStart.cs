@@ -131,7 +131,7 @@ public sealed class MenuNewGameStart : PigMenu {
 		// The branches below use this flag as a constant: in the choosing state it is false, so
 		// yes/no become active and the rest inactive; in the choice-made state every button is
 		// inactive.
-		bool b1 = (deleteState == STATE_DELETE_OFF);
+		bool deleteOff = (deleteState == STATE_DELETE_OFF);
 
 		switch (deleteState) {
 		case STATE_DELETE_OFF:
@@ -140,27 +140,27 @@ public sealed class MenuNewGameStart : PigMenu {
 
 			startGameButton.active = true;
 			deleteGameButton.active = true;
-			backButton.active = b1;
+			backButton.active = deleteOff;
 
 			setCurrentButton (startGameButton);
 			break;
 		case STATE_DELETE_CHOOSING:
-			deleteYesGameButton.active = !b1;
-			deleteNoGameButton.active = !b1;
+			deleteYesGameButton.active = !deleteOff;
+			deleteNoGameButton.active = !deleteOff;
 
-			startGameButton.active = b1;
-			deleteGameButton.active = b1;
-			backButton.active = b1;
+			startGameButton.active = deleteOff;
+			deleteGameButton.active = deleteOff;
+			backButton.active = deleteOff;
 
 			setCurrentButton (deleteNoGameButton);
 			break;
 		case STATE_DELETE_CHOICE_MADE:
-			deleteYesGameButton.active = b1;
-			deleteNoGameButton.active = b1;
+			deleteYesGameButton.active = deleteOff;
+			deleteNoGameButton.active = deleteOff;
 
-			startGameButton.active = b1;
-			deleteGameButton.active = b1;
-			backButton.active = b1;
+			startGameButton.active = deleteOff;
+			deleteGameButton.active = deleteOff;
+			backButton.active = deleteOff;
 			break;
 		}
 

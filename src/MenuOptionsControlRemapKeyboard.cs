@@ -222,23 +222,23 @@ public sealed class MenuOptionsControlRemapKeyboard : PigMenu
 			poll = ReInput.players.GetPlayer(0).controllers.Mouse.PollForFirstButtonDown();
 			if (poll.success)
 			{
-				ActionElementMap firstButtonMapWithAction2 = ReInput.players.GetPlayer(0).controllers.maps.GetFirstButtonMapWithAction(ControllerType.Mouse, actionStrs[currentAction], true);
-				ControllerMap controllerMap2 = ReInput.players.GetPlayer(0).controllers.maps.GetMaps(ReInput.players.GetPlayer(0).controllers.Mouse)[0];
-				controllerMap2.GetButtonMapMatches((ActionElementMap x) => x.elementIdentifierId == poll.elementIdentifierId && actionStrs.Contains(ReInput.mapping.GetAction(x.actionId).name), existingMaps);
+				ActionElementMap firstMouseMapWithAction = ReInput.players.GetPlayer(0).controllers.maps.GetFirstButtonMapWithAction(ControllerType.Mouse, actionStrs[currentAction], true);
+				ControllerMap mouseMap = ReInput.players.GetPlayer(0).controllers.maps.GetMaps(ReInput.players.GetPlayer(0).controllers.Mouse)[0];
+				mouseMap.GetButtonMapMatches((ActionElementMap x) => x.elementIdentifierId == poll.elementIdentifierId && actionStrs.Contains(ReInput.mapping.GetAction(x.actionId).name), existingMaps);
 				for (int j = 0; j < existingMaps.Count; j++)
 				{
-					if (firstButtonMapWithAction2 == null || existingMaps[j].id != firstButtonMapWithAction2.id)
+					if (firstMouseMapWithAction == null || existingMaps[j].id != firstMouseMapWithAction.id)
 					{
 						existingMaps[j].controllerMap.DeleteElementMap(existingMaps[j].id);
 					}
 				}
-				if (firstButtonMapWithAction2 != null)
+				if (firstMouseMapWithAction != null)
 				{
-					firstButtonMapWithAction2.controllerMap.ReplaceElementMap(firstButtonMapWithAction2.id, ReInput.mapping.GetAction(actionStrs[currentAction]).id, Pole.Positive, poll.elementIdentifierId, ControllerElementType.Button, AxisRange.Positive, false);
+					firstMouseMapWithAction.controllerMap.ReplaceElementMap(firstMouseMapWithAction.id, ReInput.mapping.GetAction(actionStrs[currentAction]).id, Pole.Positive, poll.elementIdentifierId, ControllerElementType.Button, AxisRange.Positive, false);
 				}
 				else
 				{
-					controllerMap2.CreateElementMap(ReInput.mapping.GetAction(actionStrs[currentAction]).id, Pole.Positive, poll.elementIdentifierId, ControllerElementType.Button, AxisRange.Positive, false);
+					mouseMap.CreateElementMap(ReInput.mapping.GetAction(actionStrs[currentAction]).id, Pole.Positive, poll.elementIdentifierId, ControllerElementType.Button, AxisRange.Positive, false);
 				}
 				// Stores the element index because GetButtonUp takes an index, while the map edits
 				// above use the element identifier id.

@@ -339,7 +339,7 @@ public sealed class MenuPause : PigMenu
             
             if (pl.disguiseType != 0)
             {
-                FontDrawer fontDrawer3 = MidGame.staticMidGame.getFont(3);
+                FontDrawer prosConsFont = MidGame.staticMidGame.getFont(3);
                 // The disguise text is placed from scrapDrawVec1, which the header code may have
                 // set this frame.
                 float worldY = PigGameObj.scrapDrawVec1.x;
@@ -347,27 +347,27 @@ public sealed class MenuPause : PigMenu
                 float lineSpacing = 55;
                 PigGameBase.fontDrawer.Clear();
                 PigGameBase.fontDrawer.Scale(0.8f);
-                PigGameBase.fontDrawer.AppendLocal(PigDisguise.DisguiseInfo[(int)pl.disguiseType].getName());
+                PigGameBase.fontDrawer.AppendLocal(PigDisguise.DisguiseInfo[pl.disguiseType].getName());
                 PigGameBase.fontDrawer.drawString(worldY, drawY + extraYAdjust, 1f, 1f, 1f, PigGameButton.redDark_Red, PigGameButton.redDark_Green,
                                     PigGameButton.redDark_Blue, PigGameButton.solnoro_Red, PigGameButton.solnoro_Green, PigGameButton.solnoro_Blue,
                                     PigGameButton.redDark_Red, PigGameButton.redDark_Green, PigGameButton.redDark_Blue, 3.0f, 12.0f);
                 // The pros and cons lines are indented 35 units from the name.
                 worldY += 35;
                 drawY += lineSpacing;
-                fontDrawer3.Clear();
-                fontDrawer3.Scale(0.83f);
-                fontDrawer3.AppendLocal(PigDisguise.DisguiseInfo[(int)pl.disguiseType].getPros());
-                fontDrawer3.drawString(worldY, drawY + extraYAdjust, MenuGetNewDisguise.proColor.r, MenuGetNewDisguise.proColor.g,
+                prosConsFont.Clear();
+                prosConsFont.Scale(0.83f);
+                prosConsFont.AppendLocal(PigDisguise.DisguiseInfo[pl.disguiseType].getPros());
+                prosConsFont.drawString(worldY, drawY + extraYAdjust, MenuGetNewDisguise.proColor.r, MenuGetNewDisguise.proColor.g,
                                     MenuGetNewDisguise.proColor.b, PigGameButton.redBright_Red,
                                     PigGameButton.redBright_Green, PigGameButton.redBright_Blue, PigGameButton.solnoro_Red, PigGameButton.solnoro_Green,
                                     PigGameButton.solnoro_Blue, PigGameButton.redBright_Red, PigGameButton.redBright_Green,
                                     PigGameButton.redBright_Blue, 3.0f, 4.0f);
                 
                 drawY += lineSpacing;
-                fontDrawer3.Clear();
-                fontDrawer3.Scale(0.86f);
-                fontDrawer3.AppendLocal(PigDisguise.DisguiseInfo[(int)pl.disguiseType].getCons());
-                fontDrawer3.drawString(worldY, drawY + extraYAdjust, MenuGetNewDisguise.conColor.r, MenuGetNewDisguise.conColor.g,
+                prosConsFont.Clear();
+                prosConsFont.Scale(0.86f);
+                prosConsFont.AppendLocal(PigDisguise.DisguiseInfo[pl.disguiseType].getCons());
+                prosConsFont.drawString(worldY, drawY + extraYAdjust, MenuGetNewDisguise.conColor.r, MenuGetNewDisguise.conColor.g,
                                     MenuGetNewDisguise.conColor.b, PigGameButton.redBright_Red,
                                     PigGameButton.redBright_Green, PigGameButton.redBright_Blue, PigGameButton.solnoro_Red, PigGameButton.solnoro_Green,
                                     PigGameButton.solnoro_Blue, PigGameButton.solnoro_Red, PigGameButton.solnoro_Green,

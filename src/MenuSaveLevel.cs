@@ -194,8 +194,8 @@ public sealed class MenuSaveLevel : PigMenuScrollBar
         topFrame.setWidth(1024);
         // Centres the frame horizontally and places its centre 250 above screen centre.
         topFrame.Pos(CalnoLioBase.GameWidth / 2 - topFrame.getWidth() / 2, CalnoLioBase.GameHeight / 2 - 250 - topFrame.getHeight() / 2);
-        float col1 = 1.0f;
-        topFrame.SetColor(col1, col1, col1);
+        float frameShade = 1.0f;
+        topFrame.SetColor(frameShade, frameShade, frameShade);
 
         sliderBack = PigGameButton.getBackgroundObjectOff(PigGameButton.defaultBackTexture, Color.white);
         sliderBack.setHeight(sliderBotY - sliderTopY);
