@@ -903,8 +903,8 @@ public sealed partial class MidGame : PigGameBase
         }
         else
         {
-            PigMenu pigMenu2 = (PigMenu)currentMenu;
-            pigMenu2.DoStartup();
+            PigMenu openedMenu = (PigMenu)currentMenu;
+            openedMenu.DoStartup();
         }
         isSettingMenu = false;
     }

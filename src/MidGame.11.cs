@@ -727,8 +727,8 @@ public sealed partial class MidGame : PigGameBase
                         }
                         for (int l = 0; l < levelCount; l++)
                         {
-                            string name2 = lastTouchObj.levelNodeNames[l];
-                            this.LevelNodePearlSet(name2, true);
+                            string nodeName = lastTouchObj.levelNodeNames[l];
+                            this.LevelNodePearlSet(nodeName, true);
                         }
                     }
                     if (!this.LevelNodeBossSouvenirWon() && MidGame.currentLevel.getGameMode().bossIconAwarded != -1)

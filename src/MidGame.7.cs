@@ -309,10 +309,10 @@ public sealed partial class MidGame : PigGameBase
                     if (loadingScreenWorldIndex > -1 && !isDemoMode)
                     {
                         float w = 0.8f;
-                        float t1 = 0.5f;
-                        float t2 = 0.3f;
+                        float stationYFrac = 0.5f;
+                        float textYFrac = 0.3f;
 
-                        PigGameObj.scrapDrawVec1.set((float)CalnoLioBase.GameWidth * w, (float)CalnoLioBase.GameHeight * t2);
+                        PigGameObj.scrapDrawVec1.set((float)CalnoLioBase.GameWidth * w, (float)CalnoLioBase.GameHeight * textYFrac);
                         fontDrawerHere.Scale(1.3f);
                         fontDrawerHere.SetColor(1, 0.5f, 0.6f, 0.8f);
                         fontDrawerHere.Clear();
@@ -331,7 +331,7 @@ public sealed partial class MidGame : PigGameBase
                             this.DrawModules(newPos, 0.5f, cameraLerp);
                         }
 
-                        PigGameObj.scrapDrawVec1.set((float)CalnoLioBase.GameWidth * w, (float)CalnoLioBase.GameHeight * t1);
+                        PigGameObj.scrapDrawVec1.set((float)CalnoLioBase.GameWidth * w, (float)CalnoLioBase.GameHeight * stationYFrac);
                         MenuMPWorldSelect.DrawStation(loadingScreenWorldIndex, PigGameObj.scrapDrawVec1, 1.6f);
 
                         PigGameObj.scrapDrawVec1.set((float)CalnoLioBase.GameWidth * w, (float)CalnoLioBase.GameHeight * 0.85f);

@@ -412,10 +412,10 @@ public sealed partial class MidGame : PigGameBase
 		{
 			if (directMoveControls)
 			{
-				float temp1 = InputUpdater.getDeltaX();
-				float temp2 = InputUpdater.getDeltaY();
-				player.touchMove.set(temp1,temp2);
-				oldTouchPos.set(temp1,temp2);
+				float deltaX = InputUpdater.getDeltaX();
+				float deltaY = InputUpdater.getDeltaY();
+				player.touchMove.set(deltaX,deltaY);
+				oldTouchPos.set(deltaX,deltaY);
 			}
 			else
 			{
@@ -759,10 +759,10 @@ public sealed partial class MidGame : PigGameBase
 			if (!playerList[i].Deleted() && playerList[i].activeInLevel)
 			{
 				playerList[i].Update(frameTime);
-				float distToCamera2 = playerList[i].DistToCamera();
-				if (distToCamera2 > maxDistToCamera)
+				float playerDist = playerList[i].DistToCamera();
+				if (playerDist > maxDistToCamera)
 				{
-					maxDistToCamera = distToCamera2;
+					maxDistToCamera = playerDist;
 				}
 			}
 		}
@@ -781,10 +781,10 @@ public sealed partial class MidGame : PigGameBase
 			{
 				maxDistToCamera = gameWidthCenter;
 			}
-			float temp = Mathf.Lerp(VignetteAndChromaticAberration.staticThis.chromaticAberrationDefault, 0f,maxDistToCamera / gameWidthCenter);
-        	float temp2 = Mathf.Lerp(VignetteAndChromaticAberration.staticThis.intensityMax, VignetteAndChromaticAberration.staticThis.intensityMax * 0.2f, maxDistToCamera / gameWidthCenter);
-        	VignetteAndChromaticAberration.staticThis.chromaticAberration = temp;
-        	VignetteAndChromaticAberration.staticThis.intensity = temp2;
+			float aberration = Mathf.Lerp(VignetteAndChromaticAberration.staticThis.chromaticAberrationDefault, 0f,maxDistToCamera / gameWidthCenter);
+        	float intensity = Mathf.Lerp(VignetteAndChromaticAberration.staticThis.intensityMax, VignetteAndChromaticAberration.staticThis.intensityMax * 0.2f, maxDistToCamera / gameWidthCenter);
+        	VignetteAndChromaticAberration.staticThis.chromaticAberration = aberration;
+        	VignetteAndChromaticAberration.staticThis.intensity = intensity;
 		}
 	}
 

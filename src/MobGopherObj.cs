@@ -566,24 +566,24 @@ public sealed class MobGopherObj : WallBlock
                 targetBall = null;
                 headOfs.set(0, headOfsY);
                 PlayGopherAnim(ANIMS_WITH_BALL, ANIMS_BODY_IDLE, playSpeed);
-                float volume11 = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
-                PigGameObj.PlaySoundRand(344, 5, volume11);
+                float laughVolume = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
+                PigGameObj.PlaySoundRand(344, 5, laughVolume);
                 break;
             case STATE_GRAB:
                 headOfs.set(0, headOfsY);
                 PlayGopherAnim(ANIMS_GRAB, ANIMS_BODY_IDLE, playSpeed);
                 break;
             case STATE_DIG_DOWN:
-                float volume6 = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
-                PigGameObj.PlaySound(343, volume6);
+                float digDownVolume = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
+                PigGameObj.PlaySound(343, digDownVolume);
                 headOfs.set(0, headOfsY);
                 PlayGopherAnim(ANIMS_DIG_DOWN, ANIMS_BODY_DIG_DOWN, playSpeed);
                 // A held balloon ball bursts as the gopher burrows, which also empties its hands.
                 PopBalloon();
                 break;
             case STATE_DIG_OUT:
-                float volume5 = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
-                PigGameObj.PlaySound(342, volume5);
+                float digOutVolume = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
+                PigGameObj.PlaySound(342, digOutVolume);
                 headOfs.set(0, 0);
                 PlayGopherAnim(ANIMS_DIG_OUT, ANIMS_BODY_DIG_OUT, playSpeed);
                 break;
@@ -1192,8 +1192,8 @@ public sealed class MobGopherObj : WallBlock
                 if (currentLevel.ghostingOn == true)
                 {
                     myBallObj.specialOwnerDraw = true;
-                    float temp5 = ghostTime / ghostTimeMax;
-                    myBallObj.Green(temp5);
+                    float ghostFrac = ghostTime / ghostTimeMax;
+                    myBallObj.Green(ghostFrac);
                     // While ghosting, the ball is drawn larger with a pulsing green tint. Its
                     // scale is then restored from the gopher's x scale, which is negative when the
                     // gopher faces left.
