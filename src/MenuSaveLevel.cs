@@ -145,7 +145,7 @@ public sealed class MenuSaveLevel : PigMenuScrollBar
 
         // Hidden input used only for the fixed temp save name; it is never added to the button
         // list.
-        saveInputButtonTemp = new EditorButtonInput(PigGameBase.mainSpriteImage, this, "TEMP>> ", new FontDrawer(MidGame.talkFont), new GenericButtonActioner(SAVE_TEMP_BUTTON), 0, 0, (int)SAVE_TEMP_BUTTON);
+        saveInputButtonTemp = new EditorButtonInput(PigGameBase.mainSpriteImage, this, "TEMP>> ", new FontDrawer(MidGame.talkFont), new GenericButtonActioner(SAVE_TEMP_BUTTON), 0, 0, SAVE_TEMP_BUTTON);
         saveInputButtonTemp.inputType = EditorButtonInput.TEXT;
         saveInputButtonTemp.fileExt = PigGameBase.levelFileExt;
         saveInputButtonTemp.manualDraw = true;

@@ -25,7 +25,7 @@ public sealed partial class MidGame : PigGameBase
         // The map avatar stops colliding and every level player starts colliding; the two never
         // collide at the same time.
         this.mapPlayerNew.CollOn(false);
-        for (int i = 0; i < (int)this.playerList.Length; i++)
+        for (int i = 0; i < this.playerList.Length; i++)
         {
             this.playerList[i].CollOn(true);
         }
@@ -33,7 +33,7 @@ public sealed partial class MidGame : PigGameBase
 
     public void BossIsDead()
     {
-        for (int i = 0; i < (int)this.playerList.Length; i++)
+        for (int i = 0; i < this.playerList.Length; i++)
         {
             this.playerList[i].SetInvincibility(6000f);
         }
@@ -41,7 +41,7 @@ public sealed partial class MidGame : PigGameBase
 
     public void SetPlayerInvincibility(float setTime)
     {
-        for (int i = 0; i < (int)this.playerList.Length; i++)
+        for (int i = 0; i < this.playerList.Length; i++)
         {
             this.playerList[i].SetInvincibility(setTime);
         }
@@ -892,7 +892,7 @@ public sealed partial class MidGame : PigGameBase
             this.FinalLevelPrep();
             if (currentTouchLevelNode != null)
             {
-                for (int i = 0; i < (int)currentTouchLevelNode.icons.Length; i++)
+                for (int i = 0; i < currentTouchLevelNode.icons.Length; i++)
                 {
                     if (currentTouchLevelNode.icons[i] != null && !currentTouchLevelNode.icons[i].Deleted())
                     {
@@ -900,7 +900,7 @@ public sealed partial class MidGame : PigGameBase
                     }
                 }
             }
-            for (int j = 0; j < (int)this.playerList.Length; j++)
+            for (int j = 0; j < this.playerList.Length; j++)
             {
                 if (this.playerList[j] != null)
                 {
@@ -1015,7 +1015,7 @@ public sealed partial class MidGame : PigGameBase
             {
                 CurrentLevel().Reset();
             }
-            for (int j = 0; j < (int)this.editorMenus.Length; j++)
+            for (int j = 0; j < this.editorMenus.Length; j++)
             {
                 CalnoLioBase.getInputHandler().removeFocus(this.editorMenus[j]);
             }
@@ -1055,7 +1055,7 @@ public sealed partial class MidGame : PigGameBase
             PigGameBase.camera2D.KeepEditorPos();
             this.startGameMenu.frontMenu.resetMenu();
             this.setCurrentMenu(this.startGameMenu.frontMenu);
-            for (int i = 0; i < (int)this.editorMenus.Length; i++)
+            for (int i = 0; i < this.editorMenus.Length; i++)
             {
                 CalnoLioBase.getInputHandler().removeFocus(this.editorMenus[i]);
             }
@@ -1159,7 +1159,7 @@ public sealed partial class MidGame : PigGameBase
             // otherwise every editor menu updates.
             if (this.editorMenuMainSimple == null || !this.editorMenuMainSimple.MenuActive() || this.editorMenuMainSimple.getCurrentSubMenu() == null)
             {
-                for (int i = 0; i < (int)this.editorMenus.Length; i++)
+                for (int i = 0; i < this.editorMenus.Length; i++)
                 {
                     if (this.editorMenus[i] != null)
                     {
