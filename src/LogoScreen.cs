@@ -87,7 +87,7 @@ public sealed class LogoScreen : MenuObj
 		MidGame.readyToExitGame = false;
 		// Every state change restarts the how-to overlay at off with a full howtoTimeOn wait, so
 		// it never appears mid-fade after returning to the title.
-		this.SetStateHowTo(0);
+		this.SetStateHowTo(HOWTO_STATE_OFF);
 		base.SetState(newState);
 		// State 5 means a sub-menu owns the screen; subMenu must be assigned before SetState(5) or
 		// this call dereferences null.
@@ -103,7 +103,7 @@ public sealed class LogoScreen : MenuObj
 		this.howtoState = newState;
 		// Off and fully-on phases hold for howtoTimeOn (5000); the two fade phases last
 		// howtoTimeChange (1000).
-		if (this.howtoState == 0 || this.howtoState == 2)
+		if (this.howtoState == HOWTO_STATE_OFF || this.howtoState == HOWTO_STATE_ON)
 		{
 			this.howtoTimer = LogoScreen.howtoTimeOn;
 		}
@@ -125,17 +125,17 @@ public sealed class LogoScreen : MenuObj
 			// takes 5000+1000+5000+1000 = 12000.
 			switch (this.howtoState)
 			{
-			case 0:
-				this.SetStateHowTo(1);
+			case HOWTO_STATE_OFF:
+				this.SetStateHowTo(HOWTO_STATE_STARTING);
 				break;
-			case 1:
-				this.SetStateHowTo(2);
+			case HOWTO_STATE_STARTING:
+				this.SetStateHowTo(HOWTO_STATE_ON);
 				break;
-			case 2:
-				this.SetStateHowTo(3);
+			case HOWTO_STATE_ON:
+				this.SetStateHowTo(HOWTO_STATE_STOPPING);
 				break;
-			case 3:
-				this.SetStateHowTo(0);
+			case HOWTO_STATE_STOPPING:
+				this.SetStateHowTo(HOWTO_STATE_OFF);
 				break;
 			}
 		}
@@ -191,18 +191,18 @@ public sealed class LogoScreen : MenuObj
 		float howtoAlpha = 0f;
 		switch (this.howtoState)
 		{
-		case 0:
+		case HOWTO_STATE_OFF:
 			howtoAlpha = 0f;
 			break;
-		case 1:
+		case HOWTO_STATE_STARTING:
 			// Fade-in alpha rises from 0 to 1 as the timer counts down; with 250 left, alpha is
 			// (1000-250)/1000 = 0.75.
 			howtoAlpha = (LogoScreen.howtoTimeChange - this.howtoTimer) / LogoScreen.howtoTimeChange;
 			break;
-		case 2:
+		case HOWTO_STATE_ON:
 			howtoAlpha = 1f;
 			break;
-		case 3:
+		case HOWTO_STATE_STOPPING:
 			// Fade-out alpha falls with the timer, so 250 left gives 0.25.
 			howtoAlpha = this.howtoTimer / LogoScreen.howtoTimeChange;
 			break;

@@ -119,25 +119,25 @@ public sealed class MapCakeGuard : MapGameObj
 		this.currentState = newState;
 		switch (this.currentState)
 		{
-		case 0:
+		case STATES_SLEEPING:
 			this.PlayAnim(1, this.playSpeed);
 			this.bobYMod = 0f;
 			this.mapShadowYOfsUse = 0f;
 			break;
-		case 1:
+		case STATES_WAKE_UP:
 			this.PlayAnim(0, this.playSpeed);
 			break;
-		case 2:
+		case STATES_WAIT:
 			this.PlayAnim(0, this.playSpeed);
 			break;
-		case 3:
+		case STATES_CONFRONT_START:
 			PigGameObj.PlaySoundRand(64, 3);
 			this.PlayAnim(2, this.playSpeed);
 			break;
-		case 5:
+		case STATES_CONFRONT:
 			this.PlayAnim(2, this.playSpeed);
 			break;
-		case 6:
+		case STATES_CONFRONT_FINISHED:
 			this.PlayAnim(0, this.playSpeed);
 			break;
 		}
@@ -146,9 +146,9 @@ public sealed class MapCakeGuard : MapGameObj
 	// Token: 0x0600076D RID: 1901 RVA: 0x00062702 File Offset: 0x00060B02
 	public void WakeUp()
 	{
-		if (this.currentState == 0)
+		if (this.currentState == STATES_SLEEPING)
 		{
-			this.SetState(1);
+			this.SetState(STATES_WAKE_UP);
 		}
 	}
 
@@ -203,7 +203,7 @@ public sealed class MapCakeGuard : MapGameObj
 		this.InitAnim(2, true, rowEnd, columnEnd, new Point(0, 1), 2);
 		this.InitAnim(1, true, rowEnd, columnEnd, new Point(0, 1), 2);
 		// Pool objects start in the wait state, not asleep, until WakeUp is driven elsewhere.
-		this.SetState(2);
+		this.SetState(STATES_WAIT);
 		this.pos.x = 800f;
 		this.pos.y = 800f;
 		// Scale comes from MapCakeGuardNode.defaultScale (1.5), so hit half-sizes below become
@@ -221,7 +221,7 @@ public sealed class MapCakeGuard : MapGameObj
 	{
 		this.Spawn();
 		this.pos.@set(spawnPos);
-		this.SetState(2);
+		this.SetState(STATES_WAIT);
 		// A random bob phase of 0-2000 keeps guards from bobbing in step.
 		this.bobTime = (float)CalnoLioBase.Rand.NextDouble() * 2000f;
 		this.collRect.FindCollRect(spawnPos.x, spawnPos.y, this.hitWidthHalf, this.hitHeightHalf);
@@ -263,46 +263,46 @@ public sealed class MapCakeGuard : MapGameObj
 	// Token: 0x06000776 RID: 1910 RVA: 0x000629D2 File Offset: 0x00060DD2
 	public void PlayerTalkFinished()
 	{
-		if (this.currentState == 5 && this.playerEntered)
+		if (this.currentState == STATES_CONFRONT && this.playerEntered)
 		{
-			this.SetState(6);
+			this.SetState(STATES_CONFRONT_FINISHED);
 		}
 	}
 
 	// Token: 0x06000777 RID: 1911 RVA: 0x000629F2 File Offset: 0x00060DF2
 	public bool PlayerStartedConfront()
 	{
-		return this.currentState == 3;
+		return this.currentState == STATES_CONFRONT_START;
 	}
 
 	// Token: 0x06000778 RID: 1912 RVA: 0x000629FD File Offset: 0x00060DFD
 	public bool PlayerConfronted()
 	{
-		return this.currentState == 5;
+		return this.currentState == STATES_CONFRONT;
 	}
 
 	// Token: 0x06000779 RID: 1913 RVA: 0x00062A08 File Offset: 0x00060E08
 	public bool PlayerCanConfront()
 	{
-		return this.currentState == 2 || this.currentState == 6;
+		return this.currentState == STATES_WAIT || this.currentState == STATES_CONFRONT_FINISHED;
 	}
 
 	// Token: 0x0600077A RID: 1914 RVA: 0x00062A20 File Offset: 0x00060E20
 	public void SetPlayerStartConfront()
 	{
-		this.SetState(3);
+		this.SetState(STATES_CONFRONT_START);
 	}
 
 	// Token: 0x0600077B RID: 1915 RVA: 0x00062A29 File Offset: 0x00060E29
 	public void SetPlayerConfrontControlsWait()
 	{
-		this.SetState(4);
+		this.SetState(STATES_CONFRONT_CONTROLS_WAIT);
 	}
 
 	// Token: 0x0600077C RID: 1916 RVA: 0x00062A32 File Offset: 0x00060E32
 	public void SetPlayerConfrontFinished()
 	{
-		this.SetState(6);
+		this.SetState(STATES_CONFRONT_FINISHED);
 	}
 
 	// Token: 0x0600077D RID: 1917 RVA: 0x00062A3C File Offset: 0x00060E3C
@@ -322,7 +322,7 @@ public sealed class MapCakeGuard : MapGameObj
 		}
 		switch (this.currentState)
 		{
-		case 0:
+		case STATES_SLEEPING:
 			// While asleep a puff effect fires every 1000 (sleepTimer), drifting at angle 270
 			// within +/-20.
 			this.sleepTimer.update(step);
@@ -344,7 +344,7 @@ public sealed class MapCakeGuard : MapGameObj
 				FxChunksGeneral.LaunchGroupSpread(1);
 			}
 			break;
-		case 1:
+		case STATES_WAKE_UP:
 		{
 			// Over wakeUpTime (1000) the bob strength and shadow lift ramp linearly, e.g. at 500
 			// bob is 0.5 and lift 5.
@@ -353,43 +353,43 @@ public sealed class MapCakeGuard : MapGameObj
 			this.mapShadowYOfsUse = wakeProgress * MapCakeGuard.mapShadowYOfs;
 			if (this.currentStateTime >= MapCakeGuard.wakeUpTime)
 			{
-				this.SetState(2);
+				this.SetState(STATES_WAIT);
 				// Set after SetState so the fully-awake bob survives the state change, which only
 				// resets bob in the sleeping state.
 				this.bobYMod = 1f;
 			}
 			break;
 		}
-		case 2:
+		case STATES_WAIT:
 			if (this.playerEntered)
 			{
-				this.SetState(3);
+				this.SetState(STATES_CONFRONT_START);
 			}
 			break;
-		case 3:
+		case STATES_CONFRONT_START:
 			// A 100 grace period keeps a brief tile exit from cancelling the confront immediately.
 			if (this.currentStateTime > 100f && !this.playerEntered)
 			{
-				this.SetState(2);
+				this.SetState(STATES_WAIT);
 			}
 			break;
-		case 4:
+		case STATES_CONFRONT_CONTROLS_WAIT:
 			// Both checks run in the same frame: if the player left, the later check returns to
 			// waiting even after the release moved to 5.
 			if (MidGame.staticMidGame.mapPlayerNew.boostButtonReleased)
 			{
-				this.SetState(5);
+				this.SetState(STATES_CONFRONT);
 			}
 			if (!this.playerEntered)
 			{
-				this.SetState(2);
+				this.SetState(STATES_WAIT);
 			}
 			break;
-		case 6:
+		case STATES_CONFRONT_FINISHED:
 			// The finished state returns to waiting when the player leaves or after 1000.
 			if (!this.playerEntered || this.currentStateTime > 1000f)
 			{
-				this.SetState(2);
+				this.SetState(STATES_WAIT);
 			}
 			break;
 		}

@@ -125,18 +125,18 @@ public sealed class MapCakeGuardNode : MapGameObj
 		this.currentState = newState;
 		switch (this.currentState)
 		{
-		case 0:
+		case STATES_SLEEPING:
 			this.PlayAnim(1, this.playSpeed);
 			this.bobYMod = 0f;
 			this.mapShadowYOfsUse = 0f;
 			break;
-		case 1:
+		case STATES_WAKE_UP:
 			this.PlayAnim(0, this.playSpeed);
 			break;
-		case 2:
+		case STATES_WAIT:
 			this.PlayAnim(0, this.playSpeed);
 			break;
-		case 3:
+		case STATES_CONFRONT_START:
 			// The throat-clear sound plays at most once per 10000, since the timer is reset
 			// whenever it fires.
 			if (this.clearedThroatTimer.isReady())
@@ -146,10 +146,10 @@ public sealed class MapCakeGuardNode : MapGameObj
 			}
 			this.PlayAnim(2, this.playSpeed);
 			break;
-		case 5:
+		case STATES_CONFRONT:
 			this.PlayAnim(2, this.playSpeed);
 			break;
-		case 6:
+		case STATES_CONFRONT_FINISHED:
 			this.PlayAnim(0, this.playSpeed);
 			break;
 		}
@@ -158,9 +158,9 @@ public sealed class MapCakeGuardNode : MapGameObj
 	// Token: 0x060007D6 RID: 2006 RVA: 0x00006431 File Offset: 0x00006253
 	public void WakeUp()
 	{
-		if (this.currentState == 0)
+		if (this.currentState == STATES_SLEEPING)
 		{
-			this.SetState(1);
+			this.SetState(STATES_WAKE_UP);
 		}
 	}
 
@@ -220,7 +220,7 @@ public sealed class MapCakeGuardNode : MapGameObj
 		this.InitAnim(2, true, rowEnd, columnEnd, new Point(0, 1), 2);
 		this.InitAnim(1, true, rowEnd, columnEnd, new Point(0, 1), 2);
 		// Pool objects start in the wait state, not asleep.
-		this.SetState(2);
+		this.SetState(STATES_WAIT);
 		this.pos.x = 800f;
 		this.pos.y = 800f;
 		this.scale.@set(MapCakeGuardNode.defaultScale);
@@ -237,7 +237,7 @@ public sealed class MapCakeGuardNode : MapGameObj
 	{
 		this.Spawn();
 		this.pos.@set(spawnPos);
-		this.SetState(2);
+		this.SetState(STATES_WAIT);
 		// readyUp lets the first confront after a launch play the sound immediately.
 		this.clearedThroatTimer.readyUp();
 		// A random bob phase of 0-2000 keeps nodes from bobbing in step.
@@ -290,46 +290,46 @@ public sealed class MapCakeGuardNode : MapGameObj
 	// Token: 0x060007E0 RID: 2016 RVA: 0x00006702 File Offset: 0x00062B02
 	public void PlayerTalkFinished()
 	{
-		if (this.currentState == 5 && this.playerEntered)
+		if (this.currentState == STATES_CONFRONT && this.playerEntered)
 		{
-			this.SetState(6);
+			this.SetState(STATES_CONFRONT_FINISHED);
 		}
 	}
 
 	// Token: 0x060007E1 RID: 2017 RVA: 0x00006722 File Offset: 0x00062B22
 	public bool PlayerStartedConfront()
 	{
-		return this.currentState == 3;
+		return this.currentState == STATES_CONFRONT_START;
 	}
 
 	// Token: 0x060007E2 RID: 2018 RVA: 0x0000672D File Offset: 0x00062B2D
 	public bool PlayerConfronted()
 	{
-		return this.currentState == 5;
+		return this.currentState == STATES_CONFRONT;
 	}
 
 	// Token: 0x060007E3 RID: 2019 RVA: 0x00006738 File Offset: 0x00062B38
 	public bool PlayerCanConfront()
 	{
-		return this.currentState == 2 || this.currentState == 6;
+		return this.currentState == STATES_WAIT || this.currentState == STATES_CONFRONT_FINISHED;
 	}
 
 	// Token: 0x060007E4 RID: 2020 RVA: 0x00006750 File Offset: 0x00062B50
 	public void SetPlayerStartConfront()
 	{
-		this.SetState(3);
+		this.SetState(STATES_CONFRONT_START);
 	}
 
 	// Token: 0x060007E5 RID: 2021 RVA: 0x00006759 File Offset: 0x00062B59
 	public void SetPlayerConfrontControlsWait()
 	{
-		this.SetState(4);
+		this.SetState(STATES_CONFRONT_CONTROLS_WAIT);
 	}
 
 	// Token: 0x060007E6 RID: 2022 RVA: 0x00006762 File Offset: 0x00062B62
 	public void SetPlayerConfrontFinished()
 	{
-		this.SetState(6);
+		this.SetState(STATES_CONFRONT_FINISHED);
 	}
 
 	// Token: 0x060007E7 RID: 2023 RVA: 0x00066890 File Offset: 0x00064C90
@@ -350,7 +350,7 @@ public sealed class MapCakeGuardNode : MapGameObj
 		this.clearedThroatTimer.update(step);
 		switch (this.currentState)
 		{
-		case 0:
+		case STATES_SLEEPING:
 			// Asleep, a puff fires every 1000, drifting at angle 270 within +/-20.
 			this.sleepTimer.update(step);
 			if (this.sleepTimer.isReady())
@@ -371,7 +371,7 @@ public sealed class MapCakeGuardNode : MapGameObj
 				FxChunksGeneral.LaunchGroupSpread(1);
 			}
 			break;
-		case 1:
+		case STATES_WAKE_UP:
 		{
 			// Bob and shadow lift ramp over wakeUpTime; at 250 they are 0.25 and 2.5.
 			float wakeProgress = this.currentStateTime / MapCakeGuardNode.wakeUpTime;
@@ -379,42 +379,42 @@ public sealed class MapCakeGuardNode : MapGameObj
 			this.mapShadowYOfsUse = wakeProgress * MapCakeGuardNode.mapShadowYOfs;
 			if (this.currentStateTime >= MapCakeGuardNode.wakeUpTime)
 			{
-				this.SetState(2);
+				this.SetState(STATES_WAIT);
 				// Set after SetState so full bob is kept once awake.
 				this.bobYMod = 1f;
 			}
 			break;
 		}
-		case 2:
+		case STATES_WAIT:
 			if (this.playerEntered)
 			{
-				this.SetState(3);
+				this.SetState(STATES_CONFRONT_START);
 			}
 			break;
-		case 3:
+		case STATES_CONFRONT_START:
 			// A 100 grace period stops a brief tile exit from cancelling the confront.
 			if (this.currentStateTime > 100f && !this.playerEntered)
 			{
-				this.SetState(2);
+				this.SetState(STATES_WAIT);
 			}
 			break;
-		case 4:
+		case STATES_CONFRONT_CONTROLS_WAIT:
 			// If the player left, the later check returns to waiting even after a release moved to
 			// 5.
 			if (MidGame.staticMidGame.mapPlayerNew.boostButtonReleased)
 			{
-				this.SetState(5);
+				this.SetState(STATES_CONFRONT);
 			}
 			if (!this.playerEntered)
 			{
-				this.SetState(2);
+				this.SetState(STATES_WAIT);
 			}
 			break;
 		// Finished returns to waiting when the player leaves or after 1000.
-		case 6:
+		case STATES_CONFRONT_FINISHED:
 			if (!this.playerEntered || this.currentStateTime > 1000f)
 			{
-				this.SetState(2);
+				this.SetState(STATES_WAIT);
 			}
 			break;
 		}

@@ -28,18 +28,18 @@ public sealed class MapClam : MapGameObj
 		this.currentState = newState;
 		switch (this.currentState)
 		{
-		case 0:
+		case STATES_SLEEPING:
 			this.PlayAnim(1 + this.isGoldOffset, this.playSpeed);
 			this.bobYMod = 0f;
 			this.mapShadowYOfsUse = 0f;
 			return;
-		case 7:
+		case STATES_MOUTH_FULL:
 			this.barfOfs.set(0f);
 			this.PlayAnim(3 + this.isGoldOffset, this.playSpeed);
 			this.bobYMod = 0f;
 			this.mapShadowYOfsUse = 0f;
 			return;
-		case 8:
+		case STATES_SPIT_OUT:
 			// The spit sound is skipped while a story helper exists.
 			if (MidGame.storySuperHelper == null)
 			{
@@ -49,17 +49,17 @@ public sealed class MapClam : MapGameObj
 			this.bobYMod = 0f;
 			this.mapShadowYOfsUse = 0f;
 			return;
-		case 9:
+		case STATES_JUST_PLAYED:
 			this.barfOfs.set(0f);
 			this.PlayAnim(2 + this.isGoldOffset, this.playSpeed);
 			this.bobYMod = 0f;
 			this.mapShadowYOfsUse = 0f;
 			return;
-		case 1:
+		case STATES_WAKE_UP:
 			this.barfOfs.set(0f);
 			this.PlayAnim(this.isGoldOffset, this.playSpeed);
 			return;
-		case 2:
+		case STATES_WAIT:
 			// Entering the wait state clears the overlay and the global power-out flag, which ends
 			// every power-out sequence and lets state 2 accept the player again.
 			this.SetFullScreenDark(0f);
@@ -70,22 +70,22 @@ public sealed class MapClam : MapGameObj
 			this.playerEntered = false;
 			this.PlayAnim(this.isGoldOffset, this.playSpeed);
 			return;
-		case 3:
+		case STATES_CONFRONT_START:
 			this.barfOfs.set(0f);
 			PigGameObj.PlaySoundRand(64, 3);
 			this.PlayAnim(2 + this.isGoldOffset, this.playSpeed);
 			return;
-		case 5:
+		case STATES_CONFRONT:
 			this.barfOfs.set(0f);
 			this.PlayAnim(2 + this.isGoldOffset, this.playSpeed);
 			return;
-		case 6:
+		case STATES_CONFRONT_FINISHED:
 			this.barfOfs.set(0f);
 			this.PlayAnim(this.isGoldOffset, this.playSpeed);
 			return;
 		// Power-out start: players go into movie mode and level power is switched off; state 23
 		// undoes both steps.
-		case 20:
+		case STATES_POWER_OUT_START:
 			PigGameObj.PlaySound(614);
 			MidGame.SetAllPlayersToMovieMode();
 			MusicManager.StopLevelMusicInstantly();
@@ -93,14 +93,14 @@ public sealed class MapClam : MapGameObj
 			MapClam.powerOutActive = true;
 			currentLevel.ToggleAllPower(false);
 			return;
-		case 21:
+		case STATES_POWER_OUT_WAIT:
 			this.SetFullScreenDark(this.powerTargetDark);
 			return;
-		case 22:
+		case STATES_POWER_OUT_COME_BACK:
 			PigGameObj.PlaySound(615);
 			this.SetFullScreenDark(this.powerTargetDark);
 			return;
-		case 23:
+		case STATES_POWER_OUT_END:
 			PigGameObj.PlaySound(616);
 			MidGame.EndAllPlayersToMovieMode();
 			MusicManager.PlayMusicSimple();
@@ -121,9 +121,9 @@ public sealed class MapClam : MapGameObj
 	/// </summary>
 	public void WakeUp()
 	{
-		if (this.currentState == 0 || this.currentState == 9)
+		if (this.currentState == STATES_SLEEPING || this.currentState == STATES_JUST_PLAYED)
 		{
-			this.SetState(1);
+			this.SetState(STATES_WAKE_UP);
 		}
 	}
 
@@ -182,7 +182,7 @@ public sealed class MapClam : MapGameObj
 		this.InitAnim(9, true, rowEnd, columnEnd, new Point(6, 7), 1);
 		this.InitAnim(10, true, rowEnd, columnEnd, new Point(7, 7), 1);
 		this.InitAnim(11, false, rowEnd, columnEnd, new Point(2, 6), 6);
-		this.SetState(0);
+		this.SetState(STATES_SLEEPING);
 		this.pos.x = 800f;
 		this.pos.y = 800f;
 		// Hit half-sizes scale with scale.x: 32 * 2.7 = 86.4.
@@ -206,7 +206,7 @@ public sealed class MapClam : MapGameObj
 		this.isGoldOffset = 0;
 		this.isBlinking = false;
 		this.blinkTimer.resetRand(0.5f);
-		this.SetState(0);
+		this.SetState(STATES_SLEEPING);
 		this.playerEntered = false;
 		// A random bob phase stops neighbouring clams from bobbing in step.
 		this.bobTime = (float)CalnoLioBase.Rand.NextDouble() * 2000f;
@@ -256,7 +256,7 @@ public sealed class MapClam : MapGameObj
 
 	public void SetToMouthFull()
 	{
-		this.SetState(7);
+		this.SetState(STATES_MOUTH_FULL);
 	}
 
 	public void PlayerEnteredTile()
@@ -274,50 +274,50 @@ public sealed class MapClam : MapGameObj
 
 	public void PlayerPlayedLevels()
 	{
-		this.SetState(2);
+		this.SetState(STATES_WAIT);
 	}
 
 	public void PlayerTalkFinished()
 	{
-		if (this.currentState == 5 && this.playerEntered)
+		if (this.currentState == STATES_CONFRONT && this.playerEntered)
 		{
-			this.SetState(6);
+			this.SetState(STATES_CONFRONT_FINISHED);
 		}
 	}
 
 	public bool FinishingJustPlayed()
 	{
-		return this.currentState == 7 || this.currentState == 8 || this.currentState == 9;
+		return this.currentState == STATES_MOUTH_FULL || this.currentState == STATES_SPIT_OUT || this.currentState == STATES_JUST_PLAYED;
 	}
 
 	public bool PlayerStartedConfront()
 	{
-		return this.currentState == 3;
+		return this.currentState == STATES_CONFRONT_START;
 	}
 
 	public bool PlayerConfronted()
 	{
-		return this.currentState == 5;
+		return this.currentState == STATES_CONFRONT;
 	}
 
 	public void SetPlayerStartConfront()
 	{
-		this.SetState(3);
+		this.SetState(STATES_CONFRONT_START);
 	}
 
 	public void SetPlayerConfrontControlsWait()
 	{
-		this.SetState(4);
+		this.SetState(STATES_CONFRONT_CONTROLS_WAIT);
 	}
 
 	public void SetPlayerPowerOut(Player player)
 	{
-		this.SetState(20);
+		this.SetState(STATES_POWER_OUT_START);
 	}
 
 	public bool PlayerCanConfront()
 	{
-		return this.currentState == 2 || this.currentState == 6;
+		return this.currentState == STATES_WAIT || this.currentState == STATES_CONFRONT_FINISHED;
 	}
 
 	/// <summary>
@@ -362,7 +362,7 @@ public sealed class MapClam : MapGameObj
 			}
 			switch (this.currentState)
 			{
-			case 0:
+			case STATES_SLEEPING:
 				this.sleepTimer.update(step);
 				if (this.sleepTimer.isReady())
 				{
@@ -382,7 +382,7 @@ public sealed class MapClam : MapGameObj
 					FxChunksGeneral.LaunchGroupSpread(1);
 				}
 				break;
-			case 1:
+			case STATES_WAKE_UP:
 			{
 				// bobYMod and the shadow offset ramp from 0 to 1 across wakeUpTime (1000), so the
 				// clam rises into its bob smoothly.
@@ -391,18 +391,18 @@ public sealed class MapClam : MapGameObj
 				this.mapShadowYOfsUse = wakeProgress * MapClam.mapShadowYOfs;
 				if (this.currentStateTime >= MapClam.wakeUpTime)
 				{
-					this.SetState(2);
+					this.SetState(STATES_WAIT);
 					this.bobYMod = 1f;
 				}
 				break;
 			}
-			case 9:
+			case STATES_JUST_PLAYED:
 				if (this.currentStateTime > 1000f && !this.playerEntered)
 				{
-					this.SetState(1);
+					this.SetState(STATES_WAKE_UP);
 				}
 				break;
-			case 7:
+			case STATES_MOUTH_FULL:
 			{
 				// Mouth full: barf offset and stretch ramp in over 400, hold until 800, and then
 				// the clam spits.
@@ -420,11 +420,11 @@ public sealed class MapClam : MapGameObj
 				}
 				if (this.currentStateTime > spitTime)
 				{
-					this.SetState(8);
+					this.SetState(STATES_SPIT_OUT);
 				}
 				break;
 			}
-			case 8:
+			case STATES_SPIT_OUT:
 			{
 				// Spit: the offset and scale ease back over 200, and the clam moves to just-played
 				// after 1000.
@@ -443,25 +443,25 @@ public sealed class MapClam : MapGameObj
 				}
 				if (this.currentStateTime > doneTime)
 				{
-					this.SetState(9);
+					this.SetState(STATES_JUST_PLAYED);
 				}
 				break;
 			}
-			case 20:
+			case STATES_POWER_OUT_START:
 				// Darkness rises linearly to 0.95 over 2000 before the wait state snaps it to 0.8.
 				this.SetFullScreenDark(this.currentStateTime / MapClam.powerOffStartTime * this.powerTargetDarkStart);
 				if (this.currentStateTime > MapClam.powerOffStartTime)
 				{
-					this.SetState(21);
+					this.SetState(STATES_POWER_OUT_WAIT);
 				}
 				break;
-			case 21:
+			case STATES_POWER_OUT_WAIT:
 				if (this.currentStateTime > MapClam.powerOffWaitTime)
 				{
-					this.SetState(22);
+					this.SetState(STATES_POWER_OUT_COME_BACK);
 				}
 				break;
-			case 22:
+			case STATES_POWER_OUT_COME_BACK:
 				this.powerTimer += step;
 				if (this.powerTimer >= this.powerTimerMax)
 				{
@@ -472,10 +472,10 @@ public sealed class MapClam : MapGameObj
 				}
 				if (this.currentStateTime > MapClam.powerComeBackTime)
 				{
-					this.SetState(23);
+					this.SetState(STATES_POWER_OUT_END);
 				}
 				break;
-			case 23:
+			case STATES_POWER_OUT_END:
 			{
 				// Fades from 0.8 to 0 over powerOffStartTime, reusing the same duration as the
 				// fade-in.
@@ -485,40 +485,40 @@ public sealed class MapClam : MapGameObj
 				if (this.currentStateTime > MapClam.powerOffStartTime)
 				{
 					this.SetFullScreenDark(0f);
-					this.SetState(2);
+					this.SetState(STATES_WAIT);
 				}
 				break;
 			}
-			case 2:
+			case STATES_WAIT:
 				// A confront starts only once the boost button has been released, so a press that
 				// was still held on arrival does not trigger it.
 				if (this.playerEntered && !MapClam.powerOutActive && MidGame.staticMidGame.mapPlayerNew.boostButtonReleased)
 				{
-					this.SetState(3);
+					this.SetState(STATES_CONFRONT_START);
 				}
 				break;
-			case 3:
+			case STATES_CONFRONT_START:
 				this.UpdateBlink(step);
 				if (this.currentStateTime > 100f && !this.playerEntered)
 				{
-					this.SetState(2);
+					this.SetState(STATES_WAIT);
 				}
 				break;
 			// When both conditions are true in the same frame, the later SetState(2) wins.
-			case 4:
+			case STATES_CONFRONT_CONTROLS_WAIT:
 				if (MidGame.staticMidGame.mapPlayerNew.boostButtonReleased)
 				{
-					this.SetState(5);
+					this.SetState(STATES_CONFRONT);
 				}
 				if (!this.playerEntered)
 				{
-					this.SetState(2);
+					this.SetState(STATES_WAIT);
 				}
 				break;
-			case 6:
+			case STATES_CONFRONT_FINISHED:
 				if (!this.playerEntered || this.currentStateTime > 1000f)
 				{
-					this.SetState(2);
+					this.SetState(STATES_WAIT);
 				}
 				break;
 			}

@@ -353,7 +353,7 @@ public sealed class MapTouchLevelNode : MapTouchObj
 	{
 		// While the clam is in state 2, bumps are ignored until it has spent more than 1000 in
 		// that state.
-		if (this.myClam.currentState != 2 || this.myClam.currentStateTime > 1000)
+		if (this.myClam.currentState != MapClam.STATES_WAIT || this.myClam.currentStateTime > 1000)
 		{
 			if (player.CanTalkInteract () == true)
 			{
@@ -698,12 +698,12 @@ public sealed class MapTouchLevelNode : MapTouchObj
 		
 		switch (this.myClam.currentState)
 		{
-		case 2:
+		case MapClam.STATES_WAIT:
 			iconSpin = MapTouchLevelNode.iconSpinSlow;
 			break;
-		case 3:
-		case 5:
-		case 6:
+		case MapClam.STATES_CONFRONT_START:
+		case MapClam.STATES_CONFRONT:
+		case MapClam.STATES_CONFRONT_FINISHED:
 			iconSpin = MapTouchLevelNode.iconSpinFast;
 			break;
 		}
