@@ -80,13 +80,13 @@ public sealed class MenuCalibrateSingle : PigMenu
 		}
 		switch (subState)
 		{
-		case 0:
+		case SUB_STATE_WAIT:
 			playerButton.setName(calibrateStr);
 			break;
-		case 2:
+		case SUB_STATE_TEST_DONE:
 			playerButton.setName(calibrateEndStr);
 			break;
-		case 1:
+		case SUB_STATE_VIBRATE:
 			holdTimer = 0f;
 			break;
 		}
@@ -99,8 +99,8 @@ public sealed class MenuCalibrateSingle : PigMenu
 		buttonManager.setSpacing(0f, PigMenu.buttonSpacing);
 		buttonManager.DrawOffset().set(CalnoLioBase.GameWidth / 2, CalnoLioBase.GameHeight / 2 - 100);
 		setButtonManager(buttonManager);
-		playerButton = new PigGameButton(this, calibrateStr, new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(1));
-		backButton = new PigGameButton(this, "Back", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(10));
+		playerButton = new PigGameButton(this, calibrateStr, new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(BEGIN_CALIBRATION_BUTTON));
+		backButton = new PigGameButton(this, "Back", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(QUIT_BUTTON));
 		ConnectButtons();
 	}
 
@@ -117,7 +117,7 @@ public sealed class MenuCalibrateSingle : PigMenu
 	{
 		base.resetMenu();
 		buttonManager.setWidth(BaseObj.GetCastGame<MidGame>().getWidth());
-		SetSubState(0);
+		SetSubState(SUB_STATE_WAIT);
 		vibrateTimer.reset();
 		// Until a pad is held, the seat index stands in as the calibrated pad index.
 		playerIndexCalibrated = playerIndex;
@@ -130,11 +130,11 @@ public sealed class MenuCalibrateSingle : PigMenu
 		subStateTimer += step;
 		switch (subState)
 		{
-		case 0:
+		case SUB_STATE_WAIT:
 			break;
 		// All pads vibrate at once; the player presses on the one in their hands, and that pad's
 		// index is taken.
-		case 1:
+		case SUB_STATE_VIBRATE:
 		{
 			vibrateTimer.update(step);
 			if (vibrateTimer.isReady())
@@ -176,7 +176,7 @@ public sealed class MenuCalibrateSingle : PigMenu
 				MidGame.controlSettingPlayer[playerIndex] = playerIndexCalibrated + 3;
 				MidGame.controlTypePlayer[playerIndex] = playerIndexCalibrated + 3;
 				MidGame.UpdateControlType(playerIndex);
-				SetSubState(2);
+				SetSubState(SUB_STATE_TEST_DONE);
 			}
 			break;
 		}
@@ -233,19 +233,19 @@ public sealed class MenuCalibrateSingle : PigMenu
 	{
 		switch (((GenericButtonActioner)actioner).functionIndex)
 		{
-		case 1:
+		case BEGIN_CALIBRATION_BUTTON:
 			// Pressing during the vibrate state does nothing, so a press of the confirm button
 			// cannot end the hold early.
-			if (subState == 0)
+			if (subState == SUB_STATE_WAIT)
 			{
-				SetSubState(1);
+				SetSubState(SUB_STATE_VIBRATE);
 			}
-			else if (subState == 2)
+			else if (subState == SUB_STATE_TEST_DONE)
 			{
 				QuitCalibrateMenu();
 			}
 			break;
-		case 10:
+		case QUIT_BUTTON:
 			QuitCalibrateMenu();
 			break;
 		}

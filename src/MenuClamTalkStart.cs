@@ -124,10 +124,10 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
         bowHead.ComeToForeground();
         bowHead.SnapToTarget();
 
-        startButton = new PigGameButton(this, "button_talk", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(11), 0);
-        playButton = new PigGameButton(this, "button_play_level", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(10), 0);
-        nextButton = new PigGameButton(this, "WIN_SCREEN_NEXT_BUTTON", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(12), 0);
-        skipButton = new PigGameButton(this, "WIN_SCREEN_SKIP_BUTTON", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(13), 0);
+        startButton = new PigGameButton(this, "button_talk", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(START_BUTTON), 0);
+        playButton = new PigGameButton(this, "button_play_level", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(PLAY_BUTTON), 0);
+        nextButton = new PigGameButton(this, "WIN_SCREEN_NEXT_BUTTON", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(NEXT_BUTTON), 0);
+        skipButton = new PigGameButton(this, "WIN_SCREEN_SKIP_BUTTON", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(SKIP_BUTTON), 0);
         backButtonNew = new PigGameButton(this, "Button_Back", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(BACK_BUTTON), 0);
         for (int i = 0; i < levelButtons.Length; i++)
         {
@@ -609,7 +609,7 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
     {
         // Level picks (below 10) always come here with currentLevelIndex already set by
         // callFunction.
-        if (functionNumber < 10)
+        if (functionNumber < REAL_BUTTON_START)
         {
             StartPlayLevel();
         }
@@ -683,7 +683,7 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
         // Every button here is built with a GenericButtonActioner, so the cast holds for these
         // buttons.
         int funcNum = ((GenericButtonActioner)actioner).functionIndex;
-        if (funcNum < 10)
+        if (funcNum < REAL_BUTTON_START)
         {
             currentLevelIndex = funcNum;
             shutdownGoBlack = true;
@@ -694,7 +694,7 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
         {
             switch (funcNum)
             {
-                case 11:
+                case START_BUTTON:
                 SetCharState(1);
                 break;
                 case NEXT_BUTTON:

@@ -113,24 +113,24 @@ public sealed class MenuDisguises : PigMenuScrollBar
 			disguiseButtons[i].buttonAnimScale = iconScale;
 			displayOrder[i] = i;
 		}
-		quitButton = new PigGameButton(this, MenuOptions.backStr, new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(81, 0), 0);
+		quitButton = new PigGameButton(this, MenuOptions.backStr, new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(QUIT_BUTTON, 0), 0);
 		quitButton.manualDraw = true;
 		upButtonGraphic = new SpriteObj(PigGameButton.defaultBackTexture, "up button on");
-		upButton = new PigGameButton(this, "", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(82, 0), 0);
+		upButton = new PigGameButton(this, "", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(UP_BUTTON, 0), 0);
 		upButton.buttonGraphic = upButtonGraphic;
 		upButton.buttonGraphic.origin = new Vec2(0.5f);
 		upButton.buttonGraphic.Scale(2f);
 		upButton.backgroundBoxDraw = false;
 		upButton.manualDraw = true;
 		downButtonGraphic = new SpriteObj(PigGameButton.defaultBackTexture, "down button on");
-		downButton = new PigGameButton(this, "", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(83, 0), 0);
+		downButton = new PigGameButton(this, "", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(DOWN_BUTTON, 0), 0);
 		downButton.buttonGraphic = downButtonGraphic;
 		downButton.buttonGraphic.origin = new Vec2(0.5f);
 		downButton.buttonGraphic.Scale(2f);
 		downButton.backgroundBoxDraw = false;
 		downButton.manualDraw = true;
 		sliderButtonGraphic = new SpriteObj(PigGameButton.defaultBackTexture, "slider button ball");
-		sliderButton = new PigGameButton(this, "", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(84, 0), 0);
+		sliderButton = new PigGameButton(this, "", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(SLIDER_BUTTON, 0), 0);
 		sliderButton.buttonGraphic = sliderButtonGraphic;
 		sliderButton.buttonGraphic.origin = new Vec2(0.5f);
 		sliderButton.buttonGraphic.Scale(2f);
@@ -532,16 +532,16 @@ public sealed class MenuDisguises : PigMenuScrollBar
 		}
 		switch (functionIndex)
 		{
-			case 82:
+			case UP_BUTTON:
 				ScrollButtons(true);
 				// After scrolling, the disguise shown on the current row is applied.
 				UpdateDisguiseByIndex(DisguiseAtRow((int)buttonScrollCurrentIndex));
 				break;
-			case 83:
+			case DOWN_BUTTON:
 				ScrollButtons(false);
 				UpdateDisguiseByIndex(DisguiseAtRow((int)buttonScrollCurrentIndex));
 				break;
-			case 81:
+			case QUIT_BUTTON:
 				ExitToBackMenu();
 				return;
 		}
