@@ -56,15 +56,15 @@ public sealed class MenuLevelPlaylist : ScrollUnityPigMenu
 		this.searchingText = this.uiObj.transform.Find("Canvas").Find("SearchingText").gameObject;
 		this.noneText = this.uiObj.transform.Find("Canvas").Find("NoneText").gameObject;
 		this.addCodeButton = this.uiObj.transform.Find("Canvas").Find("AddCode").GetComponent<UnitySolnoroButton>();
-		this.addCodeButton.Init(new GenericButtonActioner(85, 0), this);
+		this.addCodeButton.Init(new GenericButtonActioner(ADD_CODE_BUTTON, 0), this);
 		this.addSearchButton = this.uiObj.transform.Find("Canvas").Find("AddSearch").GetComponent<UnitySolnoroButton>();
-		this.addSearchButton.Init(new GenericButtonActioner(86, 0), this);
+		this.addSearchButton.Init(new GenericButtonActioner(ADD_SEARCH_BUTTON, 0), this);
 		this.addAddButton = this.uiObj.transform.Find("Canvas").Find("Add").GetComponent<UnitySolnoroButton>();
-		this.addAddButton.Init(new GenericButtonActioner(86, 0), this);
+		this.addAddButton.Init(new GenericButtonActioner(ADD_SEARCH_BUTTON, 0), this);
 		this.clearButton = this.uiObj.transform.Find("Canvas").Find("Clear").GetComponent<UnitySolnoroButton>();
-		this.clearButton.Init(new GenericButtonActioner(90, 0), this);
+		this.clearButton.Init(new GenericButtonActioner(CLEAR_BUTTON, 0), this);
 		this.playButton = this.uiObj.transform.Find("Canvas").Find("Play").GetComponent<UnitySolnoroButton>();
-		this.playButton.Init(new GenericButtonActioner(92, 0), this);
+		this.playButton.Init(new GenericButtonActioner(PLAY_BUTTON, 0), this);
 		this.backButton = this.uiObj.transform.Find("Canvas").Find("Back").GetComponent<UnitySolnoroButton>();
 		this.backButton.Init(new GoBackMenuActioner(), this);
 		this.backButton.SetActivateSound(77);
@@ -262,11 +262,11 @@ public sealed class MenuLevelPlaylist : ScrollUnityPigMenu
 		}
 		switch (functionIndex)
 		{
-		case 85:
+		case ADD_CODE_BUTTON:
 			MenuCustomLevelCode.LevelMode = 1;
 			MidGame.staticMidGame.startGameMenu.frontMenu.ShowLevelCode(this);
 			return;
-		case 86:
+		case ADD_SEARCH_BUTTON:
 			MenuCustomLevels.LevelMode = 1;
 			if (this.usePlaylist)
 			{
@@ -275,13 +275,13 @@ public sealed class MenuLevelPlaylist : ScrollUnityPigMenu
 			}
 			MidGame.staticMidGame.startGameMenu.frontMenu.ShowMpLevelSearch(this);
 			return;
-		case 90:
+		case CLEAR_BUTTON:
 			MidGame.staticMidGame.ShowPopup("Menu_Text_Confirm", "Button_Yes", new Action(this.ConfirmClear), "Button_No", new Action(this.CancelPopup), Array.Empty<object>());
 			return;
-		case 91:
+		case RESTART_BUTTON:
 			MidGame.staticMidGame.ShowPopup("Menu_Text_Confirm", "Button_Yes", new Action(this.ConfirmRestart), "Button_No", new Action(this.CancelPopup), Array.Empty<object>());
 			return;
-		case 92:
+		case PLAY_BUTTON:
 			// Play always starts from the first row.
 			this.currentItem = this.levelButtons[0].item;
 			this.StartLevel();

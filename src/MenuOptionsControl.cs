@@ -132,29 +132,29 @@ public sealed class MenuOptionsControl : PigMenu
     // The button column is centred horizontally and starts 400 units above the vertical centre.
     this.buttonManager.DrawOffset().set((float) (CalnoLioBase.GameWidth / 2), (float) (CalnoLioBase.GameHeight / 2 - 400));
     this.setButtonManager(this.buttonManager);
-    this.mouseButton = new PigGameButtonSmall((MenuBase) this, MenuOptionsControl.mouseStr, new FontDrawer(MidGame.talkFont), (ButtonActioner) new GenericButtonActioner(1, 0), 0);
+    this.mouseButton = new PigGameButtonSmall((MenuBase) this, MenuOptionsControl.mouseStr, new FontDrawer(MidGame.talkFont), (ButtonActioner) new GenericButtonActioner(MOUSESTYLE_BUTTON, 0), 0);
     this.mouseButton.setNameAppend(MenuOptionsControl.mouseStr, " ", MenuOptionsControl.mouseStyleStr[0]);
-    this.keyboardButton = new PigGameButtonSmall((MenuBase) this, MenuOptionsControl.keyboardStr, new FontDrawer(MidGame.talkFont), (ButtonActioner) new GenericButtonActioner(2, 0), 0);
+    this.keyboardButton = new PigGameButtonSmall((MenuBase) this, MenuOptionsControl.keyboardStr, new FontDrawer(MidGame.talkFont), (ButtonActioner) new GenericButtonActioner(KEYSTYLE_BUTTON, 0), 0);
     this.keyboardButton.setNameAppend(MenuOptionsControl.keyboardStr, " ", MenuOptionsControl.keyboardStyleStr[1]);
     for (int index = 0; index < this.controlsButton.Length; ++index)
     {
       this.controlsButton[index] = new PigGameButtonSmall((MenuBase) this, MenuOptionsControl.playerCTR1Str, new FontDrawer(MidGame.talkFont), (ButtonActioner) new GoToMenuActioner((PigMenu) this.remapMenu[index]), 0);
       this.controlsButton[index].setNameAppend(MenuOptionsControl.playerCTR1Str, " " + (index + 1).ToString() + " ", MenuOptionsControl.playerCTR2Str);
     }
-    this.deadzoneBorderButton = new PigGameButtonSmall((MenuBase) this, MenuOptionsControl.deadzoneStr, new FontDrawer(MidGame.talkFont), (ButtonActioner) new GenericButtonActioner(3, 0), 0);
+    this.deadzoneBorderButton = new PigGameButtonSmall((MenuBase) this, MenuOptionsControl.deadzoneStr, new FontDrawer(MidGame.talkFont), (ButtonActioner) new GenericButtonActioner(DEADZONE_BUTTON, 0), 0);
     this.deadzoneBorderButton.setNameAppend(MenuOptionsControl.deadzoneStr, " " + MidGame.deadZoneBorder.ToString());
-    this.dottedLineButton = new PigGameButtonSmall((MenuBase) this, MenuOptionsControl.dottedLineStr, new FontDrawer(MidGame.talkFont), (ButtonActioner) new GenericButtonActioner(16, 0), 0);
+    this.dottedLineButton = new PigGameButtonSmall((MenuBase) this, MenuOptionsControl.dottedLineStr, new FontDrawer(MidGame.talkFont), (ButtonActioner) new GenericButtonActioner(DOTTED_LINE_BUTTON, 0), 0);
     this.dottedLineButton.setNameAppend(MenuOptionsControl.dottedLineStr, " " + MidGame.drawDottedLine.ToString());
     this.dottedLineButton.leftRightStickToggle = true;
-    this.vibrationButton = new PigGameButtonSmall((MenuBase) this, MenuOptionsControl.vibrationStr, new FontDrawer(MidGame.talkFont), (ButtonActioner) new GenericButtonActioner(17, 0), 0);
+    this.vibrationButton = new PigGameButtonSmall((MenuBase) this, MenuOptionsControl.vibrationStr, new FontDrawer(MidGame.talkFont), (ButtonActioner) new GenericButtonActioner(VIBRATION_BUTTON, 0), 0);
     this.vibrationButton.setNameAppend(MenuOptionsControl.vibrationStr, " " + MidGame.controllerVibration.ToString());
     this.vibrationButton.leftRightStickToggle = true;
     // The scroll button takes three actioners. Function 25 lowers the value, and both of the other
     // slots use 4, which raises it.
-    this.mouseSensitiveButton = new PigGameButtonScrollH((PigMenu) this, MenuOptionsControl.mouseSensitivityStr, new FontDrawer(MidGame.talkFont), (ButtonActioner) new GenericButtonActioner(25, 0), (ButtonActioner) new GenericButtonActioner(4, 0), (ButtonActioner) new GenericButtonActioner(4, 0), 0);
+    this.mouseSensitiveButton = new PigGameButtonScrollH((PigMenu) this, MenuOptionsControl.mouseSensitivityStr, new FontDrawer(MidGame.talkFont), (ButtonActioner) new GenericButtonActioner(MOUSE_SENSITIVITY_BUTTON_LEFT, 0), (ButtonActioner) new GenericButtonActioner(MOUSE_SENSITIVITY_BUTTON, 0), (ButtonActioner) new GenericButtonActioner(MOUSE_SENSITIVITY_BUTTON, 0), 0);
     this.mouseSensitiveButton.setNameAppend(MenuOptionsControl.mouseSensitivityStr, " " + MidGame.mouseSensitivity.ToString());
     this.mouseSensitiveButton.LoadContent();
-    this.drawTouchpadsButton = new PigGameButtonSmall((MenuBase) this, MenuOptionsControl.touchpadStr, new FontDrawer(MidGame.talkFont), (ButtonActioner) new GenericButtonActioner(5, 0), 0);
+    this.drawTouchpadsButton = new PigGameButtonSmall((MenuBase) this, MenuOptionsControl.touchpadStr, new FontDrawer(MidGame.talkFont), (ButtonActioner) new GenericButtonActioner(DRAW_TOUCHPADS_BUTTON, 0), 0);
     this.drawTouchpadsButton.setNameAppend(MenuOptionsControl.touchpadStr, " " + MidGame.drawTouchPads.ToString());
     this.calibrationButton = new PigGameButtonSmall((MenuBase) this, MenuOptionsControl.calibrateStr, new FontDrawer(MidGame.talkFont), (ButtonActioner) new GoToMenuActioner((PigMenu) this.calibrationMenu), 0);
     // This captures parentMenu at load time, so the parent must be set before LoadContent runs.
@@ -281,7 +281,7 @@ public sealed class MenuOptionsControl : PigMenu
     // buttons are expected to be handled elsewhere.
     switch (((GenericButtonActioner) actioner).functionIndex)
     {
-      case 1:
+      case MOUSESTYLE_BUTTON:
         // Cycles the style with wraparound, for example 1 becomes 2, which is >= MAX, so it
         // returns to 0.
         ++MenuOptionsControl.mouseStyle;
@@ -302,7 +302,7 @@ public sealed class MenuOptionsControl : PigMenu
         MidGame.staticMidGame.dpadTouchControls = true;
         this.mouseButton.setNameAppend(MenuOptionsControl.mouseStr, " ", MenuOptionsControl.mouseStyleStr[MenuOptionsControl.MOUSESTYLE_PUSH]);
         break;
-      case 2:
+      case KEYSTYLE_BUTTON:
         ++MenuOptionsControl.keyStyle;
         if (MenuOptionsControl.keyStyle >= MenuOptionsControl.KEYSTYLE_MAX)
           MenuOptionsControl.keyStyle = 0;
@@ -317,7 +317,7 @@ public sealed class MenuOptionsControl : PigMenu
         this.keyboardButton.setNameAppend(MenuOptionsControl.keyboardStr, " ", MenuOptionsControl.keyboardStyleStr[MenuOptionsControl.KEYSTYLE_RELATIVE]);
         MidGame.staticMidGame.relativeKeyControls = true;
         break;
-      case 3:
+      case DEADZONE_BUTTON:
         // Toggles between 0 and 100. Any positive value counts as on, so the next press sets it to
         // 0.
         if (MidGame.deadZoneBorder > 0)
@@ -328,7 +328,7 @@ public sealed class MenuOptionsControl : PigMenu
         MidGame.staticMidGame.CalculateDeadZoneMod();
         this.deadzoneBorderButton.setNameAppend(MenuOptionsControl.deadzoneStr, " " + MidGame.deadZoneBorder.ToString());
         break;
-      case 4:
+      case MOUSE_SENSITIVITY_BUTTON:
         // The value is first truncated to one decimal place to drop float drift, then stepped up
         // by 0.1. For example 0.47 becomes 0.4, then 0.5. Anything above 1.05 wraps to 0.1, so the
         // range is 0.1 to 1.0.
@@ -341,11 +341,11 @@ public sealed class MenuOptionsControl : PigMenu
           MidGame.mouseSensitivity = 0.1f;
         this.mouseSensitiveButton.setNameAppend(MenuOptionsControl.mouseSensitivityStr, " " + MidGame.mouseSensitivity.ToString());
         break;
-      case 5:
+      case DRAW_TOUCHPADS_BUTTON:
         MidGame.drawTouchPads = !MidGame.drawTouchPads;
         this.drawTouchpadsButton.setNameAppend(MenuOptionsControl.touchpadStr, " " + MidGame.drawTouchPads.ToString());
         break;
-      case 7:
+      case REMAP_BUTTON:
         // Picks the first player pressing Confirm this frame. If nobody is, padMenu keeps its
         // previous playerIndex.
         for (int playerIndex = 0; playerIndex < ReInput.players.playerCount; ++playerIndex)
@@ -358,18 +358,18 @@ public sealed class MenuOptionsControl : PigMenu
         }
         this.setSubMenuDoShutdown((PigMenu) this.padMenu);
         break;
-      case 16:
+      case DOTTED_LINE_BUTTON:
         MidGame.drawDottedLine = !MidGame.drawDottedLine;
         this.dottedLineButton.setNameAppend(MenuOptionsControl.dottedLineStr, " " + MidGame.drawDottedLine.ToString());
         break;
-      case 17:
+      case VIBRATION_BUTTON:
         MidGame.controllerVibration = !MidGame.controllerVibration;
         this.vibrationButton.setNameAppend(MenuOptionsControl.vibrationStr, " " + MidGame.controllerVibration.ToString());
         break;
-      case 18:
+      case CONTROLLER_BUTTON:
         MidGame.staticMidGame.ShowControllerSelect(true);
         break;
-      case 25:
+      case MOUSE_SENSITIVITY_BUTTON_LEFT:
         // Mirrors case 4 in the other direction: truncate to tenths, subtract 0.1, and wrap to 1.0
         // below 0.1. For example 0.1 becomes 0.0, which wraps to 1.0.
         float stepDown = 0.1f;

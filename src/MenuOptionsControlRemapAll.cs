@@ -94,7 +94,7 @@ public sealed class MenuOptionsControlRemapAll : PigMenu
     this.playerIndex = newIndex;
     this.padMenu.playerIndex = this.playerIndex;
     if (this.controlsButton == null)
-      this.controlsButton = new PigGameButtonSmall((MenuBase) this, "MENU_OPTIONS_CONTROLS_01_PLAYER", new FontDrawer(MidGame.talkFont), (ButtonActioner) new GenericButtonActioner(11 + this.playerIndex, 0), 0);
+      this.controlsButton = new PigGameButtonSmall((MenuBase) this, "MENU_OPTIONS_CONTROLS_01_PLAYER", new FontDrawer(MidGame.talkFont), (ButtonActioner) new GenericButtonActioner(CONTROL_STYLE_BUTTON_PLAYER1 + this.playerIndex, 0), 0);
     this.addButton((ButtonBase) this.controlsButton);
     this.addButton((ButtonBase) this.controllerButton);
     this.addButton((ButtonBase) this.keyboardButton);
@@ -151,12 +151,12 @@ public sealed class MenuOptionsControlRemapAll : PigMenu
     int functionIndex = ((GenericButtonActioner) actioner).functionIndex;
     switch (functionIndex)
     {
-      case 11:
-      case 12:
-      case 13:
-      case 14:
+      case CONTROL_STYLE_BUTTON_PLAYER1:
+      case CONTROL_STYLE_BUTTON_PLAYER2:
+      case CONTROL_STYLE_BUTTON_PLAYER3:
+      case CONTROL_STYLE_BUTTON_PLAYER4:
         // Function ids 11 to 14 map to player indexes 0 to 3.
-        int index = functionIndex - 11;
+        int index = functionIndex - CONTROL_STYLE_BUTTON_PLAYER1;
         ++MidGame.controlSettingPlayer[index];
         // Cycles the setting from 0 to 12 and wraps back to 0.
         if (MidGame.controlSettingPlayer[index] >= (sbyte) 13)
@@ -165,7 +165,7 @@ public sealed class MenuOptionsControlRemapAll : PigMenu
         // pad entry in controlTypeStrs. For example player 2 gets 4, which is PAD2. Any other
         // setting is used as the control type directly.
         if (MidGame.controlSettingPlayer[index] == (sbyte) 12)
-          MidGame.controlTypePlayer[index] = (int) (3 + index);
+          MidGame.controlTypePlayer[index] = 3 + index;
         else
           MidGame.controlTypePlayer[index] = (int) MidGame.controlSettingPlayer[index];
         // The player's input must be updated before the label is refreshed.

@@ -79,11 +79,11 @@ public sealed class MenuOptionsControlRemapKeyboard : PigMenu
 		remapButton = new PigGameButtonSmall[remapStrs.Length];
 		for (int i = 0; i < remapButton.Length; i++)
 		{
-			remapButton[i] = new PigGameButtonSmall(this, remapStrs[i], new FontDrawer(MidGame.talkFont), new GenericButtonActioner(1 + i));
+			remapButton[i] = new PigGameButtonSmall(this, remapStrs[i], new FontDrawer(MidGame.talkFont), new GenericButtonActioner(REMAP_BOOST_BUTTON + i));
 			remapButton[i].setNameAppend(remapStrs[i], new string[1] { ": " });
 		}
-		resetDefaultsButton = new PigGameButtonSmall(this, "MENU_RESET_TO_DEFAULTS", new FontDrawer(MidGame.talkFont), new GenericButtonActioner(101));
-		backButton = new PigGameButtonSmall(this, "Back_Button", new FontDrawer(MidGame.talkFont), new GenericButtonActioner(110));
+		resetDefaultsButton = new PigGameButtonSmall(this, "MENU_RESET_TO_DEFAULTS", new FontDrawer(MidGame.talkFont), new GenericButtonActioner(RESET_DEFAULTS_BUTTON));
+		backButton = new PigGameButtonSmall(this, "Back_Button", new FontDrawer(MidGame.talkFont), new GenericButtonActioner(QUIT_BUTTON));
 		ConnectButtons();
 	}
 
@@ -263,9 +263,9 @@ public sealed class MenuOptionsControlRemapKeyboard : PigMenu
 	{
 		int functionIndex = ((GenericButtonActioner)actioner).functionIndex;
 		// Function indices 1..4 are remap buttons, 101 is reset and 110 is back.
-		if (functionIndex < 110)
+		if (functionIndex < QUIT_BUTTON)
 		{
-			if (functionIndex == 101)
+			if (functionIndex == RESET_DEFAULTS_BUTTON)
 			{
 				// Restores both device types, since this screen edits keyboard and mouse bindings
 				// together.
@@ -276,13 +276,13 @@ public sealed class MenuOptionsControlRemapKeyboard : PigMenu
 			else if (currentAction == -1 && (ReInput.players.GetPlayer(0).controllers.hasKeyboard || ReInput.players.GetPlayer(0).controllers.hasMouse))
 			{
 				// Button function indices start at 1, so subtracting 1 gives the actionStrs index.
-				currentAction = functionIndex - 1;
+				currentAction = functionIndex - REMAP_BOOST_BUTTON;
 				remapButton[currentAction].setNameAppend(remapStrs[currentAction], new string[1] { ": " });
 				first = true;
 				mouseFound = false;
 			}
 		}
-		else if (functionIndex == 110 && currentAction == -1)
+		else if (functionIndex == QUIT_BUTTON && currentAction == -1)
 		{
 			setSubMenuDoShutdown(parentMenu);
 		}

@@ -73,11 +73,11 @@ public sealed class MenuOptionsControlRemapPad : PigMenu
 		remapButton = new PigGameButtonSmall[remapStrs.Length];
 		for (int i = 0; i < remapButton.Length; i++)
 		{
-			remapButton[i] = new PigGameButtonSmall(this, remapStrs[i], new FontDrawer(MidGame.talkFont), new GenericButtonActioner(1 + i));
+			remapButton[i] = new PigGameButtonSmall(this, remapStrs[i], new FontDrawer(MidGame.talkFont), new GenericButtonActioner(REMAP_BOOST_BUTTON + i));
 			remapButton[i].setNameAppend(remapStrs[i], new string[1] { ": " });
 		}
-		resetDefaultsButton = new PigGameButtonSmall(this, "MENU_RESET_TO_DEFAULTS", new FontDrawer(MidGame.talkFont), new GenericButtonActioner(101));
-		backButton = new PigGameButtonSmall(this, "Back_Button", new FontDrawer(MidGame.talkFont), new GenericButtonActioner(110));
+		resetDefaultsButton = new PigGameButtonSmall(this, "MENU_RESET_TO_DEFAULTS", new FontDrawer(MidGame.talkFont), new GenericButtonActioner(RESET_DEFAULTS_BUTTON));
+		backButton = new PigGameButtonSmall(this, "Back_Button", new FontDrawer(MidGame.talkFont), new GenericButtonActioner(QUIT_BUTTON));
 		ConnectButtons();
 	}
 
@@ -209,7 +209,7 @@ public sealed class MenuOptionsControlRemapPad : PigMenu
 	public override void callFunction(ButtonActioner actioner)
 	{
 		int functionIndex = ((GenericButtonActioner)actioner).functionIndex;
-		if (functionIndex < 110)
+		if (functionIndex < QUIT_BUTTON)
 		{
 			// Every remap and reset action needs a gamepad on the edited player; Back is still
 			// allowed without one.
@@ -217,7 +217,7 @@ public sealed class MenuOptionsControlRemapPad : PigMenu
 			{
 				return;
 			}
-			if (functionIndex == 101)
+			if (functionIndex == RESET_DEFAULTS_BUTTON)
 			{
 				ReInput.players.GetPlayer(playerIndex).controllers.maps.LoadDefaultMaps(ControllerType.Joystick);
 				// Defaults are restored both in Rewired and in the stored map for this hardware
@@ -238,7 +238,7 @@ public sealed class MenuOptionsControlRemapPad : PigMenu
 				{
 					if (ReInput.players.GetPlayer(i).controllers.joystickCount > 0 && ReInput.players.GetPlayer(i).GetButtonDown("Confirm"))
 					{
-						currentAction = functionIndex - 1;
+						currentAction = functionIndex - REMAP_BOOST_BUTTON;
 						remapButton[currentAction].setNameAppend(remapStrs[currentAction], new string[1] { ": " });
 						first = true;
 						pollingIndex = i;
@@ -247,7 +247,7 @@ public sealed class MenuOptionsControlRemapPad : PigMenu
 				}
 			}
 		}
-		else if (functionIndex == 110 && currentAction == -1)
+		else if (functionIndex == QUIT_BUTTON && currentAction == -1)
 		{
 			setSubMenuDoShutdown(parentMenu);
 		}

@@ -30,17 +30,17 @@ public sealed class MenuOptionsDebug : PigMenu
         this.setButtonManager(this.buttonManager);
         this.worldCheatButton = new PigGameButtonSmall(this, MenuOptionsDebug.worldCheatStr, new FontDrawer(MidGame.talkFont), new GoToMenuActioner(this.worldCheatMenu), 0);
         this.debugMenuButton = new PigGameButtonSmall(this, MenuOptionsDebug.debugMenuStr, new FontDrawer(MidGame.talkFont), new GoToMenuActioner(this.debugMoreMenu), 0);
-        this.debugDisguisesButton = new PigGameButtonSmall(this, MenuOptionsDebug.debugDisguisesStr, new FontDrawer(MidGame.talkFont), new GenericButtonActioner(13, 0), 0);
-        this.debugGetAllGoldButton = new PigGameButtonSmall(this, MenuOptionsDebug.debugGoldMedalsStr, new FontDrawer(MidGame.talkFont), new GenericButtonActioner(4, 0), 0);
-        this.goldMedalMagicButton = new PigGameButtonSmall(this, MenuOptionsDebug.goldMedalMagicStr, new FontDrawer(MidGame.talkFont), new GenericButtonActioner(14, 0), 0);
+        this.debugDisguisesButton = new PigGameButtonSmall(this, MenuOptionsDebug.debugDisguisesStr, new FontDrawer(MidGame.talkFont), new GenericButtonActioner(DEBUG_DISGUISES_BUTTON, 0), 0);
+        this.debugGetAllGoldButton = new PigGameButtonSmall(this, MenuOptionsDebug.debugGoldMedalsStr, new FontDrawer(MidGame.talkFont), new GenericButtonActioner(DEBUG_GOLD_MEDALS_BUTTON, 0), 0);
+        this.goldMedalMagicButton = new PigGameButtonSmall(this, MenuOptionsDebug.goldMedalMagicStr, new FontDrawer(MidGame.talkFont), new GenericButtonActioner(GOLD_MEDAL_MAGIC_BUTTON, 0), 0);
         // Shows the current flag value after the label, e.g. "Gold Medal Magic:  True".
         this.goldMedalMagicButton.setNameAppend(MenuOptionsDebug.goldMedalMagicStr, new string[]{" " + MidGame.staticMidGame.debugGoldMedalMagic});
         this.goldMedalMagicButton.leftRightStickToggle = true;
         // The scroll button takes left, middle and right actioners: 7 decrements, while 8 and 9
         // both increment.
-        this.levelPearlCheatButton = new PigGameButtonScrollH(this, MenuOptionsDebug.pearlStr, new FontDrawer(MidGame.talkFont), new GenericButtonActioner(7, 0), new GenericButtonActioner(8, 0), new GenericButtonActioner(9, 0), 0);
+        this.levelPearlCheatButton = new PigGameButtonScrollH(this, MenuOptionsDebug.pearlStr, new FontDrawer(MidGame.talkFont), new GenericButtonActioner(PEARL_CHEAT_BUTTON_LEFT, 0), new GenericButtonActioner(PEARL_CHEAT_BUTTON_MIDDLE, 0), new GenericButtonActioner(PEARL_CHEAT_BUTTON_RIGHT, 0), 0);
         this.levelPearlCheatButton.LoadContent();
-        this.worldPearlCheatButton = new PigGameButtonScrollH(this, MenuOptionsDebug.wPearlStr, new FontDrawer(MidGame.talkFont), new GenericButtonActioner(10, 0), new GenericButtonActioner(11, 0), new GenericButtonActioner(12, 0), 0);
+        this.worldPearlCheatButton = new PigGameButtonScrollH(this, MenuOptionsDebug.wPearlStr, new FontDrawer(MidGame.talkFont), new GenericButtonActioner(WPEARL_CHEAT_BUTTON_LEFT, 0), new GenericButtonActioner(WPEARL_CHEAT_BUTTON_MIDDLE, 0), new GenericButtonActioner(WPEARL_CHEAT_BUTTON_RIGHT, 0), 0);
         this.worldPearlCheatButton.LoadContent();
         // parentMenu is read here at load time, so setParentMenu must already have been called on
         // this menu before LoadContent.
@@ -233,36 +233,36 @@ public sealed class MenuOptionsDebug : PigMenu
         this.menuFunctionIndex = functionIndex;
         switch (functionIndex)
         {
-            case 4:
+            case DEBUG_GOLD_MEDALS_BUTTON:
                 // Acts only on the world at MidGame.worldIndexMap.
                 MidGame.playerProgress.pearlWorlds[MidGame.worldIndexMap].GetAllLevelsGoldMedals();
                 return;
-            case 7:
+            case PEARL_CHEAT_BUTTON_LEFT:
                 this.DecrementPearlCount();
                 break;
-            case 8:
-            case 9:
+            case PEARL_CHEAT_BUTTON_MIDDLE:
+            case PEARL_CHEAT_BUTTON_RIGHT:
                 this.IncrementPearlCount();
                 break;
-            case 10:
+            case WPEARL_CHEAT_BUTTON_LEFT:
                 this.DecrementWPearlCount();
                 break;
-            case 11:
-            case 12:
+            case WPEARL_CHEAT_BUTTON_MIDDLE:
+            case WPEARL_CHEAT_BUTTON_RIGHT:
                 this.IncrementWPearlCount();
                 break;
-            case 13:
+            case DEBUG_DISGUISES_BUTTON:
                 // Marks disguise indices 0 through 37 as acquired.
                 for (int i = 0; i < 38; i++)
                 {
                     MidGame.playerProgress.DisguiseSetAcquired(i, true);
                 }
                 break;
-            case 14:
+            case GOLD_MEDAL_MAGIC_BUTTON:
                 MidGame.staticMidGame.debugGoldMedalMagic = !MidGame.staticMidGame.debugGoldMedalMagic;
                 this.goldMedalMagicButton.setNameAppend(MenuOptionsDebug.goldMedalMagicStr, new string[]{" " + MidGame.staticMidGame.debugGoldMedalMagic});
                 break;
-            case 16:
+            case PLAY_BUTTON:
                 MidGame.testLoadUsed = false;
                 MidGame.launchLevelType = MidGame.LAUNCH_TYPE.GAME;
                 // Case 16 resets the launch state before starting the game. No button on this menu

@@ -19,7 +19,7 @@ public sealed class MenuOptionsEasyMode : PigMenu
         this.buttonManager.DrawOffset().set((float)(CalnoLioBase.GameWidth / 2), (float)(CalnoLioBase.GameHeight / 2 - 400));
         this.setButtonManager(this.buttonManager);
         // Left uses 16 (step back), and both middle and right use 2 (step forward).
-        this.easyModeButton = new PigGameButtonScrollH(this, MenuOptionsEasyMode.easyModeStr, new FontDrawer(MidGame.talkFont), new GenericButtonActioner(16, 0), new GenericButtonActioner(2, 0), new GenericButtonActioner(2, 0), 0);
+        this.easyModeButton = new PigGameButtonScrollH(this, MenuOptionsEasyMode.easyModeStr, new FontDrawer(MidGame.talkFont), new GenericButtonActioner(EASY_MODE_BUTTON_LEFT, 0), new GenericButtonActioner(EASY_MODE_BUTTON, 0), new GenericButtonActioner(EASY_MODE_BUTTON, 0), 0);
         // The state indexes easyModeStrState directly, so easyModeAlwaysOnState must stay between
         // 0 and 2.
         this.easyModeButton.setNameAppend(MenuOptionsEasyMode.easyModeStr, new string[]{" " + MenuOptionsEasyMode.easyModeStrState[MidGame.easyModeAlwaysOnState]});
@@ -67,7 +67,7 @@ public sealed class MenuOptionsEasyMode : PigMenu
         this.menuFunctionIndex = functionIndex;
         switch (functionIndex)
         {
-            case 2:
+            case EASY_MODE_BUTTON:
                 // Steps forward and wraps 2 to 0, which keeps the index inside the three-entry
                 // label array.
                 MidGame.easyModeAlwaysOnState++;
@@ -77,7 +77,7 @@ public sealed class MenuOptionsEasyMode : PigMenu
                 }
                 this.easyModeButton.setNameAppend(MenuOptionsEasyMode.easyModeStr, new string[]{" " + MenuOptionsEasyMode.easyModeStrState[MidGame.easyModeAlwaysOnState]});
                 return;
-            case 16:
+            case EASY_MODE_BUTTON_LEFT:
                 // Steps back and wraps 0 to 2.
                 MidGame.easyModeAlwaysOnState--;
                 if (MidGame.easyModeAlwaysOnState < 0)

@@ -66,7 +66,7 @@ public sealed class MenuPearls : PigMenu
 		buttonManager.DrawOffset(0f, 0f);
 		buttonManager.alignment = 5;
 		nextButtonGraphic = new SpriteObj(PigGameButton.defaultBackTexture, "up button on");
-		nextButton = new PigGameButton(this, string.Empty, new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(1, 0), 0);
+		nextButton = new PigGameButton(this, string.Empty, new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(NEXT_BUTTON, 0), 0);
 		nextButton.buttonGraphic = nextButtonGraphic;
 		// Both arrows use the "up" graphic rotated by 90° and 270°. The prev arrow is also
 		// mirrored through a negative x scale.
@@ -74,13 +74,13 @@ public sealed class MenuPearls : PigMenu
 		nextButton.buttonGraphic.origin = new Vec2(0.5f, 1.3f);
 		nextButton.buttonGraphic.Scale(2f);
 		prevButtonGraphic = new SpriteObj(PigGameButton.defaultBackTexture, "up button on");
-		prevButton = new PigGameButton(this, string.Empty, new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(2, 0), 0);
+		prevButton = new PigGameButton(this, string.Empty, new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(PREV_BUTTON, 0), 0);
 		prevButton.buttonGraphic = prevButtonGraphic;
 		prevButton.buttonGraphic.angle = 270f;
 		prevButton.buttonGraphic.origin = new Vec2(0.5f, 1.3f);
 		prevButton.buttonGraphic.Scale(-2f, 2f);
-		backButton = new PigGameButton(this, MenuOptions.backStr, new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(10, 0), 0);
-		warpButton = new PigGameButton(this, "WARP_HERE_TEXT", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(3, 0), 0);
+		backButton = new PigGameButton(this, MenuOptions.backStr, new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(BACK_BUTTON, 0), 0);
+		warpButton = new PigGameButton(this, "WARP_HERE_TEXT", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(WARP_BUTTON, 0), 0);
 		ConnectButtons();
 	}
 	
@@ -856,13 +856,13 @@ public sealed class MenuPearls : PigMenu
 		int functionIndex = ((GenericButtonActioner)actioner).functionIndex;
 		switch (functionIndex)
 		{
-		case 1:
+		case NEXT_BUTTON:
 			ShowNextWorld();
 			break;
-		case 2:
+		case PREV_BUTTON:
 			ShowPreviousWorld();
 			break;
-		case 3:
+		case WARP_BUTTON:
 			// The menu is closed before WarpToWorld runs, so the level loads unpaused with no menu
 			// on top. If this page is a submenu, its parent is shut down instead.
 			if (MidGame.staticMidGame.getCurrentMenu() == this)
@@ -878,7 +878,7 @@ public sealed class MenuPearls : PigMenu
 			MidGame.staticMidGame.SetPause(false);
 			WarpToWorld();
 			break;
-		case 10:
+		case BACK_BUTTON:
 			if (MidGame.staticMidGame.getCurrentMenu() == this)
 			{
 				SetState(0);
