@@ -109,11 +109,11 @@ public sealed class MenuChallengeLevelProgress : ScrollUnityPigMenu
 		searchingText = uiObj.transform.Find("Canvas").Find("SearchingText").gameObject;
 		errorText = uiObj.transform.Find("Canvas").Find("ErrorText").GetComponent<TextGroup>();
 		retryButton = uiObj.transform.Find("Canvas").Find("Retry").GetComponent<UnitySolnoroButton>();
-		retryButton.Init(new GenericButtonActioner(90), this);
+		retryButton.Init(new GenericButtonActioner(RETRY_BUTTON), this);
 		resetButton = uiObj.transform.Find("Canvas").Find("Reset").GetComponent<UnitySolnoroButton>();
-		resetButton.Init(new GenericButtonActioner(91), this);
+		resetButton.Init(new GenericButtonActioner(RESET_BUTTON), this);
 		playButton = uiObj.transform.Find("Canvas").Find("Play").GetComponent<UnitySolnoroButton>();
-		playButton.Init(new GenericButtonActioner(92), this);
+		playButton.Init(new GenericButtonActioner(PLAY_BUTTON), this);
 		backButton = uiObj.transform.Find("Canvas").Find("Back").GetComponent<UnitySolnoroButton>();
 		backButton.Init(new GoToMenuActioner(parentMenu), this);
 		backButton.SetActivateSound(77);
@@ -363,17 +363,17 @@ public sealed class MenuChallengeLevelProgress : ScrollUnityPigMenu
 		int functionIndex = ((GenericButtonActioner)actioner).functionIndex;
 		switch (functionIndex)
 		{
-		case 90:
+		case RETRY_BUTTON:
 			errorText.gameObject.SetActive(false);
 			retryButton.gameObject.SetActive(false);
 			// Retry starts the run over from the first level.
 			levelIndex = 0;
 			StartQuery();
 			break;
-		case 91:
+		case RESET_BUTTON:
 			MidGame.staticMidGame.ShowPopup("Menu_Text_Confirm", "Button_Yes", StartNewChallenge, "Button_No");
 			break;
-		case 92:
+		case PLAY_BUTTON:
 			// Play always starts the current challenge level, whichever row has focus.
 			currentItem = levelButtons[levelIndex].item;
 			StartLevel();

@@ -40,9 +40,9 @@ public sealed class MenuDifficulty : PigMenu
 		this.buttonManager.DrawOffset().set((float)(CalnoLioBase.GameWidth / 2), (float)(CalnoLioBase.GameHeight / 2) - 300f);
 		this.setButtonManager(this.buttonManager);
 
-		this.easyButton = new PigGameButton(this, "CRUISIN' - Starter Skill", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(1));
-		this.normalButton = new PigGameButton(this, "MOVIN' - Adept Skill", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(2));
-		this.hardButton = new PigGameButton(this, "BLAZIN' - Master Skill", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(3));
+		this.easyButton = new PigGameButton(this, "CRUISIN' - Starter Skill", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(EASY_BUTTON));
+		this.normalButton = new PigGameButton(this, "MOVIN' - Adept Skill", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(NORMAL_BUTTON));
+		this.hardButton = new PigGameButton(this, "BLAZIN' - Master Skill", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(HARD_BUTTON));
 		// Captures parentMenu as it stands when LoadContent runs, so the parent must be set before
 		// this call.
 		this.quitButton = new PigGameButton(this, "Back", new FontDrawer(PigGameBase.spriteFont), new GoToMenuActioner(this.parentMenu));
@@ -80,15 +80,15 @@ public sealed class MenuDifficulty : PigMenu
 		// Any other id leaves the menu where it is.
 		switch (functionIndex)
 		{
-		case 1:
+		case EASY_BUTTON:
 			MidGame.staticMidGame.SkillLevel(0);
 			skillChosen = true;
 			break;
-		case 2:
+		case NORMAL_BUTTON:
 			MidGame.staticMidGame.SkillLevel(1);
 			skillChosen = true;
 			break;
-		case 3:
+		case HARD_BUTTON:
 			MidGame.staticMidGame.SkillLevel(2);
 			skillChosen = true;
 			break;

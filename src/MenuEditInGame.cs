@@ -21,7 +21,7 @@ public sealed class MenuEditInGame : PigMenu
 		buttonManager = new ButtonPositionManager(this);
 		buttonManager.DrawOffset().set(150f, (float)CalnoLioBase.GameHeight - 150f);
 		setButtonManager(buttonManager);
-		editButton = new EditorButtonSimple(PigGameBase.mainSpriteImage, this, "EDIT", new FontDrawer(MidGame.talkFont), new GenericButtonActioner(1, 0), 0, UnityEngine.KeyCode.None, -1);
+		editButton = new EditorButtonSimple(PigGameBase.mainSpriteImage, this, "EDIT", new FontDrawer(MidGame.talkFont), new GenericButtonActioner(EDIT_BUTTON, 0), 0, UnityEngine.KeyCode.None, -1);
 		editButton.buttonGraphic = new SpriteObj(PigGameButton.defaultBackTexture, "editor hammer");
 		editButton.buttonGraphic.origin.set(0.5f, 0.7f);
 		editButton.buttonGraphic.Scale(1f, 1f);
@@ -100,7 +100,7 @@ public sealed class MenuEditInGame : PigMenu
 	public override void callFunction(ButtonActioner actioner)
 	{
 		int functionIndex = ((GenericButtonActioner)actioner).functionIndex;
-		if (functionIndex == 1)
+		if (functionIndex == EDIT_BUTTON)
 		{
 			MidGame.staticMidGame.LevelBeat();
 		}

@@ -16,7 +16,7 @@ public sealed class MenuSPHowToPlay : PigMenu
         this.buttonManager.setSpacing(0f, PigMenu.buttonSpacing);
         this.buttonManager.DrawOffset().set((float)(CalnoLioBase.GameWidth / 2), (float)(CalnoLioBase.GameHeight / 2 + 350));
         this.setButtonManager(this.buttonManager);
-        this.nextButton = new PigGameButton(this, "button_next", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(1, 0), 0);
+        this.nextButton = new PigGameButton(this, "button_next", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(NEXT_BUTTON, 0), 0);
         this.backButton = new PigGameButton(this, "Button_Back", new FontDrawer(PigGameBase.spriteFont), new GoToMenuActioner(this.parentMenu), 0);
         for (int i = 0; i < 3; i++)
         {
@@ -118,7 +118,7 @@ public sealed class MenuSPHowToPlay : PigMenu
         // The cast throws InvalidCastException for any other actioner type.
         switch (((GenericButtonActioner)actioner).functionIndex)
         {
-            case 1:
+            case NEXT_BUTTON:
                 this.pageIndex++;
                 if (this.pageIndex >= this.pageGraphics.Length)
                 {
@@ -126,7 +126,7 @@ public sealed class MenuSPHowToPlay : PigMenu
                 }
                 break;
             // This path stops at page 0 instead of wrapping, unlike LeftStickLeft.
-            case 10:
+            case BACK_BUTTON:
                 this.pageIndex--;
                 if (this.pageIndex < 0)
                 {

@@ -331,7 +331,7 @@ public sealed class MenuSoloStart : PigMenu
 	{
 		base.resetMenu();
 		
-		SetSubState ( 1 );
+		SetSubState ( SUB_STATE_FADE_MENU_OUT );
 		
 		totalTime = 0f;
 		

@@ -192,7 +192,7 @@ public sealed class MenuStationTransition : PigMenu
 		// Puts the single Next button 600 to the right of and 400 below the screen centre.
 		this.buttonManager.DrawOffset().set((float)(CalnoLioBase.GameWidth / 2 + 600), (float)(CalnoLioBase.GameHeight / 2 + 400));
 		this.setButtonManager(this.buttonManager);
-		this.nextButton = new PigGameButton(this, "Next", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(0, 0), 0);
+		this.nextButton = new PigGameButton(this, "Next", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(NEXT_BUTTON, 0), 0);
 		this.addButton(this.nextButton);
 		base.SetBackButton(this.nextButton);
 		base.SetFirstButton(this.nextButton);
@@ -211,7 +211,7 @@ public sealed class MenuStationTransition : PigMenu
 		this.useWorldNameIndex = this.startWorldNameIndex;
 		this.useWorldType = this.startWorldType;
 		// Starts at the stations fade-in (state 2), which skips the menu fade-out state 1.
-		this.SetSubState(2);
+		this.SetSubState(SUB_STATE_FADE_STATIONS_IN);
 		this.drawNameStr = MidGame.getWorldNames(this.startWorldNameIndex);
 	}
 
@@ -224,19 +224,19 @@ public sealed class MenuStationTransition : PigMenu
 		this.subStateTimer = 0f;
 		switch (this.subState)
 		{
-		case 3:
+		case SUB_STATE_SHOW_CURRENT:
 			this.totalScale = MenuStationTransition.regularScale;
 			break;
 		// Starts zoomed in at 2.6; MenuUpdate then eases the scale down to 1.4 over 1500 ms.
-		case 2:
+		case SUB_STATE_FADE_STATIONS_IN:
 			this.sizeGrowTimer = 0f;
 			this.totalScale = MenuStationTransition.zoomScale;
 			MidGame.staticMidGame.setCurrentMenu(this);
 			break;
-		case 5:
+		case SUB_STATE_SHOW_TRAVEL_NEXT:
 			this.sizeGrowTimer = 0f;
 			break;
-		case 6:
+		case SUB_STATE_SHOW_FADE_OUT:
 			// State 7 repeats these flags and only there is wantsNewGameStart cleared, so state 6
 			// leaves it set for the choice between states 7 and 8.
 			if (MenuStationTransition.wantsNewGameStart)
@@ -246,7 +246,7 @@ public sealed class MenuStationTransition : PigMenu
 			}
 			this.totalScale = MenuStationTransition.regularScale;
 			break;
-		case 7:
+		case SUB_STATE_SHOW_FADE_IN_GAME:
 			if (MenuStationTransition.wantsNewGameStart)
 			{
 				MenuStationTransition.wantsNewGameStart = false;
@@ -267,7 +267,7 @@ public sealed class MenuStationTransition : PigMenu
 				MidGame.playerProgress.WorldVisitSet(this.endWorldType, true);
 			}
 			break;
-		case 0:
+		case SUB_STATE_OFF:
 			// Leaving the menu hands the current name string to the on-screen name banner.
 			MidGame.staticMidGame.setCurrentMenu(null);
 			MenuTransitionName.LaunchObj(this.drawNameStr, MenuTransitionName.GetAreaName(MidGame.worldIndexMap, MidGame.areaIndexMap));
@@ -298,15 +298,15 @@ public sealed class MenuStationTransition : PigMenu
 		this.SortStations();
 		switch (this.subState)
 		{
-		case 1:
+		case SUB_STATE_FADE_MENU_OUT:
 			this.transitionBow.pos.set(MenuStationTransition.stationArt[this.startWorldType].pos);
 			if (this.subStateTimer >= 1000f)
 			{
-				this.SetSubState(2);
+				this.SetSubState(SUB_STATE_FADE_STATIONS_IN);
 				MidGame.staticMidGame.SetFullScreenDark(0f);
 			}
 			break;
-		case 2:
+		case SUB_STATE_FADE_STATIONS_IN:
 		{
 			MidGame.staticMidGame.SetFullScreenDark(0f);
 			this.CenterYellowBox(this.centerBox);
@@ -318,11 +318,11 @@ public sealed class MenuStationTransition : PigMenu
 			this.transitionBow.pos.set(MenuStationTransition.stationArt[this.startWorldType].pos);
 			if (this.subStateTimer >= zoomTime)
 			{
-				this.SetSubState(3);
+				this.SetSubState(SUB_STATE_SHOW_CURRENT);
 			}
 			break;
 		}
-		case 3:
+		case SUB_STATE_SHOW_CURRENT:
 			if (this.sizeGrowTimer < MenuStationTransition.sizeGrowTimeMax)
 			{
 				this.sizeGrowTimer += step;
@@ -334,10 +334,10 @@ public sealed class MenuStationTransition : PigMenu
 			this.transitionBow.pos.set(MenuStationTransition.stationArt[this.startWorldType].pos);
 			if (this.subStateTimer >= 1000f)
 			{
-				this.SetSubState(4);
+				this.SetSubState(SUB_STATE_SHOW_TURN_NEXT);
 			}
 			break;
-		case 4:
+		case SUB_STATE_SHOW_TURN_NEXT:
 		{
 			// The bow slides from the start station to the end station and dips below the straight
 			// path: it eases down over the first 500 ms, holds 160 lower, then eases back up over
@@ -374,11 +374,11 @@ public sealed class MenuStationTransition : PigMenu
 			this.ringAngle += this.ringAngleChange * step;
 			if (this.subStateTimer >= MenuStationTransition.turnTime)
 			{
-				this.SetSubState(5);
+				this.SetSubState(SUB_STATE_SHOW_TRAVEL_NEXT);
 			}
 			break;
 		}
-		case 5:
+		case SUB_STATE_SHOW_TRAVEL_NEXT:
 			if (this.sizeGrowTimer < MenuStationTransition.sizeGrowTimeMax)
 			{
 				this.sizeGrowTimer += step;
@@ -394,10 +394,10 @@ public sealed class MenuStationTransition : PigMenu
 			this.transitionBow.pos.set(MenuStationTransition.stationArt[this.endWorldType].pos);
 			if (this.subStateTimer >= MenuStationTransition.waitEndTime)
 			{
-				this.SetSubState(6);
+				this.SetSubState(SUB_STATE_SHOW_FADE_OUT);
 			}
 			break;
-		case 6:
+		case SUB_STATE_SHOW_FADE_OUT:
 		{
 			this.useWorldNameIndex = this.endWorldNameIndex;
 			this.useWorldType = this.endWorldType;
@@ -413,29 +413,29 @@ public sealed class MenuStationTransition : PigMenu
 				// otherwise state 6 goes straight to state 7.
 				if (MenuStationTransition.wantsNewGameStart)
 				{
-					this.SetSubState(8);
+					this.SetSubState(SUB_STATE_SHOW_FADE_IN_GAME_NEW);
 				}
 				else
 				{
-					this.SetSubState(7);
+					this.SetSubState(SUB_STATE_SHOW_FADE_IN_GAME);
 				}
 			}
 			break;
 		}
-		case 8:
+		case SUB_STATE_SHOW_FADE_IN_GAME_NEW:
 			MidGame.staticMidGame.SetFullScreenDark(0f);
 			this.transitionBow.pos.set(MenuStationTransition.stationArt[this.endWorldType].pos);
 			if (this.subStateTimer >= 50f)
 			{
-				this.SetSubState(7);
+				this.SetSubState(SUB_STATE_SHOW_FADE_IN_GAME);
 			}
 			break;
-		case 7:
+		case SUB_STATE_SHOW_FADE_IN_GAME:
 			MidGame.staticMidGame.SetFullScreenDark(0f);
 			this.transitionBow.pos.set(MenuStationTransition.stationArt[this.endWorldType].pos);
 			if (this.subStateTimer >= 1000f)
 			{
-				this.SetSubState(0);
+				this.SetSubState(SUB_STATE_OFF);
 			}
 			break;
 		}
@@ -463,7 +463,7 @@ public sealed class MenuStationTransition : PigMenu
 				this.middleYPercent = this.middleYPercentNonCake;
 			}
 		}
-		else if (this.subState == 4)
+		else if (this.subState == SUB_STATE_SHOW_TURN_NEXT)
 		{
 			t = this.subStateTimer / this.lerpTurnTime;
 			if (this.subStateTimer < this.lerpTurnTime)
@@ -551,7 +551,7 @@ public sealed class MenuStationTransition : PigMenu
 					MenuStationTransition.stationArt[j].Scale(MenuStationTransition.stationArt[j].scale.x * (MenuStationTransition.stationZoomScale * shrinkPercent + 1f));
 				}
 			}
-			else if (this.subState != 4 && j == this.endWorldType)
+			else if (this.subState != SUB_STATE_SHOW_TURN_NEXT && j == this.endWorldType)
 			{
 				float growPercent = this.sizeGrowTimer / MenuStationTransition.sizeGrowTimeMax;
 				MenuStationTransition.stationArt[j].Scale(MenuStationTransition.stationArt[j].scale.x * (MenuStationTransition.stationZoomScale * growPercent + 1f));
@@ -730,7 +730,7 @@ public sealed class MenuStationTransition : PigMenu
 			}
 		}
 		// Station labels show only while the bow rests on a station or travels.
-		if ((this.subState == 3 || this.subState == 4) || this.subState == 5)
+		if ((this.subState == SUB_STATE_SHOW_CURRENT || this.subState == SUB_STATE_SHOW_TURN_NEXT) || this.subState == SUB_STATE_SHOW_TRAVEL_NEXT)
 		{
 			for (int l = 0; l < MenuStationTransition.sortedArt.Length; l++)
 			{
@@ -781,7 +781,7 @@ public sealed class MenuStationTransition : PigMenu
 		FontDrawer font = MidGame.staticMidGame.getFont(3);
 		font.Scale(1.2f);
 		font.Clear();
-		if (this.subState == 8)
+		if (this.subState == SUB_STATE_SHOW_FADE_IN_GAME_NEW)
 		{
 			font.AppendLocal("LOADING...");
 		}
@@ -817,12 +817,12 @@ public sealed class MenuStationTransition : PigMenu
 		MidGame.CurrentLevel().currentBack.Scale(x * this.totalScale);
 		switch (this.subState)
 		{
-		case 1:
+		case SUB_STATE_FADE_MENU_OUT:
 			alpha = this.subStateTimer / 1000f;
 			this.backSprite.SetColor(0f, 0f, 0f, alpha);
 			this.backSprite.Draw();
 			break;
-		case 2:
+		case SUB_STATE_FADE_STATIONS_IN:
 			MidGame.CurrentLevel().currentBack.Alpha(1f);
 			MidGame.CurrentLevel().currentBack.Draw();
 			MidGame.fxSparkLists.DrawBackground();
@@ -832,27 +832,27 @@ public sealed class MenuStationTransition : PigMenu
 			this.backSprite.SetColor(0f, 0f, 0f, 1f - alpha);
 			this.backSprite.Draw();
 			break;
-		case 3:
+		case SUB_STATE_SHOW_CURRENT:
 			MidGame.CurrentLevel().currentBack.Alpha(1f);
 			MidGame.CurrentLevel().currentBack.Draw();
 			MidGame.fxSparkLists.DrawBackground();
 			this.DrawStations(true);
 			this.DrawName();
 			break;
-		case 4:
+		case SUB_STATE_SHOW_TURN_NEXT:
 			MidGame.CurrentLevel().currentBack.Alpha(1f);
 			MidGame.CurrentLevel().currentBack.Draw();
 			MidGame.fxSparkLists.DrawBackground();
 			this.DrawStations(true);
 			break;
-		case 5:
+		case SUB_STATE_SHOW_TRAVEL_NEXT:
 			MidGame.CurrentLevel().currentBack.Alpha(1f);
 			MidGame.CurrentLevel().currentBack.Draw();
 			MidGame.fxSparkLists.DrawBackground();
 			this.DrawStations(true);
 			this.DrawName();
 			break;
-		case 6:
+		case SUB_STATE_SHOW_FADE_OUT:
 			MidGame.CurrentLevel().currentBack.Alpha(1f);
 			MidGame.CurrentLevel().currentBack.Draw();
 			MidGame.fxSparkLists.DrawBackground();
@@ -865,14 +865,14 @@ public sealed class MenuStationTransition : PigMenu
 				this.backSprite.Draw();
 			}
 			break;
-		case 8:
+		case SUB_STATE_SHOW_FADE_IN_GAME_NEW:
 			MidGame.CurrentLevel().currentBack.Alpha(1f);
 			MidGame.CurrentLevel().currentBack.Draw();
 			MidGame.fxSparkLists.DrawBackground();
 			this.DrawStations(false);
 			this.DrawName();
 			break;
-		case 7:
+		case SUB_STATE_SHOW_FADE_IN_GAME:
 			alpha = this.subStateTimer / 1000f;
 			this.backSprite.SetColor(0f, 0f, 0f, 1f - alpha);
 			this.backSprite.Draw();
@@ -881,7 +881,7 @@ public sealed class MenuStationTransition : PigMenu
 		// The Next button shows only in states 3 to 5 and only once the destination has been
 		// visited. State 7 marks it visited, so a station's first visit plays the whole sequence
 		// with no button.
-		if (MidGame.playerProgress.WorldVisitCheck(this.endWorldType) && this.subState > 2 && this.subState < 6)
+		if (MidGame.playerProgress.WorldVisitCheck(this.endWorldType) && this.subState > SUB_STATE_FADE_STATIONS_IN && this.subState < SUB_STATE_SHOW_FADE_OUT)
 		{
 			base.MenuDraw();
 		}
@@ -895,13 +895,13 @@ public sealed class MenuStationTransition : PigMenu
 		if (MidGame.playerProgress.WorldVisitCheck(this.endWorldType))
 		{
 			int functionIndex = ((GenericButtonActioner)actioner).functionIndex;
-			if (functionIndex != 0)
+			if (functionIndex != NEXT_BUTTON)
 			{
 				return;
 			}
-			if (this.subState < 6)
+			if (this.subState < SUB_STATE_SHOW_FADE_OUT)
 			{
-				this.SetSubState(6);
+				this.SetSubState(SUB_STATE_SHOW_FADE_OUT);
 			}
 		}
 	}
