@@ -519,7 +519,7 @@ public sealed class MenuWinScreen : PigMenu
 			this.clamHead.SetState(49);
 			this.clamHead.doesUpdateLerp = true;
 			break;
-		case 13:
+		case STATE_LOADING:
 		{
 			MenuWinLetter.Start();
 			this.winText = new MenuWinLetter[MenuWinLetter.MessageLength()];
@@ -542,7 +542,7 @@ public sealed class MenuWinScreen : PigMenu
 			PigGameBase.camera2D.CameraShake(this.loadingTimeStateFinished + 1000f, 10f);
 			break;
 		}
-		case 14:
+		case STATE_CLAM_SPIT:
 			this.posUpdateTimer.reset();
 			if (this.singlePlayerFailure)
 			{
@@ -564,13 +564,13 @@ public sealed class MenuWinScreen : PigMenu
 				this.newPearlAwarded = false;
 			}
 			break;
-		case 15:
+		case STATE_CLAM_SPIT_BUTTON_WAIT:
 			this.xLoadOffset = 0f;
 			this.yLoadOffset = 0f;
 			this.fadeAlpha = 1f;
 			this.redBarAlpha = 1f;
 			break;
-		case 26:
+		case STATE_FAILURE:
 			MidGame.hudObj.DoLevelWrap();
 			this.acceptsInput = false;
 			this.xLoadOffset = 0f;
@@ -579,7 +579,7 @@ public sealed class MenuWinScreen : PigMenu
 			this.redBarAlpha = 1f;
 			this.loadOffsetTime = 0f;
 			break;
-		case 27:
+		case STATE_PEARL_SET:
 			if (this.MPTrue)
 			{
 				if (MidGame.GetPlayerProgressMP().isATie)
@@ -647,7 +647,7 @@ public sealed class MenuWinScreen : PigMenu
 			this.fadeAlpha = 1f;
 			this.doHitFlash = true;
 			break;
-		case 28:
+		case STATE_MEDAL:
 			this.doHitFlash = true;
 			this.xLoadOffset = 0f;
 			this.yLoadOffset = 0f;
@@ -660,7 +660,7 @@ public sealed class MenuWinScreen : PigMenu
 				MidGame.staticMidGame.SetFullScreenDark(this.backSpriteAlpha);
 			}
 			break;
-		case 35:
+		case STATE_LOADING_FAILURE:
 			MidGame.hudObj.DoLevelWrap();
 			this.acceptsInput = false;
 			this.xLoadOffset = 0f;
@@ -672,7 +672,7 @@ public sealed class MenuWinScreen : PigMenu
 			WinScreen.happyPig.pos.@set((double)CalnoLioBase.GameWidth * 0.5, (double)CalnoLioBase.GameHeight * 0.4);
 			this.newPearlAwarded = true;
 			break;
-		case 29:
+		case STATE_MP_WINNER_IN:
 			PigGameObj.PlaySound(67);
 			this.acceptsInput = false;
 			this.xLoadOffset = 0f;
@@ -680,7 +680,7 @@ public sealed class MenuWinScreen : PigMenu
 			this.fadeAlpha = 1f;
 			this.loadOffsetTime = 0f;
 			break;
-		case 30:
+		case STATE_MP_WINNER:
 			this.backAlpha = 1f;
 			this.acceptsInput = false;
 			this.xLoadOffset = 0f;
@@ -688,19 +688,19 @@ public sealed class MenuWinScreen : PigMenu
 			this.fadeAlpha = 1f;
 			this.loadOffsetTime = 0f;
 			break;
-		case 31:
+		case STATE_MP_CHANGE_OUT:
 			this.acceptsInput = false;
 			break;
-		case 32:
+		case STATE_MP_CHANGE_IN:
 			PigGameObj.PlaySound(68);
 			this.acceptsInput = false;
 			break;
-		case 34:
+		case STATE_MP_FINAL:
 			this.acceptsInput = false;
 			this.yLoadOffset = 0f;
 			this.confettiFullTimer.reset(MenuWinScreen.totalConfettiTime);
 			break;
-		case 45:
+		case STATE_NEW_CLAM_SPIT:
 			this.acceptsInput = false;
 			this.didPearlAwardSP = true;
 			this.posUpdateTimer.reset();
@@ -708,47 +708,47 @@ public sealed class MenuWinScreen : PigMenu
 			MusicManager.StartPearlMusic();
 			this.clamHead.SetState(60);
 			break;
-		case 41:
+		case STATE_NEW_MEDAL_IN:
 			PigGameObj.PlaySound(67 + this.medalEarned);
 			this.yLoadOffset = 0f;
 			this.newMedalPos.@set(1.2f * (float)CalnoLioBase.GameWidth, 1.2f * (float)CalnoLioBase.GameHeight);
 			this.newMedalEndPos.@set(0.5f * (float)CalnoLioBase.GameWidth, 0.5f * (float)CalnoLioBase.GameHeight);
 			break;
-		case 43:
+		case STATE_NEW_MEDAL:
 			PigGameObj.PlaySound(392 + this.medalEarned);
 			this.sparklePosExplode.@set(this.sparklePosMedal);
 			this.acceptsInput = false;
 			this.doHitFlash = true;
 			this.yLoadOffset = 0f;
 			break;
-		case 44:
+		case STATE_NEW_LEVEL_OBJS:
 			PigGameObj.PlaySoundRand(395, 3);
 			this.acceptsInput = false;
 			this.doHitFlash = true;
 			this.didLevelsAwardSP = true;
 			break;
-		case 46:
+		case STATE_NEW_CLAM_SPIT_WAIT:
 			break;
-		case 47:
+		case STATE_NEW_PEARL:
 			this.sparklePosExplode.@set(this.sparklePosPearl);
 			this.acceptsInput = false;
 			this.doHitFlash = true;
 			this.didPearlAwardSP = true;
 			break;
-		case 40:
+		case STATE_NEW_INTRO:
 			this.acceptsInput = false;
 			this.fadeAlpha = 1f;
 			this.redBarAlpha = 1f;
 			break;
-		case 42:
+		case STATE_NEW_ENDING:
 			this.ToggleAcceptsInput(true);
 			break;
-		case 50:
+		case STATE_VIEW_BOSS_PEARL:
 			this.leaderboardButton.DoOff();
 			this.acceptsInput = false;
 			this.nextButton.DoOff();
 			break;
-		case 51:
+		case STATE_VIEW_BOSS_PEARL_WAIT:
 			this.leaderboardButton.DoOff();
 			this.retryButton.active = false;
 			this.retryButtonEasy.active = false;
@@ -783,7 +783,7 @@ public sealed class MenuWinScreen : PigMenu
 		else
 		{
 			this.waitingSubMenu = null;
-			this.SetState(52);
+			this.SetState(STATE_WATCH_SUB);
 			if (newSubMenu != null)
 			{
 				this.setSubMenu(newSubMenu);
@@ -991,21 +991,21 @@ public sealed class MenuWinScreen : PigMenu
 		this.powerupArt = new PowerupBase();
 		this.powerupArt.LoadContent();
 		this.centerPiecePink = new SpriteObjNew(PigGameBase.mainSpriteImage, "pink center");
-		this.nextButton = new PigGameButton(this, "WIN_SCREEN_NEXT_BUTTON", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(0), 0);
-		this.retryButton = new PigGameButton(this, "WIN_SCREEN_RETRY_BUTTON", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(1), 0);
-		this.retryButtonEasy = new PigGameButton(this, "WIN_SCREEN_EASY_MODE_BUTTON", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(4), 0);
-		this.doneButton = new PigGameButton(this, "WIN_SCREEN_DONE_BUTTON", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(2), 0);
-		this.skipButton = new PigGameButton(this, "WIN_SCREEN_SKIP_BUTTON", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(3), 0);
+		this.nextButton = new PigGameButton(this, "WIN_SCREEN_NEXT_BUTTON", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(NEXT_BUTTON), 0);
+		this.retryButton = new PigGameButton(this, "WIN_SCREEN_RETRY_BUTTON", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(RETRY_BUTTON), 0);
+		this.retryButtonEasy = new PigGameButton(this, "WIN_SCREEN_EASY_MODE_BUTTON", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(RETRY_BUTTON_EASY), 0);
+		this.doneButton = new PigGameButton(this, "WIN_SCREEN_DONE_BUTTON", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(DONE_BUTTON), 0);
+		this.skipButton = new PigGameButton(this, "WIN_SCREEN_SKIP_BUTTON", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(SKIP_BUTTON), 0);
 		this.publishButton = new PigGameButton(this, "WIN_SCREEN_PUBLISH_BUTTON", new FontDrawer(PigGameBase.spriteFont), new GoToMenuActioner(this.publishMenu), 0);
-		this.leaderboardButton = new PigGameButton(this, "WIN_SCREEN_LEADERBOARD_GLOBAL", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(9), 0);
+		this.leaderboardButton = new PigGameButton(this, "WIN_SCREEN_LEADERBOARD_GLOBAL", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(LEADERBOARD_BUTTON), 0);
 		this.leaderboardState = MenuWinScreen.LeaderboardState.None;
 		// leaderboardState was just set to None, so this always picks the "show" label.
 		this.leaderboardButton.setName((this.leaderboardState != MenuWinScreen.LeaderboardState.None) ? ((this.leaderboardState != MenuWinScreen.LeaderboardState.Global) ? "WIN_SCREEN_LEADERBOARD_HIDE" : "WIN_SCREEN_LEADERBOARD_FRIENDS") : "WIN_SCREEN_LEADERBOARD_SHOW");
-		this.favoriteButton = new PigGameButtonBool(this, "WIN_SCREEN_FAVORITE_BUTTON", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(6), 0);
+		this.favoriteButton = new PigGameButtonBool(this, "WIN_SCREEN_FAVORITE_BUTTON", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(BOOL_FAVORITE_BUTTON), 0);
 		this.favoriteButton.LoadContent();
-		this.voteButton = new PigGameButtonBool(this, "WIN_SCREEN_VOTE_UP_BUTTON", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(7), 0);
+		this.voteButton = new PigGameButtonBool(this, "WIN_SCREEN_VOTE_UP_BUTTON", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(BOOL_VOTE_BUTTON), 0);
 		this.voteButton.LoadContent();
-		this.subscribeButton = new PigGameButtonBool(this, "WIN_SCREEN_SUBSCRIBE_BUTTON", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(8), 0);
+		this.subscribeButton = new PigGameButtonBool(this, "WIN_SCREEN_SUBSCRIBE_BUTTON", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(BOOL_SUBSCRIBE_BUTTON), 0);
 		this.subscribeButton.LoadContent();
 		this.addButton(this.nextButton);
 		this.addButton(this.retryButton);
@@ -1331,7 +1331,7 @@ public sealed class MenuWinScreen : PigMenu
 			MidGame.staticMidGame.setCurrentMenu(this);
 			MidGame.GetCurrentGameMode().FailureReset();
 			PigGameObj.PlaySound(110);
-			this.SetState(13);
+			this.SetState(STATE_LOADING);
 			if (mpTrue)
 			{
 				int placeIndex = 0;
@@ -1414,7 +1414,7 @@ public sealed class MenuWinScreen : PigMenu
 			MidGame.staticMidGame.setCurrentMenu(this);
 			MidGame.GetCurrentGameMode().FailureReset();
 			PigGameObj.PlaySound(110);
-			this.SetState(35);
+			this.SetState(STATE_LOADING_FAILURE);
 		}
 	}
 
@@ -1434,16 +1434,16 @@ public sealed class MenuWinScreen : PigMenu
 	{
 		this.fontVec1.@set((double)CalnoLioBase.GameWidth * 0.5, (double)CalnoLioBase.GameHeight * 0.3 + (double)this.yLoadOffset);
 		this.fontVec1Backup.@set(this.fontVec1);
-		if (this.currentState == 34)
+		if (this.currentState == STATE_MP_FINAL)
 		{
 			MidGame.CurrentLevel().currentBack.Draw();
 		}
 		if (this.MPTrue)
 		{
-			if (this.currentState != 13 && this.currentState != 35)
+			if (this.currentState != STATE_LOADING && this.currentState != STATE_LOADING_FAILURE)
 			{
 				this.fontVec1.@set((double)CalnoLioBase.GameWidth * 0.5, (double)CalnoLioBase.GameHeight * 0.3 + (double)this.yLoadOffset - 200.0);
-				if (this.currentState == 29)
+				if (this.currentState == STATE_MP_WINNER_IN)
 				{
 					for (int i = 0; i < 4; i++)
 					{
@@ -1463,21 +1463,21 @@ public sealed class MenuWinScreen : PigMenu
 						}
 					}
 				}
-				else if (this.currentState == 30)
+				else if (this.currentState == STATE_MP_WINNER)
 				{
 					for (int j = 0; j < 4; j++)
 					{
 						this.playersPos[j].@set((float)CalnoLioBase.GameWidth * 0.5f, (float)CalnoLioBase.GameHeight * 0.5f + MenuWinScreen.playerPosYAdd * (float)(this.playerRank[j] - 3) + MenuWinScreen.playerPosYOfs);
 					}
 				}
-				else if (this.currentState == 31)
+				else if (this.currentState == STATE_MP_CHANGE_OUT)
 				{
 					for (int k = 0; k < 4; k++)
 					{
 						this.playersPos[k].@set((float)CalnoLioBase.GameWidth * 0.5f + this.xLoadOffset, (float)CalnoLioBase.GameHeight * 0.5f + MenuWinScreen.playerPosYAdd * (float)(this.playerRank[k] - 3) + MenuWinScreen.playerPosYOfs);
 					}
 				}
-				else if (this.currentState == 32)
+				else if (this.currentState == STATE_MP_CHANGE_IN)
 				{
 					for (int l = 0; l < 4; l++)
 					{
@@ -1492,14 +1492,14 @@ public sealed class MenuWinScreen : PigMenu
 						}
 					}
 				}
-				else if (this.currentState == 14)
+				else if (this.currentState == STATE_CLAM_SPIT)
 				{
 					for (int m = 0; m < 4; m++)
 					{
 						this.playersPos[m].y = (float)CalnoLioBase.GameHeight * 0.5f + 100 * (this.playerOverallRank[m] - 3);
 					}
 				}
-				else if (this.currentState == 33)
+				else if (this.currentState == STATE_PEARL)
 				{
 					for (int n = 0; n < 4; n++)
 					{
@@ -1509,11 +1509,11 @@ public sealed class MenuWinScreen : PigMenu
 				int backAnimIndex = MenuWinScreen.ANIMS_MP_BACK;
 				// The round table uses the plain backing. The overall-standings states use the
 				// overall one.
-				if (this.currentState == 14 || this.currentState == 33 || this.currentState == 27 || this.currentState == 32)
+				if (this.currentState == STATE_CLAM_SPIT || this.currentState == STATE_PEARL || this.currentState == STATE_PEARL_SET || this.currentState == STATE_MP_CHANGE_IN)
 				{
 					backAnimIndex = MenuWinScreen.ANIMS_MP_BACK_OVERALL;
 				}
-				if (this.currentState != 34)
+				if (this.currentState != STATE_MP_FINAL)
 				{
 					this.anims[backAnimIndex].Draw(this.playersPos[0], 0f, new Vec2(0.5f), new Vec2(2f), 1f, 1f, 1f, this.fadeAlpha);
 					this.anims[backAnimIndex].Draw(this.playersPos[1], 0f, new Vec2(0.5f), new Vec2(2f), 1f, 1f, 1f, this.fadeAlpha);
@@ -1525,7 +1525,7 @@ public sealed class MenuWinScreen : PigMenu
 				this.fontDrawer2.scale.@set(1f);
 				this.fontDrawer2.color = new Color(255f, 255f, 255f, 255f);
 				this.fontDrawer2.scale.@set(1f);
-				if (this.currentState == 29 || this.currentState == 30)
+				if (this.currentState == STATE_MP_WINNER_IN || this.currentState == STATE_MP_WINNER)
 				{
 					PigGameBase.fontDrawer.Clear();
 					if (this.newPearlAwarded)
@@ -1551,7 +1551,7 @@ public sealed class MenuWinScreen : PigMenu
 					this.fontDrawer2.drawString(this.fontScrapVec1.x, this.fontVec1.y - this.yLoadOffset);
 					this.fontVec1.y += 150f;
 				}
-				else if (this.currentState == 14 || this.currentState == 33 || this.currentState == 27 || this.currentState == 34 || this.currentState == 32)
+				else if (this.currentState == STATE_CLAM_SPIT || this.currentState == STATE_PEARL || this.currentState == STATE_PEARL_SET || this.currentState == STATE_MP_FINAL || this.currentState == STATE_MP_CHANGE_IN)
 				{
 					// The clam's reward pearl flies to the round winner's row.
 					this.clamHead.rewardPearlTargetPos.@set((float)CalnoLioBase.GameWidth * 0.5f + 350f, this.playersPos[this.playerWinIndex1st].y);
@@ -1564,7 +1564,7 @@ public sealed class MenuWinScreen : PigMenu
 							{
 								PigGameBase.fontDrawer.AppendLocal(this.matchResultsTieStr);
 							}
-							else if (this.currentState == 34)
+							else if (this.currentState == STATE_MP_FINAL)
 							{
 								PigGameBase.fontDrawer.AppendLocal(this.playerWinStr[this.playerWinIndexOverall]);
 							}
@@ -1590,7 +1590,7 @@ public sealed class MenuWinScreen : PigMenu
 					}
 					PigGameBase.fontDrawer.drawString(this.fontScrapVec1.x, this.fontVec1.y - this.yLoadOffset - 50f, 1f, 1f, 0.7f, PigGameButton.redBright_Red, PigGameButton.redBright_Green, PigGameButton.redBright_Blue, PigGameButton.solnoro_Red, PigGameButton.solnoro_Green, PigGameButton.solnoro_Blue, PigGameButton.redBright_Red, PigGameButton.redBright_Green, PigGameButton.redBright_Blue, 4f, 0f);
 					this.fontVec1.y += MenuWinScreen.subTitleYAdd;
-					if (this.currentState != 34)
+					if (this.currentState != STATE_MP_FINAL)
 					{
 						this.fontDrawer2.Clear();
 						this.fontDrawer2.AppendLocal("WIN_SCREEN_TOTAL_POINTS");
@@ -1610,12 +1610,12 @@ public sealed class MenuWinScreen : PigMenu
 				this.MPPlayerStandingDraw(playerIndex);
 				playerIndex++;
 			}
-			if (this.currentState == 14)
+			if (this.currentState == STATE_CLAM_SPIT)
 			{
 				this.clamHead.Draw();
 			}
 		}
-		else if (this.currentState == 50 || this.currentState == 51 || this.callButtonState == 51)
+		else if (this.currentState == STATE_VIEW_BOSS_PEARL || this.currentState == STATE_VIEW_BOSS_PEARL_WAIT || this.callButtonState == STATE_VIEW_BOSS_PEARL_WAIT)
 		{
 			this.SP_BossPearlViewDraw();
 		}
@@ -1644,11 +1644,11 @@ public sealed class MenuWinScreen : PigMenu
 		this.fontDrawer2.scale.@set(1f);
 		this.fontDrawer2.color = new Color(1f, 1f, 1f, 1f);
 		this.fontVec1.@set((float)CalnoLioBase.GameWidth * 0.5f - 520f + this.xLoadOffset, this.playersPos[index].y);
-		if (this.currentState != 34)
+		if (this.currentState != STATE_MP_FINAL)
 		{
 			this.anims[MenuWinScreen.ANIMS_MP_P1 + index].Draw(this.fontVec1, 0f, MenuWinScreen.shineOrigin, this.baseScale, 1f, 1f, 1f, 1f);
 		}
-		if (this.currentState == 34)
+		if (this.currentState == STATE_MP_FINAL)
 		{
 			// Podium spots: first place in the centre, second to the right, third left of centre,
 			// fourth far left.
@@ -1677,7 +1677,7 @@ public sealed class MenuWinScreen : PigMenu
 		// are put back afterwards, so gameplay state is unchanged.
 		float savedAngle = player.angle;
 		player.Pos(PigGameObj.scrapDrawVec1);
-		if (this.currentState == 34)
+		if (this.currentState == STATE_MP_FINAL)
 		{
 			float columnYOffset = 50f;
 			PigGameObj.scrapDrawVec1.@set(player.pos);
@@ -1713,11 +1713,11 @@ public sealed class MenuWinScreen : PigMenu
 		player.ForceDraw();
 		player.Pos(targetX, targetY);
 		player.angle = savedAngle;
-		if (this.currentState != 34)
+		if (this.currentState != STATE_MP_FINAL)
 		{
 			this.fontVec1.y -= 28f;
 			this.fontDrawer2.Clear();
-			if (this.currentState == 14 || this.currentState == 33 || this.currentState == 27 || this.currentState == 32)
+			if (this.currentState == STATE_CLAM_SPIT || this.currentState == STATE_PEARL || this.currentState == STATE_PEARL_SET || this.currentState == STATE_MP_CHANGE_IN)
 			{
 				this.fontDrawer2.AppendLocal(this.placeStrs[this.playerOverallRank[index] - 1]);
 			}
@@ -1738,14 +1738,14 @@ public sealed class MenuWinScreen : PigMenu
 			this.fontDrawer2.drawString(this.fontScrapVec1.x, this.fontVec1.y);
 		}
 		this.fontScrapVec1.x = (float)CalnoLioBase.GameWidth * 0.5f + MenuWinScreen.farRightColumnXAdd + this.xLoadOffset;
-		if (this.currentState == 29 || this.currentState == 30 || this.currentState == 31)
+		if (this.currentState == STATE_MP_WINNER_IN || this.currentState == STATE_MP_WINNER || this.currentState == STATE_MP_CHANGE_OUT)
 		{
 			this.fontDrawer2.Clear();
 			this.fontDrawer2.Append(this.playerScore[index]);
 			this.fontScrapVec1.x -= this.fontDrawer2.getWidth() * 0.5f;
 			this.fontDrawer2.drawString(this.fontScrapVec1.x, this.fontVec1.y);
 		}
-		else if (this.currentState == 14 || this.currentState == 33 || this.currentState == 27 || this.currentState == 32)
+		else if (this.currentState == STATE_CLAM_SPIT || this.currentState == STATE_PEARL || this.currentState == STATE_PEARL_SET || this.currentState == STATE_MP_CHANGE_IN)
 		{
 			float columnX = this.fontScrapVec1.x;
 			for (int i = 0; i < this.playerPearls[index]; i++)
@@ -1766,11 +1766,11 @@ public sealed class MenuWinScreen : PigMenu
 			this.fontDrawer2.Append(")");
 			this.fontDrawer2.drawString(columnX + this.pointsAddX + 70f, this.fontVec1.y);
 		}
-		if (this.newPearlAwarded && this.MPTrue && (this.currentState == 14 || this.currentState == 33 || this.currentState == 27 || this.currentState == 32))
+		if (this.newPearlAwarded && this.MPTrue && (this.currentState == STATE_CLAM_SPIT || this.currentState == STATE_PEARL || this.currentState == STATE_PEARL_SET || this.currentState == STATE_MP_CHANGE_IN))
 		{
 			PigGameObj.scrapVec1.@set((float)CalnoLioBase.GameWidth * 0.5f + MenuWinScreen.farRightColumnXAdd, this.playersPos[this.playerWinIndex1st].y);
 		}
-		if (this.currentState != 34)
+		if (this.currentState != STATE_MP_FINAL)
 		{
 			this.fontDrawer2.scale.@set(0.8f);
 			this.fontScrapVec1.x = (float)CalnoLioBase.GameWidth * 0.5f + this.xLoadOffset - 100f;
@@ -1792,7 +1792,7 @@ public sealed class MenuWinScreen : PigMenu
 	{
 		float introPerc = 1f;
 		float bowAlpha = 1f;
-		if (this.currentState == 50 && (float)this.currentStateTime < 1000f)
+		if (this.currentState == STATE_VIEW_BOSS_PEARL && (float)this.currentStateTime < 1000f)
 		{
 			introPerc = (float)this.currentStateTime / 1000f;
 		}
@@ -1840,7 +1840,7 @@ public sealed class MenuWinScreen : PigMenu
 		PigGameBase.fontDrawer.scale.@set(1f);
 		PigGameBase.fontDrawer.color = new Color(255f, 255f, 255f, 255f);
 		PigGameBase.fontDrawer.angle = 0f;
-		if (this.currentState == 14)
+		if (this.currentState == STATE_CLAM_SPIT)
 		{
 			PigGameBase.fontDrawer.Clear();
 			PigGameBase.fontDrawer.AppendLocal("WIN_SCREEN_LEVEL_COMPLETE");
@@ -1849,7 +1849,7 @@ public sealed class MenuWinScreen : PigMenu
 			PigGameBase.fontDrawer.drawString(this.fontScrapVec1.x, this.fontVec1.y - this.yLoadOffset, 1f, 1f, 0.7f, PigGameButton.redBright_Red, PigGameButton.redBright_Green, PigGameButton.redBright_Blue, PigGameButton.solnoro_Red, PigGameButton.solnoro_Green, PigGameButton.solnoro_Blue, PigGameButton.redBright_Red, PigGameButton.redBright_Green, PigGameButton.redBright_Blue, 4f, 0f);
 			this.fontVec1.y += 150f;
 		}
-		else if (this.currentState == 33 || this.currentState == 27)
+		else if (this.currentState == STATE_PEARL || this.currentState == STATE_PEARL_SET)
 		{
 			PigGameBase.fontDrawer.Clear();
 			if (this.newPearlAwarded)
@@ -1882,7 +1882,7 @@ public sealed class MenuWinScreen : PigMenu
 			this.fontScrapVec1.x -= this.fontDrawer2.getWidth() * 0.5f;
 			this.fontDrawer2.drawString(this.fontScrapVec1.x, this.fontVec1.y, this.fontDrawer2.color.r, this.fontDrawer2.color.g, this.fontDrawer2.color.b, PigGameButton.redBright_Red, PigGameButton.redBright_Green, PigGameButton.redBright_Blue, PigGameButton.solnoro_Red, PigGameButton.solnoro_Green, PigGameButton.solnoro_Blue, PigGameButton.redBright_Red, PigGameButton.redBright_Green, PigGameButton.redBright_Blue, 2f, 0f);
 		}
-		if (this.currentState == 26)
+		if (this.currentState == STATE_FAILURE)
 		{
 			PigGameBase.fontDrawer.Clear();
 			PigGameBase.fontDrawer.AppendLocal("WIN_SCREEN_LEVEL_FAILED");
@@ -1944,7 +1944,7 @@ public sealed class MenuWinScreen : PigMenu
 				}
 			}
 		}
-		if (this.currentState == 13)
+		if (this.currentState == STATE_LOADING)
 		{
 			for (int k = 0; k < this.winText.Length; k++)
 			{
@@ -2081,9 +2081,9 @@ public sealed class MenuWinScreen : PigMenu
 			}
 			this.sparklePosMedal.@set(this.fontScrapVec2);
 			this.sparklePosMedal.y -= 100f;
-			if (this.currentState != 40)
+			if (this.currentState != STATE_NEW_INTRO)
 			{
-				if (this.currentState == 41)
+				if (this.currentState == STATE_NEW_MEDAL_IN)
 				{
 					this.anims[this.medalEarned].Draw(this.newMedalPos, 0f, MenuWinScreen.shineOrigin, this.medalScaleBig, 1f, 1f, 1f, 1f);
 				}
@@ -2136,7 +2136,7 @@ public sealed class MenuWinScreen : PigMenu
 				PigGameBase.fontDrawer.drawString(this.fontScrapVec1.x, this.fontScrapVec1.y, 1f, 1f, 0.7f, PigGameButton.redBright_Red, PigGameButton.redBright_Green, PigGameButton.redBright_Blue, PigGameButton.solnoro_Red, PigGameButton.solnoro_Green, PigGameButton.solnoro_Blue, PigGameButton.redBright_Red, PigGameButton.redBright_Green, PigGameButton.redBright_Blue, 4f, 0f);
 				// The awarded pearl appears only once the clam has spat it (47 and later) or at
 				// the ending (42).
-				if (this.currentState >= 47 || this.currentState == 42)
+				if (this.currentState >= 47 || this.currentState == STATE_NEW_ENDING)
 				{
 					this.anims[MenuWinScreen.ANIMS_PEARL_BIG].Draw(new Vec2(this.sparklePosPearl.x, this.sparklePosPearl.y), 0f, MenuWinScreen.shineOrigin, this.pearlScale, 1f, 1f, 1f, 1f);
 					if (this.bossIconAwarded > -1)
@@ -2353,11 +2353,11 @@ public sealed class MenuWinScreen : PigMenu
 			{
 				this.didBossAwardSP = true;
 			}
-			this.SetState(45);
+			this.SetState(STATE_NEW_CLAM_SPIT);
 		}
 		else
 		{
-			this.SetState(42);
+			this.SetState(STATE_NEW_ENDING);
 		}
 	}
 
@@ -2412,7 +2412,7 @@ public sealed class MenuWinScreen : PigMenu
 					this.confettiTimer.reset();
 					FxInfoPack.staticPack.Clear();
 					FxInfoPack.staticPack.startPos.@set(PigGameObj.scrapVec1);
-					if (this.currentState != 13 && this.currentState != 35)
+					if (this.currentState != STATE_LOADING && this.currentState != STATE_LOADING_FAILURE)
 					{
 						FxInfoPack.staticPack.fxType = 5;
 					}
@@ -2679,7 +2679,7 @@ public sealed class MenuWinScreen : PigMenu
 		this.shineAngle += step * MenuWinScreen.spinSpeed;
 		// Pulses the scale as 2 × (1.1 − 0.1 sin t), which ranges from 2.0 to 2.4.
 		this.shineScale.@set(MenuWinScreen.defaultScale * (1f + MenuWinScreen.pulseScale - MenuWinScreen.pulseScale * Mathf.Sin((float)this.currentStateTime * 0.01f)));
-		if (this.currentState == 43)
+		if (this.currentState == STATE_NEW_MEDAL)
 		{
 			this.medalScale.@set(MenuWinScreen.defaultScale * (1f + MenuWinScreen.pulseScale - MenuWinScreen.pulseScale * Mathf.Sin((float)this.currentStateTime * 0.01f)));
 		}
@@ -2687,7 +2687,7 @@ public sealed class MenuWinScreen : PigMenu
 		{
 			this.medalScale.@set(MenuWinScreen.defaultScale);
 		}
-		if (this.currentState == 47)
+		if (this.currentState == STATE_NEW_PEARL)
 		{
 			this.pearlScale.@set(MenuWinScreen.defaultScale * (1f + MenuWinScreen.pulseScale - MenuWinScreen.pulseScale * Mathf.Sin((float)this.currentStateTime * 0.01f)));
 		}
@@ -2699,24 +2699,24 @@ public sealed class MenuWinScreen : PigMenu
 		this.shineAnim.Update(frameTime);
 		this.pearlShineAnim.Update(frameTime);
 		this.medalShineAnim.Update(frameTime);
-		if ((this.currentState == 14 || this.currentState == 45 || this.currentState == 33) && this.MPTrue)
+		if ((this.currentState == STATE_CLAM_SPIT || this.currentState == STATE_NEW_CLAM_SPIT || this.currentState == STATE_PEARL) && this.MPTrue)
 		{
 			this.posUpdateTimer.update(step);
 		}
 		// When every player is CPU, next is pressed every frame, so the results advance without
 		// input.
-		if (MidGame.staticMidGame.AllPlayersCPU() && (this.currentState == 29 || this.currentState == 30 || this.currentState == 31 || this.currentState == 32 || this.currentState == 33))
+		if (MidGame.staticMidGame.AllPlayersCPU() && (this.currentState == STATE_MP_WINNER_IN || this.currentState == STATE_MP_WINNER || this.currentState == STATE_MP_CHANGE_OUT || this.currentState == STATE_MP_CHANGE_IN || this.currentState == STATE_PEARL))
 		{
 			this.buttonActHelp.functionIndex = 0;
 			this.callFunction(this.buttonActHelp);
 		}
-		if (this.currentState == 34)
+		if (this.currentState == STATE_MP_FINAL)
 		{
 			MidGame.backAreaYellow.SetTargetAlpha(0f);
 			MidGame.backAreaPink.SetTargetAlpha(0f);
 			MidGame.backAreaRed.SetTargetAlpha(0f);
 		}
-		else if (this.currentState > 13 && this.currentState != 35)
+		else if (this.currentState > 13 && this.currentState != STATE_LOADING_FAILURE)
 		{
 			this.CenterYellowBox(this.centerBox);
 			MidGame.backAreaPink.SetTargetSize((float)CalnoLioBase.GameWidth * 1f, (float)CalnoLioBase.GameHeight * 1f);
@@ -2734,7 +2734,7 @@ public sealed class MenuWinScreen : PigMenu
 				MidGame.staticMidGame.SetFullScreenDark(this.backSpriteAlpha);
 			}
 			break;
-		case 13:
+		case STATE_LOADING:
 		{
 			if (this.playerWinIndex1st > -1 && this.playerWinIndex1st < MidGame.staticMidGame.playerList.Length && MidGame.staticMidGame.playerList[this.playerWinIndex1st] != null)
 			{
@@ -2809,16 +2809,16 @@ public sealed class MenuWinScreen : PigMenu
 			{
 				if (this.MPTrue)
 				{
-					this.SetState(29);
+					this.SetState(STATE_MP_WINNER_IN);
 				}
 				else
 				{
-					this.SetState(40);
+					this.SetState(STATE_NEW_INTRO);
 				}
 			}
 			break;
 		}
-		case 14:
+		case STATE_CLAM_SPIT:
 			if ((float)this.currentStateTime > this.loadingTime)
 			{
 				this.ToggleAcceptsInput(true);
@@ -2826,7 +2826,7 @@ public sealed class MenuWinScreen : PigMenu
 			this.clamHead.Update(frameTime);
 			if (this.clamHead.sparklesLaunched)
 			{
-				this.SetState(15);
+				this.SetState(STATE_CLAM_SPIT_BUTTON_WAIT);
 				MidGame.staticMidGame.playerList[this.playerWinIndex1st].WinCountIncrement();
 			}
 			if (this.clamHead.currentState >= 63)
@@ -2840,16 +2840,16 @@ public sealed class MenuWinScreen : PigMenu
 				this.fadeAlpha = MathHelp.Lerp(this.fadeAlpha, 1f, (float)this.currentStateTime / (this.addedFadeTime + this.loadOffsetTime));
 			}
 			break;
-		case 15:
+		case STATE_CLAM_SPIT_BUTTON_WAIT:
 			if (!MidGame.staticMidGame.ButtonOPressed())
 			{
 				// Entering 27 applies the pearl and points updates, then the screen moves straight
 				// on to 33.
-				this.SetState(27);
-				this.SetState(33);
+				this.SetState(STATE_PEARL_SET);
+				this.SetState(STATE_PEARL);
 			}
 			break;
-		case 35:
+		case STATE_LOADING_FAILURE:
 		{
 			this.UpdateTears(step, MidGame.staticMidGame.playerList[0]);
 			float failPerc = (float)this.currentStateTime / this.loadingTimeStateFinished;
@@ -2865,26 +2865,26 @@ public sealed class MenuWinScreen : PigMenu
 			}
 			if ((float)this.currentStateTime >= this.loadingTimeStateFinished)
 			{
-				this.SetState(26);
+				this.SetState(STATE_FAILURE);
 			}
 			break;
 		}
-		case 26:
+		case STATE_FAILURE:
 			if ((float)this.currentStateTime > this.loadingTime * 1.5f)
 			{
 				this.ToggleAcceptsInput(true);
 			}
 			this.fadeAlpha = MathHelp.Lerp(0f, 1f, (float)this.currentStateTime / this.loadingTime * 0.8f);
 			break;
-		case 29:
+		case STATE_MP_WINNER_IN:
 			this.backAlpha = (float)this.currentStateTime / this.loadingTime;
 			this.yLoadOffset = MathHelp.Lerp(this.yLoadOffset, 0f, (float)this.currentStateTime / (this.addedFadeTime * 2f));
 			if (this.yLoadOffset <= 100f)
 			{
-				this.SetState(30);
+				this.SetState(STATE_MP_WINNER);
 			}
 			break;
-		case 30:
+		case STATE_MP_WINNER:
 			if (this.playerWinIndex1st > -1 && this.playerWinIndex1st < MidGame.staticMidGame.playerList.Length && MidGame.staticMidGame.playerList[this.playerWinIndex1st] != null)
 			{
 				this.UpdateConfetti(step, MidGame.staticMidGame.playerList[this.playerWinIndex1st]);
@@ -2894,31 +2894,31 @@ public sealed class MenuWinScreen : PigMenu
 				this.ToggleAcceptsInput(true);
 			}
 			break;
-		case 31:
+		case STATE_MP_CHANGE_OUT:
 			// Slides the round table off to the left. The overall table starts once it is within
 			// 100 px of being fully off.
 			this.xLoadOffset = MathHelp.Lerp(this.xLoadOffset, (float)(-(float)CalnoLioBase.GameWidth), (float)this.currentStateTime / this.addedFadeTime);
 			if (this.xLoadOffset <= (float)(-(float)CalnoLioBase.GameWidth + 100))
 			{
-				this.SetState(32);
+				this.SetState(STATE_MP_CHANGE_IN);
 			}
 			break;
-		case 32:
+		case STATE_MP_CHANGE_IN:
 			this.yLoadOffset = MathHelp.Lerp(this.yLoadOffset, 0f, (float)this.currentStateTime / this.addedFadeTime);
 			if (this.yLoadOffset <= 100f)
 			{
 				this.LaunchFlash();
-				this.SetState(14);
+				this.SetState(STATE_CLAM_SPIT);
 				// In multiplayer, 14 is passed straight through to 15 and then 27, so the overall
 				// award runs immediately.
 				if (MidGame.CurrentLevel().MultiplayerActive())
 				{
-					this.SetState(15);
-					this.SetState(27);
+					this.SetState(STATE_CLAM_SPIT_BUTTON_WAIT);
+					this.SetState(STATE_PEARL_SET);
 				}
 			}
 			break;
-		case 33:
+		case STATE_PEARL:
 			this.UpdatePearlSparkles();
 			if (MidGame.CurrentLevel().MultiplayerActive())
 			{
@@ -2939,7 +2939,7 @@ public sealed class MenuWinScreen : PigMenu
 				this.ToggleAcceptsInput(true);
 			}
 			break;
-		case 34:
+		case STATE_MP_FINAL:
 			this.UpdateConfetti(step, MidGame.staticMidGame.playerList[this.playerWinIndexOverall]);
 			if ((float)this.currentStateTime < this.shutdownTime)
 			{
@@ -2957,7 +2957,7 @@ public sealed class MenuWinScreen : PigMenu
 				this.ToggleAcceptsInput(true);
 			}
 			break;
-		case 27:
+		case STATE_PEARL_SET:
 			if (this.MPTrue)
 			{
 				for (int n = 0; n < MidGame.staticMidGame.playerList.Length; n++)
@@ -2971,23 +2971,23 @@ public sealed class MenuWinScreen : PigMenu
 			this.UpdatePearlSparkles();
 			if ((float)this.currentStateTime > this.loadingTime)
 			{
-				this.SetState(33);
+				this.SetState(STATE_PEARL);
 			}
 			break;
-		case 28:
+		case STATE_MEDAL:
 			this.UpdatePearlSparkles();
 			break;
-		case 50:
+		case STATE_VIEW_BOSS_PEARL:
 			MenuSoloStart.movieBow.Update(frameTime);
 			if ((float)this.currentStateTime > 2000f)
 			{
-				this.SetState(51);
+				this.SetState(STATE_VIEW_BOSS_PEARL_WAIT);
 			}
 			break;
-		case 51:
+		case STATE_VIEW_BOSS_PEARL_WAIT:
 			MenuSoloStart.movieBow.Update(frameTime);
 			break;
-		case 40:
+		case STATE_NEW_INTRO:
 			this.backAlpha = (float)this.currentStateTime / this.loadingTime;
 			if ((float)this.currentStateTime < this.loadingTime)
 			{
@@ -2999,10 +2999,10 @@ public sealed class MenuWinScreen : PigMenu
 			}
 			if ((float)this.currentStateTime > this.loadingTime + 300f)
 			{
-				this.SetState(41);
+				this.SetState(STATE_NEW_MEDAL_IN);
 			}
 			break;
-		case 41:
+		case STATE_NEW_MEDAL_IN:
 			// Closes 10% of the remaining gap each frame until medalInTime, then snaps to the end
 			// position.
 			this.newMedalPos.lerp(this.newMedalPos, this.newMedalEndPos, 0.1f);
@@ -3015,10 +3015,10 @@ public sealed class MenuWinScreen : PigMenu
 			if ((float)this.currentStateTime > this.medalInTime)
 			{
 				this.newMedalPos.@set(this.newMedalEndPos);
-				this.SetState(43);
+				this.SetState(STATE_NEW_MEDAL);
 			}
 			break;
-		case 43:
+		case STATE_NEW_MEDAL:
 			this.newMedalPos.@set(this.newMedalEndPos);
 			this.UpdatePearlSparkles();
 			if ((float)this.currentStateTime > this.loadingTime)
@@ -3026,27 +3026,27 @@ public sealed class MenuWinScreen : PigMenu
 				this.CheckAfterMedalState();
 			}
 			break;
-		case 45:
+		case STATE_NEW_CLAM_SPIT:
 			this.clamHead.rewardPearlTargetPos.@set(this.sparklePosPearl);
 			this.clamHead.Update(frameTime);
 			if (this.clamHead.sparklesLaunched)
 			{
-				this.SetState(47);
+				this.SetState(STATE_NEW_PEARL);
 			}
 			break;
-		case 47:
+		case STATE_NEW_PEARL:
 			this.clamHead.Update(frameTime);
 			this.UpdatePearlSparkles();
 			if ((float)this.currentStateTime > this.loadingTime)
 			{
-				this.SetState(42);
+				this.SetState(STATE_NEW_ENDING);
 			}
 			break;
-		case 42:
+		case STATE_NEW_ENDING:
 			this.UpdatePearlSparkles();
 			this.clamHead.Update(frameTime);
 			break;
-		case 52:
+		case STATE_WATCH_SUB:
 		{
 			// Closes the menu and counts the level as beaten once the submenu has gone.
 			PigMenu pigMenu = (PigMenu)this.currentSubMenu;
@@ -3072,7 +3072,7 @@ public sealed class MenuWinScreen : PigMenu
 				}
 				else
 				{
-					if (this.currentState == 51 || this.currentState == 50)
+					if (this.currentState == STATE_VIEW_BOSS_PEARL_WAIT || this.currentState == STATE_VIEW_BOSS_PEARL)
 					{
 						this.LaunchSparklesPearlSP(1, this.sparklePosBoss);
 					}
@@ -3236,17 +3236,17 @@ public sealed class MenuWinScreen : PigMenu
 		}));
 		switch (functionNumber)
 		{
-		case 0:
-			if (this.callButtonState == 51)
+		case NEXT_BUTTON:
+			if (this.callButtonState == STATE_VIEW_BOSS_PEARL_WAIT)
 			{
 				MidGame.staticMidGame.StartStorySuperHelper();
 			}
-			else if (this.callButtonState == 34)
+			else if (this.callButtonState == STATE_MP_FINAL)
 			{
 				MidGame.staticMidGame.setCurrentMenu(null);
 				MidGame.staticMidGame.LevelBeat();
 			}
-			else if (this.callButtonState == 33 || this.callButtonState == 13 || this.callButtonState == 35)
+			else if (this.callButtonState == STATE_PEARL || this.callButtonState == STATE_LOADING || this.callButtonState == STATE_LOADING_FAILURE)
 			{
 				if (this.MPTrue)
 				{
@@ -3261,9 +3261,9 @@ public sealed class MenuWinScreen : PigMenu
 							}
 							MidGame.staticMidGame.LoadPearlTieLevel();
 						}
-						else if (this.callButtonState == 33)
+						else if (this.callButtonState == STATE_PEARL)
 						{
-							this.SetState(34);
+							this.SetState(STATE_MP_FINAL);
 							this.goingToFinal = false;
 						}
 						else
@@ -3290,7 +3290,7 @@ public sealed class MenuWinScreen : PigMenu
 					}
 				}
 			}
-			else if (this.callButtonState == 28)
+			else if (this.callButtonState == STATE_MEDAL)
 			{
 				MidGame.staticMidGame.setCurrentMenu(null);
 				if (MidGame.staticMidGame.LastLevelInGroupPlayed() && MidGame.staticMidGame.CurrentLevelNodeLastLevel())
@@ -3306,7 +3306,7 @@ public sealed class MenuWinScreen : PigMenu
 					MidGame.staticMidGame.startGameMenu.frontMenu.GetPlaylistMenu().StartNextLevel();
 				}
 			}
-			else if (this.callButtonState == 42)
+			else if (this.callButtonState == STATE_NEW_ENDING)
 			{
 				MidGame.staticMidGame.setCurrentMenu(null);
 				if (this.showFinalEnding)
@@ -3327,14 +3327,14 @@ public sealed class MenuWinScreen : PigMenu
 				}
 			}
 			break;
-		case 1:
+		case RETRY_BUTTON:
 			this.RestartCurrentLevel();
 			break;
-		case 2:
+		case DONE_BUTTON:
 			MidGame.staticMidGame.setCurrentMenu(null);
 			MidGame.staticMidGame.LevelBeat();
 			break;
-		case 3:
+		case SKIP_BUTTON:
 			MidGame.staticMidGame.setCurrentMenu(null);
 			if (MidGame.staticMidGame.LastLevelInGroupPlayed() && MidGame.staticMidGame.CurrentLevelNodeLastLevel())
 			{
@@ -3345,7 +3345,7 @@ public sealed class MenuWinScreen : PigMenu
 				MidGame.staticMidGame.StartNextLevelFromNodeUnbeaten();
 			}
 			break;
-		case 4:
+		case RETRY_BUTTON_EASY:
 			MidGame.easyModeWanted = true;
 			this.RestartCurrentLevel();
 			break;
@@ -3367,15 +3367,15 @@ public sealed class MenuWinScreen : PigMenu
 		{
 			switch (functionIndex)
 			{
-			case 0:
-				if (this.currentState == 51)
+			case NEXT_BUTTON:
+				if (this.currentState == STATE_VIEW_BOSS_PEARL_WAIT)
 				{
 					this.shutdownGoBlack = true;
 					this.callButtonState = this.currentState;
 					this.SetCallButtonRetained(functionIndex);
 					this.SetState(252);
 				}
-				else if (this.currentState == 14)
+				else if (this.currentState == STATE_CLAM_SPIT)
 				{
 					if ((float)this.currentStateTime > this.loadingTime)
 					{
@@ -3384,13 +3384,13 @@ public sealed class MenuWinScreen : PigMenu
 						{
 							this.UpdatePearlSparkles();
 						}
-						this.SetState(15);
+						this.SetState(STATE_CLAM_SPIT_BUTTON_WAIT);
 					}
 				}
 				else if ((float)this.currentStateTime > MenuWinScreen.loadingTimeFast)
 				{
 					this.callButtonState = this.currentState;
-					if (this.currentState == 33 || this.currentState == 34 || this.currentState == 13)
+					if (this.currentState == STATE_PEARL || this.currentState == STATE_MP_FINAL || this.currentState == STATE_LOADING)
 					{
 						PigGameObj.PlaySound(78);
 						if (this.doHitFlash)
@@ -3401,7 +3401,7 @@ public sealed class MenuWinScreen : PigMenu
 						{
 							// On the podium (34) the match is over, so this leaves at once without
 							// the delayed fade.
-							if (this.callButtonState == 34)
+							if (this.callButtonState == STATE_MP_FINAL)
 							{
 								MidGame.staticMidGame.setCurrentMenu(null);
 								MidGame.staticMidGame.LevelBeat();
@@ -3414,7 +3414,7 @@ public sealed class MenuWinScreen : PigMenu
 									// Only a finished match with no pending core-level tie goes on
 									// to the podium finale. goingToFinal then stops SetState(0)
 									// and UpdateShutdown from closing the menu.
-									if (!(MidGame.launchLevelType == MidGame.LAUNCH_TYPE.CORE_LEVELS && MidGame.GetPlayerProgressMP().FindTie()) && this.callButtonState == 33)
+									if (!(MidGame.launchLevelType == MidGame.LAUNCH_TYPE.CORE_LEVELS && MidGame.GetPlayerProgressMP().FindTie()) && this.callButtonState == STATE_PEARL)
 									{
 										this.goingToFinal = true;
 									}
@@ -3426,16 +3426,16 @@ public sealed class MenuWinScreen : PigMenu
 						}
 						else
 						{
-							this.SetState(28);
+							this.SetState(STATE_MEDAL);
 						}
 					}
-					else if (this.currentState == 28)
+					else if (this.currentState == STATE_MEDAL)
 					{
 						this.shutdownGoBlack = true;
 						this.SetState(252);
 						this.SetCallButtonRetained(functionIndex);
 					}
-					else if (this.currentState == 42)
+					else if (this.currentState == STATE_NEW_ENDING)
 					{
 						if (this.storySegment == 110)
 						{
@@ -3458,7 +3458,7 @@ public sealed class MenuWinScreen : PigMenu
 							if (this.bossIconAwarded > -1 && MidGame.playerProgress.storyState < bossStoryState)
 							{
 								MidGame.playerProgress.storyState = bossStoryState;
-								this.SetState(50);
+								this.SetState(STATE_VIEW_BOSS_PEARL);
 							}
 							else
 							{
@@ -3474,19 +3474,19 @@ public sealed class MenuWinScreen : PigMenu
 							}
 						}
 					}
-					else if (this.currentState == 29)
+					else if (this.currentState == STATE_MP_WINNER_IN)
 					{
-						this.SetState(30);
+						this.SetState(STATE_MP_WINNER);
 						// Skips the slide-in. Setting the time to 50 ms short of loadingTime makes
 						// state 30 accept input almost at once.
 						this.currentStateTime = this.loadingTime - 50f;
 					}
-					else if (this.currentState == 30)
+					else if (this.currentState == STATE_MP_WINNER)
 					{
 						// Passes through 31 on the way to 32, so state 31's entry side effect
 						// still runs before the overall standings come in.
-						this.SetState(31);
-						this.SetState(32);
+						this.SetState(STATE_MP_CHANGE_OUT);
+						this.SetState(STATE_MP_CHANGE_IN);
 					}
 					if (MidGame.verboseLog)
 					{
@@ -3494,7 +3494,7 @@ public sealed class MenuWinScreen : PigMenu
 					}
 				}
 				break;
-			case 1:
+			case RETRY_BUTTON:
 				// Pairs with case 4: a retry while the easy-mode retry button is active takes back
 				// one easy-mode use.
 				if (this.retryButtonEasy.active)
@@ -3505,35 +3505,35 @@ public sealed class MenuWinScreen : PigMenu
 				this.SetState(252);
 				this.SetCallButtonRetained(functionIndex);
 				break;
-			case 2:
+			case DONE_BUTTON:
 				this.shutdownGoBlack = true;
 				this.SetState(252);
 				this.SetCallButtonRetained(functionIndex);
 				break;
-			case 3:
+			case SKIP_BUTTON:
 				this.shutdownGoBlack = true;
 				this.SetState(252);
 				this.SetCallButtonRetained(functionIndex);
 				break;
-			case 4:
+			case RETRY_BUTTON_EASY:
 				MidGame.easyModeRepeatUseCount++;
 				this.shutdownGoBlack = true;
 				this.SetState(252);
 				this.SetCallButtonRetained(functionIndex);
 				break;
-			case 6:
+			case BOOL_FAVORITE_BUTTON:
 				this.favoriteButton.SetValue(!this.favoriteButton.GetValue());
 				PigEatBallGame.CustomLevels.SetFavorite(this.favoriteButton.GetValue());
 				break;
-			case 7:
+			case BOOL_VOTE_BUTTON:
 				this.voteButton.SetValue(!this.voteButton.GetValue());
 				PigEatBallGame.CustomLevels.SetVote(this.voteButton.GetValue());
 				break;
-			case 8:
+			case BOOL_SUBSCRIBE_BUTTON:
 				this.subscribeButton.SetValue(!this.subscribeButton.GetValue());
 				PigEatBallGame.CustomLevels.SetSubscribed(this.subscribeButton.GetValue());
 				break;
-			case 9:
+			case LEADERBOARD_BUTTON:
 				// Cycles through None, Global, Friends and back to None. The enum's declared order
 				// therefore sets the button's cycling order.
 				this.leaderboardState = (MenuWinScreen.LeaderboardState)(((int)this.leaderboardState + 1) % Enum.GetNames(typeof(MenuWinScreen.LeaderboardState)).Length);
