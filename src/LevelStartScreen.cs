@@ -293,7 +293,7 @@ public sealed class LevelStartScreen : PigMenuScrollBar
                 lastCurrentButton = null;
 
                 break;
-            case 33:
+            case STATE_SHOW_IDLE:
                 setCurrentButtonMoveCursor(playButton);
                 MenuBase.cursor.SetPos(playButton.getTargetPos().x, playButton.getTargetPos().y);
 
@@ -2152,7 +2152,7 @@ public sealed class LevelStartScreen : PigMenuScrollBar
                 case 100:
                     SetState(STATE_SHOW_IDLE);
                     break;
-                case 33:
+                case STATE_SHOW_IDLE:
                     UpdateBallView(frameTime);
 
                     startGameTimer.update(frameTime);

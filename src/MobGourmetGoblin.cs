@@ -163,7 +163,7 @@ public sealed class MobGourmetGoblin : WallBlock
 		hitHeightHalf = 24f;
 		collRect.FindCollRect(spawnPos.x, spawnPos.y, hitWidthHalf, hitHeightHalf);
 		UpdateCollExtents();
-		SetState(0);
+		SetState(STATE_IDLE);
 	}
 
 	public static MobGourmetGoblin LaunchObj(Vec2 spawnPos, float newAngle)
@@ -367,7 +367,7 @@ public sealed class MobGourmetGoblin : WallBlock
 
 	public float findForkAng(float timestep)
 	{
-		if (currentState == 2)
+		if (currentState == STATE_HAPPY)
 		{
 			if (handLerpOffset > 0f)
 			{
@@ -380,7 +380,7 @@ public sealed class MobGourmetGoblin : WallBlock
 				handLerpOffset = 0f;
 			}
 		}
-		else if (currentState == 0 || currentState == 1)
+		else if (currentState == STATE_IDLE || currentState == STATE_PLAYER_HIT)
 		{
 			if (handLerpOffset < handLerpOffsetMax)
 			{
@@ -405,13 +405,13 @@ public sealed class MobGourmetGoblin : WallBlock
 		// faster while eating, 0.6 against 0.2 degrees per time unit.
 		if (reverseHands)
 		{
-			if (currentState == 3)
+			if (currentState == STATE_EATING)
 			{
 				return forkAng - timestep * 0.6f;
 			}
 			return forkAng - timestep * 0.2f;
 		}
-		if (currentState == 3)
+		if (currentState == STATE_EATING)
 		{
 			return forkAng + timestep * 0.6f;
 		}
@@ -432,7 +432,7 @@ public sealed class MobGourmetGoblin : WallBlock
 		// The previous state is read before it is overwritten. Leaving state 3 is what ends the
 		// licking loop, since the lick and fly sounds share loopSoundId.
 		int oldState = currentState;
-		if (oldState == 3)
+		if (oldState == STATE_EATING)
 		{
 			StopLoopedSound();
 		}
@@ -441,22 +441,22 @@ public sealed class MobGourmetGoblin : WallBlock
 		currentStateTime = 0f;
 		switch (currentState)
 		{
-		case 0:
+		case STATE_IDLE:
 			PlayAnim(0, playSpeed);
 			break;
-		case 1:
+		case STATE_PLAYER_HIT:
 			PlayAnim(1, playSpeed);
 			break;
-		case 2:
+		case STATE_HAPPY:
 			PlayAnim(2, playSpeed);
 			break;
-		case 3:
+		case STATE_EATING:
 			linkedPlate.SetState(2);
 			rotateAng = 0f;
 			addedTime = 0f;
 			PlayAnim(3, playSpeed);
 			break;
-		case 4:
+		case STATE_FLYING:
 			// Flying uses animation 5 and turns collision off. SetState turns collision back on
 			// for every other state.
 			PlayAnim(5, playSpeed);
@@ -484,28 +484,28 @@ public sealed class MobGourmetGoblin : WallBlock
 			knifeAng = findKnifeAng(forkAng);
 			switch (currentState)
 			{
-			case 0:
+			case STATE_IDLE:
 				break;
-			case 1:
+			case STATE_PLAYER_HIT:
 				if (currentStateTime >= playerHitTime)
 				{
-					SetState(0);
+					SetState(STATE_IDLE);
 				}
 				break;
-			case 2:
+			case STATE_HAPPY:
 				if (currentStateTime >= happyTime)
 				{
-					SetState(0);
+					SetState(STATE_IDLE);
 				}
 				break;
-			case 3:
+			case STATE_EATING:
 				// The eating state has two phases, told apart by the current animation. Animation
 				// 3 licks until eattingTime (2250), then switches to 4 and stores that moment in
 				// addedTime. The goblin flies once playerHitTime more has passed: at 2250 the
 				// flight starts at 3750 or later.
 				if (currentAnimation.AnimIndex() == 4 && currentStateTime >= playerHitTime + addedTime)
 				{
-					SetState(4);
+					SetState(STATE_FLYING);
 				}
 				else if (currentAnimation.AnimIndex() == 3)
 				{
@@ -526,7 +526,7 @@ public sealed class MobGourmetGoblin : WallBlock
 					}
 				}
 				break;
-			case 4:
+			case STATE_FLYING:
 				UpdateFlySound();
 				// The goblin rises 0.4 units per time unit. It is removed once it is above y =
 				// -48.
@@ -566,9 +566,9 @@ public sealed class MobGourmetGoblin : WallBlock
 	{
 		// Only a ball with specialAttribute 1 makes the goblin happy. Happy and eating are never
 		// interrupted by a hit.
-		if (ballObj.specialAttribute == 1 && currentState != 3 && currentState != 2)
+		if (ballObj.specialAttribute == 1 && currentState != STATE_EATING && currentState != STATE_HAPPY)
 		{
-			SetState(2);
+			SetState(STATE_HAPPY);
 		}
 		return base.BallBumped(ballObj);
 	}
@@ -576,9 +576,9 @@ public sealed class MobGourmetGoblin : WallBlock
 	public override bool PlayerBumped(Player bumpPlayer)
 	{
 		// A player hit restarts state 1 each time, so repeated hits extend it.
-		if (currentState != 3 && currentState != 2)
+		if (currentState != STATE_EATING && currentState != STATE_HAPPY)
 		{
-			SetState(1);
+			SetState(STATE_PLAYER_HIT);
 		}
 		return base.PlayerBumped(bumpPlayer);
 	}
