@@ -124,40 +124,40 @@ public sealed class MapHudObj : SpriteGameObj
             MapHudObj.deanTalkMenuStart.LoadContent();
             MapHudObj.ashleyTalkMenuStart = new MenuAshleyTalkStart(6, 24, 236);
             MapHudObj.ashleyTalkMenuStart.LoadContent();
-            int b = 0;
+            int slot = 0;
             this.pearlSprite = this.HudSpriteSetup("data/playeranims.png", cellSize, 2 * cellSize, cellSize, cellSize, 2f);
-            this.powerupHudSprites[b] = this.HudSpriteSetup("data/playeranims.png", cellSize * 0, cellSize * 16, cellSize, cellSize, 1f);
-            b += 1;
-            this.powerupHudSprites[b] = this.HudSpriteSetup("data/playeranims.png", cellSize, cellSize * 16, cellSize, cellSize, 1f);
-            b += 1;
-            this.powerupHudSprites[b] = this.HudSpriteSetup("data/playeranims.png", cellSize * 2, cellSize * 16, cellSize, cellSize, 1f);
-            b += 1;
-            this.powerupHudSprites[b] = this.HudSpriteSetup("data/playeranims.png", cellSize * 5, cellSize * 16, cellSize, cellSize, 1f);
-            b += 1;
-            this.powerupHudSprites[b] = this.HudSpriteSetup("data/playeranims.png", cellSize * 8, cellSize * 5, cellSize, cellSize, 1f);
-            b += 1;
-            this.powerupHudSprites[b] = this.HudSpriteSetup("data/playeranims.png", cellSize * 4, cellSize * 16, cellSize, cellSize, 1f);
-            b += 1;
-            this.powerupHudSprites[b] = this.HudSpriteSetup("data/playeranims.png", cellSize * 6, cellSize * 16, cellSize, cellSize, 1f);
-            b += 1;
+            this.powerupHudSprites[slot] = this.HudSpriteSetup("data/playeranims.png", cellSize * 0, cellSize * 16, cellSize, cellSize, 1f);
+            slot += 1;
+            this.powerupHudSprites[slot] = this.HudSpriteSetup("data/playeranims.png", cellSize, cellSize * 16, cellSize, cellSize, 1f);
+            slot += 1;
+            this.powerupHudSprites[slot] = this.HudSpriteSetup("data/playeranims.png", cellSize * 2, cellSize * 16, cellSize, cellSize, 1f);
+            slot += 1;
+            this.powerupHudSprites[slot] = this.HudSpriteSetup("data/playeranims.png", cellSize * 5, cellSize * 16, cellSize, cellSize, 1f);
+            slot += 1;
+            this.powerupHudSprites[slot] = this.HudSpriteSetup("data/playeranims.png", cellSize * 8, cellSize * 5, cellSize, cellSize, 1f);
+            slot += 1;
+            this.powerupHudSprites[slot] = this.HudSpriteSetup("data/playeranims.png", cellSize * 4, cellSize * 16, cellSize, cellSize, 1f);
+            slot += 1;
+            this.powerupHudSprites[slot] = this.HudSpriteSetup("data/playeranims.png", cellSize * 6, cellSize * 16, cellSize, cellSize, 1f);
+            slot += 1;
             // Boss icons use 48-pixel cells on row 896, one column per icon in the order they are
             // assigned below.
             cellSize = 48;
             int bossColumn = 0;
-            b = 1;
-            this.bossPearls[b] = this.HudSpriteSetup("data/playeranims.png", bossColumn * cellSize, 896, cellSize, cellSize, 1f);
+            slot = 1;
+            this.bossPearls[slot] = this.HudSpriteSetup("data/playeranims.png", bossColumn * cellSize, 896, cellSize, cellSize, 1f);
             bossColumn++;
-            b = 4;
-            this.bossPearls[b] = this.HudSpriteSetup("data/playeranims.png", bossColumn * cellSize, 896, cellSize, cellSize, 1f);
+            slot = 4;
+            this.bossPearls[slot] = this.HudSpriteSetup("data/playeranims.png", bossColumn * cellSize, 896, cellSize, cellSize, 1f);
             bossColumn++;
-            b = 5;
-            this.bossPearls[b] = this.HudSpriteSetup("data/playeranims.png", bossColumn * cellSize, 896, cellSize, cellSize, 1f);
+            slot = 5;
+            this.bossPearls[slot] = this.HudSpriteSetup("data/playeranims.png", bossColumn * cellSize, 896, cellSize, cellSize, 1f);
             bossColumn++;
-            b = 7;
-            this.bossPearls[b] = this.HudSpriteSetup("data/playeranims.png", bossColumn * cellSize, 896, cellSize, cellSize, 1f);
+            slot = 7;
+            this.bossPearls[slot] = this.HudSpriteSetup("data/playeranims.png", bossColumn * cellSize, 896, cellSize, cellSize, 1f);
             bossColumn++;
-            b = 8;
-            this.bossPearls[b] = this.HudSpriteSetup("data/playeranims.png", bossColumn * cellSize, 896, cellSize, cellSize, 1f);
+            slot = 8;
+            this.bossPearls[slot] = this.HudSpriteSetup("data/playeranims.png", bossColumn * cellSize, 896, cellSize, cellSize, 1f);
         }
         // Outside the guard, so the pause button is disabled on desktop every time LoadContent
         // runs.

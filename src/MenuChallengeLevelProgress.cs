@@ -469,8 +469,8 @@ public sealed class MenuChallengeLevelProgress : ScrollUnityPigMenu
 
 	public void SaveChallengeData()
 	{
-		string n = MidGame.UpdateSavePath(saveChallengeFileName);
-		Debug.Log("SaveChallengeData " + n);
+		string savePath = MidGame.UpdateSavePath(saveChallengeFileName);
+		Debug.Log("SaveChallengeData " + savePath);
 		MemoryStream memoryStream = new MemoryStream();
 		XmlWriter xmlWriter = XmlWriter.Create(memoryStream);
 		xmlWriter.WriteStartElement("challengesave");
@@ -480,7 +480,7 @@ public sealed class MenuChallengeLevelProgress : ScrollUnityPigMenu
 		xmlWriter.WriteEndElement();
 		xmlWriter.Flush();
 		xmlWriter.Close();
-		PigEatBallGame.Storage.Save(-1, n, memoryStream.ToArray());
+		PigEatBallGame.Storage.Save(-1, savePath, memoryStream.ToArray());
 	}
 
 	public void LoadChallengeData()

@@ -19,14 +19,14 @@ public sealed partial class MidGame : PigGameBase
 		{
 			Debug.Log(" LevelFileExists pre* Levels Folder: " + loadFileStr);
 		}
-		bool b = false;
-		b = File.Exists(loadFileStr);
+		bool levelExists = false;
+		levelExists = File.Exists(loadFileStr);
 		if (verboseLog)
 		{
-			Debug.Log(" LevelFileExists handle exists: " + b);
+			Debug.Log(" LevelFileExists handle exists: " + levelExists);
 		}
 
-		if (!b)
+		if (!levelExists)
 		{
 			if (verboseLog)
 			{
@@ -35,7 +35,7 @@ public sealed partial class MidGame : PigGameBase
 
 			// The bundle lookup is skipped when the file is on disk, so a loose file takes
 			// priority over a bundled one of the same name.
-			b = levelsBundle.Contains(Path.GetFileName(loadFileStr));
+			levelExists = levelsBundle.Contains(Path.GetFileName(loadFileStr));
 
 			if (verboseLog)
 			{
@@ -44,7 +44,7 @@ public sealed partial class MidGame : PigGameBase
 			}
 		}
 
-		return b;
+		return levelExists;
 	}
 
 	/// <summary>

@@ -326,102 +326,102 @@ public sealed class MobSpaceGoat : PillBugBase
     /// </summary>
     public override void LoadContent()
     {
-        int s = 32;
+        int cellSize = 32;
         int i = ANIMS_MOVE_SIDE_BODY_STUNNED;
-        this.cellWidth = s;
-        this.cellHeight = s;
+        this.cellWidth = cellSize;
+        this.cellHeight = cellSize;
 
         int yOfs = 38;
         int xOfs = 48;
         int xLength = 1;        
 
-        anims[i] = new SpriteAnim(spriteAnimShared[i], i, true, spriteSheet, cellWidth, cellHeight, 0, new Point(xOfs * s, yOfs * s), xLength, animTimePerFrame);
+        anims[i] = new SpriteAnim(spriteAnimShared[i], i, true, spriteSheet, cellWidth, cellHeight, 0, new Point(xOfs * cellSize, yOfs * cellSize), xLength, animTimePerFrame);
         xOfs += xLength;
         xLength = 2;
         i = ANIMS_MOVE_SIDE_BODY_IDLE;
-        anims[i] = new SpriteAnim(spriteAnimShared[i], i, true, spriteSheet, cellWidth, cellHeight, 0, new Point(xOfs * s, yOfs * s), xLength, animTimePerFrame);
+        anims[i] = new SpriteAnim(spriteAnimShared[i], i, true, spriteSheet, cellWidth, cellHeight, 0, new Point(xOfs * cellSize, yOfs * cellSize), xLength, animTimePerFrame);
         xOfs += xLength;
         xLength = 3;
         i = ANIMS_MOVE_SIDE_BODY_WALKING;
-        anims[i] = new SpriteAnim(spriteAnimShared[i], i, true, spriteSheet, cellWidth, cellHeight, 0, new Point(xOfs * s, yOfs * s), xLength, animTimePerFrame);
+        anims[i] = new SpriteAnim(spriteAnimShared[i], i, true, spriteSheet, cellWidth, cellHeight, 0, new Point(xOfs * cellSize, yOfs * cellSize), xLength, animTimePerFrame);
         xOfs += xLength;
         xLength = 1;        
         i = ANIMS_MOVE_SIDE_HEAD_NORM;
-        anims[i] = new SpriteAnim(spriteAnimShared[i], i, true, spriteSheet, cellWidth, cellHeight, 0, new Point(xOfs * s, yOfs * s), xLength, animTimePerFrame);
+        anims[i] = new SpriteAnim(spriteAnimShared[i], i, true, spriteSheet, cellWidth, cellHeight, 0, new Point(xOfs * cellSize, yOfs * cellSize), xLength, animTimePerFrame);
         xOfs += xLength;
         xLength = 2;
         i = ANIMS_MOVE_SIDE_HEAD_CRUNCH;
         // Crunch is the only animation that doesn't loop. Update waits for AnimDone on the head to
         // end STATE_CRUNCH, so making it loop would leave the goat crunching forever.
-        anims[i] = new SpriteAnim(spriteAnimShared[i], i, false, spriteSheet, cellWidth, cellHeight, 0, new Point(xOfs * s, yOfs * s), xLength, animTimePerFrame);
+        anims[i] = new SpriteAnim(spriteAnimShared[i], i, false, spriteSheet, cellWidth, cellHeight, 0, new Point(xOfs * cellSize, yOfs * cellSize), xLength, animTimePerFrame);
         xOfs += xLength;
         xLength = 3;
         i = ANIMS_MOVE_SIDE_HEAD_EATING;
-        anims[i] = new SpriteAnim(spriteAnimShared[i], i, true, spriteSheet, cellWidth, cellHeight, 0, new Point(xOfs * s, yOfs * s), xLength, animTimePerFrame);
+        anims[i] = new SpriteAnim(spriteAnimShared[i], i, true, spriteSheet, cellWidth, cellHeight, 0, new Point(xOfs * cellSize, yOfs * cellSize), xLength, animTimePerFrame);
         xOfs += xLength;
         xLength = 1;        
         i = ANIMS_MOVE_SIDE_HEAD_STUNNED;
-        anims[i] = new SpriteAnim(spriteAnimShared[i], i, true, spriteSheet, cellWidth, cellHeight, 0, new Point(xOfs * s, yOfs * s), xLength, animTimePerFrame);
+        anims[i] = new SpriteAnim(spriteAnimShared[i], i, true, spriteSheet, cellWidth, cellHeight, 0, new Point(xOfs * cellSize, yOfs * cellSize), xLength, animTimePerFrame);
 
         yOfs += 1;
         xOfs = 47;
         xLength = 1;
         i = ANIMS_MOVE_DOWN_BODY_STUNNED;
-        anims[i] = new SpriteAnim(spriteAnimShared[i], i, true, spriteSheet, cellWidth, cellHeight, 0, new Point(xOfs * s, yOfs * s), xLength, animTimePerFrame);
+        anims[i] = new SpriteAnim(spriteAnimShared[i], i, true, spriteSheet, cellWidth, cellHeight, 0, new Point(xOfs * cellSize, yOfs * cellSize), xLength, animTimePerFrame);
         xOfs += xLength;
         xLength = 2;        
         i = ANIMS_MOVE_DOWN_BODY_IDLE;
-        anims[i] = new SpriteAnim(spriteAnimShared[i], i, true, spriteSheet, cellWidth, cellHeight, 0, new Point(xOfs * s, yOfs * s), xLength, animTimePerFrame);
+        anims[i] = new SpriteAnim(spriteAnimShared[i], i, true, spriteSheet, cellWidth, cellHeight, 0, new Point(xOfs * cellSize, yOfs * cellSize), xLength, animTimePerFrame);
         xOfs += xLength;
         xLength = 4;
         i = ANIMS_MOVE_DOWN_BODY_WALKING;
-        anims[i] = new SpriteAnim(spriteAnimShared[i], i, true, spriteSheet, cellWidth, cellHeight, 0, new Point(xOfs * s, yOfs * s), xLength, animTimePerFrame);
+        anims[i] = new SpriteAnim(spriteAnimShared[i], i, true, spriteSheet, cellWidth, cellHeight, 0, new Point(xOfs * cellSize, yOfs * cellSize), xLength, animTimePerFrame);
         xOfs += xLength;
         xLength = 1;
         i = ANIMS_MOVE_DOWN_HEAD_NORM;
-        anims[i] = new SpriteAnim(spriteAnimShared[i], i, true, spriteSheet, cellWidth, cellHeight, 0, new Point(xOfs * s, yOfs * s), xLength, animTimePerFrame);
+        anims[i] = new SpriteAnim(spriteAnimShared[i], i, true, spriteSheet, cellWidth, cellHeight, 0, new Point(xOfs * cellSize, yOfs * cellSize), xLength, animTimePerFrame);
         xOfs += xLength;
         xLength = 2;
         i = ANIMS_MOVE_DOWN_HEAD_CRUNCH;
-        anims[i] = new SpriteAnim(spriteAnimShared[i], i, false, spriteSheet, cellWidth, cellHeight, 0, new Point(xOfs * s, yOfs * s), xLength, animTimePerFrame);
+        anims[i] = new SpriteAnim(spriteAnimShared[i], i, false, spriteSheet, cellWidth, cellHeight, 0, new Point(xOfs * cellSize, yOfs * cellSize), xLength, animTimePerFrame);
         xOfs += xLength;
         xLength = 3;
         i = ANIMS_MOVE_DOWN_HEAD_EATING;
-        anims[i] = new SpriteAnim(spriteAnimShared[i], i, true, spriteSheet, cellWidth, cellHeight, 0, new Point(xOfs * s, yOfs * s), xLength, animTimePerFrame);
+        anims[i] = new SpriteAnim(spriteAnimShared[i], i, true, spriteSheet, cellWidth, cellHeight, 0, new Point(xOfs * cellSize, yOfs * cellSize), xLength, animTimePerFrame);
         xOfs += xLength;
         xLength = 1;        
         i = ANIMS_MOVE_DOWN_HEAD_STUNNED;
-        anims[i] = new SpriteAnim(spriteAnimShared[i], i, true, spriteSheet, cellWidth, cellHeight, 0, new Point(xOfs * s, yOfs * s), xLength, animTimePerFrame);
+        anims[i] = new SpriteAnim(spriteAnimShared[i], i, true, spriteSheet, cellWidth, cellHeight, 0, new Point(xOfs * cellSize, yOfs * cellSize), xLength, animTimePerFrame);
 
         yOfs += 1;
         xOfs = 45;
         xLength = 1;
         i = ANIMS_MOVE_UP_BODY_STUNNED;
-        anims[i] = new SpriteAnim(spriteAnimShared[i], i, true, spriteSheet, cellWidth, cellHeight, 0, new Point(xOfs * s, yOfs * s), xLength, animTimePerFrame);
+        anims[i] = new SpriteAnim(spriteAnimShared[i], i, true, spriteSheet, cellWidth, cellHeight, 0, new Point(xOfs * cellSize, yOfs * cellSize), xLength, animTimePerFrame);
         xOfs += xLength;
         xLength = 4;        
         i = ANIMS_MOVE_UP_BODY_IDLE;
-        anims[i] = new SpriteAnim(spriteAnimShared[i], i, true, spriteSheet, cellWidth, cellHeight, 0, new Point(xOfs * s, yOfs * s), xLength, animTimePerFrame);
+        anims[i] = new SpriteAnim(spriteAnimShared[i], i, true, spriteSheet, cellWidth, cellHeight, 0, new Point(xOfs * cellSize, yOfs * cellSize), xLength, animTimePerFrame);
         xOfs += xLength;
         xLength = 4;
         i = ANIMS_MOVE_UP_BODY_WALKING;
-        anims[i] = new SpriteAnim(spriteAnimShared[i], i, true, spriteSheet, cellWidth, cellHeight, 0, new Point(xOfs * s, yOfs * s), xLength, animTimePerFrame);
+        anims[i] = new SpriteAnim(spriteAnimShared[i], i, true, spriteSheet, cellWidth, cellHeight, 0, new Point(xOfs * cellSize, yOfs * cellSize), xLength, animTimePerFrame);
         xOfs += xLength;
         xLength = 1;
         i = ANIMS_MOVE_UP_HEAD_NORM;
-        anims[i] = new SpriteAnim(spriteAnimShared[i], i, true, spriteSheet, cellWidth, cellHeight, 0, new Point(xOfs * s, yOfs * s), xLength, animTimePerFrame);
+        anims[i] = new SpriteAnim(spriteAnimShared[i], i, true, spriteSheet, cellWidth, cellHeight, 0, new Point(xOfs * cellSize, yOfs * cellSize), xLength, animTimePerFrame);
         xOfs += xLength;
         xLength = 2;
         i = ANIMS_MOVE_UP_HEAD_CRUNCH;
-        anims[i] = new SpriteAnim(spriteAnimShared[i], i, false, spriteSheet, cellWidth, cellHeight, 0, new Point(xOfs * s, yOfs * s), xLength, animTimePerFrame);
+        anims[i] = new SpriteAnim(spriteAnimShared[i], i, false, spriteSheet, cellWidth, cellHeight, 0, new Point(xOfs * cellSize, yOfs * cellSize), xLength, animTimePerFrame);
         xOfs += xLength;
         xLength = 3;
         i = ANIMS_MOVE_UP_HEAD_EATING;
-        anims[i] = new SpriteAnim(spriteAnimShared[i], i, true, spriteSheet, cellWidth, cellHeight, 0, new Point(xOfs * s, yOfs * s), xLength, animTimePerFrame);
+        anims[i] = new SpriteAnim(spriteAnimShared[i], i, true, spriteSheet, cellWidth, cellHeight, 0, new Point(xOfs * cellSize, yOfs * cellSize), xLength, animTimePerFrame);
         xOfs += xLength;
         xLength = 1;        
         i = ANIMS_MOVE_UP_HEAD_STUNNED;
-        anims[i] = new SpriteAnim(spriteAnimShared[i], i, true, spriteSheet, cellWidth, cellHeight, 0, new Point(xOfs * s, yOfs * s), xLength, animTimePerFrame);
+        anims[i] = new SpriteAnim(spriteAnimShared[i], i, true, spriteSheet, cellWidth, cellHeight, 0, new Point(xOfs * cellSize, yOfs * cellSize), xLength, animTimePerFrame);
 
         //Idle
         PlayAnim(ANIMS_MOVE_UP_BODY_IDLE, playSpeed);

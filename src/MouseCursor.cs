@@ -159,11 +159,11 @@ public sealed class MouseCursor : HudSprite
 		pos.set(MidGame.CurrentPlayer().pos);
 		pos.subtract(PigGameBase.camera2D.pos);
 		
-		float s = 1f;
+		float sx = 1f;
 		float sy = 1f;
 		// World position minus camera gives screen position. Y is flipped back before the OS
 		// cursor is moved.
-		InputUpdater.setCursorPosition((int)(pos.x * 1f / s), CalnoLioBase.GameHeight - (int)(pos.y * 1f / sy));
+		InputUpdater.setCursorPosition((int)(pos.x * 1f / sx), CalnoLioBase.GameHeight - (int)(pos.y * 1f / sy));
 	}
 	
 	public override void Update(FrameTime frameTime)
@@ -206,9 +206,9 @@ public sealed class MouseCursor : HudSprite
 				pos.subtract(PigGameBase.camera2D.pos);
 			}
 			
-			float s = 1f;
+			float sx = 1f;
 			float sy = 1f;
-			float opX = s * InputUpdater.getDeltaX();
+			float opX = sx * InputUpdater.getDeltaX();
 			float opY = sy * InputUpdater.getDeltaY();
 
 			if(MidGame.staticMidGame.dpadTouchControls == false)
@@ -261,7 +261,7 @@ public sealed class MouseCursor : HudSprite
 				
 				if(wrapped)
 				{
-					InputUpdater.setCursorPosition((int)(pos.x * 1f/s), CalnoLioBase.GameHeight - (int)(pos.y * 1f/sy));
+					InputUpdater.setCursorPosition((int)(pos.x * 1f/sx), CalnoLioBase.GameHeight - (int)(pos.y * 1f/sy));
 				}
 			}
 			else
@@ -296,7 +296,7 @@ public sealed class MouseCursor : HudSprite
 				{
 					// The OS cursor is written back every frame, whether or not the position was
 					// clamped.
-					InputUpdater.setCursorPosition((int)(pos.x * 1f/s), CalnoLioBase.GameHeight - (int)(pos.y * 1f/sy));
+					InputUpdater.setCursorPosition((int)(pos.x * 1f/sx), CalnoLioBase.GameHeight - (int)(pos.y * 1f/sy));
 				}
 			}
 		}

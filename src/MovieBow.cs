@@ -167,49 +167,49 @@ public sealed class MovieBow : AnimSpriteObj
 	
 	public override void LoadContent()
 	{
-		int a;
+		int animIndex;
 		
-		int h = 32;
+		int cellSize = 32;
 		
-		a = ANIMS_IDLE_DOWN_PRINCESS;
+		animIndex = ANIMS_IDLE_DOWN_PRINCESS;
 		cellWidth = 64;
 		cellHeight = 64;
 		// Sheet coordinates are in 32 px cells. For example, (0, 38) is pixel (0, 1216).
-		anims[a] = new SpriteAnim(spriteAnimShared[a], a, true, spriteSheet, cellWidth, cellHeight, 0, new Point(0 * h, 38 * h), 1, animTimePerFrame);
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, true, spriteSheet, cellWidth, cellHeight, 0, new Point(0 * cellSize, 38 * cellSize), 1, animTimePerFrame);
 
-		a = ANIMS_IDLE_RIGHT;
+		animIndex = ANIMS_IDLE_RIGHT;
 		cellWidth = 64;
 		cellHeight = 64;
-		anims[a] = new SpriteAnim(spriteAnimShared[a], a, true, spriteSheet, cellWidth, cellHeight, 0, new Point(3 * h, 40 * h), 1, animTimePerFrame);
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, true, spriteSheet, cellWidth, cellHeight, 0, new Point(3 * cellSize, 40 * cellSize), 1, animTimePerFrame);
 		
-		a = ANIMS_IDLE_RIGHT_PRINCESS;
+		animIndex = ANIMS_IDLE_RIGHT_PRINCESS;
 		cellWidth = 64;
 		cellHeight = 64;
-		anims[a] = new SpriteAnim(spriteAnimShared[a], a, true, spriteSheet, cellWidth, cellHeight, 0, new Point(5 * h, 38 * h), 1, animTimePerFrame);
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, true, spriteSheet, cellWidth, cellHeight, 0, new Point(5 * cellSize, 38 * cellSize), 1, animTimePerFrame);
 
 		
 		
 		
-		a = ANIMS_IDLE_DOWN;
+		animIndex = ANIMS_IDLE_DOWN;
 		cellWidth = 64;
 		cellHeight = 64;
-		anims[a] = new SpriteAnim(spriteAnimShared[a], a, true, spriteSheet, cellWidth, cellHeight, 0, new Point(5 * h, 40 * h), 1, animTimePerFrame);
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, true, spriteSheet, cellWidth, cellHeight, 0, new Point(5 * cellSize, 40 * cellSize), 1, animTimePerFrame);
 		
-		a = ANIMS_IDLE_UP;
+		animIndex = ANIMS_IDLE_UP;
 		cellWidth = 64;
 		cellHeight = 64;
-		anims[a] = new SpriteAnim(spriteAnimShared[a], a, true, spriteSheet, cellWidth, cellHeight, 0, new Point(7 * h, 40 * h), 1, animTimePerFrame);
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, true, spriteSheet, cellWidth, cellHeight, 0, new Point(7 * cellSize, 40 * cellSize), 1, animTimePerFrame);
 		
-		a = ANIMS_IDLE_DOWN_GLASSES;
+		animIndex = ANIMS_IDLE_DOWN_GLASSES;
 		cellWidth = 64;
 		cellHeight = 64;
-		anims[a] = new SpriteAnim(spriteAnimShared[a], a, true, spriteSheet, cellWidth, cellHeight, 0, new Point(7 * h, 38 * h), 1, animTimePerFrame);
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, true, spriteSheet, cellWidth, cellHeight, 0, new Point(7 * cellSize, 38 * cellSize), 1, animTimePerFrame);
 		
-		a = ANIMS_BACK_LIGHT;
+		animIndex = ANIMS_BACK_LIGHT;
 		cellWidth = 3*32;
 		cellHeight = 3*32;
-		anims[a] = new SpriteAnim(spriteAnimShared[a], a, true, spriteSheet, cellWidth, cellHeight, 0, new Point(0 * h, 40 * h), 1, animTimePerFrame);
-		backLightAnim = anims[a];
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, true, spriteSheet, cellWidth, cellHeight, 0, new Point(0 * cellSize, 40 * cellSize), 1, animTimePerFrame);
+		backLightAnim = anims[animIndex];
 		backLightAnim.PlayAnim(playSpeed);
 		
 		pos.x = 800;
@@ -252,15 +252,15 @@ public sealed class MovieBow : AnimSpriteObj
 		base.Update(frameTime);
 
 		// lm is applied to every timer, so it scales this actor's speed.
-		float s = frameTime.GetStep() * lm;
-		currentStateTime += s;
+		float step = frameTime.GetStep() * lm;
+		currentStateTime += step;
 		
 		backLightAnim.Update(frameTime);
 		
-		bobTime += s;
+		bobTime += step;
 		bobY = Mathf.Sin(bobTimeMod * bobTime);
 		
-		backLightAngle += s * backLightSpin;
+		backLightAngle += step * backLightSpin;
 		// Keeps the angle within 0..360 so it doesn't grow without bound.
 		if(backLightAngle > 360f)
 		{

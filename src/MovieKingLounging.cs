@@ -75,20 +75,20 @@ public sealed class MovieKingLounging : AnimSpriteObj
 	
 	public override void LoadContent()
 	{
-		int a;
+		int animIndex;
 		
-		int h = 32;
+		int cellSize = 32;
 		
-		a = ANIMS_IDLE_BODY;
+		animIndex = ANIMS_IDLE_BODY;
 		cellWidth = 5*32;
 		cellHeight = 3*32;
-		anims[a] = new SpriteAnim(spriteAnimShared[a], a, true, spriteSheet, cellWidth, cellHeight, 0, new Point(0 * h, 29 * h), 1, animTimePerFrame);
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, true, spriteSheet, cellWidth, cellHeight, 0, new Point(0 * cellSize, 29 * cellSize), 1, animTimePerFrame);
 
-		a = ANIMS_IDLE_HEAD;
+		animIndex = ANIMS_IDLE_HEAD;
 		cellWidth = 2*32;
 		cellHeight = 2*32;
-		anims[a] = new SpriteAnim(spriteAnimShared[a], a, true, spriteSheet, cellWidth, cellHeight, 0, new Point(0 * h, 27 * h), 1, animTimePerFrame);
-		headAnim = anims[a];
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, true, spriteSheet, cellWidth, cellHeight, 0, new Point(0 * cellSize, 27 * cellSize), 1, animTimePerFrame);
+		headAnim = anims[animIndex];
 		headAnim.PlayAnim(playSpeed);
 		
 		
@@ -130,12 +130,12 @@ public sealed class MovieKingLounging : AnimSpriteObj
 	{
 		base.Update(frameTime);
 
-		float s = frameTime.GetStep() * lm;
-		currentStateTime += s;
+		float step = frameTime.GetStep() * lm;
+		currentStateTime += step;
 		
 		headAnim.Update(frameTime);
 		
-		bobTime += s;
+		bobTime += step;
 		bobY = Mathf.Sin(bobTimeMod * bobTime);
 		
 	}

@@ -96,24 +96,24 @@ public sealed class MovieProp : AnimSpriteObj
 	
 	public override void LoadContent()
 	{
-		int a;
+		int animIndex;
 		
-		int h = 32;
+		int cellSize = 32;
 		
-		a = ANIMS_PRINCESS_CAPE;
+		animIndex = ANIMS_PRINCESS_CAPE;
 		cellWidth = 64;
 		cellHeight = 32;
-		anims[a] = new SpriteAnim(spriteAnimShared[a], a, true, spriteSheet, cellWidth, cellHeight, 0, new Point(3 * h, 38 * h), 1, animTimePerFrame);
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, true, spriteSheet, cellWidth, cellHeight, 0, new Point(3 * cellSize, 38 * cellSize), 1, animTimePerFrame);
 
-		a = ANIMS_PRINCESS_TIARA;
+		animIndex = ANIMS_PRINCESS_TIARA;
 		cellWidth = 32;
 		cellHeight = 32;
-		anims[a] = new SpriteAnim(spriteAnimShared[a], a, true, spriteSheet, cellWidth, cellHeight, 0, new Point(2 * h, 40 * h), 1, animTimePerFrame);
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, true, spriteSheet, cellWidth, cellHeight, 0, new Point(2 * cellSize, 40 * cellSize), 1, animTimePerFrame);
 		
-		a = ANIMS_GLASSES;
+		animIndex = ANIMS_GLASSES;
 		cellWidth = 32;
 		cellHeight = 32;
-		anims[a] = new SpriteAnim(spriteAnimShared[a], a, true, spriteSheet, cellWidth, cellHeight, 0, new Point(2 * h, 39 * h), 1, animTimePerFrame);
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, true, spriteSheet, cellWidth, cellHeight, 0, new Point(2 * cellSize, 39 * cellSize), 1, animTimePerFrame);
 		
 		pos.x = 800;
 		pos.y = 800;
@@ -140,8 +140,8 @@ public sealed class MovieProp : AnimSpriteObj
 	{
 		base.Update(frameTime);
 
-		float s = frameTime.GetStep() * lm;
-		currentStateTime += s;
+		float step = frameTime.GetStep() * lm;
+		currentStateTime += step;
 		
 	}
 
