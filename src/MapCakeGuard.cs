@@ -104,8 +104,8 @@ public sealed class MapCakeGuard : MapGameObj
 	{
 		// spriteAnimShared is static, so each new instance replaces the shared array; InitAnim
 		// refills it as each object loads.
-		this.anims = new SpriteAnim[3];
-		MapCakeGuard.spriteAnimShared = new SpriteAnimShared[3];
+		this.anims = new SpriteAnim[ANIMS_MAX];
+		MapCakeGuard.spriteAnimShared = new SpriteAnimShared[ANIMS_MAX];
 		this.cellWidth = 96;
 		this.cellHeight = 128;
 		this.hitWidthHalf = 32f;
@@ -163,7 +163,7 @@ public sealed class MapCakeGuard : MapGameObj
 		}
 		if (MapCakeGuard.objList == null)
 		{
-			MapCakeGuard.objList = new MapCakeGuard[12];
+			MapCakeGuard.objList = new MapCakeGuard[objMax];
 			for (int i = 0; i < MapCakeGuard.objList.Length; i++)
 			{
 				MapCakeGuard.objList[i] = new MapCakeGuard();

@@ -108,10 +108,10 @@ public sealed class MapCakeGuardNode : MapGameObj
 	// Token: 0x060007D4 RID: 2004 RVA: 0x000642DC File Offset: 0x000626DC
 	public MapCakeGuardNode()
 	{
-		this.anims = new SpriteAnim[3];
+		this.anims = new SpriteAnim[ANIMS_MAX];
 		// spriteAnimShared is static and replaced by each constructor; InitAnim refills it as each
 		// object loads.
-		MapCakeGuardNode.spriteAnimShared = new SpriteAnimShared[3];
+		MapCakeGuardNode.spriteAnimShared = new SpriteAnimShared[ANIMS_MAX];
 		this.cellWidth = 96;
 		this.cellHeight = 128;
 		this.hitWidthHalf = 32f;
@@ -175,7 +175,7 @@ public sealed class MapCakeGuardNode : MapGameObj
 		}
 		if (MapCakeGuardNode.objList == null)
 		{
-			MapCakeGuardNode.objList = new MapCakeGuardNode[100];
+			MapCakeGuardNode.objList = new MapCakeGuardNode[objMax];
 			for (int i = 0; i < MapCakeGuardNode.objList.Length; i++)
 			{
 				MapCakeGuardNode.objList[i] = new MapCakeGuardNode();

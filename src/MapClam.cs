@@ -139,7 +139,7 @@ public sealed class MapClam : MapGameObj
 		}
 		if (MapClam.objList == null)
 		{
-			MapClam.objList = new MapClam[80];
+			MapClam.objList = new MapClam[objMax];
 			for (int i = 0; i < MapClam.objList.Length; i++)
 			{
 				MapClam.objList[i] = new MapClam();

@@ -48,7 +48,7 @@ public sealed class MapNoteBatHome : MapGameObj
         }
         if (MapNoteBatHome.objList == null)
         {
-            MapNoteBatHome.objList = new MapNoteBatHome[10];
+            MapNoteBatHome.objList = new MapNoteBatHome[objMax];
             for (int i = 0; i < MapNoteBatHome.objList.Length; i++)
             {
                 MapNoteBatHome.objList[i] = new MapNoteBatHome();

@@ -4,7 +4,7 @@
 /// </summary>
 public sealed class MenuMPWorldSelect : PigMenu
 {
-    private static PigGameButton[] worldButtons = new PigGameButton[8];
+    private static PigGameButton[] worldButtons = new PigGameButton[WORLD_BUTTON_MAX];
 
     public static int worldMPIndex = 1;
 

@@ -283,7 +283,7 @@ public sealed class MenuNewGameAdventure : PigMenu
         }
         // A HashSet, so reporting the same slot twice does not count toward the threshold of 3.
         this.previewsLoaded.Add(i);
-        if (this.previewsLoaded.Count >= 3)
+        if (this.previewsLoaded.Count >= MenuNewGameAdventure.SAVES_TO_LOAD)
         {
             for (int j = 0; j < 3; j++)
             {
@@ -390,7 +390,7 @@ public sealed class MenuNewGameAdventure : PigMenu
         PigGameBase.fontDrawer.drawString(PigGameObj.scrapDrawVec1.x, PigGameObj.scrapDrawVec1.y, PigGameButton.solnoro_Red, PigGameButton.solnoro_Green, PigGameButton.solnoro_Blue, PigGameButton.redBright_Red, PigGameButton.redBright_Green, PigGameButton.redBright_Blue, 1f, 1f, 1f, PigGameButton.redBright_Red, PigGameButton.redBright_Green, PigGameButton.redBright_Blue, 2f, 8f);
         // Nothing per-slot is drawn until all three previews have arrived. Slot details are hidden
         // while a delete confirmation is showing.
-        if (this.previewsLoaded.Count >= 3)
+        if (this.previewsLoaded.Count >= MenuNewGameAdventure.SAVES_TO_LOAD)
         {
             float artOffsetX = 64f;
             fontDrawer.Scale(1f);
@@ -511,9 +511,9 @@ public sealed class MenuNewGameAdventure : PigMenu
 
     private const int SAVES_TO_LOAD = 3;
 
-    private PigGameButtonGameFile[] newGameButtons = new PigGameButtonGameFile[3];
+    private PigGameButtonGameFile[] newGameButtons = new PigGameButtonGameFile[MenuNewGameAdventure.SAVES_TO_LOAD];
 
-    private PigGameButton[] delGameButtons = new PigGameButton[3];
+    private PigGameButton[] delGameButtons = new PigGameButton[MenuNewGameAdventure.SAVES_TO_LOAD];
 
     private PigGameButton deleteYesGameButton;
 
@@ -589,19 +589,19 @@ public sealed class MenuNewGameAdventure : PigMenu
 
     private static string startGameMessageStr = "MENU_NEW_GAME_START_GAME";
 
-    private static string[] gameSaveTimeStr = new string[3];
+    private static string[] gameSaveTimeStr = new string[MenuNewGameAdventure.SAVES_TO_LOAD];
 
-    private static float[] gameTimePlayed = new float[3];
+    private static float[] gameTimePlayed = new float[MenuNewGameAdventure.SAVES_TO_LOAD];
 
-    private static int[] currWorld = new int[3];
+    private static int[] currWorld = new int[MenuNewGameAdventure.SAVES_TO_LOAD];
 
-    private static string[] worldName = new string[3];
+    private static string[] worldName = new string[MenuNewGameAdventure.SAVES_TO_LOAD];
 
-    private static SpriteObj[] currWorldArt = new SpriteObj[3];
+    private static SpriteObj[] currWorldArt = new SpriteObj[MenuNewGameAdventure.SAVES_TO_LOAD];
 
-    private static int[] pearlCount = new int[3];
+    private static int[] pearlCount = new int[MenuNewGameAdventure.SAVES_TO_LOAD];
 
-    private static bool[] newGameSelected = new bool[3];
+    private static bool[] newGameSelected = new bool[MenuNewGameAdventure.SAVES_TO_LOAD];
 
     private static string newGameStartInfoStr = string.Empty;
 

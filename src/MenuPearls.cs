@@ -905,15 +905,15 @@ public sealed class MenuPearls : PigMenu
 	
 	private Vec2 mouseExtraPos = new Vec2();
 	
-	private PlayerProgressLevel[][] clamNodes = new PlayerProgressLevel[10][];
+	private PlayerProgressLevel[][] clamNodes = new PlayerProgressLevel[clamMax][];
 	
-	private int[] validLevelCount = new int[10];
+	private int[] validLevelCount = new int[clamMax];
 	
-	private bool[] clamNodesValid = new bool[10];
+	private bool[] clamNodesValid = new bool[clamMax];
 	
 	private bool[] tempBools = new bool[10];
 	
-	private int[] clamIndex = new int[10];
+	private int[] clamIndex = new int[clamMax];
 	
 	private PigGameButton nextButton;
 	

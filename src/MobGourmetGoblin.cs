@@ -232,13 +232,13 @@ public sealed class MobGourmetGoblin : WallBlock
 		}
 		if (objListGame == null)
 		{
-			objListGame = new MobGourmetGoblin[50];
+			objListGame = new MobGourmetGoblin[objMax];
 			for (int i = 0; i < objListGame.Length; i++)
 			{
 				objListGame[i] = new MobGourmetGoblin();
 				objListGame[i].LoadContent();
 			}
-			objListEditor = new MobGourmetGoblin[50];
+			objListEditor = new MobGourmetGoblin[objMax];
 			for (int j = 0; j < objListEditor.Length; j++)
 			{
 				objListEditor[j] = new MobGourmetGoblin();

@@ -133,7 +133,7 @@ public sealed class MusicManager : MonoBehaviour
   private static AudioClip[] actionMusicW4;
   private static AudioClip[] actionMusicW5;
   private static AudioClip nextMusic = (AudioClip) null;
-  private static AudioClip[] worldMusic = new AudioClip[13];
+  private static AudioClip[] worldMusic = new AudioClip[worldMusicMax];
   private static MusicManager.MUSIC_TYPE musicType = MusicManager.MUSIC_TYPE.MENU;
   private static MusicManager.MUSIC_TYPE nextMusicType = MusicManager.MUSIC_TYPE.MENU;
   private static int levelMusicIndex = 0;

@@ -30,7 +30,7 @@ public sealed class NachoBoss : PillBugBase
 		new Vec2(15f, 20f),
 		new Vec2(40f, 20f)
 	};
-	private static Vec2[] heartOffsets = new Vec2[3]
+	private static Vec2[] heartOffsets = new Vec2[heartMax]
 	{
 		new Vec2(-140f, 60f),
 		new Vec2(10f, -60f),
@@ -56,9 +56,9 @@ public sealed class NachoBoss : PillBugBase
 	private const int wasabiMax = 4;
 	public NachoHead chead;
 	public NachoCheeseBody cheeseBody;
-	private WasabiBall[] peppers = new WasabiBall[4];
+	private WasabiBall[] peppers = new WasabiBall[wasabiMax];
 	private const int heartMax = 3;
-	public NachoBossHeart[] bossHearts = new NachoBossHeart[3];
+	public NachoBossHeart[] bossHearts = new NachoBossHeart[heartMax];
 	private DelayTimer explodeDying = new DelayTimer(300f);
 	private DelayTimer stainTimer = new DelayTimer(500f);
 	public float playSpeed = 0.4f;
@@ -67,8 +67,8 @@ public sealed class NachoBoss : PillBugBase
 	{
 		classType = 184;
 		mIsBoss = true;
-		anims = new SpriteAnim[2];
-		spriteAnimShared = new SpriteAnimShared[2];
+		anims = new SpriteAnim[ANIMS_MAX];
+		spriteAnimShared = new SpriteAnimShared[ANIMS_MAX];
 		cellWidth = 32;
 		cellHeight = 32;
 		hitWidthHalf = 20f;
@@ -117,13 +117,13 @@ public sealed class NachoBoss : PillBugBase
 		}
 		if (objListGame == null)
 		{
-			objListGame = new NachoBoss[5];
+			objListGame = new NachoBoss[objMax];
 			for (int i = 0; i < objListGame.Length; i++)
 			{
 				objListGame[i] = new NachoBoss();
 				objListGame[i].LoadContent();
 			}
-			objListEditor = new NachoBoss[5];
+			objListEditor = new NachoBoss[objMax];
 			for (int j = 0; j < objListEditor.Length; j++)
 			{
 				objListEditor[j] = new NachoBoss();

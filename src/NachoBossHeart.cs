@@ -33,8 +33,8 @@ public sealed class NachoBossHeart : PillBugBase
 
 	public NachoBossHeart()
 	{
-		anims = new SpriteAnim[3];
-		spriteAnimShared = new SpriteAnimShared[3];
+		anims = new SpriteAnim[ANIMS_MAX];
+		spriteAnimShared = new SpriteAnimShared[ANIMS_MAX];
 		classType = 845;
 		ownerBoss = null;
 		cellWidth = 32;
