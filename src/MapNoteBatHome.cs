@@ -48,7 +48,7 @@ public sealed class MapNoteBatHome : MapGameObj
         }
         if (MapNoteBatHome.objList == null)
         {
-            MapNoteBatHome.objList = new MapNoteBatHome[10];
+            MapNoteBatHome.objList = new MapNoteBatHome[objMax];
             for (int i = 0; i < MapNoteBatHome.objList.Length; i++)
             {
                 MapNoteBatHome.objList[i] = new MapNoteBatHome();
@@ -115,8 +115,8 @@ public sealed class MapNoteBatHome : MapGameObj
     public override void Update(FrameTime frameTime)
     {
         base.Update(frameTime);
-        float num = frameTime.GetStep() * this.lm;
-        this.currentStateTime += num;
+        float step = frameTime.GetStep() * this.lm;
+        this.currentStateTime += step;
     }
 
     public override void Draw()

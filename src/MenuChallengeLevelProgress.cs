@@ -109,11 +109,11 @@ public sealed class MenuChallengeLevelProgress : ScrollUnityPigMenu
 		searchingText = uiObj.transform.Find("Canvas").Find("SearchingText").gameObject;
 		errorText = uiObj.transform.Find("Canvas").Find("ErrorText").GetComponent<TextGroup>();
 		retryButton = uiObj.transform.Find("Canvas").Find("Retry").GetComponent<UnitySolnoroButton>();
-		retryButton.Init(new GenericButtonActioner(90), this);
+		retryButton.Init(new GenericButtonActioner(RETRY_BUTTON), this);
 		resetButton = uiObj.transform.Find("Canvas").Find("Reset").GetComponent<UnitySolnoroButton>();
-		resetButton.Init(new GenericButtonActioner(91), this);
+		resetButton.Init(new GenericButtonActioner(RESET_BUTTON), this);
 		playButton = uiObj.transform.Find("Canvas").Find("Play").GetComponent<UnitySolnoroButton>();
-		playButton.Init(new GenericButtonActioner(92), this);
+		playButton.Init(new GenericButtonActioner(PLAY_BUTTON), this);
 		backButton = uiObj.transform.Find("Canvas").Find("Back").GetComponent<UnitySolnoroButton>();
 		backButton.Init(new GoToMenuActioner(parentMenu), this);
 		backButton.SetActivateSound(77);
@@ -241,15 +241,15 @@ public sealed class MenuChallengeLevelProgress : ScrollUnityPigMenu
 		{
 			playButton.gameObject.SetActive(true);
 			resetButton.gameObject.SetActive(true);
-			Navigation nav3 = new Navigation
+			Navigation nav = new Navigation
 			{
 				mode = Navigation.Mode.Explicit,
 				selectOnLeft = playButton.button,
 				selectOnUp = levelButtons[levelButtonCount - 1].GetComponent<Selectable>(),
 				selectOnDown = levelButtons[0].GetComponent<Selectable>()
 			};
-			backButton.button.navigation = nav3;
-			nav3 = new Navigation
+			backButton.button.navigation = nav;
+			nav = new Navigation
 			{
 				mode = Navigation.Mode.Explicit,
 				selectOnLeft = resetButton.button,
@@ -257,34 +257,34 @@ public sealed class MenuChallengeLevelProgress : ScrollUnityPigMenu
 				selectOnUp = levelButtons[levelButtonCount - 1].GetComponent<Selectable>(),
 				selectOnDown = levelButtons[0].GetComponent<Selectable>()
 			};
-			playButton.button.navigation = nav3;
-			nav3 = new Navigation
+			playButton.button.navigation = nav;
+			nav = new Navigation
 			{
 				mode = Navigation.Mode.Explicit,
 				selectOnRight = playButton.button,
 				selectOnUp = levelButtons[levelButtonCount - 1].GetComponent<Selectable>(),
 				selectOnDown = levelButtons[0].GetComponent<Selectable>()
 			};
-			resetButton.button.navigation = nav3;
+			resetButton.button.navigation = nav;
 		}
 		else
 		{
 			playButton.gameObject.SetActive(false);
 			resetButton.gameObject.SetActive(false);
-			Navigation nav2 = new Navigation
+			Navigation nav = new Navigation
 			{
 				mode = Navigation.Mode.Explicit,
 				selectOnLeft = resetButton.button,
 				selectOnUp = retryButton.button
 			};
-			backButton.button.navigation = nav2;
-			nav2 = new Navigation
+			backButton.button.navigation = nav;
+			nav = new Navigation
 			{
 				mode = Navigation.Mode.Explicit,
 				selectOnRight = backButton.button,
 				selectOnUp = retryButton.button
 			};
-			resetButton.button.navigation = nav2;
+			resetButton.button.navigation = nav;
 		}
 	}
 
@@ -363,17 +363,17 @@ public sealed class MenuChallengeLevelProgress : ScrollUnityPigMenu
 		int functionIndex = ((GenericButtonActioner)actioner).functionIndex;
 		switch (functionIndex)
 		{
-		case 90:
+		case RETRY_BUTTON:
 			errorText.gameObject.SetActive(false);
 			retryButton.gameObject.SetActive(false);
 			// Retry starts the run over from the first level.
 			levelIndex = 0;
 			StartQuery();
 			break;
-		case 91:
+		case RESET_BUTTON:
 			MidGame.staticMidGame.ShowPopup("Menu_Text_Confirm", "Button_Yes", StartNewChallenge, "Button_No");
 			break;
-		case 92:
+		case PLAY_BUTTON:
 			// Play always starts the current challenge level, whichever row has focus.
 			currentItem = levelButtons[levelIndex].item;
 			StartLevel();
@@ -469,8 +469,8 @@ public sealed class MenuChallengeLevelProgress : ScrollUnityPigMenu
 
 	public void SaveChallengeData()
 	{
-		string n = MidGame.UpdateSavePath(saveChallengeFileName);
-		Debug.Log("SaveChallengeData " + n);
+		string savePath = MidGame.UpdateSavePath(saveChallengeFileName);
+		Debug.Log("SaveChallengeData " + savePath);
 		MemoryStream memoryStream = new MemoryStream();
 		XmlWriter xmlWriter = XmlWriter.Create(memoryStream);
 		xmlWriter.WriteStartElement("challengesave");
@@ -480,15 +480,15 @@ public sealed class MenuChallengeLevelProgress : ScrollUnityPigMenu
 		xmlWriter.WriteEndElement();
 		xmlWriter.Flush();
 		xmlWriter.Close();
-		PigEatBallGame.Storage.Save(-1, n, memoryStream.ToArray());
+		PigEatBallGame.Storage.Save(-1, savePath, memoryStream.ToArray());
 	}
 
 	public void LoadChallengeData()
 	{
-		string text = MidGame.UpdateSavePath(saveChallengeFileName);
-		Debug.Log("LoadChallengeData " + text);
+		string savePath = MidGame.UpdateSavePath(saveChallengeFileName);
+		Debug.Log("LoadChallengeData " + savePath);
 		MidGame.playerProgress = new PlayerProgress();
-		PigEatBallGame.Storage.Load(-1, text, OnChallengeDataLoaded);
+		PigEatBallGame.Storage.Load(-1, savePath, OnChallengeDataLoaded);
 	}
 
 	private void OnChallengeDataLoaded(byte[] bytes, object param)

@@ -40,9 +40,9 @@ public sealed class MenuDifficulty : PigMenu
 		this.buttonManager.DrawOffset().set((float)(CalnoLioBase.GameWidth / 2), (float)(CalnoLioBase.GameHeight / 2) - 300f);
 		this.setButtonManager(this.buttonManager);
 
-		this.easyButton = new PigGameButton(this, "CRUISIN' - Starter Skill", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(1));
-		this.normalButton = new PigGameButton(this, "MOVIN' - Adept Skill", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(2));
-		this.hardButton = new PigGameButton(this, "BLAZIN' - Master Skill", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(3));
+		this.easyButton = new PigGameButton(this, "CRUISIN' - Starter Skill", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(EASY_BUTTON));
+		this.normalButton = new PigGameButton(this, "MOVIN' - Adept Skill", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(NORMAL_BUTTON));
+		this.hardButton = new PigGameButton(this, "BLAZIN' - Master Skill", new FontDrawer(PigGameBase.spriteFont), new GenericButtonActioner(HARD_BUTTON));
 		// Captures parentMenu as it stands when LoadContent runs, so the parent must be set before
 		// this call.
 		this.quitButton = new PigGameButton(this, "Back", new FontDrawer(PigGameBase.spriteFont), new GoToMenuActioner(this.parentMenu));
@@ -75,25 +75,25 @@ public sealed class MenuDifficulty : PigMenu
 	public override void callFunction(ButtonActioner actioner)
 	{
 		int functionIndex = ((GenericButtonActioner)actioner).functionIndex;
-		bool flag = false;
+		bool skillChosen = false;
 		// Cases 1 to 3 match the EASY, NORMAL and HARD button ids and map to skill levels 0 to 2.
 		// Any other id leaves the menu where it is.
 		switch (functionIndex)
 		{
-		case 1:
+		case EASY_BUTTON:
 			MidGame.staticMidGame.SkillLevel(0);
-			flag = true;
+			skillChosen = true;
 			break;
-		case 2:
+		case NORMAL_BUTTON:
 			MidGame.staticMidGame.SkillLevel(1);
-			flag = true;
+			skillChosen = true;
 			break;
-		case 3:
+		case HARD_BUTTON:
 			MidGame.staticMidGame.SkillLevel(2);
-			flag = true;
+			skillChosen = true;
 			break;
 		}
-		if (flag)
+		if (skillChosen)
 		{
 			setSubMenu(this.pickPigsMenu);
 		}

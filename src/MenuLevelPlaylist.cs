@@ -56,15 +56,15 @@ public sealed class MenuLevelPlaylist : ScrollUnityPigMenu
 		this.searchingText = this.uiObj.transform.Find("Canvas").Find("SearchingText").gameObject;
 		this.noneText = this.uiObj.transform.Find("Canvas").Find("NoneText").gameObject;
 		this.addCodeButton = this.uiObj.transform.Find("Canvas").Find("AddCode").GetComponent<UnitySolnoroButton>();
-		this.addCodeButton.Init(new GenericButtonActioner(85, 0), this);
+		this.addCodeButton.Init(new GenericButtonActioner(ADD_CODE_BUTTON, 0), this);
 		this.addSearchButton = this.uiObj.transform.Find("Canvas").Find("AddSearch").GetComponent<UnitySolnoroButton>();
-		this.addSearchButton.Init(new GenericButtonActioner(86, 0), this);
+		this.addSearchButton.Init(new GenericButtonActioner(ADD_SEARCH_BUTTON, 0), this);
 		this.addAddButton = this.uiObj.transform.Find("Canvas").Find("Add").GetComponent<UnitySolnoroButton>();
-		this.addAddButton.Init(new GenericButtonActioner(86, 0), this);
+		this.addAddButton.Init(new GenericButtonActioner(ADD_SEARCH_BUTTON, 0), this);
 		this.clearButton = this.uiObj.transform.Find("Canvas").Find("Clear").GetComponent<UnitySolnoroButton>();
-		this.clearButton.Init(new GenericButtonActioner(90, 0), this);
+		this.clearButton.Init(new GenericButtonActioner(CLEAR_BUTTON, 0), this);
 		this.playButton = this.uiObj.transform.Find("Canvas").Find("Play").GetComponent<UnitySolnoroButton>();
-		this.playButton.Init(new GenericButtonActioner(92, 0), this);
+		this.playButton.Init(new GenericButtonActioner(PLAY_BUTTON, 0), this);
 		this.backButton = this.uiObj.transform.Find("Canvas").Find("Back").GetComponent<UnitySolnoroButton>();
 		this.backButton.Init(new GoBackMenuActioner(), this);
 		this.backButton.SetActivateSound(77);
@@ -80,7 +80,7 @@ public sealed class MenuLevelPlaylist : ScrollUnityPigMenu
 	{
 		this.buttonList.Clear();
 		this.buttonManager.reset();
-		int num = 0;
+		int shownCount = 0;
 		if (this.lastSelected != -1)
 		{
 			this.levelButtons[this.lastSelected].SetSelected(false);
@@ -145,7 +145,7 @@ public sealed class MenuLevelPlaylist : ScrollUnityPigMenu
 			this.deleteButtons[i].GetComponent<Selectable>().navigation = navigation;
 			(this.levelButtons[i].transform as RectTransform).anchoredPosition = new Vector2(-80f, (float)(-64 - i * 128));
 			(this.deleteButtons[i].transform as RectTransform).anchoredPosition = new Vector2(425f, (float)(-64 - i * 128));
-			num++;
+			shownCount++;
 		}
 		for (int j = this.levelButtonCount; j < this.levelButtons.Count; j++)
 		{
@@ -184,11 +184,11 @@ public sealed class MenuLevelPlaylist : ScrollUnityPigMenu
 			return;
 		}
 		this.playButton.gameObject.SetActive(false);
-		Navigation navigation2 = default(Navigation);
-		navigation2.mode = Navigation.Mode.Explicit;
-		navigation2.selectOnLeft = this.clearButton.button;
-		navigation2.selectOnUp = this.clearButton.button;
-		this.backButton.button.navigation = navigation2;
+		Navigation backNavigation = default(Navigation);
+		backNavigation.mode = Navigation.Mode.Explicit;
+		backNavigation.selectOnLeft = this.clearButton.button;
+		backNavigation.selectOnUp = this.clearButton.button;
+		this.backButton.button.navigation = backNavigation;
 	}
 
 	public override void resetMenu()
@@ -262,11 +262,11 @@ public sealed class MenuLevelPlaylist : ScrollUnityPigMenu
 		}
 		switch (functionIndex)
 		{
-		case 85:
+		case ADD_CODE_BUTTON:
 			MenuCustomLevelCode.LevelMode = 1;
 			MidGame.staticMidGame.startGameMenu.frontMenu.ShowLevelCode(this);
 			return;
-		case 86:
+		case ADD_SEARCH_BUTTON:
 			MenuCustomLevels.LevelMode = 1;
 			if (this.usePlaylist)
 			{
@@ -275,13 +275,13 @@ public sealed class MenuLevelPlaylist : ScrollUnityPigMenu
 			}
 			MidGame.staticMidGame.startGameMenu.frontMenu.ShowMpLevelSearch(this);
 			return;
-		case 90:
+		case CLEAR_BUTTON:
 			MidGame.staticMidGame.ShowPopup("Menu_Text_Confirm", "Button_Yes", new Action(this.ConfirmClear), "Button_No", new Action(this.CancelPopup), Array.Empty<object>());
 			return;
-		case 91:
+		case RESTART_BUTTON:
 			MidGame.staticMidGame.ShowPopup("Menu_Text_Confirm", "Button_Yes", new Action(this.ConfirmRestart), "Button_No", new Action(this.CancelPopup), Array.Empty<object>());
 			return;
-		case 92:
+		case PLAY_BUTTON:
 			// Play always starts from the first row.
 			this.currentItem = this.levelButtons[0].item;
 			this.StartLevel();
@@ -394,9 +394,9 @@ public sealed class MenuLevelPlaylist : ScrollUnityPigMenu
 			this.isPaging = false;
 			// Buttons not yet started get staggered start delays that shrink by 5 each time: 0,
 			// 50, 95, 135 and so on.
-			float num = 0f;
-			float num2 = 50f;
-			float num3 = 5f;
+			float startupDelay = 0f;
+			float delayGap = 50f;
+			float gapShrink = 5f;
 			for (int i = 0; i < this.buttonList.Count; i++)
 			{
 				if (this.buttonList[i] != null)
@@ -404,9 +404,9 @@ public sealed class MenuLevelPlaylist : ScrollUnityPigMenu
 					PigGameButton pigGameButton = (PigGameButton)this.buttonList[i];
 					if (!pigGameButton.hasDoneStartup)
 					{
-						pigGameButton.DoStartup(num);
-						num += num2;
-						num2 -= num3;
+						pigGameButton.DoStartup(startupDelay);
+						startupDelay += delayGap;
+						delayGap -= gapShrink;
 					}
 				}
 			}
@@ -457,9 +457,9 @@ public sealed class MenuLevelPlaylist : ScrollUnityPigMenu
 		}
 		this.ResetButtons();
 		this.isPaging = false;
-		float num = 0f;
-		float num2 = 50f;
-		float num3 = 5f;
+		float startupDelay = 0f;
+		float delayGap = 50f;
+		float gapShrink = 5f;
 		for (int j = 0; j < this.buttonList.Count; j++)
 		{
 			if (this.buttonList[j] != null)
@@ -467,9 +467,9 @@ public sealed class MenuLevelPlaylist : ScrollUnityPigMenu
 				PigGameButton pigGameButton = (PigGameButton)this.buttonList[j];
 				if (!pigGameButton.hasDoneStartup)
 				{
-					pigGameButton.DoStartup(num);
-					num += num2;
-					num2 -= num3;
+					pigGameButton.DoStartup(startupDelay);
+					startupDelay += delayGap;
+					delayGap -= gapShrink;
 				}
 			}
 		}
@@ -615,15 +615,15 @@ public sealed class MenuLevelPlaylist : ScrollUnityPigMenu
 			return;
 		}
 		// A count of zero or less starts no query, so the list stays as it is.
-		int num = int.Parse(data.Attributes["playlistItemsLength"].Value);
-		if (num > 0)
+		int itemCount = int.Parse(data.Attributes["playlistItemsLength"].Value);
+		if (itemCount > 0)
 		{
-			ulong[] array = new ulong[num];
-			for (int i = 0; i < array.Length; i++)
+			ulong[] itemIds = new ulong[itemCount];
+			for (int i = 0; i < itemIds.Length; i++)
 			{
-				array[i] = ulong.Parse(data.Attributes["playlistItems" + i].Value);
+				itemIds[i] = ulong.Parse(data.Attributes["playlistItems" + i].Value);
 			}
-			this.StartQueryOld(array);
+			this.StartQueryOld(itemIds);
 		}
 	}
 

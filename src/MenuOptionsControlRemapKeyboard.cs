@@ -79,11 +79,11 @@ public sealed class MenuOptionsControlRemapKeyboard : PigMenu
 		remapButton = new PigGameButtonSmall[remapStrs.Length];
 		for (int i = 0; i < remapButton.Length; i++)
 		{
-			remapButton[i] = new PigGameButtonSmall(this, remapStrs[i], new FontDrawer(MidGame.talkFont), new GenericButtonActioner(1 + i));
+			remapButton[i] = new PigGameButtonSmall(this, remapStrs[i], new FontDrawer(MidGame.talkFont), new GenericButtonActioner(REMAP_BOOST_BUTTON + i));
 			remapButton[i].setNameAppend(remapStrs[i], new string[1] { ": " });
 		}
-		resetDefaultsButton = new PigGameButtonSmall(this, "MENU_RESET_TO_DEFAULTS", new FontDrawer(MidGame.talkFont), new GenericButtonActioner(101));
-		backButton = new PigGameButtonSmall(this, "Back_Button", new FontDrawer(MidGame.talkFont), new GenericButtonActioner(110));
+		resetDefaultsButton = new PigGameButtonSmall(this, "MENU_RESET_TO_DEFAULTS", new FontDrawer(MidGame.talkFont), new GenericButtonActioner(RESET_DEFAULTS_BUTTON));
+		backButton = new PigGameButtonSmall(this, "Back_Button", new FontDrawer(MidGame.talkFont), new GenericButtonActioner(QUIT_BUTTON));
 		ConnectButtons();
 	}
 
@@ -112,28 +112,28 @@ public sealed class MenuOptionsControlRemapKeyboard : PigMenu
 	{
 		for (int i = 0; i < remapButton.Length; i++)
 		{
-			string text = string.Empty;
+			string bindings = string.Empty;
 			// Lists every keyboard and then mouse binding of the action, joined with ", ", so one
 			// label shows all bindings across both devices.
 			IEnumerable<ActionElementMap> enumerable = ReInput.players.GetPlayer(0).controllers.maps.ButtonMapsWithAction(ControllerType.Keyboard, actionStrs[i], true);
 			foreach (ActionElementMap item in enumerable)
 			{
-				if (text.Length > 0)
+				if (bindings.Length > 0)
 				{
-					text += ", ";
+					bindings += ", ";
 				}
-				text += item.elementIdentifierName;
+				bindings += item.elementIdentifierName;
 			}
 			enumerable = ReInput.players.GetPlayer(0).controllers.maps.ButtonMapsWithAction(ControllerType.Mouse, actionStrs[i], true);
 			foreach (ActionElementMap item2 in enumerable)
 			{
-				if (text.Length > 0)
+				if (bindings.Length > 0)
 				{
-					text += ", ";
+					bindings += ", ";
 				}
-				text += item2.elementIdentifierName;
+				bindings += item2.elementIdentifierName;
 			}
-			remapButton[i].setNameAppend(remapStrs[i], new string[1] { ": " + text });
+			remapButton[i].setNameAppend(remapStrs[i], new string[1] { ": " + bindings });
 		}
 	}
 
@@ -192,13 +192,13 @@ public sealed class MenuOptionsControlRemapKeyboard : PigMenu
 					// actions, so a key never triggers two of them. Bindings to other actions
 					// stay.
 					controllerMap.GetButtonMapMatches((ActionElementMap x) => x.elementIdentifierId == poll.elementIdentifierId && actionStrs.Contains(ReInput.mapping.GetAction(x.actionId).name), existingMaps);
-					for (int num = 0; num < existingMaps.Count; num++)
+					for (int mapIndex = 0; mapIndex < existingMaps.Count; mapIndex++)
 					{
 						// Deletes the conflicts but not the entry about to be replaced; deleting
 						// it would leave nothing to replace.
-						if (firstButtonMapWithAction == null || existingMaps[num].id != firstButtonMapWithAction.id)
+						if (firstButtonMapWithAction == null || existingMaps[mapIndex].id != firstButtonMapWithAction.id)
 						{
-							existingMaps[num].controllerMap.DeleteElementMap(existingMaps[num].id);
+							existingMaps[mapIndex].controllerMap.DeleteElementMap(existingMaps[mapIndex].id);
 						}
 					}
 					if (firstButtonMapWithAction != null)
@@ -222,23 +222,23 @@ public sealed class MenuOptionsControlRemapKeyboard : PigMenu
 			poll = ReInput.players.GetPlayer(0).controllers.Mouse.PollForFirstButtonDown();
 			if (poll.success)
 			{
-				ActionElementMap firstButtonMapWithAction2 = ReInput.players.GetPlayer(0).controllers.maps.GetFirstButtonMapWithAction(ControllerType.Mouse, actionStrs[currentAction], true);
-				ControllerMap controllerMap2 = ReInput.players.GetPlayer(0).controllers.maps.GetMaps(ReInput.players.GetPlayer(0).controllers.Mouse)[0];
-				controllerMap2.GetButtonMapMatches((ActionElementMap x) => x.elementIdentifierId == poll.elementIdentifierId && actionStrs.Contains(ReInput.mapping.GetAction(x.actionId).name), existingMaps);
+				ActionElementMap firstMouseMapWithAction = ReInput.players.GetPlayer(0).controllers.maps.GetFirstButtonMapWithAction(ControllerType.Mouse, actionStrs[currentAction], true);
+				ControllerMap mouseMap = ReInput.players.GetPlayer(0).controllers.maps.GetMaps(ReInput.players.GetPlayer(0).controllers.Mouse)[0];
+				mouseMap.GetButtonMapMatches((ActionElementMap x) => x.elementIdentifierId == poll.elementIdentifierId && actionStrs.Contains(ReInput.mapping.GetAction(x.actionId).name), existingMaps);
 				for (int j = 0; j < existingMaps.Count; j++)
 				{
-					if (firstButtonMapWithAction2 == null || existingMaps[j].id != firstButtonMapWithAction2.id)
+					if (firstMouseMapWithAction == null || existingMaps[j].id != firstMouseMapWithAction.id)
 					{
 						existingMaps[j].controllerMap.DeleteElementMap(existingMaps[j].id);
 					}
 				}
-				if (firstButtonMapWithAction2 != null)
+				if (firstMouseMapWithAction != null)
 				{
-					firstButtonMapWithAction2.controllerMap.ReplaceElementMap(firstButtonMapWithAction2.id, ReInput.mapping.GetAction(actionStrs[currentAction]).id, Pole.Positive, poll.elementIdentifierId, ControllerElementType.Button, AxisRange.Positive, false);
+					firstMouseMapWithAction.controllerMap.ReplaceElementMap(firstMouseMapWithAction.id, ReInput.mapping.GetAction(actionStrs[currentAction]).id, Pole.Positive, poll.elementIdentifierId, ControllerElementType.Button, AxisRange.Positive, false);
 				}
 				else
 				{
-					controllerMap2.CreateElementMap(ReInput.mapping.GetAction(actionStrs[currentAction]).id, Pole.Positive, poll.elementIdentifierId, ControllerElementType.Button, AxisRange.Positive, false);
+					mouseMap.CreateElementMap(ReInput.mapping.GetAction(actionStrs[currentAction]).id, Pole.Positive, poll.elementIdentifierId, ControllerElementType.Button, AxisRange.Positive, false);
 				}
 				// Stores the element index because GetButtonUp takes an index, while the map edits
 				// above use the element identifier id.
@@ -263,9 +263,9 @@ public sealed class MenuOptionsControlRemapKeyboard : PigMenu
 	{
 		int functionIndex = ((GenericButtonActioner)actioner).functionIndex;
 		// Function indices 1..4 are remap buttons, 101 is reset and 110 is back.
-		if (functionIndex < 110)
+		if (functionIndex < QUIT_BUTTON)
 		{
-			if (functionIndex == 101)
+			if (functionIndex == RESET_DEFAULTS_BUTTON)
 			{
 				// Restores both device types, since this screen edits keyboard and mouse bindings
 				// together.
@@ -276,13 +276,13 @@ public sealed class MenuOptionsControlRemapKeyboard : PigMenu
 			else if (currentAction == -1 && (ReInput.players.GetPlayer(0).controllers.hasKeyboard || ReInput.players.GetPlayer(0).controllers.hasMouse))
 			{
 				// Button function indices start at 1, so subtracting 1 gives the actionStrs index.
-				currentAction = functionIndex - 1;
+				currentAction = functionIndex - REMAP_BOOST_BUTTON;
 				remapButton[currentAction].setNameAppend(remapStrs[currentAction], new string[1] { ": " });
 				first = true;
 				mouseFound = false;
 			}
 		}
-		else if (functionIndex == 110 && currentAction == -1)
+		else if (functionIndex == QUIT_BUTTON && currentAction == -1)
 		{
 			setSubMenuDoShutdown(parentMenu);
 		}

@@ -145,7 +145,7 @@ public sealed class MenuSaveLevel : PigMenuScrollBar
 
         // Hidden input used only for the fixed temp save name; it is never added to the button
         // list.
-        saveInputButtonTemp = new EditorButtonInput(PigGameBase.mainSpriteImage, this, "TEMP>> ", new FontDrawer(MidGame.talkFont), new GenericButtonActioner(SAVE_TEMP_BUTTON), 0, 0, (int)SAVE_TEMP_BUTTON);
+        saveInputButtonTemp = new EditorButtonInput(PigGameBase.mainSpriteImage, this, "TEMP>> ", new FontDrawer(MidGame.talkFont), new GenericButtonActioner(SAVE_TEMP_BUTTON), 0, 0, SAVE_TEMP_BUTTON);
         saveInputButtonTemp.inputType = EditorButtonInput.TEXT;
         saveInputButtonTemp.fileExt = PigGameBase.levelFileExt;
         saveInputButtonTemp.manualDraw = true;
@@ -194,8 +194,8 @@ public sealed class MenuSaveLevel : PigMenuScrollBar
         topFrame.setWidth(1024);
         // Centres the frame horizontally and places its centre 250 above screen centre.
         topFrame.Pos(CalnoLioBase.GameWidth / 2 - topFrame.getWidth() / 2, CalnoLioBase.GameHeight / 2 - 250 - topFrame.getHeight() / 2);
-        float col1 = 1.0f;
-        topFrame.SetColor(col1, col1, col1);
+        float frameShade = 1.0f;
+        topFrame.SetColor(frameShade, frameShade, frameShade);
 
         sliderBack = PigGameButton.getBackgroundObjectOff(PigGameButton.defaultBackTexture, Color.white);
         sliderBack.setHeight(sliderBotY - sliderTopY);

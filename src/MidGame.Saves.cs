@@ -19,14 +19,14 @@ public sealed partial class MidGame : PigGameBase
 		{
 			Debug.Log(" LevelFileExists pre* Levels Folder: " + loadFileStr);
 		}
-		bool b = false;
-		b = File.Exists(loadFileStr);
+		bool levelExists = false;
+		levelExists = File.Exists(loadFileStr);
 		if (verboseLog)
 		{
-			Debug.Log(" LevelFileExists handle exists: " + b);
+			Debug.Log(" LevelFileExists handle exists: " + levelExists);
 		}
 
-		if (!b)
+		if (!levelExists)
 		{
 			if (verboseLog)
 			{
@@ -35,7 +35,7 @@ public sealed partial class MidGame : PigGameBase
 
 			// The bundle lookup is skipped when the file is on disk, so a loose file takes
 			// priority over a bundled one of the same name.
-			b = levelsBundle.Contains(Path.GetFileName(loadFileStr));
+			levelExists = levelsBundle.Contains(Path.GetFileName(loadFileStr));
 
 			if (verboseLog)
 			{
@@ -44,7 +44,7 @@ public sealed partial class MidGame : PigGameBase
 			}
 		}
 
-		return b;
+		return levelExists;
 	}
 
 	/// <summary>
@@ -105,10 +105,10 @@ public sealed partial class MidGame : PigGameBase
 
 	public void DeleteGameDataEditor()
 	{
-		string str = UpdateSavePath (saveGameFileNameEditor);
+		string savePath = UpdateSavePath (saveGameFileNameEditor);
 
-		Debug.Log("DeleteGameData" + str);
-		PigEatBallGame.Storage.Delete (-1, str, null);
+		Debug.Log("DeleteGameData" + savePath);
+		PigEatBallGame.Storage.Delete (-1, savePath, null);
 	}
 
 	public void DeleteGameData()
@@ -122,22 +122,22 @@ public sealed partial class MidGame : PigGameBase
 	/// </summary>
 	public void DeleteGameData(int dataToReset)
 	{
-		string str;
+		string saveFile;
 		int container = -1;
 
 		if(launchLevelType == LAUNCH_TYPE.NONE)
 		{
-			str = saveGameFileNames[dataToReset];
+			saveFile = saveGameFileNames[dataToReset];
 			container = 0;
 		}
 		else
 		{
-			str = saveGameFileNameEditor;
+			saveFile = saveGameFileNameEditor;
 		}
 
-		str = UpdateSavePath (str);
-		Debug.Log("DeleteGameData" + str);
-		PigEatBallGame.Storage.Delete (container, str, null);
+		saveFile = UpdateSavePath (saveFile);
+		Debug.Log("DeleteGameData" + saveFile);
+		PigEatBallGame.Storage.Delete (container, saveFile, null);
 
 		// Only campaign slots have a preview, so the preview is marked invalid here to keep the
 		// slot menu from showing deleted data.

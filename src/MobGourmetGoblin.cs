@@ -163,7 +163,7 @@ public sealed class MobGourmetGoblin : WallBlock
 		hitHeightHalf = 24f;
 		collRect.FindCollRect(spawnPos.x, spawnPos.y, hitWidthHalf, hitHeightHalf);
 		UpdateCollExtents();
-		SetState(0);
+		SetState(STATE_IDLE);
 	}
 
 	public static MobGourmetGoblin LaunchObj(Vec2 spawnPos, float newAngle)
@@ -213,32 +213,32 @@ public sealed class MobGourmetGoblin : WallBlock
 		if (spriteAnimSet == null)
 		{
 			spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", 10, 64, 48);
-			int num = 64;
-			int num2 = 48;
-			spriteAnimSet.InitAnimData(0, true, new Point(1440, 864), 1, num, num2);
-			spriteAnimSet.InitAnimData(1, true, new Point(1504, 864), 1, num, num2);
-			spriteAnimSet.InitAnimData(2, true, new Point(1568, 864), 1, num, num2);
-			spriteAnimSet.InitAnimData(3, true, new Point(1632, 864), 2, num, num2);
-			spriteAnimSet.InitAnimData(4, true, new Point(1568, 864), 1, num, num2);
+			int frameWidth = 64;
+			int frameHeight = 48;
+			spriteAnimSet.InitAnimData(0, true, new Point(1440, 864), 1, frameWidth, frameHeight);
+			spriteAnimSet.InitAnimData(1, true, new Point(1504, 864), 1, frameWidth, frameHeight);
+			spriteAnimSet.InitAnimData(2, true, new Point(1568, 864), 1, frameWidth, frameHeight);
+			spriteAnimSet.InitAnimData(3, true, new Point(1632, 864), 2, frameWidth, frameHeight);
+			spriteAnimSet.InitAnimData(4, true, new Point(1568, 864), 1, frameWidth, frameHeight);
 			// The flying frames are 80 wide. The tail and hand frames are 16 by 32.
-			num = 80;
-			spriteAnimSet.InitAnimData(5, true, new Point(1760, 864), 2, num, num2);
-			num = 16;
-			num2 = 32;
-			spriteAnimSet.InitAnimData(6, true, new Point(1920, 864), 1, num, num2);
-			spriteAnimSet.InitAnimData(7, true, new Point(1936, 864), 2, num, num2);
-			spriteAnimSet.InitAnimData(8, true, new Point(1968, 864), 1, num, num2);
-			spriteAnimSet.InitAnimData(9, true, new Point(1984, 864), 1, num, num2);
+			frameWidth = 80;
+			spriteAnimSet.InitAnimData(5, true, new Point(1760, 864), 2, frameWidth, frameHeight);
+			frameWidth = 16;
+			frameHeight = 32;
+			spriteAnimSet.InitAnimData(6, true, new Point(1920, 864), 1, frameWidth, frameHeight);
+			spriteAnimSet.InitAnimData(7, true, new Point(1936, 864), 2, frameWidth, frameHeight);
+			spriteAnimSet.InitAnimData(8, true, new Point(1968, 864), 1, frameWidth, frameHeight);
+			spriteAnimSet.InitAnimData(9, true, new Point(1984, 864), 1, frameWidth, frameHeight);
 		}
 		if (objListGame == null)
 		{
-			objListGame = new MobGourmetGoblin[50];
+			objListGame = new MobGourmetGoblin[objMax];
 			for (int i = 0; i < objListGame.Length; i++)
 			{
 				objListGame[i] = new MobGourmetGoblin();
 				objListGame[i].LoadContent();
 			}
-			objListEditor = new MobGourmetGoblin[50];
+			objListEditor = new MobGourmetGoblin[objMax];
 			for (int j = 0; j < objListEditor.Length; j++)
 			{
 				objListEditor[j] = new MobGourmetGoblin();
@@ -296,8 +296,8 @@ public sealed class MobGourmetGoblin : WallBlock
 				MidGame.soundManager.setSoundVolume(47, loopSoundId, 0f);
 				// The pitch is random in [0.9, 1.2) so that several goblins do not sound
 				// identical.
-				float num = 0.9f + (float)CalnoLioBase.Rand.NextDouble() * 0.3f;
-				MidGame.soundManager.setSoundPitch(47, loopSoundId, num);
+				float pitch = 0.9f + (float)CalnoLioBase.Rand.NextDouble() * 0.3f;
+				MidGame.soundManager.setSoundPitch(47, loopSoundId, pitch);
 			}
 		}
 	}
@@ -315,8 +315,8 @@ public sealed class MobGourmetGoblin : WallBlock
 			{
 				loopSoundId = PigGameObj.PlaySoundLooped(328);
 				MidGame.soundManager.setSoundVolume(328, loopSoundId, 0f);
-				float num = 0.9f + (float)CalnoLioBase.Rand.NextDouble() * 0.3f;
-				MidGame.soundManager.setSoundPitch(328, loopSoundId, num);
+				float pitch = 0.9f + (float)CalnoLioBase.Rand.NextDouble() * 0.3f;
+				MidGame.soundManager.setSoundPitch(328, loopSoundId, pitch);
 			}
 		}
 	}
@@ -367,7 +367,7 @@ public sealed class MobGourmetGoblin : WallBlock
 
 	public float findForkAng(float timestep)
 	{
-		if (currentState == 2)
+		if (currentState == STATE_HAPPY)
 		{
 			if (handLerpOffset > 0f)
 			{
@@ -380,7 +380,7 @@ public sealed class MobGourmetGoblin : WallBlock
 				handLerpOffset = 0f;
 			}
 		}
-		else if (currentState == 0 || currentState == 1)
+		else if (currentState == STATE_IDLE || currentState == STATE_PLAYER_HIT)
 		{
 			if (handLerpOffset < handLerpOffsetMax)
 			{
@@ -405,13 +405,13 @@ public sealed class MobGourmetGoblin : WallBlock
 		// faster while eating, 0.6 against 0.2 degrees per time unit.
 		if (reverseHands)
 		{
-			if (currentState == 3)
+			if (currentState == STATE_EATING)
 			{
 				return forkAng - timestep * 0.6f;
 			}
 			return forkAng - timestep * 0.2f;
 		}
-		if (currentState == 3)
+		if (currentState == STATE_EATING)
 		{
 			return forkAng + timestep * 0.6f;
 		}
@@ -431,8 +431,8 @@ public sealed class MobGourmetGoblin : WallBlock
 	{
 		// The previous state is read before it is overwritten. Leaving state 3 is what ends the
 		// licking loop, since the lick and fly sounds share loopSoundId.
-		int num = currentState;
-		if (num == 3)
+		int oldState = currentState;
+		if (oldState == STATE_EATING)
 		{
 			StopLoopedSound();
 		}
@@ -441,22 +441,22 @@ public sealed class MobGourmetGoblin : WallBlock
 		currentStateTime = 0f;
 		switch (currentState)
 		{
-		case 0:
+		case STATE_IDLE:
 			PlayAnim(0, playSpeed);
 			break;
-		case 1:
+		case STATE_PLAYER_HIT:
 			PlayAnim(1, playSpeed);
 			break;
-		case 2:
+		case STATE_HAPPY:
 			PlayAnim(2, playSpeed);
 			break;
-		case 3:
+		case STATE_EATING:
 			linkedPlate.SetState(2);
 			rotateAng = 0f;
 			addedTime = 0f;
 			PlayAnim(3, playSpeed);
 			break;
-		case 4:
+		case STATE_FLYING:
 			// Flying uses animation 5 and turns collision off. SetState turns collision back on
 			// for every other state.
 			PlayAnim(5, playSpeed);
@@ -473,39 +473,39 @@ public sealed class MobGourmetGoblin : WallBlock
 
 	public override void Update(FrameTime frameTime)
 	{
-		float num = frameTime.GetStep() * lm;
+		float step = frameTime.GetStep() * lm;
 		if (MidGame.staticMidGame.LevelGameplayRunning())
 		{
-			hitTimer.update(num);
-			eatingTimer.update(num);
-			currentStateTime += num;
-			tailAng = findTailAng(num);
-			forkAng = findForkAng(num);
+			hitTimer.update(step);
+			eatingTimer.update(step);
+			currentStateTime += step;
+			tailAng = findTailAng(step);
+			forkAng = findForkAng(step);
 			knifeAng = findKnifeAng(forkAng);
 			switch (currentState)
 			{
-			case 0:
+			case STATE_IDLE:
 				break;
-			case 1:
+			case STATE_PLAYER_HIT:
 				if (currentStateTime >= playerHitTime)
 				{
-					SetState(0);
+					SetState(STATE_IDLE);
 				}
 				break;
-			case 2:
+			case STATE_HAPPY:
 				if (currentStateTime >= happyTime)
 				{
-					SetState(0);
+					SetState(STATE_IDLE);
 				}
 				break;
-			case 3:
+			case STATE_EATING:
 				// The eating state has two phases, told apart by the current animation. Animation
 				// 3 licks until eattingTime (2250), then switches to 4 and stores that moment in
 				// addedTime. The goblin flies once playerHitTime more has passed: at 2250 the
 				// flight starts at 3750 or later.
 				if (currentAnimation.AnimIndex() == 4 && currentStateTime >= playerHitTime + addedTime)
 				{
-					SetState(4);
+					SetState(STATE_FLYING);
 				}
 				else if (currentAnimation.AnimIndex() == 3)
 				{
@@ -514,7 +514,7 @@ public sealed class MobGourmetGoblin : WallBlock
 					{
 						eatingTimer.reset();
 					}
-					rotateAng -= num * 0.72f;
+					rotateAng -= step * 0.72f;
 					if (currentStateTime >= eattingTime)
 					{
 						StopLoopedSound();
@@ -526,11 +526,11 @@ public sealed class MobGourmetGoblin : WallBlock
 					}
 				}
 				break;
-			case 4:
+			case STATE_FLYING:
 				UpdateFlySound();
 				// The goblin rises 0.4 units per time unit. It is removed once it is above y =
 				// -48.
-				posYOffset = (float)((double)posYOffset - (double)num * 0.4);
+				posYOffset = (float)((double)posYOffset - (double)step * 0.4);
 				pos.y = yOrigin + posYOffset;
 				if (pos.y <= -48f)
 				{
@@ -566,9 +566,9 @@ public sealed class MobGourmetGoblin : WallBlock
 	{
 		// Only a ball with specialAttribute 1 makes the goblin happy. Happy and eating are never
 		// interrupted by a hit.
-		if (ballObj.specialAttribute == 1 && currentState != 3 && currentState != 2)
+		if (ballObj.specialAttribute == 1 && currentState != STATE_EATING && currentState != STATE_HAPPY)
 		{
-			SetState(2);
+			SetState(STATE_HAPPY);
 		}
 		return base.BallBumped(ballObj);
 	}
@@ -576,9 +576,9 @@ public sealed class MobGourmetGoblin : WallBlock
 	public override bool PlayerBumped(Player bumpPlayer)
 	{
 		// A player hit restarts state 1 each time, so repeated hits extend it.
-		if (currentState != 3 && currentState != 2)
+		if (currentState != STATE_EATING && currentState != STATE_HAPPY)
 		{
-			SetState(1);
+			SetState(STATE_PLAYER_HIT);
 		}
 		return base.PlayerBumped(bumpPlayer);
 	}
