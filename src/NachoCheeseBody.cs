@@ -9,10 +9,10 @@ public sealed class NachoCheeseBody : NachoPart
 	public NachoCheeseBody()
 	{
 		this.classType = 846;
-		this.anims = new SpriteAnim[2];
+		this.anims = new SpriteAnim[NachoCheeseBody.ANIMS_MAX];
 		// Shared anim data is static, so every new body replaces the array the earlier ones were
 		// built from.
-		NachoCheeseBody.spriteAnimShared = new SpriteAnimShared[2];
+		NachoCheeseBody.spriteAnimShared = new SpriteAnimShared[NachoCheeseBody.ANIMS_MAX];
 		this.cellWidth = 32;
 		this.cellHeight = 32;
 		this.hitWidthHalf = 30f;
@@ -30,29 +30,29 @@ public sealed class NachoCheeseBody : NachoPart
 
 	public override void LoadContent()
 	{
-		int num = 0;
+		int animIndex = NachoCheeseBody.ANIMS_CHEESE;
 		// Cheese frames are 128x64 and vein frames 64x64; cellWidth/cellHeight are reused as the
 		// size for each anim built right after.
 		this.cellWidth = 128;
 		this.cellHeight = 64;
-		this.anims[num] = new SpriteAnim(NachoCheeseBody.spriteAnimShared[num], num, true, NachoCheeseBody.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1024, 1184), 1, this.animTimePerFrame);
-		this.PlayAnim(0, 1f);
-		num = 1;
+		this.anims[animIndex] = new SpriteAnim(NachoCheeseBody.spriteAnimShared[animIndex], animIndex, true, NachoCheeseBody.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1024, 1184), 1, this.animTimePerFrame);
+		this.PlayAnim(NachoCheeseBody.ANIMS_CHEESE, 1f);
+		animIndex = NachoCheeseBody.ANIMS_VEINS;
 		this.cellWidth = 64;
 		this.cellHeight = 64;
-		this.anims[num] = new SpriteAnim(NachoCheeseBody.spriteAnimShared[num], num, true, NachoCheeseBody.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1312, 1184), 1, this.animTimePerFrame);
-		this.PlayAnim(0, 1f);
-		this.veinAnim = this.PlayAnimExternal(1, 1f);
+		this.anims[animIndex] = new SpriteAnim(NachoCheeseBody.spriteAnimShared[animIndex], animIndex, true, NachoCheeseBody.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1312, 1184), 1, this.animTimePerFrame);
+		this.PlayAnim(NachoCheeseBody.ANIMS_CHEESE, 1f);
+		this.veinAnim = this.PlayAnimExternal(NachoCheeseBody.ANIMS_VEINS, 1f);
 		this.pos.x = 600f;
 		this.pos.y = 600f;
 		this.Scale(NachoCheeseBody.defaultScale);
 		this.origin.@set(0.5f, 0.5f);
 		this.veinOfs = new Vec2[6];
-		int num2 = 6;
+		int veinCount = 6;
 		// Six veins spaced 60 degrees apart around the centre.
-		float num3 = 360f / (float)num2;
-		float num4 = 0f;
-		for (int i = 0; i < num2; i++)
+		float angleStep = 360f / (float)veinCount;
+		float veinAngle = 0f;
+		for (int i = 0; i < veinCount; i++)
 		{
 			// Each vein starts at a random offset of up to 20, is pushed 150 out along x, rotated
 			// by its step angle, then squashed to half height, giving a flattened ring of about
@@ -60,10 +60,10 @@ public sealed class NachoCheeseBody : NachoPart
 			MathHelp.RandVector2(PigGameObj.scrapVec2, CalnoLioBase.Rand, 20f);
 			PigGameObj.scrapVec2.add(150f, 0f);
 			// 0.017453292 converts degrees to radians (pi / 180).
-			MathHelp.RotateVector(PigGameObj.scrapVec2, 0.017453292f * num4);
+			MathHelp.RotateVector(PigGameObj.scrapVec2, 0.017453292f * veinAngle);
 			PigGameObj.scrapVec2.y *= 0.5f;
 			this.veinOfs[i] = new Vec2(PigGameObj.scrapVec2);
-			num4 += num3;
+			veinAngle += angleStep;
 		}
 	}
 
@@ -88,7 +88,7 @@ public sealed class NachoCheeseBody : NachoPart
 		this.Spawn();
 		this.CollOn(false);
 		this.ownerBoss = newBoss;
-		this.PlayAnim(0, 1f);
+		this.PlayAnim(NachoCheeseBody.ANIMS_CHEESE, 1f);
 		this.cheeseAnimTime = 0f;
 		this.veinAnimTime = 0f;
 		this.SetForceDrawAlways();
@@ -110,8 +110,8 @@ public sealed class NachoCheeseBody : NachoPart
 	public override void Draw()
 	{
 		// Alpha for the first, larger layer of cheese blobs, drawn behind the opaque layer.
-		float num = 0.6f;
-		float num2 = 0.004f;
+		float backAlpha = 0.6f;
+		float wobbleFreq = 0.004f;
 		for (int i = 0; i < this.cheeseOfs.Length; i++)
 		{
 			PigGameObj.scrapDrawVec1.@set(this.cheeseOfs[i]);
@@ -120,52 +120,52 @@ public sealed class NachoCheeseBody : NachoPart
 			// Phase offsets per blob (1100 here, 800 below) keep neighbouring blobs out of step.
 			// The x and y scales move in opposite directions, e.g. a base of 7.6 at boss scale 2
 			// ranges over 7.3 to 7.9 on x and 7.9 to 7.3 on y.
-			float num3 = 0.3f * Mathf.Sin(num2 * (this.cheeseAnimTime + (float)i * 1100f));
-			float num4 = 3.8f * this.ownerBoss.scale.x;
-			PigGameObj.scrapDrawVec2.@set(num4 + num3, num4 - num3);
-			this.currentAnim.Draw(PigGameObj.scrapDrawVec1, this.angle, this.origin, PigGameObj.scrapDrawVec2, 1f, 1f, 1f, num, 0);
+			float wobble = 0.3f * Mathf.Sin(wobbleFreq * (this.cheeseAnimTime + (float)i * 1100f));
+			float blobScale = 3.8f * this.ownerBoss.scale.x;
+			PigGameObj.scrapDrawVec2.@set(blobScale + wobble, blobScale - wobble);
+			this.currentAnim.Draw(PigGameObj.scrapDrawVec1, this.angle, this.origin, PigGameObj.scrapDrawVec2, 1f, 1f, 1f, backAlpha, 0);
 		}
 		for (int j = 0; j < this.cheeseOfs.Length; j++)
 		{
 			PigGameObj.scrapDrawVec1.@set(this.cheeseOfs[j]);
 			PigGameObj.scrapDrawVec1.multiply(this.ownerBoss.scale.x);
 			PigGameObj.scrapDrawVec1.add(this.pos);
-			float num5 = 0.3f * Mathf.Sin(num2 * (this.cheeseAnimTime + (float)j * 800f));
-			float num6 = 3.5f * this.ownerBoss.scale.x;
-			PigGameObj.scrapDrawVec2.@set(num6 + num5, num6 - num5);
+			float wobble = 0.3f * Mathf.Sin(wobbleFreq * (this.cheeseAnimTime + (float)j * 800f));
+			float blobScale = 3.5f * this.ownerBoss.scale.x;
+			PigGameObj.scrapDrawVec2.@set(blobScale + wobble, blobScale - wobble);
 			this.currentAnim.Draw(PigGameObj.scrapDrawVec1, this.angle, this.origin, PigGameObj.scrapDrawVec2, 1f, 1f, 1f, 1f, 0);
 		}
 		PigGameObj.scrapDrawVec1.@set(this.pos);
 		// Two centre blobs, darker (0.7 and 0.5 tint) and smaller, laid over the ring of blobs.
-		float num7 = 0.3f * Mathf.Sin(num2 * this.cheeseAnimTime);
-		float num8 = 3.6f * this.ownerBoss.scale.x;
-		PigGameObj.scrapDrawVec2.@set(num8 + num7, num8 - num7);
-		float num9 = 0.7f;
-		this.currentAnim.Draw(PigGameObj.scrapDrawVec1, this.angle, this.origin, PigGameObj.scrapDrawVec2, num9, num9, num9, 0.7f, 0);
+		float centreWobble = 0.3f * Mathf.Sin(wobbleFreq * this.cheeseAnimTime);
+		float centreScale = 3.6f * this.ownerBoss.scale.x;
+		PigGameObj.scrapDrawVec2.@set(centreScale + centreWobble, centreScale - centreWobble);
+		float centreTint = 0.7f;
+		this.currentAnim.Draw(PigGameObj.scrapDrawVec1, this.angle, this.origin, PigGameObj.scrapDrawVec2, centreTint, centreTint, centreTint, 0.7f, 0);
 		PigGameObj.scrapDrawVec1.@set(this.pos);
-		num7 = 0.3f * Mathf.Sin(num2 * (500f + this.cheeseAnimTime));
-		num8 = 2.6f * this.ownerBoss.scale.x;
-		PigGameObj.scrapDrawVec2.@set(num8 + num7, num8 - num7);
-		num9 = 0.5f;
-		this.currentAnim.Draw(PigGameObj.scrapDrawVec1, this.angle, this.origin, PigGameObj.scrapDrawVec2, num9, num9, num9, 0.7f, 0);
+		centreWobble = 0.3f * Mathf.Sin(wobbleFreq * (500f + this.cheeseAnimTime));
+		centreScale = 2.6f * this.ownerBoss.scale.x;
+		PigGameObj.scrapDrawVec2.@set(centreScale + centreWobble, centreScale - centreWobble);
+		centreTint = 0.5f;
+		this.currentAnim.Draw(PigGameObj.scrapDrawVec1, this.angle, this.origin, PigGameObj.scrapDrawVec2, centreTint, centreTint, centreTint, 0.7f, 0);
 		// Veins wobble at half the cheese frequency.
-		num2 = 0.002f;
+		wobbleFreq = 0.002f;
 		for (int k = 0; k < this.veinOfs.Length; k++)
 		{
 			PigGameObj.scrapDrawVec1.@set(this.veinOfs[k]);
 			PigGameObj.scrapDrawVec1.multiply(this.ownerBoss.scale.x);
 			PigGameObj.scrapDrawVec1.add(this.pos);
-			float num10 = 0.2f * Mathf.Sin(num2 * (this.veinAnimTime + (float)k * 100f));
-			float num11 = 2f * this.ownerBoss.scale.x;
-			PigGameObj.scrapDrawVec2.@set(num11 + num10, num11 - num10);
+			float wobble = 0.2f * Mathf.Sin(wobbleFreq * (this.veinAnimTime + (float)k * 100f));
+			float veinScale = 2f * this.ownerBoss.scale.x;
+			PigGameObj.scrapDrawVec2.@set(veinScale + wobble, veinScale - wobble);
 			this.veinAnim.Draw(PigGameObj.scrapDrawVec1, this.angle, this.origin, PigGameObj.scrapDrawVec2, 1f, 1f, 1f, 1f, 0);
 		}
 		PigGameObj.scrapDrawVec1.@set(this.pos);
-		float num12 = -0.2f * Mathf.Sin(num2 * (this.veinAnimTime + 700f));
+		float midVeinWobble = -0.2f * Mathf.Sin(wobbleFreq * (this.veinAnimTime + 700f));
 		// A negative scale flips the centre vein on both axes, so it reuses the vein sprite
 		// mirrored.
-		float num13 = -2f * this.ownerBoss.scale.x;
-		PigGameObj.scrapDrawVec2.@set(num13 + num12, num13 - num12);
+		float midVeinScale = -2f * this.ownerBoss.scale.x;
+		PigGameObj.scrapDrawVec2.@set(midVeinScale + midVeinWobble, midVeinScale - midVeinWobble);
 		this.veinAnim.Draw(PigGameObj.scrapDrawVec1, this.angle, this.origin, PigGameObj.scrapDrawVec2, 1f, 1f, 1f, 1f, 0);
 	}
 

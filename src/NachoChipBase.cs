@@ -7,8 +7,8 @@ public sealed class NachoChipBase : BallGrabObj
 {
 	public NachoChipBase()
 	{
-		this.anims = new SpriteAnim[5];
-		NachoChipBase.spriteAnimShared = new SpriteAnimShared[5];
+		this.anims = new SpriteAnim[NachoChipBase.ANIMS_MAX];
+		NachoChipBase.spriteAnimShared = new SpriteAnimShared[NachoChipBase.ANIMS_MAX];
 		this.classType = 843;
 		this.ownerBoss = null;
 		this.attachObj = null;
@@ -39,13 +39,13 @@ public sealed class NachoChipBase : BallGrabObj
 		{
 			// Separate game and editor pools of 120 chips are built only once; every call after
 			// that just marks all of them deleted.
-			NachoChipBase.objListGame = new NachoChipBase[120];
+			NachoChipBase.objListGame = new NachoChipBase[NachoChipBase.objMax];
 			for (int i = 0; i < NachoChipBase.objListGame.Length; i++)
 			{
 				NachoChipBase.objListGame[i] = new NachoChipBase();
 				NachoChipBase.objListGame[i].LoadContent();
 			}
-			NachoChipBase.objListEditor = new NachoChipBase[120];
+			NachoChipBase.objListEditor = new NachoChipBase[NachoChipBase.objMax];
 			for (int j = 0; j < NachoChipBase.objListEditor.Length; j++)
 			{
 				NachoChipBase.objListEditor[j] = new NachoChipBase();
@@ -85,25 +85,25 @@ public sealed class NachoChipBase : BallGrabObj
 	{
 		this.cellWidth = 80;
 		this.cellHeight = 64;
-		int num = 1;
-		int num2 = 0;
-		this.anims[num2] = new SpriteAnim(NachoChipBase.spriteAnimShared[num2], num2, true, NachoChipBase.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(832, 1712), num, this.animTimePerFrame);
+		int frameCount = 1;
+		int animIndex = NachoChipBase.ANIMS_BOTTOM_LEFT_FAR;
+		this.anims[animIndex] = new SpriteAnim(NachoChipBase.spriteAnimShared[animIndex], animIndex, true, NachoChipBase.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(832, 1712), frameCount, this.animTimePerFrame);
 		this.cellWidth = 80;
 		this.cellHeight = 64;
-		num2 = 1;
-		this.anims[num2] = new SpriteAnim(NachoChipBase.spriteAnimShared[num2], num2, true, NachoChipBase.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(912, 1712), num, this.animTimePerFrame);
+		animIndex = NachoChipBase.ANIMS_BOTTOM_LEFT_MID;
+		this.anims[animIndex] = new SpriteAnim(NachoChipBase.spriteAnimShared[animIndex], animIndex, true, NachoChipBase.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(912, 1712), frameCount, this.animTimePerFrame);
 		this.cellWidth = 96;
 		this.cellHeight = 64;
-		num2 = 2;
-		this.anims[num2] = new SpriteAnim(NachoChipBase.spriteAnimShared[num2], num2, true, NachoChipBase.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(732, 1712), num, this.animTimePerFrame);
+		animIndex = NachoChipBase.ANIMS_BOTTOM_MID;
+		this.anims[animIndex] = new SpriteAnim(NachoChipBase.spriteAnimShared[animIndex], animIndex, true, NachoChipBase.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(732, 1712), frameCount, this.animTimePerFrame);
 		this.cellWidth = 96;
 		this.cellHeight = 32;
-		num2 = 3;
-		this.anims[num2] = new SpriteAnim(NachoChipBase.spriteAnimShared[num2], num2, true, NachoChipBase.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(992, 1712), num, this.animTimePerFrame);
+		animIndex = NachoChipBase.ANIMS_BACK1;
+		this.anims[animIndex] = new SpriteAnim(NachoChipBase.spriteAnimShared[animIndex], animIndex, true, NachoChipBase.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(992, 1712), frameCount, this.animTimePerFrame);
 		this.cellWidth = 96;
 		this.cellHeight = 32;
-		num2 = 4;
-		this.anims[num2] = new SpriteAnim(NachoChipBase.spriteAnimShared[num2], num2, true, NachoChipBase.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(992, 1744), num, this.animTimePerFrame);
+		animIndex = NachoChipBase.ANIMS_BACK2;
+		this.anims[animIndex] = new SpriteAnim(NachoChipBase.spriteAnimShared[animIndex], animIndex, true, NachoChipBase.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(992, 1744), frameCount, this.animTimePerFrame);
 		this.pos.x = 600f;
 		this.pos.y = 600f;
 		this.Scale(NachoChipBase.defaultScale);
@@ -171,11 +171,11 @@ public sealed class NachoChipBase : BallGrabObj
 	public override void SetState(int newState)
 	{
 		base.SetState(newState);
-		int num = this.currentState;
+		int state = this.currentState;
 		// Only state 5 has an effect: it marks a floor chip as moved and tethers the chip to its
 		// attach object with a cheese rope, unless a live rope already exists. attachObj must be
 		// non-null at that point.
-		if (num != 5)
+		if (state != 5)
 		{
 		}
 		else
@@ -218,9 +218,9 @@ public sealed class NachoChipBase : BallGrabObj
 		this.normalVec.@set(0f);
 		PigGameObj.scrapVec1.@set(this.pos);
 		PigGameObj.scrapVec1.subtract(otherBallObj.pos);
-		float num = this.hitWidthHalf + otherBallObj.hitWidthHalf;
+		float touchDist = this.hitWidthHalf + otherBallObj.hitWidthHalf;
 		// The zero-length check skips exact overlaps, which have no direction.
-		if (PigGameObj.scrapVec1.length() < num && !PigGameObj.scrapVec1.isZero())
+		if (PigGameObj.scrapVec1.length() < touchDist && !PigGameObj.scrapVec1.isZero())
 		{
 			this.hasMoved = true;
 			if (this.cheeseRope1 == null || this.cheeseRope1.Deleted())
@@ -249,8 +249,8 @@ public sealed class NachoChipBase : BallGrabObj
 			this.normalVec.@set(0f);
 			PigGameObj.scrapVec1.@set(this.pos);
 			PigGameObj.scrapVec1.subtract(player.pos);
-			float num = this.hitWidthHalf + player.hitWidthHalf;
-			if (PigGameObj.scrapVec1.length() < num && !PigGameObj.scrapVec1.isZero())
+			float touchDist = this.hitWidthHalf + player.hitWidthHalf;
+			if (PigGameObj.scrapVec1.length() < touchDist && !PigGameObj.scrapVec1.isZero())
 			{
 				this.hasMoved = true;
 				if (this.cheeseRope1 == null || this.cheeseRope1.Deleted())
@@ -409,8 +409,8 @@ public sealed class NachoChipBase : BallGrabObj
 	public override void Update(FrameTime frameTime)
 	{
 		// lm scales the frame step for this chip only.
-		float num = frameTime.GetStep() * this.lm;
-		this.currentStateTime += num;
+		float step = frameTime.GetStep() * this.lm;
+		this.currentStateTime += step;
 		if (!PigGameBase.editorActive)
 		{
 			// kh holds the position from before this step and is what wall bounces restore.
@@ -437,15 +437,15 @@ public sealed class NachoChipBase : BallGrabObj
 				}
 				this.hadWallCollision = false;
 				this.hadPlayerCollision = false;
-				this.pos.add(num * this.vel.x, num * this.vel.y);
+				this.pos.add(step * this.vel.x, step * this.vel.y);
 				this.currSpeed = this.vel.length();
 				// The speed drops by 5E-05 per unit of step and keeps its direction.
-				this.currSpeed = MathHelp.Decel(this.currSpeed, num, 5E-05f);
+				this.currSpeed = MathHelp.Decel(this.currSpeed, step, 5E-05f);
 				this.vel.normalize();
 				this.vel.multiply(this.currSpeed);
 			}
-			int num2 = this.currentState;
-			if (num2 != 5)
+			int state = this.currentState;
+			if (state != 5)
 			{
 			}
 			else
@@ -468,18 +468,18 @@ public sealed class NachoChipBase : BallGrabObj
 				PigGameObj.scrapVec1.@set(this.pos);
 				PigGameObj.scrapVec1.subtract(this.ownerBoss.pos);
 				float x = PigGameObj.scrapVec1.x;
-				float num3 = 0.1f;
+				float tiltPerUnit = 0.1f;
 				// Tilt follows the horizontal offset from the boss: 0.1 degree per unit, e.g. x =
 				// -100 gives 350. The sway speed follows the boss head's speed.
 				if (x > 0f)
 				{
-					this.angle = x * num3;
+					this.angle = x * tiltPerUnit;
 				}
 				else
 				{
-					this.angle = 360f + x * num3;
+					this.angle = 360f + x * tiltPerUnit;
 				}
-				this.moveAroundTime += num * this.ownerBoss.chead.currSpeed;
+				this.moveAroundTime += step * this.ownerBoss.chead.currSpeed;
 				this.angle += 8f * UnityEngine.Mathf.Sin(0.01f * this.moveAroundTime);
 			}
 			this.collRect.FindCollRect(this.pos.x, this.pos.y, this.hitWidthHalf, this.hitHeightHalf);

@@ -9,8 +9,8 @@ public sealed class NachoEye : NachoPart
 	public NachoEye()
 	{
 		this.classType = 844;
-		this.anims = new SpriteAnim[4];
-		NachoEye.spriteAnimShared = new SpriteAnimShared[4];
+		this.anims = new SpriteAnim[NachoEye.ANIMS_MAX];
+		NachoEye.spriteAnimShared = new SpriteAnimShared[NachoEye.ANIMS_MAX];
 		this.cellWidth = 32;
 		this.cellHeight = 32;
 		this.hitWidthHalf = 30f;
@@ -27,13 +27,13 @@ public sealed class NachoEye : NachoPart
 		if (NachoEye.objListGame == null)
 		{
 			// Pools of 20 eyes each, game and editor, set up the same way as the chip pools.
-			NachoEye.objListGame = new NachoEye[20];
+			NachoEye.objListGame = new NachoEye[NachoEye.objMax];
 			for (int i = 0; i < NachoEye.objListGame.Length; i++)
 			{
 				NachoEye.objListGame[i] = new NachoEye();
 				NachoEye.objListGame[i].LoadContent();
 			}
-			NachoEye.objListEditor = new NachoEye[20];
+			NachoEye.objListEditor = new NachoEye[NachoEye.objMax];
 			for (int j = 0; j < NachoEye.objListEditor.Length; j++)
 			{
 				NachoEye.objListEditor[j] = new NachoEye();
@@ -54,19 +54,19 @@ public sealed class NachoEye : NachoPart
 
 	public override void LoadContent()
 	{
-		int num = 32;
-		this.cellWidth = num;
-		this.cellHeight = num;
-		int num2 = 1168;
-		int num3 = 1296;
-		int num4 = 0;
-		this.anims[num4] = new SpriteAnim(NachoEye.spriteAnimShared[num4], num4, true, NachoEye.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(num2, num3), 8, this.animTimePerFrame);
-		num4 = 1;
-		this.anims[num4] = new SpriteAnim(NachoEye.spriteAnimShared[num4], num4, true, NachoEye.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1312, 1264), 1, this.animTimePerFrame);
-		num4 = 2;
-		this.anims[num4] = new SpriteAnim(NachoEye.spriteAnimShared[num4], num4, true, NachoEye.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1104, 1296), 1, this.animTimePerFrame);
-		num4 = 3;
-		this.anims[num4] = new SpriteAnim(NachoEye.spriteAnimShared[num4], num4, true, NachoEye.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1136, 1296), 1, this.animTimePerFrame);
+		int cellSize = 32;
+		this.cellWidth = cellSize;
+		this.cellHeight = cellSize;
+		int lookSheetX = 1168;
+		int lookSheetY = 1296;
+		int animIndex = NachoEye.ANIMS_LOOK_AIM;
+		this.anims[animIndex] = new SpriteAnim(NachoEye.spriteAnimShared[animIndex], animIndex, true, NachoEye.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(lookSheetX, lookSheetY), 8, this.animTimePerFrame);
+		animIndex = NachoEye.ANIMS_HURT;
+		this.anims[animIndex] = new SpriteAnim(NachoEye.spriteAnimShared[animIndex], animIndex, true, NachoEye.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1312, 1264), 1, this.animTimePerFrame);
+		animIndex = NachoEye.ANIMS_ANGRY_FRONT;
+		this.anims[animIndex] = new SpriteAnim(NachoEye.spriteAnimShared[animIndex], animIndex, true, NachoEye.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1104, 1296), 1, this.animTimePerFrame);
+		animIndex = NachoEye.ANIMS_ANGRY_BACK;
+		this.anims[animIndex] = new SpriteAnim(NachoEye.spriteAnimShared[animIndex], animIndex, true, NachoEye.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1136, 1296), 1, this.animTimePerFrame);
 		this.pos.x = 600f;
 		this.pos.y = 600f;
 		this.Scale(NachoEye.defaultScale);
@@ -100,19 +100,19 @@ public sealed class NachoEye : NachoPart
 
 	public void SetToLookAim()
 	{
-		this.PlayAnim(0, 1f);
+		this.PlayAnim(NachoEye.ANIMS_LOOK_AIM, 1f);
 		// The look anim stays stopped so Update can choose its frame by angle.
 		this.StopAnim();
 	}
 
 	public void SetToHurt()
 	{
-		this.PlayAnim(1, 1f);
+		this.PlayAnim(NachoEye.ANIMS_HURT, 1f);
 	}
 
 	public void SetToAngry(bool backEye)
 	{
-		this.PlayAnim((!backEye) ? 2 : 3, 1f);
+		this.PlayAnim((!backEye) ? NachoEye.ANIMS_ANGRY_FRONT : NachoEye.ANIMS_ANGRY_BACK, 1f);
 	}
 
 	public override void Update(FrameTime frameTime)
@@ -124,44 +124,44 @@ public sealed class NachoEye : NachoPart
 		PigGameObj.scrapVec1.multiply(this.headOwner.scale);
 		PigGameObj.scrapVec1.add(this.headOwner.pos);
 		this.pos.@set(PigGameObj.scrapVec1);
-		if (this.currentAnim.AnimIndex() == 0 && this.lookTargetObj != null)
+		if (this.currentAnim.AnimIndex() == NachoEye.ANIMS_LOOK_AIM && this.lookTargetObj != null)
 		{
 			PigGameObj.scrapVec1.@set(this.lookTargetObj.getTargetingPos());
 			PigGameObj.scrapVec1.subtract(this.pos);
 			// 57.29578 converts radians to degrees.
-			float value = 57.29578f * MathHelp.VectorToAng(PigGameObj.scrapVec1);
-			float num = 22.5f;
+			float lookAngle = 57.29578f * MathHelp.VectorToAng(PigGameObj.scrapVec1);
+			float degreesPerFrame = 22.5f;
 			// For a mirrored head the angle maps at 45 degrees per frame, counted back from the
 			// last frame and clamped to the frame count. The eye is flipped on x to match.
 			if (this.headOwner.scale.x < 0f)
 			{
-				num = 45f;
-				int num2 = this.currentAnim.NumFrames();
-				float num3 = (float)num2 - value / num;
-				if (num3 < 0f)
+				degreesPerFrame = 45f;
+				int frameCount = this.currentAnim.NumFrames();
+				float frame = (float)frameCount - lookAngle / degreesPerFrame;
+				if (frame < 0f)
 				{
-					num3 = 0f;
+					frame = 0f;
 				}
-				else if (num3 > (float)num2)
+				else if (frame > (float)frameCount)
 				{
-					num3 = (float)num2;
+					frame = (float)frameCount;
 				}
-				this.currentAnim.CurrentFrame((int)num3);
+				this.currentAnim.CurrentFrame((int)frame);
 				this.Scale(-NachoEye.defaultScale, NachoEye.defaultScale);
 			}
 			else
 			{
 				// Unmirrored: 0 to 90 degrees maps to frames 4 to 7 and 270 to 360 maps to frames
 				// 0 to 3, 22.5 degrees each. Angles between 90 and 270 keep the last frame.
-				if (value < 90f)
+				if (lookAngle < 90f)
 				{
-					float num4 = value / num + 4f;
-					this.currentAnim.CurrentFrame((int)num4);
+					float frame = lookAngle / degreesPerFrame + 4f;
+					this.currentAnim.CurrentFrame((int)frame);
 				}
-				else if (value >= 270f)
+				else if (lookAngle >= 270f)
 				{
-					float num5 = (value - 270f) / num;
-					this.currentAnim.CurrentFrame((int)num5);
+					float frame = (lookAngle - 270f) / degreesPerFrame;
+					this.currentAnim.CurrentFrame((int)frame);
 				}
 				this.Scale(NachoEye.defaultScale, NachoEye.defaultScale);
 			}

@@ -31,10 +31,10 @@ public sealed class OuyaButtonArt : AnimSpriteObj
 
 	public OuyaButtonArt()
 	{
-		this.anims = new SpriteAnim[4];
+		this.anims = new SpriteAnim[OuyaButtonArt.ANIMS_MAX];
 		// The shared anim data array is static, so every new instance replaces it; InitAnim
 		// refills it from that instance's anims in LoadContent.
-		OuyaButtonArt.spriteAnimShared = new SpriteAnimShared[4];
+		OuyaButtonArt.spriteAnimShared = new SpriteAnimShared[OuyaButtonArt.ANIMS_MAX];
 		this.cellWidth = 32;
 		this.cellHeight = 32;
 		this.hitWidthHalf = 32f;
@@ -47,7 +47,7 @@ public sealed class OuyaButtonArt : AnimSpriteObj
 		this.currentStateTime = 0f;
 		switch (this.currentState)
 		{
-		case 0:
+		case OuyaButtonArt.STATE_IDLE:
 			this.PlayAnim(this.currentState, OuyaButtonArt.playSpeed);
 			break;
 		}
@@ -94,7 +94,7 @@ public sealed class OuyaButtonArt : AnimSpriteObj
 		}
 		if (OuyaButtonArt.objList == null)
 		{
-			OuyaButtonArt.objList = new OuyaButtonArt[4];
+			OuyaButtonArt.objList = new OuyaButtonArt[OuyaButtonArt.objMax];
 			for (int i = 0; i < OuyaButtonArt.objList.Length; i++)
 			{
 				OuyaButtonArt.objList[i] = new OuyaButtonArt();
@@ -109,13 +109,13 @@ public sealed class OuyaButtonArt : AnimSpriteObj
 
 	public override void LoadContent()
 	{
-		int num = 16;
-		int num2 = 16;
+		int rowEnd = 16;
+		int columnEnd = 16;
 		// Each button anim is one frame on row 11 of the sheet, columns 0 to 3 in ANIMS order.
-		this.InitAnim(0, true, num, num2, new Point(0, 11), 1);
-		this.InitAnim(1, true, num, num2, new Point(1, 11), 1);
-		this.InitAnim(2, true, num, num2, new Point(2, 11), 1);
-		this.InitAnim(3, true, num, num2, new Point(3, 11), 1);
+		this.InitAnim(OuyaButtonArt.ANIMS_O, true, rowEnd, columnEnd, new Point(0, 11), 1);
+		this.InitAnim(OuyaButtonArt.ANIMS_U, true, rowEnd, columnEnd, new Point(1, 11), 1);
+		this.InitAnim(OuyaButtonArt.ANIMS_Y, true, rowEnd, columnEnd, new Point(2, 11), 1);
+		this.InitAnim(OuyaButtonArt.ANIMS_A, true, rowEnd, columnEnd, new Point(3, 11), 1);
 		this.scale.set(1f);
 		this.origin.set(0.5f);
 		this.hitWidthHalf = 32f;
@@ -136,7 +136,7 @@ public sealed class OuyaButtonArt : AnimSpriteObj
 		this.currentStateTime += timeStep;
 		switch (this.currentState)
 		{
-		case 0:
+		case OuyaButtonArt.STATE_IDLE:
 			break;
 		}
 	}
@@ -144,8 +144,8 @@ public sealed class OuyaButtonArt : AnimSpriteObj
 	public override void Update(FrameTime frameTime)
 	{
 		float step = frameTime.GetStep();
-		float num = step * this.lm;
-		this.UpdateStates(num);
+		float scaledStep = step * this.lm;
+		this.UpdateStates(scaledStep);
 		this.collRect.FindCollRect(this.pos.x, this.pos.y, this.hitWidthHalf, this.hitHeightHalf);
 		this.UpdateCollExtents();
 		base.Update(frameTime);

@@ -94,13 +94,13 @@ public sealed class ParticleMakerBlock : WallBlock
 		// Game and editor pools are built together, so checking objListGame alone guards both.
 		if (ParticleMakerBlock.objListGame == null)
 		{
-			ParticleMakerBlock.objListGame = new ParticleMakerBlock[1800];
+			ParticleMakerBlock.objListGame = new ParticleMakerBlock[ParticleMakerBlock.objMax];
 			for (int i = 0; i < ParticleMakerBlock.objListGame.Length; i++)
 			{
 				ParticleMakerBlock.objListGame[i] = new ParticleMakerBlock();
 				ParticleMakerBlock.objListGame[i].LoadContent();
 			}
-			ParticleMakerBlock.objListEditor = new ParticleMakerBlock[1800];
+			ParticleMakerBlock.objListEditor = new ParticleMakerBlock[ParticleMakerBlock.objMax];
 			for (int i = 0; i < ParticleMakerBlock.objListEditor.Length; i++)
 			{
 				ParticleMakerBlock.objListEditor[i] = new ParticleMakerBlock();
@@ -139,10 +139,10 @@ public sealed class ParticleMakerBlock : WallBlock
 		this.pos.set(spawnPos);
 		this.CollOn(true);
 		this.triggerObj = null;
-		this.currentAnimation = this.NewAnimationFull(ParticleMakerBlock.spriteAnimSet, 0, this.animTimePerFrame, this.playSpeed);
+		this.currentAnimation = this.NewAnimationFull(ParticleMakerBlock.spriteAnimSet, ParticleMakerBlock.ANIMS_BASE, this.animTimePerFrame, this.playSpeed);
 		this.collRect.FindCollRect(spawnPos.x, spawnPos.y, this.hitWidthHalf, this.hitHeightHalf, this.angle);
 		this.UpdateCollExtents();
-		this.SetState(0);
+		this.SetState(ParticleMakerBlock.STATE_INIT);
 	}
 
 	public static ParticleMakerBlock LaunchObj(Vec2 spawnPos)
@@ -209,14 +209,14 @@ public sealed class ParticleMakerBlock : WallBlock
 	public override void SetState(int newState)
 	{
 		// The previous state is read but not used.
-		int num = this.currentState;
+		int previousState = this.currentState;
 		this.currentState = newState;
 		this.currentStateTime = 0f;
 		switch (this.currentState)
 		{
-		case 0:
+		case ParticleMakerBlock.STATE_INIT:
 			break;
-		case 1:
+		case ParticleMakerBlock.STATE_TRIGGER:
 			// Entering the trigger state finds the linked object by level id and activates it;
 			// with no match, nothing happens.
 			this.triggerObj = this.currentLevel.FindObjByIdLevel(this.triggerObjLink);
@@ -225,7 +225,7 @@ public sealed class ParticleMakerBlock : WallBlock
 				this.triggerObj.TriggerActivate();
 			}
 			break;
-		case 2:
+		case ParticleMakerBlock.STATE_IDLE:
 			break;
 		default:
 			return;
@@ -235,10 +235,10 @@ public sealed class ParticleMakerBlock : WallBlock
 	public override void TriggerActivate()
 	{
 		// Only an idle block reacts, so repeated triggers activate the linked object at most once.
-		if (this.currentState == 0)
+		if (this.currentState == ParticleMakerBlock.STATE_INIT)
 		{
 			base.TriggerActivate();
-			this.SetState(1);
+			this.SetState(ParticleMakerBlock.STATE_TRIGGER);
 		}
 	}
 
@@ -246,30 +246,30 @@ public sealed class ParticleMakerBlock : WallBlock
 	{
 		base.Update(frameTime);
 		float step = frameTime.GetStep();
-		float num = step * this.lm;
+		float scaledStep = step * this.lm;
 		// State time advances by the raw step, while the fx timer below uses the step scaled by
 		// lm.
 		this.currentStateTime += frameTime.GetStep();
 		switch (this.currentState)
 		{
-		case 0:
+		case ParticleMakerBlock.STATE_INIT:
 			if (this.startsActive)
 			{
-				this.SetState(1);
+				this.SetState(ParticleMakerBlock.STATE_TRIGGER);
 			}
 			break;
-		case 1:
+		case ParticleMakerBlock.STATE_TRIGGER:
 			// State 1 lasts exactly one frame before settling into the shower loop.
-			this.SetState(2);
+			this.SetState(ParticleMakerBlock.STATE_IDLE);
 			break;
-		case 2:
-			this.fxTimer.update(num);
+		case ParticleMakerBlock.STATE_IDLE:
+			this.fxTimer.update(scaledStep);
 			if (this.fxTimer.isReady())
 			{
-				int num2 = this.particleType;
+				int particleKind = this.particleType;
 				// Only particle type 0 makes sparks; any other value leaves the timer ready and
 				// nothing fires.
-				if (num2 == 0)
+				if (particleKind == ParticleMakerBlock.BIG_SPARKS)
 				{
 					this.PlaySoundInRangeRand(617, 2, 1000f, 200f);
 					this.SparksShower();
@@ -329,17 +329,17 @@ public sealed class ParticleMakerBlock : WallBlock
 	/// </summary>
 	public override string SaveEditorData(string saveStr, bool verbose)
 	{
-		int num = 0;
+		int nameIndex = 0;
 		saveStr = base.SaveEditorData(saveStr, verbose);
-		saveStr = PigGameObj.SaveVerbose(saveStr, ParticleMakerBlock.editorNames[num], verbose);
+		saveStr = PigGameObj.SaveVerbose(saveStr, ParticleMakerBlock.editorNames[nameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, this.particleType);
-		num++;
-		saveStr = PigGameObj.SaveVerbose(saveStr, ParticleMakerBlock.editorNames[num], verbose);
+		nameIndex++;
+		saveStr = PigGameObj.SaveVerbose(saveStr, ParticleMakerBlock.editorNames[nameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, this.triggerObjLink);
-		num++;
-		saveStr = PigGameObj.SaveVerbose(saveStr, ParticleMakerBlock.editorNames[num], verbose);
+		nameIndex++;
+		saveStr = PigGameObj.SaveVerbose(saveStr, ParticleMakerBlock.editorNames[nameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, this.startsActive);
-		num++;
+		nameIndex++;
 		return saveStr;
 	}
 
@@ -356,15 +356,15 @@ public sealed class ParticleMakerBlock : WallBlock
 
 	public override EditorButtonBase[] InfoBoxPopulateExtra(EditorButtonBase[] infoButtons, MenuBase pmenu)
 	{
-		int num = 0;
-		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateInt(infoButtons[PigGameObj.infoIndex], pmenu, ParticleMakerBlock.editorNames[num], PigGameObj.infoIndex);
-		num++;
+		int nameIndex = 0;
+		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateInt(infoButtons[PigGameObj.infoIndex], pmenu, ParticleMakerBlock.editorNames[nameIndex], PigGameObj.infoIndex);
+		nameIndex++;
 		PigGameObj.infoIndex++;
-		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateObjLink(infoButtons[PigGameObj.infoIndex], pmenu, ParticleMakerBlock.editorNames[num], PigGameObj.infoIndex, this);
-		num++;
+		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateObjLink(infoButtons[PigGameObj.infoIndex], pmenu, ParticleMakerBlock.editorNames[nameIndex], PigGameObj.infoIndex, this);
+		nameIndex++;
 		PigGameObj.infoIndex++;
-		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateBool(infoButtons[PigGameObj.infoIndex], pmenu, ParticleMakerBlock.editorNames[num], PigGameObj.infoIndex);
-		num++;
+		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateBool(infoButtons[PigGameObj.infoIndex], pmenu, ParticleMakerBlock.editorNames[nameIndex], PigGameObj.infoIndex);
+		nameIndex++;
 		PigGameObj.infoIndex++;
 		return infoButtons;
 	}
@@ -373,22 +373,22 @@ public sealed class ParticleMakerBlock : WallBlock
 	{
 		// Fixed indices 8 to 10 assume the base class filled slots 0 to 7 before
 		// InfoBoxPopulateExtra ran.
-		PigGameObj.UpdateEditorBox((EditorButtonInput)infoButtons[8], this.particleType);
-		PigGameObj.UpdateEditorBox((EditorButtonInput)infoButtons[9], this.triggerObjLink);
-		PigGameObj.UpdateEditorBox((EditorButtonInput)infoButtons[10], this.startsActive);
+		PigGameObj.UpdateEditorBox((EditorButtonInput)infoButtons[ParticleMakerBlock.EDITOR_PARTICLE_TYPE], this.particleType);
+		PigGameObj.UpdateEditorBox((EditorButtonInput)infoButtons[ParticleMakerBlock.EDITOR_TRIGGER_ID], this.triggerObjLink);
+		PigGameObj.UpdateEditorBox((EditorButtonInput)infoButtons[ParticleMakerBlock.EDITOR_STARTS_ACTIVE], this.startsActive);
 	}
 
 	public override void InfoBoxEditValueExtra(int functionNumber, EditorButtonInput inputButton, PigGameObj gameplayRefObj)
 	{
 		switch (functionNumber)
 		{
-		case 8:
+		case ParticleMakerBlock.EDITOR_PARTICLE_TYPE:
 			this.particleType = inputButton.GetInt();
 			break;
-		case 9:
+		case ParticleMakerBlock.EDITOR_TRIGGER_ID:
 			this.triggerObjLink = inputButton.GetInt();
 			break;
-		case 10:
+		case ParticleMakerBlock.EDITOR_STARTS_ACTIVE:
 			this.startsActive = inputButton.GetBoolean();
 			break;
 		}

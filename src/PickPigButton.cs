@@ -44,7 +44,7 @@ public sealed class PickPigButton : SpriteButtonObj
 
 	public PickPigButton(string resourceId, int startFrameX, int startFrameY, int frameWidth, int frameHeight, PickPigScreen newOwner) : base(resourceId, startFrameX, startFrameY, frameWidth, frameHeight)
 	{
-		this.SetState(0);
+		this.SetState(PickPigButton.STATE_OFF);
 		this.screenOwner = newOwner;
 	}
 
@@ -60,18 +60,18 @@ public sealed class PickPigButton : SpriteButtonObj
 		this.currentStateTime = 0f;
 		switch (this.currentState)
 		{
-		case 0:
+		case PickPigButton.STATE_OFF:
 			this.Alpha(1f);
 			this.pigButton.Alpha(0.4f);
 			break;
-		case 2:
+		case PickPigButton.STATE_PICKING:
 			this.pigButton.Alpha(1f);
 			this.pickWaitTimer = this.pickWaitTime;
 			break;
-		case 3:
+		case PickPigButton.STATE_PICKING_WAIT_STICK:
 			this.pickWaitTimer = this.pickWaitTime;
 			break;
-		case 4:
+		case PickPigButton.STATE_PICKING_WAIT:
 			this.pickWaitTimer = this.pickWaitTime;
 			break;
 		}
@@ -86,145 +86,145 @@ public sealed class PickPigButton : SpriteButtonObj
 	public bool Active()
 	{
 		// States 0 and 1 count as not yet joined.
-		return this.currentState != 0 && this.currentState != 1;
+		return this.currentState != PickPigButton.STATE_OFF && this.currentState != PickPigButton.STATE_START;
 	}
 
 	public bool Ready()
 	{
-		return this.currentState >= 6;
+		return this.currentState >= PickPigButton.STATE_PICKING_FINISHED;
 	}
 
 	public bool ReadyOrReadyWait()
 	{
-		return this.currentState >= 5;
+		return this.currentState >= PickPigButton.STATE_PICKING_FINISHED_WAIT;
 	}
 
 	public bool PickingWait()
 	{
-		return this.currentState == 4 || this.currentState == 3;
+		return this.currentState == PickPigButton.STATE_PICKING_WAIT || this.currentState == PickPigButton.STATE_PICKING_WAIT_STICK;
 	}
 
 	public bool ReadyPossible()
 	{
-		return this.currentState > 1;
+		return this.currentState > PickPigButton.STATE_START;
 	}
 
 	public bool Started()
 	{
-		return this.currentState >= 1;
+		return this.currentState >= PickPigButton.STATE_START;
 	}
 
 	public void Reset(int newPigType)
 	{
-		this.SetState(0);
+		this.SetState(PickPigButton.STATE_OFF);
 		this.PigType(newPigType);
 	}
 
 	public override void Update(FrameTime frameTime)
 	{
 		float step = frameTime.GetStep();
-		float num = step * this.lm;
+		float scaledStep = step * this.lm;
 		base.Update(frameTime);
 		global::Rewired.Player player = ReInput.players.GetPlayer(this.padInputValue);
 		bool button = player.GetButton("Confirm");
 		switch (this.currentState)
 		{
-		case 0:
+		case PickPigButton.STATE_OFF:
 			if (button)
 			{
 				// Joining needs Confirm pressed and then released, so the same press cannot also
 				// lock in a choice.
-				this.SetState(1);
+				this.SetState(PickPigButton.STATE_START);
 			}
 			break;
-		case 1:
+		case PickPigButton.STATE_START:
 			if (!button)
 			{
-				this.SetState(2);
+				this.SetState(PickPigButton.STATE_PICKING);
 			}
 			break;
-		case 2:
+		case PickPigButton.STATE_PICKING:
 		{
 			float axis = player.GetAxis("MoveX");
 			// Right and left both cycle the character 0 to 3 with wraparound; the screen may then
 			// push the choice past characters others have locked.
 			if (axis >= Player.deadZone)
 			{
-				this.SetState(3);
-				int num2 = this.pigType;
-				num2++;
-				if (num2 > 3)
+				this.SetState(PickPigButton.STATE_PICKING_WAIT_STICK);
+				int nextPigType = this.pigType;
+				nextPigType++;
+				if (nextPigType > 3)
 				{
-					num2 = 0;
+					nextPigType = 0;
 				}
-				this.PigType(num2);
-				this.screenOwner.HandlePigTypeChange(this.buttonIndex, num2, 1);
+				this.PigType(nextPigType);
+				this.screenOwner.HandlePigTypeChange(this.buttonIndex, nextPigType, 1);
 			}
 			if (axis <= -Player.deadZone)
 			{
-				this.SetState(3);
-				int num3 = this.pigType;
-				num3--;
-				if (num3 < 0)
+				this.SetState(PickPigButton.STATE_PICKING_WAIT_STICK);
+				int prevPigType = this.pigType;
+				prevPigType--;
+				if (prevPigType < 0)
 				{
-					num3 = 3;
+					prevPigType = 3;
 				}
-				this.PigType(num3);
-				this.screenOwner.HandlePigTypeChange(this.buttonIndex, num3, -1);
+				this.PigType(prevPigType);
+				this.screenOwner.HandlePigTypeChange(this.buttonIndex, prevPigType, -1);
 			}
 			if (button)
 			{
 				// Confirm locks the choice at once and moves other unlocked slots off this
 				// character.
-				this.SetState(5);
+				this.SetState(PickPigButton.STATE_PICKING_FINISHED_WAIT);
 				this.screenOwner.HandlePigTypeChangeBumpOthers(this.buttonIndex, 1);
 			}
 			break;
 		}
-		case 4:
+		case PickPigButton.STATE_PICKING_WAIT:
 			if (!player.GetButton("Backup"))
 			{
 				float axis2 = player.GetAxis("MoveX");
 				// After a move the stick must return to centre, or 650 ms pass, before the next
 				// step; held Backup pauses this countdown.
-				this.pickWaitTimer -= num;
+				this.pickWaitTimer -= scaledStep;
 				if (this.pickWaitTimer <= 0f)
 				{
-					this.SetState(2);
+					this.SetState(PickPigButton.STATE_PICKING);
 				}
 				else if (Mathf.Abs(axis2) < Player.deadZone)
 				{
-					this.SetState(2);
+					this.SetState(PickPigButton.STATE_PICKING);
 				}
 			}
 			break;
-		case 3:
+		case PickPigButton.STATE_PICKING_WAIT_STICK:
 			if (!player.GetButton("Backup"))
 			{
 				float axis3 = player.GetAxis("MoveX");
-				this.pickWaitTimer -= num;
+				this.pickWaitTimer -= scaledStep;
 				if (this.pickWaitTimer <= 0f)
 				{
-					this.SetState(2);
+					this.SetState(PickPigButton.STATE_PICKING);
 				}
 				else if (Mathf.Abs(axis3) < Player.deadZone)
 				{
-					this.SetState(2);
+					this.SetState(PickPigButton.STATE_PICKING);
 				}
 			}
 			break;
-		case 5:
+		case PickPigButton.STATE_PICKING_FINISHED_WAIT:
 			if (!button)
 			{
-				this.SetState(6);
+				this.SetState(PickPigButton.STATE_PICKING_FINISHED);
 			}
 			break;
-		case 6:
+		case PickPigButton.STATE_PICKING_FINISHED:
 			if (player.GetButton("Backup"))
 			{
 				// Backup after locking goes to wait state 4, which returns to picking rather than
 				// unjoining.
-				this.SetState(4);
+				this.SetState(PickPigButton.STATE_PICKING_WAIT);
 			}
 			break;
 		}
@@ -237,7 +237,7 @@ public sealed class PickPigButton : SpriteButtonObj
 		this.pigButton.scale.set(this.scale);
 		this.pigButton.Draw();
 		// States 5 and 6 show the ready banner above the slot.
-		if (this.currentState > 4)
+		if (this.currentState > PickPigButton.STATE_PICKING_WAIT)
 		{
 			this.pigButton.currentAnim.Draw(this.pos, this.angle, this.origin, this.scale, this.Red(), this.Green(), this.Blue(), 1f, 1);
 			MenuObj.buttonO.pos.set(this.pos);

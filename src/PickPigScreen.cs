@@ -59,10 +59,10 @@ public sealed class PickPigScreen : MenuObj
 		{
 			int cellW = 32;
 			this.pigButtons = new PickPigButton[4];
-			int num = 128;
+			int cellSize = 128;
 			for (int i = 0; i < 4; i++)
 			{
-				this.pigButtons[i] = this.PickPigButtonSetup("data/profile_pics.png", 0, num, num, num, 4f);
+				this.pigButtons[i] = this.PickPigButtonSetup("data/profile_pics.png", 0, cellSize, cellSize, cellSize, 4f);
 				this.pigButtons[i].buttonIndex = i;
 				this.pigButtons[i].PigType(i);
 				this.pigButtons[i].padInputValue = i;
@@ -84,16 +84,16 @@ public sealed class PickPigScreen : MenuObj
 	{
 		for (int i = 0; i < this.pigButtons.Length; i++)
 		{
-			bool flag = false;
+			bool isTaken = false;
 			for (int j = 0; j < this.pigButtons.Length; j++)
 			{
 				// Only fully ready slots block a choice; one still in state 5 does not.
 				if (changeIndex != j && this.pigButtons[j].Ready() && this.pigButtons[j].pigType == desiredPigType)
 				{
-					flag = true;
+					isTaken = true;
 				}
 			}
-			if (flag)
+			if (isTaken)
 			{
 				desiredPigType = desiredPigType + changeDir;
 				if (changeDir > 0 && desiredPigType >= 4)
@@ -122,29 +122,29 @@ public sealed class PickPigScreen : MenuObj
 			// is taken.
 			if (!this.pigButtons[i].Ready() && this.pigButtons[i].pigType == this.pigButtons[changeIndex].pigType)
 			{
-				int num = this.pigButtons[i].pigType;
+				int newPigType = this.pigButtons[i].pigType;
 				for (int j = 0; j < this.pigButtons.Length; j++)
 				{
-					num = num + changeDir;
-					if (changeDir > 0 && num >= 4)
+					newPigType = newPigType + changeDir;
+					if (changeDir > 0 && newPigType >= 4)
 					{
-						num = 0;
+						newPigType = 0;
 					}
-					else if (changeDir < 0 && num < 0)
+					else if (changeDir < 0 && newPigType < 0)
 					{
-						num = 3;
+						newPigType = 3;
 					}
-					bool flag = false;
+					bool isTaken = false;
 					for (int k = 0; k < this.pigButtons.Length; k++)
 					{
-						if (this.pigButtons[k].ReadyOrReadyWait() && this.pigButtons[k].pigType == num)
+						if (this.pigButtons[k].ReadyOrReadyWait() && this.pigButtons[k].pigType == newPigType)
 						{
-							flag = true;
+							isTaken = true;
 						}
 					}
-					if (!flag)
+					if (!isTaken)
 					{
-						this.pigButtons[i].PigType(num);
+						this.pigButtons[i].PigType(newPigType);
 						break;
 					}
 				}
@@ -156,19 +156,19 @@ public sealed class PickPigScreen : MenuObj
 	{
 		float x = CalnoLioBase.GameWidth * 0.5f;
 		float y = CalnoLioBase.GameHeight * 0.5f;
-		float num = 256f;
-		float num2 = 256f;
-		this.pigButtons[0].pos.set(x - num, y - num2);
+		float slotOfsX = 256f;
+		float slotOfsY = 256f;
+		this.pigButtons[0].pos.set(x - slotOfsX, y - slotOfsY);
 		this.pigButtons[0].Draw();
-		this.pigButtons[1].pos.set(x + num, y - num2);
+		this.pigButtons[1].pos.set(x + slotOfsX, y - slotOfsY);
 		this.pigButtons[1].Draw();
-		this.pigButtons[2].pos.set(x - num, y + num2);
+		this.pigButtons[2].pos.set(x - slotOfsX, y + slotOfsY);
 		this.pigButtons[2].Draw();
-		this.pigButtons[3].pos.set(x + num, y + num2);
+		this.pigButtons[3].pos.set(x + slotOfsX, y + slotOfsY);
 		this.pigButtons[3].Draw();
-		float x2 = -50f;
-		float y2 = 0f;
-		MenuObj.buttonO.pos.set(CalnoLioBase.GameWidth * 0.5f + x2, CalnoLioBase.GameHeight * 0.5f + y2);
+		float titleOfsX = -50f;
+		float titleOfsY = 0f;
+		MenuObj.buttonO.pos.set(CalnoLioBase.GameWidth * 0.5f + titleOfsX, CalnoLioBase.GameHeight * 0.5f + titleOfsY);
 		MenuObj.buttonO.pos.add(this.drawOfs);
 		MenuObj.buttonO.Draw();
 		PigGameBase.fontDrawer.Clear();
@@ -192,8 +192,8 @@ public sealed class PickPigScreen : MenuObj
 		if (this.pigButtons != null)
 		{
 			float step = frameTime.GetStep();
-			float num = step * this.lm;
-			this.currentStateTime += num;
+			float scaledStep = step * this.lm;
+			this.currentStateTime += scaledStep;
 			// Slots update only from state 3, after the menu buttons were released, so the press
 			// that opened this screen does not join a player.
 			if (this.currentState >= 3)
@@ -216,31 +216,31 @@ public sealed class PickPigScreen : MenuObj
 				break;
 			case 3:
 			{
-				int num2 = 0;
-				int num3 = 0;
-				int num4 = 0;
-				int num5 = 0;
+				int readyCount = 0;
+				int readyPossibleCount = 0;
+				int pickingWaitCount = 0;
+				int startedCount = 0;
 				for (int j = 0; j < this.pigButtons.Length; j++)
 				{
 					if (this.pigButtons[j].Ready())
 					{
-						num2++;
+						readyCount++;
 					}
 					if (this.pigButtons[j].ReadyPossible())
 					{
-						num3++;
+						readyPossibleCount++;
 					}
 					if (this.pigButtons[j].PickingWait())
 					{
-						num4++;
+						pickingWaitCount++;
 					}
 					if (this.pigButtons[j].Started())
 					{
-						num5++;
+						startedCount++;
 					}
 				}
 				// Start needs at least one ready slot and every joined slot ready.
-				if (num2 > 0 && num2 == num5)
+				if (readyCount > 0 && readyCount == startedCount)
 				{
 					if (MidGame.staticMidGame.ButtonOPressed())
 					{
@@ -263,19 +263,19 @@ public sealed class PickPigScreen : MenuObj
 						{
 							// Finds the lowest controller number not yet in the map and gives it
 							// to each unclaimed character, marked computer controlled.
-							int num6 = 0;
+							int freeController = 0;
 							for (int n = 0; n < MidGame.staticMidGame.pigControllerRemap.Length; n++)
 							{
-								if (MidGame.staticMidGame.pigControllerRemap[n] == num6)
+								if (MidGame.staticMidGame.pigControllerRemap[n] == freeController)
 								{
-									num6++;
-									for (int num7 = 0; num7 < MidGame.staticMidGame.pigControllerRemap.Length; num7++)
+									freeController++;
+									for (int pass = 0; pass < MidGame.staticMidGame.pigControllerRemap.Length; pass++)
 									{
-										for (int num8 = 0; num8 < MidGame.staticMidGame.pigControllerRemap.Length; num8++)
+										for (int remapIndex = 0; remapIndex < MidGame.staticMidGame.pigControllerRemap.Length; remapIndex++)
 										{
-											if (MidGame.staticMidGame.pigControllerRemap[num8] == num6)
+											if (MidGame.staticMidGame.pigControllerRemap[remapIndex] == freeController)
 											{
-												num6++;
+												freeController++;
 											}
 										}
 									}
@@ -283,13 +283,13 @@ public sealed class PickPigScreen : MenuObj
 							}
 							if (MidGame.staticMidGame.pigControllerRemap[m] == -1)
 							{
-								MidGame.staticMidGame.pigControllerRemap[m] = num6;
+								MidGame.staticMidGame.pigControllerRemap[m] = freeController;
 								MidGame.staticMidGame.playerList[m].SetCPUControlled(true);
 							}
 						}
 					}
 				}
-				else if (num4 <= 0 && MidGame.staticMidGame.ButtonAPressed())
+				else if (pickingWaitCount <= 0 && MidGame.staticMidGame.ButtonAPressed())
 				{
 					this.SetState(6);
 				}

@@ -55,7 +55,7 @@ public sealed class PigAntenna : PigPart
 		// The part starts at zero scale and grows to shieldScale during STATE_START.
 		Scale(0f);
 		flashCount = 1;
-		SetState(0);
+		SetState(STATE_START);
 	}
 
 	public bool AntennaIsDead()
@@ -160,10 +160,10 @@ public sealed class PigAntenna : PigPart
 
 	public static void FreeBalls(Player playerTargetObj, LevelObj passedLevel, DelayTimer passedTimer)
 	{
-		// num counts objects broken. The test is num > num2, so up to 5 objects break per ready
-		// tick (num2 = 4) before the timer resets.
-		int num = 0;
-		int num2 = 4;
+		// brokenCount counts objects broken. The test is brokenCount > brokenLimit, so up to 5 objects
+		// break per ready tick (brokenLimit = 4) before the timer resets.
+		int brokenCount = 0;
+		int brokenLimit = 4;
 		// Breaking waits on the timer. While it is in STATE_ACTIVE, Update ticks breakTimer by 500
 		// per cycle.
 		if (!passedTimer.isReady())
@@ -177,11 +177,11 @@ public sealed class PigAntenna : PigPart
 			if (BlockIsBaseAcceptable(playerTargetObj, passedLevel, WallSpaceBreakBlock.objList[i]))
 			{
 				BreakBlock(playerTargetObj, WallSpaceBreakBlock.objList[i]);
-				num++;
+				brokenCount++;
 			}
 			// The timer is reset only when the cap is exceeded. If a full pass breaks 5 or fewer,
 			// the timer stays ready and breaking continues on the next frame.
-			if (num > num2)
+			if (brokenCount > brokenLimit)
 			{
 				passedTimer.reset();
 				return;
@@ -192,9 +192,9 @@ public sealed class PigAntenna : PigPart
 			if (BlockIsBaseAcceptable(playerTargetObj, passedLevel, WallLuckyCatBreak.objList[j]))
 			{
 				BreakBlock(playerTargetObj, WallLuckyCatBreak.objList[j]);
-				num++;
+				brokenCount++;
 			}
-			if (num > num2)
+			if (brokenCount > brokenLimit)
 			{
 				passedTimer.reset();
 				return;
@@ -205,9 +205,9 @@ public sealed class PigAntenna : PigPart
 			if (BlockIsBaseAcceptable(playerTargetObj, passedLevel, WallSteinBlock.objList[k]))
 			{
 				BreakBlock(playerTargetObj, WallSteinBlock.objList[k]);
-				num++;
+				brokenCount++;
 			}
-			if (num > num2)
+			if (brokenCount > brokenLimit)
 			{
 				passedTimer.reset();
 				return;
@@ -218,9 +218,9 @@ public sealed class PigAntenna : PigPart
 			if (BlockIsBaseAcceptable(playerTargetObj, passedLevel, WallSpaceBigBlock.objList[l]))
 			{
 				BreakBlock(playerTargetObj, WallSpaceBigBlock.objList[l]);
-				num++;
+				brokenCount++;
 			}
-			if (num > num2)
+			if (brokenCount > brokenLimit)
 			{
 				passedTimer.reset();
 				return;
@@ -231,9 +231,9 @@ public sealed class PigAntenna : PigPart
 			if (BlockIsBaseAcceptable(playerTargetObj, passedLevel, MobPinataObj.objList[m]))
 			{
 				BreakBlock(playerTargetObj, MobPinataObj.objList[m]);
-				num++;
+				brokenCount++;
 			}
-			if (num > num2)
+			if (brokenCount > brokenLimit)
 			{
 				passedTimer.reset();
 				return;
@@ -244,57 +244,57 @@ public sealed class PigAntenna : PigPart
 			if (BlockIsBaseAcceptable(playerTargetObj, passedLevel, IceCubeObj.objList[n]))
 			{
 				BreakBlock(playerTargetObj, IceCubeObj.objList[n]);
-				num++;
+				brokenCount++;
 			}
-			if (num > num2)
+			if (brokenCount > brokenLimit)
 			{
 				passedTimer.reset();
 				return;
 			}
 		}
-		for (int num3 = 0; num3 < PillBugVacuum.objList.Length; num3++)
+		for (int i = 0; i < PillBugVacuum.objList.Length; i++)
 		{
 			// Pill bugs also have to pass the state filter in BlockIsPillBugAcceptable.
-			if (BlockIsBaseAcceptable(playerTargetObj, passedLevel, PillBugVacuum.objList[num3]) && BlockIsPillBugAcceptable(PillBugVacuum.objList[num3]))
+			if (BlockIsBaseAcceptable(playerTargetObj, passedLevel, PillBugVacuum.objList[i]) && BlockIsPillBugAcceptable(PillBugVacuum.objList[i]))
 			{
-				BreakBlock(playerTargetObj, PillBugVacuum.objList[num3]);
-				num++;
+				BreakBlock(playerTargetObj, PillBugVacuum.objList[i]);
+				brokenCount++;
 			}
-			if (num > num2)
-			{
-				passedTimer.reset();
-				return;
-			}
-		}
-		for (int num4 = 0; num4 < PillBugOnFoot.objList.Length; num4++)
-		{
-			if (BlockIsBaseAcceptable(playerTargetObj, passedLevel, PillBugOnFoot.objList[num4]) && BlockIsPillBugAcceptable(PillBugOnFoot.objList[num4]))
-			{
-				BreakBlock(playerTargetObj, PillBugOnFoot.objList[num4]);
-				num++;
-			}
-			if (num > num2)
+			if (brokenCount > brokenLimit)
 			{
 				passedTimer.reset();
 				return;
 			}
 		}
-		for (int num5 = 0; num5 < PillBugGlutton.objList.Length; num5++)
+		for (int i = 0; i < PillBugOnFoot.objList.Length; i++)
 		{
-			if (BlockIsBaseAcceptable(playerTargetObj, passedLevel, PillBugGlutton.objList[num5]) && BlockIsPillBugAcceptable(PillBugGlutton.objList[num5]))
+			if (BlockIsBaseAcceptable(playerTargetObj, passedLevel, PillBugOnFoot.objList[i]) && BlockIsPillBugAcceptable(PillBugOnFoot.objList[i]))
 			{
-				BreakBlock(playerTargetObj, PillBugGlutton.objList[num5]);
-				num++;
+				BreakBlock(playerTargetObj, PillBugOnFoot.objList[i]);
+				brokenCount++;
 			}
-			if (num > num2)
+			if (brokenCount > brokenLimit)
 			{
 				passedTimer.reset();
 				return;
 			}
 		}
-		for (int num6 = 0; num6 < BowlingBall.objList.Length; num6++)
+		for (int i = 0; i < PillBugGlutton.objList.Length; i++)
 		{
-			if (BlockIsBaseAcceptable(playerTargetObj, passedLevel, BowlingBall.objList[num6]))
+			if (BlockIsBaseAcceptable(playerTargetObj, passedLevel, PillBugGlutton.objList[i]) && BlockIsPillBugAcceptable(PillBugGlutton.objList[i]))
+			{
+				BreakBlock(playerTargetObj, PillBugGlutton.objList[i]);
+				brokenCount++;
+			}
+			if (brokenCount > brokenLimit)
+			{
+				passedTimer.reset();
+				return;
+			}
+		}
+		for (int i = 0; i < BowlingBall.objList.Length; i++)
+		{
+			if (BlockIsBaseAcceptable(playerTargetObj, passedLevel, BowlingBall.objList[i]))
 			{
 				// Bowling balls get damage with the player set as both instigator and damager.
 				// BreakBlock sets the instigator only.
@@ -304,108 +304,108 @@ public sealed class PigAntenna : PigPart
 				DamageInfo.staticDamage.attackDir.set(0f);
 				DamageInfo.staticDamage.damageAmount = 1;
 				DamageInfo.staticDamage.damageType = 32;
-				BowlingBall.objList[num6].DamageHit(DamageInfo.staticDamage);
-				num++;
+				BowlingBall.objList[i].DamageHit(DamageInfo.staticDamage);
+				brokenCount++;
 			}
-			if (num > num2)
+			if (brokenCount > brokenLimit)
 			{
 				passedTimer.reset();
 				return;
 			}
 		}
-		for (int num7 = 0; num7 < WallWheat.objList.Length; num7++)
+		for (int i = 0; i < WallWheat.objList.Length; i++)
 		{
-			if (BlockIsBaseAcceptable(playerTargetObj, passedLevel, WallWheat.objList[num7]))
+			if (BlockIsBaseAcceptable(playerTargetObj, passedLevel, WallWheat.objList[i]))
 			{
-				BreakBlock(playerTargetObj, WallWheat.objList[num7]);
-				num++;
+				BreakBlock(playerTargetObj, WallWheat.objList[i]);
+				brokenCount++;
 			}
-			if (num > num2)
+			if (brokenCount > brokenLimit)
 			{
 				passedTimer.reset();
 				return;
 			}
 		}
-		for (int num8 = 0; num8 < MobGopherObj.objList.Length; num8++)
+		for (int i = 0; i < MobGopherObj.objList.Length; i++)
 		{
-			if (BlockIsBaseAcceptable(playerTargetObj, passedLevel, MobGopherObj.objList[num8]) && MobGopherObj.objList[num8].currentState != 4 && MobGopherObj.objList[num8].currentState != 3)
+			if (BlockIsBaseAcceptable(playerTargetObj, passedLevel, MobGopherObj.objList[i]) && MobGopherObj.objList[i].currentState != 4 && MobGopherObj.objList[i].currentState != 3)
 			{
-				BreakBlock(playerTargetObj, MobGopherObj.objList[num8]);
-				num++;
+				BreakBlock(playerTargetObj, MobGopherObj.objList[i]);
+				brokenCount++;
 			}
-			if (num > num2)
+			if (brokenCount > brokenLimit)
 			{
 				passedTimer.reset();
 				return;
 			}
 		}
-		for (int num9 = 0; num9 < WallStrawBlock.holdingBallList.Length; num9++)
+		for (int i = 0; i < WallStrawBlock.holdingBallList.Length; i++)
 		{
 			// Straw-held balls are not damaged. Their transit is turned back to BEGIN instead.
 			// They still count toward the cap.
-			if (WallStrawBlock.holdingBallList[num9] != null && WallStrawBlock.holdingBallList[num9].currentLevel == playerTargetObj.currentLevel && WallStrawBlock.holdingBallList[num9].currentLevel == passedLevel && !WallStrawBlock.holdingBallList[num9].Deleted())
+			if (WallStrawBlock.holdingBallList[i] != null && WallStrawBlock.holdingBallList[i].currentLevel == playerTargetObj.currentLevel && WallStrawBlock.holdingBallList[i].currentLevel == passedLevel && !WallStrawBlock.holdingBallList[i].Deleted())
 			{
-				WallStrawBlock.holdingBallList[num9].transitDirection = WallStrawBlock.TRANSIT_DIRECTION.BEGIN;
-				num++;
+				WallStrawBlock.holdingBallList[i].transitDirection = WallStrawBlock.TRANSIT_DIRECTION.BEGIN;
+				brokenCount++;
 			}
-			if (num > num2)
-			{
-				passedTimer.reset();
-				return;
-			}
-		}
-		for (int num10 = 0; num10 < WallDartBoard.objList.Length; num10++)
-		{
-			if (BlockIsBaseAcceptable(playerTargetObj, passedLevel, WallDartBoard.objList[num10]))
-			{
-				WallDartBoard.objList[num10].OutsideBreak();
-				num++;
-			}
-			if (num > num2)
+			if (brokenCount > brokenLimit)
 			{
 				passedTimer.reset();
 				return;
 			}
 		}
-		for (int num11 = 0; num11 < WallBallTree.objList.Length; num11++)
+		for (int i = 0; i < WallDartBoard.objList.Length; i++)
 		{
-			if (BlockIsBaseAcceptable(playerTargetObj, passedLevel, WallBallTree.objList[num11]) && WallBallTree.objList[num11].currentState != 1)
+			if (BlockIsBaseAcceptable(playerTargetObj, passedLevel, WallDartBoard.objList[i]))
 			{
-				BreakBlock(playerTargetObj, WallBallTree.objList[num11]);
-				num++;
+				WallDartBoard.objList[i].OutsideBreak();
+				brokenCount++;
 			}
-			if (num > num2)
+			if (brokenCount > brokenLimit)
 			{
 				passedTimer.reset();
 				return;
 			}
 		}
-		for (int num12 = 0; num12 < WallBubbleBlock.objList.Length; num12++)
+		for (int i = 0; i < WallBallTree.objList.Length; i++)
 		{
-			if (BlockIsBaseAcceptable(playerTargetObj, passedLevel, WallBubbleBlock.objList[num12]))
+			if (BlockIsBaseAcceptable(playerTargetObj, passedLevel, WallBallTree.objList[i]) && WallBallTree.objList[i].currentState != 1)
+			{
+				BreakBlock(playerTargetObj, WallBallTree.objList[i]);
+				brokenCount++;
+			}
+			if (brokenCount > brokenLimit)
+			{
+				passedTimer.reset();
+				return;
+			}
+		}
+		for (int i = 0; i < WallBubbleBlock.objList.Length; i++)
+		{
+			if (BlockIsBaseAcceptable(playerTargetObj, passedLevel, WallBubbleBlock.objList[i]))
 			{
 				DamageInfo.staticDamage.Clear();
 				DamageInfo.staticDamage.instigator = playerTargetObj;
 				DamageInfo.staticDamage.attackDir.set(0f);
 				DamageInfo.staticDamage.damageAmount = 1;
 				DamageInfo.staticDamage.damageType = 32;
-				WallBubbleBlock.objList[num12].OutsideExplode(DamageInfo.staticDamage);
-				num++;
+				WallBubbleBlock.objList[i].OutsideExplode(DamageInfo.staticDamage);
+				brokenCount++;
 			}
-			if (num > num2)
+			if (brokenCount > brokenLimit)
 			{
 				passedTimer.reset();
 				return;
 			}
 		}
-		for (int num13 = 0; num13 < BombBall.objList.Length; num13++)
+		for (int i = 0; i < BombBall.objList.Length; i++)
 		{
-			if (BlockIsBaseAcceptable(playerTargetObj, passedLevel, BombBall.objList[num13]))
+			if (BlockIsBaseAcceptable(playerTargetObj, passedLevel, BombBall.objList[i]))
 			{
-				BombBall.objList[num13].Explode(playerTargetObj);
-				num++;
+				BombBall.objList[i].Explode(playerTargetObj);
+				brokenCount++;
 			}
-			if (num > num2)
+			if (brokenCount > brokenLimit)
 			{
 				passedTimer.reset();
 				return;
@@ -471,32 +471,32 @@ public sealed class PigAntenna : PigPart
 		currentStateTime += timestep;
 		switch (currentState)
 		{
-		case 0:
+		case STATE_START:
 		{
-			float num = 300f;
+			float growTime = 300f;
 			// Grows linearly over 300. For example, at 150 the scale is 2 * 150 / 300 = 1.
-			Scale(shieldScale * currentStateTime / num);
-			if (currentStateTime >= num)
+			Scale(shieldScale * currentStateTime / growTime);
+			if (currentStateTime >= growTime)
 			{
 				Scale(shieldScale);
-				SetState(1);
+				SetState(STATE_ACTIVE);
 			}
 			break;
 		}
-		case 1:
+		case STATE_ACTIVE:
 			breakTimer.update(timestep);
 			break;
-		case 2:
+		case STATE_DYING:
 		{
-			float num = 1000f;
-			if (currentStateTime >= num)
+			float shrinkTime = 1000f;
+			if (currentStateTime >= shrinkTime)
 			{
-				SetState(3);
+				SetState(STATE_DEAD);
 			}
 			else
 			{
 				// Shrinks linearly from shieldScale to 0 over 1000.
-				Scale(shieldScale * (num - currentStateTime) / num);
+				Scale(shieldScale * (shrinkTime - currentStateTime) / shrinkTime);
 			}
 			break;
 		}
