@@ -319,15 +319,15 @@ public class PigBossBase : PillBugBase
 		// Detached parts use posOffset as an absolute position, with no rotation or scaling by
 		// this segment.
 		PigGameObj.scrapDrawVec1.set(drawPart.posOffset.x, drawPart.posOffset.y);
-		float num = drawPart.angle;
+		float drawAngle = drawPart.angle;
 		// If either animScale is non-zero, the scale pulses sinusoidally around the object's
 		// scale. The flip factors are applied afterwards, so a flip of -1 mirrors the pulsing
 		// scale too.
 		if (drawPart.animScaleX != 0f || drawPart.animScaleY != 0f)
 		{
-			float num2 = drawPart.animScaleX * Mathf.Sin(drawPart.animTimeX * drawPart.animSpeedX) + this.scale.x;
-			float num3 = drawPart.animScaleY * Mathf.Sin(drawPart.animTimeY * drawPart.animSpeedY) + this.scale.y;
-			PigGameObj.scrapDrawVec2.set(num2, num3);
+			float pulseScaleX = drawPart.animScaleX * Mathf.Sin(drawPart.animTimeX * drawPart.animSpeedX) + this.scale.x;
+			float pulseScaleY = drawPart.animScaleY * Mathf.Sin(drawPart.animTimeY * drawPart.animSpeedY) + this.scale.y;
+			PigGameObj.scrapDrawVec2.set(pulseScaleX, pulseScaleY);
 		}
 		else
 		{
@@ -338,7 +338,7 @@ public class PigBossBase : PillBugBase
 		PigGameObj.scrapDrawVec2.y = PigGameObj.scrapDrawVec2.y * drawPart.animFlipY;
 		PigBossBase.lastDrawPos.set(PigGameObj.scrapDrawVec1);
 		PigBossBase.lastDrawScale.set(PigGameObj.scrapDrawVec2);
-		this.lastDrawAngle = num;
+		this.lastDrawAngle = drawAngle;
 	}
 	
 	protected void DrawAttachPrep(BossPart drawPart, SpriteAnim drawSprite, bool usePartAngle)
@@ -348,18 +348,18 @@ public class PigBossBase : PillBugBase
 		// its position still follows the segment rotation.
 		PigGameObj.scrapDrawVec1.set(drawPart.posOffset.x, drawPart.posOffset.y);
 		PigGameObj.scrapDrawVec1.multiply(this.scale);
-		float num = this.angle + drawPart.angle;
+		float drawAngle = this.angle + drawPart.angle;
 		if (usePartAngle)
 		{
-			num = drawPart.angle;
+			drawAngle = drawPart.angle;
 		}
 		MathHelp.RotateVector(PigGameObj.scrapDrawVec1, MathHelp.toRadians(this.angle));
 		PigGameObj.scrapDrawVec1.add(this.pos);
 		if (drawPart.animScaleX != 0f || drawPart.animScaleY != 0f)
 		{
-			float num2 = drawPart.animScaleX * Mathf.Sin(drawPart.animTimeX * drawPart.animSpeedX) + this.scale.x;
-			float num3 = drawPart.animScaleY * Mathf.Sin(drawPart.animTimeY * drawPart.animSpeedY) + this.scale.y;
-			PigGameObj.scrapDrawVec2.set(num2, num3);
+			float pulseScaleX = drawPart.animScaleX * Mathf.Sin(drawPart.animTimeX * drawPart.animSpeedX) + this.scale.x;
+			float pulseScaleY = drawPart.animScaleY * Mathf.Sin(drawPart.animTimeY * drawPart.animSpeedY) + this.scale.y;
+			PigGameObj.scrapDrawVec2.set(pulseScaleX, pulseScaleY);
 		}
 		else
 		{
@@ -370,7 +370,7 @@ public class PigBossBase : PillBugBase
 		PigGameObj.scrapDrawVec2.y = PigGameObj.scrapDrawVec2.y * drawPart.animFlipY;
 		PigBossBase.lastDrawPos.set(PigGameObj.scrapDrawVec1);
 		PigBossBase.lastDrawScale.set(PigGameObj.scrapDrawVec2);
-		this.lastDrawAngle = num;
+		this.lastDrawAngle = drawAngle;
 	}
 	
 	private void DrawDetachInternal(BossPart drawPart, SpriteAnim drawSprite, bool drawShadow)

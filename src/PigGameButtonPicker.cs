@@ -46,13 +46,13 @@ public sealed class PigGameButtonPicker : GenericButton
             // Pulse adds 0 to 0.1 to the 1.05 scale, repeating every pi seconds of state time.
             pulseScale = Mathf.Abs(Mathf.Cos(
                                       currentStateTime / 1000f) * 0.1f);
-            float num = 1.05f;
+            float baseScale = 1.05f;
             backgroundBox.setSize((fontDrawer.getWidth()
                 + paddingX * 2f)
-                * (num + pulseScale),
+                * (baseScale + pulseScale),
                 (fontDrawer.getHeight()
                 + paddingY * 2f)
-                * (num + pulseScale));
+                * (baseScale + pulseScale));
             // Centres the box on the text whatever its size, so the pulse grows evenly on all
             // sides.
             backgroundBox.Pos(drawPos.x

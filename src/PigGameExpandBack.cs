@@ -71,33 +71,33 @@ public sealed class PigGameExpandBack : GenericButton
 		{
 			// Counts how many special characters come before the limit, to know whether the limit
 			// falls inside a marked span.
-			int num = 0;
-			bool flag = false;
-			while (num < i)
+			int charIndex = 0;
+			bool inMarkedSpan = false;
+			while (charIndex < i)
 			{
-				if (this.name[num] == FontDrawer.specialChar)
+				if (this.name[charIndex] == FontDrawer.specialChar)
 				{
-					flag = !flag;
+					inMarkedSpan = !inMarkedSpan;
 				}
-				num++;
+				charIndex++;
 			}
-			bool flag2 = false;
-			while (i < this.name.Length && !flag2)
+			bool foundBreak = false;
+			while (i < this.name.Length && !foundBreak)
 			{
 				if (this.name[i] == FontDrawer.specialChar)
 				{
-					flag = !flag;
+					inMarkedSpan = !inMarkedSpan;
 				}
 				// Only a space outside a marked span can end the first line, so a marked span is
 				// never split.
-				if (!flag && this.name[i] == ' ')
+				if (!inMarkedSpan && this.name[i] == ' ')
 				{
-					flag2 = true;
+					foundBreak = true;
 					break;
 				}
 				i++;
 			}
-			if (flag2)
+			if (foundBreak)
 			{
 				this.line2 = true;
 				// The space at position i is dropped: it ends neither line.

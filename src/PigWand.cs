@@ -54,7 +54,7 @@ public sealed class PigWand : PigPart
 	{
 		this.currentState = newState;
 		this.currentStateTime = 0f;
-		if (this.currentState == 2)
+		if (this.currentState == PigWand.STATE_DYING)
 		{
 			PigGameObj.PlaySound(541);
 		}
@@ -74,7 +74,7 @@ public sealed class PigWand : PigPart
 		this.flashTimer.Delay(1000f);
 		this.flashTimer.reset();
 		this.targetPos.set(this.ownerPlayer.pos);
-		this.SetState(0);
+		this.SetState(PigWand.STATE_START);
 	}
 
 	/// <summary>
@@ -83,7 +83,7 @@ public sealed class PigWand : PigPart
 	/// </summary>
 	public override void ResetPowerup()
 	{
-		if (this.currentState == 1)
+		if (this.currentState == PigWand.STATE_ACTIVE)
 		{
 			PigGameObj.PlaySound(541);
 		}
@@ -96,16 +96,16 @@ public sealed class PigWand : PigPart
 	/// </summary>
 	public bool WandIsDead()
 	{
-		return this.damageTimerWait.isReady() && this.currentState == 3;
+		return this.damageTimerWait.isReady() && this.currentState == PigWand.STATE_DEAD;
 	}
 
 	public override void LoadContent()
 	{
 		base.LoadContent();
-		int num = 32;
-		int num2 = 32;
+		int rowEnd = 32;
+		int columnEnd = 32;
 		this.idleAnimIndex = 49;
-		this.InitAnim(this.idleAnimIndex, true, num, num2, new Point(5, 16), 1);
+		this.InitAnim(this.idleAnimIndex, true, rowEnd, columnEnd, new Point(5, 16), 1);
 		this.respondsToBarf = false;
 	}
 
@@ -171,7 +171,7 @@ public sealed class PigWand : PigPart
 
 	public override void Update(FrameTime frameTime)
 	{
-		float num = frameTime.GetStepPlayer() * this.lm;
+		float timestep = frameTime.GetStepPlayer() * this.lm;
 		if (this.ownerPlayer != null)
 		{
 			// Target sits lockDist units directly opposite the owner's facing, so the wand trails
@@ -180,7 +180,7 @@ public sealed class PigWand : PigPart
 			MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(this.ownerPlayer.angle + 180f));
 			PigGameObj.scrapVec1.add(this.ownerPlayer.pos);
 			this.targetPos.set(PigGameObj.scrapVec1);
-			this.angle += this.rotateSpeed * num;
+			this.angle += this.rotateSpeed * timestep;
 			// Moves a fixed fraction toward the target each update, independent of timestep.
 			this.pos.set(MathHelp.Lerp(this.pos.x, this.targetPos.x, this.lerpTarget), MathHelp.Lerp(this.pos.y, this.targetPos.y, this.lerpTarget));
 		}
@@ -188,29 +188,29 @@ public sealed class PigWand : PigPart
 		{
 			this.currentAnim.Update(frameTime);
 		}
-		this.currentStateTime += num;
-		int num2 = this.currentState;
-		if (num2 != 0)
+		this.currentStateTime += timestep;
+		int state = this.currentState;
+		if (state != PigWand.STATE_START)
 		{
-			if (num2 != 1)
+			if (state != PigWand.STATE_ACTIVE)
 			{
-				if (num2 == 2)
+				if (state == PigWand.STATE_DYING)
 				{
 					// Speed is only written while unpaused so a pause keeps its own speed setting.
 					if (!MidGame.staticMidGame.GameplayPaused())
 					{
 						MidGame.staticMidGame.frameTime.speedMod = 1f;
 					}
-					float num3 = 1000f;
-					if (this.currentStateTime >= num3)
+					float dyingTime = 1000f;
+					if (this.currentStateTime >= dyingTime)
 					{
-						this.SetState(3);
+						this.SetState(PigWand.STATE_DEAD);
 					}
 					else if (!MidGame.staticMidGame.GameplayPaused())
 					{
 						// Eases speed from 0.1 to 1 over 1000 time units; halfway (500) gives
 						// 0.55.
-						float speedMod = Mathf.Lerp(PigWand.timeSlowMod, 1f, this.currentStateTime / num3);
+						float speedMod = Mathf.Lerp(PigWand.timeSlowMod, 1f, this.currentStateTime / dyingTime);
 						MidGame.staticMidGame.frameTime.speedMod = speedMod;
 					}
 				}
@@ -221,8 +221,8 @@ public sealed class PigWand : PigPart
 				// stopped, but the tick limit still ends the state.
 				if (UnlockMoverGroup.moverInUse == null && MidGame.CurrentPlayer().GameModeTimerAllowedToCount())
 				{
-					this.UpdateTimeFlash(num);
-					this.UpdateWandSparkles(num);
+					this.UpdateTimeFlash(timestep);
+					this.UpdateWandSparkles(timestep);
 					if (!MidGame.staticMidGame.GameplayPaused())
 					{
 						MidGame.staticMidGame.frameTime.speedMod = PigWand.timeSlowMod;
@@ -230,25 +230,25 @@ public sealed class PigWand : PigPart
 				}
 				if (this.tickCount >= this.tickCountMax)
 				{
-					this.SetState(2);
+					this.SetState(PigWand.STATE_DYING);
 				}
 			}
 		}
 		else
 		{
 			this.lerpTarget = 0.05f;
-			float num4 = 300f;
+			float startTime = 300f;
 			// After 300 time units the wand grows, fires an immediate pulse via readyUp, and
 			// becomes active.
-			if (this.currentStateTime >= num4)
+			if (this.currentStateTime >= startTime)
 			{
 				this.lerpTarget = 0.1f;
 				base.Scale(this.shieldScale);
 				this.flashTimer.readyUp();
 				PigGameObj.PlaySound(539);
-				this.UpdateWandSparkles(num);
-				this.UpdateTimeFlash(num);
-				this.SetState(1);
+				this.UpdateWandSparkles(timestep);
+				this.UpdateTimeFlash(timestep);
+				this.SetState(PigWand.STATE_ACTIVE);
 			}
 		}
 	}
@@ -256,7 +256,7 @@ public sealed class PigWand : PigPart
 	public override void Draw()
 	{
 		// Nothing is drawn once dead; two layers are drawn each frame.
-		if (this.currentState != 3)
+		if (this.currentState != PigWand.STATE_DEAD)
 		{
 			this.currentAnim.ClampFrameNum();
 			this.currentAnim.Draw(this.pos, 0f, this.origin, this.scale, this.color, 0);

@@ -29,11 +29,11 @@ public class PigWing : PigPart
 
 	public PigWing()
 	{
-		this.anims = new SpriteAnim[4];
+		this.anims = new SpriteAnim[PigWing.ANIMS_WING_MAX];
 		// Shared sprite data is allocated once for all wings.
 		if (PigWing.spriteAnimSharedWing == null)
 		{
-			PigWing.spriteAnimSharedWing = new SpriteAnimShared[4];
+			PigWing.spriteAnimSharedWing = new SpriteAnimShared[PigWing.ANIMS_WING_MAX];
 		}
 		this.cellWidth = 32;
 		this.cellHeight = 32;
@@ -45,19 +45,19 @@ public class PigWing : PigPart
 	public override void LoadContent()
 	{
 		base.LoadContent();
-		int num = 32;
-		int num2 = 32;
-		this.InitAnim(0, true, num, num2, new Point(3, 0), 3, PigWing.spriteAnimSharedWing);
-		this.InitAnim(1, false, num, num2, new Point(7, 8), 7, PigWing.spriteAnimSharedWing);
-		this.InitAnim(2, true, num, num2, new Point(3, 9), 8, PigWing.spriteAnimSharedWing);
-		this.InitAnim(3, false, num, num2, new Point(9, 8), 5, PigWing.spriteAnimSharedWing);
+		int rowEnd = 32;
+		int columnEnd = 32;
+		this.InitAnim(PigWing.ANIMS_WING_IDLE, true, rowEnd, columnEnd, new Point(3, 0), 3, PigWing.spriteAnimSharedWing);
+		this.InitAnim(PigWing.ANIMS_WING_BOOST, false, rowEnd, columnEnd, new Point(7, 8), 7, PigWing.spriteAnimSharedWing);
+		this.InitAnim(PigWing.ANIMS_WING_HOVER, true, rowEnd, columnEnd, new Point(3, 9), 8, PigWing.spriteAnimSharedWing);
+		this.InitAnim(PigWing.ANIMS_WING_BOOST_IDLE, false, rowEnd, columnEnd, new Point(9, 8), 5, PigWing.spriteAnimSharedWing);
 		this.respondsToBarf = false;
-		this.idleAnimIndex = 0;
+		this.idleAnimIndex = PigWing.ANIMS_WING_IDLE;
 	}
 
 	public void ResetIdleAnim()
 	{
-		this.PlayAnim(0, PigPart.playSpeed);
+		this.PlayAnim(PigWing.ANIMS_WING_IDLE, PigPart.playSpeed);
 	}
 
 	/// <summary>
@@ -65,7 +65,7 @@ public class PigWing : PigPart
 	/// </summary>
 	public void PlayBoostBackward()
 	{
-		if (base.GetAnimIndex() == 3)
+		if (base.GetAnimIndex() == PigWing.ANIMS_WING_BOOST_IDLE)
 		{
 			this.currentAnim.playing = true;
 			this.currentAnim.SetPlaySpeed(this.wingBoostSpeedBack);
@@ -74,7 +74,7 @@ public class PigWing : PigPart
 
 	public void PlayBoostForward()
 	{
-		if (base.GetAnimIndex() == 3)
+		if (base.GetAnimIndex() == PigWing.ANIMS_WING_BOOST_IDLE)
 		{
 			this.currentAnim.playing = true;
 			this.currentAnim.SetPlaySpeed(this.wingBoostSpeed);
@@ -84,17 +84,17 @@ public class PigWing : PigPart
 	public override void Update(FrameTime frameTime)
 	{
 		base.Update(frameTime);
-		int num = this.currentAnim.AnimIndex();
+		int currentAnimIndex = this.currentAnim.AnimIndex();
 		// While boosting without a captured ball, the boost animation plays once, then holds
 		// boost-idle at boostIdleEndFrame.
 		if (this.ownerPlayer.IsBoostingAttack() && !this.ownerPlayer.CapturedBall())
 		{
-			int animIndex = 3;
-			if (num != 1)
+			int animIndex = PigWing.ANIMS_WING_BOOST_IDLE;
+			if (currentAnimIndex != PigWing.ANIMS_WING_BOOST)
 			{
-				if (num != 3 && num != 1)
+				if (currentAnimIndex != PigWing.ANIMS_WING_BOOST_IDLE && currentAnimIndex != PigWing.ANIMS_WING_BOOST)
 				{
-					this.PlayAnim(1, PigPart.playSpeed);
+					this.PlayAnim(PigWing.ANIMS_WING_BOOST, PigPart.playSpeed);
 				}
 			}
 			else if (this.AnimDone())
@@ -107,28 +107,28 @@ public class PigWing : PigPart
 		{
 			// Normalized fly speed drives play speed; at or below 0.3 the hover animation plays at
 			// a fixed 0.6.
-			float num2 = this.ownerPlayer.GetFlySpeedNormalized();
+			float flySpeed = this.ownerPlayer.GetFlySpeedNormalized();
 			if (this.ownerPlayer.IsBoostingAttack())
 			{
-				num2 *= 3f;
+				flySpeed *= 3f;
 			}
-			int num3 = 0;
-			if (num2 <= 0.3f)
+			int nextAnimIndex = PigWing.ANIMS_WING_IDLE;
+			if (flySpeed <= 0.3f)
 			{
-				num2 = 0.6f;
-				num3 = 2;
+				flySpeed = 0.6f;
+				nextAnimIndex = PigWing.ANIMS_WING_HOVER;
 			}
 			// Leaving a boost switches animation at once; other switches wait for a one-shot to
 			// finish or happen on looping ones.
-			if (num == 1 || num == 3)
+			if (currentAnimIndex == PigWing.ANIMS_WING_BOOST || currentAnimIndex == PigWing.ANIMS_WING_BOOST_IDLE)
 			{
-				this.PlayAnim(num3, PigPart.playSpeed);
+				this.PlayAnim(nextAnimIndex, PigPart.playSpeed);
 			}
-			if (num != num3 && num != 1 && num != 3 && (this.currentAnim.AnimDone() || this.currentAnim.Looping()))
+			if (currentAnimIndex != nextAnimIndex && currentAnimIndex != PigWing.ANIMS_WING_BOOST && currentAnimIndex != PigWing.ANIMS_WING_BOOST_IDLE && (this.currentAnim.AnimDone() || this.currentAnim.Looping()))
 			{
-				this.PlayAnim(num3, PigPart.playSpeed);
+				this.PlayAnim(nextAnimIndex, PigPart.playSpeed);
 			}
-			this.SetPlaySpeed(num2);
+			this.SetPlaySpeed(flySpeed);
 		}
 	}
 }

@@ -12,20 +12,20 @@ public sealed class PigWingRobot : PigWing
 	{
 		if (PigWingRobot.spriteAnimSharedWingRobot == null)
 		{
-			PigWingRobot.spriteAnimSharedWingRobot = new SpriteAnimShared[4];
+			PigWingRobot.spriteAnimSharedWingRobot = new SpriteAnimShared[PigWing.ANIMS_WING_MAX];
 		}
 	}
 
 	public override void LoadContent()
 	{
 		base.LoadContent();
-		int num = 32;
-		int num2 = 32;
+		int rowEnd = 32;
+		int columnEnd = 32;
 		// Idle and hover share frames, as do boost and boost-idle.
-		this.InitAnim(0, true, num, num2, new Point(16, 2), 2, PigWingRobot.spriteAnimSharedWingRobot);
-		this.InitAnim(1, false, num, num2, new Point(18, 2), 3, PigWingRobot.spriteAnimSharedWingRobot);
-		this.InitAnim(2, true, num, num2, new Point(16, 2), 2, PigWingRobot.spriteAnimSharedWingRobot);
-		this.InitAnim(3, false, num, num2, new Point(18, 2), 3, PigWingRobot.spriteAnimSharedWingRobot);
+		this.InitAnim(PigWing.ANIMS_WING_IDLE, true, rowEnd, columnEnd, new Point(16, 2), 2, PigWingRobot.spriteAnimSharedWingRobot);
+		this.InitAnim(PigWing.ANIMS_WING_BOOST, false, rowEnd, columnEnd, new Point(18, 2), 3, PigWingRobot.spriteAnimSharedWingRobot);
+		this.InitAnim(PigWing.ANIMS_WING_HOVER, true, rowEnd, columnEnd, new Point(16, 2), 2, PigWingRobot.spriteAnimSharedWingRobot);
+		this.InitAnim(PigWing.ANIMS_WING_BOOST_IDLE, false, rowEnd, columnEnd, new Point(18, 2), 3, PigWingRobot.spriteAnimSharedWingRobot);
 		// Boost-idle hold frame must stay within this animation's shorter frame count.
 		this.boostIdleEndFrame = 2;
 	}
