@@ -201,8 +201,8 @@ public sealed class PillBugBully : PillBugBase
 	public PillBugBully()
 	{
 		this.classType = 104;
-		this.anims = new SpriteAnim[15];
-		PillBugBully.spriteAnimShared = new SpriteAnimShared[15];
+		this.anims = new SpriteAnim[PillBugBully.ANIMS_MAX];
+		PillBugBully.spriteAnimShared = new SpriteAnimShared[PillBugBully.ANIMS_MAX];
 		this.cellWidth = 32;
 		this.cellHeight = 48;
 		this.hitWidthHalf = 32f;
@@ -225,13 +225,13 @@ public sealed class PillBugBully : PillBugBase
 		}
 		if (PillBugBully.objListGame == null)
 		{
-			PillBugBully.objListGame = new PillBugBully[50];
+			PillBugBully.objListGame = new PillBugBully[PillBugBully.objMax];
 			for (int i = 0; i < PillBugBully.objListGame.Length; i++)
 			{
 				PillBugBully.objListGame[i] = new PillBugBully();
 				PillBugBully.objListGame[i].LoadContent();
 			}
-			PillBugBully.objListEditor = new PillBugBully[50];
+			PillBugBully.objListEditor = new PillBugBully[PillBugBully.objMax];
 			for (int j = 0; j < PillBugBully.objListEditor.Length; j++)
 			{
 				PillBugBully.objListEditor[j] = new PillBugBully();
@@ -257,40 +257,40 @@ public sealed class PillBugBully : PillBugBase
 	/// </summary>
 	public override void LoadContent()
 	{
-		int num = 32;
+		int gridSize = 32;
 		this.cellWidth = 32;
 		this.cellHeight = 48;
-		int num2 = 0;
-		this.anims[num2] = new SpriteAnim(PillBugBully.spriteAnimShared[num2], num2, true, PillBugBully.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(22 * num, 20 * num), 2, this.animTimePerFrame);
-		num2 = 1;
-		this.anims[num2] = new SpriteAnim(PillBugBully.spriteAnimShared[num2], num2, false, PillBugBully.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(24 * num, 20 * num), 1, this.animTimePerFrame);
-		num2 = 2;
-		this.anims[num2] = new SpriteAnim(PillBugBully.spriteAnimShared[num2], num2, false, PillBugBully.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(25 * num, 20 * num), 1, this.animTimePerFrame);
-		num2 = 3;
-		this.anims[num2] = new SpriteAnim(PillBugBully.spriteAnimShared[num2], num2, true, PillBugBully.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(26 * num, 20 * num), 2, this.animTimePerFrame);
-		num2 = 4;
-		this.anims[num2] = new SpriteAnim(PillBugBully.spriteAnimShared[num2], num2, true, PillBugBully.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(28 * num, 20 * num), 2, this.animTimePerFrame);
-		num2 = 5;
-		this.anims[num2] = new SpriteAnim(PillBugBully.spriteAnimShared[num2], num2, true, PillBugBully.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(30 * num, 20 * num), 1, this.animTimePerFrame);
-		num2 = 6;
-		this.anims[num2] = new SpriteAnim(PillBugBully.spriteAnimShared[num2], num2, true, PillBugBully.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(31 * num, 20 * num), 1, this.animTimePerFrame);
-		num2 = 7;
-		this.anims[num2] = new SpriteAnim(PillBugBully.spriteAnimShared[num2], num2, true, PillBugBully.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(16 * num, 21 * num), 2, this.animTimePerFrame);
-		num2 = 8;
-		this.anims[num2] = new SpriteAnim(PillBugBully.spriteAnimShared[num2], num2, true, PillBugBully.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(18 * num, 21 * num), 2, this.animTimePerFrame);
-		int num3 = 16;
-		num2 = 9;
-		this.anims[num2] = new SpriteAnim(PillBugBully.spriteAnimShared[num2], num2, true, PillBugBully.spriteSheet, this.cellWidth, num3, 0, new Point(704, 688), 1, this.animTimePerFrame);
-		num2 = 10;
-		this.anims[num2] = new SpriteAnim(PillBugBully.spriteAnimShared[num2], num2, true, PillBugBully.spriteSheet, this.cellWidth, num3, 0, new Point(736, 688), 1, this.animTimePerFrame);
-		num2 = 11;
-		this.anims[num2] = new SpriteAnim(PillBugBully.spriteAnimShared[num2], num2, true, PillBugBully.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(928, 688), 1, this.animTimePerFrame);
-		num2 = 12;
-		this.anims[num2] = new SpriteAnim(PillBugBully.spriteAnimShared[num2], num2, true, PillBugBully.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(960, 688), 1, this.animTimePerFrame);
-		num2 = 13;
-		this.anims[num2] = new SpriteAnim(PillBugBully.spriteAnimShared[num2], num2, true, PillBugBully.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(992, 688), 1, this.animTimePerFrame);
-		num2 = 14;
-		this.anims[num2] = new SpriteAnim(PillBugBully.spriteAnimShared[num2], num2, true, PillBugBully.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(960, 736), 2, this.animTimePerFrame);
+		int animIndex = PillBugBully.ANIMS_IDLE;
+		this.anims[animIndex] = new SpriteAnim(PillBugBully.spriteAnimShared[animIndex], animIndex, true, PillBugBully.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(22 * gridSize, 20 * gridSize), 2, this.animTimePerFrame);
+		animIndex = PillBugBully.ANIMS_PUNCH_REARING;
+		this.anims[animIndex] = new SpriteAnim(PillBugBully.spriteAnimShared[animIndex], animIndex, false, PillBugBully.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(24 * gridSize, 20 * gridSize), 1, this.animTimePerFrame);
+		animIndex = PillBugBully.ANIMS_PUNCH_PUNCHING;
+		this.anims[animIndex] = new SpriteAnim(PillBugBully.spriteAnimShared[animIndex], animIndex, false, PillBugBully.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(25 * gridSize, 20 * gridSize), 1, this.animTimePerFrame);
+		animIndex = PillBugBully.ANIMS_DRINKING;
+		this.anims[animIndex] = new SpriteAnim(PillBugBully.spriteAnimShared[animIndex], animIndex, true, PillBugBully.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(26 * gridSize, 20 * gridSize), 2, this.animTimePerFrame);
+		animIndex = PillBugBully.ANIMS_DRUNK;
+		this.anims[animIndex] = new SpriteAnim(PillBugBully.spriteAnimShared[animIndex], animIndex, true, PillBugBully.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(28 * gridSize, 20 * gridSize), 2, this.animTimePerFrame);
+		animIndex = PillBugBully.ANIMS_THROWING_REARING;
+		this.anims[animIndex] = new SpriteAnim(PillBugBully.spriteAnimShared[animIndex], animIndex, true, PillBugBully.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(30 * gridSize, 20 * gridSize), 1, this.animTimePerFrame);
+		animIndex = PillBugBully.ANIMS_THROWING_LAUNCH;
+		this.anims[animIndex] = new SpriteAnim(PillBugBully.spriteAnimShared[animIndex], animIndex, true, PillBugBully.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(31 * gridSize, 20 * gridSize), 1, this.animTimePerFrame);
+		animIndex = PillBugBully.ANIMS_STUNNED;
+		this.anims[animIndex] = new SpriteAnim(PillBugBully.spriteAnimShared[animIndex], animIndex, true, PillBugBully.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(16 * gridSize, 21 * gridSize), 2, this.animTimePerFrame);
+		animIndex = PillBugBully.ANIMS_KNOCKED_UP;
+		this.anims[animIndex] = new SpriteAnim(PillBugBully.spriteAnimShared[animIndex], animIndex, true, PillBugBully.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(18 * gridSize, 21 * gridSize), 2, this.animTimePerFrame);
+		int armCellHeight = 16;
+		animIndex = PillBugBully.ANIMS_ARM_REARING;
+		this.anims[animIndex] = new SpriteAnim(PillBugBully.spriteAnimShared[animIndex], animIndex, true, PillBugBully.spriteSheet, this.cellWidth, armCellHeight, 0, new Point(704, 688), 1, this.animTimePerFrame);
+		animIndex = PillBugBully.ANIMS_ARM_PUNCHING;
+		this.anims[animIndex] = new SpriteAnim(PillBugBully.spriteAnimShared[animIndex], animIndex, true, PillBugBully.spriteSheet, this.cellWidth, armCellHeight, 0, new Point(736, 688), 1, this.animTimePerFrame);
+		animIndex = PillBugBully.ANIMS_BOWLING_START;
+		this.anims[animIndex] = new SpriteAnim(PillBugBully.spriteAnimShared[animIndex], animIndex, true, PillBugBully.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(928, 688), 1, this.animTimePerFrame);
+		animIndex = PillBugBully.ANIMS_BOWLING_STEP;
+		this.anims[animIndex] = new SpriteAnim(PillBugBully.spriteAnimShared[animIndex], animIndex, true, PillBugBully.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(960, 688), 1, this.animTimePerFrame);
+		animIndex = PillBugBully.ANIMS_BOWLING_RELEASE;
+		this.anims[animIndex] = new SpriteAnim(PillBugBully.spriteAnimShared[animIndex], animIndex, true, PillBugBully.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(992, 688), 1, this.animTimePerFrame);
+		animIndex = PillBugBully.ANIMS_DRINKING_BARF;
+		this.anims[animIndex] = new SpriteAnim(PillBugBully.spriteAnimShared[animIndex], animIndex, true, PillBugBully.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(960, 736), 2, this.animTimePerFrame);
 		// Idle is played here so every pooled instance has a current animation before its first
 		// Draw.
 		this.PlayAnim(0, this.playSpeed);
@@ -473,27 +473,27 @@ public sealed class PillBugBully : PillBugBase
 				CollHelp.finalCollHit.Reset();
 				PigGameObj.pushVec.@set(0f);
 				this.normalVec.@set(0f);
-				int num = 0;
-				float num2 = this.hitWidthHalf + player.hitWidthHalf;
+				int collideCount = 0;
+				float bothRadii = this.hitWidthHalf + player.hitWidthHalf;
 				PigGameObj.scrapVec1.@set(this.pos);
 				PigGameObj.scrapVec1.subtract(player.pos);
-				if (PigGameObj.scrapVec1.length() < num2 && !PigGameObj.scrapVec1.isZero())
+				if (PigGameObj.scrapVec1.length() < bothRadii && !PigGameObj.scrapVec1.isZero())
 				{
 					// The player is moved by the offset, then the offset is normalised and scaled
 					// to the sum of the two radii. For example, with radii 32 and 20, the normal
 					// becomes 52 units long.
 					player.pos.subtract(PigGameObj.scrapVec1);
 					PigGameObj.scrapVec1.normalize();
-					PigGameObj.scrapVec1.multiply(num2);
+					PigGameObj.scrapVec1.multiply(bothRadii);
 					this.normalVec.@add(PigGameObj.scrapVec1);
 					PigGameObj.scrapVec1.@add(player.pos);
-					num++;
+					collideCount++;
 					PigGameObj.pushVec.@add(PigGameObj.scrapVec1);
 				}
-				if (num > 0)
+				if (collideCount > 0)
 				{
-					PigGameObj.pushVec.multiply(1f / (float)num);
-					this.normalVec.multiply(1f / (float)num);
+					PigGameObj.pushVec.multiply(1f / (float)collideCount);
+					this.normalVec.multiply(1f / (float)collideCount);
 					if (!this.normalVec.isZero())
 					{
 						this.normalVec.normalize();
@@ -749,21 +749,21 @@ public sealed class PillBugBully : PillBugBase
 	/// </summary>
 	private void GetClosestPin()
 	{
-		int num = -1;
-		float num2 = 100000000f;
-		float num3 = num2;
+		int closestIndex = -1;
+		float closestDistSq = 100000000f;
+		float distSq = closestDistSq;
 		for (int i = 0; i < WallPillBugPin.objList.Length && !WallPillBugPin.objList[i].Deleted(); i++)
 		{
-			num3 = this.pos.distanceSquared(WallPillBugPin.objList[i].pos);
-			if (WallPillBugPin.objList[i].CollOn() && num2 > num3)
+			distSq = this.pos.distanceSquared(WallPillBugPin.objList[i].pos);
+			if (WallPillBugPin.objList[i].CollOn() && closestDistSq > distSq)
 			{
-				num2 = num3;
-				num = i;
+				closestDistSq = distSq;
+				closestIndex = i;
 			}
 		}
-		if (num >= 0)
+		if (closestIndex >= 0)
 		{
-			this.targetObj = WallPillBugPin.objList[num];
+			this.targetObj = WallPillBugPin.objList[closestIndex];
 		}
 		else
 		{
@@ -857,9 +857,9 @@ public sealed class PillBugBully : PillBugBase
 			{
 				this.targetObj = null;
 				this.PlayAnim(0, this.playSpeed);
-				float num = 500f;
+				float idlePhaseMax = 500f;
 				// A random idle phase of 0 to 500 ms stops pooled bullies from acting in sync.
-				this.currentStateTime = num * (float)CalnoLioBase.Rand.NextDouble();
+				this.currentStateTime = idlePhaseMax * (float)CalnoLioBase.Rand.NextDouble();
 				break;
 			}
 			case 209:
@@ -899,8 +899,8 @@ public sealed class PillBugBully : PillBugBase
 				break;
 			case 219:
 			{
-				float volumeFromCamera2 = this.GetVolumeFromCamera(this.soundMaxDist, this.soundFullVolume);
-				PigGameObj.PlaySound(310, volumeFromCamera2);
+				float volumeFromCamera = this.GetVolumeFromCamera(this.soundMaxDist, this.soundFullVolume);
+				PigGameObj.PlaySound(310, volumeFromCamera);
 				this.PlayAnim(14, this.playSpeed);
 				break;
 			}
@@ -931,19 +931,19 @@ public sealed class PillBugBully : PillBugBase
 	public override void Update(FrameTime frameTime)
 	{
 		// lm scales the frame step. In the editor only the timers move, and no behaviour runs.
-		float num = frameTime.GetStep() * this.lm;
+		float step = frameTime.GetStep() * this.lm;
 		if (!PigGameBase.editorActive)
 		{
 			base.Update(frameTime);
 		}
 		// The state time before this frame is kept, so the punch impact fires exactly once when
 		// the time crosses punchTime.
-		float num2 = this.currentStateTime;
+		float prevStateTime = this.currentStateTime;
 		if (PigGameBase.staticGame.LevelGameplayRunning())
 		{
-			this.currentStateTime += num;
+			this.currentStateTime += step;
 		}
-		this.pillbugHitTimer.update(num);
+		this.pillbugHitTimer.update(step);
 		if (!PigGameBase.editorActive)
 		{
 			switch (this.currentState)
@@ -951,7 +951,7 @@ public sealed class PillBugBully : PillBugBase
 			case 0:
 				this.BeerGrabCheck(frameTime);
 				this.TurnToSeePlayer();
-				this.nextShotTimer.update(num);
+				this.nextShotTimer.update(step);
 				if (this.nextShotTimer.isReady())
 				{
 					this.nextShotTimer.reset();
@@ -973,7 +973,7 @@ public sealed class PillBugBully : PillBugBase
 				}
 				else
 				{
-					this.UpdateStunned(num);
+					this.UpdateStunned(step);
 				}
 				break;
 			case 213:
@@ -981,13 +981,13 @@ public sealed class PillBugBully : PillBugBase
 				// swing looks the same either way.
 				if (this.scale.x > 0f)
 				{
-					this.armAngle += this.armAngleSpeed * num;
+					this.armAngle += this.armAngleSpeed * step;
 				}
 				else
 				{
-					this.armAngle -= this.armAngleSpeed * num;
+					this.armAngle -= this.armAngleSpeed * step;
 				}
-				if (num2 <= PillBugBully.punchTime && this.currentStateTime > PillBugBully.punchTime)
+				if (prevStateTime <= PillBugBully.punchTime && this.currentStateTime > PillBugBully.punchTime)
 				{
 					this.armAngle = 0f;
 					this.armAngleSpeed = -0.01f;
@@ -1051,12 +1051,12 @@ public sealed class PillBugBully : PillBugBase
 				else
 				{
 					this.UpdateHiccupSound();
-					this.UpdateBurpBubbles(num);
+					this.UpdateBurpBubbles(step);
 				}
 				break;
 			case 216:
 				this.TurnToSeePlayer();
-				this.throwTimer.update(num);
+				this.throwTimer.update(step);
 				// The first time the timer becomes ready, the dart is thrown and the timer
 				// restarts. The second time, the bully returns to idle. Each cycle therefore takes
 				// about two throwTimer periods.
@@ -1092,13 +1092,13 @@ public sealed class PillBugBully : PillBugBase
 				}
 				break;
 			case 228:
-				this.UpdateStunned(num);
+				this.UpdateStunned(step);
 				// The angle falls as the state time grows. For example, at 1000 ms the angle is
 				// 270 degrees, and at 2000 ms it is 135 degrees.
 				this.angle = 270000f / this.currentStateTime;
-				this.pos.@add(num * this.vel.x, num * this.vel.y);
-				this.kj += this.kk * num;
-				this.kl += this.kj * num;
+				this.pos.@add(step * this.vel.x, step * this.vel.y);
+				this.kj += this.kk * step;
+				this.kl += this.kj * step;
 				// Landing, when the height falls below zero, clamps the height and moves to
 				// stunned. Exiting the knocked-up state restores scale and collision.
 				if (this.kl < 0f)
@@ -1165,12 +1165,12 @@ public sealed class PillBugBully : PillBugBase
 		PigGameObj pigGameObj = MidGame.CurrentLevel().LineHitAllObjsSuper(PigGameObj.lineStartPos, PigGameObj.lineEndPos, this.collHitFlags, 0, -1, -1, -1, -1, true, true, false, null);
 		if (pigGameObj != null)
 		{
-			int num = 1;
+			int facing = 1;
 			if (this.scale.x < 0f)
 			{
-				num = -1;
+				facing = -1;
 			}
-			switch (num)
+			switch (facing)
 			{
 			case -1:
 				PigGameObj.scrapVec1.@set(-1f, 0f);
@@ -1221,8 +1221,8 @@ public sealed class PillBugBully : PillBugBase
 	public bool CheckToAttack()
 	{
 		this.targetPlayer = MidGame.ClosestCurrentPlayer(this.pos);
-		float num = Vec2.distance(this.targetPlayer.getTargetingPos(), this.pos);
-		if (num < this.attackRadius * PigGameObj.blockSizeDouble)
+		float playerDist = Vec2.distance(this.targetPlayer.getTargetingPos(), this.pos);
+		if (playerDist < this.attackRadius * PigGameObj.blockSizeDouble)
 		{
 			this.targetObj = this.targetPlayer;
 			return true;
@@ -1240,16 +1240,16 @@ public sealed class PillBugBully : PillBugBase
 		{
 			PigGameObj.scrapVec1.@set(this.targetObj.getTargetingPos());
 			PigGameObj.scrapVec1.subtract(this.pos);
-			float num = MathHelp.VectorToAng(PigGameObj.scrapVec1);
+			float aimAngle = MathHelp.VectorToAng(PigGameObj.scrapVec1);
 			PigGameObj.scrapVec1.@set(1f, 0f);
-			MathHelp.RotateVector(PigGameObj.scrapVec1, num);
+			MathHelp.RotateVector(PigGameObj.scrapVec1, aimAngle);
 			PigGameObj.scrapVec2.@set(64f, 0f);
-			MathHelp.RotateVector(PigGameObj.scrapVec2, num);
+			MathHelp.RotateVector(PigGameObj.scrapVec2, aimAngle);
 			PigGameObj.scrapVec2.@add(this.pos);
 			DartBall dartBall = DartBall.LaunchObj(PigGameObj.scrapVec2.x, PigGameObj.scrapVec2.y, 0f, PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, true, 14, null);
 			if (dartBall != null)
 			{
-				dartBall.angle = MathHelp.toDegrees(num);
+				dartBall.angle = MathHelp.toDegrees(aimAngle);
 			}
 		}
 	}
@@ -1262,9 +1262,9 @@ public sealed class PillBugBully : PillBugBase
 		PigGameObj.scrapDrawVec1.@set(300f, 300f);
 		PigGameBase.fontDrawer.color = new UnityEngine.Color(1f, 1f, 1f, 1f);
 		PigGameBase.fontDrawer.Clear();
-		float num = 300f;
+		float textX = 300f;
 		float y = 330f;
-		float num2 = 35f;
+		float lineSpacing = 35f;
 		PigGameBase.fontDrawer.Append("Current State:");
 		PigGameBase.fontDrawer.Append(" ");
 		switch (this.currentState)
@@ -1297,8 +1297,8 @@ public sealed class PillBugBully : PillBugBase
 			PigGameBase.fontDrawer.Append("STATE_KNOCKED_UP");
 			break;
 		}
-		PigGameObj.scrapDrawVec1.@set(num, y);
-		y += num2;
+		PigGameObj.scrapDrawVec1.@set(textX, y);
+		y += lineSpacing;
 		PigGameBase.fontDrawer.drawString(PigGameObj.scrapDrawVec1.x, PigGameObj.scrapDrawVec1.y);
 		PigGameBase.fontDrawer.Clear();
 		PigGameBase.fontDrawer.Append("Current Anim:");
@@ -1333,8 +1333,8 @@ public sealed class PillBugBully : PillBugBase
 			PigGameBase.fontDrawer.Append("ANIMS_KNOCKED_UP");
 			break;
 		}
-		PigGameObj.scrapDrawVec1.@set(num, y);
-		y += num2;
+		PigGameObj.scrapDrawVec1.@set(textX, y);
+		y += lineSpacing;
 		PigGameBase.fontDrawer.drawString(PigGameObj.scrapDrawVec1.x, PigGameObj.scrapDrawVec1.y);
 		PigGameBase.fontDrawer.Clear();
 		PigGameBase.fontDrawer.Append("Current Scale:");
@@ -1345,8 +1345,8 @@ public sealed class PillBugBully : PillBugBase
 			", ",
 			this.scale.y
 		}));
-		PigGameObj.scrapDrawVec1.@set(num, y);
-		y += num2;
+		PigGameObj.scrapDrawVec1.@set(textX, y);
+		y += lineSpacing;
 		PigGameBase.fontDrawer.drawString(PigGameObj.scrapDrawVec1.x, PigGameObj.scrapDrawVec1.y);
 	}
 
@@ -1407,20 +1407,20 @@ public sealed class PillBugBully : PillBugBase
 	/// </summary>
 	public override string SaveEditorData(string saveStr, bool verbose)
 	{
-		int num = 0;
+		int nameIndex = 0;
 		saveStr = base.SaveEditorData(saveStr, verbose);
-		saveStr = PigGameObj.SaveVerbose(saveStr, PillBugBully.editorNames[num], verbose);
+		saveStr = PigGameObj.SaveVerbose(saveStr, PillBugBully.editorNames[nameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, this.attackRadius);
-		num++;
-		saveStr = PigGameObj.SaveVerbose(saveStr, PillBugBully.editorNames[num], verbose);
+		nameIndex++;
+		saveStr = PigGameObj.SaveVerbose(saveStr, PillBugBully.editorNames[nameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, this.dartRethrowSec);
-		num++;
-		saveStr = PigGameObj.SaveVerbose(saveStr, PillBugBully.editorNames[num], verbose);
+		nameIndex++;
+		saveStr = PigGameObj.SaveVerbose(saveStr, PillBugBully.editorNames[nameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, this.startOffsetSec);
-		num++;
-		saveStr = PigGameObj.SaveVerbose(saveStr, PillBugBully.editorNames[num], verbose);
+		nameIndex++;
+		saveStr = PigGameObj.SaveVerbose(saveStr, PillBugBully.editorNames[nameIndex], verbose);
 		saveStr = EditObj.saveValue(saveStr, this.throwsDarts);
-		num++;
+		nameIndex++;
 		return saveStr;
 	}
 
@@ -1448,18 +1448,18 @@ public sealed class PillBugBully : PillBugBase
 	/// </summary>
 	public override EditorButtonBase[] InfoBoxPopulateExtra(EditorButtonBase[] infoButtons, MenuBase pmenu)
 	{
-		int num = 0;
-		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateFloat(infoButtons[PigGameObj.infoIndex], pmenu, PillBugBully.editorNames[num], PigGameObj.infoIndex);
-		num++;
+		int nameIndex = 0;
+		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateFloat(infoButtons[PigGameObj.infoIndex], pmenu, PillBugBully.editorNames[nameIndex], PigGameObj.infoIndex);
+		nameIndex++;
 		PigGameObj.infoIndex++;
-		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateFloat(infoButtons[PigGameObj.infoIndex], pmenu, PillBugBully.editorNames[num], PigGameObj.infoIndex);
-		num++;
+		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateFloat(infoButtons[PigGameObj.infoIndex], pmenu, PillBugBully.editorNames[nameIndex], PigGameObj.infoIndex);
+		nameIndex++;
 		PigGameObj.infoIndex++;
-		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateFloat(infoButtons[PigGameObj.infoIndex], pmenu, PillBugBully.editorNames[num], PigGameObj.infoIndex);
-		num++;
+		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateFloat(infoButtons[PigGameObj.infoIndex], pmenu, PillBugBully.editorNames[nameIndex], PigGameObj.infoIndex);
+		nameIndex++;
 		PigGameObj.infoIndex++;
-		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateBool(infoButtons[PigGameObj.infoIndex], pmenu, PillBugBully.editorNames[num], PigGameObj.infoIndex);
-		num++;
+		infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateBool(infoButtons[PigGameObj.infoIndex], pmenu, PillBugBully.editorNames[nameIndex], PigGameObj.infoIndex);
+		nameIndex++;
 		PigGameObj.infoIndex++;
 		return infoButtons;
 	}

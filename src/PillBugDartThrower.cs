@@ -999,8 +999,8 @@ public sealed class PillBugDartThrower : PillBugBase
 		PigGameObj.UpdateEditorBox((EditorButtonInput)(infoButtons[EDITOR_OFS_TIME]), startOffsetSec);
 		PigGameObj.UpdateEditorBox((EditorButtonInput)(infoButtons[EDITOR_THROW_OBJECT]), ballType);
 		EditorButtonInput button = (EditorButtonInput)(infoButtons[EDITOR_THROW_OBJECT]);
-		string str = BallSpawner.GetBallString(ballType);
-		button.AddToButtonName(" " + str);
+		string ballName = BallSpawner.GetBallString(ballType);
+		button.AddToButtonName(" " + ballName);
 	}
 
 	public override void InfoBoxEditValueExtra(int functionNumber, EditorButtonInput inputButton, PigGameObj gameplayRefObj)

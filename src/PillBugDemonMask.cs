@@ -210,8 +210,8 @@ public sealed class PillBugDemonMask : PillBugBase
 		soundFullVolumeMod = 0.8f;
 		// Both arrays have ANIMS_MAX slots. The static shared array is replaced by every
 		// constructor, so all instances point to the last one made.
-		anims = new SpriteAnim[11];
-		spriteAnimShared = new SpriteAnimShared[11];
+		anims = new SpriteAnim[ANIMS_MAX];
+		spriteAnimShared = new SpriteAnimShared[ANIMS_MAX];
 		cellWidth = 32;
 		cellHeight = 32;
 		hitWidthHalf = 320f;
@@ -342,18 +342,18 @@ public sealed class PillBugDemonMask : PillBugBase
 			}
 		}
 		objList = objListGame;
-		int num = 0;
-		while (num < objList.Length)
+		int gameIndex = 0;
+		while (gameIndex < objList.Length)
 		{
-			objList[num].SetDeleted();
-			num++;
+			objList[gameIndex].SetDeleted();
+			gameIndex++;
 		}
 		objList = objListEditor;
-		int num2 = 0;
-		while (num2 < objList.Length)
+		int editorIndex = 0;
+		while (editorIndex < objList.Length)
 		{
-			objList[num2].SetDeleted();
-			num2++;
+			objList[editorIndex].SetDeleted();
+			editorIndex++;
 		}
 	}
 
@@ -363,62 +363,62 @@ public sealed class PillBugDemonMask : PillBugBase
 	/// </summary>
 	public override void LoadContent()
 	{
-		int num2 = 0;
+		int animIndex = ANIMS_HEAD_TOP;
 		cellWidth = 112;
 		cellHeight = 96;
 		// Body frames 2 to 6 sit side by side in one row, 48 apart starting at x 0.
-		anims[num2] = new SpriteAnim(spriteAnimShared[num2], num2, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(208, 1264), 1, animTimePerFrame);
-		headAnim = anims[0];
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(208, 1264), 1, animTimePerFrame);
+		headAnim = anims[ANIMS_HEAD_TOP];
 		headAnim.PlayAnim(1f);
-		num2 = 1;
+		animIndex = ANIMS_HEAD_JAW;
 		cellWidth = 128;
 		cellHeight = 64;
-		anims[num2] = new SpriteAnim(spriteAnimShared[num2], num2, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(320, 1264), 1, animTimePerFrame);
-		jawAnim = anims[1];
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(320, 1264), 1, animTimePerFrame);
+		jawAnim = anims[ANIMS_HEAD_JAW];
 		jawAnim.PlayAnim(1f);
 		int x = 0;
 		int y = 1360;
-		num2 = 2;
+		animIndex = ANIMS_PILLBUG_MIDDLE;
 		cellWidth = 48;
 		cellHeight = 48;
-		anims[num2] = new SpriteAnim(spriteAnimShared[num2], num2, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(x, y), 1, animTimePerFrame);
-		bugAnim = anims[2];
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(x, y), 1, animTimePerFrame);
+		bugAnim = anims[ANIMS_PILLBUG_MIDDLE];
 		bugAnim.PlayAnim(1f);
-		num2 = 3;
+		animIndex = ANIMS_PILLBUG_LEFT;
 		x += cellWidth;
-		anims[num2] = new SpriteAnim(spriteAnimShared[num2], num2, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(x, y), 1, animTimePerFrame);
-		num2 = 4;
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(x, y), 1, animTimePerFrame);
+		animIndex = ANIMS_PILLBUG_RIGHT;
 		x += cellWidth;
-		anims[num2] = new SpriteAnim(spriteAnimShared[num2], num2, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(x, y), 1, animTimePerFrame);
-		num2 = 5;
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(x, y), 1, animTimePerFrame);
+		animIndex = ANIMS_PILLBUG_UP;
 		x += cellWidth;
-		anims[num2] = new SpriteAnim(spriteAnimShared[num2], num2, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(x, y), 1, animTimePerFrame);
-		num2 = 6;
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(x, y), 1, animTimePerFrame);
+		animIndex = ANIMS_PILLBUG_DOWN;
 		x += cellWidth;
-		anims[num2] = new SpriteAnim(spriteAnimShared[num2], num2, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(x, y), 1, animTimePerFrame);
-		num2 = 7;
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(x, y), 1, animTimePerFrame);
+		animIndex = ANIMS_EYE_FLASH;
 		cellWidth = 32;
 		cellHeight = 48;
-		anims[num2] = new SpriteAnim(spriteAnimShared[num2], num2, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(384, 1360), 1, animTimePerFrame);
-		eyeFlashAnim = anims[7];
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(384, 1360), 1, animTimePerFrame);
+		eyeFlashAnim = anims[ANIMS_EYE_FLASH];
 		eyeFlashAnim.PlayAnim(1f);
-		num2 = 8;
+		animIndex = ANIMS_JET;
 		cellWidth = 48;
 		cellHeight = 48;
-		anims[num2] = new SpriteAnim(spriteAnimShared[num2], num2, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(240, 1360), 1, animTimePerFrame);
-		jetAnim = anims[8];
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(240, 1360), 1, animTimePerFrame);
+		jetAnim = anims[ANIMS_JET];
 		jetAnim.PlayAnim(1f);
-		num2 = 9;
+		animIndex = ANIMS_JET_FIRE;
 		cellWidth = 48;
 		cellHeight = 48;
-		anims[num2] = new SpriteAnim(spriteAnimShared[num2], num2, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(288, 1360), 2, animTimePerFrame);
-		jetFireAnim = anims[9];
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(288, 1360), 2, animTimePerFrame);
+		jetFireAnim = anims[ANIMS_JET_FIRE];
 		jetFireAnim.PlayAnim(2f);
-		num2 = 10;
+		animIndex = ANIMS_HAIR;
 		cellWidth = 48;
 		cellHeight = 32;
-		anims[num2] = new SpriteAnim(spriteAnimShared[num2], num2, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(416, 1376), 1, animTimePerFrame);
-		hairAnim = anims[10];
+		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(416, 1376), 1, animTimePerFrame);
+		hairAnim = anims[ANIMS_HAIR];
 		hairAnim.PlayAnim(1f);
 		PlayAnim(0, playSpeed);
 		pos.x = 600f;
@@ -496,21 +496,21 @@ public sealed class PillBugDemonMask : PillBugBase
 		oldVel.set(vel);
 		// Hairs are spread evenly round the circle, 2π/16 apart, start 100 and end 125 from centre
 		// at scale 2.5; each accelerates outward at 0.0005.
-		float num = 6.28318548f / (float)hairPos.Length;
-		float num2 = 0f;
+		float hairAngleStep = 6.28318548f / (float)hairPos.Length;
+		float hairAngle = 0f;
 		for (int i = 0; i < hairPos.Length; i++)
 		{
 			hairPos[i] = new Vec2(startHairDist * scale.x, 0f);
 			hairEndPos[i] = new Vec2(endHairDist * scale.x, 0f);
-			MathHelp.RotateVector(hairPos[i], num2);
-			MathHelp.RotateVector(hairEndPos[i], num2);
+			MathHelp.RotateVector(hairPos[i], hairAngle);
+			MathHelp.RotateVector(hairEndPos[i], hairAngle);
 			hairAcc[i] = new Vec2();
 			hairAcc[i].set(hairPos[i]);
 			hairAcc[i].normalize();
 			hairAcc[i].multiply(hairAccMag);
 			hairVel[i] = new Vec2();
 			hairVel[i].set(0f);
-			num2 += num;
+			hairAngle += hairAngleStep;
 		}
 		SetForceDrawAlways();
 	}
@@ -634,13 +634,13 @@ public sealed class PillBugDemonMask : PillBugBase
 		for (int i = 0; i < hairPos.Length; i++)
 		{
 			hairVel[i].add(timestep * hairAcc[i].x, timestep * hairAcc[i].y);
-			float num = hairVel[i].length();
+			float hairSpeed = hairVel[i].length();
 			// This scales by the cap value instead of normalising first, so a length of 0.3
 			// becomes 0.06 rather than 0.2.
-			if (num > hairVelMax)
+			if (hairSpeed > hairVelMax)
 			{
-				num = hairVelMax;
-				hairVel[i].multiply(num);
+				hairSpeed = hairVelMax;
+				hairVel[i].multiply(hairSpeed);
 			}
 			hairEndPos[i].add(timestep * hairVel[i].x, timestep * hairVel[i].y);
 			hairEndPos[i].add(timestep * headOffsetVel.x, timestep * headOffsetVel.y);
@@ -654,15 +654,15 @@ public sealed class PillBugDemonMask : PillBugBase
 
 	private void SmashUpdateAttack()
 	{
-		int num = 5;
-		float num2 = 48f;
+		int probeCount = 5;
+		float probeSpacing = 48f;
 		// Five probe points at x offsets -96, -48, 0, 48 and 96, each tested at the head and jaw
 		// heights. Start equals end, so each LineHitWallObjs4 call tests a point.
-		float num3 = (float)(-2) * num2;
-		for (int i = 0; i < num; i++)
+		float probeOfsX = (float)(-2) * probeSpacing;
+		for (int i = 0; i < probeCount; i++)
 		{
 			PigGameObj.lineEndPos.set(pos);
-			PigGameObj.lineEndPos.x += num3;
+			PigGameObj.lineEndPos.x += probeOfsX;
 			PigGameObj.lineEndPos.y += headOffsetY;
 			PigGameObj.lineStartPos.set(PigGameObj.lineEndPos);
 			// Any wall object hit gets damage type 32, the same type that DamageHit on this class
@@ -677,7 +677,7 @@ public sealed class PillBugDemonMask : PillBugBase
 				pigGameObj.DamageHit(DamageInfo.staticDamage);
 			}
 			PigGameObj.lineEndPos.set(pos);
-			PigGameObj.lineEndPos.x += num3;
+			PigGameObj.lineEndPos.x += probeOfsX;
 			PigGameObj.lineEndPos.y += jawOffsetY;
 			PigGameObj.lineStartPos.set(PigGameObj.lineEndPos);
 			pigGameObj = MidGame.CurrentLevel().LineHitWallObjs4(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 1, -1, -1, -1);
@@ -689,7 +689,7 @@ public sealed class PillBugDemonMask : PillBugBase
 				DamageInfo.staticDamage.damageType = 32;
 				pigGameObj.DamageHit(DamageInfo.staticDamage);
 			}
-			num3 += num2;
+			probeOfsX += probeSpacing;
 		}
 	}
 
@@ -735,7 +735,7 @@ public sealed class PillBugDemonMask : PillBugBase
 		bugAnim.Update(frameTime);
 		jetFireAnim.Update(frameTime);
 		// Head offset before the state update, used below to derive headOffsetVel.
-		float num2 = headOffsetY;
+		float prevHeadOffsetY = headOffsetY;
 		if (!PigGameBase.editorActive && PigGameBase.staticGame.LevelGameplayRunning())
 		{
 			UpdateMovingVolume(timestep);
@@ -770,14 +770,14 @@ public sealed class PillBugDemonMask : PillBugBase
 			{
 				targetPos.set(targetPlayer.getTargetingPos());
 				targetPos.y -= targetYOffset;
-				float num3 = 100f;
+				float faceTurnDist = 100f;
 				PigGameObj.scrapVec1.set(targetPos);
 				PigGameObj.scrapVec1.subtract(pos);
-				if (PigGameObj.scrapVec1.x > num3)
+				if (PigGameObj.scrapVec1.x > faceTurnDist)
 				{
 					PlayBugAnim(4, playSpeed);
 				}
-				else if (PigGameObj.scrapVec1.x < 0f - num3)
+				else if (PigGameObj.scrapVec1.x < 0f - faceTurnDist)
 				{
 					PlayBugAnim(3, playSpeed);
 				}
@@ -785,8 +785,8 @@ public sealed class PillBugDemonMask : PillBugBase
 				{
 					PlayBugAnim(2, playSpeed);
 				}
-				float num4 = Vec2.distance(targetPos, pos);
-				if (num4 < attackTargetRadius)
+				float targetDist = Vec2.distance(targetPos, pos);
+				if (targetDist < attackTargetRadius)
 				{
 					shakeSize = shakeSizeStart;
 					totalTime = 0f;
@@ -820,9 +820,9 @@ public sealed class PillBugDemonMask : PillBugBase
 				SmashUpdateAttack();
 				// The fraction goes past 1 on the last frame, before the state changes, and
 				// Mathf.Lerp clamps it so the offsets stop at their minimums.
-				float num8 = currentStateTime / smashTime;
-				jawOffsetY = UnityEngine.Mathf.Lerp(jawOffsetYMax, jawOffsetYMin, num8);
-				headOffsetY = UnityEngine.Mathf.Lerp(headOffsetYMax, headOffsetYMin, num8);
+				float smashFrac = currentStateTime / smashTime;
+				jawOffsetY = UnityEngine.Mathf.Lerp(jawOffsetYMax, jawOffsetYMin, smashFrac);
+				headOffsetY = UnityEngine.Mathf.Lerp(headOffsetYMax, headOffsetYMin, smashFrac);
 				vel.set(0f);
 				if (currentStateTime > smashTime)
 				{
@@ -830,12 +830,12 @@ public sealed class PillBugDemonMask : PillBugBase
 					PigGameBase.camera2D.CameraShake(250f, 20f);
 					// Four explosions 80 apart in x, centred on pos: offsets -120, -40, 40 and
 					// 120.
-					int num5 = 4;
-					float num6 = 80f;
-					float num7 = num6 * (float)(num5 - 1);
-					for (int j = 0; j < num5; j++)
+					int explosionCount = 4;
+					float explosionSpacing = 80f;
+					float explosionSpread = explosionSpacing * (float)(explosionCount - 1);
+					for (int j = 0; j < explosionCount; j++)
 					{
-						PigGameObj.scrapVec1.set(num6 * (float)j - num7 * 0.5f, 0f);
+						PigGameObj.scrapVec1.set(explosionSpacing * (float)j - explosionSpread * 0.5f, 0f);
 						PigGameObj.scrapVec1.add(pos);
 						Explosion explosion = Explosion.LaunchObj(this, PigGameObj.scrapVec1, 6f);
 					}
@@ -864,9 +864,9 @@ public sealed class PillBugDemonMask : PillBugBase
 				break;
 			case 31:
 			{
-				float num = currentStateTime / maskOpenTime;
-				jawOffsetY = UnityEngine.Mathf.Lerp(jawOffsetYMin, jawOffsetYMax, num);
-				headOffsetY = UnityEngine.Mathf.Lerp(headOffsetYMin, headOffsetYMax, num);
+				float openFrac = currentStateTime / maskOpenTime;
+				jawOffsetY = UnityEngine.Mathf.Lerp(jawOffsetYMin, jawOffsetYMax, openFrac);
+				headOffsetY = UnityEngine.Mathf.Lerp(headOffsetYMin, headOffsetYMax, openFrac);
 				if (currentStateTime > maskOpenTime)
 				{
 					SetState(32);
@@ -901,7 +901,7 @@ public sealed class PillBugDemonMask : PillBugBase
 			// Head speed in units per ms, computed from the head offset before and after this
 			// frame's state logic; the hair is pushed by it. Skipped at zero timestep to avoid
 			// dividing by zero.
-			headOffsetVel.set(0f, (num2 - headOffsetY) / timestep);
+			headOffsetVel.set(0f, (prevHeadOffsetY - headOffsetY) / timestep);
 			UpdateHair(timestep);
 		}
 		collRect.FindCollRect(pos.x, pos.y, hitWidthHalf, hitHeightHalf);
@@ -981,10 +981,10 @@ public sealed class PillBugDemonMask : PillBugBase
 	{
 		PigGameObj.scrapDrawVec1.set(drawPart.posOffset.x, drawPart.posOffset.y);
 		PigGameObj.scrapDrawVec1.multiply(scale);
-		float num = angle + drawPart.angle;
+		float drawAngle = angle + drawPart.angle;
 		if (usePartAngle)
 		{
-			num = drawPart.angle;
+			drawAngle = drawPart.angle;
 		}
 		// The offset is rotated by the object angle alone, even when usePartAngle makes the drawn
 		// angle the part's own angle.
@@ -994,9 +994,9 @@ public sealed class PillBugDemonMask : PillBugBase
 		{
 			// Sine pulse around defaultScale; for example animScaleX 0.004 gives a scale between
 			// 2.496 and 2.504.
-			float num2 = drawPart.animScaleX * UnityEngine.Mathf.Sin(drawPart.animTimeX * drawPart.animSpeedX) + defaultScale;
-			float num3 = drawPart.animScaleY * UnityEngine.Mathf.Sin(drawPart.animTimeY * drawPart.animSpeedY) + defaultScale;
-			PigGameObj.scrapDrawVec2.set(num2, num3);
+			float pulseScaleX = drawPart.animScaleX * UnityEngine.Mathf.Sin(drawPart.animTimeX * drawPart.animSpeedX) + defaultScale;
+			float pulseScaleY = drawPart.animScaleY * UnityEngine.Mathf.Sin(drawPart.animTimeY * drawPart.animSpeedY) + defaultScale;
+			PigGameObj.scrapDrawVec2.set(pulseScaleX, pulseScaleY);
 		}
 		else
 		{
@@ -1009,7 +1009,7 @@ public sealed class PillBugDemonMask : PillBugBase
 		PigGameObj.scrapDrawVec2.y *= drawPart.animFlipY;
 		lastDrawPos.set(PigGameObj.scrapDrawVec1);
 		lastDrawScale.set(PigGameObj.scrapDrawVec2);
-		lastDrawAngle = num;
+		lastDrawAngle = drawAngle;
 	}
 
 	/// <summary>
@@ -1073,18 +1073,18 @@ public sealed class PillBugDemonMask : PillBugBase
 				pos.add(shakePos);
 			}
 			angle = 90f;
-			int num = hairPos.Length / 4;
+			int gapCentre = hairPos.Length / 4;
 			for (int i = 0; i < hairPos.Length; i++)
 			{
 				lastDrawPos.set(pos);
 				lastDrawPos.y += headOffsetY;
 				lastDrawPos.add(hairPos[i]);
-				float num2 = 57.29578f * MathHelp.VectorToAng(hairEndPos[i]);
-				// With 16 hairs, num is 4, so hairs 2 through 6 are skipped; only indices 0, 1 and
-				// 7 to 15 are drawn.
-				if (i > num + 2 || i < num - 2)
+				float hairAngle = 57.29578f * MathHelp.VectorToAng(hairEndPos[i]);
+				// With 16 hairs, gapCentre is 4, so hairs 2 through 6 are skipped; only indices 0, 1
+				// and 7 to 15 are drawn.
+				if (i > gapCentre + 2 || i < gapCentre - 2)
 				{
-					hairAnim.Draw(lastDrawPos, num2, originHair, scale, Red(), Green(), Blue(), 0.5f);
+					hairAnim.Draw(lastDrawPos, hairAngle, originHair, scale, Red(), Green(), Blue(), 0.5f);
 				}
 			}
 			// Draw order sets layering: jet fire, then jets, then jaw, body, head, and eye flashes

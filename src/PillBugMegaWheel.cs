@@ -619,11 +619,11 @@ public sealed class PillBugMegaWheel : PillBugBase {
 				// Fraction of the way from the fade threshold to full spin. spinFadeMax is -0.06;
 				// at spinSpeed -0.06 this is 0, at -0.3 it is 1, at -0.18 it is 0.5.
 				float spinFadeMod = (-spinSpeed + spinFadeMax) / (-spinSpeedMax + spinFadeMax);
-				for (int index2 = 0; index2 < fadeCount; index2++) {
+				for (int index = 0; index < fadeCount; index++) {
 					// Each ghost lags further in angle and fades more. At full spin the angle
 					// offsets are 0, 3, 6, 9 and 12 degrees, and alpha drops by 0.3, 0.4, 0.5, 0.6
 					// and 0.7.
-					DrawBladeUnder(index2 * angleOfsFade * spinFadeMod, index2 * alphaFade + alphaFadeStart);
+					DrawBladeUnder(index * angleOfsFade * spinFadeMod, index * alphaFade + alphaFadeStart);
 				}
 				for (int index = 0; index < fadeCount; index++) {
 					// The dome ghosts trail in the opposite angular direction to the wheel ghosts,

@@ -385,9 +385,9 @@ public sealed class PillBugTennis : PillBugBase
 	{
 		for (int i = 0; i < playerListCurr; i++) //need to check for collision between players and the knife
 		{
-			Player p1 = playerList[i];
+			Player player = playerList[i];
 
-			if (p1 != null && p1.CollOn() && CanCheckPlayerColl(p1) && !p1.Deleted())
+			if (player != null && player.CollOn() && CanCheckPlayerColl(player) && !player.Deleted())
 			{
 				CollHelp.finalCollHit.Reset(); 
 				PigGameObj.pushVec.set(0); 
@@ -395,13 +395,13 @@ public sealed class PillBugTennis : PillBugBase
 				int collideCount = 0;
 
 				PigGameObj.scrapVec1.set(pos);
-				PigGameObj.scrapVec1.subtract(p1.getTargetingPos());
+				PigGameObj.scrapVec1.subtract(player.getTargetingPos());
 				float tempLength = PigGameObj.scrapVec1.length2();
 
-				float bothRadii = hitWidthHalf + p1.hitWidthHalf;
+				float bothRadii = hitWidthHalf + player.hitWidthHalf;
 
 				PigGameObj.scrapVec1.set(pos);
-				PigGameObj.scrapVec1.subtract(p1.pos);
+				PigGameObj.scrapVec1.subtract(player.pos);
 
 				if (PigGameObj.scrapVec1.length() < bothRadii && !PigGameObj.scrapVec1.isZero())
 				{
@@ -409,7 +409,7 @@ public sealed class PillBugTennis : PillBugBase
 					PigGameObj.scrapVec1.multiply(bothRadii);
 					normalVec.add(PigGameObj.scrapVec1);
 
-					PigGameObj.scrapVec1.add(p1.pos);
+					PigGameObj.scrapVec1.add(player.pos);
 					collideCount++;
 					PigGameObj.pushVec.add(PigGameObj.scrapVec1);
 				}
@@ -423,7 +423,7 @@ public sealed class PillBugTennis : PillBugBase
 					{
 						normalVec.normalize();
 						normalVec.multiply(-(wallHitSpeedBounce + ((float)(CalnoLioBase.Rand.NextDouble() * wallHitSpeedBounce))));
-						p1.AddExternalVelocity(normalVec);
+						player.AddExternalVelocity(normalVec);
 					}
 				}
 			}
