@@ -42,10 +42,10 @@ public sealed class PillBugGhost : PillBugBase {
 		this.classFlags = 1024;
 		this.collFlags = 2048;
 		this.collHitFlags = 1;
-		this.anims = new SpriteAnim[5];
+		this.anims = new SpriteAnim[PillBugGhost.ANIMS_MAX];
 		// Each constructor replaces the shared anim table; InitAnim then stores the newly built
 		// shared data back, so the last loaded instance's data is what later instances see.
-		PillBugGhost.spriteAnimShared = new SpriteAnimShared[5];
+		PillBugGhost.spriteAnimShared = new SpriteAnimShared[PillBugGhost.ANIMS_MAX];
 		this.cellWidth = 32;
 		this.cellHeight = 32;
 		this.hitWidthHalf = 16f;
@@ -67,27 +67,27 @@ public sealed class PillBugGhost : PillBugBase {
 				this.threwBall = false;
 				this.didSwipe = false;
 				this.CollOn(false);
-				this.PlayAnim(2, this.playSpeed);
+				this.PlayAnim(PillBugGhost.ANIMS_GRAB, this.playSpeed);
 				this.vel.set(0.0f);
 				break;
 			case 212:
 				this.CollOn(true);
-				this.PlayAnim(1, this.playSpeed);
+				this.PlayAnim(PillBugGhost.ANIMS_MOVING, this.playSpeed);
 				break;
 			case 218:
 				// Picks the nearest live ghost wall block; if none exists closeGhostBlock stays
 				// null and the bug throws from where it stands.
-				this.PlayAnim(3, this.playSpeed);
+				this.PlayAnim(PillBugGhost.ANIMS_THROW, this.playSpeed);
 				this.vel.set(0.0f);
 				this.closeGhostBlock = null;
 				// 99999 acts as an upper bound, so blocks farther than that are never chosen.
-				float num1 = 99999f;
+				float closestDist = 99999f;
 				for (int index = 0; index < WallGhostBlock.objList.Length; ++index) {
 					WallGhostBlock objWall = WallGhostBlock.objList[index];
 					if (objWall != null && !objWall.Deleted()) {
-						float num2 = objWall.pos.distance(this.pos);
-						if (num2 < num1) {
-							num1 = num2;
+						float blockDist = objWall.pos.distance(this.pos);
+						if (blockDist < closestDist) {
+							closestDist = blockDist;
 							this.closeGhostBlock = objWall;
 						}
 					}
@@ -97,24 +97,24 @@ public sealed class PillBugGhost : PillBugBase {
 	}
 
 	public override void LoadContent() {
-		int num1 = 32;
-		int num2 = 12;
-		int num3 = 18;
-		this.InitAnim(0, true, num1, num1, new Point(num2, num3), 1);
-		this.InitAnim(1, true, num1, num1, new Point(++num2, num3), 2);
-		int newAnimIndex = 4;
-		num2 = num2 + 2;
-		Point newStartFrame = new Point(num2, num3);
-		this.InitAnim(newAnimIndex, true, num1, num1, newStartFrame, 1);
-		num2 = 12;
-		num3 = 19;
-		this.InitAnim(2, false, num1, num1, new Point(num2, num3), 2);
-		num2 = 14;
-		num3 = 19;
-		this.InitAnim(3, false, num1, num1, new Point(num2, num3), 2);
-		this.shadowAnim = this.anims[4];
+		int cellSize = 32;
+		int frameX = 12;
+		int frameY = 18;
+		this.InitAnim(PillBugGhost.ANIMS_IDLE, true, cellSize, cellSize, new Point(frameX, frameY), 1);
+		this.InitAnim(PillBugGhost.ANIMS_MOVING, true, cellSize, cellSize, new Point(++frameX, frameY), 2);
+		int newAnimIndex = PillBugGhost.ANIMS_SHADOW;
+		frameX = frameX + 2;
+		Point newStartFrame = new Point(frameX, frameY);
+		this.InitAnim(newAnimIndex, true, cellSize, cellSize, newStartFrame, 1);
+		frameX = 12;
+		frameY = 19;
+		this.InitAnim(PillBugGhost.ANIMS_GRAB, false, cellSize, cellSize, new Point(frameX, frameY), 2);
+		frameX = 14;
+		frameY = 19;
+		this.InitAnim(PillBugGhost.ANIMS_THROW, false, cellSize, cellSize, new Point(frameX, frameY), 2);
+		this.shadowAnim = this.anims[PillBugGhost.ANIMS_SHADOW];
 		this.shadowAnim.PlayAnim(this.playSpeed);
-		this.PlayAnim(0, this.playSpeed);
+		this.PlayAnim(PillBugGhost.ANIMS_IDLE, this.playSpeed);
 		this.pos.x = 600f;
 		this.pos.y = 600f;
 		this.Scale(PillBugGhost.defaultScale);
@@ -211,7 +211,7 @@ public sealed class PillBugGhost : PillBugBase {
 		this.oldVel.set(this.vel);
 		if (!PigGameBase.editorActive) {
 			// Normalising the angle is overwritten below, since the angle is always reset to 0.
-			for (int num = 0; this.angle < 0.0f && num < 10; ++num)
+			for (int tries = 0; this.angle < 0.0f && tries < 10; ++tries)
 				this.angle += 360f;
 			this.SetState(0);
 		}

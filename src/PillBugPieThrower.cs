@@ -51,8 +51,8 @@ public sealed class PillBugPieThrower : PillBugBase
     {
         classType = 81;
 
-        anims = new SpriteAnim[7];
-        spriteAnimShared = new SpriteAnimShared[7];
+        anims = new SpriteAnim[ANIMS_MAX];
+        spriteAnimShared = new SpriteAnimShared[ANIMS_MAX];
 
         cellWidth = 32;
         cellHeight = 32;
@@ -169,14 +169,14 @@ public sealed class PillBugPieThrower : PillBugBase
         {
             // Two separate pools of 50 keep editor placements apart from live game objects; both
             // are made once and reused.
-            objListGame = new PillBugPieThrower[50];
+            objListGame = new PillBugPieThrower[objMax];
             for (int i = 0; i < objListGame.Length; i++)
             {
                 objListGame[i] = new PillBugPieThrower();
                 objListGame[i].LoadContent();
             }
 
-            objListEditor = new PillBugPieThrower[50];
+            objListEditor = new PillBugPieThrower[objMax];
             for (int k = 0; k < objListEditor.Length; k++)
             {
                 objListEditor[k] = new PillBugPieThrower();
@@ -201,10 +201,10 @@ public sealed class PillBugPieThrower : PillBugBase
 
     public override void LoadContent()
     {
-        int num = 32;
-        int idx = 0;
-        cellWidth = num;
-        cellHeight = num;
+        int cellSize = 32;
+        int idx = ANIMS_IDLE;
+        cellWidth = cellSize;
+        cellHeight = cellSize;
         anims[idx] = new SpriteAnim(
             spriteAnimShared[idx],
             idx,
@@ -212,11 +212,11 @@ public sealed class PillBugPieThrower : PillBugBase
             spriteSheet,
             cellWidth, cellHeight,
             0,
-            new Point(16 * num, 11 * num),
+            new Point(16 * cellSize, 11 * cellSize),
             2, animTimePerFrame
         );
 
-        idx = 2; // ANIMS_REARING
+        idx = ANIMS_REARING;
         anims[idx] = new SpriteAnim(
             spriteAnimShared[idx],
             idx,
@@ -224,11 +224,11 @@ public sealed class PillBugPieThrower : PillBugBase
             spriteSheet,
             cellWidth, cellHeight,
             0,
-            new Point(22 * num, 12 * num),
+            new Point(22 * cellSize, 12 * cellSize),
             1, animTimePerFrame
         );
 
-        idx = 1; // ANIMS_THROWING
+        idx = ANIMS_THROWING;
         anims[idx] = new SpriteAnim(
             spriteAnimShared[idx],
             idx,
@@ -236,11 +236,11 @@ public sealed class PillBugPieThrower : PillBugBase
             spriteSheet,
             cellWidth, cellHeight,
             0,
-            new Point(19 * num, 11 * num),
+            new Point(19 * cellSize, 11 * cellSize),
             1, animTimePerFrame
         );
 
-        idx = 3; // ANIMS_STUNNED
+        idx = ANIMS_STUNNED;
         anims[idx] = new SpriteAnim(
             spriteAnimShared[idx],
             idx,
@@ -248,11 +248,11 @@ public sealed class PillBugPieThrower : PillBugBase
             spriteSheet,
             cellWidth, cellHeight,
             0,
-            new Point(26 * num, 11 * num),
+            new Point(26 * cellSize, 11 * cellSize),
             2, animTimePerFrame
         );
 
-        idx = 4; // ANIMS_TRAUMATIZED
+        idx = ANIMS_TRAUMATIZED;
         anims[idx] = new SpriteAnim(
             spriteAnimShared[idx],
             idx,
@@ -260,11 +260,11 @@ public sealed class PillBugPieThrower : PillBugBase
             spriteSheet,
             cellWidth, cellHeight,
             0,
-            new Point(23 * num, 12 * num),
+            new Point(23 * cellSize, 12 * cellSize),
             2, animTimePerFrame
         );
 
-        idx = 5; // ANIMS_CLEANING
+        idx = ANIMS_CLEANING;
         anims[idx] = new SpriteAnim(
             spriteAnimShared[idx],
             idx,
@@ -272,11 +272,11 @@ public sealed class PillBugPieThrower : PillBugBase
             spriteSheet,
             cellWidth, cellHeight,
             0,
-            new Point(25 * num, 12 * num),
+            new Point(25 * cellSize, 12 * cellSize),
             4, animTimePerFrame
         );
 
-        idx = 6; // ANIMS_BARFING
+        idx = ANIMS_BARFING;
         anims[idx] = new SpriteAnim(
             spriteAnimShared[idx],
             idx,
@@ -284,12 +284,12 @@ public sealed class PillBugPieThrower : PillBugBase
             spriteSheet,
             cellWidth, cellHeight,
             0,
-            new Point(27 * num, 13 * num),
+            new Point(27 * cellSize, 13 * cellSize),
             3, animTimePerFrame
         );
 
-        cellWidth = num;
-        cellHeight = num;
+        cellWidth = cellSize;
+        cellHeight = cellSize;
         pos.x = 600f;
         pos.y = 600f;
         Scale(defaultScale);
@@ -372,17 +372,17 @@ public sealed class PillBugPieThrower : PillBugBase
     public override void FinalLevelPrep()
     {
         base.FinalLevelPrep();
-        float num = (float)64;
-        int num2 = 3;
+        float cellSize = (float)64;
+        int gridCount = 3;
         PigGameObj.scrapVec1.set(pos);
         // Moves the start to the top-left cell of a 3 x 3 grid of 64-unit cells centred on the
         // bug, an offset of (3 - 1) x 0.5 x 64 = 64 units each way.
-        PigGameObj.scrapVec1.subtract(((float)num2 - 1) * 0.5f * num, ((float)num2 - 1) * 0.5f * num);
+        PigGameObj.scrapVec1.subtract(((float)gridCount - 1) * 0.5f * cellSize, ((float)gridCount - 1) * 0.5f * cellSize);
         float x = PigGameObj.scrapVec1.x;
-        for (int i = 0; i < num2; i++)
+        for (int i = 0; i < gridCount; i++)
         {
             PigGameObj.scrapVec1.x = x;
-            for (int j = 0; j < num2; j++)
+            for (int j = 0; j < gridCount; j++)
             {
                 // Each grid point is tested as a zero-length line so only decor lying on that
                 // point is found and removed.
@@ -395,9 +395,9 @@ public sealed class PillBugPieThrower : PillBugBase
                 {
                     pigGameObj.SetDeleted();
                 }
-                PigGameObj.scrapVec1.add(num, 0f);
+                PigGameObj.scrapVec1.add(cellSize, 0f);
             }
-            PigGameObj.scrapVec1.add(0f, num);
+            PigGameObj.scrapVec1.add(0f, cellSize);
         }
     }
 
@@ -432,16 +432,16 @@ public sealed class PillBugPieThrower : PillBugBase
                 CollHelp.finalCollHit.Reset();
                 PigGameObj.pushVec.set(0f);
                 normalVec.set(0f);
-                int num = 0;
-                bool flag = false;
+                int hitCount = 0;
+                bool hitFront = false;
 
                 PigGameObj.scrapVec1.set(pos);
                 PigGameObj.scrapVec1.subtract(player.getTargetingPos());
-                float num2 = PigGameObj.scrapVec1.length2();
+                float targetDistSq = PigGameObj.scrapVec1.length2();
                 // The scare ring is tested before the larger laugh ring, so a player close enough
                 // for both only scares; either reaction swaps this object for an on-foot bug and
                 // deletes it.
-                if (num2 < player.getScareDistAddSquared())
+                if (targetDistSq < player.getScareDistAddSquared())
                 {
                     if (testLOS(player.getTargetingPos()) || onTopWall)
                     {
@@ -452,13 +452,13 @@ public sealed class PillBugPieThrower : PillBugBase
                         return;
                     }
                 }
-                else if (num2 < player.getLaughDistAddSquared())
+                else if (targetDistSq < player.getLaughDistAddSquared())
                 {
                     if (testLOS(player.getTargetingPos()) || onTopWall)
                     {
-                        PillBugOnFoot pillBugOnFoot2 = PillBugOnFoot.LaunchObj(pos);
-                        if (pillBugOnFoot2 != null)
-                            pillBugOnFoot2.LaughMe(player, player.dancingPillbugs);
+                        PillBugOnFoot pillBugOnFoot = PillBugOnFoot.LaunchObj(pos);
+                        if (pillBugOnFoot != null)
+                            pillBugOnFoot.LaughMe(player, player.dancingPillbugs);
                         SetDeleted();
                         return;
                     }
@@ -466,23 +466,23 @@ public sealed class PillBugPieThrower : PillBugBase
 
                 PigGameObj.scrapVec1.set(pos);
                 PigGameObj.scrapVec1.subtract(player.pos);
-                float num3 = hitWidthHalf + player.hitWidthHalf;
-                if (PigGameObj.scrapVec1.length() < num3 && !PigGameObj.scrapVec1.isZero())
+                float hitDist = hitWidthHalf + player.hitWidthHalf;
+                if (PigGameObj.scrapVec1.length() < hitDist && !PigGameObj.scrapVec1.isZero())
                 {
                     PigGameObj.scrapVec1.normalize();
-                    PigGameObj.scrapVec1.multiply(num3);
+                    PigGameObj.scrapVec1.multiply(hitDist);
                     normalVec.add(PigGameObj.scrapVec1);
                     PigGameObj.scrapVec1.add(player.pos);
-                    num++;
+                    hitCount++;
                     PigGameObj.pushVec.add(PigGameObj.scrapVec1);
                 }
 
-                if (num > 0)
+                if (hitCount > 0)
                 {
                     // Averaging by the contact count keeps the push a single contact's size; with
                     // one player per pass the count is at most 1.
-                    PigGameObj.pushVec.multiply(1f / num);
-                    normalVec.multiply(1f / num);
+                    PigGameObj.pushVec.multiply(1f / hitCount);
+                    normalVec.multiply(1f / hitCount);
                     if (!normalVec.isZero())
                     {
                         normalVec.normalize();
@@ -497,23 +497,23 @@ public sealed class PillBugPieThrower : PillBugBase
                         DamageInfo.staticDamage.attackDir.set(normalVec);
                         DamageInfo.staticDamage.damageAmount = 1;
                         DamageInfo.staticDamage.damageType = 4;
-                        // flag is never set true here, so the player is always pushed away and
+                        // hitFront is never set true here, so the player is always pushed away and
                         // never damaged by touching a waiting thrower.
-                        if (!(flag && currentState == 0 && player.DamageHit(DamageInfo.staticDamage)))
+                        if (!(hitFront && currentState == 0 && player.DamageHit(DamageInfo.staticDamage)))
                         {
                             player.AddExternalVelocity(normalVec);
                         }
 
-                        if (!flag && player.IsBoostingAttack())
+                        if (!hitFront && player.IsBoostingAttack())
                         {
                             // A boosting player at stage 1 or more knocks the bug loose as an
                             // on-foot bug; a weaker boost goes through DamageHit, which stuns only
-                            // if the damage carries flag 122.
+                            // if the damage carries hitFront 122.
                             if (player.boostStage >= 1)
                             {
-                                PillBugOnFoot pillBugOnFoot3 = PillBugOnFoot.LaunchObj(pos);
-                                if (pillBugOnFoot3 != null)
-                                    pillBugOnFoot3.SpitMe(player, true, 0);
+                                PillBugOnFoot pillBugOnFoot = PillBugOnFoot.LaunchObj(pos);
+                                if (pillBugOnFoot != null)
+                                    pillBugOnFoot.SpitMe(player, true, 0);
                                 SetDeleted();
                                 return;
                             }

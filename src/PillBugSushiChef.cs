@@ -69,8 +69,8 @@ public sealed class PillBugSushiChef : PillBugBase
     public PillBugSushiChef()
     {
         this.classType = 59;
-        this.anims = new SpriteAnim[6];
-        PillBugSushiChef.spriteAnimShared = new SpriteAnimShared[6];
+        this.anims = new SpriteAnim[PillBugSushiChef.ANIMS_MAX];
+        PillBugSushiChef.spriteAnimShared = new SpriteAnimShared[PillBugSushiChef.ANIMS_MAX];
         this.cellWidth = 32;
         this.cellHeight = 32;
         this.hitWidthHalf = 16f;
@@ -113,12 +113,12 @@ public sealed class PillBugSushiChef : PillBugBase
                     // the first knife of each burst waits one full interval.
                     this.nextShotTimer.Delay(this.knifeReshootSec * 1000f);
                     this.nextShotTimer.reset();
-                    float num = UnityEngine.Mathf.Abs((float)(this.shootStartAngle - this.shootEndAngle));
+                    float sweepArc = UnityEngine.Mathf.Abs((float)(this.shootStartAngle - this.shootEndAngle));
                     // Degrees turned per millisecond, so the sweep covers the whole arc in exactly
                     // the shoot time. For example, a start of 0, an end of 360 and 2 shoot seconds
                     // give 360 / 2000 = 0.18 degrees per ms. The absolute difference makes the
                     // rate the same for either spin direction.
-                    this.aimSpin = num / (this.shootTimeSec * 1000f);
+                    this.aimSpin = sweepArc / (this.shootTimeSec * 1000f);
                     // This re-arms the burst sound, so ShotUpdate plays it once on the first knife
                     // of each burst and not on every knife.
                     this.playSoundOnShot = true;
@@ -196,13 +196,13 @@ public sealed class PillBugSushiChef : PillBugBase
         {
             // Both pools are filled only once. Every later call just frees all 100 slots in each
             // pool.
-            PillBugSushiChef.objListGame = new PillBugSushiChef[100];
+            PillBugSushiChef.objListGame = new PillBugSushiChef[PillBugSushiChef.objMax];
             for (int i = 0; i < PillBugSushiChef.objListGame.Length; i++)
             {
                 PillBugSushiChef.objListGame[i] = new PillBugSushiChef();
                 PillBugSushiChef.objListGame[i].LoadContent();
             }
-            PillBugSushiChef.objListEditor = new PillBugSushiChef[100];
+            PillBugSushiChef.objListEditor = new PillBugSushiChef[PillBugSushiChef.objMax];
             for (int j = 0; j < PillBugSushiChef.objListEditor.Length; j++)
             {
                 PillBugSushiChef.objListEditor[j] = new PillBugSushiChef();
@@ -225,30 +225,30 @@ public sealed class PillBugSushiChef : PillBugBase
 
     public override void LoadContent()
     {
-        int num = 32;
-        int num2 = 16;
+        int cellSize = 32;
+        int stripCellHeight = 16;
         // Frame points are cell indices in these two calls. The direct SpriteAnim builds below
         // pass pixel positions, which is cells times the cell size.
-        this.InitAnim(0, true, num, num, new Point(26, 27), 1);
-        this.InitAnim(1, true, num, num, new Point(30, 27), 1);
-        int num3 = 3;
-        this.cellWidth = num;
+        this.InitAnim(PillBugSushiChef.ANIMS_BODY, true, cellSize, cellSize, new Point(26, 27), 1);
+        this.InitAnim(PillBugSushiChef.ANIMS_STUNNED, true, cellSize, cellSize, new Point(30, 27), 1);
+        int animIndex = PillBugSushiChef.ANIMS_SPIN_BODY;
+        this.cellWidth = cellSize;
         // The spinning body strip uses 32 by 16 cells, so its pixel row is 55 * 16. The cell
         // height is set back to 32 for the head and the trauma frames.
-        this.cellHeight = num2;
-        this.anims[num3] = new SpriteAnim(PillBugSushiChef.spriteAnimShared[num3], num3, true, PillBugSushiChef.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(28 * num, 55 * num2), 1, base.animTimePerFrame);
-        this.spinBodyAnim = this.PlayAnimExternal(3, 1f);
-        num3 = 2;
-        this.cellWidth = num;
-        this.cellHeight = num;
-        this.anims[num3] = new SpriteAnim(PillBugSushiChef.spriteAnimShared[num3], num3, true, PillBugSushiChef.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(27 * num, 27 * num), 1, base.animTimePerFrame);
-        num3 = 4;
-        this.anims[num3] = new SpriteAnim(PillBugSushiChef.spriteAnimShared[num3], num3, true, PillBugSushiChef.traumaspriteSheet, this.cellWidth, this.cellHeight, 0, new Point(23 * num, 12 * num), 2, base.animTimePerFrame);
-        num3 = 5;
-        this.anims[num3] = new SpriteAnim(PillBugSushiChef.spriteAnimShared[num3], num3, true, PillBugSushiChef.traumaspriteSheet, this.cellWidth, this.cellHeight, 0, new Point(25 * num, 12 * num), 4, base.animTimePerFrame);
-        this.spinHeadAnim = this.PlayAnimExternal(2, 1f);
-        this.cellWidth = num;
-        this.cellHeight = num;
+        this.cellHeight = stripCellHeight;
+        this.anims[animIndex] = new SpriteAnim(PillBugSushiChef.spriteAnimShared[animIndex], animIndex, true, PillBugSushiChef.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(28 * cellSize, 55 * stripCellHeight), 1, base.animTimePerFrame);
+        this.spinBodyAnim = this.PlayAnimExternal(PillBugSushiChef.ANIMS_SPIN_BODY, 1f);
+        animIndex = PillBugSushiChef.ANIMS_SPIN_HEAD;
+        this.cellWidth = cellSize;
+        this.cellHeight = cellSize;
+        this.anims[animIndex] = new SpriteAnim(PillBugSushiChef.spriteAnimShared[animIndex], animIndex, true, PillBugSushiChef.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(27 * cellSize, 27 * cellSize), 1, base.animTimePerFrame);
+        animIndex = PillBugSushiChef.ANIMS_TRAUMATIZED;
+        this.anims[animIndex] = new SpriteAnim(PillBugSushiChef.spriteAnimShared[animIndex], animIndex, true, PillBugSushiChef.traumaspriteSheet, this.cellWidth, this.cellHeight, 0, new Point(23 * cellSize, 12 * cellSize), 2, base.animTimePerFrame);
+        animIndex = PillBugSushiChef.ANIMS_CLEANING;
+        this.anims[animIndex] = new SpriteAnim(PillBugSushiChef.spriteAnimShared[animIndex], animIndex, true, PillBugSushiChef.traumaspriteSheet, this.cellWidth, this.cellHeight, 0, new Point(25 * cellSize, 12 * cellSize), 4, base.animTimePerFrame);
+        this.spinHeadAnim = this.PlayAnimExternal(PillBugSushiChef.ANIMS_SPIN_HEAD, 1f);
+        this.cellWidth = cellSize;
+        this.cellHeight = cellSize;
         // This is an off-screen starting position used until Launch sets the real one.
         this.pos.x = 600f;
         this.pos.y = 600f;
@@ -406,14 +406,14 @@ public sealed class PillBugSushiChef : PillBugBase
                 CollHelp.finalCollHit.Reset();
                 PigGameObj.pushVec.set(0f);
                 this.normalVec.set(0f);
-                int num = 0;
-                bool flag = false;
+                int hitCount = 0;
+                bool hitFront = false;
                 PigGameObj.scrapVec1.set(this.pos);
                 PigGameObj.scrapVec1.subtract(player.getTargetingPos());
-                float num2 = PigGameObj.scrapVec1.length2();
+                float targetDistSq = PigGameObj.scrapVec1.length2();
                 // The scare range is checked first. A player in that range never reaches the laugh
                 // check, even without a clear line of sight.
-                if (num2 < player.getScareDistAddSquared())
+                if (targetDistSq < player.getScareDistAddSquared())
                 {
                     // The chef swaps itself for an on-foot bug that runs or laughs, and is then
                     // deleted. Standing on top of a wall skips the line-of-sight test.
@@ -424,10 +424,10 @@ public sealed class PillBugSushiChef : PillBugBase
                         this.SetDeleted();
                     }
                 }
-                else if (num2 < player.getLaughDistAddSquared() && (this.testLOS(player.getTargetingPos()) || this.onTopWall))
+                else if (targetDistSq < player.getLaughDistAddSquared() && (this.testLOS(player.getTargetingPos()) || this.onTopWall))
                 {
-                    PillBugOnFoot pillBugOnFoot2 = PillBugOnFoot.LaunchObj(this.pos);
-                    pillBugOnFoot2.LaughMe(player, player.dancingPillbugs);
+                    PillBugOnFoot pillBugOnFoot = PillBugOnFoot.LaunchObj(this.pos);
+                    pillBugOnFoot.LaughMe(player, player.dancingPillbugs);
                     this.SetDeleted();
                 }
                 // The push test uses the player's body position. The scare test above used the
@@ -435,26 +435,26 @@ public sealed class PillBugSushiChef : PillBugBase
                 PigGameObj.scrapVec1.set(this.pos);
                 PigGameObj.scrapVec1.subtract(player.pos);
                 // Overlap is measured as a circle of the two half widths added together.
-                float num3 = this.hitWidthHalf + player.hitWidthHalf;
-                if (PigGameObj.scrapVec1.length() < num3)
+                float hitDist = this.hitWidthHalf + player.hitWidthHalf;
+                if (PigGameObj.scrapVec1.length() < hitDist)
                 {
                     // When both centres match, no push direction exists, so no push is applied.
                     if (!PigGameObj.scrapVec1.isZero())
                     {
                         PigGameObj.scrapVec1.normalize();
-                        PigGameObj.scrapVec1.multiply(num3);
+                        PigGameObj.scrapVec1.multiply(hitDist);
                         this.normalVec.add(PigGameObj.scrapVec1);
                         PigGameObj.scrapVec1.add(player.pos);
-                        num++;
+                        hitCount++;
                         PigGameObj.pushVec.add(PigGameObj.scrapVec1);
                     }
                 }
-                if (num > 0)
+                if (hitCount > 0)
                 {
                     // These average the push over every overlap counted, which is currently at
                     // most one per player.
-                    PigGameObj.pushVec.multiply(1f / (float)num);
-                    this.normalVec.multiply(1f / (float)num);
+                    PigGameObj.pushVec.multiply(1f / (float)hitCount);
+                    this.normalVec.multiply(1f / (float)hitCount);
                     if (!this.normalVec.isZero())
                     {
                         this.normalVec.normalize();
@@ -466,13 +466,13 @@ public sealed class PillBugSushiChef : PillBugBase
                         DamageInfo.staticDamage.attackDir.set(this.normalVec);
                         DamageInfo.staticDamage.damageAmount = 1;
                         DamageInfo.staticDamage.damageType = 2052;
-                        if (!(flag && this.currentState == 0 && player.DamageHit(DamageInfo.staticDamage)))
+                        if (!(hitFront && this.currentState == 0 && player.DamageHit(DamageInfo.staticDamage)))
                         {
                             player.AddExternalVelocity(this.normalVec);
                         }
                         // A player boost attack that bumps into the chef counts as a type 2 hit
                         // against it.
-                        if (!flag && player.IsBoostingAttack())
+                        if (!hitFront && player.IsBoostingAttack())
                         {
                             DamageInfo.staticDamage.Clear();
                             DamageInfo.staticDamage.instigator = player;
@@ -764,20 +764,20 @@ public sealed class PillBugSushiChef : PillBugBase
             // Three body layers are drawn from the back forward, 10 units apart, with fading
             // alpha. With a fade step of 0.25, the layers at i = 2, 1 and 0 get alpha 0.5, 0.75
             // and 1.
-            float num = 10f;
-            int num2 = 3;
-            float num3 = 1f / ((float)num2 + 1f);
-            for (int i = num2 - 1; i >= 0; i--)
+            float layerSpacing = 10f;
+            int layerCount = 3;
+            float alphaStep = 1f / ((float)layerCount + 1f);
+            for (int i = layerCount - 1; i >= 0; i--)
             {
                 MathHelp.RandVector2(PigGameObj.scrapDrawVec1, CalnoLioBase.Rand, 2f);
                 PigGameObj.scrapDrawVec1.add(this.pos);
                 PigGameObj.scrapDrawVec1.add(this.bodyOfs);
-                PigGameObj.scrapDrawVec1.y += (float)i * num;
+                PigGameObj.scrapDrawVec1.y += (float)i * layerSpacing;
                 if (i == 1)
                 {
                     PigGameObj.scrapDrawVec2.x = PigGameObj.scrapDrawVec2.x * -1f;
                 }
-                this.spinBodyAnim.Draw(PigGameObj.scrapDrawVec1, this.bodyAngle[i], this.origin, this.scale, this.Red(), this.Green(), this.Blue(), 1f - (float)i * num3, 0);
+                this.spinBodyAnim.Draw(PigGameObj.scrapDrawVec1, this.bodyAngle[i], this.origin, this.scale, this.Red(), this.Green(), this.Blue(), 1f - (float)i * alphaStep, 0);
             }
             // The head is drawn last, on top, with a random 5-unit jitter added to the body's
             // 2-unit jitter, to show a shaking spin.
@@ -816,32 +816,32 @@ public sealed class PillBugSushiChef : PillBugBase
     /// </summary>
     public override string SaveEditorData(string saveStr, bool verbose)
     {
-        int num = 0;
+        int nameIndex = 0;
         saveStr = base.SaveEditorData(saveStr, verbose);
-        saveStr = PigGameObj.SaveVerbose(saveStr, PillBugSushiChef.editorNames[num], verbose);
+        saveStr = PigGameObj.SaveVerbose(saveStr, PillBugSushiChef.editorNames[nameIndex], verbose);
         saveStr = EditObj.saveValue(saveStr, this.spinsClockwise);
-        num++;
-        saveStr = PigGameObj.SaveVerbose(saveStr, PillBugSushiChef.editorNames[num], verbose);
+        nameIndex++;
+        saveStr = PigGameObj.SaveVerbose(saveStr, PillBugSushiChef.editorNames[nameIndex], verbose);
         saveStr = EditObj.saveValue(saveStr, this.resetAngleEachTime);
-        num++;
-        saveStr = PigGameObj.SaveVerbose(saveStr, PillBugSushiChef.editorNames[num], verbose);
+        nameIndex++;
+        saveStr = PigGameObj.SaveVerbose(saveStr, PillBugSushiChef.editorNames[nameIndex], verbose);
         saveStr = EditObj.saveValue(saveStr, this.waitTimeSec);
-        num++;
-        saveStr = PigGameObj.SaveVerbose(saveStr, PillBugSushiChef.editorNames[num], verbose);
+        nameIndex++;
+        saveStr = PigGameObj.SaveVerbose(saveStr, PillBugSushiChef.editorNames[nameIndex], verbose);
         saveStr = EditObj.saveValue(saveStr, this.shootTimeSec);
-        num++;
-        saveStr = PigGameObj.SaveVerbose(saveStr, PillBugSushiChef.editorNames[num], verbose);
+        nameIndex++;
+        saveStr = PigGameObj.SaveVerbose(saveStr, PillBugSushiChef.editorNames[nameIndex], verbose);
         saveStr = EditObj.saveValue(saveStr, this.knifeReshootSec);
-        num++;
-        saveStr = PigGameObj.SaveVerbose(saveStr, PillBugSushiChef.editorNames[num], verbose);
+        nameIndex++;
+        saveStr = PigGameObj.SaveVerbose(saveStr, PillBugSushiChef.editorNames[nameIndex], verbose);
         saveStr = EditObj.saveValue(saveStr, this.shootStartAngle);
-        num++;
-        saveStr = PigGameObj.SaveVerbose(saveStr, PillBugSushiChef.editorNames[num], verbose);
+        nameIndex++;
+        saveStr = PigGameObj.SaveVerbose(saveStr, PillBugSushiChef.editorNames[nameIndex], verbose);
         saveStr = EditObj.saveValue(saveStr, this.shootEndAngle);
-        num++;
-        saveStr = PigGameObj.SaveVerbose(saveStr, PillBugSushiChef.editorNames[num], verbose);
+        nameIndex++;
+        saveStr = PigGameObj.SaveVerbose(saveStr, PillBugSushiChef.editorNames[nameIndex], verbose);
         saveStr = EditObj.saveValue(saveStr, this.startOffsetSec);
-        num++;
+        nameIndex++;
         return saveStr;
     }
 
@@ -876,30 +876,30 @@ public sealed class PillBugSushiChef : PillBugBase
     /// </summary>
     public override EditorButtonBase[] InfoBoxPopulateExtra(EditorButtonBase[] infoButtons, MenuBase pmenu)
     {
-        int num = 0;
-        infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateBool(infoButtons[PigGameObj.infoIndex], pmenu, PillBugSushiChef.editorNames[num], PigGameObj.infoIndex);
-        num++;
+        int nameIndex = 0;
+        infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateBool(infoButtons[PigGameObj.infoIndex], pmenu, PillBugSushiChef.editorNames[nameIndex], PigGameObj.infoIndex);
+        nameIndex++;
         PigGameObj.infoIndex++;
-        infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateBool(infoButtons[PigGameObj.infoIndex], pmenu, PillBugSushiChef.editorNames[num], PigGameObj.infoIndex);
-        num++;
+        infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateBool(infoButtons[PigGameObj.infoIndex], pmenu, PillBugSushiChef.editorNames[nameIndex], PigGameObj.infoIndex);
+        nameIndex++;
         PigGameObj.infoIndex++;
-        infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateFloat(infoButtons[PigGameObj.infoIndex], pmenu, PillBugSushiChef.editorNames[num], PigGameObj.infoIndex);
-        num++;
+        infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateFloat(infoButtons[PigGameObj.infoIndex], pmenu, PillBugSushiChef.editorNames[nameIndex], PigGameObj.infoIndex);
+        nameIndex++;
         PigGameObj.infoIndex++;
-        infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateFloat(infoButtons[PigGameObj.infoIndex], pmenu, PillBugSushiChef.editorNames[num], PigGameObj.infoIndex);
-        num++;
+        infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateFloat(infoButtons[PigGameObj.infoIndex], pmenu, PillBugSushiChef.editorNames[nameIndex], PigGameObj.infoIndex);
+        nameIndex++;
         PigGameObj.infoIndex++;
-        infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateFloat(infoButtons[PigGameObj.infoIndex], pmenu, PillBugSushiChef.editorNames[num], PigGameObj.infoIndex);
-        num++;
+        infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateFloat(infoButtons[PigGameObj.infoIndex], pmenu, PillBugSushiChef.editorNames[nameIndex], PigGameObj.infoIndex);
+        nameIndex++;
         PigGameObj.infoIndex++;
-        infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateInt(infoButtons[PigGameObj.infoIndex], pmenu, PillBugSushiChef.editorNames[num], PigGameObj.infoIndex);
-        num++;
+        infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateInt(infoButtons[PigGameObj.infoIndex], pmenu, PillBugSushiChef.editorNames[nameIndex], PigGameObj.infoIndex);
+        nameIndex++;
         PigGameObj.infoIndex++;
-        infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateInt(infoButtons[PigGameObj.infoIndex], pmenu, PillBugSushiChef.editorNames[num], PigGameObj.infoIndex);
-        num++;
+        infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateInt(infoButtons[PigGameObj.infoIndex], pmenu, PillBugSushiChef.editorNames[nameIndex], PigGameObj.infoIndex);
+        nameIndex++;
         PigGameObj.infoIndex++;
-        infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateFloat(infoButtons[PigGameObj.infoIndex], pmenu, PillBugSushiChef.editorNames[num], PigGameObj.infoIndex);
-        num++;
+        infoButtons[PigGameObj.infoIndex] = PigGameObj.InternalInfoBoxPopulateFloat(infoButtons[PigGameObj.infoIndex], pmenu, PillBugSushiChef.editorNames[nameIndex], PigGameObj.infoIndex);
+        nameIndex++;
         PigGameObj.infoIndex++;
         return infoButtons;
     }

@@ -409,9 +409,9 @@ public sealed class PillBugSushiPrepper : PillBugBase
 	{
 		for (int i = 0; i < playerListCurr; i++) //need to check for collision between players and the knife
 		{
-			Player p1 = playerList[i];
+			Player player = playerList[i];
 
-			if (p1 != null && p1.CollOn() && CanCheckPlayerColl(p1) && !p1.Deleted())
+			if (player != null && player.CollOn() && CanCheckPlayerColl(player) && !player.Deleted())
 			{
 				CollHelp.finalCollHit.Reset();
 				PigGameObj.pushVec.set(0);
@@ -420,9 +420,9 @@ public sealed class PillBugSushiPrepper : PillBugBase
 				bool jumpableOverHead = false;
 
 				PigGameObj.scrapVec1.set(pos);
-				PigGameObj.scrapVec1.subtract(p1.pos);
+				PigGameObj.scrapVec1.subtract(player.pos);
 
-				float bothRadii = hitWidthHalf + p1.hitWidthHalf;
+				float bothRadii = hitWidthHalf + player.hitWidthHalf;
 
 				// The isZero test skips exactly coincident centres, which have no direction to
 				// normalize.
@@ -432,7 +432,7 @@ public sealed class PillBugSushiPrepper : PillBugBase
 					PigGameObj.scrapVec1.multiply(bothRadii);
 					normalVec.add(PigGameObj.scrapVec1);
 
-					PigGameObj.scrapVec1.add(p1.pos);
+					PigGameObj.scrapVec1.add(player.pos);
 					collideCount++;
 					PigGameObj.pushVec.add(PigGameObj.scrapVec1);
 				}
@@ -455,18 +455,18 @@ public sealed class PillBugSushiPrepper : PillBugBase
 
 						// jumpableOverHead is always false here, so the push velocity is always
 						// applied.
-						if (!(jumpableOverHead && currentState == 0 && p1.DamageHit(DamageInfo.staticDamage)))
+						if (!(jumpableOverHead && currentState == 0 && player.DamageHit(DamageInfo.staticDamage)))
 						{
-							p1.AddExternalVelocity(normalVec);
+							player.AddExternalVelocity(normalVec);
 						}
 
-						if (!jumpableOverHead && p1.IsBoostingAttack())
+						if (!jumpableOverHead && player.IsBoostingAttack())
 						{
 							DamageInfo.staticDamage.Clear();
-							DamageInfo.staticDamage.instigator = p1;
-							DamageInfo.staticDamage.damager = p1;
-							DamageInfo.staticDamage.attackDir.set(p1.mainVel);
-							DamageInfo.staticDamage.attackPos.set(p1.pos);
+							DamageInfo.staticDamage.instigator = player;
+							DamageInfo.staticDamage.damager = player;
+							DamageInfo.staticDamage.attackDir.set(player.mainVel);
+							DamageInfo.staticDamage.attackPos.set(player.pos);
 							DamageInfo.staticDamage.damageAmount = 1; // pillbugs are weak and can only handle 1, 2 does distortion
 							DamageInfo.staticDamage.damageType = 2;
 
