@@ -508,7 +508,7 @@ public sealed class PillBugPieThrower : PillBugBase
                         {
                             // A boosting player at stage 1 or more knocks the bug loose as an
                             // on-foot bug; a weaker boost goes through DamageHit, which stuns only
-                            // if the damage carries hitFront 122.
+                            // if the damage carries flag 122.
                             if (player.boostStage >= 1)
                             {
                                 PillBugOnFoot pillBugOnFoot = PillBugOnFoot.LaunchObj(pos);

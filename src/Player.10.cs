@@ -629,7 +629,7 @@ public partial class Player : AnimSpriteObj
 
         DottedLine.scrapV1.set(endPos);
         DottedLine.scrapV1.subtract(startPos);
-        float str = DottedLine.scrapV1.length();
+        float stringLength = DottedLine.scrapV1.length();
         float ang = MathHelp.VectorToAng(DottedLine.scrapV1);
 
         // A zero-length string draws nothing, which also avoids normalizing a zero vector.
@@ -642,7 +642,7 @@ public partial class Player : AnimSpriteObj
             float dotChainWidth = 32f;
             // One segment is drawn every 32 units, plus one more, so even a very short string
             // draws a segment.
-            int chainWidth = (int)(str / dotChainWidth);
+            int chainWidth = (int)(stringLength / dotChainWidth);
             DottedLine.scrapV1.normalize();
             DottedLine.scrapV1.multiply(dotChainWidth);
             ang = MathHelp.toDegrees(MathHelp.VectorToAng(DottedLine.scrapV1));

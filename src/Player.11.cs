@@ -62,18 +62,18 @@ public partial class Player : AnimSpriteObj
 			if (this.currentState != 2)
 			{
 				this.invincibleTimer.reset(invincibleTimeHurt);
-				int num = 0;
+				int goalTimeChange = 0;
 				if (this.pigDisguise != null)
 				{
 					// The disguise value is negated, so a positive time from the disguise takes
 					// goal time away. For example 5 becomes -5 seconds added.
-					num = -this.pigDisguise.GetDamageRemovesGoalTime();
+					goalTimeChange = -this.pigDisguise.GetDamageRemovesGoalTime();
 				}
 				// No time change on the map screen, and none when the disguise gives zero.
-				if (!MidGame.MapActive() && num != 0)
+				if (!MidGame.MapActive() && goalTimeChange != 0)
 				{
-					this.MakeTimeEffects(this.pos, (float)num);
-					MidGame.GetCurrentGameMode().addLevelGoalTime(num);
+					this.MakeTimeEffects(this.pos, (float)goalTimeChange);
+					MidGame.GetCurrentGameMode().addLevelGoalTime(goalTimeChange);
 				}
 				if (!MidGame.GetCurrentGameMode().goalModeEatBalls)
 				{
@@ -81,23 +81,23 @@ public partial class Player : AnimSpriteObj
 				}
 				else
 				{
-					// flag marks that the hit was already handled by the barf path, so the sick or
-					// hurt handling below is skipped.
-					bool flag = false;
+					// barfHandled marks that the hit was already handled by the barf path, so the sick
+					// or hurt handling below is skipped.
+					bool barfHandled = false;
 					if (Player.RobotVersions || MidGame.gameCampaign == MidGame.GAME_CAMPAIGN.MULTIPLAYER)
 					{
 						if (this.currentState == 4)
 						{
-							flag = true;
+							barfHandled = true;
 						}
 						else if (this.currentState == 3 && this.BallsToBarf())
 						{
 							this.TailHurtSpit();
 							this.SetState(4);
-							flag = true;
+							barfHandled = true;
 						}
 					}
-					if (!flag)
+					if (!barfHandled)
 					{
 						if (this.ballCount > 0)
 						{
@@ -164,12 +164,12 @@ public partial class Player : AnimSpriteObj
 			{
 				if (Rewired.ReInput.players.GetPlayer(this.padInputValue).controllers.Joysticks.Count > 0)
 				{
-					float num2 = 0.9155f;
+					float rumbleStrength = 0.9155f;
 					// Rumble length scales with gameplay speed so it keeps pace with slowed or
 					// sped-up play.
 					this.vibrateTimer.reset(Player.tailHurtVibrateTime * MidGame.staticMidGame.frameTime.gameplaySpeedMod);
-					Rewired.ReInput.players.GetPlayer(this.padInputValue).controllers.Joysticks[0].SetVibration(0, num2);
-					Rewired.ReInput.players.GetPlayer(this.padInputValue).controllers.Joysticks[0].SetVibration(1, num2);
+					Rewired.ReInput.players.GetPlayer(this.padInputValue).controllers.Joysticks[0].SetVibration(0, rumbleStrength);
+					Rewired.ReInput.players.GetPlayer(this.padInputValue).controllers.Joysticks[0].SetVibration(1, rumbleStrength);
 				}
 			}
 		}
@@ -267,9 +267,9 @@ public partial class Player : AnimSpriteObj
 		}
 		// Popup size grows with the size of the time change. For example -5 seconds at scale 2
 		// gives 5 * 0.3 + 2 = 3.5.
-		float num = Mathf.Abs(timeScaleNew) * 0.3f + this.scale.x;
-		FxInfoPack.staticPack.startScale = num;
-		FxInfoPack.staticPack.endScale = num;
+		float popupScale = Mathf.Abs(timeScaleNew) * 0.3f + this.scale.x;
+		FxInfoPack.staticPack.startScale = popupScale;
+		FxInfoPack.staticPack.endScale = popupScale;
 		FxInfoPack.staticPack.lifetime = 3000f;
 		FxChunksGeneralBig.LaunchGroupSpread(1);
 	}
@@ -336,12 +336,12 @@ public partial class Player : AnimSpriteObj
 	/// </summary>
 	public bool UpdateWinTimer(FrameTime frameTime)
 	{
-		float num = frameTime.GetStepPlayer() * this.lm;
+		float step = frameTime.GetStepPlayer() * this.lm;
 		if (this.cpuControlled)
 		{
-			num = frameTime.GetStep() * this.lm;
+			step = frameTime.GetStep() * this.lm;
 		}
-		this.winCheckTimer.update(num);
+		this.winCheckTimer.update(step);
 		// In goal type 9 the timer is reset to full every frame while the player holds any balls,
 		// so a win needs an empty stomach for the whole time.
 		if (MidGame.CurrentLevel().goalType == 9 && this.ballCount > 0)
@@ -357,12 +357,12 @@ public partial class Player : AnimSpriteObj
 	/// </summary>
 	public bool UpdateWinAccumulateTimer(FrameTime frameTime)
 	{
-		float num = frameTime.GetStepPlayer() * this.lm;
+		float step = frameTime.GetStepPlayer() * this.lm;
 		if (this.cpuControlled)
 		{
-			num = frameTime.GetStep() * this.lm;
+			step = frameTime.GetStep() * this.lm;
 		}
-		this.winAccumulateTimer.update(num);
+		this.winAccumulateTimer.update(step);
 		// This is the only timer update that checks for a missing level before reading its goal
 		// type.
 		if (MidGame.CurrentLevel() != null && MidGame.CurrentLevel().goalType == 10 && this.winAccumulateTimer.isReady())
@@ -402,12 +402,12 @@ public partial class Player : AnimSpriteObj
 	/// </summary>
 	public bool UpdateDamageAccumulateTimer(FrameTime frameTime)
 	{
-		float num = frameTime.GetStepPlayer() * this.lm;
+		float step = frameTime.GetStepPlayer() * this.lm;
 		if (this.cpuControlled)
 		{
-			num = frameTime.GetStep() * this.lm;
+			step = frameTime.GetStep() * this.lm;
 		}
-		this.damageAccumulateTimer.update(num);
+		this.damageAccumulateTimer.update(step);
 		if (this.damageAccumulateTimer.isReady())
 		{
 			MathHelp.RandVector2(this.externalVel, CalnoLioBase.Rand, Player.explosionPushMag);

@@ -916,11 +916,11 @@ public partial class Player : AnimSpriteObj
 		aimTestValid = true;
 	}
 
-	private bool AllowMoverStuck(PigGameObj obj1)
+	private bool AllowMoverStuck(PigGameObj wallObj)
 	{
-		if (obj1 != null && (obj1.classFlags & 64) != 0)
+		if (wallObj != null && (wallObj.classFlags & 64) != 0)
 		{
-			scrapVec1.set(obj1.GetVelocity());
+			scrapVec1.set(wallObj.GetVelocity());
 			if (!scrapVec1.isZero())
 			{
 				scrapVec1.normalize();

@@ -12,41 +12,41 @@ public partial class Player : AnimSpriteObj
         // The same value is written again on exit, so any probe helper that changes this shared
         // static cannot leak into other objects' collision checks.
         LevelObj.MAXCOLLISIONDISTANCESQUARED = 65536f;
-        float num = 3f;
-        float num2 = 2f;
+        float centreReachAdd = 3f;
+        float sideReachExtra = 2f;
         // Half the player's hit width, scaled by the size it is growing towards, so the probes
         // match the size the ball is heading for rather than its current size.
-        float num3 = Player.hitWidthHalfStart * this.targetEndSizeGrow;
-        float num4 = Player.stuckSizeMod * num3;
-        float num5 = Player.stuckSizeMod * num3;
+        float probeHalfWidth = Player.hitWidthHalfStart * this.targetEndSizeGrow;
+        float sideProbeLength = Player.stuckSizeMod * probeHalfWidth;
+        float sideProbeOffset = Player.stuckSizeMod * probeHalfWidth;
         // With few balls the side probes are 6 shorter instead of 2, so a small body does not
         // register a wall it is only grazing.
         if (this.RealBallCount() <= Player.ballMaxStuckOneBlock)
         {
-            num4 -= 6f;
+            sideProbeLength -= 6f;
         }
         else
         {
-            num4 -= 2f;
+            sideProbeLength -= 2f;
         }
         // The side offset always equals the shortened probe length, so the value computed just
         // above is discarded.
-        num5 = num4;
-        // The centre probe reach; num is 3, so the +num-3 cancels and this equals stuckSizeMod *
-        // num3.
-        float num6 = Player.stuckSizeMod * num3 + num - 3f;
+        sideProbeOffset = sideProbeLength;
+        // The centre probe reach; centreReachAdd is 3, so the +centreReachAdd-3 cancels and this
+        // equals stuckSizeMod * probeHalfWidth.
+        float centreProbeLength = Player.stuckSizeMod * probeHalfWidth + centreReachAdd - 3f;
         // While already stuck, reach 3 further so the walls that caused it stay detected and the
         // stuck state does not flicker.
         if (this.stuckBetweenWalls > 0)
         {
-            num6 += 3f;
+            centreProbeLength += 3f;
         }
-        bool flag = false;
+        bool hitCoveredSide = false;
         this.hitBouncerObj = null;
         this.hitWallCount = 0;
         this.hitWallPos.set(0f);
         this.hitWallNormal.set(0f);
-        int num7 = 0;
+        int edgeHitCount = 0;
         // Any HitWallPush below can move pos. Later probes add (pos - oldPosStart) to oldPos so
         // that their start moves along with those pushes.
         this.oldPosStart.set(this.pos);
@@ -114,11 +114,11 @@ public partial class Player : AnimSpriteObj
             }
             Player.useVec4.set(0f, 1f);
         }
-        Player.useVec2.multiply(num5);
-        Player.useVec4.multiply(num5);
+        Player.useVec2.multiply(sideProbeOffset);
+        Player.useVec4.multiply(sideProbeOffset);
         this.stuckTight = 0;
-        int num8 = 0;
-        bool flag2 = false;
+        int centreHitCount = 0;
+        bool firstCentreHit = false;
         // The per-direction results are rebuilt from nothing every frame. hitWallObjDirs may stay
         // null for a side with no hit.
         for (int i = 0; i < this.hitSideActive.Length; i++)
@@ -131,7 +131,7 @@ public partial class Player : AnimSpriteObj
         // start does not include the push offset, because no push has happened yet.
         PigGameObj.lineStartPos.set(this.oldPos);
         PigGameObj.lineEndPos.set(this.pos);
-        PigGameObj.lineEndPos.subtract(num6, 0f);
+        PigGameObj.lineEndPos.subtract(centreProbeLength, 0f);
         this.hitWallBlockLast = null;
         PigGameBase.debugDraw.DrawLine(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 1f, 1f, 1f);
         // Every probe reads its result from the shared CollHelp.resultCollHit, so the fields are
@@ -142,19 +142,19 @@ public partial class Player : AnimSpriteObj
             {
                 this.hittingBreakable = true;
             }
-            flag2 = true;
+            firstCentreHit = true;
             this.hitWallBlockLast = (PigGameObj)CollHelp.resultCollHit.gameObj;
             this.HitWallPush(CollHelp.resultCollHit.startInside, CollHelp.resultCollHit.pos, CollHelp.resultCollHit.normal, PigGameObj.lineEndPos, this.hitWallBlockLast.cancelsBoostOnTouch);
-            num8++;
+            centreHitCount++;
             this.hitCenterActive[Player.HIT_DIR_LEFT] = true;
             this.StoreBounceInfo(CollHelp.resultCollHit);
             this.CheckStopBoostFromWallHit((PigGameObj)CollHelp.resultCollHit.gameObj);
             // A hit on a covered side of a block turns off bounce and sets friction to 1 when the
             // hits are averaged later.
-            int num9 = this.hitWallBlockLast.CoveredSideFind(PigGameObj.lineStartPos);
-            if (!this.hitWallBlockLast.CoveredSideCanHit(num9))
+            int coveredSide = this.hitWallBlockLast.CoveredSideFind(PigGameObj.lineStartPos);
+            if (!this.hitWallBlockLast.CoveredSideCanHit(coveredSide))
             {
-                flag = true;
+                hitCoveredSide = true;
             }
             this.hitWallObjDirs[Player.HIT_DIR_LEFT] = this.hitWallBlockLast;
         }
@@ -165,7 +165,7 @@ public partial class Player : AnimSpriteObj
         PigGameObj.lineStartPos.set(this.oldPos);
         PigGameObj.lineStartPos.add(this.oldPosTemp);
         PigGameObj.lineEndPos.set(this.pos);
-        PigGameObj.lineEndPos.add(num6, 0f);
+        PigGameObj.lineEndPos.add(centreProbeLength, 0f);
         this.hitWallBlockLast = null;
         PigGameBase.debugDraw.DrawLine(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 1f, 1f, 1f);
         if (MidGame.CurrentLevel().PlayerLineHitWallObjs(this, PigGameObj.lineStartPos, PigGameObj.lineEndPos))
@@ -176,27 +176,27 @@ public partial class Player : AnimSpriteObj
             }
             this.hitWallBlockLast = (PigGameObj)CollHelp.resultCollHit.gameObj;
             this.HitWallPush(CollHelp.resultCollHit.startInside, CollHelp.resultCollHit.pos, CollHelp.resultCollHit.normal, PigGameObj.lineEndPos, this.hitWallBlockLast.cancelsBoostOnTouch);
-            num8++;
+            centreHitCount++;
             this.hitCenterActive[Player.HIT_DIR_RIGHT] = true;
             this.StoreBounceInfo(CollHelp.resultCollHit);
             this.CheckStopBoostFromWallHit((PigGameObj)CollHelp.resultCollHit.gameObj);
-            int num10 = this.hitWallBlockLast.CoveredSideFind(PigGameObj.lineStartPos);
-            if (!this.hitWallBlockLast.CoveredSideCanHit(num10))
+            int coveredSide = this.hitWallBlockLast.CoveredSideFind(PigGameObj.lineStartPos);
+            if (!this.hitWallBlockLast.CoveredSideCanHit(coveredSide))
             {
-                flag = true;
+                hitCoveredSide = true;
             }
             this.hitWallObjDirs[Player.HIT_DIR_RIGHT] = this.hitWallBlockLast;
         }
         // Only the right probe hit, so the left probe is tried again from the pushed position. The
         // push to the right may have moved the player into a wall on the left.
-        if (!flag2 && num8 == 1)
+        if (!firstCentreHit && centreHitCount == 1)
         {
             this.oldPosTemp.set(this.pos);
             this.oldPosTemp.subtract(this.oldPosStart);
             PigGameObj.lineStartPos.set(this.oldPos);
             PigGameObj.lineStartPos.add(this.oldPosTemp);
             PigGameObj.lineEndPos.set(this.pos);
-            PigGameObj.lineEndPos.subtract(num6, 0f);
+            PigGameObj.lineEndPos.subtract(centreProbeLength, 0f);
             this.hitWallBlockLast = null;
             PigGameBase.debugDraw.DrawLine(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 1f, 1f, 1f);
             if (MidGame.CurrentLevel().PlayerLineHitWallObjs(this, PigGameObj.lineStartPos, PigGameObj.lineEndPos))
@@ -207,14 +207,14 @@ public partial class Player : AnimSpriteObj
                 }
                 this.hitWallBlockLast = (PigGameObj)CollHelp.resultCollHit.gameObj;
                 this.HitWallPush(CollHelp.resultCollHit.startInside, CollHelp.resultCollHit.pos, CollHelp.resultCollHit.normal, PigGameObj.lineEndPos, this.hitWallBlockLast.cancelsBoostOnTouch);
-                num8++;
+                centreHitCount++;
                 this.hitCenterActive[Player.HIT_DIR_LEFT] = true;
                 this.StoreBounceInfo(CollHelp.resultCollHit);
                 this.CheckStopBoostFromWallHit((PigGameObj)CollHelp.resultCollHit.gameObj);
-                int num11 = this.hitWallBlockLast.CoveredSideFind(PigGameObj.lineStartPos);
-                if (!this.hitWallBlockLast.CoveredSideCanHit(num11))
+                int coveredSide = this.hitWallBlockLast.CoveredSideFind(PigGameObj.lineStartPos);
+                if (!this.hitWallBlockLast.CoveredSideCanHit(coveredSide))
                 {
-                    flag = true;
+                    hitCoveredSide = true;
                 }
                 this.hitWallObjDirs[Player.HIT_DIR_LEFT] = this.hitWallBlockLast;
             }
@@ -222,7 +222,7 @@ public partial class Player : AnimSpriteObj
         // Hits on both left and right on the same axis mean the player is wedged. Blocks with
         // class flag 64 are pushed away instead, and they count as stuck only when AllowMoverStuck
         // agrees.
-        if (num8 > 1)
+        if (centreHitCount > 1)
         {
             this.stuckTight++;
             if (this.hitWallBlockLast != null && (this.hitWallBlockLast.classFlags & 64u) != 0u)
@@ -239,14 +239,14 @@ public partial class Player : AnimSpriteObj
             }
         }
         // Resets the counters so the vertical pair is judged apart from the horizontal pair.
-        flag2 = false;
-        num8 = 0;
+        firstCentreHit = false;
+        centreHitCount = 0;
         this.oldPosTemp.set(this.pos);
         this.oldPosTemp.subtract(this.oldPosStart);
         PigGameObj.lineStartPos.set(this.oldPos);
         PigGameObj.lineStartPos.add(this.oldPosTemp);
         PigGameObj.lineEndPos.set(this.pos);
-        PigGameObj.lineEndPos.subtract(0f, num6);
+        PigGameObj.lineEndPos.subtract(0f, centreProbeLength);
         this.hitWallBlockLast = null;
         PigGameBase.debugDraw.DrawLine(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 0f, 1f, 0f);
         if (MidGame.CurrentLevel().PlayerLineHitWallObjs(this, PigGameObj.lineStartPos, PigGameObj.lineEndPos))
@@ -257,15 +257,15 @@ public partial class Player : AnimSpriteObj
             }
             this.hitWallBlockLast = (PigGameObj)CollHelp.resultCollHit.gameObj;
             this.HitWallPush(CollHelp.resultCollHit.startInside, CollHelp.resultCollHit.pos, CollHelp.resultCollHit.normal, PigGameObj.lineEndPos, this.hitWallBlockLast.cancelsBoostOnTouch);
-            num8++;
-            flag2 = true;
+            centreHitCount++;
+            firstCentreHit = true;
             this.hitCenterActive[Player.HIT_DIR_UP] = true;
             this.StoreBounceInfo(CollHelp.resultCollHit);
             this.CheckStopBoostFromWallHit((PigGameObj)CollHelp.resultCollHit.gameObj);
-            int num12 = this.hitWallBlockLast.CoveredSideFind(PigGameObj.lineStartPos);
-            if (!this.hitWallBlockLast.CoveredSideCanHit(num12))
+            int coveredSide = this.hitWallBlockLast.CoveredSideFind(PigGameObj.lineStartPos);
+            if (!this.hitWallBlockLast.CoveredSideCanHit(coveredSide))
             {
-                flag = true;
+                hitCoveredSide = true;
             }
             this.hitWallObjDirs[Player.HIT_DIR_UP] = this.hitWallBlockLast;
         }
@@ -274,7 +274,7 @@ public partial class Player : AnimSpriteObj
         PigGameObj.lineStartPos.set(this.oldPos);
         PigGameObj.lineStartPos.add(this.oldPosTemp);
         PigGameObj.lineEndPos.set(this.pos);
-        PigGameObj.lineEndPos.add(0f, num6);
+        PigGameObj.lineEndPos.add(0f, centreProbeLength);
         this.hitWallBlockLast = null;
         PigGameBase.debugDraw.DrawLine(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 0f, 1f, 0f);
         if (MidGame.CurrentLevel().PlayerLineHitWallObjs(this, PigGameObj.lineStartPos, PigGameObj.lineEndPos))
@@ -285,27 +285,27 @@ public partial class Player : AnimSpriteObj
             }
             this.hitWallBlockLast = (PigGameObj)CollHelp.resultCollHit.gameObj;
             this.HitWallPush(CollHelp.resultCollHit.startInside, CollHelp.resultCollHit.pos, CollHelp.resultCollHit.normal, PigGameObj.lineEndPos, this.hitWallBlockLast.cancelsBoostOnTouch);
-            num8++;
+            centreHitCount++;
             this.hitCenterActive[Player.HIT_DIR_DOWN] = true;
             this.StoreBounceInfo(CollHelp.resultCollHit);
             this.CheckStopBoostFromWallHit((PigGameObj)CollHelp.resultCollHit.gameObj);
-            int num13 = this.hitWallBlockLast.CoveredSideFind(PigGameObj.lineStartPos);
-            if (!this.hitWallBlockLast.CoveredSideCanHit(num13))
+            int coveredSide = this.hitWallBlockLast.CoveredSideFind(PigGameObj.lineStartPos);
+            if (!this.hitWallBlockLast.CoveredSideCanHit(coveredSide))
             {
-                flag = true;
+                hitCoveredSide = true;
             }
             this.hitWallObjDirs[Player.HIT_DIR_DOWN] = this.hitWallBlockLast;
         }
         // Only the down probe hit, so the up probe is cast again from the pushed position,
         // mirroring the horizontal retry.
-        if (!flag2 && num8 == 1)
+        if (!firstCentreHit && centreHitCount == 1)
         {
             this.oldPosTemp.set(this.pos);
             this.oldPosTemp.subtract(this.oldPosStart);
             PigGameObj.lineStartPos.set(this.oldPos);
             PigGameObj.lineStartPos.add(this.oldPosTemp);
             PigGameObj.lineEndPos.set(this.pos);
-            PigGameObj.lineEndPos.subtract(0f, num6);
+            PigGameObj.lineEndPos.subtract(0f, centreProbeLength);
             this.hitWallBlockLast = null;
             PigGameBase.debugDraw.DrawLine(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 0f, 1f, 0f);
             if (MidGame.CurrentLevel().PlayerLineHitWallObjs(this, PigGameObj.lineStartPos, PigGameObj.lineEndPos))
@@ -316,19 +316,19 @@ public partial class Player : AnimSpriteObj
                 }
                 this.hitWallBlockLast = (PigGameObj)CollHelp.resultCollHit.gameObj;
                 this.HitWallPush(CollHelp.resultCollHit.startInside, CollHelp.resultCollHit.pos, CollHelp.resultCollHit.normal, PigGameObj.lineEndPos, this.hitWallBlockLast.cancelsBoostOnTouch);
-                num8++;
+                centreHitCount++;
                 this.hitCenterActive[Player.HIT_DIR_UP] = true;
                 this.StoreBounceInfo(CollHelp.resultCollHit);
                 this.CheckStopBoostFromWallHit((PigGameObj)CollHelp.resultCollHit.gameObj);
-                int num14 = this.hitWallBlockLast.CoveredSideFind(PigGameObj.lineStartPos);
-                if (!this.hitWallBlockLast.CoveredSideCanHit(num14))
+                int coveredSide = this.hitWallBlockLast.CoveredSideFind(PigGameObj.lineStartPos);
+                if (!this.hitWallBlockLast.CoveredSideCanHit(coveredSide))
                 {
-                    flag = true;
+                    hitCoveredSide = true;
                 }
                 this.hitWallObjDirs[Player.HIT_DIR_UP] = this.hitWallBlockLast;
             }
         }
-        if (num8 > 1)
+        if (centreHitCount > 1)
         {
             this.stuckTight++;
             if (this.hitWallBlockLast != null && (this.hitWallBlockLast.classFlags & 64u) != 0u)
@@ -365,11 +365,11 @@ public partial class Player : AnimSpriteObj
             PigGameObj.lineStartPos.add(this.oldPosTemp);
             PigGameObj.lineStartPos.add(Player.useVec2);
             PigGameObj.lineEndPos.set(Player.useVec1);
-            PigGameObj.lineEndPos.multiply(num4);
+            PigGameObj.lineEndPos.multiply(sideProbeLength);
             PigGameObj.lineEndPos.add(Player.useVec2);
             PigGameObj.lineEndPos.add(this.pos);
             PigGameBase.debugDraw.DrawLine(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 0f, 0f, 1f);
-            bool flag3 = false;
+            bool firstSideHit = false;
             if (MidGame.CurrentLevel().PlayerLineHitWallObjs(this, PigGameObj.lineStartPos, PigGameObj.lineEndPos))
             {
                 if (CollHelp.resultCollHit.breakableCount > 0 && this.canBreakThings)
@@ -377,7 +377,7 @@ public partial class Player : AnimSpriteObj
                     this.hittingBreakable = true;
                 }
                 PigGameObj pigGameObj = (PigGameObj)CollHelp.resultCollHit.gameObj;
-                this.hitWallObj4[num7] = pigGameObj;
+                this.hitWallObj4[edgeHitCount] = pigGameObj;
                 this.hitWallBlockLast = pigGameObj;
                 this.HitWallPush(CollHelp.resultCollHit.startInside, CollHelp.resultCollHit.pos, CollHelp.resultCollHit.normal, PigGameObj.lineEndPos, pigGameObj.cancelsBoostOnTouch);
                 if (Player.useVec2.y != 0f)
@@ -390,16 +390,16 @@ public partial class Player : AnimSpriteObj
                     this.hitSideActive[Player.HIT_DIR_RIGHT] = true;
                     this.hitWallObjDirs[Player.HIT_DIR_RIGHT] = pigGameObj;
                 }
-                num7++;
-                flag3 = true;
+                edgeHitCount++;
+                firstSideHit = true;
             }
             PigGameObj.lineStartPos.set(this.oldPos);
             PigGameObj.lineStartPos.add(this.oldPosTemp);
             PigGameObj.lineStartPos.subtract(Player.useVec2);
             PigGameObj.lineEndPos.set(Player.useVec1);
-            // When the first side probe hit, the opposite probe reaches num2 (2) further, so a
-            // slightly off-centre ball still finds the wall on its other side.
-            PigGameObj.lineEndPos.multiply(num4 + (flag3 ? num2 : 0f));
+            // When the first side probe hit, the opposite probe reaches sideReachExtra (2) further,
+            // so a slightly off-centre ball still finds the wall on its other side.
+            PigGameObj.lineEndPos.multiply(sideProbeLength + (firstSideHit ? sideReachExtra : 0f));
             PigGameObj.lineEndPos.subtract(Player.useVec2);
             PigGameObj.lineEndPos.add(this.pos);
             PigGameBase.debugDraw.DrawLine(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 0f, 1f, 1f);
@@ -409,30 +409,31 @@ public partial class Player : AnimSpriteObj
                 {
                     this.hittingBreakable = true;
                 }
-                PigGameObj pigGameObj2 = (PigGameObj)CollHelp.resultCollHit.gameObj;
-                this.hitWallObj4[num7] = pigGameObj2;
-                this.hitWallBlockLast = pigGameObj2;
-                this.HitWallPush(CollHelp.resultCollHit.startInside, CollHelp.resultCollHit.pos, CollHelp.resultCollHit.normal, PigGameObj.lineEndPos, pigGameObj2.cancelsBoostOnTouch);
+                PigGameObj pigGameObj = (PigGameObj)CollHelp.resultCollHit.gameObj;
+                this.hitWallObj4[edgeHitCount] = pigGameObj;
+                this.hitWallBlockLast = pigGameObj;
+                this.HitWallPush(CollHelp.resultCollHit.startInside, CollHelp.resultCollHit.pos, CollHelp.resultCollHit.normal, PigGameObj.lineEndPos, pigGameObj.cancelsBoostOnTouch);
                 if (Player.useVec2.y != 0f)
                 {
                     this.hitSideActive[Player.HIT_DIR_UP] = true;
-                    this.hitWallObjDirs[Player.HIT_DIR_UP] = pigGameObj2;
+                    this.hitWallObjDirs[Player.HIT_DIR_UP] = pigGameObj;
                 }
                 else
                 {
                     this.hitSideActive[Player.HIT_DIR_LEFT] = true;
-                    this.hitWallObjDirs[Player.HIT_DIR_LEFT] = pigGameObj2;
+                    this.hitWallObjDirs[Player.HIT_DIR_LEFT] = pigGameObj;
                 }
-                num7++;
+                edgeHitCount++;
             }
             // Nudges towards the middle between the side probes. When the first probe hit, the
-            // direction is flipped to move away from it. The dot product into num15 is not used.
+            // direction is flipped to move away from it. The dot product into facingDot is not
+            // used.
             if (this.hitSideActive[Player.HIT_DIR_UP] || this.hitSideActive[Player.HIT_DIR_DOWN] || this.hitSideActive[Player.HIT_DIR_LEFT] || this.hitSideActive[Player.HIT_DIR_RIGHT])
             {
                 PigGameObj.scrapVec1.set(Player.useVec2);
                 PigGameObj.scrapVec1.normalize();
                 MathHelp.AngToVector(MathHelp.toRadians(this.angle), PigGameObj.scrapVec2);
-                float num15 = PigGameObj.scrapVec1.dot(PigGameObj.scrapVec2);
+                float facingDot = PigGameObj.scrapVec1.dot(PigGameObj.scrapVec2);
                 // CPU players use the shared frame step and human players use the player step, so
                 // the nudge follows each one's own time scale.
                 if (this.cpuControlled)
@@ -443,59 +444,59 @@ public partial class Player : AnimSpriteObj
                 {
                     PigGameObj.scrapVec1.multiply(Player.pushInwardsSpeed * MidGame.staticMidGame.frameTime.GetStepPlayer());
                 }
-                if (flag3)
+                if (firstSideHit)
                 {
                     PigGameObj.scrapVec1.multiply(-1f);
                 }
                 this.inwardNudgeVel.add(PigGameObj.scrapVec1);
             }
             // Opposite sides already hit on one axis means the cross-axis probes are skipped.
-            int num16 = 0;
+            int blockedAxisCount = 0;
             if (this.hitSideActive[Player.HIT_DIR_UP] && this.hitSideActive[Player.HIT_DIR_DOWN])
             {
-                num16++;
+                blockedAxisCount++;
             }
             if (this.hitSideActive[Player.HIT_DIR_LEFT] && this.hitSideActive[Player.HIT_DIR_RIGHT])
             {
-                num16++;
+                blockedAxisCount++;
             }
-            if (num16 == 0)
+            if (blockedAxisCount == 0)
             {
                 PigGameObj.lineStartPos.set(this.oldPos);
                 PigGameObj.lineStartPos.add(this.oldPosTemp);
                 PigGameObj.lineStartPos.subtract(Player.useVec4);
                 PigGameObj.lineEndPos.set(Player.useVec3);
-                PigGameObj.lineEndPos.multiply(num4);
+                PigGameObj.lineEndPos.multiply(sideProbeLength);
                 PigGameObj.lineEndPos.subtract(Player.useVec4);
                 PigGameObj.lineEndPos.add(this.pos);
                 PigGameBase.debugDraw.DrawLine(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 1f, 1f, 0f);
-                flag3 = false;
+                firstSideHit = false;
                 if (MidGame.CurrentLevel().PlayerLineHitWallObjs(this, PigGameObj.lineStartPos, PigGameObj.lineEndPos))
                 {
                     if (CollHelp.resultCollHit.breakableCount > 0 && this.canBreakThings)
                     {
                         this.hittingBreakable = true;
                     }
-                    PigGameObj pigGameObj3 = (PigGameObj)CollHelp.resultCollHit.gameObj;
-                    this.hitWallBlockLast = pigGameObj3;
-                    this.HitWallPush(CollHelp.resultCollHit.startInside, CollHelp.resultCollHit.pos, CollHelp.resultCollHit.normal, PigGameObj.lineEndPos, pigGameObj3.cancelsBoostOnTouch);
+                    PigGameObj pigGameObj = (PigGameObj)CollHelp.resultCollHit.gameObj;
+                    this.hitWallBlockLast = pigGameObj;
+                    this.HitWallPush(CollHelp.resultCollHit.startInside, CollHelp.resultCollHit.pos, CollHelp.resultCollHit.normal, PigGameObj.lineEndPos, pigGameObj.cancelsBoostOnTouch);
                     if (Player.useVec4.y != 0f)
                     {
                         this.hitSideActive[Player.HIT_DIR_DOWN] = true;
-                        this.hitWallObjDirs[Player.HIT_DIR_DOWN] = pigGameObj3;
+                        this.hitWallObjDirs[Player.HIT_DIR_DOWN] = pigGameObj;
                     }
                     else
                     {
                         this.hitSideActive[Player.HIT_DIR_RIGHT] = true;
-                        this.hitWallObjDirs[Player.HIT_DIR_RIGHT] = pigGameObj3;
+                        this.hitWallObjDirs[Player.HIT_DIR_RIGHT] = pigGameObj;
                     }
-                    flag3 = true;
+                    firstSideHit = true;
                 }
                 PigGameObj.lineStartPos.set(this.oldPos);
                 PigGameObj.lineStartPos.add(this.oldPosTemp);
                 PigGameObj.lineStartPos.add(Player.useVec4);
                 PigGameObj.lineEndPos.set(Player.useVec3);
-                PigGameObj.lineEndPos.multiply(num4 + (flag3 ? num2 : 0f));
+                PigGameObj.lineEndPos.multiply(sideProbeLength + (firstSideHit ? sideReachExtra : 0f));
                 PigGameObj.lineEndPos.add(Player.useVec4);
                 PigGameObj.lineEndPos.add(this.pos);
                 PigGameBase.debugDraw.DrawLine(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 1f, 1f, 0f);
@@ -505,18 +506,18 @@ public partial class Player : AnimSpriteObj
                     {
                         this.hittingBreakable = true;
                     }
-                    PigGameObj pigGameObj4 = (PigGameObj)CollHelp.resultCollHit.gameObj;
-                    this.hitWallBlockLast = pigGameObj4;
-                    this.HitWallPush(CollHelp.resultCollHit.startInside, CollHelp.resultCollHit.pos, CollHelp.resultCollHit.normal, PigGameObj.lineEndPos, pigGameObj4.cancelsBoostOnTouch);
+                    PigGameObj pigGameObj = (PigGameObj)CollHelp.resultCollHit.gameObj;
+                    this.hitWallBlockLast = pigGameObj;
+                    this.HitWallPush(CollHelp.resultCollHit.startInside, CollHelp.resultCollHit.pos, CollHelp.resultCollHit.normal, PigGameObj.lineEndPos, pigGameObj.cancelsBoostOnTouch);
                     if (Player.useVec4.y != 0f)
                     {
                         this.hitSideActive[Player.HIT_DIR_UP] = true;
-                        this.hitWallObjDirs[Player.HIT_DIR_UP] = pigGameObj4;
+                        this.hitWallObjDirs[Player.HIT_DIR_UP] = pigGameObj;
                     }
                     else
                     {
                         this.hitSideActive[Player.HIT_DIR_LEFT] = true;
-                        this.hitWallObjDirs[Player.HIT_DIR_LEFT] = pigGameObj4;
+                        this.hitWallObjDirs[Player.HIT_DIR_LEFT] = pigGameObj;
                     }
                 }
             }
@@ -531,25 +532,25 @@ public partial class Player : AnimSpriteObj
         if (this.hitSideActive[Player.HIT_DIR_DOWN])
         {
             PigGameObj.scrapVec1.set(this.pos);
-            PigGameObj.scrapVec1.y += num3;
+            PigGameObj.scrapVec1.y += probeHalfWidth;
             PigGameBase.debugDraw.DrawPoint(PigGameObj.scrapVec1, 3f, 0f, 0f, 0f);
         }
         if (this.hitSideActive[Player.HIT_DIR_UP])
         {
             PigGameObj.scrapVec1.set(this.pos);
-            PigGameObj.scrapVec1.y -= num3;
+            PigGameObj.scrapVec1.y -= probeHalfWidth;
             PigGameBase.debugDraw.DrawPoint(PigGameObj.scrapVec1, 3f, 0f, 0f, 0f);
         }
         if (this.hitSideActive[Player.HIT_DIR_LEFT])
         {
             PigGameObj.scrapVec1.set(this.pos);
-            PigGameObj.scrapVec1.x -= num3;
+            PigGameObj.scrapVec1.x -= probeHalfWidth;
             PigGameBase.debugDraw.DrawPoint(PigGameObj.scrapVec1, 3f, 0f, 0f, 0f);
         }
         if (this.hitSideActive[Player.HIT_DIR_RIGHT])
         {
             PigGameObj.scrapVec1.set(this.pos);
-            PigGameObj.scrapVec1.x += num3;
+            PigGameObj.scrapVec1.x += probeHalfWidth;
             PigGameBase.debugDraw.DrawPoint(PigGameObj.scrapVec1, 3f, 0f, 0f, 0f);
         }
         // Hits on opposite sides that did not raise the stuck count are passed to
@@ -576,22 +577,22 @@ public partial class Player : AnimSpriteObj
             this.stuckBlockSize = 2;
             // Two edge hits give the pair of blocks that are used to place the player between
             // them.
-            if (num7 == 2)
+            if (edgeHitCount == 2)
             {
                 // The blocks count as lined up on one axis when they are within 1 unit on the
                 // other axis.
-                bool flag4 = Mathf.Abs(this.hitWallObj4[0].pos.x - this.hitWallObj4[1].pos.x) < 1f;
-                bool flag5 = Mathf.Abs(this.hitWallObj4[0].pos.y - this.hitWallObj4[1].pos.y) < 1f;
+                bool sameColumn = Mathf.Abs(this.hitWallObj4[0].pos.x - this.hitWallObj4[1].pos.x) < 1f;
+                bool sameRow = Mathf.Abs(this.hitWallObj4[0].pos.y - this.hitWallObj4[1].pos.y) < 1f;
                 this.stuckAimPos.set(this.hitWallObj4[0].pos);
                 this.stuckAimPos.add(this.hitWallObj4[1].pos);
                 this.stuckAimPos.multiply(0.5f);
                 // Blocks more than 129 apart mark a two-block gap. At 129 or closer the gap is one
                 // block. Example: two blocks 128 apart give stuckBlockSize 1.
-                float num17 = 129f;
-                if (flag4)
+                float oneBlockGapMax = 129f;
+                if (sameColumn)
                 {
-                    float num18 = Mathf.Abs(this.hitWallObj4[0].pos.y - this.hitWallObj4[1].pos.y);
-                    if (num18 > num17)
+                    float blockGapY = Mathf.Abs(this.hitWallObj4[0].pos.y - this.hitWallObj4[1].pos.y);
+                    if (blockGapY > oneBlockGapMax)
                     {
                         this.stuckBlockSize = 2;
                     }
@@ -600,10 +601,10 @@ public partial class Player : AnimSpriteObj
                         this.stuckBlockSize = 1;
                     }
                 }
-                if (flag5)
+                if (sameRow)
                 {
-                    float num19 = Mathf.Abs(this.hitWallObj4[0].pos.x - this.hitWallObj4[1].pos.x);
-                    if (num19 > num17)
+                    float blockGapX = Mathf.Abs(this.hitWallObj4[0].pos.x - this.hitWallObj4[1].pos.x);
+                    if (blockGapX > oneBlockGapMax)
                     {
                         this.stuckBlockSize = 2;
                     }
@@ -612,7 +613,7 @@ public partial class Player : AnimSpriteObj
                         this.stuckBlockSize = 1;
                     }
                 }
-                if (flag4 || flag5)
+                if (sameColumn || sameRow)
                 {
                     PigGameObj.scrapVec1.set(this.hitWallObj4[0].pos);
                     PigGameObj.scrapVec1.add(this.hitWallObj4[1].pos);
@@ -621,7 +622,7 @@ public partial class Player : AnimSpriteObj
                     // plus its own half width plus 2, on the side it is already on. oldPos is set
                     // to match, so the next frame's probes start from there.
                     float d = this.hitWallObj4[0].hitWidthHalf + this.hitWidthHalf + 2f;
-                    if (flag4)
+                    if (sameColumn)
                     {
                         if (this.pos.x > PigGameObj.scrapVec1.x)
                         {
@@ -666,7 +667,7 @@ public partial class Player : AnimSpriteObj
             }
             // In state 1, the switch to state 12 needs both axes stuck and some time spent in the
             // state.
-            if (this.currentState == 1 && num7 > 0 && this.stuckBetweenWalls > 1 && this.timeSinceLastJump > Player.timeSinceLastJumpRecover && this.currentStateTime > 0f)
+            if (this.currentState == 1 && edgeHitCount > 0 && this.stuckBetweenWalls > 1 && this.timeSinceLastJump > Player.timeSinceLastJumpRecover && this.currentStateTime > 0f)
             {
                 this.SetState(12);
             }
@@ -690,13 +691,13 @@ public partial class Player : AnimSpriteObj
         // multiplied by 0.5.
         if (this.hitWallCount > 0)
         {
-            float num20 = 1f / (float)this.hitWallCount;
-            this.hitWallPos.multiply(num20);
-            this.hitWallNormal.multiply(num20);
-            this.lineEndAvg.multiply(num20);
-            this.hitWallBounceFactor *= num20;
-            this.hitWallFriction *= num20;
-            if (flag)
+            float invHitCount = 1f / (float)this.hitWallCount;
+            this.hitWallPos.multiply(invHitCount);
+            this.hitWallNormal.multiply(invHitCount);
+            this.lineEndAvg.multiply(invHitCount);
+            this.hitWallBounceFactor *= invHitCount;
+            this.hitWallFriction *= invHitCount;
+            if (hitCoveredSide)
             {
                 this.hitWallBounceFactor = 0f;
                 this.hitWallFriction = 1f;
