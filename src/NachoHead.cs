@@ -1084,10 +1084,10 @@ public sealed class NachoHead : PillBugBase
 				case MOUTH_TARGET_EAT_CLOSED:
 				
 				float timeMouthClose = (u * 250.0f);
-				float t = mouthTargetTime / timeMouthClose;
+				float closeFrac = mouthTargetTime / timeMouthClose;
 				// mouthTargetY 0 is fully open and 20 is closed. Draw adds it to the top teeth and
 				// subtracts it from the bottom ones.
-				mouthTargetY = Mathf.Lerp(mouthYTargetOpen, mouthYTargetClosed, t);
+				mouthTargetY = Mathf.Lerp(mouthYTargetOpen, mouthYTargetClosed, closeFrac);
 				
 				if (mouthTargetTime > timeMouthClose)
 				{
@@ -1098,8 +1098,8 @@ public sealed class NachoHead : PillBugBase
 				case MOUTH_TARGET_EAT_OPEN:
 				
 				float timeMouthOpen = (u * 500);
-				float t2 = mouthTargetTime / timeMouthOpen;
-				mouthTargetY = Mathf.Lerp(mouthYTargetClosed, mouthYTargetOpen, t2);
+				float openFrac = mouthTargetTime / timeMouthOpen;
+				mouthTargetY = Mathf.Lerp(mouthYTargetClosed, mouthYTargetOpen, openFrac);
 				
 				if (mouthTargetTime > timeMouthOpen)
 				{

@@ -2096,11 +2096,11 @@ public sealed class OctopusBoss : PillBugBase
         PigGameObj.scrapDrawVec1.add(pos);
         if (scaleShakeOfsX != 0 || scaleShakeOfsY != 0)
         {
-            float animSize = scaleShakeOfsX * Mathf.Sin(animTime * animSpeed) + defaultScale;
+            float animSizeX = scaleShakeOfsX * Mathf.Sin(animTime * animSpeed) + defaultScale;
 
-            float animSize2 = scaleShakeOfsY * Mathf.Sin(animTime * animSpeed) + defaultScale;
+            float animSizeY = scaleShakeOfsY * Mathf.Sin(animTime * animSpeed) + defaultScale;
 
-            PigGameObj.scrapDrawVec2.set(animSize, animSize2);
+            PigGameObj.scrapDrawVec2.set(animSizeX, animSizeY);
         }
         else
         {
@@ -2126,11 +2126,11 @@ public sealed class OctopusBoss : PillBugBase
 
             // Each arm's pulse is phase-shifted by 0.1 per index, and Y is offset 3 radians from X
             // so they breathe out of step.
-            float animSize = .2f * Mathf.Sin(underArmAnimTime * underArmAnimSpeed + .1f * i + armOfsTime) + defaultScale;
+            float animSizeX = .2f * Mathf.Sin(underArmAnimTime * underArmAnimSpeed + .1f * i + armOfsTime) + defaultScale;
 
-            float animSize2 = .2f * Mathf.Sin(underArmAnimTime * underArmAnimSpeed + .1f * i + 3 + armOfsTime) + defaultScale;
+            float animSizeY = .2f * Mathf.Sin(underArmAnimTime * underArmAnimSpeed + .1f * i + 3 + armOfsTime) + defaultScale;
 
-            PigGameObj.scrapDrawVec2.set(animSize, animSize2);
+            PigGameObj.scrapDrawVec2.set(animSizeX, animSizeY);
             if (shadows)
             {
                 PigGameObj.scrapDrawVec1.add(PigGameObj.shadowOfsHigh);
@@ -2153,11 +2153,11 @@ public sealed class OctopusBoss : PillBugBase
             MathHelp.RotateVector(PigGameObj.scrapDrawVec1, MathHelp.toRadians(adjAngle));
             PigGameObj.scrapDrawVec1.add(pos);
 
-            float animSize = .2f * Mathf.Sin(extraHeadAnimTime * extraHeadAnimSpeed + .15f * i) + defaultScale;
+            float animSizeX = .2f * Mathf.Sin(extraHeadAnimTime * extraHeadAnimSpeed + .15f * i) + defaultScale;
 
-            float animSize2 = .2f * Mathf.Sin(extraHeadAnimTime * extraHeadAnimSpeed + .15f * i + 3) + defaultScale;
+            float animSizeY = .2f * Mathf.Sin(extraHeadAnimTime * extraHeadAnimSpeed + .15f * i + 3) + defaultScale;
 
-            PigGameObj.scrapDrawVec2.set(animSize, animSize2);
+            PigGameObj.scrapDrawVec2.set(animSizeX, animSizeY);
             if (shadows)
             {
                 PigGameObj.scrapDrawVec1.add(PigGameObj.shadowOfsExtraHigh);

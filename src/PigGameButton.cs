@@ -408,8 +408,8 @@ public class PigGameButton : GenericButton
 				}
 				break;
 			case STATE_SHUTDOWN:
-				float ratio2 = currentStateTime / parentMenu.shutdownTime;
-				transitionPos.set(Mathf.Lerp(0, flyOutEndPos.x, ratio2), Mathf.Lerp(0, flyOutEndPos.y, ratio2));
+				float flyOutRatio = currentStateTime / parentMenu.shutdownTime;
+				transitionPos.set(Mathf.Lerp(0, flyOutEndPos.x, flyOutRatio), Mathf.Lerp(0, flyOutEndPos.y, flyOutRatio));
 				if (currentStateTime > parentMenu.shutdownTime)
 				{
 					SetState(STATE_OFF);

@@ -154,9 +154,9 @@ public class PigMenu : MenuBase
             // The exit uses the same shrinking stagger in reverse order, so the last button leaves
             // first.
             case PigGameExpandBack.STATE_SHUTDOWN:
-                float timeDelay2 = 0.0f;
-                float timeDelayLose2 = 50;
-                float timeDelayLoseMin2 = 5;
+                float exitDelay = 0.0f;
+                float exitDelayLose = 50;
+                float exitDelayLoseMin = 5;
                 for (int i = buttonList.Count - 1; i >= 0; i--)
                 {
                     if (buttonList[i] != null)
@@ -165,9 +165,9 @@ public class PigMenu : MenuBase
                         {
                             PigGameButton setButton = (PigGameButton)buttonList[i];
 
-                            setButton.DoShutdown(timeDelay2);
-                            timeDelay2 += timeDelayLose2;
-                            timeDelayLose2 -= timeDelayLoseMin2;
+                            setButton.DoShutdown(exitDelay);
+                            exitDelay += exitDelayLose;
+                            exitDelayLose -= exitDelayLoseMin;
                         }
                     }
                 }

@@ -1141,10 +1141,10 @@ public sealed class PillBugDriller : PillBugBase
 			// Class 78 is handled as a normal hit even when the probe starts inside it.
 			if (CollHelp.resultCollHit.startInside && hitWall.classType != 78)
 			{
-				PigGameObj insideObj2 = (PigGameObj)CollHelp.resultCollHit.gameObj;
-				if (insideObj2.classType == 8)
+				PigGameObj insideObj = (PigGameObj)CollHelp.resultCollHit.gameObj;
+				if (insideObj.classType == 8)
 				{
-					AddToIgnoreList(insideObj2);
+					AddToIgnoreList(insideObj);
 				}
 				return;
 			}

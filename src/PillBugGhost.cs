@@ -419,9 +419,9 @@ public sealed class PillBugGhost : PillBugBase {
 		for (int index = this.ghostTrailPos.Length - 1; index >= 0; --index) {
 			// Older trail copies fade: with alpha 1, slot 0 draws at 0.5 and slot 5 at 0.025; with
 			// alpha 0.3 slots 2 and up go negative.
-			float newAlpha1 = newAlpha * 0.5f - index * 0.095f;
+			float layerAlpha = newAlpha * 0.5f - index * 0.095f;
 			PigGameObj.scrapDrawVec1.set(this.ghostTrailPos[index]);
-			this.currentAnim.Draw(PigGameObj.scrapDrawVec1, this.angle, this.origin, this.scale, this.Red(), this.Green(), this.Blue(), newAlpha1, 0);
+			this.currentAnim.Draw(PigGameObj.scrapDrawVec1, this.angle, this.origin, this.scale, this.Red(), this.Green(), this.Blue(), layerAlpha, 0);
 		}
 		this.Alpha(newAlpha);
 		this.currentAnim.ClampFrameNum();

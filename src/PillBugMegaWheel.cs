@@ -363,10 +363,10 @@ public sealed class PillBugMegaWheel : PillBugBase {
 				}
 				PigGameObj.scrapVec1.set(pos);
 				PigGameObj.scrapVec1.subtract(wall.pos);
-				float sumWidths2 = hitWidthHalf + wall.hitWidthHalf;
+				float hitWidths = hitWidthHalf + wall.hitWidthHalf;
 				// Overlap is measured as circles, using the sum of half-widths. Coincident centres
 				// are skipped because they give no push direction.
-				if (PigGameObj.scrapVec1.length() < sumWidths2 && !PigGameObj.scrapVec1.isZero()) {
+				if (PigGameObj.scrapVec1.length() < hitWidths && !PigGameObj.scrapVec1.isZero()) {
                     PigGameObj.scrapVec1.normalize();
 					// A small random jitter is added to the push direction. A result of zero is
 					// skipped, since it could not be normalised.
@@ -374,7 +374,7 @@ public sealed class PillBugMegaWheel : PillBugBase {
 					PigGameObj.scrapVec1.add(PigGameObj.scrapVec2);
 					if (!PigGameObj.scrapVec1.isZero()) {
 						PigGameObj.scrapVec1.normalize();
-						PigGameObj.scrapVec1.multiply(sumWidths2);
+						PigGameObj.scrapVec1.multiply(hitWidths);
 						PillBugBase.FlashEffects(wall.pos);
 						DamageWall(wall);
 						// A block that broke during DamageWall does not push the wheel. The flag

@@ -727,25 +727,25 @@ public sealed class PillBugTractor : PillBugBase
     {
         for (int i_test = 0; i_test < playerListCurr; i_test++)
         {
-            Player player1 = playerList[i_test];
-            if (player1 != null && player1.CollOn() && CanCheckPlayerColl(player1) && !player1.Deleted())
+            Player player = playerList[i_test];
+            if (player != null && player.CollOn() && CanCheckPlayerColl(player) && !player.Deleted())
             {
                 CollHelp.finalCollHit.Reset();
                 pushVec.set(0.0f, 0.0f);
                 normalVec.set(0.0f, 0.0f);
                 int numResults = 0;
                 scrapVec1.set(pos);
-                scrapVec1.subtract(player1.getTargetingPos());
+                scrapVec1.subtract(player.getTargetingPos());
                 float dist = scrapVec1.length();
                 // inFront is true when the player lies ahead along aimDir, since scrapVec1 points
                 // from the player to the tractor.
                 bool inFront = scrapVec1.dot(aimDir) < 0;
-                if (player1.getLaughDistAdd() > 0.0f)
+                if (player.getLaughDistAdd() > 0.0f)
                 {
                     //laugh 
-                    if (dist < testDist + player1.getLaughDistAdd() && inFront)
+                    if (dist < testDist + player.getLaughDistAdd() && inFront)
                     {
-                        if (testLOS(player1.getTargetingPos()) || onTopWall)
+                        if (testLOS(player.getTargetingPos()) || onTopWall)
                         {
                             if (currentState != 209)
                             {
@@ -754,16 +754,16 @@ public sealed class PillBugTractor : PillBugBase
                         }
                     }
                 }
-                else if (player1.getScareDistAdd() > 0.0f)
+                else if (player.getScareDistAdd() > 0.0f)
                 {
-                    if (dist < testDist + player1.getScareDistAdd())
+                    if (dist < testDist + player.getScareDistAdd())
                     {
-                        if (testLOS(player1.getTargetingPos()) || onTopWall)
+                        if (testLOS(player.getTargetingPos()) || onTopWall)
                         {
 
                             // The flee target lt is the player's position mirrored through the
                             // tractor, i.e. the same distance away on the opposite side.
-                            scrapVec1.set(player1.getTargetingPos());
+                            scrapVec1.set(player.getTargetingPos());
                             scrapVec1.subtract(pos);
                             scrapVec1.multiply(-1f);
                             scrapVec1.add(pos);
@@ -786,8 +786,8 @@ public sealed class PillBugTractor : PillBugBase
                 }
 
                 scrapVec1.set(pos);
-                scrapVec1.subtract(player1.pos);
-                float hitDist = hitWidthHalf + player1.hitWidthHalf;
+                scrapVec1.subtract(player.pos);
+                float hitDist = hitWidthHalf + player.hitWidthHalf;
                 // Contact counts when the centres are closer than the two half widths; identical
                 // centres are skipped because the direction cannot be normalized.
                 if (scrapVec1.length() < hitDist && !scrapVec1.isZero())
@@ -795,7 +795,7 @@ public sealed class PillBugTractor : PillBugBase
                     scrapVec1.normalize();
                     scrapVec1.multiply(hitDist);
                     normalVec.add(scrapVec1);
-                    scrapVec1.add(player1.pos);
+                    scrapVec1.add(player.pos);
                     numResults += 1;
                     pushVec.add(scrapVec1);
                 }
@@ -820,22 +820,22 @@ public sealed class PillBugTractor : PillBugBase
                         {
                             // After damage is dealt the tractor recoils the other way and enters
                             // the wall-hit state for playerHitTime (1000 ms).
-                            if (player1.DamageHit(DamageInfo.staticDamage))
+                            if (player.DamageHit(DamageInfo.staticDamage))
                             {
                                 normalVec.normalize();
                                 normalVec.multiply(wallHitSpeedBounce + (float)CalnoLioBase.Rand.NextDouble() * wallHitSpeedBounce);
                                 vel.add(normalVec);
                                 SetState(201);
-                                PlayerTouchDidDamage(player1, normalVec);
+                                PlayerTouchDidDamage(player, normalVec);
                             }
                             else
                             {
-                                PlayerTouchNoDamage(player1, normalVec);
+                                PlayerTouchNoDamage(player, normalVec);
                             }
                         }
                         else
                         {
-                            PlayerTouchNoDamage(player1, normalVec);
+                            PlayerTouchNoDamage(player, normalVec);
                         }
                     }
                 }

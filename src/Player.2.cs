@@ -324,8 +324,8 @@ public partial class Player : AnimSpriteObj
                 // absolute angle, and only with an aim input above 0.1 squared length.
                 if (aimDir.length2() > 0.1f)
                 {
-                    float v1 = MathHelp.RadToDeg * MathHelp.VectorToAng(aimDir);
-                    float diff = Mathf.Abs(v1) - Mathf.Abs(angle);
+                    float aimAngle = MathHelp.RadToDeg * MathHelp.VectorToAng(aimDir);
+                    float diff = Mathf.Abs(aimAngle) - Mathf.Abs(angle);
 
                     if (Mathf.Abs(diff) > 90f)
                     {
@@ -879,7 +879,7 @@ public partial class Player : AnimSpriteObj
     {
         // The verlet points are spaced evenly on a circle. With 8 points the step is 45 degrees.
         // At least 4 points are needed for the index 3 read below.
-        float v1 = (360f / (float)posVerlet.Length) * MathHelp.DegToRad;
+        float pointAngleStep = (360f / (float)posVerlet.Length) * MathHelp.DegToRad;
 
         scrapVec1.set(restLenVerletRadius * scale.x, 0f);
 
@@ -889,7 +889,7 @@ public partial class Player : AnimSpriteObj
             posVerlet[counter].add(pos);
             oldPosVerlet[counter].set(posVerlet[counter]);
 
-            MathHelp.RotateVector(scrapVec1, v1);
+            MathHelp.RotateVector(scrapVec1, pointAngleStep);
         }
 
 
@@ -965,10 +965,10 @@ public partial class Player : AnimSpriteObj
             }
             else
             {
-                float v1 = pos.distanceSquared(activeGate.pos);
-                float v2 = pos.distanceSquared(checkGate.pos);
+                float activeDistSq = pos.distanceSquared(activeGate.pos);
+                float checkDistSq = pos.distanceSquared(checkGate.pos);
 
-                if (v2 > v1)
+                if (checkDistSq > activeDistSq)
                 {
                     return true;
                 }

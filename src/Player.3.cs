@@ -1249,9 +1249,9 @@ public partial class Player : AnimSpriteObj
     private bool SpikeBallCheck(PigGameObj attackObj)
     {
         // Both objects must be in the air, or both on the ground, for the hit to count.
-        bool state1 = (jumpPosZ != 0.0f && attackObj.isJumping()) ? true : false;
-        bool state2 = (jumpPosZ == 0.0f && attackObj.isJumping() == false) ? true : false;
-        bool jumping = state1 || state2;
+        bool bothInAir = (jumpPosZ != 0.0f && attackObj.isJumping()) ? true : false;
+        bool bothOnGround = (jumpPosZ == 0.0f && attackObj.isJumping() == false) ? true : false;
+        bool jumping = bothInAir || bothOnGround;
         bool spikeBall = (attackObj.classType == (int)GAME_OBJ_TYPES.SPIKEY_BALL
             || attackObj.classType == (int)GAME_OBJ_TYPES.GEM_ROCKET
             || attackObj.classType == (int)GAME_OBJ_TYPES.FLOW_FIX_SPIKEY) ? true : false;
