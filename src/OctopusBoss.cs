@@ -471,7 +471,7 @@ public sealed class OctopusBoss : PillBugBase
         cellWidth = unitSize * 3;
         cellHeight = unitSize * 3;
         // head
-        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], (int)animIndex, true, spriteSheet,
+        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, true, spriteSheet,
             cellWidth, cellHeight, 0, new Point(25 * unitSize, 28 * unitSize), 1,
             animTimePerFrame);
         headAnim = anims[0];
@@ -488,7 +488,7 @@ public sealed class OctopusBoss : PillBugBase
         animIndex = ANIMS_UNDER_ARMS;
         cellWidth = unitSize * 2;
         cellHeight = unitSize;
-        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], (int)animIndex, true, spriteSheet,
+        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, true, spriteSheet,
             cellWidth, cellHeight, 0, new Point(23 * unitSize, 29 * unitSize), 1,
             animTimePerFrame);
 
@@ -502,7 +502,7 @@ public sealed class OctopusBoss : PillBugBase
         animIndex = ANIMS_EYE_OPEN;
         cellWidth = unitSize;
         cellHeight = unitSize;
-        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], (int)animIndex, true, spriteSheet,
+        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, true, spriteSheet,
             cellWidth, cellHeight, 0, new Point(23 * unitSize, 27 * unitSize), 1,
             animTimePerFrame);
 
@@ -515,7 +515,7 @@ public sealed class OctopusBoss : PillBugBase
         animIndex = ANIMS_SKULL;
         cellWidth = 160;
         cellHeight = 80;
-        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], (int)animIndex, true, spriteSheet,
+        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, true, spriteSheet,
             cellWidth, cellHeight, 0, new Point(448, 1264), 1,
             animTimePerFrame);
         skullAnim = PlayAnimExternal(animIndex, playSpeed);
@@ -523,7 +523,7 @@ public sealed class OctopusBoss : PillBugBase
         animIndex = ANIMS_JAW;
         cellWidth = 64;
         cellHeight = 80;
-        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], (int)animIndex, true, spriteSheet,
+        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, true, spriteSheet,
             cellWidth, cellHeight, 0, new Point(608, 1264), 1,
             animTimePerFrame);
         jawAnim = PlayAnimExternal(animIndex, playSpeed);
@@ -531,7 +531,7 @@ public sealed class OctopusBoss : PillBugBase
         animIndex = ANIMS_BANDANA;
         cellWidth = 144;
         cellHeight = 112;
-        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], (int)animIndex, true, spriteSheet,
+        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, true, spriteSheet,
             cellWidth, cellHeight, 0, new Point(672, 1232), 1,
             animTimePerFrame);
         bandanaAnim = PlayAnimExternal(animIndex, playSpeed);
@@ -544,7 +544,7 @@ public sealed class OctopusBoss : PillBugBase
         animIndex = ANIMS_EYE_CLOSED;
         cellWidth = unitSize;
         cellHeight = unitSize;
-        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], (int)animIndex, true, spriteSheet,
+        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, true, spriteSheet,
             cellWidth, cellHeight, 0, new Point(24 * unitSize, 27 * unitSize), 1,
             animTimePerFrame);
 
@@ -560,7 +560,7 @@ public sealed class OctopusBoss : PillBugBase
         animIndex = ANIMS_MOUTH_CLOSED;
         cellWidth = unitSize * 2;
         cellHeight = unitSize * 2;
-        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], (int)animIndex, true, spriteSheet,
+        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, true, spriteSheet,
             cellWidth, cellHeight, 0, new Point(21 * unitSize, 29 * unitSize), 1,
             animTimePerFrame);
 
@@ -574,73 +574,73 @@ public sealed class OctopusBoss : PillBugBase
 
         int horzReal = 2;
         animIndex = ANIMS_FISH_IDLE;
-        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], (int)animIndex, true, spriteSheet,
-            cellWidth, cellHeight, 0, new Point(x, y), (int)horzReal,
+        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, true, spriteSheet,
+            cellWidth, cellHeight, 0, new Point(x, y), horzReal,
             animTimePerFrame);
         x += horzReal * unit;
 
         horzReal = 2;
         animIndex = ANIMS_FISH_ANGRY;
-        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], (int)animIndex, true, spriteSheet,
-            cellWidth, cellHeight, 0, new Point(x, y), (int)horzReal,
+        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, true, spriteSheet,
+            cellWidth, cellHeight, 0, new Point(x, y), horzReal,
             animTimePerFrame);
         x += horzReal * unit;
 
         horzReal = 4;
         animIndex = ANIMS_FISH_DIZZY;
-        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], (int)animIndex, true, spriteSheet,
-            cellWidth, cellHeight, 0, new Point(x, y), (int)horzReal,
+        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, true, spriteSheet,
+            cellWidth, cellHeight, 0, new Point(x, y), horzReal,
             animTimePerFrame);
         x += horzReal * unit;
 
         horzReal = 2;
         animIndex = ANIMS_FISH_HURT;
-        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], (int)animIndex, true, spriteSheet,
-            cellWidth, cellHeight, 0, new Point(x, y), (int)horzReal,
+        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, true, spriteSheet,
+            cellWidth, cellHeight, 0, new Point(x, y), horzReal,
             animTimePerFrame);
         x = 0;
         y += unit;
 
         horzReal = 2;
         animIndex = ANIMS_FISH_LAUGHING;
-        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], (int)animIndex, true, spriteSheet,
-            cellWidth, cellHeight, 0, new Point(x, y), (int)horzReal,
+        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, true, spriteSheet,
+            cellWidth, cellHeight, 0, new Point(x, y), horzReal,
             animTimePerFrame);
-        x += (int)horzReal * unit;
+        x += horzReal * unit;
 
         horzReal = 3;
         animIndex = ANIMS_FISH_GOING_IN;
-        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], (int)animIndex, false, spriteSheet,
-            cellWidth, cellHeight, 0, new Point(x, y), (int)horzReal,
+        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, false, spriteSheet,
+            cellWidth, cellHeight, 0, new Point(x, y), horzReal,
             animTimePerFrame);
-        x += (int)horzReal * unit;
+        x += horzReal * unit;
 
         horzReal = 3;
         animIndex = ANIMS_FISH_COMING_OUT;
-        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], (int)animIndex, false, spriteSheet,
-            cellWidth, cellHeight, 0, new Point(x, y), (int)horzReal,
+        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, false, spriteSheet,
+            cellWidth, cellHeight, 0, new Point(x, y), horzReal,
             animTimePerFrame);
-        x += (int)horzReal * unit;
+        x += horzReal * unit;
 
         horzReal = 2;
         animIndex = ANIMS_FISH_BOMB_IDLE;
-        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], (int)animIndex, true, spriteSheet,
-            cellWidth, cellHeight, 0, new Point(x, y), (int)horzReal,
+        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, true, spriteSheet,
+            cellWidth, cellHeight, 0, new Point(x, y), horzReal,
             animTimePerFrame);
         x = 0;
         y += unit;
 
         horzReal = 2;
         animIndex = ANIMS_FISH_SINGLE_THROW;
-        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], (int)animIndex, true, spriteSheet,
-            cellWidth, cellHeight, 0, new Point(x, y), (int)horzReal,
+        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, true, spriteSheet,
+            cellWidth, cellHeight, 0, new Point(x, y), horzReal,
             animTimePerFrame);
         x += horzReal * unit;
 
         horzReal = 2;
         animIndex = ANIMS_FISH_MULTI_THROW;
-        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], (int)animIndex, true, spriteSheet,
-            cellWidth, cellHeight, 0, new Point(x, y), (int)horzReal,
+        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, true, spriteSheet,
+            cellWidth, cellHeight, 0, new Point(x, y), horzReal,
             animTimePerFrame);
         // Advances by one cell rather than horzReal * unit: the hold frame sits in the second cell
         // of the multi-throw pair.
@@ -648,51 +648,51 @@ public sealed class OctopusBoss : PillBugBase
 
         horzReal = 1;
         animIndex = ANIMS_FISH_MULTI_THROW_HOLD;
-        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], (int)animIndex, true, spriteSheet,
-            cellWidth, cellHeight, 0, new Point(x, y), (int)horzReal,
+        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, true, spriteSheet,
+            cellWidth, cellHeight, 0, new Point(x, y), horzReal,
             animTimePerFrame);
         x += unit;
 
         horzReal = 1;
         animIndex = ANIMS_FISH_BODY_SEGMENT;
-        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], (int)animIndex, true, spriteSheet,
-            cellWidth, cellHeight, 0, new Point(x, y), (int)horzReal,
+        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, true, spriteSheet,
+            cellWidth, cellHeight, 0, new Point(x, y), horzReal,
             animTimePerFrame);
         x += horzReal * unit;
 
         horzReal = 1;
         animIndex = ANIMS_FISH_DARK;
-        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], (int)animIndex, true, spriteSheet,
-            cellWidth, cellHeight, 0, new Point(x, y), (int)horzReal,
+        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, true, spriteSheet,
+            cellWidth, cellHeight, 0, new Point(x, y), horzReal,
             animTimePerFrame);
 
         // No x advance after the dark frame, so the eyes anim starts on the same cell as the dark
         // frame.
         horzReal = 2;
         animIndex = ANIMS_FISH_EYES;
-        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], (int)animIndex, true, spriteSheet,
-            cellWidth, cellHeight, 0, new Point(x, y), (int)horzReal,
+        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, true, spriteSheet,
+            cellWidth, cellHeight, 0, new Point(x, y), horzReal,
             animTimePerFrame);
         x += horzReal * unit;
 
         horzReal = 1;
         animIndex = ANIMS_GUN_IDLE;
-        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], (int)animIndex, true, spriteSheet,
-            cellWidth, cellHeight, 0, new Point(x, y), (int)horzReal,
+        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, true, spriteSheet,
+            cellWidth, cellHeight, 0, new Point(x, y), horzReal,
             animTimePerFrame);
         x += horzReal * unit;
 
         horzReal = 1;
         animIndex = ANIMS_GUN_SHOOT_PRE;
-        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], (int)animIndex, false, spriteSheet,
-            cellWidth, cellHeight, 0, new Point(x, y), (int)horzReal,
+        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, false, spriteSheet,
+            cellWidth, cellHeight, 0, new Point(x, y), horzReal,
             animTimePerFrame);
         x += horzReal * unit;
 
         horzReal = 1;
         animIndex = ANIMS_GUN_SHOOT;
-        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], (int)animIndex, false, spriteSheet,
-            cellWidth, cellHeight, 0, new Point(x, y), (int)horzReal,
+        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, false, spriteSheet,
+            cellWidth, cellHeight, 0, new Point(x, y), horzReal,
             animTimePerFrame);
         x += horzReal * unit;
 
@@ -701,8 +701,8 @@ public sealed class OctopusBoss : PillBugBase
         x = 17 * unitSize;  // 544
         y = 25 * unit;
         animIndex = ANIMS_GUN_IDLE_HEAD;
-        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], (int)animIndex, true, spriteSheet,
-            cellWidth, cellHeight, 0, new Point(x, y), (int)horzReal,
+        anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, true, spriteSheet,
+            cellWidth, cellHeight, 0, new Point(x, y), horzReal,
             animTimePerFrame);
         x += horzReal * unit;
 
@@ -879,7 +879,7 @@ public sealed class OctopusBoss : PillBugBase
         int rowEnd, int columnEnd,
         Point startFrame, int frames)
     {
-        anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], (int)newAnimIndex, newLooping, spriteSheet, cellWidth, cellHeight,
+        anims[newAnimIndex] = new SpriteAnim(spriteAnimShared[newAnimIndex], newAnimIndex, newLooping, spriteSheet, cellWidth, cellHeight,
             0, rowEnd, columnEnd, startFrame, frames, animTimePerFrame);
         spriteAnimShared[newAnimIndex] = anims[newAnimIndex].sharedData;
     }

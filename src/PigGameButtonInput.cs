@@ -520,12 +520,12 @@ public sealed class PigGameButtonInput : PigGameButton
             {
                 removeChar = true;
             }
-            else if (character == (char)'\x1B')
+            else if (character == '\x1B')
             {
                 // escape
 
             }
-            else if (character == (char)'\r')
+            else if (character == '\r')
             {
                 // Enter first normalises the text for the type, then fires the action.
                 if (inputType == INPUT_TYPE_FILE)

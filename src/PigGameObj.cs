@@ -2817,7 +2817,7 @@ public class PigGameObj : GameObj
     {
         bool changeMade = false;
 
-        UpdateEditorBox((EditorButtonInput)(infoButtons[2]), (int)idLevel);
+        UpdateEditorBox((EditorButtonInput)(infoButtons[2]), idLevel);
         UpdateEditorBox((EditorButtonInput)(infoButtons[3]), (int)pos.x);
         UpdateEditorBox((EditorButtonInput)(infoButtons[4]), (int)pos.y);
 

@@ -564,7 +564,7 @@ public class PillBugBase : BallObj
             BallObj curBallObj = null;
             for (int i = 0; i < MidGame.CurrentLevel().ballListCurr; i++)
             {
-                curBallObj = (BallObj)MidGame.CurrentLevel().ballList[i];
+                curBallObj = MidGame.CurrentLevel().ballList[i];
                 if (curBallObj != null && curBallObj.CollOn() && curBallObj.suckableBall && !curBallObj.isJumping()
                     && !curBallObj.Deleted()
                    )

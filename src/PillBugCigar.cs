@@ -475,7 +475,7 @@ public class PillBugCigar : PillBugBase
 
 		// Contact with a ballerina in its jump wait always spits this bug out, whatever the timer
 		// says.
-		if(otherPillbug is PillBugBallerina && otherPillbug.currentState == (int)PillBugBallerina.STATE_JUMP_WAIT)
+		if(otherPillbug is PillBugBallerina && otherPillbug.currentState == PillBugBallerina.STATE_JUMP_WAIT)
 		{
 			PillBugOnFoot newPillBug = PillBugOnFoot.LaunchObj(pos);
 			if (newPillBug != null)
@@ -853,16 +853,16 @@ public class PillBugCigar : PillBugBase
 		PigGameBase.fontDrawer.Append(" ");
 		switch(GetAnimIndex())
 		{
-			case (int) ANIMS_IDLE:
+			case ANIMS_IDLE:
 				PigGameBase.fontDrawer.Append("ANIMS_IDLE");
 				break;
-			case (int) ANIMS_INHALE:
+			case ANIMS_INHALE:
 				PigGameBase.fontDrawer.Append("ANIMS_INHALE");
 				break;
-			case (int) ANIMS_EXHALE:
+			case ANIMS_EXHALE:
 				PigGameBase.fontDrawer.Append("ANIMS_EXHALE");
 				break;
-			case (int) ANIMS_COUGH:
+			case ANIMS_COUGH:
 				PigGameBase.fontDrawer.Append("ANIMS_COUGH");
 				break;
 		}
