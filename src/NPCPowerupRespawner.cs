@@ -144,8 +144,8 @@ public sealed class NPCPowerupRespawner:MapTouchObj
 
 	public NPCPowerupRespawner():base()
 	{
-		this.anims = new SpriteAnim[10];
-		NPCPowerupRespawner.spriteAnimShared = new SpriteAnimShared[10];
+		this.anims = new SpriteAnim[NPCPowerupRespawner.ANIMS_MAX];
+		NPCPowerupRespawner.spriteAnimShared = new SpriteAnimShared[NPCPowerupRespawner.ANIMS_MAX];
 		this.cellWidth = 64;
 		this.cellHeight = 48;
 		this.hitWidthHalf = (hitHeightHalf = 150f);
@@ -309,13 +309,13 @@ public sealed class NPCPowerupRespawner:MapTouchObj
 		}
 		if (NPCPowerupRespawner.objListGame == null)
 		{
-			NPCPowerupRespawner.objListGame = new NPCPowerupRespawner[100];
+			NPCPowerupRespawner.objListGame = new NPCPowerupRespawner[NPCPowerupRespawner.objMax];
 			for (int i = 0; i < NPCPowerupRespawner.objListGame.Length; i++)
 			{
 				NPCPowerupRespawner.objListGame[i] = new NPCPowerupRespawner();
 				NPCPowerupRespawner.objListGame[i].LoadContent();
 			}
-			NPCPowerupRespawner.objListEditor = new NPCPowerupRespawner[100];
+			NPCPowerupRespawner.objListEditor = new NPCPowerupRespawner[NPCPowerupRespawner.objMax];
 			for (int j = 0; j < NPCPowerupRespawner.objListEditor.Length; j++)
 			{
 				NPCPowerupRespawner.objListEditor[j] = new NPCPowerupRespawner();

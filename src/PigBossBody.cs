@@ -146,8 +146,8 @@ public sealed class PigBossBody : PigBossBase
     public PigBossBody()
     {
         classType = 851;
-        anims = new SpriteAnim[21];
-        spriteAnimShared = new SpriteAnimShared[21];
+        anims = new SpriteAnim[ANIMS_MAX];
+        spriteAnimShared = new SpriteAnimShared[ANIMS_MAX];
         cellWidth = 32;
         cellHeight = 32;
         hitWidthHalf = PigBossBase.hitSize;
@@ -316,7 +316,7 @@ public sealed class PigBossBody : PigBossBase
 
         if (objListGame == null)
         {
-            objListGame = new PigBossBody[240];
+            objListGame = new PigBossBody[objMax];
 
             for (int i = 0; i < objListGame.Length; i++)
             {
@@ -324,7 +324,7 @@ public sealed class PigBossBody : PigBossBase
                 objListGame[i].LoadContent();
             }
 
-            objListEditor = new PigBossBody[240];
+            objListEditor = new PigBossBody[objMax];
 
             for (int i = 0; i < objListEditor.Length; i++)
             {

@@ -237,8 +237,8 @@ public sealed class PillBugDriller : PillBugBase
 	{
 		classType = 37;
 		soundMaxDist = 1000f;
-		anims = new SpriteAnim[30];
-		spriteAnimShared = new SpriteAnimShared[30];
+		anims = new SpriteAnim[ANIMS_MAX];
+		spriteAnimShared = new SpriteAnimShared[ANIMS_MAX];
 		cellWidth = 32;
 		cellHeight = 32;
 		hitWidthHalf = 30f;
@@ -409,13 +409,13 @@ public sealed class PillBugDriller : PillBugBase
 		}
 		if (objListGame == null)
 		{
-			objListGame = new PillBugDriller[50];
+			objListGame = new PillBugDriller[objMax];
 			for (int i = 0; i < objListGame.Length; i++)
 			{
 				objListGame[i] = new PillBugDriller();
 				objListGame[i].LoadContent();
 			}
-			objListEditor = new PillBugDriller[50];
+			objListEditor = new PillBugDriller[objMax];
 			for (int i = 0; i < objListEditor.Length; i++)
 			{
 				objListEditor[i] = new PillBugDriller();

@@ -56,10 +56,10 @@ public sealed class PillBugMegaWheel : PillBugBase {
         soundFullVolume = 600f;
         soundFullVolumeMod = 0.8f;
 		// There are ANIMS_MAX slots. Index 5 is never filled, so it stays null.
-		anims = new SpriteAnim[7];
+		anims = new SpriteAnim[ANIMS_MAX];
 		// This replaces the static shared table each time an instance is built. All instances
 		// therefore see the array from the most recently built one.
-		spriteAnimShared = new SpriteAnimShared[7];
+		spriteAnimShared = new SpriteAnimShared[ANIMS_MAX];
 		cellWidth = 32;
 		cellHeight = 32;
 		hitWidthHalf = 290f;
@@ -106,12 +106,12 @@ public sealed class PillBugMegaWheel : PillBugBase {
 		// The game and editor pools are built once, with objMax instances each. Every later call
 		// only marks all of their instances deleted.
 		if (objListGame == null) {
-			objListGame = new PillBugMegaWheel[11];
+			objListGame = new PillBugMegaWheel[objMax];
 			for (int index = 0; index < objListGame.Length; index++) {
 				objListGame[index] = new PillBugMegaWheel();
 				objListGame[index].LoadContent();
 			}
-			objListEditor = new PillBugMegaWheel[11];
+			objListEditor = new PillBugMegaWheel[objMax];
 			for (int index = 0; index < objListEditor.Length; index++) {
 				objListEditor[index] = new PillBugMegaWheel();
 				objListEditor[index].LoadContent();
