@@ -184,7 +184,7 @@ public sealed class PickPigButton : SpriteButtonObj
 		case PickPigButton.STATE_PICKING_WAIT:
 			if (!player.GetButton("Backup"))
 			{
-				float axis2 = player.GetAxis("MoveX");
+				float waitAxis = player.GetAxis("MoveX");
 				// After a move the stick must return to centre, or 650 ms pass, before the next
 				// step; held Backup pauses this countdown.
 				this.pickWaitTimer -= scaledStep;
@@ -192,7 +192,7 @@ public sealed class PickPigButton : SpriteButtonObj
 				{
 					this.SetState(PickPigButton.STATE_PICKING);
 				}
-				else if (Mathf.Abs(axis2) < Player.deadZone)
+				else if (Mathf.Abs(waitAxis) < Player.deadZone)
 				{
 					this.SetState(PickPigButton.STATE_PICKING);
 				}
@@ -201,13 +201,13 @@ public sealed class PickPigButton : SpriteButtonObj
 		case PickPigButton.STATE_PICKING_WAIT_STICK:
 			if (!player.GetButton("Backup"))
 			{
-				float axis3 = player.GetAxis("MoveX");
+				float stickWaitAxis = player.GetAxis("MoveX");
 				this.pickWaitTimer -= scaledStep;
 				if (this.pickWaitTimer <= 0f)
 				{
 					this.SetState(PickPigButton.STATE_PICKING);
 				}
-				else if (Mathf.Abs(axis3) < Player.deadZone)
+				else if (Mathf.Abs(stickWaitAxis) < Player.deadZone)
 				{
 					this.SetState(PickPigButton.STATE_PICKING);
 				}

@@ -1290,23 +1290,23 @@ public sealed class PillBugTractor : PillBugBase
             // so the turn goes up or down, and the reverse for a vertical normal.
             if (Mathf.Abs(lastNormalHit.x) > Mathf.Abs(lastNormalHit.y))
             {
-                bool test1 = TestSideMove(0, 2);
-                bool test2 = TestSideMove(0, -2);
+                bool downOpen = TestSideMove(0, 2);
+                bool upOpen = TestSideMove(0, -2);
                 // With both sides open, turnDir removes one choice; turnDir is only ever set to 0
                 // here, so down is dropped and the tractor turns up.
-                if (test1 && test2)
+                if (downOpen && upOpen)
                 {
                     int chance = CalnoLioBase.Rand.Next(30);
                     if (turnDir == 0)
                     {
-                        test1 = false;
+                        downOpen = false;
                     }
                     else if (turnDir == 1)
                     {
-                        test2 = false;
+                        upOpen = false;
                     }
                 }
-                if (test1)
+                if (downOpen)
                 {
                     SetState(204);
                     return true;
@@ -1314,7 +1314,7 @@ public sealed class PillBugTractor : PillBugBase
                 else
                 {
 
-                    if (test2)
+                    if (upOpen)
                     {
                         SetState(203);
                         return true;
@@ -1337,25 +1337,25 @@ public sealed class PillBugTractor : PillBugBase
             }
             else
             {
-                bool test1 = TestSideMove(-2, 0);
-                bool test2 = TestSideMove(2, 0);
-                if (test1 && test2)
+                bool leftOpen = TestSideMove(-2, 0);
+                bool rightOpen = TestSideMove(2, 0);
+                if (leftOpen && rightOpen)
                 {
                     if (turnDir == 2)
                     {
-                        test1 = false;
+                        leftOpen = false;
                     }
                     if (turnDir == 3)
                     {
-                        test2 = false;
+                        rightOpen = false;
                     }
                 }
-                if (test1)
+                if (leftOpen)
                 {
                     SetState(205);
                     return true;
                 }
-                else if (test2)
+                else if (rightOpen)
                 {
                     SetState(206);
                     return true;

@@ -163,17 +163,17 @@ public partial class Player : AnimSpriteObj
 	private int GetHurtBallFxCount(int ballsSpatLocal)
 	{
 		int temptCount = ballCount/6;
-		int count1 = (2 * ballsSpatLocal) + temptCount;
-		if(count1 > ballsSpatMax)
+		int fxCount = (2 * ballsSpatLocal) + temptCount;
+		if(fxCount > ballsSpatMax)
 		{
-			count1 = ballsSpatMax;
+			fxCount = ballsSpatMax;
 		}
 		ballsBarfedFxCount = ballsSpatLocal + temptCount;
 		if(ballsBarfedFxCount > ballsSpatMax)
 		{
 			ballsBarfedFxCount = ballsSpatMax;
 		}
-		return count1;
+		return fxCount;
 	}
 
 	private void TailHurtSpit( int testBallCount)
