@@ -293,7 +293,7 @@ public sealed class PillBugBully : PillBugBase
 		this.anims[animIndex] = new SpriteAnim(PillBugBully.spriteAnimShared[animIndex], animIndex, true, PillBugBully.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(960, 736), 2, this.animTimePerFrame);
 		// Idle is played here so every pooled instance has a current animation before its first
 		// Draw.
-		this.PlayAnim(0, this.playSpeed);
+		this.PlayAnim(PillBugBully.ANIMS_IDLE, this.playSpeed);
 		this.pos.x = 600f;
 		this.pos.y = 600f;
 		this.Scale(PillBugBully.defaultScale);
@@ -388,7 +388,7 @@ public sealed class PillBugBully : PillBugBase
 		}
 		else
 		{
-			this.PlayAnim(0, this.playSpeed);
+			this.PlayAnim(PillBugBully.ANIMS_IDLE, this.playSpeed);
 		}
 		// The angle is cleared after SetState(0), so whatever the normalisation loop above
 		// produced is not kept.
@@ -856,7 +856,7 @@ public sealed class PillBugBully : PillBugBase
 			case 0:
 			{
 				this.targetObj = null;
-				this.PlayAnim(0, this.playSpeed);
+				this.PlayAnim(PillBugBully.ANIMS_IDLE, this.playSpeed);
 				float idlePhaseMax = 500f;
 				// A random idle phase of 0 to 500 ms stops pooled bullies from acting in sync.
 				this.currentStateTime = idlePhaseMax * (float)CalnoLioBase.Rand.NextDouble();
@@ -869,12 +869,12 @@ public sealed class PillBugBully : PillBugBase
 				{
 					PigGameObj.PlaySound(283);
 				}
-				this.PlayAnim(7, this.playSpeed);
+				this.PlayAnim(PillBugBully.ANIMS_STUNNED, this.playSpeed);
 				this.angle = 0f;
 				break;
 			case 213:
 				PigGameObj.PlaySound(312);
-				this.PlayAnim(1, this.playSpeed);
+				this.PlayAnim(PillBugBully.ANIMS_PUNCH_REARING, this.playSpeed);
 				this.armAngle = 0f;
 				this.armAngleSpeed = -0.5f;
 				break;
@@ -882,26 +882,26 @@ public sealed class PillBugBully : PillBugBase
 			{
 				float volumeFromCamera = this.GetVolumeFromCamera(this.soundMaxDist, this.soundFullVolume);
 				PigGameObj.PlaySound(310, volumeFromCamera);
-				this.PlayAnim(3, this.playSpeed);
+				this.PlayAnim(PillBugBully.ANIMS_DRINKING, this.playSpeed);
 				break;
 			}
 			case 215:
-				this.PlayAnim(4, this.playSpeed);
+				this.PlayAnim(PillBugBully.ANIMS_DRUNK, this.playSpeed);
 				break;
 			case 216:
 				this.throwTimer.reset();
 				this.throwSet = true;
-				this.PlayAnim(5, this.playSpeed);
+				this.PlayAnim(PillBugBully.ANIMS_THROWING_REARING, this.playSpeed);
 				break;
 			case 217:
 				this.hasBall = true;
-				this.PlayAnim(11, this.playSpeed);
+				this.PlayAnim(PillBugBully.ANIMS_BOWLING_START, this.playSpeed);
 				break;
 			case 219:
 			{
 				float volumeFromCamera = this.GetVolumeFromCamera(this.soundMaxDist, this.soundFullVolume);
 				PigGameObj.PlaySound(310, volumeFromCamera);
-				this.PlayAnim(14, this.playSpeed);
+				this.PlayAnim(PillBugBully.ANIMS_DRINKING_BARF, this.playSpeed);
 				break;
 			}
 			// Knocked up: this launches the height kl upward at jumpSpeedZStart and turns
@@ -922,7 +922,7 @@ public sealed class PillBugBully : PillBugBase
 				MathHelp.RandVector2(PigGameObj.scrapVec1, CalnoLioBase.Rand, 1f);
 				base.SparksShower(PigGameObj.scrapVec1, this.pos);
 				PigGameObj.PlaySoundRand(271, 2);
-				this.PlayAnim(8, this.playSpeed);
+				this.PlayAnim(PillBugBully.ANIMS_KNOCKED_UP, this.playSpeed);
 				break;
 			}
 		}
@@ -1005,7 +1005,7 @@ public sealed class PillBugBully : PillBugBase
 				}
 				if (this.currentStateTime > PillBugBully.punchTime && this.currentStateTime < PillBugBully.punchTimeTotal)
 				{
-					this.PlayAnim(2, this.playSpeed);
+					this.PlayAnim(PillBugBully.ANIMS_PUNCH_PUNCHING, this.playSpeed);
 					this.PunchCheck();
 				}
 				else if (this.currentStateTime >= PillBugBully.punchTimeTotal)
@@ -1064,7 +1064,7 @@ public sealed class PillBugBully : PillBugBase
 				{
 					this.throwSet = false;
 					this.throwTimer.reset();
-					this.PlayAnim(6, this.playSpeed);
+					this.PlayAnim(PillBugBully.ANIMS_THROWING_LAUNCH, this.playSpeed);
 					this.ThrowDart();
 				}
 				else if (this.throwTimer.isReady() && !this.throwSet)
@@ -1084,11 +1084,11 @@ public sealed class PillBugBully : PillBugBase
 				else if (this.currentStateTime >= PillBugBully.bowlingTime && this.hasBall)
 				{
 					this.ThrowBowlingBall();
-					this.PlayAnim(13, this.playSpeed);
+					this.PlayAnim(PillBugBully.ANIMS_BOWLING_RELEASE, this.playSpeed);
 				}
-				else if (this.currentStateTime >= 0.5f * PillBugBully.bowlingTime && this.GetAnimIndex() == 11)
+				else if (this.currentStateTime >= 0.5f * PillBugBully.bowlingTime && this.GetAnimIndex() == PillBugBully.ANIMS_BOWLING_START)
 				{
-					this.PlayAnim(12, this.playSpeed);
+					this.PlayAnim(PillBugBully.ANIMS_BOWLING_STEP, this.playSpeed);
 				}
 				break;
 			case 228:
@@ -1368,17 +1368,17 @@ public sealed class PillBugBully : PillBugBase
 			// the body's scale.
 			if (this.currentState == 213)
 			{
-				if (this.currentAnim.AnimIndex() == 1)
+				if (this.currentAnim.AnimIndex() == PillBugBully.ANIMS_PUNCH_REARING)
 				{
 					PigGameObj.scrapDrawVec2.@set(this.punchArmFrame1.x * this.scale.x, this.punchArmFrame1.y * this.scale.y);
 					PigGameObj.scrapDrawVec2.@add(this.pos);
-					this.anims[9].Draw(PigGameObj.scrapDrawVec2, this.armAngle, this.origin, this.scale, this.color);
+					this.anims[PillBugBully.ANIMS_ARM_REARING].Draw(PigGameObj.scrapDrawVec2, this.armAngle, this.origin, this.scale, this.color);
 				}
 				else
 				{
 					PigGameObj.scrapDrawVec2.@set(this.punchArmFrame2.x * this.scale.x, this.punchArmFrame2.y * this.scale.y);
 					PigGameObj.scrapDrawVec2.@add(this.pos);
-					this.anims[10].Draw(PigGameObj.scrapDrawVec2, this.armAngle, this.origin, this.scale, this.color);
+					this.anims[PillBugBully.ANIMS_ARM_PUNCHING].Draw(PigGameObj.scrapDrawVec2, this.armAngle, this.origin, this.scale, this.color);
 				}
 			}
 			PigGameBase.debugDraw.DrawLine(this.pos, this.lt, 0f, 1f, 0.5f);

@@ -420,7 +420,7 @@ public sealed class PillBugDemonMask : PillBugBase
 		anims[animIndex] = new SpriteAnim(spriteAnimShared[animIndex], animIndex, newLooping: true, spriteSheet, cellWidth, cellHeight, 0, new Point(416, 1376), 1, animTimePerFrame);
 		hairAnim = anims[ANIMS_HAIR];
 		hairAnim.PlayAnim(1f);
-		PlayAnim(0, playSpeed);
+		PlayAnim(ANIMS_HEAD_TOP, playSpeed);
 		pos.x = 600f;
 		pos.y = 600f;
 		origin.set(0.5f, 0f);

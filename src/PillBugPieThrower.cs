@@ -76,18 +76,18 @@ public sealed class PillBugPieThrower : PillBugBase
             switch (currentState)
             {
                 case 202:
-                    PlayAnim(0, playSpeed);
+                    PlayAnim(ANIMS_IDLE, playSpeed);
                     break;
 
                 case 15:
-                    PlayAnim(2, playSpeed);
+                    PlayAnim(ANIMS_REARING, playSpeed);
                     break;
 
                 case 0:
                     targetPlayer = MidGame.ClosestCurrentPlayer(pos);
                     stunResetTimer.readyUp();
 
-                    PlayAnim(0, playSpeed);
+                    PlayAnim(ANIMS_IDLE, playSpeed);
                     // The rethrow delay is re-read from the editor value each time the bug returns
                     // to waiting, so a rethrow of 2 seconds becomes a 2000 ms delay counted only
                     // while in state 0.
@@ -102,7 +102,7 @@ public sealed class PillBugPieThrower : PillBugBase
                     if (stunResetTimer.isReady() || oldCurrentState != 209)
                     {
                         stunResetTimer.reset();
-                        PlayAnim(3, playSpeed);
+                        PlayAnim(ANIMS_STUNNED, playSpeed);
 
                         FlashEffects(pos);
                         PigGameObj.scrapVec1.set(1f, 0f);
@@ -119,24 +119,24 @@ public sealed class PillBugPieThrower : PillBugBase
                     break;
 
                 case 201:
-                    PlayAnim(0, playSpeed);
+                    PlayAnim(ANIMS_IDLE, playSpeed);
                     if (OnScreen())
                         PigGameObj.PlaySound(232, 1f);
                     vel.set(0.0f);
                     break;
 
                 case 16:
-                    PlayAnim(1, playSpeed);
+                    PlayAnim(ANIMS_THROWING, playSpeed);
                     break;
 
                 case 204:
-                    PlayAnim(0, playSpeed);
+                    PlayAnim(ANIMS_IDLE, playSpeed);
                     vel.set(0.0f);
                     break;
 
                 case 230:
                     PigGameObj.PlaySound(269, 2f);
-                    PlayAnim(4, playSpeed);
+                    PlayAnim(ANIMS_TRAUMATIZED, playSpeed);
                     break;
 
                 case 222:
@@ -146,12 +146,12 @@ public sealed class PillBugPieThrower : PillBugBase
                     if (rand > 15f)
                     {
                         PigGameObj.PlaySound(263, 2f);
-                        PlayAnim(5, playSpeed);
+                        PlayAnim(ANIMS_CLEANING, playSpeed);
                     }
                     else
                     {
                         PigGameObj.PlaySound(276, 2f);
-                        PlayAnim(6, playSpeed);
+                        PlayAnim(ANIMS_BARFING, playSpeed);
                     }
                     break;
             }

@@ -91,7 +91,7 @@ public sealed class PillBugSushiChef : PillBugBase
             switch (this.currentState)
             {
                 case 0:
-                    this.PlayAnim(0, 1f);
+                    this.PlayAnim(PillBugSushiChef.ANIMS_BODY, 1f);
                     // When this is off, the aim carries on from wherever the last burst stopped,
                     // and only the sweep rate is recalculated.
                     if (this.resetAngleEachTime)
@@ -133,7 +133,7 @@ public sealed class PillBugSushiChef : PillBugBase
                 // The spawn state always snaps the aim to the sweep's start side, whatever the
                 // reset option says.
                 case 202:
-                    this.PlayAnim(0, 1f);
+                    this.PlayAnim(PillBugSushiChef.ANIMS_BODY, 1f);
                     if (this.spinsClockwise)
                     {
                         this.aimAngle = (float)this.shootStartAngle;
@@ -145,10 +145,10 @@ public sealed class PillBugSushiChef : PillBugBase
                     break;
                 case 204:
                     this.vel.set(0f);
-                    this.PlayAnim(0, this.playSpeed);
+                    this.PlayAnim(PillBugSushiChef.ANIMS_BODY, this.playSpeed);
                     break;
                 case 209:
-                    this.PlayAnim(1, this.playSpeed);
+                    this.PlayAnim(PillBugSushiChef.ANIMS_STUNNED, this.playSpeed);
                     PillBugBase.FlashEffects(this.pos);
                     PigGameObj.scrapVec1.set(1f, 0f);
                     this.SparksShower(PigGameObj.scrapVec1, this.pos);
@@ -162,21 +162,21 @@ public sealed class PillBugSushiChef : PillBugBase
                     }
                     break;
                 case 210:
-                    this.PlayAnim(0, 1f);
+                    this.PlayAnim(PillBugSushiChef.ANIMS_BODY, 1f);
                     break;
                 case 222:
                     if (this.OnScreen())
                     {
                         PigGameObj.PlaySound(263, 2f);
                     }
-                    this.PlayAnim(5, this.playSpeed);
+                    this.PlayAnim(PillBugSushiChef.ANIMS_CLEANING, this.playSpeed);
                     break;
                 case 230:
                     if (this.OnScreen())
                     {
                         PigGameObj.PlaySound(269, 2f);
                     }
-                    this.PlayAnim(4, this.playSpeed);
+                    this.PlayAnim(PillBugSushiChef.ANIMS_TRAUMATIZED, this.playSpeed);
                     break;
             }
         }
