@@ -56,10 +56,10 @@ public sealed class PillBugMegaWheel : PillBugBase {
         soundFullVolume = 600f;
         soundFullVolumeMod = 0.8f;
 		// There are ANIMS_MAX slots. Index 5 is never filled, so it stays null.
-		anims = new SpriteAnim[7];
+		anims = new SpriteAnim[ANIMS_MAX];
 		// This replaces the static shared table each time an instance is built. All instances
 		// therefore see the array from the most recently built one.
-		spriteAnimShared = new SpriteAnimShared[7];
+		spriteAnimShared = new SpriteAnimShared[ANIMS_MAX];
 		cellWidth = 32;
 		cellHeight = 32;
 		hitWidthHalf = 290f;
@@ -106,12 +106,12 @@ public sealed class PillBugMegaWheel : PillBugBase {
 		// The game and editor pools are built once, with objMax instances each. Every later call
 		// only marks all of their instances deleted.
 		if (objListGame == null) {
-			objListGame = new PillBugMegaWheel[11];
+			objListGame = new PillBugMegaWheel[objMax];
 			for (int index = 0; index < objListGame.Length; index++) {
 				objListGame[index] = new PillBugMegaWheel();
 				objListGame[index].LoadContent();
 			}
-			objListEditor = new PillBugMegaWheel[11];
+			objListEditor = new PillBugMegaWheel[objMax];
 			for (int index = 0; index < objListEditor.Length; index++) {
 				objListEditor[index] = new PillBugMegaWheel();
 				objListEditor[index].LoadContent();
@@ -363,10 +363,10 @@ public sealed class PillBugMegaWheel : PillBugBase {
 				}
 				PigGameObj.scrapVec1.set(pos);
 				PigGameObj.scrapVec1.subtract(wall.pos);
-				float sumWidths2 = hitWidthHalf + wall.hitWidthHalf;
+				float hitWidths = hitWidthHalf + wall.hitWidthHalf;
 				// Overlap is measured as circles, using the sum of half-widths. Coincident centres
 				// are skipped because they give no push direction.
-				if (PigGameObj.scrapVec1.length() < sumWidths2 && !PigGameObj.scrapVec1.isZero()) {
+				if (PigGameObj.scrapVec1.length() < hitWidths && !PigGameObj.scrapVec1.isZero()) {
                     PigGameObj.scrapVec1.normalize();
 					// A small random jitter is added to the push direction. A result of zero is
 					// skipped, since it could not be normalised.
@@ -374,7 +374,7 @@ public sealed class PillBugMegaWheel : PillBugBase {
 					PigGameObj.scrapVec1.add(PigGameObj.scrapVec2);
 					if (!PigGameObj.scrapVec1.isZero()) {
 						PigGameObj.scrapVec1.normalize();
-						PigGameObj.scrapVec1.multiply(sumWidths2);
+						PigGameObj.scrapVec1.multiply(hitWidths);
 						PillBugBase.FlashEffects(wall.pos);
 						DamageWall(wall);
 						// A block that broke during DamageWall does not push the wheel. The flag
@@ -619,11 +619,11 @@ public sealed class PillBugMegaWheel : PillBugBase {
 				// Fraction of the way from the fade threshold to full spin. spinFadeMax is -0.06;
 				// at spinSpeed -0.06 this is 0, at -0.3 it is 1, at -0.18 it is 0.5.
 				float spinFadeMod = (-spinSpeed + spinFadeMax) / (-spinSpeedMax + spinFadeMax);
-				for (int index2 = 0; index2 < fadeCount; index2++) {
+				for (int index = 0; index < fadeCount; index++) {
 					// Each ghost lags further in angle and fades more. At full spin the angle
 					// offsets are 0, 3, 6, 9 and 12 degrees, and alpha drops by 0.3, 0.4, 0.5, 0.6
 					// and 0.7.
-					DrawBladeUnder(index2 * angleOfsFade * spinFadeMod, index2 * alphaFade + alphaFadeStart);
+					DrawBladeUnder(index * angleOfsFade * spinFadeMod, index * alphaFade + alphaFadeStart);
 				}
 				for (int index = 0; index < fadeCount; index++) {
 					// The dome ghosts trail in the opposite angular direction to the wheel ghosts,

@@ -727,25 +727,25 @@ public sealed class PillBugTractor : PillBugBase
     {
         for (int i_test = 0; i_test < playerListCurr; i_test++)
         {
-            Player player1 = playerList[i_test];
-            if (player1 != null && player1.CollOn() && CanCheckPlayerColl(player1) && !player1.Deleted())
+            Player player = playerList[i_test];
+            if (player != null && player.CollOn() && CanCheckPlayerColl(player) && !player.Deleted())
             {
                 CollHelp.finalCollHit.Reset();
                 pushVec.set(0.0f, 0.0f);
                 normalVec.set(0.0f, 0.0f);
                 int numResults = 0;
                 scrapVec1.set(pos);
-                scrapVec1.subtract(player1.getTargetingPos());
+                scrapVec1.subtract(player.getTargetingPos());
                 float dist = scrapVec1.length();
                 // inFront is true when the player lies ahead along aimDir, since scrapVec1 points
                 // from the player to the tractor.
                 bool inFront = scrapVec1.dot(aimDir) < 0;
-                if (player1.getLaughDistAdd() > 0.0f)
+                if (player.getLaughDistAdd() > 0.0f)
                 {
                     //laugh 
-                    if (dist < testDist + player1.getLaughDistAdd() && inFront)
+                    if (dist < testDist + player.getLaughDistAdd() && inFront)
                     {
-                        if (testLOS(player1.getTargetingPos()) || onTopWall)
+                        if (testLOS(player.getTargetingPos()) || onTopWall)
                         {
                             if (currentState != 209)
                             {
@@ -754,16 +754,16 @@ public sealed class PillBugTractor : PillBugBase
                         }
                     }
                 }
-                else if (player1.getScareDistAdd() > 0.0f)
+                else if (player.getScareDistAdd() > 0.0f)
                 {
-                    if (dist < testDist + player1.getScareDistAdd())
+                    if (dist < testDist + player.getScareDistAdd())
                     {
-                        if (testLOS(player1.getTargetingPos()) || onTopWall)
+                        if (testLOS(player.getTargetingPos()) || onTopWall)
                         {
 
                             // The flee target lt is the player's position mirrored through the
                             // tractor, i.e. the same distance away on the opposite side.
-                            scrapVec1.set(player1.getTargetingPos());
+                            scrapVec1.set(player.getTargetingPos());
                             scrapVec1.subtract(pos);
                             scrapVec1.multiply(-1f);
                             scrapVec1.add(pos);
@@ -786,8 +786,8 @@ public sealed class PillBugTractor : PillBugBase
                 }
 
                 scrapVec1.set(pos);
-                scrapVec1.subtract(player1.pos);
-                float hitDist = hitWidthHalf + player1.hitWidthHalf;
+                scrapVec1.subtract(player.pos);
+                float hitDist = hitWidthHalf + player.hitWidthHalf;
                 // Contact counts when the centres are closer than the two half widths; identical
                 // centres are skipped because the direction cannot be normalized.
                 if (scrapVec1.length() < hitDist && !scrapVec1.isZero())
@@ -795,7 +795,7 @@ public sealed class PillBugTractor : PillBugBase
                     scrapVec1.normalize();
                     scrapVec1.multiply(hitDist);
                     normalVec.add(scrapVec1);
-                    scrapVec1.add(player1.pos);
+                    scrapVec1.add(player.pos);
                     numResults += 1;
                     pushVec.add(scrapVec1);
                 }
@@ -820,22 +820,22 @@ public sealed class PillBugTractor : PillBugBase
                         {
                             // After damage is dealt the tractor recoils the other way and enters
                             // the wall-hit state for playerHitTime (1000 ms).
-                            if (player1.DamageHit(DamageInfo.staticDamage))
+                            if (player.DamageHit(DamageInfo.staticDamage))
                             {
                                 normalVec.normalize();
                                 normalVec.multiply(wallHitSpeedBounce + (float)CalnoLioBase.Rand.NextDouble() * wallHitSpeedBounce);
                                 vel.add(normalVec);
                                 SetState(201);
-                                PlayerTouchDidDamage(player1, normalVec);
+                                PlayerTouchDidDamage(player, normalVec);
                             }
                             else
                             {
-                                PlayerTouchNoDamage(player1, normalVec);
+                                PlayerTouchNoDamage(player, normalVec);
                             }
                         }
                         else
                         {
-                            PlayerTouchNoDamage(player1, normalVec);
+                            PlayerTouchNoDamage(player, normalVec);
                         }
                     }
                 }
@@ -1290,23 +1290,23 @@ public sealed class PillBugTractor : PillBugBase
             // so the turn goes up or down, and the reverse for a vertical normal.
             if (Mathf.Abs(lastNormalHit.x) > Mathf.Abs(lastNormalHit.y))
             {
-                bool test1 = TestSideMove(0, 2);
-                bool test2 = TestSideMove(0, -2);
+                bool downOpen = TestSideMove(0, 2);
+                bool upOpen = TestSideMove(0, -2);
                 // With both sides open, turnDir removes one choice; turnDir is only ever set to 0
                 // here, so down is dropped and the tractor turns up.
-                if (test1 && test2)
+                if (downOpen && upOpen)
                 {
                     int chance = CalnoLioBase.Rand.Next(30);
                     if (turnDir == 0)
                     {
-                        test1 = false;
+                        downOpen = false;
                     }
                     else if (turnDir == 1)
                     {
-                        test2 = false;
+                        upOpen = false;
                     }
                 }
-                if (test1)
+                if (downOpen)
                 {
                     SetState(204);
                     return true;
@@ -1314,7 +1314,7 @@ public sealed class PillBugTractor : PillBugBase
                 else
                 {
 
-                    if (test2)
+                    if (upOpen)
                     {
                         SetState(203);
                         return true;
@@ -1337,25 +1337,25 @@ public sealed class PillBugTractor : PillBugBase
             }
             else
             {
-                bool test1 = TestSideMove(-2, 0);
-                bool test2 = TestSideMove(2, 0);
-                if (test1 && test2)
+                bool leftOpen = TestSideMove(-2, 0);
+                bool rightOpen = TestSideMove(2, 0);
+                if (leftOpen && rightOpen)
                 {
                     if (turnDir == 2)
                     {
-                        test1 = false;
+                        leftOpen = false;
                     }
                     if (turnDir == 3)
                     {
-                        test2 = false;
+                        rightOpen = false;
                     }
                 }
-                if (test1)
+                if (leftOpen)
                 {
                     SetState(205);
                     return true;
                 }
-                else if (test2)
+                else if (rightOpen)
                 {
                     SetState(206);
                     return true;

@@ -163,17 +163,17 @@ public partial class Player : AnimSpriteObj
 	private int GetHurtBallFxCount(int ballsSpatLocal)
 	{
 		int temptCount = ballCount/6;
-		int count1 = (2 * ballsSpatLocal) + temptCount;
-		if(count1 > ballsSpatMax)
+		int fxCount = (2 * ballsSpatLocal) + temptCount;
+		if(fxCount > ballsSpatMax)
 		{
-			count1 = ballsSpatMax;
+			fxCount = ballsSpatMax;
 		}
 		ballsBarfedFxCount = ballsSpatLocal + temptCount;
 		if(ballsBarfedFxCount > ballsSpatMax)
 		{
 			ballsBarfedFxCount = ballsSpatMax;
 		}
-		return count1;
+		return fxCount;
 	}
 
 	private void TailHurtSpit( int testBallCount)
@@ -916,11 +916,11 @@ public partial class Player : AnimSpriteObj
 		aimTestValid = true;
 	}
 
-	private bool AllowMoverStuck(PigGameObj obj1)
+	private bool AllowMoverStuck(PigGameObj wallObj)
 	{
-		if (obj1 != null && (obj1.classFlags & 64) != 0)
+		if (wallObj != null && (wallObj.classFlags & 64) != 0)
 		{
-			scrapVec1.set(obj1.GetVelocity());
+			scrapVec1.set(wallObj.GetVelocity());
 			if (!scrapVec1.isZero())
 			{
 				scrapVec1.normalize();
