@@ -1002,386 +1002,322 @@ public partial class LevelObj : PigGameObj
 		}
 		case 138:
 		{
-			ChargingBullNest chargingBullNest = ChargingBullNest.LaunchObj(scanner, verbose);
-			pigGameObj = chargingBullNest;
+			pigGameObj = ChargingBullNest.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 139:
 		{
-			PillBugTractor pillBugTractor = PillBugTractor.LaunchObj(scanner, verbose);
-			pigGameObj = pillBugTractor;
+			pigGameObj = PillBugTractor.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 140:
 		{
-			WallTurnBlocks wallTurnBlocks = WallTurnBlocks.LaunchObj(scanner, verbose);
-			pigGameObj = wallTurnBlocks;
+			pigGameObj = WallTurnBlocks.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 141:
 		{
-			WallBallTree wallBallTree = WallBallTree.LaunchObj(scanner, verbose);
-			pigGameObj = wallBallTree;
+			pigGameObj = WallBallTree.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 142:
 		{
-			BalloonBall balloonBall = BalloonBall.LaunchObj(scanner, verbose);
-			pigGameObj = balloonBall;
+			pigGameObj = BalloonBall.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 143:
 		{
-			PillBugGhost pillBugGhost = PillBugGhost.LaunchObj(scanner, verbose);
-			pigGameObj = pillBugGhost;
+			pigGameObj = PillBugGhost.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 144:
 		{
-			TrashSpitter trashSpitter = TrashSpitter.LaunchObj(scanner, verbose);
-			pigGameObj = trashSpitter;
+			pigGameObj = TrashSpitter.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 145:
 		{
-			WallKitchenTile wallKitchenTile = WallKitchenTile.LaunchObj(scanner, verbose);
-			pigGameObj = wallKitchenTile;
+			pigGameObj = WallKitchenTile.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 146:
 		{
-			WallOneWaySpike wallOneWaySpike = WallOneWaySpike.LaunchObj(scanner, verbose);
-			pigGameObj = wallOneWaySpike;
+			pigGameObj = WallOneWaySpike.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 147:
 		{
-			WallToiletObj wallToiletObj = WallToiletObj.LaunchObj(scanner, verbose);
-			pigGameObj = wallToiletObj;
+			pigGameObj = WallToiletObj.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 148:
 		{
-			WallBallFlinger wallBallFlinger = WallBallFlinger.LaunchObj(scanner, verbose);
-			pigGameObj = wallBallFlinger;
+			pigGameObj = WallBallFlinger.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 149:
 		{
-			WallRaceway wallRaceway = WallRaceway.LaunchObj(scanner, verbose);
-			pigGameObj = wallRaceway;
+			pigGameObj = WallRaceway.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 150:
 		{
-			FloorTilesRaceway floorTilesRaceway = FloorTilesRaceway.LaunchObj(scanner, verbose);
-			pigGameObj = floorTilesRaceway;
+			pigGameObj = FloorTilesRaceway.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 151:
 		{
-			InterLevelWarp interLevelWarp = InterLevelWarp.LaunchObj(scanner, verbose);
-			pigGameObj = interLevelWarp;
+			pigGameObj = InterLevelWarp.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 152:
 		{
-			WallSuctionMagnifier wallSuctionMagnifier = WallSuctionMagnifier.LaunchObj(scanner, verbose);
-			pigGameObj = wallSuctionMagnifier;
+			pigGameObj = WallSuctionMagnifier.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 153:
 		{
-			WallButtonPrompts wallButtonPrompts = WallButtonPrompts.LaunchObj(scanner, verbose);
-			pigGameObj = wallButtonPrompts;
+			pigGameObj = WallButtonPrompts.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 154:
 		{
-			WallInfoSign wallInfoSign = WallInfoSign.LaunchObj(scanner, verbose);
-			pigGameObj = wallInfoSign;
+			pigGameObj = WallInfoSign.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 155:
 		{
-			CeilingMetal ceilingMetal = CeilingMetal.LaunchObj(scanner, verbose);
-			pigGameObj = ceilingMetal;
+			pigGameObj = CeilingMetal.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 156:
 		{
-			PillBugTennis pillBugTennis = PillBugTennis.LaunchObj(scanner, verbose);
-			pigGameObj = pillBugTennis;
+			pigGameObj = PillBugTennis.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 157:
 		{
-			WallBleacher wallBleacher = WallBleacher.LaunchObj(scanner, verbose);
-			pigGameObj = wallBleacher;
+			pigGameObj = WallBleacher.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 158:
 		{
-			ShowerFountainBlock showerFountainBlock = ShowerFountainBlock.LaunchObj(scanner, verbose);
-			pigGameObj = showerFountainBlock;
+			pigGameObj = ShowerFountainBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 159:
 		{
-			CentiBoss centiBoss = CentiBoss.LaunchObj(scanner, verbose);
-			pigGameObj = centiBoss;
+			pigGameObj = CentiBoss.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 160:
 		{
-			CentiWorm centiWorm = CentiWorm.LaunchObj(scanner, verbose);
-			pigGameObj = centiWorm;
+			pigGameObj = CentiWorm.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 161:
 		{
-			PillBugPCGhost pillBugPCGhost = PillBugPCGhost.LaunchObj(scanner, verbose);
-			pigGameObj = pillBugPCGhost;
+			pigGameObj = PillBugPCGhost.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 162:
 		{
-			CatScorpBoss catScorpBoss = CatScorpBoss.LaunchObj(scanner, verbose);
-			pigGameObj = catScorpBoss;
+			pigGameObj = CatScorpBoss.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 163:
 		{
-			WallBubbleBlock wallBubbleBlock = WallBubbleBlock.LaunchObj(scanner, verbose);
-			pigGameObj = wallBubbleBlock;
+			pigGameObj = WallBubbleBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 164:
 		{
-			WallWaterGeyser wallWaterGeyser = WallWaterGeyser.LaunchObj(scanner, verbose);
-			pigGameObj = wallWaterGeyser;
+			pigGameObj = WallWaterGeyser.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 165:
 		{
-			WallPathNode wallPathNode = WallPathNode.LaunchObj(scanner, verbose);
-			pigGameObj = wallPathNode;
+			pigGameObj = WallPathNode.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 166:
 		{
-			SushiPlate sushiPlate = SushiPlate.LaunchObj(scanner, verbose);
-			pigGameObj = sushiPlate;
+			pigGameObj = SushiPlate.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 167:
 		{
-			SushiPlateSpitter sushiPlateSpitter = SushiPlateSpitter.LaunchObj(scanner, verbose);
-			pigGameObj = sushiPlateSpitter;
+			pigGameObj = SushiPlateSpitter.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 168:
 		{
-			PillBugDemonMask pillBugDemonMask = PillBugDemonMask.LaunchObj(scanner, verbose);
-			pigGameObj = pillBugDemonMask;
+			pigGameObj = PillBugDemonMask.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 169:
 		{
-			PillBugSushiPrepper pillBugSushiPrepper = PillBugSushiPrepper.LaunchObj(scanner, verbose);
-			pigGameObj = pillBugSushiPrepper;
+			pigGameObj = PillBugSushiPrepper.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 170:
 		{
-			WallSushiGrassCorner wallSushiGrassCorner = WallSushiGrassCorner.LaunchObj(scanner, verbose);
-			pigGameObj = wallSushiGrassCorner;
+			pigGameObj = WallSushiGrassCorner.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 171:
 		{
-			FloorColorChange floorColorChange = FloorColorChange.LaunchObj(scanner, verbose);
-			pigGameObj = floorColorChange;
+			pigGameObj = FloorColorChange.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 172:
 		{
-			WallColorDoor wallColorDoor = WallColorDoor.LaunchObj(scanner, verbose);
-			pigGameObj = wallColorDoor;
+			pigGameObj = WallColorDoor.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 173:
 		{
-			ElectricEel electricEel = ElectricEel.LaunchObj(scanner, verbose);
-			pigGameObj = electricEel;
+			pigGameObj = ElectricEel.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 174:
 		{
-			PillBugDiner pillBugDiner = PillBugDiner.LaunchObj(scanner, verbose);
-			pigGameObj = pillBugDiner;
+			pigGameObj = PillBugDiner.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 175:
 		{
-			WallPearlMine wallPearlMine = WallPearlMine.LaunchObj(scanner, verbose);
-			pigGameObj = wallPearlMine;
+			pigGameObj = WallPearlMine.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 176:
 		{
-			WallBilgeYard wallBilgeYard = WallBilgeYard.LaunchObj(scanner, verbose);
-			pigGameObj = wallBilgeYard;
+			pigGameObj = WallBilgeYard.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 177:
 		{
-			FloorTilesPearl floorTilesPearl = FloorTilesPearl.LaunchObj(scanner, verbose);
-			pigGameObj = floorTilesPearl;
+			pigGameObj = FloorTilesPearl.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 178:
 		{
-			FloorTilesBilge floorTilesBilge = FloorTilesBilge.LaunchObj(scanner, verbose);
-			pigGameObj = floorTilesBilge;
+			pigGameObj = FloorTilesBilge.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 179:
 		{
-			WallBilgeTrash wallBilgeTrash = WallBilgeTrash.LaunchObj(scanner, verbose);
-			pigGameObj = wallBilgeTrash;
+			pigGameObj = WallBilgeTrash.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 180:
 		{
-			WallTimedRaceNode wallTimedRaceNode = WallTimedRaceNode.LaunchObj(scanner, verbose);
-			pigGameObj = wallTimedRaceNode;
+			pigGameObj = WallTimedRaceNode.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 181:
 		{
-			BoardPuzzleEditor boardPuzzleEditor = BoardPuzzleEditor.LaunchObj(scanner, verbose);
-			pigGameObj = boardPuzzleEditor;
+			pigGameObj = BoardPuzzleEditor.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 182:
 		{
-			BoardPuzzlePieceSpawner boardPuzzlePieceSpawner = BoardPuzzlePieceSpawner.LaunchObj(scanner, verbose);
-			pigGameObj = boardPuzzlePieceSpawner;
+			pigGameObj = BoardPuzzlePieceSpawner.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 183:
 		{
-			WallPillBugPin wallPillBugPin = WallPillBugPin.LaunchObj(scanner, verbose);
-			pigGameObj = wallPillBugPin;
+			pigGameObj = WallPillBugPin.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 184:
 		{
-			NachoBoss nachoBoss = NachoBoss.LaunchObj(scanner, verbose);
-			pigGameObj = nachoBoss;
+			pigGameObj = NachoBoss.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 185:
 		{
-			FloorTilesBowling floorTilesBowling = FloorTilesBowling.LaunchObj(scanner, verbose);
-			pigGameObj = floorTilesBowling;
+			pigGameObj = FloorTilesBowling.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 186:
 		{
-			WallBarTop wallBarTop = WallBarTop.LaunchObj(scanner, verbose);
-			pigGameObj = wallBarTop;
+			pigGameObj = WallBarTop.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 187:
 		{
-			WallConveyorTurn wallConveyorTurn = WallConveyorTurn.LaunchObj(scanner, verbose);
-			pigGameObj = wallConveyorTurn;
+			pigGameObj = WallConveyorTurn.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 188:
 		{
-			PigBossManager pigBossManager = PigBossManager.LaunchObj(scanner, verbose);
-			pigGameObj = pigBossManager;
+			pigGameObj = PigBossManager.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 190:
 		{
-			WallPaddle wallPaddle = WallPaddle.LaunchObj(scanner, verbose);
-			pigGameObj = wallPaddle;
+			pigGameObj = WallPaddle.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 192:
 		{
-			WallZapGate wallZapGate = WallZapGate.LaunchObj(scanner, verbose);
-			pigGameObj = wallZapGate;
+			pigGameObj = WallZapGate.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 193:
 		{
-			PigBossFoodSpitter pigBossFoodSpitter = PigBossFoodSpitter.LaunchObj(scanner, verbose);
-			pigGameObj = pigBossFoodSpitter;
+			pigGameObj = PigBossFoodSpitter.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 194:
 		{
-			NPCPowerupRespawner nPCPowerupRespawner = NPCPowerupRespawner.LaunchObj(scanner, verbose);
-			pigGameObj = nPCPowerupRespawner;
+			pigGameObj = NPCPowerupRespawner.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 195:
 		{
-			WallHiddenNote wallHiddenNote = WallHiddenNote.LaunchObj(scanner, verbose);
-			pigGameObj = wallHiddenNote;
+			pigGameObj = WallHiddenNote.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 196:
 		{
-			CoinSpawner coinSpawner = CoinSpawner.LaunchObj(scanner, verbose);
-			pigGameObj = coinSpawner;
+			pigGameObj = CoinSpawner.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 197:
 		{
-			WallJukeBox wallJukeBox = WallJukeBox.LaunchObj(scanner, verbose);
-			pigGameObj = wallJukeBox;
+			pigGameObj = WallJukeBox.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 198:
 		{
-			PillBugDancer pillBugDancer = PillBugDancer.LaunchObj(scanner, verbose);
-			pigGameObj = pillBugDancer;
+			pigGameObj = PillBugDancer.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 199:
 		{
-			Disposalligator disposalligator = Disposalligator.LaunchObj(scanner, verbose);
-			pigGameObj = disposalligator;
+			pigGameObj = Disposalligator.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 200:
 		{
-			RoosterBossManager roosterBossManager = RoosterBossManager.LaunchObj(scanner, verbose);
-			pigGameObj = roosterBossManager;
+			pigGameObj = RoosterBossManager.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 201:
 		{
-			YetiHand yetiHand = YetiHand.LaunchObj(scanner, verbose);
-			pigGameObj = yetiHand;
+			pigGameObj = YetiHand.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 202:
 		{
-			YetiBoss yetiBoss = YetiBoss.LaunchObj(scanner, verbose);
-			pigGameObj = yetiBoss;
+			pigGameObj = YetiBoss.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 203:
 		{
-			FloorTilesDynamicDraw floorTilesDynamicDraw = FloorTilesDynamicDraw.LaunchObj(scanner, verbose);
-			pigGameObj = floorTilesDynamicDraw;
+			pigGameObj = FloorTilesDynamicDraw.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 204:
@@ -1408,92 +1344,77 @@ public partial class LevelObj : PigGameObj
 		}
 		case 206:
 		{
-			ParticleMakerBlock particleMakerBlock = ParticleMakerBlock.LaunchObj(scanner, verbose);
-			pigGameObj = particleMakerBlock;
+			pigGameObj = ParticleMakerBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 207:
 		{
-			SnakeHead snakeHead = SnakeHead.LaunchObj(scanner, verbose);
-			pigGameObj = snakeHead;
+			pigGameObj = SnakeHead.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 208:
 		{
-			CakeNPCMini cakeNPCMini = CakeNPCMini.LaunchObj(scanner, verbose);
-			pigGameObj = cakeNPCMini;
+			pigGameObj = CakeNPCMini.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 209:
 		{
-			FloorTilesCheese floorTilesCheese = FloorTilesCheese.LaunchObj(scanner, verbose);
-			pigGameObj = floorTilesCheese;
+			pigGameObj = FloorTilesCheese.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 830:
 		{
-			CentiHead centiHead = CentiHead.LaunchObj(scanner, verbose);
-			pigGameObj = centiHead;
+			pigGameObj = CentiHead.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 831:
 		{
-			CentiNeck centiNeck = CentiNeck.LaunchObj(scanner, verbose);
-			pigGameObj = centiNeck;
+			pigGameObj = CentiNeck.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 832:
 		{
-			CentiSegment centiSegment = CentiSegment.LaunchObj(scanner, verbose);
-			pigGameObj = centiSegment;
+			pigGameObj = CentiSegment.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 833:
 		{
-			CentiTail centiTail = CentiTail.LaunchObj(scanner, verbose);
-			pigGameObj = centiTail;
+			pigGameObj = CentiTail.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 834:
 		{
-			CatScorpHead catScorpHead = CatScorpHead.LaunchObj(scanner, verbose);
-			pigGameObj = catScorpHead;
+			pigGameObj = CatScorpHead.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 835:
 		{
-			CatScorpBody catScorpBody = CatScorpBody.LaunchObj(scanner, verbose);
-			pigGameObj = catScorpBody;
+			pigGameObj = CatScorpBody.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 836:
 		{
-			ButtonPromptAlways buttonPromptAlways = ButtonPromptAlways.LaunchObj(scanner, verbose);
-			pigGameObj = buttonPromptAlways;
+			pigGameObj = ButtonPromptAlways.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 842:
 		{
-			NachoHead nachoHead = NachoHead.LaunchObj(scanner, verbose);
-			pigGameObj = nachoHead;
+			pigGameObj = NachoHead.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 850:
 		{
-			PigBossHead pigBossHead = PigBossHead.LaunchObj(scanner, verbose);
-			pigGameObj = pigBossHead;
+			pigGameObj = PigBossHead.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 851:
 		{
-			PigBossBody pigBossBody = PigBossBody.LaunchObj(scanner, verbose);
-			pigGameObj = pigBossBody;
+			pigGameObj = PigBossBody.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 855:
 		{
-			YetiBossUnder yetiBossUnder = YetiBossUnder.LaunchObj(scanner, verbose);
-			pigGameObj = yetiBossUnder;
+			pigGameObj = YetiBossUnder.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 856:
@@ -1507,32 +1428,27 @@ public partial class LevelObj : PigGameObj
 		}
 		case 858:
 		{
-			RoosterBossHead roosterBossHead = RoosterBossHead.LaunchObj(scanner, verbose);
-			pigGameObj = roosterBossHead;
+			pigGameObj = RoosterBossHead.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 859:
 		{
-			RoosterBossBody roosterBossBody = RoosterBossBody.LaunchObj(scanner, verbose);
-			pigGameObj = roosterBossBody;
+			pigGameObj = RoosterBossBody.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 860:
 		{
-			RoosterBossTail roosterBossTail = RoosterBossTail.LaunchObj(scanner, verbose);
-			pigGameObj = roosterBossTail;
+			pigGameObj = RoosterBossTail.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 862:
 		{
-			YetiArm yetiArm = YetiArm.LaunchObj(scanner, verbose);
-			pigGameObj = yetiArm;
+			pigGameObj = YetiArm.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 863:
 		{
-			YetiDean yetiDean = YetiDean.LaunchObj(scanner, verbose);
-			pigGameObj = yetiDean;
+			pigGameObj = YetiDean.LaunchObj(scanner, verbose);
 			break;
 		}
 		default:
