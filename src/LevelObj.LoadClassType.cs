@@ -449,8 +449,7 @@ public partial class LevelObj : PigGameObj
 		}
 		case 51:
 		{
-			DecorationSushiLight decorationSushiLight = DecorationSushiLight.LaunchObj(scanner, verbose);
-			pigGameObj = decorationSushiLight;
+			pigGameObj = DecorationSushiLight.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 52:
@@ -483,116 +482,97 @@ public partial class LevelObj : PigGameObj
 		}
 		case 54:
 		{
-			DecorationBeer decorationBeer = DecorationBeer.LaunchObj(scanner, verbose);
-			pigGameObj = decorationBeer;
+			pigGameObj = DecorationBeer.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 55:
 		{
-			DeanNPC deanNPC = DeanNPC.LaunchObj(scanner, verbose);
-			pigGameObj = deanNPC;
+			pigGameObj = DeanNPC.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 56:
 		{
-			PillBugStandingOnly pillBugStandingOnly = PillBugStandingOnly.LaunchObj(scanner, verbose);
-			pigGameObj = pillBugStandingOnly;
+			pigGameObj = PillBugStandingOnly.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 57:
 		{
-			WallButaneTorch wallButaneTorch = WallButaneTorch.LaunchObj(scanner, verbose);
-			pigGameObj = wallButaneTorch;
+			pigGameObj = WallButaneTorch.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 58:
 		{
-			WallPolarityCatBreak wallPolarityCatBreak = WallPolarityCatBreak.LaunchObj(scanner, verbose);
-			pigGameObj = wallPolarityCatBreak;
+			pigGameObj = WallPolarityCatBreak.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 59:
 		{
-			PillBugSushiChef pillBugSushiChef = PillBugSushiChef.LaunchObj(scanner, verbose);
-			pigGameObj = pillBugSushiChef;
+			pigGameObj = PillBugSushiChef.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 60:
 		{
-			WallWasabiBlock wallWasabiBlock = WallWasabiBlock.LaunchObj(scanner, verbose);
-			pigGameObj = wallWasabiBlock;
+			pigGameObj = WallWasabiBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 61:
 		{
-			WallPlayingCardBlock wallPlayingCardBlock = WallPlayingCardBlock.LaunchObj(scanner, verbose);
-			pigGameObj = wallPlayingCardBlock;
+			pigGameObj = WallPlayingCardBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 62:
 		{
-			WallCueBlock wallCueBlock = WallCueBlock.LaunchObj(scanner, verbose);
-			pigGameObj = wallCueBlock;
+			pigGameObj = WallCueBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 63:
 		{
-			TrashCanBlock trashCanBlock = TrashCanBlock.LaunchObj(scanner, verbose);
-			pigGameObj = trashCanBlock;
+			pigGameObj = TrashCanBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 64:
 		{
-			WallSteinBlock wallSteinBlock = WallSteinBlock.LaunchObj(scanner, verbose);
-			pigGameObj = wallSteinBlock;
+			pigGameObj = WallSteinBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 65:
 		{
-			PillBugDartThrower pillBugDartThrower = PillBugDartThrower.LaunchObj(scanner, verbose);
-			pigGameObj = pillBugDartThrower;
+			pigGameObj = PillBugDartThrower.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 66:
 		{
-			DisguiseSpawner disguiseSpawner = DisguiseSpawner.LaunchObj(scanner, verbose);
-			pigGameObj = disguiseSpawner;
+			pigGameObj = DisguiseSpawner.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 67:
 		{
-			WallDartBoard wallDartBoard = WallDartBoard.LaunchObj(scanner, verbose);
-			pigGameObj = wallDartBoard;
+			pigGameObj = WallDartBoard.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 68:
 		{
-			WallUnlockTube wallUnlockTube = WallUnlockTube.LaunchObj(scanner, verbose);
-			pigGameObj = wallUnlockTube;
+			pigGameObj = WallUnlockTube.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 69:
 		{
-			UnlockTubeDoor unlockTubeDoor = UnlockTubeDoor.LaunchObj(scanner, verbose);
-			pigGameObj = unlockTubeDoor;
+			pigGameObj = UnlockTubeDoor.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 70:
 		{
-			FloorTilesUnlockTube floorTilesUnlockTube = FloorTilesUnlockTube.LaunchObj(scanner, verbose);
-			pigGameObj = floorTilesUnlockTube;
+			pigGameObj = FloorTilesUnlockTube.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 71:
 		{
-			UnlockMoverGroup unlockMoverGroup = UnlockMoverGroup.LaunchObj(scanner, verbose);
-			pigGameObj = unlockMoverGroup;
+			pigGameObj = UnlockMoverGroup.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 72:
 		{
-			UnlockMoverDoor unlockMoverDoor = UnlockMoverDoor.LaunchObj(scanner, verbose);
-			pigGameObj = unlockMoverDoor;
+			pigGameObj = UnlockMoverDoor.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 73:
@@ -606,248 +586,207 @@ public partial class LevelObj : PigGameObj
 		}
 		case 74:
 		{
-			WallFan wallFan = WallFan.LaunchObj(scanner, verbose);
-			pigGameObj = wallFan;
+			pigGameObj = WallFan.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 75:
 		{
-			WallKitchen wallKitchen = WallKitchen.LaunchObj(scanner, verbose);
-			pigGameObj = wallKitchen;
+			pigGameObj = WallKitchen.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 76:
 		{
-			FloorTilesKitchen floorTilesKitchen = FloorTilesKitchen.LaunchObj(scanner, verbose);
-			pigGameObj = floorTilesKitchen;
+			pigGameObj = FloorTilesKitchen.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 77:
 		{
-			WallFryingPan wallFryingPan = WallFryingPan.LaunchObj(scanner, verbose);
-			pigGameObj = wallFryingPan;
+			pigGameObj = WallFryingPan.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 78:
 		{
-			WallJello wallJello = WallJello.LaunchObj(scanner, verbose);
-			pigGameObj = wallJello;
+			pigGameObj = WallJello.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 79:
 		{
-			PillBugVacuum pillBugVacuum = PillBugVacuum.LaunchObj(scanner, verbose);
-			pigGameObj = pillBugVacuum;
+			pigGameObj = PillBugVacuum.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 80:
 		{
-			DecorationBig decorationBig = DecorationBig.LaunchObj(scanner, verbose);
-			pigGameObj = decorationBig;
+			pigGameObj = DecorationBig.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 81:
 		{
-			PillBugPieThrower pillBugPieThrower = PillBugPieThrower.LaunchObj(scanner, verbose);
-			pigGameObj = pillBugPieThrower;
+			pigGameObj = PillBugPieThrower.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 82:
 		{
-			PillBugOnFoot pillBugOnFoot = PillBugOnFoot.LaunchObj(scanner, verbose);
-			pigGameObj = pillBugOnFoot;
+			pigGameObj = PillBugOnFoot.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 83:
 		{
-			OctopusBoss octopusBoss = OctopusBoss.LaunchObj(scanner, verbose);
-			pigGameObj = octopusBoss;
+			pigGameObj = OctopusBoss.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 84:
 		{
-			OctopusBossArm octopusBossArm = OctopusBossArm.LaunchObj(scanner, verbose);
-			pigGameObj = octopusBossArm;
+			pigGameObj = OctopusBossArm.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 85:
 		{
-			WallDoubleDoorBlock wallDoubleDoorBlock = WallDoubleDoorBlock.LaunchObj(scanner, verbose);
-			pigGameObj = wallDoubleDoorBlock;
+			pigGameObj = WallDoubleDoorBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 86:
 		{
-			BarfFountainBlock barfFountainBlock = BarfFountainBlock.LaunchObj(scanner, verbose);
-			pigGameObj = barfFountainBlock;
+			pigGameObj = BarfFountainBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 87:
 		{
-			ShrimpNPC shrimpNPC = ShrimpNPC.LaunchObj(scanner, verbose);
-			pigGameObj = shrimpNPC;
+			pigGameObj = ShrimpNPC.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 88:
 		{
-			WorldBillboard worldBillboard = WorldBillboard.LaunchObj(scanner, verbose);
-			pigGameObj = worldBillboard;
+			pigGameObj = WorldBillboard.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 89:
 		{
-			WallSpaceBigBlock wallSpaceBigBlock = WallSpaceBigBlock.LaunchObj(scanner, verbose);
-			pigGameObj = wallSpaceBigBlock;
+			pigGameObj = WallSpaceBigBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 90:
 		{
-			WallSpeedStop wallSpeedStop = WallSpeedStop.LaunchObj(scanner, verbose);
-			pigGameObj = wallSpeedStop;
+			pigGameObj = WallSpeedStop.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 91:
 		{
-			MobPinataObj mobPinataObj = MobPinataObj.LaunchObj(scanner, verbose);
-			pigGameObj = mobPinataObj;
+			pigGameObj = MobPinataObj.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 92:
 		{
-			TempuraShrimp tempuraShrimp = TempuraShrimp.LaunchObj(scanner, verbose);
-			pigGameObj = tempuraShrimp;
+			pigGameObj = TempuraShrimp.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 93:
 		{
-			WallOilPuddle wallOilPuddle = WallOilPuddle.LaunchObj(scanner, verbose);
-			pigGameObj = wallOilPuddle;
+			pigGameObj = WallOilPuddle.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 94:
 		{
-			PillBugBallerina pillBugBallerina = PillBugBallerina.LaunchObj(scanner, verbose);
-			pigGameObj = pillBugBallerina;
+			pigGameObj = PillBugBallerina.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 95:
 		{
-			SrirachaBottle srirachaBottle = SrirachaBottle.LaunchObj(scanner, verbose);
-			pigGameObj = srirachaBottle;
+			pigGameObj = SrirachaBottle.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 96:
 		{
-			WallBarfGoblin wallBarfGoblin = WallBarfGoblin.LaunchObj(scanner, verbose);
-			pigGameObj = wallBarfGoblin;
+			pigGameObj = WallBarfGoblin.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 97:
 		{
-			CakeQuestNPC cakeQuestNPC = CakeQuestNPC.LaunchObj(scanner, verbose);
-			pigGameObj = cakeQuestNPC;
+			pigGameObj = CakeQuestNPC.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 98:
 		{
-			CakeQuestObjSpawner cakeQuestObjSpawner = CakeQuestObjSpawner.LaunchObj(scanner, verbose);
-			pigGameObj = cakeQuestObjSpawner;
+			pigGameObj = CakeQuestObjSpawner.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 99:
 		{
-			PillBugCoffee pillBugCoffee = PillBugCoffee.LaunchObj(scanner, verbose);
-			pigGameObj = pillBugCoffee;
+			pigGameObj = PillBugCoffee.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 100:
 		{
-			IceCubeObj iceCubeObj = IceCubeObj.LaunchObj(scanner, verbose);
-			pigGameObj = iceCubeObj;
+			pigGameObj = IceCubeObj.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 101:
 		{
-			WallAsteroidTrigger wallAsteroidTrigger = WallAsteroidTrigger.LaunchObj(scanner, verbose);
-			pigGameObj = wallAsteroidTrigger;
+			pigGameObj = WallAsteroidTrigger.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 102:
 		{
-			GravityWell gravityWell = GravityWell.LaunchObj(scanner, verbose);
-			pigGameObj = gravityWell;
+			pigGameObj = GravityWell.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 103:
 		{
-			BeerTap beerTap = BeerTap.LaunchObj(scanner, verbose);
-			pigGameObj = beerTap;
+			pigGameObj = BeerTap.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 104:
 		{
-			PillBugBully pillBugBully = PillBugBully.LaunchObj(scanner, verbose);
-			pigGameObj = pillBugBully;
+			pigGameObj = PillBugBully.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 105:
 		{
-			WallBowlingPin wallBowlingPin = WallBowlingPin.LaunchObj(scanner, verbose);
-			pigGameObj = wallBowlingPin;
+			pigGameObj = WallBowlingPin.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 106:
 		{
-			TiePearlBall tiePearlBall = TiePearlBall.LaunchObj(scanner, verbose);
-			pigGameObj = tiePearlBall;
+			pigGameObj = TiePearlBall.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 107:
 		{
-			TiePearlGoal tiePearlGoal = TiePearlGoal.LaunchObj(scanner, verbose);
-			pigGameObj = tiePearlGoal;
+			pigGameObj = TiePearlGoal.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 108:
 		{
-			LederhosenBoss lederhosenBoss = LederhosenBoss.LaunchObj(scanner, verbose);
-			pigGameObj = lederhosenBoss;
+			pigGameObj = LederhosenBoss.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 109:
 		{
-			LederhosenBeerTap lederhosenBeerTap = LederhosenBeerTap.LaunchObj(scanner, verbose);
-			pigGameObj = lederhosenBeerTap;
+			pigGameObj = LederhosenBeerTap.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 110:
 		{
-			PillBugCigar pillBugCigar = PillBugCigar.LaunchObj(scanner, verbose);
-			pigGameObj = pillBugCigar;
+			pigGameObj = PillBugCigar.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 111:
 		{
-			PillBugJones pillBugJones = PillBugJones.LaunchObj(scanner, verbose);
-			pigGameObj = pillBugJones;
+			pigGameObj = PillBugJones.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 112:
 		{
-			WallStrawBlock wallStrawBlock = WallStrawBlock.LaunchObj(scanner, verbose);
-			pigGameObj = wallStrawBlock;
+			pigGameObj = WallStrawBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 113:
 		{
-			WallStrawSubBlock wallStrawSubBlock = WallStrawSubBlock.LaunchObj(scanner, verbose);
-			pigGameObj = wallStrawSubBlock;
+			pigGameObj = WallStrawSubBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 114:
 		{
-			FloorTilesBarf floorTilesBarf = FloorTilesBarf.LaunchObj(scanner, verbose);
-			pigGameObj = floorTilesBarf;
+			pigGameObj = FloorTilesBarf.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 115:
@@ -861,92 +800,77 @@ public partial class LevelObj : PigGameObj
 		}
 		case 116:
 		{
-			WallFruitBlock wallFruitBlock = WallFruitBlock.LaunchObj(scanner, verbose);
-			pigGameObj = wallFruitBlock;
+			pigGameObj = WallFruitBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 117:
 		{
-			PillBugGlutton pillBugGlutton = PillBugGlutton.LaunchObj(scanner, verbose);
-			pigGameObj = pillBugGlutton;
+			pigGameObj = PillBugGlutton.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 118:
 		{
-			MobGourmetGoblin mobGourmetGoblin = MobGourmetGoblin.LaunchObj(scanner, verbose);
-			pigGameObj = mobGourmetGoblin;
+			pigGameObj = MobGourmetGoblin.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 119:
 		{
-			WallBreakHayBlock wallBreakHayBlock = WallBreakHayBlock.LaunchObj(scanner, verbose);
-			pigGameObj = wallBreakHayBlock;
+			pigGameObj = WallBreakHayBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 120:
 		{
-			WallBarn wallBarn = WallBarn.LaunchObj(scanner, verbose);
-			pigGameObj = wallBarn;
+			pigGameObj = WallBarn.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 121:
 		{
-			FloorTilesFarmGrass floorTilesFarmGrass = FloorTilesFarmGrass.LaunchObj(scanner, verbose);
-			pigGameObj = floorTilesFarmGrass;
+			pigGameObj = FloorTilesFarmGrass.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 122:
 		{
-			FloorTilesFarm floorTilesFarm = FloorTilesFarm.LaunchObj(scanner, verbose);
-			pigGameObj = floorTilesFarm;
+			pigGameObj = FloorTilesFarm.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 123:
 		{
-			WallSpikeConverter wallSpikeConverter = WallSpikeConverter.LaunchObj(scanner, verbose);
-			pigGameObj = wallSpikeConverter;
+			pigGameObj = WallSpikeConverter.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 124:
 		{
-			WallWheat wallWheat = WallWheat.LaunchObj(scanner, verbose);
-			pigGameObj = wallWheat;
+			pigGameObj = WallWheat.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 125:
 		{
-			WheatCutter wheatCutter = WheatCutter.LaunchObj(scanner, verbose);
-			pigGameObj = wheatCutter;
+			pigGameObj = WheatCutter.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 126:
 		{
-			WallBrambles wallBrambles = WallBrambles.LaunchObj(scanner, verbose);
-			pigGameObj = wallBrambles;
+			pigGameObj = WallBrambles.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 127:
 		{
-			WallAsteroidCrosshairs wallAsteroidCrosshairs = WallAsteroidCrosshairs.LaunchObj(scanner, verbose);
-			pigGameObj = wallAsteroidCrosshairs;
+			pigGameObj = WallAsteroidCrosshairs.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 128:
 		{
-			FloorGopherHole floorGopherHole = FloorGopherHole.LaunchObj(scanner, verbose);
-			pigGameObj = floorGopherHole;
+			pigGameObj = FloorGopherHole.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 129:
 		{
-			MobGopherObj mobGopherObj = MobGopherObj.LaunchObj(scanner, verbose);
-			pigGameObj = mobGopherObj;
+			pigGameObj = MobGopherObj.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 130:
 		{
-			WallGhostBlock wallGhostBlock = WallGhostBlock.LaunchObj(scanner, verbose);
-			pigGameObj = wallGhostBlock;
+			pigGameObj = WallGhostBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 131:
@@ -966,38 +890,32 @@ public partial class LevelObj : PigGameObj
 		}
 		case 132:
 		{
-			WallSquashSource wallSquashSource = WallSquashSource.LaunchObj(scanner, verbose);
-			pigGameObj = wallSquashSource;
+			pigGameObj = WallSquashSource.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 133:
 		{
-			DecorationSquashLeaves decorationSquashLeaves = DecorationSquashLeaves.LaunchObj(scanner, verbose);
-			pigGameObj = decorationSquashLeaves;
+			pigGameObj = DecorationSquashLeaves.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 134:
 		{
-			FloorTilesBarn floorTilesBarn = FloorTilesBarn.LaunchObj(scanner, verbose);
-			pigGameObj = floorTilesBarn;
+			pigGameObj = FloorTilesBarn.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 135:
 		{
-			WallFenceBlock wallFenceBlock = WallFenceBlock.LaunchObj(scanner, verbose);
-			pigGameObj = wallFenceBlock;
+			pigGameObj = WallFenceBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 136:
 		{
-			ChargingBull chargingBull = ChargingBull.LaunchObj(scanner, verbose);
-			pigGameObj = chargingBull;
+			pigGameObj = ChargingBull.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 137:
 		{
-			MobSpaceGoat mobSpaceGoat = MobSpaceGoat.LaunchObj(scanner, verbose);
-			pigGameObj = mobSpaceGoat;
+			pigGameObj = MobSpaceGoat.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 138:
