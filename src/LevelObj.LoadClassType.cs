@@ -94,50 +94,42 @@ public partial class LevelObj : PigGameObj
 		}
 		case 2:
 		{
-			WallSpaceSpikes wallSpaceSpikes = WallSpaceSpikes.LaunchObj(scanner, verbose);
-			pigGameObj = wallSpaceSpikes;
+			pigGameObj = WallSpaceSpikes.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 3:
 		{
-			WallScreenBlock wallScreenBlock = WallScreenBlock.LaunchObj(scanner, verbose);
-			pigGameObj = wallScreenBlock;
+			pigGameObj = WallScreenBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 4:
 		{
-			WallRubberBlock wallRubberBlock = WallRubberBlock.LaunchObj(scanner, verbose);
-			pigGameObj = wallRubberBlock;
+			pigGameObj = WallRubberBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 5:
 		{
-			WallSpaceBreakBlock wallSpaceBreakBlock = WallSpaceBreakBlock.LaunchObj(scanner, verbose);
-			pigGameObj = wallSpaceBreakBlock;
+			pigGameObj = WallSpaceBreakBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 6:
 		{
-			WallSyrupBlock wallSyrupBlock = WallSyrupBlock.LaunchObj(scanner, verbose);
-			pigGameObj = wallSyrupBlock;
+			pigGameObj = WallSyrupBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 7:
 		{
-			WallDoorBlock wallDoorBlock = WallDoorBlock.LaunchObj(scanner, verbose);
-			pigGameObj = wallDoorBlock;
+			pigGameObj = WallDoorBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 8:
 		{
-			WallBallStopBlock wallBallStopBlock = WallBallStopBlock.LaunchObj(scanner, verbose);
-			pigGameObj = wallBallStopBlock;
+			pigGameObj = WallBallStopBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 9:
 		{
-			WallConveyor wallConveyor = WallConveyor.LaunchObj(scanner, verbose);
-			pigGameObj = wallConveyor;
+			pigGameObj = WallConveyor.LaunchObj(scanner, verbose);
 			break;
 		}
 		// A player start is not kept as a level object. pigGameObj stays null, so FinishObjAdd is
@@ -163,8 +155,7 @@ public partial class LevelObj : PigGameObj
 		}
 		case 11:
 		{
-			BallSpawner ballSpawner = BallSpawner.LaunchObj(scanner, verbose);
-			pigGameObj = ballSpawner;
+			pigGameObj = BallSpawner.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 12:
@@ -204,62 +195,52 @@ public partial class LevelObj : PigGameObj
 		}
 		case 14:
 		{
-			WallCake wallCake = WallCake.LaunchObj(scanner, verbose);
-			pigGameObj = wallCake;
+			pigGameObj = WallCake.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 15:
 		{
-			WallMetalSmall wallMetalSmall = WallMetalSmall.LaunchObj(scanner, verbose);
-			pigGameObj = wallMetalSmall;
+			pigGameObj = WallMetalSmall.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 16:
 		{
-			WallTubeStation wallTubeStation = WallTubeStation.LaunchObj(scanner, verbose);
-			pigGameObj = wallTubeStation;
+			pigGameObj = WallTubeStation.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 17:
 		{
-			WallPigStopBlock wallPigStopBlock = WallPigStopBlock.LaunchObj(scanner, verbose);
-			pigGameObj = wallPigStopBlock;
+			pigGameObj = WallPigStopBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 18:
 		{
-			WallFogBlock wallFogBlock = WallFogBlock.LaunchObj(scanner, verbose);
-			pigGameObj = wallFogBlock;
+			pigGameObj = WallFogBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 19:
 		{
-			CheckpointInLevel checkpointInLevel = CheckpointInLevel.LaunchObj(scanner, verbose);
-			pigGameObj = checkpointInLevel;
+			pigGameObj = CheckpointInLevel.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 20:
 		{
-			FloorTilesCake floorTilesCake = FloorTilesCake.LaunchObj(scanner, verbose);
-			pigGameObj = floorTilesCake;
+			pigGameObj = FloorTilesCake.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 21:
 		{
-			FloorTilesTubeStation floorTilesTubeStation = FloorTilesTubeStation.LaunchObj(scanner, verbose);
-			pigGameObj = floorTilesTubeStation;
+			pigGameObj = FloorTilesTubeStation.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 22:
 		{
-			FloorTilesTennis floorTilesTennis = FloorTilesTennis.LaunchObj(scanner, verbose);
-			pigGameObj = floorTilesTennis;
+			pigGameObj = FloorTilesTennis.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 23:
 		{
-			WallBigDoorCake wallBigDoorCake = WallBigDoorCake.LaunchObj(scanner, verbose);
-			pigGameObj = wallBigDoorCake;
+			pigGameObj = WallBigDoorCake.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 24:
@@ -277,8 +258,7 @@ public partial class LevelObj : PigGameObj
 		}
 		case 25:
 		{
-			FloorTilesShadows floorTilesShadows = FloorTilesShadows.LaunchObj(scanner, verbose);
-			pigGameObj = floorTilesShadows;
+			pigGameObj = FloorTilesShadows.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 26:
@@ -286,34 +266,29 @@ public partial class LevelObj : PigGameObj
 			EditorCakeGuardStanding editorCakeGuardStanding = EditorCakeGuardStanding.LaunchObj(scanner, verbose);
 			// The saved guard is rebuilt as a live CakeGuardStanding. Facing comes from the sign
 			// of the editor scale, as with world nodes.
-			CakeGuardStanding cakeGuardStanding = CakeGuardStanding.LaunchObj(editorCakeGuardStanding.pos, editorCakeGuardStanding.talkIndex, editorCakeGuardStanding.talkGroup, editorCakeGuardStanding.pearlsRequired, (editorCakeGuardStanding.scale.x > 0f) ? 1f : -1f, editorCakeGuardStanding.unlockObjLink, editorCakeGuardStanding.souvenirOverride);
-			pigGameObj = cakeGuardStanding;
+			pigGameObj = CakeGuardStanding.LaunchObj(editorCakeGuardStanding.pos, editorCakeGuardStanding.talkIndex, editorCakeGuardStanding.talkGroup, editorCakeGuardStanding.pearlsRequired, (editorCakeGuardStanding.scale.x > 0f) ? 1f : -1f, editorCakeGuardStanding.unlockObjLink, editorCakeGuardStanding.souvenirOverride);
 			// Deleting the editor guard keeps only the live guard in the level.
 			editorCakeGuardStanding.Deleted(true);
 			break;
 		}
 		case 27:
 		{
-			DecorationTileCake decorationTileCake = DecorationTileCake.LaunchObj(scanner, verbose);
-			pigGameObj = decorationTileCake;
+			pigGameObj = DecorationTileCake.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 28:
 		{
-			DecorationTileSpace decorationTileSpace = DecorationTileSpace.LaunchObj(scanner, verbose);
-			pigGameObj = decorationTileSpace;
+			pigGameObj = DecorationTileSpace.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 29:
 		{
-			DecorationTileTubeStation decorationTileTubeStation = DecorationTileTubeStation.LaunchObj(scanner, verbose);
-			pigGameObj = decorationTileTubeStation;
+			pigGameObj = DecorationTileTubeStation.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 30:
 		{
-			CakeKingLounging cakeKingLounging = CakeKingLounging.LaunchObj(scanner, verbose);
-			pigGameObj = cakeKingLounging;
+			pigGameObj = CakeKingLounging.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 31:
@@ -327,44 +302,37 @@ public partial class LevelObj : PigGameObj
 		}
 		case 32:
 		{
-			AshleyFloating ashleyFloating = AshleyFloating.LaunchObj(scanner, verbose);
-			pigGameObj = ashleyFloating;
+			pigGameObj = AshleyFloating.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 33:
 		{
-			WorldNodeWarp worldNodeWarp = WorldNodeWarp.LaunchObj(scanner, verbose);
-			pigGameObj = worldNodeWarp;
+			pigGameObj = WorldNodeWarp.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 34:
 		{
-			PowerupSpawner powerupSpawner = PowerupSpawner.LaunchObj(scanner, verbose);
-			pigGameObj = powerupSpawner;
+			pigGameObj = PowerupSpawner.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 35:
 		{
-			PillBugMegaWheel pillBugMegaWheel = PillBugMegaWheel.LaunchObj(scanner, verbose);
-			pigGameObj = pillBugMegaWheel;
+			pigGameObj = PillBugMegaWheel.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 36:
 		{
-			WallTutorialMessage wallTutorialMessage = WallTutorialMessage.LaunchObj(scanner, verbose);
-			pigGameObj = wallTutorialMessage;
+			pigGameObj = WallTutorialMessage.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 37:
 		{
-			PillBugDriller pillBugDriller = PillBugDriller.LaunchObj(scanner, verbose);
-			pigGameObj = pillBugDriller;
+			pigGameObj = PillBugDriller.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 38:
 		{
-			WallSushi wallSushi = WallSushi.LaunchObj(scanner, verbose);
-			pigGameObj = wallSushi;
+			pigGameObj = WallSushi.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 39:
@@ -383,68 +351,57 @@ public partial class LevelObj : PigGameObj
 		}
 		case 40:
 		{
-			DecorationTileSushiBoat decorationTileSushiBoat = DecorationTileSushiBoat.LaunchObj(scanner, verbose);
-			pigGameObj = decorationTileSushiBoat;
+			pigGameObj = DecorationTileSushiBoat.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 41:
 		{
-			FloorTilesSushi floorTilesSushi = FloorTilesSushi.LaunchObj(scanner, verbose);
-			pigGameObj = floorTilesSushi;
+			pigGameObj = FloorTilesSushi.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 42:
 		{
-			WallSushiGrass wallSushiGrass = WallSushiGrass.LaunchObj(scanner, verbose);
-			pigGameObj = wallSushiGrass;
+			pigGameObj = WallSushiGrass.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 43:
 		{
-			BallSpitter ballSpitter = BallSpitter.LaunchObj(scanner, verbose);
-			pigGameObj = ballSpitter;
+			pigGameObj = BallSpitter.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 44:
 		{
-			EightBallSpitter eightBallSpitter = EightBallSpitter.LaunchObj(scanner, verbose);
-			pigGameObj = eightBallSpitter;
+			pigGameObj = EightBallSpitter.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 45:
 		{
-			EightBallHole eightBallHole = EightBallHole.LaunchObj(scanner, verbose);
-			pigGameObj = eightBallHole;
+			pigGameObj = EightBallHole.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 46:
 		{
-			SandwichPartSpitter sandwichPartSpitter = SandwichPartSpitter.LaunchObj(scanner, verbose);
-			pigGameObj = sandwichPartSpitter;
+			pigGameObj = SandwichPartSpitter.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 47:
 		{
-			SandwichPlate sandwichPlate = SandwichPlate.LaunchObj(scanner, verbose);
-			pigGameObj = sandwichPlate;
+			pigGameObj = SandwichPlate.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 48:
 		{
-			BirdEggSpitter birdEggSpitter = BirdEggSpitter.LaunchObj(scanner, verbose);
-			pigGameObj = birdEggSpitter;
+			pigGameObj = BirdEggSpitter.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 49:
 		{
-			BirdNest birdNest = BirdNest.LaunchObj(scanner, verbose);
-			pigGameObj = birdNest;
+			pigGameObj = BirdNest.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 50:
 		{
-			WallLuckyCatBreak wallLuckyCatBreak = WallLuckyCatBreak.LaunchObj(scanner, verbose);
-			pigGameObj = wallLuckyCatBreak;
+			pigGameObj = WallLuckyCatBreak.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 51:
