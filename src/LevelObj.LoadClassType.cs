@@ -1208,12 +1208,12 @@ public partial class LevelObj : PigGameObj
 			WallLibrary wallLibrary = WallLibrary.LaunchObj(scanner, verbose);
 			pigGameObj = wallLibrary;
 			// Library walls share the space decoration counter. Their variant argument is
-			// GOAL_MENU rather than a literal number.
+			// ANIMS_RANDOM_LIBRARY1, the first of the library decorations.
 			DecorationTileSpace.makeDecorCount++;
 			if (DecorationTileSpace.makeDecorCount >= DecorationTileSpace.makeDecorChance)
 			{
 				DecorationTileSpace.makeDecorCount = 0;
-				DecorationTileSpace.LaunchObj(wallLibrary.pos, GOAL_MENU, true);
+				DecorationTileSpace.LaunchObj(wallLibrary.pos, DecorationTileSpace.ANIMS_RANDOM_LIBRARY1, true);
 			}
 			break;
 		}
