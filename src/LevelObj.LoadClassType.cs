@@ -94,50 +94,42 @@ public partial class LevelObj : PigGameObj
 		}
 		case 2:
 		{
-			WallSpaceSpikes wallSpaceSpikes = WallSpaceSpikes.LaunchObj(scanner, verbose);
-			pigGameObj = wallSpaceSpikes;
+			pigGameObj = WallSpaceSpikes.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 3:
 		{
-			WallScreenBlock wallScreenBlock = WallScreenBlock.LaunchObj(scanner, verbose);
-			pigGameObj = wallScreenBlock;
+			pigGameObj = WallScreenBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 4:
 		{
-			WallRubberBlock wallRubberBlock = WallRubberBlock.LaunchObj(scanner, verbose);
-			pigGameObj = wallRubberBlock;
+			pigGameObj = WallRubberBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 5:
 		{
-			WallSpaceBreakBlock wallSpaceBreakBlock = WallSpaceBreakBlock.LaunchObj(scanner, verbose);
-			pigGameObj = wallSpaceBreakBlock;
+			pigGameObj = WallSpaceBreakBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 6:
 		{
-			WallSyrupBlock wallSyrupBlock = WallSyrupBlock.LaunchObj(scanner, verbose);
-			pigGameObj = wallSyrupBlock;
+			pigGameObj = WallSyrupBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 7:
 		{
-			WallDoorBlock wallDoorBlock = WallDoorBlock.LaunchObj(scanner, verbose);
-			pigGameObj = wallDoorBlock;
+			pigGameObj = WallDoorBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 8:
 		{
-			WallBallStopBlock wallBallStopBlock = WallBallStopBlock.LaunchObj(scanner, verbose);
-			pigGameObj = wallBallStopBlock;
+			pigGameObj = WallBallStopBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 9:
 		{
-			WallConveyor wallConveyor = WallConveyor.LaunchObj(scanner, verbose);
-			pigGameObj = wallConveyor;
+			pigGameObj = WallConveyor.LaunchObj(scanner, verbose);
 			break;
 		}
 		// A player start is not kept as a level object. pigGameObj stays null, so FinishObjAdd is
@@ -163,8 +155,7 @@ public partial class LevelObj : PigGameObj
 		}
 		case 11:
 		{
-			BallSpawner ballSpawner = BallSpawner.LaunchObj(scanner, verbose);
-			pigGameObj = ballSpawner;
+			pigGameObj = BallSpawner.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 12:
@@ -204,62 +195,52 @@ public partial class LevelObj : PigGameObj
 		}
 		case 14:
 		{
-			WallCake wallCake = WallCake.LaunchObj(scanner, verbose);
-			pigGameObj = wallCake;
+			pigGameObj = WallCake.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 15:
 		{
-			WallMetalSmall wallMetalSmall = WallMetalSmall.LaunchObj(scanner, verbose);
-			pigGameObj = wallMetalSmall;
+			pigGameObj = WallMetalSmall.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 16:
 		{
-			WallTubeStation wallTubeStation = WallTubeStation.LaunchObj(scanner, verbose);
-			pigGameObj = wallTubeStation;
+			pigGameObj = WallTubeStation.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 17:
 		{
-			WallPigStopBlock wallPigStopBlock = WallPigStopBlock.LaunchObj(scanner, verbose);
-			pigGameObj = wallPigStopBlock;
+			pigGameObj = WallPigStopBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 18:
 		{
-			WallFogBlock wallFogBlock = WallFogBlock.LaunchObj(scanner, verbose);
-			pigGameObj = wallFogBlock;
+			pigGameObj = WallFogBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 19:
 		{
-			CheckpointInLevel checkpointInLevel = CheckpointInLevel.LaunchObj(scanner, verbose);
-			pigGameObj = checkpointInLevel;
+			pigGameObj = CheckpointInLevel.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 20:
 		{
-			FloorTilesCake floorTilesCake = FloorTilesCake.LaunchObj(scanner, verbose);
-			pigGameObj = floorTilesCake;
+			pigGameObj = FloorTilesCake.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 21:
 		{
-			FloorTilesTubeStation floorTilesTubeStation = FloorTilesTubeStation.LaunchObj(scanner, verbose);
-			pigGameObj = floorTilesTubeStation;
+			pigGameObj = FloorTilesTubeStation.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 22:
 		{
-			FloorTilesTennis floorTilesTennis = FloorTilesTennis.LaunchObj(scanner, verbose);
-			pigGameObj = floorTilesTennis;
+			pigGameObj = FloorTilesTennis.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 23:
 		{
-			WallBigDoorCake wallBigDoorCake = WallBigDoorCake.LaunchObj(scanner, verbose);
-			pigGameObj = wallBigDoorCake;
+			pigGameObj = WallBigDoorCake.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 24:
@@ -277,8 +258,7 @@ public partial class LevelObj : PigGameObj
 		}
 		case 25:
 		{
-			FloorTilesShadows floorTilesShadows = FloorTilesShadows.LaunchObj(scanner, verbose);
-			pigGameObj = floorTilesShadows;
+			pigGameObj = FloorTilesShadows.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 26:
@@ -286,34 +266,29 @@ public partial class LevelObj : PigGameObj
 			EditorCakeGuardStanding editorCakeGuardStanding = EditorCakeGuardStanding.LaunchObj(scanner, verbose);
 			// The saved guard is rebuilt as a live CakeGuardStanding. Facing comes from the sign
 			// of the editor scale, as with world nodes.
-			CakeGuardStanding cakeGuardStanding = CakeGuardStanding.LaunchObj(editorCakeGuardStanding.pos, editorCakeGuardStanding.talkIndex, editorCakeGuardStanding.talkGroup, editorCakeGuardStanding.pearlsRequired, (editorCakeGuardStanding.scale.x > 0f) ? 1f : -1f, editorCakeGuardStanding.unlockObjLink, editorCakeGuardStanding.souvenirOverride);
-			pigGameObj = cakeGuardStanding;
+			pigGameObj = CakeGuardStanding.LaunchObj(editorCakeGuardStanding.pos, editorCakeGuardStanding.talkIndex, editorCakeGuardStanding.talkGroup, editorCakeGuardStanding.pearlsRequired, (editorCakeGuardStanding.scale.x > 0f) ? 1f : -1f, editorCakeGuardStanding.unlockObjLink, editorCakeGuardStanding.souvenirOverride);
 			// Deleting the editor guard keeps only the live guard in the level.
 			editorCakeGuardStanding.Deleted(true);
 			break;
 		}
 		case 27:
 		{
-			DecorationTileCake decorationTileCake = DecorationTileCake.LaunchObj(scanner, verbose);
-			pigGameObj = decorationTileCake;
+			pigGameObj = DecorationTileCake.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 28:
 		{
-			DecorationTileSpace decorationTileSpace = DecorationTileSpace.LaunchObj(scanner, verbose);
-			pigGameObj = decorationTileSpace;
+			pigGameObj = DecorationTileSpace.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 29:
 		{
-			DecorationTileTubeStation decorationTileTubeStation = DecorationTileTubeStation.LaunchObj(scanner, verbose);
-			pigGameObj = decorationTileTubeStation;
+			pigGameObj = DecorationTileTubeStation.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 30:
 		{
-			CakeKingLounging cakeKingLounging = CakeKingLounging.LaunchObj(scanner, verbose);
-			pigGameObj = cakeKingLounging;
+			pigGameObj = CakeKingLounging.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 31:
@@ -327,44 +302,37 @@ public partial class LevelObj : PigGameObj
 		}
 		case 32:
 		{
-			AshleyFloating ashleyFloating = AshleyFloating.LaunchObj(scanner, verbose);
-			pigGameObj = ashleyFloating;
+			pigGameObj = AshleyFloating.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 33:
 		{
-			WorldNodeWarp worldNodeWarp = WorldNodeWarp.LaunchObj(scanner, verbose);
-			pigGameObj = worldNodeWarp;
+			pigGameObj = WorldNodeWarp.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 34:
 		{
-			PowerupSpawner powerupSpawner = PowerupSpawner.LaunchObj(scanner, verbose);
-			pigGameObj = powerupSpawner;
+			pigGameObj = PowerupSpawner.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 35:
 		{
-			PillBugMegaWheel pillBugMegaWheel = PillBugMegaWheel.LaunchObj(scanner, verbose);
-			pigGameObj = pillBugMegaWheel;
+			pigGameObj = PillBugMegaWheel.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 36:
 		{
-			WallTutorialMessage wallTutorialMessage = WallTutorialMessage.LaunchObj(scanner, verbose);
-			pigGameObj = wallTutorialMessage;
+			pigGameObj = WallTutorialMessage.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 37:
 		{
-			PillBugDriller pillBugDriller = PillBugDriller.LaunchObj(scanner, verbose);
-			pigGameObj = pillBugDriller;
+			pigGameObj = PillBugDriller.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 38:
 		{
-			WallSushi wallSushi = WallSushi.LaunchObj(scanner, verbose);
-			pigGameObj = wallSushi;
+			pigGameObj = WallSushi.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 39:
@@ -383,74 +351,62 @@ public partial class LevelObj : PigGameObj
 		}
 		case 40:
 		{
-			DecorationTileSushiBoat decorationTileSushiBoat = DecorationTileSushiBoat.LaunchObj(scanner, verbose);
-			pigGameObj = decorationTileSushiBoat;
+			pigGameObj = DecorationTileSushiBoat.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 41:
 		{
-			FloorTilesSushi floorTilesSushi = FloorTilesSushi.LaunchObj(scanner, verbose);
-			pigGameObj = floorTilesSushi;
+			pigGameObj = FloorTilesSushi.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 42:
 		{
-			WallSushiGrass wallSushiGrass = WallSushiGrass.LaunchObj(scanner, verbose);
-			pigGameObj = wallSushiGrass;
+			pigGameObj = WallSushiGrass.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 43:
 		{
-			BallSpitter ballSpitter = BallSpitter.LaunchObj(scanner, verbose);
-			pigGameObj = ballSpitter;
+			pigGameObj = BallSpitter.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 44:
 		{
-			EightBallSpitter eightBallSpitter = EightBallSpitter.LaunchObj(scanner, verbose);
-			pigGameObj = eightBallSpitter;
+			pigGameObj = EightBallSpitter.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 45:
 		{
-			EightBallHole eightBallHole = EightBallHole.LaunchObj(scanner, verbose);
-			pigGameObj = eightBallHole;
+			pigGameObj = EightBallHole.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 46:
 		{
-			SandwichPartSpitter sandwichPartSpitter = SandwichPartSpitter.LaunchObj(scanner, verbose);
-			pigGameObj = sandwichPartSpitter;
+			pigGameObj = SandwichPartSpitter.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 47:
 		{
-			SandwichPlate sandwichPlate = SandwichPlate.LaunchObj(scanner, verbose);
-			pigGameObj = sandwichPlate;
+			pigGameObj = SandwichPlate.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 48:
 		{
-			BirdEggSpitter birdEggSpitter = BirdEggSpitter.LaunchObj(scanner, verbose);
-			pigGameObj = birdEggSpitter;
+			pigGameObj = BirdEggSpitter.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 49:
 		{
-			BirdNest birdNest = BirdNest.LaunchObj(scanner, verbose);
-			pigGameObj = birdNest;
+			pigGameObj = BirdNest.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 50:
 		{
-			WallLuckyCatBreak wallLuckyCatBreak = WallLuckyCatBreak.LaunchObj(scanner, verbose);
-			pigGameObj = wallLuckyCatBreak;
+			pigGameObj = WallLuckyCatBreak.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 51:
 		{
-			DecorationSushiLight decorationSushiLight = DecorationSushiLight.LaunchObj(scanner, verbose);
-			pigGameObj = decorationSushiLight;
+			pigGameObj = DecorationSushiLight.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 52:
@@ -483,116 +439,97 @@ public partial class LevelObj : PigGameObj
 		}
 		case 54:
 		{
-			DecorationBeer decorationBeer = DecorationBeer.LaunchObj(scanner, verbose);
-			pigGameObj = decorationBeer;
+			pigGameObj = DecorationBeer.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 55:
 		{
-			DeanNPC deanNPC = DeanNPC.LaunchObj(scanner, verbose);
-			pigGameObj = deanNPC;
+			pigGameObj = DeanNPC.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 56:
 		{
-			PillBugStandingOnly pillBugStandingOnly = PillBugStandingOnly.LaunchObj(scanner, verbose);
-			pigGameObj = pillBugStandingOnly;
+			pigGameObj = PillBugStandingOnly.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 57:
 		{
-			WallButaneTorch wallButaneTorch = WallButaneTorch.LaunchObj(scanner, verbose);
-			pigGameObj = wallButaneTorch;
+			pigGameObj = WallButaneTorch.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 58:
 		{
-			WallPolarityCatBreak wallPolarityCatBreak = WallPolarityCatBreak.LaunchObj(scanner, verbose);
-			pigGameObj = wallPolarityCatBreak;
+			pigGameObj = WallPolarityCatBreak.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 59:
 		{
-			PillBugSushiChef pillBugSushiChef = PillBugSushiChef.LaunchObj(scanner, verbose);
-			pigGameObj = pillBugSushiChef;
+			pigGameObj = PillBugSushiChef.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 60:
 		{
-			WallWasabiBlock wallWasabiBlock = WallWasabiBlock.LaunchObj(scanner, verbose);
-			pigGameObj = wallWasabiBlock;
+			pigGameObj = WallWasabiBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 61:
 		{
-			WallPlayingCardBlock wallPlayingCardBlock = WallPlayingCardBlock.LaunchObj(scanner, verbose);
-			pigGameObj = wallPlayingCardBlock;
+			pigGameObj = WallPlayingCardBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 62:
 		{
-			WallCueBlock wallCueBlock = WallCueBlock.LaunchObj(scanner, verbose);
-			pigGameObj = wallCueBlock;
+			pigGameObj = WallCueBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 63:
 		{
-			TrashCanBlock trashCanBlock = TrashCanBlock.LaunchObj(scanner, verbose);
-			pigGameObj = trashCanBlock;
+			pigGameObj = TrashCanBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 64:
 		{
-			WallSteinBlock wallSteinBlock = WallSteinBlock.LaunchObj(scanner, verbose);
-			pigGameObj = wallSteinBlock;
+			pigGameObj = WallSteinBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 65:
 		{
-			PillBugDartThrower pillBugDartThrower = PillBugDartThrower.LaunchObj(scanner, verbose);
-			pigGameObj = pillBugDartThrower;
+			pigGameObj = PillBugDartThrower.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 66:
 		{
-			DisguiseSpawner disguiseSpawner = DisguiseSpawner.LaunchObj(scanner, verbose);
-			pigGameObj = disguiseSpawner;
+			pigGameObj = DisguiseSpawner.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 67:
 		{
-			WallDartBoard wallDartBoard = WallDartBoard.LaunchObj(scanner, verbose);
-			pigGameObj = wallDartBoard;
+			pigGameObj = WallDartBoard.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 68:
 		{
-			WallUnlockTube wallUnlockTube = WallUnlockTube.LaunchObj(scanner, verbose);
-			pigGameObj = wallUnlockTube;
+			pigGameObj = WallUnlockTube.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 69:
 		{
-			UnlockTubeDoor unlockTubeDoor = UnlockTubeDoor.LaunchObj(scanner, verbose);
-			pigGameObj = unlockTubeDoor;
+			pigGameObj = UnlockTubeDoor.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 70:
 		{
-			FloorTilesUnlockTube floorTilesUnlockTube = FloorTilesUnlockTube.LaunchObj(scanner, verbose);
-			pigGameObj = floorTilesUnlockTube;
+			pigGameObj = FloorTilesUnlockTube.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 71:
 		{
-			UnlockMoverGroup unlockMoverGroup = UnlockMoverGroup.LaunchObj(scanner, verbose);
-			pigGameObj = unlockMoverGroup;
+			pigGameObj = UnlockMoverGroup.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 72:
 		{
-			UnlockMoverDoor unlockMoverDoor = UnlockMoverDoor.LaunchObj(scanner, verbose);
-			pigGameObj = unlockMoverDoor;
+			pigGameObj = UnlockMoverDoor.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 73:
@@ -606,248 +543,207 @@ public partial class LevelObj : PigGameObj
 		}
 		case 74:
 		{
-			WallFan wallFan = WallFan.LaunchObj(scanner, verbose);
-			pigGameObj = wallFan;
+			pigGameObj = WallFan.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 75:
 		{
-			WallKitchen wallKitchen = WallKitchen.LaunchObj(scanner, verbose);
-			pigGameObj = wallKitchen;
+			pigGameObj = WallKitchen.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 76:
 		{
-			FloorTilesKitchen floorTilesKitchen = FloorTilesKitchen.LaunchObj(scanner, verbose);
-			pigGameObj = floorTilesKitchen;
+			pigGameObj = FloorTilesKitchen.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 77:
 		{
-			WallFryingPan wallFryingPan = WallFryingPan.LaunchObj(scanner, verbose);
-			pigGameObj = wallFryingPan;
+			pigGameObj = WallFryingPan.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 78:
 		{
-			WallJello wallJello = WallJello.LaunchObj(scanner, verbose);
-			pigGameObj = wallJello;
+			pigGameObj = WallJello.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 79:
 		{
-			PillBugVacuum pillBugVacuum = PillBugVacuum.LaunchObj(scanner, verbose);
-			pigGameObj = pillBugVacuum;
+			pigGameObj = PillBugVacuum.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 80:
 		{
-			DecorationBig decorationBig = DecorationBig.LaunchObj(scanner, verbose);
-			pigGameObj = decorationBig;
+			pigGameObj = DecorationBig.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 81:
 		{
-			PillBugPieThrower pillBugPieThrower = PillBugPieThrower.LaunchObj(scanner, verbose);
-			pigGameObj = pillBugPieThrower;
+			pigGameObj = PillBugPieThrower.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 82:
 		{
-			PillBugOnFoot pillBugOnFoot = PillBugOnFoot.LaunchObj(scanner, verbose);
-			pigGameObj = pillBugOnFoot;
+			pigGameObj = PillBugOnFoot.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 83:
 		{
-			OctopusBoss octopusBoss = OctopusBoss.LaunchObj(scanner, verbose);
-			pigGameObj = octopusBoss;
+			pigGameObj = OctopusBoss.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 84:
 		{
-			OctopusBossArm octopusBossArm = OctopusBossArm.LaunchObj(scanner, verbose);
-			pigGameObj = octopusBossArm;
+			pigGameObj = OctopusBossArm.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 85:
 		{
-			WallDoubleDoorBlock wallDoubleDoorBlock = WallDoubleDoorBlock.LaunchObj(scanner, verbose);
-			pigGameObj = wallDoubleDoorBlock;
+			pigGameObj = WallDoubleDoorBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 86:
 		{
-			BarfFountainBlock barfFountainBlock = BarfFountainBlock.LaunchObj(scanner, verbose);
-			pigGameObj = barfFountainBlock;
+			pigGameObj = BarfFountainBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 87:
 		{
-			ShrimpNPC shrimpNPC = ShrimpNPC.LaunchObj(scanner, verbose);
-			pigGameObj = shrimpNPC;
+			pigGameObj = ShrimpNPC.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 88:
 		{
-			WorldBillboard worldBillboard = WorldBillboard.LaunchObj(scanner, verbose);
-			pigGameObj = worldBillboard;
+			pigGameObj = WorldBillboard.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 89:
 		{
-			WallSpaceBigBlock wallSpaceBigBlock = WallSpaceBigBlock.LaunchObj(scanner, verbose);
-			pigGameObj = wallSpaceBigBlock;
+			pigGameObj = WallSpaceBigBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 90:
 		{
-			WallSpeedStop wallSpeedStop = WallSpeedStop.LaunchObj(scanner, verbose);
-			pigGameObj = wallSpeedStop;
+			pigGameObj = WallSpeedStop.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 91:
 		{
-			MobPinataObj mobPinataObj = MobPinataObj.LaunchObj(scanner, verbose);
-			pigGameObj = mobPinataObj;
+			pigGameObj = MobPinataObj.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 92:
 		{
-			TempuraShrimp tempuraShrimp = TempuraShrimp.LaunchObj(scanner, verbose);
-			pigGameObj = tempuraShrimp;
+			pigGameObj = TempuraShrimp.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 93:
 		{
-			WallOilPuddle wallOilPuddle = WallOilPuddle.LaunchObj(scanner, verbose);
-			pigGameObj = wallOilPuddle;
+			pigGameObj = WallOilPuddle.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 94:
 		{
-			PillBugBallerina pillBugBallerina = PillBugBallerina.LaunchObj(scanner, verbose);
-			pigGameObj = pillBugBallerina;
+			pigGameObj = PillBugBallerina.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 95:
 		{
-			SrirachaBottle srirachaBottle = SrirachaBottle.LaunchObj(scanner, verbose);
-			pigGameObj = srirachaBottle;
+			pigGameObj = SrirachaBottle.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 96:
 		{
-			WallBarfGoblin wallBarfGoblin = WallBarfGoblin.LaunchObj(scanner, verbose);
-			pigGameObj = wallBarfGoblin;
+			pigGameObj = WallBarfGoblin.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 97:
 		{
-			CakeQuestNPC cakeQuestNPC = CakeQuestNPC.LaunchObj(scanner, verbose);
-			pigGameObj = cakeQuestNPC;
+			pigGameObj = CakeQuestNPC.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 98:
 		{
-			CakeQuestObjSpawner cakeQuestObjSpawner = CakeQuestObjSpawner.LaunchObj(scanner, verbose);
-			pigGameObj = cakeQuestObjSpawner;
+			pigGameObj = CakeQuestObjSpawner.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 99:
 		{
-			PillBugCoffee pillBugCoffee = PillBugCoffee.LaunchObj(scanner, verbose);
-			pigGameObj = pillBugCoffee;
+			pigGameObj = PillBugCoffee.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 100:
 		{
-			IceCubeObj iceCubeObj = IceCubeObj.LaunchObj(scanner, verbose);
-			pigGameObj = iceCubeObj;
+			pigGameObj = IceCubeObj.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 101:
 		{
-			WallAsteroidTrigger wallAsteroidTrigger = WallAsteroidTrigger.LaunchObj(scanner, verbose);
-			pigGameObj = wallAsteroidTrigger;
+			pigGameObj = WallAsteroidTrigger.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 102:
 		{
-			GravityWell gravityWell = GravityWell.LaunchObj(scanner, verbose);
-			pigGameObj = gravityWell;
+			pigGameObj = GravityWell.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 103:
 		{
-			BeerTap beerTap = BeerTap.LaunchObj(scanner, verbose);
-			pigGameObj = beerTap;
+			pigGameObj = BeerTap.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 104:
 		{
-			PillBugBully pillBugBully = PillBugBully.LaunchObj(scanner, verbose);
-			pigGameObj = pillBugBully;
+			pigGameObj = PillBugBully.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 105:
 		{
-			WallBowlingPin wallBowlingPin = WallBowlingPin.LaunchObj(scanner, verbose);
-			pigGameObj = wallBowlingPin;
+			pigGameObj = WallBowlingPin.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 106:
 		{
-			TiePearlBall tiePearlBall = TiePearlBall.LaunchObj(scanner, verbose);
-			pigGameObj = tiePearlBall;
+			pigGameObj = TiePearlBall.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 107:
 		{
-			TiePearlGoal tiePearlGoal = TiePearlGoal.LaunchObj(scanner, verbose);
-			pigGameObj = tiePearlGoal;
+			pigGameObj = TiePearlGoal.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 108:
 		{
-			LederhosenBoss lederhosenBoss = LederhosenBoss.LaunchObj(scanner, verbose);
-			pigGameObj = lederhosenBoss;
+			pigGameObj = LederhosenBoss.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 109:
 		{
-			LederhosenBeerTap lederhosenBeerTap = LederhosenBeerTap.LaunchObj(scanner, verbose);
-			pigGameObj = lederhosenBeerTap;
+			pigGameObj = LederhosenBeerTap.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 110:
 		{
-			PillBugCigar pillBugCigar = PillBugCigar.LaunchObj(scanner, verbose);
-			pigGameObj = pillBugCigar;
+			pigGameObj = PillBugCigar.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 111:
 		{
-			PillBugJones pillBugJones = PillBugJones.LaunchObj(scanner, verbose);
-			pigGameObj = pillBugJones;
+			pigGameObj = PillBugJones.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 112:
 		{
-			WallStrawBlock wallStrawBlock = WallStrawBlock.LaunchObj(scanner, verbose);
-			pigGameObj = wallStrawBlock;
+			pigGameObj = WallStrawBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 113:
 		{
-			WallStrawSubBlock wallStrawSubBlock = WallStrawSubBlock.LaunchObj(scanner, verbose);
-			pigGameObj = wallStrawSubBlock;
+			pigGameObj = WallStrawSubBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 114:
 		{
-			FloorTilesBarf floorTilesBarf = FloorTilesBarf.LaunchObj(scanner, verbose);
-			pigGameObj = floorTilesBarf;
+			pigGameObj = FloorTilesBarf.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 115:
@@ -861,92 +757,77 @@ public partial class LevelObj : PigGameObj
 		}
 		case 116:
 		{
-			WallFruitBlock wallFruitBlock = WallFruitBlock.LaunchObj(scanner, verbose);
-			pigGameObj = wallFruitBlock;
+			pigGameObj = WallFruitBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 117:
 		{
-			PillBugGlutton pillBugGlutton = PillBugGlutton.LaunchObj(scanner, verbose);
-			pigGameObj = pillBugGlutton;
+			pigGameObj = PillBugGlutton.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 118:
 		{
-			MobGourmetGoblin mobGourmetGoblin = MobGourmetGoblin.LaunchObj(scanner, verbose);
-			pigGameObj = mobGourmetGoblin;
+			pigGameObj = MobGourmetGoblin.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 119:
 		{
-			WallBreakHayBlock wallBreakHayBlock = WallBreakHayBlock.LaunchObj(scanner, verbose);
-			pigGameObj = wallBreakHayBlock;
+			pigGameObj = WallBreakHayBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 120:
 		{
-			WallBarn wallBarn = WallBarn.LaunchObj(scanner, verbose);
-			pigGameObj = wallBarn;
+			pigGameObj = WallBarn.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 121:
 		{
-			FloorTilesFarmGrass floorTilesFarmGrass = FloorTilesFarmGrass.LaunchObj(scanner, verbose);
-			pigGameObj = floorTilesFarmGrass;
+			pigGameObj = FloorTilesFarmGrass.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 122:
 		{
-			FloorTilesFarm floorTilesFarm = FloorTilesFarm.LaunchObj(scanner, verbose);
-			pigGameObj = floorTilesFarm;
+			pigGameObj = FloorTilesFarm.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 123:
 		{
-			WallSpikeConverter wallSpikeConverter = WallSpikeConverter.LaunchObj(scanner, verbose);
-			pigGameObj = wallSpikeConverter;
+			pigGameObj = WallSpikeConverter.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 124:
 		{
-			WallWheat wallWheat = WallWheat.LaunchObj(scanner, verbose);
-			pigGameObj = wallWheat;
+			pigGameObj = WallWheat.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 125:
 		{
-			WheatCutter wheatCutter = WheatCutter.LaunchObj(scanner, verbose);
-			pigGameObj = wheatCutter;
+			pigGameObj = WheatCutter.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 126:
 		{
-			WallBrambles wallBrambles = WallBrambles.LaunchObj(scanner, verbose);
-			pigGameObj = wallBrambles;
+			pigGameObj = WallBrambles.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 127:
 		{
-			WallAsteroidCrosshairs wallAsteroidCrosshairs = WallAsteroidCrosshairs.LaunchObj(scanner, verbose);
-			pigGameObj = wallAsteroidCrosshairs;
+			pigGameObj = WallAsteroidCrosshairs.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 128:
 		{
-			FloorGopherHole floorGopherHole = FloorGopherHole.LaunchObj(scanner, verbose);
-			pigGameObj = floorGopherHole;
+			pigGameObj = FloorGopherHole.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 129:
 		{
-			MobGopherObj mobGopherObj = MobGopherObj.LaunchObj(scanner, verbose);
-			pigGameObj = mobGopherObj;
+			pigGameObj = MobGopherObj.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 130:
 		{
-			WallGhostBlock wallGhostBlock = WallGhostBlock.LaunchObj(scanner, verbose);
-			pigGameObj = wallGhostBlock;
+			pigGameObj = WallGhostBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 131:
@@ -966,422 +847,352 @@ public partial class LevelObj : PigGameObj
 		}
 		case 132:
 		{
-			WallSquashSource wallSquashSource = WallSquashSource.LaunchObj(scanner, verbose);
-			pigGameObj = wallSquashSource;
+			pigGameObj = WallSquashSource.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 133:
 		{
-			DecorationSquashLeaves decorationSquashLeaves = DecorationSquashLeaves.LaunchObj(scanner, verbose);
-			pigGameObj = decorationSquashLeaves;
+			pigGameObj = DecorationSquashLeaves.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 134:
 		{
-			FloorTilesBarn floorTilesBarn = FloorTilesBarn.LaunchObj(scanner, verbose);
-			pigGameObj = floorTilesBarn;
+			pigGameObj = FloorTilesBarn.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 135:
 		{
-			WallFenceBlock wallFenceBlock = WallFenceBlock.LaunchObj(scanner, verbose);
-			pigGameObj = wallFenceBlock;
+			pigGameObj = WallFenceBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 136:
 		{
-			ChargingBull chargingBull = ChargingBull.LaunchObj(scanner, verbose);
-			pigGameObj = chargingBull;
+			pigGameObj = ChargingBull.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 137:
 		{
-			MobSpaceGoat mobSpaceGoat = MobSpaceGoat.LaunchObj(scanner, verbose);
-			pigGameObj = mobSpaceGoat;
+			pigGameObj = MobSpaceGoat.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 138:
 		{
-			ChargingBullNest chargingBullNest = ChargingBullNest.LaunchObj(scanner, verbose);
-			pigGameObj = chargingBullNest;
+			pigGameObj = ChargingBullNest.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 139:
 		{
-			PillBugTractor pillBugTractor = PillBugTractor.LaunchObj(scanner, verbose);
-			pigGameObj = pillBugTractor;
+			pigGameObj = PillBugTractor.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 140:
 		{
-			WallTurnBlocks wallTurnBlocks = WallTurnBlocks.LaunchObj(scanner, verbose);
-			pigGameObj = wallTurnBlocks;
+			pigGameObj = WallTurnBlocks.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 141:
 		{
-			WallBallTree wallBallTree = WallBallTree.LaunchObj(scanner, verbose);
-			pigGameObj = wallBallTree;
+			pigGameObj = WallBallTree.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 142:
 		{
-			BalloonBall balloonBall = BalloonBall.LaunchObj(scanner, verbose);
-			pigGameObj = balloonBall;
+			pigGameObj = BalloonBall.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 143:
 		{
-			PillBugGhost pillBugGhost = PillBugGhost.LaunchObj(scanner, verbose);
-			pigGameObj = pillBugGhost;
+			pigGameObj = PillBugGhost.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 144:
 		{
-			TrashSpitter trashSpitter = TrashSpitter.LaunchObj(scanner, verbose);
-			pigGameObj = trashSpitter;
+			pigGameObj = TrashSpitter.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 145:
 		{
-			WallKitchenTile wallKitchenTile = WallKitchenTile.LaunchObj(scanner, verbose);
-			pigGameObj = wallKitchenTile;
+			pigGameObj = WallKitchenTile.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 146:
 		{
-			WallOneWaySpike wallOneWaySpike = WallOneWaySpike.LaunchObj(scanner, verbose);
-			pigGameObj = wallOneWaySpike;
+			pigGameObj = WallOneWaySpike.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 147:
 		{
-			WallToiletObj wallToiletObj = WallToiletObj.LaunchObj(scanner, verbose);
-			pigGameObj = wallToiletObj;
+			pigGameObj = WallToiletObj.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 148:
 		{
-			WallBallFlinger wallBallFlinger = WallBallFlinger.LaunchObj(scanner, verbose);
-			pigGameObj = wallBallFlinger;
+			pigGameObj = WallBallFlinger.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 149:
 		{
-			WallRaceway wallRaceway = WallRaceway.LaunchObj(scanner, verbose);
-			pigGameObj = wallRaceway;
+			pigGameObj = WallRaceway.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 150:
 		{
-			FloorTilesRaceway floorTilesRaceway = FloorTilesRaceway.LaunchObj(scanner, verbose);
-			pigGameObj = floorTilesRaceway;
+			pigGameObj = FloorTilesRaceway.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 151:
 		{
-			InterLevelWarp interLevelWarp = InterLevelWarp.LaunchObj(scanner, verbose);
-			pigGameObj = interLevelWarp;
+			pigGameObj = InterLevelWarp.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 152:
 		{
-			WallSuctionMagnifier wallSuctionMagnifier = WallSuctionMagnifier.LaunchObj(scanner, verbose);
-			pigGameObj = wallSuctionMagnifier;
+			pigGameObj = WallSuctionMagnifier.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 153:
 		{
-			WallButtonPrompts wallButtonPrompts = WallButtonPrompts.LaunchObj(scanner, verbose);
-			pigGameObj = wallButtonPrompts;
+			pigGameObj = WallButtonPrompts.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 154:
 		{
-			WallInfoSign wallInfoSign = WallInfoSign.LaunchObj(scanner, verbose);
-			pigGameObj = wallInfoSign;
+			pigGameObj = WallInfoSign.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 155:
 		{
-			CeilingMetal ceilingMetal = CeilingMetal.LaunchObj(scanner, verbose);
-			pigGameObj = ceilingMetal;
+			pigGameObj = CeilingMetal.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 156:
 		{
-			PillBugTennis pillBugTennis = PillBugTennis.LaunchObj(scanner, verbose);
-			pigGameObj = pillBugTennis;
+			pigGameObj = PillBugTennis.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 157:
 		{
-			WallBleacher wallBleacher = WallBleacher.LaunchObj(scanner, verbose);
-			pigGameObj = wallBleacher;
+			pigGameObj = WallBleacher.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 158:
 		{
-			ShowerFountainBlock showerFountainBlock = ShowerFountainBlock.LaunchObj(scanner, verbose);
-			pigGameObj = showerFountainBlock;
+			pigGameObj = ShowerFountainBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 159:
 		{
-			CentiBoss centiBoss = CentiBoss.LaunchObj(scanner, verbose);
-			pigGameObj = centiBoss;
+			pigGameObj = CentiBoss.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 160:
 		{
-			CentiWorm centiWorm = CentiWorm.LaunchObj(scanner, verbose);
-			pigGameObj = centiWorm;
+			pigGameObj = CentiWorm.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 161:
 		{
-			PillBugPCGhost pillBugPCGhost = PillBugPCGhost.LaunchObj(scanner, verbose);
-			pigGameObj = pillBugPCGhost;
+			pigGameObj = PillBugPCGhost.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 162:
 		{
-			CatScorpBoss catScorpBoss = CatScorpBoss.LaunchObj(scanner, verbose);
-			pigGameObj = catScorpBoss;
+			pigGameObj = CatScorpBoss.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 163:
 		{
-			WallBubbleBlock wallBubbleBlock = WallBubbleBlock.LaunchObj(scanner, verbose);
-			pigGameObj = wallBubbleBlock;
+			pigGameObj = WallBubbleBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 164:
 		{
-			WallWaterGeyser wallWaterGeyser = WallWaterGeyser.LaunchObj(scanner, verbose);
-			pigGameObj = wallWaterGeyser;
+			pigGameObj = WallWaterGeyser.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 165:
 		{
-			WallPathNode wallPathNode = WallPathNode.LaunchObj(scanner, verbose);
-			pigGameObj = wallPathNode;
+			pigGameObj = WallPathNode.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 166:
 		{
-			SushiPlate sushiPlate = SushiPlate.LaunchObj(scanner, verbose);
-			pigGameObj = sushiPlate;
+			pigGameObj = SushiPlate.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 167:
 		{
-			SushiPlateSpitter sushiPlateSpitter = SushiPlateSpitter.LaunchObj(scanner, verbose);
-			pigGameObj = sushiPlateSpitter;
+			pigGameObj = SushiPlateSpitter.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 168:
 		{
-			PillBugDemonMask pillBugDemonMask = PillBugDemonMask.LaunchObj(scanner, verbose);
-			pigGameObj = pillBugDemonMask;
+			pigGameObj = PillBugDemonMask.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 169:
 		{
-			PillBugSushiPrepper pillBugSushiPrepper = PillBugSushiPrepper.LaunchObj(scanner, verbose);
-			pigGameObj = pillBugSushiPrepper;
+			pigGameObj = PillBugSushiPrepper.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 170:
 		{
-			WallSushiGrassCorner wallSushiGrassCorner = WallSushiGrassCorner.LaunchObj(scanner, verbose);
-			pigGameObj = wallSushiGrassCorner;
+			pigGameObj = WallSushiGrassCorner.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 171:
 		{
-			FloorColorChange floorColorChange = FloorColorChange.LaunchObj(scanner, verbose);
-			pigGameObj = floorColorChange;
+			pigGameObj = FloorColorChange.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 172:
 		{
-			WallColorDoor wallColorDoor = WallColorDoor.LaunchObj(scanner, verbose);
-			pigGameObj = wallColorDoor;
+			pigGameObj = WallColorDoor.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 173:
 		{
-			ElectricEel electricEel = ElectricEel.LaunchObj(scanner, verbose);
-			pigGameObj = electricEel;
+			pigGameObj = ElectricEel.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 174:
 		{
-			PillBugDiner pillBugDiner = PillBugDiner.LaunchObj(scanner, verbose);
-			pigGameObj = pillBugDiner;
+			pigGameObj = PillBugDiner.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 175:
 		{
-			WallPearlMine wallPearlMine = WallPearlMine.LaunchObj(scanner, verbose);
-			pigGameObj = wallPearlMine;
+			pigGameObj = WallPearlMine.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 176:
 		{
-			WallBilgeYard wallBilgeYard = WallBilgeYard.LaunchObj(scanner, verbose);
-			pigGameObj = wallBilgeYard;
+			pigGameObj = WallBilgeYard.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 177:
 		{
-			FloorTilesPearl floorTilesPearl = FloorTilesPearl.LaunchObj(scanner, verbose);
-			pigGameObj = floorTilesPearl;
+			pigGameObj = FloorTilesPearl.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 178:
 		{
-			FloorTilesBilge floorTilesBilge = FloorTilesBilge.LaunchObj(scanner, verbose);
-			pigGameObj = floorTilesBilge;
+			pigGameObj = FloorTilesBilge.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 179:
 		{
-			WallBilgeTrash wallBilgeTrash = WallBilgeTrash.LaunchObj(scanner, verbose);
-			pigGameObj = wallBilgeTrash;
+			pigGameObj = WallBilgeTrash.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 180:
 		{
-			WallTimedRaceNode wallTimedRaceNode = WallTimedRaceNode.LaunchObj(scanner, verbose);
-			pigGameObj = wallTimedRaceNode;
+			pigGameObj = WallTimedRaceNode.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 181:
 		{
-			BoardPuzzleEditor boardPuzzleEditor = BoardPuzzleEditor.LaunchObj(scanner, verbose);
-			pigGameObj = boardPuzzleEditor;
+			pigGameObj = BoardPuzzleEditor.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 182:
 		{
-			BoardPuzzlePieceSpawner boardPuzzlePieceSpawner = BoardPuzzlePieceSpawner.LaunchObj(scanner, verbose);
-			pigGameObj = boardPuzzlePieceSpawner;
+			pigGameObj = BoardPuzzlePieceSpawner.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 183:
 		{
-			WallPillBugPin wallPillBugPin = WallPillBugPin.LaunchObj(scanner, verbose);
-			pigGameObj = wallPillBugPin;
+			pigGameObj = WallPillBugPin.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 184:
 		{
-			NachoBoss nachoBoss = NachoBoss.LaunchObj(scanner, verbose);
-			pigGameObj = nachoBoss;
+			pigGameObj = NachoBoss.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 185:
 		{
-			FloorTilesBowling floorTilesBowling = FloorTilesBowling.LaunchObj(scanner, verbose);
-			pigGameObj = floorTilesBowling;
+			pigGameObj = FloorTilesBowling.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 186:
 		{
-			WallBarTop wallBarTop = WallBarTop.LaunchObj(scanner, verbose);
-			pigGameObj = wallBarTop;
+			pigGameObj = WallBarTop.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 187:
 		{
-			WallConveyorTurn wallConveyorTurn = WallConveyorTurn.LaunchObj(scanner, verbose);
-			pigGameObj = wallConveyorTurn;
+			pigGameObj = WallConveyorTurn.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 188:
 		{
-			PigBossManager pigBossManager = PigBossManager.LaunchObj(scanner, verbose);
-			pigGameObj = pigBossManager;
+			pigGameObj = PigBossManager.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 190:
 		{
-			WallPaddle wallPaddle = WallPaddle.LaunchObj(scanner, verbose);
-			pigGameObj = wallPaddle;
+			pigGameObj = WallPaddle.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 192:
 		{
-			WallZapGate wallZapGate = WallZapGate.LaunchObj(scanner, verbose);
-			pigGameObj = wallZapGate;
+			pigGameObj = WallZapGate.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 193:
 		{
-			PigBossFoodSpitter pigBossFoodSpitter = PigBossFoodSpitter.LaunchObj(scanner, verbose);
-			pigGameObj = pigBossFoodSpitter;
+			pigGameObj = PigBossFoodSpitter.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 194:
 		{
-			NPCPowerupRespawner nPCPowerupRespawner = NPCPowerupRespawner.LaunchObj(scanner, verbose);
-			pigGameObj = nPCPowerupRespawner;
+			pigGameObj = NPCPowerupRespawner.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 195:
 		{
-			WallHiddenNote wallHiddenNote = WallHiddenNote.LaunchObj(scanner, verbose);
-			pigGameObj = wallHiddenNote;
+			pigGameObj = WallHiddenNote.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 196:
 		{
-			CoinSpawner coinSpawner = CoinSpawner.LaunchObj(scanner, verbose);
-			pigGameObj = coinSpawner;
+			pigGameObj = CoinSpawner.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 197:
 		{
-			WallJukeBox wallJukeBox = WallJukeBox.LaunchObj(scanner, verbose);
-			pigGameObj = wallJukeBox;
+			pigGameObj = WallJukeBox.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 198:
 		{
-			PillBugDancer pillBugDancer = PillBugDancer.LaunchObj(scanner, verbose);
-			pigGameObj = pillBugDancer;
+			pigGameObj = PillBugDancer.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 199:
 		{
-			Disposalligator disposalligator = Disposalligator.LaunchObj(scanner, verbose);
-			pigGameObj = disposalligator;
+			pigGameObj = Disposalligator.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 200:
 		{
-			RoosterBossManager roosterBossManager = RoosterBossManager.LaunchObj(scanner, verbose);
-			pigGameObj = roosterBossManager;
+			pigGameObj = RoosterBossManager.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 201:
 		{
-			YetiHand yetiHand = YetiHand.LaunchObj(scanner, verbose);
-			pigGameObj = yetiHand;
+			pigGameObj = YetiHand.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 202:
 		{
-			YetiBoss yetiBoss = YetiBoss.LaunchObj(scanner, verbose);
-			pigGameObj = yetiBoss;
+			pigGameObj = YetiBoss.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 203:
 		{
-			FloorTilesDynamicDraw floorTilesDynamicDraw = FloorTilesDynamicDraw.LaunchObj(scanner, verbose);
-			pigGameObj = floorTilesDynamicDraw;
+			pigGameObj = FloorTilesDynamicDraw.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 204:
@@ -1397,103 +1208,88 @@ public partial class LevelObj : PigGameObj
 			WallLibrary wallLibrary = WallLibrary.LaunchObj(scanner, verbose);
 			pigGameObj = wallLibrary;
 			// Library walls share the space decoration counter. Their variant argument is
-			// GOAL_MENU rather than a literal number.
+			// ANIMS_RANDOM_LIBRARY1, the first of the library decorations.
 			DecorationTileSpace.makeDecorCount++;
 			if (DecorationTileSpace.makeDecorCount >= DecorationTileSpace.makeDecorChance)
 			{
 				DecorationTileSpace.makeDecorCount = 0;
-				DecorationTileSpace.LaunchObj(wallLibrary.pos, GOAL_MENU, true);
+				DecorationTileSpace.LaunchObj(wallLibrary.pos, DecorationTileSpace.ANIMS_RANDOM_LIBRARY1, true);
 			}
 			break;
 		}
 		case 206:
 		{
-			ParticleMakerBlock particleMakerBlock = ParticleMakerBlock.LaunchObj(scanner, verbose);
-			pigGameObj = particleMakerBlock;
+			pigGameObj = ParticleMakerBlock.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 207:
 		{
-			SnakeHead snakeHead = SnakeHead.LaunchObj(scanner, verbose);
-			pigGameObj = snakeHead;
+			pigGameObj = SnakeHead.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 208:
 		{
-			CakeNPCMini cakeNPCMini = CakeNPCMini.LaunchObj(scanner, verbose);
-			pigGameObj = cakeNPCMini;
+			pigGameObj = CakeNPCMini.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 209:
 		{
-			FloorTilesCheese floorTilesCheese = FloorTilesCheese.LaunchObj(scanner, verbose);
-			pigGameObj = floorTilesCheese;
+			pigGameObj = FloorTilesCheese.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 830:
 		{
-			CentiHead centiHead = CentiHead.LaunchObj(scanner, verbose);
-			pigGameObj = centiHead;
+			pigGameObj = CentiHead.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 831:
 		{
-			CentiNeck centiNeck = CentiNeck.LaunchObj(scanner, verbose);
-			pigGameObj = centiNeck;
+			pigGameObj = CentiNeck.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 832:
 		{
-			CentiSegment centiSegment = CentiSegment.LaunchObj(scanner, verbose);
-			pigGameObj = centiSegment;
+			pigGameObj = CentiSegment.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 833:
 		{
-			CentiTail centiTail = CentiTail.LaunchObj(scanner, verbose);
-			pigGameObj = centiTail;
+			pigGameObj = CentiTail.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 834:
 		{
-			CatScorpHead catScorpHead = CatScorpHead.LaunchObj(scanner, verbose);
-			pigGameObj = catScorpHead;
+			pigGameObj = CatScorpHead.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 835:
 		{
-			CatScorpBody catScorpBody = CatScorpBody.LaunchObj(scanner, verbose);
-			pigGameObj = catScorpBody;
+			pigGameObj = CatScorpBody.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 836:
 		{
-			ButtonPromptAlways buttonPromptAlways = ButtonPromptAlways.LaunchObj(scanner, verbose);
-			pigGameObj = buttonPromptAlways;
+			pigGameObj = ButtonPromptAlways.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 842:
 		{
-			NachoHead nachoHead = NachoHead.LaunchObj(scanner, verbose);
-			pigGameObj = nachoHead;
+			pigGameObj = NachoHead.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 850:
 		{
-			PigBossHead pigBossHead = PigBossHead.LaunchObj(scanner, verbose);
-			pigGameObj = pigBossHead;
+			pigGameObj = PigBossHead.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 851:
 		{
-			PigBossBody pigBossBody = PigBossBody.LaunchObj(scanner, verbose);
-			pigGameObj = pigBossBody;
+			pigGameObj = PigBossBody.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 855:
 		{
-			YetiBossUnder yetiBossUnder = YetiBossUnder.LaunchObj(scanner, verbose);
-			pigGameObj = yetiBossUnder;
+			pigGameObj = YetiBossUnder.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 856:
@@ -1507,32 +1303,27 @@ public partial class LevelObj : PigGameObj
 		}
 		case 858:
 		{
-			RoosterBossHead roosterBossHead = RoosterBossHead.LaunchObj(scanner, verbose);
-			pigGameObj = roosterBossHead;
+			pigGameObj = RoosterBossHead.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 859:
 		{
-			RoosterBossBody roosterBossBody = RoosterBossBody.LaunchObj(scanner, verbose);
-			pigGameObj = roosterBossBody;
+			pigGameObj = RoosterBossBody.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 860:
 		{
-			RoosterBossTail roosterBossTail = RoosterBossTail.LaunchObj(scanner, verbose);
-			pigGameObj = roosterBossTail;
+			pigGameObj = RoosterBossTail.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 862:
 		{
-			YetiArm yetiArm = YetiArm.LaunchObj(scanner, verbose);
-			pigGameObj = yetiArm;
+			pigGameObj = YetiArm.LaunchObj(scanner, verbose);
 			break;
 		}
 		case 863:
 		{
-			YetiDean yetiDean = YetiDean.LaunchObj(scanner, verbose);
-			pigGameObj = yetiDean;
+			pigGameObj = YetiDean.LaunchObj(scanner, verbose);
 			break;
 		}
 		default:
