@@ -87,7 +87,7 @@ public partial class LevelObj : PigGameObj
 					DecorationTileSpace.makeDecorCount = 0;
 					// The second argument chooses the decoration variant for this wall type. Each
 					// caller passes its own value: 2 here, 5 for sushi boats, 11 for pool tables.
-					DecorationTileSpace.LaunchObj(wallMetal.pos, 2, true);
+					DecorationTileSpace.LaunchObj(wallMetal.pos, DecorationTileSpace.ANIMS_RANDOM_SPACE1, true);
 				}
 			}
 			break;
@@ -345,7 +345,7 @@ public partial class LevelObj : PigGameObj
 			if (DecorationTileSpace.makeDecorCount >= DecorationTileSpace.makeDecorChance)
 			{
 				DecorationTileSpace.makeDecorCount = 0;
-				DecorationTileSpace.LaunchObj(wallSushiBoat.pos, 5, true);
+				DecorationTileSpace.LaunchObj(wallSushiBoat.pos, DecorationTileSpace.ANIMS_RANDOM_SUSHI1, true);
 			}
 			break;
 		}
@@ -417,7 +417,7 @@ public partial class LevelObj : PigGameObj
 			if (DecorationTileSpace.makeDecorCount >= DecorationTileSpace.makeDecorChance)
 			{
 				DecorationTileSpace.makeDecorCount = 0;
-				DecorationTileSpace.LaunchObj(wallPoolTable.pos, 11, true);
+				DecorationTileSpace.LaunchObj(wallPoolTable.pos, DecorationTileSpace.ANIMS_RANDOM_POOL1, true);
 			}
 			break;
 		}
