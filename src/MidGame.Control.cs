@@ -122,7 +122,7 @@ public sealed partial class MidGame : PigGameBase
 		}
 		// Automatic device switching only runs in normal play and only when player 0's control
 		// setting equals this value.
-		if (!singlePlayerCoopActive && controlSettingPlayer[0] == LASER_HIT2_SOUND)
+		if (!singlePlayerCoopActive && controlSettingPlayer[0] == MenuBase.CONTROL_TYPE_AUTO)
 		{
 			bool switchActive = false;
 			// Scans pad slots 0 to 7. A stick pushed past half deflection, or any button, claims
@@ -442,7 +442,7 @@ public sealed partial class MidGame : PigGameBase
 		// combo flips it at most once every two frames.
 		colorBlindSymbolsKeyDown--;
 		if (colorBlindSymbolsKeyDown <= 0 &&
-			Input.GetKey((KeyCode)BALLERINA_SOUND) && Input.GetKey((KeyCode)BULLY_HICCUP_SOUND)
+			Input.GetKey(KeyCode.LeftControl) && Input.GetKey(KeyCode.LeftWindows)
 			&& Input.GetKey(KeyCode.C))
 		{
 			colorBlindSymbols = !colorBlindSymbols;
@@ -454,7 +454,7 @@ public sealed partial class MidGame : PigGameBase
 		}
 		// This key combination turns debug keys on for the session. Nothing in this method turns
 		// them off again.
-		if (Input.GetKey(KeyCode.L) && Input.GetKey((KeyCode)RACE_DRIVE2_SOUND) && Input.GetKey(KeyCode.Alpha0))
+		if (Input.GetKey(KeyCode.L) && Input.GetKey(KeyCode.P) && Input.GetKey(KeyCode.Alpha0))
 		{
 			secretDebugCodeOn = true;
 			allowDebug = true;
@@ -513,16 +513,16 @@ public sealed partial class MidGame : PigGameBase
                     }
                     debugOldKey = KeyCode.I;
                 }
-                else if (Input.GetKey((KeyCode)RACE_DRIVE1_SOUND))
+                else if (Input.GetKey(KeyCode.O))
                 {
                     if (debugOldKey == KeyCode.None)
                     {
                         debugDoGameDraw = !debugDoGameDraw;
                         Debug.Log("debugDoGameDraw: " + debugDoGameDraw);
                     }
-                    debugOldKey = (KeyCode)RACE_DRIVE1_SOUND;
+                    debugOldKey = KeyCode.O;
                 }
-                else if (Input.GetKey((KeyCode)CROWD_BOOH_SOUND))
+                else if (Input.GetKey(KeyCode.U))
                 {
                     if (debugOldKey == KeyCode.None)
                     {
@@ -534,7 +534,7 @@ public sealed partial class MidGame : PigGameBase
                         }
                         else
                         {
-                            if (Input.GetKey((KeyCode)PINATA_RUN_SOUND))
+                            if (Input.GetKey(KeyCode.LeftShift))
                             {
                                 followPillbugIndex--;
                             }
@@ -566,9 +566,9 @@ public sealed partial class MidGame : PigGameBase
                         }
                         Debug.Log("followPillbug: " + followCameraPillbugs + " index " + followPillbugIndex);
                     }
-                    debugOldKey = (KeyCode)RACE_DRIVE1_SOUND;
+                    debugOldKey = KeyCode.O;
                 }
-                else if (Input.GetKey((KeyCode)OCTAVE_UNLOCKED_SOUND))
+                else if (Input.GetKey(KeyCode.T))
                 {
                     if (debugOldKey == KeyCode.None)
                     {
@@ -579,9 +579,9 @@ public sealed partial class MidGame : PigGameBase
                         }
                         Debug.Log("followCameraDetached: " + followCameraDetached);
                     }
-                    debugOldKey = (KeyCode)RACE_DRIVE1_SOUND;
+                    debugOldKey = KeyCode.O;
                 }
-                else if (Input.GetKey((KeyCode)STRAW_SPIT_BALL_SOUND))
+                else if (Input.GetKey(KeyCode.Y))
                 {
                     if (debugOldKey == KeyCode.None)
                     {
@@ -593,7 +593,7 @@ public sealed partial class MidGame : PigGameBase
                         }
                         else
                         {
-                            if (Input.GetKey((KeyCode)PINATA_RUN_SOUND))
+                            if (Input.GetKey(KeyCode.LeftShift))
                             {
                                 followBallIndex--;
                             }
@@ -623,7 +623,7 @@ public sealed partial class MidGame : PigGameBase
                         }
                         Debug.Log("followBall: " + followCameraBall + " index " + followBallIndex);
                     }
-                    debugOldKey = (KeyCode)RACE_DRIVE1_SOUND;
+                    debugOldKey = KeyCode.O;
                 }
                 else if (Input.GetKey(KeyCode.M))
                 {
@@ -637,11 +637,11 @@ public sealed partial class MidGame : PigGameBase
                 }
                 else if (Input.GetKey(KeyCode.G))
                 {
-                    if (Input.GetKey((KeyCode)PINATA_RUN_SOUND))
+                    if (Input.GetKey(KeyCode.LeftShift))
                     {
                         CurrentPlayer().SetFaceCry();
                     }
-                    else if (Input.GetKey((KeyCode)WARP_ARRIVE_SOUND))
+                    else if (Input.GetKey(KeyCode.RightShift))
                     {
                         CurrentPlayer().SetFaceHappy();
                     }
@@ -651,7 +651,7 @@ public sealed partial class MidGame : PigGameBase
                     }
                     debugOldKey = KeyCode.G;
                 }
-                else if (Input.GetKey((KeyCode)PIG_ANNOYED2_SOUND))
+                else if (Input.GetKey(KeyCode.Equals))
                 {
                     if (debugOldKey == KeyCode.None)
                     {
@@ -677,9 +677,9 @@ public sealed partial class MidGame : PigGameBase
                         }
                         mapFrameTime.debugSpeedMod = frameTime.debugSpeedMod;
                     }
-                    debugOldKey = (KeyCode)PIG_ANNOYED2_SOUND;
+                    debugOldKey = KeyCode.Equals;
                 }
-                else if (Input.GetKey((KeyCode)BIRD_CLUCK1_SOUND))
+                else if (Input.GetKey(KeyCode.Minus))
                 {
                     if (debugOldKey == KeyCode.None)
                     {
@@ -704,9 +704,9 @@ public sealed partial class MidGame : PigGameBase
                         }
                         mapFrameTime.debugSpeedMod = frameTime.debugSpeedMod;
                     }
-                    debugOldKey = (KeyCode)BIRD_CLUCK1_SOUND;
+                    debugOldKey = KeyCode.Minus;
                 }
-                else if (Input.GetKey((KeyCode)LEVEL_END_SOUND))
+                else if (Input.GetKey(KeyCode.N))
                 {
                     if (debugOldKey == KeyCode.None)
                     {
@@ -733,7 +733,7 @@ public sealed partial class MidGame : PigGameBase
                         }
                         camera2D.ZoomForce(debugCameraZoom);
                     }
-                    debugOldKey = (KeyCode)LEVEL_END_SOUND;
+                    debugOldKey = KeyCode.N;
                 }
                 else
                 {

@@ -106,7 +106,7 @@ public sealed partial class MidGame : PigGameBase
             bool handled = EditorKeyUp(keycode);
             // Releasing either dropper key ends dropper mode, so the next dropper pick plays its
             // sound again.
-            if (keycode == (KeyCode)CAMERA_ZOOM_OUT2_SOUND || keycode == (KeyCode)CAMERA_ZOOM_OUT1_SOUND)
+            if (keycode == KeyCode.LeftAlt || keycode == KeyCode.RightAlt)
             {
                 editorDropperModeStarted = false;
             }
@@ -495,7 +495,7 @@ public sealed partial class MidGame : PigGameBase
         // Otherwise, if no expander has focus, the key goes to each editor menu except the current
         // one, stopping at the first that consumes it.
         bool handled = false;
-        if (Input.GetKey((KeyCode)CAMERA_ZOOM_OUT2_SOUND) || Input.GetKey((KeyCode)CAMERA_ZOOM_OUT1_SOUND))
+        if (Input.GetKey(KeyCode.LeftAlt) || Input.GetKey(KeyCode.RightAlt))
         {
             DropperPickNewObj();
             handled = true;
@@ -514,7 +514,7 @@ public sealed partial class MidGame : PigGameBase
         {
             if (focusButtonFromMenus == null)
             {
-                if (Input.GetKey((KeyCode)TURNSTILE1_SOUND))
+                if (Input.GetKey(KeyCode.Space))
                 {
                     EditorCameraReset();
                 }
@@ -666,11 +666,11 @@ public sealed partial class MidGame : PigGameBase
     public bool EditorTouchDown(int screenX, int screenY, int pointer, int button)
     {
         // While any of the modifier keys is held, presses go to the tool in slot
-        // GLASS_BREAK4_SOUND; without them, only button 2 reaches the tool menu. Always reports
+        // 20 (Camera); without them, only button 2 reaches the tool menu. Always reports
         // unhandled.
-        if (Input.GetKey((KeyCode)BALLERINA_SOUND) || Input.GetKey((KeyCode)PINATA_NEIGH_SOUND) || Input.GetKey((KeyCode)CAMERA_ZOOM_OUT2_SOUND) || Input.GetKey((KeyCode)CAMERA_ZOOM_OUT1_SOUND))
+        if (Input.GetKey(KeyCode.LeftControl) || Input.GetKey(KeyCode.RightControl) || Input.GetKey(KeyCode.LeftAlt) || Input.GetKey(KeyCode.RightAlt))
         {
-            toolButtonTracker[GLASS_BREAK4_SOUND].touchDown(screenX, screenY, pointer, button);
+            toolButtonTracker[20].touchDown(screenX, screenY, pointer, button);
         }
         else if (button == 2)
         {
@@ -681,9 +681,9 @@ public sealed partial class MidGame : PigGameBase
 
     public bool EditorTouchDragged(int screenX, int screenY, int pointer)
     {
-        if (Input.GetKey((KeyCode)BALLERINA_SOUND) || Input.GetKey((KeyCode)PINATA_NEIGH_SOUND) || Input.GetKey((KeyCode)CAMERA_ZOOM_OUT2_SOUND) || Input.GetKey((KeyCode)CAMERA_ZOOM_OUT1_SOUND))
+        if (Input.GetKey(KeyCode.LeftControl) || Input.GetKey(KeyCode.RightControl) || Input.GetKey(KeyCode.LeftAlt) || Input.GetKey(KeyCode.RightAlt))
         {
-            toolButtonTracker[GLASS_BREAK4_SOUND].touchDragged(screenX, screenY, pointer);
+            toolButtonTracker[20].touchDragged(screenX, screenY, pointer);
         }
         return false;
     }
@@ -1121,7 +1121,7 @@ public sealed partial class MidGame : PigGameBase
     {
         // Sets the trophy only on the five boss worlds (1, 4, 5, 7, 8), matching the worlds that
         // raise events in LevelNodeBossSouvenirSet; null world entries are skipped.
-        for (int i = 0; i < LASER_HIT2_SOUND; i++)
+        for (int i = 0; i < 12; i++)
         {
             if (playerProgress.pearlWorlds[i] != null && (i == 1 || i == 4 || i == 5 || i == 7 || i == 8))
             {
