@@ -94,7 +94,7 @@ public sealed class BallSpawner : AnimSpriteObj
         // The shared table is static, so every constructor clears it for all spawners, and
         // LoadContent rebuilds it.
         spriteAnimShared = new SpriteAnimShared[ANIMS_MAX];
-        cellWidth = cellHeight = ANIMS_MAX;
+        cellWidth = cellHeight = 32;
         hitWidthHalf = hitHeightHalf = 16;
         classType = CLASS_T_BALL_SPAWNER;
 
@@ -276,40 +276,40 @@ public sealed class BallSpawner : AnimSpriteObj
 
     public override void LoadContent()
     {
-        int cw = ANIMS_MAX;
-        int ch = ANIMS_MAX;
+        int cw = 32;
+        int ch = 32;
 
         InitAnim(ANIMS_YELLOW, true, cw, ch, new Point(0, 3), 1);
         InitAnim(ANIMS_BARF, false, cw, ch, new Point(4, 12), 4);
 
-        InitAnim(ANIMS_BARF_BLOB, false, cw, ch, new Point(ANIMS_FIREBALL, 7), 4);
+        InitAnim(ANIMS_BARF_BLOB, false, cw, ch, new Point(19, 7), 4);
 
-        InitAnim(ANIMS_SPIKES, false, cw, ch, new Point(1, ANIMS_CIGAR), 1);
-        InitAnim(ANIMS_BOMB, false, cw, ch, new Point(11, ANIMS_SCRUB_SPONGE), 1);
+        InitAnim(ANIMS_SPIKES, false, cw, ch, new Point(1, 14), 1);
+        InitAnim(ANIMS_BOMB, false, cw, ch, new Point(11, 16), 1);
         InitAnim(ANIMS_WASABI, true, cw, ch, new Point(9, 10), 4);
 
-        InitAnim(ANIMS_SPIKES_BIG, false, cw, ch, new Point(1, ANIMS_CIGAR), 1);
-        InitAnim(ANIMS_JELLO, true, cw, ch, new Point(ANIMS_BOWLING, 10), 1);
-        InitAnim(ANIMS_GUM, true, cw, ch, new Point(ANIMS_CIGAR, 10), 1);
-        InitAnim(ANIMS_SODA, true, cw, ch, new Point(ANIMS_BOWLING_PILLBUG, 10), 1);
-        InitAnim(ANIMS_BOMB_RESPAWN, false, cw, ch, new Point(ANIMS_CIGAR, ANIMS_SCRUB_SPONGE), 1);
-        InitAnim(ANIMS_CIGAR, false, cw, ch, new Point(ANIMS_FIREBALL, 10), 1);
+        InitAnim(ANIMS_SPIKES_BIG, false, cw, ch, new Point(1, 14), 1);
+        InitAnim(ANIMS_JELLO, true, cw, ch, new Point(13, 10), 1);
+        InitAnim(ANIMS_GUM, true, cw, ch, new Point(14, 10), 1);
+        InitAnim(ANIMS_SODA, true, cw, ch, new Point(18, 10), 1);
+        InitAnim(ANIMS_BOMB_RESPAWN, false, cw, ch, new Point(14, 16), 1);
+        InitAnim(ANIMS_CIGAR, false, cw, ch, new Point(19, 10), 1);
 
-        InitAnim(ANIMS_SPIKES_YUMMY, true, cw, ch, new Point(0, ANIMS_CHILI), 1);
-        InitAnim(ANIMS_FIREBALL, true, cw, ch, new Point(ANIMS_FIREBALL, 10), 2);
+        InitAnim(ANIMS_SPIKES_YUMMY, true, cw, ch, new Point(0, 20), 1);
+        InitAnim(ANIMS_FIREBALL, true, cw, ch, new Point(19, 10), 2);
         InitAnim(ANIMS_CHILI, true, cw, ch, new Point(9, 10), 4);
         InitAnim(ANIMS_COIN, true, cw, ch, new Point(0, 10), 1);
 
-        int ch2 = ANIMS_MAX;
+        int ch2 = 32;
 
         int col = 5;
-        cellWidth = cellHeight = ANIMS_MAX;
+        cellWidth = cellHeight = 32;
 
-        InitAnimLevels(ANIMS_DART, false, cw, ch, new Point(ANIMS_FIREBALL, ANIMS_CIGAR), 1);
+        InitAnimLevels(ANIMS_DART, false, cw, ch, new Point(19, 14), 1);
         InitAnimLevels(ANIMS_PIE, false, cw, ch, new Point(5, 3), 1);
         InitAnimLevels(ANIMS_BEER, false, cw, ch, new Point(25, 8), 1);
 
-        int trashW = ANIMS_SCRUB_SPONGE;
+        int trashW = 16;
         int trashH = 64;
         InitAnimLevels(ANIMS_TRASH0, true, trashW, trashH, new Point(36, 0), 1);
         InitAnimLevels(ANIMS_TRASH1, true, trashW, trashH, new Point(37, 0), 1);
@@ -324,7 +324,7 @@ public sealed class BallSpawner : AnimSpriteObj
         InitAnimLevels(ANIMS_BRAMBLE, false, cw, ch, new Point(9, 0), 1); //22
 
         // Changing cellWidth and cellHeight here affects the hand-built anims below. They are
-        // reset to ANIMS_MAX before the pillbug anim, which expects 32x32 cells.
+        // reset to 32 before the pillbug anim, which expects 32x32 cells.
         cellWidth = 48;
         col = ANIMS_SCRUB_SPONGE;
         // Sponge cells are 48x32 at pixel offset (38*32, 5*32) = (1216, 160) in the darts sheet.
@@ -337,13 +337,13 @@ public sealed class BallSpawner : AnimSpriteObj
         col = ANIMS_BOWLING;
         // Bowling cells are 64x64 at pixel offset (31*32, 20*32) = (992, 640).
         anims[col] = new SpriteAnim(spriteAnimShared[col], col, true, dartsSpriteSheet,
-                cellWidth, cellHeight, 0, new Point(31 * ch2, ANIMS_CHILI * ch2),
+                cellWidth, cellHeight, 0, new Point(31 * ch2, 20 * ch2),
                 1, animTimePerFrame);
 
-        cellWidth = ANIMS_MAX;
-        cellHeight = ANIMS_MAX;
+        cellWidth = 32;
+        cellHeight = 32;
 
-        InitAnim(ANIMS_BOWLING_PILLBUG, false, cw, ch, new Point(ANIMS_SCRUB_SPONGE, 12), 1);
+        InitAnim(ANIMS_BOWLING_PILLBUG, false, cw, ch, new Point(16, 12), 1);
 
         scale.set(2);
         origin.set(0.5f);

@@ -93,7 +93,7 @@ public sealed class GameModeEditor : AnimSpriteObj
 	public override void LoadContent()
 	{
 		GameModeEditor.StaticLoad();
-		int rowAndColumnEnd = EDITOR_TIME_LIMIT;
+		int rowAndColumnEnd = 16;
 		this.InitAnim(ANIMS_IDLE, true, rowAndColumnEnd, rowAndColumnEnd, new Point(3, 6), 1);
 		this.scale.set(2f);
 		this.origin.set(0.5f);
@@ -427,7 +427,7 @@ public sealed class GameModeEditor : AnimSpriteObj
 		
 		// The medal limits are read only from files at or above version 24. Below that,
 		// silverLimit stays 20 and goldLimit stays 10.
-		if (EditorLevelObj.fileVersionNum_ActiveLoad >= EDITOR_MOVIE_LEVEL)
+		if (EditorLevelObj.fileVersionNum_ActiveLoad >= 24)
 		{
 			PigGameObj.LoadVerbose(scanner, verbose);
 			this.silverLimit = PigGameObj.LoadFloat(scanner);
@@ -783,8 +783,8 @@ public sealed class GameModeEditor : AnimSpriteObj
 			// health value, and to 5..150 for all other modes. For example, typing 2 in mode 12
 			// stores 5, and typing 200 in any mode stores 150.
 			int maxTime = 150;
-			if (this.gameMode == EDITOR_FLOOR_UNDER_WALLS ||
-				this.gameMode == 28)
+			if (this.gameMode == LevelObj.GOAL_ALL_BALLS_HEALTH ||
+				this.gameMode == LevelObj.GOAL_DEFEAT_BOSS)
 			{
 				int minTime = 1;
 				this.timeLimit = inputButton.GetFloat();

@@ -284,7 +284,7 @@ public sealed class LederhosenBoss : PillBugBase
         int animIndex = LederhosenBoss.ANIMS_BODY;
         base.cellWidth = tileWidth * 2;
         base.cellHeight = tileWidth * 3;
-        this.anims[animIndex] = new SpriteAnim(LederhosenBoss.spriteAnimShared[animIndex], animIndex, true, LederhosenBoss.spriteSheet, base.cellWidth, base.cellHeight, LederhosenBoss.ANIMS_BODY, new Point(tileWidth * 33, tileWidth * 26), 1, base.animTimePerFrame);
+        this.anims[animIndex] = new SpriteAnim(LederhosenBoss.spriteAnimShared[animIndex], animIndex, true, LederhosenBoss.spriteSheet, base.cellWidth, base.cellHeight, 0, new Point(tileWidth * 33, tileWidth * 26), 1, base.animTimePerFrame);
         this.PlayAnim(LederhosenBoss.ANIMS_BODY, this.playSpeed);
         this.scale.set(LederhosenBoss.defaultScale);
         this.origin.set(0.5f);
@@ -1056,7 +1056,7 @@ public sealed class LederhosenBoss : PillBugBase
             if (this.hatPart == null)
             {
                 this.currentAnim.ClampFrameNum();
-                base.DrawSpriteAnimCamera(this.currentAnim, LederhosenBoss.ANIMS_BODY, (float)this.cellWidth, (float)this.cellHeight);
+                base.DrawSpriteAnimCamera(this.currentAnim, Quad.RENDER_MODE_NORMAL, (float)this.cellWidth, (float)this.cellHeight);
             }
             else
             {
@@ -1065,7 +1065,7 @@ public sealed class LederhosenBoss : PillBugBase
                 this.backArmsPart.DrawByParent();
                 this.backBeerPart.DrawByParent();
                 this.currentAnim.ClampFrameNum();
-                base.DrawSpriteAnimCamera(this.currentAnim, LederhosenBoss.ANIMS_BODY, (float)this.cellWidth, (float)this.cellHeight);
+                base.DrawSpriteAnimCamera(this.currentAnim, Quad.RENDER_MODE_NORMAL, (float)this.cellWidth, (float)this.cellHeight);
                 this.facePart.DrawByParent();
                 this.legsPart.DrawByParent();
                 this.frontArmsPart.DrawByParent();

@@ -225,7 +225,7 @@ public sealed class WallButtonPrompts : WallBlock
         {
             spriteAnimSet = new SpriteAnimationSet("data/menuart.png", ANIMS_MAX, 32, 32);
 
-            int findColumnsOverride = ANIMS_MAX;
+            int findColumnsOverride = 48;
             int findLinesOverride = 64;
             int x = 23 * 32;
             int y = 50 * 32;
@@ -239,7 +239,7 @@ public sealed class WallButtonPrompts : WallBlock
             spriteAnimSet.InitAnimData(PROMPT_DPAD_CONTROLS, true, new Point(x, y), 2, findColumnsOverride, findLinesOverride);
             x += findColumnsOverride * 2;
 
-            findColumnsOverride = ANIMS_MAX;
+            findColumnsOverride = 48;
             spriteAnimSet.InitAnimData(PROMPT_HOLD_BREATH, true, new Point(x, y), 2, findColumnsOverride, findLinesOverride);
             x += findColumnsOverride * 2;
 
@@ -253,7 +253,7 @@ public sealed class WallButtonPrompts : WallBlock
 
             x += findColumnsOverride * 2;
 
-            findColumnsOverride = ANIMS_MAX;
+            findColumnsOverride = 48;
             findLinesOverride = 32;
             spriteAnimSet.InitAnimData(PROMPT_BARF_WHEN_STUCK, true, new Point(x, y), 2, findColumnsOverride, findLinesOverride);
             spriteAnimSet.InitAnimData(PROMPT_SPIT, true, new Point(x, y), 2, findColumnsOverride, findLinesOverride);
@@ -270,7 +270,7 @@ public sealed class WallButtonPrompts : WallBlock
 
             //xbox controller prompts
             findColumnsOverride = 64;
-            findLinesOverride = ANIMS_MAX;
+            findLinesOverride = 48;
             x = 23 * 32;
             y = 52 * 32;
             spriteAnimSet.InitAnimData(PROMPT_MOVE_CONTROLS + CONTROLLER_OFFSET_XBOX, true, new Point(x, y), 2, findColumnsOverride, findLinesOverride);
@@ -294,7 +294,7 @@ public sealed class WallButtonPrompts : WallBlock
 
             //ps4 controller prompts
             findColumnsOverride = 64;
-            findLinesOverride = ANIMS_MAX;
+            findLinesOverride = 48;
             x = 1248;
             y = 1120;
             spriteAnimSet.InitAnimData(PROMPT_MOVE_CONTROLS + CONTROLLER_OFFSET_PS4, true, new Point(x, y), 2, findColumnsOverride, findLinesOverride);
@@ -321,7 +321,7 @@ public sealed class WallButtonPrompts : WallBlock
 
             //switch controller prompts
             findColumnsOverride = 64;
-            findLinesOverride = ANIMS_MAX;
+            findLinesOverride = 48;
             x = 14 * 32;
             y = 1120;
             spriteAnimSet.InitAnimData(PROMPT_MOVE_CONTROLS + CONTROLLER_OFFSET_SWITCH, true, new Point(x, y), 2, findColumnsOverride, findLinesOverride);
