@@ -1542,8 +1542,8 @@ public sealed class ChargingBull : PillBugBase
 		{
 		case EDITOR_CHARGE_DIST:
 			chargeDist = inputButton.GetInt();
-			// Keeps the charge distance between 1 and 100. This matches MAX_CHARGE_DIST and keeps
-			// the detection radius positive.
+			// Keeps the charge distance between 1 and 100, which also keeps the detection radius
+			// positive.
 			if (chargeDist < 1)
 			{
 				chargeDist = 1;

@@ -816,7 +816,7 @@ public sealed partial class MidGame : PigGameBase
 
     private void CheckForScreenshot()
     {
-        if (Input.GetKey((KeyCode)57))
+        if (Input.GetKey(KeyCode.Alpha9))
         {
         }
     }
