@@ -409,9 +409,7 @@ public class BallObj : AnimSpriteObj
 
 	public override bool SetClean()
 	{
-		bool retVal = IsBarfedOn();
-        
-		return retVal;
+		return IsBarfedOn();
 	}
 
 	public bool PowerupCyanBall()

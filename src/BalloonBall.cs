@@ -379,8 +379,7 @@ public sealed class BalloonBall : BallGrabObj
 	/// </summary>
 	public override int GetBallCountForArrow ()
 	{
-		int count = GetBallCount();
-		if (count >= 1) {
+		if (GetBallCount() >= 1) {
 			return 1;
 		}
 		return 0;
@@ -854,7 +853,6 @@ public sealed class BalloonBall : BallGrabObj
 			float dist = DottedLine.scrapV1.length ();
 			float angle = MathHelp.VectorToAng (DottedLine.scrapV1);
 			if (!DottedLine.scrapV1.isZero ()) {
-				float pulseOfs = 50.0f;
 				float pulseSpacing = 500;
 				stringPos.set (tetheredObj.pos);
 				float stringSpacing = 32;

@@ -43,8 +43,7 @@ public sealed class BatchQuad : Quad
 	}
 
 	static public solnoroMesh CreateSprite(){
-		solnoroMesh sprite = PoolsManager.SpawnSprite ();
-		return sprite;
+		return PoolsManager.SpawnSprite ();
 	}
 	
 	static public void DestroySprite(solnoroMesh sprite){

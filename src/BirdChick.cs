@@ -46,8 +46,7 @@ public sealed class BirdChick : AnimSpriteObj
 	{
 		this.currentState = newState;
 		this.currentStateTime = 0f;
-		int state = this.currentState;
-		if (state == 0)
+		if (this.currentState == 0)
 		{
 			this.vel.setZero();
 			this.PlayAnim(BirdChick.ANIMS_IDLE, this.playSpeed);
@@ -137,8 +136,7 @@ public sealed class BirdChick : AnimSpriteObj
 			this.vel.y = this.bounceSpeed;
 			PigGameObj.PlaySound(44);
 		}
-		int state = this.currentState;
-		if (state == 0)
+		if (this.currentState == 0)
 		{
 			// Sideways speed builds by 0.0005 per time unit up to the 0.3 cap; 600 time units to
 			// reach it from rest.

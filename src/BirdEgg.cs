@@ -334,8 +334,7 @@ public sealed class BirdEgg : BallGrabObj
 				}
 				else
 				{
-					PigGameObj pigGameObj = MidGame.CurrentLevel().LineHitWallObjs4(this.pos, this.pos, 1, 8, -1, -1);
-					if (pigGameObj != null)
+					if (MidGame.CurrentLevel().LineHitWallObjs4(this.pos, this.pos, 1, 8, -1, -1) != null)
 					{
 						// An egg must overlap a wall for a full 1500 of stuck time before it
 						// breaks; leaving the wall resets the count.
@@ -379,8 +378,7 @@ public sealed class BirdEgg : BallGrabObj
 				this.pos.set(this.eaterPlayer.pigHead.pos);
 				this.pos.add(PigGameObj.scrapVec1);
 				this.angle = this.eaterPlayer.angle + this.angleOfs;
-				PigGameObj hitWall = MidGame.CurrentLevel().LineHitWallObjs4(this.pos, this.pos, 1, 8, -1, -1);
-				if (hitWall != null)
+				if (MidGame.CurrentLevel().LineHitWallObjs4(this.pos, this.pos, 1, 8, -1, -1) != null)
 				{
 					// Carrying an egg into a wall releases it from the pig before breaking it.
 					this.eaterPlayer.DisconnectCapturedBall();

@@ -266,8 +266,7 @@ public sealed class BirdNest : AnimSpriteObj
 		{
 			if (objList[i].Deleted())
 			{
-				int newFloorTopGameplayObj = MidGame.CurrentLevel().GetNewFloorTopGameplayObj(objList[i]);
-				if (newFloorTopGameplayObj >= 0)
+				if (MidGame.CurrentLevel().GetNewFloorTopGameplayObj(objList[i]) >= 0)
 				{
 					objList[i].LoadLevelData(scanner, verbose);
 					// LoadLevelData fills pos and nestType first, so Launch reuses the loaded

@@ -873,8 +873,7 @@ public sealed class BowlingPillBugPin : BallObj
 	{
 		// Unlike the ball, the bug is used without a null check, so this relies on PillBugOnFoot
 		// having a free slot.
-		PillBugOnFoot phone = PillBugOnFoot.LaunchObj(pos);
-		phone.StunMeBasic();
+		PillBugOnFoot.LaunchObj(pos).StunMeBasic();
 		SetDeleted();
 	}
 

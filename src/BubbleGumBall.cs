@@ -663,8 +663,7 @@ public sealed class BubbleGumBall : BallGrabObj
         {
             for(int i = 0; i < ballNumCaptured; i++)
             {
-                PillBugOnFoot pb = PillBugOnFoot.LaunchObj(pos);
-                pb.KnockMeUp(this);
+                PillBugOnFoot.LaunchObj(pos).KnockMeUp(this);
             }
         }
         else if((ballTypeCaptured == 809) && (numRespawner > 0))

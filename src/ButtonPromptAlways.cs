@@ -595,9 +595,7 @@ public sealed class ButtonPromptAlways : PigGameObj
     {
         ButtonPromptAlways newObj = new ButtonPromptAlways();
         newObj.LoadContent();
-        int returnIndex = MidGame.CurrentLevel().GetNewOtherObj(newObj);
-
-        if (returnIndex >= 0)
+        if (MidGame.CurrentLevel().GetNewOtherObj(newObj) >= 0)
         {
             newObj.Launch(spawnPos, newMessageIndex);
             return newObj;
@@ -616,9 +614,7 @@ public sealed class ButtonPromptAlways : PigGameObj
 	{
 		ButtonPromptAlways newObj = new ButtonPromptAlways();
 		newObj.LoadContent();
-		int returnIndex = MidGame.CurrentLevel().GetNewOtherObj(newObj);
-
-		if (returnIndex >= 0)
+		if (MidGame.CurrentLevel().GetNewOtherObj(newObj) >= 0)
 		{
 			newObj.LoadLevelData(scanner, verbose);
 
