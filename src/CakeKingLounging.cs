@@ -380,8 +380,7 @@ public sealed class CakeKingLounging : MapTouchObj
 		SetState(STATES_CONFRONT);
 		// A larger count gives a few frames of grace before Update can decide the player left.
 		playerInTileCount=10;
-		Player playerObj=MidGame.CurrentPlayer();
-		playerObj.lastTouchObj=this;
+		MidGame.CurrentPlayer().lastTouchObj=this;
 		MidGame.mapHudObj.ActivateTalkMenu(MapHudObj.kingTalkMenuStart,0,0);
 		return true;
 	}

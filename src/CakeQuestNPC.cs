@@ -1690,9 +1690,7 @@ public sealed class CakeQuestNPC : MapTouchObj
                 }
                 else
                 {
-                    int capturedQuestType = mainPlayer.CapturedQuestType();
-
-                    if (capturedQuestType != -1)
+                    if (mainPlayer.CapturedQuestType() != -1)
                     {
                         talkingIndex = 1;
                     }

@@ -160,8 +160,7 @@ public sealed class CakeQuestObjSpawner : AnimSpriteObj
 
 	public override int CycleAnim(int dir)
 	{
-		int baseAnim = currentAnim.AnimIndex();
-		int currentAnimTemp = baseAnim;
+		int currentAnimTemp = currentAnim.AnimIndex();
 		
 		int cycleSpots = 0;
 	

@@ -105,8 +105,7 @@ public class CalnoLioBase : JamInputProcessor
 	{
 		// Snaps a game position to the world pixel grid; Y is flipped so game Y grows upward while
 		// the camera is centred. Requires worldPixelUnit to be nonzero on both axes.
-		Vector3 posout = new Vector3(Mathf.RoundToInt((GameWidth/2.0f + pos.x) / worldPixelUnit.x) * worldPixelUnit.x, Mathf.RoundToInt((-GameHeight/2.0f + GameHeight - pos.y)/worldPixelUnit.y)*worldPixelUnit.y, z);
-		return posout;
+		return new Vector3(Mathf.RoundToInt((GameWidth/2.0f + pos.x) / worldPixelUnit.x) * worldPixelUnit.x, Mathf.RoundToInt((-GameHeight/2.0f + GameHeight - pos.y)/worldPixelUnit.y)*worldPixelUnit.y, z);
 	}
 
 	// getCurrentMenu

@@ -178,8 +178,7 @@ public class CentiBase : PillBugBase
                 if (needsExtendSound)
                 {
                     needsExtendSound = false;
-                    float dist = Vec2.distanceSquared(pos, prevSegment.pos);
-                    if (dist > maxRangeSound)
+                    if (Vec2.distanceSquared(pos, prevSegment.pos) > maxRangeSound)
                     {
                         PlayExtendSound();
                     }
@@ -203,8 +202,7 @@ public class CentiBase : PillBugBase
             {
                 // Movement is measured from the last position where a sound was flagged, not from
                 // the previous frame, so slow crawling still triggers a sound.
-                float posDiff = Vec2.distanceSquared(pos, oldPosSound);
-                if (posDiff > maxRangeSound)
+                if (Vec2.distanceSquared(pos, oldPosSound) > maxRangeSound)
                 {
                     needsExtendSound = true;
                     oldPosSound.set(pos);

@@ -638,8 +638,7 @@ public sealed class CentiWorm : PillBugBase
 	{
 		// lastPosHitDistSquared of 10000 means hits within 100 units of the previous one count as
 		// repeats. Launch sets lastPosHit far away, so the first hit always resets the count.
-		float distSq = thisHitPos.distanceSquared(this.lastPosHit);
-		if (distSq < this.lastPosHitDistSquared)
+		if (thisHitPos.distanceSquared(this.lastPosHit) < this.lastPosHitDistSquared)
 		{
 			this.hitChanceSeekNewTarget++;
 		}

@@ -308,8 +308,7 @@ public sealed class ChargingBull : PillBugBase
 
 	public override void SetState(int newState)
 	{
-		int state = currentState;
-		if (state == STATE_HEAD_SHAKE)
+		if (currentState == STATE_HEAD_SHAKE)
 		{
 			headAngle = 0f;
 		}
@@ -936,8 +935,7 @@ public sealed class ChargingBull : PillBugBase
 		MathHelp.RotateVector(PigGameObj.lineEndPos, MathHelp.toRadians(angle));
 		PigGameObj.lineEndPos.add(pos);
 		LevelObj.MAXCOLLISIONDISTANCESQUARED = 67108864f;
-		PigGameObj pigGameObj = MidGame.CurrentLevel().LineHitWallObjs6(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 1, 64, 135, -1, -1);
-		if (pigGameObj != null)
+		if (MidGame.CurrentLevel().LineHitWallObjs6(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 1, 64, 135, -1, -1) != null)
 		{
 			aimTestHitPoint.set(CollHelp.finalCollHit.pos);
 		}

@@ -52,7 +52,6 @@ public sealed class CheatBauble : AnimSpriteObj
 	{
 		int row = 16;
 		int column = 16;
-		int animIndex = 0;
 		InitAnim(0, looping: true, row, column, new Point(4, 4));
 		scale.set(3f);
 		origin.set(0.5f);

@@ -285,9 +285,7 @@ public sealed class CirclePowerObj : AnimSpriteObj
     
     private void RandomizeTargetPos()
     {
-    	MidGame midGame = MidGame.staticMidGame;
-    	
-		Player[] playerList = midGame.playerList;
+		Player[] playerList = MidGame.staticMidGame.playerList;
 		int playerListLength = playerList.Length;
 		
 		Player player;

@@ -132,9 +132,7 @@ public sealed class CollHelp
     diff.x = diff.y;
     diff.y = temp;
 
-    float dotProd = Vec2.dot(diff, incomingDir);
-
-    if (dotProd > 0)
+    if (Vec2.dot(diff, incomingDir) > 0)
     {
       diff.negate();
     }
@@ -373,9 +371,7 @@ public sealed class CollHelp
     hitPoint.set(circPoint);
     hitPoint.subtract(scrapVec2);
 
-    float hitDotHit = Vec2.dot(hitPoint, hitPoint);
-
-    float hitDistance = hitDotHit;
+    float hitDistance = Vec2.dot(hitPoint, hitPoint);
 
     float circRad2 = circRad * circRad;
 
@@ -392,11 +388,9 @@ public sealed class CollHelp
         scrapVec2.set(scrapVec1);
         scrapVec2.subtract(circPoint);
 
-        float tempDist = scrapVec2.length();
-
         // The half-chord is innerDist = sqrt(rad^2 - d^2); the crossing point lies this far from
         // the foot point scrapVec1, along the line.
-        float theta = Mathf.Acos(tempDist / circRad);
+        float theta = Mathf.Acos(scrapVec2.length() / circRad);
         float innerDist = circRad * Mathf.Sin(theta);
 
         float incomingLength = incomingDir.length();
@@ -823,9 +817,7 @@ public sealed class CollHelp
       diff.set(testPoint);
       diff.subtract(circPoint);
 
-      float diffLength2 = diff.length2();
-
-      return (diffLength2 <= rad * rad);
+      return (diff.length2() <= rad * rad);
     }
 
     /// <summary>
@@ -844,9 +836,7 @@ public sealed class CollHelp
         rectDir.subtract(pts[i]);
         pointDir.set(testPoint);
         pointDir.subtract(pts[i]);
-        float test = Vec2.dot(rectDir, pointDir);
-
-        if (test <= 0)
+        if (Vec2.dot(rectDir, pointDir) <= 0)
         {
           withinPts = false;
           break;

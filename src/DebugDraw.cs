@@ -106,7 +106,6 @@ public sealed class DebugDraw
 		}
 		float length = 0f;
 		float lineAngle = 0f;
-		float z = 1f;
 		if (currentPoints > 1)
 		{
 			// Points always come in pairs, so half the count is the segment count.
