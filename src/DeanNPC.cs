@@ -519,8 +519,7 @@ public sealed class DeanNPC : MapTouchObj
 		// A larger count than the usual 2 gives the scripted talk a few more frames of tolerance
 		// for lost line of sight.
 		playerInTileCount = 10;
-		Player player = MidGame.CurrentPlayer();
-		player.lastTouchObj = this;
+		MidGame.CurrentPlayer().lastTouchObj = this;
 		MidGame.mapHudObj.ActivateTalkMenu(MapHudObj.deanTalkMenuStart, talkingGroup, talkingIndex);
 		return true;
 	}

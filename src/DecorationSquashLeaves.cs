@@ -175,8 +175,7 @@ public sealed class DecorationSquashLeaves : PigGameObj
 
     public float findLeafAltAng(float passedAng)
     {
-        float returnVal = passedAng + 90f;
-        return returnVal;
+        return passedAng + 90f;
     }
 
     public override void Draw()

@@ -29,8 +29,7 @@ public sealed class Disposalligator : PillBugBase
 	public override void SetState(int newState)
 	{
 		base.SetState(newState);
-		int state = this.currentState;
-		if (state != 0)
+		if (this.currentState != 0)
 		{
 			return;
 		}
@@ -206,8 +205,7 @@ public sealed class Disposalligator : PillBugBase
 	{
 		// Game and editor use separate pools of 8, so placing objects in the editor never consumes
 		// slots needed during play.
-		bool editorActive = PigGameBase.editorActive;
-		if (editorActive)
+		if (PigGameBase.editorActive)
 		{
 			Disposalligator.objList = Disposalligator.objListEditor;
 		}
@@ -448,8 +446,7 @@ public sealed class Disposalligator : PillBugBase
 			}
 		}
 		this.currentStateTime += step;
-		bool gameplayRunning = PigGameBase.staticGame.LevelGameplayRunning();
-		if (gameplayRunning)
+		if (PigGameBase.staticGame.LevelGameplayRunning())
 		{
 			this.pos.add(step * this.vel.x, step * this.vel.y);
 		}
@@ -467,8 +464,7 @@ public sealed class Disposalligator : PillBugBase
 			if (shaking)
 			{
 				this.totalTime += step;
-				bool side = this.shakeSide;
-				if (side)
+				if (this.shakeSide)
 				{
 					this.lw.set(this.shakeSize * Mathf.Sin(1.2f * this.totalTime), 0f);
 				}
@@ -478,8 +474,7 @@ public sealed class Disposalligator : PillBugBase
 				}
 				this.shakeSize -= step * this.shakeSpeed;
 			}
-			int state = this.currentState;
-			switch (state)
+			switch (this.currentState)
 			{
 			case 0:
 				this.glowAlpha = Mathf.Lerp(this.glowAlpha, 0f, 0.2f);
@@ -595,8 +590,7 @@ public sealed class Disposalligator : PillBugBase
 				// Eye glow ramps from 0 to 1 over the step; state 0 eases it back to 0 at 20% per
 				// frame.
 				this.glowAlpha = this.currentStateTime / this.movingTime;
-				bool useAltLeg = this.legAlt;
-				if (useAltLeg)
+				if (this.legAlt)
 				{
 					float stepProgress = this.currentStateTime / this.movingTime;
 					this.legAngle = Mathf.Lerp(this.legAngleStart, this.legAngleEnd, stepProgress);
@@ -722,8 +716,7 @@ public sealed class Disposalligator : PillBugBase
 		PigGameObj.scrapDrawVec1.set(drawPart.posOffset.x, drawPart.posOffset.y);
 		PigGameObj.scrapDrawVec1.multiply(this.scale);
 		float drawAngle = this.angle + drawPart.angle;
-		bool partAngleOnly = usePartAngle;
-		if (partAngleOnly)
+		if (usePartAngle)
 		{
 			drawAngle = drawPart.angle;
 		}
@@ -764,8 +757,7 @@ public sealed class Disposalligator : PillBugBase
 		Disposalligator.lastDrawPosRight.set(Disposalligator.lastDrawPos);
 		Disposalligator.lastDrawScaleRight.set(Disposalligator.lastDrawScale);
 		this.lastDrawAngleRight = this.lastDrawAngle;
-		bool withShadow = drawShadow;
-		if (withShadow)
+		if (drawShadow)
 		{
 			Disposalligator.lastDrawPos.y += offsetY;
 			this.DrawAttachShadow(drawPartRight, drawSprite, false);

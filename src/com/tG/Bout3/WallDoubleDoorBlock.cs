@@ -192,8 +192,7 @@ namespace com.tG.Bout3
 			{
 				PigGameObj.scrapVec2.normalize();
 			}
-			float dotProd = Vec2.dot(PigGameObj.scrapVec1, PigGameObj.scrapVec2);
-			if (dotProd > 0.8f)
+			if (Vec2.dot(PigGameObj.scrapVec1, PigGameObj.scrapVec2) > 0.8f)
 			{
 				return true;
 			}

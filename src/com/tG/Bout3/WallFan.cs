@@ -339,8 +339,7 @@ namespace com.tG.Bout3
 						ballObj.vel.add(WallFan.scrapVec1);
 						if (!ballObj.vel.isZero())
 						{
-							float mag2 = ballObj.vel.length2();
-							if (mag2 > ballObj.suckInSpeedMaxSquared)
+							if (ballObj.vel.length2() > ballObj.suckInSpeedMaxSquared)
 							{
 								ballObj.vel.normalize();
 								ballObj.vel.multiply(ballObj.suckInSpeedMax);
