@@ -30,8 +30,7 @@ public sealed class EditorButtonActioner : ButtonActioner
     /// </summary>
     public override bool activate()
     {
-        ButtonBase button = this.parentButton;
-        button.ToggleThis();
+        this.parentButton.ToggleThis();
         return true;
     }
 }

@@ -257,14 +257,12 @@ public class EditorButtonSimple : EditorButtonBase
 	public static NinePartSprite getBackgroundObject(solnoroSpriteCollectionData newTexture, UnityEngine.Color color)
 	{
 		SpriteObjNew backBox = new SpriteObjNew(PigGameBase.mainSpriteImage, "editor block bright yellow");
-		NinePartSprite background = new NinePartSprite(new SpriteObjNew(PigGameBase.mainSpriteImage, "editor block bright yellow"), new SpriteObjNew(PigGameBase.mainSpriteImage, "editor block bright yellow"), new SpriteObjNew(PigGameBase.mainSpriteImage, "editor block bright yellow"), new SpriteObjNew(PigGameBase.mainSpriteImage, "editor block bright yellow"), new SpriteObjNew(PigGameBase.mainSpriteImage, "editor block bright yellow"), new SpriteObjNew(PigGameBase.mainSpriteImage, "editor block bright yellow"), new SpriteObjNew(PigGameBase.mainSpriteImage, "editor block bright yellow"), new SpriteObjNew(PigGameBase.mainSpriteImage, "editor block bright yellow"), backBox);
-		return background;
+		return new NinePartSprite(new SpriteObjNew(PigGameBase.mainSpriteImage, "editor block bright yellow"), new SpriteObjNew(PigGameBase.mainSpriteImage, "editor block bright yellow"), new SpriteObjNew(PigGameBase.mainSpriteImage, "editor block bright yellow"), new SpriteObjNew(PigGameBase.mainSpriteImage, "editor block bright yellow"), new SpriteObjNew(PigGameBase.mainSpriteImage, "editor block bright yellow"), new SpriteObjNew(PigGameBase.mainSpriteImage, "editor block bright yellow"), new SpriteObjNew(PigGameBase.mainSpriteImage, "editor block bright yellow"), new SpriteObjNew(PigGameBase.mainSpriteImage, "editor block bright yellow"), backBox);
 	}
 
 	public static NinePartSprite getBackgroundObjectOff(solnoroSpriteCollectionData newTexture, UnityEngine.Color color)
 	{
 		SpriteObjNew backBoxOff = new SpriteObjNew(PigGameBase.mainSpriteImage, "editor block yellow");
-		NinePartSprite background = new NinePartSprite(new SpriteObjNew(PigGameBase.mainSpriteImage, "editor block yellow"), new SpriteObjNew(PigGameBase.mainSpriteImage, "editor block yellow"), new SpriteObjNew(PigGameBase.mainSpriteImage, "editor block yellow"), new SpriteObjNew(PigGameBase.mainSpriteImage, "editor block yellow"), new SpriteObjNew(PigGameBase.mainSpriteImage, "editor block yellow"), new SpriteObjNew(PigGameBase.mainSpriteImage, "editor block yellow"), new SpriteObjNew(PigGameBase.mainSpriteImage, "editor block yellow"), new SpriteObjNew(PigGameBase.mainSpriteImage, "editor block yellow"), backBoxOff);
-		return background;
+		return new NinePartSprite(new SpriteObjNew(PigGameBase.mainSpriteImage, "editor block yellow"), new SpriteObjNew(PigGameBase.mainSpriteImage, "editor block yellow"), new SpriteObjNew(PigGameBase.mainSpriteImage, "editor block yellow"), new SpriteObjNew(PigGameBase.mainSpriteImage, "editor block yellow"), new SpriteObjNew(PigGameBase.mainSpriteImage, "editor block yellow"), new SpriteObjNew(PigGameBase.mainSpriteImage, "editor block yellow"), new SpriteObjNew(PigGameBase.mainSpriteImage, "editor block yellow"), new SpriteObjNew(PigGameBase.mainSpriteImage, "editor block yellow"), backBoxOff);
 	}
 }

@@ -192,8 +192,7 @@ public sealed class EditorLevelObj : LevelObj
         objList.RecurseFindMatchClassOrName(12, string.Empty);
         if (EditObj.scrapPassObj != null)
         {
-            GameModeEditor gameModeObj = (GameModeEditor)EditObj.scrapPassObj.gameplayRefObj;
-            return gameModeObj.gameMode == 17;
+            return ((GameModeEditor)EditObj.scrapPassObj.gameplayRefObj).gameMode == 17;
         }
         return false;
     }
@@ -705,9 +704,7 @@ public class EditorMenuBase : PigMenu
 	{
 		for (int i = 0; i < buttonList.Count; i++)
 		{
-			ButtonBase button = buttonList[i];
-			bool ateKey = button.keyDown(keycode);
-			if (ateKey)
+			if (buttonList[i].keyDown(keycode))
 				return true;
 		}
 
@@ -718,9 +715,7 @@ public class EditorMenuBase : PigMenu
 	{
 		for (int i = 0; i < buttonList.Count; i++)
 		{
-			ButtonBase button = buttonList[i];
-			bool ateKey = button.keyTyped(character);
-			if (ateKey)
+			if (buttonList[i].keyTyped(character))
 				return true;
 		}
 

@@ -970,9 +970,7 @@ public sealed class EditorMenuMainSimple : EditorMenuBase
 
 	public override void callFunction(ButtonActioner actioner)
 	{
-        GenericButtonActioner genericActioner = (GenericButtonActioner)actioner;
-
-        int returnFunction = genericActioner.functionIndex;
+        int returnFunction = ((GenericButtonActioner)actioner).functionIndex;
 
         if (returnFunction > PALETTE_BUTTON_START)
         {

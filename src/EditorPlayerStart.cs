@@ -357,8 +357,7 @@ public sealed class EditorPlayerStart : AnimSpriteObj
         // Class 10 means the preview gets the next free player number.
         if (MidGame.objToPlace.gameplayClassType == 10)
         {
-            EditorPlayerStart temp = (EditorPlayerStart)MidGame.objToPlace.gameplayRefObj;
-            temp.playerType = newPlayerType;
+            ((EditorPlayerStart)MidGame.objToPlace.gameplayRefObj).playerType = newPlayerType;
         }
     }
 

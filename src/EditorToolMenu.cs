@@ -647,8 +647,7 @@ public sealed class EditorToolMenu : EditorMenuBase {
     this.infoButton = MidGame.firstObjectSelected.InfoBoxPopulate(this.infoButton, MidGame.firstObjectSelected.gameplayRefObj);
     if (!(this.infoButton[1] is EditorButtonInput))
       return;
-    EditorButtonInput editorButtonInput = (EditorButtonInput) this.infoButton[1];
-    editorButtonInput.editText = string.Empty;
+    ((EditorButtonInput) this.infoButton[1]).editText = string.Empty;
     this.ResetInfoButtons((EditorButtonInput) this.infoButton[1]);
   }
 
@@ -2285,8 +2284,7 @@ public sealed class EditorToolMenu : EditorMenuBase {
       this.infoButtonSelectedUpdate(MidGame.editorLevelObj.objList.RecurseSelectCount());
       return true;
     }
-    bool handled = base.touchUp(screenX, screenY, pointer, button);
-    return handled;
+    return base.touchUp(screenX, screenY, pointer, button);
   }
 
   /// <summary>

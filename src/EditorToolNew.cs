@@ -301,8 +301,7 @@ public sealed class EditorToolNew : EditorToolBase
 				// They fall instead of being placed, and the grab is still cleared.
 				if (MidGame.objToPlace.gameplayRefObj.editorDoNotPlaceOnWalls)
 				{
-					EditorLayerObj editorLayerObj = MidGame.editorLevelObj.layerArray[1];
-					EditObj editObj = editorLayerObj.FindMatchInLayer(x, y);
+					EditObj editObj = MidGame.editorLevelObj.layerArray[1].FindMatchInLayer(x, y);
 					if (editObj != null && !editObj.gameplayRefObj.breakable && editObj.gameplayRefObj.wallBlockType)
 					{
 						MidGame.staticMidGame.CreateEditorObjToFall(MidGame.objToPlace);
@@ -2355,8 +2354,6 @@ public sealed class EditorToolNew : EditorToolBase
 	{
 		int fossilSet = 0;
 		int glassSet = 1;
-		int num3 = 0;
-		int num4 = 1;
 		int tubeSet = -1;
 		if (floorObj.gameplayClassType == 21)
 		{

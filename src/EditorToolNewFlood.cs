@@ -473,7 +473,6 @@ public sealed class EditorToolNewFlood : EditorToolBase
 		pointX = cellX;
 		pointY = cellY;
 		EditObj editObj = null;
-		EditObj editObj2 = null;
 		EditorLayerObj editorLayerObj = null;
 		float size = MidGame.gridSize;
 		float gridSizeAdd_ = 0f;

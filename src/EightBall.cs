@@ -114,14 +114,12 @@ public sealed class EightBall : BallGrabObj
 
 	public bool PillbugBallType()
 	{
-		int animIndex = this.currentAnim.AnimIndex();
-		return animIndex >= 13;
+		return this.currentAnim.AnimIndex() >= 13;
 	}
 
 	public override void BallGoesInTarget(PigGameObj targetObj, bool finalPoint)
 	{
-		int animIndex = this.currentAnim.AnimIndex();
-		if (animIndex >= 13)
+		if (this.currentAnim.AnimIndex() >= 13)
 		{
 			// A pill bug going into a target is removed instead of scoring, and it is unhooked
 			// from the pig first so the pig does not keep a deleted ball.
@@ -210,10 +208,9 @@ public sealed class EightBall : BallGrabObj
 
 	public override bool EndJumping()
 	{
-		int animIndex = this.currentAnim.AnimIndex();
 		// A rocket bug that lands with blobs left goes back to rocket state 10 at ground height
 		// instead of ending the jump.
-		if (animIndex == 19 && this.barfBlobCount > 0)
+		if (this.currentAnim.AnimIndex() == 19 && this.barfBlobCount > 0)
 		{
 			this.SetState(10);
 			this.ClearJumpTarget();
@@ -478,9 +475,8 @@ public sealed class EightBall : BallGrabObj
 
 	public override bool AcceptsCollisionChanges(BallObj otherBallObj)
 	{
-		int animIndex = this.currentAnim.AnimIndex();
 		// A rocket bug ignores collision changes from class 829 objects.
-		return (animIndex != 19 || otherBallObj.classType != 829) && base.AcceptsCollisionChanges(otherBallObj);
+		return (this.currentAnim.AnimIndex() != 19 || otherBallObj.classType != 829) && base.AcceptsCollisionChanges(otherBallObj);
 	}
 
 	public override bool EatenByPig(Player newEaterPlayer)

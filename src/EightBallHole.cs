@@ -460,13 +460,11 @@ public sealed class EightBallHole : AnimSpriteObj
         }
         else if (ballObj.classType == 803)
         {
-            EightBall eight = (EightBall)ballObj;
-            temp = (eight.pillbugGrabbed ? 1 : 0);
+            temp = (((EightBall)ballObj).pillbugGrabbed ? 1 : 0);
         }
         else if (ballObj.classType == 861)
         {
-            BrambleBall brambleBall = (BrambleBall)ballObj;
-            temp = (brambleBall.explodeOn ? 1 : 0);
+            temp = (((BrambleBall)ballObj).explodeOn ? 1 : 0);
         }
         return temp;
     }
@@ -550,8 +548,7 @@ public sealed class EightBallHole : AnimSpriteObj
                     //set pill bug 8 balls that CANNOT carry pill bugs to 8 balls
                     else if (ballObj.classType == 803)
                     {
-                        EightBall eightBall = (EightBall)ballObj;
-                        if (eightBall.PillbugBallType())
+                        if (((EightBall)ballObj).PillbugBallType())
                         {
                             newBallClassType = 82;
                             newBallExtraInt = 0;

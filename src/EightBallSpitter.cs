@@ -48,15 +48,13 @@ public sealed class EightBallSpitter : AnimSpriteObj
 			BallObj ballObj = null;
 			if (passedClassTypeSpit == 807)
 			{
-				CueBall cueBall = CueBall.LaunchObj(spitterPos.x, spitterPos.y, 0f, PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, true, 9, spitterObj);
-				ballObj = cueBall;
+				ballObj = CueBall.LaunchObj(spitterPos.x, spitterPos.y, 0f, PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, true, 9, spitterObj);
 				ballObj.vel.set(PigGameObj.scrapVec1);
 				ballObj.vel.multiply(ballObj.newMaxSpeed);
 			}
 			else if (passedClassTypeSpit == 803)
 			{
-				EightBall eightBall = EightBall.LaunchObj(spitterPos.x, spitterPos.y, 0f, PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, true, 5, spitterObj);
-				ballObj = eightBall;
+				ballObj = EightBall.LaunchObj(spitterPos.x, spitterPos.y, 0f, PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, true, 5, spitterObj);
 				// Forced to -1 so the eight ball never gets the extra-int animation applied
 				// further down.
 				passedExtraIntSpit = -1;
@@ -65,36 +63,31 @@ public sealed class EightBallSpitter : AnimSpriteObj
 			}
 			else if (passedClassTypeSpit == 814)
 			{
-				DisguisePowerupObj disguisePowerupObj = DisguisePowerupObj.LaunchObj(spitterPos.x, spitterPos.y, PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, true, passedExtraIntSpit, false, spitterObj);
-				ballObj = disguisePowerupObj;
+				ballObj = DisguisePowerupObj.LaunchObj(spitterPos.x, spitterPos.y, PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, true, passedExtraIntSpit, false, spitterObj);
 				ballObj.vel.set(PigGameObj.scrapVec1);
 				ballObj.vel.multiply(ballObj.newMaxSpeed);
 			}
 			else if (passedClassTypeSpit == 801)
 			{
-				PowerupBase powerupBase = PowerupBase.LaunchObj(spitterPos.x, spitterPos.y, 0f, PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, true, passedExtraIntSpit, spitterObj);
-				ballObj = powerupBase;
+				ballObj = PowerupBase.LaunchObj(spitterPos.x, spitterPos.y, 0f, PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, true, passedExtraIntSpit, spitterObj);
 				ballObj.vel.set(PigGameObj.scrapVec1);
 				ballObj.vel.multiply(ballObj.newMaxSpeed);
 			}
 			else if (passedClassTypeSpit == 820)
 			{
-				CakeQuestObj cakeQuestObj = CakeQuestObj.LaunchObj(spitterPos.x, spitterPos.y, 0f, PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, true, passedExtraIntSpit, spitterObj);
-				ballObj = cakeQuestObj;
+				ballObj = CakeQuestObj.LaunchObj(spitterPos.x, spitterPos.y, 0f, PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, true, passedExtraIntSpit, spitterObj);
 				ballObj.vel.set(PigGameObj.scrapVec1);
 				ballObj.vel.multiply(ballObj.newMaxSpeed);
 			}
 			else if (passedClassTypeSpit == 839)
 			{
-				BoardPuzzlePiece boardPuzzlePiece = BoardPuzzlePiece.LaunchObj(spitterPos.x, spitterPos.y, 0f, PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, true, passedExtraIntSpit, spitterObj);
-				ballObj = boardPuzzlePiece;
+				ballObj = BoardPuzzlePiece.LaunchObj(spitterPos.x, spitterPos.y, 0f, PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, true, passedExtraIntSpit, spitterObj);
 				ballObj.vel.set(PigGameObj.scrapVec1);
 				ballObj.vel.multiply(ballObj.newMaxSpeed);
 			}
 			else if (passedClassTypeSpit == 818)
 			{
-				BubbleGumBall bubbleGumBall = BubbleGumBall.LaunchObj(spitterPos.x, spitterPos.y, 0f, PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, true, 17, spitterObj);
-				ballObj = bubbleGumBall;
+				ballObj = BubbleGumBall.LaunchObj(spitterPos.x, spitterPos.y, 0f, PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, true, 17, spitterObj);
 				ballObj.vel.set(PigGameObj.scrapVec1);
 				ballObj.vel.multiply(ballObj.newMaxSpeed);
 			}
@@ -102,42 +95,36 @@ public sealed class EightBallSpitter : AnimSpriteObj
 			{
 				// Takes the spitter's own position rather than spitterPos, so the class 79
 				// override does not move it; only its velocity follows the spit direction.
-				MobPinataObj mobPinataObj = MobPinataObj.LaunchObj(spitterObj.pos, 0f);
-				ballObj = mobPinataObj;
+				ballObj = MobPinataObj.LaunchObj(spitterObj.pos, 0f);
 				ballObj.vel.set(PigGameObj.scrapVec1);
 				ballObj.vel.multiply(ballObj.newMaxSpeed);
 			}
 			else if (passedClassTypeSpit == 821)
 			{
-				BeerBall beerBall = BeerBall.LaunchObj(spitterPos.x, spitterPos.y, 0f, PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, true, 29, spitterObj);
-				ballObj = beerBall;
+				ballObj = BeerBall.LaunchObj(spitterPos.x, spitterPos.y, 0f, PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, true, 29, spitterObj);
 				ballObj.vel.set(PigGameObj.scrapVec1);
 				ballObj.vel.multiply(ballObj.newMaxSpeed);
 			}
 			else if (passedClassTypeSpit == 822)
 			{
-				BowlingBall bowlingBall = BowlingBall.LaunchObj(spitterPos.x, spitterPos.y, 0f, PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, true, 32, spitterObj);
 				// No velocity is set here, so this ball keeps whatever LaunchObj gave it.
-				ballObj = bowlingBall;
+				ballObj = BowlingBall.LaunchObj(spitterPos.x, spitterPos.y, 0f, PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, true, 32, spitterObj);
 			}
 			else if (passedClassTypeSpit == 826)
 			{
-				CigarBall cigarBall = CigarBall.LaunchObj(spitterPos.x, spitterPos.y, 0f, PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, true, spitterObj);
-				ballObj = cigarBall;
+				ballObj = CigarBall.LaunchObj(spitterPos.x, spitterPos.y, 0f, PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, true, spitterObj);
 				ballObj.vel.set(PigGameObj.scrapVec1);
 				ballObj.vel.multiply(ballObj.newMaxSpeed);
 			}
 			else if (passedClassTypeSpit == 828)
 			{
-				ScrubSpongeBall scrubSpongeBall = ScrubSpongeBall.LaunchObj(spitterPos.x, spitterPos.y, 0f, PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, true, spitterObj);
-				ballObj = scrubSpongeBall;
+				ballObj = ScrubSpongeBall.LaunchObj(spitterPos.x, spitterPos.y, 0f, PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, true, spitterObj);
 				ballObj.vel.set(PigGameObj.scrapVec1);
 				ballObj.vel.multiply(ballObj.newMaxSpeed);
 			}
 			else if (passedClassTypeSpit == 829)
 			{
-				BarfBlob barfBlob = BarfBlob.LaunchObj(spitterPos.x, spitterPos.y, 0f, PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, true, spitterObj);
-				ballObj = barfBlob;
+				ballObj = BarfBlob.LaunchObj(spitterPos.x, spitterPos.y, 0f, PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, true, spitterObj);
 				ballObj.vel.set(PigGameObj.scrapVec1);
 				ballObj.vel.multiply(ballObj.newMaxSpeed);
 			}
@@ -153,8 +140,7 @@ public sealed class EightBallSpitter : AnimSpriteObj
 			}
 			else if (passedClassTypeSpit == 840)
 			{
-				BowlingPillBugBall bowlingPillBugBall = BowlingPillBugBall.LaunchObj(spitterPos.x, spitterPos.y, 0f, PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, true, 44, spitterObj);
-				ballObj = bowlingPillBugBall;
+				ballObj = BowlingPillBugBall.LaunchObj(spitterPos.x, spitterPos.y, 0f, PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, true, 44, spitterObj);
 			}
 			else
 			{
@@ -195,8 +181,7 @@ public sealed class EightBallSpitter : AnimSpriteObj
 				}
 				else if (passedClassTypeSpit == 82)
 				{
-					PillBugOnFoot pillBugOnFoot = (PillBugOnFoot)pigGameObj;
-					ballObj = pillBugOnFoot;
+					ballObj = (PillBugOnFoot)pigGameObj;
 				}
 				else if (passedClassTypeSpit == 100)
 				{

@@ -255,10 +255,9 @@ public sealed class ElectricityNode : AnimSpriteObj
       }
     break;
     case 2:
-    MidGame mg = MidGame.staticMidGame;
     // While on, players and balls whose centre lies in the zone are hit every frame they stay
     // inside.
-    foreach (Player o in mg.playerList) {
+    foreach (Player o in MidGame.staticMidGame.playerList) {
       if (o != null && o.CollOn() && !o.Deleted() && (targetRec.inside(o.pos.x, o.pos.y)))
       {
         o.shockPig();
@@ -291,7 +290,6 @@ public sealed class ElectricityNode : AnimSpriteObj
   public override void Draw()
 	{
 
-    int cycle = 1;
 		currentAnim.ClampFrameNum();
     currentAnim.CurrentFrame(0);
     currentAnim.ClampFrameNum();

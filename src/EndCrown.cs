@@ -55,8 +55,7 @@ public sealed class EndCrown : AnimSpriteObj
 	{
 		currentState = newState;
 		currentStateTime = 0f;
-		int state = currentState;
-		if (state != 0)
+		if (currentState != 0)
 		{
 			return;
 		}
@@ -169,8 +168,7 @@ public sealed class EndCrown : AnimSpriteObj
 	private void UpdateStates(float timeStep)
 	{
 		currentStateTime += timeStep;
-		int state = currentState;
-		if (state != 0)
+		if (currentState != 0)
 		{
 			return;
 		}

@@ -56,8 +56,7 @@ public sealed class EndPigHead : AnimSpriteObj
 	{
 		currentState = newState;
 		currentStateTime = 0f;
-		int state = currentState;
-		if (state != 0)
+		if (currentState != 0)
 		{
 			return;
 		}
@@ -170,8 +169,7 @@ public sealed class EndPigHead : AnimSpriteObj
 	private void UpdateStates(float timeStep)
 	{
 		currentStateTime += timeStep;
-		int state = currentState;
-		if (state != 0)
+		if (currentState != 0)
 		{
 			return;
 		}

@@ -356,8 +356,7 @@ public sealed class Explosion : FxObj
 	{
 		this.currentState = newState;
 		this.currentStateTime = 0f;
-		int state = this.currentState;
-		if (state != Explosion.STATE_ON)
+		if (this.currentState != Explosion.STATE_ON)
 		{
 		}
 		else
@@ -426,12 +425,10 @@ public sealed class Explosion : FxObj
 		{
 			return;
 		}
-		float step = frameTime.GetStep();
-		float scaledStep = step * this.lm;
+		float scaledStep = frameTime.GetStep() * this.lm;
 		this.currentStateTime += scaledStep;
 		this.soundTimer.update(scaledStep);
-		int state = this.currentState;
-		if (state != Explosion.STATE_ON)
+		if (this.currentState != Explosion.STATE_ON)
 		{
 		}
 		else

@@ -84,8 +84,7 @@ public sealed class ExplosionBig : FxObj
 		float step = frameTime.GetStep();
 		float prevStateTime = this.currentStateTime;
 		this.currentStateTime += step;
-		int state = this.currentState;
-		if (state != ExplosionBig.STATE_ON)
+		if (this.currentState != ExplosionBig.STATE_ON)
 		{
 		}
 		else

@@ -287,8 +287,7 @@ public sealed class FireBall : BallObj
         // attribute.
         if (otherBallObj.specialAttribute == 28)
         {
-            IceCubeObj otherIceCubeObj = (IceCubeObj)otherBallObj;
-            otherIceCubeObj.melting = true;
+            ((IceCubeObj)otherBallObj).melting = true;
         }
 
         base.BallHit(otherBallObj);
