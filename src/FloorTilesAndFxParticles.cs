@@ -366,8 +366,7 @@ public sealed class FxAirSuck : ChunksObj {
 		SetState(0);
 	}
 	public static FxAirSuck Launch() {
-		FxAirSuck result = FxAirSuck.LaunchInternal();
-		return result;
+		return FxAirSuck.LaunchInternal();
 	}
 	private static FxAirSuck LaunchInternal() {
 		float halfAngleRange = MathHelp.toRadians(FxInfoPack.staticPack.launchAngleRange * 0.5f);
@@ -614,8 +613,7 @@ public sealed class FxAttractParticles : ChunksObj {
 		SetState(0);
 	}
 	public static FxAttractParticles Launch() {
-		FxAttractParticles result = FxAttractParticles.LaunchInternal();
-		return result;
+		return FxAttractParticles.LaunchInternal();
 	}
 	private static FxAttractParticles LaunchInternal() {
 		float halfAngleRange = MathHelp.toRadians(FxInfoPack.staticPack.launchAngleRange * 0.5f);

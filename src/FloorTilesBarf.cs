@@ -42,10 +42,9 @@ public sealed class FloorTilesBarf : WallBlock
 		// scrubbing.
 		if (bumpBall.classType == 828)
 		{
-			ScrubSpongeBall scrubSpongeBall = (ScrubSpongeBall)bumpBall;
 			// Explode returns false for a tile already dying, so one tile is counted as scrubbed
 			// once at most.
-			if (scrubSpongeBall.IsScrubbing() && Explode(null))
+			if (((ScrubSpongeBall)bumpBall).IsScrubbing() && Explode(null))
 			{
 				ScrubSpongeBall.MakeScrubBubbles(pos);
 				// A sponge ball with no last eater still counts toward the goal, but no player is

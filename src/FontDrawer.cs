@@ -357,9 +357,8 @@ public sealed class FontDrawer : DrawObj
 		//the string starts as normal, and a special string is done so quickly that we just call that a standard transition
 		for (int i = initialIndex; i < ret.Length; i++)
 		{
-			char current = ret[i];
 			//if this character is a special character, turn off special
-			if (current == specialChar)
+			if (ret[i] == specialChar)
 			{
 				// Every '^' toggles the mode; an unclosed marker leaves the rest in the special
 				// colour.

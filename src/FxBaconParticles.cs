@@ -131,8 +131,7 @@ public sealed class FxBaconParticles : FxChunksGeneral
     {
         base.IdleUpdate(frameTime);
         float step = frameTime.GetStep() * lm;
-        float len = vel.length();
-        if (len < 0.001f)
+        if (vel.length() < 0.001f)
         {
             // Runs once per use: the steam puff spawns and the leftover launch motion is cleared
             // at the moment velocity first drops to about zero.

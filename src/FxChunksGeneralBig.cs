@@ -833,7 +833,6 @@ public sealed class FxDecalMaker : FxObj
 			
 			moveDistFrame += posDist;
 
-			float sizeUse;
 			// moveFrameUse is a per-frame copy, so the loop condition uses the unscaled step while
 			// moveDistFrame keeps the scaled remainder for later frames.
 			float moveFrameUse = moveDistFrame;

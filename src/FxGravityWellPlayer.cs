@@ -83,8 +83,7 @@ public sealed class FxGravityWellPlayer : ChunksObj
 	/// </summary>
 	public static FxGravityWellPlayer Launch()
 	{
-		FxGravityWellPlayer result = LaunchInternal();
-		return result;
+		return LaunchInternal();
 	}
 
 	private static FxGravityWellPlayer LaunchInternal()

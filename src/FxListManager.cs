@@ -25,8 +25,7 @@ public sealed class FxListManager
 
 	public bool NewFxSpark(FxObj newFx)
 	{
-		bool result = NewFxSparkInternal(newFx, fxList);
-		return result;
+		return NewFxSparkInternal(newFx, fxList);
 	}
 
 	public void DeleteAll()

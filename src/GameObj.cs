@@ -87,20 +87,17 @@ public class GameObj : BaseObj
 
 	public static float ReadFloat(BinaryReader file)
 	{
-		float ret = file.ReadSingle();
-		return ret;
+		return file.ReadSingle();
 	}
 
 	public static int ReadInt(BinaryReader file)
 	{
-		int ret = file.ReadInt32();
-		return ret;
+		return file.ReadInt32();
 	}
 
 	public static bool ReadBoolean(BinaryReader file)
 	{
-		bool ret = file.ReadBoolean();
-		return ret;
+		return file.ReadBoolean();
 	}
 
 	public static void WriteFileOpen(StreamWriter file)

@@ -285,8 +285,7 @@ public sealed class GravityWell : WallBlock
 	private void UpdatePulling(FrameTime frameTime)
 	{
 		float step = frameTime.GetStep() * lm;
-		MidGame staticMidGame = MidGame.staticMidGame;
-		Player[] playerList = staticMidGame.playerList;
+		Player[] playerList = MidGame.staticMidGame.playerList;
 		fxTimer.update(step);
 		// Strength ramps from 0 to 0.05 while expanding and back down to 0 while collapsing.
 		// Pulling uses the full value of 1, which is 20 times the expand peak.

@@ -212,7 +212,6 @@ public sealed class HudObj : SpriteGameObj
 			// Sheet cell size in pixels; sprite origins are given as cell index times this, e.g. 7
 			// * 32 = 224 for the crown's x.
 			int cellSize = 32;
-			int defaultCellHeight = 32;
 			int tallCellHeight = 48;
 			HudObj.hudSmallWinCrown = HudObj.HudSpriteSetup("data/playeranims.png", 7 * cellSize, 4 * cellSize, cellSize, cellSize, 2f);
 			HudObj.hudFrame = HudObj.HudSpriteSetup("data/playeranims.png", 2 * cellSize, 5 * cellSize, 2 * cellSize, cellSize, 2f);

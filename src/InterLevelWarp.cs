@@ -145,8 +145,7 @@ public sealed class InterLevelWarp : MapTouchWorldNode {
 		} // end switch
 	}
 	public override int CycleAnim (int dir) {
-		int animNext = currentAnimation.AnimIndex();
-		return ( animNext );
+		return ( currentAnimation.AnimIndex() );
 	}
 	public static void StaticLoad () {
 		// The sprite set is shared by all instances and built once; the indices passed here match
@@ -578,8 +577,7 @@ public sealed class InterLevelWarp : MapTouchWorldNode {
 					// A class 803 ball with an extra value above zero is converted in the mouth
 					// before being eaten, which keeps that state across the level change.
 					if ( ballGrabClassType == 803 && ballGrabExtraInt > 0 ) {
-						var eightBall = (EightBall)ballToEat;
-						eightBall.ConvertToPillbugInPigMouth( 0, false );
+						((EightBall)ballToEat).ConvertToPillbugInPigMouth( 0, false );
 					}
 					ballToEat.WarpReset();
 					MidGame.staticMidGame.mapPlayerNew.EatThisBall( ballToEat );

@@ -234,8 +234,7 @@ using System.IO;
                     moverList[i].CollOn(moverList[i].collOnOld);
 
                     if (moverList[i].classType == 72) {
-                        UnlockMoverDoor moverDoor = (UnlockMoverDoor)moverList[i];
-                        moverDoor.StartOpening();
+                        ((UnlockMoverDoor)moverList[i]).StartOpening();
                     }
 
                     moverList[i] = null;
