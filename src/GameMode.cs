@@ -241,8 +241,7 @@ public class GameMode{
 	// Win the biggest pile of yellow balls
 	protected void SortMostYellowBalls(int mostTest){
 
-		MidGame midGame = MidGame.staticMidGame;
-		Player[] playerList = midGame.playerList;
+		Player[] playerList = MidGame.staticMidGame.playerList;
 		Player tempObj;
 
 		// Clearing to -1 first matters: the exclusion test below reads all four slots, and a stale
@@ -286,8 +285,7 @@ public class GameMode{
 	}
 
 	protected void SortMostHealth(int mostTest){
-		MidGame midGame = MidGame.staticMidGame;
-		Player[] playerList = midGame.playerList;
+		Player[] playerList = MidGame.staticMidGame.playerList;
 		Player tempObj;
 
 		for(int i = 0; i < playerWinIndex.Length; ++i){
@@ -322,8 +320,7 @@ public class GameMode{
 	}
 
 	protected void SortMostBossDamage(int mostTest){
-		MidGame midGame = MidGame.staticMidGame;
-		Player[] playerList = midGame.playerList;
+		Player[] playerList = MidGame.staticMidGame.playerList;
 		Player tempObj;
 
 		for(int i = 0; i < playerWinIndex.Length; ++i){
@@ -358,8 +355,7 @@ public class GameMode{
 	}
 
 	protected void SortMostBreaks(int mostTest){
-	MidGame midGame = MidGame.staticMidGame;
-	Player[] playerList = midGame.playerList;
+	Player[] playerList = MidGame.staticMidGame.playerList;
 	Player tempObj;
 
 	for(int i = 0; i < playerWinIndex.Length; ++i){
@@ -394,8 +390,7 @@ public class GameMode{
 	}
 
 	protected void SortMostScrubs(int mostTest){
-		MidGame midGame = MidGame.staticMidGame;
-		Player[] playerList = midGame.playerList;
+		Player[] playerList = MidGame.staticMidGame.playerList;
 		Player tempObj;
 
 		for(int i = 0; i < playerWinIndex.Length; ++i){
@@ -430,8 +425,7 @@ public class GameMode{
 	}
 
 	protected void SortMostSandwiches(int mostTest){
-		MidGame midGame = MidGame.staticMidGame;
-		Player[] playerList = midGame.playerList;
+		Player[] playerList = MidGame.staticMidGame.playerList;
 		Player tempObj;
 
 		for(int i = 0; i < playerWinIndex.Length; ++i){
@@ -466,8 +460,7 @@ public class GameMode{
 	}
 
 	protected void SortMostTiePearls(int mostTest){
-		MidGame midGame = MidGame.staticMidGame;
-		Player[] playerList = midGame.playerList;
+		Player[] playerList = MidGame.staticMidGame.playerList;
 		Player tempObj;
 
 		for(int i = 0; i < playerWinIndex.Length; ++i){
@@ -502,8 +495,7 @@ public class GameMode{
 	}
 
 	protected void SortMostHoles(int mostTest){
-		MidGame midGame = MidGame.staticMidGame;
-		Player[] playerList = midGame.playerList;
+		Player[] playerList = MidGame.staticMidGame.playerList;
 		Player tempObj;
 
 		for(int i = 0; i < playerWinIndex.Length; ++i){
@@ -538,8 +530,7 @@ public class GameMode{
 	}
 
 	protected void SortMostDartboards(int mostTest){
-		MidGame midGame = MidGame.staticMidGame;
-		Player[] playerList = midGame.playerList;
+		Player[] playerList = MidGame.staticMidGame.playerList;
 		Player tempObj;
 
 		for(int i = 0; i < playerWinIndex.Length; ++i){
@@ -574,8 +565,7 @@ public class GameMode{
 	}
 
 	protected void SortMostToiletTime(int mostTest){
-		MidGame midGame = MidGame.staticMidGame;
-		Player[] playerList = midGame.playerList;
+		Player[] playerList = MidGame.staticMidGame.playerList;
 		Player tempObj;
 
 		for(int i = 0; i < playerWinIndex.Length; ++i){
@@ -624,8 +614,7 @@ public class GameMode{
 	}
 
 	protected void SortMostBarfies(int mostTest){
-		MidGame midGame = MidGame.staticMidGame;
-		Player[] playerList = midGame.playerList;
+		Player[] playerList = MidGame.staticMidGame.playerList;
 		Player tempObj;
 
 		for(int i = 0; i < playerWinIndex.Length; ++i){
@@ -660,8 +649,7 @@ public class GameMode{
 	}
 
 	protected void SortMostRaces(int mostTest){
-		MidGame midGame = MidGame.staticMidGame;
-		Player[] playerList = midGame.playerList;
+		Player[] playerList = MidGame.staticMidGame.playerList;
 		Player tempObj;
 
 		for(int i = 0; i < playerWinIndex.Length; ++i){
@@ -696,8 +684,7 @@ public class GameMode{
 	}
 
 	protected void SortMostNests(int mostTest){
-		MidGame midGame = MidGame.staticMidGame;
-		Player[] playerList = midGame.playerList;
+		Player[] playerList = MidGame.staticMidGame.playerList;
 		Player tempObj;
 
 		for(int i = 0; i < playerWinIndex.Length; ++i){
@@ -732,8 +719,7 @@ public class GameMode{
 	}
 
 	protected void SortMostButtHurt(int mostTest){
-		MidGame level = MidGame.staticMidGame;
-		Player[] playerList = level.playerList;
+		Player[] playerList = MidGame.staticMidGame.playerList;
 		Player tempObj;
 
 		for(int i = 0; i < playerWinIndex.Length; ++i){
@@ -768,8 +754,7 @@ public class GameMode{
 	}
 
 	protected void SortMostStarCount(int mostTest){
-		MidGame level = MidGame.staticMidGame;
-		Player[] playerList = level.playerList;
+		Player[] playerList = MidGame.staticMidGame.playerList;
 		Player tempObj;
 
 		for(int i = 0; i < playerWinIndex.Length; ++i){
@@ -804,8 +789,7 @@ public class GameMode{
 	}
 
 	protected void SortMostTrash(int mostTest){
-		MidGame level = MidGame.staticMidGame;
-		Player[] playerList = level.playerList;
+		Player[] playerList = MidGame.staticMidGame.playerList;
 		Player tempObj;
 
 		for(int i = 0; i < playerWinIndex.Length; ++i){
@@ -874,8 +858,7 @@ public class GameMode{
 	/// health. It returns -1 when none or several qualify.
 	/// </summary>
 	protected int onlyOnePlayerAlive(){
-		MidGame midGame = MidGame.staticMidGame;
-		Player[] playerList = midGame.playerList;
+		Player[] playerList = MidGame.staticMidGame.playerList;
 		Player tempObj;
 		int toReturn = -1;
 		int count = 0;

@@ -40,9 +40,7 @@ public sealed class GameModeAsteroid : GameMode
         // Starting at 1 means the first aimed shot is the fifth launch, not the first.
         attackIndex = 1;
 
-        MidGame midGameObj = MidGame.staticMidGame;
-
-        foreach (Player playerObj in midGameObj.playerList)
+        foreach (Player playerObj in MidGame.staticMidGame.playerList)
         {
             if (playerObj != null && playerObj.CollOn() == true && playerObj.Deleted() == false)
             {

@@ -123,8 +123,7 @@ public sealed class GameModeBarfBall : GameMode
             }
             else
             {
-                MidGame midGameObj = MidGame.staticMidGame;
-                Player playerObj = midGameObj.playerList[thisPlayer.myFavoritePigIndex];
+                Player playerObj = MidGame.staticMidGame.playerList[thisPlayer.myFavoritePigIndex];
                 PigGameObj.scrapVec1.set(playerObj.pos);
             }
 

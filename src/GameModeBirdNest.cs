@@ -101,9 +101,7 @@ public sealed class GameModeBirdNest : GameMode
 
     public override float getPlayerScoreLerp(Player player)
     {
-        float g = (float)player.NestCount() / (float)levelGoal;
-
-        return g;
+        return (float)player.NestCount() / (float)levelGoal;
     }
 
     public override void CheckTargetObj(Player thisPlayer)

@@ -147,9 +147,7 @@ public sealed class GameModeCircleDamage : GameMode
             }
         }
 
-        MidGame midGameObj = MidGame.staticMidGame;
-
-        foreach(Player playerObj in midGameObj.playerList)
+        foreach(Player playerObj in MidGame.staticMidGame.playerList)
         {
             if(playerObj != null && playerObj.CollOn() == true && playerObj.Deleted() == false)
             {

@@ -64,8 +64,7 @@ playTimer.update(timestep);
 
 private int CountLiveBlocks()
 {
-MidGame midGame = MidGame.staticMidGame;
-Player[] players = midGame.playerList;
+Player[] players = MidGame.staticMidGame.playerList;
 // Resets per-player seconds before summing; assumes playerList is at least as long as
 // playerWinIndex.
 for(int i = 0; i < playerWinIndex.Length; i++)

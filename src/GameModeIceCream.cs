@@ -38,8 +38,7 @@ public sealed class GameModeIceCream : GameMode
         IceCreamObj.soundSplatTimer.Delay(800f);
         GameModeIceCream.speedState = GameModeIceCream.STATE_SPEED_NORMAL;
         this.scoreName = "Ice Cream";
-        MidGame staticMidGame = MidGame.staticMidGame;
-        Player[] playerList = staticMidGame.playerList;
+        Player[] playerList = MidGame.staticMidGame.playerList;
         for (int i = 0; i < playerList.Length; i++)
         {
             Player player = playerList[i];

@@ -73,8 +73,7 @@ public sealed class GameModeSpitOut : GameMode
 
 	public override void Draw()
 	{
-		MidGame midGame = MidGame.staticMidGame;
-		Player[] playerList = midGame.playerList;
+		Player[] playerList = MidGame.staticMidGame.playerList;
 		for (int i = 0; i < playerList.Length; i++)
 		{
 			Player player = playerList[i];

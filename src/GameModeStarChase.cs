@@ -80,8 +80,7 @@ public sealed class GameModeStarChase : GameMode
 	public override void PigDamaged(Player thisPig)
 	{
 		// A damaged pig drops a temporary star where it stands.
-		StarObj starObj = StarObj.LaunchObj(thisPig.pos.x, thisPig.pos.y, null);
-		starObj.NewTempStar();
+		StarObj.LaunchObj(thisPig.pos.x, thisPig.pos.y, null).NewTempStar();
 	}
 
 	public override HudSprite getBeginGameIcon()
@@ -100,8 +99,7 @@ public sealed class GameModeStarChase : GameMode
 	/// </summary>
 	public void TestAchievementVsPillBugs()
 	{
-		MidGame midGame = MidGame.staticMidGame;
-		Player[] playerList = midGame.playerList;
+		Player[] playerList = MidGame.staticMidGame.playerList;
 		bool noCpuHasStars = true;
 		for (int i = 0; i < playerList.Length; i++)
 		{

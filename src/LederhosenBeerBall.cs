@@ -332,9 +332,8 @@ public sealed class LederhosenBeerBall : BallGrabObj {
 	}
 
 	public override void HitWallBounce(CollHit collHit) {
-		PigGameObj pigGameObj = (PigGameObj)collHit.gameObj;
 		// Tap-class objects do not bounce the mug, so it can reach the tap's fill point.
-		if (pigGameObj.classType != 109) {
+		if (((PigGameObj)collHit.gameObj).classType != 109) {
 			base.HitWallBounce(collHit);
 		}
 	}
@@ -434,8 +433,7 @@ public sealed class LederhosenBeerBall : BallGrabObj {
 			for (int i = 0; i < LederhosenBeerTap.objList.Length; i++) {
 				LederhosenBeerTap lederhosenBeerTap = LederhosenBeerTap.objList[i];
 				if (lederhosenBeerTap != null && !lederhosenBeerTap.Deleted() && !lederhosenBeerTap.IsBrokenTap()) {
-					PigGameObj pigGameObj = MidGame.CurrentLevel().LineHitWallObjs4(pos, lederhosenBeerTap.pos, 1, 109, -1, -1);
-					if (pigGameObj == null) {
+					if (MidGame.CurrentLevel().LineHitWallObjs4(pos, lederhosenBeerTap.pos, 1, 109, -1, -1) == null) {
 						seekTargetObj = lederhosenBeerTap;
 						break;
 					}
@@ -474,8 +472,7 @@ public sealed class LederhosenBeerBall : BallGrabObj {
 			if (seekTargetObj.classType == 109) {
 				// GetBeerTargetPos writes its result into the shared PigGameObj.scrapVec1, so the
 				// copy must be made at once, before scrapVec1 is reused as scratch below.
-				LederhosenBeerTap lederhosenBeerTap = (LederhosenBeerTap)seekTargetObj;
-				lederhosenBeerTap.GetBeerTargetPos();
+				((LederhosenBeerTap)seekTargetObj).GetBeerTargetPos();
 				seekTargetPos.set(PigGameObj.scrapVec1);
 			}
 			else {

@@ -35,10 +35,9 @@ public partial class LevelObj : PigGameObj
 			// used by BallSpawner.
 			if(obj != null && obj.classType == 11)
 			{
-				BallSpawner spawner = (BallSpawner)obj;
 				// Spawners finish spawning here, before the ball lists are prepped below, so
 				// spawned balls get their final prep too.
-				spawner.CompleteSpawn();
+				((BallSpawner)obj).CompleteSpawn();
 			}
 		}
 		

@@ -1141,8 +1141,7 @@ public partial class LevelObj : PigGameObj
 			checkList[checkListCurr++] = pigGameObj;
 			if (pigGameObj.classType == 25)
 			{
-				FloorTilesShadows floorTilesShadows = (FloorTilesShadows)pigGameObj;
-				floorTilesShadows.UnlockHide();
+				((FloorTilesShadows)pigGameObj).UnlockHide();
 			}
 		}
 		while (pigGameObj != null && ++foundCount < maxFound);
@@ -1171,8 +1170,7 @@ public partial class LevelObj : PigGameObj
 			checkList[checkListCurr++] = pigGameObj;
 			if (pigGameObj.classType == 25)
 			{
-				FloorTilesShadows floorTilesShadows = (FloorTilesShadows)pigGameObj;
-				floorTilesShadows.TriggerActivate();
+				((FloorTilesShadows)pigGameObj).TriggerActivate();
 			}
 		}
 		while (pigGameObj != null && ++foundCount < maxFound);

@@ -193,8 +193,7 @@ public partial class LevelObj : PigGameObj
 	{
 		if (!this.levelGoalReached && !this.inIntro)
 		{
-			MidGame staticMidGame = MidGame.staticMidGame;
-			Player[] playerList = staticMidGame.playerList;
+			Player[] playerList = MidGame.staticMidGame.playerList;
 			int bestBallCount = thisPig.ballCount + plusSize;
 			float bestDistance = attackRange;
 			int bestIndex = -1;

@@ -945,11 +945,9 @@ public sealed class LevelStartScreen : PigMenuScrollBar
     {
         LevelObj currLevel = MidGame.CurrentLevel();
 
-        GameMode currMode = MidGame.GetCurrentGameMode();
-
         // Runs every frame outside the slide-in, so a toggle of easyModeWanted takes effect
         // straight away.
-        currMode.SetEasyMode();
+        MidGame.GetCurrentGameMode().SetEasyMode();
         MidGame.easyModeSet = MidGame.easyModeWanted;
 
         if (MidGame.easyModeWanted)
@@ -1684,8 +1682,7 @@ public sealed class LevelStartScreen : PigMenuScrollBar
     {
         if (currentButton.getButtonActioner().IsGenericActioner())
         {
-            GenericButtonActioner gbr = (GenericButtonActioner)currentButton.getButtonActioner();
-            return gbr.functionIndex;
+            return ((GenericButtonActioner)currentButton.getButtonActioner()).functionIndex;
         }
         return -1;
     }
@@ -1701,8 +1698,7 @@ public sealed class LevelStartScreen : PigMenuScrollBar
             if (!disguiseButtons[i].manualDraw)
             {
                 setCurrentButtonMoveCursor(disguiseButtons[i]);
-                GenericButtonActioner gbr = (GenericButtonActioner)disguiseButtons[i].getButtonActioner();
-                return gbr.functionIndex;
+                return ((GenericButtonActioner)disguiseButtons[i].getButtonActioner()).functionIndex;
             }
         }
         return -1;
@@ -1715,8 +1711,7 @@ public sealed class LevelStartScreen : PigMenuScrollBar
             if (!powerupButtons[i].manualDraw)
             {
                 setCurrentButtonMoveCursor(powerupButtons[i]);
-                GenericButtonActioner gbr = (GenericButtonActioner)powerupButtons[i].getButtonActioner();
-                return gbr.functionIndex;
+                return ((GenericButtonActioner)powerupButtons[i].getButtonActioner()).functionIndex;
             }
         }
         return -1;
