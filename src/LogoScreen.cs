@@ -155,7 +155,6 @@ public sealed class LogoScreen : MenuObj
 		// sub-screens are built only on first load.
 		if (this.logoFrame == null)
 		{
-			int newWidth = 32;
 			this.logoFrame = MenuObj.HudSpriteSetup("data/pigeatball_logo_screen.png", 0, 0, 512, 512, 2f);
 			this.howtoFrame = MenuObj.HudSpriteSetup("data/how_to_play_screen.png", 0, 0, 512, 512, 2f);
 			OuyaButtonArt.StaticLoad();

@@ -298,9 +298,6 @@ public sealed class MapGoalPearl : MapGameObj
 		// its shadow.
 		scrapDrawVec1.y -= mapShadowYOfs;
 
-		float columnYOfs = 1f;
-		float rowXOfs = 1f;
-
 		pearlFrameAnim.Draw(scrapDrawVec1, angle, origin, scrapDrawVec2, drawColor.r, drawColor.g, drawColor.b, drawColor.a);
 
 		// The frame is always drawn. The prize and its shine are drawn only once the prize is won,

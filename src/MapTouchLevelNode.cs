@@ -110,8 +110,7 @@ public sealed class MapTouchLevelNode : MapTouchObj
 			int dotIndex = newLevelName.IndexOf('.');
 			if (dotIndex >= 0)
 			{
-				string baseName = newLevelName.Substring(0, dotIndex);
-				newLevelName = baseName;
+				newLevelName = newLevelName.Substring(0, dotIndex);
 			}
 			
 			// There is no bounds check, so adding more names than levelNodeNames holds throws.

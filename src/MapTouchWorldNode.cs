@@ -822,8 +822,7 @@ public class MapTouchWorldNode : MapTouchObj{
 		
 		if (drawMenuSpecial)
 		{
-			LevelObj level = MidGame.CurrentLevel();
-			level.GetNewMenuSpecialDrawObj(this);
+			MidGame.CurrentLevel().GetNewMenuSpecialDrawObj(this);
 		}
 	}
 	

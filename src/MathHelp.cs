@@ -271,9 +271,7 @@ public sealed class MathHelp
 		float ang2 = VectorToAng(dir2);
 		ang2 = ang2 < 3.1415927f ? (ang2+(2.0f * 3.1415927f)) : ang2;
 		
-		float diff = Mathf.Abs(ang1-ang2);
-		
-		return diff;
+		return Mathf.Abs(ang1-ang2);
 	}
 	
 	/// <summary>
@@ -407,10 +405,7 @@ public sealed class MathHelp
 	
 	public static float Lerp(float start, float end, float lerpVal)
 	{
-		float dist = end-start;
-		float retVal = (dist*lerpVal)+start;
-		
-		return retVal;
+		return ((end-start)*lerpVal)+start;
 	}
 	
 	public static float toRadians(float angle)

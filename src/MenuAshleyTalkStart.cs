@@ -67,8 +67,7 @@ public sealed class MenuAshleyTalkStart : MenuCharTalkBasic
 		// index 0.
 		if (mapTouchObj.classType == 32)
 		{
-			AshleyFloating floatingAshley = (AshleyFloating)mapTouchObj;
-			talkingIndex = floatingAshley.talkingIndex;
+			talkingIndex = ((AshleyFloating)mapTouchObj).talkingIndex;
 		}
 		
 		int usedTalkingIndex = talkingIndex;

@@ -261,7 +261,6 @@ public class MenuCharTalkBasic : MenuCharacterTalkBase
         switch (talkState)
         {
             case (TALK_STATE_GENERAL):
-                int talkIndex = 0;
 
                 // When exchangeCount has passed the number checked against, it wraps to 0 so the
                 // conversations cycle. lastTouch must be non-null here.

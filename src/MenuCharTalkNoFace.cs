@@ -138,9 +138,7 @@ public sealed class MenuCharTalkNoFace : PigMenu
 
     public override void callFunction(ButtonActioner actioner)
     {
-        int index = ((GenericButtonActioner)actioner).functionIndex;
-
-        switch (index)
+        switch (((GenericButtonActioner)actioner).functionIndex)
         {
             case (DONE_BUTTON):
                 // Presses are ignored once the menu is no longer current, so an extra press after
