@@ -415,8 +415,7 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
         if ((newTalkState == 0) && (newTalkSubState == -1))
         {
             MapTouchObj mto = MidGame.staticMidGame.mapPlayerNew.lastTouchObj;
-            bool pearlFound = MidGame.staticMidGame.LevelNodePearlWon(mto.levelNodeNames[0]);
-            if (pearlFound)
+            if (MidGame.staticMidGame.LevelNodePearlWon(mto.levelNodeNames[0]))
             {
                 SetCharState(4);
             }
@@ -620,10 +619,9 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
                 case NEXT_BUTTON:
                 case SKIP_BUTTON:
                 MapTouchObj mto = MidGame.staticMidGame.mapPlayerNew.lastTouchObj;
-                bool pearlFound = MidGame.staticMidGame.LevelNodePearlWon(mto.levelNodeNames[0]);
                 // With the pearl found the first level is chosen; otherwise the first titled level
                 // with no medal is picked, and index 0 if all have one.
-                if (pearlFound)
+                if (MidGame.staticMidGame.LevelNodePearlWon(mto.levelNodeNames[0]))
                 {
                     currentLevelIndex = 0;
                 }
@@ -658,8 +656,7 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
                 else if (charState == 0 || charState == 2)
                 {
                     MapTouchObj backTouchObj = MidGame.staticMidGame.mapPlayerNew.lastTouchObj;
-                    bool backPearlFound = MidGame.staticMidGame.LevelNodePearlWon(backTouchObj.levelNodeNames[0]);
-                    if (backPearlFound)
+                    if (MidGame.staticMidGame.LevelNodePearlWon(backTouchObj.levelNodeNames[0]))
                     {
                         SetCharState(4);
                     }
@@ -713,8 +710,7 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
                             // Counts finished exchanges on this map node.
                             mto.exchangeCount++;
                             activeExchange = null;
-                            bool pearlFound = MidGame.staticMidGame.LevelNodePearlWon(mto.levelNodeNames[0]);
-                            if (pearlFound)
+                            if (MidGame.staticMidGame.LevelNodePearlWon(mto.levelNodeNames[0]))
                             {
                                 SetCharState(4);
                             }
@@ -762,8 +758,7 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
                 if (charState == 0 || charState == 1 || charState == 2)
                 {
                     MapTouchObj mto = MidGame.staticMidGame.mapPlayerNew.lastTouchObj;
-                    bool pearlFound = MidGame.staticMidGame.LevelNodePearlWon(mto.levelNodeNames[0]);
-                    if (pearlFound)
+                    if (MidGame.staticMidGame.LevelNodePearlWon(mto.levelNodeNames[0]))
                     {
                         SetCharState(4);
                     }

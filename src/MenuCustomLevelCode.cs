@@ -403,10 +403,9 @@ public sealed class MenuCustomLevelCode : ScrollUnityPigMenu
 
 	public override void callFunction(ButtonActioner actioner)
 	{
-		int functionIndex = ((GenericButtonActioner)actioner).functionIndex;
 		// Only the retry button is handled here; level cards arrive through
 		// callFunctionCustomLevel.
-		if (functionIndex != MenuCustomLevelCode.RETRY_BUTTON)
+		if (((GenericButtonActioner)actioner).functionIndex != MenuCustomLevelCode.RETRY_BUTTON)
 		{
 			return;
 		}

@@ -89,8 +89,7 @@ public sealed class MenuDailyLevelAdd : UnityPigMenu
 
     public override void callFunction(ButtonActioner actioner)
     {
-        int functionIdx = ((GenericButtonActioner)actioner).functionIndex;
-        if (functionIdx == UPDATE_BUTTON)
+        if (((GenericButtonActioner)actioner).functionIndex == UPDATE_BUTTON)
         {
             // The menu is hidden before the date is saved and back is pressed, so the input takes
             // no more keys during the change.

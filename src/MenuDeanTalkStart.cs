@@ -119,8 +119,7 @@ public sealed class MenuDeanTalkStart : MenuCharTalkBasic
 		this.leftHeadDraw = false;
 
 		MapTouchObj mapTouchObj = MidGame.staticMidGame.mapPlayerNew.lastTouchObj;
-		int currentTalkState = this.talkState;
-		if (currentTalkState != 1)
+		if (this.talkState != 1)
 		{
 			this.activeExchange = TalkingHead.deanExchangesDemoNPCGameStart[0][0];
 			return;

@@ -208,10 +208,9 @@ public sealed class MenuDisguises : PigMenuScrollBar
 
 	public void GoToNextDisguiseExternal()
 	{
-		Player player = MidGame.CurrentPlayer();
 		// Steps from the player's current disguise to the next owned one, wrapping from the last
 		// slot to 0. After a full lap with nothing owned it stops on the starting disguise.
-		int disguiseIndex = player.disguiseType;
+		int disguiseIndex = MidGame.CurrentPlayer().disguiseType;
 		int stepsTaken = 0;
 		int slotCount = disguiseButtons.Length;
 		while (true)
@@ -234,8 +233,7 @@ public sealed class MenuDisguises : PigMenuScrollBar
 
 	public void GoToPrevDisguiseExternal()
 	{
-		Player player = MidGame.CurrentPlayer();
-		int disguiseIndex = player.disguiseType;
+		int disguiseIndex = MidGame.CurrentPlayer().disguiseType;
 		int stepsTaken = 0;
 		int slotCount = disguiseButtons.Length;
 		while (true)
@@ -505,14 +503,12 @@ public sealed class MenuDisguises : PigMenuScrollBar
 	{
 		if (parentMenu != null)
 		{
-			Player player = MidGame.CurrentPlayer();
-			player.UpdatePartsInMenu();
+			MidGame.CurrentPlayer().UpdatePartsInMenu();
 			parentMenu.setSubMenu(parentMenu);
 		}
 		else
 		{
-			Player player = MidGame.CurrentPlayer();
-			player.UpdatePartsInMenu();
+			MidGame.CurrentPlayer().UpdatePartsInMenu();
 			MidGame.staticMidGame.setCurrentMenu(null);
 			MidGame.staticMidGame.SetPause(false);
 		}

@@ -34,8 +34,7 @@ public sealed class MenuEditInGame : PigMenu
 	public override void SetState(int newState)
 	{
 		base.SetState(newState);
-		int state = currentState;
-		if (state == 252)
+		if (currentState == 252)
 		{
 			centerBox = PigGameExpandBack.BOX_TYPE.NONE;
 		}
@@ -99,8 +98,7 @@ public sealed class MenuEditInGame : PigMenu
 
 	public override void callFunction(ButtonActioner actioner)
 	{
-		int functionIndex = ((GenericButtonActioner)actioner).functionIndex;
-		if (functionIndex == EDIT_BUTTON)
+		if (((GenericButtonActioner)actioner).functionIndex == EDIT_BUTTON)
 		{
 			MidGame.staticMidGame.LevelBeat();
 		}

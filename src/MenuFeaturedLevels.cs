@@ -180,8 +180,7 @@ public sealed class MenuFeaturedLevels : UnityPigMenu
 			UnityEngine.EventSystems.EventSystem.current.SetSelectedGameObject (null);
 			this.uiObj.SetActive (false);
 			MouseCursor.unityCursor = null;
-			Player player = MidGame.CurrentPlayer ();
-			player.UpdatePartsInMenu ();
+			MidGame.CurrentPlayer ().UpdatePartsInMenu ();
 			MidGame.staticMidGame.SetFrontMenu ();
 		}
 	}

@@ -544,8 +544,7 @@ public sealed class MenuGuardTalkStart : MenuCharacterTalkBase
 								MidGame.mapHudObj.DeactivateTalkMenu(this);
 
 								//let the map player know we finished talking with a node
-								MapTouchObj touchObj = MidGame.staticMidGame.mapPlayerNew.lastTouchObj;
-								touchObj.exchangeCount++;
+								MidGame.staticMidGame.mapPlayerNew.lastTouchObj.exchangeCount++;
 								activeExchange = null;
 							}
 							else

@@ -762,9 +762,7 @@ public sealed class MenuLoadLevel : ScrollUnityPigMenu
     {
         for (int i = 0; i < buttonList.Count; i++)
         {
-            ButtonBase button = buttonList[i];
-            bool handled = button.keyDown(keycode);
-            if (handled)
+            if (buttonList[i].keyDown(keycode))
             {
                 return true;
             }
@@ -777,9 +775,7 @@ public sealed class MenuLoadLevel : ScrollUnityPigMenu
     {
         for (int i = 0; i < buttonList.Count; i++)
         {
-            ButtonBase button = buttonList[i];
-            bool handled = button.keyTyped(character);
-            if (handled)
+            if (buttonList[i].keyTyped(character))
             {
                 return true;
             }
