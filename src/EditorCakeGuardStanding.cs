@@ -216,8 +216,7 @@ public sealed class EditorCakeGuardStanding : AnimSpriteObj
 			PigGameBase.fontDrawer.SetColor(1f, 1f, 1f, 1f);
 			PigGameBase.fontDrawer.Clear();
 			// Only the first exchange of the talk group is shown as a preview beside the marker.
-			TalkingExchange[] talkingExchange = MenuGuardTalkStart.GetTalkingExchange(this.talkGroup, null, 0, false);
-			string displayText = talkingExchange[0].displayText;
+			string displayText = MenuGuardTalkStart.GetTalkingExchange(this.talkGroup, null, 0, false)[0].displayText;
 			PigGameBase.fontDrawer.AppendLocal(displayText);
 			PigGameObj.scrapDrawVec1.set(x + this.pos.x, y + this.pos.y);
 			PigGameBase.fontDrawer.drawString(PigGameObj.scrapDrawVec1.x, PigGameObj.scrapDrawVec1.y);
