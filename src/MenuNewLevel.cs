@@ -582,9 +582,7 @@ public sealed class MenuNewLevel : PigMenu
 	{
 		for (int i = 0; i < buttonList.Count; i++)
 		{
-			ButtonBase buttonCheck = buttonList[i];
-			bool checkInput = buttonCheck.keyDown(keycode);
-			if (checkInput)
+			if (buttonList[i].keyDown(keycode))
 			{
 				return true;
 			}
@@ -599,9 +597,7 @@ public sealed class MenuNewLevel : PigMenu
 	{
 		for (int i = 0; i < buttonList.Count; i++)
 		{
-			ButtonBase buc = buttonList[i];
-			bool checkInput = buc.keyTyped(character);
-			if (checkInput)
+			if (buttonList[i].keyTyped(character))
 			{
 				return true;
 			}

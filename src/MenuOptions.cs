@@ -278,9 +278,8 @@ public sealed class MenuOptions : PigMenu
 
 	public override void callFunction(ButtonActioner actioner)
 	{
-		int functionNumber = ((GenericButtonActioner)actioner).functionIndex;
 		// Options are saved only when leaving through the back button.
-		if (functionNumber == QUIT_BUTTON)
+		if (((GenericButtonActioner)actioner).functionIndex == QUIT_BUTTON)
 		{
 			MidGame.staticMidGame.SaveOptionsData();
 			backActioner.activate();

@@ -271,8 +271,7 @@ public sealed class MenuOptionsControl : PigMenu
     // Sets up a draw position and font scale but draws nothing. The scale change stays on the
     // shared font returned by getFont(3).
     PigGameObj.scrapDrawVec1.set((float) (CalnoLioBase.GameWidth / 2 - 400), (float) CalnoLioBase.GameHeight * 0.5f - 250f);
-    FontDrawer font = MidGame.staticMidGame.getFont(3);
-    font.Scale(0.7f);
+    MidGame.staticMidGame.getFont(3).Scale(0.7f);
   }
 
   public override void callFunction(ButtonActioner actioner)

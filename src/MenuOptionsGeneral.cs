@@ -210,9 +210,7 @@ public sealed class MenuOptionsGeneral : PigMenu
 
 		public override void callFunction(ButtonActioner actioner)
 		{
-			int index = ((GenericButtonActioner)actioner).functionIndex;
-
-			switch(index)
+			switch(((GenericButtonActioner)actioner).functionIndex)
 			{
 				case LANGUAGE_BUTTON_LEFT:
 				{

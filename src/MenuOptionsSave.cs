@@ -68,9 +68,7 @@ using UnityEngine.Video;
 
 		public override void callFunction(ButtonActioner actioner)
 		{
-			int index = ((GenericButtonActioner)actioner).functionIndex;
-
-			switch(index)
+			switch(((GenericButtonActioner)actioner).functionIndex)
 			{
 				case SAVING_BUTTON:
 				{

@@ -306,9 +306,7 @@ public sealed class MenuOptionsVideo : PigMenu
 		
 		public override void callFunction(ButtonActioner actioner)
 		{
-			int index = ((GenericButtonActioner)actioner).functionIndex;
-
-			switch(index)
+			switch(((GenericButtonActioner)actioner).functionIndex)
 			{
 				case FULLSCREEN_BUTTON:
 				{

@@ -207,9 +207,8 @@ public sealed class MenuPearls : PigMenu
 				{
 					if (j < validLevelCount[i])
 					{
-						string levelName = clamNodes[i][j].levelName;
 						// Slots whose level name is empty are padding and never block completion.
-						if (!(levelName == string.Empty))
+						if (!(clamNodes[i][j].levelName == string.Empty))
 						{
 							if (!clamNodes[i][j].pearlsWon)
 							{
@@ -626,8 +625,7 @@ public sealed class MenuPearls : PigMenu
 							MenuPearls.hudSmallWinMedal[0].pos.set(medalX, rowY);
 							MenuPearls.hudSmallWinMedal[1].pos.set(medalX, rowY);
 							MenuPearls.hudSmallWinMedal[2].pos.set(medalX, rowY);
-							string levelName = clamNodes[i][j].levelName;
-							if (!(levelName == string.Empty))
+							if (!(clamNodes[i][j].levelName == string.Empty))
 							{
 								int medalWon = clamNodes[i][j].medalWon;
 								MenuPearls.hudMedalBack.Draw();
@@ -853,8 +851,7 @@ public sealed class MenuPearls : PigMenu
 	/// </summary>
 	public override void callFunction(ButtonActioner actioner)
 	{
-		int functionIndex = ((GenericButtonActioner)actioner).functionIndex;
-		switch (functionIndex)
+		switch (((GenericButtonActioner)actioner).functionIndex)
 		{
 		case NEXT_BUTTON:
 			ShowNextWorld();

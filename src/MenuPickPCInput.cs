@@ -121,8 +121,7 @@ public sealed class MenuPickPCInput : PigMenu
 	/// </summary>
 	public override void  callFunction(ButtonActioner actioner)
 	{
-		int actionIndex = ((GenericButtonActioner) actioner).functionIndex;
-		switch (actionIndex)
+		switch (((GenericButtonActioner) actioner).functionIndex)
 		{
 				
 			case START_MATCH1_BUTTON: 

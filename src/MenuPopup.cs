@@ -160,9 +160,7 @@ public sealed class MenuPopup : UnityPigMenu
     /// </summary>
     public override void callFunction(ButtonActioner actioner)
     {
-        int actionIndex = ((GenericButtonActioner)actioner).functionIndex;
-
-        switch (actionIndex)
+        switch (((GenericButtonActioner)actioner).functionIndex)
         {
             case YES_BUTTON:
                 ClosePopup();

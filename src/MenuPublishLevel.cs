@@ -51,8 +51,7 @@ public sealed class MenuPublishLevel : UnityPigMenu
         descInput = uiObj.transform.Find("Canvas").Find("DescInput").GetComponent<InputField>();
         noteInput = uiObj.transform.Find("Canvas").Find("NoteInput").GetComponent<InputField>();
 
-        UnitySolnoroButton publishButton = uiObj.transform.Find("Canvas").Find("Publish").GetComponent<UnitySolnoroButton>();
-        publishButton.Init(new GenericButtonActioner(PUBLISH_BUTTON), this);
+        uiObj.transform.Find("Canvas").Find("Publish").GetComponent<UnitySolnoroButton>().Init(new GenericButtonActioner(PUBLISH_BUTTON), this);
 
         backButton = uiObj.transform.Find("Canvas").Find("Back").GetComponent<UnitySolnoroButton>();
         backButton.Init(new GoToMenuActioner(parentMenu), this);
@@ -169,8 +168,7 @@ public sealed class MenuPublishLevel : UnityPigMenu
 
     public override void callFunction(ButtonActioner actioner)
     {
-        int actionIndex = ((GenericButtonActioner)actioner).functionIndex;
-        switch (actionIndex)
+        switch (((GenericButtonActioner)actioner).functionIndex)
         {
             case PUBLISH_BUTTON:
                 // The form is hidden before uploading so it cannot be sent twice while the request
@@ -377,8 +375,7 @@ public sealed class MenuPublishLevelPre : PigMenu
 
     public override void callFunction(ButtonActioner actioner)
     {
-        int actionIndex = ((GenericButtonActioner)actioner).functionIndex;
-        switch (actionIndex)
+        switch (((GenericButtonActioner)actioner).functionIndex)
         {
             case START_PUBLISH_BUTTON:
                 ExitMenu();

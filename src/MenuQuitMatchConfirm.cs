@@ -56,8 +56,7 @@ public sealed class MenuQuitMatchConfirm : PigMenu
     /// </summary>
 	public override void  callFunction(ButtonActioner actioner)
 	{
-		int actionIndex = ((GenericButtonActioner) actioner).functionIndex;
-		switch (actionIndex)
+		switch (((GenericButtonActioner) actioner).functionIndex)
 		{
 			
 		case PLAY_BUTTON: 

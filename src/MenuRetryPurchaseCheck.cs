@@ -109,8 +109,7 @@ public sealed class MenuRetryPurchaseCheck : PigMenu
 	
 	public override void  callFunction(ButtonActioner actioner)
 	{
-		int actionIndex = ((GenericButtonActioner) actioner).functionIndex;
-		switch (actionIndex)
+		switch (((GenericButtonActioner) actioner).functionIndex)
 		{
 			case PLAY_BUTTON: 
 				RestartCurrentLevel();

@@ -578,9 +578,7 @@ public sealed class MenuSaveLevel : PigMenuScrollBar
         // reaching the rest or the base menu.
         for (int i = 0; i < buttonList.Count; i++)
         {
-            ButtonBase button = buttonList[i];
-            bool accepted = button.keyDown(keycode);
-            if (accepted) { return true; }
+            if (buttonList[i].keyDown(keycode)) { return true; }
         }
         return base.keyDown(keycode);
 
@@ -593,9 +591,7 @@ public sealed class MenuSaveLevel : PigMenuScrollBar
     {
         for (int i = 0; i < buttonList.Count; i++)
         {
-            ButtonBase button = buttonList[i];
-            bool accepted = button.keyTyped(character);
-            if (accepted) { return true; }
+            if (buttonList[i].keyTyped(character)) { return true; }
         }
         return false;
     }

@@ -894,8 +894,7 @@ public sealed class MenuStationTransition : PigMenu
 		// before and the state is earlier than 6.
 		if (MidGame.playerProgress.WorldVisitCheck(this.endWorldType))
 		{
-			int functionIndex = ((GenericButtonActioner)actioner).functionIndex;
-			if (functionIndex != NEXT_BUTTON)
+			if (((GenericButtonActioner)actioner).functionIndex != NEXT_BUTTON)
 			{
 				return;
 			}

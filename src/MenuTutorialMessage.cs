@@ -296,9 +296,7 @@ public sealed class MenuTutorialMessage : PigMenu
 
 	public override void callFunction(ButtonActioner actioner)
 	{
-		int functionIndex = ((GenericButtonActioner)actioner).functionIndex;
-
-		switch(functionIndex)
+		switch(((GenericButtonActioner)actioner).functionIndex)
 		{
 		case DONE_BUTTON:
 			// The menu closes only when it is the current one, so a late Done press cannot clear

@@ -148,9 +148,7 @@ public sealed class MenuVibrateTest : PigMenu
 
 	public override void callFunction(ButtonActioner actioner)
 	{
-		int functionIndex = ((GenericButtonActioner)actioner).functionIndex;
-
-		switch(functionIndex)
+		switch(((GenericButtonActioner)actioner).functionIndex)
 		{
 		case BEGIN_CALIBRATION_BUTTON:
 			if(subState == SUB_STATE_WAIT)
