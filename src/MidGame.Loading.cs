@@ -832,8 +832,7 @@ public sealed partial class MidGame : PigGameBase {
         if (launchLevelType == 0) {
             extIndex = fullLevName.IndexOf('.');
             if (extIndex >= 0) {
-                string testName = fullLevName.Substring(0, extIndex);
-                fullLevName = testName;
+                fullLevName = fullLevName.Substring(0, extIndex);
             }
         }
         // An extension is added when there is no dot, or the only dot is at index 0. The choice is

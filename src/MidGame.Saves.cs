@@ -515,8 +515,7 @@ public sealed partial class MidGame : PigGameBase
 		doc.Load(new MemoryStream(bytes));
 		XmlNode root = doc.DocumentElement;
 		
-		float saveVersion = ParseFloat(root.Attributes["saveVersion"].Value);
-		if (saveVersion >= saveVersionAlpha)
+		if (ParseFloat(root.Attributes["saveVersion"].Value) >= saveVersionAlpha)
 		{
 			int currentWorldId = int.Parse (root.Attributes ["currentWorldId"].Value);
 			easyModeRepeatUseCount = int.Parse (root.Attributes ["easyModeUseCount"].Value);

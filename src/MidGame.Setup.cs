@@ -451,9 +451,7 @@ public sealed partial class MidGame : PigGameBase
         // running, or with an empty string, the fixed Ouya value is returned instead.
         if (versionText != null && versionText.Length > 0 && !EnvironmentAdapter.ouyaRunning)
         {
-            string versionCharOnly = versionText.Substring(0, 3);
-
-            return ParseFloat(versionCharOnly);
+            return ParseFloat(versionText.Substring(0, 3));
         }
 
         return JAVA_VERSION_OUYA;
@@ -494,9 +492,7 @@ public sealed partial class MidGame : PigGameBase
         // show as 6, not 7.
         float value = (float)musicVolume * 10f;
 
-        int valueInt = (int)value;
-
-        return valueInt;
+        return (int)value;
     }
 
     public void SetMusicVolumeFromMenu(int newM)
@@ -524,9 +520,7 @@ public sealed partial class MidGame : PigGameBase
     {
         float value = (float)SoundManager.barfSfxVolume * 10f;
 
-        int valueInt = (int)(value);
-
-        return valueInt;
+        return (int)(value);
     }
 
     public void SetBarfSFXVolumeFromMenu(int newM)
@@ -553,9 +547,7 @@ public sealed partial class MidGame : PigGameBase
     {
         float value = (float)SoundManager.sfxVolume * 10f;
 
-        int valueInt = (int)value;
-
-        return valueInt;
+        return (int)value;
     }
 
     public void SetSFXVolumeFromMenu(int newM)

@@ -402,8 +402,7 @@ public sealed partial class MidGame : PigGameBase
             // replaced below when storyState falls in one of the listed bands, e.g. storyState 25
             // gives base name plus "2" and 100 or 110 gives the final palace.
             MenuWinScreen.bossSimpleIndex = MenuWinScreen.GetBossWorldSimpleIndex(worldIndexMap) + 1;
-            string[] nameParts = new string[] { cakePalaceLevelFileName, string.Empty, MenuWinScreen.bossSimpleIndex.ToString() };
-            string palaceLevelName = string.Concat(nameParts);
+            string palaceLevelName = string.Concat(new string[] { cakePalaceLevelFileName, string.Empty, MenuWinScreen.bossSimpleIndex.ToString() });
             // A storyState between the bands, such as 95 or 105, or above 110, keeps the
             // boss-index name from above.
             if (playerProgress.storyState <= 10)
@@ -479,8 +478,7 @@ public sealed partial class MidGame : PigGameBase
         int dotIndex = currentLevelTitle.IndexOf('.');
         if (dotIndex >= 0)
         {
-            string titleWithoutExtension = currentLevelTitle.Substring(0, dotIndex);
-            currentLevelTitle = titleWithoutExtension;
+            currentLevelTitle = currentLevelTitle.Substring(0, dotIndex);
         }
         // When a full path is passed in, it is used as is and also serves as the short name.
         string shortLevName = fullLevName;
@@ -494,8 +492,7 @@ public sealed partial class MidGame : PigGameBase
                 dotIndex = fullLevName.IndexOf('.');
                 if (dotIndex >= 0)
                 {
-                    string nameWithoutExtension = fullLevName.Substring(0, dotIndex);
-                    fullLevName = nameWithoutExtension;
+                    fullLevName = fullLevName.Substring(0, dotIndex);
                 }
             }
             // A name with a dot at index zero or no dot at all gets an extension added; the save
@@ -858,8 +855,7 @@ public sealed partial class MidGame : PigGameBase
             // count, and world-map editor tests are always single player.
             if (launchLevelType != MidGame.LAUNCH_TYPE.GAME)
             {
-                int playerCount = currentLevel.ActivePlayerCountPreLoad();
-                if (playerCount > 1 && editorTestMultiPlayers && launchLevelType != MidGame.LAUNCH_TYPE.EDITOR_WORLD_MAP)
+                if (currentLevel.ActivePlayerCountPreLoad() > 1 && editorTestMultiPlayers && launchLevelType != MidGame.LAUNCH_TYPE.EDITOR_WORLD_MAP)
                 {
                     gameCampaign = MidGame.GAME_CAMPAIGN.MULTIPLAYER;
                 }

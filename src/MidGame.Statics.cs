@@ -720,8 +720,7 @@ public sealed partial class MidGame : PigGameBase
                     if (!this.LevelNodePearlWon(MidGame.currentLevel.levelFileName) && medalLevelCount == levelCount)
                     {
                         this.pearlWon1 = true;
-                        MapTouchLevelNode mapTouchLevelNode = (MapTouchLevelNode)lastTouchObj;
-                        if (mapTouchLevelNode.clamType == 1)
+                        if (((MapTouchLevelNode)lastTouchObj).clamType == 1)
                         {
                             EventsManager.TriggerEvent(EventName.ClearGoldClam);
                         }

@@ -999,8 +999,7 @@ public sealed class MobGopherObj : WallBlock
         //Hurt balloons when going underground
         if (myBallObj != null && myBallObj.specialAttribute == 40)
         {
-            BalloonBall pBallObj = (BalloonBall)myBallObj;
-            pBallObj.Explode();
+            ((BalloonBall)myBallObj).Explode();
             myBallObj = null;
             hasBall = false;
             hasOtherBallObj = false;
