@@ -390,8 +390,7 @@ public sealed class MusicManager : MonoBehaviour
     // index becomes 3.
     if (!MidGame.singlePlayer || PigGameBase.editorActive || MidGame.currentTouchLevelNode == null || MusicManager.actionMusicActive == null || MusicManager.actionMusicActive.Length <= 0)
       return;
-    int clamNum = MidGame.currentTouchLevelNode.clamNum;
-    MusicManager.levelMusicIndex = clamNum % MusicManager.actionMusicActive.Length;
+    MusicManager.levelMusicIndex = MidGame.currentTouchLevelNode.clamNum % MusicManager.actionMusicActive.Length;
     MusicManager.nextMusic = MusicManager.actionMusicActive[MusicManager.levelMusicIndex];
     ++MusicManager.levelMusicIndex;
     if (MusicManager.levelMusicIndex < MusicManager.actionMusicActive.Length)

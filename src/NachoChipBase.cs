@@ -171,11 +171,10 @@ public sealed class NachoChipBase : BallGrabObj
 	public override void SetState(int newState)
 	{
 		base.SetState(newState);
-		int state = this.currentState;
 		// Only state 5 has an effect: it marks a floor chip as moved and tethers the chip to its
 		// attach object with a cheese rope, unless a live rope already exists. attachObj must be
 		// non-null at that point.
-		if (state != 5)
+		if (this.currentState != 5)
 		{
 		}
 		else
@@ -444,8 +443,7 @@ public sealed class NachoChipBase : BallGrabObj
 				this.vel.normalize();
 				this.vel.multiply(this.currSpeed);
 			}
-			int state = this.currentState;
-			if (state != 5)
+			if (this.currentState != 5)
 			{
 			}
 			else

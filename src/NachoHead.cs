@@ -1400,8 +1400,7 @@ public sealed class NachoHead : PillBugBase
 		
 		// The result is used without a null check, so this relies on ChipAttackBall having a free
 		// pool entry.
-		ChipAttackBall attackBall = ChipAttackBall.LaunchObj(PigGameObj.scrapDrawVec2.x, PigGameObj.scrapDrawVec2.y, 0, PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, true, this, seekPlayer);
-		attackBall.SetSpitChip(seekPlayer, this, missingToothIndex);
+		ChipAttackBall.LaunchObj(PigGameObj.scrapDrawVec2.x, PigGameObj.scrapDrawVec2.y, 0, PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, true, this, seekPlayer).SetSpitChip(seekPlayer, this, missingToothIndex);
 		
 		missingTeeth[missingToothIndex] = true;
 	}

@@ -1191,8 +1191,7 @@ public sealed class OctopusBoss : PillBugBase
                 // drawn arm, rotated with the spin.
                 PigGameObj.scrapDrawVec1.set(underArmOffsetDist[i] * armExtendMod + 15, 0);
                 PigGameObj.scrapDrawVec1.multiply(scale);
-                float adjAngle = angle + underArmOffsetAngle[i] + spinAngle;
-                float ffAngle = adjAngle;
+                float ffAngle = angle + underArmOffsetAngle[i] + spinAngle;
                 MathHelp.RotateVector(PigGameObj.scrapDrawVec1, MathHelp.toRadians(ffAngle));
                 PigGameObj.scrapDrawVec1.add(pos);
                 FxInfoPack.staticPack.Clear();

@@ -143,8 +143,7 @@ public sealed class OuyaButtonArt : AnimSpriteObj
 
 	public override void Update(FrameTime frameTime)
 	{
-		float step = frameTime.GetStep();
-		float scaledStep = step * this.lm;
+		float scaledStep = frameTime.GetStep() * this.lm;
 		this.UpdateStates(scaledStep);
 		this.collRect.FindCollRect(this.pos.x, this.pos.y, this.hitWidthHalf, this.hitHeightHalf);
 		this.UpdateCollExtents();

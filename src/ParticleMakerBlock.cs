@@ -245,8 +245,7 @@ public sealed class ParticleMakerBlock : WallBlock
 	public override void Update(FrameTime frameTime)
 	{
 		base.Update(frameTime);
-		float step = frameTime.GetStep();
-		float scaledStep = step * this.lm;
+		float scaledStep = frameTime.GetStep() * this.lm;
 		// State time advances by the raw step, while the fx timer below uses the step scaled by
 		// lm.
 		this.currentStateTime += frameTime.GetStep();

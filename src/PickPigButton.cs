@@ -122,8 +122,7 @@ public sealed class PickPigButton : SpriteButtonObj
 
 	public override void Update(FrameTime frameTime)
 	{
-		float step = frameTime.GetStep();
-		float scaledStep = step * this.lm;
+		float scaledStep = frameTime.GetStep() * this.lm;
 		base.Update(frameTime);
 		global::Rewired.Player player = ReInput.players.GetPlayer(this.padInputValue);
 		bool button = player.GetButton("Confirm");

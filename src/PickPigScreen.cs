@@ -191,8 +191,7 @@ public sealed class PickPigScreen : MenuObj
 	{
 		if (this.pigButtons != null)
 		{
-			float step = frameTime.GetStep();
-			float scaledStep = step * this.lm;
+			float scaledStep = frameTime.GetStep() * this.lm;
 			this.currentStateTime += scaledStep;
 			// Slots update only from state 3, after the menu buttons were released, so the press
 			// that opened this screen does not join a player.

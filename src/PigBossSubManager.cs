@@ -277,8 +277,7 @@ public class PigBossSubManager : PigBossBase
 			}
 			PigGameObj.lineStartPos.set(this.pos.x - 16f, this.pos.y + 128f);
 			PigGameObj.lineEndPos.set(this.pos.x + 16f, this.pos.y + 128f);
-			PigGameObj hitObj = MidGame.CurrentLevel().LineHitWallObjs6(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 1, 0, -1, -1, -1);
-			if (hitObj != null)
+			if (MidGame.CurrentLevel().LineHitWallObjs6(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 1, 0, -1, -1, -1) != null)
 			{
 				return false;
 			}
@@ -293,8 +292,7 @@ public class PigBossSubManager : PigBossBase
 			}
 			PigGameObj.lineStartPos.set(this.pos.x - 16f, this.pos.y - 128f);
 			PigGameObj.lineEndPos.set(this.pos.x + 16f, this.pos.y - 128f);
-			PigGameObj hitObj = MidGame.CurrentLevel().LineHitWallObjs6(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 1, 0, -1, -1, -1);
-			if (hitObj != null)
+			if (MidGame.CurrentLevel().LineHitWallObjs6(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 1, 0, -1, -1, -1) != null)
 			{
 				return false;
 			}
@@ -313,8 +311,7 @@ public class PigBossSubManager : PigBossBase
 			PigGameObj.lineStartPos.x = PigGameObj.lineStartPos.x * (float)moveDir;
 			PigGameObj.lineStartPos.add(this.pos);
 			PigGameObj.lineEndPos.set(PigGameObj.lineStartPos.x, PigGameObj.lineStartPos.y - 128f);
-			PigGameObj hitObj = MidGame.CurrentLevel().LineHitWallObjs6(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 1, 0, -1, -1, -1);
-			if (hitObj != null)
+			if (MidGame.CurrentLevel().LineHitWallObjs6(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 1, 0, -1, -1, -1) != null)
 			{
 				return false;
 			}

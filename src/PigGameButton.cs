@@ -594,9 +594,8 @@ public class PigGameButton : GenericButton
 				backgroundBox.Draw();
 				// While the cursor is over the button the timer is reset each frame, so the hover
 				// frame stays fully shown.
-				bool insideHotSpot = cursorInside(MenuBase.cursor.pos.x, MenuBase.cursor.pos.y);
 
-				if (insideHotSpot)
+				if (cursorInside(MenuBase.cursor.pos.x, MenuBase.cursor.pos.y))
 					onSelectTimer.reset();
 
 				if (!onSelectTimer.isReady())

@@ -178,8 +178,7 @@ namespace Pig
 		{
 			for(int i = 0; i < buttonList.Count; i++)
 			{
-				ButtonBase button = buttonList[i];
-				button.Draw();
+				buttonList[i].Draw();
 			}
 		}
 
@@ -187,33 +186,24 @@ namespace Pig
 		{
 			for(int i = 0; i < buttonList.Count; i++)
 			{
-				ButtonBase button = buttonList[i];
-				button.Update(frameTime);
+				buttonList[i].Update(frameTime);
 			}
 		}
 
 		//InputHandling
 		public override bool keyDown(KeyCode keycode)
 		{
-			bool consumed = false;
-
-			
-
-			return consumed;
+			return false;
 		}
 		
 		public override bool keyUp(KeyCode keycode)
 		{
-			bool consumed = false;
-			
-			return consumed;
+			return false;
 		}
 		
 		public override bool keyTyped (char character)
 		{
-			bool consumed = false;
-			
-			return consumed;
+			return false;
 		}
 		
 		/// <summary>
@@ -348,16 +338,12 @@ namespace Pig
 		
 		public override bool mouseMoved (int screenX, int screenY) 
 		{
-			bool consumed = false;
-			
-			return consumed;
+			return false;
 		}
 		
 		public override bool scrolled (int amount, bool keyboardUsed) 
 		{
-			bool consumed = false;
-			
-			return consumed;
+			return false;
 		}
 
 		/// <summary>

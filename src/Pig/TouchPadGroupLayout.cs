@@ -17,58 +17,42 @@ namespace Pig
 		//InputHandling
 		public override bool keyDown(KeyCode keycode)
 		{
-			bool consumed = false;
-			
-			return consumed;
+			return false;
 		}
 		
 		public override bool keyUp(KeyCode keycode)
 		{
-			bool consumed = false;
-			
-			return consumed;
+			return false;
 		}
 		
 		public override bool keyTyped (char character)
 		{
-			bool consumed = false;
-			
-			return consumed;
+			return false;
 		}
 		
 		public override bool touchDown (int screenX, int screenY, int pointer, int button) 
 		{
-			bool consumed = false;
-			
-			return consumed;
+			return false;
 		}
 		
 		public override bool touchUp (int screenX, int screenY, int pointer, int button) 
 		{
-			bool consumed = false;
-			
-			return consumed;
+			return false;
 		}
 		
 		public override bool touchDragged (int screenX, int screenY, int pointer) 
 		{
-			bool consumed = false;
-			
-			return consumed;
+			return false;
 		}
 		
 		public override bool mouseMoved (int screenX, int screenY) 
 		{
-			bool consumed = false;
-			
-			return consumed;
+			return false;
 		}
 		
 		public override bool scrolled (int amount, bool keyboardUsed) 
 		{
-			bool consumed = false;
-			
-			return consumed;
+			return false;
 		}
 
 		/// <summary>
