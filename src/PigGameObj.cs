@@ -436,8 +436,7 @@ public class PigGameObj : GameObj
     {
         float xDist = posToTest.x - pos.x;
         float yDist = posToTest.y - pos.y;
-        float dist = Mathf.Sqrt(xDist * xDist + yDist * yDist);
-        return dist;
+        return Mathf.Sqrt(xDist * xDist + yDist * yDist);
     }
 
     public float AngleToObj(Vec2 posToTest)
@@ -2133,8 +2132,7 @@ public class PigGameObj : GameObj
     //distance from camera
     public float DistToCamera()
     {
-        float dist = DistToCamera(pos);
-        return dist;
+        return DistToCamera(pos);
     }
 
     public float DistToCamera(Vec2 testPos)
@@ -2142,8 +2140,7 @@ public class PigGameObj : GameObj
         scrapVec1.set(PigGameBase.camera2D.pos);
         scrapVec1.add(CalnoLioBase.GameWidth / 2, CalnoLioBase.GameHeight / 2);
         //the center of the level in question
-        float dist = scrapVec1.distance(testPos);
-        return dist;
+        return scrapVec1.distance(testPos);
     }
 
     //onScreen
@@ -2348,23 +2345,19 @@ public class PigGameObj : GameObj
 
     public static int LoadInt(StringReader scanner)
     {
-        string intString = GetLoadString(scanner);
-        int testInt = Int32.Parse(intString);
-        return testInt;
+        return Int32.Parse(GetLoadString(scanner));
     }
 
     public static float LoadFloat(StringReader scanner)
     {
-        string floatString = GetLoadString(scanner);
-        return MidGame.ParseFloat(floatString);
+        return MidGame.ParseFloat(GetLoadString(scanner));
     }
 
     public static bool LoadBoolean(StringReader scanner)
     {
         try
         {
-            string boolString = GetLoadString(scanner);
-            loadDebugBool = Boolean.Parse(boolString);
+            loadDebugBool = Boolean.Parse(GetLoadString(scanner));
         }
         catch (Exception ex)
         {
@@ -2375,8 +2368,7 @@ public class PigGameObj : GameObj
 
     public static string LoadString(StringReader scanner)
     {
-        string stringUsed = GetLoadString(scanner);
-        return stringUsed;
+        return GetLoadString(scanner);
     }
 
     public static string SaveVerboseHeader(string returner, string stringToAdd, bool verbose)
@@ -2554,8 +2546,7 @@ public class PigGameObj : GameObj
     {
         if ((origButton != null) && (origButton.inputType == 5))
         {
-            EditorButtonInput testButtonInput = (EditorButtonInput)origButton;
-            if (testButtonInput.linkedParentObj == null)
+            if (((EditorButtonInput)origButton).linkedParentObj == null)
             {
                 origButton = null;
             }

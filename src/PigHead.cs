@@ -536,16 +536,12 @@ public class PigHead : PigPart
 	
 	public bool IsSpittingFace()
 	{
-		int curAnimIndex = currentAnim.AnimIndex();
-		
-		return curAnimIndex == 4;
+		return currentAnim.AnimIndex() == 4;
 	}
 	
 	public bool IsGaggingFace()
 	{
-		int curAnimIndex = currentAnim.AnimIndex();
-		
-		return curAnimIndex == 42;
+		return currentAnim.AnimIndex() == 42;
 	}
 	
 	public bool IsSickFace()
@@ -584,9 +580,7 @@ public class PigHead : PigPart
 	
 	public bool IsBarfing()
 	{
-		int curAnimIndex = currentAnim.AnimIndex();
-		
-		return curAnimIndex == 4;
+		return currentAnim.AnimIndex() == 4;
 	}
 	
 	public bool CanEatBall()
@@ -647,16 +641,12 @@ public class PigHead : PigPart
 	
 	public bool IsHappy()
 	{
-		int curAnimIndex = currentAnim.AnimIndex();
-		
-		return ( curAnimIndex == 20);
+		return ( currentAnim.AnimIndex() == 20);
 	}
 	
 	public bool IsCrying()
 	{
-		int curAnimIndex = currentAnim.AnimIndex();
-		
-		return ( curAnimIndex == 46);
+		return ( currentAnim.AnimIndex() == 46);
 	}
 	
 	public void DoBurping()

@@ -89,9 +89,7 @@ public class PigMenu : MenuBase
             {
                 if (buttonList[i] is PigGameButton)
                 {
-                    PigGameButton setButton = (PigGameButton)buttonList[i];
-
-                    setButton.DoActive();
+                    ((PigGameButton)buttonList[i]).DoActive();
                 }
             }
         }
@@ -141,9 +139,7 @@ public class PigMenu : MenuBase
                     {
                         if (buttonList[i] is PigGameButton)
                         {
-                            PigGameButton setButton = (PigGameButton)buttonList[i];
-
-                            setButton.DoStartup(timeDelay);
+                            ((PigGameButton)buttonList[i]).DoStartup(timeDelay);
                             timeDelay += timeDelayLose;
                             timeDelayLose -= timeDelayLoseMin;
                         }
@@ -163,9 +159,7 @@ public class PigMenu : MenuBase
                     {
                         if (buttonList[i] is PigGameButton)
                         {
-                            PigGameButton setButton = (PigGameButton)buttonList[i];
-
-                            setButton.DoShutdown(exitDelay);
+                            ((PigGameButton)buttonList[i]).DoShutdown(exitDelay);
                             exitDelay += exitDelayLose;
                             exitDelayLose -= exitDelayLoseMin;
                         }
@@ -182,9 +176,7 @@ public class PigMenu : MenuBase
                     {
                         if (buttonList[i] is PigGameButton)
                         {
-                            PigGameButton setButton = (PigGameButton)buttonList[i];
-
-                            setButton.DoOff();
+                            ((PigGameButton)buttonList[i]).DoOff();
                         }
                     }
                 }
@@ -207,9 +199,7 @@ public class PigMenu : MenuBase
                 {
                     if (buttonList[i] is PigGameButton)
                     {
-                        PigGameButton setButton = (PigGameButton)buttonList[i];
-
-                        setButton.DoOff();
+                        ((PigGameButton)buttonList[i]).DoOff();
                     }
                 }
             }
@@ -276,8 +266,7 @@ public class PigMenu : MenuBase
         {
             // The cast assumes every sub menu is a PigMenu; any other MenuBase throws
             // InvalidCastException here.
-            PigMenu nextPigMenu = (PigMenu)nextMenu;
-            nextPigMenu.DoStartup();
+            ((PigMenu)nextMenu).DoStartup();
         }
     }
 
@@ -527,8 +516,7 @@ public class PigMenu : MenuBase
         {
             if (buttonList[i] != null)
             {
-                PigGameButton testButton = (PigGameButton)buttonList[i];
-                testButton.SetForceSize(maxWidth, 1f);
+                ((PigGameButton)buttonList[i]).SetForceSize(maxWidth, 1f);
             }
         }
     }
@@ -557,8 +545,7 @@ public class PigMenu : MenuBase
         {
             if (buttonList[i] != null)
             {
-                PigGameButton testButton = (PigGameButton)buttonList[i];
-                testButton.SetForceSize(maxWidth, 1f);
+                ((PigGameButton)buttonList[i]).SetForceSize(maxWidth, 1f);
             }
         }
     }

@@ -118,9 +118,7 @@ public class PigMenuScrollBar : PigMenu
 
     private void UpdateScrollButtonMouse()
     {
-        bool pointerDownTouch = Input.GetMouseButton(0);
-
-        if (pointerDownTouch)
+        if (Input.GetMouseButton(0))
         {
             float testY = MidGame.mouseCursor.pos.y;
 
@@ -171,9 +169,7 @@ public class PigMenuScrollBar : PigMenu
     {
         for (int i = 0; i < buttonScrollList.Count; i++)
         {
-            ButtonBase testButton = buttonScrollList[i];
-
-            testButton.active = true;
+            buttonScrollList[i].active = true;
         }
     }
 
@@ -231,9 +227,7 @@ public class PigMenuScrollBar : PigMenu
             }
         }
 
-        bool ret = base.keyDown(keycode);
-
-        return ret;
+        return base.keyDown(keycode);
     }
 
     public bool baseLeftStickUp()

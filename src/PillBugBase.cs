@@ -531,9 +531,7 @@ public class PillBugBase : BallObj
                       float ballPullMod
                      )
     {
-        MidGame midGame = MidGame.staticMidGame;
-
-        Player[] playerList = midGame.playerList;
+        Player[] playerList = MidGame.staticMidGame.playerList;
         if (playerPullMod != 0)
         {
             Player curPlayer = null;

@@ -529,8 +529,7 @@ public sealed class PillBugBully : PillBugBase
 				{
 					this.SetState(214);
 				}
-				BeerBall beerBall = (BeerBall)otherBallObj;
-				beerBall.SetToDying();
+				((BeerBall)otherBallObj).SetToDying();
 			}
 		}
 		else if (otherBallObj.specialAttribute == 32 && this.currentState == 0)

@@ -751,8 +751,7 @@ public sealed class PillBugDancer : PillBugBase {
   // Overrides
   // ==========================================================
   public override void Update(FrameTime frameTime) {
-    float timestep = frameTime.GetStep();
-    float useTimeStep = timestep*lm;
+    float useTimeStep = frameTime.GetStep()*lm;
     
     if (!PigGameBase.editorActive) {
       base.Update(frameTime);

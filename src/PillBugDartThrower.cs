@@ -209,8 +209,7 @@ public sealed class PillBugDartThrower : PillBugBase
 				case State.CLEANING:
 					// rand is in [0, 100), so roughly 85% of cleanings are normal cleans and the
 					// rest are barfs.
-					float rand = 100.0f * (float)CalnoLioBase.Rand.NextDouble();
-					if (rand > 15)
+					if (100.0f * (float)CalnoLioBase.Rand.NextDouble() > 15)
 					{
 						PlaySound(SoundType.PILLBUG_BIG_CLEAN, Const.overVol);
 						PlayAnim(ANIMS_CLEANING, playSpeed);

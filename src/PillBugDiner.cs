@@ -707,8 +707,7 @@ public sealed class PillBugDiner : PillBugBase
 
 	public override bool HitPlayerCheck(Player player)
     {
-		bool hit = false;
-        return hit;
+        return false;
     }
 
     public override void SetDeleted()

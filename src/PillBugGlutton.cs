@@ -401,8 +401,7 @@ public sealed class PillBugGlutton : PillBugBase
             // handled.
             if (ballsEaten < ballsEatenMax)
             {
-                TennisBall normBall = (TennisBall)ballObj;
-                normBall.BallGoesInTarget(this, true);
+                ((TennisBall)ballObj).BallGoesInTarget(this, true);
                 ballsEaten++;
                 UpdateScale();
 
@@ -928,8 +927,7 @@ public sealed class PillBugGlutton : PillBugBase
             // and push their offsets out accordingly.
             float embiggenScale = 1 + ballsEaten * (0.1f);
 
-            float aniScale = embiggenScale;
-            float bellyScale = aniScale;
+            float bellyScale = embiggenScale;
             float scaleX = Mathf.Abs(scale.x);
 
             if (ballsEaten > 0)

@@ -2290,8 +2290,7 @@ public sealed class PillBugOnFoot : PillBugBase
 			// when the ball is within 8 px.
 			if ( dist2 < attackTargetRange )
 			{
-				bool bHaveLos = testLOS( PigGameObj.scrapVec1 );
-				if (bHaveLos)
+				if (testLOS( PigGameObj.scrapVec1 ))
 				{
 					PigGameObj.scrapVec1.subtract( pos );
 					
@@ -3270,8 +3269,7 @@ public sealed class PillBugOnFoot : PillBugBase
 		{
 			if (barfingObj.classType == PigGameObj.TYPE_BARF_BLOB)
 			{
-				BarfBlob barfBlobObj = (BarfBlob)barfingObj;
-				if (barfBlobObj.originalSpitterObj == this)
+				if (((BarfBlob)barfingObj).originalSpitterObj == this)
 				{
 					return;//avoid pillbug getting sick if he's already barfing
 				}
@@ -3423,8 +3421,7 @@ public sealed class PillBugOnFoot : PillBugBase
 					PlayAnim( ANIMS_DRINKING_BARF, playSpeed );
 				}
 				
-				BeerBall beerObj = (BeerBall)otherBallObj;
-				beerObj.SetToDying();
+				((BeerBall)otherBallObj).SetToDying();
 			}
 		}
 		else if (otherBallObj.specialAttribute == BallObj.ID.FLAMING)
@@ -3439,8 +3436,7 @@ public sealed class PillBugOnFoot : PillBugBase
 		{
 			if (currentState == STATE_ON_FIRE)
 			{
-				IceCubeObj iceObj = (IceCubeObj)otherBallObj;
-				iceObj.melting = true;
+				((IceCubeObj)otherBallObj).melting = true;
 			}
 		}
 		else if (otherBallObj.specialAttribute == BallObj.ID.WHIFFLE )
@@ -4043,8 +4039,7 @@ public sealed class PillBugOnFoot : PillBugBase
 	
 		if (hitObj.classType == TYPE_WALL_POP_UP)
 		{
-			WallPaddle wallPopUpObj = (WallPaddle)hitObj;
-			wallPopUpObj.KnockPbof(this);
+			((WallPaddle)hitObj).KnockPbof(this);
 		}
 		else if ( currentState == STATE_RIGHT || currentState == STATE_LEFT || currentState == STATE_UP || currentState == STATE_DOWN )
 		{
@@ -4075,14 +4070,12 @@ public sealed class PillBugOnFoot : PillBugBase
 					AngleScaleFlip( defaultScale );
 					StartSquishInX(2,0.25f);
 
-					WallRubberBlock rubberBlock = (WallRubberBlock)hitObj;
-					rubberBlock.OutsideBumped( pos );
+					((WallRubberBlock)hitObj).OutsideBumped( pos );
 				}
 			}
 			else if ( (hitObj.classFlags & CLASS_FLAG_PILLBUG) != 0 )//living thing.
 			{
-				PillBugBase pillbugOnFoot = (PillBugBase)hitObj;
-				pillbugOnFoot.KnockMeOutOfWay( this );
+				((PillBugBase)hitObj).KnockMeOutOfWay( this );
 				wasUsefulHit = false;
 				
 				externalVel.set( 0 );

@@ -142,8 +142,7 @@ public sealed class PillBugPieThrower : PillBugBase
                 case 222:
                     // A roll above 15 out of 100 gives cleaning, roughly 85 percent of the time;
                     // the rest of the time the bug barfs.
-                    float rand = 100f * (float)CalnoLioBase.Rand.NextDouble();
-                    if (rand > 15f)
+                    if (100f * (float)CalnoLioBase.Rand.NextDouble() > 15f)
                     {
                         PigGameObj.PlaySound(263, 2f);
                         PlayAnim(ANIMS_CLEANING, playSpeed);

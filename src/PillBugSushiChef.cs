@@ -419,15 +419,13 @@ public sealed class PillBugSushiChef : PillBugBase
                     // deleted. Standing on top of a wall skips the line-of-sight test.
                     if (this.testLOS(player.getTargetingPos()) || this.onTopWall)
                     {
-                        PillBugOnFoot pillBugOnFoot = PillBugOnFoot.LaunchObj(this.pos);
-                        pillBugOnFoot.ScareMe(player);
+                        PillBugOnFoot.LaunchObj(this.pos).ScareMe(player);
                         this.SetDeleted();
                     }
                 }
                 else if (targetDistSq < player.getLaughDistAddSquared() && (this.testLOS(player.getTargetingPos()) || this.onTopWall))
                 {
-                    PillBugOnFoot pillBugOnFoot = PillBugOnFoot.LaunchObj(this.pos);
-                    pillBugOnFoot.LaughMe(player, player.dancingPillbugs);
+                    PillBugOnFoot.LaunchObj(this.pos).LaughMe(player, player.dancingPillbugs);
                     this.SetDeleted();
                 }
                 // The push test uses the player's body position. The scare test above used the
