@@ -173,9 +173,6 @@ public sealed class MenuNewLevel : PigMenu
 		buttonList.Clear();
 		buttonManager.reset();
 
-		float boxWidth = 800;
-
-		int i = 0;
 		PigGameButton oldButton = null;
 		PigGameButton firstButton = null;
 

@@ -197,8 +197,6 @@ public sealed class MenuSoloStart : PigMenu
 	/// </summary>
 	public static void LoadStatic()
 	{
-		int ofs = 32;
-		
 		backgroundSpace = new SpriteObj(GLTexture.GetSpriteCollection("data/level2backb.png"), new Rectangle(0, 0, 1024, 512));
 		backgroundSpace.LoadContent();
 		backgroundSpace.origin = new Vec2(0.5f, 0.5f);

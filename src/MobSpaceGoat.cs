@@ -897,7 +897,6 @@ public sealed class MobSpaceGoat : PillBugBase
                     pushVec.set(0f);
                     normalVec.set(0f);
                     int finalCount = 0;
-                    bool doHeadHit = false;
 
                     //Body
                     PigGameObj.scrapVec1.set(pos);
@@ -924,7 +923,6 @@ public sealed class MobSpaceGoat : PillBugBase
                     dist = hitWidthHalf + thisPlayer.hitWidthHalf;
                     if (PigGameObj.scrapVec1.length() < dist && !PigGameObj.scrapVec1.isZero() && currentState == STATE_CRUNCH)
                     {
-                        doHeadHit = true;
                         PigGameObj.scrapVec1.normalize();
                         PigGameObj.scrapVec1.multiply(dist);
                         normalVec.add(PigGameObj.scrapVec1);

@@ -1128,8 +1128,6 @@ public sealed class OctopusBoss : PillBugBase
         pushVec.set(0, 0);
         normalVec.set(0, 0);
         int pushVecCount = 0;
-        bool hadFixDestructable = false;
-        bool didDamageWall = false;
         for (int i = 0; i < wallListCurr; ++i)
         {
             PigGameObj otherObj = wallList[i];

@@ -736,8 +736,6 @@ public sealed class OctopusBossArm : PillBugBase
         pushVec.set(0);
         normalVec.set(0);
         int pushVecsCurr = 0;
-        bool setGroundCounted = false;
-        bool setFallThruGround = false;
         for (int i = 0; i < wallListCurr; i++)
         {
             // wall is the block that we are possibly colliding with

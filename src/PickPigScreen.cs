@@ -57,7 +57,6 @@ public sealed class PickPigScreen : MenuObj
 	{
 		if (this.pigButtons == null)
 		{
-			int cellW = 32;
 			this.pigButtons = new PickPigButton[4];
 			int cellSize = 128;
 			for (int i = 0; i < 4; i++)

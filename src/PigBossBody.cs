@@ -359,8 +359,6 @@ public sealed class PigBossBody : PigBossBase
     {
         scale.set(2f);
 
-        int width = 32;
-
         // 1
 
         int i = ANIMS_BODY_BASE[0];

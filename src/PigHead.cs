@@ -749,8 +749,6 @@ public class PigHead : PigPart
 			}
 			
 			float startDist = 16;
-			float startPushDist = -0.0005f;
-			float endPushDist = 0.0005f;
 			float newAngle = 0;
 			
 			float deviateFromForwardAngle = -30;

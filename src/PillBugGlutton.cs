@@ -1034,7 +1034,6 @@ public sealed class PillBugGlutton : PillBugBase
                         }
 
                         float bottomY = -32;
-                        float xOfs = 1;
                         float yOfs = 0;
                         PigGameBase.fontDrawer.SetColor(PigGameButton.solnoroGreen_Red, PigGameButton.solnoroGreen_Green, PigGameButton.solnoroGreen_Blue, alpha);
                         PigGameObj.scrapDrawVec1.set(pos);
