@@ -370,9 +370,8 @@ public sealed partial class MidGame : PigGameBase
 		doc.Load(new MemoryStream(bytes));
 		XmlNode root = doc.DocumentElement;
 		
-		float saveVersion = ParseFloat(root.Attributes["saveVersion"].Value);
 		// Saves older than saveVersionAlpha are treated like an empty slot.
-		if (saveVersion >= saveVersionAlpha)
+		if (ParseFloat(root.Attributes["saveVersion"].Value) >= saveVersionAlpha)
 		{
 			XmlNode nextNode = null;
 
@@ -450,10 +449,9 @@ public sealed partial class MidGame : PigGameBase
 		doc.Load(new MemoryStream(bytes));
 		XmlNode root = doc.DocumentElement;
 		
-		float saveVersion = ParseFloat(root.Attributes["saveVersion"].Value);
 		// An older save version leaves currentMapName unchanged; only a missing file resets it to
 		// tennis_courts_a.
-		if (saveVersion >= saveVersionAlpha)
+		if (ParseFloat(root.Attributes["saveVersion"].Value) >= saveVersionAlpha)
 		{
 			string levelFileName = root.Attributes["levelFileName"].Value;		
 

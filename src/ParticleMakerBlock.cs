@@ -265,10 +265,9 @@ public sealed class ParticleMakerBlock : WallBlock
 			this.fxTimer.update(scaledStep);
 			if (this.fxTimer.isReady())
 			{
-				int particleKind = this.particleType;
 				// Only particle type 0 makes sparks; any other value leaves the timer ready and
 				// nothing fires.
-				if (particleKind == ParticleMakerBlock.BIG_SPARKS)
+				if (this.particleType == ParticleMakerBlock.BIG_SPARKS)
 				{
 					this.PlaySoundInRangeRand(617, 2, 1000f, 200f);
 					this.SparksShower();

@@ -281,11 +281,9 @@ public class PillBugCigar : PillBugBase
 	public override bool DamageHit(DamageInfo damageInfo)
 	{
 
-		int damageAmount = damageInfo.damageAmount;
-
 		// A stunned bug ignores further damage. Any positive damage reports a hit, even a type
 		// that changes nothing here.
-		if (damageAmount > 0 && currentState != (int)AI_STATE.STUNNED)
+		if (damageInfo.damageAmount > 0 && currentState != (int)AI_STATE.STUNNED)
 		{
 
 			if (damageInfo.HasDamage(Globals.DAMAGE_BURN))

@@ -673,10 +673,9 @@ public sealed class PillBugDartThrower : PillBugBase
 
 	void UpdateFacingDir()
 	{
-		Player target = MidGame.ClosestCurrentPlayer(pos);
 		// Only the sign of scale.x changes to face the closest player, so the magnitude set by
 		// Scale is kept.
-		if (target.getTargetingPos().x > pos.x)
+		if (MidGame.ClosestCurrentPlayer(pos).getTargetingPos().x > pos.x)
 		{
 			scale.x = Math.Abs(scale.x);
 		}

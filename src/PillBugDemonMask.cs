@@ -578,10 +578,9 @@ public sealed class PillBugDemonMask : PillBugBase
 
 	public void AttackPlayerDirect()
 	{
-		Player[] playerListAll = MidGame.staticMidGame.playerListAll;
 		// Only players within 48 of the centre are hurt by the slam, much tighter than the 128
 		// tracking radius that starts it.
-		foreach (Player player in playerListAll)
+		foreach (Player player in MidGame.staticMidGame.playerListAll)
 		{
 			if (player != null && player.CollOn() && !player.Deleted() && player.pos.distance(pos) < attackTargetRadiusSmall)
 			{

@@ -227,10 +227,9 @@ public sealed class PillBugRidingPaddle : PillBugBase
               // timer starts at a random 0 to 500 so riders don't act in step.
               case 0:
                 {
-                  Player targetPlay = MidGame.ClosestCurrentPlayer(pos);
                   // Flipping negates the current sign, so this relies on Launch having just reset
                   // the scale to the positive default.
-                  if (targetPlay.pos.x < pos.x) {
+                  if (MidGame.ClosestCurrentPlayer(pos).pos.x < pos.x) {
                     scale.x = (-scale.x);
                   }
                   PlayAnim(ANIMS_SITTING, playSpeed);

@@ -340,10 +340,9 @@ public sealed class PillBugSushiChef : PillBugBase
     /// </summary>
     public override void BurnMe()
     {
-        PillBugOnFoot pillBugOnFoot = PillBugOnFoot.LaunchObj(this.pos);
         // This assumes the on-foot pool had a free slot. LaunchObj returns null when all slots are
         // in use.
-        pillBugOnFoot.BurnMe();
+        PillBugOnFoot.LaunchObj(this.pos).BurnMe();
         this.SetDeleted();
     }
 

@@ -585,10 +585,9 @@ public sealed class PillBugSushiPrepper : PillBugBase
 						if (pos.distanceSquared(closestPlayer.pos) < LevelObj.MAXCOLLISIONDISTANCESQUARED - 200 && testLOS(closestPlayer.pos))
 						{
 							findPlayerTimer.reset();
-							PillBugSushiChef newSushiChef = PillBugSushiChef.LaunchObj(pos);
 							// SetDeleted comes after the chef launches, so the chef takes the
 							// current position while this slot is still live.
-							newSushiChef.ConvertFromPrepper();
+							PillBugSushiChef.LaunchObj(pos).ConvertFromPrepper();
 							SetDeleted();
 						}
 
