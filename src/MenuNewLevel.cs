@@ -173,9 +173,6 @@ public sealed class MenuNewLevel : PigMenu
 		buttonList.Clear();
 		buttonManager.reset();
 
-		float boxWidth = 800;
-
-		int i = 0;
 		PigGameButton oldButton = null;
 		PigGameButton firstButton = null;
 
@@ -582,9 +579,7 @@ public sealed class MenuNewLevel : PigMenu
 	{
 		for (int i = 0; i < buttonList.Count; i++)
 		{
-			ButtonBase buttonCheck = buttonList[i];
-			bool checkInput = buttonCheck.keyDown(keycode);
-			if (checkInput)
+			if (buttonList[i].keyDown(keycode))
 			{
 				return true;
 			}
@@ -599,9 +594,7 @@ public sealed class MenuNewLevel : PigMenu
 	{
 		for (int i = 0; i < buttonList.Count; i++)
 		{
-			ButtonBase buc = buttonList[i];
-			bool checkInput = buc.keyTyped(character);
-			if (checkInput)
+			if (buttonList[i].keyTyped(character))
 			{
 				return true;
 			}

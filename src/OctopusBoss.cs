@@ -1128,8 +1128,6 @@ public sealed class OctopusBoss : PillBugBase
         pushVec.set(0, 0);
         normalVec.set(0, 0);
         int pushVecCount = 0;
-        bool hadFixDestructable = false;
-        bool didDamageWall = false;
         for (int i = 0; i < wallListCurr; ++i)
         {
             PigGameObj otherObj = wallList[i];
@@ -1191,8 +1189,7 @@ public sealed class OctopusBoss : PillBugBase
                 // drawn arm, rotated with the spin.
                 PigGameObj.scrapDrawVec1.set(underArmOffsetDist[i] * armExtendMod + 15, 0);
                 PigGameObj.scrapDrawVec1.multiply(scale);
-                float adjAngle = angle + underArmOffsetAngle[i] + spinAngle;
-                float ffAngle = adjAngle;
+                float ffAngle = angle + underArmOffsetAngle[i] + spinAngle;
                 MathHelp.RotateVector(PigGameObj.scrapDrawVec1, MathHelp.toRadians(ffAngle));
                 PigGameObj.scrapDrawVec1.add(pos);
                 FxInfoPack.staticPack.Clear();

@@ -245,8 +245,7 @@ public sealed class ParticleMakerBlock : WallBlock
 	public override void Update(FrameTime frameTime)
 	{
 		base.Update(frameTime);
-		float step = frameTime.GetStep();
-		float scaledStep = step * this.lm;
+		float scaledStep = frameTime.GetStep() * this.lm;
 		// State time advances by the raw step, while the fx timer below uses the step scaled by
 		// lm.
 		this.currentStateTime += frameTime.GetStep();
@@ -266,10 +265,9 @@ public sealed class ParticleMakerBlock : WallBlock
 			this.fxTimer.update(scaledStep);
 			if (this.fxTimer.isReady())
 			{
-				int particleKind = this.particleType;
 				// Only particle type 0 makes sparks; any other value leaves the timer ready and
 				// nothing fires.
-				if (particleKind == ParticleMakerBlock.BIG_SPARKS)
+				if (this.particleType == ParticleMakerBlock.BIG_SPARKS)
 				{
 					this.PlaySoundInRangeRand(617, 2, 1000f, 200f);
 					this.SparksShower();

@@ -57,7 +57,6 @@ public sealed class PickPigScreen : MenuObj
 	{
 		if (this.pigButtons == null)
 		{
-			int cellW = 32;
 			this.pigButtons = new PickPigButton[4];
 			int cellSize = 128;
 			for (int i = 0; i < 4; i++)
@@ -191,8 +190,7 @@ public sealed class PickPigScreen : MenuObj
 	{
 		if (this.pigButtons != null)
 		{
-			float step = frameTime.GetStep();
-			float scaledStep = step * this.lm;
+			float scaledStep = frameTime.GetStep() * this.lm;
 			this.currentStateTime += scaledStep;
 			// Slots update only from state 3, after the menu buttons were released, so the press
 			// that opened this screen does not join a player.
