@@ -1000,10 +1000,9 @@ public sealed class PillBugVacuum : PillBugBase
 
 	private void CheckHitPosAndSeekNewTarget(Vec2 thisHitPos)
 	{
-		float distSquared = thisHitPos.distanceSquared(this.lastPosHit);
 		// Two hits in a row within 100 units (the square root of 10000) mean the bug is bouncing
 		// in place. The second such repeat retargets.
-		if (distSquared < this.lastPosHitDistSquared)
+		if (thisHitPos.distanceSquared(this.lastPosHit) < this.lastPosHitDistSquared)
 		{
 			this.hitChanceSeekNewTarget++;
 		}

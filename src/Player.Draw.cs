@@ -635,7 +635,6 @@ public partial class Player : AnimSpriteObj
         // A zero-length string draws nothing, which also avoids normalizing a zero vector.
         if (!DottedLine.scrapV1.isZero())
         {
-            float modMult = 50f;
             float modOfs = 500;
             pullStringPos.set(endPos);
 

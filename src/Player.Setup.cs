@@ -72,8 +72,7 @@ public partial class Player : AnimSpriteObj
     private float getDifficultyValue(float[] attributeArray)
     {
         float dialValue = MidGame.staticMidGame.Difficulty() / 10.0f;
-        float result = MathHelp.Lerp(attributeArray[(int)DIFFEREMTIAL_VALUE.MIN], attributeArray[(int)DIFFEREMTIAL_VALUE.MAX], dialValue);
-        return result;
+        return MathHelp.Lerp(attributeArray[(int)DIFFEREMTIAL_VALUE.MIN], attributeArray[(int)DIFFEREMTIAL_VALUE.MAX], dialValue);
     }
 
     /// <summary>
@@ -697,8 +696,7 @@ public partial class Player : AnimSpriteObj
 
     public static float StickMag(float axisX, float axisY)
     {
-        float value = Mathf.Sqrt(axisX * axisX + axisY * axisY);
-        return value;
+        return Mathf.Sqrt(axisX * axisX + axisY * axisY);
     }
 
     /// <summary>
@@ -708,8 +706,7 @@ public partial class Player : AnimSpriteObj
     public static bool isStickNotCentered(float axisX, float axisY)
     {
         float deadZone = 0.2f;
-        float magX = StickMag(axisX, axisY);
-        return magX >= deadZone;
+        return StickMag(axisX, axisY) >= deadZone;
     }
 
     private void LeftStickMove(Rewired.Player playerPad)

@@ -928,8 +928,7 @@ public partial class Player : AnimSpriteObj
 				if (!scrapVec2.isZero())
 				{
 					scrapVec2.normalize();
-					float dot = Vec2.dot(scrapVec1, scrapVec2);
-					if (dot < pushThreshold)
+					if (Vec2.dot(scrapVec1, scrapVec2) < pushThreshold)
 					{
 						return true;
 					}

@@ -950,8 +950,7 @@ public partial class Player : AnimSpriteObj
                     if (testWall != null && testWall.CollOn() && !testWall.Deleted() &&
                         CollHelp.LineRectHitInternal(lineStartPos, lineEndPos, testWall.collRect.extentPts))
                     {
-                        float testDist = lineStartPos.distanceSquared(CollHelp.resultCollHit.pos);
-                        if (testDist < wallBouncerRadiusSquared)
+                        if (lineStartPos.distanceSquared(CollHelp.resultCollHit.pos) < wallBouncerRadiusSquared)
                         {
                             checkForWalls = true;
                             break;
@@ -970,8 +969,7 @@ public partial class Player : AnimSpriteObj
                         if (testObjCeiling != null && testObjCeiling.CollOn() && !testObjCeiling.Deleted() &&
                             CollHelp.LineRectHitInternal(lineStartPos, lineEndPos, testObjCeiling.collRect.extentPts))
                         {
-                            float testDist = lineStartPos.distanceSquared(CollHelp.resultCollHit.pos);
-                            if (testDist < wallBouncerRadiusSquared)
+                            if (lineStartPos.distanceSquared(CollHelp.resultCollHit.pos) < wallBouncerRadiusSquared)
                             {
                                 checkForWalls = true;
                                 break;
@@ -996,8 +994,7 @@ public partial class Player : AnimSpriteObj
                     if (wallBouncerValid[i] > 0f)
                     {
                         scrapVec1.set(pos);
-                        float testDist = scrapVec1.distanceSquared(wallBouncerPos[i]);
-                        if (testDist < wallBouncerRadiusSquared)
+                        if (scrapVec1.distanceSquared(wallBouncerPos[i]) < wallBouncerRadiusSquared)
                         {
                             scrapVec2.add(wallBouncerPos[i]);
                             testCount++;

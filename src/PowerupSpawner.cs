@@ -131,9 +131,7 @@ public sealed class PowerupSpawner : AnimSpriteObj
 			scrapVec1.set(1, 0);
 			MathHelp.RotateVector(scrapVec1, MathHelp.toRadians(angle));
 		}
-		PowerupBase powerupDropped = PowerupBase.LaunchObj(pos.x, pos.y, 0, scrapVec1.x, scrapVec1.y, false, newSpecialAttr, null);
-		
-		return powerupDropped;
+		return PowerupBase.LaunchObj(pos.x, pos.y, 0, scrapVec1.x, scrapVec1.y, false, newSpecialAttr, null);
 	}
 	
 	public override void SetState(int newState)

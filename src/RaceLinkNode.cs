@@ -167,7 +167,6 @@ public sealed class RaceLinkNode : WallBlock
         }
       }
       
-      int maxNodeNumber = 0;
       RaceLinkNode firstLinkNode = null;
       RaceLinkNode previousLinkNode = null;
 

@@ -357,8 +357,7 @@ public sealed class RaceTeamNode : AnimSpriteObj
 
         switch (currentState) {
           case STATE_ON: {
-            MidGame mid = MidGame.staticMidGame;
-            Player[] playerList = mid.playerList;
+            Player[] playerList = MidGame.staticMidGame.playerList;
             // The player index doubles as the team index into lightTeam and completesLap, so
             // player k uses team k.
             for (int k = 0; k < playerList.Length; k++) {

@@ -162,8 +162,7 @@ public sealed class SnakeTail : SnakeBase
     		
     		MathHelp.AngToVector(MathHelp.toRadians(angle), PigGameObj.scrapVec2);
             
-    		float dot = Vec2.dot(PigGameObj.scrapVec1, PigGameObj.scrapVec2);
-    		if (dot < -.4f)
+    		if (Vec2.dot(PigGameObj.scrapVec1, PigGameObj.scrapVec2) < -.4f)
     		{
     			bumpPlayer.BumpSpikes(this);
     			return false;

@@ -32,8 +32,7 @@ public sealed class SolnoroLevelSearch
 			doc.Load("officialLevels.xml");
 		else doc.LoadXml(PigEatBallGame.mainBundle.LoadAsset<TextAsset>("officialLevels").text);
 
-		var filePath = Path.Combine(PigEatBallGame.assetBundlePath, "previews");
-		var bytes = File.ReadAllBytes(filePath);
+		var bytes = File.ReadAllBytes(Path.Combine(PigEatBallGame.assetBundlePath, "previews"));
 		previewsBundle = AssetBundle.LoadFromMemory(bytes);
 
 		var node = doc.DocumentElement;

@@ -405,8 +405,7 @@ public sealed class SpriteAnimation
 
     public void RedrawSprite(int spriteIndex)
     {
-        solnoroMesh sprite = solnoroSprites[spriteIndex];
-        sprite.Draw();
+        solnoroSprites[spriteIndex].Draw();
     }
 
     public void AddQuad(BatchQuad.DrawMode mode, int spriteIndex,

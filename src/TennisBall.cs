@@ -517,8 +517,7 @@ public sealed class TennisBall : BallObj
 
 	public override void Update(FrameTime frameTime)
 	{
-		float step = frameTime.GetStep();
-		float scaledStep = step * lm;
+		float scaledStep = frameTime.GetStep() * lm;
 		angle += scaledStep * spinSpeed;
 		if (MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == 21)
 		{

@@ -290,8 +290,7 @@ public sealed class TiePearlBall : BallGrabObj
 			// kh to the new position.
 			this.kh.set(this.pos);
 			this.pos.add(step * this.vel.x, step * this.vel.y);
-			int state = this.currentState;
-			if (state == 0)
+			if (this.currentState == 0)
 			{
 				for (int i = 0; i < MidGame.staticMidGame.playerList.Length; i++)
 				{
