@@ -531,8 +531,7 @@ public sealed class WallBallTree : WallBreakableBlock
 	public override void Update(FrameTime frameTime)
 	{
 		base.Update(frameTime);
-		float step = frameTime.GetStep();
-		float scaledStep = step * this.lm;
+		float scaledStep = frameTime.GetStep() * this.lm;
 		if (MidGame.staticMidGame.LevelGameplayRunning())
 		{
 			this.currentStateTime += scaledStep;

@@ -386,8 +386,7 @@ public class WallBlock : AnimSpriteObj
         {
             if (decals[i] > -1)
             {
-                FxDecalsGeneral tempFx = FxDecalsGeneral.fxList[decals[i]];
-                tempFx.Draw();
+                FxDecalsGeneral.fxList[decals[i]].Draw();
             }
         }
     }

@@ -147,9 +147,7 @@ public sealed class WallCake : WallBlock
 
         remoteDraw.LoadContent();
 
-        int result = MidGame.CurrentLevel().GetNewWallObj(remoteDraw);
-
-        if(result >= 0)
+        if(MidGame.CurrentLevel().GetNewWallObj(remoteDraw) >= 0)
         {
             remoteDraw.LoadLevelData(scanner, verbose);
 
@@ -167,9 +165,7 @@ public sealed class WallCake : WallBlock
 
         remoteDraw.LoadContent();
 
-        int result = MidGame.CurrentLevel().GetNewWallObj(remoteDraw);
-
-        if(result >= 0)
+        if(MidGame.CurrentLevel().GetNewWallObj(remoteDraw) >= 0)
         {
             remoteDraw.Launch(spawnPos, newAngle, newShapeType);
 

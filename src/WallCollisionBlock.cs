@@ -100,9 +100,7 @@ public class WallCollisionBlock : WallBlock
 
         remoteDraw.LoadContent();
 
-        int result = MidGame.CurrentLevel().GetNewWallObj(remoteDraw);
-
-        if(result >= 0)
+        if(MidGame.CurrentLevel().GetNewWallObj(remoteDraw) >= 0)
         {
             remoteDraw.Launch(spawnPos, newAngle);
 
@@ -118,9 +116,7 @@ public class WallCollisionBlock : WallBlock
 
         remoteDraw.LoadContent();
 
-        int result = MidGame.CurrentLevel().GetNewWallObj(remoteDraw);
-
-        if(result >= 0)
+        if(MidGame.CurrentLevel().GetNewWallObj(remoteDraw) >= 0)
         {
             remoteDraw.LoadLevelData(scanner, verbose);
 

@@ -197,8 +197,7 @@ public sealed class WallCueBlock : WallBlock
 	{
 		WallCueBlock wallCueBlock = new WallCueBlock();
 		wallCueBlock.LoadContent();
-		LevelObj level = MidGame.CurrentLevel();
-		int slotIndex = level.GetNewWallObj(wallCueBlock);
+		int slotIndex = MidGame.CurrentLevel().GetNewWallObj(wallCueBlock);
 		// A negative slot index means the level has no room for the block, and the caller receives
 		// null.
 		if (slotIndex >= 0)
@@ -213,8 +212,7 @@ public sealed class WallCueBlock : WallBlock
 	{
 		WallCueBlock wallCueBlock = new WallCueBlock();
 		wallCueBlock.LoadContent();
-		LevelObj level = MidGame.CurrentLevel();
-		int slotIndex = level.GetNewWallObj(wallCueBlock);
+		int slotIndex = MidGame.CurrentLevel().GetNewWallObj(wallCueBlock);
 		if (slotIndex >= 0)
 		{
 			wallCueBlock.LoadLevelData(scanner, verbose);

@@ -162,10 +162,9 @@ public sealed class WallDoorBlock : WallBlock
         {
             PigGameObj.scrapVec2.normalize();
         }
-        float dot =Vec2.dot(PigGameObj.scrapVec1, PigGameObj.scrapVec2); 
         // This requires the test point to be within about 37° of the facing direction, since cos
         // 37° ≈ 0.8.
-        if (dot > 0.8f)
+        if (Vec2.dot(PigGameObj.scrapVec1, PigGameObj.scrapVec2) > 0.8f)
         {//This is basically the positive dot product of the local vector in the angle of the object and (player position minus object position)
             return true;
         }

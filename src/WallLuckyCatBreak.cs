@@ -625,8 +625,7 @@ public sealed class WallLuckyCatBreak : WallBreakableBlock
         }
         if (hasBalls)
         {
-            MidGame midGame = MidGame.staticMidGame;
-            if (midGame.LevelGameplayRunning())
+            if (MidGame.staticMidGame.LevelGameplayRunning())
             {
                 // Sparks only tick while gameplay runs, so editor or paused views stay still.
                 sparkTimer.update(frameTime.GetStep());

@@ -259,11 +259,10 @@ public sealed class WallOneWaySpike : WallBlock
 		scrapVec2.subtract(pos);
 		if (scrapVec2.isZero() == false)
 			scrapVec2.normalize();
-		float dotRes = Vec2.dot(scrapVec1, scrapVec2);
 
 		// A player more than 60 degrees inside the facing side (dot above 0.5) opens a closed
 		// spike and is let through.
-		if (dotRes > .5f)
+		if (Vec2.dot(scrapVec1, scrapVec2) > .5f)
 		{
 			if (currentState == STATE_CLOSED)
 				SetState(STATE_OPEN);

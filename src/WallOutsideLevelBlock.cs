@@ -50,7 +50,6 @@ public sealed class WallOutsideLevelBlock : WallBlock
 		if (spriteAnimSet == null)
 		{
 			spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png", 24, 32, 32);
-			int extraWidth = 32;
 			// This overload takes the sheet point before the frame count and size, unlike the
 			// calls in the other walls.
 			spriteAnimSet.InitAnimData(10, true, new Point(800, 160), 4, 32, 32);

@@ -159,8 +159,7 @@ public sealed class WallRubberBlock : WallBlock
 	{
 		WallRubberBlock obj = new WallRubberBlock();
 		obj.LoadContent();
-		int newObjInd = MidGame.CurrentLevel().GetNewWallObj(obj);
-		if (newObjInd >= 0)
+		if (MidGame.CurrentLevel().GetNewWallObj(obj) >= 0)
 		{
 			obj.Launch(spawnPos, newAngle, newShapeType);
 			return obj;
@@ -172,8 +171,7 @@ public sealed class WallRubberBlock : WallBlock
 	{
 		WallRubberBlock obj = new WallRubberBlock();
 		obj.LoadContent();
-		int newObjInd = MidGame.CurrentLevel().GetNewWallObj(obj);
-		if (newObjInd >= 0)
+		if (MidGame.CurrentLevel().GetNewWallObj(obj) >= 0)
 		{
 			// Level data must be read before Launch, as Launch takes its position, angle and anim
 			// index from it.

@@ -137,8 +137,7 @@ public sealed class WallScreenBlock : WallBlock
 	{
 		WallScreenBlock obj = new WallScreenBlock();
 		obj.LoadContent();
-		int newObjInd = MidGame.CurrentLevel().GetNewWallObj(obj);
-		if (newObjInd >= 0)
+		if (MidGame.CurrentLevel().GetNewWallObj(obj) >= 0)
 		{
 			obj.Launch(spawnPos, newAngle, newShapeType);
 			return obj;
@@ -150,8 +149,7 @@ public sealed class WallScreenBlock : WallBlock
 	{
 		WallScreenBlock obj = new WallScreenBlock();
 		obj.LoadContent();
-		int newObjInd = MidGame.CurrentLevel().GetNewWallObj(obj);
-		if (newObjInd >= 0)
+		if (MidGame.CurrentLevel().GetNewWallObj(obj) >= 0)
 		{
 			obj.LoadLevelData(scanner, verbose);
 			obj.Launch(obj.pos, obj.angle, obj.loadAnimIndex);

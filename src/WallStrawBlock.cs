@@ -238,8 +238,7 @@ public class WallStrawBlock : WallBlock {
     static public WallStrawBlock LaunchObj(System.IO.StringReader scanner, bool verbose) {
         WallStrawBlock newWall = new WallStrawBlock();
         newWall.LoadContent();
-        int addWallResult = MidGame.CurrentLevel().GetNewWallObj(newWall);
-        if (addWallResult >= 0) {
+        if (MidGame.CurrentLevel().GetNewWallObj(newWall) >= 0) {
             newWall.LoadLevelData(scanner, verbose);
             newWall.Launch(newWall.pos, newWall.angle, newWall.loadAnimIndex);
             return newWall;
@@ -249,8 +248,7 @@ public class WallStrawBlock : WallBlock {
     static public WallStrawBlock LaunchObj(Vec2 spawnPos, float newAngle, int newShapeType) {
         WallStrawBlock newWall = new WallStrawBlock();
         newWall.LoadContent();
-        int addWallResult = MidGame.CurrentLevel().GetNewWallObj(newWall);
-        if (addWallResult >= 0) {
+        if (MidGame.CurrentLevel().GetNewWallObj(newWall) >= 0) {
             newWall.Launch(spawnPos, newAngle, newShapeType);
             return newWall;
         }
@@ -518,10 +516,9 @@ public class WallStrawBlock : WallBlock {
                                 scrapVec1.multiply(PigHead.suctionBallAccMod * testBall.SuctionBallMag());
                                 testBall.vel.add(scrapVec1);
                                 if (testBall.vel.isZero() == false) {
-                                    float velLen = testBall.vel.length2();
                                     // Speed is compared squared against suckInSpeedMaxSquared,
                                     // then capped at suckInSpeedMax along the same direction.
-                                    if (velLen > testBall.suckInSpeedMaxSquared) {
+                                    if (testBall.vel.length2() > testBall.suckInSpeedMaxSquared) {
                                         testBall.vel.normalize();
                                         testBall.vel.multiply(testBall.suckInSpeedMax);
                                     }

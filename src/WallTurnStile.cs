@@ -108,8 +108,7 @@ public sealed class WallTurnStile : WallBlock
 	{
 		WallTurnStile wallTurnStile = new WallTurnStile();
 		wallTurnStile.LoadContent();
-		int newFloorTopGameplayObj = MidGame.CurrentLevel().GetNewFloorTopGameplayObj(wallTurnStile);
-		if (newFloorTopGameplayObj >= 0)
+		if (MidGame.CurrentLevel().GetNewFloorTopGameplayObj(wallTurnStile) >= 0)
 		{
 			wallTurnStile.Launch(spawnPos, newAngle);
 			return wallTurnStile;

@@ -220,8 +220,7 @@ public sealed class WallTutorialMessage : WallBlock
 	{
 		WallTutorialMessage wallTutorialMessage = new WallTutorialMessage();
 		wallTutorialMessage.LoadContent();
-		int newDecorObj = MidGame.CurrentLevel().GetNewDecorObj(wallTutorialMessage);
-		if (newDecorObj >= 0)
+		if (MidGame.CurrentLevel().GetNewDecorObj(wallTutorialMessage) >= 0)
 		{
 			// The block is registered as both a decor object and an environment collider. The
 			// return value of the collider registration is not checked.
@@ -236,8 +235,7 @@ public sealed class WallTutorialMessage : WallBlock
 	{
 		WallTutorialMessage wallTutorialMessage = new WallTutorialMessage();
 		wallTutorialMessage.LoadContent();
-		int newDecorObj = MidGame.CurrentLevel().GetNewDecorObj(wallTutorialMessage);
-		if (newDecorObj >= 0)
+		if (MidGame.CurrentLevel().GetNewDecorObj(wallTutorialMessage) >= 0)
 		{
 			MidGame.CurrentLevel().GetNewEnvCollObj(wallTutorialMessage);
 			wallTutorialMessage.LoadLevelData(scanner, verbose);

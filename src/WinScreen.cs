@@ -247,8 +247,7 @@ public sealed class WinScreen : PigMenu
 	public static NinePartSprite getBackgroundObject(Color color)
 	{
 		SpriteObjNew center = new SpriteObjNew(PigGameBase.mainSpriteImage, "dark center off");
-		NinePartSprite ninePartSprite = new NinePartSprite(new SpriteObjNew(PigGameBase.mainSpriteImage, "dark left side button off"), new SpriteObjNew(PigGameBase.mainSpriteImage, "dark top side button off"), new SpriteObjNew(PigGameBase.mainSpriteImage, "dark right side button off"), new SpriteObjNew(PigGameBase.mainSpriteImage, "dark bottom side button off"), new SpriteObjNew(PigGameBase.mainSpriteImage, "dark top left button corner off"), new SpriteObjNew(PigGameBase.mainSpriteImage, "dark top right button corner off"), new SpriteObjNew(PigGameBase.mainSpriteImage, "dark bottom right button corner off"), new SpriteObjNew(PigGameBase.mainSpriteImage, "dark bottom left button corner off"), center);
-		return ninePartSprite;
+		return new NinePartSprite(new SpriteObjNew(PigGameBase.mainSpriteImage, "dark left side button off"), new SpriteObjNew(PigGameBase.mainSpriteImage, "dark top side button off"), new SpriteObjNew(PigGameBase.mainSpriteImage, "dark right side button off"), new SpriteObjNew(PigGameBase.mainSpriteImage, "dark bottom side button off"), new SpriteObjNew(PigGameBase.mainSpriteImage, "dark top left button corner off"), new SpriteObjNew(PigGameBase.mainSpriteImage, "dark top right button corner off"), new SpriteObjNew(PigGameBase.mainSpriteImage, "dark bottom right button corner off"), new SpriteObjNew(PigGameBase.mainSpriteImage, "dark bottom left button corner off"), center);
 	}
 
 	public override void LoadContent()
