@@ -325,8 +325,7 @@ public sealed class PillBugTennis : PillBugBase
 				// freed.
 				case 209: // downed
 
-					PillBugOnFoot onFoot = PillBugOnFoot.LaunchObj(pos);
-					onFoot.StunMeBasic();
+					PillBugOnFoot.LaunchObj(pos).StunMeBasic();
 
 					SetDeleted();
 					break;
@@ -347,8 +346,7 @@ public sealed class PillBugTennis : PillBugBase
 
 	public override void BurnMe()
 	{
-		PillBugOnFoot pillbugHuman = PillBugOnFoot.LaunchObj(pos);
-		pillbugHuman.BurnMe();
+		PillBugOnFoot.LaunchObj(pos).BurnMe();
 
 		SetDeleted();
 	}

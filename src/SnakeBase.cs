@@ -384,8 +384,7 @@ private bool SpecialBallsNeedSpitting(int newClassType,int newExtraInt)
 		PigGameObj.scrapVec1.set(0.3f, 0);			
 						MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(angle));
 		
-		CakeQuestObj powerUpNew = (CakeQuestObj)CakeQuestObj.LaunchObj(pos.x,pos.y,angle,PigGameObj.scrapVec1.x,PigGameObj.scrapVec1.y,true, specialExtraInt, this);
-		powerUpNew.vel.set(PigGameObj.scrapVec1);
+		CakeQuestObj.LaunchObj(pos.x,pos.y,angle,PigGameObj.scrapVec1.x,PigGameObj.scrapVec1.y,true, specialExtraInt, this).vel.set(PigGameObj.scrapVec1);
 
 	}
 	else if (specialAttr == EDITOBJ_DISGUISE_OFFSET)
@@ -393,8 +392,7 @@ private bool SpecialBallsNeedSpitting(int newClassType,int newExtraInt)
 		PigGameObj.scrapVec1.set(0.3f, 0);			
 						MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(angle));
 		
-		DisguisePowerupObj powerUpNew = (DisguisePowerupObj)DisguisePowerupObj.LaunchObj(pos.x,pos.y,PigGameObj.scrapVec1.x,PigGameObj.scrapVec1.y,true, specialExtraInt, false, this);
-		powerUpNew.vel.set(PigGameObj.scrapVec1);
+		DisguisePowerupObj.LaunchObj(pos.x,pos.y,PigGameObj.scrapVec1.x,PigGameObj.scrapVec1.y,true, specialExtraInt, false, this).vel.set(PigGameObj.scrapVec1);
 
 	}
 	else if (specialAttr == EDITOBJ_POWERUP_OFFSET)
@@ -403,8 +401,7 @@ private bool SpecialBallsNeedSpitting(int newClassType,int newExtraInt)
 		
 		MathHelp.RotateVector(PigGameObj.scrapVec1, MathHelp.toRadians(angle));
 		
-		PowerupBase powerUpNew = PowerupBase.LaunchObj(pos.x,pos.y,angle,PigGameObj.scrapVec1.x,PigGameObj.scrapVec1.y,true, specialExtraInt, this);
-		powerUpNew.vel.set(PigGameObj.scrapVec1);
+		PowerupBase.LaunchObj(pos.x,pos.y,angle,PigGameObj.scrapVec1.x,PigGameObj.scrapVec1.y,true, specialExtraInt, this).vel.set(PigGameObj.scrapVec1);
 
 	}
 	else if (specialBallClassType > 0)

@@ -382,8 +382,7 @@ public sealed class SrirachaBottle : WallBlockMovable
 			float facingDot = Vec2.dot(PigGameObj.scrapVec1, PigGameObj.scrapVec2);
 			if (facingDot < -0.25f)
 			{
-				PillBugOnFoot pillBugOnFoot = PillBugOnFoot.LaunchObj(pbObj.pos);
-				pillBugOnFoot.FlattenMe(this);
+				PillBugOnFoot.LaunchObj(pbObj.pos).FlattenMe(this);
 				pbObj.SetDeleted();
 			}
 			return true;

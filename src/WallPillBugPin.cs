@@ -323,8 +323,7 @@ public sealed class WallPillBugPin : WallBlock
 				// otherwise it becomes a sliding bowling pin that keeps the hit velocity.
 				if ((float)CalnoLioBase.Rand.NextDouble() <= 0.25f)
 				{
-					PillBugOnFoot pillBugOnFoot = PillBugOnFoot.LaunchObj(this.pos);
-					pillBugOnFoot.KnockMeUp(this.knockerObj);
+					PillBugOnFoot.LaunchObj(this.pos).KnockMeUp(this.knockerObj);
 				}
 				else
 				{

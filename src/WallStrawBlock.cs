@@ -686,20 +686,17 @@ public class WallStrawBlock : WallBlock {
         if (transitBallAttr == 27) {
             scrapVec1.set(0.3f, 0);
             MathHelp.RotateVector(scrapVec1, MathHelp.toRadians(exitAng));
-            CakeQuestObj tempObj = CakeQuestObj.LaunchObj(exitPos.x, exitPos.y, exitAng, scrapVec1.x, scrapVec1.y, true, holdingAttr, this);
-            tempObj.vel.set(scrapVec1);
+            CakeQuestObj.LaunchObj(exitPos.x, exitPos.y, exitAng, scrapVec1.x, scrapVec1.y, true, holdingAttr, this).vel.set(scrapVec1);
         }
         else if (transitBallAttr == 25) {
             scrapVec1.set(0.3f, 0);
             MathHelp.RotateVector(scrapVec1, MathHelp.toRadians(exitAng));
-            DisguisePowerupObj tempObj = DisguisePowerupObj.LaunchObj(exitPos.x, exitPos.y, scrapVec1.x, scrapVec1.y, true, holdingAttr, false, this);
-            tempObj.vel.set(scrapVec1);
+            DisguisePowerupObj.LaunchObj(exitPos.x, exitPos.y, scrapVec1.x, scrapVec1.y, true, holdingAttr, false, this).vel.set(scrapVec1);
         }
         else if (transitBallAttr == 11) {
             scrapVec1.set(0.3f, 0);
             MathHelp.RotateVector(scrapVec1, MathHelp.toRadians(exitAng));
-            PowerupBase tempObj = PowerupBase.LaunchObj(exitPos.x, exitPos.y, exitAng, scrapVec1.x, scrapVec1.y, true, holdingAttr, this);
-            tempObj.vel.set(scrapVec1);
+            PowerupBase.LaunchObj(exitPos.x, exitPos.y, exitAng, scrapVec1.x, scrapVec1.y, true, holdingAttr, this).vel.set(scrapVec1);
         }
         else if (transitBallAttr == 12 || transitBallAttr == 30) {
             BombBall bb;
