@@ -444,24 +444,22 @@ public sealed class LevelNodeEditor : AnimSpriteObj
 		
 		PigGameObj.LoadVerbose(scanner, verbose);  nameTag = PigGameObj.LoadString(scanner);
 
-		// The version gates here compare against EDITOR_LEVEL_TITLE5 (18), EDITOR_TAG (21) and
-		// EDITOR_PLAY_LEVELS_IN_ORDER (22) as plain numbers, so renumbering those editor constants
-		// would silently change which saved file versions carry these fields.
-		if (EditorLevelObj.fileVersionNum_ActiveLoad >= EDITOR_LEVEL_TITLE5)
+		// The version gates here compare against file versions 18, 21 and 22.
+		if (EditorLevelObj.fileVersionNum_ActiveLoad >= 18)
 		{
 			PigGameObj.LoadVerbose(scanner, verbose);  this.playLevelsInOrder = PigGameObj.LoadBoolean(scanner);
 		}
 		
-		// Difficulty rank is read only from file version 21 (EDITOR_TAG) on; older files keep the
+		// Difficulty rank is read only from file version 21 on; older files keep the
 		// current value, which is 1 on a fresh object.
-		if (EditorLevelObj.fileVersionNum_ActiveLoad >= EDITOR_TAG)
+		if (EditorLevelObj.fileVersionNum_ActiveLoad >= 21)
 		{
 			PigGameObj.LoadVerbose(scanner, verbose);  this.difficultyRank    = PigGameObj.LoadInt(scanner);
 		}
 		
 		// Clam number is read only from file version 22 on. Outside the editor a talk index still
 		// at -1 takes the clam number, so game nodes fall back to their clam number for talk.
-		if ( EditorLevelObj.fileVersionNum_ActiveLoad >= EDITOR_PLAY_LEVELS_IN_ORDER )
+		if ( EditorLevelObj.fileVersionNum_ActiveLoad >= 22 )
 		{
 			PigGameObj.LoadVerbose(scanner, verbose);  this.clamIndex       = PigGameObj.LoadInt(scanner);
 			

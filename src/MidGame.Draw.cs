@@ -1156,7 +1156,7 @@ public sealed partial class MidGame : PigGameBase
         if (PigGameBase.editorActive)
             return false;
 
-        return GetCurrentGameMode().goalType == ICECREAM_HIT2_SOUND;
+        return GetCurrentGameMode().goalType == LevelObj.GOAL_MOVIE;
     }
 
     public override bool LevelGameplayRunning()

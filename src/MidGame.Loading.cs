@@ -316,39 +316,39 @@ public sealed partial class MidGame : PigGameBase {
             Debug.Log("MidGame LoadContent level objects done");
 
             //mouse cursor
-            int mPW = TURNSTILE1_SOUND;
+            int mPW = 32;
             mouseCursorRegular = MouseCursor.MouseCursorSetup("data/playeranims.png", 7 * mPW, 6 * mPW, mPW, mPW, 2, 1);
-            mouseCursorHandHold = MouseCursor.MouseCursorSetup("data/sprites.png", BARF_BLOB_SPLASH_SOUND1, OCTO_PATCH_SLIDE_SOUND, 48, mPW, 2, 1);
+            mouseCursorHandHold = MouseCursor.MouseCursorSetup("data/sprites.png", 432, 480, 48, mPW, 2, 1);
             mouseCursorHandHold.spinsNoAnim = false;
             mouseCursorHandHold.SetOrigin(new Vec2(0.5f, 1.4f));
-            mouseCursorHandDrop = MouseCursor.MouseCursorSetup("data/sprites.png", PIG_UNCORK_SOUND2, OCTO_PATCH_SLIDE_SOUND, 48, mPW, 2, 1);
+            mouseCursorHandDrop = MouseCursor.MouseCursorSetup("data/sprites.png", 384, 480, 48, mPW, 2, 1);
             mouseCursorHandDrop.spinsNoAnim = false;
             mouseCursorHandDrop.SetOrigin(new Vec2(0.5f, 1.2f));
-            mouseCursorHandPoint = MouseCursor.MouseCursorSetup("data/sprites.png", BIG_BUG_ANGRY1_SOUND, OCTO_PATCH_SLIDE_SOUND, mPW, mPW, 2, 2);
+            mouseCursorHandPoint = MouseCursor.MouseCursorSetup("data/sprites.png", 320, 480, mPW, mPW, 2, 2);
             mouseCursorHandPoint.spinsNoAnim = false;
             mouseCursorHandPoint.SetOrigin(new Vec2(0.1f, 0.9f));
-            mouseCursorHandPointUp = MouseCursor.MouseCursorSetup("data/sprites.png", BIG_BUG_ANGRY1_SOUND, OCTO_PATCH_SLIDE_SOUND, mPW, mPW, 2, 1);
+            mouseCursorHandPointUp = MouseCursor.MouseCursorSetup("data/sprites.png", 320, 480, mPW, mPW, 2, 1);
             mouseCursorHandPointUp.spinsNoAnim = false;
             mouseCursorHandPointUp.loopsAnim = false;
             mouseCursorHandPointUp.SetOrigin(new Vec2(0f, 1.1f));
 
-            mouseCursorDropper = MouseCursor.MouseCursorSetup("data/sprites.png", PIG_UNCORK_SOUND2, 224, mPW, mPW, 2, 4);
+            mouseCursorDropper = MouseCursor.MouseCursorSetup("data/sprites.png", 384, 224, mPW, mPW, 2, 4);
             mouseCursorDropper.spinsNoAnim = false;
             mouseCursorDropper.SetOrigin(new Vec2(0.1f, 0.9f));
             mouseCursorDropper.loopsAnim = false;
             mouseCursorDropper.Scale(3f);
 
-            mouseCursorEraser = MouseCursor.MouseCursorSetup("data/sprites.png", PIG_UNCORK_SOUND2, BULL_STOMP_SOUND2, mPW, mPW, 2, 4);
+            mouseCursorEraser = MouseCursor.MouseCursorSetup("data/sprites.png", 384, 352, mPW, mPW, 2, 4);
             mouseCursorEraser.spinsNoAnim = false;
             mouseCursorEraser.SetOrigin(new Vec2(0.2f, 0.7f));
             mouseCursorEraser.Scale(3f);
 
             // A source y of 0 means the paint bucket cell is on the top row of sprites.png.
-            mouseCursorPaintBucket = MouseCursor.MouseCursorSetup("data/sprites.png", VACUUM_SUCK_BALL_SOUND, 0, mPW, mPW, 2, 1);
+            mouseCursorPaintBucket = MouseCursor.MouseCursorSetup("data/sprites.png", 128, 0, mPW, mPW, 2, 1);
             mouseCursorPaintBucket.spinsNoAnim = false;
             mouseCursorPaintBucket.SetOrigin(new Vec2(0.2f, 0.8f));
             mouseCursorPaintBucket.Scale(3f);
-            mouseCursorPaintBucketPour = MouseCursor.MouseCursorSetup("data/sprites.png", VACUUM_SUCK_BALL_SOUND, TURNSTILE1_SOUND, mPW, mPW, 2, 2);
+            mouseCursorPaintBucketPour = MouseCursor.MouseCursorSetup("data/sprites.png", 128, 32, mPW, mPW, 2, 2);
             mouseCursorPaintBucketPour.spinsNoAnim = false;
             mouseCursorPaintBucketPour.SetOrigin(new Vec2(0.5f, 1.2f));
             mouseCursorPaintBucketPour.Scale(3f);
@@ -805,8 +805,8 @@ public sealed partial class MidGame : PigGameBase {
         currentLevel.setInIntro(false);
         LevelNodeAddedToProgress();
         StopControllerVibration();
-        // The boss music choice compares goalType with a sound constant.
-        if (GetCurrentGameMode().goalType == ICECREAM_HIT1_SOUND) {
+        // The boss music choice compares goalType with LevelObj.GOAL_DEFEAT_BOSS.
+        if (GetCurrentGameMode().goalType == LevelObj.GOAL_DEFEAT_BOSS) {
             MusicManager.StartBossMusic();
         } else {
             MusicManager.StartActionMusic();

@@ -322,7 +322,7 @@ public sealed partial class MidGame : PigGameBase
 		screenCapCollection = GLTexture.CreateSpriteCollection(new Texture2D(2, 2), "ScreenCap");
         screenCapSprite = new SpriteObjNew(screenCapCollection);//dynamically loaded
 
-        loadingSplashSprite = new SpriteObjNew(GLTexture.GetSpriteCollection("data/sprites.png"), new Rectangle(PIG_BOUNCE_SOUND3, 0, PIG_HAPPY3_SOUND, PIG_HAPPY3_SOUND));
+        loadingSplashSprite = new SpriteObjNew(GLTexture.GetSpriteCollection("data/sprites.png"), new Rectangle(192, 0, 52, 52));
         loadingSplashSprite.origin = new Vec2(0.5f, 0.5f);
         loadingSplashSprite.scale = new Vec2(2.0f, 2.0f);
 
@@ -955,7 +955,7 @@ public sealed partial class MidGame : PigGameBase
 		{
 
 			dottedLineMouse = DottedLine.Launch(MidGame.staticMidGame, null, new Vec2(0f), 1f,
-													1f, -1f, MidGame.DART_IMPACT_SOUND, MidGame.DART_IMPACT_SOUND, MidGame.PIG_HAPPY1_SOUND, MidGame.DART_IMPACT_SOUND);
+													1f, -1f, 255, 255, 50, 255);
 			dottedLineMouse.scale.set(2.0f);
 			dottedLineMouse.currentAnimation.ChangeToUI();
 		}
