@@ -364,7 +364,7 @@ public sealed class CakeQuestNPC : MapTouchObj
 
         // This is a placeholder cell size only. LoadContent sets cellWidth and cellHeight again
         // for each part of each character.
-        cellWidth = ANIMS_SISCO;
+        cellWidth = 96;
         cellHeight = 128;
 
 		hitWidthHalf = collSizeEnter;
@@ -569,12 +569,12 @@ public sealed class CakeQuestNPC : MapTouchObj
         {
             if (i >= 21)
             {
-                sheetX = 816 + ANIMS_QP * (i - 21);
+                sheetX = 816 + 48 * (i - 21);
                 sheetY = 1840;
             }
             else if (i >= 17)
             {
-                sheetX = 624 + ANIMS_QP * (i - 17);
+                sheetX = 624 + 48 * (i - 17);
                 sheetY = 1840;
             }
             else if (i == 16)
@@ -613,20 +613,20 @@ public sealed class CakeQuestNPC : MapTouchObj
                 sheetY = 1104;
             }
 
-            // Width 48 (ANIMS_QP) is used here as a pixel size, not as a slot index.
+            // Width 48 is used here as a pixel size.
             if (i >= 17)
-                cellWidth = ANIMS_QP;
+                cellWidth = 48;
             else if (i == 16)
                 cellWidth = 64;   // body width
             else if (i >= 6)
-                cellWidth = ANIMS_QP;
+                cellWidth = 48;
             else
                 cellWidth = 2 * addX;
 
             if (i == 5)
                 cellHeight = 64;
             else
-                cellHeight = ANIMS_QP;
+                cellHeight = 48;
 
             int animIndex = ANIMS_BODY + animOffset;
 
@@ -637,14 +637,14 @@ public sealed class CakeQuestNPC : MapTouchObj
 
             if (i >= 21)
             {
-                sheetX = 576 + ANIMS_SISCO * (i - 21);
+                sheetX = 576 + 96 * (i - 21);
                 sheetY = 1808;
                 cellWidth = 16;
                 cellHeight = addX;
             }
             else if (i >= 17)
             {
-                sheetX = 672 + ANIMS_SISCO * (i - 17);
+                sheetX = 672 + 96 * (i - 17);
                 sheetY = 1776;
                 cellWidth = 16;
                 cellHeight = addX;
@@ -672,19 +672,19 @@ public sealed class CakeQuestNPC : MapTouchObj
 
             if (i == 16)
             {
-                cellWidth = ANIMS_QP;
+                cellWidth = 48;
                 cellHeight = addX;
             }
             else if (i == 5)
             {
-                cellWidth = ANIMS_QP;
+                cellWidth = 48;
                 cellHeight = 16;
                 sheetX = 768;
                 sheetY = 1120;
             }
             else if (i == 6 || i == 10)
             {
-                cellWidth = ANIMS_QP;
+                cellWidth = 48;
                 cellHeight = addX;
             }
             else

@@ -79,10 +79,8 @@ public sealed class DecorationTileCake : WallBlock
 			int size = 32;
 			int animSpeed = 32;
 
-			// These counters reuse ANIMS_DEAN_TABLE (16) and the value 32 as plain numbers, so the
-			// flowers sit at cells 16 and 17 of row 1, and renumbering the shape constants moves
-			// them.
-			int i = ANIMS_DEAN_TABLE;
+			// The flowers sit at cells 16 and 17 of row 1.
+			int i = 16;
 			int yTexStart = 32;
 			spriteAnimSet.InitAnimData(ANIMS_FLOWER1, true, animSpeed, animSpeed, new Point(i, 1), 1);
 			i++;
@@ -98,7 +96,7 @@ public sealed class DecorationTileCake : WallBlock
 			spriteAnimSet.InitAnimData(ANIMS_SMALL_THRONE, true, new Point(8*size, 29*size), 1, tileWidth, tileHeight);
 			
 			// With the values above, candles are 16 by 32 with a frame time of 64.
-			tileWidth = ANIMS_DEAN_TABLE;
+			tileWidth = 16;
 			tileHeight = yTexStart;
 			spriteAnimSet.InitAnimData(ANIMS_CANDLE1, true, animSpeed, tileHeight*2, tileWidth, tileHeight, new Point(60, 1), 1);
 			spriteAnimSet.InitAnimData(ANIMS_CANDLE2, true, animSpeed, tileHeight*2, tileWidth, tileHeight, new Point(61, 1), 1);

@@ -91,9 +91,8 @@ public sealed class DecorationTileSpace : DecorationTile
 
 			//Anim 1 Cross beams
 			spriteAnimSet.InitAnimData(ANIMS_CROSS_BEAMS, true, size, size, 32, 32, new Point(x, y), 1);
-			// ANIMS_RANDOM_POOL2_BEER is used here only as the number 13 for a texture column, and
-			// the same holds for the y values below.
-			x = ANIMS_RANDOM_POOL2_BEER;
+			// 13 is a texture column here, and the y values below are texture rows.
+			x = 13;
 
 
 			for (int i = 0; i < 3; i++) {
@@ -109,7 +108,7 @@ public sealed class DecorationTileSpace : DecorationTile
 			}
 
 			x = 8;
-			y = ANIMS_RANDOM_POOL2_BEER;
+			y = 13;
 			for (int i = 0; i < 8; i++) {
 				spriteAnimSet.InitAnimData(ANIMS_RANDOM_POOL1 + i, true, size, size, 32, 32, new Point(x, y), 1);
 				x++;
@@ -123,7 +122,7 @@ public sealed class DecorationTileSpace : DecorationTile
 			}
 
 			x = 57;
-			y = ANIMS_RANDOM_POOL3_BEER;
+			y = 14;
 			for (int i = 0; i < 7; i++) {
 				spriteAnimSet.InitAnimData(ANIMS_RANDOM_LIBRARY1 + i, true, size, size, 32, 32, new Point(x, y), 1);
 				x++;

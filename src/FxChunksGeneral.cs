@@ -109,9 +109,9 @@ public class FxChunksGeneral : ChunksObj
 	
 public FxChunksGeneral()  
 {
-	// ANIMS_BACON is 16, so cells are 16 by 16 here, the same size PreLoad passes to the sprite
+	// Cells are 16 by 16 here, the same size PreLoad passes to the sprite
 	// set.
-	cellWidth = ANIMS_BACON;
+	cellWidth = 16;
 	cellHeight = cellWidth;
 }
 
@@ -162,7 +162,7 @@ public static void				PreLoad()
 {
 	if (spriteAnimSet == null)
 	{
-		spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png",ANIMS_MAX,ANIMS_BACON,ANIMS_BACON);
+		spriteAnimSet = new SpriteAnimationSet("data/levelobjs.png",ANIMS_MAX,16,16);
 		
 		int wid = 128;
 		int cell = 16;

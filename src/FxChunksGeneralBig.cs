@@ -100,15 +100,15 @@ public sealed class FxChunksGeneralBig : ChunksObj
             int playerIndex = 0;
             int playerIndexY = 0;
             
-            spriteAnimSet.InitAnimData(ANIMS_DUST_CLOUDS, false, cSize, cSize, TileMapHelp.TILE_SIZE, TileMapHelp.TILE_SIZE, new Point(0, ANIMS_SMOKE_SNORT), 6);
-            spriteAnimSet.InitAnimData(ANIMS_FIRE, true, cSize, cSize, TileMapHelp.TILE_SIZE, TileMapHelp.TILE_SIZE, new Point(0, ANIMS_HIT_BIG_SPARK), 6);
-            spriteAnimSet.InitAnimData(ANIMS_AIR_SUCK, true, cSize, cSize, TileMapHelp.TILE_SIZE, TileMapHelp.TILE_SIZE, new Point(2, ANIMS_BARF_CHUNKS_BIG_FLAVOR), 10);
+            spriteAnimSet.InitAnimData(ANIMS_DUST_CLOUDS, false, cSize, cSize, TileMapHelp.TILE_SIZE, TileMapHelp.TILE_SIZE, new Point(0, 16), 6);
+            spriteAnimSet.InitAnimData(ANIMS_FIRE, true, cSize, cSize, TileMapHelp.TILE_SIZE, TileMapHelp.TILE_SIZE, new Point(0, 20), 6);
+            spriteAnimSet.InitAnimData(ANIMS_AIR_SUCK, true, cSize, cSize, TileMapHelp.TILE_SIZE, TileMapHelp.TILE_SIZE, new Point(2, 15), 10);
             spriteAnimSet.InitAnimData(ANIMS_CHUNKS_SQUASH, true, cSize, cSize, TileMapHelp.TILE_SIZE, TileMapHelp.TILE_SIZE, new Point(54, 5), 3);
             spriteAnimSet.InitAnimData(ANIMS_BARF_CHUNKS_BIG, true, cSize, cSize, TileMapHelp.TILE_SIZE, TileMapHelp.TILE_SIZE, new Point(28, 9), 2);
             spriteAnimSet.InitAnimData(ANIMS_BARF_CHUNKS_BIG_FLAVOR, true, cSize, cSize, TileMapHelp.TILE_SIZE, TileMapHelp.TILE_SIZE, new Point(28, 9), 2);
             spriteAnimSet.InitAnimData(ANIMS_CHUNKS_FENCE, true, cSize, cSize, TileMapHelp.TILE_SIZE, TileMapHelp.TILE_SIZE, new Point(56, 2), 3);
             playerIndex = 12;
-            playerIndexY = ANIMS_TIME_DECREASE;
+            playerIndexY = 23;
             spriteAnimSet.InitAnimData(ANIMS_POINTS_PLAYER1, true, cSize, cSize, TileMapHelp.TILE_SIZE, TileMapHelp.TILE_SIZE, new Point(playerIndex, playerIndexY), 1);
             playerIndex++;
             spriteAnimSet.InitAnimData(ANIMS_POINTS_PLAYER2, true, cSize, cSize, TileMapHelp.TILE_SIZE, TileMapHelp.TILE_SIZE, new Point(playerIndex, playerIndexY), 1);
@@ -118,7 +118,7 @@ public sealed class FxChunksGeneralBig : ChunksObj
             spriteAnimSet.InitAnimData(ANIMS_POINTS_PLAYER4, true, cSize, cSize, TileMapHelp.TILE_SIZE, TileMapHelp.TILE_SIZE, new Point(playerIndex, playerIndexY), 1);
             playerIndex++;	
             spriteAnimSet.InitAnimData(ANIMS_POINTS_PILLBUGS, true, cSize, cSize, TileMapHelp.TILE_SIZE, TileMapHelp.TILE_SIZE, new Point(playerIndex, playerIndexY), 1);
-            spriteAnimSet.InitAnimData(ANIMS_DUST_CLOUDS_PLAYER, false, cSize, cSize, TileMapHelp.TILE_SIZE, TileMapHelp.TILE_SIZE, new Point(51, 36), ANIMS_POINTS_PLAYER4);
+            spriteAnimSet.InitAnimData(ANIMS_DUST_CLOUDS_PLAYER, false, cSize, cSize, TileMapHelp.TILE_SIZE, TileMapHelp.TILE_SIZE, new Point(51, 36), 13);
             
             int cSizeX = 2*TileMapHelp.TILE_SIZE;
             int cSizeY = 3*TileMapHelp.TILE_SIZE/2;
@@ -146,8 +146,8 @@ public sealed class FxChunksGeneralBig : ChunksObj
             spriteAnimSet.InitAnimData(ANIMS_CHUNKS_FENCE, true, cSize, cSize, TileMapHelp.TILE_SIZE, TileMapHelp.TILE_SIZE, new Point(56, 2), 3);
             spriteAnimSet.InitAnimData(ANIMS_ROOSTER_FEATHERS, false, cSize, cSize, TileMapHelp.TILE_SIZE, TileMapHelp.TILE_SIZE, new Point(60, 1), 4);
 
-            spriteAnimSet.InitAnimData(ANIMS_TIME_INCREASE, true, cSize, cSize, TileMapHelp.TILE_SIZE, TileMapHelp.TILE_SIZE, new Point(ANIMS_POINTS_PILLBUGS, 35), 1);
-            spriteAnimSet.InitAnimData(ANIMS_TIME_DECREASE, true, cSize, cSize, TileMapHelp.TILE_SIZE, TileMapHelp.TILE_SIZE, new Point(ANIMS_BARF_CHUNKS_BIG_FLAVOR, 35), 1);
+            spriteAnimSet.InitAnimData(ANIMS_TIME_INCREASE, true, cSize, cSize, TileMapHelp.TILE_SIZE, TileMapHelp.TILE_SIZE, new Point(14, 35), 1);
+            spriteAnimSet.InitAnimData(ANIMS_TIME_DECREASE, true, cSize, cSize, TileMapHelp.TILE_SIZE, TileMapHelp.TILE_SIZE, new Point(15, 35), 1);
         }
 
         if (fxList == null)

@@ -118,7 +118,7 @@ public sealed class WallSpaceBigBlock : WallBreakableBlock
 	        spriteAnimSet.InitAnimData(ANIMS_SOLID_SHUT, true, cellWidth, cellHeight, new Point(12, 16), 1);
 	        spriteAnimSet.InitAnimData(ANIMS_SOLID_OPEN, true, cellWidth, cellHeight, new Point(13, 16), 1);
 	        spriteAnimSet.InitAnimData(ANIMS_TRANS_SHUT, true, cellWidth, cellHeight, new Point(14, 16), 1);
-	        spriteAnimSet.InitAnimData(ANIMS_TRANS_OPEN, true, cellWidth, cellHeight, new Point(ANIMS_NUM_1, 16), 1);
+	        spriteAnimSet.InitAnimData(ANIMS_TRANS_OPEN, true, cellWidth, cellHeight, new Point(15, 16), 1);
 
 	        spriteAnimSet.InitAnimData(ANIMS_SOLID_SHUT_MED, true, cellWidth, cellHeight, new Point(10, 17), 1);
 	        spriteAnimSet.InitAnimData(ANIMS_SOLID_OPEN_MED, true, cellWidth, cellHeight, new Point(11, 17), 1);
@@ -136,7 +136,7 @@ public sealed class WallSpaceBigBlock : WallBreakableBlock
 	        cellHeight = halfSize;
 	        // The small 16-pixel cells hold the ball-inside icons. EditorDraw plays these at
 	        // ballType+1, so ball types 0..2 map to animations 1..3.
-	        spriteAnimSet.InitAnimData(1, true, cellWidth, cellHeight, new Point(ANIMS_MAX*halfSize, 2*halfSize), 1);
+	        spriteAnimSet.InitAnimData(1, true, cellWidth, cellHeight, new Point(26*halfSize, 2*halfSize), 1);
 	        spriteAnimSet.InitAnimData(3, true, cellWidth, cellHeight, new Point(30*halfSize, 8*halfSize), 1);
 	        spriteAnimSet.InitAnimData(2, true, cellWidth, cellHeight, new Point(31*halfSize, 8*halfSize), 1);
 

@@ -82,8 +82,8 @@ public sealed class WallUnlockTube : WallBlock
 			//====================
 			// get all the sprite anim frames
 			//====================
-			spriteAnimSet.InitAnimData(0,	true, tileSizeX, tileSizeY, new Point(ANIMS_END_UP_BROKEN, rowNum), 1);
-			spriteAnimSet.InitAnimData(1,	true, tileSizeX, tileSizeY, new Point(ANIMS_END_LEFT_BROKEN, rowNum), 1);
+			spriteAnimSet.InitAnimData(0,	true, tileSizeX, tileSizeY, new Point(16, rowNum), 1);
+			spriteAnimSet.InitAnimData(1,	true, tileSizeX, tileSizeY, new Point(17, rowNum), 1);
 
 			spriteAnimSet.InitAnimData(2,	true, tileSizeX, tileSizeY, new Point(18, rowNum), 1);
 			spriteAnimSet.InitAnimData(4,	true, tileSizeX, tileSizeY, new Point(19, rowNum), 1);

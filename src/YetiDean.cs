@@ -443,7 +443,7 @@ public sealed class YetiDean : PillBugBase
 		sharedDataIndex = YetiDean.ANIMS_PLUNGE_HANDS_DOWN;
 		this.cellWidth = 96;
 		this.cellHeight = 80;
-		this.anims[sharedDataIndex] = new SpriteAnim(YetiDean.spriteAnimShared[sharedDataIndex], sharedDataIndex, true, YetiDean.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1824, STATE_FIRE_STUN), 1, this.animTimePerFrame);
+		this.anims[sharedDataIndex] = new SpriteAnim(YetiDean.spriteAnimShared[sharedDataIndex], sharedDataIndex, true, YetiDean.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1824, 320), 1, this.animTimePerFrame);
 		sharedDataIndex = YetiDean.ANIMS_SQUEEZE_HANDS_IN;
 		this.cellWidth = 96;
 		this.cellHeight = 80;
@@ -467,7 +467,7 @@ public sealed class YetiDean : PillBugBase
 		sharedDataIndex = YetiDean.ANIMS_HURT_GROUND;
 		this.cellWidth = 64;
 		this.cellHeight = 144;
-		this.anims[sharedDataIndex] = new SpriteAnim(YetiDean.spriteAnimShared[sharedDataIndex], sharedDataIndex, true, YetiDean.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1920, STATE_FIRE_STUN), 2, this.animTimePerFrame);
+		this.anims[sharedDataIndex] = new SpriteAnim(YetiDean.spriteAnimShared[sharedDataIndex], sharedDataIndex, true, YetiDean.spriteSheet, this.cellWidth, this.cellHeight, 0, new Point(1920, 320), 2, this.animTimePerFrame);
 		// Starts with a playing anim so currentAnim is set before the first Draw.
 		this.PlayAnim(YetiDean.ANIMS_JUMP_IDLE, this.playSpeed);
 		this.defaultScaleX = YetiDean.defaultScale;
