@@ -371,11 +371,11 @@ public sealed class CollHelp
     hitPoint.set(circPoint);
     hitPoint.subtract(scrapVec2);
 
-    float hitDistance = Vec2.dot(hitPoint, hitPoint);
+    float hitDistanceSquared = Vec2.dot(hitPoint, hitPoint);
 
     float circRad2 = circRad * circRad;
 
-    bool hit = (hitDistance <= circRad2);
+    bool hit = (hitDistanceSquared <= circRad2);
 
     resultCollHit.hit = false;
 

@@ -17,9 +17,9 @@ goalType = 28;
 modifyDifficultyOnComplete = false;
 
 // Time limit in seconds, kept also in milliseconds and as a remaining value.
-int a = 30;
+int timeLimitSeconds = 30;
 
-playTimeFinishedOriginal = a;
+playTimeFinishedOriginal = timeLimitSeconds;
 playTimeFinishedMS = playTimeFinishedOriginal * 1000;
 playTimeFinished = playTimeFinishedOriginal;//remaining
 

@@ -180,9 +180,9 @@ public sealed class SalsaBurnSpot : WallBlock
         {
             PigGameObj.scrapVec1.set(pos);
 
-            float viewDist = PigGameObj.scrapVec1.distanceSquared(MidGame.CurrentPlayer().pos);
+            float viewDistSquared = PigGameObj.scrapVec1.distanceSquared(MidGame.CurrentPlayer().pos);
 
-            if (viewDist < distSqrdPlaySizzle)
+            if (viewDistSquared < distSqrdPlaySizzle)
             {
                 PigGameObj.PlaySoundRand(131, 2);
             }

@@ -204,8 +204,8 @@ public class WallConveyor : WallBlock
             scrapVec2.multiply(dp);
             scrapVec2.add(startSide);
             scrapVec2.subtract(posVec);
-            float diffLenght = scrapVec2.length();
-            if (diffLenght > centerMoveRange)
+            float diffLength = scrapVec2.length();
+            if (diffLength > centerMoveRange)
             {
                 scrapVec2.normalize();
                 scrapVec2.x *= 0.1f;
