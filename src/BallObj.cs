@@ -2184,8 +2184,8 @@ public class BallObj : AnimSpriteObj
 				break;
 
 				case STATE_JUMPING:
-					// Jumps freeze while gameplay is paused, except in the walking pill bug mode.
-					if (MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == ATTR_PILL_BUG_WALKING)
+					// Jumps freeze while gameplay is paused, except on menu levels.
+					if (MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_MENU)
 					{
 						if (jumpBySushiGrass)
 						{

@@ -338,14 +338,14 @@ public sealed class YetiDean : PillBugBase
 			this.PlayAnim(YetiDean.ANIMS_JUMP_IDLE, this.playSpeed);
 			break;
 		case 625:
-			PigGameObj.PlaySound(YetiDean.STATE_IDLE_OUT);
+			PigGameObj.PlaySound(MidGame.DEAN_DIE);
 			this.PlayAnim(YetiDean.ANIMS_HURT_FALLING, this.playSpeed);
 			break;
 		case 626:
 			this.PlayAnim(YetiDean.ANIMS_HURT_FALLING, this.playSpeed);
 			break;
 		case 630:
-			PigGameObj.PlaySound(YetiDean.STATE_JUMP_TO_BOSS);
+			PigGameObj.PlaySound(MidGame.DEAN_DIE_LAND);
 			this.PlayAnim(YetiDean.ANIMS_HURT_GROUND, this.playSpeed);
 			break;
 		case 607:
