@@ -118,9 +118,9 @@ public partial class LevelObj : PigGameObj
 			MidGame.staticMidGame.UpdateIfLevelGameplayRunning();
 			
 			// Runs at most 400 passes; a pass where an unlock mover is still in use does not count
-			// toward GOAL_MAX, so movers can finish. The loop also stops after 3 passes with no
+			// toward the limit of 30, so movers can finish. The loop also stops after 3 passes with no
 			// mover in use.
-			for(int i=0, tick = 0; tick < LevelObj.GOAL_MAX && i < 400 && indexToldDone < 3; tick++, i++)
+			for(int i=0, tick = 0; tick < 30 && i < 400 && indexToldDone < 3; tick++, i++)
 			{
 				this.Update(frameTime);
 				this.PostUpdate(frameTime);

@@ -107,10 +107,10 @@ public sealed class WallRubberBlock : WallBlock
 	//called to load content referened to in the level prefab
 	public override void LoadContent()
 	{
-		// bouncedTime is reused here as an offscreen coordinate of 800, the same value the screen
+		// An offscreen coordinate of 800, the same value the screen
 		// block uses.
-		pos.x = bouncedTime;//offscreen
-		pos.y = bouncedTime;//offscreen
+		pos.x = 800f;//offscreen
+		pos.y = 800f;//offscreen
 		
 		scale.set(2);
 		origin.set(0.5f);
