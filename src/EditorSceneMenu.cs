@@ -278,7 +278,7 @@ sealed public class EditorSceneMenu : EditorMenuBase
 	{
 		focusButton = null;
 		if( hoverObj != null && MidGame.staticMidGame.editorActiveSimple )
-			PigGameObj.PlaySoundLevelEditor( S.Grease );
+			PigGameObj.PlaySoundLevelEditor( EditorSounds.NextObject );
 
 		hoverObj = null;
 		hoverTime = 0;
@@ -331,7 +331,7 @@ sealed public class EditorSceneMenu : EditorMenuBase
 			if( hoverObj != null && hoverObj.Deleted() )
 			{
 				if( MidGame.staticMidGame.editorActiveSimple )
-					PigGameObj.PlaySoundLevelEditor( S.Lerner );
+					PigGameObj.PlaySoundLevelEditor( EditorSounds.PreviousObject );
 				hoverObj = null;
 			}
 
@@ -343,7 +343,7 @@ sealed public class EditorSceneMenu : EditorMenuBase
 					hoverObj.gameplayRefObj.Deleted() )
 				{
 					if( MidGame.staticMidGame.editorActiveSimple )
-						PigGameObj.PlaySoundLevelEditor( S.Lerner );
+						PigGameObj.PlaySoundLevelEditor( EditorSounds.PreviousObject );
 					hoverObj = null;
 				}
 			}
@@ -355,7 +355,7 @@ sealed public class EditorSceneMenu : EditorMenuBase
 					|| MidGame.editorEraserMode )
 				{
 					if( MidGame.staticMidGame.editorActiveSimple )
-						PigGameObj.PlaySoundLevelEditor( S.Lerner );
+						PigGameObj.PlaySoundLevelEditor( EditorSounds.PreviousObject );
 					hoverObj = null;
 				}
 			}
@@ -413,7 +413,7 @@ sealed public class EditorSceneMenu : EditorMenuBase
 
 			hoverTime = 0;
 			if( hoverObj != null && MidGame.staticMidGame.editorActiveSimple )
-				PigGameObj.PlaySoundLevelEditor( S.Lerner );
+				PigGameObj.PlaySoundLevelEditor( EditorSounds.PreviousObject );
 
 			hoverObj = null;
 
@@ -444,7 +444,7 @@ sealed public class EditorSceneMenu : EditorMenuBase
 					if( !hoverObjActive )
 					{
 						if( MidGame.staticMidGame.editorActiveSimple )
-							PigGameObj.PlaySoundLevelEditor( S.Grease );
+							PigGameObj.PlaySoundLevelEditor( EditorSounds.NextObject );
 
 						MidGame.staticMidGame.editorToolMenu.outsideTurnNewOnCheck ();
 					}
@@ -462,7 +462,7 @@ sealed public class EditorSceneMenu : EditorMenuBase
 				else
 				{
 					if( hoverObj != null && MidGame.staticMidGame.editorActiveSimple )
-						PigGameObj.PlaySoundLevelEditor( S.Grease );
+						PigGameObj.PlaySoundLevelEditor( EditorSounds.NextObject );
 	
 					hoverObj = null;
 
@@ -471,7 +471,7 @@ sealed public class EditorSceneMenu : EditorMenuBase
 			else
 			{
 				if( hoverObj != null && MidGame.staticMidGame.editorActiveSimple ) 
-					PigGameObj.PlaySoundLevelEditor( S.Grease );
+					PigGameObj.PlaySoundLevelEditor( EditorSounds.NextObject );
 				
 				hoverTime = 0;
 				hoverObj = null;
@@ -482,7 +482,7 @@ sealed public class EditorSceneMenu : EditorMenuBase
 		if( hoverObj != null && hoverObj.Deleted() )
 		{
 			if( hoverObj != null && MidGame.staticMidGame.editorActiveSimple )
-				PigGameObj.PlaySoundLevelEditor( S.Grease );
+				PigGameObj.PlaySoundLevelEditor( EditorSounds.NextObject );
 
 			hoverObj = null;
 		}
@@ -1063,9 +1063,9 @@ sealed public class EditorSceneMenu : EditorMenuBase
 				hoverObj.AngleSet( 90 * PigGameObj.degToRad + PigGameObj.degToRad * hoverObj.angle );
 				if( MidGame.staticMidGame.editorActiveSimple )
 				{
-					long id = PigGameObj.PlaySoundLevelEditor( S.QuickRelease0 );	
+					long id = PigGameObj.PlaySoundLevelEditor( EditorSounds.Increase );	
 					// Pitch is jittered between 0.8 and 1.2.
-					MidGame.soundManager.setSoundPitch( S.MenuReady + 1, id, 0.8f + (float)CalnoLioBase.Rand.NextDouble() * 0.4f );
+					MidGame.soundManager.setSoundPitch( EditorSounds.Increase, id, 0.8f + (float)CalnoLioBase.Rand.NextDouble() * 0.4f );
 				}
 			}
 			break;
@@ -1082,9 +1082,9 @@ sealed public class EditorSceneMenu : EditorMenuBase
 
 				if( MidGame.staticMidGame.editorActiveSimple )
 				{
-					long id = PigGameObj.PlaySoundLevelEditor( S.MenuReady + 1 );	
+					long id = PigGameObj.PlaySoundLevelEditor( EditorSounds.Increase );	
 					// Pitch rises with the spawn count, so a count of 10 gives 1.0.
-					MidGame.soundManager.setSoundPitch( S.MenuReady + 1, id, 0.1f * hoverObj.EditorGetSpawnCount() );
+					MidGame.soundManager.setSoundPitch( EditorSounds.Increase, id, 0.1f * hoverObj.EditorGetSpawnCount() );
 				}
 			}
 			break;
@@ -1096,9 +1096,9 @@ sealed public class EditorSceneMenu : EditorMenuBase
 				if( MidGame.staticMidGame.editorActiveSimple )
 				{
 					if( hoverObj.EditorGetOnToggle() )
-						PigGameObj.PlaySoundLevelEditor( S.MenuMoveHard );
+						PigGameObj.PlaySoundLevelEditor( EditorSounds.SwitchOn );
 					else
-						PigGameObj.PlaySoundLevelEditor( S.MenuMoveHard + 1 );
+						PigGameObj.PlaySoundLevelEditor( EditorSounds.SwitchOff );
 				}
 			}
 			break;
@@ -1168,14 +1168,13 @@ sealed public class EditorSceneMenu : EditorMenuBase
 	public static EditorSceneMenu staticThis;
 
 	// Editor sound ids under the names this menu plays them by (registered in MidGame.LoadOtherSounds
-	// as EDITOR_*_SOUND): MenuReady + 1 is the increase sound that the rotate sound's pitch is set
-	// on, and MenuMoveHard + 1 is switch off.
-	private static class S
+	// as EDITOR_*_SOUND).
+	private static class EditorSounds
 	{
-		public const int MenuReady = MidGame.EDITOR_GRAB_SOUND;
-		public const int QuickRelease0 = MidGame.EDITOR_INCREASE_SOUND;
-		public const int Grease = MidGame.EDITOR_NEXT_OBJECT_SOUND;
-		public const int Lerner = MidGame.EDITOR_PREVIOUS_OBJECT_SOUND;
-		public const int MenuMoveHard = MidGame.EDITOR_SWITCH_ON_SOUND;
+		public const int Increase = MidGame.EDITOR_INCREASE_SOUND;
+		public const int NextObject = MidGame.EDITOR_NEXT_OBJECT_SOUND;
+		public const int PreviousObject = MidGame.EDITOR_PREVIOUS_OBJECT_SOUND;
+		public const int SwitchOn = MidGame.EDITOR_SWITCH_ON_SOUND;
+		public const int SwitchOff = MidGame.EDITOR_SWITCH_OFF_SOUND;
 	}
 }
