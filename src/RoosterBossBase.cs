@@ -10,11 +10,11 @@ public class RoosterBossBase : PillBugBase
 	protected static float hitSize = 128;
 	public static float defaultScale = 3;
 
-	protected const int CollFlagEggs = EditObj.COLL_FLAG_BOSS_HITS;
-	protected const int ClassBallHunter = EditObj.CLASS_FLAG_BOSS;
+	protected const int CollFlagBossHits = EditObj.COLL_FLAG_BOSS_HITS;
+	protected const int ClassFlagBoss = EditObj.CLASS_FLAG_BOSS;
 	protected const int HpMax = 20; //the boss parts' specialAttribute
-	protected const int DieAnim = PillBugBase.STATE_DYING;
-	protected const int WorldActive = PigGameObj.WORLD_TYPE_FARM;
+	protected const int StateDying = PillBugBase.STATE_DYING;
+	protected const int WorldTypeFarm = PigGameObj.WORLD_TYPE_FARM;
 	/// <summary>
 	/// Scratch state shared by every segment. A Prep call fills these and the next Draw or Shadow
 	/// call reads them, so nothing may run a Prep for another part in between.
@@ -83,8 +83,8 @@ public class RoosterBossBase : PillBugBase
 		headSegment = null;
 		base.Spawn();
 		hasBallType = -1;
-		collFlags |= CollFlagEggs;
-		classFlags |= ClassBallHunter;
+		collFlags |= CollFlagBossHits;
+		classFlags |= ClassFlagBoss;
 	}
 
 	public void Launch(Vec2 newPos)
@@ -106,7 +106,7 @@ public class RoosterBossBase : PillBugBase
 		return 0;
 	}
 	public virtual void StartDying(){
-		if(currentState != DieAnim && deleted==false){
+		if(currentState != StateDying && deleted==false){
 		}
 	}
 	public virtual void PartHitPlayer(){
@@ -310,26 +310,26 @@ public class RoosterBossBase : PillBugBase
 			// still holding the position from DrawDetachPrep, which is called just before.
 			if(drawShadow){
 				PigGameObj.scrapDrawVec1.add(PigGameObj.shadowOfsHigh);
-				drawSprite.Draw(PigGameObj.scrapDrawVec1, lastDrawAngle, origin, lastDrawScale, 0, 0, 0, PigGameObj.shadowAlpha, SpriteAnim.DrawTimeRandom);
+				drawSprite.Draw(PigGameObj.scrapDrawVec1, lastDrawAngle, origin, lastDrawScale, 0, 0, 0, PigGameObj.shadowAlpha, SpriteAnim.RENDER_MODE_NORMAL);
 			}
-			drawSprite.Draw(lastDrawPos, lastDrawAngle, origin, lastDrawScale, color, SpriteAnim.DrawTimeRandom);
+			drawSprite.Draw(lastDrawPos, lastDrawAngle, origin, lastDrawScale, color, SpriteAnim.RENDER_MODE_NORMAL);
 		}
 		else
 		{
 			if(drawShadow){
 				PigGameObj.scrapDrawVec1.add(PigGameObj.shadowOfsHigh);
-				drawSprite.Draw(PigGameObj.scrapDrawVec1, lastDrawAngle, drawPart.origin, lastDrawScale, 0, 0, 0, PigGameObj.shadowAlpha, SpriteAnim.DrawTimeRandom);
+				drawSprite.Draw(PigGameObj.scrapDrawVec1, lastDrawAngle, drawPart.origin, lastDrawScale, 0, 0, 0, PigGameObj.shadowAlpha, SpriteAnim.RENDER_MODE_NORMAL);
 			}
-			drawSprite.Draw(lastDrawPos, lastDrawAngle, drawPart.origin, lastDrawScale, color, SpriteAnim.DrawTimeRandom);
+			drawSprite.Draw(lastDrawPos, lastDrawAngle, drawPart.origin, lastDrawScale, color, SpriteAnim.RENDER_MODE_NORMAL);
 		}
 	}
 
 	private void DrawAttach(BossPart drawPart, SpriteAnim drawSprite, bool usePartAngle)
 	{
 		if(!drawPart.usesOrigin){
-			drawSprite.Draw(lastDrawPos, lastDrawAngle, origin, lastDrawScale, color, SpriteAnim.DrawTimeRandom);
+			drawSprite.Draw(lastDrawPos, lastDrawAngle, origin, lastDrawScale, color, SpriteAnim.RENDER_MODE_NORMAL);
 		}else{
-			drawSprite.Draw(lastDrawPos, lastDrawAngle, drawPart.origin, lastDrawScale, color, SpriteAnim.DrawTimeRandom);
+			drawSprite.Draw(lastDrawPos, lastDrawAngle, drawPart.origin, lastDrawScale, color, SpriteAnim.RENDER_MODE_NORMAL);
 		}
 	}
 
@@ -339,11 +339,11 @@ public class RoosterBossBase : PillBugBase
 			// follows.
 			PigGameObj.scrapVec1.set(lastDrawPos);
 			PigGameObj.scrapVec1.add(PigGameObj.shadowOfsHigh);
-			drawSprite.Draw(PigGameObj.scrapVec1, lastDrawAngle, origin, lastDrawScale, 0, 0, 0, PigGameObj.shadowAlpha, SpriteAnim.DrawTimeRandom);
+			drawSprite.Draw(PigGameObj.scrapVec1, lastDrawAngle, origin, lastDrawScale, 0, 0, 0, PigGameObj.shadowAlpha, SpriteAnim.RENDER_MODE_NORMAL);
 		}else{
 			PigGameObj.scrapVec1.set(lastDrawPos);
 			PigGameObj.scrapVec1.add(PigGameObj.shadowOfsHigh);
-			drawSprite.Draw(PigGameObj.scrapVec1, lastDrawAngle, drawPart.origin, lastDrawScale, 0, 0, 0, PigGameObj.shadowAlpha, SpriteAnim.DrawTimeRandom);
+			drawSprite.Draw(PigGameObj.scrapVec1, lastDrawAngle, drawPart.origin, lastDrawScale, 0, 0, 0, PigGameObj.shadowAlpha, SpriteAnim.RENDER_MODE_NORMAL);
 		}
 	}
 
@@ -379,7 +379,7 @@ public class RoosterBossBase : PillBugBase
 		}else{
 			drawAngle = (nextS.angle + angle) * 0.5f;
 		}
-		drawSprite.Draw(PigGameObj.scrapDrawVec1, drawAngle, origin, PigGameObj.scrapDrawVec2, darkness * Red(), darkness * Green(), darkness * Blue(), Alpha(), SpriteAnim.DrawTimeRandom);
+		drawSprite.Draw(PigGameObj.scrapDrawVec1, drawAngle, origin, PigGameObj.scrapDrawVec2, darkness * Red(), darkness * Green(), darkness * Blue(), Alpha(), SpriteAnim.RENDER_MODE_NORMAL);
 	}
 
 	public virtual void DrawFromManager()

@@ -71,7 +71,7 @@ public sealed class RoosterBossBody : RoosterBossBase
 		RoosterBossBase.hitSize = 164;
 		hitWidthHalf = RoosterBossBase.hitSize;
 		hitHeightHalf = hitWidthHalf;
-		worldType = WorldActive;
+		worldType = WorldTypeFarm;
 		hitWidthSquared = hitWidthHalf * hitWidthHalf;
 		suctionBallMag = 0;
 

@@ -18,7 +18,7 @@ public sealed class SpriteAnim
     // Render modes callers hand to the renderMode argument of Draw.
     public const int OVERRIDE_NONE = Quad.RENDER_MODE_NORMAL;
     public const int OVERRIDE_ADD_LIGHTEN = Quad.RENDER_MODE_ADD;
-    public const int DrawTimeRandom = Quad.RENDER_MODE_NORMAL;
+    public const int RENDER_MODE_NORMAL = Quad.RENDER_MODE_NORMAL;
 
     private float timeAccumulator = 0;
     public bool playing = false;
