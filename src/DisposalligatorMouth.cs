@@ -490,7 +490,7 @@ public sealed class DisposalligatorMouth : PillBugBase
 	{
 	
 		base.SetDeleted();
-		SetState(StateDieRight);
+		SetState(StateDeleted);
 		ownerObj = null;
 		
 		if(myCollBlock != null)
@@ -501,9 +501,9 @@ public sealed class DisposalligatorMouth : PillBugBase
 	}
 	
 	/// <summary>
-	/// Every state change turns collision back on; only the dying state switches it off.
+	/// Every state change turns collision back on; only the deleted state switches it off.
 	/// </summary>
-	private const int StateDieRight = PillBugBase.STATE_DELETED;
+	private const int StateDeleted = PillBugBase.STATE_DELETED;
 
 	public override void SetState(int newState)
 	{
@@ -517,7 +517,7 @@ public sealed class DisposalligatorMouth : PillBugBase
 			case Disposalligator.STATE_IDLE:
 				vel.set(0f);
 				break;			
-			case StateDieRight:	
+			case StateDeleted:	
 				CollOn(false);
 				break;
 		}		

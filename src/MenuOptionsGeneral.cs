@@ -170,7 +170,7 @@ public sealed class MenuOptionsGeneral : PigMenu
 		{
 			base.MenuUpdate(frameTime);
 
-			if(currentState == PigMenu.stateActive || currentState == PigMenu.stateInactiveFocus)
+			if(currentState == PigMenu.stateInit || currentState == PigMenu.stateIdle)
 			{
 				MidGame.backAreaYellow.SetTargetPos(CalnoLioBase.GameWidth * 0.5f, CalnoLioBase.GameHeight * 0.5f);
 				MidGame.backAreaYellow.SetTargetSize(CalnoLioBase.GameWidth * 1f, CalnoLioBase.GameHeight * 1f);

@@ -299,8 +299,8 @@ public class PigMenu : MenuBase
     public static float buttonSpacing = 20;
     // A menu without transitions is shown in INIT and one back from a sub menu in ACTIVE. INACTIVE
     // is a state of its own here, apart from OFF.
-    public const int stateActive = PigGameExpandBack.STATE_INIT;
-    public const int stateInactiveFocus = PigGameExpandBack.STATE_IDLE;
+    public const int stateInit = PigGameExpandBack.STATE_INIT;
+    public const int stateIdle = PigGameExpandBack.STATE_IDLE;
     public new const int STATE_INACTIVE = STATE_MENU_DEAD;
     public const int STATE_TRANSITIONING_OUT = PigGameExpandBack.STATE_SHUTDOWN_PRE;
     public void ResetOff()

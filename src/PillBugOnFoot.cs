@@ -3578,7 +3578,7 @@ public sealed class PillBugOnFoot : PillBugBase
 		}
 		
 		// Being knocked aside by a kicked bug credits that kicker's chain counter.
-		if (otherPillbug.classType == TYPE_PILL_BUG_CLINGER && otherPillbug.currentState == Player.Cling && currentState != STATE_KICKED)
+		if (otherPillbug.classType == TYPE_PILL_BUG_CLINGER && otherPillbug.currentState == Player.PILLBUG_STATE_KICKED && currentState != STATE_KICKED)
 		{
 			KnockMeOutOfWay( otherPillbug );
 		}

@@ -158,8 +158,8 @@ public partial class Player : AnimSpriteObj
     public const int STATE_CLAM_FINISH = 22;
     public const int STATE_JUMPING_ZAP = 23;
     public const int STATE_INIT = 24;
-    // the kicked (flying face first) state of a pill bug, which the bugs test under this name
-    public const int Cling = PillBugBase.STATE_FLYING_FACE_FORWARD;
+    // the kicked (flying face first) state of a pill bug, as PillBugOnFoot tests it on a clinger
+    public const int PILLBUG_STATE_KICKED = PillBugBase.STATE_FLYING_FACE_FORWARD;
     // Player.FrameUpdate.cs's names for the same states and substates
     public const int STATE_NORMAL = STATE_IDLE;
     public const int STATE_NONE = (int)PLAYERSUBSTATE.SUB_STATE_NORMAL;
