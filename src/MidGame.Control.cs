@@ -268,9 +268,9 @@ public sealed partial class MidGame : PigGameBase
 
 	int UpdateControlsPlayer(int index,Rewired.Player playerPad,Player player,int controlTypePlayerIndex)
 	{
-		// Slots bound to one of the eight pads (Joystick through Joystick+7) keep their own input,
+		// Slots bound to one of the eight pads (Joystick through CONTROLLER_7) keep their own input,
 		// so pointer logic never writes to their axes.
-		if (controlTypePlayerIndex >= (int)ControlType.Joystick && controlTypePlayerIndex <= (int)ControlType.Joystick + 7)
+		if (controlTypePlayerIndex >= (int)ControlType.Joystick && controlTypePlayerIndex <= (int)ControlType.CONTROLLER_7)
 		{
 			return controlTypePlayerIndex;
 		}
@@ -423,7 +423,7 @@ public sealed partial class MidGame : PigGameBase
 				if (!PigGameObj.scrapVec1.isZero())
 				{
 					PigGameObj.scrapVec1.normalize();
-					if (controlTypePlayerIndex == (int)ControlType.Mouse || controlTypePlayerIndex >= (int)ControlType.Joystick && controlTypePlayerIndex >= (int)ControlType.Joystick + 7)
+					if (controlTypePlayerIndex == (int)ControlType.Mouse || controlTypePlayerIndex >= (int)ControlType.Joystick && controlTypePlayerIndex >= (int)ControlType.CONTROLLER_7)
 					{
 						playerPad.controllers.CustomControllers[0].SetAxisValue("MoveX", PigGameObj.scrapVec1.x);
 						playerPad.controllers.CustomControllers[0].SetAxisValue("MoveY", PigGameObj.scrapVec1.y);
