@@ -25,8 +25,8 @@ public sealed class MobSpaceGoat : PillBugBase
     private const int STATE_TELEGRAPH = 22;
     private const int STATE_NULL = BallObj.STATE_IDLE;
 
-    private const int WORLD_SHORT = PigGameObj.WORLD_TYPE_FARM;
-    private const int SPECIAL_EDITOR_CAN_FLIP = BallObj.ATTR_NONE;
+    private const int WORLD_FARM = PigGameObj.WORLD_TYPE_FARM;
+    private const int SPECIAL_NONE = BallObj.ATTR_NONE;
 	
 	// Movement Direction
 	private const int MOVING_UP = 0;
@@ -148,7 +148,7 @@ public sealed class MobSpaceGoat : PillBugBase
         hitWidthHalf = 30;
         hitHeightHalf = 30;
         hitWidthSquared = hitWidthHalf * hitWidthHalf;
-        worldType = WORLD_SHORT;
+        worldType = WORLD_FARM;
         suctionBallMag = 0f;
 		flySpeed = 0.2f;
 		wallHitSpeedBounce = 0.25f;
@@ -686,7 +686,7 @@ public sealed class MobSpaceGoat : PillBugBase
     /// </summary>
     public void Launch(Vec2 newPos)
     {
-        specialAttribute = SPECIAL_EDITOR_CAN_FLIP;
+        specialAttribute = SPECIAL_NONE;
 
         Spawn();
 

@@ -152,8 +152,8 @@ public class PigGameObj : GameObj
     public const int SA_PILLBUG_RIDING_PADDLE = 20;
     //coffee bug sound ids (ids MidGame registers): its cry, the mug thrown, the mug sliding (two)
     public const int SOUND_CUTESLOTH_END = MidGame.BUG_SCREAM2_SOUND;
-    public const int SOUND_BUTTONHINGEOPEN = MidGame.BUG_THROW_SOUND;
-    public const int SOUND_PUSHOBJ_BIKE_RAIL_START = MidGame.BOTTLE_SLIDE1_SOUND;
+    public const int SOUND_COFFEE_MUG_THROW = MidGame.BUG_THROW_SOUND;
+    public const int SOUND_COFFEE_MUG_SLIDE = MidGame.BOTTLE_SLIDE1_SOUND;
     //fire states, the same values as PillBugBase
     public const int STATE_ON_FIRE = 319;
     public const int STATE_FIRE_STUN = 320;

@@ -52,7 +52,7 @@ public sealed class PillBugCoffee	:	PillBugBase
 	// the blocks the other bugs test the same way: 158 (shower) is skipped, 78 passed, 8 ignored once inside
 	private static class PushObj
 	{
-		public const int CLASSTYPE_CRUMB_BLOCK = PigGameObj.CLASS_SHOWER;
+		public const int CLASSTYPE_SHOWER = PigGameObj.CLASS_SHOWER;
 		public const int CLASSTYPE_CRISPY_BLOCK = 78;
 	}
 	private const int		CLASSTYPE_PUSHOBJ_BIKE = 8;
@@ -514,7 +514,7 @@ public sealed class PillBugCoffee	:	PillBugBase
 				MathHelp.RotateVector(PigGameObj.scrapVec1,angle);
 				PigGameObj.lineEndPos.add(PigGameObj.scrapVec1);
 				PigGameObj.lineEndPos.add(pos);
-			PigGameObj wallObj = MidGame.CurrentLevel().LineHitWallObjs6(PigGameObj.lineStartPos, PigGameObj.lineEndPos, collHitFlags,collIgnoreFlags,PushObj.CLASSTYPE_CRUMB_BLOCK,-1,-1);
+			PigGameObj wallObj = MidGame.CurrentLevel().LineHitWallObjs6(PigGameObj.lineStartPos, PigGameObj.lineEndPos, collHitFlags,collIgnoreFlags,PushObj.CLASSTYPE_SHOWER,-1,-1);
 			PigGameBase.debugDraw.DrawLine(PigGameObj.lineStartPos,PigGameObj.lineEndPos,1f,0.3f,0.3f);
 
 			if(wallObj != null)
@@ -544,7 +544,7 @@ public sealed class PillBugCoffee	:	PillBugBase
 				MathHelp.RotateVector(PigGameObj.scrapVec1,angle);
 				PigGameObj.lineEndPos.subtract(PigGameObj.scrapVec1);
 				PigGameObj.lineEndPos.add(pos);
-			wallObj = MidGame.CurrentLevel().LineHitWallObjs6(PigGameObj.lineStartPos, PigGameObj.lineEndPos, collHitFlags,collIgnoreFlags,PushObj.CLASSTYPE_CRUMB_BLOCK,-1,-1);
+			wallObj = MidGame.CurrentLevel().LineHitWallObjs6(PigGameObj.lineStartPos, PigGameObj.lineEndPos, collHitFlags,collIgnoreFlags,PushObj.CLASSTYPE_SHOWER,-1,-1);
 				PigGameBase.debugDraw.DrawLine(PigGameObj.lineStartPos,PigGameObj.lineEndPos,1f,0.6f,0);
 
 			if(wallObj != null)
@@ -676,7 +676,7 @@ public sealed class PillBugCoffee	:	PillBugBase
 					{
 						PigGameObj.PlaySound(PigGameObj.SOUND_CUTESLOTH_END);
 				 
-						PigGameObj.PlaySound(PigGameObj.SOUND_BUTTONHINGEOPEN,mugStartSoundVol);
+						PigGameObj.PlaySound(PigGameObj.SOUND_COFFEE_MUG_THROW,mugStartSoundVol);
 					}
 
 					mugpos.set(pos);
@@ -704,7 +704,7 @@ public sealed class PillBugCoffee	:	PillBugBase
 					MathHelp.RandVector2(PigGameObj.scrapVec1,CalnoLioBase.Rand,1);
 					SparksShower(PigGameObj.scrapVec1,pos);
 
-					PigGameObj.PlaySoundRand(PigGameObj.SOUND_PUSHOBJ_BIKE_RAIL_START,2);
+					PigGameObj.PlaySoundRand(PigGameObj.SOUND_COFFEE_MUG_SLIDE,2);
 
 				break;
 				case STATE_INVIS_THROWN_MUG:
@@ -717,7 +717,7 @@ public sealed class PillBugCoffee	:	PillBugBase
 					{
 						PigGameObj.PlaySound(PigGameObj.SOUND_CUTESLOTH_END);
 				 
-						PigGameObj.PlaySound(PigGameObj.SOUND_BUTTONHINGEOPEN,mugStartSoundVol_invis);
+						PigGameObj.PlaySound(PigGameObj.SOUND_COFFEE_MUG_THROW,mugStartSoundVol_invis);
 					}
 					// Resetting this marks the mug as not yet landed. Draw and Update both use a
 					// zero value to mean the mug is still in flight.
@@ -732,7 +732,7 @@ public sealed class PillBugCoffee	:	PillBugBase
 					
 					CollOn(false);
 
-					PigGameObj.PlaySoundRand(PigGameObj.SOUND_PUSHOBJ_BIKE_RAIL_START,2);
+					PigGameObj.PlaySoundRand(PigGameObj.SOUND_COFFEE_MUG_SLIDE,2);
 					PlayAnim(ANIMS_STUNNED,playSpeed);
 				
 					break;
