@@ -2,9 +2,9 @@
 // under with soundManager.addSound (the same ids Player's other parts play by number).
 public static class Game
 {
-	public const int SND_POOP = MidGame.HIT_BRAKES_SOUND1;
+	public const int SND_BRAKES = MidGame.HIT_BRAKES_SOUND1;
 	// tail-hurt growl, a random pick of three: the annoyed sounds
-	public const int SND_GRUNT_POOP = MidGame.PIG_ANNOYED1_SOUND;
+	public const int SND_GROWL_TAIL_HURT = MidGame.PIG_ANNOYED1_SOUND;
 	public const int SND_BARF = MidGame.SPIT_BALL_SOUND;
 	public const int SND_GRUNT_LIGHT = MidGame.PIG_BOW_GAG_SOUND1;
 	public const int SND_GRUNT_MED = MidGame.PIG_BOW_GAG_SOUND3;

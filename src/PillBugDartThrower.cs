@@ -69,8 +69,8 @@ public sealed class PillBugDartThrower : PillBugBase
 	public const int EDITOR_THROW_OBJECT = 11;
 	int ballType = 5;
 	// what is thrown, as BallSpawner anim indexes: bombs below the darts (5), brambles above
-	const int WORLDSPAWN_FIRE = BallSpawner.ANIMS_BOMB;
-	const int WORLDSPAWN_BRACKLE = BallSpawner.ANIMS_BRAMBLE;
+	const int THROWN_BOMB = BallSpawner.ANIMS_BOMB;
+	const int THROWN_BRAMBLE = BallSpawner.ANIMS_BRAMBLE;
 	const int CELLSIZE = 32;
 	const int TYPE_MOTION = ATTR_PILL_BUG_DART_THROWER;
 	static class TypeCast
@@ -116,11 +116,11 @@ public sealed class PillBugDartThrower : PillBugBase
 				#region STATE_ATTACK
 				case STATE_ATTACK:
 					StartSquishInX(1, 0.5f);
-					if (ballType == WORLDSPAWN_FIRE)
+					if (ballType == THROWN_BOMB)
 					{
 						PlayAnim(ANIMS_REARING_BOMB, playSpeed * 0.5f);
 					}
-					else if (ballType == WORLDSPAWN_BRACKLE)
+					else if (ballType == THROWN_BRAMBLE)
 					{
 						PlayAnim(ANIMS_REARING_BRAMBLES, playSpeed * 0.5f);
 					}
@@ -133,11 +133,11 @@ public sealed class PillBugDartThrower : PillBugBase
 				#region COOLDOWN
 				case STATE_COOLDOWN:
 					StartSquishInY(1, 0.5f);
-					if (ballType == WORLDSPAWN_FIRE)
+					if (ballType == THROWN_BOMB)
 					{
 						PlayAnim(ANIMS_THROWING_BOMB, playSpeed);
 					}
-					else if (ballType == WORLDSPAWN_BRACKLE)
+					else if (ballType == THROWN_BRAMBLE)
 					{
 						PlayAnim(ANIMS_THROWING_BOMB, playSpeed);
 					}
@@ -621,7 +621,7 @@ public sealed class PillBugDartThrower : PillBugBase
 			MathHelp.RotateVector(PigGameObj.scrapVec2, MathHelp.toRadians(aimAngle));
 			PigGameObj.scrapVec2.add(pos);
 			#region Fire
-			if (ballType == WORLDSPAWN_FIRE)
+			if (ballType == THROWN_BOMB)
 			{
 				BombBall tempObj = BombBall.LaunchObj(PigGameObj.scrapVec2.x, PigGameObj.scrapVec2.y, 0, PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, true, BallObj.ATTR_BOMB, this);
 				if(tempObj != null)
@@ -639,7 +639,7 @@ public sealed class PillBugDartThrower : PillBugBase
 			}
 			#endregion
 			#region Bramble
-			else if(ballType == WORLDSPAWN_BRACKLE)
+			else if(ballType == THROWN_BRAMBLE)
 			{
 				BrambleBall tempObj = BrambleBall.LaunchObj(PigGameObj.scrapVec2.x, PigGameObj.scrapVec2.y, 0, PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y, true, BallObj.ATTR_BRAMBLE, this);
 				if (tempObj != null)
@@ -1040,19 +1040,19 @@ public sealed class PillBugDartThrower : PillBugBase
 			case EDITOR_THROW_OBJECT:
 				ballType = inputButton.GetInt();
 				// The entered value is snapped to one of three types. Anything at or below
-				// WORLDSPAWN_FIRE becomes fire, values up to 5 become 5, and anything above 5
+				// THROWN_BOMB becomes a bomb, values up to 5 become 5, and anything above 5
 				// becomes bramble.
-				if (ballType <= WORLDSPAWN_FIRE)
+				if (ballType <= THROWN_BOMB)
 				{
-					ballType = WORLDSPAWN_FIRE;
+					ballType = THROWN_BOMB;
 				}
-				else if(ballType > WORLDSPAWN_FIRE && ballType <= 5)
+				else if(ballType > THROWN_BOMB && ballType <= 5)
 				{
 					ballType = 5;
 				}
 				else if(ballType > 5)
 				{
-					ballType = WORLDSPAWN_BRACKLE;
+					ballType = THROWN_BRAMBLE;
 				}
 				PigGameObj.updateInfoButton = true;
 				break;

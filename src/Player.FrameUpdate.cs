@@ -148,7 +148,7 @@ public partial class Player : AnimSpriteObj
                     checkForNextBoostStage = false;
                     SetState(STATE_NORMAL);
 
-                    PigGameObj.PlaySound(Game.SND_POOP);
+                    PigGameObj.PlaySound(Game.SND_BRAKES);
                     SpawnBrakesSmoke();
                 }
                 // Brake time-slow writes into the global map and gameplay clocks. The else branch
@@ -573,7 +573,7 @@ public partial class Player : AnimSpriteObj
             // This is a crossing check, so the growl plays once when state time passes 200.
             if (currentStateTimeOld < growlTimeAhead && (currentStateTime >= growlTimeAhead) && playTailHurtGrowlSound)
             {
-                PigGameObj.PlaySoundRand(Game.SND_GRUNT_POOP, 3);
+                PigGameObj.PlaySoundRand(Game.SND_GROWL_TAIL_HURT, 3);
             }
 
             // The pre-barf shake and zoom only happen in single player, and only with balls to
