@@ -180,8 +180,8 @@ public class PigGameObj : GameObj
         public const int PB_FLATTENED = MidGame.BUG_SQUISHED_CRY_SOUND1;
         public const int PB_OUCH_FALL_FLAT_ON_BUTT = MidGame.BUG_TRIP1_SOUND;
         public const int PB_TRAUMATIZED_REACT = MidGame.BUG_SOBBING1_SOUND; //random pick of two
-        public const int PB_BELL_RING = MidGame.BUG_TEETERING_SOUND1;
-        public const int PB_BELL_CLANG = MidGame.BUG_TEETERING_FALL_SOUND1;
+        public const int PB_LEDGE_TEETER = MidGame.BUG_TEETERING_SOUND1;
+        public const int PB_LEDGE_FALL = MidGame.BUG_TEETERING_FALL_SOUND1;
         public const int PB_SURPRISED = MidGame.BUG_SCREAM1_SOUND;
         public const int PB_TUMMY_GURGLE_3 = MidGame.BUG_SICK_READY_SOUND1;
         public const int PB_TUMMY_GURGLE_6 = MidGame.BUG_SICK_READY_SOUND2;

@@ -27,7 +27,7 @@ public class PillBugCigar : PillBugBase
 	{
 		public const int DAMAGE_BURN = DamageInfo.DAMAGE_TYPE_FIRE;
 		public const int DAMAGE_ELECTRIC = DamageInfo.DAMAGE_TYPE_ELECTRIC;
-		public const int DAMAGE_COALUP = DamageInfo.DAMAGE_TYPE_EXPLOSION;
+		public const int DAMAGE_EXPLOSION = DamageInfo.DAMAGE_TYPE_EXPLOSION;
 		public const int DAMAGE_CHARGE = DamageInfo.DAMAGE_TYPE_PLAYER_BOOST;
 	}
 	protected enum GameObjectType
@@ -294,7 +294,7 @@ public class PillBugCigar : PillBugBase
 			{
 				SetState((int)AI_STATE.STUNNED);
 			}
-			else if(damageInfo.HasDamage(Globals.DAMAGE_COALUP))
+			else if(damageInfo.HasDamage(Globals.DAMAGE_EXPLOSION))
 			{
 				PillBugOnFoot pillBugOnFootObj = PillBugOnFoot.LaunchObj(pos);
 				if (pillBugOnFootObj != null)

@@ -643,7 +643,7 @@ public sealed class PillBugOnFoot : PillBugBase
 				vel.set( 0 );
 				
 				PlayAnim( ANIMS_LEDGE_TEETER, playSpeed );
-				PlaySoundBugVoice( PigGameObj.Sfx.PB_BELL_RING, 1, 1f );
+				PlaySoundBugVoice( PigGameObj.Sfx.PB_LEDGE_TEETER, 1, 1f );
 				break;
 				
 			case STATE_JUST_LANDED:
@@ -659,7 +659,7 @@ public sealed class PillBugOnFoot : PillBugBase
 				vel.multiply( 0.025f );
 				
 				PlayAnim( ANIMS_LEDGE_FALL, playSpeed );
-				PlaySoundBugVoice( PigGameObj.Sfx.PB_BELL_CLANG, 1, 1f );
+				PlaySoundBugVoice( PigGameObj.Sfx.PB_LEDGE_FALL, 1, 1f );
 				break;
 				
 			// Each direction entry zeroes speed and velocity. Update then accelerates along aimDir
