@@ -152,8 +152,8 @@ public class PigGameObj : GameObj
     public const int SA_PILLBUG_RIDING_PADDLE = 20;
     //coffee bug sound ids (ids MidGame registers): its cry, the mug thrown, the mug sliding (two)
     public const int SOUND_CUTESLOTH_END = MidGame.BUG_SCREAM2_SOUND;
-    public const int SOUND_BUTTONHINGEOPEN = MidGame.BUG_THROW_SOUND;
-    public const int SOUND_PUSHOBJ_BIKE_RAIL_START = MidGame.BOTTLE_SLIDE1_SOUND;
+    public const int SOUND_COFFEE_MUG_THROW = MidGame.BUG_THROW_SOUND;
+    public const int SOUND_COFFEE_MUG_SLIDE = MidGame.BOTTLE_SLIDE1_SOUND;
     //fire states, the same values as PillBugBase
     public const int STATE_ON_FIRE = 319;
     public const int STATE_FIRE_STUN = 320;
@@ -180,8 +180,8 @@ public class PigGameObj : GameObj
         public const int PB_FLATTENED = MidGame.BUG_SQUISHED_CRY_SOUND1;
         public const int PB_OUCH_FALL_FLAT_ON_BUTT = MidGame.BUG_TRIP1_SOUND;
         public const int PB_TRAUMATIZED_REACT = MidGame.BUG_SOBBING1_SOUND; //random pick of two
-        public const int PB_BELL_RING = MidGame.BUG_TEETERING_SOUND1;
-        public const int PB_BELL_CLANG = MidGame.BUG_TEETERING_FALL_SOUND1;
+        public const int PB_LEDGE_TEETER = MidGame.BUG_TEETERING_SOUND1;
+        public const int PB_LEDGE_FALL = MidGame.BUG_TEETERING_FALL_SOUND1;
         public const int PB_SURPRISED = MidGame.BUG_SCREAM1_SOUND;
         public const int PB_TUMMY_GURGLE_3 = MidGame.BUG_SICK_READY_SOUND1;
         public const int PB_TUMMY_GURGLE_6 = MidGame.BUG_SICK_READY_SOUND2;

@@ -643,7 +643,7 @@ public sealed class PillBugOnFoot : PillBugBase
 				vel.set( 0 );
 				
 				PlayAnim( ANIMS_LEDGE_TEETER, playSpeed );
-				PlaySoundBugVoice( PigGameObj.Sfx.PB_BELL_RING, 1, 1f );
+				PlaySoundBugVoice( PigGameObj.Sfx.PB_LEDGE_TEETER, 1, 1f );
 				break;
 				
 			case STATE_JUST_LANDED:
@@ -659,7 +659,7 @@ public sealed class PillBugOnFoot : PillBugBase
 				vel.multiply( 0.025f );
 				
 				PlayAnim( ANIMS_LEDGE_FALL, playSpeed );
-				PlaySoundBugVoice( PigGameObj.Sfx.PB_BELL_CLANG, 1, 1f );
+				PlaySoundBugVoice( PigGameObj.Sfx.PB_LEDGE_FALL, 1, 1f );
 				break;
 				
 			// Each direction entry zeroes speed and velocity. Update then accelerates along aimDir
@@ -3578,7 +3578,7 @@ public sealed class PillBugOnFoot : PillBugBase
 		}
 		
 		// Being knocked aside by a kicked bug credits that kicker's chain counter.
-		if (otherPillbug.classType == TYPE_PILL_BUG_CLINGER && otherPillbug.currentState == Player.Cling && currentState != STATE_KICKED)
+		if (otherPillbug.classType == TYPE_PILL_BUG_CLINGER && otherPillbug.currentState == Player.PILLBUG_STATE_KICKED && currentState != STATE_KICKED)
 		{
 			KnockMeOutOfWay( otherPillbug );
 		}
