@@ -167,7 +167,7 @@ public sealed class AimBall: BallGrabObj
 	
 	public override bool FavoriteGoalTypeInUse(Player playerObj)
 	{
-		return MidGame.GetCurrentGameMode().goalType == 8;
+		return MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_EIGHT_BALL;
 	}
 
 	public override bool ObjBumped(PigGameObj bumpedObj)

@@ -186,7 +186,7 @@ public sealed class AsteroidObj:FxObj
 			if(soundTimer.isReady())
 			{
 				soundTimer.reset();
-				PigGameObj.PlaySoundRand(22,2);
+				PigGameObj.PlaySoundRand(MidGame.ASTEROID_FALL1_SOUND,2);
 			}
 			break;
 		}

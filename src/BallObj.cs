@@ -887,7 +887,7 @@ public class BallObj : AnimSpriteObj
 
 		if (OnScreen())
 		{
-			PlaySound(400, hitVol);
+			PlaySound(MidGame.BALL_JUMP_SOUND1, hitVol);
 		}
 
 		vel.set(oldVel);

@@ -438,7 +438,7 @@ public sealed class BalloonBall : BallGrabObj
 
 	public override bool FavoriteGoalTypeInUse (Player playerObj)
 	{
-		return MidGame.GetCurrentGameMode ().goalType == 24;
+		return MidGame.GetCurrentGameMode ().goalType == LevelObj.GOAL_PEARL_TIE;
 	}
 	
 	public void TestWalls ()

@@ -339,7 +339,7 @@ public sealed class BarfBlob : BallObj
 			FxInfoPack.staticPack.lifetime = 900f;
 			FxChunksGeneral.LaunchGroupSpread(2);
 		}
-		PlaySoundInRangeRandBarf(432, 4, 400f, 50f);
+		PlaySoundInRangeRandBarf(MidGame.BARF_BLOB_SPLASH_SOUND1, 4, 400f, 50f);
 		SetDeleted();
 		return true;
 	}
@@ -432,7 +432,7 @@ public sealed class BarfBlob : BallObj
 		float twoTimeStep = frameTime.GetStep() * lm;
 		currSpeed = 0f;
 		// Goal type 21 keeps blobs moving even when gameplay is not running.
-		if (MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == 21)
+		if (MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_MENU)
 		{
 			currSpeed = vel.length();
 			currentStateTime += twoTimeStep;

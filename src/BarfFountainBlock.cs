@@ -160,7 +160,7 @@ public sealed class BarfFountainBlock : WallBlock
             if (tennisBall.SetBarf() && OnScreen())
             {
                 float volumeFromPos = GetVolumeFromPos(MidGame.CurrentPlayer().pos, 1200f, 50f);
-                PigGameObj.PlaySoundRand(331, 2, volumeFromPos);
+                PigGameObj.PlaySoundRand(MidGame.BARF_BALL_SPLASH1_SOUND, 2, volumeFromPos);
             }
         }
         else if (bumpBall.classType == 82)

@@ -337,7 +337,7 @@ public sealed class BeerBall : BallGrabObj
                 eaterPlayer.DisconnectCapturedBall();
                 eaterPlayer = null;
             }
-            PigGameObj.PlaySoundRand(17, 4);
+            PigGameObj.PlaySoundRand(MidGame.GLASS_BREAK1_SOUND, 4);
             LaunchBeerGlassBreak(pos);
             LaunchBeerFoamBreak(5, pos, kl, isBarfy);
             SetDeleted();
@@ -436,7 +436,7 @@ public sealed class BeerBall : BallGrabObj
         currentStateTime += amt;
         angle = 0f;
         oldVel.set(vel);
-        if (MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == 21)
+        if (MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_MENU)
         {
             kh.set(pos);
             pos.add(amt * vel.x, amt * vel.y);

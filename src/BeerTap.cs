@@ -35,7 +35,7 @@ public sealed class BeerTap : AnimSpriteObj
 		{
 			this.beerFillTimer.reset();
 			float volumeFromCamera = this.GetVolumeFromCamera(this.soundMaxDist, this.soundFullVolume);
-			PigGameObj.PlaySound(313, volumeFromCamera);
+			PigGameObj.PlaySound(MidGame.BEER_FILLING_SOUND, volumeFromCamera);
 			this.PlayAnim(1, BeerTap.playSpeed);
 			// With continuous spawning on, a new ball is launched even if the old one is still
 			// active; otherwise at most one ball per tap.

@@ -134,7 +134,7 @@ public sealed class BirdChick : AnimSpriteObj
 		{
 			this.pos.y = this.origPos.y;
 			this.vel.y = this.bounceSpeed;
-			PigGameObj.PlaySound(44);
+			PigGameObj.PlaySound(MidGame.BIRD_CHICK_CHIRP_SOUND);
 		}
 		if (this.currentState == 0)
 		{

@@ -117,7 +117,7 @@ public sealed class BirdEgg : BallGrabObj
 			// and shows the broken frame until Update removes it.
 			case 97:
 				this.scaleMod = 1f;
-				PigGameObj.PlaySound(39);
+				PigGameObj.PlaySound(MidGame.BIRD_EGG_SPLAT_SOUND);
 				// No shards at the lowest particle setting; the flash, sound and broken frame
 				// still play.
 				if (MidGame.particleOption > MidGame.PARTICLE_OPTION_LEAST)
@@ -262,7 +262,7 @@ public sealed class BirdEgg : BallGrabObj
 	public override bool FavoriteGoalTypeInUse(Player playerObj)
 	{
 		// True only in goal type 15 when the player's target nest does not need an egg hatched.
-		return !(MidGame.GetCurrentGameMode().goalType == 15 && playerObj.targetNest != null && playerObj.targetNest.EggNeedsHatching()) && MidGame.GetCurrentGameMode().goalType == 15;
+		return !(MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_BIRD_NEST && playerObj.targetNest != null && playerObj.targetNest.EggNeedsHatching()) && MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_BIRD_NEST;
 	}
 
 	public override bool HitPlayerCheck(Player player)

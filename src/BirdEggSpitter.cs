@@ -273,7 +273,7 @@ public sealed class BirdEggSpitter : AnimSpriteObj
 					if (this.CountBirdEggs() < 4)
 					{
 						this.SetState(STATE_PRE_SHOOT);
-						PigGameObj.PlaySound(47);
+						PigGameObj.PlaySound(MidGame.BIRD_FLAP1_SOUND);
 					}
 					else
 					{
@@ -317,7 +317,7 @@ public sealed class BirdEggSpitter : AnimSpriteObj
 						PigGameObj.scrapVec1.set(this.pos);
 						MidGame.CurrentLevel().SnapToBlockPos(PigGameObj.scrapVec1);
 						this.lastPart = BirdEgg.LaunchObj(PigGameObj.scrapVec1.x, PigGameObj.scrapVec1.y);
-						PigGameObj.PlaySound(45);
+						PigGameObj.PlaySound(MidGame.BIRD_CLUCK1_SOUND);
 						if (this.lastPart != null)
 						{
 							this.lastPart.MakeFlash();

@@ -370,7 +370,7 @@ public sealed class BirdNest : AnimSpriteObj
 	private void EggHatched()
 	{
 		CleanNest();
-		PigGameObj.PlaySound(40);
+		PigGameObj.PlaySound(MidGame.BIRD_EGG_HATCH_SOUND);
 		SetState(STATE_FLASH_TIME);
 	}
 
@@ -385,7 +385,7 @@ public sealed class BirdNest : AnimSpriteObj
 			{
 				eggPartHas[i] = true;
 				eggAdded = true;
-				PigGameObj.PlaySound(31);
+				PigGameObj.PlaySound(MidGame.EIGHTBALL_HOLE_HIT_SOUND);
 			}
 		}
 		if (eggAdded)

@@ -223,7 +223,7 @@ public sealed class BoardPuzzlePiece : BallGrabObj
 
 	public override bool FavoriteGoalTypeInUse(Player playerObj)
 	{
-		if (MidGame.GetCurrentGameMode().goalType == 8) return true;
+		if (MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_EIGHT_BALL) return true;
 		return false;
 	}
 
@@ -267,7 +267,7 @@ public sealed class BoardPuzzlePiece : BallGrabObj
 
 			if (OnScreen())
 			{
-				PlaySoundRand(24, 2);
+				PlaySoundRand(MidGame.ASTEROID_HIT1_SOUND, 2);
 			}
 			return true;
 		}
@@ -322,7 +322,7 @@ public sealed class BoardPuzzlePiece : BallGrabObj
 
 						BoardPuzzlePieceSpawner.PieceUsed(this);
 						
-						PlaySound(516);
+						PlaySound(MidGame.PUZZLE_SNAP_SOUND);
 
 						// A carried piece is released by its carrier, while a loose piece deletes
 						// itself.

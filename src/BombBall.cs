@@ -465,7 +465,7 @@ public sealed class BombBall : BallGrabObj
 
     public override bool FavoriteGoalTypeInUse(Player playerObj)
     {
-        return MidGame.GetCurrentGameMode().goalType == 8;
+        return MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_EIGHT_BALL;
     }
 
     public override bool EatenByPig(Player newEaterPlayer)
@@ -560,7 +560,7 @@ public sealed class BombBall : BallGrabObj
         }
         if (OnScreen())
         {
-            PlaySoundRand(24, 2);
+            PlaySoundRand(MidGame.ASTEROID_HIT1_SOUND, 2);
         }
         // The eater must let go before the bomb is deleted or hidden, so no player keeps holding a
         // dead ball.
@@ -681,7 +681,7 @@ public sealed class BombBall : BallGrabObj
         if (kj < -0.05f && !fallDownSound)
         {
             fallDownSound = true;
-            PlaySoundRand(26, 2);
+            PlaySoundRand(MidGame.FALL_WHISTLE1_SOUND, 2);
         }
         if (kl < 0f)
         {
@@ -727,7 +727,7 @@ public sealed class BombBall : BallGrabObj
         currentStateTime    += step;
         angle               += step * spinSpeed;
         // Game mode goal type 21 keeps bombs updating even when level gameplay is not running.
-        if (MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == 21)
+        if (MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_MENU)
         {
             if (explodeOn)
             {

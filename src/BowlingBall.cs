@@ -307,7 +307,7 @@ public sealed class BowlingBall : BallGrabObj
                     SetState(99);
                     if (this.OnScreen())
                     {
-                        PigGameObj.PlaySound(333);
+                        PigGameObj.PlaySound(MidGame.GLUTTON_HURT_SOUND);
                     }
                 }
             }
@@ -345,7 +345,7 @@ public sealed class BowlingBall : BallGrabObj
 
     public override bool FavoriteGoalTypeInUse(Player playerObj)
     {
-        return MidGame.GetCurrentGameMode().goalType == 8;
+        return MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_EIGHT_BALL;
     }
 
     public override bool DamageHit(DamageInfo damageInfo)
@@ -497,7 +497,7 @@ public sealed class BowlingBall : BallGrabObj
                 SetState(STATE_WARP_BACK);
                 if (this.OnScreen())
                 {
-                    PigGameObj.PlaySound(333);
+                    PigGameObj.PlaySound(MidGame.GLUTTON_HURT_SOUND);
                 }
             }
         }

@@ -292,7 +292,7 @@ public sealed class BowlingPillBugBall : BallGrabObj
 
 	public override bool FavoriteGoalTypeInUse(Player playerObj)
 	{
-		return MidGame.GetCurrentGameMode().goalType == 8;
+		return MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_EIGHT_BALL;
 	}
 
 	public override bool DamageHit(DamageInfo damageInfo)
@@ -895,7 +895,7 @@ public sealed class BowlingPillBugPin : BallObj
 		currSpeed = 0;
 
 		// Goal type 21 keeps pins moving even when level gameplay is not running.
-		if (MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == 21) {
+		if (MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_MENU) {
 			currSpeed = vel.length();
 			currentStateTime += step;
 			if (currSpeed > 0.01f && kl == 0) {

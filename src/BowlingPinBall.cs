@@ -421,7 +421,7 @@ public sealed class BowlingPinBall : BallObj
 		currSpeed = 0;
 		
 		// Movement also runs when goal type 21 is active, even if level gameplay is not running.
-		if (MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == 21)
+		if (MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_MENU)
 		{
 			currSpeed = vel.length();
 
