@@ -682,7 +682,7 @@ public sealed class BrambleBall : BallGrabObj
 		
 		angle += adjStep * spinSpeed;
 		
-		if (MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == 21)
+		if (MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_MENU)
 		{
 			if( explodeOn == true )
 			{

@@ -220,7 +220,7 @@ public sealed class BubbleGumBall : BallGrabObj
     /// </summary>
     private void PopOccurs()
     {
-        PigGameObj.PlaySound(289);
+        PigGameObj.PlaySound(MidGame.BUBBLE_POP_SOUND);
         this.spitCount = -1;
         
         FxInfoPack.staticPack.Clear();
@@ -259,7 +259,7 @@ public sealed class BubbleGumBall : BallGrabObj
         }
 
         // The sound id rises with each blow: spitCount 1 plays 286, spitCount 3 plays 288.
-        PigGameObj.PlaySound(286 + this.spitCount - 1);
+        PigGameObj.PlaySound(MidGame.INFLATE_BUBBLE1_SOUND + this.spitCount - 1);
 
         spitCount++;
         return false;
@@ -590,7 +590,7 @@ public sealed class BubbleGumBall : BallGrabObj
                     
                     // get rid of ball
                     otherBallObj.SetDeleted();
-                    PigGameObj.PlaySound(289);
+                    PigGameObj.PlaySound(MidGame.BUBBLE_POP_SOUND);
                     return;
                 }
             }
@@ -622,7 +622,7 @@ public sealed class BubbleGumBall : BallGrabObj
                 
                 // get rid of ball
                 otherBallObj.SetDeleted();
-                PigGameObj.PlaySound(289);
+                PigGameObj.PlaySound(MidGame.BUBBLE_POP_SOUND);
                 return;
             }
         }
@@ -766,7 +766,7 @@ public sealed class BubbleGumBall : BallGrabObj
         
         // Movement and state time only advance while gameplay runs, or in goal type 21.
         if ((MidGame.staticMidGame.LevelGameplayRunning()) || 
-            (MidGame.GetCurrentGameMode().goalType == 21))
+            (MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_MENU))
         {
             this.currSpeed = vel.length(); //scalar for use in controlling bubble's own speed behavior in various states (for accel/decel etc)
             this.currentStateTime += reduceAmt; //for tracking amount of time in a given state (for timeout-y things)

@@ -43,7 +43,7 @@ public sealed class ButtonGalleryPowerup : ButtonGalleryBase
 
             // Power-up 4 is only offered in game modes whose goal type is 19 or 28; everywhere
             // else it is hidden even when owned.
-            if (MidGame.GetCurrentGameMode().goalType != 19 && MidGame.GetCurrentGameMode().goalType != 28)
+            if (MidGame.GetCurrentGameMode().goalType != LevelObj.GOAL_ALL_BALLS_HEALTH && MidGame.GetCurrentGameMode().goalType != LevelObj.GOAL_DEFEAT_BOSS)
             {
                 hasPowerup[4] = false;
             }

@@ -27,7 +27,7 @@ public sealed class CakeGuardStanding : MapTouchObj
 		case ANIMS_IDLE: this.PlayAnim(CakeGuardStanding.ANIMS_SLEEPING, this.playSpeed); this.bobYMod = 0.0f; this.mapShadowYOfsUse = 0.0f; break;
 		case ANIMS_SLEEPING: this.PlayAnim(CakeGuardStanding.ANIMS_IDLE, this.playSpeed); break;
 		case ANIMS_AWAKE: this.PlayAnim(CakeGuardStanding.ANIMS_IDLE, this.playSpeed); break;
-		case STATES_CONFRONT_START: if (this.clearedThroatTimer.isReady()) { PigGameObj.PlaySoundRand(181, 2); this.clearedThroatTimer.reset(); } this.PlayAnim(CakeGuardStanding.ANIMS_AWAKE, this.playSpeed); break;
+		case STATES_CONFRONT_START: if (this.clearedThroatTimer.isReady()) { PigGameObj.PlaySoundRand(MidGame.GUARD_TALK1_SOUND, 2); this.clearedThroatTimer.reset(); } this.PlayAnim(CakeGuardStanding.ANIMS_AWAKE, this.playSpeed); break;
 		case STATES_CONFRONT: this.PlayAnim(CakeGuardStanding.ANIMS_AWAKE, this.playSpeed); break;
 		case STATES_CONFRONT_FINISHED: this.PlayAnim(CakeGuardStanding.ANIMS_IDLE, this.playSpeed); break;
 		}

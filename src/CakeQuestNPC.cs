@@ -1011,7 +1011,7 @@ public sealed class CakeQuestNPC : MapTouchObj
                         this.givenReward = REWARD_STATE_GIVE_NEEDED;
                         SetAnimState(ANIMS_STATE_EXCITED);
 
-                        PigGameObj.PlaySound(515);
+                        PigGameObj.PlaySound(MidGame.QUEST_ENDED_SOUND);
                     }
                     else
                         this.talkingIndex = 3;
@@ -1053,7 +1053,7 @@ public sealed class CakeQuestNPC : MapTouchObj
                     this.givenReward = REWARD_STATE_GIVE_NEEDED;
                     SetAnimState(ANIMS_STATE_EXCITED);
 
-                    PigGameObj.PlaySound(515);
+                    PigGameObj.PlaySound(MidGame.QUEST_ENDED_SOUND);
                 }
                 else
                     this.talkingIndex = 3;
@@ -1108,12 +1108,12 @@ public sealed class CakeQuestNPC : MapTouchObj
                             this.givenReward = REWARD_STATE_GIVE_NEEDED;
                             SetAnimState(ANIMS_STATE_EXCITED);
 
-                            PigGameObj.PlaySound(515);
+                            PigGameObj.PlaySound(MidGame.QUEST_ENDED_SOUND);
                         }
                     }
                     else
                     {
-                        PigGameObj.PlaySound(551);
+                        PigGameObj.PlaySound(MidGame.QUEST_MID_SOUND);
                         this.talkingIndex = 4;
                     }
 
@@ -1196,7 +1196,7 @@ public sealed class CakeQuestNPC : MapTouchObj
                         this.givenReward = REWARD_STATE_GIVE_NEEDED;
                         SetAnimState(ANIMS_STATE_EXCITED);
 
-                        PigGameObj.PlaySound(515);
+                        PigGameObj.PlaySound(MidGame.QUEST_ENDED_SOUND);
                     }
                 }
                 else
@@ -1275,7 +1275,7 @@ public sealed class CakeQuestNPC : MapTouchObj
                         this.givenReward = REWARD_STATE_GIVE_NEEDED;
                         SetAnimState(ANIMS_STATE_EXCITED);
 
-                        PigGameObj.PlaySound(515);
+                        PigGameObj.PlaySound(MidGame.QUEST_ENDED_SOUND);
                     }
                 }
                 else if (questBallCount != questBallCountMax)
@@ -1316,7 +1316,7 @@ public sealed class CakeQuestNPC : MapTouchObj
 
                 SetAnimState(ANIMS_STATE_EXCITED);
 
-                PigGameObj.PlaySound(515);
+                PigGameObj.PlaySound(MidGame.QUEST_ENDED_SOUND);
             }
             else if (this.givenReward == REWARD_STATE_GIVE_FINISHED)
             {
@@ -1387,7 +1387,7 @@ public sealed class CakeQuestNPC : MapTouchObj
 
                 SetAnimState(ANIMS_STATE_EXCITED);
 
-                PigGameObj.PlaySound(515);
+                PigGameObj.PlaySound(MidGame.QUEST_ENDED_SOUND);
             }
             else if (this.givenReward == REWARD_STATE_GIVE_FINISHED)
             {
@@ -1430,7 +1430,7 @@ public sealed class CakeQuestNPC : MapTouchObj
 
                 SetAnimState(ANIMS_STATE_EXCITED);
 
-                PigGameObj.PlaySound(515);
+                PigGameObj.PlaySound(MidGame.QUEST_ENDED_SOUND);
             }
             else if (this.givenReward == REWARD_STATE_GIVE_FINISHED)
             {
@@ -1514,7 +1514,7 @@ public sealed class CakeQuestNPC : MapTouchObj
                     this.givenReward = REWARD_STATE_GIVE_NEEDED;
                     SetAnimState(ANIMS_STATE_EXCITED);
 
-                    PigGameObj.PlaySound(515);
+                    PigGameObj.PlaySound(MidGame.QUEST_ENDED_SOUND);
                 }
                 else
                     this.talkingIndex = 2;
@@ -2247,7 +2247,7 @@ public sealed class CakeQuestNPC : MapTouchObj
         if (GameModeEditor.lastGameModeEditor != null)
         {
             // The NPC works only in game mode 17; anywhere else the editor shows a warning.
-            if (GameModeEditor.lastGameModeEditor.gameMode != 17)
+            if (GameModeEditor.lastGameModeEditor.gameMode != LevelObj.GOAL_WORLD_MAP)
             {
                 FontDrawer useFont = (FontDrawer)MidGame.staticMidGame.getFont(3);
 

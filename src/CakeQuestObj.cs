@@ -329,7 +329,7 @@ public sealed class CakeQuestObj : BallGrabObj
 
 	public override bool FavoriteGoalTypeInUse(Player playerObj)
 	{
-		return MidGame.GetCurrentGameMode().goalType == 8;
+		return MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_EIGHT_BALL;
 	}
 	
 	public override bool EatenByPig(Player newEaterPlayer)
@@ -372,7 +372,7 @@ public sealed class CakeQuestObj : BallGrabObj
 			
 			if (OnScreen() == true)
 			{
-				PigGameObj.PlaySoundRand(24, 2);
+				PigGameObj.PlaySoundRand(MidGame.ASTEROID_HIT1_SOUND, 2);
 			}
 			
 			return true;

@@ -80,7 +80,7 @@ public sealed class CakeQuestObjSpawner : AnimSpriteObj
 				
 				// In goal type 17, a spawner saved as already activated is removed so its item is
 				// not given again.
-				if (currentLevel != null && MidGame.playerProgress != null && currentLevel.goalType == 17 && MidGame.playerProgress.ActivatedObjectCheckSaved(GetID(), MidGame.CurrentLevel().levelFileName))
+				if (currentLevel != null && MidGame.playerProgress != null && currentLevel.goalType == LevelObj.GOAL_WORLD_MAP && MidGame.playerProgress.ActivatedObjectCheckSaved(GetID(), MidGame.CurrentLevel().levelFileName))
 				{
 					SetDeleted();
 				}

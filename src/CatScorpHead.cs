@@ -207,7 +207,7 @@ public sealed class CatScorpHead : CatScorpBase
 			ballCountTransfer = 0;
 			break;
 		case STATE_TAIL_SWING:
-			PigGameObj.PlaySoundRand(517, 2);
+			PigGameObj.PlaySoundRand(MidGame.CAT_CRY_SOUND1, 2);
 			flySpeed = flySpeedAttack;
 			if (prevSegment != null)
 			{
@@ -228,9 +228,9 @@ public sealed class CatScorpHead : CatScorpBase
 	private void StartMovingSound()
 	{
 		StopSound(flySoundId);
-		flySoundId = PigGameObj.PlaySoundLooped(519);
+		flySoundId = PigGameObj.PlaySoundLooped(MidGame.CAT_FLYING_SOUND);
 		StopSound(buzzSoundId);
-		buzzSoundId = PigGameObj.PlaySoundLooped(520);
+		buzzSoundId = PigGameObj.PlaySoundLooped(MidGame.CAT_BUZZING_SOUND);
 		UpdateMovingVolume(0f);
 	}
 
@@ -243,12 +243,12 @@ public sealed class CatScorpHead : CatScorpBase
 		if (flySoundId != 0L)
 		{
 			float flyVolume = GetVolumeFromCamera(500f, 150f);
-			MidGame.soundManager.setSoundVolume(519, flySoundId, flyVolume);
+			MidGame.soundManager.setSoundVolume(MidGame.CAT_FLYING_SOUND, flySoundId, flyVolume);
 		}
 		if (buzzSoundId != 0L)
 		{
 			float buzzVolume = GetVolumeFromCamera(1000f, 200f);
-			MidGame.soundManager.setSoundVolume(520, buzzSoundId, buzzVolume);
+			MidGame.soundManager.setSoundVolume(MidGame.CAT_BUZZING_SOUND, buzzSoundId, buzzVolume);
 		}
 	}
 
@@ -272,11 +272,11 @@ public sealed class CatScorpHead : CatScorpBase
 	{
 		if (flySoundId != 0L)
 		{
-			flySoundId = PigGameObj.PlaySoundLooped(519);
+			flySoundId = PigGameObj.PlaySoundLooped(MidGame.CAT_FLYING_SOUND);
 		}
 		if (buzzSoundId != 0L)
 		{
-			buzzSoundId = PigGameObj.PlaySoundLooped(520);
+			buzzSoundId = PigGameObj.PlaySoundLooped(MidGame.CAT_BUZZING_SOUND);
 		}
 	}
 

@@ -102,7 +102,7 @@ public class CentiBase : PillBugBase
         {
             ExplosionBig.LaunchObj(this, pos);
             PigGameBase.camera2D.CameraShake(250f, 20f);
-            PigGameObj.PlaySoundRand(453, 2, 1f);
+            PigGameObj.PlaySoundRand(MidGame.BIG_EXPLODE_SOUND1, 2, 1f);
             SetState(243);
             MakeBarfDecalBig();
         }

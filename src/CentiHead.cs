@@ -78,11 +78,11 @@ public sealed class CentiHead : CentiBase
 			this.centiBoss.ctail.SetState(241);
 			if (this.attackStage == 1)
 			{
-				PigGameObj.PlaySound(459, 1f);
+				PigGameObj.PlaySound(MidGame.BOSS_ANGRY_SOUND1, 1f);
 			}
 			else
 			{
-				PigGameObj.PlaySound(460, 1f);
+				PigGameObj.PlaySound(MidGame.BOSS_ANGRY_SOUND2, 1f);
 			}
 			break;
 		case 242:
@@ -110,7 +110,7 @@ public sealed class CentiHead : CentiBase
 			this.jawExtendTargetDist = 15f;
 			this.tuskExtendTargetDist = 5f;
 			this.tuskAngleTarget = CentiHead.tuskAngleClosed;
-			PigGameObj.PlaySoundBarf(440, 1f);
+			PigGameObj.PlaySoundBarf(MidGame.ACCORD_PRE_BARF_SOUND, 1f);
 			break;
 		case 237:
 			this.lv.reset();
@@ -438,7 +438,7 @@ public sealed class CentiHead : CentiBase
 				this.normalVec.normalize();
 				this.normalVec.multiply(this.wallHitSpeedBounce + (float)CalnoLioBase.Rand.NextDouble() * this.wallHitSpeedBounce);
 				this.vel.add(this.normalVec);
-				this.PlaySoundInRange(443, this.soundMaxDist, this.soundFullVolume);
+				this.PlaySoundInRange(MidGame.CENTIPEDE_HIT_WALL_SOUND, this.soundMaxDist, this.soundFullVolume);
 				float playerDist = 0f;
 				playerDist = MidGame.ClosestCurrentPlayer(this.pos).getTargetingPos().distance(this.pos);
 				// The shake reaches twice maxShakeDist. Its strength falls from 19 at distance 0
@@ -474,8 +474,8 @@ public sealed class CentiHead : CentiBase
 	
 	public override void PlayBarfingSound()
 	{
-		long soundId = this.PlaySoundInRangeBarf(445, this.soundMaxDist, 200f);
-		MidGame.soundManager.setSoundPitch(445, soundId, 0.8f + (float)CalnoLioBase.Rand.NextDouble() * 0.2f);
+		long soundId = this.PlaySoundInRangeBarf(MidGame.CENTIPEDE_BARF_SOUND, this.soundMaxDist, 200f);
+		MidGame.soundManager.setSoundPitch(MidGame.CENTIPEDE_BARF_SOUND, soundId, 0.8f + (float)CalnoLioBase.Rand.NextDouble() * 0.2f);
 	}
 	
 	protected void SpitWorm()
@@ -867,7 +867,7 @@ public sealed class CentiHead : CentiBase
 						if (this.tuskClosed)
 						{
 							this.tuskAngleTarget = CentiHead.tuskAngleClosed;
-							this.PlaySoundInRange(444, this.soundMaxDist, this.soundFullVolume);
+							this.PlaySoundInRange(MidGame.CENTIPEDE_BITE_SOUND, this.soundMaxDist, this.soundFullVolume);
 						}
 						else
 						{

@@ -429,7 +429,7 @@ public sealed class CentiTail : CentiBase
             
             // Freezes gameplay briefly as hit feedback.
             MidGame.staticMidGame.SetWaitFrames(MidGame.bossDamageWaitFrames);
-            PigGameObj.PlaySound(446, 1f);
+            PigGameObj.PlaySound(MidGame.PLAYER_ATTACKED_BOSS_SOUND, 1f);
             
             this.SetState(CentiTail.STATE_BARF_TRANSFER);
         }

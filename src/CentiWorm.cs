@@ -210,7 +210,7 @@ public sealed class CentiWorm : PillBugBase
 				this.SparksShower(PigGameObj.scrapVec1, this.pos);
 				if (this.OnScreen())
 				{
-					PigGameObj.PlaySoundRand(271, 2);
+					PigGameObj.PlaySoundRand(MidGame.BUG_TRIP1_SOUND, 2);
 				}
 				this.PlayAnim(7, this.playSpeed);
 				break;
@@ -226,7 +226,7 @@ public sealed class CentiWorm : PillBugBase
 				this.SparksShower(PigGameObj.scrapVec1, this.pos);
 				if (this.OnScreen())
 				{
-					PigGameObj.PlaySound(232);
+					PigGameObj.PlaySound(MidGame.DRILLER_HIT1_SOUND);
 				}
 				this.PlayAnim(7, 0.3f * this.playSpeed);
 				break;
@@ -248,7 +248,7 @@ public sealed class CentiWorm : PillBugBase
 				float vol = this.GetVolumeFromPos(MidGame.CurrentPlayer().pos, 400f, 30f);
 				if (this.OnScreen())
 				{
-					PigGameObj.PlaySound(400, vol);
+					PigGameObj.PlaySound(MidGame.BALL_JUMP_SOUND1, vol);
 				}
 				this.PlayAnim(3, this.playSpeed);
 				break;
@@ -719,7 +719,7 @@ public sealed class CentiWorm : PillBugBase
 		this.DoWallFlyingHitDamage(pigGameObj);
 		if (this.OnScreen())
 		{
-			PigGameObj.PlaySound(283);
+			PigGameObj.PlaySound(MidGame.BUG_BUMPED_SOUND);
 		}
 		// Landing on a wall top after being knocked up stuns the worm; other landings there resume
 		// normal behaviour.
@@ -944,7 +944,7 @@ public sealed class CentiWorm : PillBugBase
 				float vol = this.GetVolumeFromPos(MidGame.CurrentPlayer().pos, 300f, 30f);
 				if (this.OnScreen() && MidGame.staticMidGame.LevelGameplayRunning())
 				{
-					PigGameObj.PlaySoundRand(299, 2, vol);
+					PigGameObj.PlaySoundRand(MidGame.SHRIMP_SQUISH1_SOUND, 2, vol);
 				}
 			}
 		}

@@ -378,10 +378,10 @@ public sealed class ChargingBull : PillBugBase
 			{
 				PigGameBase.camera2D.CameraShake(500f, 10f);
 				float volumeFromPos = GetVolumeFromPos(MidGame.CurrentPlayer().pos, 300f, 30f);
-				PigGameObj.PlaySound(283);
+				PigGameObj.PlaySound(MidGame.BUG_BUMPED_SOUND);
 				if (this.OnScreen())
 				{
-					PigGameObj.PlaySound(353);
+					PigGameObj.PlaySound(MidGame.BULL_DIZZY_SOUND);
 				}
 			}
 			PlayBullAnims(ANIMS_BODY_DIZZY, ANIMS_HEAD_DIZZY, playSpeed, playSpeed);
@@ -1034,7 +1034,7 @@ public sealed class ChargingBull : PillBugBase
 				SpawnSnortSmoke(-1f);
 				snortDirtTimer.reset(1000f);
 				float volumeFromCamera = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
-				PigGameObj.PlaySound(349 + snortCount, volumeFromCamera);
+				PigGameObj.PlaySound(MidGame.BULL_SNORT_SOUND1 + snortCount, volumeFromCamera);
 				if (snortCount < 1)
 				{
 					snortCount++;

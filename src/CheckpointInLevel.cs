@@ -215,7 +215,7 @@ public sealed class CheckpointInLevel : WallBlock
 		{
 			ballCounts[bumpPlayer.playerNum] = bumpPlayer.ballCount;
 			bumpPlayer.HitCheckpoint();
-			PigGameObj.PlaySound(243);
+			PigGameObj.PlaySound(MidGame.HIT_CHECKPOINT_SOUND);
 			SetState(2);
 		}
 		return true;

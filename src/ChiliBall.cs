@@ -357,7 +357,7 @@ public sealed class ChiliBall : BallObj {
 		// Reset every frame, overriding any color change made elsewhere.
 		color = new UnityEngine.Color(1f, 0f, 0f, 1f);
 		currSpeed = 0f;
-		if(MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == 21){
+		if(MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_MENU){
 			if(attachObj == null){
 				currSpeed = vel.length();
 			}else{

@@ -82,16 +82,16 @@ public sealed class ChipAttackBall : BallObj {
 			if(loopSoundId != 0L){
 				// active, so update volume
 				float volFromCamera = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
-				MidGame.soundManager.setSoundVolume(526, loopSoundId, soundFullVolumeMod * volFromCamera);
+				MidGame.soundManager.setSoundVolume(MidGame.CHIP_SPIN_SOUND, loopSoundId, soundFullVolumeMod * volFromCamera);
 				// Pitch follows speed: 0.5 at rest up to 0.9 at newMaxSpeed, e.g. half speed gives
 				// 0.7.
 				float percentage = currSpeed / newMaxSpeed;
 				float newPitch = percentage * 0.4f + 0.5f;
-				MidGame.soundManager.setSoundPitch(526, loopSoundId, newPitch);
+				MidGame.soundManager.setSoundPitch(MidGame.CHIP_SPIN_SOUND, loopSoundId, newPitch);
 			}else{
 				// start
-				loopSoundId = PlaySoundLooped(526);
-				MidGame.soundManager.setSoundVolume(526, loopSoundId, 0f);
+				loopSoundId = PlaySoundLooped(MidGame.CHIP_SPIN_SOUND);
+				MidGame.soundManager.setSoundVolume(MidGame.CHIP_SPIN_SOUND, loopSoundId, 0f);
 			}
 		}else{
 			if(loopSoundId != 0L){
@@ -318,7 +318,7 @@ public sealed class ChipAttackBall : BallObj {
 		float step = frameTime.GetStep() * lm;
 		angle += step * spinSpeed;
 		currSpeed = 0f;
-		if(MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == 21){
+		if(MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_MENU){
 			currSpeed = vel.length();
 			currentStateTime += step;
 			if(hadWallCollision == false){

@@ -296,7 +296,7 @@ public sealed class CigarBall : BallGrabObj
 		
 		// Movement, timers and lifetime only advance while the level runs, or in the game mode
 		// with goal type 21.
-		if (MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == 21)
+		if (MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_MENU)
 		{
 			fireStartTimer.update(t);
 			
@@ -540,7 +540,7 @@ public sealed class CigarBall : BallGrabObj
 		if (fireStartTimer.isReady())
 		{
 			fireStartTimer.reset();
-			PlaySoundInRangeRandFull(621, 3, 1000, 50);
+			PlaySoundInRangeRandFull(MidGame.BURNING_SOUND1, 3, 1000, 50);
 		}
 	}
 	

@@ -121,7 +121,7 @@ public sealed class CoinSpawner : AnimSpriteObj
         // The sound plays only when the spawner is on screen, but the coin is spat either way.
         if (OnScreen())
         {
-          PlaySoundInRange(591, 1200f, 2f);
+          PlaySoundInRange(MidGame.CASH_REGISTER_SOUND, 1200f, 2f);
         }
         SpitOutCoin();
         PlayAnim(ANIMS_SPIT, playSpeed);
