@@ -182,7 +182,7 @@ public sealed class CueBall : BallGrabObj
 
 	public override bool FavoriteGoalTypeInUse(Player playerObj)
 	{
-		return MidGame.GetCurrentGameMode().goalType == 8;
+		return MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_EIGHT_BALL;
 	}
 
 	public override void HitWallBounce(CollHit collHit)

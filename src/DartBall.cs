@@ -223,7 +223,7 @@ public sealed class DartBall : BallGrabObj
 				this.targetAnim = base.PlayAnimExternal(13, 1f);
 				break;
 			case STATE_STUCK:
-				PigGameObj.PlaySoundRand(255, 2);
+				PigGameObj.PlaySoundRand(MidGame.DART_IMPACT_SOUND, 2);
 				// The stuck animation is used whether the dart was flying (animation 0) or landing
 				// from a lob (animations 4 to 7).
 				this.PlayAnim(9, this.playSpeed);
@@ -233,7 +233,7 @@ public sealed class DartBall : BallGrabObj
 				this.suctionBallMag = 0f;
 				break;
 			case STATE_STUCK_ATTACHED:
-				PigGameObj.PlaySoundRand(255, 2);
+				PigGameObj.PlaySoundRand(MidGame.DART_IMPACT_SOUND, 2);
 				// A dart stuck in a player has collision off and follows attachInfo instead.
 				this.CollOn(false);
 				this.canTriggerAchievement = false;
@@ -335,7 +335,7 @@ public sealed class DartBall : BallGrabObj
 
 	public override bool FavoriteGoalTypeInUse(Player playerObj)
 	{
-		return MidGame.GetCurrentGameMode().goalType == 8;
+		return MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_EIGHT_BALL;
 	}
 
 	public override bool CanShootInsideObj(PigGameObj hitBlock)
@@ -461,7 +461,7 @@ public sealed class DartBall : BallGrabObj
 		{
 			if (this.currentAnim.AnimIndex() != 7)
 			{
-				PigGameObj.PlaySoundRand(26, 2);
+				PigGameObj.PlaySoundRand(MidGame.FALL_WHISTLE1_SOUND, 2);
 			}
 			this.PlayAnim(7, this.playSpeed);
 		}

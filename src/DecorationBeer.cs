@@ -76,7 +76,7 @@ public sealed class DecorationBeer : PigGameObj
 			PlayAnim(1, playSpeed);
 			break;
 		case 4:
-			PigGameObj.PlaySoundRand(17, 4);
+			PigGameObj.PlaySoundRand(MidGame.GLASS_BREAK1_SOUND, 4);
 			angle = 0f;
 			PlayAnim(3, playSpeed);
 			break;

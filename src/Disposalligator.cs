@@ -42,7 +42,7 @@ public sealed class Disposalligator : PillBugBase
 	private void StartMovingSound()
 	{
 		this.StopSound(this.loopSoundId);
-		this.loopSoundId = PigGameObj.PlaySoundLooped(493);
+		this.loopSoundId = PigGameObj.PlaySoundLooped(MidGame.DEMONMASK_MOVING_SOUND);
 		this.loopSoundVolumeMax = 0f;
 		this.UpdateMovingSound(0f);
 	}
@@ -83,7 +83,7 @@ public sealed class Disposalligator : PillBugBase
 	{
 		if (this.loopSoundId != 0L)
 		{
-			this.loopSoundId = PigGameObj.PlaySoundLooped(493);
+			this.loopSoundId = PigGameObj.PlaySoundLooped(MidGame.DEMONMASK_MOVING_SOUND);
 		}
 	}
 

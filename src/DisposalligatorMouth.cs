@@ -425,7 +425,7 @@ public sealed class DisposalligatorMouth : PillBugBase
 			FxInfoPack.staticPack.endScale = 4f;
 
 			FlashObj.LaunchGroupSpread(1);
-			PlaySoundRand(17, 4);		
+			PlaySoundRand(MidGame.GLASS_BREAK1_SOUND, 4);		
 		}
 
 	}

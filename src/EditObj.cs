@@ -4850,11 +4850,11 @@ public class EditObj : EditorBaseObj
 			{
 				if (dir > 0)
 				{
-					PigGameObj.PlaySoundLevelEditor(629);
+					PigGameObj.PlaySoundLevelEditor(MidGame.EDITOR_INCREASE_SOUND);
 				}
 				else
 				{
-					PigGameObj.PlaySoundLevelEditor(636);
+					PigGameObj.PlaySoundLevelEditor(MidGame.EDITOR_DECREASE_SOUND);
 				}
 			}
 			return true;
@@ -4867,11 +4867,11 @@ public class EditObj : EditorBaseObj
 			{
 				if (dir > 0)
 				{
-					PigGameObj.PlaySoundLevelEditor(629);
+					PigGameObj.PlaySoundLevelEditor(MidGame.EDITOR_INCREASE_SOUND);
 				}
 				else
 				{
-					PigGameObj.PlaySoundLevelEditor(636);
+					PigGameObj.PlaySoundLevelEditor(MidGame.EDITOR_DECREASE_SOUND);
 				}
 			}
 			return true;

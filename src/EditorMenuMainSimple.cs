@@ -207,7 +207,7 @@ public sealed class EditorMenuMainSimple : EditorMenuBase
             // opens nor closes the list.
             case SUB_STATE_PALETTES_WAIT:
                 if(MidGame.staticMidGame.editorActiveSimple)
-				    PigGameObj.PlaySoundLevelEditor(635);
+				    PigGameObj.PlaySoundLevelEditor(MidGame.EDITOR_PALETTE_CLOSE_SOUND);
                 break;
 			case SUB_STATE_PALETTES:
 				float spacingTemp = 134f;
@@ -622,10 +622,10 @@ public sealed class EditorMenuMainSimple : EditorMenuBase
         // highlighted button changes while the list is open.
         if(currentButton != null && subState == SUB_STATE_PALETTES && (object)currentButton != (object)lastButton && MidGame.staticMidGame.editorActiveSimple)
         {
-            long playID = PigGameObj.PlaySoundLevelEditor(391);
+            long playID = PigGameObj.PlaySoundLevelEditor(MidGame.TALK_BIP_SOUND4);
 
             // The pitch is random between 1.0 and 4.0.
-            MidGame.soundManager.setSoundPitch(391, playID, 1.0f + ((3*(float)CalnoLioBase.Rand.NextDouble())));
+            MidGame.soundManager.setSoundPitch(MidGame.TALK_BIP_SOUND4, playID, 1.0f + ((3*(float)CalnoLioBase.Rand.NextDouble())));
         }
 
         lastButton = currentButton;
@@ -1010,14 +1010,14 @@ public sealed class EditorMenuMainSimple : EditorMenuBase
                         SetSubState(SUB_STATE_PALETTES);
 
                         if (MidGame.staticMidGame.editorActiveSimple)
-				        PigGameObj.PlaySoundLevelEditor(634);
+				        PigGameObj.PlaySoundLevelEditor(MidGame.EDITOR_PALETTE_OPEN_SOUND);
                     }
                     else if (subState == SUB_STATE_PALETTES)
                     {
                         SetSubState(SUB_STATE_NONE);
 
                         if (MidGame.staticMidGame.editorActiveSimple)
-						PigGameObj.PlaySoundLevelEditor(635);
+						PigGameObj.PlaySoundLevelEditor(MidGame.EDITOR_PALETTE_CLOSE_SOUND);
                     }
 
                     break;

@@ -73,7 +73,7 @@ public sealed class EditorObjToFall : EditObj
         // Reset falling physics.
         lifeTime = 0.0f;
 
-        PigGameObj.PlaySoundLevelEditor(542);
+        PigGameObj.PlaySoundLevelEditor(MidGame.RUBBER_BOUNCE_SOUND);
     }
 
     /// <summary>

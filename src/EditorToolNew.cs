@@ -526,8 +526,8 @@ public sealed class EditorToolNew : EditorToolBase
 				// 0.8, at most once per newPlaceSoundTimer period.
 				if (MidGame.staticMidGame.editorActiveSimple && MidGame.staticMidGame.editorActiveSimple && this.newPlaceSoundTimer.isReady())
 				{
-					long soundId = PigGameObj.PlaySoundLevelEditor(390);
-					MidGame.soundManager.setSoundPitch(390, soundId, 0.2f * (float)CalnoLioBase.Rand.NextDouble() + 0.6f);
+					long soundId = PigGameObj.PlaySoundLevelEditor(MidGame.TALK_BIP_SOUND3);
+					MidGame.soundManager.setSoundPitch(MidGame.TALK_BIP_SOUND3, soundId, 0.2f * (float)CalnoLioBase.Rand.NextDouble() + 0.6f);
 					this.newPlaceSoundTimer.reset();
 				}
 			}
@@ -554,7 +554,7 @@ public sealed class EditorToolNew : EditorToolBase
 				{
 					if (MidGame.staticMidGame.editorActiveSimple)
 					{
-						PigGameObj.PlaySoundLevelEditor(537);
+						PigGameObj.PlaySoundLevelEditor(MidGame.BUBBLE_BIG_POP_SOUND1);
 					}
 				}
 				// If the erase removed the selected object, the info box falls back to another
@@ -745,8 +745,8 @@ public sealed class EditorToolNew : EditorToolBase
 			// (class or frame), pitched randomly between 0.8 and 1.0.
 			if (MidGame.staticMidGame.editorActiveSimple && (editObj == null || editObj.gameplayClassType != MidGame.objToPlace.gameplayClassType || editObj.GetCurrentAnimIndexEditor() != MidGame.objToPlace.GetCurrentAnimIndexEditor()) && this.newPlaceSoundTimer.isReady())
 			{
-				long soundId = PigGameObj.PlaySoundLevelEditor(390);
-				MidGame.soundManager.setSoundPitch(390, soundId, 0.2f * (float)CalnoLioBase.Rand.NextDouble() + 0.8f);
+				long soundId = PigGameObj.PlaySoundLevelEditor(MidGame.TALK_BIP_SOUND3);
+				MidGame.soundManager.setSoundPitch(MidGame.TALK_BIP_SOUND3, soundId, 0.2f * (float)CalnoLioBase.Rand.NextDouble() + 0.8f);
 				this.newPlaceSoundTimer.reset();
 			}
 		}
@@ -769,7 +769,7 @@ public sealed class EditorToolNew : EditorToolBase
 			{
 				if (this.DeleteObjectHere(screenX, screenY) && MidGame.staticMidGame.editorActiveSimple)
 				{
-					PigGameObj.PlaySoundLevelEditor(538);
+					PigGameObj.PlaySoundLevelEditor(MidGame.BUBBLE_BIG_POP_SOUND2);
 				}
 				if (MidGame.firstObjectSelected != null && MidGame.firstObjectSelected.Deleted())
 				{

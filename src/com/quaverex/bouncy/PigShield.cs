@@ -109,7 +109,7 @@ using Rectangle = UnityEngine.Rect;
                         }
                     }
 
-					PigGameObj.PlaySound(273);
+					PigGameObj.PlaySound(MidGame.SHIELD_SHATTER_SOUND);
                     this.health--;
                     Green(0.8f);
                     Red(0.8f);

@@ -64,7 +64,7 @@ namespace com.tG.Bout3
 					this.PlayAnim(7, this.playSpeed);
 					if (this.OnScreen())
 					{
-						PigGameObj.PlaySound(247);
+						PigGameObj.PlaySound(MidGame.DOOR_OPEN_SOUND);
 					}
 					break;
 				}
@@ -282,7 +282,7 @@ namespace com.tG.Bout3
 					{
 						// In levels with goal type 17, opening is saved per level file, so the
 						// door stays gone when the level is reloaded.
-						if (this.currentLevel.goalType == 17)
+						if (this.currentLevel.goalType == LevelObj.GOAL_WORLD_MAP)
 						{
 							MidGame.playerProgress.ActivatedObjectSave(this.GetID(), MidGame.CurrentLevel().levelFileName);
 						}
@@ -292,7 +292,7 @@ namespace com.tG.Bout3
 				}
 				case STATE_INIT:
 				{
-					if (this.currentLevel.goalType == 17)
+					if (this.currentLevel.goalType == LevelObj.GOAL_WORLD_MAP)
 					{
 						// The door waits in state 2 until the save check can be trusted: either
 						// the game data has loaded or 2000 time units have passed. A saved door is

@@ -267,7 +267,7 @@ namespace com.tG.Bout3
 						this.SetStateFanPlayer(0);
 						if (this.fanStatePlayer == 0)
 						{
-							PigGameObj.PlaySound(558);
+							PigGameObj.PlaySound(MidGame.FAN_OFF_SOUND);
 						}
 					}
 					else if (this.fanStatePlayer == 1)
@@ -275,7 +275,7 @@ namespace com.tG.Bout3
 						this.SetStateFanPlayer(3);
 						if (this.fanStatePlayer == 3)
 						{
-							PigGameObj.PlaySound(557);
+							PigGameObj.PlaySound(MidGame.FAN_ON_SOUND);
 						}
 					}
 				}
