@@ -308,7 +308,7 @@ public sealed class EightBall : BallGrabObj
 
 	public override bool FavoriteGoalTypeInUse(Player playerObj)
 	{
-		return MidGame.GetCurrentGameMode().goalType == 8;
+		return MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_EIGHT_BALL;
 	}
 
 	private void AngleScaleFlip()
@@ -556,7 +556,7 @@ public sealed class EightBall : BallGrabObj
 		if (barfBlob != null)
 		{
 			barfBlob.SetMadeByPillbug();
-			this.PlaySoundInRangeRandBarf(426, 6, 600f, 50f);
+			this.PlaySoundInRangeRandBarf(MidGame.BUG_BARFING_BLOB_SOUND1, 6, 600f, 50f);
 			if (this.eaterPlayer != null)
 			{
 				if (this.eaterPlayer.jumpPosZ != 0f)
@@ -642,7 +642,7 @@ public sealed class EightBall : BallGrabObj
 					// every later frame.
 					if (prevTimer < this.newSpaceBallTimeMax && this.newSpaceBallTimer >= this.newSpaceBallTimeMax)
 					{
-						this.PlaySoundBugVoice(403, 1, 1f);
+						this.PlaySoundBugVoice(MidGame.BUG_HELP_ME_SOUND1, 1, 1f);
 					}
 				}
 				if (this.currSpeed > this.flySpeed)
@@ -707,7 +707,7 @@ public sealed class EightBall : BallGrabObj
 					this.newSpaceBallTimer += step;
 					if (prevTimer < this.newSpaceBallTimeMax && this.newSpaceBallTimer >= this.newSpaceBallTimeMax)
 					{
-						this.PlaySoundBugVoice(416, 5, 1f);
+						this.PlaySoundBugVoice(MidGame.BUG_IN_MOUTH_SOUND1, 5, 1f);
 					}
 					if (prevTimer < this.getOutStartTime && this.newSpaceBallTimer >= this.getOutStartTime)
 					{

@@ -509,7 +509,7 @@ public sealed class EightBallHole : AnimSpriteObj
             if (OnScreen())
             {
                 float calcVol = GetVolumeFromPos(MidGame.CurrentPlayer().pos, 1200, 100);
-                PlaySound(31, calcVol);
+                PlaySound(MidGame.EIGHTBALL_HOLE_HIT_SOUND, calcVol);
             }
 
             if (newBallClassType >= 0)

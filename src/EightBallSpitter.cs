@@ -367,7 +367,7 @@ public sealed class EightBallSpitter : AnimSpriteObj
 		case 1:
 			if (OnScreen())
 			{
-				PigGameObj.PlaySound(30);
+				PigGameObj.PlaySound(MidGame.EIGHTBALL_DISPENSE_SOUND);
 			}
 			break;
 		case 2:
@@ -386,7 +386,7 @@ public sealed class EightBallSpitter : AnimSpriteObj
 			}
 			// Eight-ball levels never fall through to cue-ball spawning, even when the eight ball
 			// already exists.
-			if (MidGame.CurrentLevel().GoalType() == 8)
+			if (MidGame.CurrentLevel().GoalType() == LevelObj.GOAL_EIGHT_BALL)
 			{
 				if (!MyEightBallActive() && spawnsNewBalls)
 				{
@@ -807,11 +807,11 @@ public sealed class EightBallSpitter : AnimSpriteObj
 			// restarts the wait timer and checks again after another full wait.
 			if (currentStateTime > waitTime)
 			{
-				if (MidGame.CurrentLevel().GoalType() == 8 && !MyEightBallActive() && spawnsNewBalls)
+				if (MidGame.CurrentLevel().GoalType() == LevelObj.GOAL_EIGHT_BALL && !MyEightBallActive() && spawnsNewBalls)
 				{
 					SetState(1);
 				}
-				else if (MidGame.CurrentLevel().GoalType() != 8 && ((!MyCueBallActive() && spawnsNewBalls) || specialClassTypeSpit > 0))
+				else if (MidGame.CurrentLevel().GoalType() != LevelObj.GOAL_EIGHT_BALL && ((!MyCueBallActive() && spawnsNewBalls) || specialClassTypeSpit > 0))
 				{
 					SetState(1);
 				}

@@ -215,7 +215,7 @@ public sealed class ElectricEel : PillBugBase
 			{
 				if (OnScreen())
 				{
-					PigGameObj.PlaySound(501);
+					PigGameObj.PlaySound(MidGame.EEL_ZAP_SOUND);
 				}
 				DoDarkFlash();
 				shockFxTimer.reset();
@@ -227,7 +227,7 @@ public sealed class ElectricEel : PillBugBase
 				float volume = GetVolumeFromPos(MidGame.CurrentPlayer().pos, 600f, 100f);
 				if (OnScreen())
 				{
-					PigGameObj.PlaySound(400, volume);
+					PigGameObj.PlaySound(MidGame.BALL_JUMP_SOUND1, volume);
 				}
 				ClearJumpTarget();
 				angle = 0f;
@@ -258,7 +258,7 @@ public sealed class ElectricEel : PillBugBase
 				float volume = GetVolumeFromPos(MidGame.CurrentPlayer().pos, 600f, 100f);
 				if (OnScreen() && MidGame.staticMidGame.LevelGameplayRunning())
 				{
-					PigGameObj.PlaySound(502, volume);
+					PigGameObj.PlaySound(MidGame.EEL_JUMP_SOUND, volume);
 				}
 				StartSquishInY(0.5f, 0.5f);
 				flySpeed = flySpeedRegular;

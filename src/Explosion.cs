@@ -299,7 +299,7 @@ public sealed class Explosion : FxObj
 			this.soundTimer.reset();
 			if (this.fxType != 3 && this.fxType != 5 && this.OnScreen() && (this.fxType != 0 || forceSound))
 			{
-				PigGameObj.PlaySoundRand(24, 2);
+				PigGameObj.PlaySoundRand(MidGame.ASTEROID_HIT1_SOUND, 2);
 			}
 		}
 		if (this.OnScreen())

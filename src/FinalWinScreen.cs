@@ -14,7 +14,7 @@ public sealed class FinalWinScreen : MenuObj
 			this.playerWinIndex = playerIndex;
 			this.drawOfs.y = -0.5f * (float)CalnoLioBase.GameHeight;
 			this.SetState(1);
-			PigGameObj.PlaySound(0);
+			PigGameObj.PlaySound(MidGame.CROWD_SOUND);
 			FinalWinScreen.winnerIcon.SetPlayerIcon(this.playerWinIndex);
 		}
 	}

@@ -437,7 +437,7 @@ public sealed class FireBall : BallObj
 
         // Movement and the pulsing scale run only while gameplay is live, or in the game mode
         // whose goal type is 21.
-        if (MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == 21)
+        if (MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_MENU)
         {
             angle = MathHelp.toDegrees(MathHelp.VectorToAng(vel));
             float pulseSpeed = 4;

@@ -113,7 +113,7 @@ public sealed class FloorColorChange : WallBlock
                 if (OnScreen() &&
                     MidGame.staticMidGame.LevelGameplayRunning())
                 {
-                    PlaySound(505);
+                    PlaySound(MidGame.FLOOR_FLIP_SOUND);
                 }
 
                 ChangeColorByNeighbor(bumpPlayer.pos);

@@ -394,7 +394,7 @@ public sealed class FloorGourmetPlate : AnimSpriteObj
 			{
 				sandwichPartHas[partTypeCheck] = true;
 				needsPart = true;
-				PigGameObj.PlaySound(31);
+				PigGameObj.PlaySound(MidGame.EIGHTBALL_HOLE_HIT_SOUND);
 				ownerGoblin.SetState(2);
 			}
 			else

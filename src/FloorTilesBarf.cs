@@ -27,7 +27,7 @@ public sealed class FloorTilesBarf : WallBlock
 		// Only the first four scrubbed tiles are recorded, so firstBlocks needs at least four
 		// slots.
 		int breakCount = MidGame.CurrentLevel().gameMode.breakCount;
-		if (MidGame.CurrentLevel().gameMode.goalType == 25 && breakCount < 4)
+		if (MidGame.CurrentLevel().gameMode.goalType == LevelObj.GOAL_SCRUB_FLOOR && breakCount < 4)
 		{
 			// The cast relies on goal type 25 always being a GameModeScrubFloor.
 			GameModeScrubFloor gameModeScrubFloor = (GameModeScrubFloor)MidGame.CurrentLevel().gameMode;
@@ -86,7 +86,7 @@ public sealed class FloorTilesBarf : WallBlock
 			DrawExplodeBits(pos);
 			if (OnScreen())
 			{
-				PlaySoundRand(360, 2, 0.5f);
+				PlaySoundRand(MidGame.SCRUB_BRUSH_SOUND1, 2, 0.5f);
 			}
 			return true;
 		}
