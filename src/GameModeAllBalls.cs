@@ -16,7 +16,7 @@ public sealed class GameModeAllBalls : GameMode
     {
         goalModeEatBalls = true;
 
-        goalType = 18;
+        goalType = LevelObj.GOAL_ALL_BALLS;
         modifyDifficultyOnComplete = false;
 
         // The time limit is stored both in seconds and in milliseconds; FailureReset restores both

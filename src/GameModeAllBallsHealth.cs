@@ -17,7 +17,7 @@ public sealed class GameModeAllBallsHealth : GameMode
 
     public GameModeAllBallsHealth(int healthMaxStartNew) : base(1)
     {
-        goalType = 19;
+        goalType = LevelObj.GOAL_ALL_BALLS_HEALTH;
         modifyDifficultyOnComplete = false;
 
         // The time limit here is a fixed 30 seconds and does not come from the constructor

@@ -23,7 +23,7 @@ public sealed class GameModeAsteroid : GameMode
 
     public GameModeAsteroid(int _levelGoal) : base(_levelGoal)
     {
-        goalType = 6;
+        goalType = LevelObj.GOAL_ASTEROID;
     }
 
     public override void reset()

@@ -20,7 +20,7 @@ public sealed class GameModeAsteroidPlus : GameMode
 
     public GameModeAsteroidPlus(int _levelGoal) : base(_levelGoal)
     {
-        goalType = 22;
+        goalType = LevelObj.GOAL_ASTEROID_PLUS;
     }
 
     public override void reset()

@@ -16,7 +16,7 @@ public sealed class GameModeBarfBall : GameMode
     {
         goalModeEatBalls = true;
 
-        goalType = 1;
+        goalType = LevelObj.GOAL_BARF_BALL;
 
         canBoostOnStuck = false;
     }

@@ -12,7 +12,7 @@ public sealed class GameModeBirdNest : GameMode
 
     public GameModeBirdNest(int _levelGoal) : base(_levelGoal)
     {
-        goalType = 15;
+        goalType = LevelObj.GOAL_BIRD_NEST;
 
         iconRotates = false;
         // Tiny dead zone so opponents stop right on top of eggs and nests.

@@ -28,7 +28,7 @@ public sealed class GameModeCircleDamage : GameMode
 
     public GameModeCircleDamage(int _levelGoal, float newSizeMod, int newCircleCount) : base(_levelGoal)
     {
-        goalType = 11;
+        goalType = LevelObj.GOAL_CIRCLE_DAMAGE;
         iconRotates = false;
 
         int i = 0;

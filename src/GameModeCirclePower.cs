@@ -12,7 +12,7 @@ private float sizeMod = 1f;
 public GameModeCirclePower(int _levelGoal, float newSizeMod)
 :base(_levelGoal)
 {
-goalType = 10;
+goalType = LevelObj.GOAL_CIRCLE_POWER;
 iconRotates = false;
 sizeMod = newSizeMod;
 

@@ -7,7 +7,7 @@ public GameModeCleanKitchen(int _levelGoal)
 :base(_levelGoal)
 {
 scoreName = "Trash";
-goalType = 26;
+goalType = LevelObj.GOAL_CLEAN_KITCHEN;
 iconRotates = false;
 
 int i = 0;

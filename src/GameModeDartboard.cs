@@ -10,7 +10,7 @@ public GameModeDartboard(int _levelGoal)
 :base(_levelGoal)
 {
 scoreName = "Dartboards";
-goalType = 23;
+goalType = LevelObj.GOAL_DART_BOARD;
 playTimer.Delay(levelGoal * 1000f);
 playTimer.reset();
 

@@ -13,7 +13,7 @@ public GameModeDefeatBoss(int healthMaxStartNew)
 {
 // Base goal of 1 is replaced on reset by the number of balls left.
 goalModeEatBalls = true;
-goalType = 28;
+goalType = LevelObj.GOAL_DEFEAT_BOSS;
 modifyDifficultyOnComplete = false;
 
 // Time limit in seconds, kept also in milliseconds and as a remaining value.

@@ -8,7 +8,7 @@ private DelayTimer playTimer = new DelayTimer(1000f);
 public GameModeDefendToilet(int _levelGoal)
 :base(_levelGoal)
 {
-goalType = 27;
+goalType = LevelObj.GOAL_DEFEND_TOILET;
 playTimer.Delay(levelGoal * 1000f);
 playTimer.reset();
 

@@ -8,7 +8,7 @@ public sealed class GameModeEightBall : GameMode
 {
     public GameModeEightBall(int _levelGoal) : base(_levelGoal)
     {
-        this.goalType = 8;
+        this.goalType = LevelObj.GOAL_EIGHT_BALL;
         int slot = 0;
         // Slot 0 and slot 1 of newTargetTimeStart are filled in order. The slot counter only tracks
         // which slot comes next.

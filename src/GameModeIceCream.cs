@@ -22,7 +22,7 @@ public sealed class GameModeIceCream : GameMode
 
     public GameModeIceCream(int _levelGoal) : base(_levelGoal)
     {
-        this.goalType = 7;
+        this.goalType = LevelObj.GOAL_ICE_CREAM;
     }
 
     public override void reset()

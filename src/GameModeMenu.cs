@@ -19,7 +19,7 @@ public sealed class GameModeMenu : GameMode
 
     public GameModeMenu(int _levelGoal) : base(_levelGoal)
     {
-        this.goalType = 21;
+        this.goalType = LevelObj.GOAL_MENU;
     }
 
     public override void testWinConditions()

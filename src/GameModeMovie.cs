@@ -8,7 +8,7 @@ public sealed class GameModeMovie : GameMode
 
     public GameModeMovie(int _levelGoal) : base(_levelGoal)
     {
-        this.goalType = 29;
+        this.goalType = LevelObj.GOAL_MOVIE;
     }
 
     public override void testWinConditions()
