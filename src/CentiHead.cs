@@ -122,7 +122,7 @@ public sealed class CentiHead : CentiBase
 			this.jawExtendTargetDist = 15f;
 			this.tuskExtendTargetDist = 5f;
 			this.tuskAngleTarget = CentiHead.tuskAngleOpen;
-			this.barfingSoundType = 441;
+			this.barfingSoundType = MidGame.ACCORD_BARFING_SOUND1;
 			this.barfingSoundId = PigGameObj.PlaySoundBarf(this.barfingSoundType, 1f);
 			break;
 		case 202:
