@@ -7,7 +7,7 @@ public sealed class GameModePearlTie : GameMode
 {
     public GameModePearlTie(int _levelGoal) : base(_levelGoal)
     {
-        this.goalType = 24;
+        this.goalType = LevelObj.GOAL_PEARL_TIE;
         int slot = 0;
         this.newTargetTimeStart[slot] = 5000f;
         slot++;

@@ -8,7 +8,7 @@ public sealed class GameModeRace : GameMode
 {
     public GameModeRace(int _levelGoal) : base(_levelGoal)
     {
-        this.goalType = 12;
+        this.goalType = LevelObj.GOAL_RACE;
         this.iconRotates = false;
         this.intermediatePerpendicularMag = 0f;
         int slot = 0;

@@ -8,7 +8,7 @@ public sealed class GameModeSandwich : GameMode
     public GameModeSandwich(int _levelGoal) : base(_levelGoal)
     {
         this.scoreName = "Sammich Parts";
-        this.goalType = 13;
+        this.goalType = LevelObj.GOAL_SANDWICH;
         this.iconRotates = false;
         int slot = 0;
         this.newTargetTimeStart[slot] = 5000f;

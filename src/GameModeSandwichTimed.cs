@@ -14,7 +14,7 @@ public sealed class GameModeSandwichTimed : GameMode
     {
         this.scoreName = "Sammich Parts";
         this.timedLevel = true;
-        this.goalType = 14;
+        this.goalType = LevelObj.GOAL_SANDWICH_TIMER;
         this.spitReminder = true;
     }
 

@@ -16,7 +16,7 @@ public sealed class GameModeScrubFloor : GameMode
 
     public GameModeScrubFloor(int _levelGoal) : base(_levelGoal)
     {
-        this.goalType = 25;
+        this.goalType = LevelObj.GOAL_SCRUB_FLOOR;
         this.iconRotates = false;
         this.scoreName = "Scrubs";
         int slot = 0;

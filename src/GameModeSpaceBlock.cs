@@ -44,7 +44,7 @@ public sealed class GameModeSpaceBlock : GameMode
 
 	public GameModeSpaceBlock(int _levelGoal) : base(_levelGoal)
 	{
-		this.goalType = 5;
+		this.goalType = LevelObj.GOAL_BREAK_SPACE_BLOCK;
 		this.iconRotates = false;
 		this.scoreName = "Breaks";
 		int slot = 0;

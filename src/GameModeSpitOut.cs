@@ -7,7 +7,7 @@ public sealed class GameModeSpitOut : GameMode
 	public GameModeSpitOut(int _levelGoal) : base(_levelGoal)
 	{
 		this.goalModeEatBalls = true;
-		this.goalType = 9;
+		this.goalType = LevelObj.GOAL_SPIT_OUT;
 		this.iconRotates = false;
 		this.spitReminder = true;
 		this.canBoostOnStuck = false;

@@ -11,7 +11,7 @@ public sealed class GameModeStarChase : GameMode
 
 	public GameModeStarChase(int _levelGoal) : base(_levelGoal)
 	{
-		this.goalType = 4;
+		this.goalType = LevelObj.GOAL_STAR;
 		this.iconRotates = false;
 		this.scoreName = "Stars";
 		int slot = 0;

@@ -5,7 +5,7 @@ public sealed class GameModeTailRam : GameMode
 {
 	public GameModeTailRam(int _levelGoal) : base(_levelGoal)
 	{
-		this.goalType = 2;
+		this.goalType = LevelObj.GOAL_PIG_TAIL;
 		this.iconRotates = false;
 		int slot = 0;
 		this.newTargetTimeStart[slot] = 5000f;

@@ -9,7 +9,7 @@ public sealed class GameModeTimed : GameMode
 	public GameModeTimed(int _levelGoal) : base(_levelGoal * 1000)
 	{
 		this.goalModeEatBalls = true;
-		this.goalType = 3;
+		this.goalType = LevelObj.GOAL_TIMER;
 		this.timedLevel = true;
 		int slot = 0;
 		this.newAttackTime[slot] = 100f;

@@ -22,7 +22,7 @@ public sealed class GameModeTimedAllBalls : GameMode
 	public GameModeTimedAllBalls(int playTimeFinishedSec) : base(1)
 	{
 		this.goalModeEatBalls = true;
-		this.goalType = 16;
+		this.goalType = LevelObj.GOAL_YELLOW_BALL_TIMED;
 		this.modifyDifficultyOnComplete = false;
 		this.playTimeFinishedOriginal = (float)playTimeFinishedSec;
 		this.playTimeFinishedMS = this.playTimeFinishedOriginal * 1000f;

@@ -11,7 +11,7 @@ public sealed class GameModeWorldMap : GameMode
 	public GameModeWorldMap(int _levelGoal, int pearlsToFinish) : base(_levelGoal)
 	{
 		this.goalModeEatBalls = true;
-		this.goalType = 17;
+		this.goalType = LevelObj.GOAL_WORLD_MAP;
 		this.worldPearlsToFinish = pearlsToFinish;
 	}
 

@@ -6,7 +6,7 @@ public sealed class GameModeWorldMapMP : GameMode
 	public GameModeWorldMapMP(int _levelGoal) : base(_levelGoal)
 	{
 		this.goalModeEatBalls = true;
-		this.goalType = 20;
+		this.goalType = LevelObj.GOAL_MP_WORLD_MAP;
 	}
 
 	public override void testWinConditions()

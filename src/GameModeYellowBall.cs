@@ -6,7 +6,7 @@ public sealed class GameModeYellowBall : GameMode
 	public GameModeYellowBall(int _levelGoal) : base(_levelGoal)
 	{
 		this.scoreName = "Balls";
-		this.goalType = 0;
+		this.goalType = LevelObj.GOAL_YELLOW_BALL;
 		this.goalModeEatBalls = true;
 		this.goalScaleAddEnd = 2f;
 		this.canBoostOnStuck = false;

@@ -332,11 +332,11 @@ public sealed class HudObj : SpriteGameObj
 	private void DrawPlayerScore(float startPosX, float startY, Player playerObj)
 	{
 		int goalType = MidGame.CurrentLevel().GoalType();
-		if (goalType == 28)
+		if (goalType == LevelObj.GOAL_DEFEAT_BOSS)
 		{
 			return;
 		}
-		if (goalType == 19 || goalType == 16 || goalType == 18)
+		if (goalType == LevelObj.GOAL_ALL_BALLS_HEALTH || goalType == LevelObj.GOAL_YELLOW_BALL_TIMED || goalType == LevelObj.GOAL_ALL_BALLS)
 		{
 			PigGameBase.fontDrawer.Clear();
 			PigGameBase.fontDrawer.Append(MidGame.GetCurrentGameMode().getBallsLeft());
@@ -363,9 +363,9 @@ public sealed class HudObj : SpriteGameObj
 		// Icon sits 32 right of the back's left edge; score text 50 further and crowns 20 further.
 		startPosX += 32f;
 		int goalType = MidGame.CurrentLevel().GoalType();
-		if (goalType != 28)
+		if (goalType != LevelObj.GOAL_DEFEAT_BOSS)
 		{
-			if (goalType == 19 || goalType == 16 || goalType == 18)
+			if (goalType == LevelObj.GOAL_ALL_BALLS_HEALTH || goalType == LevelObj.GOAL_YELLOW_BALL_TIMED || goalType == LevelObj.GOAL_ALL_BALLS)
 			{
 				HudObj.hudTennisBall.pos.set(startPosX, newPosY);
 				HudObj.hudTennisBall.Scale(1.5f);
@@ -480,7 +480,7 @@ public sealed class HudObj : SpriteGameObj
 		// Width is measured before the quote mark is added, then padded by 5, so centring stays
 		// close to the bare number.
 		PigGameObj.scrapDrawVec1.set(PigGameBase.fontDrawer.getWidth(), PigGameBase.fontDrawer.getHeight());
-		if (gameMode.goalType == 16)
+		if (gameMode.goalType == LevelObj.GOAL_YELLOW_BALL_TIMED)
 		{
 			PigGameBase.fontDrawer.Append("\"");
 			PigGameObj.scrapDrawVec1.x += 5f;
@@ -568,7 +568,7 @@ public sealed class HudObj : SpriteGameObj
 		}
 		// Title banner only in story levels outside editor launches, skipping goal types 17 and
 		// 20, and only during the slide in, hold and slide out states.
-		if (MidGame.staticMidGame.LevelGameplayRunning() && gameMode.goalType != 17 && gameMode.goalType != 20 && MidGame.gameCampaign == MidGame.GAME_CAMPAIGN.STORY && MidGame.launchLevelType != MidGame.LAUNCH_TYPE.EDITOR_ACTION && MidGame.launchLevelType != MidGame.LAUNCH_TYPE.EDITOR_WORLD_MAP && (this.currentState == 2 || this.currentState == 3 || this.currentState == 4))
+		if (MidGame.staticMidGame.LevelGameplayRunning() && gameMode.goalType != LevelObj.GOAL_WORLD_MAP && gameMode.goalType != LevelObj.GOAL_MP_WORLD_MAP && MidGame.gameCampaign == MidGame.GAME_CAMPAIGN.STORY && MidGame.launchLevelType != MidGame.LAUNCH_TYPE.EDITOR_ACTION && MidGame.launchLevelType != MidGame.LAUNCH_TYPE.EDITOR_WORLD_MAP && (this.currentState == 2 || this.currentState == 3 || this.currentState == 4))
 		{
 			float bannerSlide = 1f;
 			switch (this.currentState)

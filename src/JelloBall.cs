@@ -311,7 +311,7 @@ public sealed class JelloBall : BallObj
 	{
 		float step = frameTime.GetStep() * lm;
 		currSpeed = 0f;
-		if (MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == 21)
+		if (MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_MENU)
 		{
 			currSpeed = vel.length();
 			currentStateTime += step;

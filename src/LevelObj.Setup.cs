@@ -359,9 +359,9 @@ public partial class LevelObj : PigGameObj
 	/// </summary>
 	public bool getGameModeUsesHealth()
 	{
-		if (gameMode.goalType != 19)
+		if (gameMode.goalType != GOAL_ALL_BALLS_HEALTH)
 		{
-			return gameMode.goalType == 28;
+			return gameMode.goalType == GOAL_DEFEAT_BOSS;
 		}
 		return true;
 	}
@@ -534,16 +534,16 @@ public partial class LevelObj : PigGameObj
 	/// </summary>
 	public bool MultiplayerGoalType()
 	{
-		if (goalType != 17 && goalType != 21 && goalType != 16 && goalType != 18 && goalType != 19)
+		if (goalType != GOAL_WORLD_MAP && goalType != GOAL_MENU && goalType != GOAL_YELLOW_BALL_TIMED && goalType != GOAL_ALL_BALLS && goalType != GOAL_ALL_BALLS_HEALTH)
 		{
-			return goalType != 28;
+			return goalType != GOAL_DEFEAT_BOSS;
 		}
 		return false;
 	}
 
 	public bool IsWorldMap()
 	{
-		return goalType == 17;
+		return goalType == GOAL_WORLD_MAP;
 	}
 
 	public virtual bool MultiplayerLevelEditor()
