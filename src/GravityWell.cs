@@ -126,14 +126,14 @@ public sealed class GravityWell : WallBlock
 			if (this.OnScreen())
 			{
 				float expandSoundVolume = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
-				PlaySound(1, expandSoundVolume);
+				PlaySound(MidGame.GRAVITYWELL_START_SOUND, expandSoundVolume);
 			}
 			break;
 		case STATE_COLLAPSING:
 			if (this.OnScreen())
 			{
 				float collapseSoundVolume = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
-				PlaySound(2, collapseSoundVolume);
+				PlaySound(MidGame.GRAVITYWELL_STOP_SOUND, collapseSoundVolume);
 			}
 			break;
 		}

@@ -150,7 +150,7 @@ public sealed class IceCreamObj : FxObj
 					time = 600f;
 				}
 				IceCreamObj.soundTimer.reset(time);
-				PigGameObj.PlaySoundRand(26, 2);
+				PigGameObj.PlaySoundRand(MidGame.FALL_WHISTLE1_SOUND, 2);
 			}
 			break;
 		case IceCreamObj.STATE_EAT_WAIT:
@@ -171,7 +171,7 @@ public sealed class IceCreamObj : FxObj
 					splatSoundDelay = 500f;
 				}
 				IceCreamObj.soundSplatTimer.reset(splatSoundDelay);
-				PigGameObj.PlaySoundRand(28, 2);
+				PigGameObj.PlaySoundRand(MidGame.ICECREAM_HIT1_SOUND, 2);
 			}
 			break;
 		}

@@ -455,7 +455,7 @@ public sealed class IceCubeObj : BallObj {
 		if (!deleted) {
 			SetDeleted();
 
-			PlaySoundRand(17, 4);
+			PlaySoundRand(MidGame.GLASS_BREAK1_SOUND, 4);
 
 			if (MidGame.particleOption > MidGame.PARTICLE_OPTION_LEAST) {
 				//Pop

@@ -134,10 +134,10 @@ public sealed class InterLevelWarp : MapTouchWorldNode {
 				MidGame.staticMidGame.loadingScreenAreaTypeOld = MidGame.staticMidGame.loadingScreenAreaType;
 				MidGame.staticMidGame.loadingScreenAreaType = nextAreaType;
 				MidGame.staticMidGame.SetInterLevelLoadState( 0 );
-				PlaySound( 378 );
+				PlaySound( MidGame.LEVEL_WARP_OUT_SOUND );
 				break;
 			case 15:
-				PlaySound( 379 );
+				PlaySound( MidGame.LEVEL_WARP_IN_SOUND );
 				SpawnBillboard();
 				break;
 			case 16:
@@ -310,7 +310,7 @@ public sealed class InterLevelWarp : MapTouchWorldNode {
 	// minor hack for special exits
 	public void InsideTransferAccepting (Player playerToTrans, InterLevelWarp cardComingFrom) {
 		playerToTrans.TransferPosSet( pos );
-		PlaySound( 254 );
+		PlaySound( MidGame.CARD_WARP_SOUND );
 		SetState( STATE_INSIDE_COOLDOWN );
 	}
 	public override bool AirSuckBumped (Player bumpPlayer) {

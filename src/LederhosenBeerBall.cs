@@ -274,11 +274,11 @@ public sealed class LederhosenBeerBall : BallGrabObj {
 			// loopSoundId to 0 so the sound is never stopped twice.
 			if (currSpeed > 0.1f) {
 				float volumeFromCamera = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
-				MidGame.soundManager.setSoundVolume(322, loopSoundId, soundFullVolumeMod * volumeFromCamera);
+				MidGame.soundManager.setSoundVolume(MidGame.BEER_STEIN_SLIDE_SOUND, loopSoundId, soundFullVolumeMod * volumeFromCamera);
 				// Pitch scales with speed: at flySpeed (0.4) it is 1.0, at 0.2 it is 0.75, and at
 				// spitSpeed (0.8) it is 1.5.
 				float pitch = currSpeed / flySpeed * 0.5f + 0.5f;
-				MidGame.soundManager.setSoundPitch(322, loopSoundId, pitch);
+				MidGame.soundManager.setSoundPitch(MidGame.BEER_STEIN_SLIDE_SOUND, loopSoundId, pitch);
 			}
 			else {
 				StopSound(loopSoundId);
@@ -288,8 +288,8 @@ public sealed class LederhosenBeerBall : BallGrabObj {
 		else if (currSpeed > 0.1f) {
 			// The loop starts muted; the next call sets its volume from the camera distance, so it
 			// does not blare for one frame.
-			loopSoundId = PlaySoundLooped(322);
-			MidGame.soundManager.setSoundVolume(322, loopSoundId, 0f);
+			loopSoundId = PlaySoundLooped(MidGame.BEER_STEIN_SLIDE_SOUND);
+			MidGame.soundManager.setSoundVolume(MidGame.BEER_STEIN_SLIDE_SOUND, loopSoundId, 0f);
 		}
 	}
 
@@ -577,7 +577,7 @@ public sealed class LederhosenBeerBall : BallGrabObj {
 	public override void Update(FrameTime frameTime) {
 		float step = frameTime.GetStep() * lm;
 		angle = 0f;
-		if (MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == 21) {
+		if (MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_MENU) {
 			kh.set(pos);
 			pos.add(step * vel.x, step * vel.y);
 			currentStateTime += step;

@@ -59,7 +59,7 @@ public sealed class LederhosenBeerTap : WallBreakableBlock
                 break;
 			case STATE_REFILLING:
                 float vol = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
-                PigGameObj.PlaySound(313, vol);
+                PigGameObj.PlaySound(MidGame.BEER_FILLING_SOUND, vol);
 				PlayAnim(ANIMS_REFILLING, playSpeed);
 				break;
 		}

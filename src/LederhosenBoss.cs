@@ -101,7 +101,7 @@ public sealed class LederhosenBoss : PillBugBase
                 facePart.pulseState = LederhosenBossPart.PULSE_STATE_VIBRATE;
                 backArmsPart.PlayAnim(LederhosenBossPart.ANIMS_BACK_ARMS_THROW);
                 legsPart.PlayAnim(LederhosenBossPart.ANIMS_STANDING_LEGS);
-                PigGameObj.PlaySoundRand(318, 2, volumeHICCUP);
+                PigGameObj.PlaySoundRand(MidGame.BIG_BUG_LAUGH1_SOUND, 2, volumeHICCUP);
                 UpdateFacingDir();
                 break;
             case 217:
@@ -133,7 +133,7 @@ public sealed class LederhosenBoss : PillBugBase
                 this.frontBeerPart.attachOfs.set(this.frontBeerOffsetDrink.x, 0f);
                 this.frontBeerPart.showFoam = this.beerWasFull;
                 var volumeGlassFill = base.GetVolumeFromCamera(base.soundMaxDist, base.soundFullVolume);
-                PigGameObj.PlaySound(323, volumeGlassFill);
+                PigGameObj.PlaySound(MidGame.BEER_STEIN_CATCH_SOUND, volumeGlassFill);
                 this.facePart.PlayAnim(LederhosenBossPart.ANIMS_FACE_REGULAR);
                 this.backArmsPart.PlayAnim(LederhosenBossPart.ANIMS_BACK_ARMS_THROW);
                 this.legsPart.PlayAnim(LederhosenBossPart.ANIMS_STANDING_LEGS);
@@ -149,7 +149,7 @@ public sealed class LederhosenBoss : PillBugBase
                 var volumeGlassPreFill = base.GetVolumeFromCamera(base.soundMaxDist, base.soundFullVolume);
                 if (this.beerWasFull)
                 {
-                    PigGameObj.PlaySound(310, volumeGlassPreFill);
+                    PigGameObj.PlaySound(MidGame.BULLY_DRINK_SOUND, volumeGlassPreFill);
                 }
                 this.facePart.PlayAnim(LederhosenBossPart.ANIMS_FACE_THROW);
                 this.backArmsPart.PlayAnim(LederhosenBossPart.ANIMS_BACK_ARMS_THROW);
@@ -188,7 +188,7 @@ public sealed class LederhosenBoss : PillBugBase
                 this.frontBeerPart.showFoam = false;
                 this.legsPart.PlayAnim(LederhosenBossPart.ANIMS_STANDING_LEGS);
                 var volumeRelease = base.GetVolumeFromCamera(base.soundMaxDist, base.soundFullVolume);
-                PigGameObj.PlaySound(324, volumeRelease);
+                PigGameObj.PlaySound(MidGame.BEER_STEIN_THROW_SOUND, volumeRelease);
                 this.UpdateTapTarget();
                 break;
             // Angry throw, used when no tap remains. It sets the facing straight from the nearest
@@ -223,7 +223,7 @@ public sealed class LederhosenBoss : PillBugBase
                 this.legsPart.PlayAnim(LederhosenBossPart.ANIMS_STANDING_LEGS);
                 this.ShowAngryFace();
                 var volumeReleaseAgro = base.GetVolumeFromCamera(base.soundMaxDist, base.soundFullVolume);
-                PigGameObj.PlaySound(324, volumeReleaseAgro);
+                PigGameObj.PlaySound(MidGame.BEER_STEIN_THROW_SOUND, volumeReleaseAgro);
                 this.frontBeerPart.drawOn = false;
                 this.frontBeerPart.CollOn(false);
                 this.frontBeerPart.showFoam = false;
@@ -647,12 +647,12 @@ public sealed class LederhosenBoss : PillBugBase
             if (this.loopSoundId != 0L)
             {
                 var volume = this.GetVolumeFromCamera(base.soundMaxDist, base.soundFullVolume);
-                MidGame.soundManager.setSoundVolume(311, this.loopSoundId, base.soundFullVolumeMod * volume);
+                MidGame.soundManager.setSoundVolume(MidGame.BULLY_HICCUP_SOUND, this.loopSoundId, base.soundFullVolumeMod * volume);
             }
             else
             {
-                this.loopSoundId = PigGameObj.PlaySoundLooped(311);
-                MidGame.soundManager.setSoundVolume(311, this.loopSoundId, 0f);
+                this.loopSoundId = PigGameObj.PlaySoundLooped(MidGame.BULLY_HICCUP_SOUND);
+                MidGame.soundManager.setSoundVolume(MidGame.BULLY_HICCUP_SOUND, this.loopSoundId, 0f);
             }
         }
     }

@@ -190,7 +190,7 @@ public sealed class LevelStartScreen : PigMenuScrollBar
             drawOfs.y = -0.7f * CalnoLioBase.GameHeight;
             endDrawOfsY = endDrawOfsMod * CalnoLioBase.GameHeight;
             SetState(250);
-            PigGameObj.PlaySound(3);
+            PigGameObj.PlaySound(MidGame.TRUMPET_SOUND);
             startGameTimer.reset();
             // The head is parked off the right edge (1.3 × width) so its slide-in starts off
             // screen.
@@ -305,7 +305,7 @@ public sealed class LevelStartScreen : PigMenuScrollBar
             case 252:
                 goalIntroAnims.PlayAnimTurnOffTV();
                 centerBox = PigGameExpandBack.BOX_TYPE.NONE;
-                PigGameObj.PlaySound(4);
+                PigGameObj.PlaySound(MidGame.ICON_WOOSH_SOUND);
 
                 // The level is finalised here, at the start of the turn-off, before the shutdown
                 // timer runs out and LevelStartsNow is called.
@@ -634,7 +634,7 @@ public sealed class LevelStartScreen : PigMenuScrollBar
         // Powerup 4 is enabled only for goal type 19 and Charge_Touch_Button, and is greyed for
         // every other level. This overrides the count-based greying above in both directions, so
         // even an owned powerup 4 is greyed elsewhere.
-        if (MidGame.GetCurrentGameMode().goalType == 19 || MidGame.GetCurrentGameMode().goalType == (int)GoalType.Charge_Touch_Button)
+        if (MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_ALL_BALLS_HEALTH || MidGame.GetCurrentGameMode().goalType == (int)GoalType.Charge_Touch_Button)
         {
             powerupButtons[4].greyedOut = false;
         }
@@ -1909,7 +1909,7 @@ public sealed class LevelStartScreen : PigMenuScrollBar
                 if (MidGame.AssignNewDisguise(disguiseNumber, playerNum, -1))
                 {
                     MidGame.CurrentPlayer().pigDisguise.SpecialCleanup();
-                    PigGameObj.PlaySound(253);
+                    PigGameObj.PlaySound(MidGame.DISGUISE_CHANGE_SOUND);
                 }
             }
             MenuBase.cursor.SetPos(currentButton.getTargetPos().x, currentButton.getTargetPos().y);

@@ -131,7 +131,7 @@ public sealed class MapCakeGuard : MapGameObj
 			this.PlayAnim(0, this.playSpeed);
 			break;
 		case STATES_CONFRONT_START:
-			PigGameObj.PlaySoundRand(64, 3);
+			PigGameObj.PlaySoundRand(MidGame.CLAM_TALK1_SOUND, 3);
 			this.PlayAnim(2, this.playSpeed);
 			break;
 		case STATES_CONFRONT:

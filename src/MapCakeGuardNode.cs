@@ -141,7 +141,7 @@ public sealed class MapCakeGuardNode : MapGameObj
 			// whenever it fires.
 			if (this.clearedThroatTimer.isReady())
 			{
-				PigGameObj.PlaySoundRand(181, 2);
+				PigGameObj.PlaySoundRand(MidGame.GUARD_TALK1_SOUND, 2);
 				this.clearedThroatTimer.reset();
 			}
 			this.PlayAnim(2, this.playSpeed);

@@ -43,7 +43,7 @@ public sealed class MapClam : MapGameObj
 			// The spit sound is skipped while a story helper exists.
 			if (MidGame.storySuperHelper == null)
 			{
-				PigGameObj.PlaySound(511);
+				PigGameObj.PlaySound(MidGame.CLAM_SPIT_PLAYER_SOUND);
 			}
 			this.PlayAnim(4 + this.isGoldOffset, this.playSpeed);
 			this.bobYMod = 0f;
@@ -72,7 +72,7 @@ public sealed class MapClam : MapGameObj
 			return;
 		case STATES_CONFRONT_START:
 			this.barfOfs.set(0f);
-			PigGameObj.PlaySoundRand(64, 3);
+			PigGameObj.PlaySoundRand(MidGame.CLAM_TALK1_SOUND, 3);
 			this.PlayAnim(2 + this.isGoldOffset, this.playSpeed);
 			return;
 		case STATES_CONFRONT:
@@ -86,7 +86,7 @@ public sealed class MapClam : MapGameObj
 		// Power-out start: players go into movie mode and level power is switched off; state 23
 		// undoes both steps.
 		case STATES_POWER_OUT_START:
-			PigGameObj.PlaySound(614);
+			PigGameObj.PlaySound(MidGame.LEVEL_POWER_DOWN);
 			MidGame.SetAllPlayersToMovieMode();
 			MusicManager.StopLevelMusicInstantly();
 			MapClam.powerWasJustOut = true;
@@ -97,11 +97,11 @@ public sealed class MapClam : MapGameObj
 			this.SetFullScreenDark(this.powerTargetDark);
 			return;
 		case STATES_POWER_OUT_COME_BACK:
-			PigGameObj.PlaySound(615);
+			PigGameObj.PlaySound(MidGame.LEVEL_POWER_FLICKER);
 			this.SetFullScreenDark(this.powerTargetDark);
 			return;
 		case STATES_POWER_OUT_END:
-			PigGameObj.PlaySound(616);
+			PigGameObj.PlaySound(MidGame.LEVEL_POWER_UP);
 			MidGame.EndAllPlayersToMovieMode();
 			MusicManager.PlayMusicSimple();
 			currentLevel.ToggleAllPower(true);

@@ -342,7 +342,7 @@ public sealed class MapHudObj : SpriteGameObj
             // Works out the player's camera-space draw position for the flight's start point.
             PigGameObj.PrepScrapDrawVecsCamera(MidGame.staticMidGame.mapPlayerNew.pos, MidGame.staticMidGame.mapPlayerNew.scale);
             this.pearlFlyBall.Launch(PigGameObj.scrapVec1, PigGameObj.scrapDrawVecCam);
-            PigGameObj.PlaySound(72);
+            PigGameObj.PlaySound(MidGame.PEARL_FLY_HUD_SOUND);
         }
     }
 
@@ -378,7 +378,7 @@ public sealed class MapHudObj : SpriteGameObj
             this.powerupFlyBall.Launch(this.powerupScrapPos, PigGameObj.scrapDrawVecCam);
             // Set after Launch; Draw reads powerupType only while the ball is active.
             this.powerupFlyBall.powerupType = newPowerupType;
-            PigGameObj.PlaySound(72);
+            PigGameObj.PlaySound(MidGame.PEARL_FLY_HUD_SOUND);
         }
     }
 

@@ -106,7 +106,7 @@ public class MapTouchWorldNode : MapTouchObj{
 		case MapTouchWorldNode.STATE_TUBE_UNLOCK_ACTIVE:
 			touchObjType = MapTouchWorldNode.TOUCH_OBJ_NODE;
 			
-			PigGameObj.PlaySound(230);
+			PigGameObj.PlaySound(MidGame.TUBE_UNLOCKING_SOUND1);
 			
 			break;
 		case MapTouchWorldNode.STATE_TUBE_UNLOCKED:
@@ -601,7 +601,7 @@ public class MapTouchWorldNode : MapTouchObj{
 			MidGame.staticMidGame.saveNeeded = true;
 			MidGame.staticMidGame.BeginFirstWorldMapFile(levels[nodeIndex], this);
 			
-			PigGameObj.PlaySound(225);
+			PigGameObj.PlaySound(MidGame.TUBE_TRANSFER_SOUND1);
 			
 			lastLevelNodeIndex = nodeIndex;
 			lastActiveLevel = levels[nodeIndex];

@@ -51,7 +51,7 @@ public class MenuCharTalkBasic : MenuCharacterTalkBase
 
     protected bool shutdownGoBlack = false;
 
-    int startRightSoundIndex = 237;
+    int startRightSoundIndex = MidGame.KING_START_SOUND;
     protected bool allowBackup = true;
 
     protected int headTypeLeft = 6;
@@ -345,7 +345,7 @@ public class MenuCharTalkBasic : MenuCharacterTalkBase
         talkBox.drawBackground = true;
 
         // Goal type 29 shows no center box.
-        if(MidGame.GetCurrentGameMode().goalType == 29)
+        if(MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_MOVIE)
         {
             centerBox = PigGameExpandBack.BOX_TYPE.NONE;
         }

@@ -389,7 +389,7 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
             break;
             case 1:
             SetupTalkButtons();
-            PigGameObj.PlaySoundRand(64, 3);
+            PigGameObj.PlaySoundRand(MidGame.CLAM_TALK1_SOUND, 3);
             break;
             case 2:
             SetupPlayButtons(0, -100);
@@ -705,7 +705,7 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
                         exchangeSubCount++;
                         if (exchangeSubCount >= activeExchange.Length)
                         {
-                            PigGameObj.PlaySoundRand(64, 3);
+                            PigGameObj.PlaySoundRand(MidGame.CLAM_TALK1_SOUND, 3);
                             MapTouchObj mto = MidGame.staticMidGame.mapPlayerNew.lastTouchObj;
                             // Counts finished exchanges on this map node.
                             mto.exchangeCount++;

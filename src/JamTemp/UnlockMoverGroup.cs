@@ -169,7 +169,7 @@ using System.IO;
                 case STATE_OPENING_CAMERA_FOLLOW: {
                         float volume = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
                         if (!fakeUnlockBeforeLevel) {
-                            PlaySound(278, volume);
+                            PlaySound(MidGame.SPACE_DOOR_MOVE_ALL1_SOUND, volume);
                         }
                     } break;
                 case STATE_OPEN: {
