@@ -479,7 +479,7 @@ public sealed class MenuDisguises : PigMenuScrollBar
 				MidGame.CurrentPlayer().pigDisguise.SpecialCleanup();
 				if (isNewDisguise)
 				{
-					PigGameObj.PlaySound(253);
+					PigGameObj.PlaySound(MidGame.DISGUISE_CHANGE_SOUND);
 					PigGameObj.scrapVec1.set(pigScreenPosX, pigScreenPosY);
 					MakeSpotFlash(PigGameObj.scrapVec1);
 				}

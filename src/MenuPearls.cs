@@ -798,13 +798,13 @@ public sealed class MenuPearls : PigMenu
 		{
 			MidGame.staticMidGame.loadingScreenAreaTypeOld = MidGame.areaIndexMap;
 			MidGame.staticMidGame.loadingScreenAreaType = areaType;
-			PigGameObj.PlaySound(378);
+			PigGameObj.PlaySound(MidGame.LEVEL_WARP_OUT_SOUND);
 		}
 		else
 		{
 			MidGame.staticMidGame.loadingScreenAreaTypeOld = -1;
 			MidGame.staticMidGame.loadingScreenAreaType = -1;
-			PigGameObj.PlaySound(225);
+			PigGameObj.PlaySound(MidGame.TUBE_TRANSFER_SOUND1);
 		}
 		// Any cake palace variant loads through the basic cake palace file name.
 		if (levelName.Contains(MidGame.cakePalaceLevelFileNameBasic))

@@ -263,7 +263,7 @@ public sealed class MenuStationTransition : PigMenu
 			}
 			else
 			{
-				PigGameObj.PlaySound(303, 1f);
+				PigGameObj.PlaySound(MidGame.WARP_ARRIVE_SOUND, 1f);
 				MidGame.playerProgress.WorldVisitSet(this.endWorldType, true);
 			}
 			break;

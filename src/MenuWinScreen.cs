@@ -546,11 +546,11 @@ public sealed class MenuWinScreen : PigMenu
 			this.posUpdateTimer.reset();
 			if (this.singlePlayerFailure)
 			{
-				PigGameObj.PlaySound(117);
+				PigGameObj.PlaySound(MidGame.CROWD_BOOH_SOUND);
 			}
 			else
 			{
-				PigGameObj.PlaySound(0);
+				PigGameObj.PlaySound(MidGame.CROWD_SOUND);
 			}
 			this.clamHead.SetState(60);
 			// A pearl counts as newly awarded only if first place won it and that place is player
@@ -673,7 +673,7 @@ public sealed class MenuWinScreen : PigMenu
 			this.newPearlAwarded = true;
 			break;
 		case STATE_MP_WINNER_IN:
-			PigGameObj.PlaySound(67);
+			PigGameObj.PlaySound(MidGame.AWARD_FIRST_SOUND);
 			this.acceptsInput = false;
 			this.xLoadOffset = 0f;
 			this.yLoadOffset = 1200f;
@@ -692,7 +692,7 @@ public sealed class MenuWinScreen : PigMenu
 			this.acceptsInput = false;
 			break;
 		case STATE_MP_CHANGE_IN:
-			PigGameObj.PlaySound(68);
+			PigGameObj.PlaySound(MidGame.AWARD_SECOND_SOUND);
 			this.acceptsInput = false;
 			break;
 		case STATE_MP_FINAL:
@@ -704,25 +704,25 @@ public sealed class MenuWinScreen : PigMenu
 			this.acceptsInput = false;
 			this.didPearlAwardSP = true;
 			this.posUpdateTimer.reset();
-			PigGameObj.PlaySound(0);
+			PigGameObj.PlaySound(MidGame.CROWD_SOUND);
 			MusicManager.StartPearlMusic();
 			this.clamHead.SetState(60);
 			break;
 		case STATE_NEW_MEDAL_IN:
-			PigGameObj.PlaySound(67 + this.medalEarned);
+			PigGameObj.PlaySound(MidGame.AWARD_FIRST_SOUND + this.medalEarned);
 			this.yLoadOffset = 0f;
 			this.newMedalPos.@set(1.2f * (float)CalnoLioBase.GameWidth, 1.2f * (float)CalnoLioBase.GameHeight);
 			this.newMedalEndPos.@set(0.5f * (float)CalnoLioBase.GameWidth, 0.5f * (float)CalnoLioBase.GameHeight);
 			break;
 		case STATE_NEW_MEDAL:
-			PigGameObj.PlaySound(392 + this.medalEarned);
+			PigGameObj.PlaySound(MidGame.NEW_AWARD_FIRST_SOUND + this.medalEarned);
 			this.sparklePosExplode.@set(this.sparklePosMedal);
 			this.acceptsInput = false;
 			this.doHitFlash = true;
 			this.yLoadOffset = 0f;
 			break;
 		case STATE_NEW_LEVEL_OBJS:
-			PigGameObj.PlaySoundRand(395, 3);
+			PigGameObj.PlaySoundRand(MidGame.MENU_KNOCK_SOUND1, 3);
 			this.acceptsInput = false;
 			this.doHitFlash = true;
 			this.didLevelsAwardSP = true;
@@ -1330,7 +1330,7 @@ public sealed class MenuWinScreen : PigMenu
 			this.SetInfo(testTime, newIsABest, MenuWinScreen.FindMedal(testTime), this.FindMedalNextTime(testTime));
 			MidGame.staticMidGame.setCurrentMenu(this);
 			MidGame.GetCurrentGameMode().FailureReset();
-			PigGameObj.PlaySound(110);
+			PigGameObj.PlaySound(MidGame.LEVEL_END_SOUND);
 			this.SetState(STATE_LOADING);
 			if (mpTrue)
 			{
@@ -1413,7 +1413,7 @@ public sealed class MenuWinScreen : PigMenu
 			this.wonPearl4th = false;
 			MidGame.staticMidGame.setCurrentMenu(this);
 			MidGame.GetCurrentGameMode().FailureReset();
-			PigGameObj.PlaySound(110);
+			PigGameObj.PlaySound(MidGame.LEVEL_END_SOUND);
 			this.SetState(STATE_LOADING_FAILURE);
 		}
 	}
@@ -1893,11 +1893,11 @@ public sealed class MenuWinScreen : PigMenu
 			int goalType = MidGame.CurrentLevel().gameMode.goalType;
 			this.fontDrawer2.Clear();
 			this.fontDrawer2.color = new Color(255f, 255f, 255f, this.fadeAlpha);
-			if (goalType == 16)
+			if (goalType == LevelObj.GOAL_YELLOW_BALL_TIMED)
 			{
 				this.fontDrawer2.AppendLocal("WIN_SCREEN_FAILED_OUT_OF_TIME");
 			}
-			else if (goalType == 19 || goalType == 28)
+			else if (goalType == LevelObj.GOAL_ALL_BALLS_HEALTH || goalType == LevelObj.GOAL_DEFEAT_BOSS)
 			{
 				this.fontDrawer2.AppendLocal("WIN_SCREEN_FAILED_TOO_MUCH_DAMAGE");
 			}
@@ -1935,7 +1935,7 @@ public sealed class MenuWinScreen : PigMenu
 						scoreX += scoreSpacing;
 					}
 				}
-				if (this.singlePlayerFailure && (goalType == 19 || goalType == 16 || goalType == 18))
+				if (this.singlePlayerFailure && (goalType == LevelObj.GOAL_ALL_BALLS_HEALTH || goalType == LevelObj.GOAL_YELLOW_BALL_TIMED || goalType == LevelObj.GOAL_ALL_BALLS))
 				{
 					PigGameBase.fontDrawer.Clear();
 					PigGameBase.fontDrawer.scale.@set(HudObj.HUD_FONT_SCALE_SMALL);
@@ -3379,7 +3379,7 @@ public sealed class MenuWinScreen : PigMenu
 				{
 					if ((float)this.currentStateTime > this.loadingTime)
 					{
-						PigGameObj.PlaySound(78);
+						PigGameObj.PlaySound(MidGame.PEARL_HIT_SOUND);
 						if (this.doHitFlash)
 						{
 							this.UpdatePearlSparkles();
@@ -3392,7 +3392,7 @@ public sealed class MenuWinScreen : PigMenu
 					this.callButtonState = this.currentState;
 					if (this.currentState == STATE_PEARL || this.currentState == STATE_MP_FINAL || this.currentState == STATE_LOADING)
 					{
-						PigGameObj.PlaySound(78);
+						PigGameObj.PlaySound(MidGame.PEARL_HIT_SOUND);
 						if (this.doHitFlash)
 						{
 							this.UpdatePearlSparkles();

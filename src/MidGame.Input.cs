@@ -342,7 +342,7 @@ public sealed partial class MidGame : PigGameBase
             {
                 if (staticMidGame.editorActiveSimple)
                 {
-                    PigGameObj.PlaySoundLevelEditor(631);
+                    PigGameObj.PlaySoundLevelEditor(EDITOR_PLACE_OBJECT_SOUND);
                 }
                 objToPlaceGrabbed.gameplayRefObj.SetDeleted();
             }

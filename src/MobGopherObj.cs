@@ -567,7 +567,7 @@ public sealed class MobGopherObj : WallBlock
                 headOfs.set(0, headOfsY);
                 PlayGopherAnim(ANIMS_WITH_BALL, ANIMS_BODY_IDLE, playSpeed);
                 float laughVolume = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
-                PigGameObj.PlaySoundRand(344, 5, laughVolume);
+                PigGameObj.PlaySoundRand(MidGame.GOPHER_LAUGH_SOUND1, 5, laughVolume);
                 break;
             case STATE_GRAB:
                 headOfs.set(0, headOfsY);
@@ -575,7 +575,7 @@ public sealed class MobGopherObj : WallBlock
                 break;
             case STATE_DIG_DOWN:
                 float digDownVolume = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
-                PigGameObj.PlaySound(343, digDownVolume);
+                PigGameObj.PlaySound(MidGame.GOPHER_DIG_DOWN_SOUND, digDownVolume);
                 headOfs.set(0, headOfsY);
                 PlayGopherAnim(ANIMS_DIG_DOWN, ANIMS_BODY_DIG_DOWN, playSpeed);
                 // A held balloon ball bursts as the gopher burrows, which also empties its hands.
@@ -583,7 +583,7 @@ public sealed class MobGopherObj : WallBlock
                 break;
             case STATE_DIG_OUT:
                 float digOutVolume = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
-                PigGameObj.PlaySound(342, digOutVolume);
+                PigGameObj.PlaySound(MidGame.GOPHER_DIG_OUT_SOUND, digOutVolume);
                 headOfs.set(0, 0);
                 PlayGopherAnim(ANIMS_DIG_OUT, ANIMS_BODY_DIG_OUT, playSpeed);
                 break;
@@ -628,7 +628,7 @@ public sealed class MobGopherObj : WallBlock
                 }
                 if (this.OnScreen() == true)
                 {
-                    PigGameObj.PlaySound(283);
+                    PigGameObj.PlaySound(MidGame.BUG_BUMPED_SOUND);
                 }
                 // Being stunned always drops whatever the gopher holds, even halfway through a
                 // throw windup.

@@ -286,18 +286,18 @@ public sealed class MobGourmetGoblin : WallBlock
 			if (loopSoundId != 0L)
 			{
 				float volumeFromCamera = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
-				MidGame.soundManager.setSoundVolume(47, loopSoundId, soundFullVolumeMod * volumeFromCamera);
+				MidGame.soundManager.setSoundVolume(MidGame.BIRD_FLAP1_SOUND, loopSoundId, soundFullVolumeMod * volumeFromCamera);
 			}
 			else
 			{
 				// The sound starts silent. The next frame sets its volume from the camera
 				// distance, so it never plays one frame at full volume.
-				loopSoundId = PigGameObj.PlaySoundLooped(47);
-				MidGame.soundManager.setSoundVolume(47, loopSoundId, 0f);
+				loopSoundId = PigGameObj.PlaySoundLooped(MidGame.BIRD_FLAP1_SOUND);
+				MidGame.soundManager.setSoundVolume(MidGame.BIRD_FLAP1_SOUND, loopSoundId, 0f);
 				// The pitch is random in [0.9, 1.2) so that several goblins do not sound
 				// identical.
 				float pitch = 0.9f + (float)CalnoLioBase.Rand.NextDouble() * 0.3f;
-				MidGame.soundManager.setSoundPitch(47, loopSoundId, pitch);
+				MidGame.soundManager.setSoundPitch(MidGame.BIRD_FLAP1_SOUND, loopSoundId, pitch);
 			}
 		}
 	}
@@ -309,14 +309,14 @@ public sealed class MobGourmetGoblin : WallBlock
 			if (loopSoundId != 0L)
 			{
 				float volumeFromCamera = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
-				MidGame.soundManager.setSoundVolume(328, loopSoundId, soundFullVolumeMod * volumeFromCamera);
+				MidGame.soundManager.setSoundVolume(MidGame.BARF_LICKING_SOUND, loopSoundId, soundFullVolumeMod * volumeFromCamera);
 			}
 			else
 			{
-				loopSoundId = PigGameObj.PlaySoundLooped(328);
-				MidGame.soundManager.setSoundVolume(328, loopSoundId, 0f);
+				loopSoundId = PigGameObj.PlaySoundLooped(MidGame.BARF_LICKING_SOUND);
+				MidGame.soundManager.setSoundVolume(MidGame.BARF_LICKING_SOUND, loopSoundId, 0f);
 				float pitch = 0.9f + (float)CalnoLioBase.Rand.NextDouble() * 0.3f;
-				MidGame.soundManager.setSoundPitch(328, loopSoundId, pitch);
+				MidGame.soundManager.setSoundPitch(MidGame.BARF_LICKING_SOUND, loopSoundId, pitch);
 			}
 		}
 	}
@@ -461,7 +461,7 @@ public sealed class MobGourmetGoblin : WallBlock
 			// for every other state.
 			PlayAnim(5, playSpeed);
 			CollOn(false);
-			PigGameObj.PlaySound(47);
+			PigGameObj.PlaySound(MidGame.BIRD_FLAP1_SOUND);
 			if (linkedPlate != null)
 			{
 				MakeFlash(3f, linkedPlate.pos);

@@ -551,7 +551,7 @@ public sealed class MobPinataObj : BallObj
 					if (hitCount >= HIT_MAX)
 						Explode(damageInfo);
 					else
-						PlaySound(305);
+						PlaySound(MidGame.PINATA_NEIGH_SOUND);
 				}
 				// Returns true even when the state check rejects the hit, so the caller sees the
 				// damage as absorbed.
@@ -582,7 +582,7 @@ public sealed class MobPinataObj : BallObj
 				if (currSpeed > 0.1f)
 				{
 					float soundVolume = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
-					MidGame.soundManager.setSoundVolume(304, loopSoundId, soundFullVolumeMod*soundVolume);
+					MidGame.soundManager.setSoundVolume(MidGame.PINATA_RUN_SOUND, loopSoundId, soundFullVolumeMod*soundVolume);
 				}
 				else
 				{
@@ -594,10 +594,10 @@ public sealed class MobPinataObj : BallObj
 			{
 				if (currSpeed > 0.1f)
 				{
-					loopSoundId = PlaySoundLooped(304);
+					loopSoundId = PlaySoundLooped(MidGame.PINATA_RUN_SOUND);
 					// The loop starts muted; the next update sets its volume from camera distance,
 					// which avoids a full-volume blip.
-					MidGame.soundManager.setSoundVolume(304, loopSoundId, 0.0f);
+					MidGame.soundManager.setSoundVolume(MidGame.PINATA_RUN_SOUND, loopSoundId, 0.0f);
 				}
 			}
 		}
@@ -621,7 +621,7 @@ public sealed class MobPinataObj : BallObj
 			SetDeleted();
 			
 			if (this.OnScreen())
-				PigGameObj.PlaySoundRand(24, 2);
+				PigGameObj.PlaySoundRand(MidGame.ASTEROID_HIT1_SOUND, 2);
 			
 			if (MidGame.particleOption > MidGame.PARTICLE_OPTION_LEAST)
 			{

@@ -201,12 +201,12 @@ public sealed class MobSpaceGoat : PillBugBase
                     // and leaves the current animations playing.
                     PlayAnimByState(STATE_PLAYER_HIT, movingDir, playSpeed);
                     FlashEffects(pos);
-                    if (OnScreen())PigGameObj.PlaySound(283);
+                    if (OnScreen())PigGameObj.PlaySound(MidGame.BUG_BUMPED_SOUND);
                     break;
 
                 case (STATE_START_MOVING):
                     float hitVolume = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
-                    if (OnScreen())PigGameObj.PlaySound(232, hitVolume);
+                    if (OnScreen())PigGameObj.PlaySound(MidGame.DRILLER_HIT1_SOUND, hitVolume);
                     // Only vel is cleared, not currSpeed. Once currSpeed reaches flySpeed, the
                     // accelerate branch in Update stops setting vel again.
                     vel.set(0f);
@@ -215,7 +215,7 @@ public sealed class MobSpaceGoat : PillBugBase
 
                 case (STATE_HIT_WALL):
                     float moveVolume = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
-                    if (OnScreen()) PigGameObj.PlaySound(232, moveVolume);
+                    if (OnScreen()) PigGameObj.PlaySound(MidGame.DRILLER_HIT1_SOUND, moveVolume);
                     vel.set(0f);
 					lookForTurnTimer.reset(longTurnCheck);
                     break;

@@ -350,7 +350,7 @@ public sealed class NachoBoss : PillBugBase
 			ExplosionBig.LaunchObj(this, scrapVec1);
 		}
 		PigGameBase.camera2D.CameraShake(250f, 20f);
-		PlaySoundRand(453, 2, 1f);
+		PlaySoundRand(MidGame.BIG_EXPLODE_SOUND1, 2, 1f);
 	}
 
 	public override void Update(FrameTime frameTime)

@@ -145,14 +145,14 @@ public sealed class NachoBossHeart : PillBugBase
 				if (health > 0)
 				{
 					SetState(214);
-					PigGameObj.PlaySound(446, 1f);
+					PigGameObj.PlaySound(MidGame.PLAYER_ATTACKED_BOSS_SOUND, 1f);
 					MidGame.staticMidGame.SetWaitFrames(MidGame.bossDamageWaitFrames);
 					ownerBoss.TakeDamage();
 				}
 				else
 				{
 					SetState(243);
-					PigGameObj.PlaySound(446, 1f);
+					PigGameObj.PlaySound(MidGame.PLAYER_ATTACKED_BOSS_SOUND, 1f);
 					MidGame.staticMidGame.SetWaitFrames(MidGame.bossDamageWaitFrames);
 					ownerBoss.TakeDamage();
 				}
@@ -166,7 +166,7 @@ public sealed class NachoBossHeart : PillBugBase
 	{
 		float step = frameTime.GetStep() * lm;
 		currentStateTime += step;
-		if (MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == 21)
+		if (MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_MENU)
 		{
 			Scale(defaultScale);
 			kh.set(pos);
@@ -203,7 +203,7 @@ public sealed class NachoBossHeart : PillBugBase
 					MathHelp.RandVector2(shakePos, CalnoLioBase.Rand, shakeDist);
 					ExplosionBig.LaunchObj(this, pos);
 					PigGameBase.camera2D.CameraShake(250f, 20f);
-					PlaySoundRand(453, 2, 1f);
+					PlaySoundRand(MidGame.BIG_EXPLODE_SOUND1, 2, 1f);
 				}
 				if (currentStateTime > dyingTime)
 				{

@@ -374,7 +374,7 @@ public sealed class NachoChipBase : BallGrabObj
 		{
 			ExplosionBig.LaunchObj(this, this.pos);
 			PigGameBase.camera2D.CameraShake(250f, 20f);
-			PigGameObj.PlaySoundRand(453, 2, 1f);
+			PigGameObj.PlaySoundRand(MidGame.BIG_EXPLODE_SOUND1, 2, 1f);
 			this.SetDeleted();
 		}
 	}

@@ -345,7 +345,7 @@ public sealed class OctopusBoss : PillBugBase
                 SetGunAnims(ANIMS_GUN_IDLE);
                 break;
             case GUN_INTRO_FISH_THROW:
-                PigGameObj.PlaySound(329);
+                PigGameObj.PlaySound(MidGame.BUG_THROW_SOUND);
                 // Launch speed chosen so the upward flight returns to zero offset after
                 // fishGunThrowTime under gunFlyYAcc. Example: -0.0005 * 0.5 * 800 = -0.2 per ms;
                 // it climbs for 400 ms and falls back by 800 ms.
@@ -395,19 +395,19 @@ public sealed class OctopusBoss : PillBugBase
         switch (newAnims)
         {
             case ANIMS_FISH_ANGRY:
-                PlaySoundVoice(483, 0);
+                PlaySoundVoice(MidGame.FISH_ANGRY_SOUND, 0);
                 break;
             case ANIMS_FISH_LAUGHING:
-                PlaySoundVoice(484, 0);
+                PlaySoundVoice(MidGame.FISH_LAUGHING_SOUND, 0);
                 break;
             case ANIMS_FISH_DIZZY:
-                PlaySoundVoice(284, 0);
+                PlaySoundVoice(MidGame.BUG_CUCKOO_SOUND, 0);
                 break;
             case ANIMS_FISH_GOING_IN:
-                PlaySoundVoice(486, 0);
+                PlaySoundVoice(MidGame.FISH_GOES_IN_SOUND, 0);
                 break;
             case ANIMS_FISH_COMING_OUT:
-                PlaySoundVoice(485, 0);
+                PlaySoundVoice(MidGame.FISH_COMES_OUT_SOUND, 0);
                 break;
             // Readies the blink timer so the first blink sound plays on the next fish update.
             case ANIMS_FISH_EYES:
@@ -1061,7 +1061,7 @@ public sealed class OctopusBoss : PillBugBase
                 case STAGE_TWO:
                     if (subHealth == OCTO_BOSS_SUB_HEALTH)
                     {
-                        PigGameObj.PlaySound(480);
+                        PigGameObj.PlaySound(MidGame.OCTO_PATCH_SLIDE_SOUND);
                         bandanaAnim = PlayAnimExternal(ANIMS_BANDANA_UP, playSpeed);
                         throwCount = 0;
                         fireCounter = 0;
@@ -1213,7 +1213,7 @@ public sealed class OctopusBoss : PillBugBase
         {
             // Randomizes the gap between splash sounds to 250–500 ms.
             subSplashSoundTimer.reset((float)(CalnoLioBase.Rand.NextDouble() * 250) + 250);
-            PigGameObj.PlaySound(481);
+            PigGameObj.PlaySound(MidGame.OCTO_SINK_SPLASH_SOUND);
         }
         subSplashTimer.update(timestep);
         if (subSplashTimer.isReady())
@@ -1349,7 +1349,7 @@ public sealed class OctopusBoss : PillBugBase
                     if (followBomb != null)
                     {
                         followBomb.LaunchByPillbug(MidGame.ClosestCurrentPlayer(pos).getTargetingPos());
-                        PigGameObj.PlaySound(329);
+                        PigGameObj.PlaySound(MidGame.BUG_THROW_SOUND);
                     }
                 }
                 break;
@@ -1373,7 +1373,7 @@ public sealed class OctopusBoss : PillBugBase
                     if (randomBomb != null)
                     {
                         randomBomb.LaunchByPillbug(PigGameObj.scrapDrawVec3);
-                        PigGameObj.PlaySound(329);
+                        PigGameObj.PlaySound(MidGame.BUG_THROW_SOUND);
                     }
                 }
                 break;
@@ -1401,7 +1401,7 @@ public sealed class OctopusBoss : PillBugBase
                     if (spreadBomb != null)
                     {
                         spreadBomb.LaunchByPillbug(PigGameObj.scrapDrawVec3);
-                        PigGameObj.PlaySound(329);
+                        PigGameObj.PlaySound(MidGame.BUG_THROW_SOUND);
                     }
                 }
                 break;
@@ -2008,7 +2008,7 @@ public sealed class OctopusBoss : PillBugBase
                             }
                             ExplosionBig.LaunchObj(this, pos);
                             PigGameBase.camera2D.CameraShake(250, 20);
-                            PigGameObj.PlaySoundRand(453, 2);
+                            PigGameObj.PlaySoundRand(MidGame.BIG_EXPLODE_SOUND1, 2);
                             SetDeleted();
                         }
                     }
@@ -2350,7 +2350,7 @@ public sealed class OctopusBoss : PillBugBase
                                 PigGameObj.scrapDrawVec1.x, PigGameObj.scrapDrawVec1.y, true, 8, this);
                             PigGameObj.scrapDrawVec3.set(MidGame.ClosestCurrentPlayer(pos).getTargetingPos());
                             spikeBall.LaunchByPillbug(PigGameObj.scrapDrawVec3);
-                            PigGameObj.PlaySound(489);
+                            PigGameObj.PlaySound(MidGame.CANNON_SHOOT_SOUND);
 
                             FxInfoPack.staticPack.Clear();
                             FxInfoPack.staticPack.startPos.set(PigGameObj.scrapDrawVec2);
@@ -2465,7 +2465,7 @@ public sealed class OctopusBoss : PillBugBase
                         if (blinkTimer.isReady())
                         {
                             blinkTimer.reset();
-                            PlaySoundVoice(488, 0);
+                            PlaySoundVoice(MidGame.FISH_BLINKS_SOUND, 0);
                         }
                         break;
                     case ANIMS_FISH_COMING_OUT:

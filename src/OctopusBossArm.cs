@@ -203,7 +203,7 @@ public sealed class OctopusBossArm : PillBugBase
                 swingAttackTurnAround = ATTACK_DOWN;
                 swingAttackPause.reset();
                 float fVolume = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
-                PigGameObj.PlaySound(259, fVolume);
+                PigGameObj.PlaySound(MidGame.OCTOPUS_ARM_SWING1_SOUND, fVolume);
                 break;
 
             case STATE_OCTO_SPIN_PREP:
@@ -994,7 +994,7 @@ public sealed class OctopusBossArm : PillBugBase
     {
         ExplosionBig.LaunchObj(this, pos);
         PigGameBase.camera2D.CameraShake(250, 20);
-        PigGameObj.PlaySoundRand(453, 2, 1f);
+        PigGameObj.PlaySoundRand(MidGame.BIG_EXPLODE_SOUND1, 2, 1f);
         SetDeleted();
     }
 

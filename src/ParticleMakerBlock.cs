@@ -269,7 +269,7 @@ public sealed class ParticleMakerBlock : WallBlock
 				// nothing fires.
 				if (this.particleType == ParticleMakerBlock.BIG_SPARKS)
 				{
-					this.PlaySoundInRangeRand(617, 2, 1000f, 200f);
+					this.PlaySoundInRangeRand(MidGame.SPARKS_ZAP_SOUND1, 2, 1000f, 200f);
 					this.SparksShower();
 				}
 			}
