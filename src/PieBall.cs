@@ -244,7 +244,7 @@ public sealed class PieBall : BallObj
 			suctionBallMag = 0f;
 			if (this.OnScreen())
 			{
-				PigGameObj.PlaySound(39);
+				PigGameObj.PlaySound(MidGame.BIRD_EGG_SPLAT_SOUND);
 			}
 			break;
 		}
@@ -339,7 +339,7 @@ public sealed class PieBall : BallObj
 
 	public override bool FavoriteGoalTypeInUse(Player playerObj)
 	{
-		return MidGame.GetCurrentGameMode().goalType == 8;
+		return MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_EIGHT_BALL;
 	}
 
 	public override bool EatenByPig(Player newEaterPlayer)

@@ -130,7 +130,7 @@ public sealed class PigBananas : PigPart
 					spitTimer.reset();
 					if (MidGame.staticMidGame.LevelGameplayRunning())
 					{
-						PigGameObj.PlaySound(280);
+						PigGameObj.PlaySound(MidGame.BANANA_SHOOT_SOUND);
 						for (int i = 0; i < bananaBunchCount; i++)
 						{
 							// The angle keeps accumulating across shots and bunches, so the spread

@@ -679,7 +679,7 @@ public sealed class PigBossBody : PigBossBase
 
             if (armRightIsUpOld != armRightIsUp)
             {
-                PlaySoundInRangeRandFull(562, 2, 1500f, 20f);
+                PlaySoundInRangeRandFull(MidGame.BOSS_PIG_SMASH_SOUND1, 2, 1500f, 20f);
             }
         }
         else
@@ -695,7 +695,7 @@ public sealed class PigBossBody : PigBossBase
 
             if (armLeftIsUpOld != armLeftIsUp)
             {
-                PlaySoundInRangeRandFull(562, 2, 1500f, 20f);
+                PlaySoundInRangeRandFull(MidGame.BOSS_PIG_SMASH_SOUND1, 2, 1500f, 20f);
             }
         }
         else

@@ -96,7 +96,7 @@ public sealed class PigBossFoodSpitter : AnimSpriteObj
                     // Clearing lastPart here makes the shoot test in STATE_SHOOT always pass, so
                     // entering pre-shoot always ends with a part being fired.
                     lastPart = null;
-                    PlaySoundInRange(30, 1500, 100.0f);
+                    PlaySoundInRange(MidGame.EIGHTBALL_DISPENSE_SOUND, 1500, 100.0f);
                     break;
                 }
             case STATE_SHOOT:

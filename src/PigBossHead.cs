@@ -275,7 +275,7 @@ public sealed class PigBossHead : PigBossBase
             case FACE_STATE_PRE_DYING:
 
                 StopSound(talkingSoundId);
-                talkingSoundId = PlaySoundBarf(580, 1f);
+                talkingSoundId = PlaySoundBarf(MidGame.BOSS_PIG_PRE_BARF_SOUND1, 1f);
 
                 headAnimCurrent = headAnimHoldBreath[currentStage];
                 jawAnimCurrent = jawAnimBase[currentStage];

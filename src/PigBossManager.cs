@@ -215,7 +215,7 @@ public sealed class PigBossManager : PillBugBase
                 // launched or already cleared, this dereferences null.
                 PigBossStage1.SetDeleted();
                 PigBossStage1 = null;
-                PigGameObj.PlaySound(571);
+                PigGameObj.PlaySound(MidGame.BOSS_PIG_TALK_SOUND1);
                 PigBossStage2 = PigBoss2.LaunchObj(pos);
                 // PigBoss2.LaunchObj can return null when its pool has no free slot, and the
                 // result is used here without a check.
@@ -224,7 +224,7 @@ public sealed class PigBossManager : PillBugBase
             case 3:
                 PigBossStage2.SetDeleted();
                 PigBossStage2 = null;
-                PigGameObj.PlaySound(572);
+                PigGameObj.PlaySound(MidGame.BOSS_PIG_TALK_SOUND2);
                 PigBossStage3 = PigBoss3.LaunchObj(pos);
                 PigBossStage3.pBManager = this;
                 break;

@@ -196,7 +196,7 @@ public class PigBossSubManager : PigBossBase
 		if (bombBall != null)
 		{
 			bombBall.LaunchByPillbug(MidGame.ClosestCurrentPlayer(this.pos).getTargetingPos());
-			PigGameObj.PlaySound(329);
+			PigGameObj.PlaySound(MidGame.BUG_THROW_SOUND);
 		}
 	}
 
@@ -376,7 +376,7 @@ public class PigBossSubManager : PigBossBase
 		{
 			barfBlob.SetMadeByPillbug();
 			barfBlob.flySpeed *= 0.5f;
-			this.PlaySoundInRangeRandBarf(568, 3, 1000f, 200f);
+			this.PlaySoundInRangeRandBarf(MidGame.BOSS_PIG_BARF_SOUND1, 3, 1000f, 200f);
 			this.SpitBarfBlobFx(PigGameObj.scrapVec1);
 		}
 	}
@@ -536,12 +536,12 @@ public class PigBossSubManager : PigBossBase
 			this.myHead.SetFaceDying();
 			ExplosionBig.LaunchObj(this, this.pos);
 			PigGameBase.camera2D.CameraShake(250f, 20f);
-			PigGameObj.PlaySoundRand(453, 2, 1f);
+			PigGameObj.PlaySoundRand(MidGame.BIG_EXPLODE_SOUND1, 2, 1f);
 			break;
 		case 408:
 			this.myHead.SetFaceHoldBreath();
 			this.scaleBeforeReset = this.bodySegments[1].scale.x;
-			this.PlaySoundInRangeRandFull(580, 2, 1500f, 300f);
+			this.PlaySoundInRangeRandFull(MidGame.BOSS_PIG_PRE_BARF_SOUND1, 2, 1500f, 300f);
 			break;
 		case 237:
 			MidGame.staticMidGame.SetWaitFrames(MidGame.bossDamageWaitFrames);
@@ -600,7 +600,7 @@ public class PigBossSubManager : PigBossBase
 			PigGameObj.scrapVec1.add(this.pos);
 			ExplosionBig.LaunchObj(this, PigGameObj.scrapVec1);
 			PigGameBase.camera2D.CameraShake(250f, 20f);
-			PigGameObj.PlaySoundRand(453, 2, 1f);
+			PigGameObj.PlaySoundRand(MidGame.BIG_EXPLODE_SOUND1, 2, 1f);
 		}
 		// This is refreshed every call, so players stay invincible for the whole explosion phase.
 		MidGame.staticMidGame.SetPlayerInvincibility(1500f);

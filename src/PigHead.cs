@@ -361,7 +361,7 @@ public class PigHead : PigPart
 						
 						if( !MidGame.staticMidGame.LevelGoalReached() )
 						{
-							PlaySound(546);
+							PlaySound(MidGame.PIG_STUCK_STRETCH_OUT4);
 						}
 						
 						SetAnimFrame( desiredFrame );
@@ -379,7 +379,7 @@ public class PigHead : PigPart
 						
 						if( !MidGame.staticMidGame.LevelGoalReached() )
 						{
-							PlaySound(545);
+							PlaySound(MidGame.PIG_STUCK_STRETCH_OUT3);
 						}
 						
 						SetAnimFrame( desiredFrame );
@@ -397,7 +397,7 @@ public class PigHead : PigPart
 						
 						if( !MidGame.staticMidGame.LevelGoalReached() )
 						{
-							PlaySound(544);
+							PlaySound(MidGame.PIG_STUCK_STRETCH_OUT2);
 						}
 						
 						SetAnimFrame( desiredFrame );
@@ -415,7 +415,7 @@ public class PigHead : PigPart
 						
 						if( !MidGame.staticMidGame.LevelGoalReached() )
 						{
-							PlaySound(543);
+							PlaySound(MidGame.PIG_STUCK_STRETCH_OUT1);
 						}
 						
 						SetAnimFrame( desiredFrame );
@@ -433,7 +433,7 @@ public class PigHead : PigPart
 						
 						if( !MidGame.staticMidGame.LevelGoalReached() )
 						{
-							PlaySound(550);
+							PlaySound(MidGame.PIG_STUCK_STRETCH_BACK4);
 						}
 						
 						SetAnimFrame( desiredFrame );
@@ -451,7 +451,7 @@ public class PigHead : PigPart
 						
 						if( !MidGame.staticMidGame.LevelGoalReached() )
 						{
-							PlaySound(549);
+							PlaySound(MidGame.PIG_STUCK_STRETCH_BACK3);
 						}
 						
 						SetAnimFrame( desiredFrame );
@@ -469,7 +469,7 @@ public class PigHead : PigPart
 						
 						if( !MidGame.staticMidGame.LevelGoalReached() )
 						{
-							PlaySound(548);
+							PlaySound(MidGame.PIG_STUCK_STRETCH_BACK2);
 						}
 						
 						SetAnimFrame( desiredFrame );
@@ -487,7 +487,7 @@ public class PigHead : PigPart
 						
 						if( !MidGame.staticMidGame.LevelGoalReached() )
 						{
-							PlaySound(547);
+							PlaySound(MidGame.PIG_STUCK_STRETCH_BACK1);
 						}
 						
 						SetAnimFrame( desiredFrame );
@@ -1597,7 +1597,7 @@ public class PigHead : PigPart
 				!MenuWinScreen.staticThis.MenuActive() &&
 				!MidGame.staticMidGame.StoryMoviePlaying() )
 			{
-				PlaySoundRand( 50, 5 );
+				PlaySoundRand( MidGame.PIG_HAPPY1_SOUND, 5 );
 			}
 			
 			if( currentStateTime > happyTime )

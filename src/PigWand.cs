@@ -56,7 +56,7 @@ public sealed class PigWand : PigPart
 		this.currentStateTime = 0f;
 		if (this.currentState == PigWand.STATE_DYING)
 		{
-			PigGameObj.PlaySound(541);
+			PigGameObj.PlaySound(MidGame.TIME_WAND_END_SOUND);
 		}
 	}
 
@@ -85,7 +85,7 @@ public sealed class PigWand : PigPart
 	{
 		if (this.currentState == PigWand.STATE_ACTIVE)
 		{
-			PigGameObj.PlaySound(541);
+			PigGameObj.PlaySound(MidGame.TIME_WAND_END_SOUND);
 		}
 		MidGame.staticMidGame.frameTime.speedMod = 1f;
 		MidGame.staticMidGame.frameTime.speedModMedal = 1f;
@@ -146,7 +146,7 @@ public sealed class PigWand : PigPart
 		{
 			if (this.tickCount > 0)
 			{
-				PigGameObj.PlaySound(540);
+				PigGameObj.PlaySound(MidGame.TIME_WAND_TICK_SOUND);
 			}
 			this.tickCount++;
 			this.flashTimer.reset();
@@ -245,7 +245,7 @@ public sealed class PigWand : PigPart
 				this.lerpTarget = 0.1f;
 				base.Scale(this.shieldScale);
 				this.flashTimer.readyUp();
-				PigGameObj.PlaySound(539);
+				PigGameObj.PlaySound(MidGame.TIME_WAND_START_SOUND);
 				this.UpdateWandSparkles(timestep);
 				this.UpdateTimeFlash(timestep);
 				this.SetState(PigWand.STATE_ACTIVE);

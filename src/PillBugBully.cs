@@ -419,12 +419,12 @@ public sealed class PillBugBully : PillBugBase
 			if (this.loopSoundId != 0L)
 			{
 				float volumeFromCamera = this.GetVolumeFromCamera(this.soundMaxDist, this.soundFullVolume);
-				MidGame.soundManager.setSoundVolume(311, this.loopSoundId, this.soundFullVolumeMod * volumeFromCamera);
+				MidGame.soundManager.setSoundVolume(MidGame.BULLY_HICCUP_SOUND, this.loopSoundId, this.soundFullVolumeMod * volumeFromCamera);
 			}
 			else
 			{
-				this.loopSoundId = PigGameObj.PlaySoundLooped(311);
-				MidGame.soundManager.setSoundVolume(311, this.loopSoundId, 0f);
+				this.loopSoundId = PigGameObj.PlaySoundLooped(MidGame.BULLY_HICCUP_SOUND);
+				MidGame.soundManager.setSoundVolume(MidGame.BULLY_HICCUP_SOUND, this.loopSoundId, 0f);
 			}
 		}
 	}
@@ -866,13 +866,13 @@ public sealed class PillBugBully : PillBugBase
 				this.DustCircleHit();
 				if (this.OnScreen())
 				{
-					PigGameObj.PlaySound(283);
+					PigGameObj.PlaySound(MidGame.BUG_BUMPED_SOUND);
 				}
 				this.PlayAnim(PillBugBully.ANIMS_STUNNED, this.playSpeed);
 				this.angle = 0f;
 				break;
 			case 213:
-				PigGameObj.PlaySound(312);
+				PigGameObj.PlaySound(MidGame.BULLY_PUNCH_SOUND);
 				this.PlayAnim(PillBugBully.ANIMS_PUNCH_REARING, this.playSpeed);
 				this.armAngle = 0f;
 				this.armAngleSpeed = -0.5f;
@@ -880,7 +880,7 @@ public sealed class PillBugBully : PillBugBase
 			case 214:
 			{
 				float volumeFromCamera = this.GetVolumeFromCamera(this.soundMaxDist, this.soundFullVolume);
-				PigGameObj.PlaySound(310, volumeFromCamera);
+				PigGameObj.PlaySound(MidGame.BULLY_DRINK_SOUND, volumeFromCamera);
 				this.PlayAnim(PillBugBully.ANIMS_DRINKING, this.playSpeed);
 				break;
 			}
@@ -899,7 +899,7 @@ public sealed class PillBugBully : PillBugBase
 			case 219:
 			{
 				float volumeFromCamera = this.GetVolumeFromCamera(this.soundMaxDist, this.soundFullVolume);
-				PigGameObj.PlaySound(310, volumeFromCamera);
+				PigGameObj.PlaySound(MidGame.BULLY_DRINK_SOUND, volumeFromCamera);
 				this.PlayAnim(PillBugBully.ANIMS_DRINKING_BARF, this.playSpeed);
 				break;
 			}
@@ -920,7 +920,7 @@ public sealed class PillBugBully : PillBugBase
 				base.SparksShower(PigGameObj.scrapVec1, this.pos);
 				MathHelp.RandVector2(PigGameObj.scrapVec1, CalnoLioBase.Rand, 1f);
 				base.SparksShower(PigGameObj.scrapVec1, this.pos);
-				PigGameObj.PlaySoundRand(271, 2);
+				PigGameObj.PlaySoundRand(MidGame.BUG_TRIP1_SOUND, 2);
 				this.PlayAnim(PillBugBully.ANIMS_KNOCKED_UP, this.playSpeed);
 				break;
 			}
