@@ -387,7 +387,7 @@ public sealed class PillBugDancer : PillBugBase {
       DustCircleHit();
       
       if (OnScreen()) {
-        PigGameObj.PlaySound(283);
+        PigGameObj.PlaySound(MidGame.BUG_BUMPED_SOUND);
       }
       
       PlayAnim(ANIMS_STUNNED, playSpeed);
@@ -428,7 +428,7 @@ public sealed class PillBugDancer : PillBugBase {
       vel.setZero();
       
       MakeDrippingBarfDancer();
-      PlaySoundBugVoice(269, 1, 2.0f);
+      PlaySoundBugVoice(MidGame.BUG_SOBBING1_SOUND, 1, 2.0f);
       
       if (dancerType == GIRL_DANCER) {
         PlayAnim(ANIMS_DANCING_GIRL_SCARED, playSpeed);

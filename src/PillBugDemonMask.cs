@@ -251,7 +251,7 @@ public sealed class PillBugDemonMask : PillBugBase
 			PlayBugAnim(5, playSpeed);
 			break;
 		case 33:
-			PlaySoundInRange(492, soundMaxDist, soundFullVolume);
+			PlaySoundInRange(MidGame.DEMONMASK_PRE_SMASH_SOUND, soundMaxDist, soundFullVolume);
 			PlayBugAnim(2, playSpeed);
 			break;
 		case 34:
@@ -273,7 +273,7 @@ public sealed class PillBugDemonMask : PillBugBase
 	private void StartMovingSound()
 	{
 		StopSound(loopSoundId);
-		loopSoundId = PigGameObj.PlaySoundLooped(493);
+		loopSoundId = PigGameObj.PlaySoundLooped(MidGame.DEMONMASK_MOVING_SOUND);
 		loopSoundVolumeMax = 0f;
 		UpdateMovingVolume(0f);
 	}
@@ -292,7 +292,7 @@ public sealed class PillBugDemonMask : PillBugBase
 				}
 			}
 			float volumeFromCamera = GetVolumeFromCamera(1000f, 300f);
-			MidGame.soundManager.setSoundVolume(231, loopSoundId, loopSoundVolumeMax * volumeFromCamera);
+			MidGame.soundManager.setSoundVolume(MidGame.SAW_BLADE_LOOP_SOUND, loopSoundId, loopSoundVolumeMax * volumeFromCamera);
 		}
 	}
 
@@ -312,7 +312,7 @@ public sealed class PillBugDemonMask : PillBugBase
 	{
 		if (loopSoundId != 0L)
 		{
-			loopSoundId = PigGameObj.PlaySoundLooped(493);
+			loopSoundId = PigGameObj.PlaySoundLooped(MidGame.DEMONMASK_MOVING_SOUND);
 		}
 	}
 
@@ -825,7 +825,7 @@ public sealed class PillBugDemonMask : PillBugBase
 				vel.set(0f);
 				if (currentStateTime > smashTime)
 				{
-					PigGameObj.PlaySound(24);
+					PigGameObj.PlaySound(MidGame.ASTEROID_HIT1_SOUND);
 					PigGameBase.camera2D.CameraShake(250f, 20f);
 					// Four explosions 80 apart in x, centred on pos: offsets -120, -40, 40 and
 					// 120.
@@ -850,12 +850,12 @@ public sealed class PillBugDemonMask : PillBugBase
 					// or regular 3000 ms opening time.
 					if (MidGame.CurrentPlayer().TailHurtAngry())
 					{
-						PlaySoundInRange(491, soundMaxDist, soundFullVolume);
+						PlaySoundInRange(MidGame.DEMONMASK_OPEN_SLOW_SOUND, soundMaxDist, soundFullVolume);
 						maskOpenTime = maskOpenTimeSlow;
 					}
 					else
 					{
-						PlaySoundInRange(490, soundMaxDist, soundFullVolume);
+						PlaySoundInRange(MidGame.DEMONMASK_OPEN_SOUND, soundMaxDist, soundFullVolume);
 						maskOpenTime = maskOpenTimeRegular;
 					}
 					SetState(31);

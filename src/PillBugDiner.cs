@@ -116,7 +116,7 @@ public sealed class PillBugDiner : PillBugBase
                     float soundVolume = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
                     // Rand.Next(3) returns 0 to 2, so the sound id is 506, 507 or 508. The id is
                     // stored because UpdateEatSound needs it to set the volume of this loop.
-                    eatingSoundId = 506 + CalnoLioBase.Rand.Next(3); // Random select between 3 sound effects
+                    eatingSoundId = MidGame.BUG_EAT_SOUND1 + CalnoLioBase.Rand.Next(3); // Random select between 3 sound effects
                     loopSoundId = PlaySound(eatingSoundId, soundVolume);
                 }
 
@@ -631,7 +631,7 @@ public sealed class PillBugDiner : PillBugBase
             // Don't make a sound if the sauce ball is off screen
             if (OnScreen() == true)
             {
-                PlaySound(336);
+                PlaySound(MidGame.GLUTTON_BALL_CONVERT_SOUND);
             }
             spaceEight.ConvertToPillbugSpaceBall(barfBlobCount);
             MathHelp.RandVector2(PigGameObj.scrapVec1, CalnoLioBase.Rand, 0.1f);
@@ -650,7 +650,7 @@ public sealed class PillBugDiner : PillBugBase
             // Don't make a sound if the sauce ball is off screen
             if (OnScreen() == true)
             {
-                PlaySound(336);
+                PlaySound(MidGame.GLUTTON_BALL_CONVERT_SOUND);
             }
             playerObj.EatThisBall(plainEight);
 

@@ -270,7 +270,7 @@ public sealed class PillBugDriller : PillBugBase
 			if (previousSubState != subState)
 			{
 				float volume = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
-				PigGameObj.PlaySound(233, volume);
+				PigGameObj.PlaySound(MidGame.DRILLER_TAKE_OFF_SOUND, volume);
 			}
 			break;
 		}
@@ -303,7 +303,7 @@ public sealed class PillBugDriller : PillBugBase
 				SparksShower(PigGameObj.scrapVec1, pos);
 				if (OnScreen())
 				{
-					PigGameObj.PlaySoundRand(24, 2);
+					PigGameObj.PlaySoundRand(MidGame.ASTEROID_HIT1_SOUND, 2);
 				}
 				break;
 			case 201:
@@ -311,7 +311,7 @@ public sealed class PillBugDriller : PillBugBase
 				float volume = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
 				if (OnScreen())
 				{
-					PigGameObj.PlaySound(232, volume);
+					PigGameObj.PlaySound(MidGame.DRILLER_HIT1_SOUND, volume);
 				}
 				vel.set(0f);
 				// Flipping takesNextTurn here makes the next lane check after a stop behave the
@@ -327,7 +327,7 @@ public sealed class PillBugDriller : PillBugBase
 				float volume = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
 				if (OnScreen())
 				{
-					PigGameObj.PlaySound(232, volume);
+					PigGameObj.PlaySound(MidGame.DRILLER_HIT1_SOUND, volume);
 				}
 				vel.set(0f);
 				takesNextTurn = !takesNextTurn;

@@ -350,7 +350,7 @@ public sealed class PillBugGhost : PillBugBase {
 				// Swipe sound plays once, on the second frame of the grab anim; didSwipe is reset
 				// on entering state 201.
 				if (!this.didSwipe && this.currentAnim.CurrentFrame() == 1) {
-					PigGameObj.PlaySound(368);
+					PigGameObj.PlaySound(MidGame.GHOST_SWIPE_SOUND);
 					this.didSwipe = true;
 				}
 				if (this.AnimDone()) {
@@ -399,7 +399,7 @@ public sealed class PillBugGhost : PillBugBase {
 				// threwBall keeps it to one throw, and state 0 is only re-entered after that
 				// throw.
 				if (this.currentStateTime >= this.warpTime && !this.threwBall && this.currentAnim.CurrentFrame() == 1) {
-					PigGameObj.PlaySound(369);
+					PigGameObj.PlaySound(MidGame.GHOST_THROW_SOUND);
 					this.threwBall = true;
 					TennisBall.LaunchObj(this.pos.x, this.pos.y, 0.0f, 0.0f, 1f, true, 0, this);
 				}

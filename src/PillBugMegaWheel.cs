@@ -86,15 +86,15 @@ public sealed class PillBugMegaWheel : PillBugBase {
         case 201:
 			bugAnim = anims[4];
 			bugAnim.PlayAnim(playSpeed);
-            PigGameObj.PlaySoundRand(498, 3);
+            PigGameObj.PlaySoundRand(MidGame.BUGBLADE_BROKEN_SOUND1, 3);
             break;
 		case 202:
 			// Any earlier blade loop is stopped before a new one starts, so re-entering spin-up
 			// never stacks loops.
 			StopSound(loopBladeSoundId);
-			loopBladeSoundId = PigGameObj.PlaySoundLooped(231);
+			loopBladeSoundId = PigGameObj.PlaySoundLooped(MidGame.SAW_BLADE_LOOP_SOUND);
 			UpdateSawBladeVolume();
-			PigGameObj.PlaySoundRand(494, 4);
+			PigGameObj.PlaySoundRand(MidGame.BUGBLADE_ATTACK_SOUND1, 4);
 			break;
 		}
 	}
@@ -278,7 +278,7 @@ public sealed class PillBugMegaWheel : PillBugBase {
 
 	public override void onUnPause() {
 		if (loopBladeSoundId != 0L) {
-			loopBladeSoundId = PigGameObj.PlaySoundLooped(231);
+			loopBladeSoundId = PigGameObj.PlaySoundLooped(MidGame.SAW_BLADE_LOOP_SOUND);
 		}
 	}
 
@@ -356,7 +356,7 @@ public sealed class PillBugMegaWheel : PillBugBase {
 						spawnSparks = true;
 						if (sparkSoundTimer.isReady()) {
 							float volume = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
-							PigGameObj.PlaySoundRand(234, 2, volume);
+							PigGameObj.PlaySoundRand(MidGame.SAW_BLADE_HIT1_SOUND, 2, volume);
 							playSparkSound = true;
 						}
 					}
@@ -415,7 +415,7 @@ public sealed class PillBugMegaWheel : PillBugBase {
 	private void UpdateSawBladeVolume() {
 		if (loopBladeSoundId != 0L) {
 			float volume = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
-			MidGame.soundManager.setSoundVolume(231, loopBladeSoundId, soundFullVolumeMod * volume);
+			MidGame.soundManager.setSoundVolume(MidGame.SAW_BLADE_LOOP_SOUND, loopBladeSoundId, soundFullVolumeMod * volume);
 			// Pitch tracks spin as a fraction of full spin. Both values are negative, so pitch is
 			// 1 at full spin and 0 when stopped. If spinSpeedMax were set to zero, this would
 			// divide by zero.
@@ -424,7 +424,7 @@ public sealed class PillBugMegaWheel : PillBugBase {
 			if (MidGame.staticMidGame.frameTime.speedMod > 0f && MidGame.staticMidGame.frameTime.speedMod < 1f) {
 				pitch *= 0.4f;
 			}
-			MidGame.soundManager.setSoundPitch(231, loopBladeSoundId, pitch);
+			MidGame.soundManager.setSoundPitch(MidGame.SAW_BLADE_LOOP_SOUND, loopBladeSoundId, pitch);
 		}
 	}
 

@@ -4706,7 +4706,7 @@ public sealed class PillBugOnFoot : PillBugBase
 				{
 					cheerTimer.reset();
 					cheerTimer.RandomizeInternalTimer(0.3f);
-					PlaySoundBugCheer( 470, 8, 500, 30 );
+					PlaySoundBugCheer( MidGame.BUG_CHEER_SOUND1, 8, 500, 30 );
 				}
 				UpdateTroubleCheck( timestep );
 				break;
@@ -5053,7 +5053,7 @@ public sealed class PillBugOnFoot : PillBugBase
 					// The slide sound plays once, on the frame that crosses the slide start.
 					if (oldStateTime < slideStartTime)
 					{
-						PlaySoundBugVoice( 411, 1, 1f );
+						PlaySoundBugVoice( MidGame.BUG_FACE_SQUISHED_SOUND2, 1, 1f );
 					}
 					
 					if (ySlidingOfs < 0)
@@ -5422,12 +5422,12 @@ public sealed class PillBugOnFoot : PillBugBase
 			if (loopSoundId != 0)
 			{
 				float calcVolume = GetVolumeFromCamera( soundMaxDist, soundFullVolume );
-				MidGame.soundManager.setSoundVolume( 311, loopSoundId, soundFullVolumeMod*calcVolume );
+				MidGame.soundManager.setSoundVolume( MidGame.BULLY_HICCUP_SOUND, loopSoundId, soundFullVolumeMod*calcVolume );
 			}
 			else
 			{
-				loopSoundId = PigGameObj.PlaySoundLooped( 311 );
-				MidGame.soundManager.setSoundVolume( 311, loopSoundId, 0 );
+				loopSoundId = PigGameObj.PlaySoundLooped( MidGame.BULLY_HICCUP_SOUND );
+				MidGame.soundManager.setSoundVolume( MidGame.BULLY_HICCUP_SOUND, loopSoundId, 0 );
 			}
 		}
 	}

@@ -102,9 +102,9 @@ public sealed class PillBugPCGhost : PillBugBase
 	private Vec2 savedTargetPos = new Vec2(0f);
 	private float oldShowerDist = 0;
 
-	private static SingleLoopSound loopSoundChase = new SingleLoopSound(447);
-	private static SingleLoopSound loopSoundFrightened = new SingleLoopSound(448);
-	private static SingleLoopSound loopSoundHome = new SingleLoopSound(450);
+	private static SingleLoopSound loopSoundChase = new SingleLoopSound(MidGame.GHOST_IDLE_MOVE);
+	private static SingleLoopSound loopSoundFrightened = new SingleLoopSound(MidGame.GHOST_CRYING);
+	private static SingleLoopSound loopSoundHome = new SingleLoopSound(MidGame.GHOST_GO_HOME_EATEN);
 
 	private float startHomeTime = 0;
 
@@ -374,7 +374,7 @@ public sealed class PillBugPCGhost : PillBugBase
 					this.animGroup = ANIM_GROUP_EATEN;
 					this.PlayAnimByGroup(this.animGroup, this.playSpeed);
 
-					PigGameObj.PlaySound(449);
+					PigGameObj.PlaySound(MidGame.GHOST_GETTING_EATEN);
 
 					if (MidGame.staticMidGame.SinglePlayerNotEditor())
 					{
@@ -389,7 +389,7 @@ public sealed class PillBugPCGhost : PillBugBase
 					this.PlayAnimByGroup(this.animGroup, this.playSpeed);
 					if (this.OnScreen())
 					{
-						PigGameObj.PlaySound(451);
+						PigGameObj.PlaySound(MidGame.GHOST_BARFED_ON);
 					}
 
 					this.PickNewTarget();
@@ -418,7 +418,7 @@ public sealed class PillBugPCGhost : PillBugBase
 					this.PlayAnimByGroup(this.animGroup, this.playSpeed);
 					if (this.OnScreen())
 					{
-						PigGameObj.PlaySound(452);
+						PigGameObj.PlaySound(MidGame.GHOST_CLEANING);
 					}
 					break;
 				case STATE_IDLE:

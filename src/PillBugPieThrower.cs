@@ -113,7 +113,7 @@ public sealed class PillBugPieThrower : PillBugBase
                         SparksShower(PigGameObj.scrapVec1, pos);
                         if (OnScreen())
                         {
-                            PigGameObj.PlaySoundRand(24, 2);
+                            PigGameObj.PlaySoundRand(MidGame.ASTEROID_HIT1_SOUND, 2);
                         }
                     }
                     break;
@@ -121,7 +121,7 @@ public sealed class PillBugPieThrower : PillBugBase
                 case 201:
                     PlayAnim(ANIMS_IDLE, playSpeed);
                     if (OnScreen())
-                        PigGameObj.PlaySound(232, 1f);
+                        PigGameObj.PlaySound(MidGame.DRILLER_HIT1_SOUND, 1f);
                     vel.set(0.0f);
                     break;
 
@@ -135,7 +135,7 @@ public sealed class PillBugPieThrower : PillBugBase
                     break;
 
                 case 230:
-                    PigGameObj.PlaySound(269, 2f);
+                    PigGameObj.PlaySound(MidGame.BUG_SOBBING1_SOUND, 2f);
                     PlayAnim(ANIMS_TRAUMATIZED, playSpeed);
                     break;
 
@@ -144,12 +144,12 @@ public sealed class PillBugPieThrower : PillBugBase
                     // the rest of the time the bug barfs.
                     if (100f * (float)CalnoLioBase.Rand.NextDouble() > 15f)
                     {
-                        PigGameObj.PlaySound(263, 2f);
+                        PigGameObj.PlaySound(MidGame.BUG_SPITTING1_SOUND, 2f);
                         PlayAnim(ANIMS_CLEANING, playSpeed);
                     }
                     else
                     {
-                        PigGameObj.PlaySound(276, 2f);
+                        PigGameObj.PlaySound(MidGame.BUG_BARFING1_SOUND, 2f);
                         PlayAnim(ANIMS_BARFING, playSpeed);
                     }
                     break;
@@ -607,7 +607,7 @@ public sealed class PillBugPieThrower : PillBugBase
             null);
         if (pieBall != null)
         {
-            PigGameObj.PlaySoundRand(552, 2);
+            PigGameObj.PlaySoundRand(MidGame.PIE_THROW_SOUND1, 2);
             // targetObj is only set by CheckToAttack, which stores a player, so this cast holds
             // for shots that follow a successful check.
             pieBall.LaunchByPillbug((Player)targetObj);

@@ -116,7 +116,7 @@ public sealed class PillBugStandingOnly : PillBugBase
                     float volume = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
                     if (OnScreen())
                     {
-                        PigGameObj.PlaySound(232, volume);
+                        PigGameObj.PlaySound(MidGame.DRILLER_HIT1_SOUND, volume);
                     }
 
                     vel.@set(.0f);
@@ -129,7 +129,7 @@ public sealed class PillBugStandingOnly : PillBugBase
                     float volume2 = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
                     if (OnScreen())
                     {
-                        PigGameObj.PlaySound(232, volume2);
+                        PigGameObj.PlaySound(MidGame.DRILLER_HIT1_SOUND, volume2);
                     }
                     vel.@set(.0f);
                     takesNextTurn = CalnoLioBase.Rand.NextDouble() > 0.5;
@@ -173,7 +173,7 @@ public sealed class PillBugStandingOnly : PillBugBase
                     // isn't loud.
                     if (CalnoLioBase.Rand.NextDouble() < 0.2f)
                     {
-                        PigGameObj.PlaySoundRand(470, 8);
+                        PigGameObj.PlaySoundRand(MidGame.BUG_CHEER_SOUND1, 8);
                     }
                     stateChangeInt = CalnoLioBase.Rand.Next(20) + 3;
                     if (scale.x < 0)
@@ -526,7 +526,7 @@ public sealed class PillBugStandingOnly : PillBugBase
             {
                 case 213:
                     // Goal type 29 starts the cutscene loop; otherwise the bug idles in state 0.
-                    if (MidGame.GetCurrentGameMode().goalType == 29)
+                    if (MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_MOVIE)
                     {
                         SetState(PigGameObj.S_PILLBUG_ATTACK_MOVIE_RIGHT);
                     }

@@ -126,7 +126,7 @@ public sealed class PillBugSushiChef : PillBugBase
                 case 201:
                     if (this.OnScreen())
                     {
-                        PigGameObj.PlaySound(232, 1f);
+                        PigGameObj.PlaySound(MidGame.DRILLER_HIT1_SOUND, 1f);
                     }
                     this.vel.set(0f);
                     break;
@@ -158,7 +158,7 @@ public sealed class PillBugSushiChef : PillBugBase
                     this.SparksShower(PigGameObj.scrapVec1, this.pos);
                     if (this.OnScreen())
                     {
-                        PigGameObj.PlaySoundRand(24, 2);
+                        PigGameObj.PlaySoundRand(MidGame.ASTEROID_HIT1_SOUND, 2);
                     }
                     break;
                 case 210:
@@ -167,14 +167,14 @@ public sealed class PillBugSushiChef : PillBugBase
                 case 222:
                     if (this.OnScreen())
                     {
-                        PigGameObj.PlaySound(263, 2f);
+                        PigGameObj.PlaySound(MidGame.BUG_SPITTING1_SOUND, 2f);
                     }
                     this.PlayAnim(PillBugSushiChef.ANIMS_CLEANING, this.playSpeed);
                     break;
                 case 230:
                     if (this.OnScreen())
                     {
-                        PigGameObj.PlaySound(269, 2f);
+                        PigGameObj.PlaySound(MidGame.BUG_SOBBING1_SOUND, 2f);
                     }
                     this.PlayAnim(PillBugSushiChef.ANIMS_TRAUMATIZED, this.playSpeed);
                     break;
@@ -514,7 +514,7 @@ public sealed class PillBugSushiChef : PillBugBase
             {
                 this.playSoundOnShot = false;
                 float volumeFromCamera = this.GetVolumeFromCamera(this.soundMaxDist, this.soundFullVolume);
-                PigGameObj.PlaySoundRand(261, 2, volumeFromCamera);
+                PigGameObj.PlaySoundRand(MidGame.BUG_KNIFE_THROW1_SOUND, 2, volumeFromCamera);
             }
             // The knife flies along the aim direction. It spawns 40 units out from the centre, so
             // it starts clear of the chef's own 16-unit hit box.

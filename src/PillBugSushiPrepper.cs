@@ -118,7 +118,7 @@ public sealed class PillBugSushiPrepper : PillBugBase
 				if (OnScreen())
 				{
 					float volume = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
-					PigGameObj.PlaySoundRand(509, 2, volume);
+					PigGameObj.PlaySoundRand(MidGame.BUG_CHOP_FOOD_SOUND1, 2, volume);
 				}
 				PlayAnimBySide(ANIMS_PREP);
 				break;

@@ -287,7 +287,7 @@ public sealed class PillBugTennis : PillBugBase
 
 						if (OnScreen() && hitSoundTime <= 0)
 						{
-							PigGameObj.PlaySound(436, 2);
+							PigGameObj.PlaySound(MidGame.TENNIS_BALL_HIT_SOUND1, 2);
 						}
 					}
 					else if (hitBallDir.x > 0) // right
@@ -296,7 +296,7 @@ public sealed class PillBugTennis : PillBugBase
 
 						if (OnScreen() && hitSoundTime <= 0)
 						{
-							PigGameObj.PlaySound(436, 2);
+							PigGameObj.PlaySound(MidGame.TENNIS_BALL_HIT_SOUND1, 2);
 						}
 					}
 					else if (hitBallDir.x < 0) // left
@@ -306,7 +306,7 @@ public sealed class PillBugTennis : PillBugBase
 
 						if (OnScreen() && hitSoundTime <= 0)
 						{
-							PigGameObj.PlaySound(437, 2);
+							PigGameObj.PlaySound(MidGame.TENNIS_BALL_HIT_SOUND2, 2);
 						}
 					}
 					else // up
@@ -315,7 +315,7 @@ public sealed class PillBugTennis : PillBugBase
 
 						if (OnScreen() && hitSoundTime <= 0) // to match the sounds the vines and the mines make
 						{
-							PigGameObj.PlaySound(437, 2);
+							PigGameObj.PlaySound(MidGame.TENNIS_BALL_HIT_SOUND2, 2);
 						}
 					}
 

@@ -212,12 +212,12 @@ public sealed class PillBugTractor : PillBugBase
                     MathHelp.RandVector2(PigGameObj.scrapVec1, CalnoLioBase.Rand, 1);
                     SparksShower(PigGameObj.scrapVec1, pos);
                     if (OnScreen())
-                        PigGameObj.PlaySoundRand(24, 2);
+                        PigGameObj.PlaySoundRand(MidGame.ASTEROID_HIT1_SOUND, 2);
                     break;
                 case 201: //hit wall
                     float volume = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
                     if (OnScreen())
-                        PigGameObj.PlaySound(232, volume);
+                        PigGameObj.PlaySound(MidGame.DRILLER_HIT1_SOUND, volume);
                     vel.set(0);
                     // Each wall hit flips takesNextTurn and restarts the 700 ms wait before the
                     // next turn check.
@@ -227,7 +227,7 @@ public sealed class PillBugTractor : PillBugBase
                 case 207: //stuck in wall
                     float hit_volume = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
                     if (OnScreen())
-                        PigGameObj.PlaySound(232, hit_volume);
+                        PigGameObj.PlaySound(MidGame.DRILLER_HIT1_SOUND, hit_volume);
                     vel.set(0);
                     takesNextTurn = !takesNextTurn;
                     lookForTurnTimer.reset(longTurnCheck);

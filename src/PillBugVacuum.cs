@@ -52,7 +52,7 @@ public sealed class PillBugVacuum : PillBugBase
 				if (oldSubState != this.subState)
 				{
 					float volumeFromCamera = base.GetVolumeFromCamera(this.soundMaxDist, this.soundFullVolume);
-					PigGameObj.PlaySound(126, volumeFromCamera);
+					PigGameObj.PlaySound(MidGame.VACUUM_START_SOUND, volumeFromCamera);
 				}
 			}
 		}
@@ -84,7 +84,7 @@ public sealed class PillBugVacuum : PillBugBase
 				float volumeFromCamera = base.GetVolumeFromCamera(this.soundMaxDist, this.soundFullVolume);
 				if (base.OnScreen())
 				{
-					PigGameObj.PlaySound(232, volumeFromCamera);
+					PigGameObj.PlaySound(MidGame.DRILLER_HIT1_SOUND, volumeFromCamera);
 				}
 				this.vel.set(0f);
 				// Each bump flips takesNextTurn, so only every other bump lets the timed side-turn
@@ -133,7 +133,7 @@ public sealed class PillBugVacuum : PillBugBase
 				float volumeFromCamera = base.GetVolumeFromCamera(this.soundMaxDist, this.soundFullVolume);
 				if (base.OnScreen())
 				{
-					PigGameObj.PlaySound(232, volumeFromCamera);
+					PigGameObj.PlaySound(MidGame.DRILLER_HIT1_SOUND, volumeFromCamera);
 				}
 				this.vel.set(0f);
 				this.takesNextTurn = !this.takesNextTurn;
@@ -154,7 +154,7 @@ public sealed class PillBugVacuum : PillBugBase
 				base.SparksShower(PigGameObj.scrapVec1, this.pos);
 				if (base.OnScreen())
 				{
-					PigGameObj.PlaySoundRand(24, 2);
+					PigGameObj.PlaySoundRand(MidGame.ASTEROID_HIT1_SOUND, 2);
 				}
 				break;
 			}
@@ -618,7 +618,7 @@ public sealed class PillBugVacuum : PillBugBase
 		{
 			if (base.OnScreen())
 			{
-				PigGameObj.PlaySound(128);
+				PigGameObj.PlaySound(MidGame.VACUUM_SUCK_BALL_SOUND);
 			}
 			if (ballClassType == 804)
 			{
@@ -852,7 +852,7 @@ public sealed class PillBugVacuum : PillBugBase
 			}
 			if (base.OnScreen())
 			{
-				PigGameObj.PlaySound(129);
+				PigGameObj.PlaySound(MidGame.VACUUM_SPIT_BALL_SOUND);
 			}
 			FxInfoPack.staticPack.Clear();
 			FxInfoPack.staticPack.startPos.set(this.pos);
