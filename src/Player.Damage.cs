@@ -101,8 +101,8 @@ public partial class Player : AnimSpriteObj
 					{
 						if (this.ballCount > 0)
 						{
-							PigGameObj.PlaySoundRand(60, 3);
-							PigGameObj.PlaySound(14);
+							PigGameObj.PlaySoundRand(MidGame.PIG_ANNOYED1_SOUND, 3);
+							PigGameObj.PlaySound(MidGame.PIG_TAIL_HIT_SOUND);
 							this.pigHead.ResetHeadTargetSize();
 							this.sickCount = this.sickCountMax;
 							// Extra barf damage grows by one per hit up to a cap of 10, so
@@ -292,7 +292,7 @@ public partial class Player : AnimSpriteObj
 	public void registerTrash()
 	{
 		this.trashCount++;
-		if (MidGame.GetCurrentGameMode().goalType == 26)
+		if (MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_CLEAN_KITCHEN)
 		{
 			this.MakePointsEffect(this.pos);
 		}
@@ -310,7 +310,7 @@ public partial class Player : AnimSpriteObj
 		{
 			EventsManager.TriggerStatEvent(EventName.BlocksBroken, 1f);
 		}
-		if (MidGame.GetCurrentGameMode().goalType == 5)
+		if (MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_BREAK_SPACE_BLOCK)
 		{
 			this.MakePointsEffect(this.pos);
 		}
@@ -324,7 +324,7 @@ public partial class Player : AnimSpriteObj
 	public void registerScrub(Vec2 pointPos)
 	{
 		this.scrubCount++;
-		if (MidGame.GetCurrentGameMode().goalType == 25)
+		if (MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_SCRUB_FLOOR)
 		{
 			this.MakePointsEffect(pointPos);
 		}
@@ -344,7 +344,7 @@ public partial class Player : AnimSpriteObj
 		this.winCheckTimer.update(step);
 		// In goal type 9 the timer is reset to full every frame while the player holds any balls,
 		// so a win needs an empty stomach for the whole time.
-		if (MidGame.CurrentLevel().goalType == 9 && this.ballCount > 0)
+		if (MidGame.CurrentLevel().goalType == LevelObj.GOAL_SPIT_OUT && this.ballCount > 0)
 		{
 			this.winCheckTimer.reset();
 		}
@@ -365,10 +365,10 @@ public partial class Player : AnimSpriteObj
 		this.winAccumulateTimer.update(step);
 		// This is the only timer update that checks for a missing level before reading its goal
 		// type.
-		if (MidGame.CurrentLevel() != null && MidGame.CurrentLevel().goalType == 10 && this.winAccumulateTimer.isReady())
+		if (MidGame.CurrentLevel() != null && MidGame.CurrentLevel().goalType == LevelObj.GOAL_CIRCLE_POWER && this.winAccumulateTimer.isReady())
 		{
 			this.registerHealthAdd();
-            PigGameObj.PlaySound(63);
+            PigGameObj.PlaySound(MidGame.HEALTH_ADD1_SOUND);
 			FxInfoPack.staticPack.Clear();
 			FxInfoPack.staticPack.startPos.set(this.pos);
 			FxInfoPack.staticPack.spawnRangeX = 30f;
@@ -475,11 +475,11 @@ public partial class Player : AnimSpriteObj
 		this.shockTimer.readyUp();
 		if (CalnoLioBase.Rand.NextDouble() < 0.5)
 		{
-			PigGameObj.PlaySound(11);
+			PigGameObj.PlaySound(MidGame.LASER_HIT1_SOUND);
 		}
 		else
 		{
-			PigGameObj.PlaySound(12);
+			PigGameObj.PlaySound(MidGame.LASER_HIT2_SOUND);
 		}
 		// Two charges give two hits of damage, spaced by the shock timer.
 		this.shocks = 2;

@@ -46,14 +46,14 @@ public partial class Player : AnimSpriteObj
 					powerupActiveType = 1;
 					pigShield.ResetShieldHealth(currentLevel);
 					activePowerupObj = pigShield;
-					PigGameObj.PlaySound(246);
+					PigGameObj.PlaySound(MidGame.SHIELD_START_SOUND);
 				}
 				else if (newPowerupType == 2)
 				{
 					powerupActiveType = 2;
 					pigMagnet.ResetMagnet(currentLevel);
 					activePowerupObj = pigMagnet;
-					PigGameObj.PlaySound(245);
+					PigGameObj.PlaySound(MidGame.MAGNET_START_SOUND);
 				}
 				else if (newPowerupType == 0)
 				{
@@ -72,7 +72,7 @@ public partial class Player : AnimSpriteObj
 					powerupActiveType = 3;
 					activePowerupObj = pigWand;
 					pigWand.ResetWand(currentLevel);
-					PigGameObj.PlaySound(248);
+					PigGameObj.PlaySound(MidGame.CLOCK_POWERUP_SOUND);
 				}
 				else if (newPowerupType == 4)
 				{
@@ -89,7 +89,7 @@ public partial class Player : AnimSpriteObj
 					powerupActiveType = 6;
 					activePowerupObj = pigAntenna;
 					pigAntenna.ResetAntenna(currentLevel);
-					PigGameObj.PlaySound(245);
+					PigGameObj.PlaySound(MidGame.MAGNET_START_SOUND);
 				}
 				// Every in-level powerup clears sickness and any barfing state.
 				barfBallCount = 0;
@@ -133,7 +133,7 @@ public partial class Player : AnimSpriteObj
 			{
 				pigDisguise.SpecialCleanup();
 			}
-			PigGameObj.PlaySound(253);
+			PigGameObj.PlaySound(MidGame.DISGUISE_CHANGE_SOUND);
 		}
 	}
 
@@ -179,11 +179,11 @@ public partial class Player : AnimSpriteObj
 			// exactly sickCountMax, and every count at or above max re-enters state 3.
 			if (sickCount == sickCountMax - 2)
 			{
-				PigGameObj.PlaySoundBarf(386);
+				PigGameObj.PlaySoundBarf(MidGame.PIG_BOW_GAG_READY_SOUND0);
 			}
 			if (sickCount == sickCountMax - 1)
 			{
-				PigGameObj.PlaySoundBarf(220);
+				PigGameObj.PlaySoundBarf(MidGame.PIG_BOW_GAG_READY_SOUND1);
 			}
 			// No vomiting is triggered once the level goal has been reached, but sickCount keeps
 			// rising.
@@ -191,7 +191,7 @@ public partial class Player : AnimSpriteObj
 			{
 				if (sickCount == sickCountMax)
 				{
-					PigGameObj.PlaySoundBarf(221);
+					PigGameObj.PlaySoundBarf(MidGame.PIG_BOW_GAG_READY_SOUND2);
 				}
 				SetState(3);
 			}
@@ -201,7 +201,7 @@ public partial class Player : AnimSpriteObj
 	public void EatChompNachoChip()
 	{
 		pigHead.EatBall();
-		PigGameObj.PlaySoundRand(523, 3);
+		PigGameObj.PlaySoundRand(MidGame.CHIP_EAT_SOUND1, 3);
 	}
 
 	public void EatThisBall(BallObj ballObj)
@@ -238,7 +238,7 @@ public partial class Player : AnimSpriteObj
 				NewCapturedBall(ballObj);
 				if (ballObj.specialAttribute == 17)
 				{
-					PigGameObj.PlaySound(293);
+					PigGameObj.PlaySound(MidGame.BUBBLE_CHEW_SOUND);
 					isGummy = true;
 				}
 			}
@@ -352,7 +352,7 @@ public partial class Player : AnimSpriteObj
 					{
 						if (sickCount >= sickCountMax)
 						{
-							PigGameObj.PlaySoundBarf(221);
+							PigGameObj.PlaySoundBarf(MidGame.PIG_BOW_GAG_READY_SOUND2);
 						}
 						SetState(3);
 					}
@@ -443,7 +443,7 @@ public partial class Player : AnimSpriteObj
 			if (ballObj.EatenByPig(this))
 			{
 				pigHead.EatBall();
-				PigGameObj.PlaySound(292);
+				PigGameObj.PlaySound(MidGame.SODA_DRINK_SOUND);
 				// These attributes give five gas steps at once, subject to the same cap.
 				GiveGas(5);
 				ateSomething = true;
@@ -518,7 +518,7 @@ public partial class Player : AnimSpriteObj
 			gasSize = gasBarfMax - barfSize - fireSize;
 			if (MidGame.staticMidGame.LevelGameplayRunning())
 			{
-				PigGameObj.PlaySoundBarf(200);
+				PigGameObj.PlaySoundBarf(MidGame.PIG_BOW_BURP_SOUND1);
 				LaunchBurpBubbles(2);
 			}
 		}
@@ -536,7 +536,7 @@ public partial class Player : AnimSpriteObj
 			fireSize = gasBarfMax - barfSize - gasSize;
 			if (MidGame.staticMidGame.LevelGameplayRunning())
 			{
-				PigGameObj.PlaySoundBarf(200);
+				PigGameObj.PlaySoundBarf(MidGame.PIG_BOW_BURP_SOUND1);
 				LaunchBurpBubbles(2);
 			}
 		}
@@ -554,17 +554,17 @@ public partial class Player : AnimSpriteObj
 			if (barfSize > barfMax || fireSize + gasSize + barfSize > gasBarfMax)
 			{
 				barfSize = gasBarfMax - gasSize - fireSize;
-				PigGameObj.PlaySoundBarf(221);
+				PigGameObj.PlaySoundBarf(MidGame.PIG_BOW_GAG_READY_SOUND2);
 				LaunchBurpBubbles(2);
 			}
 			else if (MidGame.staticMidGame.LevelGameplayRunning())
 			{
-				PigGameObj.PlaySoundBarf(200);
+				PigGameObj.PlaySoundBarf(MidGame.PIG_BOW_BURP_SOUND1);
 			}
 		}
 		else if (MidGame.staticMidGame.LevelGameplayRunning())
 		{
-			PigGameObj.PlaySoundBarf(200);
+			PigGameObj.PlaySoundBarf(MidGame.PIG_BOW_BURP_SOUND1);
 		}
 	}
 
@@ -579,7 +579,7 @@ public partial class Player : AnimSpriteObj
 		// Sound and shake happen only if SpitBall reports that a ball actually left.
 		if (ballCapturedObj != null && SpitBall(0f, true, spitFromAttacked))
 		{
-			PigGameObj.PlaySoundBarf(10);
+			PigGameObj.PlaySoundBarf(MidGame.SPIT_BALL_SOUND);
 			SpitShakeHelper(1f);
 		}
 	}

@@ -947,14 +947,14 @@ public partial class Player : AnimSpriteObj
                             {
                                 StartSquishInY(3.5f, 0.3f);
                                 StartSquishInX(-1.5f, 0.8f);
-                                PigGameObj.PlaySoundBarf(341);
+                                PigGameObj.PlaySoundBarf(MidGame.SPIT_BALL_SOUND5);
                                 PigGameObj.PlaySoundBarf(Game.SND_BARF);
                             }
                             else if (BallsToBarfPrev > 5)
                             {
                                 StartSquishInY(3f, 0.35f);
                                 StartSquishInX(-1.5f, 0.8f);
-                                PigGameObj.PlaySoundBarf(340);
+                                PigGameObj.PlaySoundBarf(MidGame.SPIT_BALL_SOUND4);
                                 PigGameObj.PlaySoundBarf(Game.SND_BARF);
                             }
                             else

@@ -1073,7 +1073,7 @@ public partial class Player : AnimSpriteObj
 	{
 		this.raceCount++;
 
-		if(MidGame.GetCurrentGameMode().goalType == 12)
+		if(MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_RACE)
 		{
 			MakePointsEffect(this.pos);
 		}
@@ -1083,7 +1083,7 @@ public partial class Player : AnimSpriteObj
 	{
 		this.holeCount++;
 
-		if(MidGame.GetCurrentGameMode().goalType == 8)
+		if(MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_EIGHT_BALL)
 		{
 			MakePointsEffect(this.pos);
 		}
@@ -1093,7 +1093,7 @@ public partial class Player : AnimSpriteObj
 	{
 		this.dartboardCount++;
 
-		if(MidGame.GetCurrentGameMode().goalType == 23)
+		if(MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_DART_BOARD)
 		{
 			MakePointsEffect(this.pos);
 		}
@@ -1108,7 +1108,7 @@ public partial class Player : AnimSpriteObj
 	{
 		this.sandwichFullCount++;
 
-		if(MidGame.GetCurrentGameMode().goalType == 13 || MidGame.GetCurrentGameMode().goalType == 14)
+		if(MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_SANDWICH || MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_SANDWICH_TIMER)
 		{
 			MakePointsEffect(this.pos);
 		}
@@ -1118,7 +1118,7 @@ public partial class Player : AnimSpriteObj
 	{
 		this.nestCount++;
 
-		if(MidGame.GetCurrentGameMode().goalType == 15)
+		if(MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_BIRD_NEST)
 		{
 			MakePointsEffect(this.pos);
 		}
@@ -1150,7 +1150,7 @@ public partial class Player : AnimSpriteObj
 		this.PlayEatBallSound();
 		registerHealthAdd();
 
-		if(MidGame.GetCurrentGameMode().goalType == 7 || MidGame.GetCurrentGameMode().goalType == 22)
+		if(MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_ICE_CREAM || MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_ASTEROID_PLUS)
 		{
 			MakePointsEffect(this.pos);
 		}
@@ -1163,7 +1163,7 @@ public partial class Player : AnimSpriteObj
 
 	public void PlayEatBallSound()
 	{
-		PigGameObj.PlaySound(9);
+		PigGameObj.PlaySound(MidGame.EAT_BALL_SOUND);
 	}
 
 	public void SomeoneStoleMyBall(Player stealerPlayer)

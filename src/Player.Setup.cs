@@ -594,7 +594,7 @@ public partial class Player : AnimSpriteObj
     {
         if (confettiLoopSoundId == 0)
         {
-            confettiLoopSoundId = PigGameObj.PlaySoundLooped(521);
+            confettiLoopSoundId = PigGameObj.PlaySoundLooped(MidGame.CONFETTI_SPIT_SOUND);
         }
     }
 

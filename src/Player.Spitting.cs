@@ -90,7 +90,7 @@ public partial class Player : AnimSpriteObj
 		}
 		if (MidGame.staticMidGame.LevelGameplayRunning())
 		{
-			PigGameObj.PlaySoundBarf(200);
+			PigGameObj.PlaySoundBarf(MidGame.PIG_BOW_BURP_SOUND1);
 			LaunchBurpBubbles(2);
 		}
 		BarfEffects();
@@ -120,7 +120,7 @@ public partial class Player : AnimSpriteObj
 			}
 			if (ballCapturedObj != null && isGummy)
 			{
-				PigGameObj.PlaySoundBarf(200);
+				PigGameObj.PlaySoundBarf(MidGame.PIG_BOW_BURP_SOUND1);
 				// scrapVec2 here is whatever direction the last shared vector write left, not one
 				// computed in this method.
 				ballCapturedObj.SpitBall(PigGameObj.scrapVec2.x, PigGameObj.scrapVec2.y, this, false);
@@ -131,7 +131,7 @@ public partial class Player : AnimSpriteObj
 				pigHead.DoBurping();
 				if (MidGame.staticMidGame.LevelGameplayRunning())
 				{
-					PigGameObj.PlaySoundBarf(200);
+					PigGameObj.PlaySoundBarf(MidGame.PIG_BOW_BURP_SOUND1);
 					LaunchBurpBubbles(2);
 				}
 			}
@@ -159,7 +159,7 @@ public partial class Player : AnimSpriteObj
 			}
 			if (ballCapturedObj != null && isGummy)
 			{
-				PigGameObj.PlaySoundBarf(200);
+				PigGameObj.PlaySoundBarf(MidGame.PIG_BOW_BURP_SOUND1);
 				ballCapturedObj.SpitBall(PigGameObj.scrapVec2.x, PigGameObj.scrapVec2.y, this, false);
 				return false;
 			}
@@ -168,7 +168,7 @@ public partial class Player : AnimSpriteObj
 				pigHead.DoBurping();
 				if (MidGame.staticMidGame.LevelGameplayRunning())
 				{
-					PigGameObj.PlaySoundBarf(200);
+					PigGameObj.PlaySoundBarf(MidGame.PIG_BOW_BURP_SOUND1);
 					LaunchBurpBubbles(2);
 				}
 			}
@@ -206,7 +206,7 @@ public partial class Player : AnimSpriteObj
 				if (SpitBall(0f, true, false))
 				{
 					SpitShakeHelper(1f);
-					PigGameObj.PlaySoundBarf(10);
+					PigGameObj.PlaySoundBarf(MidGame.SPIT_BALL_SOUND);
 				}
 			}
 			else if (isFirey)
@@ -231,7 +231,7 @@ public partial class Player : AnimSpriteObj
 					{
 						BarfOnThings(barfTargetPos, 2);
 						SpitShakeHelper(1f);
-						PigGameObj.PlaySoundBarf(10);
+						PigGameObj.PlaySoundBarf(MidGame.SPIT_BALL_SOUND);
 						// State 3 keeps barfing while balls remain by restarting its timer; any
 						// other state moves into state 4.
 						if (currentState == 3)
@@ -281,7 +281,7 @@ public partial class Player : AnimSpriteObj
 						}
 					}
 				}
-				int soundId = 221;
+				int soundId = MidGame.PIG_BOW_GAG_READY_SOUND2;
 				long soundHandle = PigGameObj.PlaySoundBarf(soundId, 1f);
 				if (soundHandle != 0L)
 				{

@@ -258,17 +258,17 @@ public partial class Player : AnimSpriteObj
 				{
 					StartSquishInY(4.2f, 0.2f);
 					StartSquishInX(-1, 0.8f);
-					PlaySoundBarf(341);
+					PlaySoundBarf(MidGame.SPIT_BALL_SOUND5);
 				}
 				else if (ballsBarfedAtOnce > 3)
 				{
 					StartSquishInY(3.2f, 0.3f);
 					StartSquishInX(-1, 0.8f);
-					PlaySoundBarf(340);			
+					PlaySoundBarf(MidGame.SPIT_BALL_SOUND4);			
 				}
 				else
 				{
-					PlaySoundBarf(10);
+					PlaySoundBarf(MidGame.SPIT_BALL_SOUND);
 				}
 				if(MidGame.MultiplayerActive())
 				{
@@ -487,7 +487,7 @@ public partial class Player : AnimSpriteObj
 					{
 						SetSubState(STATE_JUMPING_CONTROL);
 						SpawnJumpHitDust();
-						PlaySoundRand(331, 2);
+						PlaySoundRand(MidGame.BARF_BALL_SPLASH1_SOUND, 2);
 						jumpTargetValid = true;
 					}
 					else
@@ -495,7 +495,7 @@ public partial class Player : AnimSpriteObj
 						currSpeed = jumpSpeedSushiGrass;
 						SetSubState(10);
 						SpawnJumpHitDust();
-						PlaySound(294);
+						PlaySound(MidGame.PIG_JUMP_SOUND);
 						if (oldJumpTargetValid)
 						{
 							// Jump again in the same direction, like we would normally do after jumping over a block
@@ -593,7 +593,7 @@ public partial class Player : AnimSpriteObj
 						{
 							SetSubState(STATE_JUMPING_CONTROL);
 							SpawnJumpHitDust();
-							PlaySoundRand(331, 2);
+							PlaySoundRand(MidGame.BARF_BALL_SPLASH1_SOUND, 2);
 							jumpTargetValid = true;
 						}
 						else
@@ -601,7 +601,7 @@ public partial class Player : AnimSpriteObj
 							currSpeed = jumpSpeedSushiGrass;
 							SetSubState(10);
 							SpawnJumpHitDust();
-							PlaySound(294);
+							PlaySound(MidGame.PIG_JUMP_SOUND);
 							if (oldJumpTargetValid)
 							{
 								// Jump again in the same direction, like we would normally do after jumping over a block
@@ -697,7 +697,7 @@ public partial class Player : AnimSpriteObj
 					{
 						SetSubState(STATE_JUMPING_CONTROL);
 						SpawnJumpHitDust();
-						PlaySoundRand(331, 2);
+						PlaySoundRand(MidGame.BARF_BALL_SPLASH1_SOUND, 2);
 						jumpTargetValid = true;
 					}
 					else
@@ -705,7 +705,7 @@ public partial class Player : AnimSpriteObj
 						currSpeed = jumpSpeedSushiGrass;
 						SetSubState(10);
 						SpawnJumpHitDust();
-						PlaySound(294);
+						PlaySound(MidGame.PIG_JUMP_SOUND);
 						if (oldJumpTargetValid)
 						{
 							// Jump again in the same direction, like we would normally do after jumping over a block
@@ -784,7 +784,7 @@ public partial class Player : AnimSpriteObj
 
 		if (currentState == 1)
 		{
-            PlaySoundRand(555, 2);
+            PlaySoundRand(MidGame.MUD_STOP_SOUND1, 2);
             SetState(15);
 			FxInfoPack.staticPack.Clear();
 			FxInfoPack.staticPack.spawnRangeX = 10.0f;
@@ -861,20 +861,20 @@ public partial class Player : AnimSpriteObj
 		if(playerNum == 0 && MidGame.GetCurrentGameMode() != null && MidGame.staticMidGame.getCurrentMenu() == null)
 		{
 			int goalType = MidGame.GetCurrentGameMode().goalType;
-			if(goalType == 16)
+			if(goalType == LevelObj.GOAL_YELLOW_BALL_TIMED)
 			{
-				startLevelSoundID = PlaySound(513, 1.0f);
+				startLevelSoundID = PlaySound(MidGame.TIMED_LEVEL_START_SOUND, 1.0f);
 			}
-			else if(goalType == 19 || goalType == 28)
+			else if(goalType == LevelObj.GOAL_ALL_BALLS_HEALTH || goalType == LevelObj.GOAL_DEFEAT_BOSS)
 			{
-				startLevelSoundID = PlaySound(514, 1.0f);
+				startLevelSoundID = PlaySound(MidGame.SURVIVAL_LEVEL_START_SOUND, 1.0f);
 			}
 		}
 	}
 
 	public void StopBoostFromWallHit()
 	{
-		PlaySoundRand(251, 2);
+		PlaySoundRand(MidGame.PIG_HIT_HEAD_SOUND1, 2);
 		pigHead.AngryPuffsFxUpdate(0.0f, 2, true, 0.7f);
 		pigHead.AngryPuffsFxUpdate(0.0f, 2, true, 0.8f);
 		pigHead.AngryPuffsFxUpdate(0.0f, 2, true, 0.9f);

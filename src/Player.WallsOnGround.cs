@@ -659,7 +659,7 @@ public partial class Player : AnimSpriteObj
             // does not play once the level goal is reached.
             if (!this.pigHead.IsStuckFaceAll() && this.stuckSoundTimer.isReady() && this.currentState != 13 && !MidGame.staticMidGame.LevelGoalReached() && this.timeSinceLastJump > Player.timeSinceLastJumpRecover)
             {
-                PigGameObj.PlaySound(215);
+                PigGameObj.PlaySound(MidGame.PIG_START_STUCK_SOUND1);
             }
             if (this.currentState == 0 && this.timeSinceLastJump > Player.timeSinceLastJumpRecover)
             {

@@ -303,7 +303,7 @@ public sealed class PowerupSpawner : AnimSpriteObj
 		switch(currentState)
 		{
 		case STATE_IDLE:
-			if(currentLevel.goalType == 17)
+			if(currentLevel.goalType == LevelObj.GOAL_WORLD_MAP)
 			{
 				// 2 second delay after entering level
 				if(currentStateTime > 2000 || MidGame.staticMidGame.gameDataLoaded)

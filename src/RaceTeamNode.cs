@@ -368,9 +368,9 @@ public sealed class RaceTeamNode : AnimSpriteObj
                 if (lightTeam[k] && targetRec.inside(player.pos.x, player.pos.y))
                 {
                   if (player.IsBoostingAttack()) {
-                    PlaySoundRand(35, 3);
+                    PlaySoundRand(MidGame.RACEPASS1_SOUND, 3);
                   }else {
-                    PlaySoundRand(111, 5);
+                    PlaySoundRand(MidGame.RACE_DRIVE1_SOUND, 5);
                   }
                   FXTripCheckpoint(player);
                   
@@ -383,7 +383,7 @@ public sealed class RaceTeamNode : AnimSpriteObj
                   }
                   if ((partner.linkNode.nodeNumber == 0) || (linkNode.nodeNumber == 0))
                   {
-                    PlaySound(38);
+                    PlaySound(MidGame.RACEBELL1_SOUND);
                   }
                   // The next gate is lit before this one is cleared. A team always has a lit gate,
                   // and it can never trip the same gate twice.

@@ -59,17 +59,17 @@ public sealed class RoosterBossHead : RoosterBossBase {
         switch (faceState) {
             case FACE_STATE_HURT:
                 headAnimCurrent = anims[ANIMS_HEAD_HURT];
-                PigGameObj.PlaySound(597);
+                PigGameObj.PlaySound(MidGame.ROOSTER_BOSS_HURT_SOUND);
                 break;
             case FACE_STATE_ANGRY:
                 headAnimCurrent = anims[ANIMS_HEAD_ANGRY];
                 headAnimCurrent.PlayAnim(1f);
-                PigGameObj.PlaySound(598);
+                PigGameObj.PlaySound(MidGame.ROOSTER_BOSS_ANGRY_SOUND);
                 break;
             case FACE_STATE_LAY_EGG:
                 headAnimCurrent = anims[ANIMS_HEAD_LAY_EGG];
                 headAnimCurrent.PlayAnim(1f);
-                PigGameObj.PlaySound(599);
+                PigGameObj.PlaySound(MidGame.ROOSTER_BOSS_LAYEGGS_SOUND);
                 break;
             case FACE_STATE_DO_LASERS_WAIT:
                 eyeballShootTimerSub.reset();
@@ -88,7 +88,7 @@ public sealed class RoosterBossHead : RoosterBossBase {
             case FACE_STATE_PRE_DYING:
                 // The previous talk sound is stopped first so only one voice clip plays at a time.
                 StopSound(talkingSoundId);
-                talkingSoundId = PigGameObj.PlaySound(580, 1f);
+                talkingSoundId = PigGameObj.PlaySound(MidGame.BOSS_PIG_PRE_BARF_SOUND1, 1f);
                 eyeBallParts[0] = partEyeLeft[currentStage];
                 eyeBallParts[1] = partEyeRight[currentStage];
                 break;
@@ -100,10 +100,10 @@ public sealed class RoosterBossHead : RoosterBossBase {
                 StartSquishInX(1.5f, 0.5f);
                 break;
             case FACE_STATE_ATTACK_MOVE:
-                PigGameObj.PlaySound(594);
+                PigGameObj.PlaySound(MidGame.ROOSTER_BOSS_HEADSTRETCH_SOUND);
                 break;
             case FACE_STATE_PECK_HIT:
-                PigGameObj.PlaySound(595);
+                PigGameObj.PlaySound(MidGame.ROOSTER_BOSS_HEADSTRIKE_SOUND);
                 headAnimCurrent = anims[ANIMS_HEAD_PECK_DOWN];
                 StartSquishInY(2f, 0.5f);
                 break;
@@ -151,7 +151,7 @@ public sealed class RoosterBossHead : RoosterBossBase {
 
     public void TryTalking() {
         StopSound(talkingSoundId);
-        talkingSoundId = PigGameObj.PlaySoundRand(573, 5, 1f);
+        talkingSoundId = PigGameObj.PlaySoundRand(MidGame.BOSS_PIG_TALK_SOUND3, 5, 1f);
     }
 
     public void DoFaceSuperShot() {
@@ -432,7 +432,7 @@ public sealed class RoosterBossHead : RoosterBossBase {
                         MathHelp.RotateVector(PigGameObj.scrapDrawVec2, MathHelp.toRadians(f));
                         WallSpaceBigBlock.SpawnOtherBalls(PigGameObj.scrapDrawVec1, angle, PigGameObj.scrapDrawVec2,
                             true, 48, this, 1, 19);
-                        PigGameObj.PlaySoundRand(566, 2);
+                        PigGameObj.PlaySoundRand(MidGame.BOSS_PIG_LASER_SOUND1, 2);
                         shootLeft = !shootLeft;
                         // The break only leaves the eye loop; with several players, the eye loop
                         // runs again for each one.
@@ -616,7 +616,7 @@ public sealed class RoosterBossHead : RoosterBossBase {
                         if (bodySegmentLen > bodySegLenIdle) {
                             bodySegmentLen -= step * headMoveBackSpeed * returnSpeedScale;
                         } else if (faceStateTime > pullbackHoldTime / returnSpeedScale) {
-                            PigGameObj.PlaySound(596);
+                            PigGameObj.PlaySound(MidGame.ROOSTER_BOSS_TAILSWISH_SOUND);
                             bodySegmentLen = bodySegLenIdle;
                             SetFaceState(FACE_STATE_IDLE);
                         }

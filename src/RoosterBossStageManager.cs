@@ -142,9 +142,9 @@ public class RoosterBossStageManager : RoosterBossBase
         BrambleBall brambleBall = BrambleBall.LaunchObj(PigGameObj.scrapDrawVec2.x, PigGameObj.scrapDrawVec2.y, 0f, PigGameObj.scrapDrawVec1.x, PigGameObj.scrapDrawVec1.y, true, 52, this);
         if (brambleBall != null)
         {
-            PigGameObj.PlaySoundRand(41, 3);
+            PigGameObj.PlaySoundRand(MidGame.BIRD_NEST_RUSTLE1_SOUND, 3);
             brambleBall.SetSafeSpawnPos(PigGameObj.scrapDrawVec2.x, PigGameObj.scrapDrawVec2.y);
-            PigGameObj.PlaySound(329);
+            PigGameObj.PlaySound(MidGame.BUG_THROW_SOUND);
         }
         // The count rises even when no ball was spawned. A full pool therefore still ends the
         // cycle instead of retrying forever.
@@ -325,7 +325,7 @@ public class RoosterBossStageManager : RoosterBossBase
             barfBlob.SetMadeByPillbug();
             // Boss blobs fly at half the blob's normal speed.
             barfBlob.flySpeed *= 0.5f;
-            this.PlaySoundInRangeRandBarf(568, 3, 1000f, 200f);
+            this.PlaySoundInRangeRandBarf(MidGame.BOSS_PIG_BARF_SOUND1, 3, 1000f, 200f);
             this.SpitBarfBlobFx(PigGameObj.scrapVec1);
         }
     }
@@ -438,7 +438,7 @@ public class RoosterBossStageManager : RoosterBossBase
                 this.myHead.SetFaceDying();
                 ExplosionBig.LaunchObj(this, this.pos);
                 PigGameBase.camera2D.CameraShake(250f, 20f);
-                PigGameObj.PlaySoundRand(453, 2, 1f);
+                PigGameObj.PlaySoundRand(MidGame.BIG_EXPLODE_SOUND1, 2, 1f);
                 break;
         }
     }
@@ -483,7 +483,7 @@ public class RoosterBossStageManager : RoosterBossBase
             PigGameObj.scrapVec1.add(this.pos);
             ExplosionBig.LaunchObj(this, PigGameObj.scrapVec1);
             PigGameBase.camera2D.CameraShake(250f, 20f);
-            PigGameObj.PlaySoundRand(453, 2, 1f);
+            PigGameObj.PlaySoundRand(MidGame.BIG_EXPLODE_SOUND1, 2, 1f);
         }
         // Invincibility is refreshed every dying frame, so players cannot be hurt while the death
         // sequence runs.
@@ -664,7 +664,7 @@ public class RoosterBossStageManager : RoosterBossBase
                     this.myHead.eyeballShootTimerSub.Delay(1000f);
                     this.myHead.canTrackPlayer = true;
                     this.myHead.doPlayerTrackLasers = true;
-                    PigGameObj.PlaySound(593);
+                    PigGameObj.PlaySound(MidGame.ROOSTER_BOSS_START_SOUND);
                     this.SetState(0);
                     break;
                 case 0:

@@ -452,7 +452,7 @@ public sealed class RoosterBossTail : RoosterBossBase
                 MakeFlash(5, PigGameObj.scrapVec1);
             }
 
-            PigGameObj.PlaySound(446, 1);
+            PigGameObj.PlaySound(MidGame.PLAYER_ATTACKED_BOSS_SOUND, 1);
 
             // Freezes gameplay briefly so the hit registers.
             MidGame.staticMidGame.SetWaitFrames(MidGame.bossDamageWaitFrames);

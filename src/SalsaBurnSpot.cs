@@ -184,7 +184,7 @@ public sealed class SalsaBurnSpot : WallBlock
 
             if (viewDistSquared < distSqrdPlaySizzle)
             {
-                PigGameObj.PlaySoundRand(131, 2);
+                PigGameObj.PlaySoundRand(MidGame.FRYING_PAN_START1_SOUND, 2);
             }
         }
 

@@ -243,7 +243,7 @@ public sealed class SalsaShot : BallObj
 
 	public override bool FavoriteGoalTypeInUse(Player playerObj)
 	{
-		return MidGame.GetCurrentGameMode().goalType == 8;
+		return MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_EIGHT_BALL;
 	}
 
 	public override bool EatenByPig(Player newEaterPlayer)
@@ -344,7 +344,7 @@ public sealed class SalsaShot : BallObj
 		{
 			if (this.currentAnim.AnimIndex() != 7)
 			{
-				PigGameObj.PlaySoundRand(26, 2);
+				PigGameObj.PlaySoundRand(MidGame.FALL_WHISTLE1_SOUND, 2);
 			}
 			this.PlayAnim(7, this.playSpeed);
 		}
@@ -428,7 +428,7 @@ public sealed class SalsaShot : BallObj
 
 	public override bool Explode(PigGameObj hitObj)
 	{
-		PlaySoundInRange(536, 1000f, 300f);
+		PlaySoundInRange(MidGame.SALSA_SPLAT_SOUND1, 1000f, 300f);
 		if (MidGame.particleOption > MidGame.PARTICLE_OPTION_LEAST)
 		{
 			FxInfoPack.staticPack.Clear();

@@ -46,7 +46,7 @@ public sealed class SandwichPart : BallGrabObj
 		this.MakeFlash();
 		if (this.OnScreen())
 		{
-			PigGameObj.PlaySoundRand(559, 3);
+			PigGameObj.PlaySoundRand(MidGame.FOOD_BREAK_SOUND1, 3);
 		}
 		FxInfoPack.staticPack.Clear();
 		FxInfoPack.staticPack.startPos.set(this.pos.x, this.pos.y);
@@ -356,7 +356,7 @@ public sealed class SandwichPart : BallGrabObj
 	{
 		// Only goal types 13 and 14 use sandwich parts. A player with no target plate wants any
 		// part.
-		if (MidGame.GetCurrentGameMode().goalType == 13 || MidGame.GetCurrentGameMode().goalType == 14)
+		if (MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_SANDWICH || MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_SANDWICH_TIMER)
 		{
 			if (playerObj.targetPlate == null)
 			{

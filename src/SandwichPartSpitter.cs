@@ -38,7 +38,7 @@ public sealed class SandwichPartSpitter : AnimSpriteObj
 			break;
 		case 1:
 			this.lastPart = null;
-			this.PlaySoundInRange(30, 1000f, 300f);
+			this.PlaySoundInRange(MidGame.EIGHTBALL_DISPENSE_SOUND, 1000f, 300f);
 			break;
 		case 2:
 			this.PlayAnim(1, SandwichPartSpitter.playSpeed);

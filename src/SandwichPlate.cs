@@ -266,7 +266,7 @@ public sealed class SandwichPlate : AnimSpriteObj
 		{
 			this.sandwichPartHas[partType] = true;
 			partAdded = true;
-			PigGameObj.PlaySound(31);
+			PigGameObj.PlaySound(MidGame.EIGHTBALL_HOLE_HIT_SOUND);
 		}
 		else
 		{
