@@ -350,7 +350,7 @@ public sealed class ScrubSpongeBall : BallGrabObj
 		this.currentStateTime += step;
 		this.angle += step * this.kg;
 		// Goal type 21 keeps balls moving even when normal level gameplay is not running.
-		if (MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == 21)
+		if (MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_MENU)
 		{
 			this.kh.set(this.pos);
 			this.pos.add(step * this.vel.x, step * this.vel.y);

@@ -393,7 +393,7 @@ public sealed class SodaPopBall : BallObj
 
         // Movement and state time only advance while gameplay runs or in goal type 21; the state
         // switch below still runs every frame.
-        if (MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == 21)
+        if (MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_MENU)
         {
             currSpeed = vel.length();
             currentStateTime += step;

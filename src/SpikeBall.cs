@@ -280,7 +280,7 @@ public sealed class SpikeBall : BallObj
                 FxChunksGeneral.LaunchGroupSpread(4);
             }
 
-            PlaySoundRand(17, 4);
+            PlaySoundRand(MidGame.GLASS_BREAK1_SOUND, 4);
             return true;
         }
         return false;
@@ -420,7 +420,7 @@ public sealed class SpikeBall : BallObj
         angle += step * spinSpeed;
         currSpeed = 0;
 
-        if (MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == 21)
+        if (MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_MENU)
         {
             currSpeed = vel.length();
             currentStateTime += step;

@@ -612,7 +612,7 @@ public sealed class SrirachaBottle : WallBlockMovable
 						this.StopSound(this.rollSoundId);
 						this.rollSoundId = 0L;
 					}
-					this.rollSoundId = PigGameObj.PlaySoundLooped(295);
+					this.rollSoundId = PigGameObj.PlaySoundLooped(MidGame.BOTTLE_ROLL1_SOUND);
 					this.PlayAnim();
 					if (this.angle == 90f || this.angle == 180f)
 					{
@@ -634,7 +634,7 @@ public sealed class SrirachaBottle : WallBlockMovable
 						this.StopSound(this.rollSoundId);
 						this.rollSoundId = 0L;
 					}
-					this.rollSoundId = PigGameObj.PlaySoundLooped(295);
+					this.rollSoundId = PigGameObj.PlaySoundLooped(MidGame.BOTTLE_ROLL1_SOUND);
 					this.PlayAnim();
 					if (this.angle == 90f || this.angle == 180f)
 					{
@@ -657,7 +657,7 @@ public sealed class SrirachaBottle : WallBlockMovable
 						this.StopSound(this.rollSoundId);
 						this.rollSoundId = 0L;
 					}
-					PigGameObj.PlaySoundRand(297, 2);
+					PigGameObj.PlaySoundRand(MidGame.BOTTLE_SLIDE1_SOUND, 2);
 					this.SpawnDust();
 					lineOfsY = 0f;
 					dirY = jitter;
@@ -671,7 +671,7 @@ public sealed class SrirachaBottle : WallBlockMovable
 						this.StopSound(this.rollSoundId);
 						this.rollSoundId = 0L;
 					}
-					PigGameObj.PlaySoundRand(297, 2);
+					PigGameObj.PlaySoundRand(MidGame.BOTTLE_SLIDE1_SOUND, 2);
 					this.SpawnDust();
 					lineOfsY = 0f;
 					lineOfsX *= -1f;

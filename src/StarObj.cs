@@ -166,15 +166,15 @@ public sealed class StarObj : AnimSpriteObj
 		// Under 0.33 plays sound 6, 0.66 and above plays 7, and the rest plays 8.
 		if (roll < 0.33f)
 		{
-			PigGameObj.PlaySound(6);
+			PigGameObj.PlaySound(MidGame.STAR_GRAB1_SOUND);
 		}
 		else if (roll >= 0.33f && roll >= 0.66f)
 		{
-			PigGameObj.PlaySound(7);
+			PigGameObj.PlaySound(MidGame.STAR_GRAB2_SOUND);
 		}
 		else
 		{
-			PigGameObj.PlaySound(8);
+			PigGameObj.PlaySound(MidGame.STAR_GRAB3_SOUND);
 		}
 	}
 
@@ -260,7 +260,7 @@ public sealed class StarObj : AnimSpriteObj
 			// The sound plays once, on the frame the state time crosses 500 ms.
 			if (prevStateTime < 500f && this.currentStateTime >= 500f)
 			{
-				PigGameObj.PlaySound(5);
+				PigGameObj.PlaySound(MidGame.STAR_FLY_SOUND);
 			}
 			if (!this.travelTimer.isReady())
 			{

@@ -49,7 +49,7 @@ public sealed class StorySuperHelper : PigGameObj
 		MidGame.mapActive = MidGame.MAP_STATUS.WORLD;
 		MidGame.gameCampaign = MidGame.GAME_CAMPAIGN.SINGLE_PLAYER;
 		MidGame.staticMidGame.BeginFirstWorldMapFile(level, null);
-		PigGameObj.PlaySound(0xe1);
+		PigGameObj.PlaySound(MidGame.TUBE_TRANSFER_SOUND1);
 		if (id > 0)
 		{
 			MidGame.staticMidGame.mapPlayerNew.UpdateFromWorldTransfer(id, false);
@@ -72,7 +72,7 @@ public sealed class StorySuperHelper : PigGameObj
 		MidGame.mapActive = MidGame.MAP_STATUS.WORLD;
 		MidGame.gameCampaign = MidGame.GAME_CAMPAIGN.SINGLE_PLAYER;
 		MidGame.staticMidGame.BeginFirstWorldMapFile(level, null);
-		PigGameObj.PlaySound(0xe1);
+		PigGameObj.PlaySound(MidGame.TUBE_TRANSFER_SOUND1);
 		if (id > 0)
 		{
 			MidGame.staticMidGame.mapPlayerNew.UpdateFromWorldTransfer(id, false);

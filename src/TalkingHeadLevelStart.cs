@@ -103,7 +103,7 @@ public sealed class TalkingHeadLevelStart : TalkingHead
                     bubblesTimer.Delay(20f);
                     bubbleCount = 3;
                     bubblesTimer.reset();
-                    PlaySound(73);
+                    PlaySound(MidGame.CLAM_ARRIVE_SOUND);
 
                     PlayAnimHead(0, 0.6f);
 
@@ -130,7 +130,7 @@ public sealed class TalkingHeadLevelStart : TalkingHead
                 case STATES_LEVELSTART_RESUME_FINISHED:
                     LaunchMoveBubbles(10);
                     updateBubbles = true;
-                    PlaySound(74);
+                    PlaySound(MidGame.CLAM_LEAVE_SOUND);
                     targetPos.set(CalnoLioBase.GameWidth + 250, (CalnoLioBase.GameHeight * 0.5f) - 100f);
                     break;
                 case STATES_WINSCREEN_START:
@@ -144,7 +144,7 @@ public sealed class TalkingHeadLevelStart : TalkingHead
 
                     targetScale.set(idleScale);
                     targetPos.set((CalnoLioBase.GameWidth * 0.5f) + 400f, (CalnoLioBase.GameHeight * 0.5f) - 50f);
-                    PlaySound(73);
+                    PlaySound(MidGame.CLAM_ARRIVE_SOUND);
                     // Parks the pearl where the head will end up, so it has a position before the
                     // spit state moves it.
                     rewardPearl.pos.set(targetPos);
@@ -158,10 +158,10 @@ public sealed class TalkingHeadLevelStart : TalkingHead
                     LaunchMoveBubbles(10);
                     targetScale.set(bigScale);
                     PlayAnimHead(2, 0.6f);
-                    PlaySound(75);
+                    PlaySound(MidGame.CLAM_SPIT_PEARL_SOUND);
                     break;
                 case STATES_WINSCREEN_SPIT:
-                    pearlSoundId = PlaySoundLooped(71);
+                    pearlSoundId = PlaySoundLooped(MidGame.PEARL_FLY_SOUND);
                     LaunchMoveBubbles(10);
                     targetScale.set(activeScale);
                     PlayAnimHead(3, 0.6f);
@@ -298,7 +298,7 @@ public sealed class TalkingHeadLevelStart : TalkingHead
                 if (pearlZapped == 0)
                 {
                     StopSound(pearlSoundId);
-                    PlaySound(78);
+                    PlaySound(MidGame.PEARL_HIT_SOUND);
                 }
 
                 pearlZapped++;

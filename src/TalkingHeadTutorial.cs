@@ -54,7 +54,7 @@ public sealed class TalkingHeadTutorial : TalkingHead
                     bubblesTimer.Delay(20f);
                     bubbleCount = 3;
                     bubblesTimer.reset();
-                    PlaySound(73);
+                    PlaySound(MidGame.CLAM_ARRIVE_SOUND);
 
                     PlayAnimHead(0, playSpeed);
 
@@ -83,7 +83,7 @@ public sealed class TalkingHeadTutorial : TalkingHead
                 case STATES_LEVELSTART_RESUME_FINISHED:
                     LaunchMoveBubbles(6);
                     updateBubbles = true;
-                    PlaySound(74);
+                    PlaySound(MidGame.CLAM_LEAVE_SOUND);
                     // Leaves toward the lower right, below the bottom edge (y at 1.4 times the
                     // screen height).
                     targetPos.set(CalnoLioBase.GameWidth * 0.8f, CalnoLioBase.GameHeight * 1.4f);

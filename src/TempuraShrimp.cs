@@ -247,7 +247,7 @@ public sealed class TempuraShrimp : PillBugBase
 					
 					if (OnScreen())
 					{
-						PigGameObj.PlaySoundRand(271, 2);
+						PigGameObj.PlaySoundRand(MidGame.BUG_TRIP1_SOUND, 2);
 					}
 					
 					PlayAnim(ANIMS_KNOCKED_UP, playSpeed);
@@ -272,7 +272,7 @@ public sealed class TempuraShrimp : PillBugBase
 					
 					if (OnScreen())
 					{
-						PlaySound(232);
+						PlaySound(MidGame.DRILLER_HIT1_SOUND);
 					}
 					
 					PlayAnim(ANIMS_KNOCKED_UP, playSpeed);
@@ -778,7 +778,7 @@ public sealed class TempuraShrimp : PillBugBase
 	    
 	    if (OnScreen())
 		{
-			PigGameObj.PlaySound(283);
+			PigGameObj.PlaySound(MidGame.BUG_BUMPED_SOUND);
 		}
 		
 		if (onTopWall)

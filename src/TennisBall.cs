@@ -181,7 +181,7 @@ public sealed class TennisBall : BallObj
 			if (OnScreen())
 			{
 				float volumeFromPos = GetVolumeFromPos(MidGame.CurrentPlayer().pos, 1000f, 50f);
-				PigGameObj.PlaySoundRand(331, 2, volumeFromPos);
+				PigGameObj.PlaySoundRand(MidGame.BARF_BALL_SPLASH1_SOUND, 2, volumeFromPos);
 			}
 		}
 		return result;
@@ -519,7 +519,7 @@ public sealed class TennisBall : BallObj
 	{
 		float scaledStep = frameTime.GetStep() * lm;
 		angle += scaledStep * spinSpeed;
-		if (MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == 21)
+		if (MidGame.staticMidGame.LevelGameplayRunning() || MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_MENU)
 		{
 			currSpeed = 0f;
 			currSpeed = vel.length();

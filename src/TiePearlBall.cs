@@ -194,7 +194,7 @@ public sealed class TiePearlBall : BallGrabObj
 
 	public override bool FavoriteGoalTypeInUse(Player playerObj)
 	{
-		return MidGame.GetCurrentGameMode().goalType == 24;
+		return MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_PEARL_TIE;
 	}
 
 	public override void TestWalls()

@@ -224,14 +224,14 @@ public sealed class TrashCanBlock : WallBlock
       // without moving the camera.
       if (bumpBall.IsSpitting())
       {
-        PigGameObj.PlaySound(339);
+        PigGameObj.PlaySound(MidGame.TRASH_THROWAWAY_SOUND);
 
         playerNum = bumpBall.playerNum;
         SetState(STATE_HIT_UPDATING);
       }
       else
       {
-        PigGameObj.PlaySound(369);
+        PigGameObj.PlaySound(MidGame.GHOST_THROW_SOUND);
 
         playerNum = bumpBall.playerNum;
         SetState(STATE_HIT_UPDATING_SIMPLE);

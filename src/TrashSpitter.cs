@@ -510,8 +510,8 @@ public sealed class TrashSpitter : AnimSpriteObj
                 lastPart.MakeFlash();
               }
 
-              PigGameObj.PlaySound(329);
-              PigGameObj.PlaySoundRand(372, 6);
+              PigGameObj.PlaySound(MidGame.BUG_THROW_SOUND);
+              PigGameObj.PlaySoundRand(MidGame.BUG_PARTY_SOUND1, 6);
 
               dropTrashTimer.reset( UnityEngine.Random.Range(500, 2500));
             }

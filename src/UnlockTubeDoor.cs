@@ -188,7 +188,7 @@ public sealed class UnlockTubeDoor : UnlockBaseObj
 			// Fake unlocks open silently.
 			if (!fakeUnlockBeforeLevel && !fakeUnlock)
 			{
-				PlaySound(274, openVolume);
+				PlaySound(MidGame.SPACE_DOOR_ATTACH_SOUND, openVolume);
 			}
 			break;
 		}

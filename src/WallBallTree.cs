@@ -414,7 +414,7 @@ public sealed class WallBallTree : WallBreakableBlock
 	{
 		if (this.OnScreen())
 		{
-			PigGameObj.PlaySoundRand(619, 2);
+			PigGameObj.PlaySoundRand(MidGame.TREE_HIT_SOUND1, 2);
 		}
 		if (this.useAltTarget[0])
 		{

@@ -257,19 +257,19 @@ public sealed class WallBarfGoblin : WallBlock
 			if(loopSoundId != 0)
 			{
 				float cameraVol = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
-				MidGame.soundManager.setSoundVolume(47, loopSoundId,
+				MidGame.soundManager.setSoundVolume(MidGame.BIRD_FLAP1_SOUND, loopSoundId,
 					soundFullVolumeMod*cameraVol);
 			}
 			else
 			{
 				// A new loop starts muted, with pitch in [0.9, 1.2); the volume follows camera
 				// distance from the next frame.
-				loopSoundId = PlaySoundLooped(47);
+				loopSoundId = PlaySoundLooped(MidGame.BIRD_FLAP1_SOUND);
 
 				//Initial
-				MidGame.soundManager.setSoundVolume(47, loopSoundId, 0);
+				MidGame.soundManager.setSoundVolume(MidGame.BIRD_FLAP1_SOUND, loopSoundId, 0);
 				float pitch = 0.9f + (float)CalnoLioBase.Rand.NextDouble() * 0.3f;
-				MidGame.soundManager.setSoundPitch(47, loopSoundId, pitch);
+				MidGame.soundManager.setSoundPitch(MidGame.BIRD_FLAP1_SOUND, loopSoundId, pitch);
 			}
 		}
 	}
@@ -309,17 +309,17 @@ public sealed class WallBarfGoblin : WallBlock
 			if(loopSoundId != 0)
 			{
 				float cameraVol = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
-				MidGame.soundManager.setSoundVolume(328, loopSoundId,
+				MidGame.soundManager.setSoundVolume(MidGame.BARF_LICKING_SOUND, loopSoundId,
 					soundFullVolumeMod*cameraVol);
 			}
 			else
 			{
-				loopSoundId = PlaySoundLooped(328);
+				loopSoundId = PlaySoundLooped(MidGame.BARF_LICKING_SOUND);
 
 				//Initial
-				MidGame.soundManager.setSoundVolume(328, loopSoundId, 0);
+				MidGame.soundManager.setSoundVolume(MidGame.BARF_LICKING_SOUND, loopSoundId, 0);
 				float pitch = 0.9f + (float)CalnoLioBase.Rand.NextDouble() * 0.3f;
-				MidGame.soundManager.setSoundPitch(328, loopSoundId, pitch);
+				MidGame.soundManager.setSoundPitch(MidGame.BARF_LICKING_SOUND, loopSoundId, pitch);
 			}
 		}
 	}
@@ -376,7 +376,7 @@ public sealed class WallBarfGoblin : WallBlock
 			case STATE_FLYING:
 				PlayAnim(ANIMS_FLYING, playSpeed);
 				CollOn(false);
-				PlaySound(47);
+				PlaySound(MidGame.BIRD_FLAP1_SOUND);
 			break;
 		}
 	}

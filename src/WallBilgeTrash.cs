@@ -260,7 +260,7 @@ public sealed class WallBilgeTrash : WallBreakableBlock
 			FxInfoPack.staticPack.endScale = 4;
 			FlashObj.LaunchGroupSpread(1);
 
-			PigGameObj.PlaySoundRand(123, 3);
+			PigGameObj.PlaySoundRand(MidGame.FRUIT_SMASH1_SOUND, 3);
 			
 			return true;
 		}

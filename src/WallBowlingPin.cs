@@ -248,7 +248,7 @@ public sealed class WallBowlingPin : WallBlock
                 case STATE_INIT:
                     // For goal type 17, waits until 1500 has passed or game data is loaded, then
                     // removes pins the save records as already hit.
-                    if (currentLevel.goalType == 17)
+                    if (currentLevel.goalType == LevelObj.GOAL_WORLD_MAP)
                     {
                         if (currentStateTime > 1500 || MidGame.staticMidGame.gameDataLoaded)
                         {
@@ -277,14 +277,14 @@ public sealed class WallBowlingPin : WallBlock
                 case STATE_KNOCKED_OVER:
                     // A knocked-over pin lasts one update: it sends a ball along knockedOverVel,
                     // pushes neighbours and is deleted.
-                    PlaySoundRand(314, 3);
+                    PlaySoundRand(MidGame.BOWLING_PIN_HIT1_SOUND, 3);
                     BowlingPinBall.LaunchObj(pos.x, pos.y, angle, knockedOverVel.x, knockedOverVel.y, true, -1, null);
                     // Neighbours were already switched to KNOCKED_OVER here, so they topple on
                     // their own next update and are not tested again.
                     TestNeighbors();
 
                     // Set them as already recorded as hit
-                    if (currentLevel.goalType == 17)
+                    if (currentLevel.goalType == LevelObj.GOAL_WORLD_MAP)
                     {
                         MidGame.playerProgress.ActivatedObjectSave(GetID(), MidGame.CurrentLevel().levelFileName);
                     }
@@ -358,7 +358,7 @@ public sealed class WallBowlingPin : WallBlock
         if (bumpPlayer.IsBoostingAttack() && bumpPlayer.GetVelocity().length() > 0.2f && bumpTimer.isReady())
         {
             bumpTimer.reset();
-            PlaySound(317);
+            PlaySound(MidGame.BOWLING_PIN_WOBBLE_SOUND);
 
             #region
             // Shake the bowling pins when they're hit
