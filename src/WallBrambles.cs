@@ -470,7 +470,7 @@ public sealed class WallBrambles : WallBreakableBlock
             FxInfoPack.staticPack.startScale = 4f;
             FxInfoPack.staticPack.endScale = 4f;
             FlashObj.LaunchGroupSpread(1);
-            PigGameObj.PlaySoundRand(123, 3);
+            PigGameObj.PlaySoundRand(MidGame.FRUIT_SMASH1_SOUND, 3);
             bool anyVineLeft = false;
             // Only the current pool is scanned; the event fires when no other vine in it is left,
             // in single-player outside the editor.

@@ -281,7 +281,7 @@ public sealed class WallBreakHayBlock : WallBreakableBlock
 			FxInfoPack.staticPack.startScale = 4f;
 			FxInfoPack.staticPack.endScale = 4f;
 			FlashObj.LaunchGroupSpread(1);
-			PigGameObj.PlaySoundRand(123, 3);
+			PigGameObj.PlaySoundRand(MidGame.FRUIT_SMASH1_SOUND, 3);
 			return true;
 		}
 		return false;
@@ -301,7 +301,7 @@ public sealed class WallBreakHayBlock : WallBreakableBlock
 
 	public bool CanBeBouncer()
 	{
-		if (MidGame.GetCurrentGameMode().goalType == 5)
+		if (MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_BREAK_SPACE_BLOCK)
 		{
 			return false;
 		}

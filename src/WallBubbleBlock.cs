@@ -402,7 +402,7 @@ public sealed class WallBubbleBlock : WallBreakableBlock
 
             FlashObj.LaunchGroupSpread(1);
 
-            PlaySoundRand(537, 2);
+            PlaySoundRand(MidGame.BUBBLE_BIG_POP_SOUND1, 2);
 
             ClearYellowBall();
             // Contents are released only when hasBalls is set, even if ball, disguise or powerup
@@ -644,7 +644,7 @@ public sealed class WallBubbleBlock : WallBreakableBlock
     public override bool CanBeBouncer()
     {
         // In goal type 5 this block never acts as a bouncer.
-        if (MidGame.GetCurrentGameMode().goalType == 5)
+        if (MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_BREAK_SPACE_BLOCK)
         {
             return false;
         }

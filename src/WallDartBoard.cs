@@ -433,7 +433,7 @@ public sealed class WallDartBoard : WallBlock
 
     void Explode()
     {
-        PigGameObj.PlaySoundRand(24,2);
+        PigGameObj.PlaySoundRand(MidGame.ASTEROID_HIT1_SOUND,2);
         // A board with zero hits required breaks without the flash or any release.
         if (hitsRequired > 0)
         {
@@ -486,7 +486,7 @@ public sealed class WallDartBoard : WallBlock
 
         // In progress-saving levels (goalType 17), the break is recorded so that STATE_INIT
         // deletes this board the next time the level is loaded.
-        if (currentLevel.goalType == 17)
+        if (currentLevel.goalType == LevelObj.GOAL_WORLD_MAP)
         {
             MidGame.playerProgress.ActivatedObjectSave(GetID(), MidGame.CurrentLevel().levelFileName);
         }
@@ -579,7 +579,7 @@ public sealed class WallDartBoard : WallBlock
                 case STATE_INIT:
                     // The saved activation is checked only while in STATE_INIT. A board that is
                     // not deleted by the check then moves on to STATE_IDLE.
-                    if (currentLevel.goalType == 17)
+                    if (currentLevel.goalType == LevelObj.GOAL_WORLD_MAP)
                     {
                         if (MidGame.playerProgress.ActivatedObjectCheckSaved(idLevel, MidGame.CurrentLevel().levelFileName))
                         {

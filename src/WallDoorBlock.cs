@@ -61,7 +61,7 @@ public sealed class WallDoorBlock : WallBlock
                 PlayAnim(ANIMS_DOOR_OPEN, playSpeed);
                 if (this.OnScreen())
                 {
-                    PigGameObj.PlaySound(247);
+                    PigGameObj.PlaySound(MidGame.DOOR_OPEN_SOUND);
                 }
                 break;
             default:
@@ -200,7 +200,7 @@ public sealed class WallDoorBlock : WallBlock
                 // is already off while it plays.
                 if (AnimDone())
                 {
-                    if (currentLevel.goalType == 17)
+                    if (currentLevel.goalType == LevelObj.GOAL_WORLD_MAP)
                     {
                         MidGame.playerProgress.ActivatedObjectSave(GetID(), MidGame.CurrentLevel().levelFileName);
                     }
@@ -208,7 +208,7 @@ public sealed class WallDoorBlock : WallBlock
                 }
                 break;
             case STATE_INIT:
-                if (currentLevel.goalType == 17)
+                if (currentLevel.goalType == LevelObj.GOAL_WORLD_MAP)
                 {
                     // The saved-state check waits until game data has loaded, or until 1600 ms
                     // pass, so an unloaded save doesn't read as "not opened".

@@ -259,7 +259,7 @@ public sealed class WallFenceBlock : WallBlock
 			FxInfoPack.staticPack.endScale = 4;
 			FlashObj.LaunchGroupSpread(1);
 			if(this.OnScreen()) {
-				PigGameObj.PlaySoundRand(355, 2);
+				PigGameObj.PlaySoundRand(MidGame.FENCE_BREAK_SOUND1, 2);
 			}
 			return true;
 		} else {

@@ -235,7 +235,7 @@ public sealed class WallFogBlock : WallBlock
 			SetState(STATE_FADE);
 		} else if(masterFog != null && !masterFog.masterFading) {
 			if(this.OnScreen()) {
-				PigGameObj.PlaySound(627);
+				PigGameObj.PlaySound(MidGame.FOG_REMOVAL_SOUND);
 			}
 			masterFog.SetState(STATE_FADE);
 		}

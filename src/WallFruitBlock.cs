@@ -234,7 +234,7 @@ public sealed class WallFruitBlock : WallBreakableBlock
 			FxInfoPack.staticPack.startScale = 4;
 			FxInfoPack.staticPack.endScale = 4;
 			FlashObj.LaunchGroupSpread(1);
-			PigGameObj.PlaySoundRand(123, 3);
+			PigGameObj.PlaySoundRand(MidGame.FRUIT_SMASH1_SOUND, 3);
 			return true;
 		} else {
 			return false;
@@ -252,7 +252,7 @@ public sealed class WallFruitBlock : WallBreakableBlock
 	}
 	
 	public override bool CanBeBouncer() {
-		if(MidGame.GetCurrentGameMode().goalType == 5) {
+		if(MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_BREAK_SPACE_BLOCK) {
 			return false;
 		} else {
 			return true;

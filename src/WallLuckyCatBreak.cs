@@ -443,7 +443,7 @@ public sealed class WallLuckyCatBreak : WallBreakableBlock
             FxInfoPack.staticPack.startScale = 4f;
             FxInfoPack.staticPack.endScale = 4f;
             FlashObj.LaunchGroupSpread(1);
-            PigGameObj.PlaySoundRand(17, 4);
+            PigGameObj.PlaySoundRand(MidGame.GLASS_BREAK1_SOUND, 4);
 
             ClearYellowBall();
             if (shapeType == ANIMS_BALLS)
@@ -640,7 +640,7 @@ public sealed class WallLuckyCatBreak : WallBreakableBlock
     public override bool CanBeBouncer()
     {
         // Goal type 5 stops this block from acting as a bouncer.
-        if (MidGame.GetCurrentGameMode().goalType == 5)
+        if (MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_BREAK_SPACE_BLOCK)
         {
             return false;
         }

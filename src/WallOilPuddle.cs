@@ -247,7 +247,7 @@ public sealed class WallOilPuddle : WallBlock
 		// Only the first four scrubs are recorded for goal type 25; later scrubs still score for
 		// the player but are not stored.
 		int mi = MidGame.CurrentLevel().gameMode.breakCount;
-		if( MidGame.CurrentLevel().gameMode.goalType == 25 
+		if( MidGame.CurrentLevel().gameMode.goalType == LevelObj.GOAL_SCRUB_FLOOR 
 			&& mi < 4)
 		{
 			// The cast rests on goal type 25 always being a GameModeScrubFloor.
@@ -296,7 +296,7 @@ public sealed class WallOilPuddle : WallBlock
 			SetState(STATE_FADING);
 			LaunchOilDrips();
 			if(this.OnScreen())
-				PigGameObj.PlaySoundRand(360, 2);
+				PigGameObj.PlaySoundRand(MidGame.SCRUB_BRUSH_SOUND1, 2);
 			return true;
 		}
 		return false;

@@ -318,7 +318,7 @@ public sealed class WallPillBugPin : WallBlock
 				// Knocked-over is handled in a single frame: it spawns its replacement and moves
 				// on to reset right away.
 				this.angle += step;
-				PigGameObj.PlaySoundRand(314, 3);
+				PigGameObj.PlaySoundRand(MidGame.BOWLING_PIN_HIT1_SOUND, 3);
 				// One time in four the pin is replaced by a live bug thrown off by the knocker;
 				// otherwise it becomes a sliding bowling pin that keeps the hit velocity.
 				if ((float)CalnoLioBase.Rand.NextDouble() <= 0.25f)
@@ -419,7 +419,7 @@ public sealed class WallPillBugPin : WallBlock
 			if (bumpPlayer.IsBoostingAttack() && bumpPlayer.GetVelocity().length() > 0.2f && this.bumpTimer.isReady())
 			{
 				this.bumpTimer.reset();
-				PigGameObj.PlaySound(317);
+				PigGameObj.PlaySound(MidGame.BOWLING_PIN_WOBBLE_SOUND);
 				this.shakeSize = 20f;
 				this.totalTime = 0f;
 				PigGameObj.scrapVec1.set(bumpPlayer.pos);

@@ -314,7 +314,7 @@ public sealed class WallPlayingCardBlock : WallBlock
 			// Any transfer object found at the target is moved to the source card, so the two swap
 			// places with the player.
 			playerToTrans.TransferPosSet(this.pos);
-			PigGameObj.PlaySound(254);
+			PigGameObj.PlaySound(MidGame.CARD_WARP_SOUND);
 			this.LaunchWarpSparkles(playerToTrans.pos, 20, 1f);
 			if (pigGameObj != null)
 			{

@@ -180,7 +180,7 @@ using System.IO;
         public void Launch(Vec2 spawnPos, float newAngle, int newShapeType)
         {
             // Respawn is only allowed when the level's goal type is 17.
-            this.canRespawn = (MidGame.CurrentLevel().GoalType() == 17);
+            this.canRespawn = (MidGame.CurrentLevel().GoalType() == LevelObj.GOAL_WORLD_MAP);
             this.Spawn();
             // Kept so a respawned cat comes back with the polarity it was launched with.
             this.originalShapeType = newShapeType;
@@ -395,7 +395,7 @@ using System.IO;
                 FxInfoPack.staticPack.startScale = 4f;
                 FxInfoPack.staticPack.endScale = 4f;
                 FlashObj.LaunchGroupSpread(1);
-                PigGameObj.PlaySoundRand(17, 4);
+                PigGameObj.PlaySoundRand(MidGame.GLASS_BREAK1_SOUND, 4);
                 // Only a bad cat makes a damaging explosion.
                 if (this.shapeType == 7)
                 {
@@ -550,7 +550,7 @@ using System.IO;
         public override bool CanBeBouncer()
         {
             // Never acts as a bouncer in goal type 5.
-            return MidGame.GetCurrentGameMode().goalType != 5;
+            return MidGame.GetCurrentGameMode().goalType != LevelObj.GOAL_BREAK_SPACE_BLOCK;
         }
         private static string[] editorNames = new string[]{ "shapeType" };
         public override string SaveEditorData(string saveStr, bool verbose)

@@ -774,7 +774,7 @@ public sealed class WallSpaceBigBlock : WallBreakableBlock
 				FlashObj.LaunchGroupSpread(1);
 			}
 			
-			PlaySoundRand(17, 4);
+			PlaySoundRand(MidGame.GLASS_BREAK1_SOUND, 4);
 			
 			ClearYellowBall();
 			if(hasBalls)
@@ -1254,7 +1254,7 @@ public sealed class WallSpaceBigBlock : WallBreakableBlock
 				bumpTimer.reset();
 				
 				
-				PlaySound(285);
+				PlaySound(MidGame.CRATE_BANG_SOUND);
 				
 				shakeSize = 13;
 				totalTime = 0;
@@ -1393,7 +1393,7 @@ public sealed class WallSpaceBigBlock : WallBreakableBlock
 
 	public override bool CanBeBouncer()
 	{
-		if(MidGame.GetCurrentGameMode().goalType == 5)
+		if(MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_BREAK_SPACE_BLOCK)
 		{
 			return false;
 		}

@@ -160,7 +160,7 @@ public sealed class WallSpeedStop : WallBlock
 			}
 			if (!WallSpeedStop.changeSoundPlayed && this.OnScreen() && MidGame.staticMidGame.LevelGameplayRunning())
 			{
-				PigGameObj.PlaySound(290);
+				PigGameObj.PlaySound(MidGame.BOOST_COLUMN_RISE_SOUND);
 				WallSpeedStop.changeSoundPlayed = true;
 			}
 			// Raised blocks collision; both lowered states turn collision off.
@@ -182,7 +182,7 @@ public sealed class WallSpeedStop : WallBlock
 			}
 			if (!WallSpeedStop.changeSoundPlayed && this.OnScreen() && MidGame.staticMidGame.LevelGameplayRunning())
 			{
-				PigGameObj.PlaySound(291);
+				PigGameObj.PlaySound(MidGame.BOOST_COLUMN_LOWER_SOUND);
 				WallSpeedStop.changeSoundPlayed = true;
 			}
 			this.CollOn(false);

@@ -281,7 +281,7 @@ public sealed class WallSquashBlock : WallBlock
                 // movement before it disappears.
                 CollOn(false);
                 float vol = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
-                PigGameObj.PlaySoundRand(123, 3, vol);
+                PigGameObj.PlaySoundRand(MidGame.FRUIT_SMASH1_SOUND, 3, vol);
                 witherTimer.reset();
                 shakePos.set(shakeSize);
                 totalTime = 0;

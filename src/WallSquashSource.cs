@@ -192,7 +192,7 @@ public sealed class WallSquashSource : WallBreakableBlock
             // The progress save happens before SetDeleted so a goalType 17 level can restore it as
             // already broken. The deleted check above keeps a second hit from saving or playing
             // effects again.
-            if(currentLevel.goalType == 17)
+            if(currentLevel.goalType == LevelObj.GOAL_WORLD_MAP)
             {
                 MidGame.playerProgress.ActivatedObjectSave(GetID(), MidGame.CurrentLevel().levelFileName);
             }
@@ -243,7 +243,7 @@ public sealed class WallSquashSource : WallBreakableBlock
             FxInfoPack.staticPack.endScale = 4;
             FlashObj.LaunchGroupSpread(1);
 
-            PigGameObj.PlaySoundRand(123, 3);
+            PigGameObj.PlaySoundRand(MidGame.FRUIT_SMASH1_SOUND, 3);
 
             return true;
         }
@@ -262,7 +262,7 @@ public sealed class WallSquashSource : WallBreakableBlock
         switch (currentState)
         {
             case STATE_INIT:
-                if (currentLevel.goalType == 17)
+                if (currentLevel.goalType == LevelObj.GOAL_WORLD_MAP)
                 {
                     // Waits until game data has loaded or 1800 ms have passed before checking
                     // saved progress, so a late load cannot leave a broken source standing.

@@ -622,7 +622,7 @@ public sealed class WallSteinBlock : WallBreakableBlock
 					FxDecalsGeneral.LaunchNew();
 				}
 			}
-			PigGameObj.PlaySoundRand(17, 4);
+			PigGameObj.PlaySoundRand(MidGame.GLASS_BREAK1_SOUND, 4);
 			ClearYellowBall();
 			if (shapeType == 8)
 			{
@@ -770,7 +770,7 @@ public sealed class WallSteinBlock : WallBreakableBlock
 			{
 				if (hitBlock.classType == 64 && OnScreen())
 				{
-					PigGameObj.PlaySound(387, 0.5f);
+					PigGameObj.PlaySound(MidGame.BEER_HIT_SOUND1, 0.5f);
 				}
 				// A solid hit (flag 8) puts the block back at its previous position before
 				// snapping, so it never rests overlapping the wall.
@@ -844,7 +844,7 @@ public sealed class WallSteinBlock : WallBreakableBlock
 
 	public override bool CanBeBouncer()
 	{
-		if (MidGame.GetCurrentGameMode().goalType == 5)
+		if (MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_BREAK_SPACE_BLOCK)
 		{
 			return false;
 		}
