@@ -344,7 +344,7 @@ public class WallStrawBlock : WallBlock {
                         // least two frames without suction, and the value is kept at 2 while
                         // suction continues.
                         if (wasPlayerSucking <= 0 && OnScreen()) {
-                            PlaySound(554);
+                            PlaySound(MidGame.STRAW_STUCK_START_SOUND);
                         }
                         if (wasPlayerSucking < 2) {
                             wasPlayerSucking = 2;
@@ -415,7 +415,7 @@ public class WallStrawBlock : WallBlock {
             AddHoldingObj(bumpBall.specialAttribute, -1);
         }
         bumpBall.SetDeleted();
-        PlaySound(120);
+        PlaySound(MidGame.STRAW_SUCK_BALL_SOUND);
     }
 
     /// <summary>
@@ -726,7 +726,7 @@ public class WallStrawBlock : WallBlock {
             WallSpaceBigBlock.SpawnOtherBalls(exitPos, exitAng, null, true, transitBallAttr, this, 1, holdingAttr);
         }
         RemoveHoldingObj();
-        PlaySound(121);
+        PlaySound(MidGame.STRAW_SPIT_BALL_SOUND);
     }
 
     /// <summary>

@@ -79,7 +79,7 @@ public sealed class WallSushiGrass : WallBlock
           if (MidGame.MultiplayerActive())
             volume = 1f;
           if (this.OnScreen())
-            PigGameObj.PlaySound(238, volume);
+            PigGameObj.PlaySound(MidGame.SUSHI_GRASS_BOUNCE_SOUND, volume);
         }
         this.PlayAnim(WallSushiGrass.ANIMS_BOUNCE, this.playSpeed);
         break;

@@ -78,7 +78,7 @@ public sealed class WallSushiGrassCorner : WallBlock
           if (MidGame.MultiplayerActive())
             volume = 1f;
           if (this.OnScreen())
-            PigGameObj.PlaySound(238, volume);
+            PigGameObj.PlaySound(MidGame.SUSHI_GRASS_BOUNCE_SOUND, volume);
         }
         this.PlayAnim(WallSushiGrassCorner.ANIMS_BOUNCE, this.playSpeed);
         break;

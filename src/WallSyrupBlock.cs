@@ -233,7 +233,7 @@ public sealed class WallSyrupBlock : WallBlock
     if (bumpPlayer.IsScrubbing())
     {
       if (this.currentAnimation.AnimIndex() != 7 && this.OnScreen())
-        PigGameObj.PlaySoundRand(360, 2);
+        PigGameObj.PlaySoundRand(MidGame.SCRUB_BRUSH_SOUND1, 2);
       this.CoveredSideAdd(index);
     }
     else if (this.CoveredSideCanHit(index))
@@ -256,7 +256,7 @@ public sealed class WallSyrupBlock : WallBlock
       if (scrubSpongeBall.IsScrubbing())
       {
         if (this.currentAnimation.AnimIndex() != 7 && this.OnScreen())
-          PigGameObj.PlaySoundRand(360, 2);
+          PigGameObj.PlaySoundRand(MidGame.SCRUB_BRUSH_SOUND1, 2);
         ScrubSpongeBall.MakeScrubBubbles(this.pos);
         this.CoveredSideAdd(index);
       }

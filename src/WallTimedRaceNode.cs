@@ -64,7 +64,7 @@ public sealed class WallTimedRaceNode : WallBlock
                 Scale(defaultScale);
                 break;
             case 3:
-                PigGameObj.PlaySoundRand(6, 3);
+                PigGameObj.PlaySoundRand(MidGame.STAR_GRAB1_SOUND, 3);
                 SetColor(1f, 1f, 1f, 1f);
                 // Resetting nextFxTimer here makes the hand-off trail start on a fresh interval.
                 nextFxTimer.reset();
@@ -377,7 +377,7 @@ public sealed class WallTimedRaceNode : WallBlock
                     }
                     if (currentStateTime >= flyTimeMS)
                     {
-                        PigGameObj.PlaySound(512);
+                        PigGameObj.PlaySound(MidGame.TIMED_NODE_BUZZER_SOUND);
                         ExplodeDieFX();
                         SetState(10);
                     }

@@ -286,7 +286,7 @@ public sealed class WallToiletObj : WallBreakableBlock
         FxInfoPack.staticPack.startScale = 4f;
         FxInfoPack.staticPack.endScale = 4f;
         FlashObj.LaunchGroupSpread(1);
-        PigGameObj.PlaySoundRand(17, 4);
+        PigGameObj.PlaySoundRand(MidGame.GLASS_BREAK1_SOUND, 4);
         return true;
     }
 
@@ -322,7 +322,7 @@ public sealed class WallToiletObj : WallBreakableBlock
     /// </summary>
     public void DrawEasyViewSymbol()
     {
-        if (MidGame.CurrentLevel().GoalType() == 27)
+        if (MidGame.CurrentLevel().GoalType() == LevelObj.GOAL_DEFEND_TOILET)
         {
             if (MidGame.gameCampaign == 0)
             {

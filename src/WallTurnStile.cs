@@ -41,7 +41,7 @@ public sealed class WallTurnStile : WallBlock
 		case 0:
 			break;
 		case 1:
-			PigGameObj.PlaySoundRand(32, 3);
+			PigGameObj.PlaySoundRand(MidGame.TURNSTILE1_SOUND, 3);
 			break;
 		}
 	}

@@ -643,7 +643,7 @@ public sealed class WallUnlockTube : WallBlock
 							// min volume when offscreen
 							volume = soundVolumeMin;
 						}
-						PlaySound(275, volume);
+						PlaySound(MidGame.SPACE_DOOR_CLANK_SOUND, volume);
 					}
 
 					SetState(STATE_VISIBLE);

@@ -227,7 +227,7 @@ public sealed class WallWasabiBlock : WallBlock
 
 			if(damageInfo.HasDamage(4))
 			{
-				PlaySoundRand(24, 2);
+				PlaySoundRand(MidGame.ASTEROID_HIT1_SOUND, 2);
 			}
 			return(Explode());
 		}
@@ -522,7 +522,7 @@ public sealed class WallWasabiBlock : WallBlock
 							if(OnScreen())
 							{
 								var volume = GetVolumeFromPos(MidGame.CurrentPlayer().pos, 200 * 6, 200);
-								PlaySound(330, volume);
+								PlaySound(MidGame.WASABI_SPIT_SOUND, volume);
 							}
 						}
 					}

@@ -135,7 +135,7 @@ public sealed class WallWaterGeyser : WallBlock
                     }
                     if (this.OnScreen())
                     {
-                        PigGameObj.PlaySound(238, volume);
+                        PigGameObj.PlaySound(MidGame.SUSHI_GRASS_BOUNCE_SOUND, volume);
                     }
                 }
                 // Every entry to state 1 in this story state advances the credits, including
@@ -264,7 +264,7 @@ public sealed class WallWaterGeyser : WallBlock
             if (bumpPlayer.StartJumpWaterGeyser(PigGameObj.scrapVec1, bumpPlayer.pos) && this.OnScreen())
             {
                 float volume = GetVolumeFromPos(MidGame.CurrentPlayer().pos, 1000f, 50f);
-                PigGameObj.PlaySoundRand(331, 2, volume);
+                PigGameObj.PlaySoundRand(MidGame.BARF_BALL_SPLASH1_SOUND, 2, volume);
             }
             if (this.currentState != 1)
             {
@@ -284,7 +284,7 @@ public sealed class WallWaterGeyser : WallBlock
                 if (this.OnScreen())
                 {
                     float volume = GetVolumeFromPos(MidGame.CurrentPlayer().pos, 1000f, 50f);
-                    PigGameObj.PlaySoundRand(331, 2, volume);
+                    PigGameObj.PlaySoundRand(MidGame.BARF_BALL_SPLASH1_SOUND, 2, volume);
                 }
                 if (this.currentState != 1)
                 {

@@ -183,7 +183,7 @@ public sealed class WallWheat : WallBreakableBlock
 			// count so the smaller flash fires either way.
 			if (ballCountLaunch > 0)
 			{
-				PigGameObj.PlaySoundRand(123, 3);
+				PigGameObj.PlaySoundRand(MidGame.FRUIT_SMASH1_SOUND, 3);
 			}
 			BallRelease();
 			break;
@@ -659,7 +659,7 @@ public sealed class WallWheat : WallBreakableBlock
 			}
 			// The release happens before SetState(1), which also clears the count.
 			BallRelease();
-			PigGameObj.PlaySoundRand(123, 3);
+			PigGameObj.PlaySoundRand(MidGame.FRUIT_SMASH1_SOUND, 3);
 			PigGameObj.lineStartPos.set(pos);
 			PigGameObj.lineEndPos.set(pos);
 			SetState(1);

@@ -128,7 +128,7 @@ public sealed class WinScreen : PigMenu
 			MidGame.staticMidGame.setCurrentMenu(this);
 		}
 		MidGame.GetCurrentGameMode().FailureReset();
-		PigGameObj.PlaySound(110);
+		PigGameObj.PlaySound(MidGame.LEVEL_END_SOUND);
 	}
 
 	public override void SetState(int newState)
@@ -211,11 +211,11 @@ public sealed class WinScreen : PigMenu
 		case 10:
 			if (this.singlePlayerFailure)
 			{
-				PigGameObj.PlaySound(117);
+				PigGameObj.PlaySound(MidGame.CROWD_BOOH_SOUND);
 			}
 			else
 			{
-				PigGameObj.PlaySound(0);
+				PigGameObj.PlaySound(MidGame.CROWD_SOUND);
 			}
 			break;
 		case 14:
@@ -527,15 +527,15 @@ public sealed class WinScreen : PigMenu
 		if (this.singlePlayerFailure)
 		{
 			int goalType = MidGame.CurrentLevel().gameMode.goalType;
-			if (goalType == 16)
+			if (goalType == LevelObj.GOAL_YELLOW_BALL_TIMED)
 			{
 				PigGameBase.fontDrawer.AppendLocal("TIME'S UP!");
 			}
-			else if (goalType == 19)
+			else if (goalType == LevelObj.GOAL_ALL_BALLS_HEALTH)
 			{
 				PigGameBase.fontDrawer.AppendLocal("TOO MUCH DAMAGE!");
 			}
-			else if (goalType == 28)
+			else if (goalType == LevelObj.GOAL_DEFEAT_BOSS)
 			{
 				PigGameBase.fontDrawer.AppendLocal("TOO MUCH DAMAGE!");
 			}
@@ -591,7 +591,7 @@ public sealed class WinScreen : PigMenu
 		}
 		// This adds to the failure text still in the font buffer, so both lines draw together 80
 		// lower.
-		if (this.singlePlayerFailure && MidGame.GetCurrentGameMode().goalType == 3)
+		if (this.singlePlayerFailure && MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_TIMER)
 		{
 			PigGameBase.fontDrawer.AppendLocal("OUT OF TIME");
 			PigGameObj.scrapDrawVec1.y += 80f;

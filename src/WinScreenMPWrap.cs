@@ -132,7 +132,7 @@ public sealed class WinScreenMPWrap : PigMenu
             MidGame.staticMidGame.setCurrentMenu(this);
         }
         MidGame.GetCurrentGameMode().FailureReset();
-        PigGameObj.PlaySound(110);
+        PigGameObj.PlaySound(MidGame.LEVEL_END_SOUND);
     }
 
     public override void SetState(int newState)
@@ -194,11 +194,11 @@ public sealed class WinScreenMPWrap : PigMenu
                 // A single player failure plays a different sound for the 4th place reveal.
                 if (singlePlayerFailure)
                 {
-                    PigGameObj.PlaySound(117);
+                    PigGameObj.PlaySound(MidGame.CROWD_BOOH_SOUND);
                 }
                 else
                 {
-                    PigGameObj.PlaySound(0);
+                    PigGameObj.PlaySound(MidGame.CROWD_SOUND);
                 }
                 break;
             case WinScreenMPWrap.STATE_SHOW:

@@ -204,7 +204,7 @@ public sealed class WorldNodeWarp : WallBlock
 				connectLevelObj = MidGame.CurrentMapNew();
 			}
 			MidGame.staticMidGame.BeginFirstWorldMapFile(connectLevelObj, null);
-			PigGameObj.PlaySound(225);
+			PigGameObj.PlaySound(MidGame.TUBE_TRANSFER_SOUND1);
 			lastLevelNodeIndex = nodeIndex;
 			lastActiveLevel = connectLevelObj;
 			// Zero or a negative id (the default is -1) skips placing the player at a connect

@@ -459,7 +459,7 @@ public sealed class WorldBillboard : WallBlock {
             GameMode gameMode = MidGame.CurrentLevel().gameMode;
             // Goal type 17 is the one whose game mode is cast to GameModeWorldMap here. Under any
             // other goal, no text is drawn.
-            if (gameMode.goalType == 17) {
+            if (gameMode.goalType == LevelObj.GOAL_WORLD_MAP) {
                 GameModeWorldMap gameModeWorldMap = (GameModeWorldMap)gameMode;
                 // This shows the world's pearl target until the player's total reaches it, then
                 // the localized "OPEN!".

@@ -112,7 +112,7 @@ public class YetiArmBase : PillBugBase
 		{
 			ExplosionBig.LaunchObj(this, pos);
 			PigGameBase.camera2D.CameraShake(250f, 20f);
-			PlaySoundRand(453, 2, 1f);
+			PlaySoundRand(MidGame.BIG_EXPLODE_SOUND1, 2, 1f);
 			SetState(243);
 		}
 	}

@@ -111,7 +111,7 @@ public sealed class YetiBoss : PillBugBase
 			}
 			if (currentState == 317)
 			{
-				PigGameObj.PlaySound(604);
+				PigGameObj.PlaySound(MidGame.YETI_ANGRY);
 				// Hands are stored in pairs per stage, so attackStage * 2 counts every hand opened
 				// so far. armsList holds 6 entries, so this assumes attackStage is at most 3.
 				for (int i = 0; i < this.attackStage * 2; i++)
@@ -126,7 +126,7 @@ public sealed class YetiBoss : PillBugBase
 			}
 			if (currentState == 330)
 			{
-				PigGameObj.PlaySound(607);
+				PigGameObj.PlaySound(MidGame.YETI_HURT_MOAN);
 				this.faceAnim = this.anims[4];
 				this.faceAnim.PlayAnim(1f);
 				return;
@@ -624,7 +624,7 @@ public sealed class YetiBoss : PillBugBase
 				if (!otherBallObj.isJumping() && otherBallObj.oldJumpPosZ > 0f)
 				{
 					float volumeFromPos = base.GetVolumeFromPos(MidGame.CurrentPlayer().pos, 400f, 30f);
-					PigGameObj.PlaySound(400, volumeFromPos);
+					PigGameObj.PlaySound(MidGame.BALL_JUMP_SOUND1, volumeFromPos);
 					if (!this.watchedBomb)
 					{
 						this.myYetiDean.DoCameraWait();
@@ -708,7 +708,7 @@ public sealed class YetiBoss : PillBugBase
 			FxInfoPack.staticPack.startScale = 4f;
 			FxInfoPack.staticPack.endScale = 4f;
 			FlashObj.LaunchGroupSpread(1);
-			PigGameObj.PlaySoundRand(17, 4);
+			PigGameObj.PlaySoundRand(MidGame.GLASS_BREAK1_SOUND, 4);
 		}
 	}
 

@@ -312,29 +312,29 @@ public sealed class YetiDean : PillBugBase
 			this.PlayAnim(YetiDean.ANIMS_OUTSIDE_STAND, this.playSpeed);
 			break;
 		case 601:
-			PigGameObj.PlaySound(602);
+			PigGameObj.PlaySound(MidGame.DEAN_JUMP);
 			this.PlayAnim(YetiDean.ANIMS_JUMP_IDLE, this.playSpeed);
 			break;
 		case 602:
-			PigGameObj.PlaySound(603);
+			PigGameObj.PlaySound(MidGame.DEAN_LAND);
 			this.PlayAnim(YetiDean.ANIMS_OUTSIDE_STAND, this.playSpeed);
 			break;
 		case 603:
-			PigGameObj.PlaySound(608);
+			PigGameObj.PlaySound(MidGame.YETI_BRAINS_OPEN_START);
 			this.PlayAnim(YetiDean.ANIMS_OUTSIDE_REACH_DOWN, this.playSpeed);
 			break;
 		case 604:
-			PigGameObj.PlaySound(609);
+			PigGameObj.PlaySound(MidGame.YETI_BRAINS_OPEN);
 			// Only this state and 609 call into the boss, and both assume yetiBoss is set.
 			YetiDean.yetiBoss.FlipUpSkull(false);
 			this.PlayAnim(YetiDean.ANIMS_OUTSIDE_PULL_UP, this.playSpeed);
 			break;
 		case 605:
-			PigGameObj.PlaySound(602);
+			PigGameObj.PlaySound(MidGame.DEAN_JUMP);
 			this.PlayAnim(YetiDean.ANIMS_JUMP_IDLE, this.playSpeed);
 			break;
 		case 606:
-			PigGameObj.PlaySound(613);
+			PigGameObj.PlaySound(MidGame.DEAN_JUMP_IN_BRAINS);
 			this.PlayAnim(YetiDean.ANIMS_JUMP_IDLE, this.playSpeed);
 			break;
 		case 625:
@@ -355,7 +355,7 @@ public sealed class YetiDean : PillBugBase
 			this.PlayAnim(YetiDean.ANIMS_PLUNGE_HANDS_DOWN, this.playSpeed);
 			break;
 		case 609:
-			PigGameObj.PlaySoundRand(610, 3);
+			PigGameObj.PlaySoundRand(MidGame.YETI_BRAINS_MOVE1, 3);
 			YetiDean.yetiBoss.SetPlungeIntro();
 			this.PlayAnim(YetiDean.ANIMS_SQUEEZE_HANDS_IN, this.playSpeed);
 			break;
