@@ -18,9 +18,7 @@ public sealed partial class MidGame : PigGameBase
 		// sound, re-registering the ones that were already added.
 		if (loadOtherSoundsComplete == false)
 		{
-			// This entry passes a literal id instead of a named constant. Its number must stay in
-			// step with whatever code plays the fall whistle by this id.
-			soundManager.addSound(26, "sound/fallwhistle1");
+			soundManager.addSound(MidGame.FALL_WHISTLE1_SOUND, "sound/fallwhistle1");
 			soundManager.addSound(MidGame.FALL_WHISTLE2_SOUND, "sound/fallwhistle2");
 			soundManager.addSound(MidGame.ICECREAM_HIT1_SOUND, "sound/icecreamhit1");
 			soundManager.addSound(MidGame.ICECREAM_HIT2_SOUND, "sound/icecreamhit2");
@@ -46,9 +44,7 @@ public sealed partial class MidGame : PigGameBase
 			soundManager.addSound(MidGame.PIG_HAPPY3_SOUND, "sound/pighappy3");
 			soundManager.addSound(MidGame.PIG_HAPPY4_SOUND, "sound/pighappy4");
 			soundManager.addSound(MidGame.PIG_HAPPY5_SOUND, "sound/pighappy5");
-			// Another literal id. Changing either this number or the constant used to play the
-			// annoyed sound breaks the link between them.
-			soundManager.addSound(60, "sound/pigannoyed1");
+			soundManager.addSound(MidGame.PIG_ANNOYED1_SOUND, "sound/pigannoyed1");
 			soundManager.addSound(MidGame.PIG_ANNOYED2_SOUND, "sound/pigannoyed2");
 			soundManager.addSound(MidGame.PIG_ANNOYED3_SOUND, "sound/pigannoyed3");
 			// The same clip is also registered under DISGUISE_CHANGE_SOUND below. Replacing this
@@ -446,10 +442,10 @@ public sealed partial class MidGame : PigGameBase
 			soundManager.addSound(MidGame.EDITOR_GRAB_SOUND, "sound/editorGrabObject");
 			soundManager.addSound(MidGame.EDITOR_INCREASE_SOUND, "sound/editorIncreaseObjects");
 			soundManager.addSound(MidGame.EDITOR_NEXT_OBJECT_SOUND, "sound/editorNextObject");
-			// This entry and the next both pass the literal id 631, each with a different path.
+			// This entry and the next both register id 631 (both constants are 631), each with a different path.
 			// Which clip ends up behind 631 depends on how addSound treats a repeated id.
-			soundManager.addSound(631, "sound/editorPreviousObject");
-			soundManager.addSound(631, "sound/editorPlaceObject");
+			soundManager.addSound(MidGame.EDITOR_PREVIOUS_OBJECT_SOUND, "sound/editorPreviousObject");
+			soundManager.addSound(MidGame.EDITOR_PLACE_OBJECT_SOUND, "sound/editorPlaceObject");
 			soundManager.addSound(MidGame.EDITOR_MENU_OPEN_SOUND, "sound/editorMenuOpen");
 			soundManager.addSound(MidGame.EDITOR_MENU_CLOSE_SOUND, "sound/editorMenuClose");
 			soundManager.addSound(MidGame.EDITOR_PALETTE_OPEN_SOUND, "sound/editorPaletteOpen");
