@@ -83,7 +83,7 @@ public sealed class AimBall: BallGrabObj
 	public override float SuctionBallMag()
 	{
 		// Only balls in state 0 return a suction magnitude; spat balls in state 1 return zero.
-		if (currentState == 0)
+		if (currentState == STATE_IDLE)
 		{
 			return suctionBallMag;
 		}
@@ -134,12 +134,12 @@ public sealed class AimBall: BallGrabObj
 		  if (spit)
 		  {
 		     vel.multiply(spitSpeed);
-		     SetState(1);
+		     SetState(STATE_SPIT);
 		  }
 		  else
 		  {
 		     vel.multiply(flySpeed);
-		     SetState(0);
+		     SetState(STATE_IDLE);
 		  }
 		  
 		  // Each launch starts one frame after the previous one, wrapping to 0, so consecutive
@@ -212,7 +212,7 @@ public sealed class AimBall: BallGrabObj
 			
 			switch (currentState)
 			{
-				case 1:
+				case STATE_SPIT:
 					if (currentStateTime > BallGrabObj.lastSpitterTime)
 					{
 						lastSpitterObj = null;
@@ -220,11 +220,11 @@ public sealed class AimBall: BallGrabObj
 					
 					if (currentStateTime > BallGrabObj.spitFlyFastTime)
 					{
-						SetState(0);
+						SetState(STATE_IDLE);
 					}
 				break;
 				
-				case 0:
+				case STATE_IDLE:
 					if (currSpeed > flySpeed)
 					{
 						currSpeed = MathHelp.Decel(currSpeed, f1, kf);
@@ -237,7 +237,7 @@ public sealed class AimBall: BallGrabObj
 				
 				// While held, the ball sits 20 units times scale.x ahead of the eater's head,
 				// along the eater's angle.
-				case 5:
+				case STATE_CAPTURED:
 					scrapVec1.set(scale.x * 20f, 0f);
 					
 					MathHelp.RotateVector(scrapVec1,  MathHelp.toRadians(eaterPlayer.angle));
@@ -252,7 +252,7 @@ public sealed class AimBall: BallGrabObj
 			if (!deleted)
 			{
 				// Lifetime does not run down while the ball is held in state 5.
-				if (currentState != 5)
+				if (currentState != STATE_CAPTURED)
 				{
 					lifeTime -= f1;
 					

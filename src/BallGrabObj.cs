@@ -37,7 +37,7 @@ public class BallGrabObj : BallObj
 			return;
 		// State 5 is held: speed and velocity are zeroed, and collision stays on only while a
 		// player is the eater.
-		case 5:
+		case STATE_CAPTURED:
 			this.currSpeed = 0f;
 			this.vel.set(0f);
 			if (this.eaterPlayer == null)
@@ -45,7 +45,7 @@ public class BallGrabObj : BallObj
 				this.CollOn(false);
 			}
 			return;
-		case 1:
+		case STATE_SPIT:
 			this.CollOn(true);
 			// When the ball can't be spit forward, it restarts from the eater's position and
 			// reverses at a tenth of its speed, e.g. a velocity of (0.5, 0) becomes (-0.05, 0).
@@ -67,11 +67,11 @@ public class BallGrabObj : BallObj
 	}
 	public override bool IsSpitting()
 	{
-		return this.currentState == 1;
+		return this.currentState == STATE_SPIT;
 	}
 	public bool IsScrubbing()
 	{
-		return this.currentState == 1 || this.currentState == 5;
+		return this.currentState == STATE_SPIT || this.currentState == STATE_CAPTURED;
 	}
 	public override void SetDeleted()
 	{
@@ -138,11 +138,11 @@ public class BallGrabObj : BallObj
 		this.vel.multiply(this.newMaxSpeed);
 		if (spitFromAttacked)
 		{
-			this.SetState(0);
+			this.SetState(STATE_IDLE);
 		}
 		else
 		{
-			this.SetState(1);
+			this.SetState(STATE_SPIT);
 		}
 		this.lastSpitterObj = spitterObj;
 		this.originalSpitterObj = spitterObj;
@@ -151,7 +151,7 @@ public class BallGrabObj : BallObj
 	{
 		// A held ball can be taken by another eater only after capturedFirstTime has passed in
 		// state 5; any other state allows it at once.
-		if (this.currentState != 5 || this.currentStateTime > this.capturedFirstTime)
+		if (this.currentState != STATE_CAPTURED || this.currentStateTime > this.capturedFirstTime)
 		{
 			if (this.eaterPlayer != null)
 			{
@@ -163,16 +163,16 @@ public class BallGrabObj : BallObj
 			// angleOfs keeps the ball's turn relative to the new eater so it doesn't snap when
 			// matchPlayerAngle is set.
 			this.angleOfs = this.angle - newEaterPlayer.angle;
-			this.SetState(5);
+			this.SetState(STATE_CAPTURED);
 			return true;
 		}
 		return false;
 	}
 	public override void DisconnectCapturedBall()
 	{
-		if (this.currentState != 1)
+		if (this.currentState != STATE_SPIT)
 		{
-			this.SetState(0);
+			this.SetState(STATE_IDLE);
 		}
 		if (this.eaterPlayer != null)
 		{
@@ -219,7 +219,7 @@ public class BallGrabObj : BallObj
 		}
 		// Wall tests are skipped while held, since the carry position follows the eater each
 		// frame.
-		if (this.currentState != 5)
+		if (this.currentState != STATE_CAPTURED)
 		{
 			if (this.vel.isZero())
 			{

@@ -444,7 +444,7 @@ public sealed class BalloonBall : BallGrabObj
 	public void TestWalls ()
 	{
 		// State 5 is the captured state; walls are not tested while held.
-		if (currentState != 5) {
+		if (currentState != STATE_CAPTURED) {
 			collVec4.set (kh);
 			UpdateIgnoreList ();
 			if (vel.isZero ()) {
@@ -739,7 +739,7 @@ public sealed class BalloonBall : BallGrabObj
 				break;
 			// State 5 is the captured state; a string stretched past tension length makes the
 			// holder let go.
-			case 5:
+			case STATE_CAPTURED:
 				if (tetheredObj != null) {
 					if (OwnerDistFinder () >= TENSION_LENGTH) {
 						if (eaterPlayer != null) {

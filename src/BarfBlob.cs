@@ -511,7 +511,7 @@ public sealed class BarfBlob : BallObj
 
 	public override void Draw()
 	{
-		if (currentState != 8)
+		if (currentState != STATE_JUMPING)
 		{
 			// Trail is drawn two hit radii behind the blob, stretched along its path and at 35%
 			// alpha.

@@ -102,7 +102,7 @@ public sealed class BeerBall : BallGrabObj
 
     public override float GetMyBallScale()
     {
-        if (currentState == 5 && specialOwnerObj != null)
+        if (currentState == STATE_CAPTURED && specialOwnerObj != null)
         {
             return ballScale * capturedScaleMod;
         }
@@ -174,7 +174,7 @@ public sealed class BeerBall : BallGrabObj
             case STATE_DYING:
                 CollOn(false);
                 break;
-            case 0:
+            case STATE_IDLE:
                 CollOn(true);
                 break;
             case STATE_SPAWNING:
@@ -225,12 +225,12 @@ public sealed class BeerBall : BallGrabObj
         if (spit)
         {
             vel.multiply(spitSpeed);
-            SetState(1);
+            SetState(STATE_SPIT);
         }
         else
         {
             vel.multiply(flySpeed);
-            SetState(0);
+            SetState(STATE_IDLE);
         }
         // Each new mug starts on the next frame in turn, wrapping at the current anim's frame
         // count.
@@ -510,7 +510,7 @@ public sealed class BeerBall : BallGrabObj
                     SetDeleted();
                     MakeFlash();
                     break;
-                case 1:
+                case STATE_SPIT:
                     // After 500 units the spitter is no longer credited. After 800 the mug drops
                     // to normal flight, and until then its speed is capped at bigSpitSpeed plus
                     // spitterSpeed.
@@ -520,7 +520,7 @@ public sealed class BeerBall : BallGrabObj
                     }
                     if (currentStateTime > spitFlyFastTime)
                     {
-                        SetState(0);
+                        SetState(STATE_IDLE);
                     }
                     if (currSpeed > BallObj.bigSpitSpeed + spitterSpeed)
                     {
@@ -529,7 +529,7 @@ public sealed class BeerBall : BallGrabObj
                         vel.multiply(currSpeed);
                     }
                     break;
-                case 0:
+                case STATE_IDLE:
                     // Free flight decelerates to a stop at rate barMag. A mug left idle for 30000
                     // units dies.
                     if (currSpeed > 0f)
@@ -554,7 +554,7 @@ public sealed class BeerBall : BallGrabObj
                     else
                     {
                         scale.set(GetMyBallScale());
-                        SetState(0);
+                        SetState(STATE_IDLE);
                     }
                     break;
                 case STATE_ON_BAR:
@@ -598,13 +598,13 @@ public sealed class BeerBall : BallGrabObj
                     // restart it.
                     if (currentStateTime > barFallTime)
                     {
-                        SetState(0);
+                        SetState(STATE_IDLE);
                     }
                     break;
             }
             // The lifetime does not drain while the mug is held in state 5. A zero lifetime never
             // expires.
-            if (!deleted && currentState != 5 && lifeTime > 0f)
+            if (!deleted && currentState != STATE_CAPTURED && lifeTime > 0f)
             {
                 lifeTime -= amt;
                 if (lifeTime <= 0f)
@@ -628,7 +628,7 @@ public sealed class BeerBall : BallGrabObj
         {
             return;
         }
-        if (currentState != 5 || specialOwnerObj == null || specialOwnerDraw)
+        if (currentState != STATE_CAPTURED || specialOwnerObj == null || specialOwnerDraw)
         {
             currentAnim.ClampFrameNum();
             DrawSpriteAnimCameraShadow(currentAnim, 0, PigGameObj.shadowOfsHigh, PigGameObj.shadowAlphaBall, cellWidth, cellHeight);
@@ -648,7 +648,7 @@ public sealed class BeerBall : BallGrabObj
         }
         // In state 8 the mug is drawn raised by its jump height, with a marker at jumpTargetPos
         // drawn only when within one cell of the screen.
-        if (currentState == 8)
+        if (currentState == STATE_JUMPING)
         {
             PigGameObj.PrepScrapDrawVecsCamera(pos, kl, scale, kl);
             currentAnim.Draw(PigGameObj.scrapDrawVec1, angle, origin, PigGameObj.scrapDrawVec2, color);

@@ -66,7 +66,7 @@ public sealed class BirdEgg : BallGrabObj
 	{
 		// While held by a pig the egg is drawn at the captured size; otherwise it uses the plain
 		// shared scale.
-		if (this.currentState == 5 && this.specialOwnerObj != null)
+		if (this.currentState == STATE_CAPTURED && this.specialOwnerObj != null)
 		{
 			return BirdEgg.ballScale * this.capturedScaleMod;
 		}
@@ -107,15 +107,15 @@ public sealed class BirdEgg : BallGrabObj
 		base.SetState(newState);
 		switch (this.currentState)
 		{
-			case 0:
+			case STATE_IDLE:
 				this.PlayAnim(0, this.playSpeed);
 				break;
-			case 1:
+			case STATE_SPIT:
 				this.CollOn(true);
 				break;
 			// Broken state: shards are launched once on entry, then the egg stops, loses collision
 			// and shows the broken frame until Update removes it.
-			case 97:
+			case STATE_BROKEN:
 				this.scaleMod = 1f;
 				PigGameObj.PlaySound(MidGame.BIRD_EGG_SPLAT_SOUND);
 				// No shards at the lowest particle setting; the flash, sound and broken frame
@@ -222,7 +222,7 @@ public sealed class BirdEgg : BallGrabObj
 		this.scale.set(this.GetMyBallScale());
 		this.currentNest = null;
 		this.partType = -1;
-		this.SetState(0);
+		this.SetState(STATE_IDLE);
 		this.collRect.FindCollRect(this.pos.x, this.pos.y, this.hitWidthHalf, this.hitHeightHalf);
 		this.UpdateCollExtents();
 		this.eaterPlayer = null;
@@ -243,9 +243,9 @@ public sealed class BirdEgg : BallGrabObj
 	/// </summary>
 	private void SetBroken()
 	{
-		if (this.currentState != 97)
+		if (this.currentState != STATE_BROKEN)
 		{
-			this.SetState(97);
+			this.SetState(STATE_BROKEN);
 		}
 	}
 
@@ -274,7 +274,7 @@ public sealed class BirdEgg : BallGrabObj
 		}
 		// A recently spat egg in state 1 breaks on a player and hurts them, and is drawn at 1.5
 		// times size while it breaks.
-		if (this.currentState == 1 && this.lastEaterPlayer != null)
+		if (this.currentState == STATE_SPIT && this.lastEaterPlayer != null)
 		{
 			this.SetBroken();
 			this.scaleMod = 1.5f;
@@ -288,7 +288,7 @@ public sealed class BirdEgg : BallGrabObj
 	public override bool EatenByPig(Player newEaterPlayer)
 	{
 		// Broken eggs can't be picked up.
-		return this.currentState != 97 && base.EatenByPig(newEaterPlayer);
+		return this.currentState != STATE_BROKEN && base.EatenByPig(newEaterPlayer);
 	}
 
 	public override void BirdEggGoesOnNest(BirdNest targetNest, bool finalPoint)
@@ -311,7 +311,7 @@ public sealed class BirdEgg : BallGrabObj
 		this.currSpeed = this.vel.length();
 		switch (this.currentState)
 		{
-			case 0:
+			case STATE_IDLE:
 				this.angle += step * BirdEgg.spinSpeed;
 				// Only speed above flySpeed is decelerated, and it is capped at bigSpitSpeed, so a
 				// slow egg keeps its drift.
@@ -351,7 +351,7 @@ public sealed class BirdEgg : BallGrabObj
 					}
 				}
 				break;
-			case 1:
+			case STATE_SPIT:
 				this.angle += step * BirdEgg.spinSpeed;
 				// After 500 the spitter is forgotten; after 800 the spat egg returns to the free
 				// state.
@@ -361,7 +361,7 @@ public sealed class BirdEgg : BallGrabObj
 				}
 				if (this.currentStateTime > BirdEgg.spitFlyFastTime)
 				{
-					this.SetState(0);
+					this.SetState(STATE_IDLE);
 				}
 				if (this.currSpeed > BallObj.bigSpitSpeed)
 				{
@@ -370,7 +370,7 @@ public sealed class BirdEgg : BallGrabObj
 					this.vel.multiply(this.currSpeed);
 				}
 				break;
-			case 5:
+			case STATE_CAPTURED:
 				// A carried egg sits 20 units times its scale ahead of the pig head, rotated to
 				// the pig's facing.
 				PigGameObj.scrapVec1.set(this.scale.x * 20f, 0f);
@@ -385,7 +385,7 @@ public sealed class BirdEgg : BallGrabObj
 					this.SetBroken();
 				}
 				break;
-			case 97:
+			case STATE_BROKEN:
 				this.vel.set(0f, 0f);
 				this.scale.set(this.scaleMod * this.GetMyBallScale() * 1f);
 				if (this.currentStateTime > BirdEgg.brokenTime)
@@ -410,7 +410,7 @@ public sealed class BirdEgg : BallGrabObj
 	public override void Draw()
 	{
 		// A held egg is drawn here only when its owner allows it.
-		if (this.currentState == 5 && this.specialOwnerObj != null)
+		if (this.currentState == STATE_CAPTURED && this.specialOwnerObj != null)
 		{
 			if (this.specialOwnerDraw)
 			{

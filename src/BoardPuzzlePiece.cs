@@ -35,7 +35,7 @@ public sealed class BoardPuzzlePiece : BallGrabObj
 	{
 		// State 5 with an owner means the piece is being carried, and it is drawn at
 		// capturedScaleMod scale while in that state.
-		if (currentState == 5 && specialOwnerObj != null)
+		if (currentState == STATE_CAPTURED && specialOwnerObj != null)
 		{
 			return ballScale * capturedScaleMod;
 		}
@@ -126,7 +126,7 @@ public sealed class BoardPuzzlePiece : BallGrabObj
 
 		switch (currentState)
 		{
-			case 0:
+			case STATE_IDLE:
 				CollOn(true);
 				break;
             
@@ -190,12 +190,12 @@ public sealed class BoardPuzzlePiece : BallGrabObj
 		if (spit)
 		{
 			vel.multiply(spitSpeed);
-			SetState(1);
+			SetState(STATE_SPIT);
 		}
 		else
 		{
 			vel.multiply(flySpeed);
-			SetState(0);
+			SetState(STATE_IDLE);
 		}
 
 		// handle animation
@@ -377,7 +377,7 @@ public sealed class BoardPuzzlePiece : BallGrabObj
 
 				switch (currentState)
 				{
-					case 1:
+					case STATE_SPIT:
 						{
 							if (currentStateTime > lastSpitterTime)
 							{
@@ -386,7 +386,7 @@ public sealed class BoardPuzzlePiece : BallGrabObj
 
 							if (currentStateTime > spitFlyFastTime)
 							{
-								SetState(0);
+								SetState(STATE_IDLE);
 							}
 							// While being spat, speed is capped at bigSpitSpeed plus spitterSpeed.
 							if (currSpeed > BallObj.bigSpitSpeed + spitterSpeed)
@@ -398,7 +398,7 @@ public sealed class BoardPuzzlePiece : BallGrabObj
 							break;
 						}
                         
-					case 0:
+					case STATE_IDLE:
 						// A free-flying piece slows toward flySpeed and never goes faster than
 						// bigSpitSpeed.
 						if (currSpeed > flySpeed)
@@ -439,7 +439,7 @@ public sealed class BoardPuzzlePiece : BallGrabObj
 						if (currentStateTime > respawnTime)
 						{
 							scale.set(GetMyBallScale());
-							SetState(0);
+							SetState(STATE_IDLE);
 							// If a respawner was given a launch velocity, it is re-spat along that
 							// direction at spitSpeed.
 							if (!originalVel.isZero())
@@ -448,7 +448,7 @@ public sealed class BoardPuzzlePiece : BallGrabObj
 								vel.y = originalVel.y;
 								vel.normalize();
 								vel.multiply(spitSpeed);
-                                SetState(1);
+                                SetState(STATE_SPIT);
 							}
 							CollOn(true);
 						}
@@ -473,7 +473,7 @@ public sealed class BoardPuzzlePiece : BallGrabObj
 
 		if (currentState != STATE_RESPAWN_WAIT)
 		{
-			if (!(currentState == 5 && specialOwnerObj != null))
+			if (!(currentState == STATE_CAPTURED && specialOwnerObj != null))
 			{
 				currentAnim.ClampFrameNum();
 				DrawSpriteAnimCameraShadow(currentAnim, 0, shadowOfsHigh, shadowAlphaBall, cellWidth, cellHeight);

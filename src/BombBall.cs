@@ -93,7 +93,7 @@ public sealed class BombBall : BallGrabObj
     {
         // While captured (state 5 with a special owner), the ball is drawn at a reduced size
         // scaled by capturedScaleMod.
-        if (currentState == 5 && specialOwnerObj != null)
+        if (currentState == STATE_CAPTURED && specialOwnerObj != null)
         {
             return ballScale * capturedScaleMod;
         }
@@ -127,13 +127,13 @@ public sealed class BombBall : BallGrabObj
     public override bool DamageHit(DamageInfo damageInfo)
     {
         // Damage is ignored while the bomb is regrowing at its respawn point.
-        if (currentState == 10)
+        if (currentState == STATE_RESPAWN)
         {
             return false;
         }
         // A damager of classType 2 sets the bomb off at once, but only while it is spat or
         // jumping. This check uses the shared staticDamage rather than the damageInfo argument.
-        if (DamageInfo.staticDamage.damager != null && DamageInfo.staticDamage.damager.classType == 2 && !deleted && !DamageInfo.staticDamage.damager.Deleted() && (currentState == 1 || isJumping()))
+        if (DamageInfo.staticDamage.damager != null && DamageInfo.staticDamage.damager.classType == 2 && !deleted && !DamageInfo.staticDamage.damager.Deleted() && (currentState == STATE_SPIT || isJumping()))
         {
             Explode(null);
             return true;
@@ -207,7 +207,7 @@ public sealed class BombBall : BallGrabObj
     {
         // Leaving the jump state puts the ball back on the ground. It clears the height,
         // re-enables collision and restores the default fly speed.
-        if (currentState == 8)
+        if (currentState == STATE_JUMPING)
         {
             if (newState != currentState)
             {
@@ -221,10 +221,10 @@ public sealed class BombBall : BallGrabObj
         scale.set(GetMyBallScale());
         switch (currentState)
         {
-            case 0:
+            case STATE_IDLE:
                 CollOn(true);
                 break;
-            case 1:
+            case STATE_SPIT:
                 CollOn(true);
                 // When the spit is not allowed forward, the bomb is placed on the eater and given
                 // a small backward velocity. With factor -0.1, a velocity of (0.8,0) becomes
@@ -240,7 +240,7 @@ public sealed class BombBall : BallGrabObj
                     vel.multiply(backFactor);
                 }
                 break;
-            case 5:
+            case STATE_CAPTURED:
                 if (eaterPlayer == null)
                 {
                     CollOn(false);
@@ -253,7 +253,7 @@ public sealed class BombBall : BallGrabObj
                     CollOn(false);
                 }
                 break;
-            case 8:
+            case STATE_JUMPING:
                 angleTarget = 0f;
                 kj          = BallObj.jumpSpeedZStart;
                 CalculateJumpInfo();
@@ -273,14 +273,14 @@ public sealed class BombBall : BallGrabObj
                     scale.x = Mathf.Abs(scale.x);
                 }
                 break;
-            case 9:
+            case STATE_RESPAWN_WAIT:
                 lastSpitterObj  = null;
                 // State 9 is the hidden wait before a respawner reappears. It disarms the bomb and
                 // turns collision off.
                 explodeOn       = false;
                 CollOn(false);
                 break;
-            case 10:
+            case STATE_RESPAWN:
                 // State 10 regrows the bomb at its origin with a fresh lifetime and a disarmed
                 // fuse.
                 lifeTime = bombBallLifetime;
@@ -390,7 +390,7 @@ public sealed class BombBall : BallGrabObj
         // A pillbug launch arms the fuse, and madeByPillBug delays detonation while the bomb is
         // still in the air.
         jumpTargetPos.set(newJumpTarget);
-        SetState(8);
+        SetState(STATE_JUMPING);
         StartExplodeTimer();
         madeByPillBug = true;
     }
@@ -398,7 +398,7 @@ public sealed class BombBall : BallGrabObj
     public void LaunchByOctopus(Vec2 newJumpTarget)
     {
         jumpTargetPos.set(newJumpTarget);
-        SetState(8);
+        SetState(STATE_JUMPING);
     }
 
     public void Launch(float spawnPosX, float spawnPosY, float newAngle, float newDirX, float newDirY, bool spit, int newSpecialAttr, PigGameObj newSpitterObj)
@@ -431,12 +431,12 @@ public sealed class BombBall : BallGrabObj
         if (spit)
         {
             vel.multiply(spitSpeed);
-            SetState(1);
+            SetState(STATE_SPIT);
         }
         else
         {
             vel.multiply(flySpeed);
-            SetState(0);
+            SetState(STATE_IDLE);
         }
         // Consecutive launches start on staggered frames, wrapping at the anim's frame count.
         SetAnimFrame(nextAnimFrame);
@@ -588,7 +588,7 @@ public sealed class BombBall : BallGrabObj
         // their balls first and clear their count so a reused slot starts empty.
         if (respawnerVersion)
         {
-            SetState(9);
+            SetState(STATE_RESPAWN_WAIT);
             RemoveFromMovingList();
         }
         else if (barfVersion)
@@ -692,7 +692,7 @@ public sealed class BombBall : BallGrabObj
     public override bool TrashCanCallFunction()
     {
         // A bomb still in mid-jump is not taken by the trash can.
-        if (kl > 0f && currentState == 8)
+        if (kl > 0f && currentState == STATE_JUMPING)
         {
             return false;
         }
@@ -707,14 +707,14 @@ public sealed class BombBall : BallGrabObj
             SetDeleted();
             return true;
         }
-        if (currentState != 9)
+        if (currentState != STATE_RESPAWN_WAIT)
         {
             if (eaterPlayer != null)
             {
                 eaterPlayer.DisconnectCapturedBall();
                 eaterPlayer = null;
             }
-            SetState(9);
+            SetState(STATE_RESPAWN_WAIT);
             RemoveFromMovingList();
             return true;
         }
@@ -732,7 +732,7 @@ public sealed class BombBall : BallGrabObj
             if (explodeOn)
             {
                 sparkTimer.update(step);
-                if (sparkTimer.isReady() && currentState != 9)
+                if (sparkTimer.isReady() && currentState != STATE_RESPAWN_WAIT)
                 {
                     sparkTimer.reset();
                     MakeSparks();
@@ -778,7 +778,7 @@ public sealed class BombBall : BallGrabObj
             if (currSpeed > 0.01f && kl == 0f)
             {
                 trailChunkTimer.update(step);
-                if (trailChunkTimer.isReady() && currentState != 9 && currentState != 5)
+                if (trailChunkTimer.isReady() && currentState != STATE_RESPAWN_WAIT && currentState != STATE_CAPTURED)
                 {
                     trailChunkTimer.reset();
                     FxInfoPack.staticPack.Clear();
@@ -798,10 +798,10 @@ public sealed class BombBall : BallGrabObj
             }
             switch (currentState)
             {
-                case 1:
+                case STATE_SPIT:
                     if (currentStateTime > spitFlyFastTime)
                     {
-                        SetState(0);
+                        SetState(STATE_IDLE);
                     }
                     // A spat bomb is capped at the big spit speed plus the spitter's own speed.
                     if (currSpeed > BallObj.bigSpitSpeed + spitterSpeed)
@@ -811,7 +811,7 @@ public sealed class BombBall : BallGrabObj
                         vel.multiply(currSpeed);
                     }
                     break;
-                case 8:
+                case STATE_JUMPING:
                     // The jump travels toward the target without overshooting it on either axis.
                     if (vel.x > 0f && pos.x > jumpTargetPos.x)
                     {
@@ -830,7 +830,7 @@ public sealed class BombBall : BallGrabObj
                         pos.y           = jumpTargetPos.y;
                     }
                     break;
-                case 0:
+                case STATE_IDLE:
                     if (currentStateTime > lastSpitterTime && !barfVersion)
                     {
                         lastSpitterObj  = null;
@@ -849,7 +849,7 @@ public sealed class BombBall : BallGrabObj
                     }
                     WatchBounds();
                     break;
-                case 9:
+                case STATE_RESPAWN_WAIT:
                     // After 2000 of hiding, the respawner jumps back to its origin at near-zero
                     // scale and starts regrowing.
                     if (currentStateTime > 2000f)
@@ -858,10 +858,10 @@ public sealed class BombBall : BallGrabObj
                         pos.set(originalPos);
                         kh.set(pos);
                         scale.set(0.001f);
-                        SetState(10);
+                        SetState(STATE_RESPAWN);
                     }
                     break;
-                case 10:
+                case STATE_RESPAWN:
                     float   growTime    = 1000f;
                     // The bomb grows linearly over 1000. At 500 it is drawn at half size.
                     float   growFraction    = currentStateTime / growTime;
@@ -869,7 +869,7 @@ public sealed class BombBall : BallGrabObj
                     if (currentStateTime > growTime)
                     {
                         scale.set(GetMyBallScale());
-                        SetState(0);
+                        SetState(STATE_IDLE);
                         // A respawner created with a starting velocity is re-spat in that
                         // direction. Otherwise it rests in state 0.
                         if (!originalVel.isZero())
@@ -878,7 +878,7 @@ public sealed class BombBall : BallGrabObj
                             vel.y   = originalVel.y;
                             vel.normalize();
                             vel.multiply(spitSpeed);
-                            SetState(1);
+                            SetState(STATE_SPIT);
                         }
                         CollOn(true);
                     }
@@ -886,7 +886,7 @@ public sealed class BombBall : BallGrabObj
             }
             // The lifetime counts down only while free on the field. A held, jumping, hidden or
             // regrowing bomb does not age.
-            if (!deleted && currentState != 5 && currentState != 8 && currentState != 9 && currentState != 10 && lifeTime > 0f)
+            if (!deleted && currentState != STATE_CAPTURED && currentState != STATE_JUMPING && currentState != STATE_RESPAWN_WAIT && currentState != STATE_RESPAWN && lifeTime > 0f)
             {
                 lifeTime    -= step;
                 if (lifeTime <= 0f)
@@ -903,7 +903,7 @@ public sealed class BombBall : BallGrabObj
 
     public override void DrawShadow()
     {
-        if (currentState != 9 && currentState != 8)
+        if (currentState != STATE_RESPAWN_WAIT && currentState != STATE_JUMPING)
         {
             base.DrawShadow();
         }
@@ -911,9 +911,9 @@ public sealed class BombBall : BallGrabObj
 
     public override void Draw()
     {
-        if (currentState != 9)
+        if (currentState != STATE_RESPAWN_WAIT)
         {
-            if (currentState == 8)
+            if (currentState == STATE_JUMPING)
             {
                 scrapDrawVec2.set(scale);
                 targetAnim.Draw(jumpTargetPos, -0.2f * angle, origin, scrapDrawVec2, 1f, 1f, 1f, 1f);

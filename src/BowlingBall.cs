@@ -131,7 +131,7 @@ public sealed class BowlingBall : BallGrabObj
     public override float SuctionBallMagFan()
     {
         // No fan suction while in state 1, the spat state.
-        if (currentState == 1)
+        if (currentState == STATE_SPIT)
         {
             return 0f;
         }
@@ -147,11 +147,11 @@ public sealed class BowlingBall : BallGrabObj
                 // Leaving the warp-back state restores collision that was turned off on entry.
                 CollOn(newCollOn: true);
                 break;
-            case 99:
+            case STATE_CONVERT_BACK:
                 shakeTimer.reset();
                 shakePos.set(0f);
                 break;
-            case 1:
+            case STATE_SPIT:
                 // Leaving state 1 marks the ball as spat, which switches state 0 to the slower
                 // deceleration.
                 beenSpat = true;
@@ -204,12 +204,12 @@ public sealed class BowlingBall : BallGrabObj
         if (spit)
         {
             vel.multiply(spitSpeed);
-            SetState(1);
+            SetState(STATE_SPIT);
         }
         else
         {
             vel.multiply(flySpeed);
-            SetState(0);
+            SetState(STATE_IDLE);
         }
         SetAnimFrame(nextAnimFrame);
         nextAnimFrame++;
@@ -242,7 +242,7 @@ public sealed class BowlingBall : BallGrabObj
 
     public void ConveyorBumped(WallConveyor thisCon)
     {
-        if (currentState != 0 && currentState != 99 && currentState != STATE_WARP_BACK)
+        if (currentState != STATE_IDLE && currentState != STATE_CONVERT_BACK && currentState != STATE_WARP_BACK)
         {
             SetState(STATE_WARP_BACK);
         }
@@ -285,7 +285,7 @@ public sealed class BowlingBall : BallGrabObj
     {
         // Damages flagged balls only while moving faster than the rolling speed and not in state
         // 5.
-        if ((otherBallObj.classFlags & 0x100) != 0 && currSpeed > flySpeed && currentState != 5)
+        if ((otherBallObj.classFlags & 0x100) != 0 && currSpeed > flySpeed && currentState != STATE_CAPTURED)
         {
             DamageInfo.staticDamage.Clear();
             DamageInfo.staticDamage.instigator = this;
@@ -302,9 +302,9 @@ public sealed class BowlingBall : BallGrabObj
             // Touching attributes 8 or 38 starts the state-99 conversion, only once.
             if (otherBallObj.specialAttribute == 8 || otherBallObj.specialAttribute == 38)
             {
-                if (currentState != 99)
+                if (currentState != STATE_CONVERT_BACK)
                 {
-                    SetState(99);
+                    SetState(STATE_CONVERT_BACK);
                     if (this.OnScreen())
                     {
                         PigGameObj.PlaySound(MidGame.GLUTTON_HURT_SOUND);
@@ -327,7 +327,7 @@ public sealed class BowlingBall : BallGrabObj
     {
         // A plain ball, or one already converting, needs the player's true size to reach
         // CARRY_SIZE.
-        if ((!gluttonType || currentState == 99) && playerObj.getSizeTrue() < CARRY_SIZE)
+        if ((!gluttonType || currentState == STATE_CONVERT_BACK) && playerObj.getSizeTrue() < CARRY_SIZE)
         {
             return false;
         }
@@ -351,9 +351,9 @@ public sealed class BowlingBall : BallGrabObj
     public override bool DamageHit(DamageInfo damageInfo)
     {
         // Any non-floor damage starts the conversion for the creature type.
-        if (gluttonType && damageInfo.damager != null && !damageInfo.damager.floorDamager && currentState != 99)
+        if (gluttonType && damageInfo.damager != null && !damageInfo.damager.floorDamager && currentState != STATE_CONVERT_BACK)
         {
-            SetState(99);
+            SetState(STATE_CONVERT_BACK);
         }
         return base.DamageHit(damageInfo);
     }
@@ -418,7 +418,7 @@ public sealed class BowlingBall : BallGrabObj
             TestWallsInAir();
             return;
         }
-        if (currentState != 5)
+        if (currentState != STATE_CAPTURED)
         {
             int collCount = 0;
             PigGameObj.collVec4.set(kh);
@@ -542,7 +542,7 @@ public sealed class BowlingBall : BallGrabObj
 
     public override bool EatenByPig(Player newEaterPlayer)
     {
-        if (currentState != 99 && base.EatenByPig(newEaterPlayer))
+        if (currentState != STATE_CONVERT_BACK && base.EatenByPig(newEaterPlayer))
         {
             // The ball takes the eater's player number once eaten.
             playerNum = eaterPlayer.playerNum;
@@ -636,7 +636,7 @@ public sealed class BowlingBall : BallGrabObj
         angle += timestep * spinSpeed;
         if (MidGame.staticMidGame.LevelGameplayRunning())
         {
-            if (currentState == 5)
+            if (currentState == STATE_CAPTURED)
             {
                 vel.set(0f);
             }
@@ -668,12 +668,12 @@ public sealed class BowlingBall : BallGrabObj
                         pos.y = MathHelp.Lerp(pos.y, safeSpawnPos.y, p);
                         if (currentStateTime > warpBackTime)
                         {
-                            SetState(0);
+                            SetState(STATE_IDLE);
                             CollOn(newCollOn: true);
                         }
                         break;
                     }
-                case 99:
+                case STATE_CONVERT_BACK:
                     {
                         if (currSpeed > 0f)
                         {
@@ -697,14 +697,14 @@ public sealed class BowlingBall : BallGrabObj
                         }
                         break;
                     }
-                case 1:
+                case STATE_SPIT:
                     if (currentStateTime > lastSpitterTime)
                     {
                         lastSpitterObj = null;
                     }
                     if (currentStateTime > spitFlyFastTime)
                     {
-                        SetState(0);
+                        SetState(STATE_IDLE);
                     }
                     // Spat speed is capped at bigSpitSpeed plus the spitter's speed.
                     if (currSpeed > BallObj.bigSpitSpeed + spitterSpeed)
@@ -714,7 +714,7 @@ public sealed class BowlingBall : BallGrabObj
                         vel.multiply(currSpeed);
                     }
                     break;
-                case 0:
+                case STATE_IDLE:
                     if (!beenSpat)
                     {
                         // A never-spat ball slows three times faster.

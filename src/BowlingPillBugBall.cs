@@ -149,7 +149,7 @@ public sealed class BowlingPillBugBall : BallGrabObj
 		switch (currentState)
 		{
 
-		case 99:
+		case STATE_CONVERT_BACK:
 		    shakeTimer.reset();
 		    shakePos.set(0);
 		    break;
@@ -159,7 +159,7 @@ public sealed class BowlingPillBugBall : BallGrabObj
 		// ANIMS_SPIT picks the horizontal or vertical spit anim from the dominant velocity axis.
 		switch (currentState)
 		{
-		case 0:
+		case STATE_IDLE:
 			animTimer.reset();
 			PlayAnim(0, playSpeed);
 			break;
@@ -229,7 +229,7 @@ public sealed class BowlingPillBugBall : BallGrabObj
 		else
 		{
 			vel.multiply(flySpeed);
-			SetState(0);
+			SetState(STATE_IDLE);
 		}
 		// Staggers the start frame across launches so balls launched together do not animate in
 		// lockstep; wraps at the current anim's frame count.
@@ -263,7 +263,7 @@ public sealed class BowlingPillBugBall : BallGrabObj
 		if (otherBallObj is PillBugBase) {
 			// Only a ball moving faster than its fly speed hurts a bug; a slow roll just bumps.
 			if (currSpeed > flySpeed) {
-				if (currentState != 5) {
+				if (currentState != STATE_CAPTURED) {
 					DamageInfo.staticDamage.Clear();
 					DamageInfo.staticDamage.instigator = this;
 					DamageInfo.staticDamage.damager = this;
@@ -280,8 +280,8 @@ public sealed class BowlingPillBugBall : BallGrabObj
 		// Attributes 8 and 38 stun the ball instead of the normal ball-to-ball response, so
 		// base.BallHit is skipped for them.
 		if (otherBallObj.specialAttribute == 8 || otherBallObj.specialAttribute == 38) {
-			if (currentState != 99) {
-				SetState(99);
+			if (currentState != STATE_CONVERT_BACK) {
+				SetState(STATE_CONVERT_BACK);
 			}
 		}
 		else {
@@ -298,9 +298,9 @@ public sealed class BowlingPillBugBall : BallGrabObj
 	public override bool DamageHit(DamageInfo damageInfo)
 	{
 		// Floor damagers do not stun the ball; any other damager sends it to state 99 once.
-		if (damageInfo.damager != null && damageInfo.damager.floorDamager == false  && currentState != 99)
+		if (damageInfo.damager != null && damageInfo.damager.floorDamager == false  && currentState != STATE_CONVERT_BACK)
 		{
-			SetState(99);
+			SetState(STATE_CONVERT_BACK);
 		}
 
 		return base.DamageHit(damageInfo);
@@ -362,7 +362,7 @@ public sealed class BowlingPillBugBall : BallGrabObj
 			TestWallsInAir();
 			return;
 		}
-		if (currentState != 5) {
+		if (currentState != STATE_CAPTURED) {
 			PigGameObj.collVec4.set(kh);
 			UpdateIgnoreList();
 			// A zero velocity would normalize badly, so the forward probe collapses to the centre
@@ -432,7 +432,7 @@ public sealed class BowlingPillBugBall : BallGrabObj
 	{
 		// A stunned ball cannot be eaten; the eater's player number is taken only after base
 		// accepts the eat.
-		if (currentState != 99 && base.EatenByPig(newEaterPlayer))
+		if (currentState != STATE_CONVERT_BACK && base.EatenByPig(newEaterPlayer))
 		{
 			playerNum = eaterPlayer.playerNum;
 			return true;
@@ -478,7 +478,7 @@ public sealed class BowlingPillBugBall : BallGrabObj
 			}
 
 			switch (currentState) {
-			case 99:
+			case STATE_CONVERT_BACK:
 
 
 				if (currSpeed > 0) {
@@ -504,12 +504,12 @@ public sealed class BowlingPillBugBall : BallGrabObj
 				}
 
 				break;
-			case 1:
+			case STATE_SPIT:
 				if (currentStateTime > lastSpitterTime) {
 					lastSpitterObj = null;
 				}
 				if (currentStateTime > spitFlyFastTime) {
-					SetState(0);
+					SetState(STATE_IDLE);
 				}
 				// Spit speed is capped at bigSpitSpeed plus the spitter's speed.
 				if (currSpeed > BallObj.bigSpitSpeed + spitterSpeed) {
@@ -518,7 +518,7 @@ public sealed class BowlingPillBugBall : BallGrabObj
 					vel.multiply(currSpeed);
 				}
 				break;
-			case 0:
+			case STATE_IDLE:
 				// Decelerates only above fly speed, so a ball in state 0 never slows below
 				// flySpeed.
 				if (currSpeed > flySpeed) {
@@ -775,7 +775,7 @@ public sealed class BowlingPillBugPin : BallObj
 		// A zero direction spawns a resting pin rather than normalizing a zero vector.
 		if (newDirX == 0 && newDirY == 0) {
 			vel.set(0);
-			SetState(0);
+			SetState(STATE_IDLE);
 		}
 		else {
 			vel.x = newDirX;
@@ -787,7 +787,7 @@ public sealed class BowlingPillBugPin : BallObj
 			}
 			else {
 				vel.multiply(flySpeed);
-				SetState(0);
+				SetState(STATE_IDLE);
 			}
 		}
 		kh.set(pos);
@@ -928,7 +928,7 @@ public sealed class BowlingPillBugPin : BallObj
 				CollOn(true);
 			}
 			if (currentStateTime > spitFlyFastTime) {
-				SetState(0);
+				SetState(STATE_IDLE);
 			}
 			if (currSpeed > BallObj.bigSpitSpeed) {
 				currSpeed = BallObj.bigSpitSpeed;
@@ -936,7 +936,7 @@ public sealed class BowlingPillBugPin : BallObj
 				vel.multiply(currSpeed);
 			}
 			break;
-		case 0:
+		case STATE_IDLE:
 			if (currSpeed > flySpeed) {
 				currSpeed = MathHelp.Decel(currSpeed, step, decelMag);
 				if (currSpeed > BallObj.bigSpitSpeed) {

@@ -91,7 +91,7 @@ public sealed class BubbleGumBall : BallGrabObj
     /// </summary>
     override public float GetMyBallScale() 
     {
-        if(currentState == 5 && specialOwnerObj != null) //if a player is holding it, it's smaller
+        if(currentState == STATE_CAPTURED && specialOwnerObj != null) //if a player is holding it, it's smaller
         {
             return ballScale * capturedScaleMod;
         }
@@ -102,7 +102,7 @@ public sealed class BubbleGumBall : BallGrabObj
 
     public bool InCapturedState()
     {
-        return currentState == 5;
+        return currentState == STATE_CAPTURED;
     }
 
 
@@ -112,7 +112,7 @@ public sealed class BubbleGumBall : BallGrabObj
     /// </summary>
     override public void SetState(int newState)
     {
-        if ((currentState == 5) && (newState == STATE_SPIT))
+        if ((currentState == STATE_CAPTURED) && (newState == STATE_SPIT))
         {
             return;
         }
@@ -139,7 +139,7 @@ public sealed class BubbleGumBall : BallGrabObj
 
             // Held: spitCount starts at 1 and scale at 0 so UpdateSpitScale grows the bubble in
             // from nothing.
-            case 5:
+            case STATE_CAPTURED:
                 this.spitCount = 1;
                 this.scale.set(0);
                 this.PlayAnim(ANIMS_CAPTURED, this.playSpeed);
@@ -561,7 +561,7 @@ public sealed class BubbleGumBall : BallGrabObj
     {
         // Capturing only happens while held or released; otherwise, or when the other ball doesn't
         // match, it is a normal bump.
-        if((this.currentState == 5) ||
+        if((this.currentState == STATE_CAPTURED) ||
             (this.currentState == BubbleGumBall.STATE_RELEASED))
         {
             // we shouldn't process capturing again if we haven't released the ball yet, otherwise we're capturing ourselves in said ball

@@ -108,7 +108,7 @@ public sealed class CakeQuestObj : BallGrabObj
 	{
 		// In state 5 the item is held by an owner, so it uses the captured scale. Without an owner
 		// it falls back to the normal scale.
-		if (currentState == 5)
+		if (currentState == STATE_CAPTURED)
 		{
 			if (specialOwnerObj != null)			
 			{
@@ -229,7 +229,7 @@ public sealed class CakeQuestObj : BallGrabObj
 		{
 			// Only the normal state turns collision back on. Both respawn states keep the item
 			// untouchable while it is hidden or growing.
-			case 0:
+			case STATE_IDLE:
 				CollOn(true);
 				break;
 			case STATE_RESPAWN_WAIT:
@@ -294,13 +294,13 @@ public sealed class CakeQuestObj : BallGrabObj
 			vel.multiply(spitSpeed);
 			
 			// State 1 is the fast spit flight, which drops back to state 0 after spitFlyFastTime.
-			SetState(1);
+			SetState(STATE_SPIT);
 		}
 		else
 		{
 			vel.multiply(flySpeed);
 			
-			SetState(0);
+			SetState(STATE_IDLE);
 		}
 		
 		SetAnimFrame(nextAnimFrame);
@@ -429,7 +429,7 @@ public sealed class CakeQuestObj : BallGrabObj
 
 			switch (currentState)
 			{
-				case 1:
+				case STATE_SPIT:
 				{
 					// After 500 time units the spitter is forgotten, so it can interact with the
 					// item again.
@@ -439,7 +439,7 @@ public sealed class CakeQuestObj : BallGrabObj
 					}
 					if (currentStateTime > spitFlyFastTime)
 					{
-						SetState(0);
+						SetState(STATE_IDLE);
 					}
 					// Spit speed is capped at bigSpitSpeed + spitterSpeed.
 					if (currSpeed > BallObj.bigSpitSpeed + spitterSpeed)
@@ -451,7 +451,7 @@ public sealed class CakeQuestObj : BallGrabObj
 					break;
 				}
 				
-				case 0:
+				case STATE_IDLE:
 				{
 					if (currSpeed > flySpeed)
 					{
@@ -504,7 +504,7 @@ public sealed class CakeQuestObj : BallGrabObj
 					if (currentStateTime > stateMax)
 					{
 						scale.@set(GetMyBallScale());
-                        SetState(0);
+                        SetState(STATE_IDLE);
 						
 						// A non-zero stored velocity relaunches the item as a spit. Otherwise it
 						// stays idle.
@@ -515,7 +515,7 @@ public sealed class CakeQuestObj : BallGrabObj
 							vel.normalize();
 							vel.multiply(spitSpeed);
 							
-							SetState(1);
+							SetState(STATE_SPIT);
 						}
 						
 						CollOn(true);
@@ -542,7 +542,7 @@ public sealed class CakeQuestObj : BallGrabObj
 		// While waiting to respawn the item is hidden, so no shadow is drawn.
 		if (currentState != STATE_RESPAWN_WAIT)
 		{
-			if (currentState != 5 || specialOwnerObj == null)
+			if (currentState != STATE_CAPTURED || specialOwnerObj == null)
 			{
 				currentAnim.ClampFrameNum();
 				DrawSpriteAnimCameraShadow(currentAnim, 0, PigGameObj.shadowOfsHigh, PigGameObj.shadowAlphaBall, cellWidth, cellHeight);
