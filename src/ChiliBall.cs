@@ -78,7 +78,7 @@ public sealed class ChiliBall : BallObj {
 	}
 	
 	public override float GetMyBallScale() {
-		if(currentState == 5 && specialOwnerObj != null){
+		if(currentState == STATE_CAPTURED && specialOwnerObj != null){
 			return ballScale * capturedScaleMod;
 		}
 		return ballScale;

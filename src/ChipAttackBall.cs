@@ -61,7 +61,7 @@ public sealed class ChipAttackBall : BallObj {
 	}
 	
 	public override float GetMyBallScale() {
-		if(currentState == 5 && specialOwnerObj != null){
+		if(currentState == STATE_CAPTURED && specialOwnerObj != null){
 			return ballScale * capturedScaleMod;
 		}
 		return ballScale;

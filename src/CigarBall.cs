@@ -66,7 +66,7 @@ public sealed class CigarBall : BallGrabObj
 	{
 		// State 5 with an owner draws the ball at the captured size; all other states use the
 		// plain ball scale.
-		if (currentState == 5 && specialOwnerObj != null)
+		if (currentState == STATE_CAPTURED && specialOwnerObj != null)
 			return (ballScale * capturedScaleMod);
 		else
 			return (ballScale);
@@ -125,7 +125,7 @@ public sealed class CigarBall : BallGrabObj
 		base.SetState(newState);
 		switch (currentState)
 		{
-			case 0:
+			case STATE_IDLE:
 				CollOn(true);
 				break;
 			case STATE_SPAWNING:
@@ -180,12 +180,12 @@ public sealed class CigarBall : BallGrabObj
 		if (spit)
 		{
 			vel.multiply(spitSpeed);
-			SetState(1);
+			SetState(STATE_SPIT);
 		}
 		else
 		{
 			vel.multiply(flySpeed);
-			SetState(0);
+			SetState(STATE_IDLE);
 		}
 		
 		SetAnimFrame(nextAnimFrame);
@@ -308,7 +308,7 @@ public sealed class CigarBall : BallGrabObj
 			
 			switch (currentState)
 			{
-				case 1:
+				case STATE_SPIT:
 					if (currentStateTime > lastSpitterTime)
 					{
 						lastSpitterObj = null;
@@ -316,7 +316,7 @@ public sealed class CigarBall : BallGrabObj
 					
 					if (currentStateTime > spitFlyFastTime)
 					{
-						SetState(0);
+						SetState(STATE_IDLE);
 					}
 					
 					// Spat speed is capped at bigSpitSpeed plus spitterSpeed, keeping direction.
@@ -327,7 +327,7 @@ public sealed class CigarBall : BallGrabObj
 						vel.multiply(currSpeed);
 					}
 					break;
-				case 0:
+				case STATE_IDLE:
 					if (currSpeed > flySpeed)
 					{
 						// Above fly speed the ball slows by kf and is capped at bigSpitSpeed;
@@ -351,7 +351,7 @@ public sealed class CigarBall : BallGrabObj
 					
 					WatchBounds();
 					break;
-				case 5:
+				case STATE_CAPTURED:
 					if (eaterPlayer == null)
 					{
 						angle = 0;
@@ -371,7 +371,7 @@ public sealed class CigarBall : BallGrabObj
 					else
 					{
 						scale.set(GetMyBallScale());
-						SetState(0);
+						SetState(STATE_IDLE);
 					}
 					break;
 
@@ -395,7 +395,7 @@ public sealed class CigarBall : BallGrabObj
 			
 			// Lifetime does not count down while held in state 5; a lifetime of 0 or less never
 			// expires.
-			if (!deleted && currentState != 5 && lifeTime > 0)
+			if (!deleted && currentState != STATE_CAPTURED && lifeTime > 0)
 			{
 				lifeTime -= t;
 				if (lifeTime <= 0)
@@ -418,7 +418,7 @@ public sealed class CigarBall : BallGrabObj
 		if (eaterPlayer != null && eaterPlayer.IsWarpingOut())
 			return;
 		
-		if (currentState != 5 || specialOwnerObj == null || specialOwnerDraw)
+		if (currentState != STATE_CAPTURED || specialOwnerObj == null || specialOwnerDraw)
 		{
 			currentAnim.ClampFrameNum();
 			DrawSpriteAnimCameraShadow(currentAnim, 0, shadowOfsHigh, shadowAlphaBall, cellWidth, cellHeight);
@@ -548,7 +548,7 @@ public sealed class CigarBall : BallGrabObj
 	{
 		// State 8 draws the ball, then a second copy at jumpTargetPos only when on screen or when
 		// everything is drawn.
-		if (currentState == 8)
+		if (currentState == STATE_JUMPING)
 		{
 			PrepScrapDrawVecsCamera(pos, kl, scale, kl);
 			

@@ -92,7 +92,7 @@ public sealed class CoinBall : BallGrabObj
 	public override float GetMyBallScale()
 	{
 		// State 5 is assumed to be the captured state handled by the base class.
-		if (currentState == 5 && specialOwnerObj != null)
+		if (currentState == STATE_CAPTURED && specialOwnerObj != null)
 		{
 			return (ballScale * capturedScaleMod);
 		}
@@ -413,7 +413,7 @@ public sealed class CoinBall : BallGrabObj
 			{
 				trailChunkTimer.update(lmStep);
 
-				if (trailChunkTimer.isReady() && currentState != 5)
+				if (trailChunkTimer.isReady() && currentState != STATE_CAPTURED)
 				{
 					trailChunkTimer.reset();
 

@@ -49,7 +49,7 @@ public sealed class CueBall : BallGrabObj
 
 	public override float GetMyBallScale()
 	{
-		if (this.currentState == 5 && this.specialOwnerObj != null)
+		if (this.currentState == STATE_CAPTURED && this.specialOwnerObj != null)
 		{
 			return CueBall.ballScale * this.capturedScaleMod;
 		}
@@ -84,7 +84,7 @@ public sealed class CueBall : BallGrabObj
 
 	public override float SuctionBallMag()
 	{
-		if (this.currentState == 0)
+		if (this.currentState == STATE_IDLE)
 		{
 			return this.suctionBallMag;
 		}
@@ -148,12 +148,12 @@ public sealed class CueBall : BallGrabObj
 		if (spit)
 		{
 			this.vel.multiply(this.spitSpeed);
-			this.SetState(1);
+			this.SetState(STATE_SPIT);
 		}
 		else
 		{
 			this.vel.multiply(this.flySpeed);
-			this.SetState(0);
+			this.SetState(STATE_IDLE);
 		}
 		// The start frame moves forward for each launch and wraps at the anim's frame count, so
 		// balls launched together don't spin in step.
@@ -213,7 +213,7 @@ public sealed class CueBall : BallGrabObj
 	{
 		// Only a ball moving faster than flySpeed and not in state 5 hurts bugs. If the bug takes
 		// the damage, the normal ball-to-ball response is skipped.
-		if (otherBallObj is PillBugBase && this.currSpeed > this.flySpeed && this.currentState != 5)
+		if (otherBallObj is PillBugBase && this.currSpeed > this.flySpeed && this.currentState != STATE_CAPTURED)
 		{
 			// staticDamage is one shared instance, so it is cleared before being filled.
 			DamageInfo.staticDamage.Clear();
@@ -254,7 +254,7 @@ public sealed class CueBall : BallGrabObj
 			if (this.currSpeed > 0.01f && this.kl == 0f)
 			{
 				this.trailChunkTimer.update(step);
-				if (this.trailChunkTimer.isReady() && this.currentState != 5)
+				if (this.trailChunkTimer.isReady() && this.currentState != STATE_CAPTURED)
 				{
 					this.trailChunkTimer.reset();
 					if (MidGame.particleOption > MidGame.PARTICLE_OPTION_LEAST)
@@ -277,7 +277,7 @@ public sealed class CueBall : BallGrabObj
 			}
 			switch (this.currentState)
 			{
-			case 0:
+			case STATE_IDLE:
 				// In the free-flying state, speed above flySpeed slows toward it and is capped at
 				// bigSpitSpeed. Speed at or below flySpeed is left unchanged.
 				if (this.currSpeed > this.flySpeed)
@@ -292,7 +292,7 @@ public sealed class CueBall : BallGrabObj
 				}
 				this.WatchBounds();
 				break;
-			case 1:
+			case STATE_SPIT:
 				// After this time the spitter no longer counts as the last spitter.
 				if (this.currentStateTime > CueBall.lastSpitterTime)
 				{
@@ -318,7 +318,7 @@ public sealed class CueBall : BallGrabObj
 					{
 						this.color.g = 1f;
 						this.color.b = 1f;
-						this.SetState(0);
+						this.SetState(STATE_IDLE);
 					}
 					if (this.currSpeed > this.newMaxSpeed)
 					{
@@ -331,7 +331,7 @@ public sealed class CueBall : BallGrabObj
 				break;
 			}
 			// State 5 is excluded here, so a held ball never runs down its lifetime.
-			if (!this.deleted && this.currentState != 5)
+			if (!this.deleted && this.currentState != STATE_CAPTURED)
 			{
 				this.lifeTime -= step;
 				if (this.lifeTime <= 0f)

@@ -33,7 +33,7 @@ public sealed class DartBall : BallGrabObj
 
 	public override float GetMyBallScale()
 	{
-		if (currentState == 5 && specialOwnerObj != null)
+		if (currentState == STATE_CAPTURED && specialOwnerObj != null)
 		{
 			return ballScale * capturedScaleMod;
 		}
@@ -77,7 +77,7 @@ public sealed class DartBall : BallGrabObj
 		{
 			this.angle = 57.29578f * MathHelp.VectorToAng(this.vel);
 		}
-		else if (this.currentState == 1)
+		else if (this.currentState == STATE_SPIT)
 		{
 			this.SetState(STATE_STUCK);
 		}
@@ -100,7 +100,7 @@ public sealed class DartBall : BallGrabObj
 	/// </summary>
 	public override float SuctionBallMag()
 	{
-		if (this.currentState == 1 || this.currentState == STATE_STUCK || this.currentState == STATE_STUCK_ATTACHED)
+		if (this.currentState == STATE_SPIT || this.currentState == STATE_STUCK || this.currentState == STATE_STUCK_ATTACHED)
 		{
 			return 0f;
 		}
@@ -116,7 +116,7 @@ public sealed class DartBall : BallGrabObj
 	{
 		if (otherBallObj is PillBugBase)
 		{
-			if (this.currentState == 1)
+			if (this.currentState == STATE_SPIT)
 			{
 				DamageInfo.staticDamage.Clear();
 				DamageInfo.staticDamage.instigator = this;
@@ -190,7 +190,7 @@ public sealed class DartBall : BallGrabObj
 		base.SetState(newState);
 		switch (this.currentState)
 		{
-			case 0:
+			case STATE_IDLE:
 				this.CollOn(true);
 				this.canTriggerAchievement = false;
 				this.PlayAnim(0, this.playSpeed);
@@ -198,7 +198,7 @@ public sealed class DartBall : BallGrabObj
 				this.scale.x = Mathf.Abs(this.scale.x);
 				this.suctionBallMag = 1f;
 				break;
-			case 1:
+			case STATE_SPIT:
 				this.posLaunched.set(this.pos);
 				this.suctionBallMag = 1f;
 				this.CollOn(true);
@@ -218,7 +218,7 @@ public sealed class DartBall : BallGrabObj
 					this.vel.multiply(backFactor);
 				}
 				break;
-			case 8:
+			case STATE_JUMPING:
 				this.PlayAnim(4, this.playSpeed);
 				this.targetAnim = base.PlayAnimExternal(13, 1f);
 				break;
@@ -240,7 +240,7 @@ public sealed class DartBall : BallGrabObj
 				this.vel.set(0f);
 				this.suctionBallMag = 0f;
 				break;
-			case 5:
+			case STATE_CAPTURED:
 				this.blinkOn = false;
 				this.CollOn(false);
 				this.canTriggerAchievement = false;
@@ -275,7 +275,7 @@ public sealed class DartBall : BallGrabObj
 	public override void LaunchByPillbug(Vec2 newJumpTarget)
 	{
 		this.jumpTargetPos.set(newJumpTarget);
-		this.SetState(8);
+		this.SetState(STATE_JUMPING);
 		this.dieTimer.reset();
 		this.madeByPillBug = true;
 	}
@@ -301,12 +301,12 @@ public sealed class DartBall : BallGrabObj
 		if (spit)
 		{
 			this.vel.multiply(this.spitSpeed);
-			this.SetState(1);
+			this.SetState(STATE_SPIT);
 		}
 		else
 		{
 			this.vel.multiply(this.flySpeed);
-			this.SetState(0);
+			this.SetState(STATE_IDLE);
 		}
 		// Each launch starts one frame later than the previous one, wrapping at the animation's
 		// frame count, so darts in the pool do not animate in step.
@@ -425,7 +425,7 @@ public sealed class DartBall : BallGrabObj
 	/// </summary>
 	private void UpdateDieTimer(float timestep)
 	{
-		if (this.madeByPillBug && this.currentState != 8)
+		if (this.madeByPillBug && this.currentState != STATE_JUMPING)
 		{
 			this.dieTimer.update(timestep);
 			if (this.dieTimer.isReady())
@@ -476,7 +476,7 @@ public sealed class DartBall : BallGrabObj
 		// Every step is scaled by lm.
 		float step = frameTime.GetStep() * this.lm;
 		this.currentStateTime += step;
-		if (this.currentState == 1 || this.currentState == 8 || this.currentState == STATE_STUCK || this.currentState == STATE_STUCK_ATTACHED)
+		if (this.currentState == STATE_SPIT || this.currentState == STATE_JUMPING || this.currentState == STATE_STUCK || this.currentState == STATE_STUCK_ATTACHED)
 		{
 			this.spinning = false;
 		}
@@ -504,7 +504,7 @@ public sealed class DartBall : BallGrabObj
 			this.currSpeed = this.vel.length();
 			switch (this.currentState)
 			{
-				case 0:
+				case STATE_IDLE:
 					// Slows a dart that is faster than its fly speed, capped at bigSpitSpeed.
 					// Darts at or below fly speed keep their speed.
 					if (this.currSpeed > this.flySpeed)
@@ -520,7 +520,7 @@ public sealed class DartBall : BallGrabObj
 					this.UpdateDieTimer(step);
 					this.WatchBounds();
 					break;
-				case 1:
+				case STATE_SPIT:
 					this.trailTimer.update(step);
 					if (this.trailTimer.isReady())
 					{
@@ -535,7 +535,7 @@ public sealed class DartBall : BallGrabObj
 					}
 					if (this.currentStateTime > DartBall.spitTime)
 					{
-						this.SetState(0);
+						this.SetState(STATE_IDLE);
 					}
 					// Speed is capped at bigSpitSpeed plus the spitter's speed.
 					if (this.currSpeed > BallObj.bigSpitSpeed + this.spitterSpeed)
@@ -545,7 +545,7 @@ public sealed class DartBall : BallGrabObj
 						this.vel.multiply(this.currSpeed);
 					}
 					break;
-				case 5:
+				case STATE_CAPTURED:
 					if (this.eaterPlayer != null)
 					{
 						this.angle = this.eaterPlayer.angle;
@@ -595,7 +595,7 @@ public sealed class DartBall : BallGrabObj
 	/// </summary>
 	public bool CheckHurtPlayerByMouth(Player checkPlayer)
 	{
-		if (this.currentState == 1)
+		if (this.currentState == STATE_SPIT)
 		{
 			return this.eaterPlayer != checkPlayer && this.lastEaterPlayer != checkPlayer;
 		}
@@ -609,7 +609,7 @@ public sealed class DartBall : BallGrabObj
 	/// </summary>
 	public override bool HitPlayerCheck(Player player)
 	{
-		if (this.currentState == 1 && this.eaterPlayer != player && this.OutsideHitTest(player, false))
+		if (this.currentState == STATE_SPIT && this.eaterPlayer != player && this.OutsideHitTest(player, false))
 		{
 			if (this.lastEaterPlayer == player && MidGame.staticMidGame.SinglePlayerNotEditor())
 			{
@@ -636,9 +636,9 @@ public sealed class DartBall : BallGrabObj
 	/// </summary>
 	private void ThingBumpedUs()
 	{
-		if (this.currentState != 0)
+		if (this.currentState != STATE_IDLE)
 		{
-			this.SetState(0);
+			this.SetState(STATE_IDLE);
 		}
 		this.blinkOn = false;
 		this.spinning = true;
@@ -717,7 +717,7 @@ public sealed class DartBall : BallGrabObj
 
 	public override void DrawShadow()
 	{
-		if (this.currentState != 8)
+		if (this.currentState != STATE_JUMPING)
 		{
 			base.DrawShadow();
 		}
@@ -730,7 +730,7 @@ public sealed class DartBall : BallGrabObj
 	/// </summary>
 	public override void Draw()
 	{
-		if (this.currentState == 8)
+		if (this.currentState == STATE_JUMPING)
 		{
 			PigGameObj.scrapDrawVec2.set(this.scale);
 			this.targetAnim.Draw(this.jumpTargetPos, 0f * this.angleTarget, this.origin, PigGameObj.scrapDrawVec2, 1f, 1f, 1f, 1f);

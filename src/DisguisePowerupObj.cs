@@ -552,7 +552,7 @@ public sealed class DisguisePowerupObj : BallObj
 
   public override void Draw()
   {
-    if (showcaseOnly == false && currentState != 8)
+    if (showcaseOnly == false && currentState != STATE_JUMPING)
     {
       float rad = 40;
       float ang = shineAngle;
@@ -598,7 +598,7 @@ public sealed class DisguisePowerupObj : BallObj
       SetColor(0,0,0,0.8f);
       currentAnim.Draw(pos,angle,origin,scale,color,0);
     }
-    else if (currentState == 8)
+    else if (currentState == STATE_JUMPING)
     {
       currentAnim.Draw(pos,angle,origin,scale,0,0,0,0.5f);
 

@@ -40,7 +40,7 @@ public sealed class EightBall : BallGrabObj
 			myScale = PillBugOnFoot.defaultScale;
 		}
 		// State 5 with a special owner gets the captured size modifier on top of the base scale.
-		if (this.currentState == 5 && this.specialOwnerObj != null)
+		if (this.currentState == STATE_CAPTURED && this.specialOwnerObj != null)
 		{
 			myScale *= this.capturedScaleMod;
 		}
@@ -212,7 +212,7 @@ public sealed class EightBall : BallGrabObj
 		// instead of ending the jump.
 		if (this.currentAnim.AnimIndex() == 19 && this.barfBlobCount > 0)
 		{
-			this.SetState(10);
+			this.SetState(STATE_ROCKET_BARF);
 			this.ClearJumpTarget();
 			this.kl = 0f;
 			return true;
@@ -224,12 +224,12 @@ public sealed class EightBall : BallGrabObj
 	{
 		// Leaving captured state 5 stops the voice, because it plays while the bug is in the pig's
 		// mouth.
-		if (this.currentState == 5)
+		if (this.currentState == STATE_CAPTURED)
 		{
 			this.StopTalkingSound();
 		}
 		base.SetState(newState);
-		if (this.currentState == 10)
+		if (this.currentState == STATE_ROCKET_BARF)
 		{
 			// Set after base.SetState so a default spin set there does not overwrite the slower
 			// rocket spin.
@@ -276,12 +276,12 @@ public sealed class EightBall : BallGrabObj
 		if (spit)
 		{
 			this.vel.multiply(this.spitSpeed);
-			this.SetState(1);
+			this.SetState(STATE_SPIT);
 		}
 		else
 		{
 			this.vel.multiply(this.flySpeed);
-			this.SetState(0);
+			this.SetState(STATE_IDLE);
 		}
 		// Each launch starts one frame later than the last, so balls spawned together do not
 		// animate in step; the counter wraps at the current anim's frame count.
@@ -338,7 +338,7 @@ public sealed class EightBall : BallGrabObj
 	{
 		// Only a plain ball moving faster than free flight, and not held in a mouth, damages a
 		// pill bug; if the hit is taken, normal ball contact is skipped.
-		if (otherBallObj is PillBugBase && this.currSpeed > this.flySpeed && this.currentState != 5)
+		if (otherBallObj is PillBugBase && this.currSpeed > this.flySpeed && this.currentState != STATE_CAPTURED)
 		{
 			DamageInfo.staticDamage.Clear();
 			DamageInfo.staticDamage.instigator = this;
@@ -408,7 +408,7 @@ public sealed class EightBall : BallGrabObj
 		// The rocket faces away from the old bug's travel, and blobs are later spat at angle +
 		// 180, so they fly the way the bug was going.
 		this.angle += 180f;
-		this.SetState(10);
+		this.SetState(STATE_ROCKET_BARF);
 		this.vel.set(oldBug.vel);
 	}
 
@@ -457,7 +457,7 @@ public sealed class EightBall : BallGrabObj
 			this.PlayAnim(13, this.playSpeed);
 			result = true;
 		}
-		else if (animIndex == 19 && this.currentState != 100)
+		else if (animIndex == 19 && this.currentState != STATE_DELETED)
 		{
 			// A rocket bug is turned into a clean bug on foot; it still reports cleaned even when
 			// the pool gives no bug and the rocket stays.
@@ -587,7 +587,7 @@ public sealed class EightBall : BallGrabObj
 			if (this.currSpeed > 0.01f && this.kl == 0f)
 			{
 				this.trailChunkTimer.update(step);
-				if (this.trailChunkTimer.isReady() && this.currentState != 5 && this.currentState != 10)
+				if (this.trailChunkTimer.isReady() && this.currentState != STATE_CAPTURED && this.currentState != STATE_ROCKET_BARF)
 				{
 					this.trailChunkTimer.reset();
 					FxInfoPack.staticPack.Clear();
@@ -631,7 +631,7 @@ public sealed class EightBall : BallGrabObj
 			}
 			switch (this.currentState)
 			{
-			case 0:
+			case STATE_IDLE:
 			{
 				int animIndex = this.currentAnim.AnimIndex();
 				if (animIndex == 13 || animIndex == 18)
@@ -660,7 +660,7 @@ public sealed class EightBall : BallGrabObj
 				this.WatchBounds();
 				break;
 			}
-			case 1:
+			case STATE_SPIT:
 				// The spitter is forgotten after 0.5 s, and the fast spit state ends at 0.8 s.
 				if (this.currentStateTime > EightBall.lastSpitterTime)
 				{
@@ -668,10 +668,10 @@ public sealed class EightBall : BallGrabObj
 				}
 				if (this.currentStateTime > EightBall.spitFlyFastTime)
 				{
-					this.SetState(0);
+					this.SetState(STATE_IDLE);
 				}
 				break;
-			case 5:
+			case STATE_CAPTURED:
 			{
 				int animIndex = this.currentAnim.AnimIndex();
 				if (animIndex == 16)
@@ -731,7 +731,7 @@ public sealed class EightBall : BallGrabObj
 				}
 				break;
 			}
-			case 10:
+			case STATE_ROCKET_BARF:
 			{
 				float rocketScale = this.GetMyBallScale();
 				this.Scale(rocketScale, rocketScale);
@@ -777,7 +777,7 @@ public sealed class EightBall : BallGrabObj
 				}
 				break;
 			}
-			case 100:
+			case STATE_DELETED:
 				this.matchPlayerAngle = false;
 				break;
 			}

@@ -70,7 +70,7 @@ public sealed class FireBall : BallObj
     /// </summary>
     public override float GetMyBallScale()
     {
-        if (currentState == 5 && specialOwnerObj != null)
+        if (currentState == STATE_CAPTURED && specialOwnerObj != null)
         {
             return ballScale * capturedScaleMod;
         }
