@@ -74,8 +74,8 @@ public class CatScorpBase : PillBugBase {
 		hasBallType = value;
 		// Re-entering state 0 while already in it runs that state's entry logic again, which
 		// resets per-state values such as the tail drag.
-		if (value > -1 && currentState == 0) {
-			SetState(0);
+		if (value > -1 && currentState == STATE_IDLE) {
+			SetState(STATE_IDLE);
 		}
 	}
 

@@ -143,18 +143,18 @@ public class CatScorpBody : CatScorpBase {
 	public override void SetState(int newState) {
 		// State 201 is ignored by this method, so the case 201 in UpdateStates is never reached
 		// through here.
-		if (newState == 201) {
+		if (newState == STATE_PLAYER_HIT) {
 			return;
 		}
 		lastSpitterObj = null;
 		currentState = newState;
 		currentStateTime = 0f;
 		switch (currentState) {
-			case 0: {
+			case STATE_IDLE: {
 				tailDragMod.set(tailDragModDefault);
 				break;
 			}
-			case 202: {
+			case STATE_START_UP: {
 				SetColor(1f, 1f, 1f, 1f);
 				break;
 			}
@@ -348,7 +348,7 @@ public class CatScorpBody : CatScorpBase {
 		CollOn(true);
 		vel.set(0f);
 		// 229 is a spawn state; the next UpdateStates moves it to idle.
-		SetState(229);
+		SetState(STATE_SETUP_WAIT);
 		PlayAnimSegment(0, 1f);
 		kh.set(pos);
 		lastSpawnPos.set(pos);
@@ -403,11 +403,11 @@ public class CatScorpBody : CatScorpBase {
 			}
 			moveSoundTimer.update(timestep);
 			switch (currentState) {
-				case 0: {
+				case STATE_IDLE: {
 					break;
 				}
-				case 201: {
-					SetState(0);
+				case STATE_PLAYER_HIT: {
+					SetState(STATE_IDLE);
 					break;
 				}
 				case STATE_TAIL_SWING: {
@@ -434,7 +434,7 @@ public class CatScorpBody : CatScorpBase {
 						if (isStingerPart) {
 							CollOn(false);
 						}
-						SetState(0);
+						SetState(STATE_IDLE);
 					}
 					if (isStingerPart) {
 						// The head is told every frame whether the stinger is live; the attack
@@ -443,8 +443,8 @@ public class CatScorpBody : CatScorpBase {
 					}
 					break;
 				}
-				case 229: {
-					SetState(0);
+				case STATE_SETUP_WAIT: {
+					SetState(STATE_IDLE);
 					break;
 				}
 			}

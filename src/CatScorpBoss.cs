@@ -56,9 +56,9 @@ public sealed class CatScorpBoss : CatScorpBase
 		base.SetState(newState);
 		switch (currentState)
 		{
-		case 201:
+		case STATE_PLAYER_HIT:
 			break;
-		case 202:
+		case STATE_START_UP:
 			break;
 		}
 	}
@@ -207,7 +207,7 @@ public sealed class CatScorpBoss : CatScorpBase
 		vel.set(0f);
 		// State 229 defers segment creation to the first Update, when the level is running rather
 		// than still loading.
-		SetState(229);
+		SetState(STATE_SETUP_WAIT);
 		kh.set(pos);
 		lastSpawnPos.set(pos);
 		oldVel.set(vel);
@@ -260,11 +260,11 @@ public sealed class CatScorpBoss : CatScorpBase
 		{
 			switch (currentState)
 			{
-			case 0:
+			case STATE_IDLE:
 				pos.set(bodySegments[0].pos);
 				CollOn(newCollOn: false);
 				break;
-			case 229:
+			case STATE_SETUP_WAIT:
 			{
 				speed = MathHelp.Decel(speed, step, lu);
 				vel.normalize();
@@ -354,7 +354,7 @@ public sealed class CatScorpBoss : CatScorpBase
 				}
 				bodySegments[bodySegments.Length - 1].headSegment = catScorpHead;
 				// State 0 from here on: the boss snaps to the head's position each frame.
-				SetState(0);
+				SetState(STATE_IDLE);
 				WatchBounds();
 				break;
 			}

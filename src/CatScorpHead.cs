@@ -191,7 +191,7 @@ public sealed class CatScorpHead : CatScorpBase
 		currentStateTime = 0f;
 		switch (currentState)
 		{
-		case 201:
+		case STATE_PLAYER_HIT:
 			flySpeed = flySpeedHitPlayer;
 			break;
 		case STATE_MOVE_PLAYER:
@@ -200,7 +200,7 @@ public sealed class CatScorpHead : CatScorpBase
 			targetPlayer = MidGame.ClosestCurrentPlayer(pos);
 			flySpeed = flySpeedMove;
 			break;
-		case 0:
+		case STATE_IDLE:
 			flySpeed = flySpeedMove;
 			hasBallType = -1;
 			SetColor(1f, 1f, 1f, 1f);
@@ -216,7 +216,7 @@ public sealed class CatScorpHead : CatScorpBase
 				prevSegment.SetState(STATE_TAIL_SWING);
 			}
 			break;
-		case 202:
+		case STATE_START_UP:
 			break;
 		}
 	}
@@ -440,7 +440,7 @@ public sealed class CatScorpHead : CatScorpBase
 		wingsMovingDown = true;
 		CollOn(newCollOn: true);
 		vel.set(0f);
-		SetState(229);
+		SetState(STATE_SETUP_WAIT);
 		SetFaceState(0);
 		if (flySoundId != 0L)
 		{
@@ -617,20 +617,20 @@ public sealed class CatScorpHead : CatScorpBase
 			{
 			// State 229 lasts exactly one gameplay frame: it starts the flight loops, then
 			// switches to idle.
-			case 229:
+			case STATE_SETUP_WAIT:
 				StartMovingSound();
-				SetState(0);
+				SetState(STATE_IDLE);
 				break;
-			case 0:
+			case STATE_IDLE:
 				if (currentStateTime > idleTime)
 				{
 					SetState(STATE_MOVE_PLAYER);
 				}
 				break;
-			case 201:
+			case STATE_PLAYER_HIT:
 				if (currentStateTime > 4000f)
 				{
-					SetState(0);
+					SetState(STATE_IDLE);
 				}
 				break;
 			case STATE_MOVE_PLAYER:
@@ -645,14 +645,14 @@ public sealed class CatScorpHead : CatScorpBase
 				}
 				else if (currentStateTime > moveTime)
 				{
-					SetState(0);
+					SetState(STATE_IDLE);
 				}
 				break;
 			}
 			case STATE_TAIL_SWING:
 				if (currentStateTime > swingTotalTime)
 				{
-					SetState(0);
+					SetState(STATE_IDLE);
 					SetFaceState(0);
 				}
 				break;

@@ -75,8 +75,8 @@ public class CentiBase : PillBugBase
         hasBallType = value;
         // SetState(0) is applied again only while the segment is in state 0, which resets its
         // state time.
-        if (value > -1 && currentState == 0)
-            SetState(0);
+        if (value > -1 && currentState == STATE_IDLE)
+            SetState(STATE_IDLE);
     }
     public virtual bool NeedsBall()
     {
@@ -98,12 +98,12 @@ public class CentiBase : PillBugBase
 
     public virtual void StartDying()
     {
-        if (currentState != 243 && !deleted)
+        if (currentState != STATE_DYING && !deleted)
         {
             ExplosionBig.LaunchObj(this, pos);
             PigGameBase.camera2D.CameraShake(250f, 20f);
             PigGameObj.PlaySoundRand(MidGame.BIG_EXPLODE_SOUND1, 2, 1f);
-            SetState(243);
+            SetState(STATE_DYING);
             MakeBarfDecalBig();
         }
     }

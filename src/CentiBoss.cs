@@ -60,9 +60,9 @@ public sealed class CentiBoss : CentiBase
         base.SetState(newState);
         switch (currentState)
         {
-            case 201:
+            case STATE_PLAYER_HIT:
                 break;
-            case 202:
+            case STATE_START_UP:
                 break;
         }
     }
@@ -195,7 +195,7 @@ public sealed class CentiBoss : CentiBase
         ctail = null;
         CollOn(false);
         vel.set(0f);
-        SetState(229);
+        SetState(STATE_SETUP_WAIT);
         kh.set(pos);
         lastSpawnPos.set(pos);
         oldVel.set(vel);
@@ -283,31 +283,31 @@ public sealed class CentiBoss : CentiBase
         {
             switch (currentState)
             {
-                case 0:
+                case STATE_IDLE:
                     {
                         this.pos.set(bodySegments[0].pos);
                         this.CollOn(false);
                     }
                     break;
 
-                case 251:
+                case STATE_DELETED:
                     {
                         this.SetDeleted();
                     }
                     break;
 
-                case 243:
+                case STATE_DYING:
                     {
                         if (currentStateTime > dyingTime)
                         {
-                            this.SetState(251);
+                            this.SetState(STATE_DELETED);
                         }
                     }
                     break;
 
                 // State 229 builds the whole body once and then moves to state 0, after which the
                 // boss follows the head at index 0.
-                case 229:
+                case STATE_SETUP_WAIT:
                     {
                         speed = MathHelp.Decel(speed, step, lu);
                         vel.normalize();
@@ -417,7 +417,7 @@ public sealed class CentiBoss : CentiBase
                         // allow none.
                         wormsMax = segmentCount / 5;
                         wormsMade = 0;
-                        this.SetState(0);
+                        this.SetState(STATE_IDLE);
                         WatchBounds();
                     }
                     break;

@@ -30,13 +30,13 @@ public sealed class CentiHead : CentiBase
 		// Leaving barfing must stop its looping sound, or it keeps playing after the state ends.
 		// Leaving the angry state returns the tail to state 0. This cleanup reads the old state,
 		// so it has to run before base.SetState replaces currentState.
-		if (this.currentState == 237) // if we had been barfing
+		if (this.currentState == STATE_BARFING_BIG) // if we had been barfing
 		{
 			this.StopSound(this.barfingSoundId);
 		}
-		else if (this.currentState == 242)
+		else if (this.currentState == STATE_ATTACK_STAGE_CHANGE)
 		{
-			this.centiBoss.ctail.SetState(0);
+			this.centiBoss.ctail.SetState(STATE_IDLE);
 		}
 		
 		base.SetState(newState);
@@ -49,7 +49,7 @@ public sealed class CentiHead : CentiBase
 			this.tuskExtendTargetDist = 5f;
 			this.tuskAngleTarget = CentiHead.tuskAngleClosed;
 			break;
-		case 201:
+		case STATE_PLAYER_HIT:
 			this.flySpeed = CentiHead.flySpeedLocate;
 			this.headAnimCurrent = this.headAnimClosed;
 			this.jawExtendTargetDist = 15f;
@@ -65,17 +65,17 @@ public sealed class CentiHead : CentiBase
 			this.tuskClosed = false;
 			this.tuskAngleTarget = CentiHead.tuskAngleOpen;
 			break;
-		case 0:
+		case STATE_IDLE:
 			this.hasBallType = -1;
 			this.SetColor(1f, 1f, 1f, 1f);
 			this.ballCountTransferRegular = 0;
 			this.ballCountTransferSpike = 0;
 			this.spikeBallCount = 0;
 			break;
-		case 241:
+		case STATE_ATTACK_STAGE_CHANGE_PRE:
 			this.SetColor(1f, 1f, 1f, 1f);
 			this.headAnimCurrent = this.headAnimPreAngry;
-			this.centiBoss.ctail.SetState(241);
+			this.centiBoss.ctail.SetState(STATE_ATTACK_STAGE_CHANGE_PRE);
 			if (this.attackStage == 1)
 			{
 				PigGameObj.PlaySound(MidGame.BOSS_ANGRY_SOUND1, 1f);
@@ -85,15 +85,15 @@ public sealed class CentiHead : CentiBase
 				PigGameObj.PlaySound(MidGame.BOSS_ANGRY_SOUND2, 1f);
 			}
 			break;
-		case 242:
+		case STATE_ATTACK_STAGE_CHANGE:
 			this.lv.reset();
 			this.lw.set(0f);
 			this.SetColor(1f, 1f, 1f, 1f);
 			this.wormTime = 0f;
 			this.headAnimCurrent = this.headAnimAngry;
-			this.centiBoss.ctail.SetState(242);
+			this.centiBoss.ctail.SetState(STATE_ATTACK_STAGE_CHANGE);
 			break;
-		case 290:
+		case STATE_BARF_TRANSFER_PRE:
 			this.SetColor(1f, 1f, 1f, 1f);
 			this.flySpeed = 0f;
 			this.headAnimCurrent = this.headAnimClosed;
@@ -101,7 +101,7 @@ public sealed class CentiHead : CentiBase
 			this.tuskExtendTargetDist = 5f;
 			this.tuskAngleTarget = CentiHead.tuskAngleClosed;
 			break;
-		case 291:
+		case STATE_BARF_TRANSFER:
 			this.lv.reset();
 			this.lw.set(0f);
 			this.SetColor(1f, 1f, 1f, 1f);
@@ -112,7 +112,7 @@ public sealed class CentiHead : CentiBase
 			this.tuskAngleTarget = CentiHead.tuskAngleClosed;
 			PigGameObj.PlaySoundBarf(MidGame.ACCORD_PRE_BARF_SOUND, 1f);
 			break;
-		case 237:
+		case STATE_BARFING_BIG:
 			this.lv.reset();
 			this.lw.set(0f);
 			this.wormsMadeThisTime = 0;
@@ -125,7 +125,7 @@ public sealed class CentiHead : CentiBase
 			this.barfingSoundType = MidGame.ACCORD_BARFING_SOUND1;
 			this.barfingSoundId = PigGameObj.PlaySoundBarf(this.barfingSoundType, 1f);
 			break;
-		case 202:
+		case STATE_START_UP:
 			break;
 		}
 	}
@@ -311,7 +311,7 @@ public sealed class CentiHead : CentiBase
 		this.vel.set(0f);
 		// Passes through 229 before STATE_LOCATE_PLAYER, so the setup for 229 runs once on launch
 		// before the normal hunt starts.
-		this.SetState(229);
+		this.SetState(STATE_SETUP_WAIT);
 		// kh and lastSpawnPos start at the spawn point so the first wall bounce has a valid
 		// previous position to measure from.
 		this.kh.set(this.pos);
@@ -611,7 +611,7 @@ public sealed class CentiHead : CentiBase
 			}
 			// While enraged the head is held in place. Its velocity is kept but not applied, so it
 			// carries on along its old heading afterward.
-			if (this.currentState != 242 && this.currentState != 241)
+			if (this.currentState != STATE_ATTACK_STAGE_CHANGE && this.currentState != STATE_ATTACK_STAGE_CHANGE_PRE)
 			{
 				this.pos.add(stepSec * this.vel.x, stepSec * this.vel.y);
 			}
@@ -619,10 +619,10 @@ public sealed class CentiHead : CentiBase
 			this.tuskAngle = Mathf.Lerp(this.tuskAngle, this.tuskAngleTarget, 0.3f);
 			switch (this.currentState)
 			{
-			case 0:
+			case STATE_IDLE:
 				this.SetState(STATE_LOCATE_PLAYER);
 				break;
-			case 201:
+			case STATE_PLAYER_HIT:
 				if (this.currSpeed > 0.05f)
 				{
 					// Eases down to a stop but never goes below 0.05, so normalize always has a
@@ -633,10 +633,10 @@ public sealed class CentiHead : CentiBase
 				}
 				if (this.currentStateTime > 4000f)
 				{
-					this.SetState(0);
+					this.SetState(STATE_IDLE);
 				}
 				break;
-			case 290:
+			case STATE_BARF_TRANSFER_PRE:
 			{
 				float prepTime = 250f;
 				// Tints green-ish from 1 down to 0.7 over the 250 ms wind-up. The lerp parameter
@@ -652,7 +652,7 @@ public sealed class CentiHead : CentiBase
 				}
 				break;
 			}
-			case 291:
+			case STATE_BARF_TRANSFER:
 			{
 				float prepTime = 1250f;
 				this.lv.update(stepSec);
@@ -671,11 +671,11 @@ public sealed class CentiHead : CentiBase
 				this.vel.multiply(this.currSpeed);
 				if (this.currentStateTime > prepTime)
 				{
-					this.SetState(237);
+					this.SetState(STATE_BARFING_BIG);
 				}
 				break;
 			}
-			case 237:
+			case STATE_BARFING_BIG:
 				this.lt.set(MidGame.ClosestCurrentPlayer(this.pos).getTargetingPos());
 				PigGameObj.scrapVec1.set(this.lt);
 				PigGameObj.scrapVec1.subtract(this.pos);
@@ -772,13 +772,13 @@ public sealed class CentiHead : CentiBase
 					}
 					if (this.health > 0)
 					{
-						this.SetState(0);
+						this.SetState(STATE_IDLE);
 					}
 					else
 					{
 						MidGame.staticMidGame.BossIsDead();
 						this.centiBoss.ctail.StartDying();
-						this.SetState(0);
+						this.SetState(STATE_IDLE);
 					}
 				}
 				break;
@@ -793,11 +793,11 @@ public sealed class CentiHead : CentiBase
 				PigGameBase.camera2D.FollowPos(this.cameraPos, MidGame.CurrentLevel().levelExtentsMin, MidGame.CurrentLevel().levelExtentsMax);
 				if (this.currentStateTime > CentiHead.cameraStartPauseTime)
 				{
-					this.SetState(241);
+					this.SetState(STATE_ATTACK_STAGE_CHANGE_PRE);
 				}
 				break;
 			}
-			case 241:
+			case STATE_ATTACK_STAGE_CHANGE_PRE:
 				this.lv.update(stepSec);
 				if (this.lv.isReady())
 				{
@@ -806,10 +806,10 @@ public sealed class CentiHead : CentiBase
 				}
 				if (this.currentStateTime > 1000f)
 				{
-					this.SetState(242);
+					this.SetState(STATE_ATTACK_STAGE_CHANGE);
 				}
 				break;
-			case 242:
+			case STATE_ATTACK_STAGE_CHANGE:
 			{
 				float angryAllTime = 3000f;
 				this.lv.update(stepSec);
@@ -853,7 +853,7 @@ public sealed class CentiHead : CentiBase
 					// Gives the player 700 ms of invincibility as control returns after the
 					// cutscene-like pause.
 					MidGame.staticMidGame.SetPlayerInvincibility(700f);
-					this.SetState(0);
+					this.SetState(STATE_IDLE);
 				}
 				break;
 			case STATE_MOVE_PLAYER:
@@ -962,7 +962,7 @@ public sealed class CentiHead : CentiBase
 				}
 				break;
 			}
-			case 251:
+			case STATE_DELETED:
 				// Hands its position to the boss and deletes itself only once. SetDeleted clears
 				// centiBoss, so later frames skip this.
 				if (this.centiBoss != null)
@@ -972,11 +972,11 @@ public sealed class CentiHead : CentiBase
 					SetDeleted();
 				}
 				break;
-			case 243:
+			case STATE_DYING:
 				DoDyingExplosions(stepSec);
 				if (this.currentStateTime > CentiBase.dyingTime)
 				{
-					this.SetState(251);
+					this.SetState(STATE_DELETED);
 				}
 				break;
 			}
@@ -1022,8 +1022,8 @@ public sealed class CentiHead : CentiBase
 			PigGameBase.debugDraw.DrawCircle(this.pos, this.hitWidthHalf, 1f, 1f, 0f);
 			// Jaws and tongue are hidden while barfing, transferring and enraged, because those
 			// head sprites show their own mouth.
-			if (this.currentState != CentiBase.STATE_BARF_TRANSFER && this.currentState != 237 &&
-			   this.currentState != 242 && this.currentState != 241)
+			if (this.currentState != CentiBase.STATE_BARF_TRANSFER && this.currentState != STATE_BARFING_BIG &&
+			   this.currentState != STATE_ATTACK_STAGE_CHANGE && this.currentState != STATE_ATTACK_STAGE_CHANGE_PRE)
 			{
 				this.DrawAttachPair(this.partJawRight, this.partJawLeft, this.jawAnim, true);
 			}
@@ -1031,8 +1031,8 @@ public sealed class CentiHead : CentiBase
 			this.DrawAttach(true, this.partAntRight, this.antAnim);
 			this.DrawAttach(true, this.partTuskLeft, this.tuskAnim);
 			this.DrawAttach(true, this.partTuskRight, this.tuskAnim);
-			if (this.currentState != CentiBase.STATE_BARF_TRANSFER && this.currentState != 237 &&
-			   this.currentState != 242 && this.currentState != 241)
+			if (this.currentState != CentiBase.STATE_BARF_TRANSFER && this.currentState != STATE_BARFING_BIG &&
+			   this.currentState != STATE_ATTACK_STAGE_CHANGE && this.currentState != STATE_ATTACK_STAGE_CHANGE_PRE)
 			{
 				this.DrawAttach(true, this.partTongue, this.tongueAnim);
 			}

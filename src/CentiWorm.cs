@@ -151,7 +151,7 @@ public sealed class CentiWorm : PillBugBase
 
 	public override bool isJumping()
 	{
-		return this.currentState == 8 || this.currentState == 228;
+		return this.currentState == STATE_JUMPING || this.currentState == STATE_KNOCKED_UP;
 	}
 
 	public override void SetState(int newState)
@@ -161,14 +161,14 @@ public sealed class CentiWorm : PillBugBase
 			base.SetState(newState);
 			switch (this.currentState)
 			{
-			case 450:
+			case STATE_IDLE_STRETCH:
 				this.PlayAnim(0, 1f);
 				this.damagePlayerTimer.reset();
 				break;
-			case 452:
+			case STATE_IDLE_PRE_BITE:
 				this.PlayAnim(6, 1f);
 				break;
-			case 453:
+			case STATE_IDLE_SQUISH:
 			{
 				// Wander goal: 240 units ahead along the current angle, plus a random offset
 				// within 250. It is picked once on entering the squish state.
@@ -181,11 +181,11 @@ public sealed class CentiWorm : PillBugBase
 				this.PlayAnim(1, 1f);
 				break;
 			}
-			case 231:
+			case STATE_LEDGE_TEETER:
 				this.CollOn(false);
 				this.vel.set(0f);
 				break;
-			case 232:
+			case STATE_LEDGE_FALL:
 				this.CollOn(false);
 				// Slow slide of 0.025 toward lt while dropping off the wall top. Collision stays
 				// off until FallingLandCheck turns it back on.
@@ -194,7 +194,7 @@ public sealed class CentiWorm : PillBugBase
 				this.vel.normalize();
 				this.vel.multiply(0.025f);
 				break;
-			case 228:
+			case STATE_KNOCKED_UP:
 				this.StartSquishInX(1f, 0.5f);
 				this.ClearJumpTarget();
 				this.kk = BallObj.jumpAccZKnockedUp;
@@ -214,7 +214,7 @@ public sealed class CentiWorm : PillBugBase
 				}
 				this.PlayAnim(7, this.playSpeed);
 				break;
-			case 240:
+			case STATE_FLOATING_IN_SPACE:
 				this.StartSquishInX(1f, 0.5f);
 				this.ClearJumpTarget();
 				this.onTopWall = false;
@@ -230,7 +230,7 @@ public sealed class CentiWorm : PillBugBase
 				}
 				this.PlayAnim(7, 0.3f * this.playSpeed);
 				break;
-			case 8:
+			case STATE_JUMPING:
 			{
 				this.StartSquishInX(1f, 0.5f);
 				this.vel.normalize();
@@ -253,24 +253,24 @@ public sealed class CentiWorm : PillBugBase
 				this.PlayAnim(3, this.playSpeed);
 				break;
 			}
-			case 209:
+			case STATE_STUNNED:
 				this.StartSquishInX(1f, 0.5f);
 				PillBugBase.FlashEffects(this.pos);
 				PigGameObj.scrapVec1.set(1f, 0f);
 				this.SparksShower(PigGameObj.scrapVec1, this.pos);
 				this.PlayAnim(2, this.playSpeed);
 				break;
-			case 230:
+			case STATE_TRAUMATIZED:
 				this.MakeDrippingBarf();
 				this.PlayAnim(4, this.playSpeed);
 				this.vel.set(0f);
 				break;
-			case 222:
+			case STATE_CLEANING:
 				this.cleaningFxTimer.reset();
 				this.PlayAnim(5, this.playSpeed);
 				this.vel.set(0f);
 				break;
-			case 201:
+			case STATE_PLAYER_HIT:
 			{
 				this.vel.set(0f);
 				// Coin flip, made on each entry to this state, for whether the next turn is taken.
@@ -279,7 +279,7 @@ public sealed class CentiWorm : PillBugBase
 				this.canAttackTimer.reset();
 				break;
 			}
-			case 207:
+			case STATE_WALL_HIT_WAIT:
 			{
 				this.vel.set(0f);
 				this.takesNextTurn = ((double)CalnoLioBase.Rand.NextDouble() > 0.5);
@@ -441,7 +441,7 @@ public sealed class CentiWorm : PillBugBase
 			{
 				this.angle += 360f;
 			}
-			this.SetState(0);
+			this.SetState(STATE_IDLE);
 		}
 		this.angle = 0f;
 	}
@@ -494,7 +494,7 @@ public sealed class CentiWorm : PillBugBase
 		if (!hitObj.Deleted())
 		{
 			this.onTopWall = true;
-			this.SetState(0);
+			this.SetState(STATE_IDLE);
 		}
 		else
 		{
@@ -511,16 +511,16 @@ public sealed class CentiWorm : PillBugBase
 			if (damageInfo.HasDamage(96))
 			{
 				this.CalcKnockedUpThrow(damageInfo.damager);
-				this.SetState(228);
+				this.SetState(STATE_KNOCKED_UP);
 			}
 			else if (damageInfo.HasDamage(2))
 			{
 				this.CalcKnockedUpThrow(damageInfo.damager);
-				this.SetState(228);
+				this.SetState(STATE_KNOCKED_UP);
 			}
 			else if (damageInfo.HasDamage(24))
 			{
-				this.SetState(209);
+				this.SetState(STATE_STUNNED);
 			}
 			return true;
 		}
@@ -659,9 +659,9 @@ public sealed class CentiWorm : PillBugBase
 	{
 		// Only specialAttribute 1 balls splatter the worm, and never while it is already
 		// splattered or cleaning.
-		if (otherBallObj.specialAttribute == 1 && this.currentState != 222 && this.currentState != 230)
+		if (otherBallObj.specialAttribute == 1 && this.currentState != STATE_CLEANING && this.currentState != STATE_TRAUMATIZED)
 		{
-			this.SetState(230);
+			this.SetState(STATE_TRAUMATIZED);
 		}
 	}
 
@@ -702,9 +702,9 @@ public sealed class CentiWorm : PillBugBase
 
 	private void WallHitStateCheck()
 	{
-		if (this.currentState == 0)
+		if (this.currentState == STATE_IDLE)
 		{
-			this.SetState(207);
+			this.SetState(STATE_WALL_HIT_WAIT);
 		}
 	}
 
@@ -726,13 +726,13 @@ public sealed class CentiWorm : PillBugBase
 		if (this.onTopWall)
 		{
 			this.vel.set(0f);
-			if (this.currentState == 228)
+			if (this.currentState == STATE_KNOCKED_UP)
 			{
-				this.SetState(209);
+				this.SetState(STATE_STUNNED);
 			}
 			else
 			{
-				this.SetState(0);
+				this.SetState(STATE_IDLE);
 			}
 		}
 		else
@@ -744,18 +744,18 @@ public sealed class CentiWorm : PillBugBase
 			// at all leaves the worm in state 240.
 			if (MidGame.CurrentLevel().LineHitFloorObjs(PigGameObj.lineStartPos, PigGameObj.lineEndPos, 0, 25, -1, -1) != null)
 			{
-				if (this.currentState == 8)
+				if (this.currentState == STATE_JUMPING)
 				{
-					this.SetState(0);
+					this.SetState(STATE_IDLE);
 				}
 				else
 				{
-					this.SetState(209);
+					this.SetState(STATE_STUNNED);
 				}
 			}
 			else
 			{
-				this.SetState(240);
+				this.SetState(STATE_FLOATING_IN_SPACE);
 			}
 		}
 	}
@@ -783,7 +783,7 @@ public sealed class CentiWorm : PillBugBase
 				this.lt.subtract(this.kh);
 				this.lt.multiply(10f);
 				this.lt.add(this.pos);
-				this.SetState(231);
+				this.SetState(STATE_LEDGE_TEETER);
 			}
 		}
 		else if (testOnTopWall)
@@ -874,7 +874,7 @@ public sealed class CentiWorm : PillBugBase
 	public override void SetDeleted()
 	{
 		base.SetDeleted();
-		this.SetState(251);
+		this.SetState(STATE_DELETED);
 	}
 
 	private void AngleScaleFlip(float sx, float sy)
@@ -917,7 +917,7 @@ public sealed class CentiWorm : PillBugBase
 			}
 			this.hadPlayerCollision = false;
 			// The pre-bite state freezes position, so kh and oldVel are left unchanged too.
-			if (this.currentState != 452)
+			if (this.currentState != STATE_IDLE_PRE_BITE)
 			{
 				// kh and oldVel are only refreshed when not stuck, so HitWallBounce always
 				// restores a position from outside the wall.
@@ -962,16 +962,16 @@ public sealed class CentiWorm : PillBugBase
 			this.damagePlayerTimer.update(dt);
 			switch (this.currentState)
 			{
-			case 0:
-				this.SetState(453);
+			case STATE_IDLE:
+				this.SetState(STATE_IDLE_SQUISH);
 				break;
-			case 452:
+			case STATE_IDLE_PRE_BITE:
 				if (this.currentStateTime > 200f)
 				{
-					this.SetState(450);
+					this.SetState(STATE_IDLE_STRETCH);
 				}
 				break;
-			case 450:
+			case STATE_IDLE_STRETCH:
 			{
 				float sdfsds = 150f;
 				if (this.currSpeed > 0.001f)
@@ -982,11 +982,11 @@ public sealed class CentiWorm : PillBugBase
 				}
 				if (this.currentStateTime > sdfsds)
 				{
-					this.SetState(453);
+					this.SetState(STATE_IDLE_SQUISH);
 				}
 				break;
 			}
-			case 453:
+			case STATE_IDLE_SQUISH:
 			{
 				float some = 900f;
 				float er = 450f;
@@ -1045,44 +1045,44 @@ public sealed class CentiWorm : PillBugBase
 					this.vel.multiply(this.flySpeed);
 					if (!this.playerIsTarget)
 					{
-						this.SetState(450);
+						this.SetState(STATE_IDLE_STRETCH);
 					}
 					else
 					{
-						this.SetState(452);
+						this.SetState(STATE_IDLE_PRE_BITE);
 					}
 				}
 				break;
 			}
-			case 201:
+			case STATE_PLAYER_HIT:
 				if (this.currentStateTime > CentiWorm.playerHitTime)
 				{
-					this.SetState(0);
+					this.SetState(STATE_IDLE);
 				}
 				this.WatchBounds();
 				break;
-			case 230:
+			case STATE_TRAUMATIZED:
 				this.vel.x = MathHelp.Decel(this.vel.x, dt, this.decelMag);
 				this.vel.y = MathHelp.Decel(this.vel.y, dt, this.decelMag);
 				if (this.currentStateTime > CentiWorm.barfedOnTime)
 				{
-					this.SetState(222);
+					this.SetState(STATE_CLEANING);
 				}
 				this.WatchBounds();
 				break;
-			case 209:
+			case STATE_STUNNED:
 				this.vel.x = MathHelp.Decel(this.vel.x, dt, this.decelMag);
 				this.vel.y = MathHelp.Decel(this.vel.y, dt, this.decelMag);
 				if (this.currentStateTime > CentiWorm.stunnedTime)
 				{
-					this.SetState(0);
+					this.SetState(STATE_IDLE);
 				}
 				this.WatchBounds();
 				break;
-			case 222:
+			case STATE_CLEANING:
 				if (this.currentStateTime > CentiWorm.cleaningTime)
 				{
-					this.SetState(0);
+					this.SetState(STATE_IDLE);
 				}
 				else
 				{
@@ -1095,7 +1095,7 @@ public sealed class CentiWorm : PillBugBase
 				}
 				this.WatchBounds();
 				break;
-			case 228:
+			case STATE_KNOCKED_UP:
 				// In the knocked-up state the angle shrinks as time in the state grows, so the
 				// spin slows down.
 				this.angle = this.traumaWaitTime * 180f / this.currentStateTime;
@@ -1109,11 +1109,11 @@ public sealed class CentiWorm : PillBugBase
 					this.FallingLandCheck(true);
 					if (this.onTopWall)
 					{
-						this.SetState(209);
+						this.SetState(STATE_STUNNED);
 					}
 				}
 				break;
-			case 8:
+			case STATE_JUMPING:
 				this.kj += this.kk * dt;
 				this.kl += this.kj * dt;
 				if (this.kl < 0f)
@@ -1122,22 +1122,22 @@ public sealed class CentiWorm : PillBugBase
 					this.FallingLandCheck(true);
 					if (this.onTopWall)
 					{
-						this.SetState(209);
+						this.SetState(STATE_STUNNED);
 					}
 				}
 				break;
-			case 231:
+			case STATE_LEDGE_TEETER:
 			{
 				float jashdf = 10f;
 				this.kl = PillBugBase.roofZHeightTopWall;
 				this.vel.set(0f);
 				if (this.currentStateTime > jashdf)
 				{
-					this.SetState(232);
+					this.SetState(STATE_LEDGE_FALL);
 				}
 				break;
 			}
-			case 232:
+			case STATE_LEDGE_FALL:
 			{
 				float roofSeekTime = 700f;
 				// Lowers kl linearly from the wall-top value to 0 over 700 ms. At 350 ms it is
@@ -1150,7 +1150,7 @@ public sealed class CentiWorm : PillBugBase
 				}
 				break;
 			}
-			case 240:
+			case STATE_FLOATING_IN_SPACE:
 				this.jiggleTimer.update(dt);
 				if (this.jiggleTimer.isReady())
 				{
@@ -1159,12 +1159,12 @@ public sealed class CentiWorm : PillBugBase
 				}
 				this.WatchBounds();
 				break;
-			case 202:
-				this.SetState(0);
+			case STATE_START_UP:
+				this.SetState(STATE_IDLE);
 				this.WatchBounds();
 				break;
-			case 207:
-				this.SetState(0);
+			case STATE_WALL_HIT_WAIT:
+				this.SetState(STATE_IDLE);
 				this.WatchBounds();
 				break;
 			}

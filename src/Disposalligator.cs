@@ -29,7 +29,7 @@ public sealed class Disposalligator : PillBugBase
 	public override void SetState(int newState)
 	{
 		base.SetState(newState);
-		if (this.currentState != 0)
+		if (this.currentState != STATE_IDLE)
 		{
 			return;
 		}
@@ -267,7 +267,7 @@ public sealed class Disposalligator : PillBugBase
 		this.vel.set(0f);
 		// State 229 is a one-frame setup state: the next gameplay Update spawns the mouth pieces
 		// and then drops to state 0.
-		this.SetState(229);
+		this.SetState(STATE_SETUP_WAIT);
 		this.kh.set(this.pos);
 		this.lastSpawnPos.set(this.pos);
 		this.oldVel.set(this.vel);
@@ -302,10 +302,10 @@ public sealed class Disposalligator : PillBugBase
 		bool smashDamage = damageInfo.HasDamage(32);
 		if (smashDamage)
 		{
-			bool needsStateChange = this.currentState != 201;
+			bool needsStateChange = this.currentState != STATE_PLAYER_HIT;
 			if (needsStateChange)
 			{
-				this.SetState(201);
+				this.SetState(STATE_PLAYER_HIT);
 			}
 			return true;
 		}
@@ -343,7 +343,7 @@ public sealed class Disposalligator : PillBugBase
 			this.myCollBlock.SetDeleted();
 			this.myCollBlock = null;
 		}
-		this.SetState(251);
+		this.SetState(STATE_DELETED);
 	}
 
 	public void AttackPlayerDirect()
@@ -476,7 +476,7 @@ public sealed class Disposalligator : PillBugBase
 			}
 			switch (this.currentState)
 			{
-			case 0:
+			case STATE_IDLE:
 				this.glowAlpha = Mathf.Lerp(this.glowAlpha, 0f, 0.2f);
 				bool notTriggered = !this.playerTriggeredMe;
 				if (notTriggered)
@@ -605,11 +605,11 @@ public sealed class Disposalligator : PillBugBase
 				{
 					// Snapping to lt keeps the body aligned to whole double-block steps.
 					this.pos.set(this.lt);
-					this.SetState(0);
+					this.SetState(STATE_IDLE);
 				}
 				break;
 			}
-			case 229:
+			case STATE_SETUP_WAIT:
 				// Each mouth piece gets its offset plus the shared base offset; mouthOffsets,
 				// mouthFlips and mouthMiddles are indexed together and must keep the same length
 				// of 17.
@@ -620,7 +620,7 @@ public sealed class Disposalligator : PillBugBase
 					PigGameObj.scrapVec1.add(this.mouthOffsetBase);
 					disposalligatorMouth.OwnerConnect(this, PigGameObj.scrapVec1, this.mouthFlips[i], this.mouthMiddles[i]);
 				}
-				this.SetState(0);
+				this.SetState(STATE_IDLE);
 				this.WatchBounds();
 				break;
 			}

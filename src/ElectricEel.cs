@@ -87,7 +87,7 @@ public sealed class ElectricEel : PillBugBase
 	private void CheckOtherState()
 	{
 		// The deferred state is applied only from the idle, chase, wait and flee states.
-		if (currentState == 202 || currentState == STATE_CHASE || currentState == STATE_CHASE_WAIT || currentState == 201)
+		if (currentState == STATE_START_UP || currentState == STATE_CHASE || currentState == STATE_CHASE_WAIT || currentState == STATE_PLAYER_HIT)
 		{
 			SetState(otherState);
 		}
@@ -211,7 +211,7 @@ public sealed class ElectricEel : PillBugBase
 			base.SetState(newState);
 			switch (currentState)
 			{
-			case 279:
+			case STATE_ELECTRIC:
 			{
 				if (OnScreen())
 				{
@@ -222,7 +222,7 @@ public sealed class ElectricEel : PillBugBase
 				PlayAnim(4, playSpeed);
 				break;
 			}
-			case 8:
+			case STATE_JUMPING:
 			{
 				float volume = GetVolumeFromPos(MidGame.CurrentPlayer().pos, 600f, 100f);
 				if (OnScreen())
@@ -253,7 +253,7 @@ public sealed class ElectricEel : PillBugBase
 				PlayAnim(1, playSpeed);
 				break;
 			}
-			case 271:
+			case STATE_CHASE:
 			{
 				float volume = GetVolumeFromPos(MidGame.CurrentPlayer().pos, 600f, 100f);
 				if (OnScreen() && MidGame.staticMidGame.LevelGameplayRunning())
@@ -287,7 +287,7 @@ public sealed class ElectricEel : PillBugBase
 				PickIntermediateTarget(canFlip: false);
 				break;
 			}
-			case 278:
+			case STATE_CHASE_WAIT:
 				CollOn(true);
 				// chaseWaitTime is static, so each new wait of 200 to 400 ms is shared by every
 				// eel.
@@ -304,7 +304,7 @@ public sealed class ElectricEel : PillBugBase
 				PlayAnim(0, playSpeed);
 				vel.@set(0f);
 				break;
-			case 230:
+			case STATE_TRAUMATIZED:
 				kl = 0f;
 				isBarfedOn = true;
 				currSpeed = 0f;
@@ -313,14 +313,14 @@ public sealed class ElectricEel : PillBugBase
 				MakeDrippingBarf();
 				PlayAnim(2, playSpeed);
 				break;
-			case 222:
+			case STATE_CLEANING:
 				kl = 0f;
 				angle = 0f;
 				cleaningFxTimer.reset();
 				PlayAnim(3, playSpeed);
 				vel.@set(0f);
 				break;
-			case 201:
+			case STATE_PLAYER_HIT:
 			{
 				float volume = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
 				PickNewTarget();
@@ -330,7 +330,7 @@ public sealed class ElectricEel : PillBugBase
 				}
 				break;
 			}
-			case 207:
+			case STATE_WALL_HIT_WAIT:
 				vel.@set(0f);
 				break;
 			}
@@ -468,7 +468,7 @@ public sealed class ElectricEel : PillBugBase
 		oldVel.@set(vel);
 		// Spawning enters the start state, which picks a direction from angle on the next update
 		// and then starts chasing.
-		SetState(213);
+		SetState(STATE_INIT);
 		SetOtherState(STATE_CHASE);
 	}
 
@@ -525,7 +525,7 @@ public sealed class ElectricEel : PillBugBase
 					DamageInfo.staticDamage.attackDir.@set(normalVec);
 					DamageInfo.staticDamage.damageAmount = 1;
 					DamageInfo.staticDamage.damageType = 4;
-					if (currentState == 230 || currentState == 222)
+					if (currentState == STATE_TRAUMATIZED || currentState == STATE_CLEANING)
 					{
 						player.AddExternalVelocity(normalVec);
 					}
@@ -684,12 +684,12 @@ public sealed class ElectricEel : PillBugBase
 	public override void SetDeleted()
 	{
 		base.SetDeleted();
-		SetState(251);
+		SetState(STATE_DELETED);
 	}
 
 	public bool IsIdling()
 	{
-		return currentState == 0 || currentState == 203 || currentState == 204 || currentState == 205 || currentState == 206 || currentState == 244 || currentState == 245 || currentState == 247 || currentState == 246 || currentState == 207 || currentState == 201;
+		return currentState == STATE_IDLE || currentState == STATE_IDLE_UP || currentState == STATE_IDLE_DOWN || currentState == STATE_IDLE_LEFT || currentState == STATE_IDLE_RIGHT || currentState == STATE_IDLE_UP_RIGHT || currentState == STATE_IDLE_DOWN_RIGHT || currentState == STATE_IDLE_UP_LEFT || currentState == STATE_IDLE_DOWN_LEFT || currentState == STATE_WALL_HIT_WAIT || currentState == STATE_PLAYER_HIT;
 	}
 
 	public override bool AcceptsCollisionChanges(BallObj otherBallObj)
@@ -715,9 +715,9 @@ public sealed class ElectricEel : PillBugBase
 	{
 		// Sliming again while stunned or cleaning is ignored, so the stun and clean timers are not
 		// restarted.
-		if (currentState != 230 && currentState != 222)
+		if (currentState != STATE_TRAUMATIZED && currentState != STATE_CLEANING)
 		{
-			SetState(230);
+			SetState(STATE_TRAUMATIZED);
 			StartSquishInX(1f, 1f);
 		}
 	}
@@ -777,7 +777,7 @@ public sealed class ElectricEel : PillBugBase
 				lt.subtract(kh);
 				lt.multiply(10f);
 				lt.@add(pos);
-				SetState(231);
+				SetState(STATE_LEDGE_TEETER);
 			}
 		}
 		else if (hitWall)
@@ -803,7 +803,7 @@ public sealed class ElectricEel : PillBugBase
 		{
 			return;
 		}
-		if (currentState == 230 || currentState == 201)
+		if (currentState == STATE_TRAUMATIZED || currentState == STATE_PLAYER_HIT)
 		{
 			targetPlayer = MidGame.ClosestCurrentPlayer(pos);
 			PigGameObj.scrapVec1.@set(pos);
@@ -1023,7 +1023,7 @@ public sealed class ElectricEel : PillBugBase
 		{
 			UpdateSquish(frameTime);
 			// The bob freezes while slimed.
-			if (currentState != 230)
+			if (currentState != STATE_TRAUMATIZED)
 			{
 				bobTime += step;
 				bobY = UnityEngine.Mathf.Sin(bobTimeMod * bobTime);
@@ -1093,7 +1093,7 @@ public sealed class ElectricEel : PillBugBase
 			}
 			switch (currentState)
 			{
-			case 213:
+			case STATE_INIT:
 			{
 				Player player = MidGame.ClosestCurrentPlayer(pos);
 				if (player != null)
@@ -1164,10 +1164,10 @@ public sealed class ElectricEel : PillBugBase
 				angle = 0f;
 				break;
 			}
-			case 0:
+			case STATE_IDLE:
 				SetState(STATE_CHASE_WAIT);
 				break;
-			case 271:
+			case STATE_CHASE:
 				if (PigGameBase.staticGame.LevelGameplayRunning())
 				{
 					// Speed is updated before height, so this frame's height already uses the new
@@ -1196,7 +1196,7 @@ public sealed class ElectricEel : PillBugBase
 					}
 				}
 				break;
-			case 278:
+			case STATE_CHASE_WAIT:
 				vel.@set(0f);
 				if (currentStateTime > chaseWaitTime)
 				{
@@ -1212,7 +1212,7 @@ public sealed class ElectricEel : PillBugBase
 					}
 				}
 				break;
-			case 279:
+			case STATE_ELECTRIC:
 				shockFxTimer.update(step);
 				if (shockFxTimer.isReady())
 				{
@@ -1250,24 +1250,24 @@ public sealed class ElectricEel : PillBugBase
 					SetState(STATE_CHASE_WAIT);
 				}
 				break;
-			case 201:
+			case STATE_PLAYER_HIT:
 				currSpeed = flySpeedFrightened;
 				vel.@set(aimDir);
 				vel.multiply(currSpeed);
 				WatchBounds();
 				break;
-			case 231:
+			case STATE_LEDGE_TEETER:
 			{
 				float dropDelay = 10f;
 				kl = roofZHeightTopWall;
 				vel.@set(0f);
 				if (currentStateTime > dropDelay)
 				{
-					SetState(232);
+					SetState(STATE_LEDGE_FALL);
 				}
 				break;
 			}
-			case 232:
+			case STATE_LEDGE_FALL:
 			{
 				float fallTime = 700f;
 				// The fall lowers the eel from roof height to the floor over 700 ms. Mathf.Lerp
@@ -1280,7 +1280,7 @@ public sealed class ElectricEel : PillBugBase
 				}
 				break;
 			}
-			case 230:
+			case STATE_TRAUMATIZED:
 				vel.@set(0f);
 				shakeTimer.update(step);
 				if (shakeTimer.isReady())
@@ -1292,11 +1292,11 @@ public sealed class ElectricEel : PillBugBase
 				// waiting before the chase.
 				if (currentStateTime > barfedOnTime)
 				{
-					SetState(222);
+					SetState(STATE_CLEANING);
 				}
 				WatchBounds();
 				break;
-			case 222:
+			case STATE_CLEANING:
 				if (currentStateTime > cleaningTime)
 				{
 					SetState(STATE_CHASE_WAIT);
@@ -1312,7 +1312,7 @@ public sealed class ElectricEel : PillBugBase
 				}
 				WatchBounds();
 				break;
-			case 202:
+			case STATE_START_UP:
 				if (currentStateTime > defaultWaitTime)
 				{
 					CheckOtherState();
