@@ -46,7 +46,7 @@ public sealed class BirdChick : AnimSpriteObj
 	{
 		this.currentState = newState;
 		this.currentStateTime = 0f;
-		if (this.currentState == 0)
+		if (this.currentState == STATE_IDLE)
 		{
 			this.vel.setZero();
 			this.PlayAnim(BirdChick.ANIMS_IDLE, this.playSpeed);
@@ -136,7 +136,7 @@ public sealed class BirdChick : AnimSpriteObj
 			this.vel.y = this.bounceSpeed;
 			PigGameObj.PlaySound(MidGame.BIRD_CHICK_CHIRP_SOUND);
 		}
-		if (this.currentState == 0)
+		if (this.currentState == STATE_IDLE)
 		{
 			// Sideways speed builds by 0.0005 per time unit up to the 0.3 cap; 600 time units to
 			// reach it from rest.

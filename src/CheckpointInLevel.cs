@@ -71,18 +71,18 @@ public sealed class CheckpointInLevel : WallBlock
 		currentStateTime = 0f;
 		switch (currentState)
 		{
-		case 1:
+		case STATE_HIT_FULL:
 			// Leaving the shake state snaps the object back to its resting position and angle.
 			pos.set(startPos);
 			angle = 0f;
 			break;
-		case 2:
+		case STATE_HIT_UPDATING:
 			CollOn();
 			angle = shakeAngRange;
 			PlayAnim(8, playSpeed);
 			sparkleY = sparkleYReset;
 			break;
-		case 0:
+		case STATE_EMPTY:
 			CollOn();
 			PlayAnim(7, playSpeed);
 			break;
@@ -136,7 +136,7 @@ public sealed class CheckpointInLevel : WallBlock
 
 	public override void LoadContent()
 	{
-		SetState(0);
+		SetState(STATE_EMPTY);
 		pos.x = 800f;
 		pos.y = 800f;
 		scale.set(2f);
@@ -151,7 +151,7 @@ public sealed class CheckpointInLevel : WallBlock
 	{
 		Spawn();
 		shapeType = newShapeType;
-		SetState(0);
+		SetState(STATE_EMPTY);
 		pos.set(spawnPos);
 		startPos.set(spawnPos);
 		angle = newAngle;
@@ -211,12 +211,12 @@ public sealed class CheckpointInLevel : WallBlock
 	{
 		// Only players holding balls trigger it, and never during the shake state, so counts
 		// aren't overwritten mid-animation.
-		if (bumpPlayer.ballCount > 0 && currentState != 2)
+		if (bumpPlayer.ballCount > 0 && currentState != STATE_HIT_UPDATING)
 		{
 			ballCounts[bumpPlayer.playerNum] = bumpPlayer.ballCount;
 			bumpPlayer.HitCheckpoint();
 			PigGameObj.PlaySound(MidGame.HIT_CHECKPOINT_SOUND);
-			SetState(2);
+			SetState(STATE_HIT_UPDATING);
 		}
 		return true;
 	}
@@ -233,7 +233,7 @@ public sealed class CheckpointInLevel : WallBlock
 		currentStateTime += step;
 		switch (currentState)
 		{
-		case 2:
+		case STATE_HIT_UPDATING:
 			shakeTimer.update(step);
 			if (shakeTimer.isReady())
 			{
@@ -271,7 +271,7 @@ public sealed class CheckpointInLevel : WallBlock
 			if (currentStateTime > 1000f)
 			{
 				// The full state only restores position and is never left by this code.
-				SetState(1);
+				SetState(STATE_HIT_FULL);
 			}
 			break;
 		}

@@ -101,7 +101,7 @@ public sealed class DeanNPC : MapTouchObj
 		PlayAnim(0, playSpeed);
 		switch (currentState)
 		{
-		case 3:
+		case STATES_CONFRONT_START:
 			// The throat timer is only rearmed when it has run out, so repeated entries into state
 			// 3 inside its 10000 window leave it running.
 			if (clearedThroatTimer.isReady())
@@ -114,9 +114,9 @@ public sealed class DeanNPC : MapTouchObj
 
 	public void WakeUp()
 	{
-		if (currentState == 0)
+		if (currentState == STATES_SLEEPING)
 		{
-			SetState(1);
+			SetState(STATES_WAKE_UP);
 		}
 	}
 
@@ -201,7 +201,7 @@ public sealed class DeanNPC : MapTouchObj
 		headAnim = spriteAnimSet.NewAnimation(1, animTimePerFrame, playSpeed);
 		headAnim.CreateSprites(1);
 		headAnim.SetupSprite(0, false, origin, 0, pos, angle, scale, color);
-		SetState(2);
+		SetState(STATES_WAIT);
 		clearedThroatTimer.readyUp();
 		talkingIndex = newTalkingIndex;
 		playerTouched = false;
@@ -302,44 +302,44 @@ public sealed class DeanNPC : MapTouchObj
 	{
 		// Ignored unless a conversation is running and the player is still close; otherwise the
 		// state is left alone.
-		if (currentState == 5 && playerInTile)
+		if (currentState == STATES_CONFRONT && playerInTile)
 		{
-			SetState(6);
+			SetState(STATES_CONFRONT_FINISHED);
 		}
 	}
 
 	public bool PlayerStartedConfront()
 	{
-		return currentState == 3;
+		return currentState == STATES_CONFRONT_START;
 	}
 
 	public bool PlayerConfronted()
 	{
-		return currentState == 5;
+		return currentState == STATES_CONFRONT;
 	}
 
 	public bool PlayerCanConfront()
 	{
-		if (currentState != 2)
+		if (currentState != STATES_WAIT)
 		{
-			return currentState == 6;
+			return currentState == STATES_CONFRONT_FINISHED;
 		}
 		return true;
 	}
 
 	public void SetPlayerStartConfront()
 	{
-		SetState(3);
+		SetState(STATES_CONFRONT_START);
 	}
 
 	public void SetPlayerConfrontControlsWait()
 	{
-		SetState(4);
+		SetState(STATES_CONFRONT_CONTROLS_WAIT);
 	}
 
 	public void SetPlayerConfrontFinished()
 	{
-		SetState(6);
+		SetState(STATES_CONFRONT_FINISHED);
 	}
 
 	public override bool AirSuckBumped(Player bumpPlayer)
@@ -408,7 +408,7 @@ public sealed class DeanNPC : MapTouchObj
 		}
 		switch (currentState)
 		{
-		case 0:
+		case STATES_SLEEPING:
 			sleepTimer.update(step);
 			// While asleep, a particle burst is launched every 1000 of step time.
 			if (sleepTimer.isReady())
@@ -429,45 +429,45 @@ public sealed class DeanNPC : MapTouchObj
 				FxChunksGeneral.LaunchGroupSpread(1);
 			}
 			break;
-		case 1:
+		case STATES_WAKE_UP:
 			if (currentStateTime >= wakeUpTime)
 			{
-				SetState(2);
+				SetState(STATES_WAIT);
 			}
 			break;
-		case 2:
+		case STATES_WAIT:
 			if (playerInTile)
 			{
-				SetState(3);
+				SetState(STATES_CONFRONT_START);
 			}
 			break;
-		case 3:
+		case STATES_CONFRONT_START:
 			// The 100 grace period stops a single-frame exit from cancelling the confront straight
 			// away.
 			if (currentStateTime > 100f && !playerInTile)
 			{
-				SetState(2);
+				SetState(STATES_WAIT);
 			}
 			break;
-		case 4:
+		case STATES_CONFRONT_CONTROLS_WAIT:
 			// Both checks run, and losing the player wins because its SetState comes second.
 			if (MidGame.staticMidGame.mapPlayerNew.boostButtonReleased)
 			{
-				SetState(5);
+				SetState(STATES_CONFRONT);
 			}
 			if (!playerInTile)
 			{
-				SetState(2);
+				SetState(STATES_WAIT);
 			}
 			break;
 		// State 5 waits for PlayerTalkFinished to move on.
-		case 5:
+		case STATES_CONFRONT:
 			break;
-		case 6:
+		case STATES_CONFRONT_FINISHED:
 			// Goes back to waiting after 1000 or when the player leaves, whichever comes first.
 			if (!playerInTile || currentStateTime > 1000f)
 			{
-				SetState(2);
+				SetState(STATES_WAIT);
 			}
 			break;
 		}
@@ -514,8 +514,8 @@ public sealed class DeanNPC : MapTouchObj
 		UpdateCollExtents();
 		// Passing through state 3 rearms the throat timer the way a normal confront would before
 		// talking starts.
-		SetState(3);
-		SetState(5);
+		SetState(STATES_CONFRONT_START);
+		SetState(STATES_CONFRONT);
 		// A larger count than the usual 2 gives the scripted talk a few more frames of tolerance
 		// for lost line of sight.
 		playerInTileCount = 10;

@@ -56,7 +56,7 @@ public sealed class DecorationBeer : PigGameObj
 		currentStateTime = 0f;
 		switch (currentState)
 		{
-		case 0:
+		case STATE_MOVE:
 			if (vel.x > 0f || vel.y > 0f)
 			{
 				PlayAnim(0, playSpeed);
@@ -66,16 +66,16 @@ public sealed class DecorationBeer : PigGameObj
 				PlayAnim(1, playSpeed);
 			}
 			break;
-		case 1:
+		case STATE_WAIT:
 			PlayAnim(2, playSpeed);
 			break;
-		case 2:
+		case STATE_INIT:
 			PlayAnim(2, playSpeed);
 			break;
-		case 3:
+		case STATE_FALLING:
 			PlayAnim(1, playSpeed);
 			break;
-		case 4:
+		case STATE_FALL_HIT:
 			PigGameObj.PlaySoundRand(MidGame.GLASS_BREAK1_SOUND, 4);
 			angle = 0f;
 			PlayAnim(3, playSpeed);
@@ -144,7 +144,7 @@ public sealed class DecorationBeer : PigGameObj
 		// The pivot is placed below the sprite centre, which moves the art and the rotation point
 		// when it falls.
 		origin.set(0.5f, 0.65f);
-		SetState(2);
+		SetState(STATE_INIT);
 		collRect.FindCollRect(spawnPos.x, spawnPos.y, hitWidthHalf, hitHeightHalf);
 		UpdateCollExtents();
 		RandomizeAnimFrame();
@@ -201,7 +201,7 @@ public sealed class DecorationBeer : PigGameObj
 				{
 					pos.add(CollHelp.resultCollHit.pushVec);
 					vel.x = 0f - vel.x;
-					SetState(1);
+					SetState(STATE_WAIT);
 				}
 			}
 			else if (!validHits)
@@ -215,14 +215,14 @@ public sealed class DecorationBeer : PigGameObj
 			{
 				pos.add(CollHelp.resultCollHit.pushVec);
 				vel.y = 0f - vel.y;
-				SetState(1);
+				SetState(STATE_WAIT);
 			}
 			currentBlock = (WallBlock)pigGameObj;
 		}
 		else
 		{
 			// Running off every block also stops movement, but the velocity is not reversed.
-			SetState(1);
+			SetState(STATE_WAIT);
 		}
 	}
 	/// <summary>
@@ -232,7 +232,7 @@ public sealed class DecorationBeer : PigGameObj
 	/// </summary>
 	private void CheckForBigBump()
 	{
-		if (currentBlock != null && currentState != 3 && currentState != 4 && currentState != 5 && currentBlock.bigBumpCounter > 0)
+		if (currentBlock != null && currentState != STATE_FALLING && currentState != STATE_FALL_HIT && currentState != STATE_FALL_DONE && currentBlock.bigBumpCounter > 0)
 		{
 			targetPos.set(currentBlock.pos);
 			float offset = 64f;
@@ -257,7 +257,7 @@ public sealed class DecorationBeer : PigGameObj
 			{
 				targetPos.y -= offset;
 			}
-			SetState(3);
+			SetState(STATE_FALLING);
 		}
 	}
 	private void LaunchBeerFoam(int launchCount)
@@ -324,7 +324,7 @@ public sealed class DecorationBeer : PigGameObj
 			CheckForBigBump();
 			switch (currentState)
 			{
-			case 2:
+			case STATE_INIT:
 				// A zero-length probe checks only for the block under the glass. The direction
 				// flip uses the last velocity, so each restart reverses direction.
 				if (currentStateTime > waitTime && MidGame.staticMidGame.LevelGameplayRunning())
@@ -347,7 +347,7 @@ public sealed class DecorationBeer : PigGameObj
 							{
 								vel.x = travelSpeed;
 							}
-							SetState(0);
+							SetState(STATE_MOVE);
 						}
 						else if (pigGameObj.GetAnimIndex() == 5)
 						{
@@ -361,21 +361,21 @@ public sealed class DecorationBeer : PigGameObj
 							{
 								vel.y = travelSpeed;
 							}
-							SetState(0);
+							SetState(STATE_MOVE);
 						}
 					}
 				}
 				break;
-			case 1:
+			case STATE_WAIT:
 				if (currentStateTime > waitTime)
 				{
-					SetState(0);
+					SetState(STATE_MOVE);
 				}
 				break;
-			case 0:
+			case STATE_MOVE:
 				TestMove(step);
 				break;
-			case 3:
+			case STATE_FALLING:
 			{
 				// A fixed 0.2 lerp per frame eases toward the target, so the fall speed depends on
 				// frame rate rather than on the step.
@@ -394,11 +394,11 @@ public sealed class DecorationBeer : PigGameObj
 				{
 					LaunchBeerFoamBreak(20);
 					LaunchBeerGlassBreak();
-					SetState(4);
+					SetState(STATE_FALL_HIT);
 				}
 				break;
 			}
-			case 4:
+			case STATE_FALL_HIT:
 				hitTimer.update(step);
 				if (hitTimer.isReady())
 				{
@@ -407,7 +407,7 @@ public sealed class DecorationBeer : PigGameObj
 				}
 				if (currentStateTime > 300f)
 				{
-					SetState(5);
+					SetState(STATE_FALL_DONE);
 				}
 				break;
 			}

@@ -106,7 +106,7 @@ public sealed class DecorationSquashLeaves : PigGameObj
         leafAng = (float)CalnoLioBase.Rand.NextDouble() * 30f;
         rotSpeed = (float)CalnoLioBase.Rand.NextDouble() / 4f + 0.75f;
         findLeafAltAng(leafAng);
-        SetState(0);
+        SetState(STATE_IDLE);
         // One of the two leaf poses is chosen at random; the frame is then fixed by
         // RandomizeAnimFrame and StopAnim.
         PlayAnim(CalnoLioBase.Rand.Next(2), 1f);

@@ -357,20 +357,20 @@ public sealed class EightBallSpitter : AnimSpriteObj
 		currentStateTime = 0f;
 		switch (currentState)
 		{
-		case 0:
+		case STATE_IDLE:
 			vel.setZero();
 			// With waitTimeAdd at 0 this is always 0.4 × 2000 = 800, whatever the random fraction
 			// is. The increment only matters if waitTimeAdd becomes nonzero.
 			waitTime = 0.4f * (waitTimeBase + randNextFloat * waitTimeAdd);
 			IncRandFloat();
 			break;
-		case 1:
+		case STATE_PRE_SHOOT:
 			if (OnScreen())
 			{
 				PigGameObj.PlaySound(MidGame.EIGHTBALL_DISPENSE_SOUND);
 			}
 			break;
-		case 2:
+		case STATE_SHOOT:
 		{
 			vel.setZero();
 			float angRange = 0f;
@@ -609,7 +609,7 @@ public sealed class EightBallSpitter : AnimSpriteObj
 		UpdateScale();
 		pos.set(newPos.x, newPos.y);
 		startingPos.set(pos);
-		SetState(0);
+		SetState(STATE_IDLE);
 		int triesLeft = 10;
 		// Brings the placed angle into the 0 to 360 range. For example, -90 becomes 270 and 450
 		// becomes 90.
@@ -785,13 +785,13 @@ public sealed class EightBallSpitter : AnimSpriteObj
 	/// </summary>
 	public bool SpecialBallsNeedSpitting(int newClassType, int newExtraInt, int newSpitterIdLevel, int newObjIdLevel, Vec2 newOriginPos, Vec2 newOriginVel)
 	{
-		if (currentState == 0)
+		if (currentState == STATE_IDLE)
 		{
 			specialClassTypeSpit = newClassType;
 			specialExtraIntSpit = newExtraInt;
 			specialSpitterIdLevel = newSpitterIdLevel;
 			specialObjIdLevel = newObjIdLevel;
-			SetState(1);
+			SetState(STATE_PRE_SHOOT);
 			return true;
 		}
 		return false;
@@ -802,18 +802,18 @@ public sealed class EightBallSpitter : AnimSpriteObj
 		currentStateTime += timeStep;
 		switch (currentState)
 		{
-		case 0:
+		case STATE_IDLE:
 			// After the wait, the spitter goes to pre-shoot only when a shot is due. Otherwise it
 			// restarts the wait timer and checks again after another full wait.
 			if (currentStateTime > waitTime)
 			{
 				if (MidGame.CurrentLevel().GoalType() == LevelObj.GOAL_EIGHT_BALL && !MyEightBallActive() && spawnsNewBalls)
 				{
-					SetState(1);
+					SetState(STATE_PRE_SHOOT);
 				}
 				else if (MidGame.CurrentLevel().GoalType() != LevelObj.GOAL_EIGHT_BALL && ((!MyCueBallActive() && spawnsNewBalls) || specialClassTypeSpit > 0))
 				{
-					SetState(1);
+					SetState(STATE_PRE_SHOOT);
 				}
 				else
 				{
@@ -821,18 +821,18 @@ public sealed class EightBallSpitter : AnimSpriteObj
 				}
 			}
 			break;
-		case 1:
+		case STATE_PRE_SHOOT:
 			if (currentStateTime > preShootTime)
 			{
-				SetState(2);
+				SetState(STATE_SHOOT);
 			}
 			break;
-		case 2:
+		case STATE_SHOOT:
 			if (AnimDone())
 			{
 				// SetState(0) sets a full wait. Setting the time to 50 short of it makes the next
 				// check come 50 time units after a shot instead of 800.
-				SetState(0);
+				SetState(STATE_IDLE);
 				currentStateTime = waitTime - 50f;
 			}
 			break;

@@ -248,13 +248,13 @@ public sealed class ElectricityNode : AnimSpriteObj
       lightningAnimTimer.reset();
     }
     switch (this.currentState) {
-		case 1:
+		case STATE_WARMING_UP:
       // Warming up lasts 2000 time units before the barrier switches on.
       if (this.currentStateTime > 2000) {
-        SetState(2);
+        SetState(STATE_ON);
       }
     break;
-    case 2:
+    case STATE_ON:
     // While on, players and balls whose centre lies in the zone are hit every frame they stay
     // inside.
     foreach (Player o in MidGame.staticMidGame.playerList) {
@@ -273,17 +273,17 @@ public sealed class ElectricityNode : AnimSpriteObj
         }
       }
     break;
-		case 0:
+		case STATE_OFF:
     	break;
 		}
 	  }
 	public void toggle() {
     if (!this.isPrimary()) return;
-      if (currentState == 0) {
-        SetState(1);
+      if (currentState == STATE_OFF) {
+        SetState(STATE_WARMING_UP);
       }
       else {
-        SetState(0);
+        SetState(STATE_OFF);
       }
   }
 
@@ -303,7 +303,7 @@ public sealed class ElectricityNode : AnimSpriteObj
 				Player.electricityEffect.scale.set((float)CalnoLioBase.Rand.NextDouble() * 2f + 2f);
 				Player.electricityEffect.Draw();
 			}
-    if (this.currentState == 2 && this.isPrimary())
+    if (this.currentState == STATE_ON && this.isPrimary())
 		{
       int xdif = gridX - partner.gridX;
       int ydif = gridY - partner.gridY;

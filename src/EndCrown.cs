@@ -55,7 +55,7 @@ public sealed class EndCrown : AnimSpriteObj
 	{
 		currentState = newState;
 		currentStateTime = 0f;
-		if (currentState != 0)
+		if (currentState != STATE_IDLE)
 		{
 			return;
 		}
@@ -168,7 +168,7 @@ public sealed class EndCrown : AnimSpriteObj
 	private void UpdateStates(float timeStep)
 	{
 		currentStateTime += timeStep;
-		if (currentState != 0)
+		if (currentState != STATE_IDLE)
 		{
 			return;
 		}

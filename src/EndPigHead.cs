@@ -56,7 +56,7 @@ public sealed class EndPigHead : AnimSpriteObj
 	{
 		currentState = newState;
 		currentStateTime = 0f;
-		if (currentState != 0)
+		if (currentState != STATE_IDLE)
 		{
 			return;
 		}
@@ -169,7 +169,7 @@ public sealed class EndPigHead : AnimSpriteObj
 	private void UpdateStates(float timeStep)
 	{
 		currentStateTime += timeStep;
-		if (currentState != 0)
+		if (currentState != STATE_IDLE)
 		{
 			return;
 		}

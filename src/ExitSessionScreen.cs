@@ -41,13 +41,13 @@ public sealed class ExitSessionScreen : MenuObj
 		base.SetState(newState);
 		switch (currentState)
 		{
-		case 0:
+		case STATE_OFF:
 			MidGame.staticMidGame.SetPause(false);
 			break;
-		case 4:
+		case STATE_RESUME_WAIT:
 			MidGame.staticMidGame.SetPause(false);
 			break;
-		case 1:
+		case STATE_START:
 			// The game pauses on entering state 1 and stays paused through 2, 3 and 7; only states
 			// 0 and 4 unpause.
 			MidGame.staticMidGame.SetPause(true);
@@ -122,8 +122,8 @@ public sealed class ExitSessionScreen : MenuObj
 		default:
 			InternalDraw();
 			break;
-		case 0:
-		case 4:
+		case STATE_OFF:
+		case STATE_RESUME_WAIT:
 			break;
 		}
 	}
@@ -137,54 +137,54 @@ public sealed class ExitSessionScreen : MenuObj
 			currentStateTime += step;
 			switch (currentState)
 			{
-			case 0:
+			case STATE_OFF:
 				if (MidGame.staticMidGame.CanPause() && MidGame.staticMidGame.ButtonAPressed())
 				{
-					SetState(1);
+					SetState(STATE_START);
 				}
 				break;
-			case 1:
+			case STATE_START:
 				drawOfs.y += step * drawOfsSpeed;
 				// Slide-in ends once the offset reaches 0, clamped so the panel stops exactly in
 				// place.
 				if (drawOfs.y > 0.0f)
 				{
 					drawOfs.y = 0.0f;
-					SetState(2);
+					SetState(STATE_SHOW);
 				}
 				break;
-			case 2:
+			case STATE_SHOW:
 				// Waiting for A to be released stops the press that opened the menu from also
 				// choosing exit.
 				if (!MidGame.staticMidGame.ButtonAPressed())
 				{
-					SetState(3);
+					SetState(STATE_SHOW_IDLE);
 				}
 				break;
-			case 3:
+			case STATE_SHOW_IDLE:
 				if (MidGame.staticMidGame.ButtonOPressed())
 				{
-					SetState(4);
+					SetState(STATE_RESUME_WAIT);
 				}
 				if (MidGame.staticMidGame.ButtonAPressed())
 				{
-					SetState(7);
+					SetState(STATE_EXIT_SESSION_WAIT);
 				}
 				break;
-			case 4:
+			case STATE_RESUME_WAIT:
 				// Both buttons must be released before closing, so the press is not read again by
 				// the game or menu.
 				if (!MidGame.staticMidGame.ButtonOPressed() && !MidGame.staticMidGame.ButtonAPressed())
 				{
-					SetState(0);
+					SetState(STATE_OFF);
 				}
 				break;
-			case 7:
+			case STATE_EXIT_SESSION_WAIT:
 				if (!MidGame.staticMidGame.ButtonOPressed() && !MidGame.staticMidGame.ButtonAPressed())
 				{
 					// The exit request is set after SetState(0), since SetState clears
 					// readyToExitGame.
-					SetState(0);
+					SetState(STATE_OFF);
 					MidGame.SetReadyToExitCurrentSession(true);
 				}
 				break;

@@ -9,18 +9,18 @@ public sealed class FinalWinScreen : MenuObj
 	/// </summary>
 	public void StartWin(int playerIndex)
 	{
-		if (this.currentState == 0)
+		if (this.currentState == FinalWinScreen.STATE_OFF)
 		{
 			this.playerWinIndex = playerIndex;
 			this.drawOfs.y = -0.5f * (float)CalnoLioBase.GameHeight;
-			this.SetState(1);
+			this.SetState(FinalWinScreen.STATE_START);
 			PigGameObj.PlaySound(MidGame.CROWD_SOUND);
 			FinalWinScreen.winnerIcon.SetPlayerIcon(this.playerWinIndex);
 		}
 	}
 	public bool MenuActive()
 	{
-		return this.currentState != 0;
+		return this.currentState != FinalWinScreen.STATE_OFF;
 	}
 	public override void SetState(int newState)
 	{
@@ -103,7 +103,7 @@ public sealed class FinalWinScreen : MenuObj
 	}
 	public override void Draw()
 	{
-		if (this.currentState != 0)
+		if (this.currentState != FinalWinScreen.STATE_OFF)
 		{
 			this.InternalDraw();
 		}

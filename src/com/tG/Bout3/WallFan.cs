@@ -212,8 +212,8 @@ namespace com.tG.Bout3
 			this.UpdateCollExtents();
 			// Going to state 1 straight away means Update's state 0 branch does not multiply the
 			// times by 1000 a second time.
-			this.SetState(0);
-			this.SetState(1);
+			this.SetState(WallFan.STATE_INIT);
+			this.SetState(WallFan.STATE_IDLE);
 			this.onTime *= 1000f;
 			this.offTime *= 1000f;
 			this.firstOffsetTime *= 1000f;
@@ -370,7 +370,7 @@ namespace com.tG.Bout3
 				this.fanScale.set(2f, 1f);
 				switch (newState)
 				{
-					case 1:
+					case WallFan.STATE_FAN_OFF:
 					{
 						// Only fully off or fully on updates fanStatePlayer, so a player toggle
 						// keeps control until the next timed change.
@@ -379,12 +379,12 @@ namespace com.tG.Bout3
 						this.StopAnim();
 						break;
 					}
-					case 0:
+					case WallFan.STATE_FAN_TURNING_OFF:
 					{
 						this.PlayAnim(WallFan.ANIMS_FAN_BLADES_OFF, this.fanSpeed);
 						break;
 					}
-					case 3:
+					case WallFan.STATE_FAN_ON:
 					{
 						this.fanStatePlayer = this.fanState;
 						this.PlayAnim(WallFan.ANIMS_FAN_BLADES_ON, this.fanSpeed);
@@ -401,18 +401,18 @@ namespace com.tG.Bout3
 			this.fanScale.set(2f, 1f);
 			switch (newState)
 			{
-				case 1:
+				case WallFan.STATE_FAN_OFF:
 				{
 					this.PlayAnim(WallFan.ANIMS_FAN_BLADES_OFF, this.fanSpeed);
 					this.StopAnim();
 					break;
 				}
-				case 0:
+				case WallFan.STATE_FAN_TURNING_OFF:
 				{
 					this.PlayAnim(WallFan.ANIMS_FAN_BLADES_OFF, this.fanSpeed);
 					break;
 				}
-				case 3:
+				case WallFan.STATE_FAN_ON:
 				{
 					this.PlayAnim(WallFan.ANIMS_FAN_BLADES_ON, this.fanSpeed);
 					break;
@@ -552,9 +552,9 @@ namespace com.tG.Bout3
 				}
 				switch (this.currentState)
 				{
-					case 0:
+					case WallFan.STATE_INIT:
 					{
-						this.SetState(1);
+						this.SetState(WallFan.STATE_IDLE);
 						this.onTime *= 1000f;
 						this.offTime *= 1000f;
 						this.firstOffsetTime *= 1000f;
