@@ -131,7 +131,7 @@ public sealed class BoostTrail : FxDecalsGeneral
         // The shrink rate reaches zero scale at the end of the lifetime. A scale of 0.5 over 1000
         // shrinks by 0.0005 per unit of time. A zero lifetime would divide by zero here.
         scaleSpeed      = -(scale.x / lifetime);
-        SetState(0);
+        SetState(STATE_IDLE);
     }
 
     private void InitAnim(int newAnimIndex, bool newLooping, int rowEnd, int columnEnd, Point startFrame, int frames)

@@ -89,7 +89,7 @@ public sealed class DottedLine : ChunksObj
 		currentAnimation.CreateSprites(1);
 		currentAnimation.SetupSprite(0, false, origin, 0, pos, angle, scale, color);
 		
-		SetState(0);
+		SetState(STATES_DEAD);
 					
 	}
 	

@@ -289,7 +289,7 @@ public sealed class Explosion : FxObj
 		{
 			this.AddIgnoreObj(this.instigator);
 		}
-		this.SetState(0);
+		this.SetState(Explosion.STATE_ON);
 		this.collRect.FindCollRect(spawnPos.x, spawnPos.y, this.hitWidthHalf, this.hitHeightHalf);
 		// soundTimer keeps overlapping explosions from stacking the sound within 700 time units,
 		// unless forceSound is set. Barf types and off-screen explosions stay silent, and so does
@@ -326,7 +326,7 @@ public sealed class Explosion : FxObj
 	public override void SetDeleted()
 	{
 		base.SetDeleted();
-		this.SetState(10);
+		this.SetState(Explosion.STATE_DELETED);
 	}
 	public static Explosion LaunchObj(PigGameObj newInstigator, Vec2 spawnPos, float newAddScale)
 	{

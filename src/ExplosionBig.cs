@@ -39,13 +39,13 @@ public sealed class ExplosionBig : FxObj
 		this.Spawn();
 		this.timeIndex = 0;
 		this.pos.set(spawnPos);
-		this.SetState(0);
+		this.SetState(ExplosionBig.STATE_ON);
 		this.madeMark = false;
 	}
 	public override void SetDeleted()
 	{
 		base.SetDeleted();
-		this.SetState(10);
+		this.SetState(ExplosionBig.STATE_DELETED);
 	}
 	public static ExplosionBig LaunchObj(PigGameObj newInstigator, Vec2 spawnPos)
 	{

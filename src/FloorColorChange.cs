@@ -144,7 +144,7 @@ public sealed class FloorColorChange : WallBlock
                     this.trueAnimIndex = 0;
                 }
                 flipAnim.Play(trueAnimIndex, 1);
-                SetSubState(1);
+                SetSubState(STATE_FLIP_COLOR);
                 break;
             case STATE_TEST_NEIGHBORS:
                 testNeighborIndex = 0;
@@ -162,7 +162,7 @@ public sealed class FloorColorChange : WallBlock
             case STATE_DONE:
                 this.PlayAnim(trueAnimIndex, 1);
                 break;
-            case 1:
+            case STATE_FLIP_COLOR:
                 break;
         }
     } // end of setSubState()
@@ -305,7 +305,7 @@ public sealed class FloorColorChange : WallBlock
 
         switch (subState)
         {
-            case 1:
+            case STATE_FLIP_COLOR:
                 // The flip overlay grows from zero to full scale over 200 time units, then settles
                 // into the new colour.
                 float percent = subStateTime / flipTimeMax;

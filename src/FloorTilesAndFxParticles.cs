@@ -40,11 +40,11 @@ public sealed class FloorTilesUnlockTube : FloorTiles {
 	public override void SetState(int newState) {
 		base.SetState(newState);
 		switch(this.currentState) {
-			case 2:
+			case STATE_VISIBLE:
 				this.Scale(FloorTilesUnlockTube.finalScale);
 				pos.@set(this.finalPos);
 				break;
-			case 0:
+			case STATE_HIDDEN:
 				if(!PigGameBase.editorActive) {
 					this.Scale(0f);
 				}
@@ -149,12 +149,12 @@ public sealed class FloorTilesUnlockTube : FloorTiles {
 		this.currentAnimation = FloorTilesUnlockTube.spriteAnimSet.NewAnimation(this.shapeType, this.animTimePerFrame, this.playSpeed);
 		this.currentAnimation.CreateSprites(1);
 		this.currentAnimation.SetupSprite(0, false, this.origin, 0, this.pos, this.angle, this.scale, this.color);
-		SetState(0);
+		SetState(STATE_HIDDEN);
 	}
 	public override void TriggerActivate() {
 		if(!this.triggered) {
 			base.TriggerActivate();
-			this.SetState(1);
+			this.SetState(STATE_UNFOLD);
 		}
 	}
 	public void TriggerActivate(int newExtendDir, Vec2 startPos) {
@@ -194,9 +194,9 @@ public sealed class FloorTilesUnlockTube : FloorTiles {
 			float step = frameTime.GetStep() * this.lm;
 			this.currentStateTime += step;
 			switch(this.currentState) {
-				case 0:
+				case STATE_HIDDEN:
 					break;
-				case 1:
+				case STATE_UNFOLD:
 				{
 					float unfoldFraction = this.currentStateTime / WallUnlockTube.unfoldTime;
 					if(UnlockBaseObj.fakeUnlockBeforeLevel) {
@@ -224,7 +224,7 @@ public sealed class FloorTilesUnlockTube : FloorTiles {
 						this.pos.y = MathHelp.Lerp(this.pos.y, this.finalPos.y, unfoldFraction);
 					}
 					if(this.currentStateTime >= WallUnlockTube.unfoldTime || UnlockBaseObj.fakeUnlockBeforeLevel) {
-						this.SetState(2);
+						this.SetState(STATE_VISIBLE);
 						FloorTilesUnlockTube.TriggerNeighbors(this.finalPos, this.fakeUnlock);
 					}
 					break;
@@ -363,7 +363,7 @@ public sealed class FxAirSuck : ChunksObj {
 		this.currentAnimation = FxAirSuck.spriteAnimSet.NewAnimation(0, newAnimTimePerFrame, this.kn);
 		this.currentAnimation.CreateSprites(1);
 		this.currentAnimation.SetupSprite(0, false, this.origin, 0, this.pos, this.angle, this.scale, this.color);
-		SetState(0);
+		SetState(STATES_DEAD);
 	}
 	public static FxAirSuck Launch() {
 		return FxAirSuck.LaunchInternal();
@@ -465,7 +465,7 @@ public sealed class FxAirTarget : ChunksObj {
 		this.currentAnimation = FxAirTarget.spriteAnimSet.NewAnimation(0, newAnimTimePerFrame, this.kn);
 		this.currentAnimation.CreateSprites(1);
 		this.currentAnimation.SetupSprite(0, false, this.origin, 0, this.pos, this.angle, this.scale, this.color);
-		SetState(0);
+		SetState(STATES_DEAD);
 	}
 	public static FxAirTarget Launch() {
 		float halfAngleRange = MathHelp.toRadians(FxInfoPack.staticPack.launchAngleRange * 0.5f);
@@ -610,7 +610,7 @@ public sealed class FxAttractParticles : ChunksObj {
 		this.currentAnimation = FxAttractParticles.spriteAnimSet.NewAnimation(0, newAnimTimePerFrame, this.kn);
 		this.currentAnimation.CreateSprites(1);
 		this.currentAnimation.SetupSprite(0, false, this.origin, 0, this.pos, this.angle, this.scale, this.color);
-		SetState(0);
+		SetState(STATES_DEAD);
 	}
 	public static FxAttractParticles Launch() {
 		return FxAttractParticles.LaunchInternal();

@@ -80,9 +80,9 @@ public sealed class FloorTilesBarf : WallBlock
 	{
 		// Guards against re-entry while the dying animation runs, since bumps keep arriving every
 		// frame.
-		if (!deleted && currentState != 1)
+		if (!deleted && currentState != STATE_DYING)
 		{
-			SetState(1);
+			SetState(STATE_DYING);
 			DrawExplodeBits(pos);
 			if (OnScreen())
 			{
@@ -99,7 +99,7 @@ public sealed class FloorTilesBarf : WallBlock
 		currentStateTime = 0f;
 		switch (currentState)
 		{
-		case 0:
+		case STATE_IDLE:
 			// Each new idle tile starts its squish later by 500, wrapping past 10000, so
 			// neighbouring tiles pulse out of step: the 1st starts at 0, the 2nd at 500, the 21st
 			// wraps back to 0.
@@ -226,7 +226,7 @@ public sealed class FloorTilesBarf : WallBlock
 		{
 			shapeType = currentAnimation.AnimIndex();
 		}
-		SetState(0);
+		SetState(STATE_IDLE);
 	}
 
 	public override void Update(FrameTime frameTime)
@@ -235,14 +235,14 @@ public sealed class FloorTilesBarf : WallBlock
 		currentStateTime += step;
 		switch (currentState)
 		{
-		case 0:
+		case STATE_IDLE:
 		{
 			// Idle scale pulses between 2.3 and 2.7 around 2.5.
 			float pulseScale = 0.2f * Mathf.Sin(currentStateTime * 0.002f) + 2.5f;
 			scale.set(pulseScale, pulseScale);
 			break;
 		}
-		case 1:
+		case STATE_DYING:
 			// Over dyingTime (900) the tile grows from scale 2 to 5 while fading to transparent,
 			// then frees its slot.
 			scale.set(MathHelp.Lerp(2f, 5f, currentStateTime / dyingTime));

@@ -23,9 +23,9 @@ public sealed class FloorTilesCheese : FloorTiles
 		currentStateTime = 0f;
 		switch (currentState)
 		{
-		case 0:
+		case STATE_INIT:
 			break;
-		case 1:
+		case STATE_IDLE:
 			// The chip is created on entering state 1, which Update triggers only outside the
 			// editor.
 			connectedFloorNacho = NachoChipBase.LaunchObj(pos, this, null, 2);
@@ -105,7 +105,7 @@ public sealed class FloorTilesCheese : FloorTiles
 		UpdateCollExtents();
 		shapeType = 0;
 		RandomizeAngle90Degrees();
-		SetState(0);
+		SetState(STATE_INIT);
 		currentAnimation = spriteAnimSet.NewAnimation(shapeType, animTimePerFrame, playSpeed);
 		currentAnimation.CreateSprites(1);
 		currentAnimation.SetupSprite(0, false, origin, 0, pos, angle, scale, color);
@@ -130,11 +130,11 @@ public sealed class FloorTilesCheese : FloorTiles
 		{
 			switch (currentState)
 			{
-			case 0:
+			case STATE_INIT:
 				// The first game frame moves to state 1, which spawns the chip.
-				SetState(1);
+				SetState(STATE_IDLE);
 				break;
-			case 1:
+			case STATE_IDLE:
 				FloorChipUpdate();
 				break;
 			}

@@ -68,7 +68,7 @@ public sealed class FxBaconParticles : FxChunksGeneral
 		currentAnimation = spriteAnimSet.NewAnimation(0, fps, aniSpeedMod);
 		currentAnimation.CreateSprites(1);
         currentAnimation.SetupSprite(0, false, origin, 0, pos, angle, scale, color);
-        SetState(0);
+        SetState(STATES_DEAD);
 	}
 
     DelayTimer jumpTimer = new DelayTimer(1500);

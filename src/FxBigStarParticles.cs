@@ -69,7 +69,7 @@ public sealed class FxBigStarParticles : FxChunksGeneral
         currentAnimation = spriteAnimSet.NewAnimation(0, fps, aniSpeedMod);
         currentAnimation.CreateSprites(1);
         currentAnimation.SetupSprite(0, false, origin, 0, pos, angle, scale, color);
-        SetState(0);
+        SetState(STATES_DEAD);
     }
 
     public override void SetFirstState()
@@ -179,7 +179,7 @@ public sealed class FxBigStarParticles : FxChunksGeneral
                     Scale(finalScale);
                     // Snaps to exactly finalScale and leaves the grow state so that rounding
                     // cannot leave the star slightly too small.
-                    SetState(1);
+                    SetState(STATES_IDLE);
                 }
                 break;
             case STATES_SHRINK_OUT:
@@ -189,7 +189,7 @@ public sealed class FxBigStarParticles : FxChunksGeneral
                 if (currentStateTime >= growInTime)
                 {
                     Scale(0);
-                    SetState(0);
+                    SetState(STATES_DEAD);
                 }
                 break;
         }

@@ -288,7 +288,7 @@ public override void			LoadContent()
 	currentAnimation = spriteAnimSet.NewAnimation(0, wait, aniSpeedMod);  
 	currentAnimation.CreateSprites(1); 
 	currentAnimation.SetupSprite(0, false, origin, 0, pos, angle, scale, color); 
-	SetState(0); 
+	SetState(STATES_DEAD); 
 }
 
 /// <summary>
