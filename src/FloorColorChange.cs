@@ -383,7 +383,7 @@ public sealed class FloorColorChange : WallBlock
 
         // During a flip, the new colour is drawn over the old one and fades in as it scales up
         // along the flip axis only.
-        if (subState == 1)
+        if (subState == STATE_FLIP_COLOR)
         {
             scrapDrawVec1.set(pos);
             float alphaPercent = subStateTime / flipTimeMax;

@@ -222,7 +222,7 @@ namespace com.tG.Bout3
 			// SetStateFan(2) gave it.
 			if ((double)this.firstOffsetTime > 0.0)
 			{
-				this.SetStateFan(2);
+				this.SetStateFan(WallFan.STATE_FAN_FIRST_WAIT);
 				return;
 			}
 			this.SetStateFan(this.startsOn ? 3 : 1);
@@ -262,18 +262,18 @@ namespace com.tG.Bout3
 				// boost contact does not flip the fan back and forth.
 				if ((double)this.fanStateTimePlayer > 300.0)
 				{
-					if (this.fanStatePlayer == 3)
+					if (this.fanStatePlayer == WallFan.STATE_FAN_ON)
 					{
-						this.SetStateFanPlayer(0);
-						if (this.fanStatePlayer == 0)
+						this.SetStateFanPlayer(WallFan.STATE_FAN_TURNING_OFF);
+						if (this.fanStatePlayer == WallFan.STATE_FAN_TURNING_OFF)
 						{
 							PigGameObj.PlaySound(MidGame.FAN_OFF_SOUND);
 						}
 					}
-					else if (this.fanStatePlayer == 1)
+					else if (this.fanStatePlayer == WallFan.STATE_FAN_OFF)
 					{
-						this.SetStateFanPlayer(3);
-						if (this.fanStatePlayer == 3)
+						this.SetStateFanPlayer(WallFan.STATE_FAN_ON);
+						if (this.fanStatePlayer == WallFan.STATE_FAN_ON)
 						{
 							PigGameObj.PlaySound(MidGame.FAN_ON_SOUND);
 						}
@@ -363,7 +363,7 @@ namespace com.tG.Bout3
 			// A fan state change is accepted only after 1000 time units in the current state, or
 			// from states 2 or -1. A request made earlier is dropped, and Update asks again on the
 			// next frame.
-			if ((double)this.fanStateTime >= 1000.0 || this.fanState == 2 || this.fanState == -1)
+			if ((double)this.fanStateTime >= 1000.0 || this.fanState == WallFan.STATE_FAN_FIRST_WAIT || this.fanState == -1)
 			{
 				this.fanState = newState;
 				this.fanStateTime = 0f;
@@ -560,7 +560,7 @@ namespace com.tG.Bout3
 						this.firstOffsetTime *= 1000f;
 						if ((double)this.firstOffsetTime > 0.0)
 						{
-							this.SetStateFan(2);
+							this.SetStateFan(WallFan.STATE_FAN_FIRST_WAIT);
 						}
 						else
 						{
@@ -580,7 +580,7 @@ namespace com.tG.Bout3
 					{
 						if ((double)this.fanStateTimePlayer > (double)WallFan.turningOffTime)
 						{
-							this.SetStateFanPlayer(1);
+							this.SetStateFanPlayer(WallFan.STATE_FAN_OFF);
 						}
 						break;
 					}
@@ -598,7 +598,7 @@ namespace com.tG.Bout3
 						// has already used that time.
 						if (this.fanStateTime > this.offTime - WallFan.turningOffTime)
 						{
-							this.SetStateFan(3);
+							this.SetStateFan(WallFan.STATE_FAN_ON);
 						}
 						break;
 					}
@@ -606,7 +606,7 @@ namespace com.tG.Bout3
 					{
 						if ((double)this.fanStateTime > (double)WallFan.turningOffTime)
 						{
-							this.SetStateFan(1);
+							this.SetStateFan(WallFan.STATE_FAN_OFF);
 						}
 						break;
 					}
@@ -622,13 +622,13 @@ namespace com.tG.Bout3
 					{
 						if ((double)this.fanStateTime > (double)this.onTime)
 						{
-							this.SetStateFan(0);
+							this.SetStateFan(WallFan.STATE_FAN_TURNING_OFF);
 						}
 						break;
 					}
 				}
 			}
-			else if (this.fanState == 3)
+			else if (this.fanState == WallFan.STATE_FAN_ON)
 			{
 				float scaleJitter = 0.3f;
 				float scaleJitterY = 0.45f;
