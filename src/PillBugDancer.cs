@@ -297,7 +297,7 @@ public sealed class PillBugDancer : PillBugBase {
     if (!PigGameBase.editorActive) {
       myCollBlock = WallCollisionBlockAttach.LaunchObj(pos, 0.0f);
       myCollBlock.ownerObj = this;
-      SetState(0);
+      SetState(STATE_IDLE);
     }
     else { 
       PlayAnim(ANIMS_IDLE_GIRL, playSpeed);
@@ -312,10 +312,10 @@ public sealed class PillBugDancer : PillBugBase {
     if (currentState == newState)
     {
       switch (currentState) {
-        case 248:
+        case STATE_SCARED:
           scaredTimer.reset();
           break;
-        case 221:
+        case STATE_LAUGH:
           laughTimer.reset();
           break;
       }
@@ -328,7 +328,7 @@ public sealed class PillBugDancer : PillBugBase {
     CollOn(true); // set collisions on by default
 
     switch (currentState) {
-    case 0:
+    case STATE_IDLE:
       // vel is zero in idle state
       vel.setZero();
       flySpeed = 0.17f;
@@ -377,7 +377,7 @@ public sealed class PillBugDancer : PillBugBase {
       
       break;
 
-    case 209:
+    case STATE_STUNNED:
       PillBugBase.FlashEffects(pos);
       
       // stop our sound idle loop
@@ -394,7 +394,7 @@ public sealed class PillBugDancer : PillBugBase {
       angle = 0;
       break;
     
-    case 248:
+    case STATE_SCARED:
       tearTimer.readyUp();
       scaredTimer.reset();
       vel.setZero();
@@ -409,7 +409,7 @@ public sealed class PillBugDancer : PillBugBase {
 
       break;
     
-    case 221:
+    case STATE_LAUGH:
       laughTimer.reset();
       vel.setZero();
       
@@ -423,7 +423,7 @@ public sealed class PillBugDancer : PillBugBase {
 
       break;
     
-    case 230:
+    case STATE_TRAUMATIZED:
       cleaningWaitTime = 2000.0f;
       vel.setZero();
       
@@ -438,7 +438,7 @@ public sealed class PillBugDancer : PillBugBase {
       
       break;
     
-    case 222:
+    case STATE_CLEANING:
       cleaningWaitTime = 800.0f;
       vel.setZero();
       
@@ -473,7 +473,7 @@ public sealed class PillBugDancer : PillBugBase {
   public override bool DamageHit(DamageInfo damageInfo) {
     if (damageInfo.damageAmount > 0) {
       if (damageInfo.HasDamage(120)) {
-        SetState(209);
+        SetState(STATE_STUNNED);
       } else if (damageInfo.HasDamage(2)) {
          // ignore damage here
       }
@@ -537,7 +537,7 @@ public sealed class PillBugDancer : PillBugBase {
 
         // A player scares the dancer only while it is idle and can be seen. Laughing is also
         // allowed while standing on top of a wall, even with line of sight blocked.
-        if (distSquared < playerObj.getScareDistAddSquared() && testLOS(playerObj.getTargetingPos()) && currentState == 0)
+        if (distSquared < playerObj.getScareDistAddSquared() && testLOS(playerObj.getTargetingPos()) && currentState == STATE_IDLE)
         {
           ScareMe(playerObj);
         }
@@ -562,17 +562,17 @@ public sealed class PillBugDancer : PillBugBase {
   public override bool SetClean() {
     bool wasBarfedOn = IsBarfedOn();
     if (wasBarfedOn) {
-      SetState(0);
+      SetState(STATE_IDLE);
     }
     return wasBarfedOn;
   }
 
   public override void BarfedOn(Vec2 hitNormal, Vec2 hitPos, PigGameObj barfingObj, Player playerBarfer) {
-    SetState(230);
+    SetState(STATE_TRAUMATIZED);
   }
   
   public override void ScareMe(PigGameObj scarerObj) {
-    SetState(248);
+    SetState(STATE_SCARED);
   }
   
   public override void LaughMe(PigGameObj funnyObj, bool isDancing) {
@@ -625,7 +625,7 @@ public sealed class PillBugDancer : PillBugBase {
     }
     
     base.SetDeleted();
-    SetState(251);
+    SetState(STATE_DELETED);
   }
   
   private void GetClosestPartner() {
@@ -737,7 +737,7 @@ public sealed class PillBugDancer : PillBugBase {
     float keepDist = 0;
     for (int listNum = 0; listNum < WallJukeBox.objList.Length && !WallJukeBox.objList[listNum].Deleted(); listNum++) {
       keepDist = pos.distance(WallJukeBox.objList[listNum].pos);
-      if (WallJukeBox.objList[listNum].currentState == 2) {
+      if (WallJukeBox.objList[listNum].currentState == WallJukeBox.STATE_PLAYING) {
         if (keepDist < detectRadius*PigGameObj.blockSizeDouble) {
           return true;
         }
@@ -779,7 +779,7 @@ public sealed class PillBugDancer : PillBugBase {
     
     if (!PigGameBase.editorActive) {
       switch(currentState) {
-        case 0:
+        case STATE_IDLE:
           UpdateSquish(frameTime);
           MoveToPosition(true, useTimeStep);
           if (dancingTimer.isReady()) {
@@ -800,20 +800,20 @@ public sealed class PillBugDancer : PillBugBase {
             StartSquishInY(0.5f, 0.5f);
             dancingTimer.reset();
             if (!CheckJukebox()) {
-              SetState(0);
+              SetState(STATE_IDLE);
             }
           }
           break;
-        case 209:
+        case STATE_STUNNED:
           // The stun movement runs only for the first 1000 of the 2000 stun time; after that the
           // dancer holds still until the animation has finished and then goes idle.
           if (currentStateTime < stunnedTime-1000) { // Time before player hits stunned state
             UpdateStunned(useTimeStep);
           } else if (currentStateTime > stunnedTime) { // call me when we know the animate is done playing
-            SetState(0);
+            SetState(STATE_IDLE);
           }
           break;
-        case 248:
+        case STATE_SCARED:
           tearTimer.update(useTimeStep);
           if (tearTimer.isReady()) {
             tearTimer.reset();
@@ -823,27 +823,27 @@ public sealed class PillBugDancer : PillBugBase {
           
           scaredTimer.update(useTimeStep);
           if (scaredTimer.isReady()) {
-            SetState(0);
+            SetState(STATE_IDLE);
             // readyUp makes the jukebox check run on the very next idle frame, so a dancer near
             // music goes back to dancing at once after being scared or laughing.
             dancingTimer.readyUp();
           }
           break;
-        case 221:
+        case STATE_LAUGH:
           laughTimer.update(useTimeStep);
           if (laughTimer.isReady()) {
-            SetState(0);
+            SetState(STATE_IDLE);
             dancingTimer.readyUp();
           }
           break;
-        case 230:
+        case STATE_TRAUMATIZED:
           if (currentStateTime > cleaningWaitTime) {
-            SetState(222);
+            SetState(STATE_CLEANING);
           }
           break;
         // Cleaning throws barf bits every 200 until cleaningWaitTime is reached, then SetClean
         // returns the dancer to idle if it was still barfed on.
-        case 222:
+        case STATE_CLEANING:
           if (currentStateTime > cleaningWaitTime) {
             SetClean();
           } else {
@@ -951,22 +951,22 @@ public sealed class PillBugDancer : PillBugBase {
     PigGameBase.fontDrawer.Append("Current State:");
     PigGameBase.fontDrawer.Append(" ");
     switch (currentState) {
-      case 0:
+      case STATE_IDLE:
         PigGameBase.fontDrawer.Append("STATE_IDLE");
         break;
-      case 201:
+      case STATE_PLAYER_HIT:
         PigGameBase.fontDrawer.Append("STATE_PLAYER_HIT");
         break;
       case STATE_DANCING:
         PigGameBase.fontDrawer.Append("STATE_DANCING");
         break;
-      case 209:
+      case STATE_STUNNED:
         PigGameBase.fontDrawer.Append("STATE_STUNNED");
         break;
-      case 248:
+      case STATE_SCARED:
         PigGameBase.fontDrawer.Append("STATE_SCARED");
         break;
-      case 221:
+      case STATE_LAUGH:
         PigGameBase.fontDrawer.Append("STATE_LAUGH");
         break;
     }

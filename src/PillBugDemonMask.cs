@@ -236,7 +236,7 @@ public sealed class PillBugDemonMask : PillBugBase
 		// StartMovingSound.
 		switch (currentState)
 		{
-		case 32:
+		case STATE_MASK_TRACKING:
 			StopSound(loopSoundId);
 			break;
 		}
@@ -244,23 +244,23 @@ public sealed class PillBugDemonMask : PillBugBase
 		switch (currentState)
 		{
 		// Entering state 0 retargets the closest player.
-		case 0:
+		case STATE_IDLE:
 			targetPlayer = MidGame.ClosestCurrentPlayer(pos);
 			break;
-		case 31:
+		case STATE_MASK_OPENING:
 			PlayBugAnim(5, playSpeed);
 			break;
-		case 33:
+		case STATE_MASK_PRE_SMASH:
 			PlaySoundInRange(MidGame.DEMONMASK_PRE_SMASH_SOUND, soundMaxDist, soundFullVolume);
 			PlayBugAnim(2, playSpeed);
 			break;
-		case 34:
+		case STATE_MASK_SMASH:
 			PlayBugAnim(6, playSpeed);
 			break;
-		case 35:
+		case STATE_MASK_SMASH_POST:
 			PlayBugAnim(2, playSpeed);
 			break;
-		case 32:
+		case STATE_MASK_TRACKING:
 			StartMovingSound();
 			break;
 		}
@@ -490,7 +490,7 @@ public sealed class PillBugDemonMask : PillBugBase
 		headOffsetY = headOffsetYMin;
 		CollOn(newCollOn: true);
 		vel.set(0f);
-		SetState(229);
+		SetState(STATE_SETUP_WAIT);
 		kh.set(pos);
 		lastSpawnPos.set(pos);
 		oldVel.set(vel);
@@ -537,9 +537,9 @@ public sealed class PillBugDemonMask : PillBugBase
 	{
 		if (damageInfo.HasDamage(32))
 		{
-			if (currentState != 201)
+			if (currentState != STATE_PLAYER_HIT)
 			{
-				SetState(201);
+				SetState(STATE_PLAYER_HIT);
 			}
 			return true;
 		}
@@ -573,7 +573,7 @@ public sealed class PillBugDemonMask : PillBugBase
 		{
 			StopSound(loopSoundId);
 		}
-		SetState(251);
+		SetState(STATE_DELETED);
 	}
 
 	public void AttackPlayerDirect()
@@ -619,7 +619,7 @@ public sealed class PillBugDemonMask : PillBugBase
 		}
 		// During pre-smash and smash the velocity is decelerated strongly; the state code also
 		// zeroes vel in those states.
-		if (currentState == 33 || currentState == 34)
+		if (currentState == STATE_MASK_PRE_SMASH || currentState == STATE_MASK_SMASH)
 		{
 			currSpeed = vel.length();
 			currSpeed = MathHelp.Decel(currSpeed, timestep, decelMagPreSmash);
@@ -753,19 +753,19 @@ public sealed class PillBugDemonMask : PillBugBase
 			}
 			switch (currentState)
 			{
-			case 0:
+			case STATE_IDLE:
 				WatchBounds();
 				break;
-			case 201:
+			case STATE_PLAYER_HIT:
 				if (currentStateTime > playerHitTime)
 				{
-					SetState(35);
+					SetState(STATE_MASK_SMASH_POST);
 				}
 				WatchBounds();
 				break;
 			// Bug sprite faces the target when it is more than 100 to either side; entering 128 of
 			// it starts the shake and pre-smash.
-			case 32:
+			case STATE_MASK_TRACKING:
 			{
 				targetPos.set(targetPlayer.getTargetingPos());
 				targetPos.y -= targetYOffset;
@@ -791,11 +791,11 @@ public sealed class PillBugDemonMask : PillBugBase
 					totalTime = 0f;
 					shakeSide = true;
 					shakePos.set(shakeSize, 0f);
-					SetState(33);
+					SetState(STATE_MASK_PRE_SMASH);
 				}
 				break;
 			}
-			case 33:
+			case STATE_MASK_PRE_SMASH:
 			{
 				for (int i = 0; i < hairPos.Length; i++)
 				{
@@ -810,11 +810,11 @@ public sealed class PillBugDemonMask : PillBugBase
 				}
 				if (currentStateTime > preSmashTime)
 				{
-					SetState(34);
+					SetState(STATE_MASK_SMASH);
 				}
 				break;
 			}
-			case 34:
+			case STATE_MASK_SMASH:
 			{
 				SmashUpdateAttack();
 				// The fraction goes past 1 on the last frame, before the state changes, and
@@ -839,11 +839,11 @@ public sealed class PillBugDemonMask : PillBugBase
 						Explosion explosion = Explosion.LaunchObj(this, PigGameObj.scrapVec1, 6f);
 					}
 					AttackPlayerDirect();
-					SetState(35);
+					SetState(STATE_MASK_SMASH_POST);
 				}
 				break;
 			}
-			case 35:
+			case STATE_MASK_SMASH_POST:
 				if (currentStateTime > maskPostHitTime)
 				{
 					// Checks only the current player, not targetPlayer, to choose the slow 5000 ms
@@ -858,29 +858,29 @@ public sealed class PillBugDemonMask : PillBugBase
 						PlaySoundInRange(MidGame.DEMONMASK_OPEN_SOUND, soundMaxDist, soundFullVolume);
 						maskOpenTime = maskOpenTimeRegular;
 					}
-					SetState(31);
+					SetState(STATE_MASK_OPENING);
 				}
 				break;
-			case 31:
+			case STATE_MASK_OPENING:
 			{
 				float openFrac = currentStateTime / maskOpenTime;
 				jawOffsetY = UnityEngine.Mathf.Lerp(jawOffsetYMin, jawOffsetYMax, openFrac);
 				headOffsetY = UnityEngine.Mathf.Lerp(headOffsetYMin, headOffsetYMax, openFrac);
 				if (currentStateTime > maskOpenTime)
 				{
-					SetState(32);
+					SetState(STATE_MASK_TRACKING);
 				}
 				break;
 			}
 			// First frame after Launch: picks the closest player and goes straight to opening.
 			// targetPlayer must be non-null here and in state 32.
-			case 229:
+			case STATE_SETUP_WAIT:
 				vel.set(0f);
 				targetPlayer = MidGame.ClosestCurrentPlayer(pos);
 				targetPos.set(targetPlayer.getTargetingPos());
 				targetPos.y -= targetYOffset;
 				// Offsets are reset after SetState because SetState(31) does not touch them.
-				SetState(31);
+				SetState(STATE_MASK_OPENING);
 				jawOffsetY = jawOffsetYMin;
 				headOffsetY = headOffsetYMin;
 				StartMovingSound();
@@ -1100,7 +1100,7 @@ public sealed class PillBugDemonMask : PillBugBase
 			// it.
 			bugAnim.Draw(PigGameObj.scrapDrawVec1, angle, originBug, PigGameObj.scrapDrawVec2, color);
 			DrawAttachPair(partHeadRight, partHeadLeft, headAnim, drawShadow: true, headOffsetY);
-			if (currentState == 33 || currentState == 34)
+			if (currentState == STATE_MASK_PRE_SMASH || currentState == STATE_MASK_SMASH)
 			{
 				DrawAttachPair(partEyeFlashRight, partEyeFlashLeft, eyeFlashAnim, drawShadow: false, headOffsetY);
 			}

@@ -151,14 +151,14 @@ public sealed class PillBugDiner : PillBugBase
                 break;
             case STATE_DRUNK:
                 break;
-            case 319:
+            case STATE_ON_FIRE:
                 BurnMe();
                 break;
-            case 228:
+            case STATE_KNOCKED_UP:
                 {
                     PillBugOnFoot myPillBugOnFoot = PillBugOnFoot.LaunchObj(pos);
                     if (myPillBugOnFoot != null)
-                        myPillBugOnFoot.SetState(228);
+                        myPillBugOnFoot.SetState(STATE_KNOCKED_UP);
                     SetDeleted();
                 }
                 break;
@@ -506,7 +506,7 @@ public sealed class PillBugDiner : PillBugBase
             // damage returns true, even when no flag matched.
             if(damageInfo.HasDamage(64) == true)
             {
-                SetState(228);
+                SetState(STATE_KNOCKED_UP);
             }
             else if (damageInfo.HasDamage(8) == true)
             {
@@ -522,7 +522,7 @@ public sealed class PillBugDiner : PillBugBase
             }
             else if (damageInfo.HasDamage(2) == true)
             {
-               SetState(228);
+               SetState(STATE_KNOCKED_UP);
             }
             returnValue = true;
         }
@@ -613,11 +613,11 @@ public sealed class PillBugDiner : PillBugBase
             }
         }
 
-        if(otherPillbug.classType == 94 && otherPillbug.currentState == 13) // Special case, knock this pillbug out of way
+        if(otherPillbug.classType == 94 && otherPillbug.currentState == PillBugBallerina.STATE_SPINNING) // Special case, knock this pillbug out of way
         {
             KnockMeOutOfWay(otherPillbug);
         }
-        else if(otherPillbug.currentState == 235)
+        else if(otherPillbug.currentState == STATE_FLYING_FACE_FORWARD)
         {
             KnockMeOutOfWay(otherPillbug); 
         }
@@ -659,7 +659,7 @@ public sealed class PillBugDiner : PillBugBase
                 // Blob count grows with sickness. For example, sickCount 3 gives 3 * barfBlobMod.
                 barfBlobCount = sickCount * barfBlobMod;
             }
-            plainEight.ConvertToPillbugInPigMouth(barfBlobCount, currentState == 237);
+            plainEight.ConvertToPillbugInPigMouth(barfBlobCount, currentState == STATE_BARFING_BIG);
             // Expire this object
             SetDeleted();
         }
@@ -726,7 +726,7 @@ public sealed class PillBugDiner : PillBugBase
             grabbedPlate.scale.set(SushiPlate.defaultScale);
             // The plate is reset to state 0 because it may be half eaten when the diner is
             // removed.
-            grabbedPlate.SetState(0); // Reset the plate, it could be half eaten
+            grabbedPlate.SetState(SushiPlate.STATE_EMPTY); // Reset the plate, it could be half eaten
             grabbedPlate = null;
         }
 
@@ -734,7 +734,7 @@ public sealed class PillBugDiner : PillBugBase
 
         // SetState runs after base.SetDeleted and CollOn(true) sets collision back on. State 251
         // has no case in the switch, so it only records the state.
-        SetState(251);
+        SetState(STATE_DELETED);
     }
 
     private bool SittingUpdate()
@@ -888,7 +888,7 @@ public sealed class PillBugDiner : PillBugBase
                             {
                                 grabbedPlate.isGrabbed = false;
                                 grabbedPlate.scale.set(SushiPlate.defaultScale);
-                                grabbedPlate.SetState(0);
+                                grabbedPlate.SetState(SushiPlate.STATE_EMPTY);
                                 grabbedPlate = null;
                                 // Returning to sitting lets SittingUpdate find the same plate
                                 // again on the next frame if it is still fully prepared.

@@ -59,22 +59,22 @@ public sealed class PillBugGhost : PillBugBase {
 	public override void SetState(int newState) {
 		base.SetState(newState);
 		switch (this.currentState) {
-			case 0:
+			case STATE_IDLE:
 				this.CollOn(true);
 				this.PlayAnim();
 				break;
-			case 201:
+			case STATE_PLAYER_HIT:
 				this.threwBall = false;
 				this.didSwipe = false;
 				this.CollOn(false);
 				this.PlayAnim(PillBugGhost.ANIMS_GRAB, this.playSpeed);
 				this.vel.set(0.0f);
 				break;
-			case 212:
+			case STATE_ATTACK:
 				this.CollOn(true);
 				this.PlayAnim(PillBugGhost.ANIMS_MOVING, this.playSpeed);
 				break;
-			case 218:
+			case STATE_ATTACK_PLAYER:
 				// Picks the nearest live ghost wall block; if none exists closeGhostBlock stays
 				// null and the bug throws from where it stands.
 				this.PlayAnim(PillBugGhost.ANIMS_THROW, this.playSpeed);
@@ -213,7 +213,7 @@ public sealed class PillBugGhost : PillBugBase {
 			// Normalising the angle is overwritten below, since the angle is always reset to 0.
 			for (int tries = 0; this.angle < 0.0f && tries < 10; ++tries)
 				this.angle += 360f;
-			this.SetState(0);
+			this.SetState(STATE_IDLE);
 		}
 		else
 			this.PlayAnim(0, this.playSpeed);
@@ -223,7 +223,7 @@ public sealed class PillBugGhost : PillBugBase {
 	public override bool CanCheckPlayerColl(Player playerObj) {
 		// Only a ghosting player holding balls can collide, and never during grab (201) or throw
 		// (218), so one touch cannot steal twice.
-		if (playerObj.IsGhosting() && this.currentState != 201 && this.currentState != 218 && playerObj.ballCount > 0)
+		if (playerObj.IsGhosting() && this.currentState != STATE_PLAYER_HIT && this.currentState != STATE_ATTACK_PLAYER && playerObj.ballCount > 0)
 			return true;
 		return false;
 	}
@@ -329,7 +329,7 @@ public sealed class PillBugGhost : PillBugBase {
 		if (PigGameBase.editorActive)
 			return;
 		switch (this.currentState) {
-			case 0:
+			case STATE_IDLE:
 				if (this.currentStateTime > PillBugGhost.minIdleTime) {
 					// targetPlayer is not checked for null after this lookup; the lines below
 					// assume ClosestCurrentPlayer found someone.
@@ -339,14 +339,14 @@ public sealed class PillBugGhost : PillBugBase {
 					PigGameObj.scrapVec1.set(this.targetPlayer.getTargetingPos());
 					PigGameObj.scrapVec1.subtract(this.pos);
 					if (PigGameObj.scrapVec1.length() < PillBugGhost.wakeupDist) {
-						this.SetState(212);
+						this.SetState(STATE_ATTACK);
 						break;
 					}
 					break;
 				}
 				else
 					break;
-			case 201:
+			case STATE_PLAYER_HIT:
 				// Swipe sound plays once, on the second frame of the grab anim; didSwipe is reset
 				// on entering state 201.
 				if (!this.didSwipe && this.currentAnim.CurrentFrame() == 1) {
@@ -354,11 +354,11 @@ public sealed class PillBugGhost : PillBugBase {
 					this.didSwipe = true;
 				}
 				if (this.AnimDone()) {
-					this.SetState(218);
+					this.SetState(STATE_ATTACK_PLAYER);
 					break;
 				}
 				break;
-			case 212:
+			case STATE_ATTACK:
 				if (this.targetPlayer == null || this.targetPlayer.Deleted())
 					this.targetPlayer = MidGame.ClosestCurrentPlayer(this.pos);
 				this.LookAtPlayer();
@@ -380,7 +380,7 @@ public sealed class PillBugGhost : PillBugBase {
 					break;
 				}
 				break;
-			case 218:
+			case STATE_ATTACK_PLAYER:
 				if (this.closeGhostBlock != null) {
 					if (this.currentStateTime < this.warpTime) {
 						// The lerp runs from the current position each frame, so the approach
@@ -404,7 +404,7 @@ public sealed class PillBugGhost : PillBugBase {
 					TennisBall.LaunchObj(this.pos.x, this.pos.y, 0.0f, 0.0f, 1f, true, 0, this);
 				}
 				if (this.AnimDone() && this.threwBall) {
-					this.SetState(0);
+					this.SetState(STATE_IDLE);
 					break;
 				}
 				break;

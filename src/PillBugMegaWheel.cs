@@ -80,15 +80,15 @@ public sealed class PillBugMegaWheel : PillBugBase {
 		bugAnim = anims[6];
 		bugAnim.PlayAnim(playSpeed);
 		switch (currentState) {
-        case 0:
+        case STATE_IDLE:
             targetPlayer = MidGame.ClosestCurrentPlayer(pos);
             break;
-        case 201:
+        case STATE_PLAYER_HIT:
 			bugAnim = anims[4];
 			bugAnim.PlayAnim(playSpeed);
             PigGameObj.PlaySoundRand(MidGame.BUGBLADE_BROKEN_SOUND1, 3);
             break;
-		case 202:
+		case STATE_START_UP:
 			// Any earlier blade loop is stopped before a new one starts, so re-entering spin-up
 			// never stacks loops.
 			StopSound(loopBladeSoundId);
@@ -216,7 +216,7 @@ public sealed class PillBugMegaWheel : PillBugBase {
 		vel.set(0f);
 		// A launch begins in the idle wait state (229). After initialWaitTime, with gameplay
 		// running, it spins up.
-		SetState(229);
+		SetState(STATE_SETUP_WAIT);
 		kh.set(pos);
 		lastSpawnPos.set(pos);
 		oldVel.set(vel);
@@ -236,8 +236,8 @@ public sealed class PillBugMegaWheel : PillBugBase {
         if (damageInfo.HasDamage(32)) {
 			// Only damage type 32 counts. A repeat hit while already in state 201 does not restart
 			// that state's timer.
-			if (currentState != 201) {
-				SetState(201);
+			if (currentState != STATE_PLAYER_HIT) {
+				SetState(STATE_PLAYER_HIT);
 			}
             return true;
         }
@@ -324,7 +324,7 @@ public sealed class PillBugMegaWheel : PillBugBase {
 		}
         // SetDeleted forces state 251. It runs in StaticLoad for every pooled instance, even
         // before any launch.
-        SetState(251);
+        SetState(STATE_DELETED);
     }
 
 	public override void WallTestAll(PigGameObj[] wallList, int wallListCurr) {
@@ -477,7 +477,7 @@ public sealed class PillBugMegaWheel : PillBugBase {
         if (!PigGameBase.editorActive) {
 			UpdateSawBladeVolume();
 			switch (currentState) {
-			case 0:
+			case STATE_IDLE:
 				// While chasing, the wheel only slows down when it is above flySpeed, then steers
 				// toward the target at a fixed acceleration.
 				if (gSpeed > flySpeed) {
@@ -494,39 +494,39 @@ public sealed class PillBugMegaWheel : PillBugBase {
 				}
 				WatchBounds();
 				if (!PigGameBase.staticGame.LevelGameplayRunning()) {
-					SetState(229);
+					SetState(STATE_SETUP_WAIT);
 				}
 				break;
-			case 201:
+			case STATE_PLAYER_HIT:
 				spinSpeed = MathHelp.Decel(spinSpeed, step, spinDecel);
 				gSpeed = MathHelp.Decel(gSpeed, step, decelMag);
 				vel.normalize();
 				vel.multiply(gSpeed);
 				if (currentStateTime > playerHitTime && PigGameBase.staticGame.LevelGameplayRunning()) {
-					SetState(202);
+					SetState(STATE_START_UP);
 				}
 				WatchBounds();
 				break;
-			case 230:
-				SetState(201);
+			case STATE_TRAUMATIZED:
+				SetState(STATE_PLAYER_HIT);
 				break;
-			case 229:
+			case STATE_SETUP_WAIT:
 				spinSpeed = MathHelp.Decel(spinSpeed, step, spinDecel);
 				gSpeed = MathHelp.Decel(gSpeed, step, decelMag);
 				vel.normalize();
 				vel.multiply(gSpeed);
 				if (currentStateTime > initialWaitTime && PigGameBase.staticGame.LevelGameplayRunning()) {
-					SetState(202);
+					SetState(STATE_START_UP);
 				}
 				WatchBounds();
 				break;
-			case 202:
+			case STATE_START_UP:
 				// Spin-up drives spinSpeed more negative until it reaches spinSpeedMax. Only then
 				// does the wheel start chasing.
 				spinSpeed -= spinAcc * step;
 				if (spinSpeed < spinSpeedMax) {
 					spinSpeed = spinSpeedMax;
-					SetState(0);
+					SetState(STATE_IDLE);
 				}
 				gSpeed = MathHelp.Decel(gSpeed, step, decelMag);
 				vel.normalize();

@@ -75,15 +75,15 @@ public sealed class PillBugPieThrower : PillBugBase
             base.SetState(newState);
             switch (currentState)
             {
-                case 202:
+                case STATE_START_UP:
                     PlayAnim(ANIMS_IDLE, playSpeed);
                     break;
 
-                case 15:
+                case STATE_ATTACK:
                     PlayAnim(ANIMS_REARING, playSpeed);
                     break;
 
-                case 0:
+                case STATE_IDLE:
                     targetPlayer = MidGame.ClosestCurrentPlayer(pos);
                     stunResetTimer.readyUp();
 
@@ -95,7 +95,7 @@ public sealed class PillBugPieThrower : PillBugBase
                     nextShotTimer.reset();
                     break;
 
-                case 209:
+                case STATE_STUNNED:
                     // The stun effects and sound replay only when stunResetTimer has run out or
                     // the bug was not already stunned; this keeps repeated hits inside one second
                     // from stacking flashes.
@@ -118,28 +118,28 @@ public sealed class PillBugPieThrower : PillBugBase
                     }
                     break;
 
-                case 201:
+                case STATE_PLAYER_HIT:
                     PlayAnim(ANIMS_IDLE, playSpeed);
                     if (OnScreen())
                         PigGameObj.PlaySound(MidGame.DRILLER_HIT1_SOUND, 1f);
                     vel.set(0.0f);
                     break;
 
-                case 16:
+                case STATE_COOLDOWN:
                     PlayAnim(ANIMS_THROWING, playSpeed);
                     break;
 
-                case 204:
+                case STATE_IDLE_DOWN:
                     PlayAnim(ANIMS_IDLE, playSpeed);
                     vel.set(0.0f);
                     break;
 
-                case 230:
+                case STATE_TRAUMATIZED:
                     PigGameObj.PlaySound(MidGame.BUG_SOBBING1_SOUND, 2f);
                     PlayAnim(ANIMS_TRAUMATIZED, playSpeed);
                     break;
 
-                case 222:
+                case STATE_CLEANING:
                     // A roll above 15 out of 100 gives cleaning, roughly 85 percent of the time;
                     // the rest of the time the bug barfs.
                     if (100f * (float)CalnoLioBase.Rand.NextDouble() > 15f)
@@ -365,7 +365,7 @@ public sealed class PillBugPieThrower : PillBugBase
         angle = 0f;
         // Launch always ends in the start-delay state, whatever state the pooled object was left
         // in.
-        SetState(202);
+        SetState(STATE_START_UP);
     }
 
     public override void FinalLevelPrep()
@@ -411,7 +411,7 @@ public sealed class PillBugPieThrower : PillBugBase
         // other hit is reported as not taken.
         if (damageInfo.damageAmount > 0 && damageInfo.HasDamage(122) && stunResetTimer.isReady())
         {
-            SetState(209);
+            SetState(STATE_STUNNED);
             return true;
         }
 
@@ -498,7 +498,7 @@ public sealed class PillBugPieThrower : PillBugBase
                         DamageInfo.staticDamage.damageType = 4;
                         // hitFront is never set true here, so the player is always pushed away and
                         // never damaged by touching a waiting thrower.
-                        if (!(hitFront && currentState == 0 && player.DamageHit(DamageInfo.staticDamage)))
+                        if (!(hitFront && currentState == STATE_IDLE && player.DamageHit(DamageInfo.staticDamage)))
                         {
                             player.AddExternalVelocity(normalVec);
                         }
@@ -546,7 +546,7 @@ public sealed class PillBugPieThrower : PillBugBase
     {
         // Only a ballerina bug in state 13 knocks this one loose; other bug contacts do nothing
         // here.
-        if (otherPillbug is PillBugBallerina && otherPillbug.currentState == 13)
+        if (otherPillbug is PillBugBallerina && otherPillbug.currentState == PillBugBallerina.STATE_SPINNING)
         {
             PillBugOnFoot pillBugOnFoot = PillBugOnFoot.LaunchObj(pos);
             if (pillBugOnFoot != null)
@@ -561,7 +561,7 @@ public sealed class PillBugPieThrower : PillBugBase
         base.SetDeleted();
         // The state is set after base deletion so a deleted pooled object sits in state 251 until
         // it is launched again.
-        SetState(251);
+        SetState(STATE_DELETED);
     }
 
     public override void BallHit(BallObj otherBallObj)
@@ -570,11 +570,11 @@ public sealed class PillBugPieThrower : PillBugBase
         // A ball with attribute 1 traumatizes the bug, unless it is already traumatized or
         // cleaning, so the sequence is not restarted.
         if (otherBallObj.specialAttribute == 1 &&
-            currentState != 230 &&
-            currentState != 222 &&
-            currentState != 230)
+            currentState != STATE_TRAUMATIZED &&
+            currentState != STATE_CLEANING &&
+            currentState != STATE_TRAUMATIZED)
         {
-            SetState(230);
+            SetState(STATE_TRAUMATIZED);
         }
     }
 
@@ -633,35 +633,35 @@ public sealed class PillBugPieThrower : PillBugBase
                     // State 202 is the start delay set by Launch; the editor start offset in
                     // seconds staggers the first move into waiting, for example 1 second becomes
                     // 1000 ms.
-                    if (currentState == 202)
+                    if (currentState == STATE_START_UP)
                     {
                         if (currentStateTime >= startOffsetSec * 1000f)
                         {
-                            SetState(0);
+                            SetState(STATE_IDLE);
                         }
                     }
                     break;
 
                 // Rearing lasts twice throwAndCooldownTimer (2 x 500 = 1000 ms) before the pie
                 // leaves; the shot fires once, on the frame the state flips to cooldown.
-                case 15:
+                case STATE_ATTACK:
                     if (currentStateTime >= throwAndCooldownTimer * 2f)
                     {
                         FireShot(timestep);
-                        SetState(16);
+                        SetState(STATE_COOLDOWN);
                     }
                     break;
 
-                case 16:
+                case STATE_COOLDOWN:
                     // Cooldown holds the throwing pose for throwAndCooldownTimer (500 ms) and then
                     // returns to waiting, where nextShotTimer was just re-armed by SetState(0).
                     if (currentStateTime >= throwAndCooldownTimer)
                     {
-                        SetState(0);
+                        SetState(STATE_IDLE);
                     }
                     break;
 
-                case 0:
+                case STATE_IDLE:
                     // targetPlayer is set whenever state 0 is entered, so it is assigned before
                     // this read; a negative x scale mirrors the sprite to face left.
                     if (targetPlayer.getTargetingPos().x > pos.x)
@@ -681,20 +681,20 @@ public sealed class PillBugPieThrower : PillBugBase
                         nextShotTimer.reset();
                         if (CheckToAttack())
                         {
-                            SetState(15);
+                            SetState(STATE_ATTACK);
                         }
                     }
                     break;
 
-                case 201:
+                case STATE_PLAYER_HIT:
                     if (currentStateTime > playerHitTime)
                     {
-                        SetState(0);
+                        SetState(STATE_IDLE);
                     }
                     WatchBounds();
                     break;
 
-                case 209:
+                case STATE_STUNNED:
                     stunResetTimer.update(timestep);
                     // Stun effects stop 1000 ms before the stun ends (after 4000 of 5000 ms),
                     // leaving a quiet second before the bug goes back to waiting.
@@ -704,19 +704,19 @@ public sealed class PillBugPieThrower : PillBugBase
                     }
                     if (currentStateTime > stunnedTime)
                     {
-                        SetState(0);
+                        SetState(STATE_IDLE);
                     }
                     WatchBounds();
                     break;
 
-                case 230:
+                case STATE_TRAUMATIZED:
                     if (currentStateTime > traumaWaitTime)
                     {
-                        SetState(222);
+                        SetState(STATE_CLEANING);
                     }
                     break;
 
-                case 222:
+                case STATE_CLEANING:
                     if (currentStateTime > cleaningWaitTime)
                     {
                         SetClean();

@@ -182,7 +182,7 @@ public sealed class PillBugRidingPaddle : PillBugBase
         {
           // In play, state 213 is a one-frame start state that Update turns into state 0; in the
           // editor the bug just shows the sitting anim.
-          SetState(213);
+          SetState(STATE_INIT);
         }
         else
         {
@@ -212,7 +212,7 @@ public sealed class PillBugRidingPaddle : PillBugBase
         base.SetDeleted();
         // Deleting moves the bug into state 251 and drops the paddle so a pooled slot holds no
         // stale reference.
-        SetState(251);
+        SetState(STATE_DELETED);
         myPaddle = null;
     }
 
@@ -225,7 +225,7 @@ public sealed class PillBugRidingPaddle : PillBugBase
             {
               // On entering state 0 the sprite flips to face the closest player, and the state
               // timer starts at a random 0 to 500 so riders don't act in step.
-              case 0:
+              case STATE_IDLE:
                 {
                   // Flipping negates the current sign, so this relies on Launch having just reset
                   // the scale to the positive default.
@@ -286,10 +286,10 @@ public sealed class PillBugRidingPaddle : PillBugBase
           currentStateTime = (currentStateTime + stepAdjSpeed);
             switch (currentState)
             {
-              case 213:
-                  SetState(0);
+              case STATE_INIT:
+                  SetState(STATE_IDLE);
                   break;
-              case 0:
+              case STATE_IDLE:
                 {
                   if (myPaddle != null)
                     {

@@ -109,7 +109,7 @@ public sealed class PillBugStandingOnly : PillBugBase
             base.SetState(newState);
             switch (currentState)
             {
-                case 201:
+                case STATE_PLAYER_HIT:
                     // Entering 201 or 207 stops the bug, randomly decides takesNextTurn, rearms
                     // the turn check for 700 and goes back to seeking; only 201 also resets the
                     // attack timer.
@@ -125,7 +125,7 @@ public sealed class PillBugStandingOnly : PillBugBase
                     SetSubState(SUB_STATE_SEEKING);
                     canAttackTimer.reset();
                     break;
-                case 207:
+                case STATE_WALL_HIT_WAIT:
                     float volume2 = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
                     if (OnScreen())
                     {
@@ -353,7 +353,7 @@ public sealed class PillBugStandingOnly : PillBugBase
         {
             // The look target starts one unit to the right of the bug.
             lt.@set(pos.x + 1f, pos.y);
-            SetState(213);
+            SetState(STATE_INIT);
             angle = 0f;
         }
     }
@@ -437,9 +437,9 @@ public sealed class PillBugStandingOnly : PillBugBase
 
     private void WallHitStateCheck()
     {
-        if (currentState == PigGameObj.S_PILLBUG_ATTACK_RIGHT || currentState == PigGameObj.S_PILLBUG_ATTACK_LEFT || currentState == 203 || currentState == 204)
+        if (currentState == PigGameObj.S_PILLBUG_ATTACK_RIGHT || currentState == PigGameObj.S_PILLBUG_ATTACK_LEFT || currentState == STATE_IDLE_UP || currentState == STATE_IDLE_DOWN)
         {
-            SetState(207);
+            SetState(STATE_WALL_HIT_WAIT);
         }
     }
 
@@ -458,7 +458,7 @@ public sealed class PillBugStandingOnly : PillBugBase
     public override void SetDeleted()
     {
         base.SetDeleted();
-        SetState(251);
+        SetState(STATE_DELETED);
     }
 
     private void CheckToAttack()
@@ -524,7 +524,7 @@ public sealed class PillBugStandingOnly : PillBugBase
 
             switch (currentState)
             {
-                case 213:
+                case STATE_INIT:
                     // Goal type 29 starts the cutscene loop; otherwise the bug idles in state 0.
                     if (MidGame.GetCurrentGameMode().goalType == LevelObj.GOAL_MOVIE)
                     {
@@ -532,10 +532,10 @@ public sealed class PillBugStandingOnly : PillBugBase
                     }
                     else
                     {
-                        SetState(0);
+                        SetState(STATE_IDLE);
                     }
                     break;
-                case 0:
+                case STATE_IDLE:
                     if (currentAnim.AnimIndex() == 0)
                     {
                         PickStartDirection();
@@ -567,8 +567,8 @@ public sealed class PillBugStandingOnly : PillBugBase
                         SetState(PigGameObj.S_PILLBUG_ATTACK_MOVIE_RIGHT);
                     }
                     break;
-                case 203:
-                case 204:
+                case STATE_IDLE_UP:
+                case STATE_IDLE_DOWN:
                 case PigGameObj.S_PILLBUG_ATTACK_LEFT:
                 case PigGameObj.S_PILLBUG_ATTACK_RIGHT:
                     // A null target or a target not to the right picks facing left; the check on
@@ -586,7 +586,7 @@ public sealed class PillBugStandingOnly : PillBugBase
                     }
                     WatchBounds();
                     break;
-                case 201:
+                case STATE_PLAYER_HIT:
                     if (currentStateTime > playerHitTime && !AimAtTargetPickState())
                     {
                         SeekNewTarget(lt);
@@ -600,7 +600,7 @@ public sealed class PillBugStandingOnly : PillBugBase
                     }
                     WatchBounds();
                     break;
-                case 207:
+                case STATE_WALL_HIT_WAIT:
                     if ((brokeBlock && currentStateTime > brokeBlockWaitTime || currentStateTime > startUpTime) && !AimAtTargetPickState())
                     {
                         SeekNewTarget(lt);

@@ -90,7 +90,7 @@ public sealed class PillBugSushiChef : PillBugBase
             base.SetState(newState);
             switch (this.currentState)
             {
-                case 0:
+                case STATE_IDLE:
                     this.PlayAnim(PillBugSushiChef.ANIMS_BODY, 1f);
                     // When this is off, the aim carries on from wherever the last burst stopped,
                     // and only the sweep rate is recalculated.
@@ -123,7 +123,7 @@ public sealed class PillBugSushiChef : PillBugBase
                     // of each burst and not on every knife.
                     this.playSoundOnShot = true;
                     break;
-                case 201:
+                case STATE_PLAYER_HIT:
                     if (this.OnScreen())
                     {
                         PigGameObj.PlaySound(MidGame.DRILLER_HIT1_SOUND, 1f);
@@ -132,7 +132,7 @@ public sealed class PillBugSushiChef : PillBugBase
                     break;
                 // The spawn state always snaps the aim to the sweep's start side, whatever the
                 // reset option says.
-                case 202:
+                case STATE_START_UP:
                     this.PlayAnim(PillBugSushiChef.ANIMS_BODY, 1f);
                     if (this.spinsClockwise)
                     {
@@ -143,11 +143,11 @@ public sealed class PillBugSushiChef : PillBugBase
                         this.aimAngle = (float)this.shootEndAngle;
                     }
                     break;
-                case 204:
+                case STATE_IDLE_DOWN:
                     this.vel.set(0f);
                     this.PlayAnim(PillBugSushiChef.ANIMS_BODY, this.playSpeed);
                     break;
-                case 209:
+                case STATE_STUNNED:
                     this.PlayAnim(PillBugSushiChef.ANIMS_STUNNED, this.playSpeed);
                     PillBugBase.FlashEffects(this.pos);
                     PigGameObj.scrapVec1.set(1f, 0f);
@@ -161,17 +161,17 @@ public sealed class PillBugSushiChef : PillBugBase
                         PigGameObj.PlaySoundRand(MidGame.ASTEROID_HIT1_SOUND, 2);
                     }
                     break;
-                case 210:
+                case STATE_ATTACK_WAIT:
                     this.PlayAnim(PillBugSushiChef.ANIMS_BODY, 1f);
                     break;
-                case 222:
+                case STATE_CLEANING:
                     if (this.OnScreen())
                     {
                         PigGameObj.PlaySound(MidGame.BUG_SPITTING1_SOUND, 2f);
                     }
                     this.PlayAnim(PillBugSushiChef.ANIMS_CLEANING, this.playSpeed);
                     break;
-                case 230:
+                case STATE_TRAUMATIZED:
                     if (this.OnScreen())
                     {
                         PigGameObj.PlaySound(MidGame.BUG_SOBBING1_SOUND, 2f);
@@ -320,7 +320,7 @@ public sealed class PillBugSushiChef : PillBugBase
         this.oldVel.set(this.vel);
         this.aimAngle = 0f;
         this.angle = 0f;
-        this.SetState(202);
+        this.SetState(STATE_START_UP);
     }
 
     private void InitAnim(int newAnimIndex, bool newLooping, int rowEnd, int columnEnd, Point startFrame, int frames)
@@ -358,7 +358,7 @@ public sealed class PillBugSushiChef : PillBugBase
             }
             else if (damageInfo.HasDamage(114))
             {
-                this.SetState(209);
+                this.SetState(STATE_STUNNED);
                 return true;
             }
             return true;
@@ -375,12 +375,12 @@ public sealed class PillBugSushiChef : PillBugBase
         // hits don't restart the sequence.
         if (otherBallObj.specialAttribute == 1)
         {
-            if (this.currentState != 230 && this.currentState != 222)
+            if (this.currentState != STATE_TRAUMATIZED && this.currentState != STATE_CLEANING)
             {
-                this.SetState(230);
+                this.SetState(STATE_TRAUMATIZED);
             }
         }
-        else if (otherBallObj.specialAttribute == 36 && this.currentState != 230)
+        else if (otherBallObj.specialAttribute == 36 && this.currentState != STATE_TRAUMATIZED)
         {
             this.BurnMe();
         }
@@ -391,7 +391,7 @@ public sealed class PillBugSushiChef : PillBugBase
         // The barf state is read before the state change, so the caller learns whether the chef
         // was dirty before cleaning.
         bool result = this.IsBarfedOn();
-        this.SetState(210);
+        this.SetState(STATE_ATTACK_WAIT);
         return result;
     }
 
@@ -463,7 +463,7 @@ public sealed class PillBugSushiChef : PillBugBase
                         DamageInfo.staticDamage.attackDir.set(this.normalVec);
                         DamageInfo.staticDamage.damageAmount = 1;
                         DamageInfo.staticDamage.damageType = 2052;
-                        if (!(hitFront && this.currentState == 0 && player.DamageHit(DamageInfo.staticDamage)))
+                        if (!(hitFront && this.currentState == STATE_IDLE && player.DamageHit(DamageInfo.staticDamage)))
                         {
                             player.AddExternalVelocity(this.normalVec);
                         }
@@ -499,7 +499,7 @@ public sealed class PillBugSushiChef : PillBugBase
     public override void SetDeleted()
     {
         base.SetDeleted();
-        this.SetState(251);
+        this.SetState(STATE_DELETED);
     }
 
     private void ShotUpdate(float timestep)
@@ -567,7 +567,7 @@ public sealed class PillBugSushiChef : PillBugBase
             this.currentStateTime += step;
             switch (this.currentState)
             {
-                case 0:
+                case STATE_IDLE:
                     {
                         for (int i = 0; i < this.bodyAngle.Length; i++)
                         {
@@ -602,7 +602,7 @@ public sealed class PillBugSushiChef : PillBugBase
                             // has already moved to the wait state.
                             if (this.currentStateTime > this.shootTimeSec * 1000f)
                             {
-                                this.SetState(210);
+                                this.SetState(STATE_ATTACK_WAIT);
                                 break;
                             }
                             // This only wraps once the aim passes 360. A start angle above 360 can
@@ -618,7 +618,7 @@ public sealed class PillBugSushiChef : PillBugBase
                             this.aimAngle -= this.aimSpin * step;
                             if (this.currentStateTime > this.shootTimeSec * 1000f)
                             {
-                                this.SetState(210);
+                                this.SetState(STATE_ATTACK_WAIT);
                                 break;
                             }
                             // This wraps below zero back into 0 to 360. Angles between 360 and 720
@@ -631,22 +631,22 @@ public sealed class PillBugSushiChef : PillBugBase
                         this.ShotUpdate(step);
                         break;
                     }
-                case 201:
+                case STATE_PLAYER_HIT:
                     if (this.currentStateTime > PillBugBase.playerHitTime)
                     {
-                        this.SetState(0);
+                        this.SetState(STATE_IDLE);
                     }
                     base.WatchBounds();
                     break;
-                case 202:
+                case STATE_START_UP:
                     // A start offset of 0 begins shooting on the first running frame. Setting
                     // different offsets lets several chefs fire out of step with each other.
                     if (this.currentStateTime >= this.startOffsetSec * 1000f)
                     {
-                        this.SetState(0);
+                        this.SetState(STATE_IDLE);
                     }
                     break;
-                case 209:
+                case STATE_STUNNED:
                     // Stunned motion stops one second before the stun ends. The remaining second
                     // is a still pause before returning to shooting.
                     if (this.currentStateTime < PillBugBase.stunnedTime - 1000f)
@@ -655,19 +655,19 @@ public sealed class PillBugSushiChef : PillBugBase
                     }
                     if (this.currentStateTime > PillBugBase.stunnedTime)
                     {
-                        this.SetState(0);
+                        this.SetState(STATE_IDLE);
                     }
                     base.WatchBounds();
                     break;
-                case 210:
+                case STATE_ATTACK_WAIT:
                     // This is the rest between bursts, in milliseconds. Leaving this state
                     // re-enters state 0, which sets up the next sweep.
                     if (this.currentStateTime > this.waitTimeSec * 1000f)
                     {
-                        this.SetState(0);
+                        this.SetState(STATE_IDLE);
                     }
                     break;
-                case 222:
+                case STATE_CLEANING:
                     this.barfTimer.update(step);
                     if (this.currentStateTime > this.cleaningWaitTime)
                     {
@@ -683,10 +683,10 @@ public sealed class PillBugSushiChef : PillBugBase
                         this.barfTimer.reset();
                     }
                     break;
-                case 230:
+                case STATE_TRAUMATIZED:
                     if (this.currentStateTime > this.traumaWaitTime)
                     {
-                        this.SetState(222);
+                        this.SetState(STATE_CLEANING);
                     }
                     break;
             }
@@ -750,7 +750,7 @@ public sealed class PillBugSushiChef : PillBugBase
     {
         // Outside the sweep state the plain base sprite is drawn. The layered spin drawing below
         // is used only while shooting.
-        if (this.currentState != 0)
+        if (this.currentState != STATE_IDLE)
         {
             base.Draw();
             return;

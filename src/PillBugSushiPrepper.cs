@@ -109,7 +109,7 @@ public sealed class PillBugSushiPrepper : PillBugBase
 
 		switch (currentState)
 		{
-			case 0:
+			case STATE_IDLE:
 				choppedPlate = null;
 				PlayAnimBySide(ANIMS_IDLE);
 				break;
@@ -131,7 +131,7 @@ public sealed class PillBugSushiPrepper : PillBugBase
 
 			// Clearing the plate here keeps a deleted pool slot from moving a plate after its
 			// reuse.
-			case 251:
+			case STATE_DELETED:
 				choppedPlate = null;
 				break;
 		}
@@ -374,7 +374,7 @@ public sealed class PillBugSushiPrepper : PillBugBase
 		// line of sight in the same frame.
 		findPlayerTimer.RandomizeInternalTimer();
 
-		SetState(0);
+		SetState(STATE_IDLE);
 	}
 
 	// PILLBUGBASE OVERRIDES
@@ -455,7 +455,7 @@ public sealed class PillBugSushiPrepper : PillBugBase
 
 						// jumpableOverHead is always false here, so the push velocity is always
 						// applied.
-						if (!(jumpableOverHead && currentState == 0 && player.DamageHit(DamageInfo.staticDamage)))
+						if (!(jumpableOverHead && currentState == STATE_IDLE && player.DamageHit(DamageInfo.staticDamage)))
 						{
 							player.AddExternalVelocity(normalVec);
 						}
@@ -487,7 +487,7 @@ public sealed class PillBugSushiPrepper : PillBugBase
 	public override void SetDeleted()
 	{
 		base.SetDeleted();
-		SetState(251);
+		SetState(STATE_DELETED);
 	}
 
 	// update funcs
@@ -600,7 +600,7 @@ public sealed class PillBugSushiPrepper : PillBugBase
 			switch (currentState)
 			{
 
-				case 0:
+				case STATE_IDLE:
 				
 						if (knifeTimer.isReady())
 						{
@@ -639,7 +639,7 @@ public sealed class PillBugSushiPrepper : PillBugBase
 
 						if (currentStateTime > prepPostTime)
 						{
-							SetState(0);
+							SetState(STATE_IDLE);
 						}
 
 					break;

@@ -207,23 +207,23 @@ public sealed class PillBugTennis : PillBugBase
 		if (angleCalc < 90)
 		{
 			hitBallDir.set(1, 0);
-			SetState(206);
+			SetState(STATE_IDLE_RIGHT);
 
 		}
 		else if (angleCalc < 180)
 		{
 			hitBallDir.set(0, 1);
-			SetState(204);
+			SetState(STATE_IDLE_DOWN);
 		}
 		else if (angleCalc < 270)
 		{
 			hitBallDir.set(-1, 0);
-			SetState(205);
+			SetState(STATE_IDLE_LEFT);
 		}
 		else
 		{
 			hitBallDir.set(0, -1);
-			SetState(203);
+			SetState(STATE_IDLE_UP);
 		}
 
 		if (PigGameBase.editorActive)
@@ -244,26 +244,26 @@ public sealed class PillBugTennis : PillBugBase
 
 			switch (currentState)
 			{
-				case 204: // idle down
+				case STATE_IDLE_DOWN: // idle down
 	
 						PlayAnim(ANIMS_IDLE_DOWN, playSpeed);
 						RandomizeAnimFrame();
 					break;
 
-				case 203: // idle up
+				case STATE_IDLE_UP: // idle up
 
 						PlayAnim(ANIMS_IDLE_UP, playSpeed);
 						RandomizeAnimFrame();
 					break;
 
-				case 206: // idle right
+				case STATE_IDLE_RIGHT: // idle right
 
 						Scale(defaultScale);
 						PlayAnim(ANIMS_IDLE_SIDE, playSpeed);
 						RandomizeAnimFrame();
 					break;
 
-				case 205: // idle left
+				case STATE_IDLE_LEFT: // idle left
 
 						Scale(defaultScale);
 						PlayAnim(ANIMS_IDLE_SIDE, playSpeed);
@@ -323,14 +323,14 @@ public sealed class PillBugTennis : PillBugBase
 					break;
 				// Knocked down: an on-foot pillbug takes its place stunned, and this slot is
 				// freed.
-				case 209: // downed
+				case STATE_STUNNED: // downed
 
 					PillBugOnFoot.LaunchObj(pos).StunMeBasic();
 
 					SetDeleted();
 					break;
 
-				case 251: // disappear
+				case STATE_DELETED: // disappear
 					CollOn(false);
 					break;
 			}
@@ -355,7 +355,7 @@ public sealed class PillBugTennis : PillBugBase
 	{
 		// Any damage counts once the bug is not knocked down; class flag 1 marks a ball, which is
 		// swatted rather than taking the hit.
-		if (damageInfo.damageAmount > 0 && currentState != 209)
+		if (damageInfo.damageAmount > 0 && currentState != STATE_STUNNED)
 		{
 			if (damageInfo.damager != null && ((damageInfo.damager.classFlags & 1) != 0))
 			{
@@ -370,7 +370,7 @@ public sealed class PillBugTennis : PillBugBase
 			}
 			else if (damageInfo.HasDamage(120)) //damagetype2 was causing the weird shrink, so weird 
 			{
-				SetState(209);
+				SetState(STATE_STUNNED);
 			}
 
 			return true;
@@ -488,7 +488,7 @@ public sealed class PillBugTennis : PillBugBase
 	public override void SetDeleted()
 	{
 		base.SetDeleted();
-		SetState(251);
+		SetState(STATE_DELETED);
 	}
 
 	public override void Update(FrameTime frameTime)
@@ -524,19 +524,19 @@ public sealed class PillBugTennis : PillBugBase
 						{
 							if (hitBallDir.y == 1) // down
 							{
-								SetState(204);
+								SetState(STATE_IDLE_DOWN);
 							}
 							else if (hitBallDir.x > 0) // right
 							{
-								SetState(206);
+								SetState(STATE_IDLE_RIGHT);
 							}
 							else if (hitBallDir.x < 0) // left
 							{
-								SetState(205);
+								SetState(STATE_IDLE_LEFT);
 							}
 							else // up
 							{
-								SetState(203);
+								SetState(STATE_IDLE_UP);
 
 							}
 						}
