@@ -292,7 +292,7 @@ public sealed class PillBugDriller : PillBugBase
 			base.SetState(newState);
 			switch (currentState)
 			{
-			case 209:
+			case STATE_STUNNED:
 				PlayAnimByStateAndAnimGroup(214, playSpeed);
 				PillBugBase.FlashEffects(pos);
 				PigGameObj.scrapVec1.set(1f, 0f);
@@ -306,7 +306,7 @@ public sealed class PillBugDriller : PillBugBase
 					PigGameObj.PlaySoundRand(MidGame.ASTEROID_HIT1_SOUND, 2);
 				}
 				break;
-			case 201:
+			case STATE_PLAYER_HIT:
 			{
 				float volume = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
 				if (OnScreen())
@@ -322,7 +322,7 @@ public sealed class PillBugDriller : PillBugBase
 				canAttackTimer.reset();
 				break;
 			}
-			case 207:
+			case STATE_WALL_HIT_WAIT:
 			{
 				float volume = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
 				if (OnScreen())
@@ -338,7 +338,7 @@ public sealed class PillBugDriller : PillBugBase
 				}
 				break;
 			}
-			case 206:
+			case STATE_IDLE_RIGHT:
 			{
 				targetPlayer = MidGame.ClosestCurrentPlayer(pos);
 				animGroup = 3;
@@ -349,7 +349,7 @@ public sealed class PillBugDriller : PillBugBase
 				Scale(defaultScale);
 				break;
 			}
-			case 205:
+			case STATE_IDLE_LEFT:
 			{
 				targetPlayer = MidGame.ClosestCurrentPlayer(pos);
 				animGroup = 2;
@@ -361,7 +361,7 @@ public sealed class PillBugDriller : PillBugBase
 				Scale(0f - defaultScale, defaultScale);
 				break;
 			}
-			case 203:
+			case STATE_IDLE_UP:
 			{
 				targetPlayer = MidGame.ClosestCurrentPlayer(pos);
 				animGroup = 0;
@@ -372,7 +372,7 @@ public sealed class PillBugDriller : PillBugBase
 				Scale(defaultScale);
 				break;
 			}
-			case 204:
+			case STATE_IDLE_DOWN:
 			{
 				targetPlayer = MidGame.ClosestCurrentPlayer(pos);
 				animGroup = 1;
@@ -383,7 +383,7 @@ public sealed class PillBugDriller : PillBugBase
 				Scale(defaultScale);
 				break;
 			}
-			case 221:
+			case STATE_LAUGH:
 				laughTimer.reset();
 				PlayAnimByStateAndAnimGroup(221, playSpeed);
 				break;
@@ -391,7 +391,7 @@ public sealed class PillBugDriller : PillBugBase
 			// aimAngle is recalculated after every state change and drives the wall probes.
 			aimAngle = MathHelp.VectorToAng(aimDir);
 		}
-		else if (currentState == 221)
+		else if (currentState == STATE_LAUGH)
 		{
 			laughTimer.reset();
 		}
@@ -542,17 +542,17 @@ public sealed class PillBugDriller : PillBugBase
 		{
 			group--;
 		}
-		if (checkState == 205 || checkState == 206 || checkState == 203 || checkState == 204)
+		if (checkState == STATE_IDLE_LEFT || checkState == STATE_IDLE_RIGHT || checkState == STATE_IDLE_UP || checkState == STATE_IDLE_DOWN)
 		{
 			PlayAnimByState(checkState, playSpeed);
 			return;
 		}
 		switch (checkState)
 		{
-		case 221:
+		case STATE_LAUGH:
 			bugAnim = PlayAnimExternal(4 + 10 * group, playSpeed);
 			break;
-		case 214:
+		case STATE_ANGRY:
 			bugAnim = PlayAnimExternal(5 + 10 * group, playSpeed);
 			break;
 		}
@@ -562,8 +562,8 @@ public sealed class PillBugDriller : PillBugBase
 	{
 		switch (checkState)
 		{
-		case 205:
-		case 206:
+		case STATE_IDLE_LEFT:
+		case STATE_IDLE_RIGHT:
 			PlayAnim(20, playSpeed);
 			drillAnim = PlayAnimExternal(22, playSpeed);
 			bugAnim = PlayAnimExternal(23, playSpeed);
@@ -573,7 +573,7 @@ public sealed class PillBugDriller : PillBugBase
 				bugAnim = PlayAnimExternal(26, playSpeed);
 			}
 			break;
-		case 203:
+		case STATE_IDLE_UP:
 			PlayAnim(0, playSpeed);
 			drillAnim = PlayAnimExternal(2, playSpeed);
 			bugAnim = PlayAnimExternal(3, playSpeed);
@@ -583,7 +583,7 @@ public sealed class PillBugDriller : PillBugBase
 				bugAnim = PlayAnimExternal(6, playSpeed);
 			}
 			break;
-		case 204:
+		case STATE_IDLE_DOWN:
 			PlayAnim(10, playSpeed);
 			drillAnim = PlayAnimExternal(12, playSpeed);
 			bugAnim = PlayAnimExternal(13, playSpeed);
@@ -643,24 +643,24 @@ public sealed class PillBugDriller : PillBugBase
 		aimDir.set(1f, 0f);
 		if (TestSideMove(2f, 0f))
 		{
-			SetState(206);
+			SetState(STATE_IDLE_RIGHT);
 			return;
 		}
 		aimDir.set(-1f, 0f);
 		if (TestSideMove(-2f, 0f))
 		{
-			SetState(205);
+			SetState(STATE_IDLE_LEFT);
 			return;
 		}
 		aimDir.set(0f, -1f);
 		if (TestSideMove(0f, -2f))
 		{
-			SetState(203);
+			SetState(STATE_IDLE_UP);
 		}
 		else
 		{
 			aimDir.set(0f, 1f);
-			SetState(204);
+			SetState(STATE_IDLE_DOWN);
 		}
 	}
 
@@ -714,24 +714,24 @@ public sealed class PillBugDriller : PillBugBase
 			}
 			if (angle < 90f)
 			{
-				SetState(206);
+				SetState(STATE_IDLE_RIGHT);
 			}
 			else if (angle < 180f)
 			{
-				SetState(204);
+				SetState(STATE_IDLE_DOWN);
 			}
 			else if (angle < 270f)
 			{
-				SetState(205);
+				SetState(STATE_IDLE_LEFT);
 			}
 			else
 			{
-				SetState(203);
+				SetState(STATE_IDLE_UP);
 			}
 		}
 		else
 		{
-			SetState(0);
+			SetState(STATE_IDLE);
 		}
 		SetSubState(0);
 		angle = 0f;
@@ -757,7 +757,7 @@ public sealed class PillBugDriller : PillBugBase
 		{
 			if (damageInfo.HasDamage(634))
 			{
-				SetState(209);
+				SetState(STATE_STUNNED);
 			}
 			return true;
 		}
@@ -790,9 +790,9 @@ public sealed class PillBugDriller : PillBugBase
 				{
 					if (testLOS(player.getTargetingPos()) || onTopWall)
 					{
-						if (currentState != 209)
+						if (currentState != STATE_STUNNED)
 						{
-							SetState(221);
+							SetState(STATE_LAUGH);
 						}
 					}
 				}
@@ -866,12 +866,12 @@ public sealed class PillBugDriller : PillBugBase
 				// A front hit damages the player. Only an attacking cart recoils into state 201
 				// afterwards. Non-front contacts, and hits the player absorbs, just push the
 				// player.
-				if (hitFront && currentState != 209 && player.DamageHit(DamageInfo.staticDamage))
+				if (hitFront && currentState != STATE_STUNNED && player.DamageHit(DamageInfo.staticDamage))
 				{
 					if (subState == 1)
 					{
 						lastNormalHit.set(normalVec);
-						SetState(201);
+						SetState(STATE_PLAYER_HIT);
 					}
 				}
 				else
@@ -1169,9 +1169,9 @@ public sealed class PillBugDriller : PillBugBase
 
 	private void WallHitStateCheck()
 	{
-		if (currentState == 206 || currentState == 205 || currentState == 203 || currentState == 204)
+		if (currentState == STATE_IDLE_RIGHT || currentState == STATE_IDLE_LEFT || currentState == STATE_IDLE_UP || currentState == STATE_IDLE_DOWN)
 		{
-			SetState(207);
+			SetState(STATE_WALL_HIT_WAIT);
 		}
 	}
 
@@ -1234,7 +1234,7 @@ public sealed class PillBugDriller : PillBugBase
 	public override void SetDeleted()
 	{
 		base.SetDeleted();
-		SetState(251);
+		SetState(STATE_DELETED);
 	}
 
 	/// <summary>
@@ -1283,20 +1283,20 @@ public sealed class PillBugDriller : PillBugBase
 			lastHitPillBug = null;
 			if (aimDir.x > 0f)
 			{
-				SetState(205);
+				SetState(STATE_IDLE_LEFT);
 				return true;
 			}
 			if (aimDir.x < 0f)
 			{
-				SetState(206);
+				SetState(STATE_IDLE_RIGHT);
 				return true;
 			}
 			if (aimDir.y > 0f)
 			{
-				SetState(203);
+				SetState(STATE_IDLE_UP);
 				return true;
 			}
-			SetState(204);
+			SetState(STATE_IDLE_DOWN);
 			return true;
 		}
 		if (brokeBlock)
@@ -1304,20 +1304,20 @@ public sealed class PillBugDriller : PillBugBase
 			brokeBlock = false;
 			if (aimDir.x > 0f)
 			{
-				SetState(206);
+				SetState(STATE_IDLE_RIGHT);
 				return true;
 			}
 			if (aimDir.x < 0f)
 			{
-				SetState(205);
+				SetState(STATE_IDLE_LEFT);
 				return true;
 			}
 			if (aimDir.y > 0f)
 			{
-				SetState(204);
+				SetState(STATE_IDLE_DOWN);
 				return true;
 			}
-			SetState(203);
+			SetState(STATE_IDLE_UP);
 			return true;
 		}
 		initialWaitTime = initialWaitTimeNewTurn;
@@ -1341,13 +1341,13 @@ public sealed class PillBugDriller : PillBugBase
 				{
 					if (TestSideMove(2f, 0f))
 					{
-						SetState(206);
+						SetState(STATE_IDLE_RIGHT);
 						return true;
 					}
 				}
 				else if (TestSideMove(-2f, 0f))
 				{
-					SetState(205);
+					SetState(STATE_IDLE_LEFT);
 					return true;
 				}
 			}
@@ -1355,13 +1355,13 @@ public sealed class PillBugDriller : PillBugBase
 			{
 				if (TestSideMove(0f, 2f))
 				{
-					SetState(204);
+					SetState(STATE_IDLE_DOWN);
 					return true;
 				}
 			}
 			else if (TestSideMove(0f, -2f))
 			{
-				SetState(203);
+				SetState(STATE_IDLE_UP);
 				return true;
 			}
 		}
@@ -1392,22 +1392,22 @@ public sealed class PillBugDriller : PillBugBase
 				}
 				if (canDown)
 				{
-					SetState(204);
+					SetState(STATE_IDLE_DOWN);
 					return true;
 				}
 				if (canUp)
 				{
-					SetState(203);
+					SetState(STATE_IDLE_UP);
 					return true;
 				}
 				// Both side lanes are blocked, so the cart reverses away from the wall.
 				if (aimDir.x > 0f)
 				{
-					SetState(205);
+					SetState(STATE_IDLE_LEFT);
 				}
 				else
 				{
-					SetState(206);
+					SetState(STATE_IDLE_RIGHT);
 				}
 			}
 			else
@@ -1427,21 +1427,21 @@ public sealed class PillBugDriller : PillBugBase
 				}
 				if (canLeft)
 				{
-					SetState(205);
+					SetState(STATE_IDLE_LEFT);
 					return true;
 				}
 				if (canRight)
 				{
-					SetState(206);
+					SetState(STATE_IDLE_RIGHT);
 					return true;
 				}
 				if (aimDir.y > 0f)
 				{
-					SetState(203);
+					SetState(STATE_IDLE_UP);
 				}
 				else
 				{
-					SetState(204);
+					SetState(STATE_IDLE_DOWN);
 				}
 			}
 		}
@@ -1465,12 +1465,12 @@ public sealed class PillBugDriller : PillBugBase
 			bool turnDown = turnDir == 1 && TestSideMove(0f, 2f);
 			if (turnUp)
 			{
-				SetState(203);
+				SetState(STATE_IDLE_UP);
 				return true;
 			}
 			if (turnDown)
 			{
-				SetState(204);
+				SetState(STATE_IDLE_DOWN);
 				return true;
 			}
 		}
@@ -1480,12 +1480,12 @@ public sealed class PillBugDriller : PillBugBase
 			bool turnRight = turnDir == 3 && TestSideMove(2f, 0f);
 			if (turnLeft)
 			{
-				SetState(205);
+				SetState(STATE_IDLE_LEFT);
 				return true;
 			}
 			if (turnRight)
 			{
-				SetState(206);
+				SetState(STATE_IDLE_RIGHT);
 				return true;
 			}
 		}
@@ -1503,16 +1503,16 @@ public sealed class PillBugDriller : PillBugBase
 			tearTimer.reset();
 			switch (currentState)
 			{
-			case 206:
+			case STATE_IDLE_RIGHT:
 				PigGameObj.scrapVec1.set(pos.x + scaredOfVecs[1].x, pos.y + scaredOfVecs[1].y);
 				break;
-			case 205:
+			case STATE_IDLE_LEFT:
 				PigGameObj.scrapVec1.set(pos.x + scaredOfVecs[2].x, pos.y + scaredOfVecs[2].y);
 				break;
-			case 203:
+			case STATE_IDLE_UP:
 				PigGameObj.scrapVec1.set(pos.x + scaredOfVecs[3].x, pos.y + scaredOfVecs[3].y);
 				break;
-			case 204:
+			case STATE_IDLE_DOWN:
 				PigGameObj.scrapVec1.set(pos.x + scaredOfVecs[4].x, pos.y + scaredOfVecs[4].y);
 				break;
 			default:
@@ -1572,13 +1572,13 @@ public sealed class PillBugDriller : PillBugBase
 		{
 			switch (currentState)
 			{
-			case 0:
+			case STATE_IDLE:
 				PickStartDirection();
 				break;
-			case 203:
-			case 204:
-			case 205:
-			case 206:
+			case STATE_IDLE_UP:
+			case STATE_IDLE_DOWN:
+			case STATE_IDLE_LEFT:
+			case STATE_IDLE_RIGHT:
 				if (currentStateTime < initialWaitTime)
 				{
 					break;
@@ -1668,7 +1668,7 @@ public sealed class PillBugDriller : PillBugBase
 				}
 				WatchBounds();
 				break;
-			case 201:
+			case STATE_PLAYER_HIT:
 				UpdateJiggleAnims(step * slowJiggleMod);
 				// When AimAtTargetPickState finds no open lane, lt is pushed further away so the
 				// next attempt aims elsewhere.
@@ -1678,7 +1678,7 @@ public sealed class PillBugDriller : PillBugBase
 				}
 				WatchBounds();
 				break;
-			case 209:
+			case STATE_STUNNED:
 				vel.x = MathHelp.Decel(vel.x, step, decelMag);
 				vel.y = MathHelp.Decel(vel.y, step, decelMag);
 				UpdateSmoke(step);
@@ -1689,7 +1689,7 @@ public sealed class PillBugDriller : PillBugBase
 				}
 				WatchBounds();
 				break;
-			case 202:
+			case STATE_START_UP:
 				UpdateJiggleAnims(step * slowJiggleMod);
 				if (currentStateTime > startUpTime && !AimAtTargetPickState())
 				{
@@ -1697,7 +1697,7 @@ public sealed class PillBugDriller : PillBugBase
 				}
 				WatchBounds();
 				break;
-			case 207:
+			case STATE_WALL_HIT_WAIT:
 				if (subState == 2)
 				{
 					UpdateTears(step);
@@ -1714,7 +1714,7 @@ public sealed class PillBugDriller : PillBugBase
 				}
 				WatchBounds();
 				break;
-			case 221:
+			case STATE_LAUGH:
 				laughTimer.update(step);
 				vel.x = MathHelp.Decel(vel.x, step, decelMag);
 				vel.y = MathHelp.Decel(vel.y, step, decelMag);

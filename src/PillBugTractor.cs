@@ -145,26 +145,26 @@ public sealed class PillBugTractor : PillBugBase
         aimDir.set(1, 0);
         if (TestSideMove(2, 0))
         {
-            SetState(206);
+            SetState(STATE_IDLE_RIGHT);
             return;
         }
 
         aimDir.set(-1, 0);
         if (TestSideMove(-2, 0))
         {
-            SetState(205);
+            SetState(STATE_IDLE_LEFT);
             return;
         }
 
         aimDir.set(0, -1);
         if (TestSideMove(0, -2))
         {
-            SetState(203);
+            SetState(STATE_IDLE_UP);
             return;
         }
 
         aimDir.set(0, 1);
-        SetState(204);
+        SetState(STATE_IDLE_DOWN);
     }
     /// <summary>
     /// Entering a substate resets its timer and sets the top speed: drive speed when normal, the
@@ -202,7 +202,7 @@ public sealed class PillBugTractor : PillBugBase
 
             switch (currentState)
             {
-                case 209: //pill bug dead
+                case STATE_STUNNED: //pill bug dead
                     PlayAnimByStateAndAnimGroup(214, playSpeed);
                     PillBugBase.FlashEffects(pos);
                     PigGameObj.scrapVec1.set(1, 0);
@@ -214,7 +214,7 @@ public sealed class PillBugTractor : PillBugBase
                     if (OnScreen())
                         PigGameObj.PlaySoundRand(MidGame.ASTEROID_HIT1_SOUND, 2);
                     break;
-                case 201: //hit wall
+                case STATE_PLAYER_HIT: //hit wall
                     float volume = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
                     if (OnScreen())
                         PigGameObj.PlaySound(MidGame.DRILLER_HIT1_SOUND, volume);
@@ -224,7 +224,7 @@ public sealed class PillBugTractor : PillBugBase
                     takesNextTurn = !takesNextTurn;
                     lookForTurnTimer.reset(longTurnCheck);
                     break;
-                case 207: //stuck in wall
+                case STATE_WALL_HIT_WAIT: //stuck in wall
                     float hit_volume = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
                     if (OnScreen())
                         PigGameObj.PlaySound(MidGame.DRILLER_HIT1_SOUND, hit_volume);
@@ -232,7 +232,7 @@ public sealed class PillBugTractor : PillBugBase
                     takesNextTurn = !takesNextTurn;
                     lookForTurnTimer.reset(longTurnCheck);
                     break;
-                case 206:
+                case STATE_IDLE_RIGHT:
                     animGroup = ANIM_GROUP_RIGHT;
                     currSpeed = 0;
                     vel.set(0);
@@ -240,7 +240,7 @@ public sealed class PillBugTractor : PillBugBase
                     PlayAnimByState(currentState, playSpeed);
                     Scale(defaultScale);
                     break;
-                case 205:
+                case STATE_IDLE_LEFT:
                     animGroup = ANIM_GROUP_LEFT;
                     currSpeed = 0;
                     vel.set(0);
@@ -249,7 +249,7 @@ public sealed class PillBugTractor : PillBugBase
                     // The left heading reuses the side art, mirrored by negative x scale.
                     Scale(-defaultScale, defaultScale);
                     break;
-                case 203:
+                case STATE_IDLE_UP:
                     animGroup = ANIM_GROUP_UP;
                     currSpeed = 0;
                     vel.set(0);
@@ -257,7 +257,7 @@ public sealed class PillBugTractor : PillBugBase
                     PlayAnimByState(currentState, playSpeed);
                     Scale(defaultScale);
                     break;
-                case 204:
+                case STATE_IDLE_DOWN:
                     animGroup = ANIM_GROUP_DOWN;
                     currSpeed = 0;
                     vel.set(0);
@@ -265,7 +265,7 @@ public sealed class PillBugTractor : PillBugBase
                     PlayAnimByState(currentState, playSpeed);
                     Scale(defaultScale);
                     break;
-                case 221:
+                case STATE_LAUGH:
                     laughTimer.reset();
                     PlayAnimByStateAndAnimGroup(currentState, playSpeed);
                     break;
@@ -274,7 +274,7 @@ public sealed class PillBugTractor : PillBugBase
             // it.
             aimAngle = MathHelp.VectorToAng(aimDir);
         }
-        else if (currentState == 221)
+        else if (currentState == STATE_LAUGH)
         {
             laughTimer.reset();
         }
@@ -488,7 +488,7 @@ public sealed class PillBugTractor : PillBugBase
         {
             checkGroup -= 1;
         }
-        if (checkState == 205 || checkState == 206 || checkState == 203 || checkState == 204)
+        if (checkState == STATE_IDLE_LEFT || checkState == STATE_IDLE_RIGHT || checkState == STATE_IDLE_UP || checkState == STATE_IDLE_DOWN)
         {
             PlayAnimByState(checkState, playSpeed);
         }
@@ -496,10 +496,10 @@ public sealed class PillBugTractor : PillBugBase
         {
             switch (checkState)
             {
-                case 221:
+                case STATE_LAUGH:
                     bugAnim = PlayAnimExternal(ANIMS_LAUGH_UP_BUG + 10 * checkGroup, playSpeed);
                     break;
-                case 214:
+                case STATE_ANGRY:
                     //pill bug dead
                     bugAnim = PlayAnimExternal(ANIMS_ANGRY_UP_BUG + 10 * checkGroup, playSpeed);
                     break;
@@ -512,8 +512,8 @@ public sealed class PillBugTractor : PillBugBase
     {
         switch (checkState)
         {
-            case 205: //sow left
-            case 206:
+            case STATE_IDLE_LEFT: //sow left
+            case STATE_IDLE_RIGHT:
                 frontAnim = PlayAnimExternal(ANIMS_DRIVE_SIDE_FRONT, playSpeed);
                 frontWheelsAnim = PlayAnimExternal(ANIMS_DRIVE_SIDE_FRONT_WHEELS, playSpeed);
                 bugAnim = PlayAnimExternal(ANIMS_DRIVE_SIDE_PILLBUG, playSpeed);
@@ -522,7 +522,7 @@ public sealed class PillBugTractor : PillBugBase
                 if (subState == SUB_STATE_SCARED)
                     bugAnim = PlayAnimExternal(ANIMS_CRYING_SIDE_BUG, playSpeed);
                 break;
-            case 203:
+            case STATE_IDLE_UP:
                 frontAnim = PlayAnimExternal(ANIMS_DRIVE_UP_FRONT, playSpeed);
                 frontWheelsAnim = PlayAnimExternal(ANIMS_DRIVE_UP_FRONT_WHEELS, playSpeed);
                 bugAnim = PlayAnimExternal(ANIMS_DRIVE_UP_PILLBUG, playSpeed);
@@ -531,7 +531,7 @@ public sealed class PillBugTractor : PillBugBase
                 if (subState == SUB_STATE_SCARED)
                     bugAnim = PlayAnimExternal(ANIMS_CRYING_UP_BUG, playSpeed);
                 break;
-            case 204:
+            case STATE_IDLE_DOWN:
                 
                 frontAnim = PlayAnimExternal(ANIMS_DRIVE_DOWN_FRONT, playSpeed);
                 // The down wheels play at negative speed, so they roll in reverse.
@@ -549,30 +549,30 @@ public sealed class PillBugTractor : PillBugBase
         if (turnOn)
             switch (currentState)
             {
-                case 205:
-                case 206:
+                case STATE_IDLE_LEFT:
+                case STATE_IDLE_RIGHT:
                     // The throw plays once at 66 percent speed; Update switches back to the drive
                     // pose when it finishes.
                     bugAnim = PlayAnimExternal(ANIMS_DRIVE_SIDE_PILLBUG_THROW, playSpeed * 0.66f);
                     break;
-                case 203:
+                case STATE_IDLE_UP:
                     bugAnim = PlayAnimExternal(ANIMS_DRIVE_UP_PILLBUG_THROW, playSpeed * 0.66f);
                     break;
-                case 204:
+                case STATE_IDLE_DOWN:
                     bugAnim = PlayAnimExternal(ANIMS_DRIVE_DOWN_PILLBUG_THROW, playSpeed * 0.66f);
                     break;
             }
         else
             switch (currentState)
             {
-                case 205:
-                case 206:
+                case STATE_IDLE_LEFT:
+                case STATE_IDLE_RIGHT:
                     bugAnim = PlayAnimExternal(ANIMS_DRIVE_SIDE_PILLBUG, playSpeed);
                     break;
-                case 203:
+                case STATE_IDLE_UP:
                     bugAnim = PlayAnimExternal(ANIMS_DRIVE_UP_PILLBUG, playSpeed);
                     break;
-                case 204:
+                case STATE_IDLE_DOWN:
                     bugAnim = PlayAnimExternal(ANIMS_DRIVE_DOWN_PILLBUG, playSpeed);
                     break;
             }
@@ -660,19 +660,19 @@ public sealed class PillBugTractor : PillBugBase
             }
             if (angle < 90)
             {
-                SetState(206);
+                SetState(STATE_IDLE_RIGHT);
             }
             else if (angle < 180)
             {
-                SetState(204);
+                SetState(STATE_IDLE_DOWN);
             }
             else if (angle < 270)
             {
-                SetState(205);
+                SetState(STATE_IDLE_LEFT);
             }
             else
             {
-                SetState(203);
+                SetState(STATE_IDLE_UP);
             }
         }
         else
@@ -710,13 +710,13 @@ public sealed class PillBugTractor : PillBugBase
         {
             if (damageInfo.HasDamage(56))
             {
-                SetState(209);
+                SetState(STATE_STUNNED);
             }
             else
             {
                 if (damageInfo.HasDamage(2))
                 {
-                    SetState(209);
+                    SetState(STATE_STUNNED);
                 }
             }
             return true;
@@ -747,9 +747,9 @@ public sealed class PillBugTractor : PillBugBase
                     {
                         if (testLOS(player.getTargetingPos()) || onTopWall)
                         {
-                            if (currentState != 209)
+                            if (currentState != STATE_STUNNED)
                             {
-                                SetState(221);
+                                SetState(STATE_LAUGH);
                             }
                         }
                     }
@@ -825,7 +825,7 @@ public sealed class PillBugTractor : PillBugBase
                                 normalVec.normalize();
                                 normalVec.multiply(wallHitSpeedBounce + (float)CalnoLioBase.Rand.NextDouble() * wallHitSpeedBounce);
                                 vel.add(normalVec);
-                                SetState(201);
+                                SetState(STATE_PLAYER_HIT);
                                 PlayerTouchDidDamage(player, normalVec);
                             }
                             else
@@ -1122,9 +1122,9 @@ public sealed class PillBugTractor : PillBugBase
     }
     void WallHitStateCheck()
     {
-        if(currentState == 206 || currentState == 205 || currentState == 203 || currentState == 204)
+        if(currentState == STATE_IDLE_RIGHT || currentState == STATE_IDLE_LEFT || currentState == STATE_IDLE_UP || currentState == STATE_IDLE_DOWN)
         {
-            SetState(207);
+            SetState(STATE_WALL_HIT_WAIT);
         }     
     }
 
@@ -1184,7 +1184,7 @@ public sealed class PillBugTractor : PillBugBase
     public override void SetDeleted()
     {
         base.SetDeleted();
-        SetState(251);
+        SetState(STATE_DELETED);
     }
     bool AimAtTargetPickState()
     {
@@ -1195,22 +1195,22 @@ public sealed class PillBugTractor : PillBugBase
             // keeps the same heading.
             if (aimDir.x > 0)
             {
-                SetState(205);
+                SetState(STATE_IDLE_LEFT);
                 return true;
             }
             else if (aimDir.x < 0)
             {
-                SetState(206);
+                SetState(STATE_IDLE_RIGHT);
                 return true;
             }
             else if (aimDir.y > 0)
             {
-                SetState(203);
+                SetState(STATE_IDLE_UP);
                 return true;
             }
             else
             {
-                SetState(204);
+                SetState(STATE_IDLE_DOWN);
                 return true;
             }
         }
@@ -1219,22 +1219,22 @@ public sealed class PillBugTractor : PillBugBase
             brokeBlock = false;
             if (aimDir.x > 0)
             {
-                SetState(206);
+                SetState(STATE_IDLE_RIGHT);
                 return true;
             }
             else if (aimDir.x < 0)
             {
-                SetState(205);
+                SetState(STATE_IDLE_LEFT);
                 return true;
             }
             else if (aimDir.y > 0)
             {
-                SetState(204);
+                SetState(STATE_IDLE_DOWN);
                 return true;
             }
             else
             {
-                SetState(203);
+                SetState(STATE_IDLE_UP);
                 return true;
             }
         }
@@ -1251,7 +1251,7 @@ public sealed class PillBugTractor : PillBugBase
                 {
                     if (TestSideMove(2, 0))
                     {
-                        SetState(206);
+                        SetState(STATE_IDLE_RIGHT);
                         return true;
                     }
                 }
@@ -1259,7 +1259,7 @@ public sealed class PillBugTractor : PillBugBase
                 {
                     if (TestSideMove(-2, 0))
                     {
-                        SetState(205);
+                        SetState(STATE_IDLE_LEFT);
                         return true;
                     }
                 }
@@ -1270,7 +1270,7 @@ public sealed class PillBugTractor : PillBugBase
                 {
                     if (TestSideMove(0, 2))
                     {
-                        SetState(204);
+                        SetState(STATE_IDLE_DOWN);
                         return true;
                     }
                 }
@@ -1278,7 +1278,7 @@ public sealed class PillBugTractor : PillBugBase
                 {
                     if (TestSideMove(0, -2))
                     {
-                        SetState(203);
+                        SetState(STATE_IDLE_UP);
                         return true;
                     }
                 }
@@ -1308,7 +1308,7 @@ public sealed class PillBugTractor : PillBugBase
                 }
                 if (downOpen)
                 {
-                    SetState(204);
+                    SetState(STATE_IDLE_DOWN);
                     return true;
                 }
                 else
@@ -1316,7 +1316,7 @@ public sealed class PillBugTractor : PillBugBase
 
                     if (upOpen)
                     {
-                        SetState(203);
+                        SetState(STATE_IDLE_UP);
                         return true;
                     }
                     else
@@ -1326,11 +1326,11 @@ public sealed class PillBugTractor : PillBugBase
                         // so the caller also calls SeekNewTarget.
                         if (aimDir.x > 0)
                         {
-                            SetState(205);
+                            SetState(STATE_IDLE_LEFT);
                         }
                         else
                         {
-                            SetState(206);
+                            SetState(STATE_IDLE_RIGHT);
                         }
                     }
                 }
@@ -1352,21 +1352,21 @@ public sealed class PillBugTractor : PillBugBase
                 }
                 if (leftOpen)
                 {
-                    SetState(205);
+                    SetState(STATE_IDLE_LEFT);
                     return true;
                 }
                 else if (rightOpen)
                 {
-                    SetState(206);
+                    SetState(STATE_IDLE_RIGHT);
                     return true;
                 }
                 else if (aimDir.y > 0)
                 {
-                    SetState(203);
+                    SetState(STATE_IDLE_UP);
                 }
                 else
                 {
-                    SetState(204);
+                    SetState(STATE_IDLE_DOWN);
                 }
             }
         }
@@ -1384,12 +1384,12 @@ public sealed class PillBugTractor : PillBugBase
 
             if (testTurnUp)
             {
-                SetState(203);
+                SetState(STATE_IDLE_UP);
                 return true;
             }
             else if (testTurnDown)
             {
-                SetState(204);
+                SetState(STATE_IDLE_DOWN);
                 return true;
             }
         }
@@ -1399,12 +1399,12 @@ public sealed class PillBugTractor : PillBugBase
             bool testTurnRight = turnDir == 3 &&  TestSideMove(2, 0);
             if (testTurnLeft)
             {
-                SetState(205);
+                SetState(STATE_IDLE_LEFT);
                 return true;
             }
             else if (testTurnRight)
             {
-                SetState(206);
+                SetState(STATE_IDLE_RIGHT);
                 return true;
             }
         }
@@ -1434,16 +1434,16 @@ public sealed class PillBugTractor : PillBugBase
             tearTimer.reset();
             switch (currentState)
             {
-                case 206:
+                case STATE_IDLE_RIGHT:
                     scrapVec1.set(pos.x + scaredOfVecs[1].x, pos.y + scaredOfVecs[1].y);
                     break;
-                case 205:
+                case STATE_IDLE_LEFT:
                     scrapVec1.set(pos.x + scaredOfVecs[2].x, pos.y + scaredOfVecs[2].y);
                     break;
-                case 203:
+                case STATE_IDLE_UP:
                     scrapVec1.set(pos.x + scaredOfVecs[3].x, pos.y + scaredOfVecs[3].y);
                     break;
-                case 204:
+                case STATE_IDLE_DOWN:
                     scrapVec1.set(pos.x + scaredOfVecs[4].x, pos.y + scaredOfVecs[4].y);
                     break;
                 default:
@@ -1469,7 +1469,7 @@ public sealed class PillBugTractor : PillBugBase
             currentStateTime += timestep;
             // Only the drive states update all five part animations; the death and laugh states
             // animate just the bug layer.
-            if (currentState == 203 || currentState == 204 || currentState == 205 || currentState == 206)
+            if (currentState == STATE_IDLE_UP || currentState == STATE_IDLE_DOWN || currentState == STATE_IDLE_LEFT || currentState == STATE_IDLE_RIGHT)
             {
                 backAnim.Update(frameTime);
                 backWheelsAnim.Update(frameTime);
@@ -1477,7 +1477,7 @@ public sealed class PillBugTractor : PillBugBase
                 frontAnim.Update(frameTime);
                 frontWheelsAnim.Update(frameTime);
             }
-            else if (currentState == 209 || currentState == 221)
+            else if (currentState == STATE_STUNNED || currentState == STATE_LAUGH)
             {
                 //pillbug die anim
                 bugAnim.Update(frameTime);
@@ -1521,15 +1521,15 @@ public sealed class PillBugTractor : PillBugBase
         {
             switch (currentState)
             {
-                case 0: //start state
+                case STATE_IDLE: //start state
                     {
                         PickStartDirection();
                     }
                     break;
-                case 203:
-                case 204:
-                case 205:
-                case 206:
+                case STATE_IDLE_UP:
+                case STATE_IDLE_DOWN:
+                case STATE_IDLE_LEFT:
+                case STATE_IDLE_RIGHT:
                     {
                         // Speed ramps up by accelDrive per millisecond, e.g. from 0 to a flySpeed
                         // of 0.4 in about 1333 ms; vel is only rebuilt while ramping.
@@ -1606,7 +1606,7 @@ public sealed class PillBugTractor : PillBugBase
                             if (gameObj != null && gameObj is WallWheat)
                             {
                                 WallWheat wheat = (WallWheat)gameObj;
-                                if (wheat.currentState == 1)
+                                if (wheat.currentState == WallWheat.STATE_CUT_DOWN)
                                 {
                                     //if sowed 
                                     ThrowSeedsHere(PigGameObj.lineStartPos);
@@ -1634,10 +1634,10 @@ public sealed class PillBugTractor : PillBugBase
                             if (gameObj != null && gameObj is WallWheat)
                             {
                                 WallWheat wheat = (WallWheat)gameObj;
-                                if (wheat.currentState == 1)
+                                if (wheat.currentState == WallWheat.STATE_CUT_DOWN)
                                 {
                                     //if sowed 
-                                    wheat.SetState(2);
+                                    wheat.SetState(WallWheat.STATE_GROWING);
                                     // The wall list is re-sorted after a wheat tile changes state
                                     // or is added, because the level keeps its walls in sorted
                                     // order.
@@ -1664,7 +1664,7 @@ public sealed class PillBugTractor : PillBugBase
                         WatchBounds();
                     }
                     break;
-                case 201://hit wall
+                case STATE_PLAYER_HIT://hit wall
                     {
                         UpdateJiggleAnims(timestep * slowJiggleMod);
                         if (currentStateTime > playerHitTime)
@@ -1675,7 +1675,7 @@ public sealed class PillBugTractor : PillBugBase
                         WatchBounds();
                     }
                     break;
-                case 209: //pill bug die
+                case STATE_STUNNED: //pill bug die
                     {
                         vel.x = MathHelp.Decel(vel.x, timestep, decelMag);
                         vel.y = MathHelp.Decel(vel.y, timestep, decelMag);
@@ -1690,7 +1690,7 @@ public sealed class PillBugTractor : PillBugBase
                         WatchBounds();
                     }
                     break;
-                case 202: // start up
+                case STATE_START_UP: // start up
 
                     {
                         UpdateJiggleAnims(timestep * slowJiggleMod);
@@ -1702,7 +1702,7 @@ public sealed class PillBugTractor : PillBugBase
                         WatchBounds();
                     }
                     break;
-                case 207: //stuck in wall
+                case STATE_WALL_HIT_WAIT: //stuck in wall
                     {
 
                         //stuck in the wall break free
@@ -1718,7 +1718,7 @@ public sealed class PillBugTractor : PillBugBase
                         WatchBounds();
                     }
                     break;
-                case 221: //laugh at player
+                case STATE_LAUGH: //laugh at player
                     {
                         laughTimer.update(timestep);
                         {

@@ -79,7 +79,7 @@ public sealed class PillBugVacuum : PillBugBase
 			base.SetState(newState);
 			switch (this.currentState)
 			{
-			case 201:
+			case STATE_PLAYER_HIT:
 			{
 				float volumeFromCamera = base.GetVolumeFromCamera(this.soundMaxDist, this.soundFullVolume);
 				if (base.OnScreen())
@@ -96,7 +96,7 @@ public sealed class PillBugVacuum : PillBugBase
 				this.canAttackTimer.reset(5000f);
 				break;
 			}
-			case 203:
+			case STATE_IDLE_UP:
 				this.animGroup = 0;
 				this.currSpeed = 0f;
 				this.vel.set(0f);
@@ -104,7 +104,7 @@ public sealed class PillBugVacuum : PillBugBase
 				this.PlayAnimByState(203, this.playSpeed);
 				base.Scale(PillBugVacuum.defaultScale);
 				break;
-			case 204:
+			case STATE_IDLE_DOWN:
 				this.animGroup = 1;
 				this.currSpeed = 0f;
 				this.vel.set(0f);
@@ -112,7 +112,7 @@ public sealed class PillBugVacuum : PillBugBase
 				this.PlayAnimByState(204, this.playSpeed);
 				base.Scale(PillBugVacuum.defaultScale);
 				break;
-			case 205:
+			case STATE_IDLE_LEFT:
 				this.animGroup = 2;
 				this.currSpeed = 0f;
 				this.vel.set(0f);
@@ -120,7 +120,7 @@ public sealed class PillBugVacuum : PillBugBase
 				this.PlayAnimByState(205, this.playSpeed);
 				base.Scale(-PillBugVacuum.defaultScale, PillBugVacuum.defaultScale);
 				break;
-			case 206:
+			case STATE_IDLE_RIGHT:
 				this.animGroup = 3;
 				this.currSpeed = 0f;
 				this.vel.set(0f);
@@ -128,7 +128,7 @@ public sealed class PillBugVacuum : PillBugBase
 				this.PlayAnimByState(206, this.playSpeed);
 				base.Scale(PillBugVacuum.defaultScale);
 				break;
-			case 207:
+			case STATE_WALL_HIT_WAIT:
 			{
 				float volumeFromCamera = base.GetVolumeFromCamera(this.soundMaxDist, this.soundFullVolume);
 				if (base.OnScreen())
@@ -141,7 +141,7 @@ public sealed class PillBugVacuum : PillBugBase
 				this.SetSubState(0);
 				break;
 			}
-			case 209:
+			case STATE_STUNNED:
 			{
 				this.suctionOn = false;
 				this.PlayAnimByStateAndAnimGroup(214, this.playSpeed);
@@ -158,7 +158,7 @@ public sealed class PillBugVacuum : PillBugBase
 				}
 				break;
 			}
-			case 221:
+			case STATE_LAUGH:
 				this.laughTimer.reset();
 				this.PlayAnimByStateAndAnimGroup(221, this.playSpeed);
 				break;
@@ -166,7 +166,7 @@ public sealed class PillBugVacuum : PillBugBase
 			// aimAngle is recomputed from aimDir on every real state change.
 			this.aimAngle = MathHelp.toDegrees(MathHelp.VectorToAng(this.aimDir));
 		}
-		else if (this.currentState == 221)
+		else if (this.currentState == STATE_LAUGH)
 		{
 			this.laughTimer.reset();
 		}
@@ -304,17 +304,17 @@ public sealed class PillBugVacuum : PillBugBase
 			group--;
 		}
 		// The four driving states go through PlayAnimByState, which also sets the car and bag.
-		if (checkState == 203 || checkState == 204 || checkState == 205 || checkState == 206)
+		if (checkState == STATE_IDLE_UP || checkState == STATE_IDLE_DOWN || checkState == STATE_IDLE_LEFT || checkState == STATE_IDLE_RIGHT)
 		{
 			this.PlayAnimByState(checkState, playSpeed);
 			return;
 		}
 		switch (checkState)
 		{
-		case 214:
+		case STATE_ANGRY:
 			this.bugAnim = base.PlayAnimExternal(4 + 10 * group, playSpeed);
 			return;
-		case 221:
+		case STATE_LAUGH:
 			this.bugAnim = base.PlayAnimExternal(3 + 10 * group, playSpeed);
 			return;
 		default:
@@ -327,7 +327,7 @@ public sealed class PillBugVacuum : PillBugBase
 		// While scared, the driving bug face is replaced by the crying face of the same facing.
 		switch (checkState)
 		{
-		case 203:
+		case STATE_IDLE_UP:
 			this.PlayAnim(0, playSpeed);
 			this.bagAnim = base.PlayAnimExternal(1, playSpeed);
 			this.bugAnim = base.PlayAnimExternal(2, playSpeed);
@@ -337,7 +337,7 @@ public sealed class PillBugVacuum : PillBugBase
 				return;
 			}
 			break;
-		case 204:
+		case STATE_IDLE_DOWN:
 			this.PlayAnim(10, playSpeed);
 			this.bagAnim = base.PlayAnimExternal(11, playSpeed);
 			this.bugAnim = base.PlayAnimExternal(12, playSpeed);
@@ -347,7 +347,7 @@ public sealed class PillBugVacuum : PillBugBase
 				return;
 			}
 			break;
-		case 205:
+		case STATE_IDLE_LEFT:
 			this.PlayAnim(20, playSpeed);
 			this.bagAnim = base.PlayAnimExternal(21, playSpeed);
 			this.bugAnim = base.PlayAnimExternal(22, playSpeed);
@@ -357,7 +357,7 @@ public sealed class PillBugVacuum : PillBugBase
 				return;
 			}
 			break;
-		case 206:
+		case STATE_IDLE_RIGHT:
 			this.PlayAnim(20, playSpeed);
 			this.bagAnim = base.PlayAnimExternal(21, playSpeed);
 			this.bugAnim = base.PlayAnimExternal(22, playSpeed);
@@ -432,23 +432,23 @@ public sealed class PillBugVacuum : PillBugBase
 		this.aimDir.set(1f, 0f);
 		if (this.TestSideMove(2f, 0f))
 		{
-			this.SetState(206);
+			this.SetState(STATE_IDLE_RIGHT);
 			return;
 		}
 		this.aimDir.set(-1f, 0f);
 		if (this.TestSideMove(-2f, 0f))
 		{
-			this.SetState(205);
+			this.SetState(STATE_IDLE_LEFT);
 			return;
 		}
 		this.aimDir.set(0f, -1f);
 		if (this.TestSideMove(0f, -2f))
 		{
-			this.SetState(203);
+			this.SetState(STATE_IDLE_UP);
 			return;
 		}
 		this.aimDir.set(0f, 1f);
-		this.SetState(204);
+		this.SetState(STATE_IDLE_DOWN);
 	}
 
 	public void Launch(Vec2 newPos)
@@ -498,7 +498,7 @@ public sealed class PillBugVacuum : PillBugBase
 		this.aimDir.set(1f, 0f);
 		// State 213 turns the editor angle into a driving direction on the first Update. Until
 		// then the bug shows the right-facing art.
-		this.SetState(213);
+		this.SetState(STATE_INIT);
 		this.PlayAnimByState(206, this.playSpeed);
 		this.kh.set(this.pos);
 		this.lastSpawnPos.set(this.pos);
@@ -520,7 +520,7 @@ public sealed class PillBugVacuum : PillBugBase
 	{
 		if (damageInfo.damageAmount > 0 && damageInfo.HasDamage(634))
 		{
-			this.SetState(209);
+			this.SetState(STATE_STUNNED);
 			return true;
 		}
 		return false;
@@ -533,7 +533,7 @@ public sealed class PillBugVacuum : PillBugBase
 		{
 			return;
 		}
-		if (this.currentState != 209)
+		if (this.currentState != STATE_STUNNED)
 		{
 			// A grab ball that a player has eaten is not sucked in.
 			BallGrabObj ballGrabObj = ballObj as BallGrabObj;
@@ -887,9 +887,9 @@ public sealed class PillBugVacuum : PillBugBase
 				bool playerInFront = PigGameObj.scrapVec1.dot(this.aimDir) < 0f;
 				if (player.getLaughDistAdd() > 0f)
 				{
-					if (playerDist < PillBugBase.testDist + player.getLaughDistAdd() && playerInFront && (this.testLOS(player.getTargetingPos()) || this.onTopWall) && this.currentState != 209)
+					if (playerDist < PillBugBase.testDist + player.getLaughDistAdd() && playerInFront && (this.testLOS(player.getTargetingPos()) || this.onTopWall) && this.currentState != STATE_STUNNED)
 					{
-						this.SetState(221);
+						this.SetState(STATE_LAUGH);
 					}
 				}
 				else if (player.getScareDistAdd() > 0f && playerDist < PillBugBase.testDist + player.getScareDistAdd() && (this.testLOS(player.getTargetingPos()) || this.onTopWall))
@@ -1126,9 +1126,9 @@ public sealed class PillBugVacuum : PillBugBase
 
 	private void WallHitStateCheck()
 	{
-		if (this.currentState == 203 || this.currentState == 204 || this.currentState == 205 || this.currentState == 206)
+		if (this.currentState == STATE_IDLE_UP || this.currentState == STATE_IDLE_DOWN || this.currentState == STATE_IDLE_LEFT || this.currentState == STATE_IDLE_RIGHT)
 		{
-			this.SetState(207);
+			this.SetState(STATE_WALL_HIT_WAIT);
 		}
 	}
 
@@ -1185,7 +1185,7 @@ public sealed class PillBugVacuum : PillBugBase
 	public override void SetDeleted()
 	{
 		base.SetDeleted();
-		this.SetState(251);
+		this.SetState(STATE_DELETED);
 	}
 
 	private void CheckToAttack()
@@ -1261,20 +1261,20 @@ public sealed class PillBugVacuum : PillBugBase
 			this.lastHitPillBug = null;
 			if (this.aimDir.x > 0f)
 			{
-				this.SetState(205);
+				this.SetState(STATE_IDLE_LEFT);
 				return true;
 			}
 			if (this.aimDir.x < 0f)
 			{
-				this.SetState(206);
+				this.SetState(STATE_IDLE_RIGHT);
 				return true;
 			}
 			if (this.aimDir.y > 0f)
 			{
-				this.SetState(203);
+				this.SetState(STATE_IDLE_UP);
 				return true;
 			}
-			this.SetState(204);
+			this.SetState(STATE_IDLE_DOWN);
 			return true;
 		}
 		else
@@ -1284,19 +1284,19 @@ public sealed class PillBugVacuum : PillBugBase
 				this.brokeBlock = false;
 				if (this.aimDir.x > 0f)
 				{
-					this.SetState(206);
+					this.SetState(STATE_IDLE_RIGHT);
 				}
 				else if (this.aimDir.x < 0f)
 				{
-					this.SetState(205);
+					this.SetState(STATE_IDLE_LEFT);
 				}
 				else if (this.aimDir.y > 0f)
 				{
-					this.SetState(204);
+					this.SetState(STATE_IDLE_DOWN);
 				}
 				else
 				{
-					this.SetState(203);
+					this.SetState(STATE_IDLE_UP);
 				}
 				return true;
 			}
@@ -1322,13 +1322,13 @@ public sealed class PillBugVacuum : PillBugBase
 					{
 						if (this.TestSideMove(2f, 0f))
 						{
-							this.SetState(206);
+							this.SetState(STATE_IDLE_RIGHT);
 							return true;
 						}
 					}
 					else if (this.TestSideMove(-2f, 0f))
 					{
-						this.SetState(205);
+						this.SetState(STATE_IDLE_LEFT);
 						return true;
 					}
 				}
@@ -1336,13 +1336,13 @@ public sealed class PillBugVacuum : PillBugBase
 				{
 					if (this.TestSideMove(0f, 2f))
 					{
-						this.SetState(204);
+						this.SetState(STATE_IDLE_DOWN);
 						return true;
 					}
 				}
 				else if (this.TestSideMove(0f, -2f))
 				{
-					this.SetState(203);
+					this.SetState(STATE_IDLE_UP);
 					return true;
 				}
 			}
@@ -1373,22 +1373,22 @@ public sealed class PillBugVacuum : PillBugBase
 					}
 					if (canGoDown)
 					{
-						this.SetState(204);
+						this.SetState(STATE_IDLE_DOWN);
 						return true;
 					}
 					if (canGoUp)
 					{
-						this.SetState(203);
+						this.SetState(STATE_IDLE_UP);
 						return true;
 					}
 					// When blocked both ways it reverses along the axis it came in on.
 					if (this.aimDir.x > 0f)
 					{
-						this.SetState(205);
+						this.SetState(STATE_IDLE_LEFT);
 					}
 					else
 					{
-						this.SetState(206);
+						this.SetState(STATE_IDLE_RIGHT);
 					}
 				}
 				else
@@ -1408,21 +1408,21 @@ public sealed class PillBugVacuum : PillBugBase
 					}
 					if (canGoLeft)
 					{
-						this.SetState(205);
+						this.SetState(STATE_IDLE_LEFT);
 						return true;
 					}
 					if (canGoRight)
 					{
-						this.SetState(206);
+						this.SetState(STATE_IDLE_RIGHT);
 						return true;
 					}
 					if (this.aimDir.y > 0f)
 					{
-						this.SetState(203);
+						this.SetState(STATE_IDLE_UP);
 					}
 					else
 					{
-						this.SetState(204);
+						this.SetState(STATE_IDLE_DOWN);
 					}
 				}
 			}
@@ -1465,12 +1465,12 @@ public sealed class PillBugVacuum : PillBugBase
 			bool turnDown = this.turnDir == 1 && this.TestSideMove(0f, 2f);
 			if (turnUp)
 			{
-				this.SetState(203);
+				this.SetState(STATE_IDLE_UP);
 				return true;
 			}
 			if (turnDown)
 			{
-				this.SetState(204);
+				this.SetState(STATE_IDLE_DOWN);
 				return true;
 			}
 		}
@@ -1480,12 +1480,12 @@ public sealed class PillBugVacuum : PillBugBase
 			bool turnRight = this.turnDir == 3 && this.TestSideMove(2f, 0f);
 			if (turnLeft)
 			{
-				this.SetState(205);
+				this.SetState(STATE_IDLE_LEFT);
 				return true;
 			}
 			if (turnRight)
 			{
-				this.SetState(206);
+				this.SetState(STATE_IDLE_RIGHT);
 				return true;
 			}
 		}
@@ -1511,16 +1511,16 @@ public sealed class PillBugVacuum : PillBugBase
 			{
 			// Tear offsets follow the face: index 2 is left, 1 right, 3 up, 4 down, and 0 is for
 			// any other state.
-			case 205:
+			case STATE_IDLE_LEFT:
 				PigGameObj.scrapVec1.set(this.pos.x + this.scaredOfVecs[2].x, this.pos.y + this.scaredOfVecs[2].y);
 				break;
-			case 206:
+			case STATE_IDLE_RIGHT:
 				PigGameObj.scrapVec1.set(this.pos.x + this.scaredOfVecs[1].x, this.pos.y + this.scaredOfVecs[1].y);
 				break;
-			case 203:
+			case STATE_IDLE_UP:
 				PigGameObj.scrapVec1.set(this.pos.x + this.scaredOfVecs[3].x, this.pos.y + this.scaredOfVecs[3].y);
 				break;
-			case 204:
+			case STATE_IDLE_DOWN:
 				PigGameObj.scrapVec1.set(this.pos.x + this.scaredOfVecs[4].x, this.pos.y + this.scaredOfVecs[4].y);
 				break;
 			default:
@@ -1572,38 +1572,38 @@ public sealed class PillBugVacuum : PillBugBase
 		this.currSpeed = this.vel.length();
 		if (!PigGameBase.editorActive)
 		{
-			if (this.currentState != 209)
+			if (this.currentState != STATE_STUNNED)
 			{
 				PillBugBase.UpdatePulling(this.pos, timestep, this.suctionDist, 0f, 0f, PillBugVacuum.ballPullMod);
 				this.AttractParticlesUpdate();
 			}
 			switch (this.currentState)
 			{
-			case 0:
+			case STATE_IDLE:
 				this.PickStartDirection();
 				if (this.subState == 2)
 				{
 					this.UpdateTears(timestep);
 				}
 				break;
-			case 201:
+			case STATE_PLAYER_HIT:
 				if (this.currentStateTime > PillBugBase.playerHitTime && !this.AimAtTargetPickState())
 				{
 					this.SeekNewTarget(this.lt);
 				}
 				this.WatchBounds();
 				break;
-			case 202:
+			case STATE_START_UP:
 				if (this.currentStateTime > this.startUpTime && !this.AimAtTargetPickState())
 				{
 					this.SeekNewTarget(this.lt);
 				}
 				this.WatchBounds();
 				break;
-			case 203:
-			case 204:
-			case 205:
-			case 206:
+			case STATE_IDLE_UP:
+			case STATE_IDLE_DOWN:
+			case STATE_IDLE_LEFT:
+			case STATE_IDLE_RIGHT:
 			{
 				this.UpdateTurnOffSuction(timestep);
 				if (this.currSpeed < this.flySpeed)
@@ -1680,7 +1680,7 @@ public sealed class PillBugVacuum : PillBugBase
 				this.WatchBounds();
 				break;
 			}
-			case 207:
+			case STATE_WALL_HIT_WAIT:
 				if (this.subState == 2)
 				{
 					this.UpdateTears(timestep);
@@ -1694,7 +1694,7 @@ public sealed class PillBugVacuum : PillBugBase
 				}
 				this.WatchBounds();
 				break;
-			case 209:
+			case STATE_STUNNED:
 			{
 				// The first ball is spat 600 ms after the stun starts and each later one 300 ms
 				// after that. SetState puts ballsSpitTime back to -1, so every new stun restarts
@@ -1723,12 +1723,12 @@ public sealed class PillBugVacuum : PillBugBase
 					// driving state.
 					this.noSuckTimer.reset();
 					this.suctionOn = false;
-					this.SetState(202);
+					this.SetState(STATE_START_UP);
 				}
 				this.WatchBounds();
 				break;
 			}
-			case 213:
+			case STATE_INIT:
 			{
 				this.lt.set(MidGame.CurrentPlayer().pos);
 				int tries = 0;
@@ -1743,25 +1743,25 @@ public sealed class PillBugVacuum : PillBugBase
 				// under 270 left, otherwise up.
 				if (this.angle < 90f)
 				{
-					this.SetState(206);
+					this.SetState(STATE_IDLE_RIGHT);
 				}
 				else if (this.angle < 180f)
 				{
-					this.SetState(204);
+					this.SetState(STATE_IDLE_DOWN);
 				}
 				else if (this.angle < 270f)
 				{
-					this.SetState(205);
+					this.SetState(STATE_IDLE_LEFT);
 				}
 				else
 				{
-					this.SetState(203);
+					this.SetState(STATE_IDLE_UP);
 				}
 				this.angle = 0f;
 				this.SetSubState(0);
 				break;
 			}
-			case 221:
+			case STATE_LAUGH:
 				this.laughTimer.update(timestep);
 				this.vel.x = MathHelp.Decel(this.vel.x, timestep, this.decelMag);
 				this.vel.y = MathHelp.Decel(this.vel.y, timestep, this.decelMag);
@@ -1905,7 +1905,7 @@ public sealed class PillBugVacuum : PillBugBase
 		{
 			float alpha = 0.5f;
 			float pulseScale = PillBugVacuum.defaultScale;
-			if (this.currentState != 209)
+			if (this.currentState != STATE_STUNNED)
 			{
 				// The bag pulses 0.25 above and below its size, except while stunned.
 				pulseScale += 0.25f * Mathf.Sin(this.currentStateTime * 0.05f);
