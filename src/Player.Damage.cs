@@ -54,12 +54,12 @@ public partial class Player : AnimSpriteObj
 
 		// State 13 skips the state and timer changes but still gets the flashes, rumble and star
 		// and health loss below.
-		if (this.currentState != 13)
+		if (this.currentState != STATE_STUCK_BARFING)
 		{
 			this.tailHurtSpitNeeded = true;
 			// Already in the hurt state 2: the invincibility timer is not restarted, so a repeated
 			// hit cannot extend it.
-			if (this.currentState != 2)
+			if (this.currentState != STATE_TAIL_HURT)
 			{
 				this.invincibleTimer.reset(invincibleTimeHurt);
 				int goalTimeChange = 0;
@@ -77,7 +77,7 @@ public partial class Player : AnimSpriteObj
 				}
 				if (!MidGame.GetCurrentGameMode().goalModeEatBalls)
 				{
-					this.SetState(2);
+					this.SetState(STATE_TAIL_HURT);
 				}
 				else
 				{
@@ -86,14 +86,14 @@ public partial class Player : AnimSpriteObj
 					bool barfHandled = false;
 					if (Player.RobotVersions || MidGame.gameCampaign == MidGame.GAME_CAMPAIGN.MULTIPLAYER)
 					{
-						if (this.currentState == 4)
+						if (this.currentState == STATE_BARFING)
 						{
 							barfHandled = true;
 						}
-						else if (this.currentState == 3 && this.BallsToBarf())
+						else if (this.currentState == STATE_BARF && this.BallsToBarf())
 						{
 							this.TailHurtSpit();
-							this.SetState(4);
+							this.SetState(STATE_BARFING);
 							barfHandled = true;
 						}
 					}
@@ -111,14 +111,14 @@ public partial class Player : AnimSpriteObj
 							{
 								this.extraBallsToBarfDamage++;
 							}
-							this.SetState(3);
+							this.SetState(STATE_BARF);
 						}
 						else
 						{
 							// -1 marks that there is nothing to barf, as opposed to zero extra.
 							this.extraBallsToBarfDamage = -1;
 							this.pigHead.ResetHeadTargetSize();
-							this.SetState(2);
+							this.SetState(STATE_TAIL_HURT);
 						}
 					}
 				}
@@ -182,9 +182,9 @@ public partial class Player : AnimSpriteObj
 		{
 			this.playTailHurtGrowlSound = false;
 		}
-		if (this.subState == 14)
+		if (this.subState == STATE_OILY_SLIDE)
 		{
-			this.SetSubState(0);
+			this.SetSubState(STATE_NONE);
 		}
 		// The game mode is told about damage only when the player holds at least amount stars and
 		// amount is positive, so a hit that empties more than the held stars is not reported.
@@ -452,7 +452,7 @@ public partial class Player : AnimSpriteObj
 
 	public bool IsHurt()
 	{
-		return this.currentState == 2;
+		return this.currentState == STATE_TAIL_HURT;
 	}
 	
 	protected bool isElectric()

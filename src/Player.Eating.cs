@@ -96,7 +96,7 @@ public partial class Player : AnimSpriteObj
 				ResetSick();
 				if (IsBarfingState())
 				{
-					SetState(0);
+					SetState(STATE_IDLE);
 				}
 				// This calls BarfBurp repeatedly and relies on it eventually clearing isBarfy. If
 				// BarfBurp never clears it, this loop never ends.
@@ -153,13 +153,13 @@ public partial class Player : AnimSpriteObj
 		stationaryTimer.reset();
 		newTargetTimer = 0f;
 		// Capturing a class 828 ball leaves subState 14.
-		if (ballCapturedObj.classType == 828 && subState == 14)
+		if (ballCapturedObj.classType == 828 && subState == STATE_OILY_SLIDE)
 		{
-			SetSubState(0);
+			SetSubState(STATE_NONE);
 		}
 		// A capture cancels boost stages and returns to state 0.
 		ResetBoostStages();
-		SetState(0);
+		SetState(STATE_IDLE);
 		if (ballCapturedObj.classType == 813)
 		{
 			dartAchiTimer.reset();
@@ -193,7 +193,7 @@ public partial class Player : AnimSpriteObj
 				{
 					PigGameObj.PlaySoundBarf(MidGame.PIG_BOW_GAG_READY_SOUND2);
 				}
-				SetState(3);
+				SetState(STATE_BARF);
 			}
 		}
 	}
@@ -354,7 +354,7 @@ public partial class Player : AnimSpriteObj
 						{
 							PigGameObj.PlaySoundBarf(MidGame.PIG_BOW_GAG_READY_SOUND2);
 						}
-						SetState(3);
+						SetState(STATE_BARF);
 					}
 				}
 				else
@@ -412,7 +412,7 @@ public partial class Player : AnimSpriteObj
 					ResetSick();
 					jelloBoostNeedsBarf = false;
 				}
-				SetState(1);
+				SetState(STATE_BOOST);
 				jelloBoostCount++;
 				if (jelloBoostCount == 1)
 				{
@@ -476,15 +476,15 @@ public partial class Player : AnimSpriteObj
 	{
 		// In state 3 this restarts the state timer. In state 2 it leaves for state 3 with
 		// extraBallsToBarfDamage set to -1.
-		if (currentState == 3)
+		if (currentState == STATE_BARF)
 		{
 			currentStateTime = 0f;
 		}
-		else if (currentState == 2)
+		else if (currentState == STATE_TAIL_HURT)
 		{
 			extraBallsToBarfDamage = -1;
 			pigHead.ResetHeadTargetSize();
-			SetState(3);
+			SetState(STATE_BARF);
 		}
 	}
 

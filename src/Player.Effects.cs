@@ -581,7 +581,7 @@ public partial class Player : AnimSpriteObj
     {
         // Sparks show in state 1, at full-boost speed or higher, or while the next boost stage is
         // pending.
-        if (currentState == 1 || currSpeed >= getBoostSpeedFullStart() || checkForNextBoostStage)
+        if (currentState == STATE_BOOST || currSpeed >= getBoostSpeedFullStart() || checkForNextBoostStage)
         {
             bool boostAttack = currentStateTime < boostAttackTime;
             float maxColorValue = 0.2f;

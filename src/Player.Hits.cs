@@ -630,10 +630,10 @@ public partial class Player : AnimSpriteObj
 		{
 			// While sucking during a boost, state 1 is allowed as well as state 0. Otherwise only
 			// state 0 is allowed, and the pig must not be boosting.
-			return (this.ballCapturedObj == null && this.stuckBetweenWalls == 0 && (this.currentState == 0 || this.currentState == 1) && !this.WantsMouthClosed() && this.isGummy == false);
+			return (this.ballCapturedObj == null && this.stuckBetweenWalls == 0 && (this.currentState == STATE_IDLE || this.currentState == STATE_BOOST) && !this.WantsMouthClosed() && this.isGummy == false);
 		}
 		
-		return (this.IsBoosting() == false && this.ballCapturedObj == null && this.stuckBetweenWalls == 0 && this.currentState == 0 && !this.WantsMouthClosed() && this.isGummy == false);
+		return (this.IsBoosting() == false && this.ballCapturedObj == null && this.stuckBetweenWalls == 0 && this.currentState == STATE_IDLE && !this.WantsMouthClosed() && this.isGummy == false);
 	}
 	
 	public bool CapturedBall()
@@ -792,7 +792,7 @@ public partial class Player : AnimSpriteObj
 						// While in state 2, balls can be eaten only in modes with
 						// goalModeEatBalls. Class 814 balls can be eaten even when the head cannot
 						// eat.
-						if(MidGame.GetCurrentGameMode().goalModeEatBalls || this.currentState != 2)
+						if(MidGame.GetCurrentGameMode().goalModeEatBalls || this.currentState != STATE_TAIL_HURT)
 						{
 							if(this.pigHead.CanEatBall() || ballObj.classType == 814)
 							{
@@ -1030,7 +1030,7 @@ public partial class Player : AnimSpriteObj
 		ResetSick();
 		if(IsBarfingState())
 		{
-			SetState(0);
+			SetState(STATE_IDLE);
 		}
 	}
 

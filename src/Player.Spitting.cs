@@ -64,8 +64,8 @@ public partial class Player : AnimSpriteObj
 		PigGameObj.scrapVec1.set(Mathf.Abs(testGhost.pos.x - pos.x), Mathf.Abs(testGhost.pos.y - pos.y));
 		if (PigGameObj.scrapVec1.x <= 32f && PigGameObj.scrapVec1.y <= 32f)
 		{
-			testGhost.SetState(1);
-			SetSubState(0);
+			testGhost.SetState(WallGhostBlock.STATE_COOLDOWN);
+			SetSubState(STATE_NONE);
 		}
 	}
 
@@ -234,11 +234,11 @@ public partial class Player : AnimSpriteObj
 						PigGameObj.PlaySoundBarf(MidGame.SPIT_BALL_SOUND);
 						// State 3 keeps barfing while balls remain by restarting its timer; any
 						// other state moves into state 4.
-						if (currentState == 3)
+						if (currentState == STATE_BARF)
 						{
 							if (ballCount <= 0)
 							{
-								SetState(0);
+								SetState(STATE_IDLE);
 								pigHead.Reset();
 							}
 							else
@@ -249,7 +249,7 @@ public partial class Player : AnimSpriteObj
 						}
 						else
 						{
-							SetState(4);
+							SetState(STATE_BARFING);
 						}
 						return result;
 					}
@@ -405,7 +405,7 @@ public partial class Player : AnimSpriteObj
 	private bool SpitBall(float angleOfs, bool bigBall, bool spitForced)
 	{
 		// Substate 17 blocks all spitting; spitForced only skips the head's own readiness check.
-		if (BallsToBarf() && (pigHead.CanSpitBall() || spitForced) && subState != 17)
+		if (BallsToBarf() && (pigHead.CanSpitBall() || spitForced) && subState != SUB_STATE_GHOSTING)
 		{
 			currentLevel.RefreshBallCount();
 			sickCount = 0;
@@ -823,7 +823,7 @@ public partial class Player : AnimSpriteObj
 
 	public void AddTouchVel(float moreX, float moreY)
 	{
-		if (currentState == 0)
+		if (currentState == STATE_IDLE)
 		{
 			touchVel.add(moreX, moreY);
 		}
@@ -831,7 +831,7 @@ public partial class Player : AnimSpriteObj
 
 	public bool IsBarfingState()
 	{
-		return currentState == 3 || currentState == 4 || currentState == 13;
+		return currentState == STATE_BARF || currentState == STATE_BARFING || currentState == STATE_STUCK_BARFING;
 	}
 
 	public bool BarfingActive()
@@ -841,12 +841,12 @@ public partial class Player : AnimSpriteObj
 
 	public bool TailHurtAngry()
 	{
-		return currentState == 2;
+		return currentState == STATE_TAIL_HURT;
 	}
 
 	public bool CantBoostAngry()
 	{
-		return currentState == 15;
+		return currentState == STATE_MUD_STUCK;
 	}
 
 	public bool RevengeAngry()

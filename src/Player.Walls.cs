@@ -110,7 +110,7 @@ public partial class Player : AnimSpriteObj
 		ballStuckCountActual = 0;
 		ballStuckCountToBarf = BarfCountSize();
 		CalcStuckAimPos();
-		SetState(13);
+		SetState(STATE_STUCK_BARFING);
 		ballStuckWhenBarfing = true;
 	}
 
@@ -119,12 +119,12 @@ public partial class Player : AnimSpriteObj
 		if (isBarfy)
 		{
 			BarfBurp();
-			SetState(13);
+			SetState(STATE_STUCK_BARFING);
 		}
 		else if (isGassy)
 		{
 			GasBurp();
-			SetState(13);
+			SetState(STATE_STUCK_BARFING);
 		}
 		else if(canBarfForward)
 		{
@@ -156,7 +156,7 @@ public partial class Player : AnimSpriteObj
 				MidGame.staticMidGame.SetWaitFrames(waitFrames);
 				DoBarfPreFlash();
 			}
-			SetState(13);
+			SetState(STATE_STUCK_BARFING);
 		}
 	}
 
@@ -777,15 +777,15 @@ public partial class Player : AnimSpriteObj
 		{
 			return;
 		}
-		if (subState == 14)
+		if (subState == STATE_OILY_SLIDE)
 		{
-			SetSubState(0);
+			SetSubState(STATE_NONE);
 		}
 
-		if (currentState == 1)
+		if (currentState == STATE_BOOST)
 		{
             PlaySoundRand(MidGame.MUD_STOP_SOUND1, 2);
-            SetState(15);
+            SetState(STATE_MUD_STUCK);
 			FxInfoPack.staticPack.Clear();
 			FxInfoPack.staticPack.spawnRangeX = 10.0f;
 			FxInfoPack.staticPack.spawnRangeY = 10.0f;
@@ -886,13 +886,13 @@ public partial class Player : AnimSpriteObj
 		StartSquishInX(-2, 1.0f);
 		pigHead.ResetSquish();
 		pigHead.StartSquishInY(2, 0.5f);
-		SetState(0);
+		SetState(STATE_IDLE);
 		DoSplatFlash();
 	}
 
 	private void CheckStopBoostFromWallHit(PigGameObj hitWallBlock)
 	{
-		if(currentState == 1 && boostStage > 0 && jelloBoost == false && currSpeedActual < flySpeed && hitWallBlock != null && hitWallBlock.Deleted() == false)
+		if(currentState == STATE_BOOST && boostStage > 0 && jelloBoost == false && currSpeedActual < flySpeed && hitWallBlock != null && hitWallBlock.Deleted() == false)
 		{
 			MathHelp.AngToVector(0.017453292f * angle, scrapVec1);
 			float boostDotWall = Vec2.dot(CollHelp.resultCollHit.normal, scrapVec1);

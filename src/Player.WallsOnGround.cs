@@ -65,7 +65,7 @@ public partial class Player : AnimSpriteObj
         {
             this.hittingBreakableRecent = this.hittingBreakable;
         }
-        else if (this.currentState == 0)
+        else if (this.currentState == STATE_IDLE)
         {
             this.hittingBreakableRecent = false;
         }
@@ -572,7 +572,7 @@ public partial class Player : AnimSpriteObj
             this.stuckBetweenWalls = 2;
         }
         // Stuck handling is skipped in state 11, while jumping and in sub-state 17.
-        if (this.stuckBetweenWalls > 0 && this.currentState != 11 && !this.isJumping() && this.subState != 17)
+        if (this.stuckBetweenWalls > 0 && this.currentState != STATE_TELEPORTING && !this.isJumping() && this.subState != SUB_STATE_GHOSTING)
         {
             this.stuckBlockSize = 2;
             // Two edge hits give the pair of blocks that are used to place the player between
@@ -645,33 +645,33 @@ public partial class Player : AnimSpriteObj
                     this.oldPos.set(this.pos);
                 }
             }
-            else if (this.currentState == 0)
+            else if (this.currentState == STATE_IDLE)
             {
                 this.CalcStuckAimPos();
             }
             this.hitOtherPigBoost = true;
             // A player who has just become stuck in state 1 is dropped back to state 0.
-            if (this.stuckBetweenWallsOld == 0 && this.currentState == 1)
+            if (this.stuckBetweenWallsOld == 0 && this.currentState == STATE_BOOST)
             {
-                this.SetState(0);
+                this.SetState(STATE_IDLE);
             }
             // The stuck sound waits for stuckSoundTimer and for the jump recovery time, and it
             // does not play once the level goal is reached.
-            if (!this.pigHead.IsStuckFaceAll() && this.stuckSoundTimer.isReady() && this.currentState != 13 && !MidGame.staticMidGame.LevelGoalReached() && this.timeSinceLastJump > Player.timeSinceLastJumpRecover)
+            if (!this.pigHead.IsStuckFaceAll() && this.stuckSoundTimer.isReady() && this.currentState != STATE_STUCK_BARFING && !MidGame.staticMidGame.LevelGoalReached() && this.timeSinceLastJump > Player.timeSinceLastJumpRecover)
             {
                 PigGameObj.PlaySound(MidGame.PIG_START_STUCK_SOUND1);
             }
-            if (this.currentState == 0 && this.timeSinceLastJump > Player.timeSinceLastJumpRecover)
+            if (this.currentState == STATE_IDLE && this.timeSinceLastJump > Player.timeSinceLastJumpRecover)
             {
-                this.SetState(12);
+                this.SetState(STATE_STUCK);
             }
             // In state 1, the switch to state 12 needs both axes stuck and some time spent in the
             // state.
-            if (this.currentState == 1 && edgeHitCount > 0 && this.stuckBetweenWalls > 1 && this.timeSinceLastJump > Player.timeSinceLastJumpRecover && this.currentStateTime > 0f)
+            if (this.currentState == STATE_BOOST && edgeHitCount > 0 && this.stuckBetweenWalls > 1 && this.timeSinceLastJump > Player.timeSinceLastJumpRecover && this.currentStateTime > 0f)
             {
-                this.SetState(12);
+                this.SetState(STATE_STUCK);
             }
-            if (this.currentState != 13)
+            if (this.currentState != STATE_STUCK_BARFING)
             {
                 if (this.timeSinceLastJump > Player.timeSinceLastJumpRecover && !this.pigHead.IsSickFace() && !this.pigHead.IsSpittingFace())
                 {
