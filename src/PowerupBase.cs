@@ -124,7 +124,7 @@ public sealed class PowerupBase : BallObj
     public override float GetMyBallScale()
     {
         // While held by a special owner in state 5, the pickup is drawn at a reduced size.
-        if(currentState == 5 && specialOwnerObj != null)
+        if(currentState == STATE_CAPTURED && specialOwnerObj != null)
         {
             return ballScale * capturedScaleMod;
         }
@@ -696,14 +696,14 @@ public sealed class PowerupBase : BallObj
 
     private void DrawInternal()
 	{
-		if(currentState == 5 && specialOwnerObj != null)
+		if(currentState == STATE_CAPTURED && specialOwnerObj != null)
 		{
 			if(specialOwnerDraw)
 			{
 				DrawMe();
 			}
 		}
-		else if(currentState == 8)
+		else if(currentState == STATE_JUMPING)
 		{
 			currentAnim.Draw(pos, angle, origin, scale, 0, 0, 0, 0.5f);
 			PrepScrapDrawVecsCamera(pos, kl, scale, kl);
@@ -721,7 +721,7 @@ public sealed class PowerupBase : BallObj
     /// </summary>
     public override void DrawShadow()
 	{
-        if (currentState != 8)
+        if (currentState != STATE_JUMPING)
         {
             DrawInternal();
         }
@@ -729,14 +729,14 @@ public sealed class PowerupBase : BallObj
 
     public override void Draw()
 	{
-		if(currentState == 5 && specialOwnerObj != null)
+		if(currentState == STATE_CAPTURED && specialOwnerObj != null)
 		{
 			if(specialOwnerDraw)
 			{
 				DrawInternal();
 			}
 		}
-		else if(currentState == 8)
+		else if(currentState == STATE_JUMPING)
 		{
 			DrawInternal();
 		}

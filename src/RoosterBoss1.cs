@@ -148,7 +148,7 @@ public sealed class RoosterBoss1 : RoosterBossStageManager
 	/// </summary>
 	public override void NextStage()
 	{
-		pBManager.SetState(2);
+		pBManager.SetState(RoosterBossManager.STAGE_TWO);
 	}
 
 	public override void SetDeleted()
@@ -174,9 +174,9 @@ public sealed class RoosterBoss1 : RoosterBossStageManager
 				this.myHead.eyeballShootTimerSub.Delay(1000f);
 				this.myHead.canTrackPlayer = true;
 				this.myHead.doPlayerTrackLasers = true;
-				this.SetState(0);
+				this.SetState(STATE_IDLE);
 				break;
-			case 0:
+			case STATE_IDLE:
 				this.FindPlayerTarget();
 				this.FindBallTarget();
 				this.UpdateTarget(step);

@@ -146,7 +146,7 @@ public sealed class RoosterBoss2 : RoosterBossStageManager
 	/// </summary>
 	public override void NextStage()
 	{
-		pBManager.SetState(3);
+		pBManager.SetState(RoosterBossManager.STAGE_THREE);
 	}
 
 	public override void SetDeleted()

@@ -146,7 +146,7 @@ public sealed class RoosterBoss3 : RoosterBossStageManager
 	/// </summary>
 	public override void NextStage()
 	{
-		pBManager.SetState(4);
+		pBManager.SetState(RoosterBossManager.STAGE_END);
 	}
 
 	public override void SetDeleted()

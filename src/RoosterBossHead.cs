@@ -135,16 +135,16 @@ public sealed class RoosterBossHead : RoosterBossBase {
         currentState = newState;
         currentStateTime = 0f;
         switch (currentState) {
-            case 201:
+            case STATE_PLAYER_HIT:
                 roosterBoss.PartHitPlayer();
                 break;
-            case 301:
-            case 302:
-            case 303:
-            case 304:
-            case 305:
-            case 0:
-            case 202:
+            case STATE_MOVE_LEFT:
+            case STATE_MOVE_DOWN:
+            case STATE_MOVE_RIGHT:
+            case STATE_MOVE_UP:
+            case STATE_RETURN_START:
+            case STATE_IDLE:
+            case STATE_START_UP:
                 break;
         }
     }
@@ -782,10 +782,10 @@ public sealed class RoosterBossHead : RoosterBossBase {
             switch (currentState) {
                 // State 229 is set by Launch and only lasts one gameplay frame before moving to 0.
                 case STATE_SETUP_WAIT:
-                    SetState(0);
+                    SetState(STATE_IDLE);
                     break;
-                case 0:
-                case 202:
+                case STATE_IDLE:
+                case STATE_START_UP:
                     break;
             }
         }

@@ -418,7 +418,7 @@ public class RoosterBossStageManager : RoosterBossBase
                     this.SetState(STATE_MOVE_DOWN);
                 }
                 break;
-            case 0:
+            case STATE_IDLE:
 
                 this.layEggCount = 0;
                 this.layEggStateStartTimer.reset();
@@ -536,7 +536,7 @@ public class RoosterBossStageManager : RoosterBossBase
         {
             this.subHealth--;
             this.health--;
-            this.SetState(0);
+            this.SetState(STATE_IDLE);
             return;
         }
         this.subHealth--;
@@ -665,9 +665,9 @@ public class RoosterBossStageManager : RoosterBossBase
                     this.myHead.canTrackPlayer = true;
                     this.myHead.doPlayerTrackLasers = true;
                     PigGameObj.PlaySound(MidGame.ROOSTER_BOSS_START_SOUND);
-                    this.SetState(0);
+                    this.SetState(STATE_IDLE);
                     break;
-                case 0:
+                case STATE_IDLE:
                     // Target search and aiming are paused while the head attacks or is hurt, so
                     // the current aim is kept during those moments.
                     if (this.headSegment != null && !this.headSegment.HeadAttacking() && !this.headSegment.FaceIsHurt())
@@ -738,7 +738,7 @@ public class RoosterBossStageManager : RoosterBossBase
                         // to state 0, which resets layEggCount.
                         if (this.layEggCount == this.layEggMax)
                         {
-                            this.SetState(0);
+                            this.SetState(STATE_IDLE);
                         }
                         else
                         {
@@ -774,11 +774,11 @@ public class RoosterBossStageManager : RoosterBossBase
                         this.pos.set(this.startPos);
                         for (int i = 0; i < this.bodySegments.Length; i++)
                         {
-                            this.bodySegments[i].SetState(0);
+                            this.bodySegments[i].SetState(STATE_IDLE);
                         }
                         if (this.currentStateTime > this.moveTime)
                         {
-                            this.SetState(0);
+                            this.SetState(STATE_IDLE);
                         }
                     }
                     break;
@@ -841,7 +841,7 @@ public class RoosterBossStageManager : RoosterBossBase
                         this.headSegment.SetFaceIdle();
                         // State 0 is entered before 411 so its counter and timer resets run first.
                         // The cut-in can then open straight into a fresh egg cycle.
-                        this.SetState(0);
+                        this.SetState(STATE_IDLE);
                         if (this.headSegment.SetFaceLayEgg())
                         {
                             this.layEggStateStartTimer.reset();
@@ -852,7 +852,7 @@ public class RoosterBossStageManager : RoosterBossBase
                 case STATE_PLAYER_HIT:
                     if (this.currentStateTime > 4000f)
                     {
-                        this.SetState(0);
+                        this.SetState(STATE_IDLE);
                     }
                     break;
                 case STATE_DELETED:
