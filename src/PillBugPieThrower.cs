@@ -70,7 +70,7 @@ public sealed class PillBugPieThrower : PillBugBase
         int oldCurrentState = currentState;
         // Re-entering the same state is ignored except for 209, so a fresh stun while already
         // stunned reaches the case below and may restart the effects.
-        if (currentState != newState || newState == 209)
+        if (currentState != newState || newState == STATE_STUNNED)
         {
             base.SetState(newState);
             switch (currentState)

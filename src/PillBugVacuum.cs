@@ -71,7 +71,7 @@ public sealed class PillBugVacuum : PillBugBase
 		if (this.currentState != newState)
 		{
 			// A mirrored sprite is flipped back on any state change except 205 and 207.
-			if (this.mirrored && newState != 207 && newState != 205)
+			if (this.mirrored && newState != STATE_WALL_HIT_WAIT && newState != STATE_IDLE_LEFT)
 			{
 				this.scale.x = -this.scale.x;
 				this.mirrored = false;
