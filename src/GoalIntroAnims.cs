@@ -226,7 +226,7 @@ public sealed class GoalIntroAnims : PigGameObj
 		{
 			goalIndex = ANIM_FIGHT_BUGS;
 		}
-		SetState(0);
+		SetState(STATE_IDLE);
 		PlayAnim(goalIndex, playSpeed);
 	}
 

@@ -244,7 +244,7 @@ public sealed class GravityWell : WallBlock
 		// Collision is off, so the well never blocks movement. It acts only through the pull.
 		CollOn(newCollOn: false);
 		vel.set(0f);
-		SetState(0);
+		SetState(STATE_INIT);
 	}
 
 	/// <summary>
@@ -361,12 +361,12 @@ public sealed class GravityWell : WallBlock
 		float dt = frameTime.GetStep() * lm;
 		// This runs once on leaving STATE_INIT. Running it again would multiply the times by
 		// another 1000.
-		if (currentState == 0 && !PigGameBase.editorActive)
+		if (currentState == STATE_INIT && !PigGameBase.editorActive)
 		{
 			onTime *= 1000f;
 			offTime *= 1000f;
 			firstOffsetTime *= 1000f;
-			SetState(1);
+			SetState(STATE_FIRST_WAIT);
 		}
 		if (!PigGameBase.editorActive && !MidGame.staticMidGame.frameTime.Paused())
 		{
@@ -379,49 +379,49 @@ public sealed class GravityWell : WallBlock
 		currentStateTime += dt;
 		switch (currentState)
 		{
-		case 1:
+		case STATE_FIRST_WAIT:
 			// A zero offset skips the first wait immediately, even before any time has passed.
 			if (firstOffsetTime == 0f)
 			{
 				if (startsOn)
 				{
-					SetState(3);
+					SetState(STATE_EXPANDING);
 				}
 				else
 				{
-					SetState(2);
+					SetState(STATE_WAIT_OFF);
 				}
 			}
 			else if (currentStateTime > firstOffsetTime)
 			{
-				SetState((!startsOn) ? 2 : 3);
+				SetState((!startsOn) ? STATE_WAIT_OFF : STATE_EXPANDING);
 			}
 			break;
-		case 2:
+		case STATE_WAIT_OFF:
 			if (currentStateTime > offTime)
 			{
-				SetState(3);
+				SetState(STATE_EXPANDING);
 			}
 			break;
-		case 3:
+		case STATE_EXPANDING:
 			UpdatePulling(frameTime);
 			if (currentStateTime > expandTime)
 			{
-				SetState(5);
+				SetState(STATE_PULLING);
 			}
 			break;
-		case 5:
+		case STATE_PULLING:
 			UpdatePulling(frameTime);
 			if (currentStateTime > onTime)
 			{
-				SetState(4);
+				SetState(STATE_COLLAPSING);
 			}
 			break;
-		case 4:
+		case STATE_COLLAPSING:
 			UpdatePulling(frameTime);
 			if (currentStateTime > collapseTime)
 			{
-				SetState(2);
+				SetState(STATE_WAIT_OFF);
 			}
 			break;
 		}

@@ -397,10 +397,10 @@ public sealed class HudObj : SpriteGameObj
 		base.SetState(newState);
 		switch (this.currentState)
 		{
-		case 1:
+		case HudObj.STATE_START_IN_PREP:
 			this.pos.y = HudObj.hudPosY;
 			break;
-		case 6:
+		case HudObj.STATE_LEVEL_WRAP:
 			if (!MidGame.MultiplayerActive())
 			{
 				this.pos.y = -50f;
@@ -411,12 +411,12 @@ public sealed class HudObj : SpriteGameObj
 
 	public void StartLevel()
 	{
-		this.SetState(1);
+		this.SetState(HudObj.STATE_START_IN_PREP);
 	}
 
 	public void DoLevelWrap()
 	{
-		this.SetState(6);
+		this.SetState(HudObj.STATE_LEVEL_WRAP);
 	}
 
 	public override void Draw()
@@ -568,21 +568,21 @@ public sealed class HudObj : SpriteGameObj
 		}
 		// Title banner only in story levels outside editor launches, skipping goal types 17 and
 		// 20, and only during the slide in, hold and slide out states.
-		if (MidGame.staticMidGame.LevelGameplayRunning() && gameMode.goalType != LevelObj.GOAL_WORLD_MAP && gameMode.goalType != LevelObj.GOAL_MP_WORLD_MAP && MidGame.gameCampaign == MidGame.GAME_CAMPAIGN.STORY && MidGame.launchLevelType != MidGame.LAUNCH_TYPE.EDITOR_ACTION && MidGame.launchLevelType != MidGame.LAUNCH_TYPE.EDITOR_WORLD_MAP && (this.currentState == 2 || this.currentState == 3 || this.currentState == 4))
+		if (MidGame.staticMidGame.LevelGameplayRunning() && gameMode.goalType != LevelObj.GOAL_WORLD_MAP && gameMode.goalType != LevelObj.GOAL_MP_WORLD_MAP && MidGame.gameCampaign == MidGame.GAME_CAMPAIGN.STORY && MidGame.launchLevelType != MidGame.LAUNCH_TYPE.EDITOR_ACTION && MidGame.launchLevelType != MidGame.LAUNCH_TYPE.EDITOR_WORLD_MAP && (this.currentState == HudObj.STATE_START_IN || this.currentState == HudObj.STATE_START_WAIT || this.currentState == HudObj.STATE_START_OUT))
 		{
 			float bannerSlide = 1f;
 			switch (this.currentState)
 			{
-			case 2:
+			case HudObj.STATE_START_IN:
 				// bannerSlide goes from 1 to 0 while sliding in and from 0 back up while sliding out,
 				// moving the banner between 0.1 and -0.1 of the screen height. Both phases divide
 				// by startInTime.
 				bannerSlide = 1f - this.currentStateTime / HudObj.startInTime;
 				break;
-			case 3:
+			case HudObj.STATE_START_WAIT:
 				bannerSlide = 0f;
 				break;
-			case 4:
+			case HudObj.STATE_START_OUT:
 				bannerSlide = this.currentStateTime / HudObj.startInTime;
 				break;
 			}
@@ -649,28 +649,28 @@ public sealed class HudObj : SpriteGameObj
 			MidGame.GetCurrentGameMode().getBallsLeft();
 			switch (this.currentState)
 			{
-			case 1:
+			case HudObj.STATE_START_IN_PREP:
 				if (this.currentStateTime > HudObj.startInPrepTime)
 				{
-					this.SetState(2);
+					this.SetState(HudObj.STATE_START_IN);
 				}
 				break;
-			case 2:
+			case HudObj.STATE_START_IN:
 				if (this.currentStateTime > HudObj.startInTime)
 				{
-					this.SetState(3);
+					this.SetState(HudObj.STATE_START_WAIT);
 				}
 				break;
-			case 3:
+			case HudObj.STATE_START_WAIT:
 				if (this.currentStateTime > HudObj.startWaitTime)
 				{
-					this.SetState(4);
+					this.SetState(HudObj.STATE_START_OUT);
 				}
 				break;
-			case 4:
+			case HudObj.STATE_START_OUT:
 				if (this.currentStateTime > HudObj.startOutTime)
 				{
-					this.SetState(5);
+					this.SetState(HudObj.STATE_ACTIVE);
 				}
 				break;
 			}

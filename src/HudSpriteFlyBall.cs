@@ -34,13 +34,13 @@ public sealed class HudSpriteFlyBall : HudSprite
 		base.LoadContent();
 		this.scale.set(2f);
 		this.origin.set(0.5f);
-		this.SetState(0);
+		this.SetState(STATES_INIT);
 	}
 
 	public void Launch(Vec2 newTargetPos, Vec2 newPos)
 	{
 		this.pos.set(newPos);
-		this.SetState(1);
+		this.SetState(STATES_FLY);
 		// Starts with a random velocity of magnitude 0.5 so balls launched together fan out before
 		// the steering pulls them to the target.
 		MathHelp.RandVector2(this.flyVel, CalnoLioBase.Rand, 0.5f);
@@ -49,7 +49,7 @@ public sealed class HudSpriteFlyBall : HudSprite
 
 	public bool IsActive()
 	{
-		return this.currentState != 0;
+		return this.currentState != STATES_INIT;
 	}
 
 	private void UpdateFly(FrameTime frameTime)
@@ -184,7 +184,7 @@ public sealed class HudSpriteFlyBall : HudSprite
 			}
 			if (this.currentStateTime > 900f)
 			{
-				this.SetState(2);
+				this.SetState(STATES_FLY_FAST);
 			}
 		}
 	}

@@ -51,7 +51,7 @@ public sealed class IceCreamObj : FxObj
 		this.vel.multiply(-offsetLength / IceCreamObj.flyTime);
 		this.angle = MathHelp.toDegrees(MathHelp.VectorToAng(this.vel));
 		this.angleOfs = this.angle;
-		this.SetState(1);
+		this.SetState(IceCreamObj.STATE_WARMING_UP);
 		// Collision uses the landing spot, not the start point, because the scoop is only edible
 		// once it has landed.
 		this.collRect.FindCollRect(spawnPos.x, spawnPos.y, this.hitWidthHalf, this.hitHeightHalf);
@@ -66,7 +66,7 @@ public sealed class IceCreamObj : FxObj
 	public override void SetDeleted()
 	{
 		base.SetDeleted();
-		this.SetState(10);
+		this.SetState(IceCreamObj.STATE_DELETED);
 	}
 
 	public static IceCreamObj LaunchObj(Vec2 spawnPos)
@@ -229,7 +229,7 @@ public sealed class IceCreamObj : FxObj
 		// Stores the scoop's angle relative to the pig so it keeps the same tilt while the pig
 		// turns.
 		this.angleOfs = this.angle - newPlayer.angle;
-		this.SetState(4);
+		this.SetState(IceCreamObj.STATE_BEING_EATEN);
 		newPlayer.EatIceCream();
 	}
 
@@ -240,7 +240,7 @@ public sealed class IceCreamObj : FxObj
 			IceCreamObj iceCreamObj = IceCreamObj.objList[i];
 			// Only landed scoops (state 3) that nobody is eating yet can be eaten, so one scoop
 			// never feeds two pigs.
-			if (iceCreamObj != null && !iceCreamObj.Deleted() && iceCreamObj.currentState == 3 && iceCreamObj.eaterPlayer == null)
+			if (iceCreamObj != null && !iceCreamObj.Deleted() && iceCreamObj.currentState == IceCreamObj.STATE_EAT_WAIT && iceCreamObj.eaterPlayer == null)
 			{
 				PigGameBase.debugDraw.DrawCircle(iceCreamObj.pos, iceCreamObj.hitWidthHalf * iceCreamObj.scale.x, 1f, 1f, 0.5f);
 				// Hit radius grows with scale: with half-width 24 and scale 2 the radius is 48.
@@ -341,7 +341,7 @@ public sealed class IceCreamObj : FxObj
 	{
 		// Warm-up and deleted states are not drawn; only the ground marker FX shows during
 		// warm-up.
-		if (this.currentState == 2 || this.currentState == 3 || this.currentState == 4)
+		if (this.currentState == IceCreamObj.STATE_ON || this.currentState == IceCreamObj.STATE_EAT_WAIT || this.currentState == IceCreamObj.STATE_BEING_EATEN)
 		{
 			this.currentAnim.ClampFrameNum();
 			this.DrawSpriteAnimCamera(this.currentAnim, 0);

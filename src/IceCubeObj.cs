@@ -44,7 +44,7 @@ public sealed class IceCubeObj : BallObj {
 	public override float GetMyBallScale() {
 		// State 5 with an owner uses the captured scale modifier, which is also the starting size
 		// a melt shrinks from.
-		if (currentState == 5 && specialOwnerObj != null) {
+		if (currentState == STATE_CAPTURED && specialOwnerObj != null) {
 			return ballScale * capturedScaleMod;
 		}
 		return ballScale;
@@ -748,7 +748,7 @@ public sealed class IceCubeObj : BallObj {
 	}
 
 	public override void Draw() {
-		if (currentState == 5 && specialOwnerObj != null) {
+		if (currentState == STATE_CAPTURED && specialOwnerObj != null) {
 			if (specialOwnerDraw) {
 				if (insideYellowBall != null) {
 

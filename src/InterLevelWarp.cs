@@ -116,31 +116,31 @@ public sealed class InterLevelWarp : MapTouchWorldNode {
 		currentStateTime = 0f;
 		CollOn( true );
 		switch ( currentState ) {
-			case 20:
+			case STATE_SHOW_EXIT_START:
 				MidGame.CurrentPlayer().StartCameraWait();
 				break;
-			case 23:
+			case STATE_SHOW_EXIT_END:
 				MidGame.CurrentPlayer().EndCameraWait();
 				break;
-			case 22:
+			case STATE_SHOW_EXIT_MESSAGE:
 				if (tutorialMessageObj != null) {
 					tutorialMessageObj.TriggerActivate();
 				}
 				break;
 			// Loading screen settings are recorded before the load state is set, so the outgoing
 			// and incoming area types are both known to the loading screen.
-			case 2:
+			case STATE_WARP_OUT_START:
 				MidGame.staticMidGame.loadingScreenWorldIndex = MidGame.worldIndexMap;
 				MidGame.staticMidGame.loadingScreenAreaTypeOld = MidGame.staticMidGame.loadingScreenAreaType;
 				MidGame.staticMidGame.loadingScreenAreaType = nextAreaType;
 				MidGame.staticMidGame.SetInterLevelLoadState( 0 );
 				PlaySound( MidGame.LEVEL_WARP_OUT_SOUND );
 				break;
-			case 15:
+			case STATE_WARP_IN:
 				PlaySound( MidGame.LEVEL_WARP_IN_SOUND );
 				SpawnBillboard();
 				break;
-			case 16:
+			case STATE_WARP_IN_FINISH:
 				break;
 		} // end switch
 	}
@@ -243,7 +243,7 @@ public sealed class InterLevelWarp : MapTouchWorldNode {
 		collRect.FindCollRect( spawnPos.x, spawnPos.y, hitWidthHalf, hitHeightHalf );
 		UpdateCollExtents();
 		worldBillboard = null;
-		SetState( 30 );
+		SetState( STATE_INIT );
 	}
 	public static InterLevelWarp LaunchObj (Vec2 spawnPos) {
 		InterLevelWarp obj = new InterLevelWarp();

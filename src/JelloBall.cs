@@ -48,7 +48,7 @@ public sealed class JelloBall : BallObj
 	
 	public override float GetMyBallScale()
 	{
-		if (currentState == 5 && specialOwnerObj != null)
+		if (currentState == STATE_CAPTURED && specialOwnerObj != null)
 		{
 			return ballScale * capturedScaleMod;
 		}
@@ -66,7 +66,7 @@ public sealed class JelloBall : BallObj
 		{
 			PlayAnim(0, playSpeed);
 		}
-		if (currentState == 1)
+		if (currentState == STATE_SPIT)
 		{
 			CollOn(false);
 		}
@@ -199,7 +199,7 @@ public sealed class JelloBall : BallObj
 		if (newDirX == 0f && newDirY == 0f)
 		{
 			vel.set(0f);
-			SetState(0);
+			SetState(STATE_IDLE);
 		}
 		else
 		{
@@ -209,12 +209,12 @@ public sealed class JelloBall : BallObj
 			if (spit)
 			{
 				vel.multiply(spitSpeed);
-				SetState(1);
+				SetState(STATE_SPIT);
 			}
 			else
 			{
 				vel.multiply(flySpeed);
-				SetState(0);
+				SetState(STATE_IDLE);
 			}
 		}
 		// kh and oldVel are the last good position and velocity that a wall hit restores to.
@@ -336,7 +336,7 @@ public sealed class JelloBall : BallObj
 		angle += step * spinSpeed;
 		switch (currentState)
 		{
-			case 1:
+			case STATE_SPIT:
 				// The spitter is ignored and collision stays off for the first lastSpitterTime of
 				// the spit, so the ball does not hit its launcher.
 				if (currentStateTime > lastSpitterTime)
@@ -346,7 +346,7 @@ public sealed class JelloBall : BallObj
 				}
 				if (currentStateTime > spitFlyFastTime)
 				{
-					SetState(0);
+					SetState(STATE_IDLE);
 				}
 				// A spit ball is clamped to bigSpitSpeed but not slowed until it turns idle after
 				// spitFlyFastTime.
@@ -357,7 +357,7 @@ public sealed class JelloBall : BallObj
 					vel.multiply(currSpeed);
 				}
 				break;
-			case 0:
+			case STATE_IDLE:
 				// Above flySpeed the idle ball decelerates toward it and is also capped at
 				// bigSpitSpeed; at or below flySpeed its speed is left alone.
 				if (currSpeed > flySpeed)
