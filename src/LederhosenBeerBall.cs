@@ -110,7 +110,7 @@ public sealed class LederhosenBeerBall : BallGrabObj {
 	}
 
 	public override float GetMyBallScale() {
-		if (currentState == 5 && specialOwnerObj != null) {
+		if (currentState == STATE_CAPTURED && specialOwnerObj != null) {
 			return ballScale * capturedScaleMod;
 		}
 		return ballScale;
@@ -135,7 +135,7 @@ public sealed class LederhosenBeerBall : BallGrabObj {
 	}
 
 	public override float SuctionBallMag() {
-		if (currentState == 0) {
+		if (currentState == STATE_FIRST_SEEK) {
 			return suctionBallMag;
 		}
 		return 0f;
@@ -168,7 +168,7 @@ public sealed class LederhosenBeerBall : BallGrabObj {
 	public override void SetState(int newState) {
 		base.SetState(newState);
 		switch (currentState) {
-		case 5:
+		case STATE_CAPTURED:
 			vel.set(0f, 0f);
 			if (loopSoundId != 0L) {
 				StopSound(loopSoundId);
@@ -231,11 +231,11 @@ public sealed class LederhosenBeerBall : BallGrabObj {
 		vel.normalize();
 		if (spit) {
 			vel.multiply(spitSpeed);
-			SetState(0);
+			SetState(STATE_FIRST_SEEK);
 		}
 		else {
 			vel.multiply(flySpeed);
-			SetState(0);
+			SetState(STATE_FIRST_SEEK);
 		}
 		SetAnimFrame(nextAnimFrame);
 		nextAnimFrame++;
@@ -308,7 +308,7 @@ public sealed class LederhosenBeerBall : BallGrabObj {
 		player.OutsideDamage();
 		bossThrower.PlayerWasHit();
 		seekTargetObj = bossThrower;
-		SetState(10);
+		SetState(STATE_RETURN_SEEK);
 		return false;
 	}
 
@@ -417,7 +417,7 @@ public sealed class LederhosenBeerBall : BallGrabObj {
 		seekTargetObj = bossThrower;
 		beerIsFull = true;
 		PlayAnim(2, playSpeed);
-		SetState(10);
+		SetState(STATE_RETURN_SEEK);
 	}
 
 	/// <summary>
@@ -459,7 +459,7 @@ public sealed class LederhosenBeerBall : BallGrabObj {
 		// A mug still on its first seek only counts as caught once it has flown longer than
 		// minFirstSeekTime (3000), so a mug launched right beside the boss is not recaptured on
 		// its first frame.
-		if (currentState != 0 || currentStateTime > minFirstSeekTime) {
+		if (currentState != STATE_FIRST_SEEK || currentStateTime > minFirstSeekTime) {
 			// The boss is told before SetDeleted, because SetDeleted clears bossThrower.
 			bossThrower.RecapturedBeer(this);
 			SetDeleted();
@@ -507,7 +507,7 @@ public sealed class LederhosenBeerBall : BallGrabObj {
 					// circling the tap.
 					if (targetTap.NewBeerToFill(this)) {
 						pos.set(seekTargetPos);
-						SetState(5);
+						SetState(STATE_CAPTURED);
 						PlayAnim(ANIMS_OPEN, playSpeed);
 					}
 					else {
@@ -531,7 +531,7 @@ public sealed class LederhosenBeerBall : BallGrabObj {
 	/// passes, not only at its target.
 	/// </summary>
 	private void CheckAllTaps() {
-		if (beerIsFull || currentState == 5) {
+		if (beerIsFull || currentState == STATE_CAPTURED) {
 			return;
 		}
 		// With fewer than five taps the index wraps and the same tap can be tried twice in one
@@ -544,7 +544,7 @@ public sealed class LederhosenBeerBall : BallGrabObj {
 				float distToTap = Vec2.distance(tempSeekTargetPos, pos);
 				if (distToTap < hitTapDist && lederhosenBeerTap.NewBeerToFill(this)) {
 					pos.set(tempSeekTargetPos);
-					SetState(5);
+					SetState(STATE_CAPTURED);
 					PlayAnim(ANIMS_OPEN, playSpeed);
 					seekTargetObj = lederhosenBeerTap;
 					break;
@@ -585,7 +585,7 @@ public sealed class LederhosenBeerBall : BallGrabObj {
 			// The trail is laid only when kl is zero and never while parked at a tap.
 			if (currSpeed > 0.01f && kl == 0f) {
 				trailChunkTimer.update(step);
-				if (trailChunkTimer.isReady() && currentState != 5) {
+				if (trailChunkTimer.isReady() && currentState != STATE_CAPTURED) {
 					trailChunkTimer.reset();
 					if (MidGame.particleOption > MidGame.PARTICLE_OPTION_SOME) {
 						FxInfoPack.staticPack.Clear();
@@ -605,23 +605,23 @@ public sealed class LederhosenBeerBall : BallGrabObj {
 				}
 			}
 			switch (currentState) {
-			case 5:
+			case STATE_CAPTURED:
 				UpdateFoam(step);
 				vel.set(0f);
 				// A tap deleted while filling sends the mug back to the boss, so it never stays
 				// parked with no owner.
 				if (seekTargetObj == null || seekTargetObj.Deleted()) {
 					seekTargetObj = bossThrower;
-					SetState(10);
+					SetState(STATE_RETURN_SEEK);
 				}
 				break;
-			case 0:
+			case STATE_FIRST_SEEK:
 				UpdateSeeking(step);
 				// A first seek that lasts longer than firstSeekTime (8000) gives up and returns to
 				// the boss.
 				if (currentStateTime > firstSeekTime) {
 					seekTargetObj = bossThrower;
-					SetState(10);
+					SetState(STATE_RETURN_SEEK);
 				}
 				if (currSpeed > flySpeed) {
 					currSpeed = MathHelp.Decel(currSpeed, step, kf);
@@ -638,7 +638,7 @@ public sealed class LederhosenBeerBall : BallGrabObj {
 				}
 				CheckAllTaps();
 				break;
-			case 10:
+			case STATE_RETURN_SEEK:
 				UpdateSeeking(step);
 				if (deleted) {
 					break;
@@ -670,7 +670,7 @@ public sealed class LederhosenBeerBall : BallGrabObj {
 				}
 				CheckAllTaps();
 				break;
-			case 11:
+			case STATE_SPAWNING:
 				// Grows from 0 to 2 over waitTime (2000); at 1000 the scale is 1. After that it
 				// takes the real ball scale and starts seeking.
 				if (currentStateTime < waitTime) {
@@ -678,13 +678,13 @@ public sealed class LederhosenBeerBall : BallGrabObj {
 				}
 				else {
 					scale.set(GetMyBallScale());
-					SetState(0);
+					SetState(STATE_FIRST_SEEK);
 				}
 				break;
 			}
 			// beerBallLifetime is 0, so this timeout only runs if the lifetime is set above zero;
 			// a mug parked at a tap does not age.
-			if (!deleted && currentState != 5 && lifeTime > 0f) {
+			if (!deleted && currentState != STATE_CAPTURED && lifeTime > 0f) {
 				lifeTime -= step;
 				if (lifeTime <= 0f) {
 					SetDeleted();
@@ -702,7 +702,7 @@ public sealed class LederhosenBeerBall : BallGrabObj {
 	}
 
 	public override void DrawShadow() {
-		if (currentState == 5 && specialOwnerObj != null) {
+		if (currentState == STATE_CAPTURED && specialOwnerObj != null) {
 			if (specialOwnerDraw) {
 				currentAnim.ClampFrameNum();
 				DrawSpriteAnimCameraShadow(currentAnim, 0, shadowBeerOfs, shadowAlphaBall, cellWidth, cellHeight);
@@ -715,7 +715,7 @@ public sealed class LederhosenBeerBall : BallGrabObj {
 	}
 
 	public override void Draw() {
-		if (currentState == 5 && specialOwnerObj != null) {
+		if (currentState == STATE_CAPTURED && specialOwnerObj != null) {
 			if (specialOwnerDraw) {
 				// Sprite is drawn raised by drawOfsY and pos is restored at once, so collision and
 				// logic still use the ground position.

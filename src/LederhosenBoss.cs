@@ -39,7 +39,7 @@ public sealed class LederhosenBoss : PillBugBase
         {
             // Leaving the drinking state (217) stops the looped hiccup sound that
             // UpdateHiccupSound started, so it cannot keep playing into the next state.
-            case 217:
+            case STATE_DRUNK:
                 if (!(this.loopSoundId == 0L))
                 {
                     this.StopSound(this.loopSoundId);
@@ -47,7 +47,7 @@ public sealed class LederhosenBoss : PillBugBase
                 }
                 break;
             // Leaving the angry state (214) restores the calm face and stops its pulsing.
-            case 214:
+            case STATE_ANGRY:
                 this.facePart.PlayAnim(LederhosenBossPart.ANIMS_FACE_REGULAR);
                 this.facePart.pulseState = LederhosenBossPart.PULSE_STATE_OFF;
                 this.UpdateFacingDir();
@@ -56,16 +56,16 @@ public sealed class LederhosenBoss : PillBugBase
         base.SetState(newState);
         switch (this.currentState)
         {
-            case 201:
+            case STATE_PLAYER_HIT:
                 break;
-            case 202:
+            case STATE_START_UP:
                 break;
-            case 220:
+            case STATE_PRE_ATTACK:
                 this.UpdateTapTarget();
                 break;
             // State 0 is the idle, seated pose. After 1000 ms, and only once no mug is out, Update
             // moves on to 220.
-            case 0:
+            case STATE_IDLE:
                 this.frontArmsPart.PlayAnim(LederhosenBossPart.ANIMS_FRONT_ARMS);
                 this.frontBeerPart.PlayAnim(LederhosenBossPart.ANIMS_BEER_CLOSED);
                 this.frontBeerPart.facingDirX = -1;
@@ -81,7 +81,7 @@ public sealed class LederhosenBoss : PillBugBase
                 // come into view since the last throw.
                 this.UpdateTapTarget();
                 break;
-            case 214:
+            case STATE_ANGRY:
                 this.frontArmsPart.PlayAnim(LederhosenBossPart.ANIMS_FRONT_ARMS);
                 this.frontBeerPart.PlayAnim(LederhosenBossPart.ANIMS_BEER_CLOSED);
                 this.frontBeerPart.facingDirX = -1;
@@ -95,7 +95,7 @@ public sealed class LederhosenBoss : PillBugBase
                 this.UpdateFacingDir();
                 break;
             // Hiccup reaction, entered from PlayerWasHit. Update returns to idle after 1500 ms.
-            case 221:
+            case STATE_LAUGH:
                 var volumeHICCUP = base.GetVolumeFromCamera(base.soundMaxDist, base.soundFullVolume);
                 facePart.PlayAnim(LederhosenBossPart.ANIMS_FACE_LAUGH);
                 facePart.pulseState = LederhosenBossPart.PULSE_STATE_VIBRATE;
@@ -104,7 +104,7 @@ public sealed class LederhosenBoss : PillBugBase
                 PigGameObj.PlaySoundRand(MidGame.BIG_BUG_LAUGH1_SOUND, 2, volumeHICCUP);
                 UpdateFacingDir();
                 break;
-            case 217:
+            case STATE_DRUNK:
                 this.frontArmsPart.PlayAnim(LederhosenBossPart.ANIMS_FRONT_ARMS);
                 this.frontBeerPart.PlayAnim(LederhosenBossPart.ANIMS_BEER_CLOSED);
                 this.frontBeerPart.facingDirX = -1;
@@ -121,8 +121,8 @@ public sealed class LederhosenBoss : PillBugBase
             // 216 is entered with a full or non-seeking mug and 219 with an empty mug that was
             // seeking a player, both from RecapturedBeer. They share the catch pose. beerWasFull
             // decides the mug sprite and the foam.
-            case 216:
-            case 219:
+            case STATE_CATCH:
+            case STATE_CATCH_EMPTY:
                 this.UpdateTapTarget();
                 this.frontArmsPart.PlayAnim(LederhosenBossPart.ANIMS_FRONT_ARMS);
                 this.frontBeerPart.PlayAnim((!this.beerWasFull) ? LederhosenBossPart.ANIMS_BEER_OPEN : LederhosenBossPart.ANIMS_BEER_OPEN_FULL);
@@ -141,7 +141,7 @@ public sealed class LederhosenBoss : PillBugBase
                 break;
             // Pre-drink. The refill sound plays only for a full mug. An empty mug turns the boss
             // angry after 300 ms (see Update).
-            case 215:
+            case STATE_DRINK:
                 this.frontArmsPart.PlayAnim(LederhosenBossPart.ANIMS_FRONT_ARMS_DRINK);
                 this.frontBeerPart.PlayAnim(LederhosenBossPart.ANIMS_BEER_DRINK);
                 this.frontBeerPart.facingDirX = 1;
@@ -156,9 +156,9 @@ public sealed class LederhosenBoss : PillBugBase
                 this.legsPart.PlayAnim(LederhosenBossPart.ANIMS_STANDING_LEGS);
                 this.UpdateFacingDir();
                 break;
-            case 210:
+            case STATE_ATTACK_WAIT:
                 break;
-            case 212:
+            case STATE_ATTACK:
                 // The mug has left the hand, so it no longer counts as full. It can become full
                 // again only through RecapturedBeer.
                 this.beerWasFull = false;
@@ -193,7 +193,7 @@ public sealed class LederhosenBoss : PillBugBase
                 break;
             // Angry throw, used when no tap remains. It sets the facing straight from the nearest
             // player instead of using seekTargetObj. Unlike 212, it also fires a short toss.
-            case 218:
+            case STATE_ATTACK_PLAYER:
                 this.beerWasFull = false;
                 float angryTossOfsX = -150f;
                 float angryTossDirX = -1f;
@@ -353,7 +353,7 @@ public sealed class LederhosenBoss : PillBugBase
         this.vel.set(0f);
         // Must come after the collision setup above. The exit and entry actions reference parts
         // only for states other than 229.
-        this.SetState(229);
+        this.SetState(STATE_SETUP_WAIT);
         this.seekTargetObj = null;
         this.kh.set(this.pos);
         this.lastSpawnPos.set(this.pos);
@@ -407,9 +407,9 @@ public sealed class LederhosenBoss : PillBugBase
     {
         if (damageInfo.HasDamage(0x20))
         {
-            if (this.currentState != 0xc9)
+            if (this.currentState != STATE_PLAYER_HIT)
             {
-                this.SetState(0xc9);
+                this.SetState(STATE_PLAYER_HIT);
             }
             return true;
         }
@@ -479,7 +479,7 @@ public sealed class LederhosenBoss : PillBugBase
             this.StopSound(this.loopSoundId);
             this.loopSoundId = 0L;
         }
-        this.SetState(251);
+        this.SetState(STATE_DELETED);
         for (int i = 0; i < this.partList.Length; i++)
         {
             this.partList[i] = null;
@@ -597,12 +597,12 @@ public sealed class LederhosenBoss : PillBugBase
             if (!this.thrownBeerRight.seekPlayer || this.thrownBeerRight.beerIsFull)
             {
                 this.beerWasFull = this.thrownBeerRight.beerIsFull;
-                this.SetState(216);
+                this.SetState(STATE_CATCH);
             }
             else
             {
                 this.beerWasFull = false;
-                this.SetState(219);
+                this.SetState(STATE_CATCH_EMPTY);
             }
             this.thrownBeerRight = null;
             this.frontBeerPart.drawOn = true;
@@ -615,9 +615,9 @@ public sealed class LederhosenBoss : PillBugBase
     /// </summary>
     public void PlayerWasHit()
     {
-        if (this.currentState == 210 || this.currentState == 214)
+        if (this.currentState == STATE_ATTACK_WAIT || this.currentState == STATE_ANGRY)
         {
-            this.SetState(221);
+            this.SetState(STATE_LAUGH);
         }
     }
 
@@ -779,7 +779,7 @@ public sealed class LederhosenBoss : PillBugBase
             // First gameplay frame after Launch: spawn all eight parts, filling partList exactly.
             // SetState(0) must come after this, because it calls UpdateFacingDir, which walks
             // every slot.
-            if (this.currentState == 229)
+            if (this.currentState == STATE_SETUP_WAIT)
             {
                 int partIndex = 0;
                 this.hatPart = LederhosenBossPart.LaunchObj(this.pos, new Vec2(-18f, -84f), this);
@@ -826,7 +826,7 @@ public sealed class LederhosenBoss : PillBugBase
                 this.frontBeerPart.shadowOfsBeer.y += beerShadowOfsY;
                 this.frontBeerPart.CollOn(true);
                 this.partList[partIndex++] = this.frontBeerPart;
-                this.SetState(0);
+                this.SetState(STATE_IDLE);
                 this.UpdateTapTarget();
             }
             for (int i = 0; i < this.partList.Length; i++)
@@ -843,15 +843,15 @@ public sealed class LederhosenBoss : PillBugBase
                 {
                     // The state times below are in the same units as the step, for example 1000
                     // for a one-second beat.
-                    case 0:
+                    case STATE_IDLE:
                         this.UpdateFacingDir();
                         float idleTime = 1000f;
                         if (this.currentStateTime > idleTime && this.thrownBeerRight == null)
                         {
-                            this.SetState(220);
+                            this.SetState(STATE_PRE_ATTACK);
                         }
                         break;
-                    case 220:
+                    case STATE_PRE_ATTACK:
                         float windUpTime = 1000f;
                         // After the 1000 ms wind-up it throws toward a tap when one exists, and
                         // otherwise throws angrily at the player.
@@ -859,82 +859,82 @@ public sealed class LederhosenBoss : PillBugBase
                         {
                             if (this.ActiveTapsInLevel() > 0)
                             {
-                                this.SetState(212);
+                                this.SetState(STATE_ATTACK);
                             }
                             else
                             {
-                                this.SetState(218);
+                                this.SetState(STATE_ATTACK_PLAYER);
                             }
                         }
                         break;
-                    case 212:
+                    case STATE_ATTACK:
                         float throwTime = 1000f;
                         if (this.currentStateTime > throwTime)
                         {
-                            this.SetState(210);
+                            this.SetState(STATE_ATTACK_WAIT);
                         }
                         break;
-                    case 218:
+                    case STATE_ATTACK_PLAYER:
                         float angryThrowTime = 1000f;
                         if (this.currentStateTime > angryThrowTime)
                         {
-                            this.SetState(210);
+                            this.SetState(STATE_ATTACK_WAIT);
                         }
                         break;
-                    case 210:
+                    case STATE_ATTACK_WAIT:
                         this.UpdateFacingDir();
                         // Waits up to 10000 ms for the mug to return. RecapturedBeer and
                         // PlayerWasHit usually leave this state sooner.
                         float returnWaitTime = 10000f;
                         if (this.currentStateTime > returnWaitTime)
                         {
-                            this.SetState(0);
+                            this.SetState(STATE_IDLE);
                         }
                         break;
-                    case 216:
+                    case STATE_CATCH:
                         float catchTime = 300f;
                         if (this.currentStateTime > catchTime)
                         {
-                            this.SetState(215);
+                            this.SetState(STATE_DRINK);
                         }
                         break;
-                    case 219:
+                    case STATE_CATCH_EMPTY:
                         float emptyCatchTime = 300f;
                         if (this.currentStateTime > emptyCatchTime)
                         {
-                            this.SetState(0);
+                            this.SetState(STATE_IDLE);
                         }
                         break;
-                    case 221:
+                    case STATE_LAUGH:
                         float hiccupTime = 1500f;
                         if (this.currentStateTime > hiccupTime)
                         {
-                            this.SetState(0);
+                            this.SetState(STATE_IDLE);
                         }
                         break;
-                    case 215:
+                    case STATE_DRINK:
                         float preDrinkTime = 1500f;
                         float emptyMugAngerTime = 300f;
                         // An empty mug turns the boss angry after 300 ms. A full one is drunk
                         // after 1500 ms.
                         if (this.currentStateTime > emptyMugAngerTime && !this.beerWasFull)
                         {
-                            this.SetState(214);
+                            this.SetState(STATE_ANGRY);
                         }
                         if (this.currentStateTime > preDrinkTime)
                         {
-                            this.SetState(217);
+                            this.SetState(STATE_DRUNK);
                         }
                         break;
-                    case 214:
+                    case STATE_ANGRY:
                         this.UpdateAngrySmoke(step);
                         float angryTime = 1500f;
                         if (this.currentStateTime > angryTime)
                         {
-                            this.SetState(218);
+                            this.SetState(STATE_ATTACK_PLAYER);
                         }
                         break;
-                    case 217:
+                    case STATE_DRUNK:
                         float drinkTime = 4000f;
                         // Hiccups and burp bubbles run only during the first 3000 ms of the 4000
                         // ms drink.
@@ -945,12 +945,12 @@ public sealed class LederhosenBoss : PillBugBase
                         }
                         if (this.currentStateTime > drinkTime)
                         {
-                            this.SetState(0);
+                            this.SetState(STATE_IDLE);
                         }
                         break;
-                    case 201:
+                    case STATE_PLAYER_HIT:
                         // Hit reaction (201) lasts a single frame before returning to idle.
-                        this.SetState(0);
+                        this.SetState(STATE_IDLE);
                         base.WatchBounds();
                         break;
                 }

@@ -321,7 +321,7 @@ public sealed class LederhosenBossPart : PillBugBase
 		// Collision starts off. When it is turned on, DrawByParent also draws the debug rectangle.
 		this.CollOn(false);
 		this.vel.set(0f);
-		this.SetState(229);
+		this.SetState(STATE_SETUP_WAIT);
 		this.kh.set(this.pos);
 		this.lastSpawnPos.set(this.pos);
 		this.oldVel.set(this.vel);
@@ -333,7 +333,7 @@ public sealed class LederhosenBossPart : PillBugBase
 	public override void SetDeleted()
 	{
 		base.SetDeleted();
-		this.SetState(251);
+		this.SetState(STATE_DELETED);
 		this.parentObj = null;
 	}
 

@@ -269,7 +269,7 @@ using Rewired;
 						}
 					}
 					// A ball in state 8 counts only when testCeilings is set.
-					if (ballObj != null && !ballObj.Deleted() && ballNotIgnored && (ballObj.currentState != 8 || (ballObj.currentState == 8 && testCeilings)) && CollHelp.LineRectHitInternal(linePos1, linePos2, ballObj.collRect.extentPts) && CollHelp.resultCollHit.t < CollHelp.finalCollHit.t)
+					if (ballObj != null && !ballObj.Deleted() && ballNotIgnored && (ballObj.currentState != BallObj.STATE_JUMPING || (ballObj.currentState == BallObj.STATE_JUMPING && testCeilings)) && CollHelp.LineRectHitInternal(linePos1, linePos2, ballObj.collRect.extentPts) && CollHelp.resultCollHit.t < CollHelp.finalCollHit.t)
 					{
 						CollHelp.finalCollHit.Copy(CollHelp.resultCollHit, ballObj);
 					}
@@ -374,7 +374,7 @@ using Rewired;
 			{
 				foreach (BallObj ballObj in this.ballList)
 				{
-					if (ballObj != null && !ballObj.Deleted() && ballObj.classType != classTypeIgnore && ballObj.classType != classTypeIgnore2 && (ballObj.currentState != 8 || (ballObj.currentState == 8 && testCeilings)) && CollHelp.LineRectHitInternal(linePos1, linePos2, ballObj.collRect.extentPts) && CollHelp.resultCollHit.t < CollHelp.finalCollHit.t)
+					if (ballObj != null && !ballObj.Deleted() && ballObj.classType != classTypeIgnore && ballObj.classType != classTypeIgnore2 && (ballObj.currentState != BallObj.STATE_JUMPING || (ballObj.currentState == BallObj.STATE_JUMPING && testCeilings)) && CollHelp.LineRectHitInternal(linePos1, linePos2, ballObj.collRect.extentPts) && CollHelp.resultCollHit.t < CollHelp.finalCollHit.t)
 					{
 						CollHelp.finalCollHit.Copy(CollHelp.resultCollHit, ballObj);
 					}
@@ -550,7 +550,7 @@ using Rewired;
 								}
 							}
 						}
-						if (!ballObj.Deleted() && ballNotIgnored && ballTypeAllowed && (ballObj.currentState != 8 || (ballObj.currentState == 8 && testCeilings)) && CollHelp.LineRectHitInternal(linePos1, linePos2, ballObj.collRect.extentPts) && CollHelp.resultCollHit.t < CollHelp.finalCollHit.t)
+						if (!ballObj.Deleted() && ballNotIgnored && ballTypeAllowed && (ballObj.currentState != BallObj.STATE_JUMPING || (ballObj.currentState == BallObj.STATE_JUMPING && testCeilings)) && CollHelp.LineRectHitInternal(linePos1, linePos2, ballObj.collRect.extentPts) && CollHelp.resultCollHit.t < CollHelp.finalCollHit.t)
 						{
 							CollHelp.finalCollHit.Copy(CollHelp.resultCollHit, ballObj);
 							this.hitObjWorkList[hitCount] = ballObj;
@@ -594,7 +594,7 @@ using Rewired;
 						}
 						// Pill bugs in state 8 are treated like balls in state 8 and count only
 						// when testCeilings is set.
-						if (!pillBug.Deleted() && pillBugNotIgnored && pillBugTypeAllowed && (pillBug.currentState != 8 || (pillBug.currentState == 8 && testCeilings)) && CollHelp.LineRectHitInternal(linePos1, linePos2, pillBug.collRect.extentPts) && CollHelp.resultCollHit.t < CollHelp.finalCollHit.t)
+						if (!pillBug.Deleted() && pillBugNotIgnored && pillBugTypeAllowed && (pillBug.currentState != PillBugBase.STATE_JUMP || (pillBug.currentState == PillBugBase.STATE_JUMP && testCeilings)) && CollHelp.LineRectHitInternal(linePos1, linePos2, pillBug.collRect.extentPts) && CollHelp.resultCollHit.t < CollHelp.finalCollHit.t)
 						{
 							CollHelp.finalCollHit.Copy(CollHelp.resultCollHit, pillBug);
 							this.hitObjWorkList[hitCount] = pillBug;
@@ -657,7 +657,7 @@ using Rewired;
 			CollHelp.finalCollHit.Reset();
 			foreach (BallObj ballObj in this.ballList)
 			{
-				if (ballObj != null && !ballObj.Deleted() && ballObj.classType != classTypeIgnore && ballObj.classType != classTypeIgnore2 && (classTypeOnly == -1 || classTypeOnly == ballObj.classType) && ballObj.currentState != 8 && CollHelp.LineRectHitInternal(linePos1, linePos2, ballObj.collRect.extentPts))
+				if (ballObj != null && !ballObj.Deleted() && ballObj.classType != classTypeIgnore && ballObj.classType != classTypeIgnore2 && (classTypeOnly == -1 || classTypeOnly == ballObj.classType) && ballObj.currentState != BallObj.STATE_JUMPING && CollHelp.LineRectHitInternal(linePos1, linePos2, ballObj.collRect.extentPts))
 				{
 					ballObj.AddExternalVelocity(addVel);
 					if (CollHelp.resultCollHit.t < CollHelp.finalCollHit.t)
@@ -757,7 +757,7 @@ using Rewired;
 				for (int i = 0; i < this.ballList.Length; i++)
 				{
 					ballObj = this.ballList[i];
-					if (ballObj != null && !ballObj.Deleted() && ballObj.classType != classTypeIgnore && ballObj.classType != classTypeIgnore2 && (classTypeOnly1 == -1 && classTypeOnly2 == -1 || (classTypeOnly1 == ballObj.classType || classTypeOnly2 == ballObj.classType)) && ballObj.CollOn() && ((ballObj.currentState != 8 && !testCeilings) || (ballObj.currentState == 8 && testCeilings)) && ballObj.currentState != stateIgnore1 && ballObj.currentState != stateIgnore2 && CollHelp.CircleCircleHit(testPos, testRadius, ballObj.pos, ballObj.hitWidthHalf, true))
+					if (ballObj != null && !ballObj.Deleted() && ballObj.classType != classTypeIgnore && ballObj.classType != classTypeIgnore2 && (classTypeOnly1 == -1 && classTypeOnly2 == -1 || (classTypeOnly1 == ballObj.classType || classTypeOnly2 == ballObj.classType)) && ballObj.CollOn() && ((ballObj.currentState != BallObj.STATE_JUMPING && !testCeilings) || (ballObj.currentState == BallObj.STATE_JUMPING && testCeilings)) && ballObj.currentState != stateIgnore1 && ballObj.currentState != stateIgnore2 && CollHelp.CircleCircleHit(testPos, testRadius, ballObj.pos, ballObj.hitWidthHalf, true))
 					{
 						distSq = testPos.distanceSquared(ballObj.pos);
 						if (distSq < closestDistSq)
@@ -835,7 +835,7 @@ using Rewired;
 			}
 			foreach (BallObj ballObj in this.ballList)
 			{
-				if (ballObj != null && !ballObj.Deleted() && ballObj.classType != classTypeIgnore && ballObj.classType != classTypeIgnore2 && (classTypeOnly == -1 || classTypeOnly == ballObj.classType) && ballObj.currentState != 8 && CollHelp.CircleCircleHit(testPos, testRadius, ballObj.pos, ballObj.hitWidthHalf, true))
+				if (ballObj != null && !ballObj.Deleted() && ballObj.classType != classTypeIgnore && ballObj.classType != classTypeIgnore2 && (classTypeOnly == -1 || classTypeOnly == ballObj.classType) && ballObj.currentState != BallObj.STATE_JUMPING && CollHelp.CircleCircleHit(testPos, testRadius, ballObj.pos, ballObj.hitWidthHalf, true))
 				{
 					CollHelp.finalCollHit.Copy(CollHelp.resultCollHit, ballObj);
 					this.hitObjWorkList[hitCount] = ballObj;

@@ -60,7 +60,7 @@ public partial class LevelObj : PigGameObj
 						// Balls in state 8 are skipped unless ceilings are being tested; with
 						// testCeilings set they are checked but then lost to the reset that
 						// follows.
-						if (ballObj.currentState != 8 || (ballObj.currentState == 8 && testCeilings))
+						if (ballObj.currentState != BallObj.STATE_JUMPING || (ballObj.currentState == BallObj.STATE_JUMPING && testCeilings))
 						{
 							if (CollHelp.CircleCircleHit(testPos, testRadius, ballObj.pos, ballObj.hitWidthHalf, true))
 							{
@@ -374,14 +374,14 @@ public partial class LevelObj : PigGameObj
 			// The arrow turns on once the yellow balls left drop below the player's threshold or
 			// the distance test triggers. It turns off only when the count is strictly above the
 			// threshold, so at exactly the threshold its state is left as it is.
-			if ((this.yellowBallListCurr < player.ArrowOnAt() || player.pigArrow.TestDistanceActivate()) && player.pigArrow.currentState == 0)
+			if ((this.yellowBallListCurr < player.ArrowOnAt() || player.pigArrow.TestDistanceActivate()) && player.pigArrow.currentState == PigBallArrow.STATE_INACTIVE)
 			{
 				if (this.gameMode.showsBallArrow)
 				{
 					player.pigArrow.ActivateArrow();
 				}
 			}
-			else if (this.yellowBallListCurr > player.ArrowOnAt() && player.pigArrow.currentState == 1)
+			else if (this.yellowBallListCurr > player.ArrowOnAt() && player.pigArrow.currentState == PigBallArrow.STATE_ACTIVE)
 			{
 				player.pigArrow.DeactivateArrow();
 			}
