@@ -189,12 +189,12 @@ public sealed class LevelStartScreen : PigMenuScrollBar
             // unit, so roughly 371 step units.
             drawOfs.y = -0.7f * CalnoLioBase.GameHeight;
             endDrawOfsY = endDrawOfsMod * CalnoLioBase.GameHeight;
-            SetState(250);
+            SetState(STATE_START_UP);
             PigGameObj.PlaySound(MidGame.TRUMPET_SOUND);
             startGameTimer.reset();
             // The head is parked off the right edge (1.3 × width) so its slide-in starts off
             // screen.
-            clamHead.SetState(50);
+            clamHead.SetState(TalkingHeadLevelStart.STATES_LEVELSTART_BEGIN);
             clamHead.pos.set(CalnoLioBase.GameWidth * 1.3f, CalnoLioBase.GameHeight * .5f);
             // Runs one update straight away so the first drawn frame already uses the new offsets,
             // not the ones left from the last level.
@@ -209,7 +209,7 @@ public sealed class LevelStartScreen : PigMenuScrollBar
         // This must be checked before base.SetState changes currentState. Entering 250 clears the
         // name, and the real title is filled in only when leaving 250, which hides the text during
         // the slide.
-        if (currentState == 250)
+        if (currentState == STATE_START_UP)
         {
             levelNameBox.setName("'" + MidGame.currentLevelTitle + "'");
         }
@@ -218,7 +218,7 @@ public sealed class LevelStartScreen : PigMenuScrollBar
 
         // Counts only on a real transition into 250, so calling SetState(250) again while already
         // in 250 does not inflate sameLevelPlayCount.
-        if (oldState != 250 && currentState == 250)
+        if (oldState != STATE_START_UP && currentState == STATE_START_UP)
         {
             // Titles are compared by exact string order, so any difference in the title counts as
             // a new level and resets the count to 1.
@@ -235,7 +235,7 @@ public sealed class LevelStartScreen : PigMenuScrollBar
 
         switch (currentState)
         {
-            case 0:
+            case STATE_OFF:
                 Player p = MidGame.CurrentPlayer();
                 if (p != null)
                 {
@@ -244,7 +244,7 @@ public sealed class LevelStartScreen : PigMenuScrollBar
                 PigGameBase.camera2D.ZoomForce(1f);
 
                 break;
-            case 250:
+            case STATE_START_UP:
                 if (MidGame.staticMidGame.getCurrentMenu() == null)
                 {
                     MidGame.staticMidGame.setCurrentMenu(this);
@@ -300,9 +300,9 @@ public sealed class LevelStartScreen : PigMenuScrollBar
                 // Entering idle starts the goal message animation. The head's state follows the
                 // screen's states: 50 slide in, 51 idle, 52 turn off, 53 late shutdown.
                 goalIntroAnims.PlayAnimMessage();
-                clamHead.SetState(51);
+                clamHead.SetState(TalkingHeadLevelStart.STATES_LEVELSTART_SHOW);
                 break;
-            case 252:
+            case STATE_SHUTDOWN:
                 goalIntroAnims.PlayAnimTurnOffTV();
                 centerBox = PigGameExpandBack.BOX_TYPE.NONE;
                 PigGameObj.PlaySound(MidGame.ICON_WOOSH_SOUND);
@@ -310,9 +310,9 @@ public sealed class LevelStartScreen : PigMenuScrollBar
                 // The level is finalised here, at the start of the turn-off, before the shutdown
                 // timer runs out and LevelStartsNow is called.
                 MidGame.staticMidGame.FinalLevelPrepReally();
-                clamHead.SetState(52);
+                clamHead.SetState(TalkingHeadLevelStart.STATES_LEVELSTART_RESUME_WAIT);
                 break;
-            case 251:
+            case STATE_SHUTDOWN_PRE:
                 // The chosen powerup is passed to the level and the selection is cleared. That way
                 // the next start screen opens on "no powerup" rather than re-spending the last
                 // one.
@@ -1012,7 +1012,7 @@ public sealed class LevelStartScreen : PigMenuScrollBar
             goalIntroAnims.pos.set(wrapFrame.pos);
             goalIntroAnims.pos.add(0f, goalIntroY);
 
-            if (currentState == 252)
+            if (currentState == STATE_SHUTDOWN)
             {
                 drawHud = true;
             }
@@ -1049,7 +1049,7 @@ public sealed class LevelStartScreen : PigMenuScrollBar
                 PigGameObj.scrapDrawVec1.y -= 200f;
                 PigGameObj.scrapDrawVec1.y -= buttonOffsetY;
 
-                if (currentState != 252)
+                if (currentState != STATE_SHUTDOWN)
                 {
                     if (currentState == STATE_SHOW || currentState == STATE_SHOW_IDLE)
                     {
@@ -1137,7 +1137,7 @@ public sealed class LevelStartScreen : PigMenuScrollBar
                 }
 
                 float addX = 0f;
-                if (currentState != 252)
+                if (currentState != STATE_SHUTDOWN)
                 {
                     goalIcon.pos.set(CalnoLioBase.GameWidth * .5f - 16f, CalnoLioBase.GameHeight * endDrawOfsMod);
                     // |cos| of the state time pulses between 0 and 1 every 500π ≈ 1571 time units.
@@ -1182,7 +1182,7 @@ public sealed class LevelStartScreen : PigMenuScrollBar
                 // The rings are centred on the icon's position before the offsets below are
                 // applied.
                 PigGameObj.scrapDrawVec1.set(goalIcon.pos);
-                if (currentState == 252)
+                if (currentState == STATE_SHUTDOWN)
                 {
                     goalIcon.pos.y -= 140f;
                 }
@@ -1192,7 +1192,7 @@ public sealed class LevelStartScreen : PigMenuScrollBar
                     goalIcon.pos.y -= 340f;
                 }
 
-                if (currentState == 252)
+                if (currentState == STATE_SHUTDOWN)
                 {
                     goalIcon.ForceDraw();
                 }
@@ -1204,7 +1204,7 @@ public sealed class LevelStartScreen : PigMenuScrollBar
             // once its turn-off animation ends.
             if (!enhancedDisguise && !enhancedPowerups)
             {
-                if (currentState != 252)
+                if (currentState != STATE_SHUTDOWN)
                 {
                     goalIntroAnims.Draw();
                 }
@@ -1767,7 +1767,7 @@ public sealed class LevelStartScreen : PigMenuScrollBar
     public override bool select()
     {
         // Input is ignored during the slide-in (250) and state 0. The result is always false.
-        if (currentState != 250 && currentState != 0)
+        if (currentState != STATE_START_UP && currentState != STATE_OFF)
         {
             SelectCheckPopouts();
         }
@@ -1851,7 +1851,7 @@ public sealed class LevelStartScreen : PigMenuScrollBar
         // shutdownTime (800), so it may not be seen.
         if (currentStateTime > 1000f)
         {
-            clamHead.SetState(53);
+            clamHead.SetState(TalkingHeadLevelStart.STATES_LEVELSTART_RESUME_FINISHED);
         }
 
         if (currentStateTime > shutdownTime)
@@ -1860,7 +1860,7 @@ public sealed class LevelStartScreen : PigMenuScrollBar
             // starts.
             if (waitingSubMenu != null)
             {
-                SetState(0);
+                SetState(STATE_OFF);
                 setSubMenu(waitingSubMenu);
                 waitingSubMenu = null;
             }
@@ -1880,14 +1880,14 @@ public sealed class LevelStartScreen : PigMenuScrollBar
         {
             centerBox = PigGameExpandBack.BOX_TYPE.NONE;
             waitingSubMenu = newSubMenu;
-            SetState(251);
+            SetState(STATE_SHUTDOWN_PRE);
         }
         else
         {
             waitingSubMenu = null;
             if (newSubMenu != null)
             {
-                SetState(0);
+                SetState(STATE_OFF);
                 setSubMenu(newSubMenu);
             }
             else
@@ -2117,14 +2117,14 @@ public sealed class LevelStartScreen : PigMenuScrollBar
             bobTime += step;
 
             // Easy mode is applied every frame except during the slide-in.
-            if (currentState != 250)
+            if (currentState != STATE_START_UP)
             {
                 UpdateEasyMode();
             }
 
             switch (currentState)
             {
-                case 250:
+                case STATE_START_UP:
                     
                     MidGame.staticMidGame.SetFullScreenDark(0f);
                     drawOfs.y += step * drawOfsSpeed;
@@ -2144,7 +2144,7 @@ public sealed class LevelStartScreen : PigMenuScrollBar
                     ballViewZoomTimer = 0f;
                     ballViewZoom = 2f;
                     break;
-                case 100:
+                case STATE_ACTIVE:
                     SetState(STATE_SHOW_IDLE);
                     break;
                 case STATE_SHOW_IDLE:
@@ -2165,7 +2165,7 @@ public sealed class LevelStartScreen : PigMenuScrollBar
 
     void PlayNext()
     {
-        SetState(251);
+        SetState(STATE_SHUTDOWN_PRE);
     }
 
     public override void callFunction(ButtonActioner actioner)

@@ -91,7 +91,7 @@ public sealed class LogoScreen : MenuObj
 		base.SetState(newState);
 		// State 5 means a sub-menu owns the screen; subMenu must be assigned before SetState(5) or
 		// this call dereferences null.
-		if (this.currentState == 5)
+		if (this.currentState == MenuObj.STATE_SUB_MENU)
 		{
 			this.subMenu.SetActive();
 		}
@@ -164,7 +164,7 @@ public sealed class LogoScreen : MenuObj
 			MenuObj.buttonY = OuyaButtonArt.LaunchObj(0f, 0f, 2);
 			// State 1 is a one-frame step; Update moves it to 2 and then 3 on the following
 			// frames.
-			this.SetState(1);
+			this.SetState(MenuObj.STATE_START);
 			this.pickPigScreen = new PickPigScreen();
 			this.pickPigScreen.LoadContent();
 			this.difficultyScreen = new DifficultyScreen();
@@ -234,12 +234,12 @@ public sealed class LogoScreen : MenuObj
 	public override void Draw()
 	{
 		// States 0 and 4 draw nothing; state 5 draws only the yellow back and the active sub-menu.
-		if (this.currentState == 5)
+		if (this.currentState == MenuObj.STATE_SUB_MENU)
 		{
 			LogoScreen.DrawYellowBack();
 			this.subMenu.Draw();
 		}
-		else if (this.currentState != 0 && this.currentState != 4)
+		else if (this.currentState != MenuObj.STATE_OFF && this.currentState != MenuObj.STATE_RESUME_WAIT)
 		{
 			this.InternalDraw();
 		}
@@ -249,14 +249,14 @@ public sealed class LogoScreen : MenuObj
 	private void StartPickPigs()
 	{
 		this.subMenu = this.pickPigScreen;
-		this.SetState(5);
+		this.SetState(MenuObj.STATE_SUB_MENU);
 	}
 
 	// Token: 0x0600049A RID: 1178 RVA: 0x00030A5C File Offset: 0x0002EE5C
 	private void StartPickDifficulty()
 	{
 		this.subMenu = this.difficultyScreen;
-		this.SetState(5);
+		this.SetState(MenuObj.STATE_SUB_MENU);
 	}
 
 	// Token: 0x0600049B RID: 1179 RVA: 0x00030A74 File Offset: 0x0002EE74
@@ -268,13 +268,13 @@ public sealed class LogoScreen : MenuObj
 			this.currentStateTime += step;
 			switch (this.currentState)
 			{
-			case 1:
-				this.SetState(2);
+			case MenuObj.STATE_START:
+				this.SetState(MenuObj.STATE_SHOW);
 				break;
-			case 2:
-				this.SetState(3);
+			case MenuObj.STATE_SHOW:
+				this.SetState(MenuObj.STATE_SHOW_IDLE);
 				break;
-			case 3:
+			case MenuObj.STATE_SHOW_IDLE:
 				this.UpdateHowTo(step);
 				// O and A are checked independently, so both can act in the same frame.
 				if (MidGame.staticMidGame.ButtonOPressed())
@@ -286,12 +286,12 @@ public sealed class LogoScreen : MenuObj
 					MidGame.readyToExitGame = true;
 				}
 				break;
-			case 4:
+			case MenuObj.STATE_RESUME_WAIT:
 				// State 4 waits for O to be released before going to 0, so a held press is not
 				// read again.
 				if (!MidGame.staticMidGame.ButtonOPressed())
 				{
-					this.SetState(0);
+					this.SetState(MenuObj.STATE_OFF);
 				}
 				break;
 			}

@@ -192,7 +192,7 @@ public sealed class MapPlayerNew : Player
 		
 		// In state 22 the body is drawn a second time after PostDraw so it sits above what was
 		// drawn in between. drawComplete is cleared first so that base Draw runs again.
-		if (this.currentState == 22)
+		if (this.currentState == STATE_CLAM_FINISH)
 		{
 			this.drawComplete = false;
 			base.Draw ();

@@ -113,7 +113,7 @@ public class MenuCharTalkBasic : MenuCharacterTalkBase
     {
         // When state 252 is left in go-black mode, full-screen dark is forced to 1 before the
         // state changes, so the fade ends fully dark rather than at a partial alpha.
-        if (currentState == 252 && shutdownGoBlack)
+        if (currentState == STATE_SHUTDOWN && shutdownGoBlack)
         {
             drawBackgroundSprite = true;
             MidGame.staticMidGame.SetFullScreenDark(1);
@@ -462,14 +462,14 @@ public class MenuCharTalkBasic : MenuCharacterTalkBase
         // talk box.
         if (activeExchange[exchangeSubCount].headType == headTypeRight)
         {
-            rightHead.SetState(2, activeExchange[exchangeSubCount].specialAnim);
-            leftHead.SetState(1);
+            rightHead.SetState(TalkingHead.STATES_TALK, activeExchange[exchangeSubCount].specialAnim);
+            leftHead.SetState(TalkingHead.STATES_IDLE);
             talkBox.setName(activeExchange[exchangeSubCount].displayText, TalkingHead.headNames[TalkingHead.GetHeadTypeInc(headTypeRight)], rightHead, true, headTypeRight);
         }
         else
         {
-            rightHead.SetState(1);
-            leftHead.SetState(2);
+            rightHead.SetState(TalkingHead.STATES_IDLE);
+            leftHead.SetState(TalkingHead.STATES_TALK);
             talkBox.setName(activeExchange[exchangeSubCount].displayText, TalkingHead.headNames[TalkingHead.GetHeadTypeInc(headTypeLeft)], leftHead, false, headTypeLeft);
         }
     }
@@ -579,7 +579,7 @@ public class MenuCharTalkBasic : MenuCharacterTalkBase
                                 shutdownGoBlack = true;
                             }
                             TalkFinished();
-                            SetState(252);
+                            SetState(STATE_SHUTDOWN);
                             // Index 12 goes to the NEXT_BUTTON case in callFunctionDelayed, which
                             // raises the touched object's exchangeCount so the next visit picks
                             // the following exchange.
@@ -602,7 +602,7 @@ public class MenuCharTalkBasic : MenuCharacterTalkBase
                 }
                 break;
             case (QUIT_BUTTON):
-                SetState(252);
+                SetState(STATE_SHUTDOWN);
                 SetCallButtonRetained(index);
                 break;
         }

@@ -69,7 +69,7 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
     {
         // Leaving state 252 with shutdownGoBlack set keeps the screen fully dark, so the level
         // start does not flash the map for a frame.
-        if (currentState == 252 && shutdownGoBlack)
+        if (currentState == STATE_SHUTDOWN && shutdownGoBlack)
         {
             drawBackgroundSprite = true;
             MidGame.staticMidGame.SetFullScreenDark(1.0f);
@@ -79,7 +79,7 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
 
         switch (currentState)
         {
-            case 252:
+            case STATE_SHUTDOWN:
             {
                 if (shutdownGoBlack)
                 {
@@ -497,7 +497,7 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
 
         switch (currentState)
         {
-            case 252:
+            case STATE_SHUTDOWN:
             {
                 if (shutdownGoBlack)
                 {
@@ -567,7 +567,7 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
             clamHead.Draw();
             bowHead.Draw();
 
-            if (currentState != 252 && currentState != 0)
+            if (currentState != STATE_SHUTDOWN && currentState != STATE_OFF)
             {
                 //only draw if fade out at the end hasn't kicked in.
                 lb.Draw();
@@ -580,14 +580,14 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
         // value flips the roles.
         if (activeExchange[exchangeSubCount].headType == 0)
         {
-            clamHead.SetState(2, activeExchange[exchangeSubCount].specialAnim);
-            bowHead.SetState(1);
+            clamHead.SetState(TalkingHead.STATES_TALK, activeExchange[exchangeSubCount].specialAnim);
+            bowHead.SetState(TalkingHead.STATES_IDLE);
             lb.setName(activeExchange[exchangeSubCount].displayText, TalkingHead.headNames[0], clamHead, true, 0);
         }
         else
         {
-            clamHead.SetState(1);
-            bowHead.SetState(2);
+            clamHead.SetState(TalkingHead.STATES_IDLE);
+            bowHead.SetState(TalkingHead.STATES_TALK);
             lb.setName(activeExchange[exchangeSubCount].displayText, TalkingHead.headNames[1], bowHead, false, 6);
         }
     }
@@ -684,7 +684,7 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
         {
             currentLevelIndex = funcNum;
             shutdownGoBlack = true;
-            SetState(252);
+            SetState(STATE_SHUTDOWN);
             SetCallButtonRetained(funcNum);
         }
         else
@@ -717,7 +717,7 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
                             else
                             {
                                 shutdownGoBlack = true;
-                                SetState(252);
+                                SetState(STATE_SHUTDOWN);
                                 SetCallButtonRetained(funcNum);
                             }
                         }
@@ -745,13 +745,13 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
                 break;
                 case PLAY_BUTTON:
                 shutdownGoBlack = true;
-                SetState(252);
+                SetState(STATE_SHUTDOWN);
                 SetCallButtonRetained(funcNum);
                 break;
                 case BACK_BUTTON:
                 // Back fades without going to black, since it may return to the map rather than
                 // start a level.
-                SetState(252);
+                SetState(STATE_SHUTDOWN);
                 SetCallButtonRetained(funcNum);
                 break;
                 case SKIP_BUTTON:
@@ -765,7 +765,7 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
                     else
                     {
                         shutdownGoBlack = true;
-                        SetState(252);
+                        SetState(STATE_SHUTDOWN);
                         SetCallButtonRetained(funcNum);
                     }
                 }

@@ -513,10 +513,10 @@ public sealed class MenuWinScreen : PigMenu
 		base.SetState(newState);
 		switch (this.currentState)
 		{
-		case 0:
+		case STATE_OFF:
 			this.redBarAlpha = 0f;
 			this.acceptsInput = false;
-			this.clamHead.SetState(49);
+			this.clamHead.SetState(TalkingHeadLevelStart.STATES_LEVELSTART_OFF);
 			this.clamHead.doesUpdateLerp = true;
 			break;
 		case STATE_LOADING:
@@ -534,7 +534,7 @@ public sealed class MenuWinScreen : PigMenu
 			this.yLoadOffset = this.yLoadOffsetStart;
 			this.fadeAlpha = 0f;
 			this.redBarAlpha = 0f;
-			this.clamHead.SetState(49);
+			this.clamHead.SetState(TalkingHeadLevelStart.STATES_LEVELSTART_OFF);
 			this.clamHead.doesUpdateLerp = true;
 			this.clamHead.SnapToTarget();
 			WinScreen.happyPig.pos.@set((double)CalnoLioBase.GameWidth * 0.5, (double)CalnoLioBase.GameHeight * 0.4);
@@ -552,7 +552,7 @@ public sealed class MenuWinScreen : PigMenu
 			{
 				PigGameObj.PlaySound(MidGame.CROWD_SOUND);
 			}
-			this.clamHead.SetState(60);
+			this.clamHead.SetState(TalkingHeadLevelStart.STATES_WINSCREEN_START);
 			// A pearl counts as newly awarded only if first place won it and that place is player
 			// 0, or multiplayer is active.
 			if ((this.playerWinIndex1st == 0 || MidGame.CurrentLevel().MultiplayerActive()) && this.wonPearl1st)
@@ -653,7 +653,7 @@ public sealed class MenuWinScreen : PigMenu
 			this.yLoadOffset = 0f;
 			this.fadeAlpha = 1f;
 			break;
-		case 252:
+		case STATE_SHUTDOWN:
 			if (this.shutdownGoBlack)
 			{
 				this.backSpriteAlpha = 1f;
@@ -667,7 +667,7 @@ public sealed class MenuWinScreen : PigMenu
 			this.yLoadOffset = this.yLoadOffsetStart;
 			this.fadeAlpha = 0f;
 			this.redBarAlpha = 0f;
-			this.clamHead.SetState(49);
+			this.clamHead.SetState(TalkingHeadLevelStart.STATES_LEVELSTART_OFF);
 			this.clamHead.SnapToTarget();
 			WinScreen.happyPig.pos.@set((double)CalnoLioBase.GameWidth * 0.5, (double)CalnoLioBase.GameHeight * 0.4);
 			this.newPearlAwarded = true;
@@ -706,7 +706,7 @@ public sealed class MenuWinScreen : PigMenu
 			this.posUpdateTimer.reset();
 			PigGameObj.PlaySound(MidGame.CROWD_SOUND);
 			MusicManager.StartPearlMusic();
-			this.clamHead.SetState(60);
+			this.clamHead.SetState(TalkingHeadLevelStart.STATES_WINSCREEN_START);
 			break;
 		case STATE_NEW_MEDAL_IN:
 			PigGameObj.PlaySound(MidGame.AWARD_FIRST_SOUND + this.medalEarned);
@@ -778,7 +778,7 @@ public sealed class MenuWinScreen : PigMenu
 		if (this.doesTransition)
 		{
 			this.waitingSubMenu = newSubMenu;
-			this.SetState(251);
+			this.SetState(STATE_SHUTDOWN_PRE);
 		}
 		else
 		{
@@ -801,7 +801,7 @@ public sealed class MenuWinScreen : PigMenu
 		{
 			if (this.waitingSubMenu != null)
 			{
-				this.SetState(0);
+				this.SetState(STATE_OFF);
 				this.setSubMenu(this.waitingSubMenu);
 				this.waitingSubMenu = null;
 			}
@@ -1300,7 +1300,7 @@ public sealed class MenuWinScreen : PigMenu
 		{
 			Debug.Log("MenuWinScreen: StartWin");
 		}
-		if (this.currentState == 0 || this.currentState == 252)
+		if (this.currentState == STATE_OFF || this.currentState == STATE_SHUTDOWN)
 		{
 			this.ResetButtonsWin();
 			this.singlePlayerFailure = false;
@@ -1399,7 +1399,7 @@ public sealed class MenuWinScreen : PigMenu
 		EventsManager.TriggerGenericEvent(eventName, dictionary);
 		this.resetMenu();
 		this.MPTrue = false;
-		if (this.currentState == 0 || this.currentState == 252)
+		if (this.currentState == STATE_OFF || this.currentState == STATE_SHUTDOWN)
 		{
 			this.ResetButtonsFail();
 			this.singlePlayerFailure = true;
@@ -2726,7 +2726,7 @@ public sealed class MenuWinScreen : PigMenu
 		}
 		switch (this.currentState)
 		{
-		case 252:
+		case STATE_SHUTDOWN:
 			if (this.shutdownGoBlack)
 			{
 				float shutdownPerc = (float)this.currentStateTime / this.shutdownTime;
@@ -3373,7 +3373,7 @@ public sealed class MenuWinScreen : PigMenu
 					this.shutdownGoBlack = true;
 					this.callButtonState = this.currentState;
 					this.SetCallButtonRetained(functionIndex);
-					this.SetState(252);
+					this.SetState(STATE_SHUTDOWN);
 				}
 				else if (this.currentState == STATE_CLAM_SPIT)
 				{
@@ -3420,7 +3420,7 @@ public sealed class MenuWinScreen : PigMenu
 									}
 								}
 								this.shutdownGoBlack = true;
-								this.SetState(252);
+								this.SetState(STATE_SHUTDOWN);
 								this.SetCallButtonRetained(functionIndex);
 							}
 						}
@@ -3432,7 +3432,7 @@ public sealed class MenuWinScreen : PigMenu
 					else if (this.currentState == STATE_MEDAL)
 					{
 						this.shutdownGoBlack = true;
-						this.SetState(252);
+						this.SetState(STATE_SHUTDOWN);
 						this.SetCallButtonRetained(functionIndex);
 					}
 					else if (this.currentState == STATE_NEW_ENDING)
@@ -3443,7 +3443,7 @@ public sealed class MenuWinScreen : PigMenu
 							this.showFinalEnding = true;
 							this.shutdownGoBlack = true;
 							this.SetCallButtonRetained(functionIndex);
-							this.SetState(252);
+							this.SetState(STATE_SHUTDOWN);
 						}
 						else
 						{
@@ -3469,7 +3469,7 @@ public sealed class MenuWinScreen : PigMenu
 									MidGame.storySuperHelper.StartDeanInterlude1(this.storySegment, this.movieLevelName);
 								}
 								this.shutdownGoBlack = true;
-								this.SetState(252);
+								this.SetState(STATE_SHUTDOWN);
 								this.SetCallButtonRetained(functionIndex);
 							}
 						}
@@ -3502,23 +3502,23 @@ public sealed class MenuWinScreen : PigMenu
 					MidGame.easyModeRepeatUseCount--;
 				}
 				this.shutdownGoBlack = true;
-				this.SetState(252);
+				this.SetState(STATE_SHUTDOWN);
 				this.SetCallButtonRetained(functionIndex);
 				break;
 			case DONE_BUTTON:
 				this.shutdownGoBlack = true;
-				this.SetState(252);
+				this.SetState(STATE_SHUTDOWN);
 				this.SetCallButtonRetained(functionIndex);
 				break;
 			case SKIP_BUTTON:
 				this.shutdownGoBlack = true;
-				this.SetState(252);
+				this.SetState(STATE_SHUTDOWN);
 				this.SetCallButtonRetained(functionIndex);
 				break;
 			case RETRY_BUTTON_EASY:
 				MidGame.easyModeRepeatUseCount++;
 				this.shutdownGoBlack = true;
-				this.SetState(252);
+				this.SetState(STATE_SHUTDOWN);
 				this.SetCallButtonRetained(functionIndex);
 				break;
 			case BOOL_FAVORITE_BUTTON:
