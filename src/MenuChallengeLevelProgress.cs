@@ -83,18 +83,18 @@ public sealed class MenuChallengeLevelProgress : ScrollUnityPigMenu
 		base.SetState(newState);
 		switch (currentState)
 		{
-		case 100:
+		case STATE_ACTIVE:
 			MidGame.backAreaPink.SetTargetPos((float)CalnoLioBase.GameWidth * 0.5f, (float)CalnoLioBase.GameHeight * 0.5f);
 			MidGame.backAreaPink.SetTargetSize((float)CalnoLioBase.GameWidth * 1f, (float)CalnoLioBase.GameHeight * 1f);
 			uiObj.SetActive(true);
 			MouseCursor.unityCursor = cursor;
 			break;
-		case 0:
+		case STATE_OFF:
 			EventSystem.current.SetSelectedGameObject(null);
 			uiObj.SetActive(false);
 			MouseCursor.unityCursor = null;
 			break;
-		case 250:
+		case STATE_START_UP:
 			break;
 		}
 	}
@@ -297,7 +297,7 @@ public sealed class MenuChallengeLevelProgress : ScrollUnityPigMenu
 		MidGame.backAreaPink.SetAlpha(0f);
 		MidGame.backAreaPink.DrawOffset((float)CalnoLioBase.GameWidth * 0.5f, (float)CalnoLioBase.GameHeight * 0.5f);
 		MidGame.backAreaPink.setSize((float)CalnoLioBase.GameWidth * 0.5f, (float)CalnoLioBase.GameHeight * 0.5f);
-		SetState(100);
+		SetState(STATE_ACTIVE);
 		MidGame.launchLevelType = MidGame.LAUNCH_TYPE.CHALLENGE;
 		// A new query runs only when the saved run is over; otherwise the restored list stays in
 		// place.

@@ -162,11 +162,11 @@ public sealed class MenuCredits : UnityPigMenu
         base.SetState(newState);
         switch (currentState)
         {
-            case 100:
+            case STATE_ACTIVE:
                 uiObj.SetActive(true);
                 MouseCursor.unityCursor = cursor;
                 break;
-            case 0:
+            case STATE_OFF:
                 // Leaving the credits restores the music that played before StartMenuMusicCredits
                 // took over.
                 MusicManager.StartLastMusic();
@@ -184,7 +184,7 @@ public sealed class MenuCredits : UnityPigMenu
         base.resetMenu();
         buttonManager.setWidth(BaseObj.GetCastGame<MidGame>().getWidth());
         // State 100 activates the UI, so SnapToFirstButton can then select the back button.
-        SetState(100);
+        SetState(STATE_ACTIVE);
 
         SnapToFirstButton();
         MusicManager.StartMenuMusicCredits();

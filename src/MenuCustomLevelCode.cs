@@ -61,9 +61,9 @@ public sealed class MenuCustomLevelCode : ScrollUnityPigMenu
 	{
 		base.SetState(newState);
 		// State 0 hides the UI and releases selection and cursor; 100 shows it full screen.
-		if (this.currentState != 0)
+		if (this.currentState != STATE_OFF)
 		{
-			if (this.currentState == 100)
+			if (this.currentState == STATE_ACTIVE)
 			{
 				MidGame.backAreaPink.SetTargetPos(CalnoLioBase.GameWidth * 0.5f, CalnoLioBase.GameHeight * 0.5f);
 				MidGame.backAreaPink.SetTargetSize(CalnoLioBase.GameWidth * 1f, CalnoLioBase.GameHeight * 1f);
@@ -311,7 +311,7 @@ public sealed class MenuCustomLevelCode : ScrollUnityPigMenu
 		MidGame.backAreaPink.SetAlpha(0f);
 		MidGame.backAreaPink.DrawOffset(CalnoLioBase.GameWidth * 0.5f, CalnoLioBase.GameHeight * 0.5f);
 		MidGame.backAreaPink.setSize(CalnoLioBase.GameWidth * 0.5f, CalnoLioBase.GameHeight * 0.5f);
-		this.SetState(100);
+		this.SetState(STATE_ACTIVE);
 		// Reruns the lookup for any code left from an earlier visit so the list isn't stale.
 		this.OnCodeChange(this.codeInput.text);
 		this.SnapToFirstButton();

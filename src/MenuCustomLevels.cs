@@ -109,16 +109,16 @@ public sealed class MenuCustomLevels : ScrollUnityPigMenu
         switch (currentState)
         {
             // 250 needs no work here; 100 shows the menu and 0 hides it.
-            case 250:
+            case STATE_START_UP:
                 break;
-            case 100:
+            case STATE_ACTIVE:
 
                 MidGame.backAreaPink.SetTargetPos(CalnoLioBase.GameWidth * 0.5f, CalnoLioBase.GameHeight * 0.5f);
                 MidGame.backAreaPink.SetTargetSize(CalnoLioBase.GameWidth * 1f, CalnoLioBase.GameHeight * 1f);
                 uiObj.SetActive(true);
                 MouseCursor.unityCursor = cursor;
                 break;
-            case 0:
+            case STATE_OFF:
                 EventSystem.current.SetSelectedGameObject(null);
                 uiObj.SetActive(false);
                 MouseCursor.unityCursor = null;
@@ -473,7 +473,7 @@ public sealed class MenuCustomLevels : ScrollUnityPigMenu
         MidGame.backAreaPink.setSize(CalnoLioBase.GameWidth * 0.5f, CalnoLioBase.GameHeight * 0.5f);
 
         // Shows the UI before the query so the searching text is visible.
-        SetState(100);
+        SetState(STATE_ACTIVE);
 
         StartQuery();
         SnapToFirstButton();

@@ -49,16 +49,16 @@ public sealed class MenuDailyLevelAdd : UnityPigMenu
         base.SetState(newState);
         switch (currentState)
         {
-            case 250:
+            case STATE_START_UP:
                 break;
-            case 100:
+            case STATE_ACTIVE:
 
                 MidGame.backAreaPink.SetTargetPos(CalnoLioBase.GameWidth * 0.5f, CalnoLioBase.GameHeight * 0.5f);
                 MidGame.backAreaPink.SetTargetSize(CalnoLioBase.GameWidth * 1f, CalnoLioBase.GameHeight * 1f);
                 uiObj.SetActive(true);
                 MouseCursor.unityCursor = cursor;
                 break;
-            case 0:
+            case STATE_OFF:
                 EventSystem.current.SetSelectedGameObject(null);
                 uiObj.SetActive(false);
                 MouseCursor.unityCursor = null;
@@ -77,7 +77,7 @@ public sealed class MenuDailyLevelAdd : UnityPigMenu
         // Fills in the date already stored so an update without edits keeps it.
         dateInput.text = PigEatBallGame.CustomLevels.GetCurrentLevel().daily;
 
-        SetState(100);
+        SetState(STATE_ACTIVE);
 
         SnapToFirstButton();
     }
@@ -93,7 +93,7 @@ public sealed class MenuDailyLevelAdd : UnityPigMenu
         {
             // The menu is hidden before the date is saved and back is pressed, so the input takes
             // no more keys during the change.
-            SetState(0);
+            SetState(STATE_OFF);
             PigEatBallGame.CustomLevels.SetDaily(dateInput.text);
             backButton.OnActionNow();
         }

@@ -78,12 +78,12 @@ public sealed class MenuDisguises : PigMenuScrollBar
 
 		switch (currentState)
 		{
-			case 250:
+			case STATE_START_UP:
 				MidGame.backAreaPink.SetTargetPos(CalnoLioBase.GameWidth * 0.5f, CalnoLioBase.GameHeight * 0.5f);
 				MidGame.backAreaPink.SetTargetSize(CalnoLioBase.GameWidth * 1f, CalnoLioBase.GameHeight * 1f);
 				break;
 
-			case 100:
+			case STATE_ACTIVE:
 				break;
 		}
 	}
@@ -146,7 +146,7 @@ public sealed class MenuDisguises : PigMenuScrollBar
 		sliderBack.setHeight(sliderBotY - sliderTopY);
 		sliderBack.setWidth(0f);
 		sliderBack.Pos(buttonManager.DrawOffset().x + sliderOfsX, buttonManager.DrawOffset().y);
-		SetState(100);
+		SetState(STATE_ACTIVE);
 		backSprite.SetColor(0f, 0f, 0f, 0.7f);
 	}
 
@@ -362,7 +362,7 @@ public sealed class MenuDisguises : PigMenuScrollBar
 		MidGame.backAreaPink.SetAlpha(0f);
 		MidGame.backAreaPink.DrawOffset(CalnoLioBase.GameWidth * 0.5f, CalnoLioBase.GameHeight * 0.5f);
 		MidGame.backAreaPink.setSize(CalnoLioBase.GameWidth * 0.5f, CalnoLioBase.GameHeight * 0.5f);
-		SetState(100);
+		SetState(STATE_ACTIVE);
 	}
 
 	public override void MenuDraw()

@@ -34,7 +34,7 @@ public sealed class MenuEditInGame : PigMenu
 	public override void SetState(int newState)
 	{
 		base.SetState(newState);
-		if (currentState == 252)
+		if (currentState == STATE_SHUTDOWN)
 		{
 			centerBox = PigGameExpandBack.BOX_TYPE.NONE;
 		}

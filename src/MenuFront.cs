@@ -647,7 +647,7 @@ public sealed class MenuFront : PigMenu
 			ConnectButtons();
 			SetAllButtonsActive();
 		}
-		if (currentState == 100)
+		if (currentState == STATE_ACTIVE)
 		{
 			MidGame.staticMidGame.StopControllerVibration();
 		}
@@ -659,7 +659,7 @@ public sealed class MenuFront : PigMenu
 			currentStateTime += step;
 			if (currentStateTime >= screenFadeTime)
 			{
-				SetState(0);
+				SetState(STATE_OFF);
 				setSubMenu(soloStartMenu);
 			}
 			return;
@@ -1113,7 +1113,7 @@ public sealed class MenuFront : PigMenu
 		// it comes back in its base state. Starting a playlist always forces multiplayer campaign
 		// mode.
 		parent.clearSubMenu();
-		parent.SetState(0);
+		parent.SetState(STATE_OFF);
 		MidGame.launchLevelType = MidGame.LAUNCH_TYPE.GAME;
 		MidGame.gameCampaign = MidGame.GAME_CAMPAIGN.MULTIPLAYER;
 		levelPlaylistMenu.SetLevels(levels);

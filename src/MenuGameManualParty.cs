@@ -90,7 +90,7 @@ public sealed class MenuGameManualParty : PigMenu
     {
         base.MenuUpdate(frameTime);
         // DO DRAW BACK RESIZE
-        if (currentState == 250 || currentState == 100)
+        if (currentState == STATE_START_UP || currentState == STATE_ACTIVE)
         {
             // Make sure back is called big and centered
             MidGame.backAreaYellow.SetTargetPos(CalnoLioBase.GameWidth * 0.5f, CalnoLioBase.GameHeight * 0.5f);

@@ -18,11 +18,11 @@ public sealed class MenuLevelPlaylist : ScrollUnityPigMenu
 		int currentState = this.currentState;
 		// State 100 shows the UI and its cursor, and state 0 hides them; state 250 leaves both as
 		// they are.
-		if (currentState != 250)
+		if (currentState != STATE_START_UP)
 		{
-			if (currentState != 100)
+			if (currentState != STATE_ACTIVE)
 			{
-				if (currentState == 0)
+				if (currentState == STATE_OFF)
 				{
 					EventSystem.current.SetSelectedGameObject(null);
 					this.uiObj.SetActive(false);
@@ -211,7 +211,7 @@ public sealed class MenuLevelPlaylist : ScrollUnityPigMenu
 		MidGame.backAreaPink.SetAlpha(0f);
 		MidGame.backAreaPink.DrawOffset((float)CalnoLioBase.GameWidth * 0.5f, (float)CalnoLioBase.GameHeight * 0.5f);
 		MidGame.backAreaPink.setSize((float)CalnoLioBase.GameWidth * 0.5f, (float)CalnoLioBase.GameHeight * 0.5f);
-		this.SetState(100);
+		this.SetState(STATE_ACTIVE);
 		this.SnapToFirstButton();
 	}
 

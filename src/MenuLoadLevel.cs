@@ -84,12 +84,12 @@ public sealed class MenuLoadLevel : ScrollUnityPigMenu
 
         switch (currentState)
         {
-            case 250:
+            case STATE_START_UP:
                 MidGame.backAreaPink.SetTargetPos(CalnoLioBase.GameWidth * 0.5f, CalnoLioBase.GameHeight * 0.5f);
                 MidGame.backAreaPink.SetTargetSize(CalnoLioBase.GameWidth * 1.0f, CalnoLioBase.GameHeight * 1.0f);
                 break;
             
-            case 100:
+            case STATE_ACTIVE:
                 MidGame.backAreaPink.SetTargetPos(CalnoLioBase.GameWidth * 0.5f, CalnoLioBase.GameHeight * 0.5f);
                 MidGame.backAreaPink.SetTargetSize(CalnoLioBase.GameWidth * 1.0f, CalnoLioBase.GameHeight * 1.0f);
                 MidGame.backAreaPink.SetTargetAlpha(1f);
@@ -97,7 +97,7 @@ public sealed class MenuLoadLevel : ScrollUnityPigMenu
                 MidGame.backAreaPink.DrawOffset(CalnoLioBase.GameWidth * 0.5f, CalnoLioBase.GameHeight * 0.5f);
                 MidGame.backAreaPink.setSize(CalnoLioBase.GameWidth * 0.5f, CalnoLioBase.GameHeight * 0.5f);
                 break;
-            case 0:
+            case STATE_OFF:
                 EventSystem.current.SetSelectedGameObject(null);
                 uiObj.SetActive(false);
                 MouseCursor.unityCursor = null;
@@ -259,7 +259,7 @@ public sealed class MenuLoadLevel : ScrollUnityPigMenu
 
         // State 100 sets up the full-screen pink backing, making it fade in from alpha 0 to 1 at
         // half size.
-        SetState(100);
+        SetState(STATE_ACTIVE);
 
         SnapToFirstButton();
         // Running the search again picks up level files that were saved while the menu was closed.
