@@ -31,16 +31,16 @@ public sealed class MenuMPWorlds : ScrollUnityPigMenu
 		base.SetState(newState);
 		switch (this.currentState)
 		{
-		case 100:
+		case STATE_ACTIVE:
 			MidGame.backAreaPink.SetTargetPos((float)CalnoLioBase.GameWidth * 0.5f, (float)CalnoLioBase.GameHeight * 0.5f);
 			MidGame.backAreaPink.SetTargetSize((float)CalnoLioBase.GameWidth * 1f, (float)CalnoLioBase.GameHeight * 1f);
 			this.uiObj.SetActive(true);
 			MouseCursor.unityCursor = this.cursor;
 			break;
-		case 250:
+		case STATE_START_UP:
 			break;
 		default:
-			if (currentState != 0)
+			if (currentState != STATE_OFF)
 			{
 				return;
 			}
@@ -189,7 +189,7 @@ public sealed class MenuMPWorlds : ScrollUnityPigMenu
 		MidGame.backAreaPink.SetAlpha(0f);
 		MidGame.backAreaPink.DrawOffset((float)CalnoLioBase.GameWidth * 0.5f, (float)CalnoLioBase.GameHeight * 0.5f);
 		MidGame.backAreaPink.setSize((float)CalnoLioBase.GameWidth * 0.5f, (float)CalnoLioBase.GameHeight * 0.5f);
-		this.SetState(100);
+		this.SetState(STATE_ACTIVE);
 		MidGame.launchLevelType = MidGame.LAUNCH_TYPE.GAME;
 		MidGame.gameCampaign = MidGame.GAME_CAMPAIGN.MULTIPLAYER;
 		this.SnapToFirstButton();

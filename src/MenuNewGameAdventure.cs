@@ -356,7 +356,7 @@ public sealed class MenuNewGameAdventure : PigMenu
                     }
                     // Leaves the fade state before switching submenus, so this branch does not
                     // fire again on later frames.
-                    this.SetState(0);
+                    this.SetState(STATE_OFF);
                     this.setSubMenu(this.soloStartMenu);
                 }
             }

@@ -106,7 +106,7 @@ public sealed class MenuOptionsControl : PigMenu
     {
       // State 250 stretches the shared yellow back area to fill the whole screen. MenuUpdate
       // repeats this every frame in states 250 and 100.
-      case 250:
+      case STATE_START_UP:
         MidGame.backAreaYellow.SetTargetPos((float) CalnoLioBase.GameWidth * 0.5f, (float) CalnoLioBase.GameHeight * 0.5f);
         MidGame.backAreaYellow.SetTargetSize((float) CalnoLioBase.GameWidth * 1f, (float) CalnoLioBase.GameHeight * 1f);
         break;
@@ -259,7 +259,7 @@ public sealed class MenuOptionsControl : PigMenu
   public override void MenuUpdate(FrameTime frameTime)
   {
     base.MenuUpdate(frameTime);
-    if (this.currentState != 250 && this.currentState != 100)
+    if (this.currentState != STATE_START_UP && this.currentState != STATE_ACTIVE)
       return;
     MidGame.backAreaYellow.SetTargetPos((float) CalnoLioBase.GameWidth * 0.5f, (float) CalnoLioBase.GameHeight * 0.5f);
     MidGame.backAreaYellow.SetTargetSize((float) CalnoLioBase.GameWidth * 1f, (float) CalnoLioBase.GameHeight * 1f);

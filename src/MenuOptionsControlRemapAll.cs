@@ -58,7 +58,7 @@ public sealed class MenuOptionsControlRemapAll : PigMenu
     base.SetState(newState);
     switch (this.currentState)
     {
-      case 250:
+      case STATE_START_UP:
         MidGame.backAreaYellow.SetTargetPos((float) CalnoLioBase.GameWidth * 0.5f, (float) CalnoLioBase.GameHeight * 0.5f);
         MidGame.backAreaYellow.SetTargetSize((float) CalnoLioBase.GameWidth * 1f, (float) CalnoLioBase.GameHeight * 1f);
         break;
@@ -135,7 +135,7 @@ public sealed class MenuOptionsControlRemapAll : PigMenu
   public override void MenuUpdate(FrameTime frameTime)
   {
     base.MenuUpdate(frameTime);
-    if (this.currentState != 250 && this.currentState != 100)
+    if (this.currentState != STATE_START_UP && this.currentState != STATE_ACTIVE)
       return;
     MidGame.backAreaYellow.SetTargetPos((float) CalnoLioBase.GameWidth * 0.5f, (float) CalnoLioBase.GameHeight * 0.5f);
     MidGame.backAreaYellow.SetTargetSize((float) CalnoLioBase.GameWidth * 1f, (float) CalnoLioBase.GameHeight * 1f);

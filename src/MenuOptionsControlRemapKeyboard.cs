@@ -62,7 +62,7 @@ public sealed class MenuOptionsControlRemapKeyboard : PigMenu
 	public override void SetState(int newState)
 	{
 		base.SetState(newState);
-		if (currentState == 250)
+		if (currentState == STATE_START_UP)
 		{
 			MidGame.backAreaYellow.SetTargetPos(CalnoLioBase.GameWidth * 0.5f, CalnoLioBase.GameHeight * 0.5f);
 			MidGame.backAreaYellow.SetTargetSize(CalnoLioBase.GameWidth * 1f, CalnoLioBase.GameHeight * 1f);

@@ -110,7 +110,7 @@ public sealed class MenuOptionsDebug : PigMenu
         base.MenuUpdate(frameTime);
         // While the menu is in state 250 or 100, the yellow back area is pulled toward a
         // full-screen box centred on the screen.
-        if (this.currentState == 250 || this.currentState == 100)
+        if (this.currentState == STATE_START_UP || this.currentState == STATE_ACTIVE)
         {
             MidGame.backAreaYellow.SetTargetPos((float)CalnoLioBase.GameWidth * 0.5f, (float)CalnoLioBase.GameHeight * 0.5f);
             MidGame.backAreaYellow.SetTargetSize((float)CalnoLioBase.GameWidth * 1f, (float)CalnoLioBase.GameHeight * 1f);

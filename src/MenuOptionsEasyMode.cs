@@ -54,7 +54,7 @@ public sealed class MenuOptionsEasyMode : PigMenu
     public override void MenuUpdate(FrameTime frameTime)
     {
         base.MenuUpdate(frameTime);
-        if (this.currentState == 250 || this.currentState == 100)
+        if (this.currentState == STATE_START_UP || this.currentState == STATE_ACTIVE)
         {
             MidGame.backAreaYellow.SetTargetPos((float)CalnoLioBase.GameWidth * 0.5f, (float)CalnoLioBase.GameHeight * 0.5f);
             MidGame.backAreaYellow.SetTargetSize((float)CalnoLioBase.GameWidth * 1f, (float)CalnoLioBase.GameHeight * 1f);

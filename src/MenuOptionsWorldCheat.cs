@@ -48,7 +48,7 @@ public sealed class MenuOptionsWorldCheat : PigMenu
 		
 		switch( currentState )
 		{
-		case 250:
+		case STATE_START_UP:
 			MidGame.backAreaYellow.SetTargetPos( CalnoLioBase.GameWidth * 0.5f, CalnoLioBase.GameHeight * 0.5f );
 			MidGame.backAreaYellow.SetTargetSize( CalnoLioBase.GameWidth * 1.0f, CalnoLioBase.GameHeight * 1.0f );
 			break;
@@ -175,7 +175,7 @@ public sealed class MenuOptionsWorldCheat : PigMenu
 	{
 		base.MenuUpdate( frameTime );
 		
-		if( currentState == 250 || currentState == 100 )
+		if( currentState == STATE_START_UP || currentState == STATE_ACTIVE )
 		{
 			MidGame.backAreaYellow.SetTargetPos( CalnoLioBase.GameWidth * 0.5f, CalnoLioBase.GameHeight * 0.5f );
 			MidGame.backAreaYellow.SetTargetSize( CalnoLioBase.GameWidth * 1.0f, CalnoLioBase.GameHeight * 1.0f );

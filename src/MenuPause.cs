@@ -64,12 +64,12 @@ public sealed class MenuPause : PigMenu
 		
 		switch( currentState )
 		{
-		case 250:
+		case STATE_START_UP:
 			MidGame.backAreaYellow.SetTargetPos( CalnoLioBase.GameWidth * 0.5f, CalnoLioBase.GameHeight * 0.5f );
 			MidGame.backAreaYellow.SetTargetSize( CalnoLioBase.GameWidth * 1.0f, CalnoLioBase.GameHeight * 1.0f );
 			break;
 
-		case 100:
+		case STATE_ACTIVE:
 			break;
 		}
 	}
@@ -394,11 +394,11 @@ public sealed class MenuPause : PigMenu
 
 		switch( currentState )
 		{
-		case 100:
+		case STATE_ACTIVE:
 			MidGame.staticMidGame.StopControllerVibration();
 			break;
 
-		case 252:
+		case STATE_SHUTDOWN:
 			if( shutdownGoBlack )
 			{
 				// The alpha ramps from 0.1 toward 1.1 over shutdownTime. For example, halfway
@@ -445,7 +445,7 @@ public sealed class MenuPause : PigMenu
 		// ends the session once the timer runs out.
 		case QUIT_BUTTON:
 			shutdownGoBlack = true;
-			SetState( 252 );
+			SetState( STATE_SHUTDOWN );
 			SetCallButtonRetained( functionIndex );
 			break;
 			

@@ -132,12 +132,12 @@ public sealed class MenuPauseInGame : PigMenu
 		{
 			// On entry the yellow backdrop is aimed at the centre and grown to full screen;
 			// MenuUpdate moves on to state 100 on the next update.
-			case 250:
+			case STATE_START_UP:
 				MidGame.backAreaYellow.SetTargetPos(CalnoLioBase.GameWidth * 0.5f, CalnoLioBase.GameHeight * 0.5f);
 				MidGame.backAreaYellow.SetTargetSize(CalnoLioBase.GameWidth * 1f, CalnoLioBase.GameHeight * 1f);
 				break;
 
-			case 252:
+			case STATE_SHUTDOWN:
 				if (this.shutdownGoBlack)
 				{
 					this.backSpriteAlpha = 1f;
@@ -261,13 +261,13 @@ public sealed class MenuPauseInGame : PigMenu
 
 		switch (this.currentState)
 		{
-			case 250:
-				this.SetState(100);
+			case STATE_START_UP:
+				this.SetState(STATE_ACTIVE);
 				break;
 
 			// If the gameplay speed changed while paused (e.g. in options), the level is restarted
 			// behind a black fade, exactly as if Retry had been pressed.
-			case 100:
+			case STATE_ACTIVE:
                 MidGame.staticMidGame.StopControllerVibration();
 				// currentGameplaySpeedIndex starts at -1, so a caller must set it to the live
 				// speed index before state 100, or the first update triggers a restart.
@@ -275,12 +275,12 @@ public sealed class MenuPauseInGame : PigMenu
 				{
 					this.needsLoadingScreen = true;
 					this.shutdownGoBlack = true;
-					this.SetState(252);
+					this.SetState(STATE_SHUTDOWN);
 					this.SetCallButtonRetained(RETRY_BUTTON);
 				}
 				break;
 
-			case 252:
+			case STATE_SHUTDOWN:
 				if (this.shutdownGoBlack)
 				{
 					// Alpha climbs linearly with state time and starts at 0.1, so the screen
@@ -543,21 +543,21 @@ public sealed class MenuPauseInGame : PigMenu
 			case 2:
 				this.needsLoadingScreen = true;
 				this.shutdownGoBlack = true;
-				this.SetState(252);
+				this.SetState(STATE_SHUTDOWN);
 				this.SetCallButtonRetained(funcIndex);
 				break;
 			
 			case 3:
 				this.needsLoadingScreen = true;
 				this.shutdownGoBlack = true;
-				this.SetState(252);
+				this.SetState(STATE_SHUTDOWN);
 				this.SetCallButtonRetained(funcIndex);
 				break;
 
 			case 7:
 				this.needsLoadingScreen = true;
 				this.shutdownGoBlack = true;
-				this.SetState(252);
+				this.SetState(STATE_SHUTDOWN);
 				this.SetCallButtonRetained(funcIndex);
 				break;
 

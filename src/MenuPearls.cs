@@ -386,7 +386,7 @@ public sealed class MenuPearls : PigMenu
 		base.MenuUpdate(frameTime);
 		// State 0 is the closed state that the back and warp actions set, so hover, stick and
 		// world-flip handling only run while the menu is open.
-		if (currentState != 0)
+		if (currentState != STATE_OFF)
 		{
 			CheckForLeftRightButtons();
 			areaPageTimer += frameTime.GetStep();
@@ -864,7 +864,7 @@ public sealed class MenuPearls : PigMenu
 			// on top. If this page is a submenu, its parent is shut down instead.
 			if (MidGame.staticMidGame.getCurrentMenu() == this)
 			{
-				SetState(0);
+				SetState(STATE_OFF);
 				MidGame.staticMidGame.setCurrentMenu(null);
 				MidGame.staticMidGame.SetPause(false);
 			}
@@ -878,7 +878,7 @@ public sealed class MenuPearls : PigMenu
 		case BACK_BUTTON:
 			if (MidGame.staticMidGame.getCurrentMenu() == this)
 			{
-				SetState(0);
+				SetState(STATE_OFF);
 				MidGame.staticMidGame.setCurrentMenu(null);
 				MidGame.staticMidGame.SetPause(false);
 			}

@@ -139,7 +139,7 @@ public sealed class MenuStartGame : PigMenu
             MidGame.backAreaYellow.SetAlpha(1f);
             MidGame.backAreaYellow.SetTargetAlpha(1f);
         }
-        if (this.currentState == 252)
+        if (this.currentState == STATE_SHUTDOWN)
         {
             // Fades the logo linearly over shutdownTime while in state 252.
             this.logoSprite.Alpha(1f - this.currentStateTime / this.shutdownTime);

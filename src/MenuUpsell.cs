@@ -72,15 +72,15 @@ public sealed class MenuUpsell : UnityPigMenu
 		{
 			// State 100 shows the page and hands over the cursor, state 0 hides it and clears
 			// selection, and 250 does nothing.
-			case 250:
+			case STATE_START_UP:
 				break;
-			case 100:
+			case STATE_ACTIVE:
 				MidGame.backAreaPink.SetTargetPos(CalnoLioBase.GameWidth* 0.5f, CalnoLioBase.GameHeight* 0.5f);
 				MidGame.backAreaPink.SetTargetSize(CalnoLioBase.GameWidth* 1f, CalnoLioBase.GameHeight* 1f);
 				uiObj.SetActive(true);
 				MouseCursor.unityCursor = cursor;
 				break;
-			case 0:
+			case STATE_OFF:
 				EventSystem.current.SetSelectedGameObject(null);
 				uiObj.SetActive(false);
 				MouseCursor.unityCursor = null;
@@ -95,7 +95,7 @@ public sealed class MenuUpsell : UnityPigMenu
 		buttonList.Clear();
 		buttonManager.reset();
 
-		SetState(100);
+		SetState(STATE_ACTIVE);
 
 		// Explicit navigation links only the two buttons, left from unlock to back and right from
 		// back to unlock.
