@@ -731,7 +731,7 @@ public sealed partial class MidGame : PigGameBase
             {
                 if (pauseMenu.GetPearlMenu().MenuActive())
                 {
-                    pauseMenu.GetPearlMenu().SetState(0);
+                    pauseMenu.GetPearlMenu().SetState(MenuBase.STATE_OFF);
                 }
                 StartPauseFromInGame();
             }
@@ -891,9 +891,9 @@ public sealed partial class MidGame : PigGameBase
         if (menuBase != null && !IsSubMenu(_menu, menuBase))
         {
             menuBase.clearSubMenu();
-            if (menuBase.currentState != 0)
+            if (menuBase.currentState != MenuBase.STATE_OFF)
             {
-                menuBase.SetState(0);
+                menuBase.SetState(MenuBase.STATE_OFF);
             }
         }
         base.setCurrentMenu(_menu);

@@ -384,7 +384,7 @@ public sealed partial class MidGame : PigGameBase
         if (currentMenu != null)
         {
             currentMenu.clearSubMenu();
-            currentMenu.SetState(0);
+            currentMenu.SetState(MenuBase.STATE_OFF);
         }
 
         ExitCurrentSession();
@@ -392,7 +392,7 @@ public sealed partial class MidGame : PigGameBase
 		if (currentMenu != null)
 		{
 			currentMenu.clearSubMenu();
-			currentMenu.SetState(0);
+			currentMenu.SetState(MenuBase.STATE_OFF);
 		}
 		
 		ExitCurrentSession();
@@ -401,7 +401,7 @@ public sealed partial class MidGame : PigGameBase
 		if (currentMenu != null)
 		{
 			currentMenu.clearSubMenu();
-			currentMenu.SetState(0);
+			currentMenu.SetState(MenuBase.STATE_OFF);
 		}
 
         setCurrentMenu(menu);

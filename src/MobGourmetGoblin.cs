@@ -451,7 +451,7 @@ public sealed class MobGourmetGoblin : WallBlock
 			PlayAnim(2, playSpeed);
 			break;
 		case STATE_EATING:
-			linkedPlate.SetState(2);
+			linkedPlate.SetState(FloorGourmetPlate.STATE_EATING);
 			rotateAng = 0f;
 			addedTime = 0f;
 			PlayAnim(3, playSpeed);
@@ -518,7 +518,7 @@ public sealed class MobGourmetGoblin : WallBlock
 					if (currentStateTime >= eattingTime)
 					{
 						StopLoopedSound();
-						linkedPlate.SetState(3);
+						linkedPlate.SetState(FloorGourmetPlate.STATE_END);
 						PlayAnim(4, playSpeed);
 						// This is the stored switch moment. The animation-4 branch above counts
 						// playerHitTime from here, not from the state start.

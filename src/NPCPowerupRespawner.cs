@@ -164,22 +164,22 @@ public sealed class NPCPowerupRespawner:MapTouchObj
 		this.currentState = newState;
 		switch (this.currentState)
 		{
-			case 0:
+			case STATES_SLEEPING:
 				this.PlayAnim(0, this.playSpeed);
                 this.powerupClear = false;
 			    break;
 
-			case 1:
+			case STATES_WAKE_UP:
                 this.CollOn(true);
 				this.PlayAnim(1, this.playSpeed);
 				break;
 
 			
-			case 2:
+			case STATES_WAIT:
 				this.PlayAnim(1, this.playSpeed);
 				break;
 
-			case 3:
+			case STATES_CONFRONT_START:
 			{
                 this.powerupClear = false;
                 if (clearedThroatTimer.isReady())
@@ -191,7 +191,7 @@ public sealed class NPCPowerupRespawner:MapTouchObj
 				break;
 
 			
-			case 5:
+			case STATES_CONFRONT:
 				PigGameBase.camera2D.ZoomTarget(MapTouchObj.cameraCloseZoom);
 				this.PlayAnim(0, this.playSpeed);
 				break;
@@ -199,7 +199,7 @@ public sealed class NPCPowerupRespawner:MapTouchObj
 			
 			// Progress is recorded before the switch to FLYING. The nested SetState runs to
 			// completion first, so the flag is cleared only after currentState is already FLYING.
-			case 6:
+			case STATES_CONFRONT_FINISHED:
 			{
 				MidGame.staticMidGame.UpdateZoomPlayer();
 				this.PlayAnim(0, this.playSpeed);
@@ -212,7 +212,7 @@ public sealed class NPCPowerupRespawner:MapTouchObj
 			}
 				break;
 
-            case 7:
+            case STATE_FLYING:
 			    this.PlayAnim(NPCPowerupRespawner.ANIMS_FLYING, this.playSpeed);
                 this.CollOn(false);
                 PigGameObj.PlaySound((int)Sounds.snd_boat_air_left_no_looping);               
@@ -264,9 +264,9 @@ public sealed class NPCPowerupRespawner:MapTouchObj
     }
 	public void WakeUp()
 	{
-		if (this.currentState == 0)
+		if (this.currentState == STATES_SLEEPING)
 		{
-			this.SetState(1);
+			this.SetState(STATES_WAKE_UP);
 		}
 	}
 

@@ -88,14 +88,14 @@ public sealed class NachoBoss : PillBugBase
 		base.SetState(newState);
 		switch (currentState)
 		{
-		case 201:
+		case STATE_PLAYER_HIT:
 			break;
-		case 202:
+		case STATE_START_UP:
 			break;
-		case 243:
+		case STATE_DYING:
 			explodeDying.reset();
 			break;
-		case 251:
+		case STATE_DELETED:
 			chead.SetDeleted();
 			chead = null;
 			cheeseBody.SetDeleted();
@@ -275,7 +275,7 @@ public sealed class NachoBoss : PillBugBase
 		}
 		CollOn(false);
 		vel.set(0f);
-		SetState(229);
+		SetState(STATE_SETUP_WAIT);
 		kh.set(pos);
 		lastSpawnPos.set(pos);
 		oldVel.set(vel);
@@ -333,7 +333,7 @@ public sealed class NachoBoss : PillBugBase
 			}
 		}
 		MidGame.staticMidGame.BossIsDead();
-		SetState(243);
+		SetState(STATE_DYING);
 	}
 
 	public override bool DamageHit(DamageInfo damageInfo)
@@ -418,13 +418,13 @@ public sealed class NachoBoss : PillBugBase
 			}
 			switch (currentState)
 			{
-			case 0:
+			case STATE_IDLE:
 				CollOn(false);
 				break;
-			case 251:
+			case STATE_DELETED:
 				SetDeleted();
 				break;
-			case 243:
+			case STATE_DYING:
 				explodeDying.update(step);
 				if (explodeDying.isReady())
 				{
@@ -450,10 +450,10 @@ public sealed class NachoBoss : PillBugBase
 				if (currentStateTime >= dyingTime)
 				{
 					ExplodingDeath();
-					SetState(251);
+					SetState(STATE_DELETED);
 				}
 				break;
-			case 229:
+			case STATE_SETUP_WAIT:
 				if (!PigGameBase.editorActive)
 				{
 					Scale(defaultScale);
@@ -530,7 +530,7 @@ public sealed class NachoBoss : PillBugBase
 					cheeseBody = NachoCheeseBody.LaunchObj(this);
 					cheeseBody.pos.set(pos);
 				}
-				SetState(0);
+				SetState(STATE_IDLE);
 				WatchBounds();
 				break;
 			}

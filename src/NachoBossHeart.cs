@@ -69,7 +69,7 @@ public sealed class NachoBossHeart : PillBugBase
 		case 214:
 			SetColor(1f, 0.2f, 1f, 1f);
 			break;
-		case 243:
+		case STATE_DYING:
 			SetColor(1f, 0.2f, 1f, 1f);
 			explosionTimer.readyUp();
 			break;
@@ -119,7 +119,7 @@ public sealed class NachoBossHeart : PillBugBase
 		CollOn(true);
 		health = healthMax;
 		ownerBoss = newBoss;
-		SetState(0);
+		SetState(STATE_IDLE);
 		SetForceDrawAlways();
 	}
 
@@ -131,7 +131,7 @@ public sealed class NachoBossHeart : PillBugBase
 	{
 		ownerBoss = null;
 		base.SetDeleted();
-		SetState(251);
+		SetState(STATE_DELETED);
 	}
 
 	public override bool DamageHit(DamageInfo damageInfo)
@@ -139,7 +139,7 @@ public sealed class NachoBossHeart : PillBugBase
 		bool result = false;
 		if (damageInfo.instigator != null && (damageInfo.instigator.classType == 813 || damageInfo.instigator.classType == 809 || damageInfo.damageType == 32 || damageInfo.damageType == 2048 || damageInfo.damageType == 128))
 		{
-			if (ownerBoss.chead.CanTakeDamage() && currentState != 214 && currentState != 243)
+			if (ownerBoss.chead.CanTakeDamage() && currentState != 214 && currentState != STATE_DYING)
 			{
 				health--;
 				if (health > 0)
@@ -151,7 +151,7 @@ public sealed class NachoBossHeart : PillBugBase
 				}
 				else
 				{
-					SetState(243);
+					SetState(STATE_DYING);
 					PigGameObj.PlaySound(MidGame.PLAYER_ATTACKED_BOSS_SOUND, 1f);
 					MidGame.staticMidGame.SetWaitFrames(MidGame.bossDamageWaitFrames);
 					ownerBoss.TakeDamage();
@@ -190,11 +190,11 @@ public sealed class NachoBossHeart : PillBugBase
 				}
 				if (currentStateTime > hurtTime)
 				{
-					SetState(0);
+					SetState(STATE_IDLE);
 					ownerBoss.TakeDamageOverSmall();
 				}
 				break;
-			case 243:
+			case STATE_DYING:
 				Scale(hurtScale);
 				explosionTimer.update(step);
 				if (explosionTimer.isReady())

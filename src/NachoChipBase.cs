@@ -174,7 +174,7 @@ public sealed class NachoChipBase : BallGrabObj
 		// Only state 5 has an effect: it marks a floor chip as moved and tethers the chip to its
 		// attach object with a cheese rope, unless a live rope already exists. attachObj must be
 		// non-null at that point.
-		if (this.currentState != 5)
+		if (this.currentState != STATE_CAPTURED)
 		{
 		}
 		else
@@ -365,7 +365,7 @@ public sealed class NachoChipBase : BallGrabObj
 			this.ownerBoss.ChipEaten();
 		}
 		this.SetDeleted();
-		this.SetState(100);
+		this.SetState(STATE_DELETED);
 	}
 
 	public void StartDying()
@@ -443,7 +443,7 @@ public sealed class NachoChipBase : BallGrabObj
 				this.vel.normalize();
 				this.vel.multiply(this.currSpeed);
 			}
-			if (this.currentState != 5)
+			if (this.currentState != STATE_CAPTURED)
 			{
 			}
 			else

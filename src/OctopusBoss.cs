@@ -227,10 +227,10 @@ public sealed class OctopusBoss : PillBugBase
         base.SetState(newState);
         switch (currentState)
         {
-            case 0:
+            case STATE_IDLE:
                 angryTimer.reset();
                 break;
-            case 201:
+            case STATE_PLAYER_HIT:
                 break;
             case STATE_OCTO_SPIN_PREP:
                 // Spin prep darkens the fish unless it is already dark, so a repeat entry does not
@@ -244,7 +244,7 @@ public sealed class OctopusBoss : PillBugBase
                 {
                     if (i < lastArmsOffset && firstStageArms[i] != null)
                     {
-                        if (firstStageArms[i].currentState != 0)
+                        if (firstStageArms[i].currentState != STATE_IDLE)
                         {
                             firstStageArms[i].spinWait = true;
                         }
@@ -255,7 +255,7 @@ public sealed class OctopusBoss : PillBugBase
                     }
                     if (i >= lastArmsOffset && attackStage >= 3 && lastStageArms[i - lastArmsOffset] != null)
                     {
-                        if (lastStageArms[i - lastArmsOffset].currentState != 0)
+                        if (lastStageArms[i - lastArmsOffset].currentState != STATE_IDLE)
                         {
                             lastStageArms[i - lastArmsOffset].spinWait = true;
                         }
@@ -862,7 +862,7 @@ public sealed class OctopusBoss : PillBugBase
         vel.set(0f);
         // State 229 aims both look targets at the nearest player, then switches to 0 on the next
         // update.
-        SetState(229);
+        SetState(STATE_SETUP_WAIT);
         oldPos.set(pos);
         lastSpawnPos.set(pos);
         oldVel.set(vel);
@@ -898,13 +898,13 @@ public sealed class OctopusBoss : PillBugBase
     public override bool DamageHit(DamageInfo damageInfo)
     {
         if (damageInfo.HasDamage(32) &&
-            currentState != 243 &&
-            currentState != 251 &&
+            currentState != STATE_DYING &&
+            currentState != STATE_DELETED &&
             currentState != STATE_OCTO_SPIN &&
             currentState != STATE_CAMERA_START &&
-            currentState != 319 &&
-            currentState != 241 &&
-            currentState != 242 &&
+            currentState != STATE_CAMERA_END &&
+            currentState != STATE_ATTACK_STAGE_CHANGE_PRE &&
+            currentState != STATE_ATTACK_STAGE_CHANGE &&
             currentState != STATE_OCTO_DAMAGE_HIT)
         {
             if (currentState != STATE_OCTO_SPIN_PREP || currentStateTime < spinPrepTime)
@@ -1035,7 +1035,7 @@ public sealed class OctopusBoss : PillBugBase
         workingBomb = null;
         canDrawRed = false;
         base.SetDeleted();
-        SetState(251);
+        SetState(STATE_DELETED);
     }
 
     /// <summary>
@@ -1427,7 +1427,7 @@ public sealed class OctopusBoss : PillBugBase
                 (currentState == STATE_OCTO_SPIN_PREP && currentStateTime < spinPrepTime) ||
                 currentState == STATE_OCTO_SPIN_END)
             {
-                if (workingBomb.currentState != 8 && currentState != STATE_OCTO_SPIN)
+                if (workingBomb.currentState != STATE_JUMPING && currentState != STATE_OCTO_SPIN)
                 {
                     PigGameObj.scrapVec1.set(nearBalls[i].pos);
                     PigGameObj.scrapVec1.subtract(pos);
@@ -1577,10 +1577,10 @@ public sealed class OctopusBoss : PillBugBase
     public bool ArmsCanAttack()
     {
         if (currentState == STATE_CAMERA_START ||
-            currentState == 241 ||
-            currentState == 242 ||
+            currentState == STATE_ATTACK_STAGE_CHANGE_PRE ||
+            currentState == STATE_ATTACK_STAGE_CHANGE ||
             currentState == STATE_OCTO_DAMAGE_HIT ||
-            currentState == 319)
+            currentState == STATE_CAMERA_END)
         {
             return false;
         }
@@ -1665,7 +1665,7 @@ public sealed class OctopusBoss : PillBugBase
             UpdateGun(frameTime);
             switch (currentState)
             {
-                case 0:
+                case STATE_IDLE:
                     // Excess speed above flySpeed is bled off at decelMag.
                     if (speed > flySpeed) // Resistance
                     {
@@ -1697,18 +1697,18 @@ public sealed class OctopusBoss : PillBugBase
                     break;
                 // Locks both look targets onto the nearest player, so the first frame of state 0
                 // faces it without easing in.
-                case 229: // Get Center Aimed At Player
+                case STATE_SETUP_WAIT: // Get Center Aimed At Player
                     targetPlayer = MidGame.ClosestCurrentPlayer(pos);
                     lt.set(targetPlayer.getTargetingPos());
                     targetPos2.set(targetPlayer.getTargetingPos());
                     speed = MathHelp.Decel(speed, aTimestep, decelMag);
                     vel.normalize();
                     vel.multiply(speed);
-                    SetState(0);
+                    SetState(STATE_IDLE);
                     WatchBounds();
                     break;
-                case 201:
-                    SetState(0);
+                case STATE_PLAYER_HIT:
+                    SetState(STATE_IDLE);
                     speed = MathHelp.Decel(speed, aTimestep, decelMag);
                     vel.normalize();
                     vel.multiply(speed);
@@ -1800,18 +1800,18 @@ public sealed class OctopusBoss : PillBugBase
                         spinAngle = 0;
                         sinkingAlpha = 1f;
                         sunkOfCur.set(0f);
-                        SetState(0);
+                        SetState(STATE_IDLE);
                         for (int i = 0; i < armPos.Length; ++i)
                         {
                             if (i < lastArmsOffset && firstStageArms[i] != null)
                             {
-                                firstStageArms[i].SetState(0);
+                                firstStageArms[i].SetState(STATE_IDLE);
                                 firstStageArms[i].spinWait = false;
                                 firstStageArms[i].basePos.set(firstStageArms[i].pos);
                             }
                             if (i >= lastArmsOffset && attackStage >= 3 && lastStageArms[i - lastArmsOffset] != null)
                             {
-                                lastStageArms[i - lastArmsOffset].SetState(0);
+                                lastStageArms[i - lastArmsOffset].SetState(STATE_IDLE);
                                 lastStageArms[i - lastArmsOffset].spinWait = false;
                                 lastStageArms[i - lastArmsOffset].basePos.set(lastStageArms[i - lastArmsOffset].pos);
                             }
@@ -1848,13 +1848,13 @@ public sealed class OctopusBoss : PillBugBase
                     {
                         if (health == 1)
                         {
-                            SetState(243);
+                            SetState(STATE_DYING);
                         }
                         else if (subHealth > 1)
                         {
                             --subHealth;
                             --health;
-                            SetState(0);
+                            SetState(STATE_IDLE);
                         }
                         else
                         {
@@ -1879,14 +1879,14 @@ public sealed class OctopusBoss : PillBugBase
                     if (currentStateTime > cameraStartPauseTime)
                     {
                         NextStage();
-                        SetState(241);
+                        SetState(STATE_ATTACK_STAGE_CHANGE_PRE);
                         if (attackStage == STAGE_THREE)
                         {
                             SetFishAnims(ANIMS_FISH_ANGRY);
                         }
                     }
                     break;
-                case 241:
+                case STATE_ATTACK_STAGE_CHANGE_PRE:
                     UpdateArmSpinOutwards();
                     if (attackStage == STAGE_TWO)
                     {
@@ -1901,7 +1901,7 @@ public sealed class OctopusBoss : PillBugBase
                         }
                         if (currentStateTime >= bandanaMoveTime + bandanaPreTime)
                         {
-                            SetState(242);
+                            SetState(STATE_ATTACK_STAGE_CHANGE);
                         }
                     }
                     else
@@ -1910,12 +1910,12 @@ public sealed class OctopusBoss : PillBugBase
                         // takes this branch.
                         if (currentStateTime > 1000f)
                         {
-                            SetState(242);
+                            SetState(STATE_ATTACK_STAGE_CHANGE);
                             SetGunIntroSubState(0);
                         }
                     }
                     break;
-                case 242:
+                case STATE_ATTACK_STAGE_CHANGE:
                     if (attackStage == STAGE_TWO)
                     {
                         if (currentStateTime < attackStageTime3 - 1000)
@@ -1952,13 +1952,13 @@ public sealed class OctopusBoss : PillBugBase
                     {
                         MidGame.CurrentPlayer().EndCameraWait();
                         MidGame.staticMidGame.SetPlayerInvincibility(1000);
-                        SetState(0);
+                        SetState(STATE_IDLE);
                     }
                     break;
                 // Dying alternates every 250 ms between a random blast within 128 units and
                 // exploding one arm. Once no live arms remain, the final blast deletes the boss.
                 // This case reads fishAnim without a null check.
-                case 243:
+                case STATE_DYING:
                     if (fishAnim.AnimIndex() != ANIMS_FISH_ANGRY)
                     {
                         SetFishAnims(ANIMS_FISH_ANGRY);
@@ -2308,10 +2308,10 @@ public sealed class OctopusBoss : PillBugBase
                             currentState == STATE_OCTO_SPIN_PREP ||
                             currentState == STATE_OCTO_SPIN_END ||
                             currentState == STATE_OCTO_DAMAGE_HIT ||
-                            currentState == 243 ||
-                            currentState == 251 ||
+                            currentState == STATE_DYING ||
+                            currentState == STATE_DELETED ||
                             currentState == STATE_CAMERA_START ||
-                            currentState == 319
+                            currentState == STATE_CAMERA_END
                             )
                         {
                             gunStateTime = 0;
@@ -2444,7 +2444,7 @@ public sealed class OctopusBoss : PillBugBase
                                     SetFishAnims(ANIMS_FISH_COMING_OUT);
                                     break;
                                 default:
-                                    if (currentState == 241 || currentState == 242)
+                                    if (currentState == STATE_ATTACK_STAGE_CHANGE_PRE || currentState == STATE_ATTACK_STAGE_CHANGE)
                                     {
                                         SetFishAnims(ANIMS_FISH_EYES);
                                     }

@@ -189,7 +189,7 @@ public sealed class OctopusBossArm : PillBugBase
             case STATE_PLAYER_HIT:
                 
                 break;
-            case 210:
+            case STATE_ATTACK_WAIT:
                 // On entering the wind-up, players in contact are tested straight away; if that
                 // starts a dive, the arm returns to idle.
                 PlayerTestAll(MidGame.staticMidGame.playerListAll, MidGame.staticMidGame.playerListAll.Length);
@@ -199,7 +199,7 @@ public sealed class OctopusBossArm : PillBugBase
             case STATE_GONE:
                 armLength = 0;
                 break;
-            case 212:
+            case STATE_ATTACK:
                 swingAttackTurnAround = ATTACK_DOWN;
                 swingAttackPause.reset();
                 float fVolume = GetVolumeFromCamera(soundMaxDist, soundFullVolume);
@@ -1163,7 +1163,7 @@ public sealed class OctopusBossArm : PillBugBase
                                 {
                                     if (ownerBoss == null || ownerBoss.ArmsCanAttack())
                                     {
-                                        SetState(210); // pause for a little bit
+                                        SetState(STATE_ATTACK_WAIT); // pause for a little bit
 
                                         if (targetPlayer.getTargetingPos().x > pos.x)
                                             SetArmAnimState(ARM_ANIM_SWING_RIGHT_PRE);
@@ -1174,14 +1174,14 @@ public sealed class OctopusBossArm : PillBugBase
                             }
                         }
                         break;
-                    case 210:
+                    case STATE_ATTACK_WAIT:
                         // The wind-up lasts 1000 ms. If the boss refuses the attack, the arm stays
                         // in state 210 and asks again each frame.
                         if (currentStateTime > 1000)
                         {
                             if (ownerBoss == null || ownerBoss.ArmsCanAttack())
                             {
-                                SetState(212);
+                                SetState(STATE_ATTACK);
                                 if (armAnimState == ARM_ANIM_SWING_RIGHT_PRE)
                                     SetArmAnimState(ARM_ANIM_SWING_RIGHT);
                                 else
@@ -1189,7 +1189,7 @@ public sealed class OctopusBossArm : PillBugBase
                             }
                         }
                         break;
-                    case 212:
+                    case STATE_ATTACK:
                         // The swing state lasts 2000 ms unless the swing ends first and returns
                         // the arm to idle. A pending spin request is taken up here.
                         if (currentStateTime > 2000)
@@ -1217,15 +1217,15 @@ public sealed class OctopusBossArm : PillBugBase
                         // story movie the arm wakes regardless.
                         if (hasOctopus || targPlayerDist < wakeupDist)
                         {
-                            SetState(211);
+                            SetState(STATE_STARTING);
                         }
 
                         if (storyMovieCanAnimate)
                         {
-                            SetState(211);
+                            SetState(STATE_STARTING);
                         }
                         break;
-                    case 211:
+                    case STATE_STARTING:
                         // grow and shrink?
                         armGrowTimer.update(timestep);
                         if (armGrowTimer.isReady())

@@ -328,7 +328,7 @@ public sealed class PigAntenna : PigPart
 		}
 		for (int i = 0; i < MobGopherObj.objList.Length; i++)
 		{
-			if (BlockIsBaseAcceptable(playerTargetObj, passedLevel, MobGopherObj.objList[i]) && MobGopherObj.objList[i].currentState != 4 && MobGopherObj.objList[i].currentState != 3)
+			if (BlockIsBaseAcceptable(playerTargetObj, passedLevel, MobGopherObj.objList[i]) && MobGopherObj.objList[i].currentState != MobGopherObj.STATE_UNDERGROUND && MobGopherObj.objList[i].currentState != MobGopherObj.STATE_STUNNED)
 			{
 				BreakBlock(playerTargetObj, MobGopherObj.objList[i]);
 				brokenCount++;
@@ -369,7 +369,7 @@ public sealed class PigAntenna : PigPart
 		}
 		for (int i = 0; i < WallBallTree.objList.Length; i++)
 		{
-			if (BlockIsBaseAcceptable(playerTargetObj, passedLevel, WallBallTree.objList[i]) && WallBallTree.objList[i].currentState != 1)
+			if (BlockIsBaseAcceptable(playerTargetObj, passedLevel, WallBallTree.objList[i]) && WallBallTree.objList[i].currentState != WallBallTree.STATE_SHAKING)
 			{
 				BreakBlock(playerTargetObj, WallBallTree.objList[i]);
 				brokenCount++;
@@ -416,9 +416,9 @@ public sealed class PigAntenna : PigPart
 	public static bool BlockIsPillBugAcceptable(PillBugBase passedObj)
 	{
 		// A pill bug in any of these states, or jumping, is skipped.
-		if (passedObj.currentState != 209 && passedObj.currentState != 320 && !passedObj.isJumping() && passedObj.currentState != 235 && passedObj.currentState != 236)
+		if (passedObj.currentState != PillBugBase.STATE_STUNNED && passedObj.currentState != PillBugBase.STATE_FIRE_STUN && !passedObj.isJumping() && passedObj.currentState != PillBugBase.STATE_FLYING_FACE_FORWARD && passedObj.currentState != PillBugBase.STATE_FLYING_FACE_HIT)
 		{
-			return passedObj.currentState != 240;
+			return passedObj.currentState != PillBugBase.STATE_FLOATING_IN_SPACE;
 		}
 		return false;
 	}
