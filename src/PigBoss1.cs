@@ -126,7 +126,7 @@ public sealed class PigBoss1 : PigBossSubManager
 		subHealth     = 4;
 
 		// State 229 is a one-time head setup, which Update performs.
-		SetState(229);
+		SetState(STATE_SETUP_WAIT);
 		CollOn(false);
 		vel.set(0);
 		SetForceDrawAlways();
@@ -135,7 +135,7 @@ public sealed class PigBoss1 : PigBossSubManager
 	public override void NextStage()
 	{
 		// Hands control to manager state 2. The later stages use 3 and 4.
-		pBManager.SetState(2);
+		pBManager.SetState(PigBossManager.STAGE_TWO);
 	}
 	
 	public override void SetDeleted()
@@ -155,7 +155,7 @@ public sealed class PigBoss1 : PigBossSubManager
 			{
 				// Runs once, and only while gameplay is running, so it waits through pauses.
 				// Leaving 229 afterward keeps the head settings from being applied again.
-				case 229:
+				case STATE_SETUP_WAIT:
 					myHead.alternateShooting    = true;
 					myHead.eyeballShootSubMax   = 3;
 					myHead.regularShotCountDoSuper  = 1000;
@@ -164,7 +164,7 @@ public sealed class PigBoss1 : PigBossSubManager
 					myHead.canTrackPlayer       = true;
 					myHead.doPlayerTrackLasers  = true;
 					
-					SetState(0);
+					SetState(STATE_IDLE);
 					break;
 			}
 		}

@@ -127,7 +127,7 @@ public sealed class PigBoss2 : PigBossSubManager
 		health        = 12;
 		subHealth     = 4;
 
-		SetState(229);
+		SetState(STATE_SETUP_WAIT);
 		MidGame.CurrentPlayer().StartCameraWait();
 		// Records the camera position at the same moment the camera wait begins, for
 		// STATE_CAMERA_START to start from.
@@ -140,7 +140,7 @@ public sealed class PigBoss2 : PigBossSubManager
 	public override void NextStage()
 	{
 		// Hands control to manager state 3.
-		pBManager.SetState(3);
+		pBManager.SetState(PigBossManager.STAGE_THREE);
 	}
 	
 	public override void SetDeleted()
@@ -160,7 +160,7 @@ public sealed class PigBoss2 : PigBossSubManager
 			{
 				// A one-time head setup before moving to the camera start state. It runs only
 				// while gameplay is running.
-				case 229:
+				case STATE_SETUP_WAIT:
 					myHead.alternateShooting    = false;
 					myHead.eyeballShootSubMax   = 4;
 					myHead.regularShotCountDoSuper  = 3;

@@ -128,7 +128,7 @@ public sealed class PigBoss3 : PigBossSubManager
 		health        = 12;
 		subHealth     = 4;
 
-		SetState(229);
+		SetState(STATE_SETUP_WAIT);
 		MidGame.CurrentPlayer().StartCameraWait();
 		// Records the camera position at the same moment the camera wait begins, for
 		// STATE_CAMERA_START to start from.
@@ -141,7 +141,7 @@ public sealed class PigBoss3 : PigBossSubManager
 	public override void NextStage()
 	{
 		// Hands control to manager state 4.
-		pBManager.SetState(4);
+		pBManager.SetState(PigBossManager.STAGE_END);
 	}
 	
 	public override void SetDeleted()
@@ -161,7 +161,7 @@ public sealed class PigBoss3 : PigBossSubManager
 			{
 				// A one-time head setup before moving to the camera start state. It runs only
 				// while gameplay is running.
-				case 229:
+				case STATE_SETUP_WAIT:
 					myHead.alternateShooting    = false;
 					myHead.eyeballShootTimerSub.Delay(500);
 					myHead.eyeballShootSubMax   = 4;

@@ -158,7 +158,7 @@ public class PigBossBase : PillBugBase
 	
 	public virtual void StartDying()
 	{
-		if (this.currentState != 243 && !this.deleted)
+		if (this.currentState != STATE_DYING && !this.deleted)
 		{
 		}
 	}

@@ -172,7 +172,7 @@ public sealed class PigBossBody : PigBossBase
         // shift both arms by armStretchPos.y (40). Other states leave the targets unchanged.
         switch (currentState)
         {
-            case 302:
+            case STATE_MOVE_DOWN:
                 // top
 
                 if (doRight)
@@ -190,8 +190,8 @@ public sealed class PigBossBody : PigBossBase
                 }
                 break;
             // Both 304 and 305 use the downward stretch.
-            case 304:
-            case 305:
+            case STATE_MOVE_UP:
+            case STATE_RETURN_START:
                 // bottom
 
                 if (doRight)
@@ -207,7 +207,7 @@ public sealed class PigBossBody : PigBossBase
                     armTargetPosLeft.add(0f, -armStretchPos.y);
                 }
                 break;
-            case 301:
+            case STATE_MOVE_LEFT:
                 // left
                 if (doRight)
                 {
@@ -222,7 +222,7 @@ public sealed class PigBossBody : PigBossBase
                     armTargetPosLeft.add(-armStretchPos.x, 0f);
                 }
                 break;
-            case 303:
+            case STATE_MOVE_RIGHT:
                 // right
 
                 if (doRight)
@@ -253,29 +253,29 @@ public sealed class PigBossBody : PigBossBase
 
         switch (currentState)
         {
-            case 302:
+            case STATE_MOVE_DOWN:
                 UpdateArmsStart(true, true);
 
                 break;
-            case 304:
+            case STATE_MOVE_UP:
                 UpdateArmsStart(true, true);
 
                 break;
-            case 301:
+            case STATE_MOVE_LEFT:
                 UpdateArmsStart(false, true);
                 break;
-            case 303:
+            case STATE_MOVE_RIGHT:
                 UpdateArmsStart(false, true);
                 break;
-            case 305:
+            case STATE_RETURN_START:
                 UpdateArmsStart(true, true);
                 break;
-            case 201:
+            case STATE_PLAYER_HIT:
                 // swallowed
                 
                 pigBoss.PartHitPlayer();
                 break;
-            case 0:
+            case STATE_IDLE:
                 armTargetPosRight.set(partSegmentMiddle.lastDrawPos);
                 armTargetPosRight.add(armStartPosRight);
 
@@ -287,8 +287,8 @@ public sealed class PigBossBody : PigBossBase
             // Returning to the tunnel puts the lower arms straight onto their targets, measured
             // from pos rather than from the middle segment, so they do not slide in from wherever
             // they were.
-            case 202:
-            case 229:
+            case STATE_START_UP:
+            case STATE_SETUP_WAIT:
                 // back to tunnel
                 armTargetPosRight.set(pos);
                 armTargetPosRight.add(armStartPosRight);
@@ -613,7 +613,7 @@ public sealed class PigBossBody : PigBossBase
 
         // Starts in 229, which places the arms on their targets immediately and then, on the first
         // gameplay update, switches to state 0.
-        SetState(229);
+        SetState(STATE_SETUP_WAIT);
 
         PlayAnimSegment(ANIMS_BODY_BASE[currentStage], 1f);
 
@@ -783,7 +783,7 @@ public sealed class PigBossBody : PigBossBase
             {
                 // While closed, arm targets follow the middle segment each frame, so the arms
                 // trail the body.
-                case 0:
+                case STATE_IDLE:
                     // closed
 
                     armTargetPosRight.set(partSegmentMiddle.lastDrawPos);
@@ -793,31 +793,31 @@ public sealed class PigBossBody : PigBossBase
                     armTargetPosLeft.add(armStartPosLeft);
 
                     break;
-                case 301:
+                case STATE_MOVE_LEFT:
                     UpdateArms(frameTime);
 
                     break;
-                case 303:
+                case STATE_MOVE_RIGHT:
                     UpdateArms(frameTime);
 
                     break;
-                case 302:
+                case STATE_MOVE_DOWN:
 
                     break;
-                case 304:
+                case STATE_MOVE_UP:
                     break;
-                case 305:
+                case STATE_RETURN_START:
                     break;
                 // States 201 and 229 last a single gameplay frame before returning to state 0.
-                case 201:
+                case STATE_PLAYER_HIT:
                     // got swallowed state
 
-                    SetState(0);
+                    SetState(STATE_IDLE);
                     break;
-                case 229:
+                case STATE_SETUP_WAIT:
                     // get straight back into tunnel
 
-                    SetState(0);
+                    SetState(STATE_IDLE);
                     break;
             }
         }

@@ -183,7 +183,7 @@ public sealed class PigBossManager : PillBugBase
         hadPlayerCollision = false;
         CollOn(false);
         vel.set(0f);
-        SetState(1);
+        SetState(STAGE_ONE);
         kh.set(pos);
         lastSpawnPos.set(pos);
         oldVel.set(vel);
@@ -202,7 +202,7 @@ public sealed class PigBossManager : PillBugBase
         currentStateTime = 0f;
         switch (currentState)
         {
-            case 1:
+            case STAGE_ONE:
                 PigBossStage1 = PigBoss1.LaunchObj(pos);
                 if (PigBossStage1 != null)
                 {
@@ -210,7 +210,7 @@ public sealed class PigBossManager : PillBugBase
                     return;
                 }
                 break;
-            case 2:
+            case STAGE_TWO:
                 // Entering state 2 requires PigBossStage1 to still be set; if stage one was never
                 // launched or already cleared, this dereferences null.
                 PigBossStage1.SetDeleted();
@@ -221,14 +221,14 @@ public sealed class PigBossManager : PillBugBase
                 // result is used here without a check.
                 PigBossStage2.pBManager = this;
                 break;
-            case 3:
+            case STAGE_THREE:
                 PigBossStage2.SetDeleted();
                 PigBossStage2 = null;
                 PigGameObj.PlaySound(MidGame.BOSS_PIG_TALK_SOUND2);
                 PigBossStage3 = PigBoss3.LaunchObj(pos);
                 PigBossStage3.pBManager = this;
                 break;
-            case 4:
+            case STAGE_END:
                 PigBossStage3.SetDeleted();
                 PigBossStage3 = null;
                 break;
@@ -242,13 +242,13 @@ public sealed class PigBossManager : PillBugBase
         base.Update(frameTime);
         switch (currentState)
         {
-            case 0:
+            case STATE_INIT:
                 return;
-            case 1:
+            case STAGE_ONE:
                 break;
-            case 2:
+            case STAGE_TWO:
                 break;
-            case 3:
+            case STAGE_THREE:
                 break;
             default:
                 return;
@@ -261,13 +261,13 @@ public sealed class PigBossManager : PillBugBase
         // whenever the state is 1, 2 or 3.
         switch (currentState)
         {
-            case 1:
+            case STAGE_ONE:
                 PigBossStage1.DrawFromManager();
                 break;
-            case 2:
+            case STAGE_TWO:
                 PigBossStage2.DrawFromManager();
                 break;
-            case 3:
+            case STAGE_THREE:
                 PigBossStage3.DrawFromManager();
                 break;
         }

@@ -204,14 +204,14 @@ public class PigBossSubManager : PigBossBase
 	{
 		// Food is ignored while pre-dying, building segments, dying, in the camera intro or outro,
 		// or being removed.
-		if (this.currentState != 410 && this.currentState != 229 && this.currentState != 243 && this.currentState != 406 && this.currentState != 407 && this.currentState != 251)
+		if (this.currentState != STATE_PRE_DYING && this.currentState != STATE_SETUP_WAIT && this.currentState != STATE_DYING && this.currentState != STATE_CAMERA_START && this.currentState != STATE_CAMERA_END && this.currentState != STATE_DELETED)
 		{
 			if (foodWanted)
 			{
 				// Wanted food lowers subHealth. Once it drops below zero, the eating state ends
 				// the stage or starts dying when the meal finishes.
 				this.subHealth--;
-				this.SetState(223);
+				this.SetState(STATE_EAT);
 			}
 			else
 			{
@@ -223,7 +223,7 @@ public class PigBossSubManager : PigBossBase
 					this.subHealth = 4;
 				}
 				// State 408 holds breath for 1000 ms and then barfs in state 237.
-				this.SetState(408);
+				this.SetState(STATE_PRE_BARF);
 			}
 			// Both outcomes roll new wants and restart the flash and food grow-in.
 			this.SelectEatDesire();
@@ -402,14 +402,14 @@ public class PigBossSubManager : PigBossBase
 		this.CollOn(false);
 		switch (this.currentState)
 		{
-		case 409:
+		case STATE_SUPER_SHOT_ATTACK:
 			this.myHead.DoFaceSuperShot();
 			break;
-		case 307:
+		case STATE_DO_BOMBS:
 			this.bombTimer.reset();
 			this.bombThrowCount++;
 			break;
-		case 229:
+		case STATE_SETUP_WAIT:
 		{
 			this.bombThrowCount = 0;
 			this.bombWaitTimer.reset();
@@ -454,11 +454,11 @@ public class PigBossSubManager : PigBossBase
 			this.SelectEatDesire();
 			break;
 		}
-		case 0:
+		case STATE_IDLE:
 			this.myHead.SetFaceIdle();
 			this.flySpeed = PigBossSubManager.flySpeedMove;
 			break;
-		case 301:
+		case STATE_MOVE_LEFT:
 			this.SetCurrentDirection(-1);
 			this.flySpeed = PigBossSubManager.flySpeedMove;
 			this.vel.set(-1f, 0f);
@@ -473,7 +473,7 @@ public class PigBossSubManager : PigBossBase
 			this.bodySegments[0].SetState(this.currentState);
 			this.bodySegments[1].SetState(this.currentState);
 			break;
-		case 303:
+		case STATE_MOVE_RIGHT:
 			this.SetCurrentDirection(1);
 			this.flySpeed = PigBossSubManager.flySpeedMove;
 			this.vel.set(1f, 0f);
@@ -486,7 +486,7 @@ public class PigBossSubManager : PigBossBase
 			this.bodySegments[0].SetState(this.currentState);
 			this.bodySegments[1].SetState(this.currentState);
 			break;
-		case 302:
+		case STATE_MOVE_DOWN:
 			this.SetCurrentDirection(0);
 			this.flySpeed = PigBossSubManager.flySpeedMove;
 			this.vel.set(0f, 1f);
@@ -499,7 +499,7 @@ public class PigBossSubManager : PigBossBase
 			this.bodySegments[0].SetState(this.currentState);
 			this.bodySegments[1].SetState(this.currentState);
 			break;
-		case 304:
+		case STATE_MOVE_UP:
 			this.SetCurrentDirection(2);
 			this.flySpeed = PigBossSubManager.flySpeedMove;
 			this.vel.set(0f, -1f);
@@ -512,7 +512,7 @@ public class PigBossSubManager : PigBossBase
 			this.bodySegments[0].SetState(this.currentState);
 			this.bodySegments[1].SetState(this.currentState);
 			break;
-		case 305:
+		case STATE_RETURN_START:
 			// Each entry flips the direction of the vertical leg. The nested SetState moves the
 			// boss straight into 304 or 302, so 305 does not stay current after this call.
 			this.isReturning = !this.isReturning;
@@ -528,22 +528,22 @@ public class PigBossSubManager : PigBossBase
 				this.SetState(STATE_MOVE_DOWN);
 			}
 			break;
-		case 410:
+		case STATE_PRE_DYING:
 			this.myHead.SetFacePreDying();
 			PigGameBase.camera2D.CameraShake(250f, 20f);
 			break;
-		case 243:
+		case STATE_DYING:
 			this.myHead.SetFaceDying();
 			ExplosionBig.LaunchObj(this, this.pos);
 			PigGameBase.camera2D.CameraShake(250f, 20f);
 			PigGameObj.PlaySoundRand(MidGame.BIG_EXPLODE_SOUND1, 2, 1f);
 			break;
-		case 408:
+		case STATE_PRE_BARF:
 			this.myHead.SetFaceHoldBreath();
 			this.scaleBeforeReset = this.bodySegments[1].scale.x;
 			this.PlaySoundInRangeRandFull(MidGame.BOSS_PIG_PRE_BARF_SOUND1, 2, 1500f, 300f);
 			break;
-		case 237:
+		case STATE_BARFING_BIG:
 			MidGame.staticMidGame.SetWaitFrames(MidGame.bossDamageWaitFrames);
 			this.myHead.SetFaceBarf();
 			this.scaleBeforeReset = this.bodySegments[1].scale.x;
@@ -556,7 +556,7 @@ public class PigBossSubManager : PigBossBase
 				this.fatAfterBarf = 0f;
 			}
 			break;
-		case 223:
+		case STATE_EAT:
 			this.fatBeforeEat = this.myBody.GetFat();
 			// Each meal adds exactly one unit of fat, eased in over eatingTime in Update.
 			this.fatAfterEat = this.myBody.GetFat() + 1f;
@@ -732,7 +732,7 @@ public class PigBossSubManager : PigBossBase
 				}
 			}
 			// Food grows in only outside eating and barfing, rising linearly to 2 over 500 ms.
-			if (this.currentState != 223 && this.currentState != 237 && this.foodScale != 2f)
+			if (this.currentState != STATE_EAT && this.currentState != STATE_BARFING_BIG && this.foodScale != 2f)
 			{
 				this.foodGrowTimer.update(step);
 				if (!this.foodGrowTimer.isReady())
@@ -782,10 +782,10 @@ public class PigBossSubManager : PigBossBase
 			this.FocusOnBoss();
 			switch (this.currentState)
 			{
-			case 0:
+			case STATE_IDLE:
 				this.SetState(STATE_MOVE_LEFT);
 				break;
-			case 301:
+			case STATE_MOVE_LEFT:
 				this.UpdateTalking(frameTime);
 				this.moveTimer.update(step);
 				if (this.moveTimer.isReady())
@@ -806,7 +806,7 @@ public class PigBossSubManager : PigBossBase
 					// move is still allowed.
 					if (this.myHead.ReadyForSuperShot())
 					{
-						this.SetState(409);
+						this.SetState(STATE_SUPER_SHOT_ATTACK);
 					}
 					else if (this.shootsBombs && this.bombTimer.isReady())
 					{
@@ -823,13 +823,13 @@ public class PigBossSubManager : PigBossBase
 					this.SetState(STATE_PICK_MOVE);
 				}
 				break;
-			case 409:
+			case STATE_SUPER_SHOT_ATTACK:
 				if (this.myHead.SuperShotDone())
 				{
-					this.SetState(0);
+					this.SetState(STATE_IDLE);
 				}
 				break;
-			case 303:
+			case STATE_MOVE_RIGHT:
 				this.UpdateTalking(frameTime);
 				this.moveTimer.update(step);
 				if (this.moveTimer.isReady())
@@ -846,7 +846,7 @@ public class PigBossSubManager : PigBossBase
 				{
 					if (this.myHead.ReadyForSuperShot())
 					{
-						this.SetState(409);
+						this.SetState(STATE_SUPER_SHOT_ATTACK);
 					}
 					else if (this.shootsBombs && this.bombTimer.isReady())
 					{
@@ -863,7 +863,7 @@ public class PigBossSubManager : PigBossBase
 					this.SetState(STATE_PICK_MOVE);
 				}
 				break;
-			case 307:
+			case STATE_DO_BOMBS:
 				// State 307 was counted as a throw on entry. One bomb leaves after 500 ms.
 				if (this.currentStateTime > 500f)
 				{
@@ -871,7 +871,7 @@ public class PigBossSubManager : PigBossBase
 					this.SetState(STATE_PICK_MOVE);
 				}
 				break;
-			case 306:
+			case STATE_PICK_MOVE:
 				if (this.shootsBombs && this.bombTimer.isReady())
 				{
 					this.SetState(STATE_DO_BOMBS);
@@ -885,7 +885,7 @@ public class PigBossSubManager : PigBossBase
 					this.SetState(STATE_MOVE_DOWN);
 				}
 				break;
-			case 302:
+			case STATE_MOVE_DOWN:
 				this.moveTimer.update(step);
 				if (this.moveTimer.isReady())
 				{
@@ -941,7 +941,7 @@ public class PigBossSubManager : PigBossBase
 					}
 				}
 				break;
-			case 304:
+			case STATE_MOVE_UP:
 				this.moveTimer.update(step);
 				if (this.moveTimer.isReady())
 				{
@@ -994,7 +994,7 @@ public class PigBossSubManager : PigBossBase
 					}
 				}
 				break;
-			case 305:
+			case STATE_RETURN_START:
 				if (this.currentStateTime < this.moveTimeReturn)
 				{
 					// The glide back runs 2000 ms from the position saved on entry. After that the
@@ -1005,18 +1005,18 @@ public class PigBossSubManager : PigBossBase
 				else
 				{
 					this.pos.set(this.startPos);
-					this.bodySegments[0].SetState(0);
-					this.bodySegments[1].SetState(0);
+					this.bodySegments[0].SetState(STATE_IDLE);
+					this.bodySegments[1].SetState(STATE_IDLE);
 					if (this.currentStateTime > this.moveTime)
 					{
-						this.SetState(0);
+						this.SetState(STATE_IDLE);
 						// This is cleared after SetState(0). The idle entry does not set a
 						// direction, so this line is what resets the history.
 						this.lastDirection = 0;
 					}
 				}
 				break;
-			case 408:
+			case STATE_PRE_BARF:
 			{
 				this.lv.update(step);
 				if (this.lv.isReady())
@@ -1029,11 +1029,11 @@ public class PigBossSubManager : PigBossBase
 				float holdTime = 1000f;
 				if (this.currentStateTime >= holdTime)
 				{
-					this.SetState(237);
+					this.SetState(STATE_BARFING_BIG);
 				}
 				break;
 			}
-			case 237:
+			case STATE_BARFING_BIG:
 			{
 				this.lv.update(step);
 				if (this.lv.isReady())
@@ -1059,7 +1059,7 @@ public class PigBossSubManager : PigBossBase
 				if (this.currentStateTime > this.barfingBigTime)
 				{
 					this.myBody.SetFat(this.fatAfterBarf);
-					this.SetState(0);
+					this.SetState(STATE_IDLE);
 					this.bodySegments[1].scale.set(2f);
 					this.scaleBeforeReset = 2f;
 					// New wants are rolled after each barf, restarting the food grow-in.
@@ -1067,7 +1067,7 @@ public class PigBossSubManager : PigBossBase
 				}
 				break;
 			}
-			case 406:
+			case STATE_CAMERA_START:
 			{
 				MidGame.mouseDrawCursorReset = false;
 				// The camera glides from cameraStartPos to the boss over 800 ms. It then passes
@@ -1078,11 +1078,11 @@ public class PigBossSubManager : PigBossBase
 				PigGameBase.camera2D.FollowPos(this.cameraPos, MidGame.CurrentLevel().levelExtentsMin, MidGame.CurrentLevel().levelExtentsMax);
 				if (this.currentStateTime > PigBossSubManager.cameraStartPauseTime)
 				{
-					this.SetState(241);
+					this.SetState(STATE_ATTACK_STAGE_CHANGE_PRE);
 				}
 				break;
 			}
-			case 241:
+			case STATE_ATTACK_STAGE_CHANGE_PRE:
 				this.lv.update(step);
 				if (this.lv.isReady())
 				{
@@ -1091,10 +1091,10 @@ public class PigBossSubManager : PigBossBase
 				}
 				if (this.currentStateTime > 1000f)
 				{
-					this.SetState(242);
+					this.SetState(STATE_ATTACK_STAGE_CHANGE);
 				}
 				break;
-			case 242:
+			case STATE_ATTACK_STAGE_CHANGE:
 			{
 				float shakeTime = 100f;
 				this.lv.update(step);
@@ -1109,20 +1109,20 @@ public class PigBossSubManager : PigBossBase
 				}
 				if (this.currentStateTime > shakeTime)
 				{
-					this.SetState(407);
+					this.SetState(STATE_CAMERA_END);
 				}
 				break;
 			}
-			case 407:
+			case STATE_CAMERA_END:
 				MidGame.mouseDrawCursorReset = false;
 				if (this.currentStateTime > PigBossSubManager.cameraEndPauseTime)
 				{
 					MidGame.CurrentPlayer().EndCameraWait();
 					MidGame.staticMidGame.SetPlayerInvincibility(700f);
-					this.SetState(0);
+					this.SetState(STATE_IDLE);
 				}
 				break;
-			case 223:
+			case STATE_EAT:
 			{
 				float fatNow = UnityEngine.Mathf.Lerp(this.fatBeforeEat, this.fatAfterEat, this.currentStateTime / this.eatingTime);
 				this.myBody.SetFat(fatNow);
@@ -1142,17 +1142,17 @@ public class PigBossSubManager : PigBossBase
 						return;
 					}
 					this.myBody.SetFat(this.fatAfterEat);
-					this.SetState(0);
+					this.SetState(STATE_IDLE);
 				}
 				break;
 			}
-			case 201:
+			case STATE_PLAYER_HIT:
 				if (this.currentStateTime > 4000f)
 				{
-					this.SetState(0);
+					this.SetState(STATE_IDLE);
 				}
 				break;
-			case 251:
+			case STATE_DELETED:
 				if (this.currentStateTime > 1000f)
 				{
 					this.pBManager.SetDeleted();
@@ -1160,20 +1160,20 @@ public class PigBossSubManager : PigBossBase
 					return;
 				}
 				break;
-			case 410:
+			case STATE_PRE_DYING:
 				if (this.currentStateTime > PigBossSubManager.preDyingTime)
 				{
-					this.SetState(243);
+					this.SetState(STATE_DYING);
 				}
 				break;
-			case 243:
+			case STATE_DYING:
 				this.DoDyingExplosions(step);
 				if (this.currentStateTime > PigBossSubManager.dyingTime)
 				{
 					// Death is reported once after 5000 ms of explosions. State 251 then deletes
 					// the manager and this object after 1000 ms.
 					MidGame.staticMidGame.BossIsDead();
-					this.SetState(251);
+					this.SetState(STATE_DELETED);
 				}
 				break;
 			}
@@ -1184,9 +1184,9 @@ public class PigBossSubManager : PigBossBase
 	private void StartDying()
 	{
 		// This guard stops a second death sequence and a second big decal.
-		if (this.currentState != 410 && this.currentState != 243 && !this.deleted)
+		if (this.currentState != STATE_PRE_DYING && this.currentState != STATE_DYING && !this.deleted)
 		{
-			this.SetState(410);
+			this.SetState(STATE_PRE_DYING);
 			this.MakeBarfDecalBig();
 		}
 	}
@@ -1203,7 +1203,7 @@ public class PigBossSubManager : PigBossBase
 
 	public override void DrawFromManager()
 	{
-		if (!this.drawComplete && this.currentState != 251)
+		if (!this.drawComplete && this.currentState != STATE_DELETED)
 		{
 			// Segments draw from the last to the head, with all shadows first, so the head and its
 			// shadow end up on top of the body.

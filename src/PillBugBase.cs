@@ -307,7 +307,7 @@ public class PillBugBase : BallObj
                 currentState == PillBugBase.STATE_IDLE_LEFT ||
                 currentState == PillBugBase.STATE_IDLE_UP ||
                 currentState == PillBugBase.STATE_IDLE_DOWN ||
-                currentState == 0 ||
+                currentState == STATE_IDLE ||
                 currentState == STATE_INIT
                )
             {
@@ -1414,7 +1414,7 @@ public class PillBugBase : BallObj
         bool cleanState = IsBarfedOn();
         if (cleanState)
         {
-            SetState(0);
+            SetState(STATE_IDLE);
         }
 
         return cleanState;

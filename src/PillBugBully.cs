@@ -40,9 +40,7 @@ public sealed class PillBugBully : PillBugBase
 	private const int ANIMS_MAX = 15;
 
 	/// <summary>
-	/// The state numbers 213 to 219 continue on from the base class's states. The code compares
-	/// against the raw literals, so renumbering a constant here changes nothing unless every
-	/// literal is updated too.
+	/// The state numbers 213 to 219 continue on from the base class's states.
 	/// </summary>
 	private const int STATE_PUNCHING = 213;
 
@@ -384,7 +382,7 @@ public sealed class PillBugBully : PillBugBase
 			{
 				this.angle += 360f;
 			}
-			this.SetState(0);
+			this.SetState(BallObj.STATE_IDLE);
 		}
 		else
 		{
@@ -445,12 +443,12 @@ public sealed class PillBugBully : PillBugBase
 		{
 			if (damageInfo.HasDamage(120))
 			{
-				this.SetState(209);
+				this.SetState(PillBugBase.STATE_STUNNED);
 			}
-			else if (damageInfo.HasDamage(2) && this.currentState != 215 && this.currentState != 214 && this.currentState != 219 && this.currentState != 217)
+			else if (damageInfo.HasDamage(2) && this.currentState != PillBugBully.STATE_DRUNK && this.currentState != PillBugBully.STATE_DRINKING && this.currentState != PillBugBully.STATE_DRINKING_BARF && this.currentState != PillBugBully.STATE_BOWLING)
 			{
 				this.targetObj = damageInfo.damager;
-				this.SetState(213);
+				this.SetState(PillBugBully.STATE_PUNCHING);
 			}
 			return true;
 		}
@@ -499,9 +497,9 @@ public sealed class PillBugBully : PillBugBase
 						this.normalVec.normalize();
 						this.normalVec.multiply(-(this.wallHitSpeedBounce + (float)CalnoLioBase.Rand.NextDouble() * this.wallHitSpeedBounce));
 						player.externalVel.@add(this.normalVec);
-						if (this.currentState != 214 && this.currentState != 219 && this.currentState != 215 && this.currentState != 228 && this.currentState != 209 && this.currentState != 217)
+						if (this.currentState != PillBugBully.STATE_DRINKING && this.currentState != PillBugBully.STATE_DRINKING_BARF && this.currentState != PillBugBully.STATE_DRUNK && this.currentState != PillBugBase.STATE_KNOCKED_UP && this.currentState != PillBugBase.STATE_STUNNED && this.currentState != PillBugBully.STATE_BOWLING)
 						{
-							this.SetState(213);
+							this.SetState(PillBugBully.STATE_PUNCHING);
 						}
 					}
 				}
@@ -519,31 +517,31 @@ public sealed class PillBugBully : PillBugBase
 	{
 		if (otherBallObj.specialAttribute == 29)
 		{
-			if (this.currentState != 214 && this.currentState != 215 && this.currentState != 219 && this.currentState != 218)
+			if (this.currentState != PillBugBully.STATE_DRINKING && this.currentState != PillBugBully.STATE_DRUNK && this.currentState != PillBugBully.STATE_DRINKING_BARF && this.currentState != PillBugBully.STATE_BARF_CONVERT)
 			{
 				if (otherBallObj.IsBarfedOn())
 				{
-					this.SetState(219);
+					this.SetState(PillBugBully.STATE_DRINKING_BARF);
 				}
 				else
 				{
-					this.SetState(214);
+					this.SetState(PillBugBully.STATE_DRINKING);
 				}
 				((BeerBall)otherBallObj).SetToDying();
 			}
 		}
-		else if (otherBallObj.specialAttribute == 32 && this.currentState == 0)
+		else if (otherBallObj.specialAttribute == 32 && this.currentState == BallObj.STATE_IDLE)
 		{
-			this.SetState(213);
+			this.SetState(PillBugBully.STATE_PUNCHING);
 		}
-		else if (otherBallObj.specialAttribute == 44 && this.currentState == 0)
+		else if (otherBallObj.specialAttribute == 44 && this.currentState == BallObj.STATE_IDLE)
 		{
 			if (otherBallObj.eaterPlayer != null)
 			{
 				otherBallObj.DisconnectCapturedBall();
 			}
 			this.GetClosestPin();
-			this.SetState(217);
+			this.SetState(PillBugBully.STATE_BOWLING);
 			otherBallObj.SetDeleted();
 		}
 		else
@@ -560,7 +558,7 @@ public sealed class PillBugBully : PillBugBase
 	{
 		if (otherPillbug != null && otherPillbug.classType == 82)
 		{
-			this.SetState(217);
+			this.SetState(PillBugBully.STATE_BOWLING);
 			PillBugBase.FlashEffects(otherPillbug.pos);
 			otherPillbug.SetDeleted();
 		}
@@ -582,7 +580,7 @@ public sealed class PillBugBully : PillBugBase
 		}
 		// This runs even after the branches above. The bully is replaced by an on-foot bug that is
 		// spat out, then deleted.
-		if (otherPillbug is PillBugBallerina && otherPillbug.currentState == 13)
+		if (otherPillbug is PillBugBallerina && otherPillbug.currentState == PillBugBallerina.STATE_SPINNING)
 		{
 			PillBugOnFoot pillBugOnFoot = PillBugOnFoot.LaunchObj(this.pos);
 			if (pillBugOnFoot != null)
@@ -630,7 +628,7 @@ public sealed class PillBugBully : PillBugBase
 		if (pillBugOnFoot != null)
 		{
 			pillBugOnFoot.SetSickCountMax();
-			pillBugOnFoot.SetState(230);
+			pillBugOnFoot.SetState(PillBugBase.STATE_TRAUMATIZED);
 			if (this.scale.x < 0f)
 			{
 				pillBugOnFoot.scale.x = -pillBugOnFoot.scale.x;
@@ -701,7 +699,7 @@ public sealed class PillBugBully : PillBugBase
 		this.targetObj = null;
 		this.hasBall = false;
 		base.SetDeleted();
-		this.SetState(251);
+		this.SetState(PillBugBase.STATE_DELETED);
 	}
 
 	/// <summary>
@@ -828,7 +826,7 @@ public sealed class PillBugBully : PillBugBase
 	{
 		if (this.currentState != newState)
 		{
-			if (this.currentState == 215)
+			if (this.currentState == PillBugBully.STATE_DRUNK)
 			{
 				if (this.loopSoundId != 0L)
 				{
@@ -836,23 +834,23 @@ public sealed class PillBugBully : PillBugBase
 					this.loopSoundId = 0L;
 				}
 			}
-			else if (this.currentState == 228)
+			else if (this.currentState == PillBugBase.STATE_KNOCKED_UP)
 			{
 				this.kl = 0f;
 				this.Scale(PillBugBully.defaultScale);
 				this.CollOn(true);
 			}
-			else if (this.currentState == 217 && newState != 0)
+			else if (this.currentState == PillBugBully.STATE_BOWLING && newState != BallObj.STATE_IDLE)
 			{
 				this.DropBowlingBall();
 			}
 			base.SetState(newState);
 			switch (this.currentState)
 			{
-			case 218:
+			case PillBugBully.STATE_BARF_CONVERT:
 				this.CollOn(false);
 				break;
-			case 0:
+			case BallObj.STATE_IDLE:
 			{
 				this.targetObj = null;
 				this.PlayAnim(PillBugBully.ANIMS_IDLE, this.playSpeed);
@@ -861,7 +859,7 @@ public sealed class PillBugBully : PillBugBase
 				this.currentStateTime = idlePhaseMax * (float)CalnoLioBase.Rand.NextDouble();
 				break;
 			}
-			case 209:
+			case PillBugBase.STATE_STUNNED:
 				PillBugBase.FlashEffects(this.pos);
 				this.DustCircleHit();
 				if (this.OnScreen())
@@ -871,32 +869,32 @@ public sealed class PillBugBully : PillBugBase
 				this.PlayAnim(PillBugBully.ANIMS_STUNNED, this.playSpeed);
 				this.angle = 0f;
 				break;
-			case 213:
+			case PillBugBully.STATE_PUNCHING:
 				PigGameObj.PlaySound(MidGame.BULLY_PUNCH_SOUND);
 				this.PlayAnim(PillBugBully.ANIMS_PUNCH_REARING, this.playSpeed);
 				this.armAngle = 0f;
 				this.armAngleSpeed = -0.5f;
 				break;
-			case 214:
+			case PillBugBully.STATE_DRINKING:
 			{
 				float volumeFromCamera = this.GetVolumeFromCamera(this.soundMaxDist, this.soundFullVolume);
 				PigGameObj.PlaySound(MidGame.BULLY_DRINK_SOUND, volumeFromCamera);
 				this.PlayAnim(PillBugBully.ANIMS_DRINKING, this.playSpeed);
 				break;
 			}
-			case 215:
+			case PillBugBully.STATE_DRUNK:
 				this.PlayAnim(PillBugBully.ANIMS_DRUNK, this.playSpeed);
 				break;
-			case 216:
+			case PillBugBully.STATE_THROWING:
 				this.throwTimer.reset();
 				this.throwSet = true;
 				this.PlayAnim(PillBugBully.ANIMS_THROWING_REARING, this.playSpeed);
 				break;
-			case 217:
+			case PillBugBully.STATE_BOWLING:
 				this.hasBall = true;
 				this.PlayAnim(PillBugBully.ANIMS_BOWLING_START, this.playSpeed);
 				break;
-			case 219:
+			case PillBugBully.STATE_DRINKING_BARF:
 			{
 				float volumeFromCamera = this.GetVolumeFromCamera(this.soundMaxDist, this.soundFullVolume);
 				PigGameObj.PlaySound(MidGame.BULLY_DRINK_SOUND, volumeFromCamera);
@@ -905,7 +903,7 @@ public sealed class PillBugBully : PillBugBase
 			}
 			// Knocked up: this launches the height kl upward at jumpSpeedZStart and turns
 			// collision off until the landing stun.
-			case 228:
+			case PillBugBase.STATE_KNOCKED_UP:
 				this.vel.@set(0f);
 				this.kj = BallObj.jumpSpeedZStart;
 				if (this.kl < 0f)
@@ -947,7 +945,7 @@ public sealed class PillBugBully : PillBugBase
 		{
 			switch (this.currentState)
 			{
-			case 0:
+			case BallObj.STATE_IDLE:
 				this.BeerGrabCheck(frameTime);
 				this.TurnToSeePlayer();
 				this.nextShotTimer.update(step);
@@ -956,18 +954,18 @@ public sealed class PillBugBully : PillBugBase
 					this.nextShotTimer.reset();
 					if (this.CheckToAttack() && this.throwsDarts)
 					{
-						this.SetState(216);
+						this.SetState(PillBugBully.STATE_THROWING);
 					}
 				}
 				break;
-			case 209:
+			case PillBugBase.STATE_STUNNED:
 				// For the first stunnedTime - 1000 = 1000 ms the stun updates. The last second is
 				// spent waiting, and the bully returns to idle after 2000 ms.
 				if (this.currentStateTime >= this.stunnedTime - 1000f)
 				{
 					if (this.currentStateTime > this.stunnedTime)
 					{
-						this.SetState(0);
+						this.SetState(BallObj.STATE_IDLE);
 					}
 				}
 				else
@@ -975,7 +973,7 @@ public sealed class PillBugBully : PillBugBase
 					this.UpdateStunned(step);
 				}
 				break;
-			case 213:
+			case PillBugBully.STATE_PUNCHING:
 				// The arm rotates in the opposite direction when the sprite is mirrored, so the
 				// swing looks the same either way.
 				if (this.scale.x > 0f)
@@ -1009,10 +1007,10 @@ public sealed class PillBugBully : PillBugBase
 				}
 				else if (this.currentStateTime >= PillBugBully.punchTimeTotal)
 				{
-					this.SetState(0);
+					this.SetState(BallObj.STATE_IDLE);
 				}
 				break;
-			case 214:
+			case PillBugBully.STATE_DRINKING:
 				// Foam effects only appear above the SOME particle setting. The barf drink below
 				// uses the lower LEAST threshold.
 				if (MidGame.particleOption > MidGame.PARTICLE_OPTION_SOME)
@@ -1038,14 +1036,14 @@ public sealed class PillBugBully : PillBugBase
 				}
 				if (this.currentStateTime > this.drinkingTime)
 				{
-					this.SetState(215);
+					this.SetState(PillBugBully.STATE_DRUNK);
 				}
 				break;
-			case 215:
+			case PillBugBully.STATE_DRUNK:
 				this.BeerGrabCheck(frameTime);
 				if (this.currentStateTime > this.drunkTime)
 				{
-					this.SetState(0);
+					this.SetState(BallObj.STATE_IDLE);
 				}
 				else
 				{
@@ -1053,7 +1051,7 @@ public sealed class PillBugBully : PillBugBase
 					this.UpdateBurpBubbles(step);
 				}
 				break;
-			case 216:
+			case PillBugBully.STATE_THROWING:
 				this.TurnToSeePlayer();
 				this.throwTimer.update(step);
 				// The first time the timer becomes ready, the dart is thrown and the timer
@@ -1068,17 +1066,17 @@ public sealed class PillBugBully : PillBugBase
 				}
 				else if (this.throwTimer.isReady() && !this.throwSet)
 				{
-					this.SetState(0);
+					this.SetState(BallObj.STATE_IDLE);
 				}
 				break;
-			case 217:
+			case PillBugBully.STATE_BOWLING:
 				if (this.targetObj == null || !this.targetObj.CollOn())
 				{
 					this.GetClosestPin();
 				}
 				if (this.currentStateTime >= PillBugBully.bowlingTotalTime)
 				{
-					this.SetState(0);
+					this.SetState(BallObj.STATE_IDLE);
 				}
 				else if (this.currentStateTime >= PillBugBully.bowlingTime && this.hasBall)
 				{
@@ -1090,7 +1088,7 @@ public sealed class PillBugBully : PillBugBase
 					this.PlayAnim(PillBugBully.ANIMS_BOWLING_STEP, this.playSpeed);
 				}
 				break;
-			case 228:
+			case PillBugBase.STATE_KNOCKED_UP:
 				this.UpdateStunned(step);
 				// The angle falls as the state time grows. For example, at 1000 ms the angle is
 				// 270 degrees, and at 2000 ms it is 135 degrees.
@@ -1103,15 +1101,15 @@ public sealed class PillBugBully : PillBugBase
 				if (this.kl < 0f)
 				{
 					this.kl = 0f;
-					this.SetState(209);
+					this.SetState(PillBugBase.STATE_STUNNED);
 				}
 				break;
-			case 218:
+			case PillBugBully.STATE_BARF_CONVERT:
 				// Returns early because the bully has been deleted and no collision rect should be
 				// rebuilt.
 				this.DrankBarf();
 				return;
-			case 219:
+			case PillBugBully.STATE_DRINKING_BARF:
 				if (MidGame.particleOption > MidGame.PARTICLE_OPTION_LEAST)
 				{
 					FxInfoPack.staticPack.Clear();
@@ -1135,7 +1133,7 @@ public sealed class PillBugBully : PillBugBase
 				}
 				if (this.currentStateTime > this.drinkingTime)
 				{
-					this.SetState(218);
+					this.SetState(PillBugBully.STATE_BARF_CONVERT);
 				}
 				break;
 			}
@@ -1195,7 +1193,7 @@ public sealed class PillBugBully : PillBugBase
 			}
 			if (pigGameObj is BallObj)
 			{
-				if (pigGameObj is DartBall && pigGameObj.currentState == 8)
+				if (pigGameObj is DartBall && pigGameObj.currentState == BallObj.STATE_JUMPING)
 				{
 					return false;
 				}
@@ -1268,31 +1266,31 @@ public sealed class PillBugBully : PillBugBase
 		PigGameBase.fontDrawer.Append(" ");
 		switch (this.currentState)
 		{
-		case 0:
+		case BallObj.STATE_IDLE:
 			PigGameBase.fontDrawer.Append("STATE_IDLE");
 			break;
-		case 201:
+		case PillBugBase.STATE_PLAYER_HIT:
 			PigGameBase.fontDrawer.Append("STATE_PLAYER_HIT");
 			break;
-		case 209:
+		case PillBugBase.STATE_STUNNED:
 			PigGameBase.fontDrawer.Append("STATE_STUNNED");
 			break;
-		case 210:
+		case PillBugBase.STATE_ATTACK_WAIT:
 			PigGameBase.fontDrawer.Append("STATE_ATTACK_WAIT");
 			break;
-		case 213:
+		case PillBugBully.STATE_PUNCHING:
 			PigGameBase.fontDrawer.Append("STATE_PUNCHING");
 			break;
-		case 214:
+		case PillBugBully.STATE_DRINKING:
 			PigGameBase.fontDrawer.Append("STATE_DRINKING");
 			break;
-		case 215:
+		case PillBugBully.STATE_DRUNK:
 			PigGameBase.fontDrawer.Append("STATE_DRUNK");
 			break;
-		case 219:
+		case PillBugBully.STATE_DRINKING_BARF:
 			PigGameBase.fontDrawer.Append("STATE_DRINKING_BARF");
 			break;
-		case 228:
+		case PillBugBase.STATE_KNOCKED_UP:
 			PigGameBase.fontDrawer.Append("STATE_KNOCKED_UP");
 			break;
 		}
@@ -1354,7 +1352,7 @@ public sealed class PillBugBully : PillBugBase
 		if (!this.drawComplete)
 		{
 			// While knocked up, drawing is offset by the height kl so the bully appears to rise.
-			if (this.currentState == 228)
+			if (this.currentState == PillBugBase.STATE_KNOCKED_UP)
 			{
 				PigGameObj.PrepScrapDrawVecsCamera(this.pos, this.kl, this.scale, this.kl);
 				this.currentAnim.Draw(PigGameObj.scrapDrawVec1, this.angle, this.origin, PigGameObj.scrapDrawVec2, this.color);
@@ -1365,7 +1363,7 @@ public sealed class PillBugBully : PillBugBase
 			}
 			// While punching, the separate arm is drawn at a frame-specific offset, mirrored with
 			// the body's scale.
-			if (this.currentState == 213)
+			if (this.currentState == PillBugBully.STATE_PUNCHING)
 			{
 				if (this.currentAnim.AnimIndex() == PillBugBully.ANIMS_PUNCH_REARING)
 				{
