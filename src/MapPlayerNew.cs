@@ -132,21 +132,21 @@ public sealed class MapPlayerNew : Player
 		
 		// Pending rewards are shown one per idle frame in a fixed order (pearls, then yellow
 		// balls, then powerups). Each return skips the save below until nothing is pending.
-		if (this.subState == 0)
+		if (this.subState == STATE_NONE)
 		{
 			if (MidGame.playerProgress.PendingPearls () == true)
 			{
-				this.SetSubState (6);
+				this.SetSubState (STATE_UPDATE_HUD_PEARLS);
 				return;
 			}
 			if (MidGame.playerProgress.PendingYellowBalls () == true)
 			{
-				this.SetSubState (7);
+				this.SetSubState (STATE_UPDATE_HUD_YELLOW_BALLS);
 				return;
 			}
 			if (MidGame.playerProgress.PendingPowerups () == true)
 			{
-				this.SetSubState (8);
+				this.SetSubState (STATE_UPDATE_HUD_POWERUPS);
 				return;
 			}
 		}
@@ -285,7 +285,7 @@ public sealed class MapPlayerNew : Player
 	
 		// Velocity and state are reset so a loaded player starts at rest.
 		this.mainVel.set (0.0f);
-		this.SetState (0);
+		this.SetState (STATE_IDLE);
 		
 		return;
 	}

@@ -283,17 +283,17 @@ public class MenuCharTalkBasic : MenuCharacterTalkBase
          base.SetCharState(newState);
         switch (charState)
         {
-            case 0:
+            case CHAR_STATE_START:
                 SetupStartButtons();
                 break;
-            case 1:
+            case CHAR_STATE_TALK:
                 SetupTalkButtons();
                 PigGameObj.PlaySound(startRightSoundIndex);
                 break;
-            case 2:
+            case CHAR_STATE_PLAY:
                 SetupPlayButtons(0, -100);
                 break;
-            case 5:
+            case CHAR_STATE_UNLOCK:
                 SetupUnlockButtons(0, -100);
                 break;
         }
@@ -311,12 +311,12 @@ public class MenuCharTalkBasic : MenuCharacterTalkBase
     {
         talkState = newTalkState;
         talkSubState = newTalkSubState;
-        SetCharState(1);
+        SetCharState(CHAR_STATE_TALK);
     }
 
     public void SetToPlay()
     {
-        SetCharState(2);
+        SetCharState(CHAR_STATE_PLAY);
     }
 
     public override void resetMenu()
@@ -423,7 +423,7 @@ public class MenuCharTalkBasic : MenuCharacterTalkBase
             {
                 pillbugsMovieState = 249;
 
-                if (charState == 4)
+                if (charState == CHAR_STATE_LEVEL)
                 {
                     PigGameBase.fontDrawer.Clear();
                     PigGameBase.fontDrawer.AppendLocal("Select World");
@@ -436,7 +436,7 @@ public class MenuCharTalkBasic : MenuCharacterTalkBase
                         PigGameButton.solnoro_Red, PigGameButton.solnoro_Green, PigGameButton.solnoro_Blue,
                         2, charTalkShadow);
                 }
-                if (charState == 1 && activeExchange != null)
+                if (charState == CHAR_STATE_TALK && activeExchange != null)
                 {
                     if (rightHeadDraw)
                     {
@@ -543,7 +543,7 @@ public class MenuCharTalkBasic : MenuCharacterTalkBase
         switch (index)
         {
             case (START_BUTTON):
-                SetCharState(1);
+                SetCharState(CHAR_STATE_TALK);
                 didTalking = true;
                 break;
             case (PLAY_BUTTON):

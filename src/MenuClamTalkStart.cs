@@ -384,17 +384,17 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
         base.SetCharState(newState);
         switch (charState)
         {
-            case 0:
+            case CHAR_STATE_START:
             SetupStartButtons();
             break;
-            case 1:
+            case CHAR_STATE_TALK:
             SetupTalkButtons();
             PigGameObj.PlaySoundRand(MidGame.CLAM_TALK1_SOUND, 3);
             break;
-            case 2:
+            case CHAR_STATE_PLAY:
             SetupPlayButtons(0, -100);
             break;
-            case 4:
+            case CHAR_STATE_LEVEL:
             SetupLevelButtons(0, 0);
             break;
         }
@@ -417,7 +417,7 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
             MapTouchObj mto = MidGame.staticMidGame.mapPlayerNew.lastTouchObj;
             if (MidGame.staticMidGame.LevelNodePearlWon(mto.levelNodeNames[0]))
             {
-                SetCharState(4);
+                SetCharState(CHAR_STATE_LEVEL);
             }
             else
             {
@@ -426,17 +426,17 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
             }
             // Runs even after StartPlayLevel, so the level list is the state whenever this menu
             // shows again.
-            SetCharState(4);
+            SetCharState(CHAR_STATE_LEVEL);
         }
         else
         {
-            SetCharState(1);
+            SetCharState(CHAR_STATE_TALK);
         }
     }
 
     public void SetToPlay()
     {
-        SetCharState(2);
+        SetCharState(CHAR_STATE_PLAY);
     }
 
     public override void resetMenu()
@@ -484,7 +484,7 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
 
             // The heads only animate in the talk state, but the box keeps updating while any
             // exchange is set.
-            if ((charState == 1) && (activeExchange != null))
+            if ((charState == CHAR_STATE_TALK) && (activeExchange != null))
             {
                 clamHead.Update(frameTime);
                 bowHead.Update(frameTime);
@@ -518,7 +518,7 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
     {
         base.MenuDraw();
 
-        if (charState == 4)
+        if (charState == CHAR_STATE_LEVEL)
         {
             MapTouchObj mto = MidGame.staticMidGame.mapPlayerNew.lastTouchObj;
             bool pearlWon = false;
@@ -562,7 +562,7 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
                 }
             }
         }
-        if ((charState == 1) && (activeExchange != null))
+        if ((charState == CHAR_STATE_TALK) && (activeExchange != null))
         {
             clamHead.Draw();
             bowHead.Draw();
@@ -648,17 +648,17 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
                 case BACK_BUTTON:
                 // From the dialogue Back closes the menu entirely; from start or play it goes to
                 // the level list, or straight into level 0 if no pearl is won.
-                if (charState == 1)
+                if (charState == CHAR_STATE_TALK)
                 {
                     MidGame.mapHudObj.DeactivateTalkMenu(this);
                     MidGame.staticMidGame.setCurrentMenu(null);
                 }
-                else if (charState == 0 || charState == 2)
+                else if (charState == CHAR_STATE_START || charState == CHAR_STATE_PLAY)
                 {
                     MapTouchObj backTouchObj = MidGame.staticMidGame.mapPlayerNew.lastTouchObj;
                     if (MidGame.staticMidGame.LevelNodePearlWon(backTouchObj.levelNodeNames[0]))
                     {
-                        SetCharState(4);
+                        SetCharState(CHAR_STATE_LEVEL);
                     }
                     else
                     {
@@ -692,7 +692,7 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
             switch (funcNum)
             {
                 case START_BUTTON:
-                SetCharState(1);
+                SetCharState(CHAR_STATE_TALK);
                 break;
                 case NEXT_BUTTON:
                 charStateTime = 0; //don't time out this or the exchanges will move on by themselves
@@ -712,7 +712,7 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
                             activeExchange = null;
                             if (MidGame.staticMidGame.LevelNodePearlWon(mto.levelNodeNames[0]))
                             {
-                                SetCharState(4);
+                                SetCharState(CHAR_STATE_LEVEL);
                             }
                             else
                             {
@@ -755,12 +755,12 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
                 SetCallButtonRetained(funcNum);
                 break;
                 case SKIP_BUTTON:
-                if (charState == 0 || charState == 1 || charState == 2)
+                if (charState == CHAR_STATE_START || charState == CHAR_STATE_TALK || charState == CHAR_STATE_PLAY)
                 {
                     MapTouchObj mto = MidGame.staticMidGame.mapPlayerNew.lastTouchObj;
                     if (MidGame.staticMidGame.LevelNodePearlWon(mto.levelNodeNames[0]))
                     {
-                        SetCharState(4);
+                        SetCharState(CHAR_STATE_LEVEL);
                     }
                     else
                     {

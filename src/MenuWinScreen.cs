@@ -486,7 +486,7 @@ public sealed class MenuWinScreen : PigMenu
 	{
 		// While the podium finale is pending, a request to return to state 0 is ignored, so the
 		// screen is not torn down under it.
-		if (newState == 0 && this.goingToFinal)
+		if (newState == STATE_OFF && this.goingToFinal)
 		{
 			return;
 		}

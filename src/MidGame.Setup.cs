@@ -898,7 +898,7 @@ public sealed partial class MidGame : PigGameBase
              }
 
 			// Are we playing a game currently?
-            if (!editorActive && !menuLevelActive && this.loadState == 10)
+            if (!editorActive && !menuLevelActive && this.loadState == LOAD_STATE_ASSETS_DONE)
             {
                 if (gameCampaign == GAME_CAMPAIGN.CAMPAIGN)
                 {

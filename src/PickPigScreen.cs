@@ -31,7 +31,7 @@ public sealed class PickPigScreen : MenuObj
 	public override void SetState(int newState)
 	{
 		base.SetState(newState);
-		if (this.currentState == 1)
+		if (this.currentState == MenuObj.STATE_START)
 		{
 			// Each slot starts on its own character index, so all four begin distinct.
 			for (int i = 0; i < this.pigButtons.Length; i++)
@@ -71,7 +71,7 @@ public sealed class PickPigScreen : MenuObj
 			OuyaButtonArt.StaticLoad();
 			MenuObj.buttonO = OuyaButtonArt.LaunchObj(0f, 0f, 0);
 			MenuObj.buttonA = OuyaButtonArt.LaunchObj(0f, 0f, 3);
-			this.SetState(1);
+			this.SetState(MenuObj.STATE_START);
 		}
 	}
 
@@ -180,7 +180,7 @@ public sealed class PickPigScreen : MenuObj
 
 	public override void Draw()
 	{
-		if (this.currentState != 0)
+		if (this.currentState != MenuObj.STATE_OFF)
 		{
 			this.InternalDraw();
 		}
@@ -203,16 +203,16 @@ public sealed class PickPigScreen : MenuObj
 			}
 			switch (this.currentState)
 			{
-			case 1:
-				this.SetState(2);
+			case MenuObj.STATE_START:
+				this.SetState(MenuObj.STATE_SHOW);
 				break;
-			case 2:
+			case MenuObj.STATE_SHOW:
 				if (!MidGame.staticMidGame.ButtonAPressed() && !MidGame.staticMidGame.ButtonOPressed())
 				{
-					this.SetState(3);
+					this.SetState(MenuObj.STATE_SHOW_IDLE);
 				}
 				break;
-			case 3:
+			case MenuObj.STATE_SHOW_IDLE:
 			{
 				int readyCount = 0;
 				int readyPossibleCount = 0;
@@ -242,7 +242,7 @@ public sealed class PickPigScreen : MenuObj
 				{
 					if (MidGame.staticMidGame.ButtonOPressed())
 					{
-						this.SetState(4);
+						this.SetState(MenuObj.STATE_RESUME_WAIT);
 						for (int k = 0; k < MidGame.staticMidGame.pigControllerRemap.Length; k++)
 						{
 							MidGame.staticMidGame.pigControllerRemap[k] = -1;
@@ -289,16 +289,16 @@ public sealed class PickPigScreen : MenuObj
 				}
 				else if (pickingWaitCount <= 0 && MidGame.staticMidGame.ButtonAPressed())
 				{
-					this.SetState(6);
+					this.SetState(MenuObj.STATE_BACK_UP);
 				}
 				break;
 			}
-			case 4:
+			case MenuObj.STATE_RESUME_WAIT:
 				// Waits for both menu buttons to be released before leaving, so the press does not
 				// carry into the next screen.
 				if (!MidGame.staticMidGame.ButtonAPressed() && !MidGame.staticMidGame.ButtonOPressed())
 				{
-					this.SetState(0);
+					this.SetState(MenuObj.STATE_OFF);
 				}
 				break;
 			}

@@ -81,7 +81,7 @@ public sealed class PieBall : BallObj
 	{
 		// A captured pie is drawn at the captured scale modifier only while it has a special
 		// owner.
-		if (currentState == 5 && specialOwnerObj != null)
+		if (currentState == STATE_CAPTURED && specialOwnerObj != null)
 		{
 			return ballScale * capturedScaleMod;
 		}
@@ -147,7 +147,7 @@ public sealed class PieBall : BallObj
 	public override float SuctionBallMag()
 	{
 		// Spat and stuck pies cannot be sucked in. Asking on any other state also stops the spin.
-		if (currentState == 1 || currentState == 81)
+		if (currentState == STATE_SPIT || currentState == STATE_STUCK)
 		{
 			return 0f;
 		}
@@ -166,7 +166,7 @@ public sealed class PieBall : BallObj
 		{
 			// A pill bug is only damaged by a spat pie. A pie in any other state passes through
 			// it.
-			if (currentState != 1)
+			if (currentState != STATE_SPIT)
 			{
 				return;
 			}
@@ -186,7 +186,7 @@ public sealed class PieBall : BallObj
 			BubbleGumBall bubbleGumBall = (BubbleGumBall)otherBallObj;
 			if (bubbleGumBall != null && bubbleGumBall.InCapturedState())
 			{
-				SetState(81);
+				SetState(STATE_STUCK);
 			}
 		}
 	}
@@ -214,27 +214,27 @@ public sealed class PieBall : BallObj
 		// state 91 drops the homing target so a later state cannot track.
 		switch (currentState)
 		{
-		case 5:
+		case STATE_CAPTURED:
 			PlayAnim(0, playSpeed);
 			break;
-		case 91:
+		case STATE_THROWN:
 			homingTarget = null;
 			break;
 		}
 		base.SetState(newState);
 		switch (currentState)
 		{
-		case 0:
+		case STATE_IDLE:
 			CollOn(true);
 			PlayAnim(0, playSpeed);
 			scale.x = UnityEngine.Mathf.Abs(scale.x);
 			suctionBallMag = 1f;
 			break;
-		case 1:
+		case STATE_SPIT:
 			CollOn(true);
 			dieTimer.reset();
 			break;
-		case 81:
+		case STATE_STUCK:
 			canDie = true;
 			PlayAnim(9, playSpeed);
 			// A stuck pie turns collision off, so TestWalls and the ball-to-ball collision changes
@@ -270,7 +270,7 @@ public sealed class PieBall : BallObj
 		// The target is set before SetState(91). Because the old state is not 91, the exit step
 		// does not clear it.
 		homingTarget = targetObj;
-		SetState(91);
+		SetState(STATE_THROWN);
 		dieTimer.reset();
 		// Homing pies also run the die timer, but Update only ticks that timer in states 0 and 81.
 		// In flight, flyTime ends the pie instead.
@@ -298,12 +298,12 @@ public sealed class PieBall : BallObj
 		if (spit)
 		{
 			vel.multiply(spitSpeed);
-			SetState(1);
+			SetState(STATE_SPIT);
 		}
 		else
 		{
 			vel.multiply(flySpeed);
-			SetState(0);
+			SetState(STATE_IDLE);
 		}
 		// Launches step through the animation frames in turn and wrap at the frame count, so pies
 		// fired together look different.
@@ -331,7 +331,7 @@ public sealed class PieBall : BallObj
 	public override void OutOfBounds()
 	{
 		// A stuck pie stays where it landed even when it is out of bounds.
-		if (currentState != 81)
+		if (currentState != STATE_STUCK)
 		{
 			base.OutOfBounds();
 		}
@@ -408,7 +408,7 @@ public sealed class PieBall : BallObj
 		// lm scales the frame step. currentStateTime and all timers advance by this scaled step.
 		float timestep = frameTime.GetStep() * lm;
 		currentStateTime += timestep;
-		if (currentState == 1 || currentState == 81)
+		if (currentState == STATE_SPIT || currentState == STATE_STUCK)
 		{
 			spinning = false;
 		}
@@ -421,7 +421,7 @@ public sealed class PieBall : BallObj
 			currSpeed = vel.length();
 			switch (currentState)
 			{
-			case 0:
+			case STATE_IDLE:
 				// A thrown pie faster than flySpeed decays toward it and is capped at
 				// bigSpitSpeed. At or below flySpeed its speed is left as is.
 				if (currSpeed > flySpeed)
@@ -437,11 +437,11 @@ public sealed class PieBall : BallObj
 				UpdateDieTimer(timestep);
 				WatchBounds();
 				break;
-			case 81:
+			case STATE_STUCK:
 				UpdateDieTimer(timestep);
 				vel.set(0f);
 				break;
-			case 91:
+			case STATE_THROWN:
 				if (homingTarget != null)
 				{
 					CalculateTrackingInfo();
@@ -460,7 +460,7 @@ public sealed class PieBall : BallObj
 				{
 					// If the homing target is lost, the pie falls back to free flight instead of
 					// steering toward null.
-					SetState(0);
+					SetState(STATE_IDLE);
 				}
 				break;
 			}
@@ -492,7 +492,7 @@ public sealed class PieBall : BallObj
 	{
 		// A spat pie hurts any mouth except its eater's. A stuck pie hurts only during the first
 		// stuckTime (150) of being stuck.
-		if (currentState == 1)
+		if (currentState == STATE_SPIT)
 		{
 			if (eaterPlayer != checkPlayer)
 			{
@@ -500,7 +500,7 @@ public sealed class PieBall : BallObj
 			}
 			return false;
 		}
-		if (currentState == 81)
+		if (currentState == STATE_STUCK)
 		{
 			if (currentStateTime < stuckTime && eaterPlayer != checkPlayer)
 			{
@@ -513,7 +513,7 @@ public sealed class PieBall : BallObj
 
 	public override void TestWalls()
 	{
-		if (currentState != 81 && collOn)
+		if (currentState != STATE_STUCK && collOn)
 		{
 			base.TestWalls();
 		}
@@ -521,17 +521,17 @@ public sealed class PieBall : BallObj
 
 	public override void TestJumpAgain(PigGameObj hitObj)
 	{
-		if (currentState != 81)
+		if (currentState != STATE_STUCK)
 		{
-			SetState(81);
+			SetState(STATE_STUCK);
 		}
 	}
 
 	public override void HitWallBounce(CollHit collHit)
 	{
-		if (currentState != 81)
+		if (currentState != STATE_STUCK)
 		{
-			SetState(81);
+			SetState(STATE_STUCK);
 		}
 	}
 
@@ -539,12 +539,12 @@ public sealed class PieBall : BallObj
 	{
 		// Only spat or homing pies damage a player, and never their own eater. The pie sticks on
 		// hit. The return value is always false.
-		if (currentState == 1 || currentState == 91)
+		if (currentState == STATE_SPIT || currentState == STATE_THROWN)
 		{
 			if (eaterPlayer != player && lastEaterPlayer != player)
 			{
 				player.OutsideDamage();
-				SetState(81);
+				SetState(STATE_STUCK);
 				return false;
 			}
 		}
@@ -553,12 +553,12 @@ public sealed class PieBall : BallObj
 
 	public bool IsStuck()
 	{
-		return currentState == 81;
+		return currentState == STATE_STUCK;
 	}
 
 	public override bool AcceptsCollisionChanges(BallObj otherBallObj)
 	{
-		if (currentState != 81)
+		if (currentState != STATE_STUCK)
 		{
 			return base.AcceptsCollisionChanges(otherBallObj);
 		}
