@@ -113,7 +113,7 @@ public class MenuCharTalkBasic : MenuCharacterTalkBase
     {
         // When state 252 is left in go-black mode, full-screen dark is forced to 1 before the
         // state changes, so the fade ends fully dark rather than at a partial alpha.
-        if (currentState == 252 && shutdownGoBlack)
+        if (currentState == STATE_SHUTDOWN && shutdownGoBlack)
         {
             drawBackgroundSprite = true;
             MidGame.staticMidGame.SetFullScreenDark(1);
@@ -283,17 +283,17 @@ public class MenuCharTalkBasic : MenuCharacterTalkBase
          base.SetCharState(newState);
         switch (charState)
         {
-            case 0:
+            case CHAR_STATE_START:
                 SetupStartButtons();
                 break;
-            case 1:
+            case CHAR_STATE_TALK:
                 SetupTalkButtons();
                 PigGameObj.PlaySound(startRightSoundIndex);
                 break;
-            case 2:
+            case CHAR_STATE_PLAY:
                 SetupPlayButtons(0, -100);
                 break;
-            case 5:
+            case CHAR_STATE_UNLOCK:
                 SetupUnlockButtons(0, -100);
                 break;
         }
@@ -311,12 +311,12 @@ public class MenuCharTalkBasic : MenuCharacterTalkBase
     {
         talkState = newTalkState;
         talkSubState = newTalkSubState;
-        SetCharState(1);
+        SetCharState(CHAR_STATE_TALK);
     }
 
     public void SetToPlay()
     {
-        SetCharState(2);
+        SetCharState(CHAR_STATE_PLAY);
     }
 
     public override void resetMenu()
@@ -423,7 +423,7 @@ public class MenuCharTalkBasic : MenuCharacterTalkBase
             {
                 pillbugsMovieState = 249;
 
-                if (charState == 4)
+                if (charState == CHAR_STATE_LEVEL)
                 {
                     PigGameBase.fontDrawer.Clear();
                     PigGameBase.fontDrawer.AppendLocal("Select World");
@@ -436,7 +436,7 @@ public class MenuCharTalkBasic : MenuCharacterTalkBase
                         PigGameButton.solnoro_Red, PigGameButton.solnoro_Green, PigGameButton.solnoro_Blue,
                         2, charTalkShadow);
                 }
-                if (charState == 1 && activeExchange != null)
+                if (charState == CHAR_STATE_TALK && activeExchange != null)
                 {
                     if (rightHeadDraw)
                     {
@@ -462,14 +462,14 @@ public class MenuCharTalkBasic : MenuCharacterTalkBase
         // talk box.
         if (activeExchange[exchangeSubCount].headType == headTypeRight)
         {
-            rightHead.SetState(2, activeExchange[exchangeSubCount].specialAnim);
-            leftHead.SetState(1);
+            rightHead.SetState(TalkingHead.STATES_TALK, activeExchange[exchangeSubCount].specialAnim);
+            leftHead.SetState(TalkingHead.STATES_IDLE);
             talkBox.setName(activeExchange[exchangeSubCount].displayText, TalkingHead.headNames[TalkingHead.GetHeadTypeInc(headTypeRight)], rightHead, true, headTypeRight);
         }
         else
         {
-            rightHead.SetState(1);
-            leftHead.SetState(2);
+            rightHead.SetState(TalkingHead.STATES_IDLE);
+            leftHead.SetState(TalkingHead.STATES_TALK);
             talkBox.setName(activeExchange[exchangeSubCount].displayText, TalkingHead.headNames[TalkingHead.GetHeadTypeInc(headTypeLeft)], leftHead, false, headTypeLeft);
         }
     }
@@ -543,7 +543,7 @@ public class MenuCharTalkBasic : MenuCharacterTalkBase
         switch (index)
         {
             case (START_BUTTON):
-                SetCharState(1);
+                SetCharState(CHAR_STATE_TALK);
                 didTalking = true;
                 break;
             case (PLAY_BUTTON):
@@ -579,7 +579,7 @@ public class MenuCharTalkBasic : MenuCharacterTalkBase
                                 shutdownGoBlack = true;
                             }
                             TalkFinished();
-                            SetState(252);
+                            SetState(STATE_SHUTDOWN);
                             // Index 12 goes to the NEXT_BUTTON case in callFunctionDelayed, which
                             // raises the touched object's exchangeCount so the next visit picks
                             // the following exchange.
@@ -602,7 +602,7 @@ public class MenuCharTalkBasic : MenuCharacterTalkBase
                 }
                 break;
             case (QUIT_BUTTON):
-                SetState(252);
+                SetState(STATE_SHUTDOWN);
                 SetCallButtonRetained(index);
                 break;
         }

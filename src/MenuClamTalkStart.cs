@@ -69,7 +69,7 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
     {
         // Leaving state 252 with shutdownGoBlack set keeps the screen fully dark, so the level
         // start does not flash the map for a frame.
-        if (currentState == 252 && shutdownGoBlack)
+        if (currentState == STATE_SHUTDOWN && shutdownGoBlack)
         {
             drawBackgroundSprite = true;
             MidGame.staticMidGame.SetFullScreenDark(1.0f);
@@ -79,7 +79,7 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
 
         switch (currentState)
         {
-            case 252:
+            case STATE_SHUTDOWN:
             {
                 if (shutdownGoBlack)
                 {
@@ -384,17 +384,17 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
         base.SetCharState(newState);
         switch (charState)
         {
-            case 0:
+            case CHAR_STATE_START:
             SetupStartButtons();
             break;
-            case 1:
+            case CHAR_STATE_TALK:
             SetupTalkButtons();
             PigGameObj.PlaySoundRand(MidGame.CLAM_TALK1_SOUND, 3);
             break;
-            case 2:
+            case CHAR_STATE_PLAY:
             SetupPlayButtons(0, -100);
             break;
-            case 4:
+            case CHAR_STATE_LEVEL:
             SetupLevelButtons(0, 0);
             break;
         }
@@ -417,7 +417,7 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
             MapTouchObj mto = MidGame.staticMidGame.mapPlayerNew.lastTouchObj;
             if (MidGame.staticMidGame.LevelNodePearlWon(mto.levelNodeNames[0]))
             {
-                SetCharState(4);
+                SetCharState(CHAR_STATE_LEVEL);
             }
             else
             {
@@ -426,17 +426,17 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
             }
             // Runs even after StartPlayLevel, so the level list is the state whenever this menu
             // shows again.
-            SetCharState(4);
+            SetCharState(CHAR_STATE_LEVEL);
         }
         else
         {
-            SetCharState(1);
+            SetCharState(CHAR_STATE_TALK);
         }
     }
 
     public void SetToPlay()
     {
-        SetCharState(2);
+        SetCharState(CHAR_STATE_PLAY);
     }
 
     public override void resetMenu()
@@ -484,7 +484,7 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
 
             // The heads only animate in the talk state, but the box keeps updating while any
             // exchange is set.
-            if ((charState == 1) && (activeExchange != null))
+            if ((charState == CHAR_STATE_TALK) && (activeExchange != null))
             {
                 clamHead.Update(frameTime);
                 bowHead.Update(frameTime);
@@ -497,7 +497,7 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
 
         switch (currentState)
         {
-            case 252:
+            case STATE_SHUTDOWN:
             {
                 if (shutdownGoBlack)
                 {
@@ -518,7 +518,7 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
     {
         base.MenuDraw();
 
-        if (charState == 4)
+        if (charState == CHAR_STATE_LEVEL)
         {
             MapTouchObj mto = MidGame.staticMidGame.mapPlayerNew.lastTouchObj;
             bool pearlWon = false;
@@ -562,12 +562,12 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
                 }
             }
         }
-        if ((charState == 1) && (activeExchange != null))
+        if ((charState == CHAR_STATE_TALK) && (activeExchange != null))
         {
             clamHead.Draw();
             bowHead.Draw();
 
-            if (currentState != 252 && currentState != 0)
+            if (currentState != STATE_SHUTDOWN && currentState != STATE_OFF)
             {
                 //only draw if fade out at the end hasn't kicked in.
                 lb.Draw();
@@ -580,14 +580,14 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
         // value flips the roles.
         if (activeExchange[exchangeSubCount].headType == 0)
         {
-            clamHead.SetState(2, activeExchange[exchangeSubCount].specialAnim);
-            bowHead.SetState(1);
+            clamHead.SetState(TalkingHead.STATES_TALK, activeExchange[exchangeSubCount].specialAnim);
+            bowHead.SetState(TalkingHead.STATES_IDLE);
             lb.setName(activeExchange[exchangeSubCount].displayText, TalkingHead.headNames[0], clamHead, true, 0);
         }
         else
         {
-            clamHead.SetState(1);
-            bowHead.SetState(2);
+            clamHead.SetState(TalkingHead.STATES_IDLE);
+            bowHead.SetState(TalkingHead.STATES_TALK);
             lb.setName(activeExchange[exchangeSubCount].displayText, TalkingHead.headNames[1], bowHead, false, 6);
         }
     }
@@ -648,17 +648,17 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
                 case BACK_BUTTON:
                 // From the dialogue Back closes the menu entirely; from start or play it goes to
                 // the level list, or straight into level 0 if no pearl is won.
-                if (charState == 1)
+                if (charState == CHAR_STATE_TALK)
                 {
                     MidGame.mapHudObj.DeactivateTalkMenu(this);
                     MidGame.staticMidGame.setCurrentMenu(null);
                 }
-                else if (charState == 0 || charState == 2)
+                else if (charState == CHAR_STATE_START || charState == CHAR_STATE_PLAY)
                 {
                     MapTouchObj backTouchObj = MidGame.staticMidGame.mapPlayerNew.lastTouchObj;
                     if (MidGame.staticMidGame.LevelNodePearlWon(backTouchObj.levelNodeNames[0]))
                     {
-                        SetCharState(4);
+                        SetCharState(CHAR_STATE_LEVEL);
                     }
                     else
                     {
@@ -684,7 +684,7 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
         {
             currentLevelIndex = funcNum;
             shutdownGoBlack = true;
-            SetState(252);
+            SetState(STATE_SHUTDOWN);
             SetCallButtonRetained(funcNum);
         }
         else
@@ -692,7 +692,7 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
             switch (funcNum)
             {
                 case START_BUTTON:
-                SetCharState(1);
+                SetCharState(CHAR_STATE_TALK);
                 break;
                 case NEXT_BUTTON:
                 charStateTime = 0; //don't time out this or the exchanges will move on by themselves
@@ -712,12 +712,12 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
                             activeExchange = null;
                             if (MidGame.staticMidGame.LevelNodePearlWon(mto.levelNodeNames[0]))
                             {
-                                SetCharState(4);
+                                SetCharState(CHAR_STATE_LEVEL);
                             }
                             else
                             {
                                 shutdownGoBlack = true;
-                                SetState(252);
+                                SetState(STATE_SHUTDOWN);
                                 SetCallButtonRetained(funcNum);
                             }
                         }
@@ -745,27 +745,27 @@ public sealed class MenuClamTalkStart : MenuCharacterTalkBase
                 break;
                 case PLAY_BUTTON:
                 shutdownGoBlack = true;
-                SetState(252);
+                SetState(STATE_SHUTDOWN);
                 SetCallButtonRetained(funcNum);
                 break;
                 case BACK_BUTTON:
                 // Back fades without going to black, since it may return to the map rather than
                 // start a level.
-                SetState(252);
+                SetState(STATE_SHUTDOWN);
                 SetCallButtonRetained(funcNum);
                 break;
                 case SKIP_BUTTON:
-                if (charState == 0 || charState == 1 || charState == 2)
+                if (charState == CHAR_STATE_START || charState == CHAR_STATE_TALK || charState == CHAR_STATE_PLAY)
                 {
                     MapTouchObj mto = MidGame.staticMidGame.mapPlayerNew.lastTouchObj;
                     if (MidGame.staticMidGame.LevelNodePearlWon(mto.levelNodeNames[0]))
                     {
-                        SetCharState(4);
+                        SetCharState(CHAR_STATE_LEVEL);
                     }
                     else
                     {
                         shutdownGoBlack = true;
-                        SetState(252);
+                        SetState(STATE_SHUTDOWN);
                         SetCallButtonRetained(funcNum);
                     }
                 }

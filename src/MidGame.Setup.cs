@@ -384,7 +384,7 @@ public sealed partial class MidGame : PigGameBase
         if (currentMenu != null)
         {
             currentMenu.clearSubMenu();
-            currentMenu.SetState(0);
+            currentMenu.SetState(MenuBase.STATE_OFF);
         }
 
         ExitCurrentSession();
@@ -392,7 +392,7 @@ public sealed partial class MidGame : PigGameBase
 		if (currentMenu != null)
 		{
 			currentMenu.clearSubMenu();
-			currentMenu.SetState(0);
+			currentMenu.SetState(MenuBase.STATE_OFF);
 		}
 		
 		ExitCurrentSession();
@@ -401,7 +401,7 @@ public sealed partial class MidGame : PigGameBase
 		if (currentMenu != null)
 		{
 			currentMenu.clearSubMenu();
-			currentMenu.SetState(0);
+			currentMenu.SetState(MenuBase.STATE_OFF);
 		}
 
         setCurrentMenu(menu);
@@ -898,7 +898,7 @@ public sealed partial class MidGame : PigGameBase
              }
 
 			// Are we playing a game currently?
-            if (!editorActive && !menuLevelActive && this.loadState == 10)
+            if (!editorActive && !menuLevelActive && this.loadState == LOAD_STATE_ASSETS_DONE)
             {
                 if (gameCampaign == GAME_CAMPAIGN.CAMPAIGN)
                 {
