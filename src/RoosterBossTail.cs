@@ -90,13 +90,13 @@ public sealed class RoosterBossTail : RoosterBossBase
             case STATE_ROOSTER_DAMAGE_HIT:
                 headSegment.TakeDamage();
                 break;
-            case 242:
+            case STATE_ATTACK_STAGE_CHANGE:
                 break;
-            case 241:
+            case STATE_ATTACK_STAGE_CHANGE_PRE:
                 break;
-            case 0:
+            case STATE_IDLE:
                 break;
-            case 202:
+            case STATE_START_UP:
                 break;
             default:
                 break;
@@ -272,7 +272,7 @@ public sealed class RoosterBossTail : RoosterBossBase
 
         vel.set(0);
         // State 229 lasts one gameplay update; Update moves it straight to 0.
-        SetState(229);
+        SetState(STATE_SETUP_WAIT);
 
         kh.set(pos);
         lastSpawnPos.set(pos);
@@ -300,7 +300,7 @@ public sealed class RoosterBossTail : RoosterBossBase
     public override void PlayerTestAll(Player[] playerList, int playerListCurr)
     {
         // State 243 is set to be deleted on the next update, so it gets no more player contact.
-        if (deleted || currentState == 243)
+        if (deleted || currentState == STATE_DYING)
         {
             return;
         }
@@ -396,7 +396,7 @@ public sealed class RoosterBossTail : RoosterBossBase
     /// </summary>
     public override bool DamageHit(DamageInfo damageInfo)
     {
-        if (currentState != 243 && currentState != STATE_ROOSTER_DAMAGE_HIT && headSegment.TailUp() && !deleted)
+        if (currentState != STATE_DYING && currentState != STATE_ROOSTER_DAMAGE_HIT && headSegment.TailUp() && !deleted)
         {
             PigGameBase.camera2D.CameraShake(300, 6);
 
@@ -500,7 +500,7 @@ public sealed class RoosterBossTail : RoosterBossBase
 
             switch (currentState)
             {
-                case 0:
+                case STATE_IDLE:
                     {
                         flashTimer.update(step);
 
@@ -541,7 +541,7 @@ public sealed class RoosterBossTail : RoosterBossBase
                         }
                     }
                     break;
-                case 516:
+                case STATE_ROOSTER_DAMAGE_HIT:
                     {
                         // Renews the shake every frame for the whole damage state.
                         PigGameBase.camera2D.CameraShake(300, 6);
@@ -599,19 +599,19 @@ public sealed class RoosterBossTail : RoosterBossBase
                         // pBManager.TakeDamage.
                         if (hitCooldown.isReady())
                         {
-                            SetState(0);
+                            SetState(STATE_IDLE);
                             pBManager.TakeDamage();
                         }
                     }
 
                     break;
-                case 201:
-                    SetState(0);
+                case STATE_PLAYER_HIT:
+                    SetState(STATE_IDLE);
                     break;
-                case 229:
-                    SetState(0);
+                case STATE_SETUP_WAIT:
+                    SetState(STATE_IDLE);
                     break;
-                case 243:
+                case STATE_DYING:
                     SetDeleted();
                     break;
                 default:

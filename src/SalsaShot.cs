@@ -36,7 +36,7 @@ public sealed class SalsaShot : BallObj
 		// While captured (state 5) with an owner, the ball is drawn at the owner's capture scale;
 		// otherwise it uses the shared scale. With ballScale 2 and capturedScaleMod 0.5 the result
 		// is 1.
-		if (this.currentState == 5 && this.specialOwnerObj != null)
+		if (this.currentState == BallObj.STATE_CAPTURED && this.specialOwnerObj != null)
 		{
 			return SalsaShot.ballScale * this.capturedScaleMod;
 		}
@@ -82,7 +82,7 @@ public sealed class SalsaShot : BallObj
 		PillBugBase pillBugBase = otherBallObj as PillBugBase;
 		// Only a ball that is being spat (state 1) damages a PillBugBase; resting balls pass
 		// through without effect.
-		if (pillBugBase != null && this.currentState == 1)
+		if (pillBugBase != null && this.currentState == BallObj.STATE_SPIT)
 		{
 			// The damage record is a shared static, so it must be cleared before filling, or
 			// fields from an earlier hit would leak in.
@@ -131,14 +131,14 @@ public sealed class SalsaShot : BallObj
 		int leavingState = this.currentState;
 		// Leaving the captured state restores the idle animation before the base class applies the
 		// new state.
-		if (leavingState == 5)
+		if (leavingState == BallObj.STATE_CAPTURED)
 		{
 			this.PlayAnim(0, this.playSpeed);
 		}
 		base.SetState(newState);
 		switch (this.currentState)
 		{
-		case 0:
+		case BallObj.STATE_IDLE:
 			this.CollOn(true);
 			this.PlayAnim(0, this.playSpeed);
 			// Any horizontal flip left from an earlier state is undone by forcing a positive x
@@ -146,7 +146,7 @@ public sealed class SalsaShot : BallObj
 			this.scale.x = UnityEngine.Mathf.Abs(this.scale.x);
 			this.suctionBallMag = 1f;
 			return;
-		case 1:
+		case BallObj.STATE_SPIT:
 			this.CollOn(true);
 			this.dieTimer.reset();
 			// When the ball may not be spat forward, it restarts at the eater's position and its
@@ -160,7 +160,7 @@ public sealed class SalsaShot : BallObj
 				return;
 			}
 			return;
-		case 8:
+		case BallObj.STATE_JUMPING:
 			this.PlayAnim(4, this.playSpeed);
 			return;
 		default:
@@ -185,7 +185,7 @@ public sealed class SalsaShot : BallObj
 	public override void LaunchByPillbug(Vec2 newJumpTarget)
 	{
 		this.jumpTargetPos.set(newJumpTarget);
-		this.SetState(8);
+		this.SetState(BallObj.STATE_JUMPING);
 		this.dieTimer.reset();
 		this.madeByPillBug = true;
 	}
@@ -212,12 +212,12 @@ public sealed class SalsaShot : BallObj
 		if (spit)
 		{
 			this.vel.multiply(this.spitSpeed);
-			this.SetState(1);
+			this.SetState(BallObj.STATE_SPIT);
 		}
 		else
 		{
 			this.vel.multiply(this.flySpeed);
-			this.SetState(0);
+			this.SetState(BallObj.STATE_IDLE);
 		}
 		// Successive launches start on staggered frames so that neighbouring balls do not animate
 		// in lockstep; the counter wraps at the frame count.
@@ -312,7 +312,7 @@ public sealed class SalsaShot : BallObj
 	private void UpdateDieTimer(float timestep)
 	{
 		// Only pillbug-made balls expire, and the timer pauses while they are still in the air.
-		if (this.madeByPillBug && this.currentState != 8)
+		if (this.madeByPillBug && this.currentState != BallObj.STATE_JUMPING)
 		{
 			this.dieTimer.update(timestep);
 			if (this.dieTimer.isReady())
@@ -369,7 +369,7 @@ public sealed class SalsaShot : BallObj
 			int state = this.currentState;
 			switch (state)
 			{
-			case 0:
+			case BallObj.STATE_IDLE:
 				// Above cruise speed the ball decelerates and is never allowed to exceed
 				// bigSpitSpeed.
 				if (this.currSpeed > this.flySpeed)
@@ -385,7 +385,7 @@ public sealed class SalsaShot : BallObj
 				this.UpdateDieTimer(step);
 				this.WatchBounds();
 				break;
-			case 1:
+			case BallObj.STATE_SPIT:
 				this.trailTimer.update(step);
 				if (this.trailTimer.isReady())
 				{
@@ -395,7 +395,7 @@ public sealed class SalsaShot : BallObj
 				// After spitTime (2000) the spit ends and the ball returns to normal flight.
 				if (this.currentStateTime > SalsaShot.spitTime)
 				{
-					this.SetState(0);
+					this.SetState(BallObj.STATE_IDLE);
 				}
 				// Spit speed is capped at bigSpitSpeed plus the spitter's own speed.
 				if (this.currSpeed > BallObj.bigSpitSpeed + this.spitterSpeed)
@@ -423,7 +423,7 @@ public sealed class SalsaShot : BallObj
 	public bool CheckHurtPlayerByMouth(Player checkPlayer)
 	{
 		// The eater and the last eater are never hurt by their own spit.
-		return this.currentState == 1 && this.eaterPlayer != checkPlayer && this.lastEaterPlayer != checkPlayer;
+		return this.currentState == BallObj.STATE_SPIT && this.eaterPlayer != checkPlayer && this.lastEaterPlayer != checkPlayer;
 	}
 
 	public override bool Explode(PigGameObj hitObj)
@@ -520,7 +520,7 @@ public sealed class SalsaShot : BallObj
 
 	public override void DrawShadow()
 	{
-		if (this.currentState != 8)
+		if (this.currentState != BallObj.STATE_JUMPING)
 		{
 			base.DrawShadow();
 		}
@@ -528,7 +528,7 @@ public sealed class SalsaShot : BallObj
 
 	public override void Draw()
 	{
-		if (this.currentState != 8)
+		if (this.currentState != BallObj.STATE_JUMPING)
 		{
 			base.Draw();
 			return;

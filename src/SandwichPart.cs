@@ -98,7 +98,7 @@ public sealed class SandwichPart : BallGrabObj
 
 	public override float GetMyBallScale()
 	{
-		if (this.currentState == 5 && this.specialOwnerObj != null)
+		if (this.currentState == BallObj.STATE_CAPTURED && this.specialOwnerObj != null)
 		{
 			return SandwichPart.ballScale * this.capturedScaleMod;
 		}
@@ -203,7 +203,7 @@ public sealed class SandwichPart : BallGrabObj
 		this.angle = (float)CalnoLioBase.Rand.NextDouble() * tiltRange - tiltRange * 0.5f;
 		this.angleOfs = this.angle;
 		this.partType = newPartType;
-		this.SetState(0);
+		this.SetState(BallObj.STATE_IDLE);
 		this.collRect.FindCollRect(spawnPos.x, spawnPos.y, this.hitWidthHalf, this.hitHeightHalf);
 		this.UpdateCollExtents();
 		this.eaterPlayer = null;
@@ -299,9 +299,9 @@ public sealed class SandwichPart : BallGrabObj
 		this.pos.add(step * this.vel.x, step * this.vel.y);
 		this.currSpeed = this.vel.length();
 		int state = this.currentState;
-		if (state != 0)
+		if (state != BallObj.STATE_IDLE)
 		{
-			if (state == 1)
+			if (state == BallObj.STATE_SPIT)
 			{
 				// Once lastSpitterTime passes, the spitter can collide with the part again.
 				if (this.currentStateTime > BallGrabObj.lastSpitterTime)
@@ -311,7 +311,7 @@ public sealed class SandwichPart : BallGrabObj
 				}
 				if (this.currentStateTime > BallGrabObj.spitFlyFastTime)
 				{
-					this.SetState(0);
+					this.SetState(BallObj.STATE_IDLE);
 				}
 				if (this.currSpeed > BallObj.bigSpitSpeed + this.spitterSpeed)
 				{
@@ -344,7 +344,7 @@ public sealed class SandwichPart : BallGrabObj
 
 	public override void DrawBall()
 	{
-		if (this.currentState != 100)
+		if (this.currentState != BallGrabObj.STATE_DELETED)
 		{
 			this.currentAnim.ClampFrameNum();
 			this.DrawSpriteAnimCamera(this.currentAnim, 0, (float)this.cellWidth, (float)this.cellHeight);

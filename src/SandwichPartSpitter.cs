@@ -29,18 +29,18 @@ public sealed class SandwichPartSpitter : AnimSpriteObj
 		this.currentStateTime = 0f;
 		switch (this.currentState)
 		{
-		case 0:
+		case SandwichPartSpitter.STATE_IDLE:
 			this.vel.setZero();
 			this.PlayAnim(0, SandwichPartSpitter.playSpeed);
 			// With waitTimeAdd at 0 this is always 0.4 * 2000 = 800 time units, the same as
 			// preShootTime.
 			this.waitTime = 0.4f * (SandwichPartSpitter.waitTimeBase + (float)CalnoLioBase.Rand.NextDouble() * SandwichPartSpitter.waitTimeAdd);
 			break;
-		case 1:
+		case SandwichPartSpitter.STATE_PRE_SHOOT:
 			this.lastPart = null;
 			this.PlaySoundInRange(MidGame.EIGHTBALL_DISPENSE_SOUND, 1000f, 300f);
 			break;
-		case 2:
+		case SandwichPartSpitter.STATE_SHOOT:
 			this.PlayAnim(1, SandwichPartSpitter.playSpeed);
 			// A new part is launched only once the previous one is gone or a player has eaten it.
 			// This keeps each spitter to at most one uneaten part in the level.
@@ -147,7 +147,7 @@ public sealed class SandwichPartSpitter : AnimSpriteObj
 		this.pos.set(newPos);
 		this.startingPos.set(this.pos);
 		this.angle = 0f;
-		this.SetState(0);
+		this.SetState(SandwichPartSpitter.STATE_IDLE);
 		this.PlayAnim(0, SandwichPartSpitter.playSpeed);
 		this.collRect.FindCollRect(newPos.x, newPos.y, this.hitWidthHalf, this.hitHeightHalf);
 		this.UpdateCollExtents();
@@ -241,14 +241,14 @@ public sealed class SandwichPartSpitter : AnimSpriteObj
 		this.currentStateTime += timeStep;
 		switch (this.currentState)
 		{
-		case 0:
+		case SandwichPartSpitter.STATE_IDLE:
 			if (this.currentStateTime > this.waitTime)
 			{
 				// If the previous part is still waiting, the timer is reset so the wait begins
 				// again instead of the spitter firing.
 				if (this.lastPart == null || this.lastPart.Deleted() || this.lastPart.eaterPlayer != null || this.lastPart.lastEaterPlayer != null)
 				{
-					this.SetState(1);
+					this.SetState(SandwichPartSpitter.STATE_PRE_SHOOT);
 				}
 				else
 				{
@@ -262,16 +262,16 @@ public sealed class SandwichPartSpitter : AnimSpriteObj
 				this.lastPart.pos.set(this.pos);
 			}
 			break;
-		case 1:
+		case SandwichPartSpitter.STATE_PRE_SHOOT:
 			if (this.currentStateTime > SandwichPartSpitter.preShootTime)
 			{
-				this.SetState(2);
+				this.SetState(SandwichPartSpitter.STATE_SHOOT);
 			}
 			break;
-		case 2:
+		case SandwichPartSpitter.STATE_SHOOT:
 			if (this.AnimDone())
 			{
-				this.SetState(0);
+				this.SetState(SandwichPartSpitter.STATE_IDLE);
 			}
 			break;
 		}

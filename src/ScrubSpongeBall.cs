@@ -80,7 +80,7 @@ public sealed class ScrubSpongeBall : BallGrabObj
 	{
 		// While captured (state 5) by a special owner, the captured scale modifier applies, so the
 		// ball shrinks or grows with its holder.
-		if (this.currentState == 5 && this.specialOwnerObj != null)
+		if (this.currentState == BallObj.STATE_CAPTURED && this.specialOwnerObj != null)
 		{
 			return ScrubSpongeBall.ballScale * this.capturedScaleMod;
 		}
@@ -115,7 +115,7 @@ public sealed class ScrubSpongeBall : BallGrabObj
 	public override float SuctionBallMag()
 	{
 		// Only an idle ball (state 0) feels suction. Spat, held or respawning balls return 0.
-		if (this.currentState == 0)
+		if (this.currentState == BallObj.STATE_IDLE)
 		{
 			return this.suctionBallMag;
 		}
@@ -161,7 +161,7 @@ public sealed class ScrubSpongeBall : BallGrabObj
 		base.SetState(newState);
 		switch (this.currentState)
 		{
-		case 0:
+		case BallObj.STATE_IDLE:
 			this.hitWidthHalf = this.regularWidth;
 			this.hitHeightHalf = this.regularWidth;
 			this.hitWidthSquared = this.hitWidthHalf * this.hitWidthHalf;
@@ -209,12 +209,12 @@ public sealed class ScrubSpongeBall : BallGrabObj
 		if (spit)
 		{
 			this.vel.multiply(this.spitSpeed);
-			SetState(1);
+			SetState(BallObj.STATE_SPIT);
 		}
 		else
 		{
 			this.vel.multiply(this.flySpeed);
-			SetState(0);
+			SetState(BallObj.STATE_IDLE);
 		}
 		// Staggers the start frame across launches, wrapping at the frame count, so balls animate
 		// out of step.
@@ -357,14 +357,14 @@ public sealed class ScrubSpongeBall : BallGrabObj
 			this.currSpeed = this.vel.length();
 			switch (this.currentState)
 			{
-			case 1:
+			case BallObj.STATE_SPIT:
 				if (this.currentStateTime > BallGrabObj.lastSpitterTime)
 				{
 					this.lastSpitterObj = null;
 				}
 				if (this.currentStateTime > BallGrabObj.spitFlyFastTime)
 				{
-					SetState(0);
+					SetState(BallObj.STATE_IDLE);
 				}
 				// Caps spat speed at the big-spit speed plus the spitter's own speed.
 				if (this.currSpeed > BallObj.bigSpitSpeed + this.spitterSpeed)
@@ -378,7 +378,7 @@ public sealed class ScrubSpongeBall : BallGrabObj
 				break;
 			// Decelerates only above the fly speed, so an idle ball never stops fully. Speed is
 			// also capped at the big-spit speed.
-			case 0:
+			case BallObj.STATE_IDLE:
 				if (this.currSpeed > this.flySpeed)
 				{
 					this.currSpeed = MathHelp.Decel(this.currSpeed, step, this.kf);
@@ -391,11 +391,11 @@ public sealed class ScrubSpongeBall : BallGrabObj
 				}
 				WatchBounds();
 				break;
-			case 5:
+			case BallObj.STATE_CAPTURED:
 				UpdateBubbleFx(step);
 				CheckToScrubBigger(step);
 				break;
-			case 9:
+			case BallObj.STATE_RESPAWN_WAIT:
 				// Hidden wait (not drawn, see Draw) before regrowing at the last spawn position
 				// from near-zero scale.
 				if (this.currentStateTime > this.respawnTime)
@@ -404,10 +404,10 @@ public sealed class ScrubSpongeBall : BallGrabObj
 					this.pos.set(this.lastSpawnPos);
 					this.kh.set(this.pos);
 					this.scale.set(0.001f);
-					SetState(10);
+					SetState(BallObj.STATE_RESPAWN);
 				}
 				break;
-			case 10:
+			case BallObj.STATE_RESPAWN:
 				this.vel.set(0f);
 				float respawnDurationMS = 1000f;
 				// Scale grows linearly over 1000 ms. For example, at 500 ms it is half the ball
@@ -417,7 +417,7 @@ public sealed class ScrubSpongeBall : BallGrabObj
 				if (this.currentStateTime > respawnDurationMS)
 				{
 					this.scale.set(GetMyBallScale());
-					SetState(0);
+					SetState(BallObj.STATE_IDLE);
 					// Without a stored velocity the ball stays idle. Otherwise it relaunches in
 					// that direction at spit speed, in state 1.
 					if (!this.originalVel.isZero())
@@ -426,7 +426,7 @@ public sealed class ScrubSpongeBall : BallGrabObj
 						this.vel.y = this.originalVel.y;
 						this.vel.normalize();
 						this.vel.multiply(this.spitSpeed);
-						SetState(1);
+						SetState(BallObj.STATE_SPIT);
 					}
 					CollOn(true);
 				}
@@ -434,7 +434,7 @@ public sealed class ScrubSpongeBall : BallGrabObj
 			}
 			// The countdown runs only for a ball that has been eaten, and pauses while the ball is
 			// held in state 5.
-			if (!this.deleted && this.currentState != 5 && this.eatenByPlayer && this.lifeTime > 0f)
+			if (!this.deleted && this.currentState != BallObj.STATE_CAPTURED && this.eatenByPlayer && this.lifeTime > 0f)
 			{
 				this.lifeTime -= step;
 				if (this.lifeTime <= 0f)
@@ -443,7 +443,7 @@ public sealed class ScrubSpongeBall : BallGrabObj
 					{
 						// The ball leaves the moving list but stays allocated, so state 9 can
 						// count down to respawn.
-						SetState(9);
+						SetState(BallObj.STATE_RESPAWN_WAIT);
 						RemoveFromMovingList();
 					}
 					else
@@ -461,7 +461,7 @@ public sealed class ScrubSpongeBall : BallGrabObj
 
 	public override void Draw()
 	{
-		if (this.currentState != 9)
+		if (this.currentState != BallObj.STATE_RESPAWN_WAIT)
 		{
 			base.Draw();
 		}
@@ -469,7 +469,7 @@ public sealed class ScrubSpongeBall : BallGrabObj
 
 	public override void DrawShadow()
 	{
-		if (this.currentState == 9)
+		if (this.currentState == BallObj.STATE_RESPAWN_WAIT)
 		{
 			return;
 		}
@@ -477,7 +477,7 @@ public sealed class ScrubSpongeBall : BallGrabObj
 		{
 			return;
 		}
-		if (this.currentState != 5 || this.specialOwnerObj == null || this.specialOwnerDraw)
+		if (this.currentState != BallObj.STATE_CAPTURED || this.specialOwnerObj == null || this.specialOwnerDraw)
 		{
 			this.currentAnim.ClampFrameNum();
 			DrawSpriteAnimCameraShadow(this.currentAnim, 0, PigGameObj.shadowOfsHigh, PigGameObj.shadowAlphaBall, (float)this.cellWidth, (float)this.cellHeight);

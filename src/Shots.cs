@@ -79,12 +79,12 @@ public sealed class ShotKnife : ShotObj
 			}
 			switch (this.currentState)
 			{
-			case 1:
+			case STATE_SPIT:
 				// A freshly spat knife ignores collision until lastSpitterTime (100 ms) passes in
 				// Update, so it does not hit its spitter at once.
 				CollOn(false);
 				break;
-			case 2:
+			case STATE_BOUNCE_DIE:
 				CollOn(false);
 				this.spinSpeed = 0.3f;
 				// Random spin direction for the dying spin.
@@ -186,7 +186,7 @@ public sealed class ShotKnife : ShotObj
 		if (newDirX == 0f && newDirY == 0f)
 		{
 			this.vel.set(0f);
-			SetState(0);
+			SetState(STATE_IDLE);
 		}
 		else
 		{
@@ -196,12 +196,12 @@ public sealed class ShotKnife : ShotObj
 			if (spit)
 			{
 				this.vel.multiply(this.spitSpeed);
-				SetState(1);
+				SetState(STATE_SPIT);
 			}
 			else
 			{
 				this.vel.multiply(this.flySpeed);
-				SetState(0);
+				SetState(STATE_IDLE);
 			}
 		}
 		this.kh.set(this.pos);
@@ -247,10 +247,10 @@ public sealed class ShotKnife : ShotObj
 	{
 		// Only a spat knife deals damage, and then at once starts dying. Other states never hurt
 		// players.
-		if (this.currentState == 1)
+		if (this.currentState == STATE_SPIT)
 		{
 			base.HitPlayerCheck(player);
-			SetState(2);
+			SetState(STATE_BOUNCE_DIE);
 		}
 		return false;
 	}
@@ -258,23 +258,23 @@ public sealed class ShotKnife : ShotObj
 	public override void HitWallEffects(Vec2 hitPos, Vec2 hitNormal, PigGameObj hitObj)
 	{
 		base.HitWallEffects(hitPos, hitNormal, hitObj);
-		SetState(2);
+		SetState(STATE_BOUNCE_DIE);
 	}
 
 	public override void TestWallsStartInside()
 	{
-		if (this.currentState != 2)
+		if (this.currentState != STATE_BOUNCE_DIE)
 		{
-			SetState(2);
+			SetState(STATE_BOUNCE_DIE);
 		}
 	}
 
 	public override void VelocityAdded()
 	{
 		base.VelocityAdded();
-		if (this.currentState != 2)
+		if (this.currentState != STATE_BOUNCE_DIE)
 		{
-			SetState(2);
+			SetState(STATE_BOUNCE_DIE);
 		}
 	}
 
@@ -330,13 +330,13 @@ public sealed class ShotKnife : ShotObj
 	{
 		base.SetDeleted();
 		// Moving to state 10 makes the next launch's SetState(0/1) a real state change.
-		SetState(10);
+		SetState(STATE_DELETED);
 	}
 
 	public override void BallHit(BallObj otherBallObj)
 	{
 		base.BallHit(otherBallObj);
-		SetState(2);
+		SetState(STATE_BOUNCE_DIE);
 	}
 
 	public override void BallGoesInTarget(PigGameObj targetObj, bool finalPoint)
@@ -372,7 +372,7 @@ public sealed class ShotKnife : ShotObj
 		this.currSpeed = this.vel.length();
 		switch (this.currentState)
 		{
-		case 1:
+		case STATE_SPIT:
 			if (this.currentStateTime > ShotKnife.lastSpitterTime)
 			{
 				this.lastSpitterObj = null;
@@ -383,7 +383,7 @@ public sealed class ShotKnife : ShotObj
 			this.vel.normalize();
 			this.vel.multiply(this.currSpeed);
 			break;
-		case 2:
+		case STATE_BOUNCE_DIE:
 			// Shrinks velocity by 90% every frame, so the dying knife stops almost at once. Alpha
 			// falls linearly from 1 to 0 over 1000 ms.
 			this.vel.multiply(0.1f);
@@ -394,13 +394,13 @@ public sealed class ShotKnife : ShotObj
 				SetDeleted();
 			}
 			break;
-		case 0:
+		case STATE_IDLE:
 			if (this.dieAfterSpawnTimer > 0f)
 			{
 				this.dieAfterSpawnTimer -= step;
 				if (this.dieAfterSpawnTimer <= 0f)
 				{
-					SetState(2);
+					SetState(STATE_BOUNCE_DIE);
 				}
 			}
 			if (this.currSpeed > this.flySpeed)

@@ -76,7 +76,7 @@ public sealed class SodaPopBall : BallObj
     public override float GetMyBallScale()
     {
         // State 5 with an owner is treated as captured and drawn at the captured size.
-        if (currentState == 5 && specialOwnerObj != null)
+        if (currentState == STATE_CAPTURED && specialOwnerObj != null)
         {
             return ballScale * capturedScaleMod;
         }
@@ -102,7 +102,7 @@ public sealed class SodaPopBall : BallObj
             case STATE_IDLE:
                 CollOn(true);
                 break;
-            case 9:
+            case STATE_RESPAWN_WAIT:
                 CollOn(false);
                 break;
             case STATE_SPIT:
@@ -372,7 +372,7 @@ public sealed class SodaPopBall : BallObj
     {
         if (respawnerVersion)
         {
-            SetState(9);
+            SetState(STATE_RESPAWN_WAIT);
             RemoveFromMovingList();
         }
         else
@@ -425,17 +425,17 @@ public sealed class SodaPopBall : BallObj
 
         switch (currentState)
         {
-            case 9:
+            case STATE_RESPAWN_WAIT:
                 if (currentStateTime > respawnTime)
                 {
                     vel.set(0);
                     pos.set(lastSpawnPos);
                     kh.set(pos);
                     scale.set(0.001f);
-                    SetState(10);
+                    SetState(STATE_RESPAWN);
                 }
                 break;
-            case 10:
+            case STATE_RESPAWN:
                 vel.set(0);
                 float big = 1000;
                 // Regrow ramps scale linearly over 1000 ms, e.g. 500 ms in gives half size.
@@ -447,14 +447,14 @@ public sealed class SodaPopBall : BallObj
                     scale.set(GetMyBallScale());
                     // SetState(0) comes first so an immediate SetState(1) restarts state time for
                     // the spit.
-                    SetState(0);
+                    SetState(STATE_IDLE);
                     if (!originalVel.isZero())
                     {
                         vel.x = originalVel.x;
                         vel.y = originalVel.y;
                         vel.normalize();
                         vel.multiply(spitSpeed);
-                        SetState(1);
+                        SetState(STATE_SPIT);
                     }
 
                     CollOn(true);
@@ -512,7 +512,7 @@ public sealed class SodaPopBall : BallObj
     public override void DrawShadow()
     {
         // Hidden while waiting to respawn.
-        if (currentState == 9)
+        if (currentState == STATE_RESPAWN_WAIT)
         {
             return;
         }
@@ -521,7 +521,7 @@ public sealed class SodaPopBall : BallObj
 
     public override void Draw()
     {
-        if (currentState == 9)
+        if (currentState == STATE_RESPAWN_WAIT)
         {
             return;
         }

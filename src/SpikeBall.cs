@@ -63,7 +63,7 @@ public sealed class SpikeBall : BallObj
 
     public override float GetMyBallScale()
     {
-        if (currentState == 5 && specialOwnerObj != null)
+        if (currentState == STATE_CAPTURED && specialOwnerObj != null)
         {
             return ballScale * capturedScaleMod;
         }

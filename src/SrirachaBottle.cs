@@ -37,7 +37,7 @@ public sealed class SrirachaBottle : WallBlockMovable
 		this.currentStateTime = 0f;
 		switch (this.currentState)
 		{
-		case 0:
+		case SrirachaBottle.STATE_IDLE:
 			this.StopAnim();
 			if (this.rollSoundId != 0L)
 			{
@@ -45,7 +45,7 @@ public sealed class SrirachaBottle : WallBlockMovable
 				this.rollSoundId = 0L;
 			}
 			break;
-		case 1:
+		case SrirachaBottle.STATE_BOUNCED:
 			break;
 		default:
 			return;
@@ -173,17 +173,17 @@ public sealed class SrirachaBottle : WallBlockMovable
 				// The push side is taken from the damager when present, else from the instigator;
 				// with neither, nothing happens.
 				this.sideHit = this.CoveredSideFind(damageInfo.damager.pos);
-				if (this.currentState == 0)
+				if (this.currentState == SrirachaBottle.STATE_IDLE)
 				{
-					this.SetState(1);
+					this.SetState(SrirachaBottle.STATE_BOUNCED);
 				}
 			}
 			else if (damageInfo.instigator != null)
 			{
 				this.sideHit = this.CoveredSideFind(damageInfo.instigator.pos);
-				if (this.currentState == 0)
+				if (this.currentState == SrirachaBottle.STATE_IDLE)
 				{
-					this.SetState(1);
+					this.SetState(SrirachaBottle.STATE_BOUNCED);
 				}
 			}
 		}
@@ -272,17 +272,17 @@ public sealed class SrirachaBottle : WallBlockMovable
 				}
 				// A moving bottle can be redirected only by a push from a different side than the
 				// one already driving it.
-				if (side >= 0 && (this.currentState == 0 || side != this.sideHit))
+				if (side >= 0 && (this.currentState == SrirachaBottle.STATE_IDLE || side != this.sideHit))
 				{
 					this.sideHit = side;
-					this.SetState(1);
+					this.SetState(SrirachaBottle.STATE_BOUNCED);
 				}
 			}
 		}
 		this.playerBumped = true;
 		// A player standing in front of a moving bottle stops it: velocity pointing back at the
 		// player (dot below -0.25) sets it idle.
-		if (this.currentState == 2)
+		if (this.currentState == SrirachaBottle.STATE_MOVING)
 		{
 			PigGameObj.scrapVec1.set(this.vel);
 			if (!PigGameObj.scrapVec1.isZero())
@@ -298,7 +298,7 @@ public sealed class SrirachaBottle : WallBlockMovable
 			float moveDot = Vec2.dot(PigGameObj.scrapVec1, PigGameObj.scrapVec2);
 			if (moveDot < -0.25f)
 			{
-				this.SetState(0);
+				this.SetState(SrirachaBottle.STATE_IDLE);
 			}
 		}
 		return false;
@@ -316,9 +316,9 @@ public sealed class SrirachaBottle : WallBlockMovable
 	public bool BottleBumped(SrirachaBottle otherBottle, Vec2 hitPos)
 	{
 		this.sideHit = this.HitSideFind(hitPos);
-		if (otherBottle.vel.length() >= 0.05f && this.currentState == 0)
+		if (otherBottle.vel.length() >= 0.05f && this.currentState == SrirachaBottle.STATE_IDLE)
 		{
-			this.SetState(1);
+			this.SetState(SrirachaBottle.STATE_BOUNCED);
 		}
 		return false;
 	}
@@ -337,7 +337,7 @@ public sealed class SrirachaBottle : WallBlockMovable
 		// flattened on-foot bug and deleted.
 		if (pbObj.classType == 82)
 		{
-			if (this.currentState == 2)
+			if (this.currentState == SrirachaBottle.STATE_MOVING)
 			{
 				PigGameObj.scrapVec1.set(this.vel);
 				if (!PigGameObj.scrapVec1.isZero())
@@ -435,11 +435,11 @@ public sealed class SrirachaBottle : WallBlockMovable
 				{
 					// The push vector is the hit point minus the line end, so adding it moves the
 					// bottle back to where the line first touched.
-					if (this.currentState != 0)
+					if (this.currentState != SrirachaBottle.STATE_IDLE)
 					{
 						PigGameObj.pushVec.set(CollHelp.resultCollHit.pos);
 						PigGameObj.pushVec.subtract(PigGameObj.lineEndPos);
-						this.SetState(0);
+						this.SetState(SrirachaBottle.STATE_IDLE);
 						this.pos.add(PigGameObj.pushVec);
 					}
 					if (pigGameObj.classType == 95)
@@ -476,7 +476,7 @@ public sealed class SrirachaBottle : WallBlockMovable
 				PigGameObj pigGameObj = MidGame.CurrentLevel().LineHitAllObjsSuper(PigGameObj.lineStartPos, PigGameObj.lineEndPos, testFlags, 0, 17, -1, -1, -1, true, true, false, null);
 				if (pigGameObj != null)
 				{
-					if (this.currentState != 0)
+					if (this.currentState != SrirachaBottle.STATE_IDLE)
 					{
 						bool handled = false;
 						if (pigGameObj.isPillBug() && pigGameObj.classType != 803 && pigGameObj.classType != 822)
@@ -488,7 +488,7 @@ public sealed class SrirachaBottle : WallBlockMovable
 						{
 							PigGameObj.pushVec.set(CollHelp.resultCollHit.pos);
 							PigGameObj.pushVec.subtract(PigGameObj.lineEndPos);
-							this.SetState(0);
+							this.SetState(SrirachaBottle.STATE_IDLE);
 							this.pos.add(PigGameObj.pushVec);
 						}
 					}
@@ -594,7 +594,7 @@ public sealed class SrirachaBottle : WallBlockMovable
 		{
 		// State 1 lasts one frame: it turns sideHit into a velocity along the bottle's local axes
 		// and moves straight on to state 2.
-		case 1:
+		case SrirachaBottle.STATE_BOUNCED:
 			if (this.sideHit != -1)
 			{
 				float lineOfsX = 1.5f * this.hitWidthHalf;
@@ -687,7 +687,7 @@ public sealed class SrirachaBottle : WallBlockMovable
 					PigGameObj.lineEndPos.add(1f, 1f);
 				}
 			}
-			this.SetState(2);
+			this.SetState(SrirachaBottle.STATE_MOVING);
 			// vel was built for an unrotated bottle, so it is turned by the bottle's angle into
 			// world space.
 			if (this.angle != 0f)
@@ -704,7 +704,7 @@ public sealed class SrirachaBottle : WallBlockMovable
 				this.bouncedTime = 20000f;
 			}
 			break;
-		case 2:
+		case SrirachaBottle.STATE_MOVING:
 		{
 			this.pos.add(@step * this.vel.x, @step * this.vel.y);
 			this.TestWalls();
@@ -713,7 +713,7 @@ public sealed class SrirachaBottle : WallBlockMovable
 			if (this.currentStateTime > this.bouncedTime)
 			{
 				this.resetOnIdle = false;
-				this.SetState(0);
+				this.SetState(SrirachaBottle.STATE_IDLE);
 			}
 			break;
 		}

@@ -122,7 +122,7 @@ public sealed class StarObj : AnimSpriteObj
 
 	public bool isCollectable()
 	{
-		return this.currentState == 0;
+		return this.currentState == StarObj.STATE_WAITING;
 	}
 
 	public void EatenByPig()
@@ -187,7 +187,7 @@ public sealed class StarObj : AnimSpriteObj
 		MidGame.CurrentLevel().GetRandomOpenCell();
 		this.nextPos.set(PigGameObj.scrapVec1);
 		this.travelTimer.reset();
-		this.SetState(1);
+		this.SetState(StarObj.STATE_EXPANDING);
 	}
 
 	public override void Update(FrameTime frameTime)
@@ -199,7 +199,7 @@ public sealed class StarObj : AnimSpriteObj
 		this.currentStateTime += step;
 		switch (this.currentState)
 		{
-		case 0:
+		case StarObj.STATE_WAITING:
 			if (!MidGame.staticMidGame.LevelGoalReached())
 			{
 				this.pos.set(this.nextPos);
@@ -241,7 +241,7 @@ public sealed class StarObj : AnimSpriteObj
 				}
 			}
 			break;
-		case 1:
+		case StarObj.STATE_EXPANDING:
 		{
 			// Square root makes the fade fast early: at 50 ms the value is 0.5, scale 4 and alpha
 			// 0.5; at 200 ms scale is 6 and alpha 0.
@@ -251,11 +251,11 @@ public sealed class StarObj : AnimSpriteObj
 			this.Alpha(1f - expandPct);
 			if (this.currentStateTime > 200f)
 			{
-				this.SetState(2);
+				this.SetState(StarObj.STATE_TRAVELING);
 			}
 			break;
 		}
-		case 2:
+		case StarObj.STATE_TRAVELING:
 			this.travelTimer.update(frameTime);
 			// The sound plays once, on the frame the state time crosses 500 ms.
 			if (prevStateTime < 500f && this.currentStateTime >= 500f)
@@ -284,7 +284,7 @@ public sealed class StarObj : AnimSpriteObj
 			}
 			else
 			{
-				this.SetState(0);
+				this.SetState(StarObj.STATE_WAITING);
 			}
 			this.trailChunkTimer.update(step);
 			if (this.trailChunkTimer.isReady())
@@ -320,7 +320,7 @@ public sealed class StarObj : AnimSpriteObj
 		}
 		int animFrame = 0;
 		// Waiting stars draw frame 0; expanding and traveling ones draw frame 1.
-		if (this.currentState != 0)
+		if (this.currentState != StarObj.STATE_WAITING)
 		{
 			animFrame = 1;
 		}

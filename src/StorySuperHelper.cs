@@ -85,7 +85,7 @@ public sealed class StorySuperHelper : PigGameObj
 	public void StartDeanInterlude1(int newStoryState, string newMovieLevelName)
 	{
 		this.needsFinalBoss = false;
-		this.SetState(20);
+		this.SetState(StorySuperHelper.STATE_DEAN1_START);
 		this.myStoryState = newStoryState;
 		this.movieLevelName = newMovieLevelName;
 	}
@@ -93,7 +93,7 @@ public sealed class StorySuperHelper : PigGameObj
 	public void StartDeanFinalBoss(int newStoryState, string newMovieLevelName)
 	{
 		this.needsFinalBoss = true;
-		this.SetState(20);
+		this.SetState(StorySuperHelper.STATE_DEAN1_START);
 		this.myStoryState = newStoryState;
 		this.movieLevelName = newMovieLevelName;
 	}
@@ -104,7 +104,7 @@ public sealed class StorySuperHelper : PigGameObj
 	/// </summary>
 	public void StartDeanInterludeEditor(int newStoryState, string newMovieLevelName)
 	{
-		this.SetState(21);
+		this.SetState(StorySuperHelper.STATE_DEAN1_FADE_IN_PRE);
 		this.myStoryState = newStoryState;
 		this.movieLevelName = newMovieLevelName;
 	}
@@ -115,17 +115,17 @@ public sealed class StorySuperHelper : PigGameObj
 		Debug.Log("StorySuperHelper: Set State " + newState);
 		switch (this.currentState)
 		{
-		case 21:
+		case StorySuperHelper.STATE_DEAN1_FADE_IN_PRE:
 			MidGame.CurrentPlayer().StartCameraWait();
 			break;
-		case 24:
+		case StorySuperHelper.STATE_DEAN1_TALK:
 			MidGame.CurrentPlayer().EndCameraWait();
 			this.deanObj.StartMidLevelMovie();
 			break;
-		case 100:
+		case StorySuperHelper.STATE_DONE:
 			MidGame.staticMidGame.ResetCamZoomCurrent();
 			break;
-		case 15:
+		case StorySuperHelper.STATE_KING_TALK:
 			this.kingObj.StartPlayerAfterWorldMovie();
 			break;
 		}
@@ -136,12 +136,12 @@ public sealed class StorySuperHelper : PigGameObj
 		base.Draw();
 		// The black sprite covers only the fade states; it is scaled 100 times a 32 pixel block so
 		// it fills the screen at any camera zoom.
-		if (this.currentState == 20 || this.currentState == 21 || this.currentState == 22 || this.currentState == 25 || this.currentState == 26)
+		if (this.currentState == StorySuperHelper.STATE_DEAN1_START || this.currentState == StorySuperHelper.STATE_DEAN1_FADE_IN_PRE || this.currentState == StorySuperHelper.STATE_DEAN1_FADE_IN || this.currentState == StorySuperHelper.STATE_DEAN1_FADE_OUT || this.currentState == StorySuperHelper.STATE_DEAN1_FADE_IN_DONE)
 		{
 			this.backSprite.SetColor(0f, 0f, 0f, this.backAlpha);
 			this.backSprite.Draw();
 		}
-		if (this.currentState == 21 || this.currentState == 22)
+		if (this.currentState == StorySuperHelper.STATE_DEAN1_FADE_IN_PRE || this.currentState == StorySuperHelper.STATE_DEAN1_FADE_IN)
 		{
 			PigGameObj.scrapDrawVec1.set((float)CalnoLioBase.GameWidth * 0.5f, (float)CalnoLioBase.GameHeight * 0.5f);
 			FontDrawer font = MidGame.staticMidGame.getFont(3);
@@ -158,9 +158,9 @@ public sealed class StorySuperHelper : PigGameObj
 	/// </summary>
 	public bool CanDrawMouse()
 	{
-		if (this.currentState != 24)
+		if (this.currentState != StorySuperHelper.STATE_DEAN1_TALK)
 		{
-			return this.currentState == 15;
+			return this.currentState == StorySuperHelper.STATE_KING_TALK;
 		}
 		return true;
 	}
@@ -175,7 +175,7 @@ public sealed class StorySuperHelper : PigGameObj
 		// assumed to reset currentStateTime, which every timed state below relies on.
 		switch (this.currentState)
 		{
-		case 20:
+		case StorySuperHelper.STATE_DEAN1_START:
 			// While a movie is still active the timer is held at zero, so the 500 ms black hold
 			// only starts counting once the map has left movie mode.
 			if (MidGame.mapActive == MidGame.MAP_STATUS.MOVIE)
@@ -188,11 +188,11 @@ public sealed class StorySuperHelper : PigGameObj
 				MusicManager.StopLevelMusic();
 				if (this.currentStateTime > 500f)
 				{
-					this.SetState(21);
+					this.SetState(StorySuperHelper.STATE_DEAN1_FADE_IN_PRE);
 				}
 			}
 			break;
-		case 21:
+		case StorySuperHelper.STATE_DEAN1_FADE_IN_PRE:
 			this.backAlpha = 1f;
 			PigGameBase.camera2D.FollowPos(this.cameraPos, MidGame.CurrentLevel().levelExtentsMin, MidGame.CurrentLevel().levelExtentsMax, true);
 			PigGameBase.camera2D.ZoomTargetThisFrame(this.cameraZoom);
@@ -238,11 +238,11 @@ public sealed class StorySuperHelper : PigGameObj
 					this.cameraPos.set(PigGameBase.camera2D.pos);
 					this.cameraZoom = PigGameBase.camera2D.zoom;
 				}
-				this.SetState(22);
+				this.SetState(StorySuperHelper.STATE_DEAN1_FADE_IN);
 				MusicManager.StartDeanThemeMusic();
 			}
 			break;
-		case 22:
+		case StorySuperHelper.STATE_DEAN1_FADE_IN:
 			{
 				MidGame.mapActive = MidGame.MAP_STATUS.MOVIE;
 				// Fades from black over fadeInTime: at 750 of 1500 ms, backAlpha is 0.5.
@@ -255,16 +255,16 @@ public sealed class StorySuperHelper : PigGameObj
 					this.backAlpha = 0f;
 					if (this.nextPathNode != null)
 					{
-						this.SetState(23);
+						this.SetState(StorySuperHelper.STATE_DEAN1_CAMERA);
 					}
 					else
 					{
-						this.SetState(24);
+						this.SetState(StorySuperHelper.STATE_DEAN1_TALK);
 					}
 				}
 				break;
 			}
-		case 23:
+		case StorySuperHelper.STATE_DEAN1_CAMERA:
 			{
 				MidGame.mapActive = MidGame.MAP_STATUS.MOVIE;
 				// cameraFlyTime is static and overwritten with each node's flyTime, so the king
@@ -289,16 +289,16 @@ public sealed class StorySuperHelper : PigGameObj
 					this.nextPathNode = (WallPathNode)this.nextPathNode.nextNodeGameObj;
 					if (this.nextPathNode != null)
 					{
-						this.SetState(23);
+						this.SetState(StorySuperHelper.STATE_DEAN1_CAMERA);
 					}
 					else
 					{
-						this.SetState(24);
+						this.SetState(StorySuperHelper.STATE_DEAN1_TALK);
 					}
 				}
 				break;
 			}
-		case 24:
+		case StorySuperHelper.STATE_DEAN1_TALK:
 			{
 				// Fades back to black over fadeInTime, clamped at 1, while the Dean talks; the
 				// hand-over waits at least 1000 ms and until no menu is open, so dialogue menus
@@ -313,7 +313,7 @@ public sealed class StorySuperHelper : PigGameObj
 				PigGameBase.camera2D.ZoomTargetThisFrame(this.cameraZoom);
 				if (this.currentStateTime > 1000f && MidGame.staticMidGame.getCurrentMenu() == null)
 				{
-					this.SetState(25);
+					this.SetState(StorySuperHelper.STATE_DEAN1_FADE_OUT);
 					string movieLevel = MidGame.GetCurrentGameMode().movieLevelName;
 					// The boss is picked by a substring match on the game mode's movie level name,
 					// not by needsFinalBoss; any name containing "finalboss" starts the boss
@@ -334,7 +334,7 @@ public sealed class StorySuperHelper : PigGameObj
 				}
 				break;
 			}
-		case 25:
+		case StorySuperHelper.STATE_DEAN1_FADE_OUT:
 			this.backAlpha = 1f;
 			PigGameBase.camera2D.FollowPos(this.cameraPos, MidGame.CurrentLevel().levelExtentsMin, MidGame.CurrentLevel().levelExtentsMax);
 			PigGameBase.camera2D.ZoomTargetThisFrame(this.cameraZoom);
@@ -345,19 +345,19 @@ public sealed class StorySuperHelper : PigGameObj
 				this.cameraPos.set(MidGame.CurrentPlayer().pos);
 				PigGameBase.camera2D.FollowPos(this.cameraPos, MidGame.CurrentLevel().levelExtentsMin, MidGame.CurrentLevel().levelExtentsMax, true);
 				PigGameBase.camera2D.ZoomForce(this.oldCameraZoom);
-				this.SetState(26);
+				this.SetState(StorySuperHelper.STATE_DEAN1_FADE_IN_DONE);
 			}
 			break;
-		case 26:
+		case StorySuperHelper.STATE_DEAN1_FADE_IN_DONE:
 			MidGame.staticMidGame.SetFullScreenDark(0f);
 			this.backAlpha = 1f - this.currentStateTime / StorySuperHelper.fadeInTime;
 			if (this.currentStateTime > StorySuperHelper.fadeInTime)
 			{
 				this.backAlpha = 0f;
-				this.SetState(100);
+				this.SetState(StorySuperHelper.STATE_DONE);
 			}
 			break;
-		case 0:
+		case StorySuperHelper.STATE_INIT:
 			// Story state 110 sends the player to the ending map; any other state goes to the
 			// palace map whose file name ends with bossSimpleIndex.
 			if (MidGame.playerProgress.storyState == 110)
@@ -368,9 +368,9 @@ public sealed class StorySuperHelper : PigGameObj
 			{
 				this.TransferToCakePalace();
 			}
-			this.SetState(1);
+			this.SetState(StorySuperHelper.STATE_LEVEL_TRANSFER);
 			break;
-		case 1:
+		case StorySuperHelper.STATE_LEVEL_TRANSFER:
 			{
 				// This first pass takes the last non-null king, even a deleted one, only so
 				// kingObj is set early; the timed pass below prefers a live king before the player
@@ -400,21 +400,21 @@ public sealed class StorySuperHelper : PigGameObj
 					this.targetPlayerPos.add(StorySuperHelper.kingPosOfs);
 					this.playerStartPos.set(MidGame.CurrentPlayer().pos);
 					PigGameBase.camera2D.FollowPos(this.playerStartPos, MidGame.CurrentLevel().levelExtentsMin, MidGame.CurrentLevel().levelExtentsMax);
-					this.SetState(5);
+					this.SetState(StorySuperHelper.STATE_START_WAIT);
 				}
 				break;
 			}
-		case 5:
+		case StorySuperHelper.STATE_START_WAIT:
 			PigGameBase.camera2D.FollowPos(this.playerStartPos, MidGame.CurrentLevel().levelExtentsMin, MidGame.CurrentLevel().levelExtentsMax);
 			if (this.currentStateTime > StorySuperHelper.startWaitTime)
 			{
-				this.SetState(10);
+				this.SetState(StorySuperHelper.STATE_SETUP_PLAYER);
 				MidGame.CurrentPlayer().StartCameraWait();
 				this.playerPos.set(MidGame.CurrentPlayer().pos);
 				MidGame.CurrentPlayer().SetMenuAimTarget(this.kingObj);
 			}
 			break;
-		case 10:
+		case StorySuperHelper.STATE_SETUP_PLAYER:
 			{
 				// Moves the player in a straight line over cameraFlyTime, clearing speed each
 				// frame so physics does not pull them off the line; ftime passes 1 only on the
@@ -428,11 +428,11 @@ public sealed class StorySuperHelper : PigGameObj
 				if (this.currentStateTime > StorySuperHelper.cameraFlyTime)
 				{
 					MidGame.CurrentPlayer().EndCameraWait();
-					this.SetState(15);
+					this.SetState(StorySuperHelper.STATE_KING_TALK);
 				}
 				break;
 			}
-		case 15:
+		case StorySuperHelper.STATE_KING_TALK:
 			if (this.currentStateTime > 500f && MidGame.staticMidGame.getCurrentMenu() == null)
 			{
 				MidGame.CurrentPlayer().SetMenuAimTarget(null);
@@ -443,10 +443,10 @@ public sealed class StorySuperHelper : PigGameObj
 				{
 					this.kingObj.SetCanTalkToPlayer(false);
 				}
-				this.SetState(100);
+				this.SetState(StorySuperHelper.STATE_DONE);
 			}
 			break;
-		case 100:
+		case StorySuperHelper.STATE_DONE:
 			// Any leftover full-screen dark is cleared before the helper deletes itself, on both
 			// the king and the Dean paths.
 			MidGame.staticMidGame.SetFullScreenDark(0f);
