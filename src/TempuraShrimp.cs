@@ -1043,7 +1043,7 @@ public sealed class TempuraShrimp : PillBugBase
 		if (otherBallObj.specialAttribute == 12 ||
 			otherBallObj.specialAttribute == 30)
 		{
-			if (otherBallObj.currentState == 1)
+			if (otherBallObj.currentState == BallObj.STATE_SPIT)
 			{			
 				otherBallObj.Explode(this);
 				CalcKnockedUpThrow(otherBallObj);

@@ -106,7 +106,7 @@ public sealed class TennisBall : BallObj
 		int leavingState = currentState;
 		switch (leavingState)
 		{
-		case 8:
+		case STATE_JUMPING:
 			spinSpeed = spinSpeedStart;
 			break;
 		}
@@ -129,11 +129,11 @@ public sealed class TennisBall : BallObj
 		}
 		switch (currentState)
 		{
-		case 8:
+		case STATE_JUMPING:
 			angle = 0f;
 			spinSpeed = 0f;
 			break;
-		case 1:
+		case STATE_SPIT:
 			if (specialAttribute == 1)
 			{
 				suctionBallMag = 0.1f;
@@ -313,7 +313,7 @@ public sealed class TennisBall : BallObj
 		if (newDirX == 0f && newDirY == 0f)
 		{
 			vel.set(0f);
-			SetState(0);
+			SetState(STATE_IDLE);
 		}
 		else
 		{
@@ -340,13 +340,13 @@ public sealed class TennisBall : BallObj
 					newMaxSpeed = BallObj.bigSpitSpeed;
 				}
 				vel.multiply(newMaxSpeed);
-				SetState(1);
+				SetState(STATE_SPIT);
 			}
 			else
 			{
 				newMaxSpeed = BallObj.initialFlySpeed;
 				vel.multiply(newMaxSpeed);
-				SetState(0);
+				SetState(STATE_IDLE);
 			}
 		}
 		// kh is the last position without a collision. Wall hits move the ball back to it, so it
@@ -480,12 +480,12 @@ public sealed class TennisBall : BallObj
 	public override void SetDeleted()
 	{
 		base.SetDeleted();
-		SetState(21);
+		SetState(STATE_DELETED);
 	}
 
 	public override void SetStateHitHard()
 	{
-		SetState(20);
+		SetState(STATE_HIT_HARD);
 	}
 
 	public override bool TrashCanCallFunction()
@@ -572,7 +572,7 @@ public sealed class TennisBall : BallObj
 		}
 		switch (currentState)
 		{
-		case 1:
+		case STATE_SPIT:
 			if (!vel.isZero())
 			{
 				// A spat ball keeps a constant speed until spitFlyFastTime (1000) passes, and then
@@ -589,7 +589,7 @@ public sealed class TennisBall : BallObj
 			}
 			if (currentStateTime > spitFlyFastTime)
 			{
-				SetState(0);
+				SetState(STATE_IDLE);
 			}
 			if (MidGame.staticMidGame.LevelGameplayRunning() && specialAttribute == 1)
 			{
@@ -616,17 +616,17 @@ public sealed class TennisBall : BallObj
 				}
 			}
 			break;
-		case 0:
+		case STATE_IDLE:
 			IdleUpdate(scaledStep);
 			break;
-		case 19:
+		case STATE_CONVERTED:
 			IdleUpdate(scaledStep);
 			if (currentStateTime > convertedTime)
 			{
-				SetState(0);
+				SetState(STATE_IDLE);
 			}
 			break;
-		case 20:
+		case STATE_HIT_HARD:
 			if (currSpeed > flySpeed)
 			{
 				currSpeed = MathHelp.Decel(currSpeed, scaledStep, decelSlowMag);
@@ -640,7 +640,7 @@ public sealed class TennisBall : BallObj
 				// drops back to idle once it reaches flySpeed.
 				if (currSpeed <= flySpeed)
 				{
-					SetState(0);
+					SetState(STATE_IDLE);
 				}
 			}
 			WatchBounds();
@@ -690,14 +690,14 @@ public sealed class TennisBall : BallObj
 		{
 			return;
 		}
-		if (currentState == 5 && specialOwnerObj != null)
+		if (currentState == STATE_CAPTURED && specialOwnerObj != null)
 		{
 			if (specialOwnerDraw)
 			{
 				DrawBall();
 			}
 		}
-		else if (currentState == 5 && eaterPlayer != null)
+		else if (currentState == STATE_CAPTURED && eaterPlayer != null)
 		{
 			if (MidGame.ballDrawSize > 0)
 			{
@@ -713,7 +713,7 @@ public sealed class TennisBall : BallObj
 			PrepScrapDrawVecsCamera(pos, eaterPlayer.jumpPosZ, scale, eaterPlayer.jumpPosZ);
 			currentAnim.Draw(PigGameObj.scrapDrawVec1, angle, origin, PigGameObj.scrapDrawVec2, color);
 		}
-		else if (currentState == 8)
+		else if (currentState == STATE_JUMPING)
 		{
 			if (MidGame.ballDrawSize > 0)
 			{

@@ -168,7 +168,7 @@ public sealed class TiePearlBall : BallGrabObj
 		this.UpdateCollExtents();
 		this.vel.set(0f);
 		this.vel.normalize();
-		this.SetState(0);
+		this.SetState(BallObj.STATE_IDLE);
 		// The shared counter staggers start frames across balls and wraps to 0 at the frame count.
 		this.SetAnimFrame(TiePearlBall.nextAnimFrame);
 		TiePearlBall.nextAnimFrame++;
@@ -199,7 +199,7 @@ public sealed class TiePearlBall : BallGrabObj
 
 	public override void TestWalls()
 	{
-		if (this.currentState == 5)
+		if (this.currentState == BallObj.STATE_CAPTURED)
 		{
 			return;
 		}
@@ -290,7 +290,7 @@ public sealed class TiePearlBall : BallGrabObj
 			// kh to the new position.
 			this.kh.set(this.pos);
 			this.pos.add(step * this.vel.x, step * this.vel.y);
-			if (this.currentState == 0)
+			if (this.currentState == BallObj.STATE_IDLE)
 			{
 				for (int i = 0; i < MidGame.staticMidGame.playerList.Length; i++)
 				{

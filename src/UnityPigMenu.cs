@@ -135,7 +135,7 @@ public class UnityPigMenu : PigMenu
 
 	override public void setTempSubMenu(MenuBase subMenu)
 	{
-		SetState(0);
+		SetState(STATE_OFF);
 		
 		base.setTempSubMenu(subMenu);
 	}
@@ -145,7 +145,7 @@ public class UnityPigMenu : PigMenu
 	override public void returnFromSubMenu()
 	{
 		base.returnFromSubMenu();
-		SetState(100);
+		SetState(STATE_ACTIVE);
 	}
 	
 

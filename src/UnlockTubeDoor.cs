@@ -164,14 +164,14 @@ public sealed class UnlockTubeDoor : UnlockBaseObj
 		currentStateTime = 0f;
 		switch (currentState)
 		{
-		case 1:
+		case STATE_CLOSED_WAIT:
 			// Claims the shared mover slot; state 6 and SetDeleted release it.
 			UnlockMoverGroup.moverInUse = this;
 			break;
-		case 2:
+		case STATE_CLOSED_CAMERA_START:
 			SpawnThrusts();
 			break;
-		case 3:
+		case STATE_OPENING:
 		{
 			// Saving here means a reload finds the door already activated and reopens it through
 			// Update.
@@ -192,7 +192,7 @@ public sealed class UnlockTubeDoor : UnlockBaseObj
 			}
 			break;
 		}
-		case 6:
+		case STATE_OPEN:
 			if (UnlockMoverGroup.moverInUse == this)
 			{
 				UnlockMoverGroup.moverInUse = null;
@@ -304,7 +304,7 @@ public sealed class UnlockTubeDoor : UnlockBaseObj
 		thrust1 = null;
 		thrust2 = null;
 		fakeUnlock = false;
-		SetState(100);
+		SetState(STATE_INIT);
 		RandomizeAnimFrame();
 		pos.set(spawnPos);
 		origPos.set(pos);
@@ -454,14 +454,14 @@ public sealed class UnlockTubeDoor : UnlockBaseObj
 
 	public override bool FinishedUnlock()
 	{
-		return currentState == 6;
+		return currentState == STATE_OPEN;
 	}
 
 	private void BeginUnlocking()
 	{
 		// Only a door still at init or closed can start unlocking, so repeated triggers do nothing
 		// once the sequence is underway.
-		if (currentState != 100 && currentState != 0)
+		if (currentState != STATE_INIT && currentState != STATE_CLOSED)
 		{
 			return;
 		}
@@ -474,7 +474,7 @@ public sealed class UnlockTubeDoor : UnlockBaseObj
 				// Folds the before-level flag into fakeUnlock so the contact door inherits it
 				// below.
 				fakeUnlock |= fakeUnlockBeforeLevel;
-				SetState(3);
+				SetState(STATE_OPENING);
 				cameraIntro = false;
 				if (contactDoor != null)
 				{
@@ -497,7 +497,7 @@ public sealed class UnlockTubeDoor : UnlockBaseObj
 			{
 				MidGame.playerProgress.ActivatedObjectSave(GetID(), MidGame.CurrentLevel().levelFileName);
 			}
-			SetState(1);
+			SetState(STATE_CLOSED_WAIT);
 		}
 	}
 
@@ -622,7 +622,7 @@ public sealed class UnlockTubeDoor : UnlockBaseObj
 	private void SetAsContactDoor()
 	{
 		cameraIntro = false;
-		SetState(1);
+		SetState(STATE_CLOSED_WAIT);
 	}
 
 	public override void FinalLevelPrep()
@@ -669,10 +669,10 @@ public sealed class UnlockTubeDoor : UnlockBaseObj
 		UpdateThrust(frameTime);
 		switch (currentState)
 		{
-		case 100:
-			SetState(0);
+		case STATE_INIT:
+			SetState(STATE_CLOSED);
 			break;
-		case 0:
+		case STATE_CLOSED:
 			// Waits 500 before checking unlock conditions, unless the door is flagged to unlock
 			// before the level, in which case it checks at once.
 			if (!(currentStateTime > 500f) && !fakeUnlockBeforeLevel)
@@ -746,7 +746,7 @@ public sealed class UnlockTubeDoor : UnlockBaseObj
 				}
 			}
 			break;
-		case 1:
+		case STATE_CLOSED_WAIT:
 			if (!cameraIntro || (MidGame.CurrentPlayer().CanDoCameraWait() && MidGame.storySuperHelper == null))
 			{
 				// Only one door may run the jet and camera sequence at a time; others wait in
@@ -760,19 +760,19 @@ public sealed class UnlockTubeDoor : UnlockBaseObj
 					// Only the x of startJetPos is passed, so both coordinates of pos get that
 					// value until state 2 lerps them back toward origPos.
 					pos.set(startJetPos.x);
-					SetState(2);
+					SetState(STATE_CLOSED_CAMERA_START);
 				}
 				else if (!(currentStateTime <= closedInitialWaitTime) || !MidGame.menuLevelActive)
 				{
 					pos.set(startJetPos.x);
-					SetState(2);
+					SetState(STATE_CLOSED_CAMERA_START);
 					MidGame.CurrentPlayer().StartCameraWait();
 					cameraStartPos.set(PigGameBase.camera2D.oldFollowPos);
 					cameraPos.set(origPos);
 				}
 			}
 			break;
-		case 2:
+		case STATE_CLOSED_CAMERA_START:
 			MidGame.mouseDrawCursorReset = false;
 			if (!cameraIntro)
 			{
@@ -785,7 +785,7 @@ public sealed class UnlockTubeDoor : UnlockBaseObj
 				{
 					break;
 				}
-				SetState(3);
+				SetState(STATE_OPENING);
 				if (contactDoor != null)
 				{
 					contactDoor.SetAsContactDoor();
@@ -806,7 +806,7 @@ public sealed class UnlockTubeDoor : UnlockBaseObj
 			{
 				break;
 			}
-			SetState(3);
+			SetState(STATE_OPENING);
 			if (contactDoor != null)
 			{
 				contactDoor.SetAsContactDoor();
@@ -816,25 +816,25 @@ public sealed class UnlockTubeDoor : UnlockBaseObj
 				contactPointObj.TriggerActivate();
 			}
 			break;
-		case 3:
+		case STATE_OPENING:
 			MidGame.mouseDrawCursorReset = false;
 			if (!cameraIntro)
 			{
 				StartOpening(deleteBlocksOnly: false);
-				SetState(4);
+				SetState(STATE_OPENING_CAMERA_FOLLOW);
 				break;
 			}
 			PigGameBase.camera2D.FollowPos(cameraPos, MidGame.CurrentLevel().levelExtentsMin, MidGame.CurrentLevel().levelExtentsMax);
 			cameraStartPos.set(origPos);
 			StartOpening(deleteBlocksOnly: false);
-			SetState(4);
+			SetState(STATE_OPENING_CAMERA_FOLLOW);
 			break;
-		case 4:
+		case STATE_OPENING_CAMERA_FOLLOW:
 		{
 			MidGame.mouseDrawCursorReset = false;
 			if (!cameraIntro)
 			{
-				SetState(5);
+				SetState(STATE_OPENING_CAMERA_WAIT);
 				break;
 			}
 			float followFraction = currentStateTime / cameraFollowToEndTime;
@@ -855,16 +855,16 @@ public sealed class UnlockTubeDoor : UnlockBaseObj
 			{
 				if (currentStateTime > cameraFollowToEndTimeShort)
 				{
-					SetState(5);
+					SetState(STATE_OPENING_CAMERA_WAIT);
 				}
 			}
 			else if (currentStateTime > cameraFollowToEndTime)
 			{
-				SetState(5);
+				SetState(STATE_OPENING_CAMERA_WAIT);
 			}
 			break;
 		}
-		case 5:
+		case STATE_OPENING_CAMERA_WAIT:
 			MidGame.mouseDrawCursorReset = false;
 			if (cameraIntro)
 			{
@@ -872,12 +872,12 @@ public sealed class UnlockTubeDoor : UnlockBaseObj
 				if (currentStateTime > cameraEndPauseTime)
 				{
 					MidGame.CurrentPlayer().EndCameraWait();
-					SetState(6);
+					SetState(STATE_OPEN);
 				}
 			}
 			else
 			{
-				SetState(6);
+				SetState(STATE_OPEN);
 			}
 			break;
 		}
@@ -897,7 +897,7 @@ public sealed class UnlockTubeDoor : UnlockBaseObj
 			}
 		}
 		// In play a door hidden on start stays invisible until its jet sequence begins.
-		if (!editorActive && hiddenOnStart && (currentState == 100 || currentState == 0 || currentState == 1))
+		if (!editorActive && hiddenOnStart && (currentState == STATE_INIT || currentState == STATE_CLOSED || currentState == STATE_CLOSED_WAIT))
 		{
 			return;
 		}
