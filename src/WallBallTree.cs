@@ -197,7 +197,7 @@ public sealed class WallBallTree : WallBreakableBlock
 		this.extraSparseAnim.SetupSprite(0, false, this.origin, 0, this.pos, this.angle, this.scale, this.color);
 		this.extraSparseAnim.SetupSprite(1, false, this.origin, 0, this.pos, this.angle, this.scale, this.color);
 		this.extraSparseAnim.SetupSprite(2, false, this.origin, 0, this.pos, this.angle, this.scale, this.color);
-		this.SetState(0);
+		this.SetState(WallBallTree.STATE_IDLE);
 		this.cellWidth = 48;
 		this.cellHeight = 48;
 		this.hitWidthHalf = (float)this.cellWidth;
@@ -270,7 +270,7 @@ public sealed class WallBallTree : WallBreakableBlock
 	/// </summary>
 	private bool ShakeTree()
 	{
-		if (this.currentState != 1)
+		if (this.currentState != WallBallTree.STATE_SHAKING)
 		{
 			if (this.hitCount < 3)
 			{
@@ -283,7 +283,7 @@ public sealed class WallBallTree : WallBreakableBlock
 				this.hitCount++;
 			}
 			// Entering the shaking state performs the ball drop and picks the leaf stage.
-			this.SetState(1);
+			this.SetState(WallBallTree.STATE_SHAKING);
 			return true;
 		}
 		return false;
@@ -474,7 +474,7 @@ public sealed class WallBallTree : WallBreakableBlock
 	public override bool PlayerBumped(Player bumpPlayer)
 	{
 		// Only a boosting attack moving faster than 0.2 shakes the tree. It always returns false.
-		if (bumpPlayer.IsBoostingAttack() && bumpPlayer.GetVelocity().length() > 0.2f && this.currentState != 1)
+		if (bumpPlayer.IsBoostingAttack() && bumpPlayer.GetVelocity().length() > 0.2f && this.currentState != WallBallTree.STATE_SHAKING)
 		{
 			this.ShakeTree();
 			this.DrawFallingLeaves(this.pos);
@@ -556,9 +556,9 @@ public sealed class WallBallTree : WallBreakableBlock
 			}
 			switch (this.currentState)
 			{
-			case 0:
+			case WallBallTree.STATE_IDLE:
 				break;
-			case 1:
+			case WallBallTree.STATE_SHAKING:
 				this.updateBallPosZ(scaledStep);
 				if (this.leafDropTimer.isReady() && this.hitCount < 3)
 				{

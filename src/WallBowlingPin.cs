@@ -332,7 +332,7 @@ public sealed class WallBowlingPin : WallBlock
             }
             else if (ballObj.specialAttribute == 32 && currentState != STATE_KNOCKED_OVER)
             {
-                if (ballObj.currSpeed >= ballObj.flySpeed && ballObj.currentState == 1)
+                if (ballObj.currSpeed >= ballObj.flySpeed && ballObj.currentState == BallObj.STATE_SPIT)
                 {
                     KnockItOver(ballObj.vel);
                 }

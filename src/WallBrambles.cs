@@ -89,7 +89,7 @@ public sealed class WallBrambles : WallBreakableBlock
         this.currentStateTime = 0f;
         switch (this.currentState)
         {
-            case 0:
+            case STATE_IDLE:
                 this.CollOn(true);
                 this.PlayAnim(0, this.playSpeedSlow);
                 this.vineAnim.Play(0, this.playSpeedSlow);
@@ -98,7 +98,7 @@ public sealed class WallBrambles : WallBreakableBlock
                 this.vineAnimBack.CurrentFrame(2);
                 this.UpdateCollExtents();
                 break;
-            case 1:
+            case STATE_GROWING:
                 this.CollOn(true);
                 this.PlayAnim(0, this.playSpeed);
                 this.vineAnim.Play(0, this.playSpeed);
@@ -106,7 +106,7 @@ public sealed class WallBrambles : WallBreakableBlock
                 this.vineAnim.CurrentFrame(1);
                 this.vineAnimBack.CurrentFrame(2);
                 break;
-            case 2:
+            case STATE_BURNING:
                 this.neighborBurnTimer.reset();
                 this.fireTimer.reset();
                 this.CollOn(true);
@@ -313,7 +313,7 @@ public sealed class WallBrambles : WallBreakableBlock
     {
         bool isHurt;
         // A burning vine breaks on any touch, not just on a boosting attack.
-        if (bumpPlayer.IsBoostingAttack() || bumpPlayer.WasBoostingAttack() || this.currentState == 2)
+        if (bumpPlayer.IsBoostingAttack() || bumpPlayer.WasBoostingAttack() || this.currentState == STATE_BURNING)
         {
             if (this.Explode(null))
             {
@@ -399,9 +399,9 @@ public sealed class WallBrambles : WallBreakableBlock
         bumpBall.AddExternalVelocity(PigGameObj.scrapVec1);
         // Re-entering state 1 resets the state timer, so a ball touching a growing vine starts its
         // slide over from targetGrowPosStart.
-        if (this.currentState == 1)
+        if (this.currentState == STATE_GROWING)
         {
-            this.SetState(1);
+            this.SetState(STATE_GROWING);
         }
         return false;
     }
@@ -493,9 +493,9 @@ public sealed class WallBrambles : WallBreakableBlock
     // BURN STUFF //
     public void StartBurning()
     {
-        if (this.currentState != 2)
+        if (this.currentState != STATE_BURNING)
         {
-            this.SetState(2);
+            this.SetState(STATE_BURNING);
         }
     }
 
@@ -518,7 +518,7 @@ public sealed class WallBrambles : WallBreakableBlock
             PigGameObj pigGameObj = MidGame.CurrentLevel().LineHitWallObjs4(PigGameObj.lineStartPos, PigGameObj.lineEndPos, this.testFlags, -1, -1, 126);
             // State 2 is skipped, so a burning vine is not put back to the start of its burn
             // timeline.
-            if (pigGameObj != null && pigGameObj.currentState != 2)
+            if (pigGameObj != null && pigGameObj.currentState != STATE_BURNING)
             {
                 if (MidGame.verboseLog)
                 {
@@ -538,12 +538,12 @@ public sealed class WallBrambles : WallBreakableBlock
                     }));
                 }
                 // Class 126 is this class, so neighbour vines go straight to the burning state.
-                pigGameObj.SetState(2);
+                pigGameObj.SetState(STATE_BURNING);
             }
             pigGameObj = MidGame.CurrentLevel().LineHitWallObjs4(PigGameObj.lineStartPos, PigGameObj.lineEndPos, this.testFlags, -1, -1, 124);
             // Class 124 blocks in state 4 or 1 are left as they are, so their state is not
             // restarted.
-            if (pigGameObj != null && pigGameObj.currentState != 4 && pigGameObj.currentState != 1)
+            if (pigGameObj != null && pigGameObj.currentState != WallWheat.STATE_BURNING && pigGameObj.currentState != WallWheat.STATE_CUT_DOWN)
             {
                 if (MidGame.verboseLog)
                 {
@@ -562,7 +562,7 @@ public sealed class WallBrambles : WallBreakableBlock
                         ")"
                     }));
                 }
-                pigGameObj.SetState(4);
+                pigGameObj.SetState(WallWheat.STATE_BURNING);
             }
         }
     }

@@ -137,12 +137,12 @@ public sealed class WallButaneTorch : WallBlock
 		torchScale.set(2f, 1f);
 		switch (torchState)
 		{
-		case 0:
+		case STATE_TORCH_OFF:
 			break;
-		case 3:
+		case STATE_TORCH_ON:
 			barfTimer.readyUp();
 			break;
-		case 4:
+		case STATE_TORCH_DESTROYED:
 			smokeTimer.reset();
 			SetClean();
 			PlayAnim(ANIMS_DESTROYED, playSpeed);
@@ -208,7 +208,7 @@ public sealed class WallButaneTorch : WallBlock
 		currentAnimation.SetupSprite(0, isUI: false, origin, 0, pos, angle, scale, color);
 		collRect.FindCollRect(pos.x, pos.y, hitWidthHalf, hitHeightHalf);
 		UpdateCollExtents();
-		SetState(0);
+		SetState(STATE_INIT);
 		useTorchLength = torchLength;
 		floatTorchLength = torchLength;
 		originalTorchLength = torchLength;
@@ -218,11 +218,11 @@ public sealed class WallButaneTorch : WallBlock
 		flameAnim.SetupSprite(1, isUI: false, originFlame, 1, pos, angle, scale, color);
 		if (firstOffsetTime > 0f)
 		{
-			SetStateTorch(1);
+			SetStateTorch(STATE_TORCH_FIRST_WAIT);
 		}
 		else
 		{
-			SetStateTorch(startsOn ? 3 : 0);
+			SetStateTorch(startsOn ? STATE_TORCH_ON : STATE_TORCH_OFF);
 			changeSizeTimer = changeSizeTimeMax;
 			floatTorchLength = MathHelp.Lerp(0f, originalTorchLength, changeSizeTimer / changeSizeTimeMax);
 			torchScale.set(useTorchLength * 2f, 2f);
@@ -362,7 +362,7 @@ public sealed class WallButaneTorch : WallBlock
 		// base handling.
 		if (damageInfo.HasDamage(32) && !hasOctopus)
 		{
-			SetStateTorch(4);
+			SetStateTorch(STATE_TORCH_DESTROYED);
 			return true;
 		}
 		return base.DamageHit(damageInfo);
@@ -372,7 +372,7 @@ public sealed class WallButaneTorch : WallBlock
 	{
 		// A destroyed torch or one with an octopus cannot be barfed on; the stat event fires only
 		// on the change from clean to barfy.
-		if (torchState != 4 && !hasOctopus)
+		if (torchState != STATE_TORCH_DESTROYED && !hasOctopus)
 		{
 			if (!isBarfy && MidGame.staticMidGame.SinglePlayerNotEditor())
 			{
@@ -452,8 +452,8 @@ public sealed class WallButaneTorch : WallBlock
 			UpdateBarfy(step);
 			switch (currentState)
 			{
-			case 0:
-				SetState(1);
+			case STATE_INIT:
+				SetState(STATE_IDLE);
 				// Editor times are stored in seconds and turned into milliseconds once here, on
 				// the first gameplay frame, so this must run only once per launch; Launch runs
 				// before this conversion and therefore compares against second values.
@@ -465,11 +465,11 @@ public sealed class WallButaneTorch : WallBlock
 				originalTorchLength = torchLength;
 				if (firstOffsetTime > 0f)
 				{
-					SetStateTorch(1);
+					SetStateTorch(STATE_TORCH_FIRST_WAIT);
 				}
 				else
 				{
-					SetStateTorch(startsOn ? 3 : 0);
+					SetStateTorch(startsOn ? STATE_TORCH_ON : STATE_TORCH_OFF);
 					changeSizeTimer = changeSizeTimeMax;
 					floatTorchLength = MathHelp.Lerp(0f, originalTorchLength, changeSizeTimer / changeSizeTimeMax);
 					torchScale.set(useTorchLength * 2f, 2f);
@@ -481,21 +481,21 @@ public sealed class WallButaneTorch : WallBlock
 			switch (torchState)
 			{
 			// Off waits offTime, then stays off while the octopus is submerged.
-			case 0:
+			case STATE_TORCH_OFF:
 				if (torchStateTime > offTime && !octoSubmerged)
 				{
-					SetStateTorch(2);
+					SetStateTorch(STATE_TORCH_WAIT_ON);
 				}
 				break;
-			case 1:
+			case STATE_TORCH_FIRST_WAIT:
 				if (torchStateTime > firstOffsetTime)
 				{
-					SetStateTorch(startsOn ? 2 : 0);
+					SetStateTorch(startsOn ? STATE_TORCH_WAIT_ON : STATE_TORCH_OFF);
 				}
 				break;
 			// Warm-up state: the flame is drawn faint at full original length and tested for
 			// blocking without dealing damage, for startupTime ms before turning on.
-			case 2:
+			case STATE_TORCH_WAIT_ON:
 				if (!isBarfy)
 				{
 					floatTorchLength = originalTorchLength;
@@ -505,10 +505,10 @@ public sealed class WallButaneTorch : WallBlock
 				}
 				if (torchStateTime > startupTime)
 				{
-					SetStateTorch(3);
+					SetStateTorch(STATE_TORCH_ON);
 				}
 				break;
-			case 3:
+			case STATE_TORCH_ON:
 				if (!isBarfy)
 				{
 					UpdateTorchLen(step);
@@ -528,10 +528,10 @@ public sealed class WallButaneTorch : WallBlock
 				}
 				if (torchStateTime > onTime)
 				{
-					SetStateTorch(0);
+					SetStateTorch(STATE_TORCH_OFF);
 				}
 				break;
-			case 4:
+			case STATE_TORCH_DESTROYED:
 				smokeTimer.update(step);
 				if (smokeTimer.isReady())
 				{
@@ -541,7 +541,7 @@ public sealed class WallButaneTorch : WallBlock
 				break;
 			}
 		}
-		else if (torchState == 2 || torchState == 3)
+		else if (torchState == STATE_TORCH_WAIT_ON || torchState == STATE_TORCH_ON)
 		{
 			UpdateTorchLen(step);
 			DamageTest(deliverDamage: false);
@@ -606,7 +606,7 @@ public sealed class WallButaneTorch : WallBlock
 	{
 		DrawSpriteAnimationCamera(0, currentAnimation);
 		// No flame is drawn while off, in first delay, destroyed or barfy.
-		if (torchState == 0 || torchState == 1 || torchState == 4 || isBarfy)
+		if (torchState == STATE_TORCH_OFF || torchState == STATE_TORCH_FIRST_WAIT || torchState == STATE_TORCH_DESTROYED || isBarfy)
 		{
 			return;
 		}
@@ -617,11 +617,11 @@ public sealed class WallButaneTorch : WallBlock
 		PigGameObj.scrapDrawVec2.set(torchScale);
 		PigGameObj.scrapDrawVec2.y += 0.2f;
 		// The flame is dimmer during warm-up and flickers by up to 0.3 alpha every frame.
-		float flameAlpha = ((torchState != 3) ? torchAlphaWaitOn : 1f);
+		float flameAlpha = ((torchState != STATE_TORCH_ON) ? torchAlphaWaitOn : 1f);
 		flameAlpha -= (float)CalnoLioBase.Rand.NextDouble() * 0.3f;
 		flameAnim.Draw(0, PigGameObj.scrapDrawVec1, topPartAngle, originFlame, PigGameObj.scrapDrawVec2, 1f, 1f, 1f, flameAlpha);
 		// The second, taller flame layer is drawn only while fully on and on screen.
-		if (OnScreen() && torchState == 3)
+		if (OnScreen() && torchState == STATE_TORCH_ON)
 		{
 			PigGameObj.scrapDrawVec2.x += 0.05f;
 			PigGameObj.scrapDrawVec2.y *= 1.2f + (float)CalnoLioBase.Rand.NextDouble() * 0.3f;

@@ -100,14 +100,14 @@ public sealed class WallCueBlock : WallBlock
 		CollOn(newCollOn: true);
 		switch (newState)
 		{
-		case 3:
+		case STATE_INIT:
 			break;
-		case 0:
-			setStateStick(0);
+		case STATE_IDLE:
+			setStateStick(STATE_STICK_IDLE);
 			cuePosYOfs = 0f;
 			break;
-		case 1:
-			setStateStick(1);
+		case STATE_POKING:
+			setStateStick(STATE_STICK_ACTIVE);
 			break;
 		}
 	}
@@ -120,10 +120,10 @@ public sealed class WallCueBlock : WallBlock
 		stickScale.set(stickLength, 2f);
 		switch (newState)
 		{
-		case 0:
+		case STATE_STICK_IDLE:
 			stickScale.set(0f, 2f);
 			break;
-		case 1:
+		case STATE_STICK_ACTIVE:
 			break;
 		}
 	}
@@ -177,7 +177,7 @@ public sealed class WallCueBlock : WallBlock
 		UpdateCollExtents();
 		PlayAnim(ANIMS_POINT, playSpeed);
 		// The block starts in state 3 so the first update measures its reach before it goes idle.
-		SetState(3);
+		SetState(STATE_INIT);
 		lengthTestTimer.RandomizeInternalTimer();
 		if (pointAngle == 0f || pointAngle == 180f)
 		{
@@ -254,7 +254,7 @@ public sealed class WallCueBlock : WallBlock
 		if (pigGameObj != null)
 		{
 			// A ball in state 8 does not trigger a poke, and DamageTest skips pushing it as well.
-			if ((pigGameObj.classFlags & 1) != 0 && pigGameObj.currentState == 8)
+			if ((pigGameObj.classFlags & 1) != 0 && pigGameObj.currentState == BallObj.STATE_JUMPING)
 			{
 				return false;
 			}
@@ -359,7 +359,7 @@ public sealed class WallCueBlock : WallBlock
 			}
 			if ((pigGameObj.classFlags & 1) != 0)
 			{
-				if (pigGameObj.currentState == 8)
+				if (pigGameObj.currentState == BallObj.STATE_JUMPING)
 				{
 					return false;
 				}
@@ -434,11 +434,11 @@ public sealed class WallCueBlock : WallBlock
 			float pokeTime = basePokeTime * baseStickLength / 2f;
 			switch (currentState)
 			{
-			case 3:
+			case STATE_INIT:
 				LengthTest();
-				SetState(0);
+				SetState(STATE_IDLE);
 				break;
-			case 0:
+			case STATE_IDLE:
 				lengthTestTimer.update(frameTime);
 				if (lengthTestTimer.isReady())
 				{
@@ -447,10 +447,10 @@ public sealed class WallCueBlock : WallBlock
 				}
 				if (MoveTest())
 				{
-					SetState(1);
+					SetState(STATE_POKING);
 				}
 				break;
-			case 1:
+			case STATE_POKING:
 				// DamageTest runs before the position advances, so any hit ends the poke at the
 				// current offset and retraction starts from there.
 				if (currentStateTime < pokeTime && !DamageTest())
@@ -466,10 +466,10 @@ public sealed class WallCueBlock : WallBlock
 				}
 				else
 				{
-					SetState(2);
+					SetState(STATE_RETRACTING);
 				}
 				break;
-			case 2:
+			case STATE_RETRACTING:
 				if (cuePosYOfs > 0f)
 				{
 					// Retraction uses the same rate per step as the poke, so going back takes
@@ -479,7 +479,7 @@ public sealed class WallCueBlock : WallBlock
 				}
 				else
 				{
-					SetState(0);
+					SetState(STATE_IDLE);
 				}
 				PigGameObj.scrapDrawVec1.set(cuePosYOfs / 2f, 0f);
 				MathHelp.RotateVector(PigGameObj.scrapDrawVec1, MathHelp.toRadians(pointAngle));
@@ -487,7 +487,7 @@ public sealed class WallCueBlock : WallBlock
 				pos.set(PigGameObj.scrapDrawVec1);
 				break;
 			}
-			if (stickState == 1)
+			if (stickState == STATE_STICK_ACTIVE)
 			{
 				float tipCells = 0f;
 				tipCells = cuePosYOfs / 64f;
@@ -527,7 +527,7 @@ public sealed class WallCueBlock : WallBlock
 		PigGameObj.scrapDrawVec1.add(PigGameObj.shadowOfsExtraHigh);
 		pointAnim.Draw(1, PigGameObj.scrapDrawVec1, pointAngle, originStick, scale, 0f, 0f, 0f, PigGameObj.shadowAlpha);
 		float tint = 1f;
-		if (currentState == 0)
+		if (currentState == STATE_IDLE)
 		{
 			// In idle the tint cycles every 1700: over the first 200 the green and blue channels
 			// fade from 1 to 0, making the stick red, and over the next 1500 they ramp back to 1.

@@ -127,7 +127,7 @@ public sealed class WallPaddle : PillBugBase
 		this.attackPlayerTimer.readyUp();
 		this.collRect.FindCollRect(spawnPos.x, spawnPos.y, this.hitWidthHalf, this.hitHeightHalf);
 		this.UpdateCollExtents();
-		this.SetState(0);
+		this.SetState(WallPaddle.STATE_INIT);
 	}
 
 	public static WallPaddle LaunchObj(StringReader scanner, bool verbose)
@@ -591,7 +591,7 @@ public sealed class WallPaddle : PillBugBase
 			this.currentStateTime += dt;
 			switch (this.currentState)
 			{
-			case 0:
+			case WallPaddle.STATE_INIT:
 				// Waits 300 units of time before scanning, presumably so that walls placed in the
 				// same level load exist first; the scan runs once, then the state moves to idle.
 				if (this.currentStateTime > 300f)
@@ -601,10 +601,10 @@ public sealed class WallPaddle : PillBugBase
 					{
 						this.PlayAnim(1, 1f);
 					}
-					this.SetState(2);
+					this.SetState(WallPaddle.STATE_IDLE);
 				}
 				break;
-			case 2:
+			case WallPaddle.STATE_IDLE:
 				if (PigGameBase.staticGame.LevelGameplayRunning())
 				{
 					this.followTimer.update(dt);

@@ -98,7 +98,7 @@ public sealed class WallPathNode : WallBlock
 		this.UpdateCollExtents();
 		// SetState turns collision on, so it must come before CollOn(false); swapping the two
 		// would leave the node collidable.
-		this.SetState(0);
+		this.SetState(WallPathNode.STATE_IDLE);
 		this.CollOn(false);
 	}
 

@@ -51,7 +51,7 @@ public sealed class WallPigStopBlock : WallBlock
 		// they had.
 		switch (this.currentState)
 		{
-		case 0:
+		case WallPigStopBlock.STATE_IDLE:
 		{
 			float colorMod = this.darkColorMod;
 			this.Red(colorMod);
@@ -60,9 +60,9 @@ public sealed class WallPigStopBlock : WallBlock
 			this.Scale(this.idleScale);
 			break;
 		}
-		case 1:
+		case WallPigStopBlock.STATE_BUMPED:
 			break;
-		case 2:
+		case WallPigStopBlock.STATE_BUMPED_PLAYER:
 			break;
 		}
 	}
@@ -103,7 +103,7 @@ public sealed class WallPigStopBlock : WallBlock
 		this.currentAnimation.SetupSprite(1, false, this.origin, 0, this.pos, this.angle, this.scale, this.color);
 		this.collRect.FindCollRect(spawnPos.x, spawnPos.y, this.hitWidthHalf, this.hitHeightHalf);
 		this.UpdateCollExtents();
-		this.SetState(0);
+		this.SetState(WallPigStopBlock.STATE_IDLE);
 	}
 
 	public static WallPigStopBlock LaunchObj(Vec2 spawnPos, float newAngle, int newShapeType)
