@@ -44,7 +44,7 @@ public sealed class WallPillBugPin : WallBlock
 		base.UpdateCollExtents();
 		// State 0 runs CheckForPbof, so the grab timer must already be ready here for a bug to be
 		// searched for on the very first frame.
-		this.SetState(0);
+		this.SetState(WallPillBugPin.STATE_IDLE);
 		this.grabTimer.readyUp();
 	}
 
@@ -175,7 +175,7 @@ public sealed class WallPillBugPin : WallBlock
 	{
 		// A new grab is tried only when there is no bug or the held bug has left state 119, the
 		// state GrabPbof puts it in.
-		if (this.grabbedPbof == null || this.grabbedPbof.currentState != 119)
+		if (this.grabbedPbof == null || this.grabbedPbof.currentState != PillBugOnFoot.STATE_PIN_CLAIMED)
 		{
 			this.GrabPbof();
 		}
@@ -184,7 +184,7 @@ public sealed class WallPillBugPin : WallBlock
 		if (this.grabbedPbof != null && base.DistToObj(this.grabbedPbof.pos) <= this.hitWidthHalf)
 		{
 			this.grabbedPbof.SetDeleted();
-			this.SetState(1);
+			this.SetState(WallPillBugPin.STATE_READY);
 			return true;
 		}
 		return false;
@@ -202,7 +202,7 @@ public sealed class WallPillBugPin : WallBlock
 			{
 				if (this.grabbedPbof.CanBeBowlingPin())
 				{
-					this.grabbedPbof.SetState(119);
+					this.grabbedPbof.SetState(PillBugOnFoot.STATE_PIN_CLAIMED);
 					this.grabbedPbof.PinSetTargetPos(this.pos);
 				}
 				else
@@ -223,7 +223,7 @@ public sealed class WallPillBugPin : WallBlock
 		{
 		// An empty pin has collision off; if a bug is already close enough, CheckForPbof switches
 		// straight to state 1 instead.
-		case 0:
+		case WallPillBugPin.STATE_IDLE:
 			this.grabTimer.readyUp();
 			if (!this.CheckForPbof())
 			{
@@ -231,26 +231,26 @@ public sealed class WallPillBugPin : WallBlock
 				base.CollOn(false);
 			}
 			break;
-		case 1:
+		case WallPillBugPin.STATE_READY:
 			this.PlayAnim(0, this.playSpeed);
 			base.CollOn(true);
 			break;
-		case 2:
+		case WallPillBugPin.STATE_BLINK:
 			// A random extra 0 to 1500 on each blink spreads out the timing so neighbouring pins
 			// do not blink together.
 			this.blinkOffset = WallPillBugPin.blinkTime * (float)CalnoLioBase.Rand.NextDouble();
 			this.PlayAnim(1, this.playSpeed);
 			base.CollOn(true);
 			break;
-		case 3:
+		case WallPillBugPin.STATE_BUMPED:
 			this.PlayAnim(2, this.playSpeed);
 			base.CollOn(true);
 			break;
-		case 4:
+		case WallPillBugPin.STATE_KNOCKED_OVER:
 			this.PlayAnim(2, this.playSpeed);
 			base.CollOn(false);
 			break;
-		case 5:
+		case WallPillBugPin.STATE_RESET:
 			// Clearing the knocker and held bug here means a reset pin cannot reuse the hit that
 			// knocked it over.
 			this.grabbedPbof = null;
@@ -291,13 +291,13 @@ public sealed class WallPillBugPin : WallBlock
 					{
 						if (this.currentStateTime >= WallPillBugPin.blinkTime + this.blinkOffset)
 						{
-							this.SetState(1);
+							this.SetState(WallPillBugPin.STATE_READY);
 						}
 					}
 				}
 				else if (this.currentStateTime >= 3f * WallPillBugPin.blinkTime)
 				{
-					this.SetState(2);
+					this.SetState(WallPillBugPin.STATE_BLINK);
 				}
 			}
 			else if (!this.CheckForPbof() && this.grabbedPbof != null)
@@ -308,13 +308,13 @@ public sealed class WallPillBugPin : WallBlock
 			}
 			switch (this.currentState)
 			{
-			case 3:
+			case WallPillBugPin.STATE_BUMPED:
 				if (this.currentStateTime >= WallPillBugPin.playerHitTime)
 				{
-					this.SetState(1);
+					this.SetState(WallPillBugPin.STATE_READY);
 				}
 				break;
-			case 4:
+			case WallPillBugPin.STATE_KNOCKED_OVER:
 				// Knocked-over is handled in a single frame: it spawns its replacement and moves
 				// on to reset right away.
 				this.angle += step;
@@ -329,13 +329,13 @@ public sealed class WallPillBugPin : WallBlock
 				{
 					BowlingPillBugPin.LaunchObj(this.pos.x, this.pos.y, this.angle, this.knockedOverVel.x, this.knockedOverVel.y, true, -1, null);
 				}
-				this.SetState(5);
+				this.SetState(WallPillBugPin.STATE_RESET);
 				break;
-			case 5:
+			case WallPillBugPin.STATE_RESET:
 				// After 4000 units of reset the pin goes empty again and starts gathering.
 				if (this.currentStateTime >= WallPillBugPin.resetTime)
 				{
-					this.SetState(0);
+					this.SetState(WallPillBugPin.STATE_IDLE);
 				}
 				break;
 			}
@@ -360,21 +360,21 @@ public sealed class WallPillBugPin : WallBlock
 	{
 		this.knockedOverVel.set(hitObj.vel);
 		this.knockerObj = hitObj;
-		this.SetState(4);
+		this.SetState(WallPillBugPin.STATE_KNOCKED_OVER);
 	}
 
 	public void KnockItOver(PigGameObj hitObj, Vec2 hitVel)
 	{
 		this.knockedOverVel.set(hitVel);
 		this.knockerObj = hitObj;
-		this.SetState(4);
+		this.SetState(WallPillBugPin.STATE_KNOCKED_OVER);
 	}
 
 	public override bool BallBumped(BallObj ballObj)
 	{
 		// Empty, knocked-over and reset pins ignore balls; for balls of type 32, 44 and 45, only
 		// those at or above their fly speed knock the pin over.
-		if (this.currentState != 0 && this.currentState != 4 && this.currentState != 5)
+		if (this.currentState != WallPillBugPin.STATE_IDLE && this.currentState != WallPillBugPin.STATE_KNOCKED_OVER && this.currentState != WallPillBugPin.STATE_RESET)
 		{
 			if (ballObj.specialAttribute == 35)
 			{
@@ -403,7 +403,7 @@ public sealed class WallPillBugPin : WallBlock
 			}
 			else
 			{
-				this.SetState(3);
+				this.SetState(WallPillBugPin.STATE_BUMPED);
 			}
 		}
 		return base.BallBumped(ballObj);
@@ -412,7 +412,7 @@ public sealed class WallPillBugPin : WallBlock
 	public override bool PlayerBumped(Player bumpPlayer)
 	{
 		bool result = true;
-		if (this.currentState != 0 && this.currentState != 4 && this.currentState != 5)
+		if (this.currentState != WallPillBugPin.STATE_IDLE && this.currentState != WallPillBugPin.STATE_KNOCKED_OVER && this.currentState != WallPillBugPin.STATE_RESET)
 		{
 			// A boosting player moving faster than 0.2 starts a shake, limited by bumpTimer to
 			// once every 1500 units.
@@ -442,9 +442,9 @@ public sealed class WallPillBugPin : WallBlock
 			result = false;
 			// A repeated bump restarts state 3 only after three quarters of its duration, so
 			// holding against the pin does not keep resetting it.
-			if (this.currentState != 3 || this.currentStateTime >= 0.75f * WallPillBugPin.playerHitTime)
+			if (this.currentState != WallPillBugPin.STATE_BUMPED || this.currentStateTime >= 0.75f * WallPillBugPin.playerHitTime)
 			{
-				this.SetState(3);
+				this.SetState(WallPillBugPin.STATE_BUMPED);
 			}
 		}
 		return result;
@@ -457,7 +457,7 @@ public sealed class WallPillBugPin : WallBlock
 	public override void Draw()
 	{
 		// Empty, knocked-over and reset pins draw nothing, since DrawShadow is empty as well.
-		if (this.currentState != 0 && this.currentState != 4 && this.currentState != 5)
+		if (this.currentState != WallPillBugPin.STATE_IDLE && this.currentState != WallPillBugPin.STATE_KNOCKED_OVER && this.currentState != WallPillBugPin.STATE_RESET)
 		{
 			// The shake is added to the angle only for this draw; angle and position are restored
 			// so gameplay never sees the offset.

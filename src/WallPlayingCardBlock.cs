@@ -26,7 +26,7 @@ public sealed class WallPlayingCardBlock : WallBlock
 		this.currentStateTime = 0f;
 		switch (this.currentState)
 		{
-		case 0:
+		case WallPlayingCardBlock.STATE_IDLE:
 			this.PlayAnim(this.shapeType, this.playSpeed);
 			this.scale.y = WallPlayingCardBlock.defaultScale;
 			this.hitWidthHalf = (float)this.origHitWidthHalf;
@@ -38,7 +38,7 @@ public sealed class WallPlayingCardBlock : WallBlock
 			this.collRect.FindCollRect(this.pos.x, this.pos.y, this.hitWidthHalf, this.hitHeightHalf, this.angle);
 			base.UpdateCollExtents();
 			break;
-		case 1:
+		case WallPlayingCardBlock.STATE_COOLDOWN:
 			this.beenUsed = true;
 			// Cooldown makes the hit box a square of twice the card's half height, e.g. 48 by 48
 			// before scale and 96 by 96 at scale 2, so a player standing near it keeps it in
@@ -50,10 +50,10 @@ public sealed class WallPlayingCardBlock : WallBlock
 			this.collRect.FindCollRect(this.pos.x, this.pos.y, this.hitWidthHalf, this.hitHeightHalf, this.angle);
 			base.UpdateCollExtents();
 			break;
-		case 2:
+		case WallPlayingCardBlock.STATE_TRANSFER:
 			this.beenUsed = true;
 			break;
-		case 3:
+		case WallPlayingCardBlock.STATE_BUMPED:
 			this.beenUsed = true;
 			break;
 		}
@@ -165,10 +165,10 @@ public sealed class WallPlayingCardBlock : WallBlock
 	{
 		// A new bump counts only when this card was not already touched last frame, so a player
 		// resting on a card cannot trigger it again.
-		if (this.currentState == 0 && !this.playerBumpedLast)
+		if (this.currentState == WallPlayingCardBlock.STATE_IDLE && !this.playerBumpedLast)
 		{
 			this.bumpedPlayer = bumpPlayer;
-			this.SetState(3);
+			this.SetState(WallPlayingCardBlock.STATE_BUMPED);
 		}
 		this.playerBumped = true;
 		return true;
@@ -293,7 +293,7 @@ public sealed class WallPlayingCardBlock : WallBlock
 
 	public void CardTransfer(Player playerToTrans, WallPlayingCardBlock cardComingFrom)
 	{
-		if (this.currentState == 3)
+		if (this.currentState == WallPlayingCardBlock.STATE_BUMPED)
 		{
 			// The cast comes before the null test; it does not throw for null, but FinalLevelPrep
 			// only clears the link when the class type is wrong.
@@ -302,13 +302,13 @@ public sealed class WallPlayingCardBlock : WallBlock
 			{
 				// The source goes into cooldown and the target into transfer before the call, so
 				// the nested CardTransfer runs the transfer branch exactly once.
-				this.SetState(1);
-				wallPlayingCardBlock.SetState(2);
+				this.SetState(WallPlayingCardBlock.STATE_COOLDOWN);
+				wallPlayingCardBlock.SetState(WallPlayingCardBlock.STATE_TRANSFER);
 				wallPlayingCardBlock.CardTransfer(this.bumpedPlayer, this);
 				this.LaunchWarpSparkles(wallPlayingCardBlock.pos, 10, 1f);
 			}
 		}
-		else if (this.currentState == 2)
+		else if (this.currentState == WallPlayingCardBlock.STATE_TRANSFER)
 		{
 			PigGameObj pigGameObj = MidGame.CurrentLevel().FindTransferObjByPos(this.pos);
 			// Any transfer object found at the target is moved to the source card, so the two swap
@@ -325,7 +325,7 @@ public sealed class WallPlayingCardBlock : WallBlock
 			PigGameObj.scrapVec1.set(cardComingFrom.pos);
 			PigGameObj.scrapVec2.set(this.pos);
 			this.LaunchLineSparkles(playerToTrans.pigType);
-			this.SetState(1);
+			this.SetState(WallPlayingCardBlock.STATE_COOLDOWN);
 		}
 	}
 
@@ -373,7 +373,7 @@ public sealed class WallPlayingCardBlock : WallBlock
 				// last one.
 				if (this.currentStateTime >= 1000f && !this.playerBumpedLast && !this.playerBumped)
 				{
-					this.SetState(0);
+					this.SetState(WallPlayingCardBlock.STATE_IDLE);
 				}
 			}
 		}

@@ -106,7 +106,7 @@ public sealed class WallSpeedStop : WallBlock
 		this.currentAnimation.CreateSprites(1);
 		this.currentAnimation.SetupSprite(0, false, this.origin, 0, this.pos, this.angle, this.scale, this.color);
 		// STATE_INIT is turned into STATE_RAISED on the first Update.
-		this.SetState(2);
+		this.SetState(WallSpeedStop.STATE_INIT);
 		this.collRect.FindCollRect(spawnPos.x, spawnPos.y, this.hitWidthHalf, this.hitHeightHalf);
 		this.UpdateCollExtents();
 	}
@@ -144,7 +144,7 @@ public sealed class WallSpeedStop : WallBlock
 		this.currentStateTime = 0f;
 		switch (this.currentState)
 		{
-		case 0:
+		case WallSpeedStop.STATE_RAISED:
 			// A lowerAtStage outside 1..3 matches no case and keeps the current animation.
 			switch (this.lowerAtStage)
 			{
@@ -166,8 +166,8 @@ public sealed class WallSpeedStop : WallBlock
 			// Raised blocks collision; both lowered states turn collision off.
 			this.CollOn(true);
 			break;
-		case 1:
-		case 3:
+		case WallSpeedStop.STATE_LOWERED:
+		case WallSpeedStop.STATE_LOWERED_WAIT:
 			switch (this.lowerAtStage)
 			{
 			case 1:
@@ -196,9 +196,9 @@ public sealed class WallSpeedStop : WallBlock
 	/// </summary>
 	public void SetLowered()
 	{
-		if (this.currentState != 1 && this.currentState != 3)
+		if (this.currentState != WallSpeedStop.STATE_LOWERED && this.currentState != WallSpeedStop.STATE_LOWERED_WAIT)
 		{
-			this.SetState(3);
+			this.SetState(WallSpeedStop.STATE_LOWERED_WAIT);
 		}
 	}
 
@@ -207,9 +207,9 @@ public sealed class WallSpeedStop : WallBlock
 		base.Update(frameTime);
 		this.currentStateTime += frameTime.GetStep();
 		this.angle = 0f;
-		if (this.currentState == 2)
+		if (this.currentState == WallSpeedStop.STATE_INIT)
 		{
-			this.SetState(0);
+			this.SetState(WallSpeedStop.STATE_RAISED);
 			return;
 		}
 		bool fastPlayerFound = false;
@@ -223,28 +223,28 @@ public sealed class WallSpeedStop : WallBlock
 		}
 		// After SetLowered the wall stays down for at least loweredWaitTime before moving to the
 		// normal lowered state, whatever the players are doing.
-		if (this.currentState == 3)
+		if (this.currentState == WallSpeedStop.STATE_LOWERED_WAIT)
 		{
 			if (this.currentStateTime > WallSpeedStop.loweredWaitTime)
 			{
-				this.SetState(1);
+				this.SetState(WallSpeedStop.STATE_LOWERED);
 			}
 		}
 		else if (fastPlayerFound)
 		{
-			if (this.currentState != 1)
+			if (this.currentState != WallSpeedStop.STATE_LOWERED)
 			{
-				this.SetState(1);
+				this.SetState(WallSpeedStop.STATE_LOWERED);
 			}
 		}
-		else if (this.currentState == 1)
+		else if (this.currentState == WallSpeedStop.STATE_LOWERED)
 		{
 			// Only the current player's distance is checked before raising, not every player's.
 			PigGameObj.scrapVec1.set(MidGame.CurrentPlayer().Pos());
 			PigGameObj.scrapVec2.set(PigGameObj.scrapVec1.x - this.pos.x, PigGameObj.scrapVec1.y - this.pos.y);
 			if (PigGameObj.scrapVec1.distance(this.pos) > 96f)
 			{
-				this.SetState(0);
+				this.SetState(WallSpeedStop.STATE_RAISED);
 			}
 		}
 	}

@@ -61,17 +61,17 @@ public sealed class WallSushiGrass : WallBlock
     {
       // Idle snaps back to the rest position and rest scale, clearing any bob offset or wiggle
       // left from earlier states.
-      case 0:
+      case WallSushiGrass.STATE_IDLE:
         this.bobAdd.set(0.0f);
         this.pos.set(this.startPos);
         this.PlayAnim(WallSushiGrass.ANIMS_IDLE, this.playSpeed);
         this.Scale(this.startScaleMag);
         break;
-      case 1:
+      case WallSushiGrass.STATE_BOUNCED:
         // Position is reset to rest so a bounce never starts from a bobbed offset.
         this.pos.set(this.startPos);
         this.bounceReturnTime = 0.0f;
-        if (currentState != 1)
+        if (currentState != WallSushiGrass.STATE_BOUNCED)
         {
           // Volume falls off with distance from the current player; with multiplayer active it is
           // forced to full, since one listener position does not fit all players.
@@ -83,7 +83,7 @@ public sealed class WallSushiGrass : WallBlock
         }
         this.PlayAnim(WallSushiGrass.ANIMS_BOUNCE, this.playSpeed);
         break;
-      case 2:
+      case WallSushiGrass.STATE_BOUNCE_RETURN:
         this.PlayAnim(WallSushiGrass.ANIMS_IDLE, this.playSpeed);
         break;
     }
@@ -154,7 +154,7 @@ public sealed class WallSushiGrass : WallBlock
       this.bobDir.set((Vec2) this.diffSide);
       this.bobDir.normalize();
     }
-    this.SetState(0);
+    this.SetState(WallSushiGrass.STATE_IDLE);
     this.hitWidthHalf = 16f * this.scale.x;
     this.collRect.FindCollRect(spawnPos.x, spawnPos.y, this.hitWidthHalf, this.hitHeightHalf, this.angle);
     this.UpdateCollExtents();
@@ -210,8 +210,8 @@ public sealed class WallSushiGrass : WallBlock
       bumpPlayer.StartJumpSushiGrass(PigGameObj.scrapVec1, this.pos);
       // SetState(1) is skipped while already bounced, so repeated bumps do not restart the wiggle
       // timer.
-      if (this.currentState != 1)
-        this.SetState(1);
+      if (this.currentState != WallSushiGrass.STATE_BOUNCED)
+        this.SetState(WallSushiGrass.STATE_BOUNCED);
       return true;
     }
     return true;
@@ -236,8 +236,8 @@ public sealed class WallSushiGrass : WallBlock
       int launchCells = 2;
       PigGameObj.scrapVec1.multiply((float) (launchCells * this.gridSize));
       bumpBall.StartJumpSushiGrass(PigGameObj.scrapVec1, this.pos);
-      if (this.currentState != 1)
-        this.SetState(1);
+      if (this.currentState != WallSushiGrass.STATE_BOUNCED)
+        this.SetState(WallSushiGrass.STATE_BOUNCED);
       return true;
     }
     // When no bounce happens, the bump passes through only if collision is off.
@@ -257,25 +257,25 @@ public sealed class WallSushiGrass : WallBlock
     this.currentStateTime += step;
     switch (this.currentState)
     {
-      case 0:
+      case WallSushiGrass.STATE_IDLE:
         // The idle bob is a sine of amplitude 4 along bobDir, with a period of about 2π / 0.01 ≈
         // 628 time units.
         float bobOffset = 4f * Mathf.Sin(0.01f * this.currentStateTime);
         this.bobAdd.set(this.bobDir.x * bobOffset, this.bobDir.y * bobOffset);
         this.pos.set(this.startPos.x + this.bobAdd.x, this.startPos.y + this.bobAdd.y);
         break;
-      case 1:
+      case WallSushiGrass.STATE_BOUNCED:
         this.bounceReturnTime += step;
         // The bounce stretches only the y scale, by up to ±0.3 around the rest scale.
         float wiggle = this.wiggleScale * Mathf.Sin(0.3f * this.wiggleSpeed * this.currentStateTime);
         this.Scale(this.startScaleMag, this.startScaleMag + wiggle);
         if ((double) this.currentStateTime > (double) WallSushiGrass.bounceAnimTime)
         {
-          this.SetState(2);
+          this.SetState(WallSushiGrass.STATE_BOUNCE_RETURN);
           break;
         }
         break;
-      case 2:
+      case WallSushiGrass.STATE_BOUNCE_RETURN:
         this.bounceReturnTime += step;
         // The wiggle amplitude fades linearly from 1 to 0 over bounceAnimTime: at 250 of 500 the
         // wiggle runs at half strength.
@@ -284,7 +284,7 @@ public sealed class WallSushiGrass : WallBlock
         this.Scale(this.startScaleMag, this.startScaleMag + fadedWiggle);
         if ((double) this.currentStateTime > (double) WallSushiGrass.bounceAnimTime)
         {
-          this.SetState(0);
+          this.SetState(WallSushiGrass.STATE_IDLE);
           break;
         }
         break;

@@ -61,16 +61,16 @@ public sealed class WallSushiGrassCorner : WallBlock
     switch (this.currentState)
     {
       // Idle resets pos, clears the bob and restores the rest scale of 2.3.
-      case 0:
+      case WallSushiGrassCorner.STATE_IDLE:
         this.bobAdd.set(0.0f);
         this.pos.set(this.startPos);
         this.PlayAnim(WallSushiGrassCorner.ANIMS_IDLE, this.playSpeed);
         this.Scale(this.startScaleMag);
         break;
-      case 1:
+      case WallSushiGrassCorner.STATE_BOUNCED:
         this.pos.set(this.startPos);
         this.bounceReturnTime = 0.0f;
-        if (currentState != 1)
+        if (currentState != WallSushiGrassCorner.STATE_BOUNCED)
         {
           // Volume depends on distance from the current player, except in multiplayer, where it is
           // always full.
@@ -82,7 +82,7 @@ public sealed class WallSushiGrassCorner : WallBlock
         }
         this.PlayAnim(WallSushiGrassCorner.ANIMS_BOUNCE, this.playSpeed);
         break;
-      case 2:
+      case WallSushiGrassCorner.STATE_BOUNCE_RETURN:
         this.PlayAnim(WallSushiGrassCorner.ANIMS_IDLE, this.playSpeed);
         break;
     }
@@ -147,7 +147,7 @@ public sealed class WallSushiGrassCorner : WallBlock
       this.bobDir.normalize();
     }
     // SetState(0) needs startPos already set, because idle copies it into pos.
-    this.SetState(0);
+    this.SetState(WallSushiGrassCorner.STATE_IDLE);
     this.hitWidthHalf = 16f * this.scale.x;
     this.collRect.FindCollRect(spawnPos.x, spawnPos.y, this.hitWidthHalf, this.hitHeightHalf, this.angle);
     this.UpdateCollExtents();
@@ -199,8 +199,8 @@ public sealed class WallSushiGrassCorner : WallBlock
       PigGameObj.scrapVec1.multiply((float) (launchCells * this.gridSize));
       bumpPlayer.StartJumpSushiGrass(PigGameObj.scrapVec1, this.pos);
       // Repeated bumps while already bounced do not restart the wiggle.
-      if (this.currentState != 1)
-        this.SetState(1);
+      if (this.currentState != WallSushiGrassCorner.STATE_BOUNCED)
+        this.SetState(WallSushiGrassCorner.STATE_BOUNCED);
       return true;
     }
     return true;
@@ -224,8 +224,8 @@ public sealed class WallSushiGrassCorner : WallBlock
       int launchCells = 2;
       PigGameObj.scrapVec1.multiply((float) (launchCells * this.gridSize));
       bumpBall.StartJumpSushiGrass(PigGameObj.scrapVec1, this.pos);
-      if (this.currentState != 1)
-        this.SetState(1);
+      if (this.currentState != WallSushiGrassCorner.STATE_BOUNCED)
+        this.SetState(WallSushiGrassCorner.STATE_BOUNCED);
       return true;
     }
     // When no bounce happens, the ball passes through only if collision is off.
@@ -245,25 +245,25 @@ public sealed class WallSushiGrassCorner : WallBlock
     this.currentStateTime += step;
     switch (this.currentState)
     {
-      case 0:
+      case WallSushiGrassCorner.STATE_IDLE:
         // The bob swings from -5 to +1 along the diagonal (3·sin − 2), so the tile leans off
         // center toward one side.
         float bobOffset = WallSushiGrassCorner.centerMoveRange * Mathf.Sin(0.01f * this.currentStateTime) - WallSushiGrassCorner.centerMoveOffset;
         this.bobAdd.set(this.bobDir.x * bobOffset, this.bobDir.y * bobOffset);
         this.pos.set(this.startPos.x + this.bobAdd.x, this.startPos.y + this.bobAdd.y);
         break;
-      case 1:
+      case WallSushiGrassCorner.STATE_BOUNCED:
         this.bounceReturnTime += step;
         // Only the y scale wiggles in state 1, by ±0.35 around 2.3.
         float wiggle = this.wiggleScale * Mathf.Sin(0.3f * this.wiggleSpeed * this.currentStateTime);
         this.Scale(this.startScaleMag, this.startScaleMag + wiggle);
         if ((double) this.currentStateTime > (double) WallSushiGrassCorner.bounceAnimTime)
         {
-          this.SetState(2);
+          this.SetState(WallSushiGrassCorner.STATE_BOUNCE_RETURN);
           break;
         }
         break;
-      case 2:
+      case WallSushiGrassCorner.STATE_BOUNCE_RETURN:
         this.bounceReturnTime += step;
         // The fade factor drops from 1 to 0 over 500 units, so the wiggle settles into idle.
         float fade = (WallSushiGrassCorner.bounceAnimTime - this.currentStateTime) / WallSushiGrassCorner.bounceAnimTime;
@@ -271,7 +271,7 @@ public sealed class WallSushiGrassCorner : WallBlock
         this.Scale(this.startScaleMag, this.startScaleMag + fadedWiggle);
         if ((double) this.currentStateTime > (double) WallSushiGrassCorner.bounceAnimTime)
         {
-          this.SetState(0);
+          this.SetState(WallSushiGrassCorner.STATE_IDLE);
           break;
         }
         break;

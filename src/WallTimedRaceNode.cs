@@ -43,8 +43,7 @@ public sealed class WallTimedRaceNode : WallBlock
     }
 
     /// <summary>
-    /// The switch cases use the raw values of the STATE_ constants. Each state sets its own
-    /// collision, so only state 0 (idle) can be bumped.
+    /// Each state sets its own collision, so only state 0 (idle) can be bumped.
     /// </summary>
     public override void SetState(int newState)
     {
@@ -52,10 +51,10 @@ public sealed class WallTimedRaceNode : WallBlock
         currentStateTime = 0f;
         switch (currentState)
         {
-            case 10:
+            case STATE_START_HIDDEN:
                 CollOn(false);
                 break;
-            case 0:
+            case STATE_IDLE:
                 // Resetting totalTime restarts the pulsing scale from phase zero each time the
                 // node becomes active.
                 totalTime = 0f;
@@ -63,14 +62,14 @@ public sealed class WallTimedRaceNode : WallBlock
                 CollOn(true);
                 Scale(defaultScale);
                 break;
-            case 3:
+            case STATE_BUMPED_PLAYER:
                 PigGameObj.PlaySoundRand(MidGame.STAR_GRAB1_SOUND, 3);
                 SetColor(1f, 1f, 1f, 1f);
                 // Resetting nextFxTimer here makes the hand-off trail start on a fresh interval.
                 nextFxTimer.reset();
                 CollOn(false);
                 break;
-            case 4:
+            case STATE_BUMPED_PLAYER_FINISH:
                 SetColor(1f, 1f, 1f, 1f);
                 CollOn(false);
                 break;
@@ -149,7 +148,7 @@ public sealed class WallTimedRaceNode : WallBlock
         nextRaceNodeObj = null;
         collRect.FindCollRect(spawnPos.x, spawnPos.y, hitWidthHalf, hitHeightHalf);
         UpdateCollExtents();
-        SetState(10);
+        SetState(STATE_START_HIDDEN);
         Scale(WallTimedRaceNode.defaultScale);
         lastBumpPlayer = null;
         // Recomputes the lifetime in milliseconds, because flyTimeSec may have been changed by the
@@ -229,9 +228,9 @@ public sealed class WallTimedRaceNode : WallBlock
     public override void TriggerActivate()
     {
         base.TriggerActivate();
-        if (currentState == 10 || currentState == 0)
+        if (currentState == STATE_START_HIDDEN || currentState == STATE_IDLE)
         {
-            SetState(0);
+            SetState(STATE_IDLE);
         }
     }
 
@@ -240,10 +239,10 @@ public sealed class WallTimedRaceNode : WallBlock
     /// </summary>
     public override bool PlayerBumped(Player bumpPlayer)
     {
-        if (currentState == 0)
+        if (currentState == STATE_IDLE)
         {
             lastBumpPlayer = bumpPlayer;
-            SetState(3);
+            SetState(STATE_BUMPED_PLAYER);
         }
         return true;
     }
@@ -348,13 +347,13 @@ public sealed class WallTimedRaceNode : WallBlock
     public override void Update(FrameTime frameTime)
     {
         base.Update(frameTime);
-        if (currentState != 10)
+        if (currentState != STATE_START_HIDDEN)
         {
             float step = frameTime.GetStep() * lm;
             currentStateTime += step;
             switch (currentState)
             {
-                case 0:
+                case STATE_IDLE:
                     totalTime += step;
                     // While gameplay is paused the countdown is held at zero, so the node cannot
                     // expire. The visual pulse still advances.
@@ -379,13 +378,13 @@ public sealed class WallTimedRaceNode : WallBlock
                     {
                         PigGameObj.PlaySound(MidGame.TIMED_NODE_BUZZER_SOUND);
                         ExplodeDieFX();
-                        SetState(10);
+                        SetState(STATE_START_HIDDEN);
                     }
                     break;
                 // Runs for exactly one frame. It activates the next node and passes starterNPC
                 // along, or on the last node reports the finish for lastBumpPlayer. starterNPC
                 // must already be set on the last node.
-                case 3:
+                case STATE_BUMPED_PLAYER:
                     if (nextRaceNodeObj != null)
                     {
                         nextRaceNodeObj.TriggerActivate();
@@ -396,9 +395,9 @@ public sealed class WallTimedRaceNode : WallBlock
                         starterNPC.SetRaceIsFinished();
                         starterNPC.PlayerFinishedQuest(lastBumpPlayer);
                     }
-                    SetState(4);
+                    SetState(STATE_BUMPED_PLAYER_FINISH);
                     break;
-                case 4:
+                case STATE_BUMPED_PLAYER_FINISH:
                     // Goes from 0 to 1 over bumpedFinishTime (250 ms). It can slightly exceed 1 on
                     // the frame before the state ends.
                     float progPercent = currentStateTime / bumpedFinishTime;
@@ -414,7 +413,7 @@ public sealed class WallTimedRaceNode : WallBlock
                     Scale(finalScale);
                     if (currentStateTime > bumpedFinishTime)
                     {
-                        SetState(10);
+                        SetState(STATE_START_HIDDEN);
                     }
                     break;
             }
@@ -444,7 +443,7 @@ public sealed class WallTimedRaceNode : WallBlock
 
     public override void Draw()
     {
-        if (currentState != 10)
+        if (currentState != STATE_START_HIDDEN)
         {
             base.Draw();
         }

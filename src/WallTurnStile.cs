@@ -38,9 +38,9 @@ public sealed class WallTurnStile : WallBlock
 		this.currentStateTime = 0f;
 		switch (this.currentState)
 		{
-		case 0:
+		case WallTurnStile.STATE_IDLE:
 			break;
-		case 1:
+		case WallTurnStile.STATE_START_TURN:
 			PigGameObj.PlaySoundRand(MidGame.TURNSTILE1_SOUND, 3);
 			break;
 		}
@@ -140,7 +140,7 @@ public sealed class WallTurnStile : WallBlock
 	/// </summary>
 	public bool ObjBumped(PigGameObj bumpObj, Vec2 objVel)
 	{
-		if (!this.deleted && this.currentState == 0)
+		if (!this.deleted && this.currentState == WallTurnStile.STATE_IDLE)
 		{
 			PigGameObj.scrapVec1.set(bumpObj.pos);
 			PigGameObj.scrapVec1.subtract(this.pos);
@@ -167,23 +167,23 @@ public sealed class WallTurnStile : WallBlock
 						if (PigGameObj.scrapVec3B.z < 0f)
 						{
 							this.spinSpeed = -WallTurnStile.startSpinSpeed;
-							this.SetState(1);
+							this.SetState(WallTurnStile.STATE_START_TURN);
 						}
 						else
 						{
 							this.spinSpeed = WallTurnStile.startSpinSpeed;
-							this.SetState(1);
+							this.SetState(WallTurnStile.STATE_START_TURN);
 						}
 					}
 					else if (PigGameObj.scrapVec3B.z > 0f)
 					{
 						this.spinSpeed = -WallTurnStile.startSpinSpeed;
-						this.SetState(1);
+						this.SetState(WallTurnStile.STATE_START_TURN);
 					}
 					else
 					{
 						this.spinSpeed = WallTurnStile.startSpinSpeed;
-						this.SetState(1);
+						this.SetState(WallTurnStile.STATE_START_TURN);
 					}
 					return true;
 				}
@@ -203,12 +203,12 @@ public sealed class WallTurnStile : WallBlock
 		this.currentStateTime += step;
 		switch (this.currentState)
 		{
-		case 0:
+		case WallTurnStile.STATE_IDLE:
 			break;
-		case 1:
+		case WallTurnStile.STATE_START_TURN:
 			if (this.currentStateTime > WallTurnStile.turnTimeStart)
 			{
-				this.SetState(0);
+				this.SetState(WallTurnStile.STATE_IDLE);
 			}
 			break;
 		}

@@ -71,7 +71,7 @@ public sealed class WallTutorialMessage : WallBlock
 		switch (previousState)
 		{
 		// Leaving the outro clears the shared flag before the new state's setup can set it again.
-		case 4:
+		case WallTutorialMessage.STATE_BUMPED_PLAYER_OUTRO:
 			WallTutorialMessage.shrimpActive = false;
 			break;
 		}
@@ -81,7 +81,7 @@ public sealed class WallTutorialMessage : WallBlock
 		this.CollOn(!this.outsideControl);
 		switch (this.currentState)
 		{
-		case 2:
+		case WallTutorialMessage.STATE_BUMPED_PLAYER_INTRO:
 			// For the hidden note no talking head is shown. Once cleared, shrimpAllowed stays
 			// false for this instance.
 			if (this.messageIndex == MenuTutorialMessage.HIDDEN_NOTE_MESSAGE)
@@ -96,20 +96,20 @@ public sealed class WallTutorialMessage : WallBlock
 			{
 				WallTutorialMessage.shrimpActive = true;
 				this.shrimpHead.posOfsX = CalnoLioBase.GameWidth * 0.4f;
-				this.shrimpHead.SetState(50);
+				this.shrimpHead.SetState(TalkingHeadTutorial.STATES_LEVELSTART_BEGIN);
 			}
 			break;
-		case 3:
+		case WallTutorialMessage.STATE_BUMPED_PLAYER:
 			if (this.shrimpAllowed)
 			{
 				WallTutorialMessage.shrimpActive = true;
-				this.shrimpHead.SetState(51);
+				this.shrimpHead.SetState(TalkingHeadTutorial.STATES_LEVELSTART_SHOW);
 			}
 			break;
-		case 4:
+		case WallTutorialMessage.STATE_BUMPED_PLAYER_OUTRO:
 			if (this.shrimpAllowed)
 			{
-				this.shrimpHead.SetState(53);
+				this.shrimpHead.SetState(TalkingHeadTutorial.STATES_LEVELSTART_RESUME_FINISHED);
 			}
 			break;
 		}
@@ -118,7 +118,7 @@ public sealed class WallTutorialMessage : WallBlock
 	public void StartHiddenNote(int nextX, int nextY)
 	{
 		this.TriggerActivate();
-		if (this.currentState == 2)
+		if (this.currentState == WallTutorialMessage.STATE_BUMPED_PLAYER_INTRO)
 		{
 			MenuTutorialMessage.thisMenu.BuildNoteMessage(nextX, nextY);
 		}
@@ -132,9 +132,9 @@ public sealed class WallTutorialMessage : WallBlock
 	public override void TriggerActivate()
 	{
 		// Re-triggering while the message is already running is ignored.
-		if (this.currentState != 2 && this.currentState != 3 && this.currentState != 4)
+		if (this.currentState != WallTutorialMessage.STATE_BUMPED_PLAYER_INTRO && this.currentState != WallTutorialMessage.STATE_BUMPED_PLAYER && this.currentState != WallTutorialMessage.STATE_BUMPED_PLAYER_OUTRO)
 		{
-			this.SetState(2);
+			this.SetState(WallTutorialMessage.STATE_BUMPED_PLAYER_INTRO);
 		}
 	}
 
@@ -213,7 +213,7 @@ public sealed class WallTutorialMessage : WallBlock
 		this.currentAnimation.SetupSprite(0, false, this.origin, 0, this.pos, this.angle, this.scale, this.color);
 		this.collRect.FindCollRect(spawnPos.x, spawnPos.y, this.hitWidthHalf, this.hitHeightHalf);
 		this.UpdateCollExtents();
-		this.SetState(0);
+		this.SetState(WallTutorialMessage.STATE_IDLE);
 	}
 
 	public static WallTutorialMessage LaunchObj(Vec2 spawnPos, int newMessageIndex)
@@ -262,10 +262,10 @@ public sealed class WallTutorialMessage : WallBlock
 		}
 		// playerBumpedReset restarts on every touch, so standing on the block keeps it from
 		// re-triggering. In state 3 it also keeps the message open.
-		if (this.playerBumpedReset.isReady() && this.currentState != 2 && this.currentState != 3 && this.currentState != 4)
+		if (this.playerBumpedReset.isReady() && this.currentState != WallTutorialMessage.STATE_BUMPED_PLAYER_INTRO && this.currentState != WallTutorialMessage.STATE_BUMPED_PLAYER && this.currentState != WallTutorialMessage.STATE_BUMPED_PLAYER_OUTRO)
 		{
 			MenuTutorialMessage.drawBoxPercentY = MenuTutorialMessage.drawBoxPercentYDefault;
-			this.SetState(2);
+			this.SetState(WallTutorialMessage.STATE_BUMPED_PLAYER_INTRO);
 		}
 		this.playerBumpedReset.reset();
 		return true;
@@ -299,7 +299,7 @@ public sealed class WallTutorialMessage : WallBlock
 		}
 		switch (this.currentState)
 		{
-		case 2:
+		case WallTutorialMessage.STATE_BUMPED_PLAYER_INTRO:
 			this.AdjustPosition(frameTime);
 			{
 				// Over 500 units the block shrinks from 1.5 to 1.2 and fades. At 250 units introProgress is
@@ -315,29 +315,29 @@ public sealed class WallTutorialMessage : WallBlock
 					{
 						MidGame.staticMidGame.ShowDemoVideo();
 					}
-					this.SetState(3);
+					this.SetState(WallTutorialMessage.STATE_BUMPED_PLAYER);
 				}
 				break;
 			}
-		case 3:
+		case WallTutorialMessage.STATE_BUMPED_PLAYER:
 			this.AdjustPosition(frameTime);
 			if (this.outsideControl)
 			{
 				if (this.playerBumpedReset.isReady() && this.currentStateTime > 5500f)
 				{
-					this.SetState(4);
+					this.SetState(WallTutorialMessage.STATE_BUMPED_PLAYER_OUTRO);
 				}
 			}
 			else if (this.playerBumpedReset.isReady() && this.currentStateTime > this.bumpedPlayerTime[MidGame.showHintsTimerLen])
 			{
-				this.SetState(4);
+				this.SetState(WallTutorialMessage.STATE_BUMPED_PLAYER_OUTRO);
 			}
 			else if (MidGame.staticMidGame.getCurrentMenu() != null || MidGame.movieActive)
 			{
-				this.SetState(4);
+				this.SetState(WallTutorialMessage.STATE_BUMPED_PLAYER_OUTRO);
 			}
 			break;
-		case 4:
+		case WallTutorialMessage.STATE_BUMPED_PLAYER_OUTRO:
 			this.AdjustPosition(frameTime);
 			{
 				float outroProgress = this.currentStateTime / 500f;
@@ -348,7 +348,7 @@ public sealed class WallTutorialMessage : WallBlock
 				this.Alpha(outroAlpha);
 				if (this.currentStateTime > 500f)
 				{
-					this.SetState(0);
+					this.SetState(WallTutorialMessage.STATE_IDLE);
 				}
 				break;
 			}
@@ -403,7 +403,7 @@ public sealed class WallTutorialMessage : WallBlock
 				this.currentAnimation.Draw(0, this.pos, this.angle, this.origin, this.scale, this.color);
 			}
 			this.DrawDecals();
-			if (this.currentState == 0 && this.playerBumpedReset.isReady())
+			if (this.currentState == WallTutorialMessage.STATE_IDLE && this.playerBumpedReset.isReady())
 			{
 				PigGameBase.fontDrawer.SetColor(1f, 1f, 1f, 1f);
 				PigGameObj.scrapDrawVec1.set(this.pos);
@@ -418,7 +418,7 @@ public sealed class WallTutorialMessage : WallBlock
 				PigGameBase.fontDrawer.Scale(0.7f);
 			}
 		}
-		if (this.currentState != 0)
+		if (this.currentState != WallTutorialMessage.STATE_IDLE)
 		{
 			// While a message is running, the block queues itself for the UI pass that calls
 			// DrawMenuSpecial.
@@ -432,7 +432,7 @@ public sealed class WallTutorialMessage : WallBlock
 		bool isUI = BatchQuad.isUI;
 		BatchQuad.isUI = true;
 		FontDrawer font = MidGame.staticMidGame.getFont(3);
-		if (this.currentState == 2)
+		if (this.currentState == WallTutorialMessage.STATE_BUMPED_PLAYER_INTRO)
 		{
 			font.Clear();
 			font.Append(MenuTutorialMessage.thisMenu.talkBox.getName());
@@ -448,11 +448,11 @@ public sealed class WallTutorialMessage : WallBlock
 			PigGameObj.scrapDrawVec1.y = MathHelp.Lerp(PigGameObj.scrapDrawVec1.y, MenuTutorialMessage.thisMenu.talkBox.DrawPos().y, slideIn);
 			font.drawString(PigGameObj.scrapDrawVec1.x, PigGameObj.scrapDrawVec1.y, 1f, 1f, 1f, slideIn, 2f, 5f);
 		}
-		else if (this.currentState == 3)
+		else if (this.currentState == WallTutorialMessage.STATE_BUMPED_PLAYER)
 		{
 			MenuTutorialMessage.thisMenu.talkBox.Draw();
 		}
-		else if (this.currentState == 4)
+		else if (this.currentState == WallTutorialMessage.STATE_BUMPED_PLAYER_OUTRO)
 		{
 			font.Clear();
 			font.Append(MenuTutorialMessage.thisMenu.talkBox.getName());

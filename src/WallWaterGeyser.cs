@@ -116,15 +116,15 @@ public sealed class WallWaterGeyser : WallBlock
         this.currentState = newState;
         this.currentStateTime = 0f;
         int state = this.currentState;
-        if (state != 0)
+        if (state != WallWaterGeyser.STATE_IDLE)
         {
-            if (state == 1)
+            if (state == WallWaterGeyser.STATE_BOUNCED)
             {
                 this.pos.set(this.startPos);
                 this.bounceReturnTime = 0f;
                 // Re-entering state 1 while already bounced resets the timer but stays silent, so
                 // repeated hits don't stack sounds.
-                if (previousState != 1)
+                if (previousState != WallWaterGeyser.STATE_BOUNCED)
                 {
                     float volume = GetVolumeFromPos(MidGame.CurrentPlayer().pos, 600f, 200f);
                     if (MidGame.MultiplayerActive())
@@ -145,7 +145,7 @@ public sealed class WallWaterGeyser : WallBlock
                     this.IncCredit();
                 }
             }
-            else if (state == 2)
+            else if (state == WallWaterGeyser.STATE_BOUNCE_RETURN)
             {
                 this.PlayAnim(WallWaterGeyser.ANIMS_IDLE, this.playSpeed);
             }
@@ -216,7 +216,7 @@ public sealed class WallWaterGeyser : WallBlock
             this.bobDir.set(this.diffSide);
             this.bobDir.normalize();
         }
-        this.SetState(0);
+        this.SetState(WallWaterGeyser.STATE_IDLE);
         this.hitWidthHalf = 56f;
         this.hitHeightHalf = 56f;
         // Uses spawnPos rather than pos, which holds the same value after the set above.
@@ -266,9 +266,9 @@ public sealed class WallWaterGeyser : WallBlock
                 float volume = GetVolumeFromPos(MidGame.CurrentPlayer().pos, 1000f, 50f);
                 PigGameObj.PlaySoundRand(MidGame.BARF_BALL_SPLASH1_SOUND, 2, volume);
             }
-            if (this.currentState != 1)
+            if (this.currentState != WallWaterGeyser.STATE_BOUNCED)
             {
-                this.SetState(1);
+                this.SetState(WallWaterGeyser.STATE_BOUNCED);
             }
         }
         return true;
@@ -286,9 +286,9 @@ public sealed class WallWaterGeyser : WallBlock
                     float volume = GetVolumeFromPos(MidGame.CurrentPlayer().pos, 1000f, 50f);
                     PigGameObj.PlaySoundRand(MidGame.BARF_BALL_SPLASH1_SOUND, 2, volume);
                 }
-                if (this.currentState != 1)
+                if (this.currentState != WallWaterGeyser.STATE_BOUNCED)
                 {
-                    this.SetState(1);
+                    this.SetState(WallWaterGeyser.STATE_BOUNCED);
                 }
                 return true;
             }
@@ -402,16 +402,16 @@ public sealed class WallWaterGeyser : WallBlock
                 }
             }
             int state = this.currentState;
-            if (state != 0)
+            if (state != WallWaterGeyser.STATE_IDLE)
             {
-                if (state != 1)
+                if (state != WallWaterGeyser.STATE_BOUNCED)
                 {
-                    if (state == 2)
+                    if (state == WallWaterGeyser.STATE_BOUNCE_RETURN)
                     {
                         this.bounceReturnTime += step;
                         if (this.currentStateTime > WallWaterGeyser.bounceAnimTime)
                         {
-                            this.SetState(0);
+                            this.SetState(WallWaterGeyser.STATE_IDLE);
                         }
                     }
                 }
@@ -420,7 +420,7 @@ public sealed class WallWaterGeyser : WallBlock
                     this.bounceReturnTime += step;
                     if (this.currentStateTime > WallWaterGeyser.bounceAnimTime)
                     {
-                        this.SetState(2);
+                        this.SetState(WallWaterGeyser.STATE_BOUNCE_RETURN);
                     }
                 }
             }
