@@ -141,26 +141,26 @@ public sealed class WallWheat : WallBreakableBlock
 		currentStateTime = 0f;
 		switch (currentState)
 		{
-		case 0:
+		case STATE_IDLE:
 			collOn = true;
 			PlayAnim(0, playSpeed);
 			SetColor(1f, 1f, 1f, 1f);
 			break;
-		case 1:
+		case STATE_CUT_DOWN:
 			hasBalls = false;
 			ballCountLaunch = 0;
 			collOn = false;
 			PlayAnim(1, playSpeed);
 			SetColor(0.7f, 0.7f, 0.7f, 1f);
 			break;
-		case 5:
+		case STATE_BURNED_DOWN:
 			hasBalls = false;
 			ballCountLaunch = 0;
 			collOn = false;
 			PlayAnim(1, playSpeed);
 			SetColor(0.3f, 0.3f, 0.3f, 0.5f);
 			break;
-		case 2:
+		case STATE_GROWING:
 			collOn = true;
 			PlayAnim(1, playSpeed);
 			// Regrowth draws the cut stalk from the main animation with the growing overlay on
@@ -168,12 +168,12 @@ public sealed class WallWheat : WallBreakableBlock
 			growingAnim.Play(2, playSpeed * 0.33f);
 			SetColor(0.7f, 0.7f, 0.7f, 1f);
 			break;
-		case 3:
+		case STATE_GROWING_FINISH:
 			collOn = true;
 			PlayAnim(0, playSpeed);
 			SetColor(1f, 1f, 1f, 1f);
 			break;
-		case 4:
+		case STATE_BURNING:
 			neighborBurnTimer.reset();
 			fireTimer.reset();
 			collOn = true;
@@ -325,7 +325,7 @@ public sealed class WallWheat : WallBreakableBlock
 			growingAnim.SetupSprite(k, false, origin, 0, pos, angle, scale, color);
 		}
 		ballAnim = NewAnimationFull(spriteAnimSet, 3, animTimePerFrame, playSpeed);
-		SetState(0);
+		SetState(STATE_IDLE);
 		neighborBurnTimer.reset();
 		fireTimer.reset();
 		ghostTime = 0f;
@@ -612,7 +612,7 @@ public sealed class WallWheat : WallBreakableBlock
 	protected override bool Explode(DamageInfo damageInfo)
 	{
 		// Only idle, live wheat can be cut. Growing, burning or already-cut wheat ignores it.
-		if (currentState == 0 && !deleted)
+		if (currentState == STATE_IDLE && !deleted)
 		{
 			if (MidGame.particleOption > MidGame.PARTICLE_OPTION_LEAST)
 			{
@@ -662,7 +662,7 @@ public sealed class WallWheat : WallBreakableBlock
 			PigGameObj.PlaySoundRand(MidGame.FRUIT_SMASH1_SOUND, 3);
 			PigGameObj.lineStartPos.set(pos);
 			PigGameObj.lineEndPos.set(pos);
-			SetState(1);
+			SetState(STATE_CUT_DOWN);
 			return true;
 		}
 		return false;
@@ -671,9 +671,9 @@ public sealed class WallWheat : WallBreakableBlock
 	public void StartBurning()
 	{
 		// Burning or already-destroyed wheat cannot be lit again.
-		if (currentState != 4 && currentState != 1 && currentState != 5)
+		if (currentState != STATE_BURNING && currentState != STATE_CUT_DOWN && currentState != STATE_BURNED_DOWN)
 		{
-			SetState(4);
+			SetState(STATE_BURNING);
 		}
 	}
 
@@ -693,23 +693,23 @@ public sealed class WallWheat : WallBreakableBlock
 			PigGameObj.lineEndPos.set(pos);
 			PigGameObj.lineEndPos.add(PigGameObj.scrapVec1);
 			PigGameObj pigGameObj = MidGame.CurrentLevel().LineHitWallObjs4(PigGameObj.lineStartPos, PigGameObj.lineEndPos, testFlags, -1, -1, 124);
-			if (pigGameObj != null && pigGameObj.currentState != 4 && pigGameObj.currentState != 1 && pigGameObj.currentState != 5)
+			if (pigGameObj != null && pigGameObj.currentState != STATE_BURNING && pigGameObj.currentState != STATE_CUT_DOWN && pigGameObj.currentState != STATE_BURNED_DOWN)
 			{
 				if (MidGame.verboseLog)
 				{
 					UnityEngine.Debug.Log("WallWheat::BurnNeighbors()::LineHitWallObjs:: i = " + i + " : hitBlock.classType = " + pigGameObj.classType + " = " + EditObj.GetGCNames()[pigGameObj.classType] + " : hitBlock.pos(x, y) = pos(" + pigGameObj.pos.x + ", " + pigGameObj.pos.y + ")");
 				}
-				pigGameObj.SetState(4);
+				pigGameObj.SetState(STATE_BURNING);
 			}
 			// Anything of the other class hit on the same line is moved to state 2.
 			pigGameObj = MidGame.CurrentLevel().LineHitWallObjs4(PigGameObj.lineStartPos, PigGameObj.lineEndPos, testFlags, -1, -1, 126);
-			if (pigGameObj != null && pigGameObj.currentState != 2)
+			if (pigGameObj != null && pigGameObj.currentState != WallBrambles.STATE_BURNING)
 			{
 				if (MidGame.verboseLog)
 				{
 					UnityEngine.Debug.Log("WallWheat::BurnNeighbors()::LineHitWallObjs:: i = " + i + " : hitBlock.classType = " + pigGameObj.classType + " = " + EditObj.GetGCNames()[pigGameObj.classType] + " : hitBlock.pos(x, y) = pos(" + pigGameObj.pos.x + ", " + pigGameObj.pos.y + ")");
 				}
-				pigGameObj.SetState(2);
+				pigGameObj.SetState(WallBrambles.STATE_BURNING);
 			}
 		}
 	}
@@ -739,23 +739,23 @@ public sealed class WallWheat : WallBreakableBlock
 		}
 		switch (currentState)
 		{
-		case 2:
+		case STATE_GROWING:
 			growingAnim.Update(frameTime);
 			// Growing takes 2000 ms to reach the finish state, and the fade-in that follows takes
 			// another 2000 ms before the wheat is idle again.
 			if (currentStateTime > growingTime)
 			{
-				SetState(3);
+				SetState(STATE_GROWING_FINISH);
 			}
 			break;
-		case 3:
+		case STATE_GROWING_FINISH:
 			growingAnim.Update(frameTime);
 			if (currentStateTime > growingTime)
 			{
-				SetState(0);
+				SetState(STATE_IDLE);
 			}
 			break;
-		case 4:
+		case STATE_BURNING:
 			neighborBurnTimer.update(step);
 			fireTimer.update(step);
 			// Burning lasts 2000 ms. It spreads at the end, and every 1000 ms on the timer before
@@ -763,7 +763,7 @@ public sealed class WallWheat : WallBreakableBlock
 			if (currentStateTime >= burningTime)
 			{
 				BurnNeighbors();
-				SetState(5);
+				SetState(STATE_BURNED_DOWN);
 				break;
 			}
 			if (neighborBurnTimer.isReady())
@@ -880,8 +880,8 @@ public sealed class WallWheat : WallBreakableBlock
 		else
 		{
 			// During the finish state alpha rises from 0 to 1 over growingTime.
-			float drawAlpha = ((currentState != 3) ? Alpha() : (currentStateTime / growingTime));
-			if (currentState == 1 || currentState == 5 || currentState == 2)
+			float drawAlpha = ((currentState != STATE_GROWING_FINISH) ? Alpha() : (currentStateTime / growingTime));
+			if (currentState == STATE_CUT_DOWN || currentState == STATE_BURNED_DOWN || currentState == STATE_GROWING)
 			{
 				currentAnimation.Draw(0, pos, 0f, origin, scale, Red(), Green(), Blue(), drawAlpha);
 			}
@@ -895,7 +895,7 @@ public sealed class WallWheat : WallBreakableBlock
 					currentAnimation.Draw(i, PigGameObj.scrapDrawVec1, wheatAnglesTarget[i], origin, scale, Red(), Green(), Blue(), drawAlpha);
 				}
 			}
-			if (currentState == 2)
+			if (currentState == STATE_GROWING)
 			{
 				for (int j = 0; j < growingDrawOfs.Length; j++)
 				{

@@ -280,7 +280,7 @@ public sealed class WheatCutter : BallObj
 			return;
 		}
 		// State 5 is not one of the constants declared here; in that state no wall probes are run.
-		if (currentState == 5)
+		if (currentState == BallObj.STATE_CAPTURED)
 		{
 			return;
 		}

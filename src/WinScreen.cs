@@ -25,7 +25,7 @@ public sealed class WinScreen : PigMenu
 		// The intro state decides which buttons show. For a level group, the last level node gets
 		// only done/retry, otherwise next/retry/done. Outside a group, a win by player 0 gets Next
 		// and any other result gets done/retry.
-		if (this.currentState == 0)
+		if (this.currentState == MenuBase.STATE_OFF)
 		{
 			this.singlePlayerFailure = false;
 			this.playerWinIndex1st = playerIndex1st;
@@ -46,20 +46,20 @@ public sealed class WinScreen : PigMenu
 			{
 				if (MidGame.staticMidGame.CurrentLevelNodeLastLevel())
 				{
-					this.SetState(4);
+					this.SetState(WinScreen.STATE_DONE);
 				}
 				else
 				{
-					this.SetState(6);
+					this.SetState(WinScreen.STATE_START_NEXT_RETRY);
 				}
 			}
 			else if (this.playerWinIndex1st == 0)
 			{
-				this.SetState(3);
+				this.SetState(WinScreen.STATE_START_NEXT);
 			}
 			else
 			{
-				this.SetState(4);
+				this.SetState(WinScreen.STATE_DONE);
 			}
 			if (this.playerWinIndex1st != -1)
 			{
@@ -81,7 +81,7 @@ public sealed class WinScreen : PigMenu
 	/// </summary>
 	public void StartFailure()
 	{
-		if (this.currentState == 0)
+		if (this.currentState == MenuBase.STATE_OFF)
 		{
 			this.singlePlayerFailure = true;
 			this.playerWinIndex1st = -1;
@@ -95,11 +95,11 @@ public sealed class WinScreen : PigMenu
 			this.drawOfs.y = -0.5f * CalnoLioBase.GameHeight;
 			if (MidGame.staticMidGame.CurrentLevelNodeLastLevel())
 			{
-				this.SetState(5);
+				this.SetState(WinScreen.STATE_RETRY_DONE);
 			}
 			else
 			{
-				this.SetState(1);
+				this.SetState(WinScreen.STATE_START_RETRY);
 			}
 			// playerWinIndex1st was just set to -1, so this branch does not run on the failure
 			// path.
@@ -145,12 +145,12 @@ public sealed class WinScreen : PigMenu
 		float y = CalnoLioBase.GameHeight / 2 - 150f;
 		switch (this.currentState)
 		{
-		case 0:
-			this.clamHead.SetState(49);
+		case MenuBase.STATE_OFF:
+			this.clamHead.SetState(TalkingHeadLevelStart.STATES_LEVELSTART_OFF);
 			this.clamHead.SnapToTarget();
 			this.clamDoesReward = false;
 			break;
-		case 1:
+		case WinScreen.STATE_START_RETRY:
 			this.StartSetup();
 			this.buttonManager.DrawOffset().set(x, y);
 			this.resetButtonList();
@@ -161,7 +161,7 @@ public sealed class WinScreen : PigMenu
 			this.SetBackButton(this.doneButton);
 			this.SetFirstButton(this.nextButton);
 			break;
-		case 2:
+		case WinScreen.STATE_START:
 			this.StartSetup();
 			this.buttonManager.DrawOffset().set(x, y);
 			this.resetButtonList();
@@ -169,7 +169,7 @@ public sealed class WinScreen : PigMenu
 			this.SetBackButton(this.doneButton);
 			this.SetFirstButton(this.doneButton);
 			break;
-		case 3:
+		case WinScreen.STATE_START_NEXT:
 			this.StartSetup();
 			this.buttonManager.DrawOffset().set(x, y);
 			this.resetButtonList();
@@ -177,7 +177,7 @@ public sealed class WinScreen : PigMenu
 			this.SetBackButton(this.nextButton);
 			this.SetFirstButton(this.nextButton);
 			break;
-		case 4:
+		case WinScreen.STATE_DONE:
 			this.StartSetup();
 			this.buttonManager.DrawOffset().set(x, y);
 			this.resetButtonList();
@@ -187,7 +187,7 @@ public sealed class WinScreen : PigMenu
 			this.SetBackButton(this.doneButton);
 			this.SetFirstButton(this.doneButton);
 			break;
-		case 5:
+		case WinScreen.STATE_RETRY_DONE:
 			this.StartSetup();
 			this.buttonManager.DrawOffset().set(x, y);
 			this.resetButtonList();
@@ -197,7 +197,7 @@ public sealed class WinScreen : PigMenu
 			this.SetBackButton(this.doneButton);
 			this.SetFirstButton(this.retryButton);
 			break;
-		case 6:
+		case WinScreen.STATE_START_NEXT_RETRY:
 			this.StartSetup();
 			this.buttonManager.DrawOffset().set(x, y);
 			this.resetButtonList();
@@ -208,7 +208,7 @@ public sealed class WinScreen : PigMenu
 			this.SetBackButton(this.doneButton);
 			this.SetFirstButton(this.nextButton);
 			break;
-		case 10:
+		case WinScreen.STATE_SHOW_4TH:
 			if (this.singlePlayerFailure)
 			{
 				PigGameObj.PlaySound(MidGame.CROWD_BOOH_SOUND);
@@ -218,8 +218,8 @@ public sealed class WinScreen : PigMenu
 				PigGameObj.PlaySound(MidGame.CROWD_SOUND);
 			}
 			break;
-		case 14:
-			this.clamHead.SetState(60);
+		case WinScreen.STATE_SHOW:
+			this.clamHead.SetState(TalkingHeadLevelStart.STATES_WINSCREEN_START);
 			// The clam hands out a pearl only if 1st place won one and the winner is player 0 or
 			// multiplayer is on.
 			if ((this.playerWinIndex1st == 0 || MidGame.CurrentLevel().MultiplayerActive()) && this.wonPearl1st)
@@ -233,11 +233,11 @@ public sealed class WinScreen : PigMenu
 			this.SnapToFirstButton();
 			this.setSubMenu(null);
 			break;
-		case 15:
+		case WinScreen.STATE_SHOW_IDLE_CLAM:
 			this.SnapToFirstButton();
 			this.setSubMenu(null);
 			break;
-		case 16:
+		case WinScreen.STATE_SHOW_IDLE:
 			this.SnapToFirstButton();
 			this.setSubMenu(null);
 			break;
@@ -623,7 +623,7 @@ public sealed class WinScreen : PigMenu
 
 	public override void Draw()
 	{
-		if (this.currentState != 0)
+		if (this.currentState != MenuBase.STATE_OFF)
 		{
 			this.InternalDraw();
 		}
@@ -695,12 +695,12 @@ public sealed class WinScreen : PigMenu
 			// a button press.
 			switch (this.currentState)
 			{
-			case 1:
-			case 2:
-			case 3:
-			case 4:
-			case 5:
-			case 6:
+			case WinScreen.STATE_START_RETRY:
+			case WinScreen.STATE_START:
+			case WinScreen.STATE_START_NEXT:
+			case WinScreen.STATE_DONE:
+			case WinScreen.STATE_RETRY_DONE:
+			case WinScreen.STATE_START_NEXT_RETRY:
 				// drawOfs.y starts at -0.5 * GameHeight, so at drawOfsSpeed 1 per step unit the
 				// panel takes GameHeight/2 of time to reach 0.
 				this.drawOfs.y += step * this.drawOfsSpeed;
@@ -714,11 +714,11 @@ public sealed class WinScreen : PigMenu
 					this.crownDrawOfs.y = -50f;
 					if (this.currentStateTime > 1500f)
 					{
-						this.SetState(10);
+						this.SetState(WinScreen.STATE_SHOW_4TH);
 					}
 				}
 				break;
-			case 10:
+			case WinScreen.STATE_SHOW_4TH:
 				// The 4th place has no animated reveal; it is shown dimmed at deadAlpha and base
 				// scale in one step.
 				if (this.playerWinIndex4th > -1)
@@ -726,18 +726,18 @@ public sealed class WinScreen : PigMenu
 					this.pigSymbols[this.playerWinIndex4th].Alpha(WinScreen.deadAlpha);
 					this.pigSymbols[this.playerWinIndex4th].Scale(this.symbolScaleEnd);
 				}
-				this.SetState(11);
+				this.SetState(WinScreen.STATE_SHOW_3RD);
 				break;
-			case 11:
+			case WinScreen.STATE_SHOW_3RD:
 				this.SymbolUpdate(this.playerWinIndex3rd, 12, 69, 2);
 				break;
-			case 12:
+			case WinScreen.STATE_SHOW_2ND:
 				this.SymbolUpdate(this.playerWinIndex2nd, 13, 68, 1);
 				break;
-			case 13:
+			case WinScreen.STATE_SHOW_1ST:
 				this.SymbolUpdate(this.playerWinIndex1st, 14, 67, 0);
 				break;
-			case 14:
+			case WinScreen.STATE_SHOW:
 				if (this.clamDoesReward)
 				{
 					this.clamHead.Update(frameTime);
@@ -748,17 +748,17 @@ public sealed class WinScreen : PigMenu
 					this.crownDrawOfs.y = 0f;
 					if (this.clamDoesReward)
 					{
-						this.SetState(15);
+						this.SetState(WinScreen.STATE_SHOW_IDLE_CLAM);
 					}
 				}
 				// With no clam reward, state 14 moves on to 16 on its first frame, without waiting
 				// for the crown to land.
 				if (!this.clamDoesReward)
 				{
-					this.SetState(16);
+					this.SetState(WinScreen.STATE_SHOW_IDLE);
 				}
 				break;
-			case 15:
+			case WinScreen.STATE_SHOW_IDLE_CLAM:
 				this.clamHead.Update(frameTime);
 				base.Update(frameTime);
 				// The pearl and the win count are credited only once, when the clam reports the
@@ -775,17 +775,17 @@ public sealed class WinScreen : PigMenu
 						}
 						MidGame.staticMidGame.playerList[this.playerWinIndex1st].WinCountIncrement();
 					}
-					this.SetState(16);
+					this.SetState(WinScreen.STATE_SHOW_IDLE);
 				}
 				break;
-			case 16:
+			case WinScreen.STATE_SHOW_IDLE:
 				if (this.clamDoesReward)
 				{
 					this.clamHead.Update(frameTime);
 				}
 				base.Update(frameTime);
 				break;
-			case 17:
+			case WinScreen.STATE_RESUME_WAIT:
 				if (this.clamDoesReward)
 				{
 					this.clamHead.Update(frameTime);
@@ -799,7 +799,7 @@ public sealed class WinScreen : PigMenu
 					MidGame.staticMidGame.LevelBeat();
 				}
 				break;
-			case 18:
+			case WinScreen.STATE_MP_START_WRAP:
 				if (this.clamDoesReward)
 				{
 					this.clamHead.Update(frameTime);

@@ -156,7 +156,7 @@ public sealed class WinScreenMPWrap : PigMenu
             // Parks the clam head off its entry and snaps it there, so it does not slide in from
             // where it was last time.
             case WinScreenMPWrap.STATE_INACTIVE:
-                clamHead.SetState(49);
+                clamHead.SetState(TalkingHeadLevelStart.STATES_LEVELSTART_OFF);
                 clamHead.SnapToTarget();
                 clamDoesReward = false;
                 break;
@@ -205,7 +205,7 @@ public sealed class WinScreenMPWrap : PigMenu
                 {
                     // Sets the clam head going as the reveal ends. Focus goes to the first button
                     // and any open submenu is closed.
-                    clamHead.SetState(60);
+                    clamHead.SetState(TalkingHeadLevelStart.STATES_WINSCREEN_START);
                     SnapToFirstButton();
                     setSubMenu(null);
                 }

@@ -132,7 +132,7 @@ public sealed class WorldNodeWarp : WallBlock
 	public void Launch(Vec2 spawnPos, float newAngle)
 	{
 		Spawn();
-		SetState(0);
+		SetState(STATE_OPEN);
 		pos.set(spawnPos);
 		angle = newAngle;
 		currentAnimation = NewAnimationFull(spriteAnimSet, 8, animTimePerFrame, playSpeed);

@@ -70,19 +70,19 @@ public sealed class YetiArm : YetiArmBase
 		handOwner = newOwner;
 		movePathIndex = newPathIndex;
 		CollOn(newCollOn: false);
-		SetState(300);
+		SetState(STATE_PUNCH_PLAYER);
 	}
 
 	public void ArmPlayerHit()
 	{
-		SetState(201);
+		SetState(STATE_PLAYER_HIT);
 	}
 
 	public void ArmSetReturn()
 	{
 		if (handOwner != null)
 		{
-			SetState(301);
+			SetState(STATE_RETURN);
 		}
 	}
 
@@ -92,19 +92,19 @@ public sealed class YetiArm : YetiArmBase
 		CollOn(newCollOn: false);
 		switch (currentState)
 		{
-		case 302:
+		case STATE_WAIT:
 			// When waiting, each segment fans out by its index, for example index 3 gives 54
 			// degrees.
 			angle = armIndex * 18f;
 			break;
-		case 201:
+		case STATE_PLAYER_HIT:
 			// Only the first path segments snap to the fanned angle.
 			if (movePathIndex <= 1)
 			{
 				angle = (float)armIndex * 18f;
 			}
 			break;
-		case 300:
+		case STATE_PUNCH_PLAYER:
 			movePathTime = 0f;
 			break;
 		}
@@ -221,7 +221,7 @@ public sealed class YetiArm : YetiArmBase
 		hadPlayerCollision = false;
 		CollOn(newCollOn: false);
 		vel.set(0f);
-		SetState(229);
+		SetState(STATE_SETUP_WAIT);
 		// Index 1 is the first leg, running from path point 0 to path point 1; the path code only
 		// lerps while the index is above 0.
 		movePathIndex = 1;
@@ -234,17 +234,17 @@ public sealed class YetiArm : YetiArmBase
 
 	public void SetHidden()
 	{
-		SetState(306);
+		SetState(STATE_HIDDEN);
 	}
 
 	public void SetWait()
 	{
-		SetState(302);
+		SetState(STATE_WAIT);
 	}
 
 	public void SetHome()
 	{
-		SetState(309);
+		SetState(STATE_HOME);
 	}
 
 	private void ReturnUpdate(float timestep)
@@ -266,7 +266,7 @@ public sealed class YetiArm : YetiArmBase
 			// leg with full time.
 			if (movePathIndex <= 0)
 			{
-				SetState(302);
+				SetState(STATE_WAIT);
 			}
 			else
 			{
@@ -298,12 +298,12 @@ public sealed class YetiArm : YetiArmBase
 		kh.set(pos);
 		switch (currentState)
 		{
-		case 309:
+		case STATE_HOME:
 			// Gentle sway at home: plus or minus 20 degrees, one cycle about every 12566 time
 			// units.
 			angle = 20f * Mathf.Sin(0.0005f * currentStateTime);
 			break;
-		case 243:
+		case STATE_DYING:
 			// The base segments delete at once and hand the death on straight away; the others
 			// explode first.
 			if (movePathIndex <= 1)
@@ -327,7 +327,7 @@ public sealed class YetiArm : YetiArmBase
 				SetDeleted();
 			}
 			break;
-		case 300:
+		case STATE_PUNCH_PLAYER:
 			if (handOwner == null)
 			{
 				break;
@@ -353,7 +353,7 @@ public sealed class YetiArm : YetiArmBase
 				}
 			}
 			break;
-		case 301:
+		case STATE_RETURN:
 			ReturnUpdate(step);
 			// Outside sandwich mode the arm returns at double speed by stepping twice.
 			if (!handOwner.GetSandwichMode())
@@ -385,16 +385,16 @@ public sealed class YetiArm : YetiArmBase
 		}
 		// Dying and home segments are not drawn here; home draws only its hole through
 		// DrawHoleAnim.
-		if (currentState != 243 && !deleted && currentState != 309)
+		if (currentState != STATE_DYING && !deleted && currentState != STATE_HOME)
 		{
-			if (currentState == 302)
+			if (currentState == STATE_WAIT)
 			{
 				if (movePathIndex > 1)
 				{
 					DrawAttach(movePathIndex > 1, partSegmentCurrent, segmentAnim);
 				}
 			}
-			else if (currentState != 229 && currentState != 306 && movePathIndex > 1)
+			else if (currentState != STATE_SETUP_WAIT && currentState != STATE_HIDDEN && movePathIndex > 1)
 			{
 				DrawAttach(movePathIndex > 1, partSegmentCurrent, segmentAnim);
 			}
@@ -404,7 +404,7 @@ public sealed class YetiArm : YetiArmBase
 
 	public void DrawHoleAnim()
 	{
-		if (currentState == 309)
+		if (currentState == STATE_HOME)
 		{
 			DrawAttach(drawShadow: false, partSegmentCurrent, holeAnimUnder);
 			DrawAttach(drawShadow: false, partSegmentCurrent, holeAnim);

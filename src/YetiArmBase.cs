@@ -108,12 +108,12 @@ public class YetiArmBase : PillBugBase
 	{
 		// Guards against starting again, so repeated calls along the chain make only one explosion
 		// and shake each.
-		if (currentState != 243 && !deleted)
+		if (currentState != STATE_DYING && !deleted)
 		{
 			ExplosionBig.LaunchObj(this, pos);
 			PigGameBase.camera2D.CameraShake(250f, 20f);
 			PlaySoundRand(MidGame.BIG_EXPLODE_SOUND1, 2, 1f);
-			SetState(243);
+			SetState(STATE_DYING);
 		}
 	}
 
@@ -142,9 +142,9 @@ public class YetiArmBase : PillBugBase
 
 	public virtual void SetTryingToDie()
 	{
-		if (currentState != 243 && currentState != 310)
+		if (currentState != STATE_DYING && currentState != STATE_TRYING_TO_DIE)
 		{
-			SetState(310);
+			SetState(STATE_TRYING_TO_DIE);
 		}
 	}
 

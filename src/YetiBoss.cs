@@ -85,9 +85,9 @@ public sealed class YetiBoss : PillBugBase
 		int currentState = this.currentState;
 		if (currentState <= 229)
 		{
-			if (currentState != 0)
+			if (currentState != BallObj.STATE_IDLE)
 			{
-				if (currentState == 229)
+				if (currentState == PillBugBase.STATE_SETUP_WAIT)
 				{
 					this.faceAnim = this.anims[3];
 					this.faceAnim.PlayAnim(1f);
@@ -104,12 +104,12 @@ public sealed class YetiBoss : PillBugBase
 		}
 		else
 		{
-			if (currentState == 243)
+			if (currentState == PillBugBase.STATE_DYING)
 			{
 				EventsManager.TriggerEvent(EventName.Boss6Beat);
 				return;
 			}
-			if (currentState == 317)
+			if (currentState == YetiBoss.STATE_YETI_DAMAGE_HIT)
 			{
 				PigGameObj.PlaySound(MidGame.YETI_ANGRY);
 				// Hands are stored in pairs per stage, so attackStage * 2 counts every hand opened
@@ -124,14 +124,14 @@ public sealed class YetiBoss : PillBugBase
 				this.sinkingAlpha = 1f;
 				return;
 			}
-			if (currentState == 330)
+			if (currentState == YetiBoss.STATE_PLUNGE_INTRO)
 			{
 				PigGameObj.PlaySound(MidGame.YETI_HURT_MOAN);
 				this.faceAnim = this.anims[4];
 				this.faceAnim.PlayAnim(1f);
 				return;
 			}
-			if (currentState == 335)
+			if (currentState == YetiBoss.STATE_HANDS_INTRO)
 			{
 				this.faceAnim = this.anims[5];
 				this.faceAnim.PlayAnim(1f);
@@ -383,7 +383,7 @@ public sealed class YetiBoss : PillBugBase
 		this.canDrawRed = true;
 		this.CollOn(true);
 		this.vel.set(0f);
-		this.SetState(229);
+		this.SetState(PillBugBase.STATE_SETUP_WAIT);
 		this.oldPos.set(this.pos);
 		this.lastSpawnPos.set(this.pos);
 		this.oldVel.set(this.vel);
@@ -402,7 +402,7 @@ public sealed class YetiBoss : PillBugBase
 
 	public void SetPlungeIntro()
 	{
-		this.SetState(330);
+		this.SetState(YetiBoss.STATE_PLUNGE_INTRO);
 	}
 
 	public void FlipUpSkull(bool doForce)
@@ -444,7 +444,7 @@ public sealed class YetiBoss : PillBugBase
 		// must come from an instigator of class 810, and the damaging object must be within 100
 		// units of YetiDean. The actual health loss waits until hitCooldown ends in state 317, and
 		// the method always returns false.
-		if (damageInfo.HasDamage(32) && this.currentState != 243 && this.currentState != 251 && this.currentState != 318 && this.currentState != 319 && this.currentState != 241 && this.currentState != 242 && damageInfo.damager != null && damageInfo.instigator != null && damageInfo.instigator.classType == 810 && damageInfo.damager.pos.distance(this.myYetiDean.pos) < 100f)
+		if (damageInfo.HasDamage(32) && this.currentState != PillBugBase.STATE_DYING && this.currentState != PillBugBase.STATE_DELETED && this.currentState != YetiBoss.STATE_CAMERA_START && this.currentState != YetiBoss.STATE_CAMERA_END && this.currentState != PillBugBase.STATE_ATTACK_STAGE_CHANGE_PRE && this.currentState != PillBugBase.STATE_ATTACK_STAGE_CHANGE && damageInfo.damager != null && damageInfo.instigator != null && damageInfo.instigator.classType == 810 && damageInfo.damager.pos.distance(this.myYetiDean.pos) < 100f)
 		{
 			this.shakeSize = 24f;
 			this.totalTime = 0f;
@@ -464,7 +464,7 @@ public sealed class YetiBoss : PillBugBase
 			}
 			this.hitCooldown.reset();
 			MidGame.staticMidGame.SetWaitFrames(MidGame.bossDamageWaitFrames);
-			this.SetState(317);
+			this.SetState(YetiBoss.STATE_YETI_DAMAGE_HIT);
 		}
 		return false;
 	}
@@ -551,7 +551,7 @@ public sealed class YetiBoss : PillBugBase
 		this.workingBomb = null;
 		this.canDrawRed = false;
 		base.SetDeleted();
-		this.SetState(251);
+		this.SetState(PillBugBase.STATE_DELETED);
 	}
 
 	public YetiHand GetAttackStageHand()
@@ -568,7 +568,7 @@ public sealed class YetiBoss : PillBugBase
 
 	public bool isDying()
 	{
-		return this.currentState == 243;
+		return this.currentState == PillBugBase.STATE_DYING;
 	}
 
 	public void GetNewHand(YetiHand newHand)
@@ -606,7 +606,7 @@ public sealed class YetiBoss : PillBugBase
 
 	public override void BallTest(BallObj otherBallObj)
 	{
-		if (this.currentState == 243)
+		if (this.currentState == PillBugBase.STATE_DYING)
 		{
 			return;
 		}
@@ -747,7 +747,7 @@ public sealed class YetiBoss : PillBugBase
 		// Walls are tested only while the boss drops in during its intro, and every overlapping
 		// wall is smashed. pushVec and normalVec are added up but never applied to the position
 		// here.
-		if (this.currentState != 315)
+		if (this.currentState != YetiBoss.STATE_INTRO_MOVE)
 		{
 			return;
 		}
@@ -838,7 +838,7 @@ public sealed class YetiBoss : PillBugBase
 
 	public bool ArmsCanAttack()
 	{
-		return this.currentState != 318 && this.currentState != 241 && this.currentState != 242 && this.currentState != 317 && this.currentState != 319;
+		return this.currentState != YetiBoss.STATE_CAMERA_START && this.currentState != PillBugBase.STATE_ATTACK_STAGE_CHANGE_PRE && this.currentState != PillBugBase.STATE_ATTACK_STAGE_CHANGE && this.currentState != YetiBoss.STATE_YETI_DAMAGE_HIT && this.currentState != YetiBoss.STATE_CAMERA_END;
 	}
 
 	public override void FinalLevelPrep()
@@ -1008,7 +1008,7 @@ public sealed class YetiBoss : PillBugBase
 			float speed = this.vel.length();
 			switch (this.currentState)
 			{
-			case 0:
+			case BallObj.STATE_IDLE:
 				this.FocusOnBoss();
 				if (speed > this.flySpeed)
 				{
@@ -1025,7 +1025,7 @@ public sealed class YetiBoss : PillBugBase
 				this.bombShoveTimer.update(step);
 				this.UpdateTarget();
 				break;
-			case 229:
+			case PillBugBase.STATE_SETUP_WAIT:
 				if (this.myYetiDean == null)
 				{
 					PigGameObj.scrapVec1.set(this.pos);
@@ -1043,10 +1043,10 @@ public sealed class YetiBoss : PillBugBase
 				}
 				else
 				{
-					this.SetState(315);
+					this.SetState(YetiBoss.STATE_INTRO_MOVE);
 				}
 				break;
-			case 315:
+			case YetiBoss.STATE_INTRO_MOVE:
 				this.myYetiDean.StartCameraFocus(false);
 				// Three probes are taken 2, 3 and 4 double blocks below the boss, each narrower
 				// than the last, so a rounded footprint of floor is smashed as it drops.
@@ -1066,13 +1066,13 @@ public sealed class YetiBoss : PillBugBase
 					if (introProgress >= 1f)
 					{
 						this.myYetiDean.StartJumpToBoss();
-						this.SetState(316);
+						this.SetState(YetiBoss.STATE_INTRO_WAIT);
 					}
 					break;
 				}
-			case 316:
+			case YetiBoss.STATE_INTRO_WAIT:
 				break;
-			case 330:
+			case YetiBoss.STATE_PLUNGE_INTRO:
 				if (this.currentStateTime > 1000f)
 				{
 					// First the hands of the earlier stages break out. Then the current stage's
@@ -1093,17 +1093,17 @@ public sealed class YetiBoss : PillBugBase
 							this.myUnderParts.AddNewHand(this.armsList[armIndex].pos);
 						}
 					}
-					this.SetState(335);
+					this.SetState(YetiBoss.STATE_HANDS_INTRO);
 				}
 				break;
-			case 335:
+			case YetiBoss.STATE_HANDS_INTRO:
 				if (this.currentStateTime > 1000f)
 				{
-					this.SetState(0);
+					this.SetState(BallObj.STATE_IDLE);
 					MidGame.staticMidGame.SetPlayerInvincibility(1000f);
 				}
 				break;
-			case 317:
+			case YetiBoss.STATE_YETI_DAMAGE_HIT:
 				this.FocusOnBoss();
 				if (this.hitCooldown.isReady())
 				{
@@ -1112,23 +1112,23 @@ public sealed class YetiBoss : PillBugBase
 					// in the intro-wait state.
 					if (this.health == 1)
 					{
-						this.SetState(243);
+						this.SetState(PillBugBase.STATE_DYING);
 					}
 					else if (this.subHealth > 1)
 					{
 						this.subHealth--;
 						this.health--;
-						this.SetState(0);
+						this.SetState(BallObj.STATE_IDLE);
 					}
 					else
 					{
 						this.NextStage();
 						this.myYetiDean.NextStageDamageHit();
-						this.SetState(316);
+						this.SetState(YetiBoss.STATE_INTRO_WAIT);
 					}
 				}
 				break;
-			case 318:
+			case YetiBoss.STATE_CAMERA_START:
 				MidGame.mouseDrawCursorReset = false;
 				{
 					float cameraProgress = this.currentStateTime / YetiBoss.cameraStartPauseTime;
@@ -1139,46 +1139,46 @@ public sealed class YetiBoss : PillBugBase
 				if (this.currentStateTime > YetiBoss.cameraStartPauseTime)
 				{
 					this.NextStage();
-					this.SetState(241);
+					this.SetState(PillBugBase.STATE_ATTACK_STAGE_CHANGE_PRE);
 				}
 				break;
-			case 241:
+			case PillBugBase.STATE_ATTACK_STAGE_CHANGE_PRE:
 				if (this.attackStage == 2)
 				{
 					PigGameBase.camera2D.ZoomTargetThisFrame(YetiBoss.closeCameraZoom);
 					if (this.currentStateTime >= 1000f)
 					{
-						this.SetState(242);
+						this.SetState(PillBugBase.STATE_ATTACK_STAGE_CHANGE);
 					}
 				}
 				else if (this.currentStateTime > 1000f)
 				{
-					this.SetState(242);
+					this.SetState(PillBugBase.STATE_ATTACK_STAGE_CHANGE);
 				}
 				break;
-			case 242:
+			case PillBugBase.STATE_ATTACK_STAGE_CHANGE:
 				if (this.attackStage == 2)
 				{
 					if (this.currentStateTime > 2000f)
 					{
-						this.SetState(319);
+						this.SetState(YetiBoss.STATE_CAMERA_END);
 					}
 				}
 				else if (this.currentStateTime > 2000f)
 				{
-					this.SetState(319);
+					this.SetState(YetiBoss.STATE_CAMERA_END);
 				}
 				break;
-			case 319:
+			case YetiBoss.STATE_CAMERA_END:
 				MidGame.mouseDrawCursorReset = false;
 				if (this.currentStateTime > YetiBoss.cameraEndPauseTime)
 				{
 					MidGame.CurrentPlayer().EndCameraWait();
 					MidGame.staticMidGame.SetPlayerInvincibility(1000f);
-					this.SetState(0);
+					this.SetState(BallObj.STATE_IDLE);
 				}
 				break;
-			case 243:
+			case PillBugBase.STATE_DYING:
 				MidGame.staticMidGame.SetPlayerInvincibility(700f);
 				this.dyingTimer.update(step);
 				if (this.dyingTimer.isReady())

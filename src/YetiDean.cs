@@ -46,10 +46,10 @@ public sealed class YetiDean : PillBugBase
 			{
 			// 229 is the state Launch sets; the first gameplay frame moves straight on to
 			// STATE_IDLE_OUT.
-			case 229:
+			case PillBugBase.STATE_SETUP_WAIT:
 				this.SetState(YetiDean.STATE_IDLE_OUT);
 				break;
-			case 600:
+			case YetiDean.STATE_IDLE_OUT:
 				// Refilling the timer every frame keeps the camera focus from expiring during the
 				// sequence; the countdown below only runs out in states that skip this refill,
 				// such as 608.
@@ -58,7 +58,7 @@ public sealed class YetiDean : PillBugBase
 					this.cameraWaitTimer = this.cameraWaitTimerMax;
 				}
 				break;
-			case 601:
+			case YetiDean.STATE_JUMP_TO_BOSS:
 				if (this.cameraWait)
 				{
 					this.cameraWaitTimer = this.cameraWaitTimerMax;
@@ -77,7 +77,7 @@ public sealed class YetiDean : PillBugBase
 					this.SetState(YetiDean.STATE_OUTSIDE_STAND);
 				}
 				break;
-			case 602:
+			case YetiDean.STATE_OUTSIDE_STAND:
 				if (this.cameraWait)
 				{
 					this.cameraWaitTimer = this.cameraWaitTimerMax;
@@ -87,7 +87,7 @@ public sealed class YetiDean : PillBugBase
 					this.SetState(YetiDean.STATE_OUTSIDE_REACH_DOWN);
 				}
 				break;
-			case 603:
+			case YetiDean.STATE_OUTSIDE_REACH_DOWN:
 				if (this.cameraWait)
 				{
 					this.cameraWaitTimer = this.cameraWaitTimerMax;
@@ -97,7 +97,7 @@ public sealed class YetiDean : PillBugBase
 					this.SetState(YetiDean.STATE_OUTSIDE_PULL_UP);
 				}
 				break;
-			case 604:
+			case YetiDean.STATE_OUTSIDE_PULL_UP:
 				if (this.cameraWait)
 				{
 					this.cameraWaitTimer = this.cameraWaitTimerMax;
@@ -107,7 +107,7 @@ public sealed class YetiDean : PillBugBase
 					this.SetState(YetiDean.STATE_JUMP_INTO_BRAINS_UP);
 				}
 				break;
-			case 605:
+			case YetiDean.STATE_JUMP_INTO_BRAINS_UP:
 				if (this.cameraWait)
 				{
 					this.cameraWaitTimer = this.cameraWaitTimerMax;
@@ -122,7 +122,7 @@ public sealed class YetiDean : PillBugBase
 					this.SetState(YetiDean.STATE_JUMP_INTO_BRAINS_DOWN);
 				}
 				break;
-			case 606:
+			case YetiDean.STATE_JUMP_INTO_BRAINS_DOWN:
 				if (this.cameraWait)
 				{
 					this.cameraWaitTimer = this.cameraWaitTimerMax;
@@ -134,7 +134,7 @@ public sealed class YetiDean : PillBugBase
 					this.SetState(YetiDean.STATE_PRE_PLUNGE);
 				}
 				break;
-			case 625:
+			case YetiDean.STATE_FALL_DEAD_UP:
 				if (this.cameraWait)
 				{
 					this.cameraWaitTimer = this.cameraWaitTimerMax;
@@ -147,7 +147,7 @@ public sealed class YetiDean : PillBugBase
 					this.SetState(YetiDean.STATE_FALL_DEAD_DOWN);
 				}
 				break;
-			case 626:
+			case YetiDean.STATE_FALL_DEAD_DOWN:
 				if (this.cameraWait)
 				{
 					this.cameraWaitTimer = this.cameraWaitTimerMax;
@@ -157,10 +157,10 @@ public sealed class YetiDean : PillBugBase
 				this.pos.lerp(PigGameObj.scrapVec1, YetiDean.jumpLerp);
 				if (this.pos.distance(PigGameObj.scrapVec1) < 2f || this.currentStateTime > 1000f)
 				{
-					this.SetState(630);
+					this.SetState(YetiDean.STATE_DEAD_ON_GROUND);
 				}
 				break;
-			case 630:
+			case YetiDean.STATE_DEAD_ON_GROUND:
 				// yetiBoss is static and cleared by SetDeleted, so it must be checked here; with
 				// no boss the timer is zeroed so the camera wait ends in the block below this
 				// frame.
@@ -175,7 +175,7 @@ public sealed class YetiDean : PillBugBase
 					this.cameraWaitTimer = 0f;
 				}
 				break;
-			case 607:
+			case YetiDean.STATE_PRE_PLUNGE:
 				if (this.cameraWait)
 				{
 					this.cameraWaitTimer = this.cameraWaitTimerMax;
@@ -186,13 +186,13 @@ public sealed class YetiDean : PillBugBase
 				}
 				break;
 			// Unlike the other sequence states, this one does not refill cameraWaitTimer.
-			case 608:
+			case YetiDean.STATE_PLUNGE_HANDS_IN_BRAINS:
 				if (this.currentStateTime > 500f)
 				{
 					this.SetState(YetiDean.STATE_PLUNGE_INTRO);
 				}
 				break;
-			case 609:
+			case YetiDean.STATE_PLUNGE_INTRO:
 				if (this.cameraWait)
 				{
 					this.cameraWaitTimer = this.cameraWaitTimerMax;
@@ -220,13 +220,13 @@ public sealed class YetiDean : PillBugBase
 					this.SetState(YetiDean.STATE_BRAINS_IDLE);
 				}
 				break;
-			case 201:
+			case PillBugBase.STATE_PLAYER_HIT:
 				if (this.currentStateTime > 1000f)
 				{
 					this.SetState(YetiDean.STATE_BRAINS_IDLE);
 				}
 				break;
-			case 615:
+			case YetiDean.STATE_BRAINS_IDLE:
 				break;
 			}
 			if (this.cameraWait)
@@ -262,7 +262,7 @@ public sealed class YetiDean : PillBugBase
 
 	public void StartDying()
 	{
-		if (this.currentState != 243 && !this.deleted)
+		if (this.currentState != PillBugBase.STATE_DYING && !this.deleted)
 		{
 		}
 	}
@@ -290,7 +290,7 @@ public sealed class YetiDean : PillBugBase
 
 	public void BossHurt()
 	{
-		this.SetState(201);
+		this.SetState(PillBugBase.STATE_PLAYER_HIT);
 	}
 
 	/// <summary>
@@ -305,61 +305,61 @@ public sealed class YetiDean : PillBugBase
 		this.CollOn(false);
 		switch (this.currentState)
 		{
-		case 201:
+		case PillBugBase.STATE_PLAYER_HIT:
 			this.PlayAnim(YetiDean.ANIMS_HURT_IN_BRAINS, this.playSpeed);
 			break;
-		case 600:
+		case YetiDean.STATE_IDLE_OUT:
 			this.PlayAnim(YetiDean.ANIMS_OUTSIDE_STAND, this.playSpeed);
 			break;
-		case 601:
+		case YetiDean.STATE_JUMP_TO_BOSS:
 			PigGameObj.PlaySound(MidGame.DEAN_JUMP);
 			this.PlayAnim(YetiDean.ANIMS_JUMP_IDLE, this.playSpeed);
 			break;
-		case 602:
+		case YetiDean.STATE_OUTSIDE_STAND:
 			PigGameObj.PlaySound(MidGame.DEAN_LAND);
 			this.PlayAnim(YetiDean.ANIMS_OUTSIDE_STAND, this.playSpeed);
 			break;
-		case 603:
+		case YetiDean.STATE_OUTSIDE_REACH_DOWN:
 			PigGameObj.PlaySound(MidGame.YETI_BRAINS_OPEN_START);
 			this.PlayAnim(YetiDean.ANIMS_OUTSIDE_REACH_DOWN, this.playSpeed);
 			break;
-		case 604:
+		case YetiDean.STATE_OUTSIDE_PULL_UP:
 			PigGameObj.PlaySound(MidGame.YETI_BRAINS_OPEN);
 			// Only this state and 609 call into the boss, and both assume yetiBoss is set.
 			YetiDean.yetiBoss.FlipUpSkull(false);
 			this.PlayAnim(YetiDean.ANIMS_OUTSIDE_PULL_UP, this.playSpeed);
 			break;
-		case 605:
+		case YetiDean.STATE_JUMP_INTO_BRAINS_UP:
 			PigGameObj.PlaySound(MidGame.DEAN_JUMP);
 			this.PlayAnim(YetiDean.ANIMS_JUMP_IDLE, this.playSpeed);
 			break;
-		case 606:
+		case YetiDean.STATE_JUMP_INTO_BRAINS_DOWN:
 			PigGameObj.PlaySound(MidGame.DEAN_JUMP_IN_BRAINS);
 			this.PlayAnim(YetiDean.ANIMS_JUMP_IDLE, this.playSpeed);
 			break;
-		case 625:
+		case YetiDean.STATE_FALL_DEAD_UP:
 			PigGameObj.PlaySound(MidGame.DEAN_DIE);
 			this.PlayAnim(YetiDean.ANIMS_HURT_FALLING, this.playSpeed);
 			break;
-		case 626:
+		case YetiDean.STATE_FALL_DEAD_DOWN:
 			this.PlayAnim(YetiDean.ANIMS_HURT_FALLING, this.playSpeed);
 			break;
-		case 630:
+		case YetiDean.STATE_DEAD_ON_GROUND:
 			PigGameObj.PlaySound(MidGame.DEAN_DIE_LAND);
 			this.PlayAnim(YetiDean.ANIMS_HURT_GROUND, this.playSpeed);
 			break;
-		case 607:
+		case YetiDean.STATE_PRE_PLUNGE:
 			this.PlayAnim(YetiDean.ANIMS_IDLE_STAND_BRAINS, this.playSpeed);
 			break;
-		case 608:
+		case YetiDean.STATE_PLUNGE_HANDS_IN_BRAINS:
 			this.PlayAnim(YetiDean.ANIMS_PLUNGE_HANDS_DOWN, this.playSpeed);
 			break;
-		case 609:
+		case YetiDean.STATE_PLUNGE_INTRO:
 			PigGameObj.PlaySoundRand(MidGame.YETI_BRAINS_MOVE1, 3);
 			YetiDean.yetiBoss.SetPlungeIntro();
 			this.PlayAnim(YetiDean.ANIMS_SQUEEZE_HANDS_IN, this.playSpeed);
 			break;
-		case 615:
+		case YetiDean.STATE_BRAINS_IDLE:
 			this.CollOn(true);
 			this.PlayAnim(YetiDean.ANIMS_SQUEEZE_HANDS_IN, this.playSpeed);
 			break;
@@ -551,7 +551,7 @@ public sealed class YetiDean : PillBugBase
 		this.vel.@set(0f);
 		// SetState runs after the reset so state time starts at zero in state 229; kh and
 		// lastSpawnPos are taken after pos is final.
-		this.SetState(229);
+		this.SetState(PillBugBase.STATE_SETUP_WAIT);
 		this.kh.@set(this.pos);
 		this.lastSpawnPos.@set(this.pos);
 		this.oldVel.@set(this.vel);

@@ -231,7 +231,7 @@ public sealed class YetiHand : YetiArmBase
 
 	public void SetBreakOut()
 	{
-		if (!brokenOut && currentState != 243 && !deleted)
+		if (!brokenOut && currentState != STATE_DYING && !deleted)
 		{
 			brokenOut = true;
 			SetState(STATE_BREAK_OUT);
@@ -387,7 +387,7 @@ public sealed class YetiHand : YetiArmBase
 				ReturnUpdate(step);
 			}
 			break;
-		case 243:
+		case STATE_DYING:
 			DoDyingExplosions(step);
 			if (currentStateTime > dyingTimeTrigger && prevSegment != null)
 			{
