@@ -71,7 +71,7 @@ public sealed class SalsaShot : BallObj
 	{
 		// A ball that was in the lobbed state (8) is not removed for leaving bounds, since its arc
 		// may pass outside the play area.
-		if (this.oldState != 8)
+		if (this.oldState != BallObj.STATE_JUMPING)
 		{
 			base.OutOfBounds();
 		}
@@ -260,7 +260,7 @@ public sealed class SalsaShot : BallObj
 		// The previous position is taken from the spitter, so wall testing sweeps from the spitter
 		// to the ball and does not let it pass through a wall.
 		this.kh.set(spitterObj.pos);
-		if (this.oldState != 1)
+		if (this.oldState != BallObj.STATE_SPIT)
 		{
 			this.TestWalls();
 		}

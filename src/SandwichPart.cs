@@ -135,7 +135,7 @@ public sealed class SandwichPart : BallGrabObj
 	public override void SetState(int newState)
 	{
 		base.SetState(newState);
-		if (newState != 0)
+		if (newState != BallObj.STATE_IDLE)
 		{
 			return;
 		}

@@ -1946,7 +1946,7 @@ public sealed class TempuraShrimp : PillBugBase
 				}
 				break;
 				
-				case 202 :
+				case STATE_START_UP :
 				{
 					if (!AimAtTargetPickState())
 					{		

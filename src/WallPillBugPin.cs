@@ -283,11 +283,11 @@ public sealed class WallPillBugPin : WallBlock
 			this.grabTimer.update(step);
 			this.bumpTimer.update(step);
 			int state = this.currentState;
-			if (state != 0)
+			if (state != WallPillBugPin.STATE_IDLE)
 			{
-				if (state != 1)
+				if (state != WallPillBugPin.STATE_READY)
 				{
-					if (state == 2)
+					if (state == WallPillBugPin.STATE_BLINK)
 					{
 						if (this.currentStateTime >= WallPillBugPin.blinkTime + this.blinkOffset)
 						{

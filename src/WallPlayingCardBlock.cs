@@ -338,13 +338,13 @@ public sealed class WallPlayingCardBlock : WallBlock
 		this.currentStateTime += step;
 		this.glowTime += step;
 		int state = this.currentState;
-		if (state != 0)
+		if (state != WallPlayingCardBlock.STATE_IDLE)
 		{
-			if (state != 1)
+			if (state != WallPlayingCardBlock.STATE_COOLDOWN)
 			{
-				if (state != 2)
+				if (state != WallPlayingCardBlock.STATE_TRANSFER)
 				{
-					if (state == 3)
+					if (state == WallPlayingCardBlock.STATE_BUMPED)
 					{
 						// Bumped lasts one frame: the transfer runs, then the stored player is
 						// cleared, whether or not a linked card exists.

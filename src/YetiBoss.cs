@@ -413,10 +413,10 @@ public sealed class YetiBoss : PillBugBase
 		this.partSkullRight.usesOrigin = true;
 		if (doForce)
 		{
-			this.SetSkullState(2);
+			this.SetSkullState(YetiBoss.SKULL_STATE_UP);
 			return;
 		}
-		this.SetSkullState(1);
+		this.SetSkullState(YetiBoss.SKULL_STATE_MOVE_UP);
 	}
 
 	public void FlipDownSkull(bool doForce)
@@ -427,10 +427,10 @@ public sealed class YetiBoss : PillBugBase
 		this.partSkullRight.usesOrigin = true;
 		if (doForce)
 		{
-			this.SetSkullState(0);
+			this.SetSkullState(YetiBoss.SKULL_STATE_DOWN);
 			return;
 		}
-		this.SetSkullState(3);
+		this.SetSkullState(YetiBoss.SKULL_STATE_MOVE_DOWN);
 	}
 
 	public override bool EatenByPig(Player newEaterPlayer)
@@ -1388,15 +1388,15 @@ public sealed class YetiBoss : PillBugBase
 	{
 		base.Scale(this.skullScale);
 		this.scrapDrawFinalOfs.set(this.skullOfs);
-		if (this.skullState == 0)
+		if (this.skullState == YetiBoss.SKULL_STATE_DOWN)
 		{
 			this.DrawAttachPair(this.partSkullRight, this.partSkullLeft, this.skullAnimDown, false);
 		}
-		else if (this.skullState == 2)
+		else if (this.skullState == YetiBoss.SKULL_STATE_UP)
 		{
 			this.DrawAttachPair(this.partSkullRight, this.partSkullLeft, this.skullAnimUp, false);
 		}
-		else if (this.skullState == 1 || this.skullState == 3)
+		else if (this.skullState == YetiBoss.SKULL_STATE_MOVE_UP || this.skullState == YetiBoss.SKULL_STATE_MOVE_DOWN)
 		{
 			// While the skull is flipping, the sign of the x scale picks the sprite. It shows the
 			// down sprite until the lerp crosses zero, then the up sprite.
