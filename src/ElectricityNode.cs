@@ -146,11 +146,11 @@ public sealed class ElectricityNode : AnimSpriteObj
       if (this.pos.x > this.partner.pos.x) {
         upBounds = this.partner.pos.x;
       }
-      if (this.pos.y < this.partner.pos.y) {
-        downBounds = this.partner.pos.y;
-      }
       if (this.pos.x < this.partner.pos.x) {
-        rightBounds = this.partner.pos.x;
+        downBounds = this.partner.pos.x;
+      }
+      if (this.pos.y < this.partner.pos.y) {
+        rightBounds = this.partner.pos.y;
       }
       upBounds -= 32;
       leftBounds -= 32;

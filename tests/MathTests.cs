@@ -1,3 +1,4 @@
+using System.Reflection;
 using Xunit;
 
 public class MathTests
@@ -84,5 +85,18 @@ public class MathTests
 		Assert.True(bar.CheckHitRect(box));
 		box.FindCollRect(30f, 0f, 5f, 5f);
 		Assert.False(bar.CheckHitRect(box));
+	}
+
+	[Fact]
+	public void AnElectricBarriersZoneSpansBothNodesPaddedBy32()
+	{
+		ElectricityNode node = new ElectricityNode();
+		ElectricityNode partner = new ElectricityNode();
+		node.pos.set(96f, 96f);
+		partner.pos.set(352f, 160f);
+		node.introducePartner(partner, true);
+		Rectangle zone = (Rectangle)typeof(ElectricityNode).GetField("targetRec", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(node);
+		// x 64 to 384, y 64 to 192
+		Assert.Equal(new[] { 64, 64, 320, 128 }, new[] { zone.x, zone.y, zone.width, zone.height });
 	}
 }
