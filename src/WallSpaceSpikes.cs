@@ -76,7 +76,7 @@ public sealed class WallSpaceSpikes : WallBreakableBlock
 			cell_height = new_base_cellHeight;
 			// The under layer sits at pixel (544, 576). frameCellWidth and frameCellHeight are
 			// still 32 from the broken frame above.
-			spriteAnimSet.InitAnimData(anim_index, true, cell_width, cell_height, new Point(17 * frameCellWidth, 18 * frameCellHeight), 1);
+			spriteAnimSet.InitAnimData(anim_index, true, new Point(17 * frameCellWidth, 18 * frameCellHeight), 1, cell_width, cell_height);
 		}
 	}
 

@@ -1,4 +1,5 @@
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -136,5 +137,15 @@ public class LevelPlayTests
 		Assert.Contains("PADDLE", File.ReadAllText(Path.Combine(home, "levels", "templevel.prd")));
 		Assert.Contains("level file name: templevel", log);
 		Assert.DoesNotContain("Exception:", log);
+	}
+
+	[Fact]
+	public void TheSpaceSpikesUnderLayerIsCutAtItsPixelPlace()
+	{
+		GameRun.Start();
+		WallSpaceSpikes.StaticLoad();
+		SpriteAnimationSet set = (SpriteAnimationSet)typeof(WallSpaceSpikes).GetField("spriteAnimSet", BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+		Rectangle frame = set.animations[WallBlock.ANIMS_DOWN_UNDER_SINGLE].Frames[0];
+		Assert.Equal(new[] { 544, 576, 64, 64 }, new[] { frame.x, frame.y, frame.width, frame.height });
 	}
 }
