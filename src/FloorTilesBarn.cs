@@ -11,6 +11,7 @@ public sealed class FloorTilesBarn : FloorTiles
 		hitWidthHalf = 32f;
 		hitHeightHalf = 32f;
 		worldType = 8;
+		classType = EditObj.FLOOR_BARN_CLASS;
 		layerType = LAYER_TYPE.FLOOR_MID;
 		editorFloodFill = true;
 	}

@@ -45,6 +45,7 @@ public sealed class FloorTilesKitchen : FloorTiles
 		hitWidthHalf = 32f;
 		hitHeightHalf = 32f;
 		worldType = 7;
+		classType = EditObj.FLOOR_KITCHEN_CLASS;
 		layerType = PigGameObj.LAYER_TYPE.FLOOR_MID;
 		editorFloodFill = true;
 	}
