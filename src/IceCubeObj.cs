@@ -20,7 +20,7 @@ public sealed class IceCubeObj : BallObj {
 		}
 
 		if (MidGame.IsTablet()) {
-			ballScale = ballScale + Player.tabletExtraScale;
+			ballScale = 3f + Player.tabletExtraScale;
 		}
 
 		cellWidth = 32;
