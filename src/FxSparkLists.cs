@@ -247,8 +247,6 @@ public sealed class FxSparkLists : GameObj
 		spriteFxAdditiveList.Draw();
 
 		// These static pools must have been preloaded, or .Length throws on a null list.
-		PigGameObj.DrawAll(FxLongSparks.fxList, FxLongSparks.fxList.Length);
-		PigGameObj.DrawAll(FxZObj.fxList, FxZObj.fxList.Length);
 		PigGameObj.DrawAll(FxAirSuck.fxList, FxAirSuck.fxList.Length);
 		PigGameObj.DrawAll(FxDecalMaker.fxList, FxDecalMaker.fxList.Length);
 		
@@ -333,8 +331,6 @@ public sealed class FxSparkLists : GameObj
 		spriteFxListJumping.Update(frameTime);
 		
 		// The static pools are updated in place; they are never added to a list manager.
-		PigGameObj.UpdateAll(frameTime, FxLongSparks.fxList);
-		PigGameObj.UpdateAll(frameTime, FxZObj.fxList);
 		PigGameObj.UpdateAll(frameTime, FxAirSuck.fxList);
 		PigGameObj.UpdateAll(frameTime, FxDecalMaker.fxList);
 	}

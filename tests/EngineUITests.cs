@@ -28,4 +28,35 @@ public class EngineUITests
 		Assert.Contains("[frame 850] Level by code", log);
 		Assert.DoesNotContain("[frame 850] No levels found", log);
 	}
+
+	[Fact]
+	public void PooledHudPuffsAndSparksAgeOnceAFrameAndDrawOnlyInTheHud()
+	{
+		GameRun.Start();
+		FxInfoPack.staticPack.Clear();
+		FxInfoPack.staticPack.startPos.set(PigGameObj.camera2D.pos);
+		FxInfoPack.staticPack.fxType = 1;
+		FxZObj puff = FxZObj.LaunchGroupSpread(1);
+		FxLongSparks spark = FxLongSparks.LaunchGroupSpread(1);
+		solnoroMesh sprite = puff.currentAnimation.solnoroSprites[0];
+		try
+		{
+			// a frame of 100 ms ages each by 100 ms
+			MidGame.fxSparkLists.Update(GameRun.Step(0.1f));
+			Assert.Equal(100f, puff.currentStateTime, 1);
+			Assert.Equal(100f, spark.currentStateTime, 1);
+			// the world pass leaves the puff's sprite untouched, the HUD pass draws it
+			sprite.color = new Color(0f, 0f, 0f, 0f);
+			MidGame.fxSparkLists.Draw();
+			Assert.Equal(0f, sprite.color.a);
+			MidGame.fxSparkLists.DrawHud();
+			Assert.True(sprite.color.a > 0f);
+		}
+		finally
+		{
+			puff.SetDeleted();
+			spark.SetDeleted();
+		}
+	}
+
 }
