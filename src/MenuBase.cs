@@ -1004,11 +1004,11 @@ public class MenuBase : BaseObj, JamInputProcessor
 						return LeftStickUp ( );
 					case ButtonBase.PovDirection.south:
 						return LeftStickDown ( );
-					// East is routed to LeftStickLeft and west to LeftStickRight.
+					// East is routed to LeftStickRight and west to LeftStickLeft.
 					case ButtonBase.PovDirection.east:
-						return LeftStickLeft ( );
-					case ButtonBase.PovDirection.west:
 						return LeftStickRight ( );
+					case ButtonBase.PovDirection.west:
+						return LeftStickLeft ( );
 					default:
  						return true;
 				}

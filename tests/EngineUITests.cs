@@ -59,4 +59,28 @@ public class EngineUITests
 		}
 	}
 
+	private class Pad : ButtonBase
+	{
+		public Pad(MenuBase menu) : base(menu) { acceptsMouseInput = false; }
+		public override bool keyUp(KeyCode keycode) { return true; }
+		public override bool keyTyped(char character) { return true; }
+		public override bool mouseMoved(int screenX, int screenY) { return true; }
+	}
+
+	[Fact]
+	public void TheDPadMovesMenuFocusTheWayItIsPushed()
+	{
+		MenuBase menu = new MenuBase();
+		Pad left = new Pad(menu), right = new Pad(menu);
+		menu.addButton(left);
+		menu.addButton(right);
+		left.setNextButton(ButtonBase.NEXT_RIGHT, right);
+		right.setNextButton(ButtonBase.NEXT_LEFT, left);
+		// east from the first button moves to its right, west back
+		Assert.True(menu.povMoved(null, 0, ButtonBase.PovDirection.east, 0));
+		Assert.Same(left, menu.lastButton);
+		Assert.True(menu.povMoved(null, 0, ButtonBase.PovDirection.west, 0));
+		Assert.Same(right, menu.lastButton);
+	}
+
 }
