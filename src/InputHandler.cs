@@ -67,10 +67,10 @@ public sealed class InputHandler : JamInputProcessor
     public bool keyUp(KeyCode keycode)
     {
         int i = stack.Count-1;
-        // Walks down until a processor returns true; the result is true only when none did (i
-        // reaches -1), the reverse of keyDown.
+        // Walks down until a processor returns true; the result is true only when one did (i
+        // stays above -1), as in keyDown.
         for (; i>-1 && stack[i].getProcessor().keyUp(keycode) == false; i--) {} 
-        if(i == -1) { return true; }
+        if(i != -1) { return true; }
         return false;
     }
 
@@ -78,7 +78,7 @@ public sealed class InputHandler : JamInputProcessor
     {
         int i = stack.Count-1;
         for (; i>-1 && stack[i].getProcessor().keyTyped(character) == false; i--) {}
-        if(i == -1) { return true; }
+        if(i != -1) { return true; }
         return false;
     }
 
@@ -133,8 +133,8 @@ public sealed class InputHandler : JamInputProcessor
             JamInputProcessor iP = stack[i];
             retVal |= iP.getProcessor().mouseMoved(screenX, screenY);
         }
-        // Like keyUp, reports true only when no processor handled the move.
-        if(!retVal) { return true; }
+        // Like keyUp, reports true only when a processor handled the move.
+        if(retVal) { return true; }
         return false;
     }
 

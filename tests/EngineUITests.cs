@@ -83,4 +83,13 @@ public class EngineUITests
 		Assert.Same(right, menu.lastButton);
 	}
 
+	[Fact]
+	public void TheInputHandlerReportsAKeyReleaseAProcessorHandled()
+	{
+		InputHandler handler = new InputHandler(new Pad(null));
+		Assert.True(handler.keyUp(KeyCode.A));
+		Assert.True(handler.keyTyped('a'));
+		Assert.True(handler.mouseMoved(10, 10));
+		Assert.False(new InputHandler(new MenuBase()).keyUp(KeyCode.A));
+	}
 }
