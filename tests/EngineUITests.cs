@@ -28,4 +28,68 @@ public class EngineUITests
 		Assert.Contains("[frame 850] Level by code", log);
 		Assert.DoesNotContain("[frame 850] No levels found", log);
 	}
+
+	[Fact]
+	public void PooledHudPuffsAndSparksAgeOnceAFrameAndDrawOnlyInTheHud()
+	{
+		GameRun.Start();
+		FxInfoPack.staticPack.Clear();
+		FxInfoPack.staticPack.startPos.set(PigGameObj.camera2D.pos);
+		FxInfoPack.staticPack.fxType = 1;
+		FxZObj puff = FxZObj.LaunchGroupSpread(1);
+		FxLongSparks spark = FxLongSparks.LaunchGroupSpread(1);
+		solnoroMesh sprite = puff.currentAnimation.solnoroSprites[0];
+		try
+		{
+			// a frame of 100 ms ages each by 100 ms
+			MidGame.fxSparkLists.Update(GameRun.Step(0.1f));
+			Assert.Equal(100f, puff.currentStateTime, 1);
+			Assert.Equal(100f, spark.currentStateTime, 1);
+			// the world pass leaves the puff's sprite untouched, the HUD pass draws it
+			sprite.color = new Color(0f, 0f, 0f, 0f);
+			MidGame.fxSparkLists.Draw();
+			Assert.Equal(0f, sprite.color.a);
+			MidGame.fxSparkLists.DrawHud();
+			Assert.True(sprite.color.a > 0f);
+		}
+		finally
+		{
+			puff.SetDeleted();
+			spark.SetDeleted();
+		}
+	}
+
+	private class Pad : ButtonBase
+	{
+		public Pad(MenuBase menu) : base(menu) { acceptsMouseInput = false; }
+		public override bool keyUp(KeyCode keycode) { return true; }
+		public override bool keyTyped(char character) { return true; }
+		public override bool mouseMoved(int screenX, int screenY) { return true; }
+	}
+
+	[Fact]
+	public void TheDPadMovesMenuFocusTheWayItIsPushed()
+	{
+		MenuBase menu = new MenuBase();
+		Pad left = new Pad(menu), right = new Pad(menu);
+		menu.addButton(left);
+		menu.addButton(right);
+		left.setNextButton(ButtonBase.NEXT_RIGHT, right);
+		right.setNextButton(ButtonBase.NEXT_LEFT, left);
+		// east from the first button moves to its right, west back
+		Assert.True(menu.povMoved(null, 0, ButtonBase.PovDirection.east, 0));
+		Assert.Same(left, menu.lastButton);
+		Assert.True(menu.povMoved(null, 0, ButtonBase.PovDirection.west, 0));
+		Assert.Same(right, menu.lastButton);
+	}
+
+	[Fact]
+	public void TheInputHandlerReportsAKeyReleaseAProcessorHandled()
+	{
+		InputHandler handler = new InputHandler(new Pad(null));
+		Assert.True(handler.keyUp(KeyCode.A));
+		Assert.True(handler.keyTyped('a'));
+		Assert.True(handler.mouseMoved(10, 10));
+		Assert.False(new InputHandler(new MenuBase()).keyUp(KeyCode.A));
+	}
 }
