@@ -952,7 +952,7 @@ public partial class Player : AnimSpriteObj
     }
 
     /// <summary>
-    /// True only for a different gate when none is active, or when the new gate is farther from the
+    /// True only for a different gate when none is active, or when the new gate is nearer to the
     /// player than the active one. Re-offering the active gate always returns false.
     /// </summary>
     public bool CheckNewGate(WallZapGate checkGate)
@@ -968,7 +968,7 @@ public partial class Player : AnimSpriteObj
                 float activeDistSq = pos.distanceSquared(activeGate.pos);
                 float checkDistSq = pos.distanceSquared(checkGate.pos);
 
-                if (checkDistSq > activeDistSq)
+                if (checkDistSq < activeDistSq)
                 {
                     return true;
                 }

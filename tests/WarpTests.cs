@@ -25,4 +25,20 @@ public class WarpTests
 		Assert.Contains("[frame 2290] Gold medal", log);
 		Assert.DoesNotContain("Exception:", log);
 	}
+
+	[Fact]
+	public void APigTakesANearerZapGateOverItsActiveOneAndRefusesAFartherOne()
+	{
+		GameRun.Start();
+		Player pig = new Player();
+		pig.pos.set(0f, 0f);
+		WallZapGate active = new WallZapGate(), near = new WallZapGate(), far = new WallZapGate();
+		active.pos.set(200f, 0f);
+		near.pos.set(100f, 0f);
+		far.pos.set(300f, 0f);
+		pig.activeGate = active;
+		Assert.True(pig.CheckNewGate(near));
+		Assert.False(pig.CheckNewGate(far));
+	}
+
 }
