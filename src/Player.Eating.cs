@@ -127,7 +127,7 @@ public partial class Player : AnimSpriteObj
 			FxInfoPack.staticPack.startScale = 5f;
 			FxInfoPack.staticPack.endScale = 2.5f;
 			FlashObj.LaunchGroupSpread(1);
-			MidGame.AssignNewDisguise(newDisguiseType, playerNum, powerupObj.GetID());
+			MidGame.AssignNewDisguise(newDisguiseType, playerNum, (powerupObj != null) ? powerupObj.GetID() : -1);
 			// The previous disguise object is cleaned up after the new one is assigned.
 			if (pigDisguise != null)
 			{

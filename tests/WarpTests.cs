@@ -41,4 +41,25 @@ public class WarpTests
 		Assert.False(pig.CheckNewGate(far));
 	}
 
+	[Fact]
+	public void ADisguiseEatenWithNoPickupObjectIsPutOn()
+	{
+		GameRun.Start();
+		Player pig = MidGame.staticMidGame.mapPlayerNew;
+		int worn = pig.disguiseType;
+		int other = (worn == 1) ? 2 : 1;
+		bool owned = MidGame.playerProgress.DisguiseAcquiredCheck(other);
+		// owned already, so no new-disguise screen opens
+		MidGame.playerProgress.DisguiseSetAcquired(other, true);
+		try
+		{
+			pig.DisguiseEaten(other, null);
+			Assert.Equal(other, pig.disguiseType);
+		}
+		finally
+		{
+			MidGame.AssignNewDisguise(worn, pig.playerNum, -1);
+			MidGame.playerProgress.DisguiseSetAcquired(other, owned);
+		}
+	}
 }
