@@ -273,8 +273,7 @@ public class EditorBaseObj : PigGameObj
 
     public void LoadGameData(XmlNode gameData)
     {
-        // The parsed id is not stored, but a missing or non-numeric "id" attribute still throws.
-        int parsedId = int.Parse(gameData.Attributes["id"].Value);
+        this.id = int.Parse(gameData.Attributes["id"].Value);
     }
 
 

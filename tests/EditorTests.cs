@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.IO;
+using System.Xml;
 using UnityEngine;
 using Xunit;
 
@@ -101,5 +102,15 @@ public class EditorTests
 			foreach (WallRaceway tile in tiles)
 				tile.SetDeleted();
 		}
+	}
+
+	[Fact]
+	public void AnEditorObjectLoadedFromXmlTakesTheSavedId()
+	{
+		XmlDocument doc = new XmlDocument();
+		doc.LoadXml("<obj id=\"42\"/>");
+		EditorBaseObj obj = new EditorBaseObj();
+		obj.LoadGameData(doc.DocumentElement);
+		Assert.Equal(42, obj.id);
 	}
 }
