@@ -451,8 +451,8 @@ public sealed class EditObjList : EditObj
 			}
 			if (inClassRange)
 			{
-				// Holds the old gameplay object, because SetClassType replaces gameplayRefObj. Its
-				// state is copied into the new one before it is marked deleted.
+				// Holds the old gameplay object, because SetClassType replaces gameplayRefObj. A wall's
+				// state is copied into the new one before it is marked deleted; a floor is only deleted.
 				PigGameObj gameplayRefObj = editObj.gameplayRefObj;
 				editObj.angle = 0f;
 				editObj.SetColor(1f, 1f, 1f, 1f);
@@ -460,6 +460,7 @@ public sealed class EditObjList : EditObj
 				if (floorType)
 				{
 					EditorToolNew.FloorMatch(editObj);
+					gameplayRefObj.SetDeleted();
 				}
 				else if (editObj != null && editObj.gameplayRefObj != null)
 				{

@@ -113,4 +113,24 @@ public class EditorTests
 		obj.LoadGameData(doc.DocumentElement);
 		Assert.Equal(42, obj.id);
 	}
+
+	[Fact]
+	public void ASkinChangeDeletesTheFloorTileItReplaces()
+	{
+		GameRun.Start();
+		MidGame.staticMidGame.StartEditor();
+		StandIn.Frame(1f / 60f);
+		EditorLevelObj level = MidGame.editorLevelObj;
+		level.DetectLayer(PigGameObj.LAYER_TYPE.FLOOR_NEAR);
+		PigGameObj oldTile = EditorToolNew.OutsideSpawn(new Vec2(256f, 576f), null, 22);
+		EditObj tile = oldTile.editOwner;
+		int[] classRange = EditObjList.classRangeList;
+		EditObjList.classRangeList = EditorToolMenu.skinFloorsType;
+		// the floor pass of the Tubestation skin button
+		level.objList.RecurseChangeTileSet(level.objList, 21, true);
+		EditObjList.classRangeList = classRange;
+
+		Assert.Equal(21, tile.gameplayClassType);
+		Assert.True(oldTile.Deleted());
+	}
 }
