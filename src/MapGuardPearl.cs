@@ -253,6 +253,9 @@ public sealed class MapGuardPearl : MapGameObj
 		
 		unlocked = false;
 		goldMedalRequired = false;
+		// Starts on the plain bubble. SetSouvenir switches to the round bubble only when a
+		// souvenir index is 0 or above.
+		PlayAnim(ANIMS_BUBBLE, playSpeed);
 		if (souvNotPearls) {
 			// In souvenir mode the count argument is used as a souvenir index, and the prize count
 			// is cleared to 0.
@@ -264,10 +267,6 @@ public sealed class MapGuardPearl : MapGameObj
 			souvenirRequired = -1;
 			pearlsRequired = newPearlsRequired;
 		}
-
-		// Starts on the plain bubble. SetSouvenir switches to the round bubble only when a
-		// souvenir index is 0 or above.
-		PlayAnim(ANIMS_BUBBLE, playSpeed);
 	
 		collRect.FindCollRect(spawnPos.x, spawnPos.y, hitWidthHalf, hitHeightHalf);
 		UpdateCollExtents();

@@ -83,4 +83,18 @@ public class WorldMapTests
 			floor.SetDeleted();
 		}
 	}
+
+	[Fact]
+	public void AGuardBubbleLaunchedForASouvenirShowsTheRoundBubble()
+	{
+		GameRun.Start();
+		MapGuardPearl bubble = new MapGuardPearl();
+		bubble.LoadContent();
+		// in souvenir mode the count is the souvenir's index (the tennis courts' 1)
+		bubble.Launch(new Vec2(0f, 0f), 1, true);
+		Assert.Equal(MapGuardPearl.ANIMS_BUBBLE_ROUND, bubble.currentAnim.AnimIndex());
+		// a prize count keeps the plain bubble
+		bubble.Launch(new Vec2(0f, 0f), 3, false);
+		Assert.Equal(MapGuardPearl.ANIMS_BUBBLE, bubble.currentAnim.AnimIndex());
+	}
 }
