@@ -344,12 +344,9 @@ public sealed class PillBugRidingPaddle : PillBugBase
             }
           if ((myPaddle != null) && CheckFallOff())
             {
-                // pos already includes padOfsX and padOfsY from the state code, so the seat
-                // offsets are added a second time here on top of the slide offset for the spawn
-                // point.
+                // pos already includes padOfsX and padOfsY from the state code, so only the
+                // slide offset is added: the on-foot bug starts where the rider was drawn.
                 scrapVec1.@set(pos);
-                scrapVec1.x += padOfsX;
-                scrapVec1.y += padOfsY;
                 scrapVec1.add(slideDrawOfs);
                 PillBugOnFoot launchObj = PillBugOnFoot.LaunchObj(scrapVec1);
                 // If the on-foot pool is full the rider stays on the paddle and the test runs
