@@ -359,7 +359,10 @@ public sealed class PillBugBully : PillBugBase
 		this.throwSet = false;
 		this.hasBall = false;
 		this.throwTimer.reset();
-		this.nextShotTimer.reset();
+		// The designer's rethrow seconds set the time between dart checks, and the first check
+		// waits the start offset on top, as the dart thrower's does.
+		this.nextShotTimer.Delay(this.dartRethrowSec * 1000f);
+		this.nextShotTimer.reset((this.startOffsetSec + this.dartRethrowSec) * 1000f);
 		this.beerTestTimer.readyUp();
 		this.lastHitPillBug = null;
 		this.CollOn(true);
