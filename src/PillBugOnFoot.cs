@@ -2286,9 +2286,9 @@ public sealed class PillBugOnFoot : PillBugBase
 			PigGameObj.scrapVec2.set(PigGameObj.scrapVec1);
 			PigGameObj.scrapVec2.subtract( pos );
 			float dist2 = PigGameObj.scrapVec2.length2();
-			// attackTargetRange, 64, is compared against a squared distance, so this passes only
-			// when the ball is within 8 px.
-			if ( dist2 < attackTargetRange )
+			// The squared distance is compared with attackTargetRange squared, so this passes when
+			// the ball is within 64 px.
+			if ( dist2 < attackTargetRange * attackTargetRange )
 			{
 				if (testLOS( PigGameObj.scrapVec1 ))
 				{
