@@ -137,4 +137,71 @@ public class LevelPlayTests
 		Assert.Contains("level file name: templevel", log);
 		Assert.DoesNotContain("Exception:", log);
 	}
+
+	[Fact]
+	public void PillBugsOnTheMapKeepTheirSettingsPlacesAndRanges()
+	{
+		GameRun.Start();
+		bool editor = PigGameBase.editorActive;
+		MidGame.MAP_STATUS map = MidGame.mapActive;
+		PigGameBase.editorActive = false;
+		MidGame.mapActive = MidGame.MAP_STATUS.WORLD;
+		Vec2 near = new Vec2(MidGame.staticMidGame.mapPlayerNew.pos);
+		near.x -= 250f;
+		PillBugBully bully = new PillBugBully();
+		PillBugRidingPaddle rider = new PillBugRidingPaddle();
+		PillBugOnFoot bug = new PillBugOnFoot();
+		TennisBall ball = null;
+		PigGameObj onFoot = null;
+		try
+		{
+			// a bully saved with Dart Rethrow Seconds 4 and Start Offset Seconds 0.5, loaded as a
+			// level file does, in range of the player: its first dart waits the 4.5 s
+			bully.LoadContent();
+			bully.pos.set(near);
+			string saved = bully.SaveEditorData("", false).Replace("\r\n5\r\n2\r\n1\r\nTrue\r\n", "\r\n5\r\n4\r\n0.5\r\nTrue\r\n");
+			bully.LoadLevelData(new StringReader(saved), false);
+			bully.Launch(bully.pos);
+			FrameTime step = GameRun.Step(0.1f);
+			for (int i = 0; i < 40; i++)
+				bully.Update(step);
+			Assert.Equal(BallObj.STATE_IDLE, bully.currentState);
+			for (int i = 0; i < 10; i++)
+				bully.Update(step);
+			Assert.NotEqual(BallObj.STATE_IDLE, bully.currentState);
+
+			// a rider bumped 90 up on its still paddle (past the 80 limit) gets on foot where it was drawn
+			rider.LoadContent();
+			rider.Launch(near);
+			rider.myPaddle = new PigGameObj();
+			rider.myPaddle.pos.set(near);
+			step = GameRun.Step(0.05f);
+			rider.Update(step);
+			for (int i = 0; i < 9; i++)
+				rider.BumpedEdge(true);
+			rider.Update(step);
+			Assert.True(rider.Deleted());
+			onFoot = System.Array.Find(MidGame.CurrentLevel().pillBugList, o => o is PillBugOnFoot && !o.Deleted() && Vec2.distance(o.pos, rider.pos) < 200f);
+			Assert.True(Vec2.distance(onFoot.pos, rider.pos) < 1f);
+
+			// an on-foot bug rolling right at a ball: once it is within 64 px, it speeds up to attack
+			bug.LoadContent();
+			bug.Launch(near);
+			bug.SetState(PillBugBase.STATE_RIGHT);
+			ball = TennisBall.LaunchObj(near.x + 150f, near.y, 0f, 0f, 0f, false, 0, null);
+			step = GameRun.Step(0.02f);
+			for (int i = 0; i < 100 && ball.pos.x - bug.pos.x > 40f; i++)
+				bug.Update(step);
+			Assert.Equal(0.5f, bug.flySpeed);
+		}
+		finally
+		{
+			bully.SetDeleted();
+			bug.SetDeleted();
+			onFoot?.SetDeleted();
+			ball?.SetDeleted();
+			PigGameBase.editorActive = editor;
+			MidGame.mapActive = map;
+		}
+	}
 }
