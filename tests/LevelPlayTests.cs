@@ -157,6 +157,11 @@ public class LevelPlayTests
 		MidGame.MAP_STATUS map = MidGame.mapActive;
 		PigGameBase.editorActive = false;
 		MidGame.mapActive = MidGame.MAP_STATUS.WORLD;
+		// with no menu open (an earlier test may have left the editor's), the map's gameplay runs
+		FieldInfo menuField = typeof(CalnoLioBase).GetField("currentMenu", BindingFlags.NonPublic | BindingFlags.Instance);
+		MenuBase menu = MidGame.staticMidGame.getCurrentMenu();
+		menuField.SetValue(MidGame.staticMidGame, null);
+		MidGame.staticMidGame.UpdateIfLevelGameplayRunning();
 		Vec2 near = new Vec2(MidGame.staticMidGame.mapPlayerNew.pos);
 		near.x -= 250f;
 		PillBugBully bully = new PillBugBully();
@@ -213,6 +218,8 @@ public class LevelPlayTests
 			ball?.SetDeleted();
 			PigGameBase.editorActive = editor;
 			MidGame.mapActive = map;
+			menuField.SetValue(MidGame.staticMidGame, menu);
+			MidGame.staticMidGame.UpdateIfLevelGameplayRunning();
 		}
 	}
 }
